@@ -239,7 +239,7 @@ namespace VideoOS.RemoteClient.Application.Managers
         /// The server command controller's authentication type for the front page's choice (its Basic is Simple,
         /// its ExternalIDP is External).
         /// </summary>
-        private static VideoOS.RemoteClient.Common.Login.AuthenticationType ToServerAuthenticationType(AuthenticationType authenticationType)
+        internal static VideoOS.RemoteClient.Common.Login.AuthenticationType ToServerAuthenticationType(AuthenticationType authenticationType)
         {
             switch (authenticationType)
             {

@@ -1312,7 +1312,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 		{
 			if (viewItem != null)
 			{
-				viewItem.ConfigCompleteInit(viewId, index);
+				viewItem.Initialize(viewId, index, true);
 			}
 		}
 

@@ -127,7 +127,7 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
             // When Parent is null, || short-circuits and the result is true without a server call.
             Task.Run(async () => curMonitor.Parent is null
                 || await ControllerManager.ServerCommandController.IsPermittedTimeBasedActionAsync(curMonitor.Parent.Id,
-                    SmartWallActionPermissionToken.SmartWallMonitor, cancellationToken).ConfigureAwait(false)
+                    VideoOS.Shared.ServerAPI.SmartWallActionPermissionToken.SmartWallMonitor, cancellationToken).ConfigureAwait(false)
             , cancellationToken)
             .ContinueWith(task =>
             {

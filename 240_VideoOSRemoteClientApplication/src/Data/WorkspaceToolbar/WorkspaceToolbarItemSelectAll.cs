@@ -150,7 +150,7 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
             // in any other mode the stored inclusion memory is cleared.
             UpdateState();
 
-            if (e.TimelineSelectionMode == TimelineSelectionMode.Browse)
+            if (e.TimelineSelectionMode == TimelineSelectionModeType.TimelineSelectionModeDisabled)
             {
                 SetViewItemsSelection(SelectMode.SelectSelected);
             }
@@ -314,7 +314,7 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
             // with no linked parent.
             if (Workroom.WorkSpaceController.IsPlayback &&
                 Workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.Setup &&
-                Workroom.TimelineState.Mode == TimelineSelectionMode.Browse &&
+                Workroom.TimelineState.Mode == TimelineSelectionModeType.TimelineSelectionModeDisabled &&
                 Workroom.LinkedWorkroomParent == null)
             {
                 state = State.Enabled;

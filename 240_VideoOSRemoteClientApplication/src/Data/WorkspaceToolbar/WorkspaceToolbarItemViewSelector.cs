@@ -186,7 +186,7 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
             UpdateViewsList();
         }
 
-        private void ApplicationControllerSearchRequested(object sender, EventArgs<ViewSearchRequestType> e)
+        private void ApplicationControllerSearchRequested(object sender, VideoOS.UI.Common.Forms.EventArgs<ViewSearchRequestType> e)
         {
             if (e.Value == ViewSearchRequestType.WorkspaceToolBar)
             {

@@ -373,7 +373,7 @@ namespace VideoOS.RemoteClient.Application.UI.ContentHolderToolbar
 
                 foreach (ContentHolderToolBarItemViewModel model in Model.ToolbarItems)
                 {
-                    showMoreButton |= model.Visibility == Visibility.Visible && model.ToolBarItem.State != ItemState.NotAvailable;
+                    showMoreButton |= model.Visibility == Visibility.Visible && model.ToolBarItem.State != Data.ToolbarItem.State.Hidden;
                 }
             }
             MoreMenuVisibility = showMoreButton ? Visibility.Visible : Visibility.Collapsed;

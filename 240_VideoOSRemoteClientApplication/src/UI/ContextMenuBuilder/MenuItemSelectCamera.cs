@@ -162,9 +162,9 @@ namespace VideoOS.RemoteClient.Application.UI.ContextMenuBuilder {
 					if (subGroupObject.IsManagementServer) {
 						// The icon matches the theme at the moment the submenu first opens; it is
 						// not refreshed after a theme change.
-						groupIcon.Source = ControllerManager.ThemeController!.Theme == ThemeType.Light ? _lightSiteIcon : _darkSiteIcon;
+						groupIcon.Source = _controllerManager.ThemeController!.Theme == ThemeType.Light ? _lightSiteIcon : _darkSiteIcon;
 					} else {
-						groupIcon.Source = ControllerManager.ThemeController!.Theme == ThemeType.Light ? _lightGroupIcon : _darkGroupIcon;
+						groupIcon.Source = _controllerManager.ThemeController!.Theme == ThemeType.Light ? _lightGroupIcon : _darkGroupIcon;
 					}
 
 					subMenuItem.Icon = groupIcon;
@@ -213,7 +213,7 @@ namespace VideoOS.RemoteClient.Application.UI.ContextMenuBuilder {
 			if (string.IsNullOrEmpty(((Device) cameraDevice).Shortcut)) {
 				shortcut = ((Device) cameraDevice).Name;
 			} else {
-				shortcut = Application.Common.Utilities.BuildDisplayNameWithShortcut(((Device) cameraDevice).Name, ((Device) cameraDevice).Shortcut);
+				shortcut = VideoOS.RemoteClient.Application.Common.Utilities.BuildDisplayNameWithShortcut(((Device) cameraDevice).Name, ((Device) cameraDevice).Shortcut);
 			}
 
 			MenuItem cameraMenuItem = MenuItemSendCameraToView.CreateMenuItem();

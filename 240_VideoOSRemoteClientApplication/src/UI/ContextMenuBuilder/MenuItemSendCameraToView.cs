@@ -152,7 +152,7 @@ namespace VideoOS.RemoteClient.Application.UI.ContextMenuBuilder
                     _controllerManager.MultiWindowController.ShowCameraInFloatingWindow(_contextMenuShownForCameraId, _viewItem, templateWaId, mode);
                 }
             }
-            catch (MultiWindowController.FloatingWindowNoWorkroomsException)
+            catch (Controllers.MultiWindowController.FloatingWindowNoWorkroomsException)
             {
             }
         }

@@ -129,12 +129,12 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
                     var fullUsername = AuthorizeCredentialsModel.UserName;
                     // Basic users are checked under the same "[BASIC]\" prefixed form that the
                     // logged-in user name carries.
-                    if (AuthorizeCredentialsModel.SelectedAuthenticationInfo.Type == AuthenticationType.Basic)
+                    if (AuthorizeCredentialsModel.SelectedAuthenticationInfo.Type == VideoOS.Common.AuthenticationType.Simple)
                     {
                         fullUsername = "[BASIC]\\" + AuthorizeCredentialsModel.UserName;
                     }
 
-                    hasLiftPermission = await _controllerManager.ServerCommandController.HasLiftPrivacyMaskPermission(fullUsername, AuthorizeCredentialsModel.Password, AuthorizeCredentialsModel.SelectedAuthenticationInfo.Type, _cancellationTokenSource.Token).ConfigureAwait(false);
+                    hasLiftPermission = await _controllerManager.ServerCommandController.HasLiftPrivacyMaskPermission(fullUsername, AuthorizeCredentialsModel.Password, Managers.LoginManager.ToServerAuthenticationType(AuthorizeCredentialsModel.SelectedAuthenticationInfo.Type), _cancellationTokenSource.Token).ConfigureAwait(false);
                 }
                 catch (Exception)
                 {

@@ -292,7 +292,7 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
 
         public bool ShowHelp()
         {
-            ApplicationController.ApplicationController.ShowHelp(15);
+            Controllers.ApplicationController.ApplicationController.ShowHelp(15);
             return true;
         }
     }

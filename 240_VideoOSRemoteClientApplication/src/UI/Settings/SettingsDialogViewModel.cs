@@ -266,7 +266,7 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
             var masterServerOptions = _serverConfiguration.GetMasterServerOptions();
             if (masterServerOptions.SmartMap)
             {
-                entries.Add(new OptionGridComponentModel(_controllerManager, OptionGroup.SmartMap, OptionGridHelpTopic.SmartMap));
+                entries.Add(new OptionGridComponentModel(_controllerManager, OptionGroup.GisMap, OptionGridHelpTopic.SmartMap));
             }
 
             if (IsSearchTabEnabled())
@@ -277,7 +277,7 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
             // Get plugins
             var optionDialogComponents = VideoOS.CommonUtility.Plugin.PluginManager.GetPluginsOfType(typeof(IOptionsPanelComponent), false);
             // Filter by plugin feature license
-            var optionDialogComponentsFilteredByLicense = optionDialogComponents.Where(lb => (lb as IExtensionPlugin) == null || ((IExtensionPlugin)lb).PluginLicenseOk).ToList();
+            var optionDialogComponentsFilteredByLicense = optionDialogComponents.Cast<object>().Where(lb => (lb as IExtensionPlugin) == null || ((IExtensionPlugin)lb).PluginLicenseOk).ToList();
             // Convert and add to list
             optionDialogComponentsFilteredByLicense.ForEach(p => entries.Add(new OptionDialogComponentWrapper(p as IOptionsPanelComponent)));
 
@@ -285,13 +285,13 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
             // Get plugins
             var optionDialogComponentsV2 = VideoOS.CommonUtility.Plugin.PluginManager.GetPluginsOfType(typeof(IOptionsPanelWPFComponent), false);
             // Filter by plugin feature license
-            var optionDialogComponentsV2FilteredByLicense = optionDialogComponentsV2.Where(lb => (lb as IExtensionPlugin) == null || ((IExtensionPlugin)lb).PluginLicenseOk).ToList();
+            var optionDialogComponentsV2FilteredByLicense = optionDialogComponentsV2.Cast<object>().Where(lb => (lb as IExtensionPlugin) == null || ((IExtensionPlugin)lb).PluginLicenseOk).ToList();
             // Convert and add to list
             optionDialogComponentsV2FilteredByLicense.ForEach(p => entries.Add(p as IOptionsPanelWPFComponent));
 
 
             // Platform plugins
-            foreach (var pluginDefinition in VideoOS.Platform.Util.PluginManager.GetPluginDefinitions())
+            foreach (VideoOS.Platform.PluginDefinition pluginDefinition in VideoOS.Platform.Util.PluginManager.GetPluginDefinitions())
             {
                 #region OptionsDialogPlugins
                 var optionsDialogPlugins = pluginDefinition.OptionsDialogPlugins;

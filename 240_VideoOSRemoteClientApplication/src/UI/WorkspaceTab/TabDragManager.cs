@@ -44,7 +44,7 @@ namespace VideoOS.RemoteClient.Application.UI.WorkspaceTab
                 return;
             }
 
-            foreach (var viewItem in view.ViewItems)
+            foreach (ConfigurationItemBase viewItem in view.ViewItems)
             {
                 var draggedViewItem = new DraggedViewItem
                 {

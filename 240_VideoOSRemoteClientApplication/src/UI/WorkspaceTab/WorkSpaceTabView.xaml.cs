@@ -13,6 +13,7 @@ using System.Windows.Markup;
 using VideoOS.Platform.UI;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Platform.UI.Converters;
+using VideoOS.Platform.UI.Extensions;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 using resources = VideoOS.RemoteClient.Application.UI.WorkspaceTab.resources;
@@ -351,7 +352,7 @@ namespace VideoOS.RemoteClient.Application.UI.WorkspaceTab
             // Workaround for WPF bug which causes arrow keys to not be handled by our shortcut manager if focus is on a tab.
             // This is done by ensuring arrow key handling is not done by the adorner decorators, but further down the visual
             // tree where our shortcut manager handles it.
-            var adornerDecorator = this.GetVisualParent<AdornerDecorator>();
+            var adornerDecorator = this.FindAncestor<AdornerDecorator>();
             if (adornerDecorator != null)
             {
                 // The adorner decorator found above this view is made no tab stop and given no

@@ -949,10 +949,10 @@ namespace VideoOS.RemoteClient.Application.UI.WorkspaceTab
                         if (serverInfo.HasConfiguration)
                         {
                             var credentials = Application.ControllerManager.ServerCommandController.GetCredentials(serverInfo.Id);
-                            // Any configured server whose credentials are missing or not Secure
+                            // Any configured server whose credentials are missing or not OAuthSecure
                             // shows the warning. Servers without configuration are skipped.
                             // Offline mode never shows it.
-                            if (credentials == null || credentials.ServerAuthentication != ServerAuthentication.Secure)
+                            if (credentials == null || credentials.ServerAuthentication != ServerAuthentication.OAuthSecure)
                             {
                                 visibility = Visibility.Visible;
                                 break;
@@ -1176,18 +1176,18 @@ namespace VideoOS.RemoteClient.Application.UI.WorkspaceTab
                 ServerInformation = Application.ControllerManager.ServerCommandController.MasterServerInfo.Name;
                 UserInformation = Application.ControllerManager.ApplicationController.Configuration.UserId;
                 var loginSettings = Application.ControllerManager.ApplicationController.SystemInformation.LoginSettings;
-                if (loginSettings.AuthenticationType == AuthenticationType.Basic)
+                if (loginSettings.AuthenticationType == VideoOS.RemoteClient.Common.Login.AuthenticationType.Basic)
                 {
                     UserType = Strings.BasicUser;
                 }
-                else if (loginSettings.AuthenticationType == AuthenticationType.ExternalBasic)
+                else if (loginSettings.AuthenticationType == VideoOS.RemoteClient.Common.Login.AuthenticationType.ExternalIDP)
                 {
                     UserType = Strings.ExternalUser;
                 }
                 else
                 {
-                    if (loginSettings.AuthenticationType == AuthenticationType.WindowsADPasswordLogon ||
-                        loginSettings.AuthenticationType == AuthenticationType.WindowsDefaultPasswordLogon)
+                    if (loginSettings.AuthenticationType == VideoOS.RemoteClient.Common.Login.AuthenticationType.Windows ||
+                        loginSettings.AuthenticationType == VideoOS.RemoteClient.Common.Login.AuthenticationType.WindowsDefault)
                     {
                         UserType = Strings.WindowsUser;
                     }

@@ -25,7 +25,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
         [NotNull]
         private readonly IControllerManager _controllerManager;
         private bool _disposed;
-        private readonly TreeNodeSortComparer _nodeComparer = new(true);
+        private readonly TreeNodeSortComparer _nodeComparer = new(true, false, false);
 
         internal readonly string _serverEventGroupName = "All EventTypes (Corporate)";
         private LoadAndGrowTreeView _eventTree;

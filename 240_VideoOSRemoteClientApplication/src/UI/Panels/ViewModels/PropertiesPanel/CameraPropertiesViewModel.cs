@@ -449,7 +449,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels.PropertiesPanel
             {
                 return new DelegateCommand(_ =>
                 {
-                    IList<ViewItemBase> viewItems = _workroom.ViewSelector.SelectedView?.ViewItems;
+                    ConfigurationItemList viewItems = _workroom.ViewSelector.SelectedView?.ViewItems;
                     if (viewItems == null)
                     {
                         return;
