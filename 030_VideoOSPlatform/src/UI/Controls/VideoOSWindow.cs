@@ -91,6 +91,36 @@ namespace VideoOS.Platform.UI.Controls
             }
         }
 
+        private const int WM_NCMOUSEMOVE = 0x00A0;
+        private const int WM_NCLBUTTONDOWN = 0x00A1;
+        private const int HTCAPTION = 2;
+
+        /// <summary>
+        /// Raised when a mouse button goes down on the window's title bar (the client's (240) detached windows end their
+        /// preview mode with it).
+        /// </summary>
+        public event RoutedEventHandler TitleBarMouseDown;
+
+        /// <summary>
+        /// Raised when the mouse moves over the window's frame or title bar.
+        /// </summary>
+        public event RoutedEventHandler NonClientAreaMouseMove;
+
+        protected override void OnSourceInitialized(System.EventArgs e)
+        {
+            base.OnSourceInitialized(e);
+            (PresentationSource.FromVisual(this) as System.Windows.Interop.HwndSource)?.AddHook(NonClientAreaHook);
+        }
+
+        private System.IntPtr NonClientAreaHook(System.IntPtr hwnd, int msg, System.IntPtr wParam, System.IntPtr lParam, ref bool handled)
+        {
+            if (msg == WM_NCLBUTTONDOWN && wParam.ToInt32() == HTCAPTION)
+                TitleBarMouseDown?.Invoke(this, new RoutedEventArgs());
+            else if (msg == WM_NCMOUSEMOVE)
+                NonClientAreaMouseMove?.Invoke(this, new RoutedEventArgs());
+            return System.IntPtr.Zero;
+        }
+
         protected override AutomationPeer OnCreateAutomationPeer()
         {
             return new VideoOSWindowAutomationPeer(this);
