@@ -172,6 +172,14 @@ namespace VideoOS.RemoteClient.Application.Controllers.Theme
 
         #endregion Private Members
 
+        /// <summary>
+        /// Registers the element with its styles applied by type, as the settings dialog's components are registered.
+        /// </summary>
+        public void AddWpfControl(FrameworkElement newFrameworkElement)
+        {
+            AddWpfControl(newFrameworkElement, true);
+        }
+
         /// <param name="autoApplyStyles">If true then style applied by type, i.e. keys are "{x:Type Button}" and "{x:Type ListBox}"</param>
         public void AddWpfControl(FrameworkElement newFrameworkElement, bool autoApplyStyles)
         {
