@@ -1,0 +1,69 @@
+using System;
+using System.Windows;
+using VideoOS.RemoteClient.Application.UI;
+using VideoOS.UI.Common;
+using VideoOS.Utilities.CommandLine;
+using ClientApplication = VideoOS.RemoteClient.Application.Application;
+
+namespace VideoOS.RemoteClient.Client
+{
+    /// <summary>
+    /// The desktop client's program: reads the command line, shows the splash screen, loads the plug-ins and starts the
+    /// client in its main window, which hands its closing and moves on to the client.
+    /// </summary>
+    public class App : System.Windows.Application
+    {
+        [STAThread]
+        public static void Main(string[] args)
+        {
+            var app = new App();
+            ClientApplication.Arguments = new Arguments(args);
+            ClientApplication.ShowSplashScreen();
+            ClientApplication.LoadPlugins();
+
+            var window = new MainWindow();
+            app.MainWindow = window;
+            var application = new ClientApplication(window);
+            window.Closing += (sender, e) => application.Closing(e);
+            window.LocationChanged += (sender, e) => application.ApplicationLocationChanged();
+            application.Start();
+            app.Run();
+        }
+    }
+
+    /// <summary>
+    /// The main window of the client, in which it shows its user interface.
+    /// </summary>
+    public class MainWindow : ApplicationWindowBase, IApplicationView
+    {
+        private bool _closed;
+
+        bool IApplicationView.Close()
+        {
+            Close();
+            return _closed;
+        }
+
+        public void SetMainControl(UIElement control)
+        {
+            Content = control;
+        }
+
+        public void SetMinimumSize(double width, double height)
+        {
+            MinWidth = width;
+            MinHeight = height;
+        }
+
+        public void ShowMainWindow()
+        {
+            Show();
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            _closed = true;
+            base.OnClosed(e);
+        }
+    }
+}
