@@ -40,6 +40,12 @@ namespace Syncfusion.Pdf
         public void Dispose()
         {
         }
+
+        /// <summary>Ends the work on the document; the stand-in holds nothing to release.</summary>
+        public void Close()
+        {
+            Dispose();
+        }
     }
 
     public enum PdfPageOrientation
@@ -190,6 +196,13 @@ namespace Syncfusion.Pdf
                 }
                 throw new ArgumentOutOfRangeException(nameof(index));
             }
+        }
+
+        /// <summary>Adds a page to the last section, which is added first when there is none.</summary>
+        public PdfPage Add()
+        {
+            PdfSection section = _document.Sections.Count > 0 ? _document.Sections[_document.Sections.Count - 1] : _document.Sections.Add();
+            return section.Pages.Add();
         }
 
         public int IndexOf(PdfPage page)

@@ -139,6 +139,12 @@ namespace Syncfusion.Pdf.Graphics
             return width * Size / 1000;
         }
 
+        /// <summary>The format aligns the text only, so the size is the one without it.</summary>
+        public SizeF MeasureString(string text, PdfStringFormat format)
+        {
+            return MeasureString(text);
+        }
+
         public SizeF MeasureString(string text)
         {
             return MeasureString(text, float.PositiveInfinity);
@@ -261,6 +267,11 @@ namespace Syncfusion.Pdf.Graphics
     /// </summary>
     public class PdfTrueTypeFont : PdfFont, IDisposable
     {
+        public PdfTrueTypeFont(Font font)
+            : this(font, false)
+        {
+        }
+
         public PdfTrueTypeFont(Font font, bool unicode)
             : base(font.SizeInPoints, (PdfFontStyle)font.Style)
         {

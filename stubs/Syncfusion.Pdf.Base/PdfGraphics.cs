@@ -249,6 +249,12 @@ namespace Syncfusion.Pdf.Graphics
             DrawLines(font, brush, font.Wrap(text, float.PositiveInfinity), new RectangleF(x, y, 0, 0), null);
         }
 
+        /// <summary>Draws the text aligned at the point: right aligned text ends there, centred text is centred on it.</summary>
+        public void DrawString(string text, PdfFont font, PdfBrush brush, float x, float y, PdfStringFormat format)
+        {
+            DrawLines(font, brush, font.Wrap(text, float.PositiveInfinity), new RectangleF(x, y, 0, 0), format);
+        }
+
         /// <summary>Draws the text wrapped at the rectangle's width and aligned in it.</summary>
         public void DrawString(string text, PdfFont font, PdfBrush brush, RectangleF layoutRectangle, PdfStringFormat format)
         {

@@ -24,6 +24,12 @@ namespace Syncfusion.Pdf.Tables
 
     public class PdfCellStyle
     {
+        /// <summary>Helvetica of 8 points, black text and black borders.</summary>
+        public PdfCellStyle()
+            : this(new PdfStandardFont(PdfFontFamily.Helvetica, 8), PdfBrushes.Black, PdfPens.Black)
+        {
+        }
+
         public PdfCellStyle(PdfFont font, PdfBrush fontBrush, PdfPen borderPen)
         {
             Font = font;
@@ -68,6 +74,9 @@ namespace Syncfusion.Pdf.Tables
     {
         /// <summary>With proportional sizing, the share of the table width.</summary>
         public float Width { get; set; } = 100;
+
+        /// <summary>The alignment of this column's cells; the cell style's when null.</summary>
+        public PdfStringFormat StringFormat { get; set; }
     }
 
     public class PdfColumnCollection
@@ -153,7 +162,7 @@ namespace Syncfusion.Pdf.Tables
 
         public event EndCellLayoutEventHandler EndCellLayout;
 
-        public PdfLightTableStyle Style { get; } = new PdfLightTableStyle();
+        public PdfLightTableStyle Style { get; set; } = new PdfLightTableStyle();
 
         public PdfColumnCollection Columns { get; } = new PdfColumnCollection();
 
@@ -185,9 +194,18 @@ namespace Syncfusion.Pdf.Tables
         /// </summary>
         public PdfLayoutResult Draw(PdfPage page, PointF location, PdfLayoutFormat format)
         {
+            return Draw(page, location.X, location.Y, page.GetClientSize().Width - location.X, format);
+        }
+
+        /// <summary>
+        /// Draws the table as above, the given width wide; the result names the page that the table ends on.
+        /// </summary>
+        public PdfLightTableLayoutResult Draw(PdfPage page, float locationX, float locationY, float width, PdfLayoutFormat format)
+        {
+            var location = new PointF(locationX, locationY);
             var table = DataSource as DataTable ?? new DataTable();
             SizeF client = page.GetClientSize();
-            float tableWidth = client.Width - location.X;
+            float tableWidth = width;
             var widths = new float[Columns.Count];
             float total = 0;
             foreach (PdfColumn column in Columns.Items)
@@ -224,7 +242,7 @@ namespace Syncfusion.Pdf.Tables
                 y = DrawRow(page, row, values, style, location.X, y, widths, height);
             }
             DrawBorder(page, location.X, top, tableWidth, y - top);
-            return new PdfLayoutResult(new RectangleF(location.X, top, tableWidth, y - top));
+            return new PdfLightTableLayoutResult(page, new RectangleF(location.X, top, tableWidth, y - top));
         }
 
         private PdfCellStyle StyleOf(int row)
@@ -263,7 +281,7 @@ namespace Syncfusion.Pdf.Tables
                     {
                         float padding = Style.CellPadding;
                         graphics.DrawString(values[cell], style.Font, style.TextBrush,
-                            new RectangleF(x + padding, y + padding, widths[cell] - 2 * padding, height - 2 * padding), style.StringFormat);
+                            new RectangleF(x + padding, y + padding, widths[cell] - 2 * padding, height - 2 * padding), Columns[cell].StringFormat ?? style.StringFormat);
                     }
                 }
                 EndCellLayout?.Invoke(this, new EndCellLayoutEventArgs(graphics, rowIndex, cell, bounds));
@@ -277,5 +295,21 @@ namespace Syncfusion.Pdf.Tables
             if (Style.BorderPen != null && height > 0)
                 page.Graphics.DrawRectangle(Style.BorderPen, new RectangleF(x, y, width, height));
         }
+    }
+
+    public class PdfLightTableLayoutFormat : PdfLayoutFormat
+    {
+    }
+
+    public class PdfLightTableLayoutResult : PdfLayoutResult
+    {
+        internal PdfLightTableLayoutResult(PdfPage page, RectangleF bounds)
+            : base(bounds)
+        {
+            Page = page;
+        }
+
+        /// <summary>The page that the table ends on.</summary>
+        public PdfPage Page { get; }
     }
 }

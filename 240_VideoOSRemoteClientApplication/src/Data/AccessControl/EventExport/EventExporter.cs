@@ -513,7 +513,7 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.EventExport
                     {
                         foreach (var systemId in serverSystems)
                         {
-                            var system = AccessControlManager.Instance.GetAccessControlSystem(systemId);
+                            var system = AccessControlManager.Instance.GetAccessControlSystemManager(systemId);
                             if (system != null)
                             {
                                 faultedSystems.Add(system.Name);

@@ -104,7 +104,8 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.EventExport
                 var res = Utils.ShowMessageYesNoButtons(Strings.ExportEventCountWarningCaption,
                                                         Strings.ExportEventCountWarning,
                                                         System.Windows.Forms.MessageBoxIcon.Exclamation,
-                                                        System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                                                        System.Windows.Forms.MessageBoxDefaultButton.Button2,
+                                                        null);
                 if (res == System.Windows.Forms.DialogResult.Yes)
                 {
                     DialogResult = true;
