@@ -3,7 +3,9 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Input;
 using VideoOS.Administration.WpfControls.SystemMonitorEventThresholds;
+using VideoOS.Administration.WpfControls.Mvvm;
 using VideoOS.Management.VmoClient;
+using VideoOS.UI.Common.TreeViewTemplates;
 using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.Utilities.Validation;
 

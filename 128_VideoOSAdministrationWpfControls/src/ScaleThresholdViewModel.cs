@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Input;
 using VideoOS.Administration.WpfControls.View;
+using VideoOS.Administration.WpfControls.Mvvm;
 using VideoOS.Management.VmoClient;
 using VideoOS.UI.Common.WPF.Dashboard.Interfaces;
 using VideoOS.UI.Common.WPF.Utils;

@@ -1,7 +1,5 @@
 using System.Windows.Input;
 using VideoOS.Management.VmoClient;
-using VideoOS.UI.Common.WPF.Commands;
-using Environment = VideoOS.Management.VmoClient.Environment;
 
 namespace VideoOS.Administration.WpfControls;
 

@@ -17,5 +17,14 @@ namespace VideoOS.Administration.WpfControls
             return (PerformanceStateRuleConfigType.ServerTypes.Contains(ruleType) || PerformanceStateRuleConfigType.CameraTypes.Contains(ruleType))
                 && !PerformanceStateRuleConfigType.HiddenServerTypes.Contains(ruleType) && !PerformanceStateRuleConfigType.HiddenCameraTypes.Contains(ruleType);
         }
+
+        /// <summary>
+        /// Whether the rule is one of the camera rules, whose sources the threshold tree lists under
+        /// the camera groups.
+        /// </summary>
+        public static bool IsCameraConfigurations(VideoOS.Management.VmoClient.PerformanceStateRuleConfiguration vmoRuleConfiguration)
+        {
+            return PerformanceStateRuleConfigType.CameraTypes.Contains(vmoRuleConfiguration.RuleType);
+        }
     }
 }

@@ -42,5 +42,19 @@ namespace VideoOS.Administration.WpfControls
                 HelpRequestHandling.HandledByWpf = false;
             }
         }
+
+        /// <summary>
+        /// Opens the window in the middle of the screen (the system monitor's advanced threshold
+        /// dialog, which a Windows Forms screen shows).
+        /// </summary>
+        public static void Center(this Window window)
+        {
+            if (window == null)
+            {
+                throw new ArgumentNullException(nameof(window));
+            }
+
+            window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+        }
     }
 }
