@@ -181,6 +181,22 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
             }
         }
 
+        /// <summary>
+        /// The nodes marked selected, in tree order (the client's (240) sequence explorer adds them to its selection).
+        /// </summary>
+        public List<TreeViewItemData> SelectedItems
+        {
+            get
+            {
+                var selected = new List<TreeViewItemData>();
+                foreach (object item in Items)
+                {
+                    AddSelected(item as TreeViewItemData, selected);
+                }
+                return selected;
+            }
+        }
+
         private static void AddSelected(TreeViewItemData data, List<TreeViewItemData> selected)
         {
             if (data == null)
