@@ -2942,6 +2942,14 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         }
 
         /// <summary>
+        /// Called when a bookmark has been changed; the previous times are those it had before an edit.
+        /// </summary>
+        internal void SignalBookmarkChange(VideoOS.Shared.ServerAPI.Bookmark bookmark, BookmarkChangeEventArgs.ChangeType type, DateTime? previousTimeBegin, DateTime? previousTimeEnd)
+        {
+            BookmarkChangeEvent?.Invoke(this, new BookmarkChangeEventArgs(bookmark, type, previousTimeBegin, previousTimeEnd));
+        }
+
+        /// <summary>
         /// Called when a project has been opened.
         /// </summary>
         internal void SignalProjectFileNameChange(string projectFileName)

@@ -26,6 +26,16 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
             return Show(owner, new DefaultMessageBoxContent(textInlines, null, button, image, null), caption);
         }
 
+        /// <summary>
+        /// An error message whose details (behind the details link) describe <paramref name="exception"/> and the system.
+        /// </summary>
+        public static WpfMessageBoxResult Show(DependencyObject owner, string text, string caption, System.Exception exception,
+            WpfMessageBoxButton button = WpfMessageBoxButton.OK, WpfMessageBoxImage image = WpfMessageBoxImage.Error)
+        {
+            var detailsText = exception == null ? null : ExceptionUtils.ExceptionToDetailsText(exception);
+            return Show(owner, new DefaultMessageBoxContent(text, detailsText, button, image, null), caption);
+        }
+
         private static WpfMessageBoxResult Show(DependencyObject owner, DefaultMessageBoxContent content, string caption)
         {
             var window = new WpfMessageBoxWindow

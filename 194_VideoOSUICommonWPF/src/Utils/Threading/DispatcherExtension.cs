@@ -34,6 +34,28 @@ namespace VideoOS.UI.Common.WPF.Utils.Threading
         }
 
         /// <summary>
+        /// Calls <paramref name="method"/> with <paramref name="args"/> now when on the dispatcher's thread, else invokes
+        /// it there and waits; gives its result.
+        /// </summary>
+        public static object InvokeOrCall(this Dispatcher dispatcher, Delegate method, params object[] args)
+        {
+            if (dispatcher.CheckAccess())
+                return method.DynamicInvoke(args);
+            return dispatcher.Invoke(method, args);
+        }
+
+        /// <summary>
+        /// Calls <paramref name="method"/> with <paramref name="args"/> now when on the dispatcher's thread, else invokes
+        /// it there at <paramref name="priority"/> and waits; gives its result.
+        /// </summary>
+        public static object InvokeOrCall(this Dispatcher dispatcher, Delegate method, DispatcherPriority priority, params object[] args)
+        {
+            if (dispatcher.CheckAccess())
+                return method.DynamicInvoke(args);
+            return dispatcher.Invoke(method, priority, args);
+        }
+
+        /// <summary>
         /// Calls <paramref name="action"/> now when on the dispatcher's thread, else queues it there without waiting.
         /// </summary>
         public static void BeginInvokeOrCall(this Dispatcher dispatcher, Action action)

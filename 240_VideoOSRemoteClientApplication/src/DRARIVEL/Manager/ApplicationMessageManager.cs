@@ -126,8 +126,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             // The user context is updated before the indication is sent, so receivers already see
             // the new lifted state.
             if (EnvironmentManager.Instance.MasterSite.ServerId.UserContext != null)
-                EnvironmentManager.Instance.MasterSite.ServerId.UserContext.SetPrivacyMaskLifted(
-                    _controllerManager.ApplicationController.PrivacyMaskManager.IsRemovableMasksLifted);
+                EnvironmentManager.Instance.MasterSite.ServerId.UserContext.PrivacyMaskLifted =
+                    _controllerManager.ApplicationController.PrivacyMaskManager.IsRemovableMasksLifted;
             EnvironmentManager.Instance.SendMessage(new VideoOS.Platform.Messaging.Message(
                     MessageId.System.RemovableMasksLiftedChangedIndication,
                     _controllerManager.ApplicationController.PrivacyMaskManager.IsRemovableMasksLifted));
@@ -218,13 +218,13 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 {
                     mgr.WindowStateChangedEvent -= WindowManager_WindowStateChangedEvent;
                     DrarivelNotifyWindowClose(mgr);
-                    ((SCClientControl::VideoOS.Platform.ClientControl)ClientControl.Instance).DetachedWindowClosing(mgr);
+                    ((SCClientControl)ClientControl.Instance).DetachedWindowClosing(mgr);
                 }
                 else
                 {
                     mgr.WindowStateChangedEvent -= WindowManager_WindowStateChangedEvent;
                     mgr.WindowStateChangedEvent += WindowManager_WindowStateChangedEvent;
-                    ((SCClientControl::VideoOS.Platform.ClientControl)ClientControl.Instance).DetachedWindowOpening(mgr);
+                    ((SCClientControl)ClientControl.Instance).DetachedWindowOpening(mgr);
                 }
             }
         }
@@ -235,11 +235,11 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             {
                 if (e.Closing)
                 {
-                    ((SCClientControl::VideoOS.Platform.ClientControl)ClientControl.Instance).EmbeddedWindowClosing(e.WindowManager);
+                    ((SCClientControl)ClientControl.Instance).EmbeddedWindowClosing(e.WindowManager);
                 }
                 else
                 {
-                    ((SCClientControl::VideoOS.Platform.ClientControl)ClientControl.Instance).EmbeddedWindowOpening(e.WindowManager);
+                    ((SCClientControl)ClientControl.Instance).EmbeddedWindowOpening(e.WindowManager);
                 }
             }
         }
@@ -1140,7 +1140,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 }
                 else
                 {
-                    return ((SCClientControl::VideoOS.Platform.ClientControl)ClientControl.Instance).GetDetachedWindowWorkspaceItem(dest.ObjectId);
+                    return ((SCClientControl)ClientControl.Instance).GetDetachedWindowWorkspaceItem(dest.ObjectId);
                 }
             }
             return null;
@@ -1246,7 +1246,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             if (destination == null)
             {
                 var masterWorkroom = _controllerManager.MultiWindowController.MainUIWindowManager?.WorkroomController.TryGetMasterWorkroom(WorkSpaceController.WsViewId);
-                TimeInterval selectedInterval = masterWorkroom?.TimelineState.Interval; ;
+                VideoOS.UI.Common.WPF.Timeline.InterfaceData.TimeInterval selectedInterval = masterWorkroom?.TimelineState.Interval;
 
                 new TrackEventData(MessageId.SmartClient.GetTimelineSelectedIntervalRequest).Send();
 
@@ -1927,7 +1927,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                     () => textToast.Dismissed?.Invoke(textToast),
                     () => textToast.Activated?.Invoke(textToast),
                     () => textToast.Expired?.Invoke(textToast),
-                    textToast.IconSource, textToast.PrimaryText, textToast.SecondaryText, textToast.CountText);
+                    textToast.Icon == null ? null : new VideoOS.Platform.UI.Controls.VideoOSIconBitmapSource { BitmapSource = VideoOS.UI.Common.WPF.Utils.Converters.BitmapConverter.ConvertImageToBitmapSource(textToast.Icon.ToBitmap()) },
+                    textToast.PrimaryText, textToast.SecondaryText, textToast.CountText);
             }
 
             return null;

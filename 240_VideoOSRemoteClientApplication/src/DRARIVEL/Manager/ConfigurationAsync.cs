@@ -43,7 +43,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
         {
             // Stored in a static field, so the most recent instance's controller manager is used
             // by every nested item class.
-            VideoOS.Utilities.Validation.ValidationExtensions.NullCheck(controllerManager, "", ".ctor", "C:\\actions-runner\\_work\\SmartClient\\SmartClient\\src\\VideoOS.RemoteClient.Application\\DRARIVEL\\Manager\\ConfigurationAsync.cs", 29); _controllerManager = controllerManager;
+            VideoOS.Utilities.Validation.ValidationExtensions.NullCheck(controllerManager, nameof(controllerManager), ".ctor"); _controllerManager = controllerManager;
 
             // The view configuration manager shares the same controller manager, so screen and
             // view lookups see the same system.
@@ -934,7 +934,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                                 // Only recorders whose configuration names this server are listed,
                                 // so each server shows its own recorders and not those of its
                                 // slaves.
-                                if (recorder.ConfigurationItem.ServerId == _serverId.Id)
+                                if (recorder.ServerId == _serverId.Id)
                                 {
                                     string recorderType = IdentifyRecorderType(recorder);
 
@@ -1049,7 +1049,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             private Guid _filterKind;
 
             public RecorderItem(ServerId recorderServerId, string name, Recorder recorder, Guid filterKind)
-                : base(recorderServerId, recorder.ConfigurationItem.ServerId, recorder.RecorderId, name, FolderType.SystemDefined, Kind.Server)
+                : base(recorderServerId, recorder.ServerId, recorder.RecorderId, name, FolderType.SystemDefined, Kind.Server)
             {
                 _recorderServerId = recorderServerId;
                 _recorder = recorder;
@@ -1619,7 +1619,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             }
 
             /// <summary>
-            /// Runs only when the application is offline and the item is a camera of type VideoDb.
+            /// Runs only when the application is offline and the item is a camera of a media storage database.
             /// The first offline source whose BankPath ends with the camera id (compared ignoring
             /// case) rewrites the ServerId hostname to that path, and sets ObjectIdString to the
             /// source's table names joined by commas, for example "T1,T2".
@@ -1632,7 +1632,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                     if (camera != null)
                     {
                         string storageId = FQID.ObjectId.ToString();
-                        if (camera.DatabaseType == OfflineDatabaseType.VideoDb)
+                        if (camera.DatabaseType == VideoOS.Common.Proxy.Server.OfflineDatabaseType.MediaStorage)
                         {
                             foreach (OfflineSourceInfo source in _controllerManager.ApplicationController.SystemInformation.ServerConfiguration.AllOfflineSources)
                             {

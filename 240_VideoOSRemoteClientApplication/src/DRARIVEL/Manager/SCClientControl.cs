@@ -423,11 +423,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
         public override IAudioRecorder GeneratePcAudioRecorder()
         {
-            var duration = ClientApplicationConfiguration.AudioBufferTime;
-            var channels = 1;
-            var bitsPerSample = 16;
-            var frequency = ClientApplicationConfiguration.AudioRecordingFrequency;
-            return new VideoOS.Platform.Common.Audio.AudioRecorder(duration, channels, bitsPerSample, frequency);
+            // The client's own PC microphone recorder (mono, the configured recording frequency).
+            return new PlatformAudioRecorder();
         }
 
         public override VideoControl GenerateVideoControl()

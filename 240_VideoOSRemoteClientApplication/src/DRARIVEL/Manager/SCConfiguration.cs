@@ -902,7 +902,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
             bool externalAuthType = false;
             IClientCredentials clientCred = Application.ControllerManager.ServerCommandController.GetCredentials(serverInfo.Id);
-            if (clientCred != null && clientCred.ServerAuthentication == ServerAuthentication.Windows)
+            if (clientCred != null && clientCred.ServerAuthentication == ServerAuthentication.LegacyWindows)
             {
                 externalAuthType = true;
             }

@@ -735,7 +735,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             {
                 networkCredential = clientCredentials.NetworkCredential;
 
-                if (clientCredentials.AuthenticationType != RemoteClient.Common.Login.AuthenticationType.Biometric)
+                if (clientCredentials.AuthenticationType != RemoteClient.Common.Login.AuthenticationType.ExternalIDP)
                 {
                     EnvironmentManager.Instance.LoginAuthType = clientCredentials.AuthType;
                 }

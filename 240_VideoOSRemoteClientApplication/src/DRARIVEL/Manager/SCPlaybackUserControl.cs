@@ -264,7 +264,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             _timeline.ShowSecondaryNavigationControl = true;
             _timeline.ShowPlaybackSpeedControl = _showTallUserControl;
             _timeline.ShowPrimaryNavigationControl = true;
-            _timeline.ShowControlsArea = _showTallUserControl;
+            _timeline.ShowControlsAreaUpper = _showTallUserControl;
             _timeline.ShowPlaybackSpeedControl = _showSpeedControl;
             _timeline.ShowSpanControl = _showTimeSpanControl;
             _timeline.ShowSetupControl = false;
@@ -319,8 +319,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 case SCPlaybackController.PlaybackModeType.Forward:
                     _timeline.PlaybackState = PlaybackState.Forward;
                     break;
-                case SCPlaybackController.PlaybackModeType.SmartSearch:
-                    _timeline.PlaybackState = PlaybackState.SmartSearch;
+                case SCPlaybackController.PlaybackModeType.Reverse:
+                    _timeline.PlaybackState = PlaybackState.Backward;
                     break;
                 // Any mode not listed is shown as Playing.
                 default:
@@ -393,11 +393,11 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                     _playbackController.SetPlaybackLoopInterval(_timeline.SelectionFromTime, _timeline.SelectionToTime);
                 }
 
-                // Any state other than Playing and Paused maps to SmartSearch.
+                // Any state other than Forward and Stopped maps to Reverse.
                 if (e.PlaybackState == PlaybackState.Stopped)
                     _playbackController.PlaybackMode = SCPlaybackController.PlaybackModeType.Stop;
                 else
-                    _playbackController.PlaybackMode = SCPlaybackController.PlaybackModeType.SmartSearch;
+                    _playbackController.PlaybackMode = SCPlaybackController.PlaybackModeType.Reverse;
             }
         }
 

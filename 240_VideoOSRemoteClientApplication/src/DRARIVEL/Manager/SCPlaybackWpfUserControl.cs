@@ -186,7 +186,7 @@ internal class SCPlaybackWpfUserControl : PlaybackWpfUserControlInternal, ICompo
 		foreach (FQID s in sources)
 		{
 			cameraGuids.Add(s.ObjectId);
-			list.AddRange(SequenceSourceFactory.CreateSequenceSourceFromCamera(_controllerManager, s.ObjectId, includeSequence: true, includeMotion: true, includeAlarm: false, includeExternalBookmark: true, includeBufferProgress: false, includeSmartSearchMotion: false));
+			list.AddRange(SequenceSourceFactory.CreateSequenceSourceFromCamera(_controllerManager, s.ObjectId, includeMotion: true, includeIncomingAudio: true, includeOutgoingAudio: false, includeBookmarks: true, includeUnknownRetrivals: false, includeInProgressRetrivals: false));
 		}
 		_timeline.SetSequenceSources(list, new List<ISequenceSource>());
 	}
@@ -258,7 +258,7 @@ internal class SCPlaybackWpfUserControl : PlaybackWpfUserControlInternal, ICompo
 		_timeline.ShowSecondaryNavigationControl = true;
 		_timeline.ShowPlaybackSpeedControl = _showTallUserControl;
 		_timeline.ShowPrimaryNavigationControl = true;
-		_timeline.ShowControlsArea = _showTallUserControl;
+		_timeline.ShowControlsAreaUpper = _showTallUserControl;
 		_timeline.ShowPlaybackSpeedControl = _showSpeedControl;
 		_timeline.ShowSpanControl = _showTimeSpanControl;
 		_timeline.ShowSetupControl = false;
@@ -289,7 +289,7 @@ internal class SCPlaybackWpfUserControl : PlaybackWpfUserControlInternal, ICompo
 
 	private void InvalidateBookmarkRange(Guid deviceId, DateTime timeBegin, DateTime timeEnd)
 	{
-		List<ISequenceSource> sequenceSources = SequenceSourceFactory.CreateSequenceSourceFromCamera(_controllerManager, deviceId, includeSequence: false, includeMotion: false, includeAlarm: false, includeExternalBookmark: true, includeBufferProgress: false, includeSmartSearchMotion: false).ToList();
+		List<ISequenceSource> sequenceSources = SequenceSourceFactory.CreateSequenceSourceFromCamera(_controllerManager, deviceId, includeMotion: false, includeIncomingAudio: false, includeOutgoingAudio: false, includeBookmarks: true, includeUnknownRetrivals: false, includeInProgressRetrivals: false).ToList();
 		_timeline.InvalidateSequences(sequenceSources, timeBegin, timeEnd);
 	}
 
@@ -329,7 +329,7 @@ internal class SCPlaybackWpfUserControl : PlaybackWpfUserControlInternal, ICompo
 		DateTime dateTime = EnsureUtcTime(e.DateTime);
 		if (dateTime != _playbackController.BrowseTime)
 		{
-			_playbackController.SetBrowseTime(dateTime, useGapDetection: true);
+			_playbackController.SetBrowseTime(dateTime, stopPlayback: true);
 		}
 	}
 

@@ -15,7 +15,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
     /// <summary>
     /// Adapter that checks plug-in arguments, forwards restricted media requests to the server
     /// command controller and converts the raw results to platform types tagged with the server
-    /// they came from. Every call passes isLive: false, including the live archiving methods.
+    /// they came from. Every call passes handleExceptions: false, so a server error reaches the plug-in.
     /// </summary>
     public class SCRestrictedMediaService : RestrictedMediaService
     {
@@ -75,7 +75,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 description,
                 timeStart,
                 timeEnd,
-                isLive: false);
+                handleExceptions: false);
             // The server ID goes to the converter so that the result carries the same server the
             // request went to.
             return RestrictedMediaConverter.ConvertToPlatformRestrictedMediaResult(rawResult, serverId);
@@ -92,7 +92,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 throw new ArgumentNullException(nameof(serverId));
             }
             var rawResult = _controllerManager.ServerCommandController.RestrictedMediaQueryAll(
-                serverId.Id, isLive: false);
+                serverId.Id, handleExceptions: false);
             return rawResult
                 .Select((restrictedMedia) => RestrictedMediaConverter.ConvertToPlatformRestrictedMedia(restrictedMedia, serverId))
                 .ToArray();
@@ -158,7 +158,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 description,
                 timeStart,
                 timeEnd,
-                isLive: false);
+                handleExceptions: false);
             return RestrictedMediaConverter.ConvertToPlatformRestrictedMediaResult(rawResult, restrictedMediaFqid.ServerId);
         }
 
@@ -173,7 +173,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             }
             var rawResult = _controllerManager.ServerCommandController.RestrictedMediaDelete(
                 restrictedMediaFqid.ServerId.Id,
-                restrictedMediaFqid.ObjectId, isLive: false);
+                restrictedMediaFqid.ObjectId, handleExceptions: false);
             return RestrictedMediaConverter.ConvertToPlatformRestrictedMediaResult(rawResult, restrictedMediaFqid.ServerId);
         }
 
@@ -201,7 +201,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             }
             var deviceIds = devices.Select(deviceFqid => deviceFqid.ObjectId);
             var rawResult = _controllerManager.ServerCommandController.RestrictedMediaLiveModeEnter(
-                serverId.Id, deviceIds, timeStart, isLive: false);
+                serverId.Id, deviceIds, timeStart, handleExceptions: false);
             return RestrictedMediaConverter.ConvertToPlatformRestrictedMediaLiveResult(rawResult, serverId); 
         }
 
@@ -238,7 +238,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 description,
                 timeStart,
                 timeEnd, 
-                isLive: false);
+                handleExceptions: false);
             return RestrictedMediaConverter.ConvertToPlatformRestrictedMediaResult(rawResult, serverId);
         }
 
@@ -249,7 +249,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 throw new ArgumentNullException(nameof(serverId));
             }
             var rawResult = _controllerManager.ServerCommandController.RestrictedMediaLiveQueryAll(
-                serverId.Id, isLive: false);
+                serverId.Id, handleExceptions: false);
             return rawResult
                 .Select(rm => RestrictedMediaConverter.ConvertToPlatformRestrictedMediaLive(rm, serverId))
                 .ToArray();
@@ -283,7 +283,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 serverId.Id,
                 deviceIds,
                 timeStart, 
-                isLive: false);
+                handleExceptions: false);
             return RestrictedMediaConverter.ConvertToPlatformRestrictedMediaLiveResult(rawResult, serverId);
         }
 
@@ -309,7 +309,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             }
             var deviceIds = devices.Select(d => d.ObjectId);
             var rawResult = _controllerManager.ServerCommandController.RestrictedMediaLiveDelete(
-                serverId.Id, deviceIds, isLive: false);
+                serverId.Id, deviceIds, handleExceptions: false);
             return RestrictedMediaConverter.ConvertToPlatformRestrictedMediaLiveResult(rawResult, serverId);
         }
         #endregion

@@ -19,7 +19,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
     /// </summary>
     internal class SCTelemetryClient : TelemetryClient
     {
-        private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("DRARIVEL");
+        private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("DRARIVEL");
 
         public override void TrackAvailability(string name,
                                                DateTimeOffset timeStamp,
