@@ -418,6 +418,15 @@ namespace VideoOS.RemoteClient.Application.Controllers
             return ServerTypes.Unknown;
         }
 
+        /// <summary>
+        /// The master server's protocol version, as read when its configuration was loaded; 0 before that.
+        /// </summary>
+        public int GetMasterServerProtocolVersion()
+        {
+            IServerInfo masterServerInfo = GetServerInfo(MasterServerId);
+            return masterServerInfo != null ? masterServerInfo.ProtocolVersion : 0;
+        }
+
         internal async Task<ServerSmartClientVersionInfo> GetMasterSmartClientVersionInfoAsync(CancellationToken cancellationToken)
         {
             ServerSmartClientVersionInfo serverSmartClientVersionInfo = null;

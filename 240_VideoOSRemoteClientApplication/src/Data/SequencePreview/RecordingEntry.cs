@@ -10,9 +10,9 @@ namespace VideoOS.RemoteClient.Application.Data.SequencePreview
     /// </summary>
     public class RecordingEntry : Entry
     {
-        public VideoOS.Common.Proxy.Recorder.SequenceEntry SequenceEntry { get; private set; }
+        public VideoOS.Shared.ServerAPI.Interface.ISequenceEntry SequenceEntry { get; private set; }
 
-        public RecordingEntry(VideoOS.Common.Proxy.Recorder.SequenceEntry sequenceEntry, Guid deviceId)
+        public RecordingEntry(VideoOS.Shared.ServerAPI.Interface.ISequenceEntry sequenceEntry, Guid deviceId)
             : base(deviceId, sequenceEntry.TimeBegin.ToUniversalTime(), sequenceEntry.TimeTrigged.ToUniversalTime(), sequenceEntry.TimeEnd.ToUniversalTime())
         {
             SequenceEntry = sequenceEntry;

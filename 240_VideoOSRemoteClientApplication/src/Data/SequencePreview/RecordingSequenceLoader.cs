@@ -23,11 +23,11 @@ namespace VideoOS.RemoteClient.Application.Data.SequencePreview
             maxTimeBefore = AdjustMinTimeLimit(maxTimeBefore, loaderFilter.MinTime.ToUniversalTime(), centerTime);
             maxTimeAfter = AdjustMaxTimeLimit(maxTimeAfter, loaderFilter.MaxTime.ToUniversalTime(), centerTime);
 
-            VideoOS.Common.Proxy.Recorder.SequenceEntry[] entries = Application.ControllerManager.ServerCommandController.SequencesGetAroundWithSpan(endPointId, CommandApiIDs.SequenceTypeGuids.RecordingWithTriggerSequence,
+            VideoOS.Shared.ServerAPI.Interface.ISequenceEntry[] entries = Application.ControllerManager.ServerCommandController.SequencesGetAroundWithSpan(endPointId, CommandApiIDs.SequenceTypeGuids.RecordingWithTriggerSequence,
                                                         centerTime.ToUniversalTime(), maxTimeBefore, maxCountBefore, maxTimeAfter, maxCountAfter, false, CancellationToken.None);
 
             List<ISequenceEntry> sequenceEntryList = new List<ISequenceEntry>();
-            foreach (VideoOS.Common.Proxy.Recorder.SequenceEntry entry in entries)
+            foreach (VideoOS.Shared.ServerAPI.Interface.ISequenceEntry entry in entries)
             {
                 RecordingEntry recordingEntry = new RecordingEntry(entry, endPointId);
                 DateTime timeBegin = entry.TimeBegin.ToUniversalTime();

@@ -9,9 +9,9 @@ namespace VideoOS.RemoteClient.Application.Data.SequencePreview
     /// </summary>
     public class SmartSearchEntry : Entry
     {
-        public SmartSearchResult SmartSearchResult { get; private set; }
+        public VideoOS.Shared.ServerAPI.Interface.ISmartSearchResult SmartSearchResult { get; private set; }
 
-        public SmartSearchEntry(SmartSearchResult result, Guid deviceId)
+        public SmartSearchEntry(VideoOS.Shared.ServerAPI.Interface.ISmartSearchResult result, Guid deviceId)
             : base(deviceId, result.ImageTime.ToUniversalTime(), result.ImageTime.ToUniversalTime(), result.ImageTime.ToUniversalTime())
         {
             SmartSearchResult = result;

@@ -94,7 +94,7 @@ namespace VideoOS.RemoteClient.Application.Data.SequencePreview
         {
             if (smartFilter != null && smartFilter.ControllerManager != null && smartFilter.ViewItem != null)
             {
-                VideoOS.Common.Proxy.Recorder.Size searchImageSize = new VideoOS.Common.Proxy.Recorder.Size { Height = 0, Width = 0 }; // Setting resolution to zero will make the server use the source resolution.
+                VideoOS.Shared.ServerAPI.BusinessData.Size searchImageSize = new VideoOS.Shared.ServerAPI.BusinessData.Size { Height = 0, Width = 0 }; // Setting resolution to zero will make the server use the source resolution.
                 System.Drawing.Size roiGridSize;
                 string roiGridStr;
                 smartFilter.ControllerManager.SmartSearchController.GetCurrentSmartSearchGrid(smartFilter.ViewItem, out roiGridSize, out roiGridStr);
@@ -106,8 +106,8 @@ namespace VideoOS.RemoteClient.Application.Data.SequencePreview
                     return new ISequenceEntry[] { };
                 }
 
-                ImageMask imageMask = new ImageMask();
-                imageMask.Size = new VideoOS.Common.Proxy.Recorder.Size();
+                VideoOS.Shared.ServerAPI.BusinessData.ImageMask imageMask = new VideoOS.Shared.ServerAPI.BusinessData.ImageMask();
+                imageMask.Size = new VideoOS.Shared.ServerAPI.BusinessData.Size();
                 imageMask.Size.Width = roiGridSize.Width;
                 imageMask.Size.Height = roiGridSize.Height;
                 imageMask.Mask = roiGridStr;
@@ -132,7 +132,7 @@ namespace VideoOS.RemoteClient.Application.Data.SequencePreview
                             return new ISequenceEntry[] { };
                         }
                         bool hasFailed = false;
-                        List<SmartSearchResult> resultList = new List<SmartSearchResult>();
+                        List<VideoOS.Shared.ServerAPI.Interface.ISmartSearchResult> resultList = new List<VideoOS.Shared.ServerAPI.Interface.ISmartSearchResult>();
                         ServerCommandController serverCommandController = smartFilter.ControllerManager.ServerCommandController;
                         bool partlyReady = true;
                         // Only the last requested result is fetched with partlyReady false. For
@@ -144,23 +144,23 @@ namespace VideoOS.RemoteClient.Application.Data.SequencePreview
                             // A null status, or any status not listed in the switch, just polls
                             // again. The loop ends only on failure, cancellation or reaching the
                             // count.
-                            SmartSearchStatus smartSearchStatus = serverCommandController.SmartSearchGetStatus(deviceId, searchId, false);
+                            VideoOS.Shared.ServerAPI.Interface.ISmartSearchStatus smartSearchStatus = serverCommandController.SmartSearchGetStatus(deviceId, searchId, false);
                             if (smartSearchStatus != null)
                             {
                                 switch (smartSearchStatus.Status)
                                 {
-                                    case SmartSearchStatusType.SearchCancelled:
+                                    case VideoOS.Shared.ServerAPI.BusinessData.SmartSearchStatusType.SearchCancelled:
                                         hasFailed = true;
                                         break;
-                                    case SmartSearchStatusType.SearchEndTimeReached:
+                                    case VideoOS.Shared.ServerAPI.BusinessData.SmartSearchStatusType.SearchEndTimeReached:
                                         hasFailed = true;
                                         break;
-                                    case SmartSearchStatusType.SearchResultReady:
+                                    case VideoOS.Shared.ServerAPI.BusinessData.SmartSearchStatusType.SearchResultReady:
                                         // Each Ready status fetches exactly one result. A null
                                         // result is added here and skipped later in WrapResults.
                                         resultList.Add(serverCommandController.SmartSearchGetResult(deviceId, searchId, partlyReady, true));
                                         break;
-                                    case SmartSearchStatusType.UnspecifiedError:
+                                    case VideoOS.Shared.ServerAPI.BusinessData.SmartSearchStatusType.UnspecifiedError:
                                         _clientLogger.LogError("SE: An UnspecifiedError happened during Smart Search.");
                                         hasFailed = true;
                                         break;
@@ -221,13 +221,13 @@ namespace VideoOS.RemoteClient.Application.Data.SequencePreview
         /// Wraps each non-null result as a zero-length sequence at its image time in UTC. Begin,
         /// trigger and end are all that time.
         /// </summary>
-        private static ISequenceEntry[] WrapResults(List<SmartSearchResult> results, Guid deviceId)
+        private static ISequenceEntry[] WrapResults(List<VideoOS.Shared.ServerAPI.Interface.ISmartSearchResult> results, Guid deviceId)
         {
             if (results != null && results.Count > 0)
             {
                 List<ISequenceEntry> entryList = new List<ISequenceEntry>();
 
-                foreach (SmartSearchResult result in results)
+                foreach (VideoOS.Shared.ServerAPI.Interface.ISmartSearchResult result in results)
                 {
                     if (result != null)
                     {

@@ -390,7 +390,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
                                 CompanyNameText = VideoOS.RemoteClient.Application.Controllers.OemResourceController.Instance.CompanyNameString,
                                 FooterText = VideoOS.RemoteClient.Application.Controllers.OemResourceController.Instance.CopyrightString,
                                 ImageDateTime = _timeline.Time,
-                                Image = bitmap,
+                                ImageSource = VideoOS.UI.Common.WPF.Utils.Converters.BitmapConverter.ConvertImageToBitmapSource(bitmap),
                                 CameraName = _recordingItemData.CameraName,
                                 Camera = Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetCamera(_recordingItemData.CameraId),
                                 Bookmark = bookmark
@@ -495,7 +495,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 
         private void Snapshot_Click(object sender, RoutedEventArgs e)
         {
-            IControllerManager controllerManager = Application.ControllerManager;
+            Controllers.ControllerManager.IControllerManager controllerManager = Application.ControllerManager;
             if (controllerManager != null && controllerManager.ApplicationController != null)
             {
                 StringOption snapshotPathOption = controllerManager.ApplicationController.OptionManager.GetOption(OptionId.UserInterfaceClientSnapshotPath) as StringOption;
@@ -548,7 +548,6 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
                 _imagerViewerControl.EnableRecordedImageDisplayedEvent = true;
                 _imagerViewerControl.ReceiveLiveInformationStatePackages = false;
                 _imagerViewerControl.SuppressUpdateOnMotionOnly = false;
-                _imagerViewerControl.SetEClientMode = true;
                 _imagerViewerControl.Selected = false;
                 _imagerViewerControl.Hidden = false;
 
@@ -585,7 +584,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
                     _imagerViewerControl.ViewItem = cameraViewItem;
                     // The viewer state and type are set before Create, Initialize and Connect,
                     // which run in that order.
-                    _imagerViewerControl.ImageViewerState = ImageViewerEnums.ImageViewerState.AsyncPlayback;
+                    _imagerViewerControl.SetImageViewerStateAsyncPlayback(DateTime.MinValue);
                     _imagerViewerControl.Create(ImageViewerType.SequenceExplorerPreview);
                     _imagerViewerControl.Initialize();
                     _imagerViewerControl.Connect();

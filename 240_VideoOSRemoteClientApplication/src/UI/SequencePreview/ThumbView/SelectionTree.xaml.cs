@@ -84,7 +84,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
         {
             if (_applicationController == null)
             {
-                _applicationController = Application.ControllerManager.ApplicationController;
+                _applicationController = (ApplicationController)Application.ControllerManager.ApplicationController;
 
                 _applicationController.ViewGroupAddedEvent += ApplicationController_ViewGroupAddedEvent;
                 _applicationController.ViewGroupRemovedEvent += ApplicationController_ViewGroupRemovedEvent;
@@ -327,7 +327,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
                 }
                 else if (identifier == _currentViewNodeIdentifier) // Item is the current view node
                 {
-                    View currentView = Application.ControllerManager.WorkSpaceController.CurrentSharedView;
+                    View currentView = Application.ControllerManager.ApplicationController.SelectedView;
                     if (currentView != null)
                     {
                         SelectView(currentView);
@@ -720,7 +720,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
                 nrOfCameras = _settings.ViewMaxCameras;
             }
 
-            ServerConfiguration serverConfiguration = Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration;
+            IServerConfiguration serverConfiguration = Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration;
 
             for (int i = 0; i < nrOfCameras; i++)
             {

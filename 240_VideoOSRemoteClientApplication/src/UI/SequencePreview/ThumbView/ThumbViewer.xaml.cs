@@ -718,7 +718,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 			{
 				Guid cameraId = result.Thumb.CameraId;
 				string cameraName = _viewModel.GetCameraName(cameraId);
-				if (result.Thumb.ErrorFlag != ThumbData.ErrorFlagEnum.Ok)
+				if (result.Thumb.ErrorFlag != ThumbData.ErrorFlagEnum.NoError)
 				{
 					RecordingItemData data;
 					if (!string.IsNullOrEmpty(cameraName))
@@ -816,11 +816,11 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 		/// </summary>
 		private void SequenceRetriever_CursorStateEvent(object sender, CursorStateEventArgs e)
 		{
-			if (e.State == CursorStateEventArgs.StateEnum.StartCursorState)
+			if (e.State == CursorStateEventArgs.StateEnum.MinimumIndexFound)
 			{
 				_smoothScroller.MinIndex = e.Index;
 			}
-			else if (e.State == CursorStateEventArgs.StateEnum.EndCursorState)
+			else if (e.State == CursorStateEventArgs.StateEnum.MaximumIndexFound)
 			{
 				_smoothScroller.MaxIndex = e.Index;
 			}
@@ -868,7 +868,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 				bool statusChanged = false;
 				foreach (var selectedCamera in selectedCameras)
 				{
-					if (e.State == EndPointStateEventArgs.StateEnum.DataNotAvailable)
+					if (e.State == EndPointStateEventArgs.StateEnum.NoSequences)
 					{
 						if (selectedCamera.Status != SequencePreviewCameraState.NoSequences)
 						{
@@ -876,7 +876,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 							statusChanged = true;
 						}
 					}
-					else if (e.State == EndPointStateEventArgs.StateEnum.Error)
+					else if (e.State == EndPointStateEventArgs.StateEnum.LoadErrorInitial)
 					{
 						if (selectedCamera.Status != SequencePreviewCameraState.Broken)
 						{
@@ -884,7 +884,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 							statusChanged = true;
 						}
 					}
-					else if (e.State == EndPointStateEventArgs.StateEnum.SourceOnlyDataSet)
+					else if (e.State == EndPointStateEventArgs.StateEnum.LoadErrorAfterInit)
 					{
 						if (selectedCamera.Status != SequencePreviewCameraState.PartlyFunctional)
 						{

@@ -393,8 +393,9 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
                         if (isReadOnly)
                         {
                             // Read-only views show their layout icon with a lock overlay.
-                            ImageSource image = BitmapConverter.ConvertImageToImageSource(ImageUtils.AddImageOverlay(subView.ViewLayout.Icon, UI.Panels.Controls.ViewsPanelControl.TreeImageLockOverlay));
+                            ImageSource image = BitmapConverter.ConvertImageToImageSource(subView.ViewLayout.Icon);
                             TreeViewProperties.SetNodeImage(node, image);
+                            TreeViewProperties.SetLockOverlayVisibility(node, System.Windows.Visibility.Visible);
                         }
                         else
                         {

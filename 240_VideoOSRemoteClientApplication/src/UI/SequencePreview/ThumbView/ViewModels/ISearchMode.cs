@@ -64,6 +64,8 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
 
         DateTime GetCenterTimeInUtc();
 
+        DateTime GetCenterTimeInUtc(DateTime? scopeBegin);
+
         Guid Id { get; }
 
         event EventHandler StartOfDatabaseReached;

@@ -78,7 +78,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
     {
         public int Compare(T obj1, T obj2)
         {
-            return VideoOS.Shared.Internal.StringLogicalComparer.Compare(obj1.CameraName, obj2.CameraName);
+            return VideoOS.Universal.Utilities.Comparison.StringLogicalComparer.Compare(obj1.CameraName, obj2.CameraName);
         }
     }
 }

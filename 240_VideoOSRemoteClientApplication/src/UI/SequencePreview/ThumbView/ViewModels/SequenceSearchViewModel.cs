@@ -359,7 +359,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
                     _customPickerResult = value;
                     NotifyPropertyChanged("CustomPickerResult");
 
-                    if (_customPickerResult == FromToTimePickerResult.OK)
+                    if (_customPickerResult == FromToTimePickerResult.Set)
                     {
                         // Closing first goes through the OpenCustomInterval setter while the
                         // result is still OK, which resets it to None. The custom text is then
@@ -914,7 +914,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
             if (selectedCameras != null)
             {
                 List<Camera> cameras = selectedCameras.ToList();
-                SequenceExplorerSettings sequenceExplorerSettings = new SequenceExplorerSettings(Settings.Instance);
+                SequenceExplorerSettings sequenceExplorerSettings = new SequenceExplorerSettings(VideoOS.UI.Common.Data.Settings.Instance);
 
                 int cameraCount = cameras.Count;
                 int cameraSum = cameraCount + SelectedCameras.Count;

@@ -327,8 +327,9 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
                 if (_includeSearchArea != value)
                 {
                     _includeSearchArea = value;
-                    // true selects areas to include and false selects areas to exclude.
-                    ControllerManager.SmartSearchController.ExcludeRegionsSelectState = value ? SmartSearchController.ExcludeRegionsSelectStateType.Include : SmartSearchController.ExcludeRegionsSelectStateType.Exclude;
+                    // true selects areas to include (clicks clear exclude regions) and false selects
+                    // areas to exclude (clicks select exclude regions).
+                    ControllerManager.SmartSearchController.ExcludeRegionsSelectState = value ? Controllers.SmartSearchController.ExcludeRegionsSelectStateType.Clear : Controllers.SmartSearchController.ExcludeRegionsSelectStateType.Select;
                     NotifyPropertyChanged("IncludeSearchArea");
                 }
             }

@@ -10,10 +10,10 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ItemRend
     /// </summary>
     public class SmartSearchRectangle
     {
-        private SmartSearchResult _result;
+        private VideoOS.Shared.ServerAPI.Interface.ISmartSearchResult _result;
         private Size _thumbImageSize;
 
-        public SmartSearchResult Result
+        public VideoOS.Shared.ServerAPI.Interface.ISmartSearchResult Result
         {
             get
             {
@@ -41,7 +41,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ItemRend
         /// Neither argument is checked; the canvas handles a null result or an empty size by
         /// drawing nothing.
         /// </summary>
-        public SmartSearchRectangle(SmartSearchResult result, Size imageSize)
+        public SmartSearchRectangle(VideoOS.Shared.ServerAPI.Interface.ISmartSearchResult result, Size imageSize)
         {
             _result = result;
             _thumbImageSize = imageSize;

@@ -54,7 +54,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ItemRend
                     List<Point> points = new List<Point>();
                     List<Size> sizes = new List<Size>();
 
-                    foreach (VideoOS.Common.Proxy.Recorder.MotionAreaInfo motionAreaInfo in input.Result.MotionAreas.Areas)
+                    foreach (VideoOS.Shared.ServerAPI.Interface.IMotionAreaInfo motionAreaInfo in input.Result.MotionAreas.Areas)
                     {
                         points.Add(new Point(motionAreaInfo.X, motionAreaInfo.Y));
                         sizes.Add(new Size(motionAreaInfo.Width, motionAreaInfo.Height));

@@ -273,7 +273,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
                     // The popup is created lazily once and reused for later hovers.
                     if (_bookmarkDetailsPopup == null)
                     {
-                        BookmarkPopupWindow bookmarkDetailsPopupWindow = new BookmarkPopupWindow();
+                        VideoOS.RemoteClient.Application.UI.Bookmark.BookmarkDetails bookmarkDetailsPopupWindow = new VideoOS.RemoteClient.Application.UI.Bookmark.BookmarkDetails();
 
                         bookmarkDetailsPopupWindow.Width = 330;
                         bookmarkDetailsPopupWindow.Height = 210;
@@ -286,7 +286,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
                         _bookmarkDetailsPopup.Child = bookmarkDetailsPopupWindow;
                         _bookmarkDetailsPopup.PopupAnimation = PopupAnimation.Fade;
                     }
-                    BookmarkPopupWindow bookmarkPopupWindow = (BookmarkPopupWindow)_bookmarkDetailsPopup.Child;
+                    VideoOS.RemoteClient.Application.UI.Bookmark.BookmarkDetails bookmarkPopupWindow = (VideoOS.RemoteClient.Application.UI.Bookmark.BookmarkDetails)_bookmarkDetailsPopup.Child;
                     // The zone is read at display time so the popup uses the current selection.
                     bookmarkPopupWindow.TimeZone = _controllerManager.ApplicationController.TimeZoneManager.SelectedTimeZone;
                     bookmarkPopupWindow.Bookmark = ((BookmarkEntry)_mouseOverRecordingItemData.IEntry).Bookmark;
