@@ -1,6 +1,8 @@
 using System;
 using System.Windows;
+using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.UI;
+using VideoOS.RemoteClient.Application.UI.Notification;
 using VideoOS.UI.Common;
 using VideoOS.Utilities.CommandLine;
 using ClientApplication = VideoOS.RemoteClient.Application.Application;
@@ -32,11 +34,18 @@ namespace VideoOS.RemoteClient.Client
     }
 
     /// <summary>
-    /// The main window of the client, in which it shows its user interface.
+    /// The main window of the client, in which it shows its user interface and hosts the pop-up of alerts.
     /// </summary>
     public class MainWindow : ApplicationWindowBase, IApplicationView
     {
+        private readonly Grid _root = new Grid();
+        private PopupNotificationElement _popupNotification;
         private bool _closed;
+
+        public MainWindow()
+        {
+            Content = _root;
+        }
 
         bool IApplicationView.Close()
         {
@@ -46,7 +55,12 @@ namespace VideoOS.RemoteClient.Client
 
         public void SetMainControl(UIElement control)
         {
-            Content = control;
+            _root.Children.Clear();
+            _root.Children.Add(control);
+            // Created once the client's container exists (it registers itself with the notification controller).
+            if (_popupNotification == null)
+                _popupNotification = new PopupNotificationElement();
+            _root.Children.Add(_popupNotification);
         }
 
         public void SetMinimumSize(double width, double height)

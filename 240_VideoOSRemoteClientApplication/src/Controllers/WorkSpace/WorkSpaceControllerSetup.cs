@@ -25,6 +25,9 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
     {
         // Predefined Workspaces
         public static Guid WsViewId = new Guid("73576FEA-BD0E-43C4-AD9D-589FBE4DC29B");
+        // The older layout's live and playback workspaces: the view workspace in its two modes.
+        public static Guid WsLiveId = WsViewId;
+        public static Guid WsPlaybackId = WsViewId;
         /// <summary>
         /// These ids identify tabs and are compared against plug-in workspace ids. Changing one
         /// breaks matching and ordering.
