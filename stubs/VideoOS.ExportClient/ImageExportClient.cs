@@ -2,6 +2,7 @@
 // a connection is refused, no frame is found and no JPEG is encoded; each call gives the result the
 // client gives when it fails.
 using System;
+using VideoOS.AVIExporterClient;
 
 namespace VideoOS.ExportClient
 {
@@ -40,6 +41,49 @@ namespace VideoOS.ExportClient
         public bool Connect(ExportConnectionParameters parameters)
         {
             return false;
+        }
+
+        /// <summary>
+        /// Connects to the camera that the configuration describes, its images at most maxWidth by maxHeight (the
+        /// desktop client's form).
+        /// </summary>
+        public bool Connect(uint maxWidth, uint maxHeight, bool keepAspectRatio, CameraConfiguration cameraConfiguration)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Connects to the camera that the configuration describes, its images in their own size.
+        /// </summary>
+        public bool Connect(CameraConfiguration cameraConfiguration)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Whether the removable privacy masks are lifted for the user, so the images leave them out.
+        /// </summary>
+        public bool RemovableMasksLifted { get; set; }
+
+        /// <summary>
+        /// The privacy mask (its XML) laid over the images.
+        /// </summary>
+        public void SetExportPrivacyMask(string privacyMaskXml)
+        {
+        }
+
+        /// <summary>
+        /// The part of the image that the images are cut to, in a reference size.
+        /// </summary>
+        public void SetDigitalZoomRectangle(uint refWidth, uint refHeight, uint left, uint top, uint right, uint bottom)
+        {
+        }
+
+        /// <summary>
+        /// The time of the current image, boxed (the desktop client's form).
+        /// </summary>
+        public void GetCurrentTimeStampUTC(ref ValueType timestamp)
+        {
         }
 
         public void Disconnect()
