@@ -167,5 +167,14 @@ namespace VideoOS.Platform
         {
             return null;
         }
+
+        /// <summary>
+        /// Shows the plug-in's help (the administration client's plug-in overview asks for it).
+        /// </summary>
+        /// <returns>False as default: the plug-in provides no help</returns>
+        public virtual bool ShowHelp()
+        {
+            return false;
+        }
     }
 }

@@ -9,6 +9,9 @@ namespace VideoOS.Management.VmoClient
         Edit = 1,
         Delete = 2,
         Operate = 3,
-        AdministrateSecurity = 4
+        AdministrateSecurity = 4,
+        // Names the administration add-in (080) uses as view group permission keys (its roles screen and reports).
+        ManageHierarchy = 5,
+        AddSmartWall = 6
     }
 }

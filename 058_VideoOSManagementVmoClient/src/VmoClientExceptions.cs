@@ -986,4 +986,14 @@ namespace VideoOS.Management.VmoClient
     {
         public VmoUnauthorizedAccessException(string message, Exception innerException) : base(message, innerException) { }
     }
+
+    /// <summary>
+    /// A hosted camera that is already added (the administration add-in's hosted hardware dialog, 080,
+    /// tells the user so).
+    /// </summary>
+    [Serializable]
+    public class HostedHardwareAlreadyAddedException : VmoException
+    {
+        public HostedHardwareAlreadyAddedException(string message, Exception innerException) : base(message, innerException) { }
+    }
 }

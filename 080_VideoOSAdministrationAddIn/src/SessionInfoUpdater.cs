@@ -105,7 +105,7 @@ namespace VideoOS.Administration.AddIn
                         // An internal failure ends polling for good: the flag is cleared before
                         // the row is emptied, so that clear only writes if it runs on the UI
                         // thread now; if it is posted, the flag check inside it makes it a no-op.
-                        if (recorderApiSoapException.ErrorNumber == ApiException.InternalFailure)  // service could be stopping.
+                        if (recorderApiSoapException.ErrorNumber == VideoOS.Platform.Messaging.RecorderWebInterfaceErrorCode.GeneralError)  // service could be stopping.
                         {
                             this.keepPtzSessionTimerThreadRunning = false;
                             ClearPtzSessionInformation();

@@ -296,9 +296,9 @@ namespace VideoOS.Administration.AddIn
                     continue;
                 }
 
-                // A Discovery address is preferred, and an External address is used only when no
-                // Discovery address is registered.
-                var addressType = registeredServer.Addresses.FirstOrDefault(a => a.Type == ServerAddressType.Discovery)
+                // An Internal (discovery) address is preferred, and an External address is used only when no
+                // Internal address is registered.
+                var addressType = registeredServer.Addresses.FirstOrDefault(a => a.Type == ServerAddressType.Internal)
                     ?? registeredServer.Addresses.FirstOrDefault(a => a.Type == ServerAddressType.External);
                 var serverAddress = addressType;
                 // A report server without a usable address ends the whole search with an empty

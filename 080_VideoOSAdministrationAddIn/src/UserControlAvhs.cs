@@ -571,7 +571,7 @@ namespace VideoOS.Administration.AddIn
                 int id = tunnelServerInfoTree.HostingServer.Id;
                 // This looks up the selection target before the delete, because the node is gone
                 // afterwards. The lookup runs with the server's own id.
-                AvhsTunnelServerInfoTree temp = treeAvhs.SearchTunnelServer(tunnelServerInfoTree.HostingServer.Id, AvhsSearchCriterions.Id); ;
+                AvhsTunnelServerInfoTree temp = treeAvhs.SearchTunnelServer(tunnelServerInfoTree.HostingServer.Id, AvhsSearchCriterions.Next | AvhsSearchCriterions.Previous); ;
 
                 string message = String.Format(System.Globalization.CultureInfo.CurrentCulture, AxisOneClickResources.MsgBoxSTServerDeleteQuestion, tunnelServerInfoTree.HostingServer.Name);
                 if (Utils.ShowMessageYesNoButtons(OemResources.Instance.Manager.ApplicationName, message, this) == DialogResult.Yes)
@@ -721,7 +721,7 @@ namespace VideoOS.Administration.AddIn
             int hardwareIdToDelete = hardwareInfoTreeToDelete.HostedHardware.Id;
             // The selection target is looked up before the delete, because afterwards the node no
             // longer exists.
-            AvhsHardwareInfoTree tempHardwareInfoTree = treeAvhs.SearchHostedHardware(hardwareInfoTreeToDelete.HostingServer.Id, hardwareInfoTreeToDelete.HostedHardware.Id, AvhsSearchCriterions.Id);
+            AvhsHardwareInfoTree tempHardwareInfoTree = treeAvhs.SearchHostedHardware(hardwareInfoTreeToDelete.HostingServer.Id, hardwareInfoTreeToDelete.HostedHardware.Id, AvhsSearchCriterions.Next | AvhsSearchCriterions.Previous);
 
             ConfigurationManager configurationManager = App.ServerManager.OfflineConfigurationManager;
             IPHardware hardware = null;

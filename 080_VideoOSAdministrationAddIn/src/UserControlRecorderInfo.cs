@@ -208,7 +208,7 @@ namespace VideoOS.Administration.AddIn
 						// The repository object is the preferred source. If it is null or the
 						// lookup throws VmoException, needLogon stays true and the address fields
 						// are rewritten from ActiveService.
-						RecordingServer recordingServer = App.VmoClient.Repositories.GetObjectById<RecordingServer>(_recorder.ID, includeSelf: true);
+						RecordingServer recordingServer = App.VmoClient.Repositories.GetObjectById<RecordingServer>(_recorder.ID);
 						if (recordingServer != null)
 						{
 							txtHostName.Text = recordingServer.HostName;

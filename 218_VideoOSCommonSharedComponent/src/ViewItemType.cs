@@ -16,6 +16,10 @@ namespace VideoOS.Common.SharedComponent
         /// <summary>
         /// Displays an empty area
         /// </summary>
-        Empty
+        Empty,
+        /// <summary>
+        /// No add-on item (the administration add-in's configuration report, 080, leaves such items out)
+        /// </summary>
+        Other
     }
 }

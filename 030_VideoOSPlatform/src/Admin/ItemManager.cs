@@ -602,7 +602,13 @@ namespace VideoOS.Platform.Admin
             /// <summary>
             /// Only the main tab, with no property tabs
             /// </summary>
-            MainOnly
+            MainOnly,
+
+            /// <summary>
+            /// Group tabs whose changes are verified and saved when another tab is selected (the
+            /// administration client's platform item view, 080, checks for it)
+            /// </summary>
+            VerifyAndSaveOnTabChange
 
         }
 

@@ -26,7 +26,11 @@ namespace VideoOS.UI.Common.WPF.Dashboard
         // Values the client's report viewer (240) uses: the schedule-based and event-based state sources that its camera
         // tiles' requests filter by (this build's own bits).
         SystemScheduleBasedState = 512,
-        SystemEventBasedState = 1024
+        SystemEventBasedState = 1024,
+        // The requests the administration add-in's configuration report (080) makes for the entities of its
+        // server tiles and of its camera tiles (all the kinds each tile can show).
+        ServerTile = Server | ServerType | ServerGrouping,
+        CameraTile = Camera | CameraGroup | CameraGrouping | AllCameras
     }
 
     public interface IConfigurableEntity

@@ -13,6 +13,12 @@ namespace VideoOS.Common.SharedComponent.ClientProfile
         /// <summary>
         /// Shown as a hyperlink
         /// </summary>
-        Hyperlink = 1
+        Hyperlink = 1,
+
+        /// <summary>
+        /// The value a warning names, shown emphasized (the administration add-in's client profile
+        /// screen, 080, looks for it)
+        /// </summary>
+        Value = 2
     }
 }
