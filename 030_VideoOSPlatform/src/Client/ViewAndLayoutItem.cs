@@ -68,6 +68,12 @@ namespace VideoOS.Platform.Client
         public static Guid TextBuiltInId = new Guid("769457D3-1F67-4C61-8529-5A428689A7CF");
 
         /// <summary>
+        /// The image and text plug-in's ViewItem: 8DE0025A-D92E-4C18-B670-9AE0625F8BE1 (the id that the management
+        /// server's video wall text view item carries)
+        /// </summary>
+        public static Guid ImageTextBuiltInId = new Guid("8DE0025A-D92E-4C18-B670-9AE0625F8BE1");
+
+        /// <summary>
         /// Layout definition for the <see cref="ViewAndLayoutItem"/>
         /// </summary>
         public abstract Rectangle[] Layout

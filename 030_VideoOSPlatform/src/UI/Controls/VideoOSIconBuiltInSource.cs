@@ -52,7 +52,10 @@ namespace VideoOS.Platform.UI.Controls
             ToggleHide,
             ToggleShow,
             Report,
-            warning_right
+            warning_right,
+            // The client's (240) workspace toolbar pin button.
+            Pin,
+            Pin_Fill
         }
 
         /// <summary>
