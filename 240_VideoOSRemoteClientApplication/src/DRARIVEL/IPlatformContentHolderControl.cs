@@ -10,7 +10,7 @@ using VideoOS.RemoteClient.Application.DRARIVEL.Manager;
 namespace VideoOS.RemoteClient.Application.DRARIVEL
 {
     /// <summary>
-    /// Implemented by <see cref="PlatformContentHolderWpf"/>.
+    /// Implemented by <see cref="PlatformContentHolderWpf"/> and <see cref="PlatformContentHolderForm"/>.
     /// </summary>
     public interface IPlatformContentHolderControl
     {
@@ -18,7 +18,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 
         void Print();
 
-        bool Selected { get; }
+        bool Selected { get; set; }
 
         bool Maximized { get; set; }
 

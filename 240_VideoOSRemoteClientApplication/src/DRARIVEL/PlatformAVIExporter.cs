@@ -170,7 +170,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             _lastErrorMessage = String.Empty;
 
             //Set up export objects
-            var exportData = new ExportData(legacyMode: true);
+            var exportData = new ExportData(DRARIVELData: true);
             exportData.BaseExportName = ExportName;
             exportData.ExportPath = Path;
             exportData.ExportToOptics = ExportToMediaBurner;
@@ -630,10 +630,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             var beginTime = _exportElements.First().ExportConfiguration.BeginTime;
             var endTime = _exportElements.Last().ExportConfiguration.EndTime;
 
-            if(frameRate == 0 && width == 0 && height == 0)
-                _aviExportClient.OpenVideoStreams(1d, _exportElements.Select(s => s.ExportConfiguration).ToArray());
-            else
-                _aviExportClient.OpenVideoStreams(frameRate, width, height, _exportElements.Select(s => s.ExportConfiguration).ToArray());
+            // A frame rate, width and height of 0 keep the recorded ones.
+            _aviExportClient.OpenVideoStreams(frameRate, width, height, _exportElements.Select(s => s.ExportConfiguration).ToArray());
 
             _aviExportClient.SetIncludeTimeStamp(includeTimestamp);
             _aviExportClient.SetAutoSplitExportFile(autoSplitExportFile);
@@ -747,7 +745,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             {
                 ErrorCode errorCode = _aviExportClient.GetLastErrorCode();
 
-                if (errorCode != ErrorCode.Undefined)
+                if (errorCode != ErrorCode.NO_ERROR_OCCURRED)
                 {
                     LastError = 100;
                     LastErrorString = VideoClipExporter.GetAviExportClientErrorString(_aviExportClient);

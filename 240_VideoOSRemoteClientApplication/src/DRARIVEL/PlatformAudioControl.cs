@@ -323,10 +323,10 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                 return;
             }
             // Only a Setup-to-Playback change starts playback, and only Playback-to-Setup stops
-            // it. Repeated Play events while playing, or events in Live mode, are ignored.
+            // it. Repeated Forward events while playing are ignored.
             switch (e.PlaybackMode)
             {
-                case PlaybackModeType.Play:
+                case PlaybackModeType.Forward:
                     // Playback starts at the last browse time seen. Before any BrowseTimeChanged
                     // event, that is the time the control was created.
                     if (_audioPlayerMode == Mode.ClientSetup)
@@ -391,7 +391,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             
             // Live audio starts only when the workspace is live, the workspace view is the
             // selected item and that item is in live mode. Any running playback is stopped first.
-            if (state == WorkSpaceState.Live && viewItem == WorkSpaceController.WsViewId)
+            if (state == WorkSpaceState.Normal && viewItem == WorkSpaceController.WsViewId)
             {
                 // Live mode
                 if (mode == WorkSpaceMode.Live)

@@ -337,8 +337,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             }
             switch (e.PlaybackMode)
             {
-                case PlaybackModeType.Live:
-                    // The live playback mode starts the recorded stream, and every other mode
+                case PlaybackModeType.Forward:
+                    // Forward playback starts the recorded stream, and every other mode
                     // stops it. _audioPlayerMode keeps StartPlayback and StopPlayback from running
                     // twice for the same transition.
                     if (_audioPlayerMode == Platform.Mode.NoMode)
@@ -402,10 +402,10 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             Guid viewLayoutId = workroom.WorkSpaceItem?.Id ?? Guid.Empty;
             WorkSpaceMode workspaceMode = workroom.WorkSpaceItem?.WorkSpaceMode ?? WorkSpaceMode.Unspecificed;
 
-            // Live audio needs all three at once: a Live state, the main workspace view, and a
+            // Live audio needs all three at once: a normal (not setup) state, the main workspace view, and a
             // Live workspace item mode. A missing WorkSpaceItem yields Guid.Empty and
             // Unspecificed, which fails this test.
-            if (state == WorkSpaceState.Live && viewLayoutId == WorkSpaceController.WsViewId && workspaceMode == WorkSpaceMode.Live)
+            if (state == WorkSpaceState.Normal && viewLayoutId == WorkSpaceController.WsViewId && workspaceMode == WorkSpaceMode.Live)
             {
                 if (HasSelectedDevice && _audioPlayerMode != Platform.Mode.ClientLive)
                 {

@@ -40,7 +40,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 			// Exactly one of WpfControl or FormControl is set, depending on what the factory
 			// returned. Holding it through the shared interface keeps the rest of this class
 			// toolkit-neutral.
-			_platformContentHolderControl = IsWpf ? WpfControl : (IPlatformContentHolderControl)FormControl;
+			_platformContentHolderControl = IsWpf ? (IPlatformContentHolderControl)WpfControl : (IPlatformContentHolderControl)FormControl;
 			_platformContentHolderControl.RestoreRequestEvent += _contentHolder_RestoreRequestEvent;
 			_platformContentHolderControl.MaximizeRequestEvent += _contentHolder_MaximizeRequestEvent;
 			_platformContentHolderControl.DeselectRequestEvent += _contentHolder_DeselectRequestEvent;

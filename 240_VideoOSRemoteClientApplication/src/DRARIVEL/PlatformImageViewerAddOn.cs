@@ -448,7 +448,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             // The bitmap is disposed once it has been converted, so the returned source does not
             // depend on it. A null bitmap from a failed capture throws here.
             var bitmap = GetCurrentDisplayedImageAsBitmap(digitalZoomOnly);
-            var bitmapSource = bitmap.ToBitmapSource();
+            var bitmapSource = VideoOS.UI.Common.WPF.Utils.Converters.BitmapConverter.ConvertImageToBitmapSource(bitmap);
             bitmap.Dispose();
 
             return bitmapSource;
@@ -651,17 +651,17 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
         {
             OverlayPlacement overlayPlacement;
 
-            // Any placement other than Background or Overlay becomes Foreground.
+            // Any placement other than the image viewport or the digital zoom follows the window.
             switch (renderParameters.Placement)
             {
-                case VideoOS.Platform.Client.OverlayPlacement.Background:
-                    overlayPlacement = OverlayPlacement.Background;
+                case VideoOS.Platform.Client.OverlayPlacement.FollowImageViewport:
+                    overlayPlacement = OverlayPlacement.FollowImage;
                     break;
-                case VideoOS.Platform.Client.OverlayPlacement.Overlay:
-                    overlayPlacement = OverlayPlacement.Overlay;
+                case VideoOS.Platform.Client.OverlayPlacement.FollowDigitalZoom:
+                    overlayPlacement = OverlayPlacement.FollowDigitalZoom;
                     break;
                 default:
-                    overlayPlacement = OverlayPlacement.Foreground;
+                    overlayPlacement = OverlayPlacement.FollowWindow;
                     break;
             }
 

@@ -584,7 +584,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
         }
 
         // PRIBEZO Item.Icon is Image, while windows client icon is BitmapSource.
-        private static VideoOSIconBitmapSource ToIconBitmapSource(System.Drawing.Image image)
+        internal static VideoOSIconBitmapSource ToIconBitmapSource(System.Drawing.Image image)
         {
             if (image == null)
             {

@@ -511,7 +511,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
             // Only layouts from plug-in definitions are listed. Definitions with a null
             // ViewLayouts list are skipped.
-            IEnumerable<PluginDefinition> pluginDefinitions = VideoOS.Platform.Util.PluginManager.GetPluginDefinitions();
+            IEnumerable<PluginDefinition> pluginDefinitions = VideoOS.Platform.Util.PluginManager.GetPluginDefinitions().Cast<PluginDefinition>();
             foreach (PluginDefinition pluginDefinition in pluginDefinitions)
             {
                 List<VideoOS.Platform.Client.ViewLayout> viewLayouts = pluginDefinition.ViewLayouts;
@@ -521,7 +521,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                     {
                         // Every plug-in layout is offered as allowed for new views, with its icon
                         // taken from the plug-in.
-                        items.Add(new PlatformLayout(layout.DisplayName, layout.Id, layout.Rectangles) { SetIcon = layout.IconSource, IsAllowedForNewViews = true });
+                        items.Add(new PlatformLayout(layout.DisplayName, layout.Id, layout.Rectangles) { SetIcon = SCViewAndLayoutItem.ToIconBitmapSource(layout.Icon), IsAllowedForNewViews = true });
                     }
                 }
             }

@@ -585,7 +585,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
         {
             // The checkbox is used only for playback in normal workspace mode with no timeline
             // selection, and when the item allows inclusion; in every other case it is hidden.
-            if (!(_viewItem?.PreventInclusion ?? true) && _contentHolderControl != null && timelineSelectionMode == TimelineSelectionModeType.None && _workroom.WorkSpaceController.IsPlayback && _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal)
+            if (!(_viewItem?.PreventInclusion ?? true) && _contentHolderControl != null && timelineSelectionMode == TimelineSelectionModeType.TimelineSelectionModeDisabled && _workroom.WorkSpaceController.IsPlayback && _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal)
             {
                 _contentHolderControl.IsIncludeCheckBoxEnabled = EnableIncludeButton();
                 return;

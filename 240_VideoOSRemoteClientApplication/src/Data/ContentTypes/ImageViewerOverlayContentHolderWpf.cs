@@ -9,7 +9,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
     /// error message, include check box, shortcut tooltip) are placed in the viewer's top-most overlay so that they
     /// draw above the video; without one they stay in the holder's own overlay holders.
     /// </summary>
-    public class ImageViewerOverlayContentHolderWpf : ContentHolderWpfBase
+    public class ImageViewerOverlayContentHolderWpf : ContentHolderWpfBase, ITopMostOverlayHost
     {
         protected IImageViewerControlWithOverlay ImageViewer { get; private set; }
 
@@ -37,6 +37,31 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
             if (ReferenceEquals(fallbackHolder.Content, element))
                 base.RemoveOverlayElement(fallbackHolder, element);
             ImageViewer.AddTopMostOverlayControl(element);
+        }
+
+        /// <summary>
+        /// Puts a control of the grid panel in the attached viewer's top-most overlay (none while no viewer is attached).
+        /// </summary>
+        public void AddTopMostOverlayControl(FrameworkElement element)
+        {
+            ImageViewer?.AddTopMostOverlayControl(element);
+        }
+
+        public void RemoveTopMostOverlayControl(FrameworkElement element)
+        {
+            ImageViewer?.RemoveTopMostOverlayControl(element);
+        }
+
+        public VideoOS.RemoteClient.Application.Data.ImageViewer.TopMostOverlayEdges TopMostOverlayEdgesWithMargin =>
+            ImageViewer?.TopMostOverlayEdgesWithMargin ?? VideoOS.RemoteClient.Application.Data.ImageViewer.TopMostOverlayEdges.None;
+
+        /// <summary>
+        /// The attached viewer's event (a handler added while no viewer is attached is not kept).
+        /// </summary>
+        public event System.EventHandler TopMostOverlayEdgesWithMarginChanged
+        {
+            add { if (ImageViewer != null) ImageViewer.TopMostOverlayEdgesWithMarginChanged += value; }
+            remove { if (ImageViewer != null) ImageViewer.TopMostOverlayEdgesWithMarginChanged -= value; }
         }
 
         protected override void RemoveOverlayElement(ContentControl fallbackHolder, FrameworkElement element)

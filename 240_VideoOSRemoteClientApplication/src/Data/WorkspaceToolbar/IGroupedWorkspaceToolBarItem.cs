@@ -5,5 +5,9 @@ namespace VideoOS.RemoteClient.Application.Data.WorkspaceToolbar
     /// </summary>
     public interface IGroupedWorkspaceToolBarItem
     {
+        /// <summary>
+        /// The items of the group, in their order (the workspace toolbar's action list shows them as a group).
+        /// </summary>
+        System.Collections.Generic.IReadOnlyCollection<WorkspaceToolbarItem> SubWorkspaceToolbarItems { get; }
     }
 }

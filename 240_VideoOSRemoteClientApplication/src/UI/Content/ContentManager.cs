@@ -29,7 +29,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content
     /// <summary>
     /// Content Manager. Is able to add a Program Form to the content frame
     /// </summary>
-    public class ContentManager : INotifyPropertyChanged, IContentManager
+    public class ContentManager : INotifyPropertyChanged, IContentManager, ILifetimeControl
     {
         private LifetimeStateHelper _lifetimeStateHelper;
 // ReSharper disable NotNullMemberIsNotInitialized
@@ -323,9 +323,9 @@ namespace VideoOS.RemoteClient.Application.UI.Content
         private void ContentGrid_OnSizeChanged(object sender, ViewAreaChangedEventArgs e)
         {
             // ReSharper disable once InconsistentNaming
-            ((ApplicationController)GetApplicationController()).SetViewAreaSize = e.Size;
+            ((ApplicationController)GetApplicationController()).SetViewAreaSize = new System.Drawing.Size((int)e.Size.Width, (int)e.Size.Height);
             // ReSharper disable once InconsistentNaming
-            ((ApplicationController)GetApplicationController()).SetViewAreaLocation = e.TopLeft;
+            ((ApplicationController)GetApplicationController()).SetViewAreaLocation = new System.Drawing.Point((int)e.TopLeft.X, (int)e.TopLeft.Y);
         }
         private void ContentGrid_ClickEvent(object sender, EventArgs e)
         {

@@ -254,7 +254,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                             _workroom.WindowManager.ControllerManager.PtzSessionController.GetPtzSessionInfo(cameraId);
                         // A patrolling session shows a patrol label instead of a user name, and an
                         // anonymous session shows an anonymous label.
-                        if (ptzSessionControllerInfo.SessionUserType == PtzSessionController.PtzSessionUserType.Patrolling)
+                        if (ptzSessionControllerInfo.SessionUserType == VideoOS.RemoteClient.Application.Controllers.PtzSessionController.PtzSessionUserType.Patrolling)
                         {
                             patrolUser = resources.Strings.CameraPtzSessionStatusPatrolling;
                         }
@@ -596,7 +596,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             {
                 if (AsyncBrowseMode)
                 {
-                    _imageViewer.AsyncBrowseController.SetBrowseTime(browseTime);
+                    _imageViewer.AsyncBrowseController.SetBrowseTime(browseTime, false);
                 }
             }
         }
@@ -1160,7 +1160,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                             CompanyNameText = OemResourceController.Instance.CompanyNameString,
                             ProductNameText = OemResourceController.Instance.ProductNameWithVersionDisplayString,
                             FooterText = OemResourceController.Instance.CopyrightString,
-                            ImageSource = BitmapConverter.ConvertImageToBitmapSource(bitmap, true),
+                            ImageSource = BitmapConverter.ConvertImageToBitmapSource(bitmap),
                             ImageDateTime = _imageViewer.CurrentImageTime,
                             Camera = _cameraDevice
                         };
@@ -2761,11 +2761,11 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                     var ptzSessionControllerInfo =
                         _controllerManager.PtzSessionController.GetPtzSessionInfo(_cameraDevice.DeviceId);
                     // While live, a PTZ camera shows the item when the user has any of preset,
-                    // patrol-profile or reserve rights, or when the session is not a normal one.
+                    // patrol-profile or reserve rights, or when the session is not idle.
                     if (_cameraDevice.PtzSettings.PtzEnabled && _workroom.WorkSpaceController.IsLive)
                     {
                         if (!_cameraDevice.CameraAccess.PtzSecurity.PresetControl && !_cameraDevice.CameraAccess.ManagePatrollingProfiles &&
-                            !_cameraDevice.CameraAccess.PtzSecurity.ReserveControl && ptzSessionControllerInfo.SessionUserType == PtzSessionController.PtzSessionUserType.Normal)
+                            !_cameraDevice.CameraAccess.PtzSecurity.ReserveControl && ptzSessionControllerInfo.SessionUserType == VideoOS.RemoteClient.Application.Controllers.PtzSessionController.PtzSessionUserType.Idle)
                         {
                             _toolBarItemPtzControl.State = State.Hidden;
                         }

@@ -235,7 +235,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             if (zoomCenterPoint.Y + _digitalZoomRectangle.ZoomRectangle.Height > _digitalZoomRectangle.RefSize.Height) zoomCenterPoint.Y = _digitalZoomRectangle.RefSize.Height - _digitalZoomRectangle.ZoomRectangle.Height;
 
             // Save the resulting zoom rectangle:
-            _digitalZoomRectangle.ZoomRectangle = new Rectangle(zoomCenterPoint, _digitalZoomRectangle.ZoomRectangle.Size);
+            _digitalZoomRectangle = new DigitalZoomRectangle(_digitalZoomRectangle.RefSize, new Rectangle(zoomCenterPoint, _digitalZoomRectangle.ZoomRectangle.Size));
 
             // Repaint:
             this.Invalidate();

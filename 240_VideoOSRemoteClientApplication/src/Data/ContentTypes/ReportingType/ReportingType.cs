@@ -172,7 +172,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingType
         public override Type ViewItemType => typeof(ReportingViewItem);
 
         public override VideoOS.Platform.UI.Controls.VideoOSIconSourceBase TreeNodeIconSource => new VideoOSIconBuiltInSource() { Icon = VideoOSIconBuiltInSource.Icons.Report };
-        public override string TreeNodeText => Resources.SystemViewConnectorReportsName;
+        public override string TreeNodeText => Strings.SystemViewConnectorReportsName;
 
         /// <summary>
         /// Returns the visitor result.

@@ -55,7 +55,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
     /// <summary>
     /// Implemented by <see cref="ImageViewerControl"/>.
     /// </summary>
-    public interface IImageViewerControl
+    public interface IImageViewerControl : VideoOS.RemoteClient.Application.Data.ContentTypes.ITopMostOverlayHost
     {
         void Close();
 
@@ -104,6 +104,8 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
         void EnableOverlayedText(bool enable, bool blank);
 
         bool ShapesOverlayUpdate(Guid id, List<Shape> overlayShapes);
+
+        bool ShapesOverlayUpdate(Guid id, VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters renderParameters);
 
         bool ShapesOverlayUpdate(Guid id, List<Shape> overlayShapes, VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters renderParameters);
 

@@ -23,6 +23,7 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkroomController;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Data.Configuration;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.AudioContentType;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.BookmarkContentType;
@@ -82,6 +83,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
             _contentGridWpf.GridDragDropEvent += ContentGrid_DragDropEvent;
             _contentGridWpf.GridControlRemoveButtonClickedEvent += ContentGrid_GridControlRemoveButtonClickedEvent;
             _contentGridWpf.SizeChanged += ContentGrid_SizeChanged;
+            _contentGridWpf.HiddenByParentChanged += (sender, hiddenByParent) => HiddenByParent = hiddenByParent;
 
             Workroom.WorkSpaceController.WorkspaceStateChanging += WorkSpaceController_WorkspaceStateChanging;
             Workroom.WorkSpaceController.WorkSpaceStateChangedEvent += WorkSpaceController_WorkSpaceStateChangedEvent;

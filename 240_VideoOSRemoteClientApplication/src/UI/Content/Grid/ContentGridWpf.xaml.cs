@@ -48,7 +48,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
     /// <summary>
     /// Interaction logic for ContentGridWpf.xaml
     /// </summary>
-    public partial class ContentGridWpf : Canvas, IDisposable
+    public partial class ContentGridWpf : Canvas, IDisposable, DRARIVEL.INestedViewHiddenTarget
     {
         /// <summary>
         /// Backing fields for the three selection states. Each setter pushes its value to every
@@ -62,6 +62,16 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
         public event EventHandler<DragDropEventArgs> GridDragDropEvent = delegate { };
         public event EventHandler<GridControlRemoveButtonClickedEventArgs> GridControlRemoveButtonClickedEvent = delegate { };
         public event EventHandler<DragEnterEventArgs> GridDragEnterEvent = delegate { };
+
+        /// <summary>
+        /// Raised when an ancestor of a nested view hides (true) or shows (false) this grid.
+        /// </summary>
+        internal event EventHandler<bool> HiddenByParentChanged;
+
+        void DRARIVEL.INestedViewHiddenTarget.SetHiddenByParent(bool hiddenByParent)
+        {
+            HiddenByParentChanged?.Invoke(this, hiddenByParent);
+        }
 
         /// <summary>
         /// Extent of the relative coordinate space that panel rectangles are scaled from.

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using VideoOS.RemoteClient.Application.Data.ContentHolderToolbar;
 using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar;
 
 namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
@@ -24,12 +25,12 @@ namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
                 item = typedItem.ToolBarItem;
             }
 
-            // Case order matters: the first matching type wins, so a composite that also
+            // Case order matters: the first matching type wins, so a grouped item that also
             // implements a toggle or menu interface still gets the split button template. Anything
             // unmatched falls back to the simple button.
             switch (item)
             {
-                case WorkspaceToolbarItemComposite _:
+                case IGroupedWorkspaceToolBarItem _:
                     // A missing template throws instead of returning null, so a XAML resource
                     // without the needed template fails loudly on first use.
                     return SplitButtonTemplate ?? throw new System.NotSupportedException($"{nameof(SplitButtonTemplate)} is not defined");

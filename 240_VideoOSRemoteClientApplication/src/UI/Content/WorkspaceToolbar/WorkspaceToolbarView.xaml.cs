@@ -8,6 +8,7 @@ using VideoOS.Platform.Client;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Platform.UI.Converters;
 using VideoOS.RemoteClient.Application.Data.ToolbarItem;
+using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar;
 using VideoOS.UI.Util;
 using VideoOS.Utilities.Validation;
 
@@ -73,6 +74,59 @@ namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
             ActionListActions.Clear();
             foreach (VideoOSActionBase action in _actionListActions)
                 ActionListActions.Add(action);
+        }
+
+        /// <summary>
+        /// One action for each toolbar item of the action list: a group for a grouped item (its items inside, placed at
+        /// the group), a selectable action for a toggle item, else an activating one. Each action follows its item's
+        /// binding model, and activating it runs the item.
+        /// </summary>
+        private List<VideoOSActionBase> BuildActionsForMenuItems(IEnumerable<WorkspaceToolbarItem> toolbarItems, VideoOSActionBase placementTarget = null)
+        {
+            var actions = new List<VideoOSActionBase>();
+            if (toolbarItems == null)
+                return actions;
+
+            foreach (WorkspaceToolbarItem toolbarItem in toolbarItems)
+            {
+                VideoOSActionBase action;
+                if (toolbarItem is IGroupedWorkspaceToolBarItem groupedItem)
+                {
+                    var group = new VideoOSActionGroup();
+                    foreach (VideoOSActionBase subAction in BuildActionsForMenuItems(groupedItem.SubWorkspaceToolbarItems, placementTarget ?? group))
+                        group.Actions.Add(subAction);
+                    action = group;
+                }
+                else if (toolbarItem is IToggleToolbarItem)
+                {
+                    var select = new VideoOSActionSelect { IsSelected = toolbarItem.IsChecked };
+                    select.PropertyChanged += (sender, e) =>
+                    {
+                        // A change made by the user runs the item; one that follows the item's own state does not.
+                        if (e.PropertyName == nameof(VideoOSActionSelect.IsSelected) && select.IsSelected != toolbarItem.IsChecked)
+                            Action_Activated(select, System.EventArgs.Empty);
+                    };
+                    action = select;
+                }
+                else
+                {
+                    var activate = new VideoOSActionActivate();
+                    activate.Activated += Action_Activated;
+                    action = activate;
+                }
+
+                action.Text = toolbarItem.Title;
+                action.ToolTip = toolbarItem.Tooltip;
+                action.IconSource = toolbarItem.IconSource;
+                action.IsEnabled = toolbarItem.BindingModel.Enabled;
+                action.IsVisible = toolbarItem.BindingModel.Visible;
+                action.OverflowOrder = toolbarItem.OverflowNumericalValue;
+                action.Tag = new ActionInfo { ToolbarItem = toolbarItem, PlacementTarget = placementTarget ?? action };
+                toolbarItem.BindingModel.PropertyChanged += ToolbarItemBindingModel_PropertyChanged;
+                actions.Add(action);
+            }
+
+            return actions;
         }
 
         /// <summary>
@@ -256,7 +310,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
             /// Maps the pinned flag to the filled pin icon when pinned and the outline pin icon
             /// otherwise.
             /// </summary>
-            public static IMultiValueConverter IsPinnedBoolToIconSourceConverter { get; } = new LambdaConverter<bool>(
+            public static IMultiValueConverter IsPinnedBoolToIconSourceConverter { get; } = new LambdaConverter1<bool>(
                 isPinned =>
                 {
                     if (isPinned)

@@ -52,6 +52,15 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingType.resou
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Reports (the reporting content type's node in the system tree).
+        /// </summary>
+        internal static string SystemViewConnectorReportsName {
+            get {
+                return ResourceManager.GetString("SystemViewConnectorReportsName", resourceCulture);
+            }
+        }
+        
         internal static string CpuUsage {
             get {
                 return ResourceManager.GetString("CpuUsage", resourceCulture);
