@@ -48,7 +48,7 @@ namespace VideoOS.RemoteClient.Application.UI.PrivacyProtection
                 string userName = model.UserName;
                 // The prefix check ignores case, so a name already typed as "[basic]\\x" is not
                 // prefixed a second time.
-                if(model.SelectedAuthenticationInfo.Type == AuthenticationType.Basic && !userName.StartsWith("[BASIC]\\", StringComparison.InvariantCultureIgnoreCase))
+                if(model.SelectedAuthenticationInfo.Type == VideoOS.Common.AuthenticationType.Simple && !userName.StartsWith("[BASIC]\\", StringComparison.InvariantCultureIgnoreCase))
                 {
                     // For basic authentication "admin" becomes "[BASIC]\\admin"; other
                     // authentication types return the name unchanged.
