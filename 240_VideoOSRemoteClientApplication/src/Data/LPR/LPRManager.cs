@@ -66,7 +66,7 @@ namespace VideoOS.RemoteClient.Application.Data.LPR
             // Register message communication filter per site server
             foreach (var site in sites)
             {
-                var item = Configuration.Instance.GetItem(site.Id, Kind.Server);
+                var item = VideoOS.Platform.Configuration.Instance.GetItem(site.Id, Kind.Server);
                 if (item == null)
                     continue;
 
