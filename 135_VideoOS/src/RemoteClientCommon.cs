@@ -190,6 +190,8 @@ namespace VideoOS.RemoteClient.Common.Login
         OpenIdTokenExchange,
         // The login through an external identity provider, which the client's (240) server command controller makes
         ExternalIDP,
+        // The login settings of the client's (240) offline player (a project file, no server); own value.
+        Offline,
     }
 }
 

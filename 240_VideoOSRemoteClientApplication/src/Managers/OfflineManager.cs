@@ -51,6 +51,7 @@ using VideoOS.UI.Common.Controllers;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using ChangeType = VideoOS.Platform.Messaging.ChangeType;
 using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
+using AuthenticationType = VideoOS.RemoteClient.Common.Login.AuthenticationType;
 
 namespace VideoOS.RemoteClient.Application.Managers
 {
@@ -1210,7 +1211,7 @@ namespace VideoOS.RemoteClient.Application.Managers
       offlineMetadataDeviceInfo.MetadataTypes[0].DisplayName = "Metadata bounding box";
       offlineMetadataDeviceInfo.MetadataTypes[0].Id = MetadataType.BoundingBoxTypeId;
       offlineMetadataDeviceInfo.MetadataTypes[0].Name = "META_DATA_BOUNDING_BOX";
-      offlineMetadataDeviceInfo.MetadataTypes[0].ValidTime = 3.0;
+      offlineMetadataDeviceInfo.MetadataTypes[0].ValidTime = 3;
 
       _controllerManager.ApplicationController.SystemInformation.ServerConfiguration.AddMetadataDevice(offlineMetadataDeviceInfo, groupId, ServerId);
 

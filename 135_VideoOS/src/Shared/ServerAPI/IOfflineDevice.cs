@@ -13,5 +13,8 @@ namespace VideoOS.Shared.ServerAPI
         List<string> DatabasePaths { get; }
         string Password { get; }
         VideoOS.Common.Proxy.Server.OfflineDatabaseType DatabaseType { get; }
+
+        // The device's own id (each offline device is a Device); the client's (240) offline manager finds its item by it.
+        Guid DeviceId { get; }
     }
 }

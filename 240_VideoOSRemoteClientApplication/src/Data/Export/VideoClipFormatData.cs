@@ -14,13 +14,15 @@ namespace VideoOS.RemoteClient.Application.Data.Export
     public class VideoClipFormatData : FormatDataBase, IXmlSerializable
     {
         /// <summary>
-        /// Which streams the clip contains. The default is VideoAudio.
+        /// Which streams the clip contains. The default is VideoAudio; None is no format chosen (the export UI's
+        /// format converters enable their option for it as for VideoAudio).
         /// </summary>
         public enum Format
         {
             VideoOnly,
             AudioOnly,
-            VideoAudio
+            VideoAudio,
+            None
         }
         public enum OutputTypes
         {

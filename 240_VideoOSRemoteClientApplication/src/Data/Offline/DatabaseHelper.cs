@@ -5,9 +5,9 @@ using SignStatusType = VideoOS.DatabaseUtility.MediaStorage.SignStatusType;
 
 namespace VideoOS.RemoteClient.Application.Data.Offline
 {
-    internal class DatabaseHelper
+    internal static class DatabaseHelper
     {
-        public static OfflineSourceSigningStatus ConvertSigningStatus(SignStatusType status)
+        public static OfflineSourceSigningStatus ConvertSigningStatus(this SignStatusType status)
         {
             switch (status)
             {

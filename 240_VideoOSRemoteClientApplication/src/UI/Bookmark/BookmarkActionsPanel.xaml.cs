@@ -130,7 +130,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
             {
                 // With no image, the user can still print the bookmark details, using a 1×1
                 // placeholder bitmap.
-                var result = Utils.ShowMessageYesNoButtons(Strings.BookmarkActionPanelPrintProblemMessageBoxTitle, Strings.BookmarkActionPanelPrintProblemMessageBoxText, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+                var result = Utils.ShowMessageYesNoButtons(Strings.BookmarkActionPanelPrintProblemMessageBoxTitle, Strings.BookmarkActionPanelPrintProblemMessageBoxText, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button1, null);
                 if (result == System.Windows.Forms.DialogResult.Yes)
                 {
                     image = new Bitmap(1, 1);
@@ -148,7 +148,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
                     CompanyNameText = OemResourceController.Instance.CompanyNameString,
                     FooterText = OemResourceController.Instance.CopyrightString,
                     ImageDateTime = imageTime.ToLocalTime(),
-                    Image = image,
+                    ImageSource = VideoOS.UI.Common.WPF.Utils.Converters.BitmapConverter.ConvertImageToBitmapSource(image),
                     CameraName = camera.Name,
                     Camera = camera,
                     Bookmark = bookmark
@@ -167,7 +167,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
             if (bookmarkCam != null)
             {
                 string msg = string.Format(CultureInfo.CurrentCulture, Strings.BookmarkActionsPanelDeleteConfirmationMessageBoxText, bookmark.Header);
-                var result = Utils.ShowMessageYesNoButtons(Strings.BookmarkActionsPanelDeleteConfirmationMessageBoxTitle, msg);
+                var result = Utils.ShowMessageYesNoButtons(Strings.BookmarkActionsPanelDeleteConfirmationMessageBoxTitle, msg, null);
                 if (result == System.Windows.Forms.DialogResult.Yes)
                 {
                     // Listeners are only signalled after the server confirms the delete, so lists

@@ -1158,7 +1158,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
                 // Save sent UTC times, so the returned bookmark is converted to local time before
                 // listeners see it.
                 bookmark.ConvertToLocalTime();
-                _controllerManager.ApplicationController.SignalBookmarkChange(bookmark, BookmarkChangeEventArgs.ChangeType.Add);
+                ((VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController)_controllerManager.ApplicationController).SignalBookmarkChange(bookmark, BookmarkChangeEventArgs.ChangeType.Add);
             }
         }
 
@@ -1239,7 +1239,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
                         timeEnd = timeRange.TimeEnd;
                     }
 
-                _controllerManager.ApplicationController.SignalBookmarkChange(bookmark, BookmarkChangeEventArgs.ChangeType.Edit, timeBegin, timeEnd);
+                ((VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController)_controllerManager.ApplicationController).SignalBookmarkChange(bookmark, BookmarkChangeEventArgs.ChangeType.Edit, timeBegin, timeEnd);
             }
         }
 

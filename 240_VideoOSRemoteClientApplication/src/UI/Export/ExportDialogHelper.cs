@@ -73,7 +73,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export
 
         public WpfMessageBoxResult ShowMessagebox(string text, string caption, WpfMessageBoxButton button, WpfMessageBoxImage image)
         {
-            return WpfMessageBox.Show(_applicationController.ControlOnUiThread.Handle,
+            return WpfMessageBox.Show(System.Windows.Application.Current.MainWindow,
                 text,
                 caption,
                 button,

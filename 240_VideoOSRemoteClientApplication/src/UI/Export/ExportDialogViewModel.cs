@@ -58,8 +58,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
             IApplicationController applicationController = controllerManager.ApplicationController;
 
             // Configure the export model.
-            // The basket is the export manager's export data, shared by the client.
-            ExportData exportData = applicationController.ExportManager.GetExportData();
+            ExportData exportData = ExportData.GetActiveBasket();
             // The timeline selection, when enabled, wins over the browse position as the default
             // interval for items added without their own intervals.
             if (controllerManager.ApplicationController.TimelineSelectionMode == Controllers.ApplicationController.ApplicationController.TimelineSelectionModeType.TimelineSelectionModeEnabled)
@@ -110,8 +109,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
                     // constructor is used only when the item has none.
                     if ((settings.TimeIntervals != null) && ((settings.TimeIntervals.Count) > 0))
                     {
-                        foreach (TimeInterval interval in settings.TimeIntervals)
-                            exportData.TryAddInterval(settings, interval);
+                        exportData.TryAddInterval(settings);
                     }
                     else
                     {
@@ -232,7 +230,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
 
                 // The basket is closed last, after the job and the persisted settings have taken
                 // what they need from it.
-                _controllerManager.ApplicationController.ExportManager.ClearExportData(true);
+                ExportData.CloseActiveBasket();
             }
             // If there are items in the basket, ask the user if they really want to cancel out
             // of the export. This is the equivalent of the Job having started.
@@ -247,7 +245,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
                 {
                     if (result == true)
                     {
-                        _controllerManager.ApplicationController.ExportManager.ClearExportData(true);
+                        ExportData.CloseActiveBasket();
                     }
                 }
                 else
@@ -328,7 +326,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
             PasswordDialogViewModel viewModel = null;
             // A password that follows the server and is not blank is decrypted from its Base64
             // form; otherwise the user types one from scratch.
-            if (passwordOption.FollowServer != OptionBase.FollowServerType.Disabled && !string.IsNullOrWhiteSpace(passwordOption.Value))
+            if (passwordOption.FollowServer != OptionBase.FollowServerType.None && !string.IsNullOrWhiteSpace(passwordOption.Value))
             {
                 var encryptionHelper = new VideoOS.Common.Utilities.Cryptography.EncryptionHelper(global::VideoOS.Common.SharedComponent.EncryptionConfigurationHelper.PasswordEncryptionConfiguration);
                 serverStoredPassword = encryptionHelper.DecryptStringData(Convert.FromBase64String(passwordOption.Value));

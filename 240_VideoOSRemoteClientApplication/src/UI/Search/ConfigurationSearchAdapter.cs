@@ -61,7 +61,7 @@ namespace VideoOS.RemoteClient.Application.UI.Search
 		{
 			// Categories are matched by reference against the static Views and Cameras objects;
 			// any other category throws.
-			if (category == Views)
+			if (ReferenceEquals(category, Views))
 			{
 				if (_applicationController.Configuration != null)
 				{
@@ -73,7 +73,7 @@ namespace VideoOS.RemoteClient.Application.UI.Search
 				// before configuration loads finds nothing.
 				return new T[] { };
 			}
-			if (category == Cameras)
+			if (ReferenceEquals(category, Cameras))
 			{
 				if (_applicationController.Configuration != null)
 				{

@@ -74,7 +74,7 @@ namespace VideoOS.RemoteClient.Application.UI.Search
 		/// <param name="enableOpenSmartMapCommand">Specifies if 'Open Smart Map' command is to be enabled.</param>
 		public SearchViewModelBase([NotNull] ISearchManager searchManager, string openItemLabel, bool includeCamerasOnly, bool enableOpenSmartMapCommand)
 		{
-			ValidationExtensions.NullCheck(searchManager, "", ".ctor", "C:\\actions-runner\\_work\\SmartClient\\SmartClient\\src\\VideoOS.RemoteClient.Application\\UI\\Search\\SearchViewModelBase.cs", 56);
+			searchManager.NullCheck(nameof(searchManager));
 
 			_searchManager = searchManager;
 			// Registering lets the shared tag selector state notify every live panel.

@@ -8,6 +8,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data;
 using VideoOS.UI.Common.Controllers;
 using VideoOS.RemoteClient.Application.Data.Export;
+using VideoOS.RemoteClient.Application.Data.Export.Formats;
 using VideoOS.RemoteClient.Application.UI.Export.Formats.resources;
 using Strings = VideoOS.RemoteClient.Application.UI.Export.Formats.resources.Strings;
 using VideoOS.UI.Common.WPF.VideoText;

@@ -60,7 +60,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
             if (enableExportTrimTimeButtonOption != null)
             {
                 // A missing or non-enum option leaves the trim button disabled.
-                enableExportTrimTimeButton = (OptionAvailable)enableExportTrimTimeButtonOption.Value == OptionAvailable.Available;
+                enableExportTrimTimeButton = enableExportTrimTimeButtonOption.Value == OptionAvailable.Available;
             }
             _exportLineDetails = new ExportLineDetailsViewModel(exportData, dialogController, enableExportTrimTimeButton);
             _cameraSearch = new ExportCameraSearchViewModel(

@@ -55,7 +55,7 @@ public partial class OnboardAdaptiveViewDialog
             Image.Visibility = Visibility.Collapsed;
         }
 
-        var adaptiveViewOnboardingImage = Application.resources.Strings.AdaptiveViewOnboardingImage;
+        var adaptiveViewOnboardingImage = VideoOS.RemoteClient.Application.resources.Strings.AdaptiveViewOnboardingImage;
         // OnLoad decodes the whole image during EndInit, so the stream can be disposed when this
         // method returns.
         using var stream = new MemoryStream();

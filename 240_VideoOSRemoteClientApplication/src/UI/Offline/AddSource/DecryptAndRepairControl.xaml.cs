@@ -209,10 +209,10 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
         private string SetStatusText(string text)
         {
             var statusText = resources.Strings.DecryptAndRepairCtrlStatusPreText + text;
-            this.Dispatcher.InvokeOrCall(DispatcherPriority.Normal, new Action(() =>
+            this.Dispatcher.InvokeOrCall(new Action(() =>
             {
                 _statusTextBlock.Text = statusText;
-            }));
+            }), DispatcherPriority.Normal);
 
             return statusText;
         }

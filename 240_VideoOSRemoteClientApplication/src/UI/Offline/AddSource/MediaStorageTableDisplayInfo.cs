@@ -17,14 +17,17 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
         public bool IncludeArchives { get; set; }
         public bool IsEncrypted { get; set; }
         internal DateTime SortTime { get; set; }
+        public string RootDirectory { get; private set; }
 
-        public MediaStorageTableDisplayInfo(TableInfo table) : base()
+        /// <summary>
+        /// A table is shown by its description; it is no folder, so it has no path of its own.
+        /// </summary>
+        public MediaStorageTableDisplayInfo(TableInfo table, bool mightHaveChildren) : base(table.Description, string.Empty, mightHaveChildren)
         {
             this.BankPath = table.BankPath;
             this.TableName = table.Name;
             IncludeArchives = false;
             IsEncrypted = false;
-            DisplayText = table.Description;
             // For example, a bank path of C:\Media\Bank gives C:\ as RootDirectory. A null or
             // malformed BankPath throws here.
             DirectoryInfo di = new DirectoryInfo(table.BankPath);

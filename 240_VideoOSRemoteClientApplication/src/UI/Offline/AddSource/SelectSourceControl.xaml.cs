@@ -140,7 +140,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
             {
                 string path = e.Info.FullPath;
 
-                DatabaseUtility.DatabaseUtility.DatabaseType dbType = DatabaseUtility.DatabaseUtility.DatabaseType.None;
+                DatabaseUtility.DatabaseUtility.DatabaseType dbType = DatabaseUtility.DatabaseUtility.DatabaseType.NotDatabase;
 
                 try
                 {
@@ -148,12 +148,12 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
                 }
                 catch (Exception ex)
                 {
-                    // A failed check leaves dbType at None, so the folder expands as an ordinary
+                    // A failed check leaves dbType at NotDatabase, so the folder expands as an ordinary
                     // folder.
                     _logger?.LogError(ex, "An error occurred while checking folder fro database type [{Path}], {ExceptionMessage}", path, ex.Message);
                 }
 
-                if (dbType != DatabaseUtility.DatabaseUtility.DatabaseType.None)
+                if (dbType != DatabaseUtility.DatabaseUtility.DatabaseType.NotDatabase)
                 {
                     if (dbType == DatabaseUtility.DatabaseUtility.DatabaseType.MediaStorage)
                     {
@@ -198,11 +198,10 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
                         {
                             if (bank.TableExists(table))
                             {
-                                MediaStorageTableDisplayInfo child = new MediaStorageTableDisplayInfo(table);
+                                MediaStorageTableDisplayInfo child = new MediaStorageTableDisplayInfo(table, true);
                                 child.IncludeArchives = true;
                                 child.IsEncrypted = GetEncryptedFlag(bank, path);
                                 child.IconCollapsed = icon;
-                                child.MightHaveChildren = true;
                                 children.Add(child);
                             }
                         }
@@ -265,12 +264,11 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
 
                     if (table.CanBeFixed())
                     {
-                        MediaStorageTableDisplayInfo child = new MediaStorageTableDisplayInfo(table);
+                        MediaStorageTableDisplayInfo child = new MediaStorageTableDisplayInfo(table, false);
 
                         child.IncludeArchives = false;
                         child.IsEncrypted = isEncrypted;
                         child.IconCollapsed = icon;
-                        child.MightHaveChildren = false;
                         child.SortTime = table.TimeSlice.EndTime;
 
                         children.Add(child);
@@ -283,12 +281,11 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
                     {
                         if (archiveTable.CanBeFixed())
                         {
-                            MediaStorageTableDisplayInfo child = new MediaStorageTableDisplayInfo(archiveTable);
+                            MediaStorageTableDisplayInfo child = new MediaStorageTableDisplayInfo(archiveTable, false);
 
                             child.IncludeArchives = false;
                             child.IsEncrypted = isEncrypted;
                             child.IconCollapsed = icon;
-                            child.MightHaveChildren = false;
                             child.SortTime = archiveTable.TimeSlice.EndTime;
 
                             children.Add(child);

@@ -34,7 +34,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.SignatureVerification
                 if (_key != value)
                 {
                     _key = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged(nameof(Key));
                 }
             }
         }
@@ -48,7 +48,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.SignatureVerification
                 if (_value != value)
                 {
                     _value = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged(nameof(Value));
                 }
             }
         }

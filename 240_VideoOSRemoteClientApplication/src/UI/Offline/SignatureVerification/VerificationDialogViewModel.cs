@@ -197,7 +197,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.SignatureVerification
 			List<Guid> sourceIdsInSelectedView = new List<Guid>();
 			if (selectedView != null && selectedView.ViewItems != null)
 			{
-				foreach (var viewItem in selectedView.ViewItems)
+				foreach (var viewItem in selectedView.ViewItems.OfType<ViewItemBase>())
 				{
 					AddSourceIdFromCameraViewItem(serverConfiguration, viewItem, sourceIdsInSelectedView);
 					AddSourceIdFromAudioViewItem(serverConfiguration, viewItem, sourceIdsInSelectedView);
