@@ -1,6 +1,6 @@
 using System;
 using System.Reflection;
-using VideoOS.RemoteClient.Application.UI.GlobalTools.EvidenceLock;
+using VideoOS.RemoteClient.Application.UI.Notification;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Application.Actions
@@ -63,13 +63,13 @@ namespace VideoOS.RemoteClient.Application.Actions
         }
 
         /// <summary>
-        /// Opens the evidence lock list as a single instance owned by the main window. It has no
-        /// IsReady check, unlike most actions here.
+        /// Opens the evidence lock list (the notification window's evidence lock section) owned by the
+        /// main window. It has no IsReady check, unlike most actions here.
         /// </summary>
         public void ShowEvidenceLockList()
         {
-            // SelectedWorkroom is passed through as it stands and may be null.
-            EvidenceLockDialog.ShowSingleInstance(System.Windows.Application.Current.MainWindow, SelectedWorkroom);
+            var notificationWindow = new NotificationWindow(ControllerManager) { Owner = System.Windows.Application.Current.MainWindow };
+            notificationWindow.ShowDialog(NotificationWindowSection.EvidenceLocks);
         }
         /// <summary>
         /// Gets whether this instance is included in exports.
