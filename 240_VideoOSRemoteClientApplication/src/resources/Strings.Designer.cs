@@ -37,6 +37,16 @@ namespace VideoOS.RemoteClient.Application.resources {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        public static global::System.Drawing.Bitmap AdaptiveViewOnboardingImage {
+            get {
+                object obj = ResourceManager.GetObject("AdaptiveViewOnboardingImage", resourceCulture);
+                return ((global::System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Overrides the current thread's CurrentUICulture property for all
         ///   resource lookups using this strongly typed resource class.
         /// </summary>
