@@ -395,8 +395,8 @@ namespace VideoOS.RemoteClient.Application.Controllers
         }
 
         /// <summary>
-        /// Only Axis and Calbevia are passed through. Any other value, or no master service yet,
-        /// yields None.
+        /// Only Corporate (the management server this client logs in to; another version named it Axis) and
+        /// Calbevia are passed through. Any other value, or no master service yet, yields Unknown.
         /// </summary>
         public ServerTypes GetMasterServerType()
         {
@@ -405,9 +405,9 @@ namespace VideoOS.RemoteClient.Application.Controllers
 
             switch (_masterCommandService.ServerType)
             {
-                case ServerTypes.Axis:
+                case ServerTypes.Corporate:
                     {
-                        return ServerTypes.Axis;
+                        return ServerTypes.Corporate;
                     }
                 case ServerTypes.Calbevia:
                     {
@@ -431,11 +431,11 @@ namespace VideoOS.RemoteClient.Application.Controllers
         {
             ServerSmartClientVersionInfo serverSmartClientVersionInfo = null;
 
-            // Only Axis masters support this check. Every other type, including None, throws
+            // Only Corporate masters support this check. Every other type, including None, throws
             // rather than returning null.
             switch (GetMasterServerType())
             {
-                case ServerTypes.Axis:
+                case ServerTypes.Corporate:
                     {
                         // Exceptions are suppressed here, so a failed check yields null instead of
                         // raising an error.
