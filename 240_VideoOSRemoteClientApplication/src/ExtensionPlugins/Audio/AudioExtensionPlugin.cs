@@ -495,7 +495,7 @@ namespace VideoOS.RemoteClient.Application.ExtensionPlugins.Audio
 
             // Resync applies only while playing in playback. Browse time changes in live mode or
             // while paused are ignored.
-            if (!_browseController.IsPlayback || _browseController.PlaybackMode != PlaybackMode.Play)
+            if (!_browseController.IsPlayback || _browseController.PlaybackMode != PlaybackModeType.Forward)
             {
                 return;
             }
@@ -627,7 +627,7 @@ namespace VideoOS.RemoteClient.Application.ExtensionPlugins.Audio
         {
             // The connection result may arrive off the UI thread. Handling is marshalled to the
             // dispatcher because it reads browse controller and workspace state.
-            App.Current.Dispatcher.BeginInvoke(new Action(() => { HandleOnConnectionAttemptCompletedEvent(e.DeviceId, e.ConnectionSuccessful); }));
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() => { HandleOnConnectionAttemptCompletedEvent(e.DeviceId, e.ConnectionSuccessful); }));
         }
 
         private void HandleOnConnectionAttemptCompletedEvent(Guid deviceId, bool connectionSuccessful)
@@ -852,7 +852,7 @@ namespace VideoOS.RemoteClient.Application.ExtensionPlugins.Audio
                 {
                     // Playback audio starts only in Play mode at exactly 1.0 speed. Paused,
                     // reverse or faster browsing stays silent.
-                    if (_browseController.PlaybackMode == PlaybackMode.Play && _browseController.PlaybackSpeed == 1.0d)
+                    if (_browseController.PlaybackMode == PlaybackModeType.Forward && _browseController.PlaybackSpeed == 1.0d)
                     {
                         foreach (AudioPlayer player in _audioPlayers)
                         {
@@ -909,7 +909,7 @@ namespace VideoOS.RemoteClient.Application.ExtensionPlugins.Audio
             {
                 if (_browseController != null)
                 {
-                    if (_browseController.IsPlayback && _browseController.PlaybackMode == PlaybackMode.Play)
+                    if (_browseController.IsPlayback && _browseController.PlaybackMode == PlaybackModeType.Forward)
                     {
                         // There must be at least one active device. With empty lists every player
                         // is stopped.

@@ -89,6 +89,27 @@ namespace VideoOS.RemoteClient.Application.ExtensionPlugins.Audio
         }
 
         /// <summary>
+        /// The image server source of a device on its recording server: the audio media type, the
+        /// recorder's address, the device id and the login token, which the toolkit renews under the
+        /// "istoken" key (the same source element as the client's other toolkit descriptions).
+        /// </summary>
+        private static XElement GetImageServerSourceToolkitElement(ISystemInformation systemInformation, MediaDevice device, string loginToken)
+        {
+            var toolkitXml = new XElement("toolkit", new XAttribute("type", "source"));
+            toolkitXml.Add(new XElement("provider", "is"));
+            var toolkitConfig = new XElement("config");
+            toolkitXml.Add(toolkitConfig);
+
+            toolkitConfig.Add(new XElement("media_type", "Audio"));
+            toolkitConfig.Add(new XElement("server_uri", device.Recorder.WebServerUri.ToString()));
+            toolkitConfig.Add(new XElement("device_id", device.DeviceId.ToString()));
+            toolkitConfig.Add(new XElement("authorization", new XAttribute("method", "token"),
+                new XElement("token", new XAttribute("update_key", "istoken"), loginToken)));
+
+            return toolkitXml;
+        }
+
+        /// <summary>
         /// Saving through a TextWriter keeps the XML declaration, which XDocument.ToString leaves
         /// out.
         /// </summary>
