@@ -30,8 +30,8 @@ namespace VideoOS.Platform.UI.Controls
         private ResizeMode _resizeModeBeforeFullScreen;
 
         /// <summary>
-        /// Maximizes the window in the given way (full screen: without border and above the task bar); NoMaximize
-        /// restores it to the bounds it had before.
+        /// Maximizes the window on its screen (the full screen modes without border, above the task bar; the other
+        /// modes as a maximized window, TotalVirtualScreen too); NoMaximize restores it to the bounds it had before.
         /// </summary>
         public MaximizeModes MaximizeMode
         {
