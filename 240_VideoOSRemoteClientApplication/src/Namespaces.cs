@@ -260,5 +260,4 @@ namespace VideoOS.UI.Common.IoC.DoNotUse.Services { }
 namespace VideoOS.UI.Common.ext { }
 namespace VideoOS.UI.Util { }
 namespace VideoOS.Utilities.Extensions { }
-namespace VideoOS.Utilities.Mouse { }
 namespace VideoOS.Utilities.Primitives { }
