@@ -63,6 +63,9 @@ namespace VideoOS.RemoteClient.Application
                 return () => serverConfigurationFactory.Create();
             });
 
+            // The components (178's evidence lock manager) take the current server configuration itself.
+            builder.Register(c => c.Resolve<IServerConfigurationFactory>().Create()).As<IServerConfiguration>();
+
             builder.RegisterType<DialogController>().As<IDialogController>().SingleInstance();
 
             // The dialogs find their views through the "TheViewLocator" resource; components add their views to it.
@@ -112,6 +115,8 @@ namespace VideoOS.RemoteClient.Application
 
             // Created lazily on first resolve, then shared.
             builder.Register<IHelpManager>(ctx => Common.HelpManager.HelpManagerClassFactory.Create()).SingleInstance();
+            // The components' help requests (175's IHelpManager: 178's evidence lock manager) go to the application controller.
+            builder.RegisterType<Managers.HelpManager>().As<global::VideoOS.UI.Common.Managers.IHelpManager>();
 
             builder.RegisterType<DRARIVELWorkspaceToolbarItemManagerFactory>().As<IMIPWorkspaceToolbarItemManagerFactory>().SingleInstance();
         }
