@@ -6,9 +6,11 @@ using System.Text;
 using System.Threading;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Login;
+using VideoOS.Common.Integration.ServerValidation;
 using VideoOS.Common.Interfaces;
 using VideoOS.Common.Interfaces.Communication;
 using VideoOS.Common.Interfaces.ServerValidation;
+using VideoOS.IdentityServer.Common;
 
 namespace VideoOS.Administration
 {
@@ -70,8 +72,16 @@ namespace VideoOS.Administration
             ICredentials credentials = string.IsNullOrEmpty(GetUserName)
                 ? CredentialCache.DefaultCredentials
                 : new NetworkCredential(GetUserName, GetPassword, GetDomain);
-            var connectionInfo = new ConnectionInfo(Guid.Empty, new Uri(GetServerAddressFromCommandLine), GetAuthenticationType, GetLoginProviderId, credentials,
-                ServiceContainer.Instance.GetRequiredService<IServerConnectionInfo>(), uriHandler, CancellationToken.None);
+            Uri serverAddress = new Uri(GetServerAddressFromCommandLine);
+            // As the login dialog's worker does: a server that offers OAuth is checked through the
+            // registered server connection info, any other (older, or not reached) through the legacy one.
+            IIdpServerInformation idpServerInformation = ServiceContainer.Instance.GetRequiredService<IIdpServerValidation>()
+                .ValidateIdpServerAsync(serverAddress).ConfigureAwait(false).GetAwaiter().GetResult();
+            IServerConnectionInfo serverConnectionInfo = idpServerInformation.IsOAuthSupported
+                ? ServiceContainer.Instance.GetRequiredService<IServerConnectionInfo>()
+                : new LegacyConnectionInfo(GetAuthenticationType);
+            var connectionInfo = new ConnectionInfo(Guid.Empty, serverAddress, GetAuthenticationType, GetLoginProviderId, credentials,
+                serverConnectionInfo, uriHandler, CancellationToken.None);
             connectionInfo.AuthorizationId = Get("AuthorizationId");
             return connectionInfo;
         }

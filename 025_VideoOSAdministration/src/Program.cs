@@ -64,9 +64,9 @@ namespace VideoOS.Administration
                 .Add<ILogOnErrorHandler>(new LogOnErrorHandler())
                 .Add<ISiteEventsHandler>(new SiteEventsHandler(container));
 
+            // The login comes first: the main window's start (Load, Shown) reads the logged-in client.
             using (FormMain formMain = new FormMain(app, container))
             {
-                formMain.Show();
                 if (!formMain.Login(commandLine.GetConnectionInfoFromCommandLine(uriHandler), commandLine.GetSilentLoginFromCommandLine))
                 {
                     return;

@@ -58,6 +58,8 @@ namespace VideoOS.Administration.Client
             // sign-in mode; any type not listed here fails before any connection is made.
             switch (connectionInfo.AuthenticationType)
             {
+                // The current Windows user's login, as the admin client's login and command line name it.
+                case ConnectionAuthenticationType.WindowsDefault:
                 case ConnectionAuthenticationType.AD:
 			        return new ServerProxyManager(connectionInfo, exceptionHandler);
 				case ConnectionAuthenticationType.Windows:
