@@ -73,6 +73,8 @@ namespace VideoOS.RemoteClient.Application
             builder.RegisterInstance(viewLocator).As<IViewLocatorController>();
             if (System.Windows.Application.Current != null)
                 System.Windows.Application.Current.Resources["TheViewLocator"] = viewLocator;
+            // The access control add-on (266) registers its managers and option group and adds its views to the view locator.
+            builder.RegisterModule(new global::VideoOS.RemoteClient.AccessControl.AccessControlModule(viewLocator));
 
             // Built when Load runs, so ApplicationController and its OpticalMediaRecorderManager
             // must already be available at that point.
