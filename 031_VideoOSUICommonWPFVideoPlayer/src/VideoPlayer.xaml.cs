@@ -381,6 +381,24 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer
         }
 
         /// <summary>
+        /// A framework element that is rendered last, on top of the video and all overlays; null for none.
+        /// </summary>
+        public FrameworkElement TopMostOverlay
+        {
+            get => _videoPlayerControl.TopMostOverlay;
+            set => _videoPlayerControl.TopMostOverlay = value;
+        }
+
+        /// <summary>
+        /// True while the video should be just black (the player is out of view); the overlays still show.
+        /// </summary>
+        public bool IsHidden
+        {
+            get => _videoPlayerControl.IsVideoHidden;
+            set => _videoPlayerControl.IsVideoHidden = value;
+        }
+
+        /// <summary>
         /// Change the state text appearance
         /// </summary>
         public void SetStateTextAppearance(StateTextId id, StateTextAppearance appearance)

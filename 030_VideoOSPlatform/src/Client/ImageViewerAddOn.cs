@@ -713,6 +713,11 @@ namespace VideoOS.Platform.Client
         /// Size of window.
         /// </summary>
         public Size WindowSize { get; set; }
+
+        /// <summary>
+        /// The area of the window that the video's effects (dewarping, digital zoom) fill, in window coordinates.
+        /// </summary>
+        public System.Windows.Rect VideoEffectArea { get; set; }
     }
     #endregion
 }

@@ -41,6 +41,12 @@ namespace VideoOS.Platform.Live
         /// </summary>
         PayloadReplaced = 0x4000,
         /// <summary>
+        /// The stream could not be opened with its pass key, or the source is not available: the desktop client's (240)
+        /// metadata live stream reports these as errors (own values; no status key of the image server sets them).
+        /// </summary>
+        PassKeyFailure = 0x8000,
+        Unavailable = 0x10000,
+        /// <summary>
         /// All is 0xff, covering the eight bits the image server's status keys set; the flags from
         /// 0x100 up are not included.
         /// </summary>

@@ -28,6 +28,24 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control
             System.ComponentModel.DependencyPropertyDescriptor.FromProperty(UIElement.IsMouseOverProperty, typeof(VideoPlayerControl)).RemoveValueChanged(this, IsMouseOverPropertyChangedHandler);
         }
 
+        /// <summary>
+        /// The element drawn last, above the video and every overlay; null for none.
+        /// </summary>
+        internal FrameworkElement TopMostOverlay
+        {
+            get => _topMostOverlayHolder.Content as FrameworkElement;
+            set => _topMostOverlayHolder.Content = value;
+        }
+
+        /// <summary>
+        /// While true the video element is not drawn (the player shows black behind its overlays).
+        /// </summary>
+        internal bool IsVideoHidden
+        {
+            get => _videoElementHolder.Visibility != Visibility.Visible;
+            set => _videoElementHolder.Visibility = value ? Visibility.Hidden : Visibility.Visible;
+        }
+
         private MainModel Model
         {
             get

@@ -73,6 +73,12 @@ namespace VideoOS.UI.Common.WPF.Utils.WindowExtensions
             return (int)(control.Height * SystemScale().Y);
         }
 
+        /// <summary>A length laid out at 96 DPI for the Windows Forms control (an offset or size), in device pixels.</summary>
+        public static int FormsControlScaleValue(this FormsControl control, int value)
+        {
+            return (int)(value * SystemScale().X);
+        }
+
         /// <summary>The screen that holds the largest part of the window.</summary>
         public static Screen GetScreen(this Window window)
         {

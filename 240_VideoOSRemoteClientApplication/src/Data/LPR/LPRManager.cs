@@ -78,7 +78,7 @@ namespace VideoOS.RemoteClient.Application.Data.LPR
                     NewEventIndicationHandler,
                     new CommunicationIdFilter(MessageId.Server.NewEventsIndication, "LPR Event", null),
                     null,
-                    EndPointType.PluginListener);
+                    EndPointType.Server);
 
                 _newEventIndicationHandlerMessageCommunicationFilterObjects.Add(new Tuple<ServerId, object>(item.FQID.ServerId, messageIdReceiverObject));
             }

@@ -997,7 +997,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
             {
                 if (!IsSetup)
                 {
-                    ImageViewerDigitalZoomPtz(Common.PtzMoveRelativeTypes.Home);
+                    ImageViewerDigitalZoomPtz(PtzMoveRelativeTypes.Home);
                 }
             }
             else
@@ -3096,7 +3096,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
             SetTitleBarSettings();
             ImageViewerSetShowGridStatus();
 
-            if (_workroom.SmartSearchController.ExcludeRegionsSelectState == ExcludeRegionsSelectState.Select)
+            if (_workroom.SmartSearchController.ExcludeRegionsSelectState == Controllers.SmartSearchController.ExcludeRegionsSelectStateType.Select)
             {
                 _imageViewer.SetMouseControlledGridMaskSelectionSelectStatus(1);
             }

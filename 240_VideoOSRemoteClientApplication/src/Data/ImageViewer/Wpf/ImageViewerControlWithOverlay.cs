@@ -331,7 +331,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
                 // viewer's event.
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new System.Threading.ThreadStart(() =>
                 {
-                    _ptzButtonsHandler.MoveStep(e.MoveAction);
+                    _ptzButtonsHandler.MoveStep(e.Action);
                 }));
             }
         }
@@ -340,7 +340,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
         {
             if (_cameraDevice != null && !_cameraDevice.PanoramicLensSettings.PanoramicLensEnabled)
             {
-                _ptzButtonsHandler.MoveStart(e.MoveAction);
+                _ptzButtonsHandler.MoveStart(e.Action);
             }
         }
 

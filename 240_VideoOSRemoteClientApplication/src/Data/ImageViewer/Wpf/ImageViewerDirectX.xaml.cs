@@ -935,7 +935,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
                     // and 0 is returned for them.
                     if (_smartClientVideoPlayer.VideoImageInfo.ImageTime != IMAGE_NOT_AVAILABLE_DATETIME)
                     {
-                        return _smartClientVideoPlayer.VideoImageInfo.ImageTime.ToDouble();
+                        return VideoOS.RemoteClient.Application.Common.TimeConverter.ToDouble(_smartClientVideoPlayer.VideoImageInfo.ImageTime);
                     }
                 }
             }
@@ -1544,12 +1544,12 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
             // image.
             var renderParameters = new ImageOverlayRenderParameters()
             {
-                FollowDigitalZoom = true,                
+                Placement = VideoOS.UI.Common.WPF.VideoPlayer.OverlayPlacement.FollowDigitalZoom,
                 Opacity = 0.6,
                 PositionOffsetAbsolute = new Point(0, 0),
                 PositionOriginRelative = new Point(0, 0),
                 PositionRelative = new Point(0, 0),
-                ScaleMode = ImageOverlayScaleMode.ScaleWithAbsoluteScale,
+                ScaleMode = ImageOverlayScaleMode.RenderedImage,
                 ScaleX = 1,
                 ScaleY = 1,
                 ZOrder = 1
@@ -1851,11 +1851,11 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
             {
                 // Pan and tilt in -1..1 are mapped to 0..1 with the centre at 0.5. For example, -1
                 // becomes 0 and 0 becomes 0.5.
-                var horisontal = (e.Pan + 1) / 2;
-                var vertical = (e.Tilt + 1) / 2;
+                var horisontal = (e.X + 1) / 2;
+                var vertical = (e.Y + 1) / 2;
                 // ptzMove is 1 while either axis is away from rest. It is 0 when both are within
                 // 0.00001 of zero, which signals the stick was released.
-                short ptzMove = Math.Abs(e.Pan) > 0.00001 || Math.Abs(e.Tilt) > 0.00001 ? (short)1 : (short)0;
+                short ptzMove = Math.Abs(e.X) > 0.00001 || Math.Abs(e.Y) > 0.00001 ? (short)1 : (short)0;
                 OnVirtualJoystickMove(this, new VirtualJoystickMoveEventArgs(horisontal, vertical, ptzMove));
             }
         }
@@ -1908,7 +1908,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
         {
             if (_onScrollWheelEventStatus)
             {
-                OnScrollWheel(this, new ScrollWheelEventArgs((short)e.WheelDelta, 0, 0, 0, 0, 0, 0, 0));
+                OnScrollWheel(this, new ScrollWheelEventArgs((short)e.Delta, 0, 0, 0, 0, 0, 0, 0));
             }
         }
 
@@ -2401,21 +2401,19 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 
         private IRenderingParameter SelectHardwareAccelleration(bool hardwareAcceleration)
         {
-            // Turning acceleration off overrides the configured priority. Speed, and any unlisted
-            // priority, both map to full acceleration.
+            // Turning acceleration off overrides the configured priority. Only Intel takes the Intel decoder; only Nvidia,
+            // automatic (Nvidia first) and any unlisted priority take the Nvidia decoder.
             if (!hardwareAcceleration)
-                return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.None);
+                return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAcceleration.None);
 
             switch (ClientApplicationConfiguration.FallThroughPriority)
             {
-                case ClientApplicationConfiguration.FallThroughPriorities.Speed:
-                    return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.Full);
-                case ClientApplicationConfiguration.FallThroughPriorities.Quality:
-                    return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.Partial);
-                case ClientApplicationConfiguration.FallThroughPriorities.Performance:
-                    return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.NoColorConversion);
+                case ClientApplicationConfiguration.FallThroughPriorities.OnlyIntel:
+                    return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAcceleration.Intel);
+                case ClientApplicationConfiguration.FallThroughPriorities.OnlyNvidia:
+                    return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAcceleration.NVIDIA);
                 default:
-                    return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAccelerationMode.Full);
+                    return new RenderingParameterHardwareAcceleration((int)VideoOS.UI.Common.WPF.VideoPlayer.HardwareAcceleration.NVIDIA);
             }
         }
 
@@ -2544,11 +2542,11 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
         public void SetOverlay(System.Drawing.Bitmap bitmap, short overlayId, bool keepAspectRatio, bool scaleWithDigitalZoom, bool scaleOverlay, double scaleFactor, System.Windows.Forms.DockStyle verticalDock, System.Windows.Forms.DockStyle horizontalDock, double absolutePosX, double absolutePosY, bool disposeBitmap)
         {
             var renderParameters = new ImageOverlayRenderParameters();
-            renderParameters.FollowDigitalZoom = scaleWithDigitalZoom;
+            renderParameters.Placement = scaleWithDigitalZoom ? VideoOS.UI.Common.WPF.VideoPlayer.OverlayPlacement.FollowDigitalZoom : VideoOS.UI.Common.WPF.VideoPlayer.OverlayPlacement.FollowImage;
             if (scaleOverlay)
             {
                 // Avoid scaling using pixel transformation
-                renderParameters.ScaleMode = keepAspectRatio ? ImageOverlayScaleMode.ScaleWithRelativeScale : ImageOverlayScaleMode.ScaleWithAbsoluteScale;
+                renderParameters.ScaleMode = keepAspectRatio ? ImageOverlayScaleMode.RenderedImageUniform : ImageOverlayScaleMode.RenderedImage;
                 // The scale factor is limited to (0, 1]. For example, 0.5 stays 0.5, 2 becomes 1,
                 // and 0 or a negative value becomes 1. Y always uses the X value.
                 renderParameters.ScaleX = scaleFactor <= 0 ? 1 : Math.Min(scaleFactor, 1);
@@ -2556,7 +2554,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
             }
             else
             {
-                renderParameters.ScaleMode = scaleWithDigitalZoom ? ImageOverlayScaleMode.ScaleWithRelativeAbsoluteScale : ImageOverlayScaleMode.ScaleWithImagePixels;
+                renderParameters.ScaleMode = scaleWithDigitalZoom ? ImageOverlayScaleMode.SourceImage : ImageOverlayScaleMode.OverlayImage;
                 renderParameters.ScaleX = 1;
                 renderParameters.ScaleY = 1;
             }

@@ -70,7 +70,8 @@ namespace VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes
             _surroundingRectangle = ComputeSurroundingRectangle(polygon);
             FillColor = boundingBox.FillColor == null ? (Color?)null : Color.FromArgb(boundingBox.FillColor.Argb);
             LineColor = boundingBox.LineColor != null ? Color.FromArgb(boundingBox.LineColor.Argb) : Color.FromArgb(255, 231, 0);
-            LineThickness = boundingBox.LineDisplayPixelThickness;
+            // A thickness of 0 is one the stream does not give: the viewer then draws its default.
+            LineThickness = boundingBox.LineDisplayPixelThickness > 0 ? (uint?)Math.Round(boundingBox.LineDisplayPixelThickness) : null;
         }
 
         private BoundingBox(RectangleF surroundingRectangle)

@@ -181,7 +181,7 @@ namespace VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes
 
         private static MetadataPlaybackSource OpenMetadataPlaybackSource(Item drarivelMetadataDevice)
         {
-            var metadataPlaybackSource = new MetadataPlaybackSource(drarivelMetadataDevice, false);
+            var metadataPlaybackSource = new MetadataPlaybackSource(drarivelMetadataDevice);
             metadataPlaybackSource.Init();
             return metadataPlaybackSource;
         }

@@ -31,13 +31,13 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf.Header
         {
             // The values must arrive in the documented order and types; an unset or mismatched
             // binding value makes these casts throw.
-            var mode = (VideoPlayer.Mode)values[0];
+            var mode = (VideoOS.UI.Common.WPF.VideoPlayer.Mode)values[0];
             var headerDropdownProperties = (HeaderOptions)values[1];
             var eventOccured = (bool)values[2];
 
             // All three conditions are required: live mode, the ShowLiveEventOccurredSignal flag,
             // and an event having occurred. Any other combination collapses the signal.
-            if (mode == VideoPlayer.Mode.Live && headerDropdownProperties.HasFlag(HeaderOptions.ShowLiveEventOccurredSignal) && eventOccured)
+            if (mode == VideoOS.UI.Common.WPF.VideoPlayer.Mode.Live && headerDropdownProperties.HasFlag(HeaderOptions.ShowLiveEventOccurredSignal) && eventOccured)
             {
                 return System.Windows.Visibility.Visible;
             }

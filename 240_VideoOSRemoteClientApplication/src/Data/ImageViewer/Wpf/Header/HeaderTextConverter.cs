@@ -34,7 +34,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf.Header
             if (headerOptions.HasFlag(HeaderOptions.ShowCameraName) && mode != Mode.Live && 
                 headerOptions.HasFlag(HeaderOptions.ShowPlaybackImageTimestamp) && imageTimestamp != DateTime.MinValue)
             {
-                headerText = string.Format(CultureInfo.CurrentCulture, "{0} - {1}", values[2], DateTimeFormatter.ConvertAndFormat("G", (TimeZoneInfo)values[4], imageTimestamp, true));
+                headerText = string.Format(CultureInfo.CurrentCulture, "{0} - {1}", values[2], DateTimeFormatter.ConvertAndFormat("G", (TimeZoneInfo)values[4], imageTimestamp, true, false));
             }
             else if (headerOptions.HasFlag(HeaderOptions.ShowCameraName))
             {
@@ -46,7 +46,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf.Header
             {
                 // Unlike the first branch, this does not check for DateTime.MinValue, so a
                 // placeholder time can be formatted before any image arrives.
-                headerText = DateTimeFormatter.ConvertAndFormat("G", (TimeZoneInfo)values[4], imageTimestamp, true);
+                headerText = DateTimeFormatter.ConvertAndFormat("G", (TimeZoneInfo)values[4], imageTimestamp, true, false);
             }
 
             return headerText;
