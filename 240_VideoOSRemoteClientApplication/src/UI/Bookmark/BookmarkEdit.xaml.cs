@@ -1382,7 +1382,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
         private void DisplayOnSmartWall(VideoOS.Shared.ServerAPI.Bookmark bookmark)
         {
             // Will allow any server since servers don't have bookmarks with same ID.
-            var viewItem = new BookmarkContentType.BookmarkViewItem(bookmark.ServerId, bookmark.Id, ShowStillImageOnly);
+            var viewItem = new VideoOS.RemoteClient.Application.Data.ContentTypes.BookmarkContentType.BookmarkViewItem(bookmark.ServerId, bookmark.Id, ShowStillImageOnly);
 
             // Number is 1-based and SetViewItem takes a 0-based index, so monitor position 1 maps
             // to index 0.
