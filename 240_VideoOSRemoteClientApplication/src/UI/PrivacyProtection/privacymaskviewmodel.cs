@@ -1,6 +1,7 @@
 namespace VideoOS.RemoteClient.Application.UI.PrivacyProtection
 {
     using Controllers;
+    using Controllers.ApplicationController;
     using System;
     using System.ComponentModel;
     using System.IO;
