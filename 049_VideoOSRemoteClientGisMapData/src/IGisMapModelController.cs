@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.GisMapData.MapBuildings;
 using VideoOS.RemoteClient.GisMapData.MapItems;
 using VideoOS.RemoteClient.GisMapData.MapItems.Cameras;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.GisMapData

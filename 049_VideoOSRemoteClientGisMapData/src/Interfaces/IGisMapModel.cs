@@ -29,7 +29,7 @@ using VideoOS.RemoteClient.GisMapData.MapItems.Alarms;
 using VideoOS.RemoteClient.GisMapData.MapLayers;
 using VideoOS.RemoteClient.GisMapData.Utilities;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.Shared.ServerAPI;
 
 using UiContext = VideoOS.RemoteClient.GisMapData.Common.UIContext;

@@ -18,8 +18,8 @@ using VideoOS.RemoteClient.GisMapData.MapLayers;
 using VideoOS.RemoteClient.GisMapData.MapLayers.Cameras;
 using VideoOS.RemoteClient.UI.Common.WPF.ObservableCollections;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared;
 using VideoOS.Utilities.Validation;
 

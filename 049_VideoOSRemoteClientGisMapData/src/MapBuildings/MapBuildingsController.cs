@@ -7,7 +7,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapBuildings
     using System.Threading.Tasks;
 
     using UI.Common.WPF.Properties.Annotations;
-    using UI.Common.WPF.Utils.MvvmHelpers;
+    using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
     
     using Common;
     using Common.Indexer;

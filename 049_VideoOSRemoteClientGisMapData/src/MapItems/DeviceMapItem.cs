@@ -17,7 +17,7 @@ using VideoOS.RemoteClient.GisMapData.MapItems.Alarms;
 using VideoOS.RemoteClient.GisMapData.MapLayers;
 using VideoOS.RemoteClient.GisMapData.resources;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.Gis;
 using VideoOS.Shared.QuadaRo;
 using VideoOS.Utilities.Validation;

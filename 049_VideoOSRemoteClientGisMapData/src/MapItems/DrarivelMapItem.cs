@@ -5,7 +5,7 @@ using VideoOS.GisMapSharedData.DataContracts.Attributes;
 using VideoOS.GisMapSharedData.DataContracts.Drarivel;
 using VideoOS.Platform;
 using VideoOS.Platform.ConfigurationItems;
-using VideoOS.RemoteClient.UI.Common.WPF;
+using VideoOS.UI.Common.WPF;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
 using System.Collections.Concurrent;
 using System.Windows.Media.Imaging;

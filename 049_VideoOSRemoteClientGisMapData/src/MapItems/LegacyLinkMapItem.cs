@@ -4,7 +4,7 @@ using System;
 using VideoOS.GisMapSharedData.DataContracts.Attributes;
 using VideoOS.Utilities.Validation;
 using VideoOS.GisMapSharedData.DataContracts.Item;
-using VideoOS.RemoteClient.UI.Common.WPF;
+using VideoOS.UI.Common.WPF;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
 
 namespace VideoOS.RemoteClient.GisMapData.MapItems

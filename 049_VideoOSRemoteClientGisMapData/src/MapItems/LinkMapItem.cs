@@ -3,7 +3,7 @@ using VideoOS.RemoteClient.GisMapData.Interfaces;
 using System;
 using VideoOS.GisMapSharedData.DataContracts.Attributes;
 using VideoOS.GisMapSharedData.DataContracts.Item;
-using VideoOS.RemoteClient.UI.Common.WPF;
+using VideoOS.UI.Common.WPF;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
 using VideoOS.Utilities.Validation;
 

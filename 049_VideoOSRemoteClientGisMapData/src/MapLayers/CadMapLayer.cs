@@ -9,7 +9,7 @@ using VideoOS.RemoteClient.GisMapData.Utilities;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.ExtensionMethods;
+using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 
 namespace VideoOS.RemoteClient.GisMapData.MapLayers
 {

@@ -6,7 +6,7 @@ using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.Repositories;
 using VideoOS.RemoteClient.GisMapData.resources;
 using VideoOS.RemoteClient.GisMapData.Utilities;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.ExtensionMethods;
+using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations; 
 using Constants = VideoOS.RemoteClient.GisMapData.Utilities.Constants;
 

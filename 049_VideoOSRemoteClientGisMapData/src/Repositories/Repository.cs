@@ -6,7 +6,7 @@ using VideoOS.GisMapSharedData.DataContracts.Repository;
 using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.RemoteClient.GisMapData.MapLayers;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.GisMapData.Repositories
 {

@@ -7,7 +7,7 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.GisMapData.Controllers.Osm;
 using VideoOS.RemoteClient.GisMapData.resources;
-using VideoOS.RemoteClient.UI.Common.WPF;
+using VideoOS.UI.Common.WPF;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
 using VideoOS.Utilities.Validation;
 using Microsoft.Extensions.Logging;

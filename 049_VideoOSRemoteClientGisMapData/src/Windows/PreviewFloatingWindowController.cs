@@ -14,7 +14,7 @@ using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
 using VideoOS.RemoteClient.Application.Controllers.MultiWindowController;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using VideoOS.RemoteClient.Data.Clients;
 using VideoOS.Utilities.Mouse;
 using VideoOS.RemoteClient.Application.Data.Configuration;

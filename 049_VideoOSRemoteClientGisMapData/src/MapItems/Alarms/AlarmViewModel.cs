@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using VideoOS.Platform;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.GisMapData.MapItems.Alarms

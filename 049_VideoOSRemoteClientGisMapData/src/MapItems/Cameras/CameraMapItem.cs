@@ -21,7 +21,7 @@ using VideoOS.RemoteClient.GisMapData.MapItems.ViewZones;
 using VideoOS.RemoteClient.GisMapData.MapLayers.Cameras;
 using VideoOS.RemoteClient.GisMapData.resources;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ClientAPI;
 using VideoOS.Shared.Gis;
 using VideoOS.Shared.ServerAPI;

@@ -20,7 +20,7 @@ using VideoOS.RemoteClient.GisMapData.MapLayers.VisibilityManagement;
 using VideoOS.RemoteClient.GisMapData.resources.ContextMenu;
 using VideoOS.RemoteClient.GisMapData.Utilities;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.GisMapData.MapLayers.AccessControl;

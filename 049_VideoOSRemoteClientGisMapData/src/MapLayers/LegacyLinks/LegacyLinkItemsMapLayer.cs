@@ -14,8 +14,8 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.LegacyLinks
     using VideoOS.RemoteClient.UI.Common.WPF.Core;
     using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
     using VideoOS.RemoteClient.UI.Common.WPF.Utils.ContextMenu;
-    using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
-    using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+    using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+    using VideoOS.UI.Common.WPF.Utils.Threading;
     using VideoOS.RemoteClient.UI.Common.WPF.Windows.Map.MapLayers.LegacyLinks;
     using VideoOS.Platform;
     using VideoOS.Platform.Messaging;

@@ -11,12 +11,12 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.LegacyLinks
     using VideoOS.RemoteClient.GisMapData.Interfaces;
     using VideoOS.RemoteClient.GisMapData.MapItems;
     using VideoOS.RemoteClient.GisMapData.resources;
-    using VideoOS.RemoteClient.UI.Common.WPF.Controls;
+    using VideoOS.UI.Common.WPF.Controls;
     using VideoOS.RemoteClient.UI.Common.WPF.Controls.NotificationBar;
     using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-    using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+    using VideoOS.UI.Common.WPF.Utils;
     using VideoOS.RemoteClient.UI.Common.WPF.Utils.ContextMenu;
-    using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+    using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
     using VideoOS.RemoteClient.UI.Common.WPF.Windows.Map.MapLayers.LegacyLinks;
     using VideoOS.Platform;
     using VideoOS.Platform.Client;

@@ -9,9 +9,9 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.Links
     using VideoOS.RemoteClient.GisMapData.Interfaces;
     using VideoOS.RemoteClient.GisMapData.MapItems;
     using VideoOS.RemoteClient.GisMapData.resources;
-    using VideoOS.RemoteClient.UI.Common.WPF.Controls;
-    using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
-    using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+    using VideoOS.UI.Common.WPF.Controls;
+    using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+    using VideoOS.UI.Common.WPF.Utils.Threading;
     using VideoOS.GisMapSharedData.Constants;
     using VideoOS.GisMapSharedData.DataContracts.Attributes;
     using VideoOS.GisMapSharedData.DataContracts.Layer;

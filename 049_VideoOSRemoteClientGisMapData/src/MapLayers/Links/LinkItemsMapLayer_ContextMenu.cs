@@ -9,8 +9,8 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.Links
     using VideoOS.RemoteClient.GisMapData.Interfaces;
     using VideoOS.RemoteClient.GisMapData.MapItems;
     using VideoOS.RemoteClient.GisMapData.resources;
-    using VideoOS.RemoteClient.UI.Common.WPF.Controls;
-    using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+    using VideoOS.UI.Common.WPF.Controls;
+    using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
     using VideoOS.Utilities.Validation;
 
     public partial class LinkItemsMapLayer

@@ -13,8 +13,8 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.Locations
     using VideoOS.RemoteClient.GisMapData.Interfaces;
     using VideoOS.RemoteClient.GisMapData.MapItems;
     using VideoOS.RemoteClient.GisMapData.resources;
-    using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
-    using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+    using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+    using VideoOS.UI.Common.WPF.Utils.Threading;
     using VideoOS.GisMapSharedData.Constants;
     using VideoOS.GisMapSharedData.DataContracts.Attributes;
     using VideoOS.GisMapSharedData.DataContracts.Layer;

@@ -3,7 +3,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.Locations
     using System.Linq;
 
     using VideoOS.RemoteClient.GisMapData.MapItems;
-    using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+    using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
     public partial class LocationItemsMapLayer
     {

@@ -27,7 +27,7 @@ using VideoOS.RemoteClient.GisMapData.MapLayers.VisibilityManagement;
 using VideoOS.RemoteClient.GisMapData.resources;
 using VideoOS.RemoteClient.GisMapData.resources.ContextMenu;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 

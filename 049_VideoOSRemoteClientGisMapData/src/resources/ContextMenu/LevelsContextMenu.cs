@@ -6,8 +6,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapItems;
-using VideoOS.RemoteClient.UI.Common.WPF;
-using VideoOS.RemoteClient.UI.Common.WPF.CustomControls;
+using VideoOS.UI.Common.WPF;
+using VideoOS.UI.Common.WPF.CustomControls;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
 using VideoOS.Utilities.Validation;
 

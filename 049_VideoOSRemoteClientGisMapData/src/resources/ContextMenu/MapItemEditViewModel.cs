@@ -3,7 +3,7 @@ using System.Linq;
 using VideoOS.RemoteClient.GisMapData.MapItems;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.GisMapData.resources.ContextMenu

@@ -1,0 +1,78 @@
+// Stand-in for the projections of ThinkGeo.Core: WGS84 longitude/latitude (EPSG:4326) and spherical
+// Mercator (EPSG:3857, the tile servers' projection); other projection strings are not converted.
+using System;
+
+namespace ThinkGeo.Core
+{
+    public abstract class Projection
+    {
+        private const string LatLong = "+proj=longlat +datum=WGS84 +no_defs";
+        private const string SphericalMercator = "+proj=merc +a=6378137 +b=6378137 +lat_ts=0.0 +lon_0=0.0 +x_0=0.0 +y_0=0 +k=1.0 +units=m +nadgrids=@null +no_defs";
+
+        public static string GetLatLongProjString() => LatLong;
+
+        public static string GetBingMapProjString() => SphericalMercator;
+
+        public static string GetGoogleMapProjString() => SphericalMercator;
+
+        public static string GetSphericalMercatorProjString() => SphericalMercator;
+
+        internal static bool IsSphericalMercator(string projString) => projString == SphericalMercator;
+    }
+
+    /// <summary>Converts shapes from an internal to an external projection (and back).</summary>
+    public class ProjectionConverter
+    {
+        private const double EarthRadius = 6378137;
+
+        public ProjectionConverter()
+        {
+        }
+
+        public ProjectionConverter(string internalProjectionParametersString, string externalProjectionParametersString)
+        {
+            InternalProjectionParametersString = internalProjectionParametersString;
+            ExternalProjectionParametersString = externalProjectionParametersString;
+        }
+
+        public string InternalProjectionParametersString { get; set; }
+
+        public string ExternalProjectionParametersString { get; set; }
+
+        public bool IsOpen { get; private set; }
+
+        public void Open() => IsOpen = true;
+
+        public void Close() => IsOpen = false;
+
+        public BaseShape ConvertToExternalProjection(BaseShape shape)
+            => shape.Map(v => Convert(v, InternalProjectionParametersString, ExternalProjectionParametersString));
+
+        public RectangleShape ConvertToExternalProjection(RectangleShape shape)
+            => (RectangleShape)ConvertToExternalProjection((BaseShape)shape);
+
+        public BaseShape ConvertToInternalProjection(BaseShape shape)
+            => shape.Map(v => Convert(v, ExternalProjectionParametersString, InternalProjectionParametersString));
+
+        public RectangleShape ConvertToInternalProjection(RectangleShape shape)
+            => (RectangleShape)ConvertToInternalProjection((BaseShape)shape);
+
+        private static Vertex Convert(Vertex v, string from, string to)
+        {
+            bool fromMercator = Projection.IsSphericalMercator(from), toMercator = Projection.IsSphericalMercator(to);
+            if (fromMercator == toMercator)
+            {
+                return v;
+            }
+            if (toMercator)
+            {
+                double x = v.X * Math.PI / 180 * EarthRadius;
+                double y = Math.Log(Math.Tan(Math.PI / 4 + v.Y * Math.PI / 360)) * EarthRadius;
+                return new Vertex(x, y);
+            }
+            double longitude = v.X / EarthRadius * 180 / Math.PI;
+            double latitude = (2 * Math.Atan(Math.Exp(v.Y / EarthRadius)) - Math.PI / 2) * 180 / Math.PI;
+            return new Vertex(longitude, latitude);
+        }
+    }
+}
