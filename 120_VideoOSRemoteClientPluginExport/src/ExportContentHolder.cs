@@ -9,8 +9,8 @@ using VideoOS.RemoteClient.Application.Managers.Export;
 using VideoOS.RemoteClient.Application.UI;
 using VideoOS.RemoteClient.Plugin.Export.IoC;
 using VideoOS.RemoteClient.Plugin.Export.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.Controls;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Controls;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.IoC.DoNotUse;
 
 namespace VideoOS.RemoteClient.Plugin.Export

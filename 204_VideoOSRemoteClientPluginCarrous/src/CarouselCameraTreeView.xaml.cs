@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using VideoOS.RemoteClient.UI.Common.WPF;
+using VideoOS.UI.Common.WPF;
 using System.Windows.Controls.Primitives;
 using VideoOS.RemoteClient.Application.Data.Extended;
 

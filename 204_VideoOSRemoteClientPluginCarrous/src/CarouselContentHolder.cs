@@ -25,11 +25,11 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Data.ToolbarItem;
 using VideoOS.RemoteClient.Application.DragDrop;
 using VideoOS.RemoteClient.Application.UI.ContentHolderToolbar;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.Plugin.Carrousel.resources;
-using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.Common.SharedComponent.Options;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Plugin.Carrousel

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Plugin.Carrousel.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Plugin.Carrousel

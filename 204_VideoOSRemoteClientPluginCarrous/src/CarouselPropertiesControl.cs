@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.UI.ViewSelection;
 using VideoOS.RemoteClient.Plugin.Carrousel.ViewModels;
 using VideoOS.RemoteClient.Plugin.Carrousel.Views;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Plugin.Carrousel

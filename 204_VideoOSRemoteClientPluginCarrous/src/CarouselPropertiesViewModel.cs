@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Common.Utils;
 using VideoOS.RemoteClient.Plugin.Carrousel.ViewModels;
 using VideoOS.RemoteClient.Plugin.Carrousel.Views;
 using VideoOS.RemoteClient.Plugin.Carrousel.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.Carrousel;
 

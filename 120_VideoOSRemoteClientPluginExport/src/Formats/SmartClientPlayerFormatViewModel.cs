@@ -17,8 +17,8 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.ExternalDataInjection;
 using VideoOS.RemoteClient.Plugin.Export.ViewModels;
 using VideoOS.RemoteClient.Plugin.Export.Properties;
-using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.Common.SharedComponent.Options;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.Controllers;
 
 namespace VideoOS.RemoteClient.Plugin.Export.Formats

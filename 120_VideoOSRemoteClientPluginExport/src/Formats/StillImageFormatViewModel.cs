@@ -5,7 +5,7 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Plugin.Export.ViewModels;
 using VideoOS.RemoteClient.Plugin.Export.Properties;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.Controllers;
 
 namespace VideoOS.RemoteClient.Plugin.Export.Formats

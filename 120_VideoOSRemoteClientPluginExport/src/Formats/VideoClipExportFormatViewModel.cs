@@ -8,13 +8,13 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.Data.Export.Avi;
 using VideoOS.RemoteClient.Application.Data.Export.Formats;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
-using VideoOS.RemoteClient.UI.Common.WPF.VideoText;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.VideoText;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Plugin.Export.Properties;
 using VideoOS.RemoteClient.Plugin.Export.ViewModels;
 using VideoOS.RemoteClient.Application.Data.Options;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.Controllers;
 using FollowServerType = VideoOS.RemoteClient.Application.Data.Options.OptionBase.FollowServerType;
 

@@ -16,7 +16,7 @@ using VideoOS.RemoteClient.Application.Data.Options.Types.Snapshot;
 using VideoOS.RemoteClient.Application.Events;
 using VideoOS.RemoteClient.Plugin.Export.Properties;
 using VideoOS.RemoteClient.Plugin.Export.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.Controllers;
 using Options = VideoOS.RemoteClient.SharedComponent.Options;
 

@@ -3,7 +3,7 @@ using Autofac;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Plugin.Export.Views;
 using VideoOS.RemoteClient.Plugin.Export.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.RemoteClient.Application.UI;

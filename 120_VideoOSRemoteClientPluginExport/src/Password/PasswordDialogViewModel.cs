@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using VideoOS.RemoteClient.Plugin.Export.Properties;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using OemResourceController = VideoOS.RemoteClient.Application.Controllers.OemResourceController;
 
 namespace VideoOS.RemoteClient.Plugin.Export.Password

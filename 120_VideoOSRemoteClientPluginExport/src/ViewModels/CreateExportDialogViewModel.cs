@@ -10,9 +10,9 @@ using VideoOS.RemoteClient.Application.Data.Export.Validation;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.RemoteClient.Plugin.Export.Password;
 using VideoOS.RemoteClient.Plugin.Export.Views;
-using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.Common.SharedComponent.Options;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.Export.ViewModels

@@ -4,8 +4,8 @@ using System.Windows.Input;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Plugin.Export.Properties;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
 {

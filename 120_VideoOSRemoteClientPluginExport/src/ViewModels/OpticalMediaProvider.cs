@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.OpticalMediaRecorder;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.Export.ViewModels

@@ -1,6 +1,6 @@
 using VideoOS.RemoteClient.OpticalMediaRecorder;
 using VideoOS.RemoteClient.Plugin.Export.Properties;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
 {

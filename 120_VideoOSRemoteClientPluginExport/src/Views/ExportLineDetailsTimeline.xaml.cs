@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.UI.Timeline;
-using VideoOS.RemoteClient.UI.Common.WPF.TimelineLegacy;
+using VideoOS.UI.Common.WPF.TimelineLegacy;
 
 namespace VideoOS.RemoteClient.Plugin.Export.Views
 {

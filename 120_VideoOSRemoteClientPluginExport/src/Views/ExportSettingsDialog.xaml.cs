@@ -5,7 +5,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.DisplayCommands;
 using VideoOS.RemoteClient.Plugin.Export.Properties;
-using VideoOS.RemoteClient.UI.Common.WPF.Controls;
+using VideoOS.UI.Common.WPF.Controls;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Plugin.Export.ViewModels;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using VideoOS.RemoteClient.Application.Actions;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.RemoteClient.Application.Common.Plugin;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
 {

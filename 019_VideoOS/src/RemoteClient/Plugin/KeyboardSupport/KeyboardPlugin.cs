@@ -23,9 +23,9 @@ using VideoOS.RemoteClient.Application.Data.ClientSettings;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.UI.Settings;
 using VideoOS.RemoteClient.Plugin.KeyboardSupport.resources;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.RemoteClient.UI.Common.WPF.Components.Settings;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Plugin.KeyboardSupport

@@ -11,12 +11,13 @@ using System.Linq;
 
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Application.Actions;
-using VideoOS.RemoteClient.Common.Definition;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.RemoteClient.Application.Common.Plugin;
+using VideoOS.Common.Definition;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.RemoteClient.Plugin.KeyboardSupport.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.Universal.Utilities.Comparison;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.Universal.Utilities.Comparison;
 
 namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
 {

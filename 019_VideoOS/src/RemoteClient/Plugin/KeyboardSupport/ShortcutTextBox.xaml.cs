@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Windows.Controls;
 using Key = System.Windows.Input.Key;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.FormIntegration;
+using VideoOS.UI.Common.WPF.Utils.FormIntegration;
 
 namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
 {

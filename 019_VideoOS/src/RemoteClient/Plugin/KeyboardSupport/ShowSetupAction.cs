@@ -6,7 +6,7 @@ using VideoOS.RemoteClient.Application.Actions;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.UI.Settings;
 using VideoOS.RemoteClient.Application.Data.Options;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.CommonUtility.Plugin;
 
 namespace VideoOS.RemoteClient.Plugin.KeyboardSupport

@@ -1,5 +1,5 @@
 using System.Runtime.CompilerServices;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
 {

@@ -7,7 +7,7 @@ using VideoOS.RemoteClient.Application.Actions;
 using VideoOS.RemoteClient.Application.ExtensionPlugins.Html;
 using VideoOS.RemoteClient.Application.Scripting;
 using VideoOS.RemoteClient.Plugin.HtmlViewItem.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RightToLeft;
+using VideoOS.UI.Common.WPF.Utils.RightToLeft;
 
 namespace VideoOS.RemoteClient.Plugin.HtmlViewItem
 {

@@ -19,9 +19,9 @@ namespace VideoOS.RemoteClient.Plugin.HtmlViewItem
 	using VideoOS.RemoteClient.Application.Data.Configuration;
 	using VideoOS.RemoteClient.Application.ExtensionPlugins.Html;
 	using VideoOS.RemoteClient.Plugin.HtmlViewItem.IE;
-	using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-	using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
-	using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+	using VideoOS.UI.Common.WPF.Annotations;
+	using VideoOS.UI.Common.WPF.Utils.Threading;
+	using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 	using VideoOS.Utilities.Validation;
 	using Microsoft.Toolkit.Forms.UI.Controls;
 	using Microsoft.Toolkit.Win32.UI.Controls.Interop.WinRT;

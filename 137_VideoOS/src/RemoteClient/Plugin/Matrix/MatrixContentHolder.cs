@@ -20,9 +20,9 @@ using VideoOS.RemoteClient.Application.Events;
 using VideoOS.RemoteClient.Application.Interfaces;
 using VideoOS.RemoteClient.Application.Internal.ContentHolderToolbar;
 using VideoOS.RemoteClient.Application.Timeline;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.UI.Common.WPF.UIComponentControls;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.Windows;
 

@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 namespace VideoOS.RemoteClient.Plugin.Matrix
 {

@@ -9,7 +9,7 @@ using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Managers;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 
 namespace VideoOS.RemoteClient.Plugin.Matrix
 {

@@ -25,7 +25,7 @@ using Timer = System.Windows.Forms.Timer;
 
 namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
 {
-    internal sealed class OutgoingAudioRelay : IOutgoingAudioRelay, IDisposable
+    internal sealed class OutgoingAudioRelay : IOutgoingAudioRelay, VideoOS.RemoteClient.Application.ExtensionPlugins.Audio.IOutgoingAudioRelayStateEvents, IDisposable
     {
         private static readonly ArrayList EMPTY_LIST = ArrayList.ReadOnly(new ArrayList(0));
         private static readonly ReadOnlyCollection<Guid> EMPTY_ID_LIST = new List<Guid>(0).AsReadOnly();

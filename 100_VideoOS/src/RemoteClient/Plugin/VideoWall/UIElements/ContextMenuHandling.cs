@@ -18,8 +18,8 @@ using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.UI.MultiWindow;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.RemoteClient.Plugin.VideoWall.Resources.Strings;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RightToLeft;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.RightToLeft;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements

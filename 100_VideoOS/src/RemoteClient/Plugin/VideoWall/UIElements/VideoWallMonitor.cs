@@ -31,9 +31,9 @@ using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.RemoteClient.Plugin.VideoWall.Resources.Strings;
 using VideoOS.RemoteClient.Plugin.VideoWall.UIElements.DropTargets;
 using VideoOS.RemoteClient.Plugin.VideoWall.Util;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.Interface;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.Automation;
 using VideoOS.Utilities.Validation;
 

@@ -14,7 +14,7 @@ using VideoOS.RemoteClient.Data;
 using VideoOS.RemoteClient.Data.EventArgs.ServiceChannel;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.RemoteClient.Plugin.VideoWall.Util;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoWall = VideoOS.RemoteClient.Data.VideoWall.VideoWall;
 

@@ -13,7 +13,7 @@ using VideoOS.RemoteClient.Application.Services.ControlPanel;
 using VideoOS.RemoteClient.Application.Util;
 using VideoOS.RemoteClient.Data.VideoWall;
 using VideoOS.RemoteClient.Plugin.VideoWall.UIElements;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common;
 using VideoOS.UI.Common.Interfaces;

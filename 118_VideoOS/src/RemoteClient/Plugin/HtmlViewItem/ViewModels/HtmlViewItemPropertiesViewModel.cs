@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Plugin.HtmlViewItem.resources;
 using VideoOS.RemoteClient.Plugin.HtmlViewItem.Views;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using System.Windows;
 using System.Runtime.InteropServices;
 

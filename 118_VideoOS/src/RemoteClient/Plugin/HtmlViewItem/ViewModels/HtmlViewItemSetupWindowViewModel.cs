@@ -4,7 +4,7 @@ using System.Windows;
 using Microsoft.Win32;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Plugin.HtmlViewItem.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.HtmlViewItem.ViewModels
 {

@@ -3,10 +3,10 @@ using System.Globalization;
 using System.Security;
 
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.Plugin.Matrix.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Security;
 
 namespace VideoOS.RemoteClient.Plugin.Matrix.MatrixViewModels

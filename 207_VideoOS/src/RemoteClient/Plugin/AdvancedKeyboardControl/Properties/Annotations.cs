@@ -185,4 +185,20 @@ namespace VideoOS.RemoteClient.Plugin.AdvancedKeyboardControl.Properties
     public sealed class RazorSectionAttribute : Attribute
     {
     }
+
+    /// <summary>
+    /// Marks a value that is never null.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Delegate | AttributeTargets.Field)]
+    public sealed class NotNullAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// Marks a parameter whose value is a path to a file or folder.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter)]
+    public class PathReferenceAttribute : Attribute
+    {
+    }
 }
