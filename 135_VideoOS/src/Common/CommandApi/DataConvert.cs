@@ -20,6 +20,12 @@ namespace VideoOS.Common.CommandApi
     public static class DataConvert
     {
         /// <summary>
+        /// The name of the default camera group that hardware setup creates (064's HardwareSetupInfoManager, with the
+        /// setup's DefaultCameraGroupName text): the desktop client shows that group under its own localized name.
+        /// </summary>
+        public const string CamerasConstant = "Cameras";
+
+        /// <summary>
         /// Get the xml representation of the configuration from the image server.
         /// </summary>
         /// <param name="serverAddress">Image/Management servers address</param>

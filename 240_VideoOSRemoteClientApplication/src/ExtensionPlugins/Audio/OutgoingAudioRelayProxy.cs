@@ -9,7 +9,7 @@ namespace VideoOS.RemoteClient.Application.ExtensionPlugins.Audio
     /// <summary>
     /// Forwards every member to a relay built by the static Factory when the proxy is constructed.
     /// </summary>
-    public sealed class OutgoingAudioRelayProxy : IOutgoingAudioRelay
+    public sealed class OutgoingAudioRelayProxy : IOutgoingAudioRelay, IOutgoingAudioRelayStateEvents
     {
         /// <summary>
         /// Factory must be set before a proxy is constructed. Assigning it later does not affect
@@ -42,18 +42,20 @@ namespace VideoOS.RemoteClient.Application.ExtensionPlugins.Audio
         }
 
         /// <summary>
-        /// Handlers are attached directly to the inner relay, so the sender seen by subscribers is
-        /// whatever the relay passes.
+        /// Handlers are attached directly to the inner relay when it raises these events, so the sender seen by
+        /// subscribers is whatever the relay passes.
         /// </summary>
         public event EventHandler? ActiveSpeakersChanged
         {
             add
             {
-                _relay!.ActiveSpeakersChanged += value;
+                if (_relay is IOutgoingAudioRelayStateEvents stateEvents)
+                    stateEvents.ActiveSpeakersChanged += value;
             }
             remove
             {
-                _relay!.ActiveSpeakersChanged -= value;
+                if (_relay is IOutgoingAudioRelayStateEvents stateEvents)
+                    stateEvents.ActiveSpeakersChanged -= value;
             }
         }
 
@@ -126,11 +128,13 @@ namespace VideoOS.RemoteClient.Application.ExtensionPlugins.Audio
         {
             add
             {
-                _relay!.ConnectionStateChanged += value;
+                if (_relay is IOutgoingAudioRelayStateEvents stateEvents)
+                    stateEvents.ConnectionStateChanged += value;
             }
             remove
             {
-                _relay!.ConnectionStateChanged -= value;
+                if (_relay is IOutgoingAudioRelayStateEvents stateEvents)
+                    stateEvents.ConnectionStateChanged -= value;
             }
         }
 

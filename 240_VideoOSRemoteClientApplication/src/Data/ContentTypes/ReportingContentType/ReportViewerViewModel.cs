@@ -371,8 +371,9 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
                 return;
             }
 
-            // Category tiles filter by a camera group whose id is the filter type itself.
-            if (tileType == (int)UpdateDashboardTileSlave.TileType.Category)
+            // Category tiles (the camera tile type of the dashboard) filter by a camera group whose id is the filter
+            // type itself.
+            if (tileType == VideoOS.UI.Common.WPF.Utils.Validation.ValidationExtensions.TileTypeFromEntity(VideoOS.UI.Common.WPF.Dashboard.ConfigurableEntityCategory.CameraGroup))
             {
                 _detailsModel.CameraGroup = new CameraGroup() { Id = filterType };
                 return;
