@@ -9,10 +9,11 @@ using VideoOS.Platform.Client.Hid;
 using VideoOS.Platform.Search;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 
-namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
+namespace VideoOS.RemoteClient.Application.Common.Plugin
 {
     /// <summary>
-    /// Implemented by <see cref="PlatformDatabaseExporterFiles"/>.
+    /// An exporter that maps its plug-in files into an export viewer; implemented by the database exporter
+    /// (DRARIVEL.Manager.PlatformDatabaseExporterFiles) and by plug-ins.
     /// </summary>
     public interface IFileMappingExporter : Common.Plugin.IExporter
     {

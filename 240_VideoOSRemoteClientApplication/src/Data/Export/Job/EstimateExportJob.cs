@@ -11,7 +11,7 @@ using VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Data.Export.resources;
 using VideoOS.RemoteClient.Application.Common.Plugin;
-using IFileMappingExporter = VideoOS.RemoteClient.Application.DRARIVEL.Manager.IFileMappingExporter;
+using IFileMappingExporter = VideoOS.RemoteClient.Application.Common.Plugin.IFileMappingExporter;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job
 {

@@ -29,7 +29,7 @@ using VideoOS.Common.Telemetry;
 using Microsoft.Extensions.Logging;
 using VideoOS.RemoteClient.Application.Data.AccessControl.EventExport;
 using Recorder = VideoOS.RemoteClient.OpticalMediaRecorder.Recorder;
-using IFileMappingExporter = VideoOS.RemoteClient.Application.DRARIVEL.Manager.IFileMappingExporter;
+using IFileMappingExporter = VideoOS.RemoteClient.Application.Common.Plugin.IFileMappingExporter;
 
 namespace VideoOS.RemoteClient.Application.Data.Export.Job
 {
