@@ -14,7 +14,7 @@ using VideoOS.RemoteClient.Application.Controllers.PtzSessionController;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 using VideoOS.RemoteClient.Plugin.Map.Windows;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared.ServerAPI;
 using System.Globalization;
 using VideoOS.RemoteClient.Application.Controllers.ServerCommandController;

@@ -10,7 +10,7 @@ using VideoOS.RemoteClient.Plugin.Map.Communication;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using VideoOS.RemoteClient.UI.Common.WPF.TargetAdorners.VideoOSFolderBrowserDialog;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Common.Telemetry;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Plugin.Map.Windows;

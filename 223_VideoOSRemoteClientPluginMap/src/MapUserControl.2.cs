@@ -14,7 +14,7 @@ using System.Windows.Threading;
 
 using Microsoft.Extensions.Logging;
 using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.RemoteClient.Plugin.Map.Util;
 using VideoOS.Common.Telemetry;
 using VideoOS.RemoteClient.Plugin.Map.Windows;

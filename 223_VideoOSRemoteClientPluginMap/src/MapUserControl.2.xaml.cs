@@ -16,8 +16,8 @@ using VideoOS.RemoteClient.Plugin.Map.Extensions;
 using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using VideoOS.RemoteClient.SharedComponent.IconDataModel;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects.Peek;
 
 namespace VideoOS.RemoteClient.Plugin.Map

@@ -32,15 +32,15 @@ using VideoOS.RemoteClient.Application.Messaging;
 using VideoOS.RemoteClient.Application.View;
 
 using VideoOS.RemoteClient.UI.Common.WPF.PlatformInfo;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 
 using VideoOS.WebService.Common;
 using VideoOS.WebService.Common.WebApiClient;
 using VideoOS.WebService.Common.Enums;
 
-using VideoOS.RemoteClient.UI.Common.WPF;
+using VideoOS.UI.Common.WPF;
 using VideoOS.RemoteClient.UI.Common.Data.Login;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils;
 
 using VideoOS.RemoteClient.Plugin.Map.Communication;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;

@@ -20,7 +20,7 @@ using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using VideoOS.RemoteClient.Plugin.Map.Windows;
 using VideoOS.RemoteClient.Plugin.Map.Windows.MapTree;
 using VideoOS.RemoteClient.Plugin.Map.Windows.MapTree.NodeImplementation;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 
 namespace VideoOS.RemoteClient.Plugin.Map;
 

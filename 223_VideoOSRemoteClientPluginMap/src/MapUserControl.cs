@@ -21,7 +21,7 @@ using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using VideoOS.RemoteClient.UI.Common.WPF.Attributes;
 using VideoOS.RemoteClient.UI.Common.WPF.ExtensionMethods;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared.Notification;
 
 namespace VideoOS.RemoteClient.Plugin.Map

@@ -16,7 +16,7 @@ using VideoOS.RemoteClient.Plugin.Map.Util;
 using VideoOS.RemoteClient.Plugin.Map.Windows.ElementSelection;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using VideoOS.RemoteClient.UI.Common.Data.DragDrop;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 
 namespace VideoOS.RemoteClient.Plugin.Map
 {

@@ -58,4 +58,17 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
 
         public Action<TreeViewItemData, List<TreeViewItemData>> CallBackMethod { get; }
     }
+
+    /// <summary>
+    /// The node that is collapsed.
+    /// </summary>
+    public class PreviewItemCollapseArgs : EventArgs
+    {
+        public PreviewItemCollapseArgs(TreeViewItemData collapsedItem)
+        {
+            CollapsedItem = collapsedItem;
+        }
+
+        public TreeViewItemData CollapsedItem { get; }
+    }
 }

@@ -31,6 +31,7 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
 
             AddHandler(TreeViewItem.ExpandedEvent, new RoutedEventHandler(TreeViewItem_Expanded));
             AddHandler(TreeViewItem.SelectedEvent, new RoutedEventHandler(TreeViewItem_Selected));
+            AddHandler(TreeViewItem.CollapsedEvent, new RoutedEventHandler(TreeViewItem_Collapsed));
             MouseDoubleClick += LoadAndGrowTreeView_MouseDoubleClick;
             PreviewMouseLeftButtonDown += LoadAndGrowTreeView_PreviewMouseLeftButtonDown;
             PreviewMouseMove += LoadAndGrowTreeView_PreviewMouseMove;
@@ -108,6 +109,11 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
         public event EventHandler<ItemHasBeenExpandedSynchronousArgs> ItemHasBeenExpandedSynchronousEvent2;
 
         public event EventHandler<ItemDoubleClickedArgs> ItemDoubleClickedEvent;
+
+        /// <summary>
+        /// Told of a node that the user collapses (the map overview drops the nodes below it from its lookups).
+        /// </summary>
+        public event EventHandler<PreviewItemCollapseArgs> PreviewItemCollapseEvent;
 
         /// <summary>
         /// Told of a node expanded for the first time; its handler hands the children back later.
@@ -210,6 +216,14 @@ namespace VideoOS.UI.Common.WPF.LoadAndGrowTreeView
             foreach (TreeViewItemData child in data.Children)
             {
                 AddSelected(child, selected);
+            }
+        }
+
+        private void TreeViewItem_Collapsed(object sender, RoutedEventArgs e)
+        {
+            if (e.OriginalSource is TreeViewItem item && item.DataContext is TreeViewItemData data)
+            {
+                PreviewItemCollapseEvent?.Invoke(this, new PreviewItemCollapseArgs(data));
             }
         }
 

@@ -12,7 +12,7 @@ using VideoOS.RemoteClient.Plugin.Map.Communication.Services;
 using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Shared;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.WebService.Common;

@@ -8,9 +8,9 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
 using VideoOS.RemoteClient.Plugin.Map.Util;
 using VideoOS.RemoteClient.Plugin.Map.Windows;
-using VideoOS.RemoteClient.UI.Common.WPF.DisableAlarm;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.SuppressStatus;
+using VideoOS.UI.Common.WPF.DisableAlarm;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.SuppressStatus;
 
 using System.Windows;
 using System.Windows.Automation;

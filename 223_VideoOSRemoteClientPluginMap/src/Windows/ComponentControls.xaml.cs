@@ -8,7 +8,7 @@ using System.Windows.Media;
 using VideoOS.RemoteClient.Common.Util;
 using VideoOS.Utilities.Drawing;
 using VideoOS.Utilities.Mouse;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.RemoteClient.UI.Common.WPF.Resources.Colors;
 using VideoOS.UI.Common.SDK.Utilities;
 using VideoOS.RemoteClient.Plugin.Map.Util;

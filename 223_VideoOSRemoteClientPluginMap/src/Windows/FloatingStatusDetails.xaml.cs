@@ -14,7 +14,7 @@ using VideoOS.RemoteClient.Application.Managers.TimeZone;
 using VideoOS.RemoteClient.Plugin.Map;
 using VideoOS.RemoteClient.Plugin.Map.Communication;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using Microsoft.Extensions.Logging;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Windows

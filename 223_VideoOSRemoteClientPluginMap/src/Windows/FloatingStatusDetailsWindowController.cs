@@ -1,8 +1,8 @@
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.Utilities.Mouse;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.WindowExtensions;
 using System;
 using System.Windows;
 using Screen = VideoOS.RemoteClient.Plugin.Map.Util.Screen;

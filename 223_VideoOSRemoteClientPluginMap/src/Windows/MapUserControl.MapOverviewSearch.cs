@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Threading;
 
 using VideoOS.RemoteClient.Plugin.Map.Communication;
-using VideoOS.RemoteClient.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Windows
 {

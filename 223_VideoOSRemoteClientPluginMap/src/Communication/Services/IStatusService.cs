@@ -4,7 +4,7 @@ using VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects;
 using VideoOS.RemoteClient.Plugin.Map.Communication.Converters;
 using VideoOS.RemoteClient.Plugin.Map.Communication.ProtocolHandlers;
 using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
 {
