@@ -14,7 +14,7 @@ using VideoOS.RemoteClient.Application.UI.MultiWindow;
 using VideoOS.RemoteClient.Application.Util;
 using VideoOS.RemoteClient.Data.MapsTable;
 using VideoOS.RemoteClient.GisMapData.resources;
-using VideoOS.RemoteClient.SharedComponent;
+using VideoOS.Common.SharedComponent;
 using VideoOS.RemoteClient.GisMapData.MapItems;
 using System.Collections.ObjectModel;
 using System.Windows;

@@ -144,7 +144,7 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
         event EventHandler OnLayersRetrieved;
         event EventHandler DoneLoadingMapData;
         event EventHandler<UIContextEventArgs> DoneSavingMapData;
-        event EventHandler<UI.Common.WPF.Utils.EventArgs<MapLayers.MapLayer>> SelectedMapItemsChanged;
+        event EventHandler<VideoOS.UI.Common.WPF.Utils.EventArgs<MapLayers.MapLayer>> SelectedMapItemsChanged;
         event EventHandler ModelChanged;
         void RaiseModelChanged();
     }

@@ -9,7 +9,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapBuildings
     /// Observable list of the buildings on the map. Adding a MapLayer through these overloads
     /// always throws, so callers must go through the model controller.
     /// </summary>
-    public class MapBuildingsCollection : VideoOS.RemoteClient.UI.Common.WPF.ObservableCollections.BulkObservableCollection<Interfaces.IMapBuilding>
+    public class MapBuildingsCollection : Common.BulkObservableCollection<Interfaces.IMapBuilding>
     {
         /// <summary>
         /// These overloads take MapLayer rather than IMapBuilding, so they are chosen only for

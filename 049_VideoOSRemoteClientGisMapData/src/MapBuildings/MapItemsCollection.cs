@@ -5,7 +5,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapBuildings
     using System.Collections.ObjectModel;
     using System.Linq;
 
-    using UI.Common.WPF.ObservableCollections;
+    using Common;
 
     using Interfaces;
     

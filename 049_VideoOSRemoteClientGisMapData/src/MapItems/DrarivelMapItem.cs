@@ -14,7 +14,7 @@ using System.Threading.Tasks;
 using System.Windows.Media;
 using VideoOS.RemoteClient.GisMapData.Utilities;
 using VideoOS.RemoteClient.GisMapData.MapBuildings;
-using VideoOS.RemoteClient.SharedComponent;
+using VideoOS.Common.SharedComponent;
 
 namespace VideoOS.RemoteClient.GisMapData.MapItems
 {

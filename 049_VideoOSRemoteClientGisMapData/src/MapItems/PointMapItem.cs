@@ -185,9 +185,9 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems
 
         public IPointMapItem MapItem => this;
 
-        public abstract bool BeginEdit(MapItemEditContext context);
+        public abstract override bool BeginEdit(MapItemEditContext context);
         
-        public abstract void EndEdit();
+        public abstract override void EndEdit();
 
         public bool IsDimmed
         {

@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.resources;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.GisMapData.MapLayers

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using System.Diagnostics.CodeAnalysis;
 using VideoOS.GisMapSharedData.DataContracts.Attributes;
 using VideoOS.GisMapSharedData.DataContracts.Layer;
@@ -218,7 +221,7 @@ public class DrarivelItemsMapLayer : MapLayer, IFixedZOrderMapItemLayer
         }
     }
 
-    public override (string caption, string text) GetDeleteItemCaptionAndText(bool multipleItems)
+    public override (string Caption, string Text) GetDeleteItemCaptionAndText(bool multipleItems)
     {
         string caption = multipleItems ? Strings.ItemDeleteCaption_RemovePlugInElementMultiSelection : Strings.ItemDeleteCaption_RemovePlugInElement;
         string text = multipleItems ? Strings.ItemDeleteText_MultiplePlugInElements : Strings.ItemDeleteText_SinglePlugInElement;

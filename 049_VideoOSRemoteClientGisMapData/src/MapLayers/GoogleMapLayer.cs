@@ -18,7 +18,7 @@ using VideoOS.RemoteClient.GisMapData.MapBuildings;
 using VideoOS.Utilities.Validation;
 using VideoOS.Utilities;
 using VideoOS.RemoteClient.Application.Data.Options;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 
 namespace VideoOS.RemoteClient.GisMapData.MapLayers
 {

@@ -1,6 +1,6 @@
 using Annotations = VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
 
-using VideoOS.RemoteClient.UI.Common.WPF.ObservableCollections;
+using VideoOS.RemoteClient.GisMapData.Common;
 using System;
 using System.Collections.Generic;
 

@@ -30,6 +30,6 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
         {
             return GetDeleteMapItemCaptionAndText(multipleItems);
         }
-        protected abstract (string, string) GetDeleteMapItemCaptionAndText(bool multipleItems);
+        protected abstract (string caption, string text) GetDeleteMapItemCaptionAndText(bool multipleItems);
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using VideoOS.GisMapSharedData.Constants;
 using VideoOS.GisMapSharedData.DataContracts.Attributes;
 using VideoOS.GisMapSharedData.DataContracts.Layer;
@@ -6,7 +9,7 @@ using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.resources;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
 
 namespace VideoOS.RemoteClient.GisMapData.MapLayers;

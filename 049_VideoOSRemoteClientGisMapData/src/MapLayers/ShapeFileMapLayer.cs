@@ -1,3 +1,7 @@
+using VideoOS.RemoteClient.GisMapData.Common;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 using System.IO;
 using System.Windows.Media;
 using VideoOS.GisMapSharedData.DataContracts.Attributes;
@@ -8,7 +12,7 @@ using VideoOS.RemoteClient.GisMapData.resources;
 using VideoOS.RemoteClient.GisMapData.Utilities;
 using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations; 
-using Constants = VideoOS.RemoteClient.GisMapData.Utilities.Constants;
+using Constants = VideoOS.RemoteClient.GisMapData.Constants;
 
 namespace VideoOS.RemoteClient.GisMapData.MapLayers;
 

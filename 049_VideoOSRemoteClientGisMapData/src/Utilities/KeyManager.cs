@@ -1,6 +1,6 @@
 using System;
 using System.Net.Http;
-using SharedComponent = VideoOS.RemoteClient.SharedComponent;
+using SharedComponent = VideoOS.Common.SharedComponent;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;

@@ -233,7 +233,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.Inputs
         }
 
         /// <inheritdoc />
-        protected override (string Caption, string Text) GetDeleteMapItemCaptionAndText(bool multipleItems)
+        protected override (string caption, string text) GetDeleteMapItemCaptionAndText(bool multipleItems)
         {
             var productName = OemResourceController.Instance.ManagementClientProductName;
 

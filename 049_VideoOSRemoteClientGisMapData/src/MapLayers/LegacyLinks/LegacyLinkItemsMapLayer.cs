@@ -65,7 +65,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.LegacyLinks
         /// <summary>
         /// Uses the same delete prompts as ordinary links.
         /// </summary>
-        protected override (string mapItemsString, string caption) GetDeleteMapItemCaptionAndText(bool multipleItems)
+        protected override (string caption, string text) GetDeleteMapItemCaptionAndText(bool multipleItems)
             => ((multipleItems ? Strings.ItemDeleteCaption_RemoveLinkMultiSelection : Strings.ItemDeleteCaption_RemoveLink), (multipleItems ? Strings.ItemDeleteText_MultipleLinks : Strings.ItemDeleteText_SingleLink));
     }
 }

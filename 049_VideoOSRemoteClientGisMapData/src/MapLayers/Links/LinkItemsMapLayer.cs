@@ -66,7 +66,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.Links
         /// <summary>
         /// Caption and text are swapped relative to the tuple's element names.
         /// </summary>
-        protected override (string mapItemsString, string caption) GetDeleteMapItemCaptionAndText(bool multipleItems)
+        protected override (string caption, string text) GetDeleteMapItemCaptionAndText(bool multipleItems)
             => ((multipleItems ? Strings.ItemDeleteCaption_RemoveLinkMultiSelection : Strings.ItemDeleteCaption_RemoveLink), (multipleItems ? Strings.ItemDeleteText_MultipleLinks : Strings.ItemDeleteText_SingleLink));
     }
 }

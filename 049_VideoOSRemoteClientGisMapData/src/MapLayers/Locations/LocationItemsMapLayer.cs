@@ -123,7 +123,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.Locations
         /// The first value of the tuple is the caption and the second the text, which is the
         /// reverse of the declared element names.
         /// </summary>
-        protected override (string mapItemsString, string caption) GetDeleteMapItemCaptionAndText(bool multipleItems)
+        protected override (string caption, string text) GetDeleteMapItemCaptionAndText(bool multipleItems)
             => ((multipleItems ? Strings.ItemDeleteCaption_RemoveLocationMultiSelection : Strings.ItemDeleteCaption_RemoveLocation), (multipleItems ? Strings.ItemDeleteText_MultipleLocations : Strings.ItemDeleteText_SingleLocation));
     }
 }

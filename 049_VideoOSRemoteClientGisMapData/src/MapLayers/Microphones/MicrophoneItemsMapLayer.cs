@@ -241,7 +241,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.Microphones
             });
         }
 
-        protected override (string, string) GetDeleteMapItemCaptionAndText(bool multipleItems)
+        protected override (string caption, string text) GetDeleteMapItemCaptionAndText(bool multipleItems)
         {
             var productName = OemResourceController.Instance.ManagementClientProductName;
             var caption = multipleItems

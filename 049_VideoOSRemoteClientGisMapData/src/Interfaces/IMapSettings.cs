@@ -1,0 +1,6 @@
+namespace VideoOS.RemoteClient.GisMapData.Interfaces
+{
+    public interface IMapSettings
+    {
+    }
+}

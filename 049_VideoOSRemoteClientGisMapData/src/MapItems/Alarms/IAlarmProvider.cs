@@ -1,0 +1,6 @@
+namespace VideoOS.RemoteClient.GisMapData.MapItems.Alarms
+{
+    public interface IAlarmProvider
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace VideoOS.RemoteClient.GisMapData.Utilities
+{
+    public interface IAccessControlStateChangeManager
+    {
+    }
+}

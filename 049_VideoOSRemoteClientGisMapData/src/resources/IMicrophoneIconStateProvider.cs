@@ -1,0 +1,6 @@
+namespace VideoOS.RemoteClient.GisMapData.resources
+{
+    public interface IMicrophoneIconStateProvider
+    {
+    }
+}
