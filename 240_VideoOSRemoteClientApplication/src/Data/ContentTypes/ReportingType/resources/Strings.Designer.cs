@@ -53,7 +53,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingType.resou
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Reports (the reporting content type's node in the system tree).
+        ///   Looks up a localized string similar to Reports.
         /// </summary>
         internal static string SystemViewConnectorReportsName {
             get {
