@@ -16,7 +16,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.IoC;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.UI.Common.IoC.DoNotUse;
 
 #endregion using

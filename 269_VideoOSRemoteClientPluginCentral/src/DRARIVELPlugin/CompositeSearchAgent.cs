@@ -4,7 +4,7 @@ using System.Linq;
 using VideoOS.Platform.Search;
 using VideoOS.Platform.Search.FilterCategories;
 using VideoOS.Platform.UI.Controls;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin

@@ -1,7 +1,7 @@
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.Platform;
 using VideoOS.Platform.Client;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using VideoOS.Common.Telemetry;
 

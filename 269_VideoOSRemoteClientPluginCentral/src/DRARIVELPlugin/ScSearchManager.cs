@@ -4,7 +4,7 @@ using System.Linq;
 using VideoOS.Platform.Search;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin
 {

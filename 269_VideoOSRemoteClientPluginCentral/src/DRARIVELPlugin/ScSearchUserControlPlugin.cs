@@ -5,7 +5,7 @@ using VideoOS.Platform.Search.FilterConfigurations;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Results;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.RecyclingFactory;
 using VideoOS.SearchAgents.Shared;
 using VideoOS.Utilities.Validation;

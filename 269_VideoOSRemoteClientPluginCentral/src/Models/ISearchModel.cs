@@ -12,7 +12,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Telemetry;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Utilities;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.EvaluationResults;
 using VideoOS.Utilities.Validation;
 using VideoOS.Utilities.Utilities;

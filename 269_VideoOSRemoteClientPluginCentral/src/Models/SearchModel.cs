@@ -21,7 +21,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Serialization;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Utility.Log;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Utilities;
 using VideoOS.Shared;
 using VideoOS.Utilities.Validation;

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.DRARIVEL.Feature;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Combiners;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Utilities.Utilities;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates

@@ -6,7 +6,7 @@ using Microsoft.Extensions.Logging;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Combiners;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates.Service;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates;

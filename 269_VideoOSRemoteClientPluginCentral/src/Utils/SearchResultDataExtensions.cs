@@ -10,7 +10,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using VideoOS.Platform.Search;
 using VideoOS.Platform.Search.Results;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Automation;
+using VideoOS.UI.Common.WPF.Utils.Automation;
 using VideoOS.Shared;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Utils

@@ -3,10 +3,10 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.StatusMessage;
 using VideoOS.Utilities.Validation;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Platform.Search;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels

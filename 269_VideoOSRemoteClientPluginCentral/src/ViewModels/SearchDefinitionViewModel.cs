@@ -4,9 +4,9 @@ using System.ComponentModel;
 using System.Linq;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Platform.Search;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels

@@ -11,8 +11,8 @@ using VideoOS.Platform.Search;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.Managers;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels

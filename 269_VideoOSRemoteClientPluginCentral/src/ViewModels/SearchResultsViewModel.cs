@@ -6,8 +6,8 @@ using Microsoft.Extensions.Logging;
 using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.RemoteClient.Application.Managers.SearchManagers;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using VideoOS.Platform.Search.FilterConfigurations;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Utils;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views

@@ -1,7 +1,7 @@
 #region using
 
 using System;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 #endregion using
 

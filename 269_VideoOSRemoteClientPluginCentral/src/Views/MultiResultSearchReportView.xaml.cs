@@ -5,7 +5,7 @@ using VideoOS.Platform.Data;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
 {

@@ -5,8 +5,8 @@ using System.Windows;
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.SearchCategorySelect;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.DateTimePicker;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils.DateTimePicker;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
 {

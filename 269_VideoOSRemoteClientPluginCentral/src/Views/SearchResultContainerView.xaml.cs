@@ -12,7 +12,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Utils;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Results;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.RecyclingFactory;
 using VideoOS.Utilities.Validation;
 using Strings = VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties.Strings;

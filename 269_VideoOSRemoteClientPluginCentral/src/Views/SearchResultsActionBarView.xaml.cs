@@ -10,7 +10,7 @@ using VideoOS.Platform.UI;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.ActionBar;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.ExtensionMethods;
+using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 using ButtonBase = System.Windows.Controls.Primitives.ButtonBase;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views

@@ -18,8 +18,8 @@ using VideoOS.RemoteClient.Application.DRARIVEL;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPlayer;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.TileLayout;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.TileLayout;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.RecyclingFactory;
 using VideoOS.Shared;
 

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.Data.States;
 using VideoOS.RemoteClient.Application.UI;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
 {

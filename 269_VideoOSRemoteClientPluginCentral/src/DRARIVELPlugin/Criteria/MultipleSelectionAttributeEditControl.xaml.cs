@@ -10,7 +10,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using VideoOS.Platform.Search;
 using VideoOS.Platform.Search.FilterValues;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria {
 	/// <summary>

@@ -6,8 +6,8 @@ using VideoOS.Platform.Search.FilterConfigurations;
 using VideoOS.Platform.Search.FilterValues;
 using System.Windows;
 using System.Windows.Controls;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Platform;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria

@@ -15,8 +15,8 @@ using VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.Views.Contro
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.ViewModels;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
 using VideoOS.RemoteClient.UI.Common.WPF.Controls.SearchFilterControls;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.SearchAgents.Shared;
 using VideoOS.Utilities.Validation;
 

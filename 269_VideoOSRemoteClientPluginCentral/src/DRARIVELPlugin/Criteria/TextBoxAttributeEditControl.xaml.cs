@@ -6,7 +6,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Search;
 using VideoOS.Platform.Search.FilterConfigurations;
 using VideoOS.Platform.Search.FilterValues;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria
 {

@@ -5,7 +5,7 @@ using VideoOS.Platform.Search;
 using VideoOS.RemoteClient.Application.Serialization;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Combiners;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Serialization
 {

@@ -13,7 +13,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Serialization;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Combiners;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Serialization

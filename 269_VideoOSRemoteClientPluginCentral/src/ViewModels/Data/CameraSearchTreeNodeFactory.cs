@@ -3,7 +3,7 @@ using System.Linq;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.UI.Common.ViewTree;
 using VideoOS.RemoteClient.Application.UI.Search;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
 

@@ -19,9 +19,9 @@ using VideoOS.RemoteClient.Application.Managers.OptionManagers;
 using VideoOS.RemoteClient.Application.Managers.TimeZone;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Results;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
-using VideoOS.RemoteClient.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.Common.SharedComponent.Options;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 using static VideoOS.Platform.Data.ThumbnailQueue;
 

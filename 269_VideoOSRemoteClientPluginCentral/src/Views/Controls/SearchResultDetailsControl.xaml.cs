@@ -12,7 +12,7 @@ using VideoOS.Platform.Search.Results;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Utils;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.UI.Common.Managers;
 

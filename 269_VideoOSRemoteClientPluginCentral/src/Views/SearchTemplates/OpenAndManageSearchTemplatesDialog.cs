@@ -19,8 +19,8 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
 using VideoOS.RemoteClient.UI.Common.WPF.CustomControls.SearchBox;
 using VideoOS.RemoteClient.UI.Common.WPF.ObservableCollections;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates

@@ -12,7 +12,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Platform.Search;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Combiners;

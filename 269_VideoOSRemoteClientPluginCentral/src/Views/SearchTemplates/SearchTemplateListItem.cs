@@ -5,8 +5,8 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Combiners;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Platform.Search;
 using VideoOS.Utilities.Validation;
 

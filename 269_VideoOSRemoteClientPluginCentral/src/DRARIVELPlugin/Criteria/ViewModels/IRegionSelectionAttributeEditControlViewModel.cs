@@ -7,7 +7,7 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.Platform.Search;
 using VideoOS.RemoteClient.Application.DRARIVEL.Insights.UI.Criteria.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.ViewModels
 {

@@ -7,8 +7,8 @@ using VideoOS.Platform.Search.FilterValues;
 using VideoOS.RemoteClient.Application.Controllers.SmartSearchController;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Platform.Search;
 using VideoOS.Utilities.Validation;
 

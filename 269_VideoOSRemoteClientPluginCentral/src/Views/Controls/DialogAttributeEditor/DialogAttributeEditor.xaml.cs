@@ -3,8 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using VideoOS.Platform.Search;
 using VideoOS.Platform.Search.FilterValues;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DialogAttributeEditor
 {

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using VideoOS.Platform.Search;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DialogAttributeEditor
 {

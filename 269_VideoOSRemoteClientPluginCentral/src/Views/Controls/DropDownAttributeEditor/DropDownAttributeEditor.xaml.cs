@@ -5,8 +5,8 @@ using VideoOS.Platform.Search;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.CustomControls;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.CustomControls;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DropDownAttributeEditor
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers.Common;
 using VideoOS.RemoteClient.UI.Common.WPF.PlaybackProgressBar;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPlayer
 {

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using VideoOS.Platform;
 using VideoOS.Platform.Search;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.SearchCategorySelect
 {

@@ -15,7 +15,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.Utils;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DialogAttributeEditor;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DropDownAttributeEditor;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using MvvmHelpers = VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.SearchDefinitions

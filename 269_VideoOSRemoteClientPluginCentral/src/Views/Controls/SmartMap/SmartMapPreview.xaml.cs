@@ -7,7 +7,7 @@ using System.Windows.Media;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.UI.SmartMap;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.SmartMap
 {

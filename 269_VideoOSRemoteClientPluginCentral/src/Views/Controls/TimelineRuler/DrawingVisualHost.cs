@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.TimelineRuler
 {
