@@ -1,6 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using VideoOS.RemoteClient.GisMapData.Common;
+
 namespace VideoOS.RemoteClient.GisMapData.Interfaces
 {
-    public interface IMapLayer
+    /// <summary>
+    /// A layer of a map (<see cref="MapLayers.MapLayer"/>): its identity, model, items and selection, as its items
+    /// and the model reach it.
+    /// </summary>
+    public interface IMapLayer : INotifyPropertyChanged
     {
+        Guid Id { get; }
+
+        string Name { get; set; }
+
+        IGisMapModel Model { get; }
+
+        bool IsVisible { get; set; }
+
+        bool IsBuildingAware { get; }
+
+        bool IsGeographic { get; }
+
+        MapRectangle Extent { get; set; }
+
+        bool RejectedByMapControl { get; set; }
+
+        BulkObservableCollection<IMapItem> Items { get; }
+
+        BulkObservableCollection<IMapItem> SelectedItems { get; }
+
+        void UpdateItems(IEnumerable<IMapItem> items, UIContext context);
+
+        void DeleteItems(IEnumerable<IMapItem> items, UIContext context);
+
+        void AddPendingItems(IEnumerable<IMapItem> items, MapItemConstructorActions constructorAction);
+
+        bool IsBackgroundLayer();
+
+        bool IsMapItemLayer();
     }
 }

@@ -16,8 +16,9 @@ using VideoOS.Platform.AccessControl.Internal.AccessControlSystem;
 using VideoOS.Platform.AccessControl.Internal.Data;
 using VideoOS.Platform.AccessControl.Internal.Data.State;
 using VideoOS.Platform.AccessControl.Internal.Providers.Strategies;
-using VideoOS.Platform.AccessControl.Message;
+using static VideoOS.Platform.AccessControl.Message;
 using VideoOS.Platform.Messaging;
+using Message = VideoOS.Platform.Messaging.Message;
 using VideoOS.RemoteClient.GisMapData.resources;
 
 namespace VideoOS.RemoteClient.GisMapData.Utilities

@@ -224,6 +224,15 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems.ViewZones
             };
         }
 
+        /// <summary>
+        /// A view zone has no edit mode of its own: it follows its camera's (see Camera_PropertyChanged).
+        /// </summary>
+        public override bool BeginEdit(MapItemEditContext context) => false;
+
+        public override void EndEdit()
+        {
+        }
+
         public override void Close()
         {
             if (Camera != null)
