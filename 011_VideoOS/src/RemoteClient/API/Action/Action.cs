@@ -13,15 +13,15 @@ namespace VideoOS.RemoteClient.API.Action
         /// Wraps the client's own action so that callers only see the three public members of the
         /// API interface.
         /// </summary>
-        private VideoOS.RemoteClient.Application.Actions.IAction _clientAction;
-        internal Action(VideoOS.RemoteClient.Application.Actions.IAction clientAction)
+        private VideoOS.RemoteClient.Application.Common.Plugin.IAction _clientAction;
+        internal Action(VideoOS.RemoteClient.Application.Common.Plugin.IAction clientAction)
         {
             _clientAction = clientAction;
         }
         /// <summary>
         /// Lets other API code reach the wrapped client action, which public callers cannot see.
         /// </summary>
-        internal Application.Actions.IAction ClientAction
+        internal Application.Common.Plugin.IAction ClientAction
         {
             get { return _clientAction; }
         }

@@ -27,9 +27,9 @@ namespace VideoOS.RemoteClient.API.Action
                     
                     // Only actions the client marks as visible to the API are wrapped. The others
                     // cannot be listed here.
-                    foreach (VideoOS.RemoteClient.Application.Actions.IAction action in VideoOS.RemoteClient.Application.Actions.ActionsManager.Actions)
+                    foreach (VideoOS.RemoteClient.Application.Common.Plugin.IAction action in VideoOS.RemoteClient.Application.Actions.ActionsManager.Actions)
                     {
-                        if (action.ApiVisible)
+                        if ((action as VideoOS.RemoteClient.Application.Actions.ActionBase)?.ApiVisible == true)
                             _actions.Add(new Action(action));
                     }
                 }

@@ -1,7 +1,9 @@
 using System;
 using System.Windows.Forms;
 using VideoOS.RemoteClient.Application.Controllers;
-using VideoOS.RemoteClient.Application.ApplicationSettings;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.BrowseController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.API.Event
 {
@@ -16,7 +18,7 @@ namespace VideoOS.RemoteClient.API.Event
         /// states.
         /// </summary>
         private static EventManager _instance;
-        private ControllerManager _controllerManager;
+        private IControllerManager _controllerManager;
 
         private EventManager()
         {
@@ -155,22 +157,22 @@ namespace VideoOS.RemoteClient.API.Event
         /// Does nothing on a second call, so client handlers are attached only once and each event
         /// is raised once per client event.
         /// </summary>
-        internal void Init(ControllerManager controllerManager)
+        internal void Init(IControllerManager controllerManager)
         {
             if (_controllerManager == null)
             {
                 _controllerManager = controllerManager;
                 // The client has no separate log-on or log-off events; both are derived from this
                 // one change of system information.
-                _controllerManager.ApplicationController.SystemInformationChangedEvent += new EventHandler(ApplicationController_SystemInformationChangedEvent);
+                _controllerManager.ApplicationController.SystemInformationChangedEvent += ApplicationController_SystemInformationChangedEvent;
                 _controllerManager.ApplicationController.KeyDownEvent += new KeyEventHandler(ApplicationController_KeyDownEvent);
                 _controllerManager.ApplicationController.KeyUpEvent += new KeyEventHandler(ApplicationController_KeyUpEvent);
                 _controllerManager.ApplicationController.KeyPressEvent += new KeyPressEventHandler(ApplicationController_KeyPressEvent);
                 _controllerManager.ApplicationController.ApplicationModeChangedEvent += new ApplicationController.ApplicationModeChangedEventHandler(ApplicationController_ApplicationModeChangedEvent);
-                _controllerManager.ApplicationController.ClosedEvent += new EventHandler(ApplicationController_ClosedEvent);
+                ((ApplicationController)_controllerManager.ApplicationController).ClosedEvent += new EventHandler(ApplicationController_ClosedEvent);
                 // Browse time changes come from the browse controller, not from the application
                 // controller like the others.
-                _controllerManager.BrowseController.browseTimeChangedEvent+=new BrowseController.BrowseTimeChangedEventHandler(BrowseController_browseTimeChangedEvent);
+                _controllerManager.BrowseController.BrowseTimeChangedEvent += BrowseController_browseTimeChangedEvent;
 
             }
         }
@@ -179,7 +181,7 @@ namespace VideoOS.RemoteClient.API.Event
         /// The client's time argument is copied into the API's own argument type so callers do not
         /// depend on client controller types.
         /// </summary>
-        void BrowseController_browseTimeChangedEvent(object sender, BrowseController.TimeEventArgs e)
+        void BrowseController_browseTimeChangedEvent(object sender, TimeEventArgs e)
         {
             OnBrowseTimeChanged(new BrowseTimeChangedEventArgs(e.Time));
         }
@@ -199,13 +201,13 @@ namespace VideoOS.RemoteClient.API.Event
 
             switch (e.ApplicationMode)
             {
-                case ApplicationController.ApplicationModeType.Live:
+                case ApplicationController.ApplicationModeType.LiveMode:
                     applicationModeEventArgs = new ApplicationModeEventArgs(Common.ApplicationModeType.LiveMode);
                     break;
-                case ApplicationController.ApplicationModeType.Browse:
+                case ApplicationController.ApplicationModeType.BrowseMode:
                     applicationModeEventArgs = new ApplicationModeEventArgs(Common.ApplicationModeType.BrowseMode);
                     break;
-                case ApplicationController.ApplicationModeType.Setup:
+                case ApplicationController.ApplicationModeType.SetupMode:
                     applicationModeEventArgs = new ApplicationModeEventArgs(Common.ApplicationModeType.SetupMode);
                     break;
                 default:

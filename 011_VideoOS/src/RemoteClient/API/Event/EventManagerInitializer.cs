@@ -1,6 +1,6 @@
 using System;
 using VideoOS.RemoteClient.Application.Common.Plugin;
-using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.API.Event
 {
@@ -8,16 +8,16 @@ namespace VideoOS.RemoteClient.API.Event
     /// Registered with the client as an extension plug-in so that the EventManager singleton gets
     /// the ControllerManager and can attach to the client's events.
     /// </summary>
-    internal class EventManagerInitializer : IExtensionPlugin
+    public class EventManagerInitializer : IExtensionPlugin
     {
         #region IExtensionPlugin Properties
-        System.Windows.Forms.MenuItem IExtensionPlugin.ApplicationSubContextMenu
+        System.Windows.Forms.MenuItem ApplicationSubContextMenu
         {
             get { return null; }
         }
         #endregion
         #region IExtensionPlugin Members
-        void IExtensionPlugin.Init(ControllerManager controllerManager)
+        void IExtensionPlugin.Init(IControllerManager controllerManager)
         {
             // Only the first Init call takes effect, since EventManager ignores later calls once
             // it holds a ControllerManager.
@@ -39,7 +39,7 @@ namespace VideoOS.RemoteClient.API.Event
         {
             get { return true; }
         }
-        System.Xml.XmlDocument IPlugin.PluginConfiguration
+        System.Xml.XmlDocument PluginConfiguration
         {
             get { return null; }
         }

@@ -1,6 +1,6 @@
 using System;
 using VideoOS.RemoteClient.Application.Common.Plugin;
-using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.API.Plugin.Extension
 {
@@ -50,7 +50,7 @@ namespace VideoOS.RemoteClient.API.Plugin.Extension
         /// The ControllerManager is not passed on; derived plug-ins only get the parameterless Init
         /// and cannot reach client controllers through it.
         /// </summary>
-        void IExtensionPlugin.Init(ControllerManager controllerManager)
+        void IExtensionPlugin.Init(IControllerManager controllerManager)
         {
             this.Init();
         }
@@ -63,7 +63,7 @@ namespace VideoOS.RemoteClient.API.Plugin.Extension
         {
             get { return true; }
         }
-        System.Xml.XmlDocument IPlugin.PluginConfiguration
+        System.Xml.XmlDocument PluginConfiguration
         {
             get { return null; }
         }
