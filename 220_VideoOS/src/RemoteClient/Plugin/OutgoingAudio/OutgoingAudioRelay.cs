@@ -15,6 +15,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Data.Speaker;
 using VideoOS.RemoteClient.Application.Common;
+using VideoOS.RemoteClient.Application.Controllers.AudioController;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Plugin.OutgoingAudio.Properties;
 using VideoOS.RemoteClient.Plugin.OutgoingAudio.resources;
