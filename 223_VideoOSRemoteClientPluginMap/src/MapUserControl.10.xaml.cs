@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading;
 using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Plugin.Map.Util;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -24,6 +24,7 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using Microsoft.Extensions.Logging;
 using Path = System.Windows.Shapes.Path;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map
 {

@@ -55,7 +55,7 @@ using VideoOS.RemoteClient.Plugin.Map.BusinessObjects;
 using VideoOS.RemoteClient.Plugin.Map.CustomMapViewItem;
 using VideoOS.RemoteClient.Plugin.Map.Logging;
 using VideoOS.RemoteClient.Plugin.Map.MapAdaptor;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.MapCommunication;
 using VideoOS.RemoteClient.Plugin.Map.Menus;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
@@ -78,6 +78,7 @@ using VideoOS.RemoteClient.UI.Common.Data.Utils;
 using FloatingStatusDetailsWindowController = VideoOS.RemoteClient.Plugin.Map.Windows.FloatingStatusDetailsWindowController;
 using Message = VideoOS.Platform.Messaging.Message;
 using Strings = VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map
     {

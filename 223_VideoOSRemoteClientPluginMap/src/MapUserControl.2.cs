@@ -13,7 +13,7 @@ using Path = System.Windows.Shapes.Path;
 using System.Windows.Threading;
 
 using Microsoft.Extensions.Logging;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.RemoteClient.Plugin.Map.Util;
 using VideoOS.Common.Telemetry;

@@ -13,12 +13,13 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Plugin.Map.Communication;
 using VideoOS.RemoteClient.Plugin.Map.Extensions;
-using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
+using VideoOS.EventServer.Communication.Status.Client;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using VideoOS.RemoteClient.SharedComponent.IconDataModel;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects.Peek;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map
 {

@@ -17,7 +17,7 @@
 	using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 	using GetObject = VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects.GetObject;
 	using ILogger = Microsoft.Extensions.Logging.ILogger;
-	using MapCommandToken = VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+	using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 
 	namespace VideoOS.RemoteClient.Plugin.Map
 	{
@@ -627,7 +627,7 @@
 									// Update from cache if new element is onscreen
 									if (_latestState != null)
 									{
-										foreach (VideoOS.RemoteClient.Plugin.Map.StatusCommandToken.MapObjectState state in _latestState)
+										foreach (VideoOS.EventServer.Communication.Status.Client.MapObjectState state in _latestState)
 										{
 											if (createNewElements.ContainsKey(state.ID))
 											{

@@ -13,7 +13,7 @@ using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using Point = System.Windows.Point;
 using UserControl = System.Windows.Controls.UserControl;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.Util;
 using VideoOS.RemoteClient.Plugin.Map.Windows;
 using VideoOS.RemoteClient.Plugin.Map.Windows.ElementSelection;
@@ -91,7 +91,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
         /// Sizes the control from the element's display XML, measured against the current map
         /// image. A null control gives null back, so callers can chain on the result.
         /// </summary>
-        private VideoOS.RemoteClient.Plugin.Map.WPFObjects.MapContentControl SetElementHightWidth(VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ve, VideoOS.RemoteClient.Plugin.Map.WPFObjects.MapContentControl mapObject)
+        private VideoOS.RemoteClient.Plugin.Map.WPFObjects.MapContentControl SetElementHightWidth(VideoOS.EventServer.Communication.Map.Client.VisualElement ve, VideoOS.RemoteClient.Plugin.Map.WPFObjects.MapContentControl mapObject)
         {
             if (mapObject == null)
             {
@@ -594,8 +594,8 @@ namespace VideoOS.RemoteClient.Plugin.Map
         /// child. If neither is available the limit is double.MaxValue, and only the clamp at zero
         /// applies.
         /// </summary>
-        private VideoOS.RemoteClient.Plugin.Map.MapCommandToken.Position BoundsLocationOtherThanText(VideoOS.RemoteClient.Plugin.Map.MapCommandToken.Position upperleft,
-            VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement visualElement,
+        private VideoOS.EventServer.Communication.Map.Client.Position BoundsLocationOtherThanText(VideoOS.EventServer.Communication.Map.Client.Position upperleft,
+            VideoOS.EventServer.Communication.Map.Client.VisualElement visualElement,
             Guid selectedType,
             double newImgWidth = 0,
             double newImgHeight = 0)

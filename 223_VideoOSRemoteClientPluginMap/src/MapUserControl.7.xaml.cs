@@ -50,7 +50,7 @@ using VideoOS.RemoteClient.Plugin.Map.Util.SVGUtils;
 using VideoOS.RemoteClient.Plugin.Map.Windows;
 
 using VideoOS.EventServer.Communication;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 using VideoOS.RemoteClient.Plugin.Map.Views;
 

@@ -51,7 +51,7 @@ using VideoOS.RemoteClient.Plugin.IMap.MAPElements;
 using VideoOS.RemoteClient.Plugin.IMap.WindowsUI;
 using VideoOS.RemoteClient.Plugin.Map.Communication;
 using VideoOS.RemoteClient.Plugin.Map.ElementInterfaces;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using VideoOS.RemoteClient.Plugin.Map.Windows;

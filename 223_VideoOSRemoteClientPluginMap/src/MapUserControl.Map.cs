@@ -15,7 +15,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Messaging;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using VideoOS.UI.Common.WPF;

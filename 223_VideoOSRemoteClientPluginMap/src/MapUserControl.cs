@@ -13,16 +13,18 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Plugin.Map.ClientMessages;
 using VideoOS.RemoteClient.Plugin.Map.Communication;
 using VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.PTZ;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 using VideoOS.RemoteClient.Plugin.Map.State;
-using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
+using VideoOS.EventServer.Communication.Status.Client;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using VideoOS.RemoteClient.UI.Common.WPF.Attributes;
 using VideoOS.RemoteClient.UI.Common.WPF.ExtensionMethods;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared.Notification;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
+using StatusCommandToken = VideoOS.EventServer.Communication.Status.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map
 {

@@ -42,10 +42,10 @@ using VideoOS.RemoteClient.Plugin.Map.CachedMaps;
 using VideoOS.RemoteClient.Plugin.Map.Communication;
 using VideoOS.RemoteClient.Plugin.Map.Converters;
 using VideoOS.RemoteClient.Plugin.Map.Live;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.Resources;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
-using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
+using VideoOS.EventServer.Communication.Status.Client;
 using VideoOS.RemoteClient.Plugin.Map.Windows;
 using VideoOS.RemoteClient.Plugin.Map.Windows.Controls;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
@@ -61,6 +61,7 @@ using VideoOS.UI.Common.Win32;
 using VideoOS.Utilities;
 using VideoOS.Utilities.Validation;
 using CameraStatusColor=VideoOS.RemoteClient.Plugin.Map.WPFObjects.View_Items.CameraStatusColor;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map
 {

@@ -10,7 +10,7 @@ using System.Xml;
 using System.Xml.XPath;
 using VideoOS.Common.Telemetry;
 using VideoOS.RemoteClient.Plugin.Map.Communication;
-using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
+using VideoOS.EventServer.Communication.Status.Client;
 using VideoOS.RemoteClient.Plugin.Map.Windows;
 using VideoOS.Shared;
 

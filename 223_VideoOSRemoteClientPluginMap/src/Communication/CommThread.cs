@@ -3,12 +3,13 @@ using System.Threading;
 using System.ServiceModel;
 using System.ServiceModel.Security;
 using VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using Microsoft.Extensions.Logging;
 using VideoOS.Common.Telemetry;
 using VideoOS.RemoteClient.Plugin.Map.Communication.Converters;
 using System.Collections.Concurrent;
+using MapCommandCredentials = VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Communication
 {

@@ -9,8 +9,8 @@ using VideoOS.Common.Telemetry;
 using Microsoft.Extensions.Logging;
 using VideoOS.RemoteClient.Plugin.Map.Communication.Converters;
 using VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects;
-using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
-using VideoOS.RemoteClient.Plugin.Map.StatusCommandCredentials;
+using VideoOS.EventServer.Communication.Status.Client;
+using VideoOS.EventServer.Communication.Status.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Communication
 {

@@ -1,3 +1,4 @@
+using VideoOS.EventServer.Communication.Map.Client;
 namespace VideoOS.RemoteClient.Plugin.Map.MapCommandServices
 {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -153,5 +154,11 @@ namespace VideoOS.RemoteClient.Plugin.Map.MapCommandServices
             "e")]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault), Action="http://videoos.net/2/MapServerMapCommand/IMapCommand/GetVisualElementChangesMapServiceFaultFault", Name="MapServiceFault", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Central.Server")]
         VisualElementChange[] GetVisualElementChanges(string token, bool includeSubElementChanges, bool ignoreCleanup, string ID, System.DateTime timestamp, int timeout);
+    }
+
+    /// <summary>
+    /// The channel of the map service, which a ChannelFactory creates.
+    /// </summary>
+    public interface IMapCommandChannel : IMapCommand, System.ServiceModel.IClientChannel {
     }
 }

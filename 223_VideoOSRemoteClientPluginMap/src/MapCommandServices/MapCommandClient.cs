@@ -1,3 +1,4 @@
+using VideoOS.EventServer.Communication.Map.Client;
 namespace VideoOS.RemoteClient.Plugin.Map.MapCommandServices {
     using System;
     using System.Diagnostics;

@@ -1,3 +1,4 @@
+using VideoOS.EventServer.Communication.Status.Client;
 namespace VideoOS.RemoteClient.Plugin.Map.StatusCommandServices
 {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -79,5 +80,11 @@ namespace VideoOS.RemoteClient.Plugin.Map.StatusCommandServices
             "ChangesResponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(MapServiceFault), Action="http://videoos.net/2/MapServerStatusCommand/IStatusCommand/GetVisualizationChangesMapServiceFaultFault", Name="MapServiceFault", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Central.Server")]
         VisualizationState GetVisualizationChanges(string token, System.DateTime timestamp, int timeout);
+    }
+
+    /// <summary>
+    /// The channel of the status service, which a ChannelFactory creates.
+    /// </summary>
+    public interface IStatusCommandChannel : IStatusCommand, System.ServiceModel.IClientChannel {
     }
 }

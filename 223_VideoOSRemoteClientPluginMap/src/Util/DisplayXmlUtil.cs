@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using System.Globalization;
 using VideoOS.Common.Telemetry;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;

@@ -1,5 +1,5 @@
 using System;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Util

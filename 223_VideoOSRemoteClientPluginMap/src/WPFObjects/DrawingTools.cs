@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Media;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
 {
     internal class TitlebarToolWindowsClose : System.Windows.ResourceDictionary, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector

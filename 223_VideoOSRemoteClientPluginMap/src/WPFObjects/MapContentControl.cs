@@ -5,7 +5,7 @@ using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.Theme;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
-using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
+using VideoOS.EventServer.Communication.Status.Client;
 using VideoOS.RemoteClient.Plugin.Map.Util;
 using VideoOS.RemoteClient.Plugin.Map.Windows;
 using VideoOS.UI.Common.WPF.DisableAlarm;
@@ -21,7 +21,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using VideoOS.Platform;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 
 using ContentControl = System.Windows.Controls.ContentControl;
 

@@ -32,9 +32,9 @@ using VideoOS.RemoteClient.Application.Data.ImageViewer;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Application.UI.PtzPresets;
 using VideoOS.RemoteClient.Data.PTZ;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
-using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
+using VideoOS.EventServer.Communication.Status.Client;
 using VideoOS.RemoteClient.Plugin.Map.Util;
 using VideoOS.UI.Common.WPF.DisableAlarm;
 using VideoOS.UI.Common.WPF.Annotations;
@@ -51,6 +51,7 @@ using Microsoft.Extensions.Logging;
 using EventType = VideoOS.EventServer.Communication.Configuration.EventType;
 using DisableAlarmItem = VideoOS.EventServer.Communication.Configuration.DisableAlarmItem;
 using SuppressStatusItem = VideoOS.EventServer.Communication.Configuration.SuppressStatusItem;
+using StatusCommandToken = VideoOS.EventServer.Communication.Status.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
 {

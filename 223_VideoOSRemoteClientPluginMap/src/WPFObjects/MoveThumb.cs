@@ -21,7 +21,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
     using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
     using VideoOS.RemoteClient.Application.Helper;
     using VideoOS.RemoteClient.Application.Interface;
-    using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+    using VideoOS.EventServer.Communication.Map.Client;
     using VideoOS.RemoteClient.Plugin.Map.Util;
     using VideoOS.RemoteClient.Plugin.Map.Windows;
     using VideoOS.RemoteClient.UI.Common.WPF.Util;
@@ -75,7 +75,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
         /// Visual element of the item captured at drag start. Later drag, focus and mouse-up
         /// handlers use this captured value, not a fresh read from DataContext.
         /// </summary>
-        private VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement _visualElement;
+        private VideoOS.EventServer.Communication.Map.Client.VisualElement _visualElement;
         /// <summary>
         /// Set when a press in view mode should pan the map, not act on the item. Mouse-up reads it
         /// to skip the item's release action and then clears it.
@@ -205,7 +205,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                     MapContentControl mapContentControl = DataContext as MapContentControl;
                     if (mapContentControl != null && !mapContentControl.IsUpdating)
                     {
-                        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ve = mapContentControl.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                        VideoOS.EventServer.Communication.Map.Client.VisualElement ve = mapContentControl.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                         if (ve != null)
                         {
                             var mapUserControl = Constants.GetMapUserControl(mapContentControl);
@@ -229,7 +229,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                     MapContentControl mapContentControl = DataContext as MapContentControl;
                     if (mapContentControl != null && !_control.IsUpdating)
                     {
-                        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ve = mapContentControl.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                        VideoOS.EventServer.Communication.Map.Client.VisualElement ve = mapContentControl.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                         if (ve != null && ve.ID != null)
                         {
                             string type = ve.ID.Type.ToString();
@@ -343,7 +343,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                             // undone and refreshed.
                             if (_mapUserControl.CountOfControlsSelected() > 0)
                             {
-                                var ve = mapContentControl.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                                var ve = mapContentControl.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                                 if (ve != null && ve.ID != null && !string.IsNullOrEmpty(ve.ID.ID))
                                 {
                                     var relatedControls = _mapUserControl.GetRelatedControls(ve.ID.ID);
@@ -412,8 +412,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                 MapContentControl mapContentControl = viewzone.Tag as MapContentControl;
                 if (mapContentControl != null)
                 {
-                    VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ve =
-                        mapContentControl.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                    VideoOS.EventServer.Communication.Map.Client.VisualElement ve =
+                        mapContentControl.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                     if (ve != null && ve.ID != null && !string.IsNullOrEmpty(ve.ID.ID) && ve.ID.ID.Equals(_visualElement.ID.ID))
                     {
                         return true;
@@ -431,7 +431,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
             _control = DataContext as MapContentControl;
             if (_control != null && !_control.IsUpdating)
             {
-                _visualElement = _control.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                _visualElement = _control.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                 if (_visualElement != null)
                 {
                     _mapUserControl = Constants.GetMapUserControl(_control);
@@ -656,7 +656,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                     double left = Canvas.GetLeft(_control);
                     double top = Canvas.GetTop(_control);
 
-                    VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ve = _control.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                    VideoOS.EventServer.Communication.Map.Client.VisualElement ve = _control.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                     if (ve != null)
                     {
                         double vLat = ve.Bounds.UpperLeftOrCenterPosition.Latitude;
@@ -680,7 +680,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                             {
                                 foreach (var mcc in relatedControls)
                                 {
-                                    ve = mcc.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                                    ve = mcc.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                                     if (ve != null)
                                     {
                                         left = Canvas.GetLeft(mcc);
@@ -786,7 +786,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                     {
                         // Reads the element from _control, the cached field, not from this
                         // mapContentControl. _control is null when no drag or mouse enter has run.
-                        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ve = _control.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                        VideoOS.EventServer.Communication.Map.Client.VisualElement ve = _control.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                         if (ve != null && ve.ID != null)
                         {
                             string type = ve.ID.Type.ToString();
@@ -796,7 +796,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                             if (type.Equals(Constants.objectTypePTZPreset) || type.Equals(Constants.objectTypeText))
                             {
                                 colorSelection.SetColorOnControl(mapContentControl);
-                                _mapUserControl.UpdateObjectOnServer(mapContentControl.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement, false, null);
+                                _mapUserControl.UpdateObjectOnServer(mapContentControl.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement, false, null);
                             }
                             return;
                         }
@@ -808,7 +808,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                     if (mapUserControl != null)
                     {
                         bool shouldSelectMapObject = true;
-                        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement vm = mapContentControl.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                        VideoOS.EventServer.Communication.Map.Client.VisualElement vm = mapContentControl.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                         // Selection changes only when the item is not yet selected or when several
                         // items are selected. A click on the only selected item keeps that
                         // selection.
@@ -903,7 +903,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                         mapContentControl.Cursor = Constants.LoadCursor("Grap.cur");
                     }
 
-                    VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ve = mapContentControl.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                    VideoOS.EventServer.Communication.Map.Client.VisualElement ve = mapContentControl.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                     if (ve != null && ve.ID != null)
                     {
                         string type = ve.ID.Type.ToString();
@@ -1240,7 +1240,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
             MapContentControl mcc = DataContext as MapContentControl;
             if (mcc != null && !mcc.IsUpdating)
             {
-                VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ve = mcc.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                VideoOS.EventServer.Communication.Map.Client.VisualElement ve = mcc.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                 if (ve != null && ve.ID != null)
                 {
                     string type = ve.ID.Type.ToString();
@@ -1338,11 +1338,11 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                             mapUserControl.ShouldPerformPan = true;
 
                             // Changed to make updates of related objects faster
-                            VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ve = mapContentControl.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                            VideoOS.EventServer.Communication.Map.Client.VisualElement ve = mapContentControl.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                             if (ve != null)
                             {
-                                List<VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement> vesToBeUpdated = mapUserControl.GetRelatedVEsToBeUpdated(ve);
-                                foreach (VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement veA in vesToBeUpdated)
+                                List<VideoOS.EventServer.Communication.Map.Client.VisualElement> vesToBeUpdated = mapUserControl.GetRelatedVEsToBeUpdated(ve);
+                                foreach (VideoOS.EventServer.Communication.Map.Client.VisualElement veA in vesToBeUpdated)
                                 {
                                     mapUserControl.UpdateObjectCursor(veA);
                                 }
@@ -1353,7 +1353,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                 else
                 {
                     // Camera view mode
-                    VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ve = mapContentControl.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                    VideoOS.EventServer.Communication.Map.Client.VisualElement ve = mapContentControl.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                     if (mapUserControl != null && _performPan)
                     {
                         // After a pan, the map cursor goes back to the hand.
@@ -1414,7 +1414,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                 _control = DataContext as MapContentControl;
                 if (_control != null && !_control.IsUpdating)
                 {
-                    VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ve = _control.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                    VideoOS.EventServer.Communication.Map.Client.VisualElement ve = _control.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                     if (ve != null)
                     {
                         MapUserControl mapUserControl = Constants.GetMapUserControl(_control);
@@ -1473,7 +1473,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                     {
                         _mapUserControl = Constants.GetMapUserControl(_control);
                     }
-                    VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ve = _control.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                    VideoOS.EventServer.Communication.Map.Client.VisualElement ve = _control.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                     if (ve != null && ve.ID != null)
                     {
                         string type = ve.ID.Type.ToString();
@@ -1575,7 +1575,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                 // Dots from an earlier selection are removed first so none are left behind.
                 mapUserControl.RemoveResizeDotThumbControls(true);
 
-                VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ve = mapContentControl.Tag as VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+                VideoOS.EventServer.Communication.Map.Client.VisualElement ve = mapContentControl.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                 if (ve != null && ve.ID != null && path != null)
                 {
                     MapContentControl parent = path.Parent as MapContentControl;

@@ -8,7 +8,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using Microsoft.Extensions.Logging;
 using VideoOS.Common.Telemetry;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.Util;
 using Path = System.Windows.Shapes.Path;
 

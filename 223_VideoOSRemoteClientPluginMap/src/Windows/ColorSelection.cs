@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Microsoft.Extensions.Logging;
-using MapCommandToken = VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 using MapContentControl = VideoOS.RemoteClient.Plugin.Map.WPFObjects.MapContentControl;
 using MapObjectTextBox = VideoOS.RemoteClient.Plugin.Map.WPFObjects.MapObjectTextBox;
 using Resources = VideoOS.RemoteClient.Plugin.Map.Resources.Strings;

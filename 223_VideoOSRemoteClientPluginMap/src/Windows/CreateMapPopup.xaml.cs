@@ -22,7 +22,7 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Theming;
 using VideoOS.RemoteClient.Plugin.Map.Communication;
 using VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.Resources;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;

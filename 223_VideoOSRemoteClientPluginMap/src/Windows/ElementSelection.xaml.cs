@@ -21,9 +21,10 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.RemoteClient.Plugin.Map.Communication;
 using VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 using VideoOS.Shared.ServerAPI;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Windows
 {

@@ -16,6 +16,7 @@ using VideoOS.RemoteClient.Plugin.Map.Communication;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using Microsoft.Extensions.Logging;
+using StatusCommandToken = VideoOS.EventServer.Communication.Status.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Windows
 {

@@ -5,6 +5,7 @@ using System.Windows.Threading;
 
 using VideoOS.RemoteClient.Plugin.Map.Communication;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Windows
 {

@@ -161,4 +161,10 @@ namespace VideoOS.EventServer.Communication.Map.Client {
             "gesMapServiceFaultFault", Name="MapServiceFault", Namespace="http://schemas.datacontract.org/2004/07/VideoOS.Central.Server")]
         VisualElementChange[] GetVisualElementChanges(string token, bool includeSubElementChanges, bool ignoreCleanup, string ID, System.DateTime timestamp, int timeout);
     }
+
+    /// <summary>
+    /// The channel of the token-based map service, which a ChannelFactory creates (the desktop client's map plug-in).
+    /// </summary>
+    public interface IMapCommandToken2Channel : IMapCommandToken2, System.ServiceModel.IClientChannel {
+    }
 }

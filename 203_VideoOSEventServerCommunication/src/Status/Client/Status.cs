@@ -190,4 +190,10 @@ namespace VideoOS.EventServer.Communication.Status.Client {
             "ationChangesStatusServiceFaultFault", Name="StatusServiceFault")]
         VisualizationState GetVisualizationChanges(string token, System.DateTime timestamp, int timeout);
     }
+
+    /// <summary>
+    /// The channel of the token-based status service, which a ChannelFactory creates (the desktop client's map plug-in).
+    /// </summary>
+    public interface IStatusCommandToken2Channel : IStatusCommandToken2, System.ServiceModel.IClientChannel {
+    }
 }

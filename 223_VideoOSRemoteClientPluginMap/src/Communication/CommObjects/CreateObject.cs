@@ -6,14 +6,14 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects
     /// </summary>
     internal class CreateObject : RequestObject
     {
-        private VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement _visualElement;
-        internal VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement VisualElem
+        private VideoOS.EventServer.Communication.Map.Client.VisualElement _visualElement;
+        internal VideoOS.EventServer.Communication.Map.Client.VisualElement VisualElem
         {
             get { return _visualElement; }
         }
 
         internal CreateObject(
-            VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement visualElement,
+            VideoOS.EventServer.Communication.Map.Client.VisualElement visualElement,
                 int requestID)
         {
             _requestID = requestID;

@@ -6,14 +6,14 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects
     /// </summary>
     internal class CreateObjects : RequestObject
     {
-        private VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] _visualElements;
-        internal VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] VisualElem
+        private VideoOS.EventServer.Communication.Map.Client.VisualElement[] _visualElements;
+        internal VideoOS.EventServer.Communication.Map.Client.VisualElement[] VisualElem
         {
             get { return _visualElements; }
         }
 
         internal CreateObjects(
-            VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] visualElements,
+            VideoOS.EventServer.Communication.Map.Client.VisualElement[] visualElements,
                 int requestID)
         {
             _requestID = requestID;

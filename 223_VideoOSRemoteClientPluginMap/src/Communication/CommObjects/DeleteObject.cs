@@ -5,14 +5,14 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects
     /// </summary>
     internal class DeleteObject : RequestObject
     {
-        private VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement _elementToDelete;
-        internal VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement ElementToDelete
+        private VideoOS.EventServer.Communication.Map.Client.VisualElement _elementToDelete;
+        internal VideoOS.EventServer.Communication.Map.Client.VisualElement ElementToDelete
         {
             get { return _elementToDelete; }
             set { _elementToDelete = value; }
         }
 
-        internal DeleteObject(VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement elementToDelete, int requestID)
+        internal DeleteObject(VideoOS.EventServer.Communication.Map.Client.VisualElement elementToDelete, int requestID)
         {
             _elementToDelete = elementToDelete;
             _requestID = requestID;

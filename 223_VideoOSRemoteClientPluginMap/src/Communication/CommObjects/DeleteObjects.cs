@@ -6,14 +6,14 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects
     /// </summary>
     internal class DeleteObjects : RequestObject
     {
-        private VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] _elementsToDelete;
-        internal VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] ElementsToDelete
+        private VideoOS.EventServer.Communication.Map.Client.VisualElement[] _elementsToDelete;
+        internal VideoOS.EventServer.Communication.Map.Client.VisualElement[] ElementsToDelete
         {
             get { return _elementsToDelete; }
             set { _elementsToDelete = value; }
         }
 
-        internal DeleteObjects(VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] elementsToDelete, int requestID)
+        internal DeleteObjects(VideoOS.EventServer.Communication.Map.Client.VisualElement[] elementsToDelete, int requestID)
         {
             _elementsToDelete = elementsToDelete;
             _requestID = requestID;

@@ -6,14 +6,14 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects
     /// </summary>
     internal class SetVisualization : RequestObject
     {
-        private VideoOS.RemoteClient.Plugin.Map.StatusCommandToken.VisualizationState _visualizationState;
-        internal VideoOS.RemoteClient.Plugin.Map.StatusCommandToken.VisualizationState VisualizationState
+        private VideoOS.EventServer.Communication.Status.Client.VisualizationState _visualizationState;
+        internal VideoOS.EventServer.Communication.Status.Client.VisualizationState VisualizationState
         {
             get { return _visualizationState; }
             set { _visualizationState = value; }
         }
 
-        internal SetVisualization(int requestID, VideoOS.RemoteClient.Plugin.Map.StatusCommandToken.VisualizationState visualizationState)
+        internal SetVisualization(int requestID, VideoOS.EventServer.Communication.Status.Client.VisualizationState visualizationState)
         {
             _visualizationState = visualizationState;
             _requestID = requestID;

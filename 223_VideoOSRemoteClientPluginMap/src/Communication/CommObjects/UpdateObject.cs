@@ -6,8 +6,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects
     /// </summary>
     internal class UpdateObject : RequestObject
     {
-        private VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement _visualElement;
-        internal VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement VisualElem
+        private VideoOS.EventServer.Communication.Map.Client.VisualElement _visualElement;
+        internal VideoOS.EventServer.Communication.Map.Client.VisualElement VisualElem
         {
             get { return _visualElement; }
         }
@@ -18,7 +18,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects
             get { return _forceUpdate; }
         }
 
-        internal UpdateObject(VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement visualElement, bool forceUpdate, int requestID)
+        internal UpdateObject(VideoOS.EventServer.Communication.Map.Client.VisualElement visualElement, bool forceUpdate, int requestID)
         {
             _visualElement = visualElement;
             _forceUpdate = forceUpdate;

@@ -6,8 +6,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects
     /// </summary>
     internal class UpdateObjects : RequestObject
     {
-        private VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] _visualElements;
-        internal VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] VisualElem
+        private VideoOS.EventServer.Communication.Map.Client.VisualElement[] _visualElements;
+        internal VideoOS.EventServer.Communication.Map.Client.VisualElement[] VisualElem
         {
             get { return _visualElements; }
         }
@@ -19,7 +19,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects
         }
 
         internal UpdateObjects(
-            VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] visualElements,
+            VideoOS.EventServer.Communication.Map.Client.VisualElement[] visualElements,
                 bool forceUpdate, int requestID)
         {
             _visualElements = visualElements;

@@ -1,8 +1,8 @@
-using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
-using StatusCredentials = VideoOS.RemoteClient.Plugin.Map.StatusCommandCredentials;
-using StatusToken = VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
-using MapCommandToken = VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
-using MapCredentials = VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials;
+using VideoOS.EventServer.Communication.Status.Client;
+using StatusCredentials = VideoOS.EventServer.Communication.Status.Client;
+using StatusToken = VideoOS.EventServer.Communication.Status.Client;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
+using MapCredentials = VideoOS.EventServer.Communication.Map.Client;
 
 
 namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters

@@ -5,6 +5,8 @@ using VideoOS.Platform.Client;
 using VideoOS.RemoteClient.Application;
 
 using VideoOS.RemoteClient.Plugin.Map.Communication.Client;
+using MapCommandCredentials = VideoOS.EventServer.Communication.Map.Client;
+using StatusCommandCredentials = VideoOS.EventServer.Communication.Status.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
 {

@@ -1,8 +1,8 @@
 using System;
-using MapCommandCredentials = VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials;
-using MapCommandToken = VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
-using NewStatusCommandToken = VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
-using OldStatusCommandCredentials = VideoOS.RemoteClient.Plugin.Map.StatusCommandCredentials;
+using MapCommandCredentials = VideoOS.EventServer.Communication.Map.Client;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
+using NewStatusCommandToken = VideoOS.EventServer.Communication.Status.Client;
+using OldStatusCommandCredentials = VideoOS.EventServer.Communication.Status.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
 {

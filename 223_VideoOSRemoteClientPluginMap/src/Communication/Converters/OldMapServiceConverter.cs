@@ -26,7 +26,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
             {
                 VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement();
 
-                VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.VisualElement _newVisualElement = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.VisualElement)newVisualElement;
+                VideoOS.EventServer.Communication.Map.Client.VisualElement _newVisualElement = (VideoOS.EventServer.Communication.Map.Client.VisualElement)newVisualElement;
                 result.Bounds = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Bounds)LocalConvertToOldBounds(_newVisualElement.Bounds, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Bounds));
                 result.DisplayXML = _newVisualElement.DisplayXML;
                 // ExtensionData is passed across as the same object rather than copied, so members
@@ -88,7 +88,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
             {
                 VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Bounds result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Bounds();
 
-                VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Bounds _newBounds = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Bounds)newBounds;
+                VideoOS.EventServer.Communication.Map.Client.Bounds _newBounds = (VideoOS.EventServer.Communication.Map.Client.Bounds)newBounds;
                 result.IsRealGPS = _newBounds.IsRealGPS;
                 result.ExtensionData = _newBounds.ExtensionData;
                 result.LowerRightPosition = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position)LocalConvertToOldPosition(_newBounds.LowerRightPosition, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position));
@@ -110,7 +110,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
             {
                 VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID();
 
-                VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.TypeID _newTypeId = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.TypeID)newTypeId;
+                VideoOS.EventServer.Communication.Map.Client.TypeID _newTypeId = (VideoOS.EventServer.Communication.Map.Client.TypeID)newTypeId;
                 result.ExtensionData = _newTypeId.ExtensionData;
                 result.ID = _newTypeId.ID;
                 result.ServerID = _newTypeId.ServerID;
@@ -136,7 +136,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
             {
                 VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position();
 
-                VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Position _newPosition = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Position)newPosition;
+                VideoOS.EventServer.Communication.Map.Client.Position _newPosition = (VideoOS.EventServer.Communication.Map.Client.Position)newPosition;
                 result.Altitude = _newPosition.Altitude;
                 result.Angle = _newPosition.Angle;
                 result.ExtensionData = _newPosition.ExtensionData;
@@ -162,7 +162,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
             {
                 VideoOS.RemoteClient.Plugin.Map.StatusCommandServices.VisualizationState result = new VideoOS.RemoteClient.Plugin.Map.StatusCommandServices.VisualizationState();
 
-                VideoOS.RemoteClient.Plugin.Map.StatusCommandCredentials.VisualizationState _newVisualizationState = (VideoOS.RemoteClient.Plugin.Map.StatusCommandCredentials.VisualizationState)newVisualizationState;
+                VideoOS.EventServer.Communication.Status.Client.VisualizationState _newVisualizationState = (VideoOS.EventServer.Communication.Status.Client.VisualizationState)newVisualizationState;
                 result.ExtensionData = _newVisualizationState.ExtensionData;
                 result.Timestamp = _newVisualizationState.Timestamp;
                 result.Visualization = _newVisualizationState.Visualization;

@@ -15,18 +15,18 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
         {
             if (newVisualElement != null)
             {
-                VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.VisualElement visualElement = new VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.VisualElement();
-                VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement newVisualElem = (VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement)newVisualElement;
-                visualElement.Bounds = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Bounds)ConvertToOldBounds(newVisualElem.Bounds, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Bounds));
+                VideoOS.EventServer.Communication.Map.Client.VisualElement visualElement = new VideoOS.EventServer.Communication.Map.Client.VisualElement();
+                VideoOS.EventServer.Communication.Map.Client.VisualElement newVisualElem = (VideoOS.EventServer.Communication.Map.Client.VisualElement)newVisualElement;
+                visualElement.Bounds = (VideoOS.EventServer.Communication.Map.Client.Bounds)ConvertToOldBounds(newVisualElem.Bounds, typeof(VideoOS.EventServer.Communication.Map.Client.Bounds));
                 visualElement.DisplayXML = newVisualElem.DisplayXML;
                 // ExtensionData is shared by reference, not copied, so unknown members received by
                 // the token service round-trip through the credential type.
                 visualElement.ExtensionData = newVisualElem.ExtensionData;
-                visualElement.ID = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.TypeID)ConvertToOldTypeId(newVisualElem.ID, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.TypeID));
+                visualElement.ID = (VideoOS.EventServer.Communication.Map.Client.TypeID)ConvertToOldTypeId(newVisualElem.ID, typeof(VideoOS.EventServer.Communication.Map.Client.TypeID));
                 visualElement.Name = newVisualElem.Name;
-                visualElement.RelationID = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.TypeID)ConvertToOldTypeId(newVisualElem.RelationID, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.TypeID));
+                visualElement.RelationID = (VideoOS.EventServer.Communication.Map.Client.TypeID)ConvertToOldTypeId(newVisualElem.RelationID, typeof(VideoOS.EventServer.Communication.Map.Client.TypeID));
                 visualElement.Timestamp = newVisualElem.Timestamp;
-                visualElement.VisualOwnerID = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.TypeID)ConvertToOldTypeId(newVisualElem.VisualOwnerID, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.TypeID));
+                visualElement.VisualOwnerID = (VideoOS.EventServer.Communication.Map.Client.TypeID)ConvertToOldTypeId(newVisualElem.VisualOwnerID, typeof(VideoOS.EventServer.Communication.Map.Client.TypeID));
                 return visualElement;
             }
             return null;
@@ -41,11 +41,11 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
         {
             if (newVisualElements != null)
             {
-                VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.VisualElement[] newVisualElem = new VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.VisualElement[newVisualElements.Length];
+                VideoOS.EventServer.Communication.Map.Client.VisualElement[] newVisualElem = new VideoOS.EventServer.Communication.Map.Client.VisualElement[newVisualElements.Length];
 
                 for (int i = 0; i < newVisualElem.Length; i++)
                 {
-                    newVisualElem[i] = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.VisualElement)ConvertToOldVisualElement(newVisualElements[i], typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.VisualElement));
+                    newVisualElem[i] = (VideoOS.EventServer.Communication.Map.Client.VisualElement)ConvertToOldVisualElement(newVisualElements[i], typeof(VideoOS.EventServer.Communication.Map.Client.VisualElement));
                 }
                 return newVisualElem;
             }
@@ -60,12 +60,12 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
         {
             if (newBounds != null)
             {
-                VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Bounds bounds = new VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Bounds();
-                VideoOS.RemoteClient.Plugin.Map.MapCommandToken.Bounds newBound = (VideoOS.RemoteClient.Plugin.Map.MapCommandToken.Bounds)newBounds;
+                VideoOS.EventServer.Communication.Map.Client.Bounds bounds = new VideoOS.EventServer.Communication.Map.Client.Bounds();
+                VideoOS.EventServer.Communication.Map.Client.Bounds newBound = (VideoOS.EventServer.Communication.Map.Client.Bounds)newBounds;
                 bounds.IsRealGPS = newBound.IsRealGPS;
                 bounds.ExtensionData = newBound.ExtensionData;
-                bounds.LowerRightPosition = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Position)ConvertToOldPosition(newBound.LowerRightPosition, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Position));
-                bounds.UpperLeftOrCenterPosition = (VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Position)ConvertToOldPosition(newBound.UpperLeftOrCenterPosition, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Position));
+                bounds.LowerRightPosition = (VideoOS.EventServer.Communication.Map.Client.Position)ConvertToOldPosition(newBound.LowerRightPosition, typeof(VideoOS.EventServer.Communication.Map.Client.Position));
+                bounds.UpperLeftOrCenterPosition = (VideoOS.EventServer.Communication.Map.Client.Position)ConvertToOldPosition(newBound.UpperLeftOrCenterPosition, typeof(VideoOS.EventServer.Communication.Map.Client.Position));
 
                 return bounds;
             }
@@ -80,8 +80,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
         {
             if (newTypeId != null)
             {
-                VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.TypeID typeID = new VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.TypeID();
-                VideoOS.RemoteClient.Plugin.Map.MapCommandToken.TypeID newID = (VideoOS.RemoteClient.Plugin.Map.MapCommandToken.TypeID)newTypeId;
+                VideoOS.EventServer.Communication.Map.Client.TypeID typeID = new VideoOS.EventServer.Communication.Map.Client.TypeID();
+                VideoOS.EventServer.Communication.Map.Client.TypeID newID = (VideoOS.EventServer.Communication.Map.Client.TypeID)newTypeId;
                 typeID.ExtensionData = newID.ExtensionData;
                 typeID.ID = newID.ID;
                 typeID.ServerID = newID.ServerID;
@@ -99,8 +99,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
         {
             if (newPosition != null)
             {
-                VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Position position = new VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials.Position();
-                VideoOS.RemoteClient.Plugin.Map.MapCommandToken.Position newPos = (VideoOS.RemoteClient.Plugin.Map.MapCommandToken.Position)newPosition;
+                VideoOS.EventServer.Communication.Map.Client.Position position = new VideoOS.EventServer.Communication.Map.Client.Position();
+                VideoOS.EventServer.Communication.Map.Client.Position newPos = (VideoOS.EventServer.Communication.Map.Client.Position)newPosition;
                 position.Altitude = newPos.Altitude;
                 position.Angle = newPos.Angle;
                 position.ExtensionData = newPos.ExtensionData;
@@ -119,8 +119,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
         {
             if (newVisualizationState != null)
             {
-                VideoOS.RemoteClient.Plugin.Map.StatusCommandCredentials.VisualizationState visualizationState = new VideoOS.RemoteClient.Plugin.Map.StatusCommandCredentials.VisualizationState();
-                VideoOS.RemoteClient.Plugin.Map.StatusCommandToken.VisualizationState newVisualizationStateVar = (VideoOS.RemoteClient.Plugin.Map.StatusCommandToken.VisualizationState)newVisualizationState;
+                VideoOS.EventServer.Communication.Status.Client.VisualizationState visualizationState = new VideoOS.EventServer.Communication.Status.Client.VisualizationState();
+                VideoOS.EventServer.Communication.Status.Client.VisualizationState newVisualizationStateVar = (VideoOS.EventServer.Communication.Status.Client.VisualizationState)newVisualizationState;
                 visualizationState.ExtensionData = newVisualizationStateVar.ExtensionData;
                 visualizationState.Timestamp = newVisualizationStateVar.Timestamp;
                 visualizationState.Visualization = newVisualizationStateVar.Visualization;

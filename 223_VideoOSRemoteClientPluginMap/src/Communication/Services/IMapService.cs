@@ -22,9 +22,9 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
 
         void CommunicationReady();
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement CreateObject(CreateObject createObject);
+        VideoOS.EventServer.Communication.Map.Client.VisualElement CreateObject(CreateObject createObject);
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] CreateObjects(CreateObjects createObjects);
+        VideoOS.EventServer.Communication.Map.Client.VisualElement[] CreateObjects(CreateObjects createObjects);
 
         /// <summary>
         /// Returns the timestamp produced by the update.
@@ -38,15 +38,15 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
 
         DateTime UpdateName(UpdateNameObject updateNameObject);
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement GetObject(GetObject getObject);
+        VideoOS.EventServer.Communication.Map.Client.VisualElement GetObject(GetObject getObject);
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.TypeForTree[] GetAllObjectsOfType(GetAllObjectsOfType getAllObjectsOfType);
+        VideoOS.EventServer.Communication.Map.Client.TypeForTree[] GetAllObjectsOfType(GetAllObjectsOfType getAllObjectsOfType);
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] GetAllObjectsOnVisualElement(OnVisualElementObject onVisualElementObject);
+        VideoOS.EventServer.Communication.Map.Client.VisualElement[] GetAllObjectsOnVisualElement(OnVisualElementObject onVisualElementObject);
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.TypeID[] GetAllObjectIdsOnVisualElement(GetAllObjectIDsOnVisualElement getAllObjectIDsOnVisualElement);
+        VideoOS.EventServer.Communication.Map.Client.TypeID[] GetAllObjectIdsOnVisualElement(GetAllObjectIDsOnVisualElement getAllObjectIDsOnVisualElement);
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement[] GetObjectsWithinGPSArea(GetObjectsWithinGPSArea getObjectsWithinGpsArea);
+        VideoOS.EventServer.Communication.Map.Client.VisualElement[] GetObjectsWithinGPSArea(GetObjectsWithinGPSArea getObjectsWithinGpsArea);
 
         void DeleteObject(DeleteObject deleteObject);
 
@@ -54,34 +54,34 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
 
         void DeleteObjectAndChildObjects(DeleteObjectAndChildObjects deleteObjectAndChildObjects);
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.TypeChanged GetTypeChanged(GetTypeChanged getTypeChanged);
+        VideoOS.EventServer.Communication.Map.Client.TypeChanged GetTypeChanged(GetTypeChanged getTypeChanged);
 
         /// <summary>
         /// Returns changes for the element named in the request, from its timestamp onward.
         /// </summary>
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElementChange[] GetVisualElementChanges(GetVisualElementChanges getVisualElementChanges);
+        VideoOS.EventServer.Communication.Map.Client.VisualElementChange[] GetVisualElementChanges(GetVisualElementChanges getVisualElementChanges);
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.MapPlugIn[] GetPlugins(GetPlugIns getPlugIns);
+        VideoOS.EventServer.Communication.Map.Client.MapPlugIn[] GetPlugins(GetPlugIns getPlugIns);
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.MapPlugInItems GetPluginItems(GetPlugInItems getPlugInItems);
+        VideoOS.EventServer.Communication.Map.Client.MapPlugInItems GetPluginItems(GetPlugInItems getPlugInItems);
 
         /// <summary>
         /// Returns raw icon bytes for the requested type and icon ID.
         /// </summary>
         byte[] GetIconData(GetIconData getIconData);
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.MapPlugInItems GetPluginItemChanges(GetPlugInItemChanges getPlugInItemChanges);
+        VideoOS.EventServer.Communication.Map.Client.MapPlugInItems GetPluginItemChanges(GetPlugInItemChanges getPlugInItemChanges);
 
         /// <summary>
         /// No result is returned, so the request can report failure only by throwing.
         /// </summary>
         void ActivatePlugInAction(ActivatePlugInAction activatePlugInAction);
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.MapPlugInItems GetPlugInItemChangesExtended(GetPlugInItemChangesExtended getPlugInItemChangesExtended);
+        VideoOS.EventServer.Communication.Map.Client.MapPlugInItems GetPlugInItemChangesExtended(GetPlugInItemChangesExtended getPlugInItemChangesExtended);
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.MapPlugInItems GetPlugInItemsExtended(GetPlugInItemsExtended getPlugInItemsExtended);
+        VideoOS.EventServer.Communication.Map.Client.MapPlugInItems GetPlugInItemsExtended(GetPlugInItemsExtended getPlugInItemsExtended);
 
-        VideoOS.RemoteClient.Plugin.Map.MapCommandToken.MapPlugIn[] GetPlugInsExtended(GetPlugInsExtended getPlugInsExtended);
+        VideoOS.EventServer.Communication.Map.Client.MapPlugIn[] GetPlugInsExtended(GetPlugInsExtended getPlugInsExtended);
 
     }
 }

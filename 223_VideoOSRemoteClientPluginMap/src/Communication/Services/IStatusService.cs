@@ -3,7 +3,7 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects;
 using VideoOS.RemoteClient.Plugin.Map.Communication.Converters;
 using VideoOS.RemoteClient.Plugin.Map.Communication.ProtocolHandlers;
-using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
+using VideoOS.EventServer.Communication.Status.Client;
 using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services

@@ -10,8 +10,9 @@ using VideoOS.Management.Common;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Common.Login;
 using VideoOS.RemoteClient.Plugin.Map.Communication.Converters;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandCredentials;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.Common.Telemetry;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
 {

@@ -9,7 +9,8 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects;
 using VideoOS.RemoteClient.Plugin.Map.Communication.Converters;
 using VideoOS.RemoteClient.Plugin.Map.MapCommandServices;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
 {

@@ -9,8 +9,9 @@ using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Common.Login;
 using VideoOS.RemoteClient.Plugin.Map.Communication.Converters;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
-using VisualElem = VideoOS.RemoteClient.Plugin.Map.MapCommandToken.VisualElement;
+using VideoOS.EventServer.Communication.Map.Client;
+using VisualElem = VideoOS.EventServer.Communication.Map.Client.VisualElement;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
 {

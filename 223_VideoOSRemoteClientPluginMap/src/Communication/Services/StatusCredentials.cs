@@ -11,8 +11,9 @@ using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Common.Login;
 using VideoOS.RemoteClient.Plugin.Map.Communication.Converters;
-using VideoOS.RemoteClient.Plugin.Map.StatusCommandCredentials;
-using MapObjectState = VideoOS.RemoteClient.Plugin.Map.StatusCommandCredentials.MapObjectState;
+using VideoOS.EventServer.Communication.Status.Client;
+using MapObjectState = VideoOS.EventServer.Communication.Status.Client.MapObjectState;
+using StatusCommandToken = VideoOS.EventServer.Communication.Status.Client;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
 {

@@ -9,11 +9,11 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects;
 using VideoOS.RemoteClient.Plugin.Map.Communication.Converters;
 using VideoOS.RemoteClient.Plugin.Map.StatusCommandServices;
-using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
+using VideoOS.EventServer.Communication.Status.Client;
 using VideoOS.UI.Common.WPF.Annotations;
-using MapObjectState = VideoOS.RemoteClient.Plugin.Map.StatusCommandToken.MapObjectState;
-using MapObjectStateTreeNode = VideoOS.RemoteClient.Plugin.Map.StatusCommandToken.MapObjectStateTreeNode;
-using VisualizationState = VideoOS.RemoteClient.Plugin.Map.StatusCommandToken.VisualizationState;
+using MapObjectState = VideoOS.EventServer.Communication.Status.Client.MapObjectState;
+using MapObjectStateTreeNode = VideoOS.EventServer.Communication.Status.Client.MapObjectStateTreeNode;
+using VisualizationState = VideoOS.EventServer.Communication.Status.Client.VisualizationState;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
 {

@@ -7,7 +7,7 @@ using VideoOS.RemoteClient.Common.Login;
 using VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects;
 using VideoOS.RemoteClient.Plugin.Map.Communication.Converters;
 using VideoOS.RemoteClient.Plugin.Map.Communication.Services.Interfaces;
-using VideoOS.RemoteClient.Plugin.Map.StatusCommandToken;
+using VideoOS.EventServer.Communication.Status.Client;
 
 using IControllerManager = VideoOS.RemoteClient.Application.Controllers.ControllerManager.IControllerManager;
 using VideoOS.Common.Telemetry;
