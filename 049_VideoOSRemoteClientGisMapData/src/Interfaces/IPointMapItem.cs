@@ -10,19 +10,17 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
     /// A map item placed at a point (<see cref="MapItems.PointMapItem"/>): its position, icon and z-order, the
     /// building levels it stands on, and its edit, dim and selection states.
     /// </summary>
-    public interface IPointMapItem : IMapItem, ISelectableMapItem, IEditableMapItem
+    public interface IPointMapItem : IMapItem, ISelectableMapItem, IEditableMapItem, IMapPosition
     {
         IPointMapItem MapItem { get; }
 
-        MapPoint Position { get; set; }
+        new MapPoint Position { get; set; }
 
         ImageSource IconImage { get; }
 
         Guid IconId { get; set; }
 
         int ZIndex { get; set; }
-
-        double? ZoomScale { get; }
 
         bool IsDimmed { get; set; }
 

@@ -1,6 +1,10 @@
 namespace VideoOS.RemoteClient.GisMapData.Interfaces
 {
-    public interface IRepositionableMapLayer
+    /// <summary>
+    /// A layer that the user places on the map by moving, scaling and rotating it.
+    /// </summary>
+    public interface IRepositionableMapLayer : IMapLayer
     {
+        bool IsRepositionMode { get; set; }
     }
 }

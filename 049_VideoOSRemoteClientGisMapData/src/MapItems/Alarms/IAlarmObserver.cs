@@ -1,6 +1,17 @@
+using System;
+using System.Collections.Generic;
+using VideoOS.Platform;
+
 namespace VideoOS.RemoteClient.GisMapData.MapItems.Alarms
 {
-    public interface IAlarmObserver
+    /// <summary>
+    /// A map item that is told the alarms of its device (<see cref="AlarmObservable"/> hands each observer the
+    /// alarms of its device on its server).
+    /// </summary>
+    public interface IAlarmObserver : IObserver<IEnumerable<AlarmViewModel>>
     {
+        Guid DeviceId { get; }
+
+        ServerId ServerId { get; }
     }
 }

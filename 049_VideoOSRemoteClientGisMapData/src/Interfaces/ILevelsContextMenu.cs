@@ -1,6 +1,0 @@
-namespace VideoOS.RemoteClient.GisMapData.Interfaces
-{
-    public interface ILevelsContextMenu
-    {
-    }
-}
