@@ -2,7 +2,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils;
 
 namespace VideoOS.RemoteClient.Application.UI.Search
 {

@@ -1,11 +1,11 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar;
+using VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar;
 using VideoOS.RemoteClient.Application.UI.Search.resources;
-using VideoOS.RemoteClient.UI.Common.WPF;
-using VideoOS.RemoteClient.UI.Common.WPF.CustomControls;
-using CustomControls = VideoOS.RemoteClient.UI.Common.WPF.CustomControls;
+using VideoOS.UI.Common.WPF;
+using VideoOS.UI.Common.WPF.CustomControls;
+using CustomControls = VideoOS.UI.Common.WPF.CustomControls;
 
 namespace VideoOS.RemoteClient.Application.UI.Search
 {

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using VideoOS.Platform.UI.Controls;
-using VideoOS.RemoteClient.Application.Data.WorkspaceToolbar;
+using VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar;
 
 namespace VideoOS.RemoteClient.Application.UI.Search
 {

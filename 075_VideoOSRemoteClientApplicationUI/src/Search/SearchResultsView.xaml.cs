@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.UI.Panels.ViewModels;
 using VideoOS.RemoteClient.Application.UI.Search.ViewModel;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Utils;
 
 namespace VideoOS.RemoteClient.Application.UI.Search
 {

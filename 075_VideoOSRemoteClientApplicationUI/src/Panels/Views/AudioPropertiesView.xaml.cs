@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using VideoOS.RemoteClient.ApplicationCore.Model;
+using VideoOS.RemoteClient.Application.UI.Panels.ViewModels;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.Views
 {

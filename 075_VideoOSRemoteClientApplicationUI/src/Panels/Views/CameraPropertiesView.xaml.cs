@@ -1,9 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using VideoOS.RemoteClient.ApplicationCore.Model;
+using VideoOS.RemoteClient.Application.UI.Panels.ViewModels;
 using VideoOS.Platform.Messaging;
-using VideoOS.RemoteClient.ApplicationCore.Messaging;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RightToLeft;
+using VideoOS.UI.Common.WPF.Utils.RightToLeft;
 using VideoOS.UI.Common.Utils;
 using VideoOS.Platform.Live.TransparentHostControl;
 

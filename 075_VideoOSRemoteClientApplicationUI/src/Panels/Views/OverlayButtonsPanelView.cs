@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using VideoOS.RemoteClient.ApplicationCore.Model;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RightToLeft;
+using VideoOS.RemoteClient.Application.UI.Panels.ViewModels;
+using VideoOS.UI.Common.WPF.Utils.RightToLeft;
 using VideoOS.UI.Common.Utils;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.Views

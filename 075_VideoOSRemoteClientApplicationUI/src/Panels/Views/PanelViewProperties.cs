@@ -1,6 +1,6 @@
 using System.Windows;
-using VideoOS.RemoteClient.ApplicationCore.Model;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RightToLeft;
+using VideoOS.RemoteClient.Application.UI.Panels.ViewModels;
+using VideoOS.UI.Common.WPF.Utils.RightToLeft;
 using VideoOS.UI.Common.Utils;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.Views

@@ -1,5 +1,5 @@
 using VideoOS.RemoteClient.Application.UI.Panels.Controls;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels.DesignTime

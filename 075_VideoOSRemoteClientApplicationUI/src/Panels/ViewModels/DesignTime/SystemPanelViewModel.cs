@@ -1,5 +1,5 @@
 using System.Windows.Input;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels.DesignTime
 {

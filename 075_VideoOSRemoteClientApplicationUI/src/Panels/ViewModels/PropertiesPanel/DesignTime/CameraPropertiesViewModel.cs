@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using CameraPropertiesPointAndClickMode = VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem.ViewItemPointAndClickMode;
 
 namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels.PropertiesPanel.DesignTime
 {
