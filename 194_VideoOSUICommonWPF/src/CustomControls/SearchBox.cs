@@ -40,5 +40,41 @@ namespace VideoOS.UI.Common.WPF.CustomControls
             BindingOperations.SetBinding(keyBinding, InputBinding.CommandProperty, new Binding(commandPath));
             element.InputBindings.Add(keyBinding);
         }
+
+        /// <summary>
+        /// The searched text of a box whose data context is the box itself (not a <see cref="SearchBoxModel"/>):
+        /// its text box then edits this property.
+        /// </summary>
+        public static readonly DependencyProperty SearchTextProperty = DependencyProperty.Register(
+            nameof(SearchText), typeof(string), typeof(SearchBox),
+            new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSearchTextPropertyChanged));
+
+        public string SearchText
+        {
+            get { return (string)GetValue(SearchTextProperty); }
+            set { SetValue(SearchTextProperty, value); }
+        }
+
+        public string Text => SearchText;
+
+        public event System.EventHandler<SearchTextChangedEventArgs> SearchTextChanged;
+
+        private static void OnSearchTextPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((SearchBox)d).SearchTextChanged?.Invoke(d, new SearchTextChangedEventArgs((string)e.OldValue));
+        }
+
+        public class SearchTextChangedEventArgs : System.EventArgs
+        {
+            public SearchTextChangedEventArgs(string oldValue)
+            {
+                OldValue = oldValue;
+            }
+
+            /// <summary>
+            /// The text before the change.
+            /// </summary>
+            public string OldValue { get; }
+        }
     }
 }
