@@ -22,6 +22,11 @@ namespace VideoOS.Shared.ServerAPI
         public bool IsTrialLicense { get; set; }
 
         /// <summary>
+        /// Whether the installed license has Care Plus (false: Care Basic)
+        /// </summary>
+        public bool HasCarePlus { get; set; }
+
+        /// <summary>
         ///Software License Code
         /// </summary>
         public string SLC { get; set; }
@@ -69,6 +74,7 @@ namespace VideoOS.Shared.ServerAPI
             Expires = systemLicenseInfo.Expires;
             ExpiryDate = systemLicenseInfo.ExpiryDate;
             Features = systemLicenseInfo.Features;
+            HasCarePlus = systemLicenseInfo.HasCarePlus;
         }
 
         /// <summary>

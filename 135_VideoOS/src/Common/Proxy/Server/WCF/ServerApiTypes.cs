@@ -283,6 +283,18 @@ namespace VideoOS.Common.Proxy.Server.WCF
                 this.SLCEnvironmentField = value;
             }
         }
+        
+        private bool HasCarePlusField;
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool HasCarePlus {
+            get {
+                return this.HasCarePlusField;
+            }
+            set {
+                this.HasCarePlusField = value;
+            }
+        }
     }
     
     /// <summary>

@@ -27,6 +27,8 @@ namespace VideoOS.Shared.ServerAPI.WCF.Interface {
         DateTime ExpiryDate { get; set; }
         
         string[] Features { get; set; }        
+
+        bool HasCarePlus { get; set; }
     }
 }
 
