@@ -16,7 +16,7 @@ using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.Util;
 using VideoOS.RemoteClient.Plugin.Map.Windows;
-using VideoOS.RemoteClient.Plugin.Map.Windows.ElementSelection;
+using static VideoOS.RemoteClient.Plugin.Map.Windows.ElementSelection;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using VideoOS.Shared.ServerAPI;
 using Image = System.Windows.Controls.Image;

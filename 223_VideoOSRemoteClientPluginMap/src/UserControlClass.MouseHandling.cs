@@ -13,9 +13,9 @@ using VideoOS.RemoteClient.Application.DragDrop;
 using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 using VideoOS.RemoteClient.Plugin.Map.Util;
-using VideoOS.RemoteClient.Plugin.Map.Windows.ElementSelection;
+using static VideoOS.RemoteClient.Plugin.Map.Windows.ElementSelection;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
-using VideoOS.RemoteClient.UI.Common.Data.DragDrop;
+using VideoOS.UI.Common.Data.DragDrop;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 
 namespace VideoOS.RemoteClient.Plugin.Map

@@ -29,6 +29,7 @@ using VideoOS.Utilities.Validation;
 using Image = System.Windows.Controls.Image;
 using MenuItem = System.Windows.Controls.MenuItem;
 using Path = System.IO.Path;
+using FaultType = VideoOS.EventServer.Communication.Map.Client.FaultType;
 
 namespace VideoOS.RemoteClient.Plugin.Map.Windows
 {
