@@ -13,13 +13,14 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Application.Data;
 using System.Windows.Controls;
+using VideoOS.RemoteClient.Application.UI.StartUpScreen;
 
 namespace VideoOS.RemoteClient.StartScreen
 {
     /// <summary>
     /// Interaction logic for NewStartScreen.xaml
     /// </summary>
-    public partial class NewStartScreen : Window, IDisposable
+    public partial class NewStartScreen : Window, IDisposable, IStartScreen
     {
         private readonly TimeSpan CLOSE_ENABLED_DELAY = new TimeSpan(0, 0, 10);
         private TimeSpan _enableCloseButtonDelay;
@@ -242,8 +243,9 @@ namespace VideoOS.RemoteClient.StartScreen
         
         internal static SystemLicenseInfo GetSystemLicenseInfo()
         {
-            // Passes true to GetSystemLicenseInfo.
-            return VideoOS.RemoteClient.Application.Application.ControllerManager.ServerCommandController.GetSystemLicenseInfo(true);
+            // Passes true (exceptions handled) to GetSystemLicenseInfoAsync, run on the thread pool so that its
+            // continuations never wait for this UI thread.
+            return System.Threading.Tasks.Task.Run(() => VideoOS.RemoteClient.Application.Application.ControllerManager.ServerCommandController.GetSystemLicenseInfoAsync(CancellationToken.None, true)).Result;
         }
 
         public void Dispose()

@@ -80,6 +80,12 @@ namespace VideoOS.RemoteClient.StartScreen.resources {
             }
         }
         
+        public static string EnableTimerText {
+            get {
+                return ResourceManager.GetString("EnableTimerText", resourceCulture);
+            }
+        }
+        
         public static string GoSupportButton {
             get {
                 return ResourceManager.GetString("GoSupportButton", resourceCulture);
