@@ -44,7 +44,6 @@ namespace VideoOS.RemoteClient.GisMapData
         void StartManualRecording([NotNull]CameraMapItem camera);
         void StartCameraDrag(System.Windows.DependencyObject dragSource, IEnumerable<CameraMapItem> items);
         bool ShowPreviewOfSelectedCameras();
-        void SendToWindow(LinkMapItem linkMapItem, SendToTargets target);
         void SendSelectedCameraToWindow(IEnumerable<CameraMapItem> items, SendToTargets target);
         /// <summary>
         /// These four lookups return only the devices on the given recorders that have a map

@@ -6,6 +6,7 @@ using VideoOS.GisMapSharedData.DataContracts.Attributes;
 using VideoOS.GisMapSharedData.DataContracts.Layer;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
+using IOptionManager = VideoOS.RemoteClient.Application.IOptionManager;
 using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.resources;

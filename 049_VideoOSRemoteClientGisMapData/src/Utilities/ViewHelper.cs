@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ViewLayouts;

@@ -5,6 +5,7 @@ using System.Text;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
+using IOptionManager = VideoOS.RemoteClient.Application.IOptionManager;
 using VideoOS.RemoteClient.GisMapData.resources;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;

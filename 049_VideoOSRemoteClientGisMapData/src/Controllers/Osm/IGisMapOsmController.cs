@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
+using IOptionManager = VideoOS.RemoteClient.Application.IOptionManager;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
 
 namespace VideoOS.RemoteClient.GisMapData.Controllers.Osm;
