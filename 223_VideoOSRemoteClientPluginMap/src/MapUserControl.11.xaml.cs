@@ -946,8 +946,8 @@ namespace VideoOS.RemoteClient.Plugin.Map
             private static bool _isEnteringTextIntoField = false;
 
             internal MapUserControl GetSelectedMapUsercontrol(
-                [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNullAttribute] VideoOS.RemoteClient.Application.Controllers.Workroom.IWorkroom workroom,
-                [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNullAttribute] MapViewItem mapItem)
+                [VideoOS.UI.Common.WPF.Annotations.NotNullAttribute] VideoOS.RemoteClient.Application.Controllers.Workroom.IWorkroom workroom,
+                [VideoOS.UI.Common.WPF.Annotations.NotNullAttribute] MapViewItem mapItem)
             {
                 return _mapOverview.GetSelectedMapUsercontrol(workroom, mapItem);
             }

@@ -26,7 +26,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
     /// <summary>
     /// Interaction logic for MapUserControl.xaml
     /// </summary>
-    internal partial class MapUserControl: System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector
+    internal partial class MapUserControl: System.Windows.Controls.UserControl
     {
         #region Event Handlers
 

@@ -140,7 +140,6 @@ namespace VideoOS.RemoteClient.Plugin.Map
 
         public MapContentHolder ContentHolder { get; set; }
 
-        internal delegate void OnMapSetHandler(System.Guid mapGuid, string mapName, System.DateTime mapTimestamp, System.Guid serverID);
         /// <summary>
         /// To notify of map load
         /// </summary>
@@ -152,7 +151,6 @@ namespace VideoOS.RemoteClient.Plugin.Map
             if (OnMapSetEvent != null) OnMapSetEvent(mapGuid, mapName, mapTimestamp, serverID);
         }
 
-        internal delegate void OnMapRenamedHandler();
         /// <summary>
         /// To notify of a map rename event
         /// </summary>
@@ -162,7 +160,6 @@ namespace VideoOS.RemoteClient.Plugin.Map
             if (OnMapRenamedEvent != null) OnMapRenamedEvent();
         }
 
-        internal delegate void OnEnteringTextIntoFieldHandler();
         /// <summary>
         /// To notify that text is being entered into a field
         /// </summary>
@@ -174,7 +171,6 @@ namespace VideoOS.RemoteClient.Plugin.Map
             if (OnEnteringTextIntoFieldEvent != null) OnEnteringTextIntoFieldEvent();
         }
 
-        internal delegate void OnDraggedViewItemDroppedHandler(DraggedViewItem viewItem);
         /// <summary>
         /// To notify that a SC ViewItem has been dragged entered, then dropped
         /// </summary>
@@ -189,15 +185,10 @@ namespace VideoOS.RemoteClient.Plugin.Map
         /// </summary>
         internal OnDraggedViewItemEnteredHandler DraggedViewItemEnteredHandler = delegate { return false; };
 
-        internal delegate void OnSelectedHandler(MapUserControl mapUserControl, bool isSelected);
-
         internal event OnSelectedHandler OnSelected;
-
-        internal delegate void OnSelectionChangedHandler(List<MapContentControl> selectedControls);
 
         internal event OnSelectionChangedHandler OnSelectionChanged;
 
-        internal delegate void OnDoubleClickMapHandler();
         /// <summary>
         /// To notify of a double click with the mouse
         /// </summary>	

@@ -28,7 +28,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
             _mapUserControl = mapUserControl;
         }
 
-        internal override bool PreviewShown
+        public override bool PreviewShown
         {
             // Counts as shown only while the window itself is visible, not just when the base
             // state says a preview is up.

@@ -34,7 +34,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
         /// False while no preview window exists.
         /// </summary>
         public override bool HasMouseBeenInsideWindow => _detachedViewWindow?.HasMouseBeenInsideWindow ?? false;
-        internal override bool PreviewShown => base.PreviewShown && _detachedViewWindow != null && _detachedViewWindow.IsVisible;
+        public override bool PreviewShown => base.PreviewShown && _detachedViewWindow != null && _detachedViewWindow.IsVisible;
         private Guid _detachedWindowId = Guid.Empty;
 
         public PreviewFloatingWindowController([NotNull] IWindowManager owner, Guid cameraID)
