@@ -314,6 +314,19 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             RegisterReceivers();
         }
 
+        private void RegisterReceivers()
+        {
+            // Main windows opened before the plug-in environment started get their message managers (and with them
+            // their message receivers) here; the ones opened later get them as they are created.
+            foreach (var mainWindowManager in _controllerManager.MultiWindowController.GetAllWindowManagers().OfType<IMainWindowManager>())
+            {
+                if (!_messageManagers.ContainsKey(mainWindowManager.WindowId))
+                {
+                    MultiWindowControllerOnMainUIWindowManagerCreatedEvent(this, new MainUIWindowManagerCreatedEventArgs(mainWindowManager));
+                }
+            }
+        }
+
         private void ImageViewer_InitializationEvent(object sender, System.EventArgs e)
         {
             if (NewImageViewerControlEvent != null)
