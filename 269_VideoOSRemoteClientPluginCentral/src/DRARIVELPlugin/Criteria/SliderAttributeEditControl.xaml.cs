@@ -1,6 +1,6 @@
 using System;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.RangeSelector;
+using VideoOS.Platform.Search.Controls.Criteria;
 using VideoOS.Platform.Search;
 using VideoOS.Platform.Search.FilterConfigurations;
 using VideoOS.Platform.Search.FilterValues;
