@@ -488,7 +488,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                 _clientLogger?.LogError("MAP: While creating a new map or renaming an existing map an out of memory exception was raised");
 
                 ClearAllMapData(null, false);
-                VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_OutOfMemoryException, MapResources.Error_Caption);
+                VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_OutOfMemoryException, MapResources.Error_Caption);
                 return false;
             }
         }

@@ -21,7 +21,7 @@ using VideoOS.RemoteClient.Plugin.Map.Windows;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using static VideoOS.RemoteClient.Plugin.Map.Windows.ElementSelection;
 using static VideoOS.RemoteClient.Plugin.Map.WPFObjects.HotzoneThumb;
-using VideoOS.RemoteClient.Plugin.Map.WPFObjects.Thumb;
+using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.Common;

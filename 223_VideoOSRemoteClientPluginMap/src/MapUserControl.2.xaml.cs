@@ -145,7 +145,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
 
                     if (showMessage)
                     {
-                        VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, Resources.Strings.MapResources.Map_HotzonesWithoutMapMessage, Resources.Strings.MapResources.Map_HotzonesWithoutMapMessageTitle);
+                        VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, Resources.Strings.MapResources.Map_HotzonesWithoutMapMessage, Resources.Strings.MapResources.Map_HotzonesWithoutMapMessageTitle);
                     }
                 }
 

@@ -267,17 +267,17 @@
 						}
 						if (faultType == MapCommandToken.FaultType.ReferenceExists)
 						{
-							VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this,
+							VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this,
 							VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_MapWithMultipleParentsRemove,
 							VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.MapOverview_Title,
-							VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK);
+							VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK);
 						}
 						else if (faultType == MapCommandToken.FaultType.InvalidID && typeOfOperation == Constants.ServerOperationCreated)
 						{
-							VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this,
+							VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this,
 							VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_InsertElementFailed,
 							VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.MapOverview_Title,
-							VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK);
+							VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK);
 						}
 						else if (faultType == MapCommandToken.FaultType.EndpointNotFound && reqObj is GetObject && !string.IsNullOrEmpty((reqObj as GetObject).OldMapId))
 						{
@@ -285,13 +285,13 @@
 							{
 								GetObject oldObj = reqObj as GetObject;
 								string serverName = _controllerManager.ServerCommandController.GetServerName(_commThread.ServerID);
-								VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxResult result2 =
-								    VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, String.Format(CultureInfo.CurrentCulture,
+								VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxResult result2 =
+								    VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, String.Format(CultureInfo.CurrentCulture,
 								            VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_LoadFailedServerUnavailable, serverName),
 										VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_Title,
-										VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.YesNo,
+										VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.YesNo,
 										VideoOS.RemoteClient.Common.Definition.WpfMessageBoxImage.Warning);
-								if (result2 == VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxResult.Yes)
+								if (result2 == VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxResult.Yes)
 								{
 									Guid tmpId = Constants.ConvertStringToGuid(oldObj.OldMapId);
 									LoadMap(tmpId, oldObj.OldServerId);
@@ -311,7 +311,7 @@
 							if (_controllerManager != null && _controllerManager.ServerCommandController != null &&
 								_controllerManager.ClientMessageController != null && _commThread != null && _isAMapLoaded)
 							{
-								VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading.DispatcherExtension.InvokeOrCall(Dispatcher, DispatcherPriority.Normal, (Action)delegate()
+								VideoOS.UI.Common.WPF.Utils.Threading.DispatcherExtension.InvokeOrCall(Dispatcher, DispatcherPriority.Normal, (Action)delegate()
 								{
 									ClearAllMapData(null, false);
 									MapName = VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_ServerUnavailable;
@@ -394,14 +394,14 @@
 								}
 								else
 								{
-									VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, message + " " + name + VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_ObjectLoadFailed,
-									VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_Title, VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK, VideoOS.RemoteClient.Common.Definition.WpfMessageBoxImage.Error);
+									VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, message + " " + name + VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_ObjectLoadFailed,
+									VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_Title, VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK, VideoOS.RemoteClient.Common.Definition.WpfMessageBoxImage.Error);
 								}
 							}
 							else
 							{
-								VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, message + " " + name + String.Format(CultureInfo.CurrentCulture, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_MapUnresponsive, VideoOS.RemoteClient.Application.Controllers.OemResourceController.Instance.ProductNameString),
-								VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_Title, VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK, VideoOS.RemoteClient.Common.Definition.WpfMessageBoxImage.Error);
+								VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, message + " " + name + String.Format(CultureInfo.CurrentCulture, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_MapUnresponsive, VideoOS.RemoteClient.Application.Controllers.OemResourceController.Instance.ProductNameString),
+								VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_Title, VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK, VideoOS.RemoteClient.Common.Definition.WpfMessageBoxImage.Error);
 							}
 						}
 					}));

@@ -17,7 +17,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Serialization;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
-using VideoOS.RemoteClient.UI.Common.WPF.CustomControls.SearchBox;
+using static VideoOS.UI.Common.WPF.CustomControls.SearchBox;
 using VideoOS.RemoteClient.UI.Common.WPF.ObservableCollections;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;

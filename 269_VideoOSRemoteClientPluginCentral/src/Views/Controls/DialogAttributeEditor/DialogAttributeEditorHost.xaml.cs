@@ -36,7 +36,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DialogAtt
             EditControlPresenter.Content = editControl;
             // The window handle exists only from SourceInitialized, so removing the buttons waits
             // for it.
-            SourceInitialized += (sender, args) => VideoOS.RemoteClient.UI.Common.WPF.Utils.WindowExtensions.NativeMethods.HideMinimizeAndMaximizeButtons(this);
+            SourceInitialized += (sender, args) => VideoOS.UI.Common.WPF.Utils.WindowExtensions.NativeMethods.HideMinimizeAndMaximizeButtons(this);
         }
 
         protected override void OnContentRendered(EventArgs e)

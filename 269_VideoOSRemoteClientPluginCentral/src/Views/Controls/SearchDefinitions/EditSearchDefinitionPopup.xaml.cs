@@ -16,7 +16,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DialogAttributeEditor;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DropDownAttributeEditor;
 using VideoOS.UI.Common.WPF.Annotations;
-using MvvmHelpers = VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using MvvmHelpers = VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.SearchDefinitions
 {
