@@ -5,7 +5,6 @@ namespace VideoOS.GisMapSharedData.DataContracts.Level { }
 namespace VideoOS.Platform.PTZ { }
 namespace VideoOS.RemoteClient.Application.Accounting { }
 namespace VideoOS.RemoteClient.Application.Controllers.OemResources { }
-namespace VideoOS.RemoteClient.Application.Controllers.ServerCommandController { }
 namespace VideoOS.RemoteClient.Application.Data.AlarmController { }
 namespace VideoOS.RemoteClient.Application.Enums { }
 namespace VideoOS.RemoteClient.Application.ServerAccess { }

@@ -29,6 +29,8 @@ using VideoOS.RemoteClient.Application.Data.AlarmController;
 using VideoOS.RemoteClient.Data.OfflineContract.VideoOS.GisMapData;
 using VideoOS.RemoteClient.Data;
 using VideoOS.Shared.ServerAPI;
+using Position = VideoOS.GisMapSharedData.DataContracts.Position;
+using VideoOS.RemoteClient.GisMaps.Positions;
 
 namespace VideoOS.RemoteClient.GisMapData
 {

@@ -147,5 +147,9 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
         event EventHandler<VideoOS.UI.Common.WPF.Utils.EventArgs<MapLayers.MapLayer>> SelectedMapItemsChanged;
         event EventHandler ModelChanged;
         void RaiseModelChanged();
+        /// <summary>
+        /// The id of the map (the layers, buildings and settings that it saves name it).
+        /// </summary>
+        Guid Id { get; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using VideoOS.GisMapSharedData.DataContracts;
+using VideoOS.RemoteClient.GisMapData.Common;
 
 namespace VideoOS.RemoteClient.GisMapData.Interfaces
 {
@@ -11,13 +12,13 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
     {
         Guid Id { get; }
 
+        MapItemConstructorActions ConstructorAction { get; }
+
         string Name { get; set; }
 
         string Note { get; set; }
 
         bool IsBuildingAware { get; }
-
-        bool IsDirty { get; }
 
         bool IsDisposed { get; }
 

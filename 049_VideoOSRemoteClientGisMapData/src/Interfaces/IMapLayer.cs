@@ -9,7 +9,7 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
     /// A layer of a map (<see cref="MapLayers.MapLayer"/>): its identity, model, items and selection, as its items
     /// and the model reach it.
     /// </summary>
-    public interface IMapLayer : INotifyPropertyChanged
+    public interface IMapLayer : INotifyPropertyChanged, IPersistable
     {
         Guid Id { get; }
 
@@ -38,6 +38,13 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
         void AddPendingItems(IEnumerable<IMapItem> items, MapItemConstructorActions constructorAction);
 
         bool IsBackgroundLayer();
+
+        /// <summary>
+        /// True when a failure to load or save the layer is not reported to the user.
+        /// </summary>
+        bool CanSuppress(Exception exception);
+
+        (string Caption, string Text) GetDeleteItemCaptionAndText(bool multipleItems);
 
         bool IsMapItemLayer();
     }

@@ -8,6 +8,11 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
     public interface IPersistable
     {
         /// <summary>
+        /// True when the object changed since it was loaded or saved.
+        /// </summary>
+        bool IsDirty { get; }
+
+        /// <summary>
         /// Loads the object's data from its datagram; true if the data mappings were successful.
         /// </summary>
         bool Load(object datagram, UIContext context);

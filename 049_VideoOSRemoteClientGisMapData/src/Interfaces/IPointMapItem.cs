@@ -12,8 +12,6 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
     /// </summary>
     public interface IPointMapItem : IMapItem, ISelectableMapItem, IEditableMapItem, IMapPosition
     {
-        IPointMapItem MapItem { get; }
-
         new MapPoint Position { get; set; }
 
         ImageSource IconImage { get; }

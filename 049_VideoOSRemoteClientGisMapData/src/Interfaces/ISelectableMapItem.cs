@@ -7,6 +7,8 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
     /// </summary>
     public interface ISelectableMapItem
     {
+        IPointMapItem MapItem { get; }
+
         bool IsSelected { get; }
 
         bool CanSelect { get; }

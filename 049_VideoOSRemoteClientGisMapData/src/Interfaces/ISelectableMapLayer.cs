@@ -6,5 +6,7 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
     public interface ISelectableMapLayer
     {
         bool IsSelected { get; set; }
+
+        void OnWorkspaceStateChanged(bool isInSetupMode);
     }
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using VideoOS.RemoteClient.GisMapData.Common;
 using System;
 using System.Collections.Generic;

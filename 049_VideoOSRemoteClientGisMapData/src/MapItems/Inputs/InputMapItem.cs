@@ -5,7 +5,7 @@ using System.Windows.Media;
 using VideoOS.GisMapSharedData.DataContracts;
 using VideoOS.GisMapSharedData.DataContracts.Attributes;
 using VideoOS.GisMapSharedData.DataContracts.Item;
-using VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
+using static VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
 using VideoOS.RemoteClient.Application.ServerAccess;
 using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
@@ -15,6 +15,7 @@ using VideoOS.RemoteClient.GisMapData.Services;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
 using VideoOS.Shared.Gis;
 using VideoOS.Shared.ServerAPI;
+using Position = VideoOS.GisMapSharedData.DataContracts.Position;
 
 namespace VideoOS.RemoteClient.GisMapData.MapItems.Inputs
 {

@@ -5,7 +5,7 @@ using System.Windows.Media;
 using VideoOS.GisMapSharedData.DataContracts;
 using VideoOS.GisMapSharedData.DataContracts.Attributes;
 using VideoOS.GisMapSharedData.DataContracts.Item;
-using VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
+using static VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
 using VideoOS.RemoteClient.Application.Controllers.WindowManager;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.ServerAccess;
@@ -19,6 +19,7 @@ using VideoOS.RemoteClient.GisMapData.resources;
 using VideoOS.RemoteClient.GisMapData.Services;
 using VideoOS.Shared.Gis;
 using VideoOS.Shared.ServerAPI;
+using Position = VideoOS.GisMapSharedData.DataContracts.Position;
 
 namespace VideoOS.RemoteClient.GisMapData.MapItems.Microphones
 {
