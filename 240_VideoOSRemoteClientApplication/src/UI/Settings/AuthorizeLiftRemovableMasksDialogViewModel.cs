@@ -53,6 +53,9 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
 
         #endregion
 
+        /// <summary>The dialog's title, which its window binds statically.</summary>
+        public static string DIALOG_TITLE => Strings.AuthorizeLiftRemovableMasksDialogTitle;
+
         #region Commands
 
         public DelegateCommand AuthorizeCommand { get; }

@@ -242,5 +242,96 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.Resources {
                 return ResourceManager.GetString("OnboardTryAdaptiveViewTitle", resourceCulture);
             }
         }
+    
+
+        /// <summary>
+        ///   Looks up a localized string similar to Add offline source.
+        /// </summary>
+        public static string AddOfflineSource {
+            get {
+                return ResourceManager.GetString("AddOfflineSource", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Add a source to the project.
+        /// </summary>
+        public static string AddSourceWizard_Header {
+            get {
+                return ResourceManager.GetString("AddSourceWizard_Header", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Select the source to add and follow the steps..
+        /// </summary>
+        public static string AddSourceWizard_Instruction {
+            get {
+                return ResourceManager.GetString("AddSourceWizard_Instruction", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Help.
+        /// </summary>
+        public static string ButtonHelp {
+            get {
+                return ResourceManager.GetString("ButtonHelp", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Processing....
+        /// </summary>
+        public static string DecryptAndRepairCtrlStatusProcessing {
+            get {
+                return ResourceManager.GetString("DecryptAndRepairCtrlStatusProcessing", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel.
+        /// </summary>
+        public static string WizardButtonCancel {
+            get {
+                return ResourceManager.GetString("WizardButtonCancel", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Close.
+        /// </summary>
+        public static string WizardButtonClose {
+            get {
+                return ResourceManager.GetString("WizardButtonClose", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Next.
+        /// </summary>
+        public static string WizardButtonNext {
+            get {
+                return ResourceManager.GetString("WizardButtonNext", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Previous.
+        /// </summary>
+        public static string WizardButtonPrevious {
+            get {
+                return ResourceManager.GetString("WizardButtonPrevious", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Restart.
+        /// </summary>
+        public static string WizardButtonRestartOnSuccess {
+            get {
+                return ResourceManager.GetString("WizardButtonRestartOnSuccess", resourceCulture);
+            }
+        }
     }
 }

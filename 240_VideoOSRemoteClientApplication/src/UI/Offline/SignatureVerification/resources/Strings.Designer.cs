@@ -254,5 +254,114 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.SignatureVerification.reso
                 return ResourceManager.GetString("VerificationStatus_VerifiedWithFailures", resourceCulture);
             }
         }
+    
+
+        /// <summary>
+        ///   Looks up a localized string similar to Cameras.
+        /// </summary>
+        public static string Cameras {
+            get {
+                return ResourceManager.GetString("Cameras", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel verification.
+        /// </summary>
+        public static string Cancel_verification {
+            get {
+                return ResourceManager.GetString("Cancel_verification", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Close.
+        /// </summary>
+        public static string Close {
+            get {
+                return ResourceManager.GetString("Close", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Databases.
+        /// </summary>
+        public static string Databases {
+            get {
+                return ResourceManager.GetString("Databases", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Play.
+        /// </summary>
+        public static string Play {
+            get {
+                return ResourceManager.GetString("Play", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Play the recordings of the project..
+        /// </summary>
+        public static string Play_description {
+            get {
+                return ResourceManager.GetString("Play_description", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Signature verification.
+        /// </summary>
+        public static string SignatureVerification {
+            get {
+                return ResourceManager.GetString("SignatureVerification", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Storage.
+        /// </summary>
+        public static string Storage {
+            get {
+                return ResourceManager.GetString("Storage", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Verification setting.
+        /// </summary>
+        public static string Verification_setting {
+            get {
+                return ResourceManager.GetString("Verification_setting", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Verified.
+        /// </summary>
+        public static string Verified {
+            get {
+                return ResourceManager.GetString("Verified", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Verify.
+        /// </summary>
+        public static string Verify {
+            get {
+                return ResourceManager.GetString("Verify", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Verify the signatures of the recordings of the project..
+        /// </summary>
+        public static string Verify_description {
+            get {
+                return ResourceManager.GetString("Verify_description", resourceCulture);
+            }
+        }
     }
 }
