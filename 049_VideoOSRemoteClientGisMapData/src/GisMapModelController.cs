@@ -38,6 +38,7 @@ using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
 using VideoOS.Shared.Gis;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.GisMapData {
     public class GisMapModelController : IGisMapModelController, IDisposable {

@@ -48,8 +48,8 @@ namespace VideoOS.RemoteClient.GisMapData.Common
 		{
 			// Without a WPF Application, the current thread's dispatcher is used. Notifications
 			// then go to whichever thread first used this type.
-			if (Application.Current != null)
-				_dispatcher = Application.Current.Dispatcher;
+			if (System.Windows.Application.Current != null)
+				_dispatcher = System.Windows.Application.Current.Dispatcher;
 			else
 				_dispatcher = Dispatcher.CurrentDispatcher;
 		}

@@ -9,7 +9,7 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
     /// A layer of a map (<see cref="MapLayers.MapLayer"/>): its identity, model, items and selection, as its items
     /// and the model reach it.
     /// </summary>
-    public interface IMapLayer : INotifyPropertyChanged, IPersistable
+    public interface IMapLayer : INotifyPropertyChanged, IPersistable, ISaveState
     {
         Guid Id { get; }
 

@@ -15,6 +15,7 @@ using System.Windows.Media;
 using VideoOS.RemoteClient.GisMapData.Utilities;
 using VideoOS.RemoteClient.GisMapData.MapBuildings;
 using VideoOS.Common.SharedComponent;
+using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.GisMapData.MapItems
 {

@@ -13,6 +13,7 @@ using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.resources;
 using VideoOS.Common.SharedComponent.Options;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.GisMapData.MapLayers;
 

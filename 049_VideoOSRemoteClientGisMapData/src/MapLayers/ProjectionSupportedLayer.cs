@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -9,6 +10,7 @@ using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapBuildings;
 using VideoOS.RemoteClient.GisMapData.Utilities;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations; 
+using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.GisMapData.MapLayers;
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Globalization;
 using VideoOS.RemoteClient.GisMapData.Common;
 using System;
@@ -14,6 +15,7 @@ using VideoOS.RemoteClient.GisMapData.Utilities;
 using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations; 
 using Constants = VideoOS.RemoteClient.GisMapData.Constants;
+using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.GisMapData.MapLayers;
 

@@ -28,6 +28,7 @@ using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.Gis;
 using VideoOS.Shared.QuadaRo;
 using VideoOS.Utilities.Validation;
+using AlarmPermissions = VideoOS.RemoteClient.GisMapData.Utilities.AlarmPermissions;
 
 namespace VideoOS.RemoteClient.GisMapData.MapItems.AccessControl
 {

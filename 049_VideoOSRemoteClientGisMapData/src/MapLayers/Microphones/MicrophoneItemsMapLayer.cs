@@ -34,6 +34,7 @@ using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.GisMapData.MapLayers.Microphones
 {

@@ -27,5 +27,14 @@ namespace VideoOS.Utilities.Validation
             }
             return argument;
         }
+
+        /// <summary>
+        /// The same check with the call site that a compile-time rewrite passes (the source file and line that
+        /// made the call); the message names the method, as the check above does.
+        /// </summary>
+        public static T NullCheck<T>([ValidatedNotNull] this T argument, string parameterName, string methodName, string sourceFilePath, int sourceLineNumber)
+        {
+            return argument.NullCheck(parameterName, methodName);
+        }
     }
 }
