@@ -9,7 +9,7 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
     /// A layer of a map (<see cref="MapLayers.MapLayer"/>): its identity, model, items and selection, as its items
     /// and the model reach it.
     /// </summary>
-    public interface IMapLayer : INotifyPropertyChanged, IPersistable, ISaveState
+    public interface IMapLayer : INotifyPropertyChanged, IPersistable
     {
         Guid Id { get; }
 
@@ -18,6 +18,8 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
         IGisMapModel Model { get; }
 
         bool IsVisible { get; set; }
+
+        SaveStates SaveState { get; set; }
 
         bool IsBuildingAware { get; }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.Windows.Media;
@@ -23,16 +24,16 @@ namespace VideoOS.RemoteClient.GisMapData.resources
                 // e.g. ...F9F3 maps to MapCameraIcons[3].
                 return new Dictionary<Guid, ImageSource>
                 {
-                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F0}"), OemResourceController.Instance.MapCameraIcons[0] },
-                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F1}"), OemResourceController.Instance.MapCameraIcons[1] },
-                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F2}"), OemResourceController.Instance.MapCameraIcons[2] },
-                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F3}"), OemResourceController.Instance.MapCameraIcons[3] },
-                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F4}"), OemResourceController.Instance.MapCameraIcons[4] },
-                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F5}"), OemResourceController.Instance.MapCameraIcons[5] },
-                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F6}"), OemResourceController.Instance.MapCameraIcons[6] },
-                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F7}"), OemResourceController.Instance.MapCameraIcons[7] },
-                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F8}"), OemResourceController.Instance.MapCameraIcons[8] },
-                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F9}"), OemResourceController.Instance.MapCameraIcons[9] },
+                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F0}"), OemResourceController.Instance.MapCameraIcons.ElementAt(0) },
+                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F1}"), OemResourceController.Instance.MapCameraIcons.ElementAt(1) },
+                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F2}"), OemResourceController.Instance.MapCameraIcons.ElementAt(2) },
+                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F3}"), OemResourceController.Instance.MapCameraIcons.ElementAt(3) },
+                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F4}"), OemResourceController.Instance.MapCameraIcons.ElementAt(4) },
+                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F5}"), OemResourceController.Instance.MapCameraIcons.ElementAt(5) },
+                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F6}"), OemResourceController.Instance.MapCameraIcons.ElementAt(6) },
+                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F7}"), OemResourceController.Instance.MapCameraIcons.ElementAt(7) },
+                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F8}"), OemResourceController.Instance.MapCameraIcons.ElementAt(8) },
+                    { new Guid("{D9B92F60-4662-4429-B933-ACC72216F9F9}"), OemResourceController.Instance.MapCameraIcons.ElementAt(9) },
                 };
             }
             catch

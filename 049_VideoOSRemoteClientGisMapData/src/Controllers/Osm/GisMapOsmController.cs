@@ -48,7 +48,7 @@ namespace VideoOS.RemoteClient.GisMapData.Controllers.Osm
             if (gisMapOpenStreetMapGeographicLayerOption != null)
             {
                 var gisMapOpenStreetMapServiceOptionAvailable = GetGisMapOpenStreetMapServiceOptionAvailable(gisMapOpenStreetMapGeographicLayerOption);
-                if (gisMapOpenStreetMapServiceOptionAvailable == OptionAvailable.Yes)
+                if (gisMapOpenStreetMapServiceOptionAvailable == OptionAvailable.Available)
                 {
                     var gisMapOpenStreetMapAlternativeServerOption = optionManager.GetOption(OptionId.GisMapOpenStreetMapAlternativeServerOption) as StringOption;
                     if (gisMapOpenStreetMapAlternativeServerOption != null)
@@ -97,7 +97,7 @@ namespace VideoOS.RemoteClient.GisMapData.Controllers.Osm
             var gisMapOpenStreetMapServiceOptionAvailable = (OptionAvailable)gisMapOpenStreetMapGeographicLayerOption.Value;
 
             // The enabled company service counts only if its URL is an absolute http or https URL.
-            var isUservalid = gisMapOpenStreetMapServiceOptionAvailable == OptionAvailable.Yes && HasValidUrlServer(OemResourceController.Instance.CompanyGisMapServiceUrl);
+            var isUservalid = gisMapOpenStreetMapServiceOptionAvailable == OptionAvailable.Available && HasValidUrlServer(OemResourceController.Instance.CompanyGisMapServiceUrl);
             var isCustomValid = HasValidUrlServer(gisMapOpenStreetMapAlternativeServerAddress);
 
             return isUservalid || isCustomValid;
@@ -178,9 +178,9 @@ namespace VideoOS.RemoteClient.GisMapData.Controllers.Osm
         {
             openStreetMapAlternativeServerOption.NullCheck("openStreetMapAlternativeServerOption");
 
-            // FollowServer set to No means the user's own value wins; any other setting takes the
+            // FollowServer set to Disabled means the user's own value wins; any other setting takes the
             // server-pushed value.
-            return openStreetMapAlternativeServerOption.FollowServer == OptionBase.FollowServerType.No
+            return openStreetMapAlternativeServerOption.FollowServer == OptionBase.FollowServerType.Disabled
                 ? openStreetMapAlternativeServerOption.Value
                 : openStreetMapAlternativeServerOption.ServerValue;
         }
@@ -193,7 +193,7 @@ namespace VideoOS.RemoteClient.GisMapData.Controllers.Osm
             gisMapOpenStreetMapGeographicLayerOption.NullCheck("gisMapOpenStreetMapGeographicLayerOption");
 
             // The raw enum value is cast to OptionAvailable with no range check.
-            return gisMapOpenStreetMapGeographicLayerOption.FollowServer == OptionBase.FollowServerType.No
+            return gisMapOpenStreetMapGeographicLayerOption.FollowServer == OptionBase.FollowServerType.Disabled
                 ? (OptionAvailable)gisMapOpenStreetMapGeographicLayerOption.Value
                 : (OptionAvailable)gisMapOpenStreetMapGeographicLayerOption.ServerValue;
         }
@@ -210,7 +210,7 @@ namespace VideoOS.RemoteClient.GisMapData.Controllers.Osm
             var gisMapOsmServerAddress = openStreetMapAlternativeServerAddress;
             // The company service URL is used only when no alternative address is set and the
             // service is enabled; an explicit alternative address always takes precedence.
-            if (string.IsNullOrEmpty(openStreetMapAlternativeServerAddress) && gisMapOpenStreetMapServiceOptionAvailable == OptionAvailable.Yes)
+            if (string.IsNullOrEmpty(openStreetMapAlternativeServerAddress) && gisMapOpenStreetMapServiceOptionAvailable == OptionAvailable.Available)
             {
                 gisMapOsmServerAddress = OemResourceController.Instance.CompanyGisMapServiceUrl;
             }
