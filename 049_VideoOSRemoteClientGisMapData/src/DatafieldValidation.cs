@@ -11,7 +11,7 @@ namespace VideoOS.RemoteClient.GisMapData
         /// <param name="color">The color string to validate (e.g., "#FF0000", "Red").</param>
         /// <param name="defaultColor">Default color to return if validation fails.</param>
         /// <returns>Normalized color string or default if invalid.</returns>
-        public static string ValidateColor(string color, string defaultColor)
+        public static string ValidateColor(this string color, string defaultColor)
         {
             try
             {

@@ -115,7 +115,7 @@ namespace VideoOS.RemoteClient.GisMapData
 
 		public bool LoadLayersCompleted { get; private set; }
 
-		internal static Version ModelVersion = Application.Application.Version.Version;
+		internal static Version ModelVersion = Application.Application.Version.BinaryVersion;
 
 		public static GisMapData NotAnObject = DatagramClassFactory(Guid.Empty, @"Not a GisMapModel: fallback value.",
 			@"This is not a real GisMapModel instance.", MapSettings.NotAnObject, new MapLayerData[0]);

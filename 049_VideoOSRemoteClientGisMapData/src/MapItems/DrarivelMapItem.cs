@@ -42,7 +42,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems
             ClusterCount = clusterCount;
         }
 
-        public DrarivelMapItem(IMapLayer hostLayer, Guid id, MapPoint position) : base(hostLayer, position)
+        public DrarivelMapItem(IMapLayer hostLayer, Guid id, MapPoint position) : base(hostLayer, position, Guid.Empty)
         {
             DrarivelItemId = Id = id;
         }

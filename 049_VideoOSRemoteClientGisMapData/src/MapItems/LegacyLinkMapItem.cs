@@ -21,7 +21,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems
         private string _color;
         private LinkDisplayStyle _displayStyle;
         
-        public LegacyLinkMapItem(IMapLayer hostLayer, string name, string color, MapPoint position) : base(hostLayer, position)
+        public LegacyLinkMapItem(IMapLayer hostLayer, string name, string color, MapPoint position) : base(hostLayer, position, Guid.Empty)
         {
             _color = color;
             _name = name;

@@ -496,7 +496,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
             datagram.Name = _name;
             datagram.Note = _note;
             datagram.IsVisible = _isVisible;
-            datagram.Extent = Extent;
+            datagram.Extent = (VideoOS.GisMapSharedData.DataContracts.Rectangle)Extent;
             // The base layer is never bound to a level; level-bound layers are expected to fill
             // this in from their own data.
             datagram.LevelId = Guid.Empty;

@@ -217,8 +217,8 @@ public abstract class ProjectionSupportedLayer : MapLayer, IRepositionableMapLay
     {
         ProjectionSupportedLayerData data = base.Save(context) as ProjectionSupportedLayerData;
         data.SRID = _srid;
-        data.OriginalExtent = OriginalExtent;   //Don't save zoomscale and point here!! It'll cause a visual mismatch when added to new model since the size of the container changes.
-        data.TransformInfo = TransformInfo;
+        data.OriginalExtent = (VideoOS.GisMapSharedData.DataContracts.Rectangle)OriginalExtent;   //Don't save zoomscale and point here!! It'll cause a visual mismatch when added to new model since the size of the container changes.
+        data.TransformInfo = (VideoOS.GisMapSharedData.DataContracts.TransformInfo)TransformInfo;
         // Empty id when the layer is not bound to a level.
         data.LevelId = Level?.Id ?? Guid.Empty;
         IsDirty = false;

@@ -36,11 +36,11 @@ namespace VideoOS.RemoteClient.GisMapData.Common.Indexer
 
         internal bool _isDisposed = false;
 
-        public BuildingsAwareIndexer(IMapBuildingsController buildingsController, int minLevel, int maxLevel)
+        public BuildingsAwareIndexer(IMapBuildingsController buildingsController, int minClusteringZoomLevel = 3, int fullPrecisionZoomLevel = 21)
         {
             this.BuildingsController = buildingsController;
-            this.MinLevel = minLevel;
-            this.MaxLevel = maxLevel;
+            this.MinLevel = minClusteringZoomLevel;
+            this.MaxLevel = fullPrecisionZoomLevel;
             this._mainIndex = new MapItemIndexer(this.MinLevel, this.MaxLevel);
 
             // The index must exist before any building can pull a sub-index out of it in

@@ -308,7 +308,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems.AccessControl
             {
                 Id = Id,
                 IconId = IconId,
-                Position = Position,
+                Position = (VideoOS.GisMapSharedData.DataContracts.Position)Position,
                 Name = Name,
                 Note = Note,
                 ACSystemId = AcSystemId,

@@ -272,7 +272,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems.Cameras
                 DeviceId = DeviceId,
                 LayerId = Layer.Id,
                 IconId = IconId,
-                Position = Position,
+                Position = (VideoOS.GisMapSharedData.DataContracts.Position)Position,
                 Name = Name,
                 Note = Note
             };
