@@ -39,6 +39,8 @@ using VideoOS.Shared.Gis;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
+using CameraContentType = VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
+using VideoOS.RemoteClient.GisMapData.Utilities;
 
 namespace VideoOS.RemoteClient.GisMapData {
     public class GisMapModelController : IGisMapModelController, IDisposable {

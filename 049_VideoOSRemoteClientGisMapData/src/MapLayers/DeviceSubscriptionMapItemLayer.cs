@@ -87,7 +87,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
     /// </summary>
     internal void ExcludeFromClustering<TDeviceMapItem>(TDeviceMapItem deviceMapItem) where TDeviceMapItem : DeviceMapItem
     {
-      Indexer.ExcludeFromClustering(deviceMapItem);
+      Indexer.ExcludeFromClustering(new IPointMapItem[] { deviceMapItem });
     }
 
     internal override IEnumerable<IPointMapItem> GetItemsInBuilding(IMapBuilding building)

@@ -261,7 +261,7 @@ namespace VideoOS.RemoteClient.GisMapData.Utilities
                                 MessageId = AccessControlUnitsNotShownMessageIdPrefix +
                                             accessControlSystem.Id.ToString("D", CultureInfo.InvariantCulture),
                                 MessageType = SmartClientMessageDataType.Warning,
-                                Priority = SmartClientMessageDataPriority.AboveLowPriority,
+                                Priority = SmartClientMessageDataPriority.Medium,
                                 Message = string.Format(CultureInfo.CurrentCulture,
                                     Strings.AccessControlUnitsNotShownNotLoggedIn,
                                     accessControlSystem.Name),

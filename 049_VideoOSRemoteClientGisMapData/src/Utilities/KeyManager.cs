@@ -299,7 +299,7 @@ namespace VideoOS.RemoteClient.GisMapData.Utilities
         private void DisplayAndLogInvalidBingKey(string exceptionMessageToLog)
         {
             // display the message in the client message system
-            _controllerManager.ClientMessageController.AddMessage(Strings.LoadMapBingKeyNotValidMessage, ClientMessagePriority.LowPriority, _invalidBingKeyMessageId, MessageType.Information);
+            _controllerManager.ClientMessageController.AddMessage(Strings.LoadMapBingKeyNotValidMessage, ClientMessagePriority.Low, _invalidBingKeyMessageId, MessageType.Info);
 
             _logger.LogInformation("Bing Maps key invalid. Exception text: {Text}", new object[] { exceptionMessageToLog });
         }
@@ -307,7 +307,7 @@ namespace VideoOS.RemoteClient.GisMapData.Utilities
         private void DisplayAndLogInvalidGoogleKey(string exceptionMessageToLog)
         {
             // display the message in the client message system
-            _controllerManager.ClientMessageController.AddMessage(Strings.LoadMapGoogleKeyNotValidMessage, ClientMessagePriority.LowPriority, _invalidGoogleKeyMessageId, MessageType.Information);
+            _controllerManager.ClientMessageController.AddMessage(Strings.LoadMapGoogleKeyNotValidMessage, ClientMessagePriority.Low, _invalidGoogleKeyMessageId, MessageType.Info);
 
             _logger.LogInformation("Google Maps key invalid. Exception text: {Text}", new object[] { exceptionMessageToLog });
         }

@@ -7,6 +7,7 @@ using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ViewLayouts;
 using VideoOS.RemoteClient.GisMapData.resources;
+using CameraContentType = VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 
 namespace VideoOS.RemoteClient.GisMapData.Utilities
 {

@@ -101,7 +101,7 @@ namespace VideoOS.RemoteClient.GisMapData.Windows
             {
                 floatingWindowsId = ControllerManager.MultiWindowController.OpenFloatingWindow(view,
                                                                     WorkSpaceController.WsViewId,
-                                                                    WorkSpaceMode.Video,
+                                                                    WorkSpaceMode.Live,
                                                                     rect,
                                                                     persisted);
             }

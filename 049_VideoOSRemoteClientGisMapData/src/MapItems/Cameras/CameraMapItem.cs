@@ -121,7 +121,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems.Cameras
                     if (value)
                     {
                         IsViewZoneEditMode = _activeViewZone != null
-                            && (Layer.Model.InteractionStateController.ActiveInteractionState == InteractionState.Default
+                            && (Layer.Model.InteractionStateController.ActiveInteractionState == InteractionState.IsNormalState
                             || Layer.Model.InteractionStateController.ActiveInteractionState == InteractionState.IsAddNewDeviceState);
                     }
                     else

@@ -62,7 +62,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.Links
                     // Reports a missing target through the client message bar, using the fixed id
                     // instead of throwing.
                     Application.ControllerManager.ClientMessageController.AddMessage(Strings.ContextMenu_GoToDestinationInvalidMessage,
-                        VideoOS.RemoteClient.Application.Controllers.ClientMessagePriority.Medium, InvalidDestinationMessageId);
+                        VideoOS.RemoteClient.Application.Controllers.ClientMessagePriority.Normal, InvalidDestinationMessageId);
                 }
             }
         }

@@ -423,8 +423,8 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.Microphones
             if (microphone != null)
             {
                 microphone.State = MicrophoneState.Muted;
-                ShowNotification(Strings.MicrophoneConnectionLost, SmartClientMessageDataType.Critical,
-                                 SmartClientMessageDataPriority.Standard, true);
+                ShowNotification(Strings.MicrophoneConnectionLost, SmartClientMessageDataType.Error,
+                                 SmartClientMessageDataPriority.Normal, true);
             }
         }
 
