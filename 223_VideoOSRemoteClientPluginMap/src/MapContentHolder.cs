@@ -17,7 +17,7 @@ using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared.ServerAPI;
 using System.Globalization;
-using VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
+using static VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
 using VideoOS.Shared.ServerAPI.Interface;
 
 namespace VideoOS.RemoteClient.Plugin.Map

@@ -62,6 +62,7 @@ using VideoOS.Utilities;
 using VideoOS.Utilities.Validation;
 using CameraStatusColor=VideoOS.RemoteClient.Plugin.Map.WPFObjects.View_Items.CameraStatusColor;
 using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Plugin.Map
 {

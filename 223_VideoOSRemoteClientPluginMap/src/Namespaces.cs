@@ -55,6 +55,7 @@ namespace VideoOS.RemoteClient.Data.Extensions { }
 namespace VideoOS.RemoteClient.Plugin.IMap { }
 namespace VideoOS.RemoteClient.Plugin.IMap.Data { }
 namespace VideoOS.RemoteClient.Plugin.IMap.MAPElements { }
+namespace VideoOS.RemoteClient.Plugin.IMap.MAPElements.HotZone { }
 namespace VideoOS.RemoteClient.Plugin.IMap.MapElementMaker { }
 namespace VideoOS.RemoteClient.Plugin.IMap.WindowsUI { }
 namespace VideoOS.RemoteClient.Plugin.Map.AlarmManagement { }
@@ -118,3 +119,13 @@ namespace VideoOS.UI.Common.Win32 { }
 namespace VideoOS.Utilities.Drawing { }
 namespace VideoOS.WebService.Common.Enums { }
 namespace VideoOS.WebService.Common.WebApiClient { }
+namespace VideoOS.RemoteClient.Application.Events { }
+namespace VideoOS.RemoteClient.Application.Util { }
+namespace VideoOS.RemoteClient.Application.ServerCommands { }
+namespace VideoOS.RemoteClient.Application.Interfaces { }
+namespace VideoOS.RemoteClient.Application.Interface { }
+namespace VideoOS.RemoteClient.Application.Helper { }
+namespace VideoOS.RemoteClient.Application.Extensions { }
+namespace VideoOS.RemoteClient.Common.Util { }
+namespace VideoOS.RemoteClient.Application.Controllers.ServerCommand { }
+namespace VideoOS.RemoteClient.Application.Data.ContentTypes.MapContentType { }

@@ -20,7 +20,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.MultiWindowController;
 using VideoOS.RemoteClient.Application.Controllers.PtzSessionController;
-using VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
+using static VideoOS.RemoteClient.Application.Controllers.ServerCommandController;
 using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkroomController;
@@ -1125,7 +1125,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
         /// Session user changes can come from another thread, so all UI work is marshalled to the
         /// dispatcher.
         /// </summary>
-        private void PtzSessionController_PtzSessionUserChangedEvent(object sender, UI.Common.WPF.Utils.EventArgs<PtzSessionControllerInfo> e)
+        private void PtzSessionController_PtzSessionUserChangedEvent(object sender, VideoOS.UI.Common.WPF.Utils.EventArgs<PtzSessionControllerInfo> e)
         {
             System.Windows.Application.Current.Dispatcher.BeginInvokeOrCall(new Action(() =>
             {
@@ -1160,7 +1160,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
             }));
         }
 
-        private void PtzSessionController_PtzSessionTimeChangedEvent(object sender, UI.Common.WPF.Utils.EventArgs<PtzSessionControllerInfo> e)
+        private void PtzSessionController_PtzSessionTimeChangedEvent(object sender, VideoOS.UI.Common.WPF.Utils.EventArgs<PtzSessionControllerInfo> e)
         {
             if (_ptzInfoViewModel != null &&
                 activeCamera != null && e.Value.CameraId == activeCamera.DeviceId)
@@ -1169,7 +1169,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
             }
         }
 
-        private void PtzSessionController_PtzSessionReservationStateChangedEvent(object sender, UI.Common.WPF.Utils.EventArgs<PtzSessionControllerInfo> e)
+        private void PtzSessionController_PtzSessionReservationStateChangedEvent(object sender, VideoOS.UI.Common.WPF.Utils.EventArgs<PtzSessionControllerInfo> e)
         {
             PtzSessionControllerInfo sessionInfo = e.Value;
             if (sessionInfo != null)
