@@ -84,7 +84,7 @@ namespace VideoOS.RemoteClient.GisMapData.Utilities
             {
                 // The key is tested again at once inside the lock. This handler blocks on the HTTP
                 // request, and an invalid key posts its message before KeyChangedEvent is raised.
-                if (e.HasOptionChanged(SharedComponent.Options.OptionId.BingMapsPrivateKey))
+                if (e.HasOptionChanged(SharedComponent.Options.OptionId.GisMapBingMapKey))
                 {
                     _isBingKeyValid = null;
 
@@ -93,9 +93,9 @@ namespace VideoOS.RemoteClient.GisMapData.Utilities
                     OnKeyChangedEvent(e);
                 }
 
-                if (e.HasOptionChanged(SharedComponent.Options.OptionId.GooglePublicClientId)
-                    || e.HasOptionChanged(SharedComponent.Options.OptionId.GooglePrivateKey)
-                    || e.HasOptionChanged(SharedComponent.Options.OptionId.GooglePrivateKeySignature))
+                if (e.HasOptionChanged(SharedComponent.Options.OptionId.GisMapGoogleMapClientId)
+                    || e.HasOptionChanged(SharedComponent.Options.OptionId.GisMapGoogleMapPrivateKey)
+                    || e.HasOptionChanged(SharedComponent.Options.OptionId.GisMapGoogleMapSigningSecret))
                 {
                     _isGoogleKeyValid = null;
 
@@ -251,7 +251,7 @@ namespace VideoOS.RemoteClient.GisMapData.Utilities
             var optionManager = _controllerManager.ApplicationController.OptionManager;
 
             // Attempt to get key from options
-            if(optionManager.GetOption(SharedComponent.Options.OptionId.BingMapsPrivateKey) is SecretStringOption mapsKeyOption
+            if(optionManager.GetOption(SharedComponent.Options.OptionId.GisMapBingMapKey) is SecretStringOption mapsKeyOption
                 && !string.IsNullOrWhiteSpace(mapsKeyOption.Value))
             {
                 bingKey = mapsKeyOption.Value;
@@ -269,9 +269,9 @@ namespace VideoOS.RemoteClient.GisMapData.Utilities
         {
             var optionManager = _controllerManager.ApplicationController.OptionManager;
 
-            var googleClientId = optionManager.GetOption(SharedComponent.Options.OptionId.GooglePublicClientId);
-            var googlePrivateKey = optionManager.GetOption(SharedComponent.Options.OptionId.GooglePrivateKey);
-            var googleSigningSecret = optionManager.GetOption(SharedComponent.Options.OptionId.GooglePrivateKeySignature);
+            var googleClientId = optionManager.GetOption(SharedComponent.Options.OptionId.GisMapGoogleMapClientId);
+            var googlePrivateKey = optionManager.GetOption(SharedComponent.Options.OptionId.GisMapGoogleMapPrivateKey);
+            var googleSigningSecret = optionManager.GetOption(SharedComponent.Options.OptionId.GisMapGoogleMapSigningSecret);
 
             // Each field keeps its default when its option is missing, of another type or
             // whitespace.

@@ -423,7 +423,17 @@ namespace VideoOS.Common.SharedComponent.Options
         BookmarkTab = 534,
 
         // Whether the workspace toolbar is shown (240's full screen toolbar item reads it); this build's own number.
-        Toolbar = 535
+        Toolbar = 535,
+
+        // Settings that 049's GIS map layers, OpenStreetMap controller and key manager read by name (the OpenStreetMap
+        // geographic layer, the Google and OpenStreetMap keys, the default traffic and aerial imagery states); this build's own numbers.
+        GisMapOpenStreetMapGeographicLayerOption = 536,
+        GoogleStaticMapsApiKey = 537,
+        GoogleJavaScriptApiKey = 538,
+        OpenStreetMapKey = 539,
+        OpenStreetMapUseEntitySpecificKey = 540,
+        MapTrafficDefaultState = 541,
+        MapAerialImageryDefaultState = 542
     }
 
     public enum OptionShowHide

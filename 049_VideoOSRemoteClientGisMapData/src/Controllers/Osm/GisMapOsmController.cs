@@ -50,7 +50,7 @@ namespace VideoOS.RemoteClient.GisMapData.Controllers.Osm
                 var gisMapOpenStreetMapServiceOptionAvailable = GetGisMapOpenStreetMapServiceOptionAvailable(gisMapOpenStreetMapGeographicLayerOption);
                 if (gisMapOpenStreetMapServiceOptionAvailable == OptionAvailable.Available)
                 {
-                    var gisMapOpenStreetMapAlternativeServerOption = optionManager.GetOption(OptionId.GisMapOpenStreetMapAlternativeServerOption) as StringOption;
+                    var gisMapOpenStreetMapAlternativeServerOption = optionManager.GetOption(OptionId.GisMapAlternativeOpenStreetMapServer) as StringOption;
                     if (gisMapOpenStreetMapAlternativeServerOption != null)
                     {
                         var customOpenStreetMapAddress = GetOpenStreetMapAlternativeServerAddress(gisMapOpenStreetMapAlternativeServerOption);
@@ -80,7 +80,7 @@ namespace VideoOS.RemoteClient.GisMapData.Controllers.Osm
             optionManager.NullCheck("optionManager");
 
             var gisMapOpenStreetMapGeographicLayerOption = optionManager.GetOption(OptionId.GisMapOpenStreetMapGeographicLayerOption) as EnumOption;
-            var gisMapOpenStreetMapAlternativeServerOption = optionManager.GetOption(OptionId.GisMapOpenStreetMapAlternativeServerOption) as StringOption;
+            var gisMapOpenStreetMapAlternativeServerOption = optionManager.GetOption(OptionId.GisMapAlternativeOpenStreetMapServer) as StringOption;
 
             // Without the alternative server option nothing counts as valid, even when the company
             // service is enabled.
@@ -113,7 +113,7 @@ namespace VideoOS.RemoteClient.GisMapData.Controllers.Osm
             // Stays empty when the alternative server option is missing, which
             // TryGetOsmServerTileAddress then rejects.
             var gisMapOsmServerAddress = string.Empty;
-            var gisMapOpenStreetMapAlternativeServerOption = optionManager.GetOption(OptionId.GisMapOpenStreetMapAlternativeServerOption) as StringOption;
+            var gisMapOpenStreetMapAlternativeServerOption = optionManager.GetOption(OptionId.GisMapAlternativeOpenStreetMapServer) as StringOption;
             var gisMapOpenStreetMapGeographicLayerOption = optionManager.GetOption(OptionId.GisMapOpenStreetMapGeographicLayerOption) as EnumOption;
             if (gisMapOpenStreetMapAlternativeServerOption != null)
             {
