@@ -129,3 +129,4 @@ namespace VideoOS.RemoteClient.Application.Extensions { }
 namespace VideoOS.RemoteClient.Common.Util { }
 namespace VideoOS.RemoteClient.Application.Controllers.ServerCommand { }
 namespace VideoOS.RemoteClient.Application.Data.ContentTypes.MapContentType { }
+namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects.View_Items.CameraStatusColor { }
