@@ -165,9 +165,9 @@ namespace VideoOS.RemoteClient.API.Event
                 // The client has no separate log-on or log-off events; both are derived from this
                 // one change of system information.
                 _controllerManager.ApplicationController.SystemInformationChangedEvent += ApplicationController_SystemInformationChangedEvent;
-                _controllerManager.ApplicationController.KeyDownEvent += new KeyEventHandler(ApplicationController_KeyDownEvent);
-                _controllerManager.ApplicationController.KeyUpEvent += new KeyEventHandler(ApplicationController_KeyUpEvent);
-                _controllerManager.ApplicationController.KeyPressEvent += new KeyPressEventHandler(ApplicationController_KeyPressEvent);
+                ((IKeyboardEvents)_controllerManager.ApplicationController).KeyDownEvent += new KeyEventHandler(ApplicationController_KeyDownEvent);
+                ((IKeyboardEvents)_controllerManager.ApplicationController).KeyUpEvent += new KeyEventHandler(ApplicationController_KeyUpEvent);
+                ((IKeyboardEvents)_controllerManager.ApplicationController).KeyPressEvent += new KeyPressEventHandler(ApplicationController_KeyPressEvent);
                 _controllerManager.ApplicationController.ApplicationModeChangedEvent += new ApplicationController.ApplicationModeChangedEventHandler(ApplicationController_ApplicationModeChangedEvent);
                 ((ApplicationController)_controllerManager.ApplicationController).ClosedEvent += new EventHandler(ApplicationController_ClosedEvent);
                 // Browse time changes come from the browse controller, not from the application
