@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using VideoOS.RemoteClient.Application.Common.Utils;
 using VideoOS.UI.Common.WPF.Utils;
+using VideoOS.UI.Common.WPF.Dashboard;
 
 namespace VideoOS.RemoteClient.Application.UI.Search
 {
