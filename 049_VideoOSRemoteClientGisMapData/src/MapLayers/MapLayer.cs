@@ -504,7 +504,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
             {
                 // Only the geographic bit is ever set, starting from 0, so any other modifier bits
                 // read during load are not kept.
-                datagram.Modifiers = (int)LayerModifiersUtil.Set(0, LayerModifiersUtil.LayerModifierMasks.Geo);
+                datagram.Modifiers = (int)LayerModifiersUtil.Set(0, LayerModifiersUtil.LayerModifierMasks.IsGeographicMask);
             }
 
             datagram.UnknownData = UnknownData;
