@@ -1246,7 +1246,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                     string type = ve.ID.Type.ToString();
                     if (type.Equals(Constants.objectTypeText))
                     {
-                        var textbox = mcc.Content as VideoOS.RemoteClient.Plugin.Map.Windows.MapObjectTextBox;
+                        var textbox = mcc.Content as VideoOS.RemoteClient.Plugin.Map.WPFObjects.MapObjectTextBox;
                         if (textbox != null)
                         {
                             //Update textbox-text
