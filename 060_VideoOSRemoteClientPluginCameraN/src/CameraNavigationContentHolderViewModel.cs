@@ -1,3 +1,4 @@
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.Previews.Wpf;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;

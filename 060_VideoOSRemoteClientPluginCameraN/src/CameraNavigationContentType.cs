@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Reflection;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Data;

@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;

@@ -5,6 +5,7 @@ using System.Xml;
 using System.ServiceModel;
 
 using VideoOS.Common;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 

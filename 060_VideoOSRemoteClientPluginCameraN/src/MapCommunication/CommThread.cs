@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.ServiceModel;
 using System.Threading;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converters;

@@ -3,6 +3,7 @@ using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
 using System.ServiceModel;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.CommObjects;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converters;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication

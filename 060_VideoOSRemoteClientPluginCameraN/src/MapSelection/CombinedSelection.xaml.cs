@@ -8,6 +8,7 @@ using System.Windows.Media;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.CameraLoading;

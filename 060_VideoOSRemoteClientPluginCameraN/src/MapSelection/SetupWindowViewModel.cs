@@ -8,6 +8,7 @@ using System.Windows.Media;
 
 using VideoOS.Diagnostics.Logging;
 
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.CameraLoading;

@@ -1,3 +1,4 @@
+using VideoOS.UI.Common.WPF.Annotations;
 using System;
 using VideoOS.RemoteClient.Application.Annotations;
 using VideoOS.Shared.ServerAPI;

@@ -1,6 +1,8 @@
 using System;
 using System.Windows.Forms;
 using AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;

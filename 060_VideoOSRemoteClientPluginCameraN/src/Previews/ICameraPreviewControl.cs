@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.Shared.ServerAPI;
 

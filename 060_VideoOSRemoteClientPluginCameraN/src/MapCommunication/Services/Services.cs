@@ -5,6 +5,7 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.Threading;
 using VideoOS.Diagnostics.Logging;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandServices;

@@ -1,8 +1,11 @@
+using VideoOS.UI.Common.WPF.Annotations;
 using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Application.Annotations;
 using VideoOS.RemoteClient.Application.Controllers;

@@ -1,4 +1,5 @@
 using System;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews.Wpf
