@@ -336,7 +336,7 @@ namespace VideoOS.RemoteClient.GisMapData
 			if (masterServerInfo == null)
 			{
 				masterServerInfo = new ServerInfo(Guid.Empty, @"mock ServerInfo (XPCO)", new Uri(@"http://localhost"),
-					ServerTypes.Management) {
+					ServerTypes.Corporate) {
 						ServerProductInfo =
 							new ServerProductInfo(string.Empty, string.Empty, info.FileMajorPart.ToString(System.Globalization.CultureInfo.InvariantCulture),
 								info.FileMinorPart.ToString(System.Globalization.CultureInfo.InvariantCulture), string.Empty,

@@ -195,7 +195,7 @@ namespace VideoOS.RemoteClient.GisMapData.Utilities
                 var comm = MessageCommunicationManager.Get(serverId);
                 var regObj = comm.RegisterCommunicationFilter(
                     AccessControlStatesChangedIndicationHandler,
-                    new CommunicationIdFilter(MessageId.AccessControl.StatesChangedIndication));
+                    new CommunicationIdFilter(VideoOS.Platform.AccessControl.Internal.Message.AccessControl.StatesChangedIndication));
                 _acStateCommObjects.Add((serverId, regObj));
             }
         }

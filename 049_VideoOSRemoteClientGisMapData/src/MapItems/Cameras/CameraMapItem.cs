@@ -228,7 +228,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems.Cameras
         {         
             // Camera is dereferenced without a check, so a camera missing from the configuration
             // makes this throw.
-            return Layer.Model.ControllerManager.ServerCommandController.UpdateCameraPositionAsync(Camera.DeviceId,(GisPoint)position,Layer.Model.UiContext.Token, useLegacy: true);
+            return Layer.Model.ControllerManager.ServerCommandController.UpdateCameraPositionAsync(Camera.DeviceId,(GisPoint)position,Layer.Model.UiContext.Token);
         }
 
         protected override void UpdateDeviceGisPoint(MapPoint position)
@@ -238,7 +238,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems.Cameras
 
         protected override Task<bool> UpdateDeviceIconAsync(int iconIndex)
         {
-            return Layer.Model.ControllerManager.ServerCommandController.UpdateCameraIconAsync(Camera.DeviceId,iconIndex,Layer.Model.UiContext.Token, useLegacy: true);
+            return Layer.Model.ControllerManager.ServerCommandController.UpdateCameraIconAsync(Camera.DeviceId,iconIndex,Layer.Model.UiContext.Token);
         }
 
         protected override void UpdateIcon(int iconIndex)
