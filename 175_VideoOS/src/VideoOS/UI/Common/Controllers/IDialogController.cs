@@ -33,6 +33,9 @@ namespace VideoOS.UI.Common.Controllers
         IWindowContext GetWindowContextFromMainWindow();
 
         IWindowContext GetWindowContextFromSelectedWindow();
+
+        // A warning that lists the items to remove, answered Remove (true) or Cancel; 240 holds it, 049 calls it.
+        bool? ShowMessageAsRemoveCancel(string caption, string message, System.Collections.Generic.IEnumerable<string> items, IWindowContext context);
     }
 
     /// <summary>
