@@ -25,7 +25,7 @@ namespace VideoOS.RemoteClient.GisMapData.Utilities
             PopulateCamerasInto(view, cameraIDs);
             // A fresh group id is generated on every call, so groups from earlier calls are never
             // reused.
-            var viewGroup = new ViewGroup(Guid.NewGuid(), Strings.DynamicViews, ViewGroup.ViewGroupTypes.Normal);
+            var viewGroup = new ViewGroup(Guid.NewGuid(), Strings.DynamicViews, ViewGroup.ViewGroupTypes.Normal, true, 0);
             PopulateViewInto(viewGroup, view);
             controllerManager.ApplicationController.Configuration.ViewGroupManager.ViewGroups.Add(viewGroup);
             return view;

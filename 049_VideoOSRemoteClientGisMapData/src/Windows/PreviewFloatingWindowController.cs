@@ -66,7 +66,7 @@ namespace VideoOS.RemoteClient.GisMapData.Windows
             group.Views.Add(view);
 
             //create a temporary view
-            _tempViewGroup = new ViewGroup(Guid.NewGuid(), Strings.DynamicViews, ViewGroup.ViewGroupTypes.Public, true, 0);
+            _tempViewGroup = new ViewGroup(Guid.NewGuid(), Strings.DynamicViews, ViewGroup.ViewGroupTypes.Normal, true, 0);
             _tempViewGroup.Visible = false;
             _tempViewGroup.Groups.Add(group);
             ControllerManager.ApplicationController.Configuration.ViewGroupManager.ViewGroups.Add(_tempViewGroup);
