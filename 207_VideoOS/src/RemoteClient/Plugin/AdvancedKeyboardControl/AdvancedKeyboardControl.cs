@@ -120,7 +120,7 @@ namespace VideoOS.RemoteClient.Plugin.AdvancedKeyboardControl
             }
             // Shortcuts stay off in full screen mode, including keys that would continue a
             // sequence already started.
-            if (this.SelectedWorkroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.FullScreenMode)
+            if (this.ControllerManager.MultiWindowController.GetGlobalSelectedWindowManager().WindowState == VideoOS.RemoteClient.Application.Controllers.WindowManager.WindowStates.FullScreen)
             {
                 return;
             }
@@ -166,7 +166,7 @@ namespace VideoOS.RemoteClient.Plugin.AdvancedKeyboardControl
             {
                 return;
             }
-            if (this.SelectedWorkroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.FullScreenMode)
+            if (this.ControllerManager.MultiWindowController.GetGlobalSelectedWindowManager().WindowState == VideoOS.RemoteClient.Application.Controllers.WindowManager.WindowStates.FullScreen)
             {
                 return;
             }
