@@ -18,7 +18,7 @@ using VideoOS.RemoteClient.Plugin.Export.Properties;
 using VideoOS.RemoteClient.Plugin.Export.ViewModels;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.Controllers;
-using Options = VideoOS.RemoteClient.SharedComponent.Options;
+using Options = VideoOS.Common.SharedComponent.Options;
 
 
 namespace VideoOS.RemoteClient.Plugin.Export.Formats

@@ -1,3 +1,5 @@
+using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
+using VideoOS.RemoteClient.Application;
 using System;
 using System.Collections.ObjectModel;
 using System.Globalization;

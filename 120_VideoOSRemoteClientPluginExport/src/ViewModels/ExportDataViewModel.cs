@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.UI.Retrievals;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using System;
 using System.Collections.Generic;
 using VideoOS.Platform.Util;
@@ -162,7 +163,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
         public string DeviceName { get => _model.DeviceName; set => SetProperty(() => _model.DeviceName, x => _model.DeviceName = x, value); }
 
         /// <summary> PrivacyMask </summary>
-        internal CameraContentType.PrivacyMask PrivacyMask
+        internal PrivacyMask PrivacyMask
         {
             get => _model.PrivacyMask;
             set

@@ -1,3 +1,6 @@
+using Util = VideoOS.Platform.Util;
+using VideoOS.RemoteClient.Application.UI.Retrievals;
+using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

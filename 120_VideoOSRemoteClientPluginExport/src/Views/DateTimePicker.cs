@@ -11,10 +11,10 @@ namespace VideoOS.RemoteClient.Plugin.Export.Views
     /// </summary>
     public class DateTimePicker : ContentControl
     {
-        private readonly UI.Common.WPF.Utils.DateTimePicker.DateTimePicker _wrappedDateTimePicker;
+        private readonly VideoOS.UI.Common.WPF.Utils.DateTimePicker.DateTimePicker _wrappedDateTimePicker;
         public DateTimePicker()
         {
-            var dateTimePicker = new UI.Common.WPF.Utils.DateTimePicker.DateTimePicker
+            var dateTimePicker = new VideoOS.UI.Common.WPF.Utils.DateTimePicker.DateTimePicker
             {
                 // Clear background to remove gray, default background.
                 Background = null

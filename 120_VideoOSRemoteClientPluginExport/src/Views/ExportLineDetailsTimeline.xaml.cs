@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.UI.Timeline;
-using VideoOS.UI.Common.WPF.TimelineLegacy;
+using VideoOS.RemoteClient.Application.UI.Timeline;
 
 namespace VideoOS.RemoteClient.Plugin.Export.Views
 {
@@ -17,7 +17,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Views
         /// Created while the control is loaded and has a workroom, and closed and cleared on every
         /// Invalidate, so at most one helper is attached to _timeline at a time.
         /// </summary>
-        private SmartClientTimelineLegacyHelper _smartClientTimelineHelper;
+        private SmartClientTimelineHelper _smartClientTimelineHelper;
 
         #region Dependency property Dependent Controls
 
@@ -169,7 +169,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Views
 
             if (IsLoaded && ExportWorkroom != null)
             {
-                _smartClientTimelineHelper = new SmartClientTimelineLegacyHelper();
+                _smartClientTimelineHelper = new SmartClientTimelineHelper();
                 _smartClientTimelineHelper.Init(_timeline, ExportWorkroom, ExportWorkroom.BrowseController,
                                                   FeatureMode.ViewInHouseVideo, 
                                                   FeatureMode.ViewInHouseVideo, 
