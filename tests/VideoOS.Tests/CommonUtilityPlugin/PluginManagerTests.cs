@@ -19,14 +19,16 @@ namespace VideoOS.Tests.CommonUtilityPlugin
     public class PluginManagerTests
     {
         [Fact]
-        public void PluginsOfAFolderAreLoadedIntoADomainOfTheirOwn()
+        public void PluginsOfAFolderAreLoadedIntoThisDomainAndHandedOutByType()
         {
             string file = typeof(SamplePlugin).Assembly.Location;
 
             PluginManager.LoadFromFolder(Path.GetDirectoryName(file), Path.GetFileName(file), typeof(ISamplePlugin), false, false);
 
             ISamplePlugin plugin = Assert.Single(PluginManager.GetPluginsOfType(typeof(ISamplePlugin)).Cast<ISamplePlugin>());
-            Assert.StartsWith("PluginManager.", plugin.DomainName);
+            // The client uses its plug-ins as its own objects (content types, views), so they live in its domain.
+            Assert.IsType<SamplePlugin>(plugin);
+            Assert.Equal(AppDomain.CurrentDomain.FriendlyName, plugin.DomainName);
         }
     }
 }

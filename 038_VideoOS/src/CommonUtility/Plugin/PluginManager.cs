@@ -7,8 +7,9 @@ using System.IO;
 namespace VideoOS.CommonUtility.Plugin
 {
     /// <summary>
-    /// Loads plug-in assemblies from folders, each into a domain of its own (PluginDomain), and
-    /// hands out the plug-ins of a given type.
+    /// Loads plug-in assemblies from folders into this domain (PluginAssembly), and hands out the
+    /// plug-ins of a given type: the client uses them as its own objects (content types, views,
+    /// platform plug-in definitions), which a proxy from another domain could not be.
     /// </summary>
     public static class PluginManager
     {
@@ -49,27 +50,27 @@ namespace VideoOS.CommonUtility.Plugin
                 if (CheckPluginDefFile && !File.Exists(Path.Combine(Path.GetDirectoryName(file), PluginDefFileName)))
                     continue;
 
-                PluginDomain pluginDomain = new PluginDomain();
+                PluginAssembly pluginAssembly = new PluginAssembly();
                 try
                 {
-                    pluginDomain.LoadAssembly(file, pluginInterfaceType, createFileWatcher);
+                    pluginAssembly.LoadAssembly(file, pluginInterfaceType, createFileWatcher);
                 }
                 catch (Exception ex)
                 {
                     Trace.WriteLine(string.Format("Plugin assembly {0} not loaded. Error: {1}", file, ex.Message));
-                    pluginDomain.Dispose();
+                    pluginAssembly.Unload();
                     continue;
                 }
 
-                // An assembly without plug-ins of the type gives its domain back at once.
-                if (pluginDomain.Plugins.Count == 0)
+                // An assembly without plug-ins of the type is not kept.
+                if (pluginAssembly.Plugins.Count == 0)
                 {
-                    pluginDomain.Dispose();
+                    pluginAssembly.Unload();
                     continue;
                 }
                 lock (assemblies)
                 {
-                    assemblies.Add(pluginDomain);
+                    assemblies.Add(pluginAssembly);
                 }
             }
         }
