@@ -43,3 +43,6 @@ using System.Runtime.CompilerServices;
 
 // The management server's REST layer (082) writes and reads resource names through NameConvert.
 [assembly: InternalsVisibleTo("VideoOS.Management.Server")]
+
+// The desktop client's GIS map data (049) tracks the Smart Map's camera preview, manual recording and send-to-view through ClientControl's TelemetryClient.
+[assembly: InternalsVisibleTo("VideoOS.RemoteClient.GisMapData")]
