@@ -56,6 +56,17 @@ namespace VideoOS.UI.Common.WPF.Utils.Converters
         }
 
         /// <summary>
+        /// The image as a WPF bitmap; <paramref name="freeze"/> true gives it frozen, so that it can be handed
+        /// from the thread that made it (as the map sets its access-control icons from state change threads),
+        /// false an unfrozen copy that the caller may still change. Null for no image.
+        /// </summary>
+        public static BitmapSource ConvertImageToBitmapSource(this System.Drawing.Image image, bool freeze)
+        {
+            var bitmap = ConvertImageToBitmapSource(image);
+            return freeze || bitmap == null ? bitmap : bitmap.Clone();
+        }
+
+        /// <summary>
         /// The frame of the icon nearest to <paramref name="size"/> pixels square, as a frozen WPF bitmap.
         /// </summary>
         public static BitmapSource ExtractFrameFromIcon(System.Drawing.Icon icon, int size)
