@@ -1,4 +1,5 @@
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
+using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.UI.Common.WPF.Annotations;
 
@@ -10,6 +11,20 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
     /// </summary>
     public abstract class ContentPropertiesControlBase : UIComponentBase
     {
+        /// <summary>
+        /// The view item whose properties the control shows.
+        /// </summary>
+        protected readonly ViewItemBase _viewItem;
+
+        /// <summary>
+        /// A WPF properties control of the view item, shown in a <see cref="ContentPropertiesControlWpfBase"/>.
+        /// </summary>
+        protected ContentPropertiesControlBase([NotNull] ViewItemBase viewItem, [NotNull] IWorkroom workroom)
+            : base(workroom, new ContentPropertiesControlWpfBase())
+        {
+            _viewItem = viewItem;
+        }
+
         protected ContentPropertiesControlBase([NotNull] IWorkroom workroom, [NotNull] object uiComponent)
             : base(workroom, uiComponent)
         {

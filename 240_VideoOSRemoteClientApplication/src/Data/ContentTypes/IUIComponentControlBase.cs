@@ -21,5 +21,10 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
     public interface IUIComponentControlBase
     {
         FrameworkElement Control { get; }
+
+        /// <summary>
+        /// Places the content (a content type's view, or its properties view) in the control, tagged with the automation id.
+        /// </summary>
+        void SetContent(UIElement content, string automationId);
     }
 }
