@@ -10,6 +10,8 @@ using VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Properties;
 
 namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
     /// <summary>
     /// The AlarmMatrixOptionsDialogUserControl provides an interface for viewing and modifying the user-controlled properties of the AlarmMatrix plugin.
     /// </summary>
@@ -817,11 +819,11 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
         {
             switch(Orientation)
             {
-                case Common.AlarmMatrixItemOrientation.PlaybackOnly: return Resources.PlaybackOnly;
-                case Common.AlarmMatrixItemOrientation.LiveOnly: return Resources.LiveOnly;
-                case Common.AlarmMatrixItemOrientation.PlaybackTopLiveBottom: return Resources.PlaybackOnTopLiveOnBottom;
-                case Common.AlarmMatrixItemOrientation.PlaybackLeftLiveRight: return Resources.PlaybackOnLeftLiveOnRight;
-                case Common.AlarmMatrixItemOrientation.LiveTopPlaybackBottom: return Resources.LiveOnTopPlaybackOnBottom;
+                case Common.AlarmMatrixItemOrientation.NoLive: return Resources.PlaybackOnly;
+                case Common.AlarmMatrixItemOrientation.OnlyLive: return Resources.LiveOnly;
+                case Common.AlarmMatrixItemOrientation.LiveOnBottom: return Resources.PlaybackOnTopLiveOnBottom;
+                case Common.AlarmMatrixItemOrientation.LiveOnRight: return Resources.PlaybackOnLeftLiveOnRight;
+                case Common.AlarmMatrixItemOrientation.LiveOnTop: return Resources.LiveOnTopPlaybackOnBottom;
                 // The default branch covers LiveLeftPlaybackRight and any value not listed above.
                 default: return Resources.LiveOnLeftPlaybackOnRight;
             }

@@ -19,6 +19,8 @@ using VideoOS.Platform.Proxy.AlarmClient;
 
 namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
 {
+    using Configuration = VideoOS.Platform.Configuration;
+
 	public class AlarmMatrixViewItemPlugin : ViewItemPlugin, IDisposable
 	{
         internal static string _className = "AlarmMatrixViewItemPlugin";

@@ -14,6 +14,7 @@ using VideoOS.Platform.Messaging;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.DRARIVEL;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 
 namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
 {
@@ -26,7 +27,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
         private AlarmMatrixViewItemManagerWinForm _viewItemManager;
         private VideoOS.Platform.Client.VideoControl _liveControl;
         private VideoOS.Platform.Client.VideoControl _playbackControl;
-        private VideoOS.RemoteClient.Application.Controllers.BrowseController _browserController;
+        private VideoOS.RemoteClient.Application.Controllers.BrowseController.IBrowseController _browserController;
         private List<object> _messageRegistrationObjects = new List<object>();
         private DateTime _startTime;
         private DateTime _stopTime;
@@ -388,7 +389,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
         /// </summary>
         private void ViewItemSplitContainer_SplitterMoved(object sender, SplitterEventArgs e)
         {
-            if (_isSetupMode && _orientation != AlarmMatrixItemOrientation.LiveOnlyWindowless && _orientation != AlarmMatrixItemOrientation.PlaybackOnlyWindowless)
+            if (_isSetupMode && _orientation != AlarmMatrixItemOrientation.OnlyLive && _orientation != AlarmMatrixItemOrientation.NoLive)
             {
                 try
                 {
@@ -414,7 +415,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
         private void ViewItemSplitContainer_SplitterMoving(object sender, SplitterCancelEventArgs e)
         {
             // Single-window layouts keep the splitter fixed at 0.
-            if (Orientation == AlarmMatrixItemOrientation.LiveOnlyWindowless || Orientation == AlarmMatrixItemOrientation.PlaybackOnlyWindowless)
+            if (Orientation == AlarmMatrixItemOrientation.OnlyLive || Orientation == AlarmMatrixItemOrientation.NoLive)
             {
                 e.Cancel = true;
             }
@@ -444,17 +445,13 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
 
                     //Find the BrowserController of the playback control.
                     var platformVideoControl = _playbackControl as PlatformVideoControl;
-                    // PlatformVideoControl does not expose its ControllerManager publicly, so the
-                    // private "_controllerManager" field is read by reflection to reach the
-                    // BrowseController. If that field is renamed or missing, GetField returns null
-                    // and this line throws. The exception is logged below and
+                    // PlatformVideoControl does not expose its workroom publicly, so the private
+                    // "SelectedWorkroom" property is read by reflection to reach the
+                    // BrowseController. If that property is renamed or missing, GetProperty returns
+                    // null and this line throws. The exception is logged below and
                     // _videoControlsIsInitialized stays false.
-                    var _controllerManager = (ControllerManager)typeof(PlatformVideoControl).GetField("_controllerManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(platformVideoControl);
-                    _browserController = _controllerManager.BrowseController;
-
-                    //Get the controller manager of the live control for its window id
-                    var platformVideoControl2 = _liveControl as PlatformVideoControl;
-                    var _controllerManager2 = (ControllerManager)typeof(PlatformVideoControl).GetField("_controllerManager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(platformVideoControl2);
+                    var _selectedWorkroom = (IWorkroom)typeof(PlatformVideoControl).GetProperty("SelectedWorkroom", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(platformVideoControl);
+                    _browserController = _selectedWorkroom.BrowseController;
                     
                     _liveElementHost = new System.Windows.Forms.Integration.ElementHost()
                     {
@@ -470,8 +467,8 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
 
                     UpdateOrientation();
 
-                    _playbackWindowId = _controllerManager.MultiWindowController.GetWindowIdForControllerManager(_controllerManager);
-                    _liveWindowId = _controllerManager2.MultiWindowController.GetWindowIdForControllerManager(_controllerManager2);
+                    _playbackWindowId = _playbackControl.WindowId;
+                    _liveWindowId = _liveControl.WindowId;
                     // This flag is set last, so a failure anywhere above leaves it false and the
                     // next ShowAlarm runs the whole creation again. ClearAll relies on it before
                     // touching _browserController and the controls.
@@ -494,21 +491,21 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
                 viewItemSplitContainer.Panel1.Controls.Clear();
                 viewItemSplitContainer.Panel2.Controls.Clear();
 
-                viewItemSplitContainer.Orientation = (_orientation == AlarmMatrixItemOrientation.LeftRight ||
-                    _orientation == AlarmMatrixItemOrientation.RightLeft)
+                viewItemSplitContainer.Orientation = (_orientation == AlarmMatrixItemOrientation.LiveOnLeft ||
+                    _orientation == AlarmMatrixItemOrientation.LiveOnRight)
                     ? System.Windows.Forms.Orientation.Horizontal : System.Windows.Forms.Orientation.Vertical;
 
                 // Windowless layouts pin the splitter at 0, so Panel1 collapses and Panel2 fills
                 // the item.
-                UpdateSplitterPosition((_orientation == AlarmMatrixItemOrientation.LiveOnlyWindowless || _orientation == AlarmMatrixItemOrientation.PlaybackOnlyWindowless) ? 0 : _viewItemManager.SplitterPosition);
+                UpdateSplitterPosition((_orientation == AlarmMatrixItemOrientation.OnlyLive || _orientation == AlarmMatrixItemOrientation.NoLive) ? 0 : _viewItemManager.SplitterPosition);
 
                 // The master host goes into Panel1 and the other into Panel2. Live is the master
                 // for LeftRight, TopDown and both windowless layouts; playback is the master
                 // otherwise.
-                bool isLiveMaster = (_orientation == AlarmMatrixItemOrientation.LeftRight ||
-                    _orientation == AlarmMatrixItemOrientation.TopDown ||
-                    _orientation == AlarmMatrixItemOrientation.LiveOnlyWindowless || 
-                    _orientation == AlarmMatrixItemOrientation.PlaybackOnlyWindowless);
+                bool isLiveMaster = (_orientation == AlarmMatrixItemOrientation.LiveOnLeft ||
+                    _orientation == AlarmMatrixItemOrientation.LiveOnTop ||
+                    _orientation == AlarmMatrixItemOrientation.OnlyLive || 
+                    _orientation == AlarmMatrixItemOrientation.NoLive);
 
                 var elementHostMaster = isLiveMaster ? _liveElementHost : _playbackElementHost;
                 var elementHostSlave = !isLiveMaster ? _liveElementHost : _playbackElementHost;
@@ -650,7 +647,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
 
                 //Viewitem disables the splitter so force the panels open if windowless
                 viewItemSplitContainer.Panel1MinSize = viewItemSplitContainer.Panel2MinSize = 
-                    (_orientation == AlarmMatrixItemOrientation.LiveOnlyWindowless || _orientation == AlarmMatrixItemOrientation.PlaybackOnlyWindowless) ?
+                    (_orientation == AlarmMatrixItemOrientation.OnlyLive || _orientation == AlarmMatrixItemOrientation.NoLive) ?
                     0 : 25;
 
                 // This is assigned after the minimum sizes so that 0 is accepted for windowless
@@ -675,7 +672,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
                     // exist, so only the list, labels and border are reset.
                     if (_videoControlsIsInitialized)
                     {
-                        _browserController.SetPlaybackMode(VideoOS.RemoteClient.Application.Controllers.BrowseController.PlaybackModeType.Grid, true);
+                        _browserController.SetPlaybackMode(VideoOS.RemoteClient.Application.Controllers.BrowseController.PlaybackModeType.Stop, true);
                         _playbackControl.Cameras = null;
                         _liveControl.Cameras = null;
                     }
@@ -764,7 +761,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
                     _liveControl.Cameras = liveCameras.Count > 0 ? liveCameras : null;
                     _playbackControl.Cameras = playbackCameras.Count > 0 ? playbackCameras : null;
                     _playbackControl.PlaybackTime = _startTime;
-                    _browserController.SetPlaybackMode(VideoOS.RemoteClient.Application.Controllers.BrowseController.PlaybackModeType.SinglePlayback, true);
+                    _browserController.SetPlaybackMode(VideoOS.RemoteClient.Application.Controllers.BrowseController.PlaybackModeType.Forward, true);
                     // The loop runs past _stopTime by 100 ms so that playback crosses the ±100 ms
                     // window checked in PlaybackTimeChanged before it wraps. For example, with a
                     // stop of 10:00:10.000 the loop ends at 10:00:10.100 and LoopEnded fires

@@ -60,31 +60,31 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
             // items is harmless. Any text that matches none of them falls back to live on left.
             if (comboBoxOrientation.Items[comboBoxOrientation.SelectedIndex].ToString() == Properties.Resources.LiveOnLeftPlaybackOnRight)
             {
-                orientation = Common.AlarmMatrixItemOrientation.LiveOnLeftPlaybackOnRight;
+                orientation = Common.AlarmMatrixItemOrientation.LiveOnLeft;
             }
             else if (comboBoxOrientation.Items[comboBoxOrientation.SelectedIndex].ToString() == Properties.Resources.LiveOnTopPlaybackOnBottom)
             {
-                orientation = Common.AlarmMatrixItemOrientation.LiveOnTopPlaybackOnBottom;
+                orientation = Common.AlarmMatrixItemOrientation.LiveOnTop;
             }
             else if (comboBoxOrientation.Items[comboBoxOrientation.SelectedIndex].ToString() == Properties.Resources.PlaybackOnLeftLiveOnRight)
             {
-                orientation = Common.AlarmMatrixItemOrientation.PlaybackOnLeftLiveOnRight;
+                orientation = Common.AlarmMatrixItemOrientation.LiveOnRight;
             }
             else if (comboBoxOrientation.Items[comboBoxOrientation.SelectedIndex].ToString() == Properties.Resources.PlaybackOnTopLiveOnBottom)
             {
-                orientation = Common.AlarmMatrixItemOrientation.PlaybackOnTopLiveOnBottom;
+                orientation = Common.AlarmMatrixItemOrientation.LiveOnBottom;
             }
             else if (comboBoxOrientation.Items[comboBoxOrientation.SelectedIndex].ToString() == Properties.Resources.LiveOnly)
             {
-                orientation = Common.AlarmMatrixItemOrientation.LiveOnly;
+                orientation = Common.AlarmMatrixItemOrientation.OnlyLive;
             }
             else if (comboBoxOrientation.Items[comboBoxOrientation.SelectedIndex].ToString() == Properties.Resources.PlaybackOnly)
             {
-                orientation = Common.AlarmMatrixItemOrientation.PlaybackOnly;
+                orientation = Common.AlarmMatrixItemOrientation.NoLive;
             }
             else
             {
-                orientation = Common.AlarmMatrixItemOrientation.LiveOnLeftPlaybackOnRight;
+                orientation = Common.AlarmMatrixItemOrientation.LiveOnLeft;
             }
             // Mode is passed as true only for index 0, the latest-alarm item. Close action is
             // shifted by one, so "no close action" gives -1 and list index 2 gives
