@@ -144,5 +144,6 @@ namespace VideoOS.EventServer.Communication.AccessControl
         public abstract Task<GetAccessControlEventPageWithDowntimesResp> GetAccessControlEventPageWithDowntimesAsync(GetAccessControlEventPageWithDowntimesParams parameters);
         public abstract Task<GetAccessControlEventCountResp> GetAccessControlEventCountAsync(GetAccessControlEventCountParams parameters);
         public abstract Task<GetDowntimesResp> GetDowntimesAsync(GetDowntimesParams parameters);
+        public abstract Task<SetAccessControlUnitPositionResp> SetAccessControlUnitPositionAsync(SetAccessControlUnitPositionParams parameters);
     }
 }

@@ -56,6 +56,7 @@ namespace VideoOS.EventServer.Communication.AccessControl
         public abstract Task<VideoOS.EventServer.Communication.AccessControl.Client.GetAccessControlEventPageWithDowntimesResp> GetAccessControlEventPageWithDowntimesAsync(VideoOS.EventServer.Communication.AccessControl.Client.GetAccessControlEventPageWithDowntimesParams parameters);
         public abstract Task<VideoOS.EventServer.Communication.AccessControl.Client.GetAccessControlEventCountResp> GetAccessControlEventCountAsync(VideoOS.EventServer.Communication.AccessControl.Client.GetAccessControlEventCountParams parameters);
         public abstract Task<VideoOS.Platform.AccessControl.Internal.Data.GetDowntimesResp> GetDowntimesAsync(VideoOS.Platform.AccessControl.Internal.Data.GetDowntimesParams parameters);
+        public abstract Task<VideoOS.Platform.AccessControl.Internal.Data.SetAccessControlUnitPositionResp> SetAccessControlUnitPositionAsync(VideoOS.Platform.AccessControl.Internal.Data.SetAccessControlUnitPositionParams parameters);
 
         /// <summary>
         /// Creates a new instance of AbstractAccessControlClient

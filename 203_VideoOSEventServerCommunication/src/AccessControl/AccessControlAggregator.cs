@@ -779,5 +779,35 @@ namespace VideoOS.EventServer.Communication.AccessControl
         }
 
         #endregion
+
+        #region AggregateSetAccessControlUnitPositionAsync
+        /// <summary>
+        /// Stores an access control unit's position on each listed server (the server of the unit's system).
+        /// </summary>
+        public async Task<AggregationResult<ServerId, SetAccessControlUnitPositionResp>> AggregateSetAccessControlUnitPositionAsync(IEnumerable<ServerId> serverIds, SetAccessControlUnitPositionParams parameters)
+        {
+            var clientTasks = new Dictionary<ServerId, Task<SetAccessControlUnitPositionResp>>();
+            foreach (var serverId in serverIds)
+            {
+                clientTasks.Add(serverId, GetClient(serverId).SetAccessControlUnitPositionAsync(parameters));
+            }
+
+            var data = new AggregationResult<ServerId, SetAccessControlUnitPositionResp>();
+            foreach (var clientEntry in clientTasks)
+            {
+                try
+                {
+                    data.SetResult(clientEntry.Key, await clientEntry.Value.ConfigureAwait(false));
+                }
+                catch (Exception e)
+                {
+                    data.SetException(clientEntry.Key, e);
+                }
+            }
+
+            return data;
+        }
+
+        #endregion
     }
 }

@@ -94,5 +94,10 @@ namespace VideoOS.EventServer.Communication.AccessControl
         /// downtimes.
         /// </summary>
         System.Threading.Tasks.Task<VideoOS.Platform.AccessControl.Internal.Data.GetDowntimesResp> GetDowntimesAsync(VideoOS.Platform.AccessControl.Internal.Data.GetDowntimesParams parameters);
+
+        /// <summary>
+        /// Stores the position of an access control unit (its place on the map).
+        /// </summary>
+        System.Threading.Tasks.Task<VideoOS.Platform.AccessControl.Internal.Data.SetAccessControlUnitPositionResp> SetAccessControlUnitPositionAsync(VideoOS.Platform.AccessControl.Internal.Data.SetAccessControlUnitPositionParams parameters);
     }
 }

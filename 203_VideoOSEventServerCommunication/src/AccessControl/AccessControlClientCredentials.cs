@@ -227,5 +227,10 @@ namespace VideoOS.EventServer.Communication.AccessControl
         {
             return await CallWithExceptionHandling(c => c.GetDowntimesAsync(parameters)).ConfigureAwait(false);
         }
+
+        public override async Task<SetAccessControlUnitPositionResp> SetAccessControlUnitPositionAsync(SetAccessControlUnitPositionParams parameters)
+        {
+            return await CallWithExceptionHandling(c => c.SetAccessControlUnitPositionAsync(parameters)).ConfigureAwait(false);
+        }
     }
 }

@@ -244,5 +244,10 @@ namespace VideoOS.EventServer.Communication.AccessControl
         {
             return await CallWithExceptionHandling(client => client.GetDowntimesAsync(GetToken(), parameters)).ConfigureAwait(false);
         }
+
+        public override async Task<SetAccessControlUnitPositionResp> SetAccessControlUnitPositionAsync(SetAccessControlUnitPositionParams parameters)
+        {
+            return await CallWithExceptionHandling(client => client.SetAccessControlUnitPositionAsync(GetToken(), parameters)).ConfigureAwait(false);
+        }
     }
 }

@@ -603,6 +603,16 @@ namespace VideoOS.EventServer.Communication.AccessControl.Client
         {
             return base.Channel.GetDowntimesAsync(parameters);
         }
+
+        /// <summary>
+        /// Async stores the position of an access control unit
+        /// </summary>
+        /// <param name="parameters">Parameter data</param>
+        /// <returns>Returned data</returns>
+        public Task<SetAccessControlUnitPositionResp> SetAccessControlUnitPositionAsync(SetAccessControlUnitPositionParams parameters)
+        {
+            return base.Channel.SetAccessControlUnitPositionAsync(parameters);
+        }
     }
     #endregion
 

@@ -236,5 +236,9 @@ namespace VideoOS.EventServer.Communication.AccessControl.Client {
         public System.Threading.Tasks.Task<global::VideoOS.Platform.AccessControl.Internal.Data.GetDowntimesResp> GetDowntimesAsync(string token, global::VideoOS.Platform.AccessControl.Internal.Data.GetDowntimesParams parameters) {
             return base.Channel.GetDowntimesAsync(token, parameters);
         }
+
+        public System.Threading.Tasks.Task<global::VideoOS.Platform.AccessControl.Internal.Data.SetAccessControlUnitPositionResp> SetAccessControlUnitPositionAsync(string token, global::VideoOS.Platform.AccessControl.Internal.Data.SetAccessControlUnitPositionParams parameters) {
+            return base.Channel.SetAccessControlUnitPositionAsync(token, parameters);
+        }
     }
 }

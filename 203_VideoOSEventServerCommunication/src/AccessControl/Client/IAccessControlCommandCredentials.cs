@@ -328,5 +328,10 @@ namespace VideoOS.EventServer.Communication.AccessControl.Client
             "redentials/GetDowntimes", ReplyAction="http://videoos.example/2/EventServerAccessControlCommandCredentials/IAccessControlCommandC" +
             "redentials/GetDowntimesResponse")]
         System.Threading.Tasks.Task<VideoOS.Platform.AccessControl.Internal.Data.GetDowntimesResp> GetDowntimesAsync(VideoOS.Platform.AccessControl.Internal.Data.GetDowntimesParams parameters);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://videoos.example/2/EventServerAccessControlCommandCredentials/IAccessControlCommandC" +
+            "redentials/SetAccessControlUnitPosition", ReplyAction="http://videoos.example/2/EventServerAccessControlCommandCredentials/IAccessControlCommandC" +
+            "redentials/SetAccessControlUnitPositionResponse")]
+        System.Threading.Tasks.Task<VideoOS.Platform.AccessControl.Internal.Data.SetAccessControlUnitPositionResp> SetAccessControlUnitPositionAsync(VideoOS.Platform.AccessControl.Internal.Data.SetAccessControlUnitPositionParams parameters);
     }
 }

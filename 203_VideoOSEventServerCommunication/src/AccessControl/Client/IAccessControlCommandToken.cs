@@ -506,6 +506,12 @@ namespace VideoOS.EventServer.Communication.AccessControl.Client
         /// <returns>response containing downtime group information</returns>
         [OperationContract(Action = "http://videoos.net/2/EventServerAccessControlCommandToken/IAccessControlCommandToken/GetDowntimes", ReplyAction = "http://videoos.net/2/EventServerAccessControlCommandToken/IAccessControlCommandToken/GetDowntimesResponse")]
         Task<GetDowntimesResp> GetDowntimesAsync(string token, GetDowntimesParams parameters);
+
+        /// <summary>
+        /// Stores the position of an access control unit (its place on the map)
+        /// </summary>
+        [OperationContract(Action = "http://videoos.net/2/EventServerAccessControlCommandToken/IAccessControlCommandToken/SetAccessControlUnitPosition", ReplyAction = "http://videoos.net/2/EventServerAccessControlCommandToken/IAccessControlCommandToken/SetAccessControlUnitPositionResponse")]
+        Task<SetAccessControlUnitPositionResp> SetAccessControlUnitPositionAsync(string token, SetAccessControlUnitPositionParams parameters);
         #endregion
     }
 }
