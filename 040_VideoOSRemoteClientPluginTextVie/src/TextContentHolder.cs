@@ -95,7 +95,7 @@ namespace VideoOS.RemoteClient.Plugin.TextViewItem
         {
             if (_controllerManager.ApplicationController.VideoWallManager.HasVideoWallAndMonitors)
             {
-                _toolBarItemSendCameraToSmartWall.State = State.ENABLED;
+                _toolBarItemSendCameraToSmartWall.State = State.Enabled;
             }
         }
 

@@ -36,11 +36,11 @@ namespace VideoOS.RemoteClient.Plugin.TextViewItem.UIElements
 
             switch (theme.Theme)
             {
-                case Application.Controllers.Theme.ThemeType.DarkGrey:
+                case Application.Controllers.Theme.ThemeType.Dark:
                     run.SetValue(ForegroundProperty, new SolidColorBrush(_darkForeground));
                     DocumentBackground = Brushes.Black.Color;
                     break;
-                case Application.Controllers.Theme.ThemeType.White:
+                case Application.Controllers.Theme.ThemeType.Light:
                     DocumentBackground = Brushes.WhiteSmoke.Color;
                     run.SetValue(ForegroundProperty, new SolidColorBrush(_lightForeground));
                     break;
@@ -256,10 +256,10 @@ namespace VideoOS.RemoteClient.Plugin.TextViewItem.UIElements
             {
                 switch (theme.Theme)
                 {
-                    case Application.Controllers.Theme.ThemeType.DarkGrey:
+                    case Application.Controllers.Theme.ThemeType.Dark:
                         SetBackground(_darkBackground);
                         break;
-                    case Application.Controllers.Theme.ThemeType.White:
+                    case Application.Controllers.Theme.ThemeType.Light:
                         SetBackground(_lightBackground);
                         break;
                 }
@@ -303,10 +303,10 @@ namespace VideoOS.RemoteClient.Plugin.TextViewItem.UIElements
 
                     switch (theme.Theme)
                     {
-                        case Application.Controllers.Theme.ThemeType.DarkGrey:
+                        case Application.Controllers.Theme.ThemeType.Dark:
                             run.SetValue(ForegroundProperty, new SolidColorBrush(_darkForeground));
                             break;
-                        case Application.Controllers.Theme.ThemeType.White:
+                        case Application.Controllers.Theme.ThemeType.Light:
                             run.SetValue(ForegroundProperty, new SolidColorBrush(_lightForeground));
                             break;
                     }
