@@ -46,3 +46,6 @@ using System.Runtime.CompilerServices;
 
 // The desktop client's GIS map data (049) tracks the Smart Map's camera preview, manual recording and send-to-view through ClientControl's TelemetryClient.
 [assembly: InternalsVisibleTo("VideoOS.RemoteClient.GisMapData")]
+
+// The desktop client's export plug-in (120) tracks its export events through ClientControl's TelemetryClient.
+[assembly: InternalsVisibleTo("VideoOS.RemoteClient.Plugin.Export")]

@@ -55,7 +55,11 @@ namespace VideoOS.Platform.UI.Controls
             warning_right,
             // The client's (240) workspace toolbar pin button.
             Pin,
-            Pin_Fill
+            Pin_Fill,
+
+            // The export plug-in's (120) content type node and its export line's split button.
+            AddHyperLink,
+            SplitWide
         }
 
         /// <summary>
