@@ -26,6 +26,8 @@ using VideoOS.Platform.Client;
 using VideoOS.Platform.Data;
 using VideoOS.Platform.Messaging;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
+using BrowseController = VideoOS.RemoteClient.Application.Controllers.BrowseController;
 using VideoOS.RemoteClient.Application.DRARIVEL;
 
 namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
@@ -44,7 +46,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
         private VideoControl _liveControl;
         private Guid _liveWindowId = Guid.Empty;
         private VideoControl _playbackControl;
-        private BrowseController _browserController;
+        private BrowseController.IBrowseController _browserController;
         private List<object> _messageRegistrationObjects = new List<object>();
         private DateTime _startTime;
         private DateTime _stopTime;
@@ -310,14 +312,14 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
                     }
                 }
 
-                _timeColumn.PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _alarmDefinitionColumn.PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _instructionsColumn.PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _sourceColumn.PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _eventMessageColumn.PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _stateColumn.PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _priorityColumn.PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _categoryColumn.PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_timeColumn).PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_alarmDefinitionColumn).PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_instructionsColumn).PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_sourceColumn).PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_eventMessageColumn).PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_stateColumn).PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_priorityColumn).PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_categoryColumn).PropertyChanged += AlarmMatrixViewItemWpfUserControl_PropertyChanged;
 
                 // Attached after Clear and Add, so the rebuild itself is not reported as a change.
                 _listView.Columns.CollectionChanged += Columns_CollectionChanged;
@@ -366,14 +368,14 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
 
                 _listView.Columns.CollectionChanged -= Columns_CollectionChanged;
 
-                _timeColumn.PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _alarmDefinitionColumn.PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _instructionsColumn.PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _sourceColumn.PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _eventMessageColumn.PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _stateColumn.PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _priorityColumn.PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
-                _categoryColumn.PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_timeColumn).PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_alarmDefinitionColumn).PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_instructionsColumn).PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_sourceColumn).PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_eventMessageColumn).PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_stateColumn).PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_priorityColumn).PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
+                ((INotifyPropertyChanged)_categoryColumn).PropertyChanged -= AlarmMatrixViewItemWpfUserControl_PropertyChanged;
 
                 foreach (var registerObject in _messageRegistrationObjects)
                 {
@@ -480,17 +482,16 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
                     _playbackControl.SelectedCameraChanged += SelectedCameraChanged;
                     _playbackControl.PlaybackTimeChanged += PlaybackTimeChanged;
 
-                    //The controller managers are only reachable through the private field of the video control
-                    FieldInfo controllerManagerField = typeof(PlatformVideoControl).GetField("_controllerManager", BindingFlags.Instance | BindingFlags.NonPublic);
-                    // If the field is absent, GetField returns null and this line throws. The
+                    //The workroom is only reachable through the private property of the video control
+                    PropertyInfo selectedWorkroomProperty = typeof(PlatformVideoControl).GetProperty("SelectedWorkroom", BindingFlags.Instance | BindingFlags.NonPublic);
+                    // If the property is absent, GetProperty returns null and this line throws. The
                     // catch logs the error and _videoControlsIsInitialized stays false, so the
                     // next ShowAlarm call runs this setup again.
-                    ControllerManager playbackControllerManager = (ControllerManager)controllerManagerField.GetValue(_playbackControl);
-                    _browserController = playbackControllerManager.BrowseController;
-                    ControllerManager liveControllerManager = (ControllerManager)controllerManagerField.GetValue(_liveControl);
+                    IWorkroom playbackWorkroom = (IWorkroom)selectedWorkroomProperty.GetValue(_playbackControl);
+                    _browserController = playbackWorkroom.BrowseController;
 
-                    _playbackWindowId = playbackControllerManager.MultiWindowController.GetWindowIdForControllerManager(playbackControllerManager);
-                    _liveWindowId = liveControllerManager.MultiWindowController.GetWindowIdForControllerManager(liveControllerManager);
+                    _playbackWindowId = _playbackControl.WindowId;
+                    _liveWindowId = _liveControl.WindowId;
                     // Set last, only after both window ids have been obtained.
                     _videoControlsIsInitialized = true;
                 }
@@ -576,13 +577,13 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
                 int splitterPosition = 50;
                 try
                 {
-                    if (_orientation == AlarmMatrixItemOrientation.LeftRight || _orientation == AlarmMatrixItemOrientation.RightLeft)
+                    if (_orientation == AlarmMatrixItemOrientation.LiveOnLeft || _orientation == AlarmMatrixItemOrientation.LiveOnRight)
                     {
                         // Stores the first pane as a percentage of the space without the splitter.
                         // A 300 px column in a 601 px grid gives 300 × 100 / 600 = 50.
                         splitterPosition = (int)((_splitterGrid.ColumnDefinitions[0].Width.Value * 100) / (_splitterGrid.ActualWidth - _splitterWidth));
                     }
-                    else if (_orientation == AlarmMatrixItemOrientation.TopBottom || _orientation == AlarmMatrixItemOrientation.BottomTop)
+                    else if (_orientation == AlarmMatrixItemOrientation.LiveOnBottom || _orientation == AlarmMatrixItemOrientation.LiveOnTop)
                     {
                         splitterPosition = (int)((_splitterGrid.RowDefinitions[0].Height.Value * 100) / (_splitterGrid.ActualHeight - _splitterWidth));
                     }
@@ -739,10 +740,10 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
             // In the split direction each pane keeps at least _bufferSize (10) px. For example,
             // with a 500 px main grid the first row ranges from 10 to 490. The other direction is
             // bounded only by the main grid size, which includes the header and list rows.
-            _splitterGrid.RowDefinitions[0].MaxHeight = (((_orientation == AlarmMatrixItemOrientation.TopBottom || _orientation == AlarmMatrixItemOrientation.BottomTop)) && _mainGrid.ActualHeight - _bufferSize > 0) ? _mainGrid.ActualHeight - _bufferSize : _mainGrid.ActualHeight;
-            _splitterGrid.ColumnDefinitions[0].MaxWidth = (((_orientation == AlarmMatrixItemOrientation.LeftRight || _orientation == AlarmMatrixItemOrientation.RightLeft)) && (_mainGrid.ActualWidth - _bufferSize > 0)) ? _mainGrid.ActualWidth - _bufferSize : _mainGrid.ActualWidth;
-            _splitterGrid.RowDefinitions[0].MinHeight = ((_orientation == AlarmMatrixItemOrientation.TopBottom || _orientation == AlarmMatrixItemOrientation.BottomTop)) ? _bufferSize : 0;
-            _splitterGrid.ColumnDefinitions[0].MinWidth = ((_orientation == AlarmMatrixItemOrientation.LeftRight || _orientation == AlarmMatrixItemOrientation.RightLeft)) ? _bufferSize : 0;
+            _splitterGrid.RowDefinitions[0].MaxHeight = (((_orientation == AlarmMatrixItemOrientation.LiveOnBottom || _orientation == AlarmMatrixItemOrientation.LiveOnTop)) && _mainGrid.ActualHeight - _bufferSize > 0) ? _mainGrid.ActualHeight - _bufferSize : _mainGrid.ActualHeight;
+            _splitterGrid.ColumnDefinitions[0].MaxWidth = (((_orientation == AlarmMatrixItemOrientation.LiveOnLeft || _orientation == AlarmMatrixItemOrientation.LiveOnRight)) && (_mainGrid.ActualWidth - _bufferSize > 0)) ? _mainGrid.ActualWidth - _bufferSize : _mainGrid.ActualWidth;
+            _splitterGrid.RowDefinitions[0].MinHeight = ((_orientation == AlarmMatrixItemOrientation.LiveOnBottom || _orientation == AlarmMatrixItemOrientation.LiveOnTop)) ? _bufferSize : 0;
+            _splitterGrid.ColumnDefinitions[0].MinWidth = ((_orientation == AlarmMatrixItemOrientation.LiveOnLeft || _orientation == AlarmMatrixItemOrientation.LiveOnRight)) ? _bufferSize : 0;
         }
 
         /// <summary>
@@ -923,7 +924,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
                         {
                             // Only playback is shown, filling the single star cell. The splitter
                             // row and column and the second pane get zero size.
-                            case AlarmMatrixItemOrientation.booth_Maximized:
+                            case AlarmMatrixItemOrientation.NoLive:
                             {
                                 // Placeholder labels stand in for video in setup mode and whenever
                                 // the alarm list is empty.
@@ -947,7 +948,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
                                 break;
                             // Only live is shown, filling the single star cell, with the splitter
                             // and second pane at zero size.
-                            case AlarmMatrixItemOrientation.live_Maximized:
+                            case AlarmMatrixItemOrientation.OnlyLive:
                             {
                                 if (!_isSetupMode && _alarms.Count > 0)
                                 {
@@ -969,7 +970,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
                             // Live goes in the top row and playback in the bottom row. The top row
                             // gets the stored splitter percentage of the current height, and the
                             // bottom row takes the rest.
-                            case AlarmMatrixItemOrientation.BottomTop:
+                            case AlarmMatrixItemOrientation.LiveOnTop:
                             {
                                 if (!_isSetupMode && _alarms.Count > 0)
                                 {
@@ -993,7 +994,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
                                 break;
                             // Playback goes in the left column and live in the right column. The
                             // left column is sized from the stored percentage.
-                            case AlarmMatrixItemOrientation.RightLeft:
+                            case AlarmMatrixItemOrientation.LiveOnRight:
                             {
                                 if (!_isSetupMode && _alarms.Count > 0)
                                 {
@@ -1015,7 +1016,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
                                 break;
                             // Playback goes in the top row and live in the bottom row. The top row
                             // is sized from the stored percentage.
-                            case AlarmMatrixItemOrientation.TopBottom:
+                            case AlarmMatrixItemOrientation.LiveOnBottom:
                             {
                                 if (!_isSetupMode && _alarms.Count > 0)
                                 {
@@ -1038,7 +1039,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
                                 break;
                             // LeftRight and any unlisted value put live on the left and playback
                             // on the right.
-                            case AlarmMatrixItemOrientation.LeftRight:
+                            case AlarmMatrixItemOrientation.LiveOnLeft:
                             default:
                             {
                                 if (!_isSetupMode && _alarms.Count > 0)
@@ -1117,8 +1118,8 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
             {
                 try
                 {
-                    // Switches back to live mode before the cameras are dropped.
-                    _browserController.SetPlaybackMode(BrowseController.PlaybackModeType.Live, true);
+                    // Stops playback before the cameras are dropped.
+                    _browserController.SetPlaybackMode(BrowseController.PlaybackModeType.Stop, true);
                     _playbackControl.Cameras = null;
                     _liveControl.Cameras = null;
                     lock (_listViewAlarmListLockObject)
@@ -1193,7 +1194,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.Client
                 _liveControl.Cameras = (settings.Livecameras.Count > 0) ? settings.Livecameras : null;
                 _playbackControl.Cameras = (settings.Playbackcameras.Count > 0) ? settings.Playbackcameras : null;
                 _playbackControl.PlaybackTime = _startTime;
-                _browserController.SetPlaybackMode(BrowseController.PlaybackModeType.Playback, true);
+                _browserController.SetPlaybackMode(BrowseController.PlaybackModeType.Forward, true);
                 // The loop runs 100 ms past the stop time, so playback passes through the window
                 // that PlaybackTimeChanged watches before it jumps back to the start.
                 _browserController.SetPlaybackLoopInterval(_startTime, _stopTime.AddMilliseconds(100));
