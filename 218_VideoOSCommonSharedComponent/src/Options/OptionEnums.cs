@@ -433,7 +433,12 @@ namespace VideoOS.Common.SharedComponent.Options
         OpenStreetMapKey = 539,
         OpenStreetMapUseEntitySpecificKey = 540,
         MapTrafficDefaultState = 541,
-        MapAerialImageryDefaultState = 542
+        MapAerialImageryDefaultState = 542,
+
+        // Whether a shortcut may open Setup: refused where menu access, or access, is denied (019's show setup action reads
+        // them by name); this build's own numbers.
+        KeyboardDenyMenuAccess = 543,
+        AccessDenied = 544
     }
 
     public enum OptionShowHide
