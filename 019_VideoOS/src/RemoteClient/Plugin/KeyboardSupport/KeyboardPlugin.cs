@@ -30,7 +30,7 @@ using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
 {
-    public class KeyboardPlugin : ExtensionPluginBase, IOptionsPanelWPFComponent, IExportPlugin
+    public class KeyboardPlugin : ExtensionPluginBase, IOptionsPanelWPFComponent, IExportPlugin, IFileMappingExporter, ICustomSettingsExporterPlugin
     {
         /// <summary>
         /// Keys that user settings may never claim in any group. Filled once by the static
@@ -384,8 +384,8 @@ namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
         {
             get
             {
-                EnumOption keyboardOption = ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.Keyboard) as EnumOption;
-                if (keyboardOption != null && (OptionAvailable)keyboardOption.Value == OptionAvailable.No)
+                EnumOption keyboardOption = ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.KeyboardOverlayButtonAvailable) as EnumOption;
+                if (keyboardOption != null && (OptionAvailable)keyboardOption.Value == OptionAvailable.Unavailable)
                 {
                     return false;
                 }
@@ -473,10 +473,10 @@ namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
                 {
                     case SetCustomSettingResultType.Success:
                         return true;
-                    case SetCustomSettingResultType.VersionConflict:
+                    case SetCustomSettingResultType.ModifiedError:
                         return false;
                     // Any result not listed here falls out of the switch and returns true.
-                    case SetCustomSettingResultType.UnSpecifiedError:
+                    case SetCustomSettingResultType.UnspecifiedError:
                         errorMessage = Strings.Keyboard_SaveSettingsErrorUnspecified;
                         _keyboardSettingsData.DataVersion--;
                         return false;

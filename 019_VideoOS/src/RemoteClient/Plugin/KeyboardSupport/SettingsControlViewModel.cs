@@ -218,7 +218,7 @@ namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
 			var sortedActions = new Dictionary<IActionGroup, List<IAction>>();
 			// Actions the user has no right to run, such as outputs that cannot be activated or
 			// presets without PTZ preset control, are never offered for binding.
-			foreach (var action in ActionsManager.GetActions(typeof(IButtonAction), true))
+			foreach (IAction action in ActionsManager.GetActions(typeof(IButtonAction), true))
 			{
 				// Check if output is supported.
 				if ((action is OutputAction) && (!((OutputAction)action).Output.OutputAccess.Activate))
@@ -324,8 +324,8 @@ namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
 				List<object> parameter = KeyboardPlugin.ExtractParameters(((IParameterAction)item).FullName, actionParameter);
 				if (parameter == null)
 				{
-					string messageBoxText = Strings.Keyboard_ActionParameterErrorMessageBoxText + Environment.NewLine + Environment.NewLine + item.Documentation;
-					WpfMessageBox.Show((Window)null, messageBoxText, Strings.Keyboard_ActionParameterErrorMessageBoxTitle, WpfMessageBoxButton.OK, WpfMessageBoxImage.Exclamation);
+					string messageBoxText = Strings.Keyboard_ActionParameterErrorMessageBoxText + Environment.NewLine + Environment.NewLine + ((ActionBase)item).Documentation;
+					WpfMessageBox.Show((Window)null, messageBoxText, Strings.Keyboard_ActionParameterErrorMessageBoxTitle, WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
 					return false;
 				}
 			}
@@ -343,7 +343,7 @@ namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
 					actionName += item.Group.FullDisplayName + ".";
 				}
 
-				IActionLocalized actionLocalized = item as IActionLocalized;
+				ActionBase actionLocalized = item as ActionBase;
 				if (actionLocalized != null)
 					actionName += actionLocalized.LocalizedDisplayName;
 			}

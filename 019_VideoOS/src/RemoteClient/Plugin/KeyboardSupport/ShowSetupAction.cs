@@ -56,14 +56,14 @@ namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
 			var menuAccess = ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.KeyboardDenyMenuAccess) as EnumOption;
 			// Either deny option set to Yes makes the shortcut do nothing. A missing option, or
 			// one that is not an EnumOption, does not block.
-			if (menuAccess != null && (OptionAvailable)menuAccess.Value == OptionAvailable.Yes)
+			if (menuAccess != null && (OptionAvailable)menuAccess.Value == OptionAvailable.Available)
 			{
 				return;
 			}
 
 			// Do not launch Setup if access is denied.
 			var accessDenied = ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.AccessDenied) as EnumOption;
-			if (accessDenied != null && (OptionAvailable)accessDenied.Value == OptionAvailable.Yes)
+			if (accessDenied != null && (OptionAvailable)accessDenied.Value == OptionAvailable.Available)
 			{
 				return;
 			}

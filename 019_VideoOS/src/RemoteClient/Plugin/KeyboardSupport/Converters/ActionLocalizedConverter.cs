@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Data;
 using VideoOS.RemoteClient.Application.Actions;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 
 namespace VideoOS.RemoteClient.Plugin.KeyboardSupport.Converters
 {
@@ -33,14 +34,14 @@ namespace VideoOS.RemoteClient.Plugin.KeyboardSupport.Converters
 				nameSpace += ".";
 			}
 
-			IActionLocalized aData = val as IActionLocalized;
+			ActionBase aData = val as ActionBase;
 			if (aData != null)
 			{
 				nameSpace += aData.LocalizedDisplayName;
 			}
 			else
 			{
-				// Actions that are not IActionLocalized fall back to their plain DisplayName.
+				// Actions that are not ActionBase fall back to their plain DisplayName.
 				nameSpace += val.DisplayName;
 			}
 
