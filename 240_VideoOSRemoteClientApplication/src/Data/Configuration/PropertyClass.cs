@@ -115,7 +115,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
         /// </summary>
         /// <param name="key">Key to set value for.</param>
         /// <param name="value">Value of specified Key.</param>
-        public void SetProperty(string key, string value)
+        public virtual void SetProperty(string key, string value)
         {
             if (_properties.Contains(key))
                 _properties[key] = value;

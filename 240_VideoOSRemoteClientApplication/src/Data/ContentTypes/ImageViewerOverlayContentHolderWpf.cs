@@ -27,8 +27,37 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
             ImageViewer = null;
         }
 
+        /// <summary>
+        /// The viewer from which <see cref="SetOverlayImageViewerControl"/> takes the overlays away.
+        /// </summary>
+        private IImageViewerControlWithOverlay _leavingImageViewer;
+
+        /// <summary>
+        /// Moves the view item's overlays to another viewer, or back to the holder's own overlay holders with null
+        /// (a holder with two viewers, such as the carousel plug-in's, shows them over the one in front).
+        /// </summary>
+        public void SetOverlayImageViewerControl(IImageViewerControlWithOverlay imageViewer)
+        {
+            if (ReferenceEquals(ImageViewer, imageViewer))
+                return;
+            _leavingImageViewer = ImageViewer;
+            ImageViewer = imageViewer;
+            RehomeOverlayElements();
+            _leavingImageViewer = null;
+        }
+
+        /// <summary>
+        /// Shows or hides the video of the attached viewer, under the overlays that the holder keeps.
+        /// </summary>
+        public void SetVideoShown(bool videoShown)
+        {
+            if (ImageViewer != null)
+                ImageViewer.ShowImageViewer = videoShown;
+        }
+
         protected override void PlaceOverlayElement(ContentControl fallbackHolder, FrameworkElement element)
         {
+            _leavingImageViewer?.RemoveTopMostOverlayControl(element);
             if (ImageViewer == null)
             {
                 base.PlaceOverlayElement(fallbackHolder, element);

@@ -34,7 +34,9 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
         public enum ViewItemOptions
         {
             ShowInTimeLine = 1,
-            EnableDigitalZoom = 2
+            EnableDigitalZoom = 2,
+            // Cleared by view items that may not be copied (the carousel plug-in, 204).
+            AllowCopyViewItem = 4
         }
 
         public enum ViewItemPointAndClickMode

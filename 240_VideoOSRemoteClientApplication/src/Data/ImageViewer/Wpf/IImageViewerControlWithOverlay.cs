@@ -38,6 +38,15 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 
         bool IsConnected { get; }
 
+        /// <summary>
+        /// Hides the viewer while it stays connected (the carousel plug-in preloads its next camera in a hidden viewer).
+        /// </summary>
+        bool HiddenNoDisconnect { get; set; }
+
+        bool Focused { get; }
+
+        event EventHandler ImageViewerPanoramicLensMoveEvent;
+
         void EnableAllOverlayedTexts(bool enabled);
 
         DateTime CurrentImageTime { get; }
