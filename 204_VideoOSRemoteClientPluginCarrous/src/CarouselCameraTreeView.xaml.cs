@@ -24,7 +24,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
         /// <summary>
         /// Access to the tree view object
         /// </summary>
-        internal UI.Common.WPF.LoadAndGrowTreeView.LoadAndGrowTreeView TreeView
+        internal VideoOS.UI.Common.WPF.LoadAndGrowTreeView.LoadAndGrowTreeView TreeView
         {
             // The field is generated from the XAML name and is private there, so this internal
             // getter is the only way other plugin classes reach the tree.

@@ -13,6 +13,7 @@ using VideoOS.Common.Telemetry;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Application.Actions;
 using VideoOS.RemoteClient.Application.Controllers;
+using DigitalZoomController = VideoOS.RemoteClient.Application.Controllers.DigitalZoomController;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 using VideoOS.RemoteClient.Application.Data;
@@ -21,6 +22,7 @@ using VideoOS.RemoteClient.Application.Data.ContentHolderToolbar;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
+using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Data.ToolbarItem;
 using VideoOS.RemoteClient.Application.DragDrop;
@@ -52,7 +54,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
         //infinite timer interval (almost a day)
         private static int _infiniteTimerInterval = 999999;
 
-        private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+        private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
 
         protected string _lastKnownCameraDisplayName = "";
 
@@ -207,7 +209,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
                 // The send-to-smart-wall item is only switched on here. The field is set through
                 // SendCameraToSmartWallSetToolBarItem, so this line relies on that call having
                 // happened earlier.
-                _toolBarItemSendCameraToSmartWall.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Active;
+                _toolBarItemSendCameraToSmartWall.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Enabled;
             }
 
             TypeImage(_imageTypeForms, _imageTypeWpf);
@@ -495,7 +497,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
         {
             // In forms solution they have options to use public key / custom public key for connection when things are configured for
             // encrypted media. Do not have this support currently in client.
-            if (e.ConnectionGranted != ConnectReponseEnum.Granted)
+            if (e.ConnectionGranted == 0)
             {
                 return;
             }
@@ -536,13 +538,13 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
         /// </summary>
         private void imageViewer_ImageViewerVirtualJoystickMoveEvent(object sender, VirtualJoystickMoveEventArgs e)
         {
-            if (e.Running == VirtualJoystickMoveEventArgs.Started && !_virtualJoystickActive)
+            if (e.Running == 1 && !_virtualJoystickActive)
             {
                 _virtualJoystickActive = true;
                 ShowToolBar(false);
                 Pause = true;
             }
-            else if (e.Running == VirtualJoystickMoveEventArgs.Stopped && _virtualJoystickActive)
+            else if (e.Running == 0 && _virtualJoystickActive)
             {
                 _virtualJoystickActive = false;
                 ShowToolBar(true);
@@ -628,7 +630,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
 
         private void OptionManager_OptionChanged(object sender, OptionChangedEventArgs e)
         {
-            if (e.HasOptionChanged(OptionId.DeviceIcon))
+            if (e.HasOptionChanged(OptionId.ShowTitlebars))
             {
                 ShowType(CameraContentHolder.ResolveShowTypeIcon((CameraViewItem)_viewItem));
             }
@@ -853,7 +855,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
             ((CameraViewItem)_viewItem).ContextChangedEvent += CameraContentHolder_ContextChangedEvent;
             _workroom.DigitalZoomController.DigitalZoomPtzEvent += DigitalZoomController_DigitalZoomPtzEvent;
             _workroom.DigitalZoomController.CurrentDigitalZoomRectangleChangedEvent += DigitalZoomController_CurrentDigitalZoomRectangleChangedEvent;
-            _workroom.PtzManager.PtzCommandOccurred += PtzManager_PtzCommandOccurred;
+            _controllerManager.ApplicationController.PtzCommandOccurredEvent += PtzManager_PtzCommandOccurred;
             MouseOverContentChanged += CameraContentHolder_MouseOverContentChanged;
             _controllerManager.ApplicationController.OptionManager.OptionChanged += OptionManager_OptionChanged;
         }
@@ -867,7 +869,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
             ((CameraViewItem)_viewItem).ContextChangedEvent -= CameraContentHolder_ContextChangedEvent;
             _workroom.DigitalZoomController.DigitalZoomPtzEvent -= DigitalZoomController_DigitalZoomPtzEvent;
             _workroom.DigitalZoomController.CurrentDigitalZoomRectangleChangedEvent -= DigitalZoomController_CurrentDigitalZoomRectangleChangedEvent;
-            _workroom.PtzManager.PtzCommandOccurred -= PtzManager_PtzCommandOccurred;
+            _controllerManager.ApplicationController.PtzCommandOccurredEvent -= PtzManager_PtzCommandOccurred;
             _workroom.WorkSpaceController.WorkSpaceStateChangedEvent -= WorkSpaceController_WorkSpaceStateChangedEvent;
             _workroom.WorkSpaceItem.WorkSpaceModeChangedEvent -= WorkSpaceItem_WorkSpaceModeChangedEvent;
             MouseOverContentChanged -= CameraContentHolder_MouseOverContentChanged;
@@ -943,7 +945,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
 
                 if (!_imageViewersCreated)
                 {
-                    _imageViewerFront.Create(ImageViewerType.IndependentPlayback);
+                    _imageViewerFront.Create(ImageViewerType.CarouselViewItem);
                 }
                 ImageViewerInit(_imageViewerFront);
 
@@ -954,7 +956,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
 
                 if (!_imageViewersCreated)
                 {
-                    _imageViewerBack.Create(ImageViewerType.IndependentPlayback);
+                    _imageViewerBack.Create(ImageViewerType.CarouselViewItem);
                     _imageViewersCreated = true;
                 }
                 ImageViewerInit(_imageViewerBack);
@@ -1299,14 +1301,14 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
             {
                 if (_toolBarItemCopyToClipboard != null)
                 {
-                    _toolBarItemCopyToClipboard.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Active;
+                    _toolBarItemCopyToClipboard.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Enabled;
                 }
             }
             else
             {
                 if (_toolBarItemCopyToClipboard != null)
                 {
-                    _toolBarItemCopyToClipboard.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Inactive;
+                    _toolBarItemCopyToClipboard.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Hidden;
                 }
             }
         }
@@ -1334,11 +1336,11 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
             {
                 if (_workroom.WorkSpaceController.IsLive && _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal)
                 {
-                    _toolBarItemCarouselPause.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Active;
+                    _toolBarItemCarouselPause.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Enabled;
                 }
                 else
                 {
-                    _toolBarItemCarouselPause.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Inactive;
+                    _toolBarItemCarouselPause.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Hidden;
                 }
 
                 _toolBarItemCarouselPause.ShowPause = !Pause;
@@ -1381,11 +1383,11 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
             {
                 if (_workroom.WorkSpaceController.IsLive && _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal)
                 {
-                    _toolBarItemCarouselNext.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Active;
+                    _toolBarItemCarouselNext.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Enabled;
                 }
                 else
                 {
-                    _toolBarItemCarouselNext.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Inactive;
+                    _toolBarItemCarouselNext.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Hidden;
                 }
             }
         }
@@ -1425,11 +1427,11 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
             {
                 if (_workroom.WorkSpaceController.IsLive && _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal)
                 {
-                    _toolBarItemCarouselPrevious.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Active;
+                    _toolBarItemCarouselPrevious.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Enabled;
                 }
                 else
                 {
-                    _toolBarItemCarouselPrevious.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Inactive;
+                    _toolBarItemCarouselPrevious.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Hidden;
                 }
             }
         }
@@ -1515,7 +1517,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
                 {
                     _toolBarItemSearch.State = _workroom.WorkSpaceController.IsLive
                         ? _toolBarItemSearch.ResolveItemState(_workroom, _imageViewerFront.ViewItem)
-                        : VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Inactive;
+                        : VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Hidden;
                 }
             }
         }
@@ -1554,8 +1556,8 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
                 // Active only when the front camera has a map position and the workroom is live
                 // and in the normal state.
                 _toolBarItemOpenSmartMap.State = _imageViewerFront.CameraDevice != null && !_imageViewerFront.CameraDevice.GisPoint.IsPointEmpty && _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal && _workroom.WorkSpaceController.IsLive
-                    ? VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Active
-                    : VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Inactive;
+                    ? VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Enabled
+                    : VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Hidden;
             }
         }
         

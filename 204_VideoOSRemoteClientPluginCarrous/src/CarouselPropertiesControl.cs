@@ -44,12 +44,12 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
 
         void OptionManager_OptionChanged(object sender, OptionChangedEventArgs e)
         {
-            if (e.HasOptionChanged(OptionId.EnableVideoOutputTextChanges))
+            if (e.HasOptionChanged(OptionId.AdaptiveStreaming))
             {
                 // Entire property control should be reloaded
                 Workroom.ViewSelector.RequestViewItemSelectionChange(null, false, false, true);
             }
-            else if (e.HasOptionChanged(OptionId.UseRequestedPlaybackQuality))
+            else if (e.HasOptionChanged(OptionId.LiveVideoBufferingGlobalPriority))
             {
                 _viewModel.UpdateCarouselControls((CarrouselViewItem)_viewItem);
             }

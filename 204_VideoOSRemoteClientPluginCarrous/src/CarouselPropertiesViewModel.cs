@@ -191,7 +191,7 @@ public class CarouselPropertiesViewModel : ViewModelBase
         // With the default buffer in use, the shown priority is the default option rather than
         // whatever the view item stores.
         if (_useDefaultVideoBuffer)
-            SelectedLiveVideoBufferingPriority = VideoQualityManager.LiveVideoBufferingOptions[VideoBufferValues.FindBufferingPriority(FindBufferPriorityUsage.DefaultBufferPriority)];
+            SelectedLiveVideoBufferingPriority = VideoQualityManager.LiveVideoBufferingOptions[VideoBufferValues.FindBufferingPriority(FindBufferPriorityUsage.PropertyPane)];
         else
             SelectedLiveVideoBufferingPriority = VideoQualityManager.GetLiveVideoBufferingPriorityOption(_viewItem);
 

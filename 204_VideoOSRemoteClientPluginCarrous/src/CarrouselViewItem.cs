@@ -139,7 +139,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
             }
             // The list is stored without persisting and the cache is primed, so Items does not
             // reparse it.
-            base.SetProperty(PROPERTY_CAROUSEL_ITEM, SerializeItemList(carouselItems), persist: false);
+            base.SetProperty(PROPERTY_CAROUSEL_ITEM, SerializeItemList(carouselItems), firePropertyChangedEvent: false);
             _cachedCarouselItems = carouselItems;
         }
 
@@ -258,7 +258,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
         {
             // Falls back to 10 seconds when no interval is stored.
             get => GetIntProperty(PROPERTY_INTERVAL, defaultValue: BaseDefaultTime);
-            set => SetProperty(PROPERTY_INTERVAL, value.ToString(CultureInfo.InvariantCulture), persist: false);
+            set => SetProperty(PROPERTY_INTERVAL, value.ToString(CultureInfo.InvariantCulture), firePropertyChangedEvent: false);
         }
 
         public List<CarouselItem> Items

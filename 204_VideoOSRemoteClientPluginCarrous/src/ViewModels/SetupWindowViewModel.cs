@@ -16,11 +16,11 @@ using VideoOS.Utilities.Validation;
 using Camera = VideoOS.Shared.ServerAPI.Camera;
 using CameraGroup = VideoOS.Shared.ServerAPI.CameraGroup;
 using Group = VideoOS.Shared.ServerAPI.Group;
-using TreeNodeCollection = System.Collections.Generic.List<VideoOS.RemoteClient.UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData>;
+using TreeNodeCollection = System.Collections.Generic.List<VideoOS.UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData>;
 
 namespace VideoOS.RemoteClient.Plugin.Carrousel.ViewModels
 {
-    internal class SetupWindowViewModel : UI.Common.WPF.Utils.MvvmHelpers.ViewModelBase
+    internal class SetupWindowViewModel : VideoOS.UI.Common.WPF.Utils.MvvmHelpers.ViewModelBase
     {
         #region fields
 

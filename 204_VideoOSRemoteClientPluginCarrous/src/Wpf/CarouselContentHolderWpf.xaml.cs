@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
+using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 
 namespace VideoOS.RemoteClient.Plugin.Carrousel.Wpf;
 
