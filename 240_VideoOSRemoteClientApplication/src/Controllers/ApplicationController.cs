@@ -1239,7 +1239,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
         }
 
 
-        internal JobManager JobManager
+        public JobManager JobManager
         {
             get { return _jobManager; }
             set { _jobManager = value; }

@@ -1,9 +1,12 @@
+using VideoOS.RemoteClient.Application.Controllers.WorkroomController;
+
 namespace VideoOS.RemoteClient.Application.Controllers.WindowManager
 {
     /// <summary>
-    /// Marks the kind; implemented by <see cref="ExportEmbeddedWindowManager"/>.
+    /// The window manager of an export preview; implemented by <see cref="ExportEmbeddedWindowManager"/>.
     /// </summary>
     public interface IExportEmbeddedWindowManager
     {
+        IWorkroomController WorkroomController { get; }
     }
 }

@@ -7,6 +7,8 @@ namespace VideoOS.RemoteClient.Application.Data.Export
     /// </summary>
     public interface IExportOrderInformation
     {
+        Guid ViewItemId { get; }
+
         Guid DeviceId { get; }
 
         DateTime StartTime { get; }

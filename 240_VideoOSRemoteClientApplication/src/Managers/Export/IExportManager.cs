@@ -50,5 +50,16 @@ namespace VideoOS.RemoteClient.Application.Managers.Export
         AddToExportResult TryAddInterval(ExportSettings settings, TimeInterval interval);
 
         ExportData GetExportData();
+
+        // The export plug-in's (120) workspace follows the export data and its added intervals through these.
+        event EventHandler<ExportSettingsAddIntervalEventArgs> ExportSettingsAddIntervalEvent;
+
+        void UpdateExportDataDefaultTimeInterval([NotNull] IWorkroom workroom);
+
+        event EventHandler ExportDataChangedEvent;
+
+        bool IsEncryptionValidForExport();
+
+        void FireExportStarted();
     }
 }

@@ -31,5 +31,18 @@ namespace VideoOS.RemoteClient.Application.UI.Export.DataValidation
         string GetSimpleErrorMessage(ValidationResult validationResult);
 
         ValidationResult ValidateExportDataFull(IExportData exportData, IOptionManager optionManager);
+
+        // The steps of the full validation that the export plug-in's (120) dialogs run one by one.
+        ValidationResult ValidateExportItems(IExportData exportData);
+
+        ValidationResult ValidateExportFormats(IExportData exportData, IOptionManager optionManager, bool validateProjectComment);
+
+        ValidationResult ValidateBaseExportName(IExportData exportData);
+
+        int GetMaximumAllowedExportPathLength(IExportData exportData);
+
+        ValidationResult ValidateExportPathLength(IExportData exportData, int maximumAllowedLength);
+
+        ValidationResult ValidateExportPathName(IExportData exportData);
     }
 }
