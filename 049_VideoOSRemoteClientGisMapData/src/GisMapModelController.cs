@@ -203,7 +203,7 @@ namespace VideoOS.RemoteClient.GisMapData {
                         break;
 
                     case SendToTargets.SelectedView: {
-                            _workroom.ViewSelector.SetSelectedView(view, false, SelectionSetterLevel.Originator);
+                            _workroom.ViewSelector.SetSelectedView(view, false, SelectionSetterLevel.Window);
                         }
                         break;
                     case SendToTargets.MainWindow:
@@ -230,8 +230,8 @@ namespace VideoOS.RemoteClient.GisMapData {
             // Fix for the Bug 17076118 - Task 17076371: DESIGN: To keep consistent design and to have a simple fix,
             // deselect the currently selected view and then select the new view.
             var tabWindowManager = windowManager.WorkroomController.TrySwitchMasterWorkroom(WorkSpaceController.WsViewId);
-            tabWindowManager?.ViewSelector.SetSelectedView(null, false, SelectionSetterLevel.Originator);
-            tabWindowManager?.ViewSelector.SetSelectedView(view, false, SelectionSetterLevel.Originator);
+            tabWindowManager?.ViewSelector.SetSelectedView(null, false, SelectionSetterLevel.Window);
+            tabWindowManager?.ViewSelector.SetSelectedView(view, false, SelectionSetterLevel.Window);
         }
         public void SendSelectedCameraToSmartWall(CameraMapItem item, Guid viewId, int position) {
             var monitor = _controllerManager.ApplicationController.VideoWallManager.GetMonitorByViewId(viewId);

@@ -139,7 +139,7 @@ namespace VideoOS.RemoteClient.GisMapData.Windows
                 if (viewItemBase == null)
                     continue;
 
-                ContentHolderBase contentholder = viewItemBase.GetContentHolder(_detachedViewWindow.ControllerManager.Workroom);
+                ContentHolderBase contentholder = viewItemBase.GetContentHolder(_detachedViewWindow.WindowManager.WorkroomController.SelectedWorkroom);
 
                 if (contentholder == null)
                     continue;
