@@ -35,6 +35,12 @@ namespace VideoOS.RemoteClient.Application.Common.Plugin
         /// <param name="pluginConfigurationXml">The configuration XML</param>
         public void SetPluginConfiguration(XmlDocument pluginConfigurationXml)
         {
+            PluginConfiguration = pluginConfigurationXml;
         }
+
+        /// <summary>
+        /// The configuration last set by <see cref="SetPluginConfiguration"/>; null until then.
+        /// </summary>
+        public XmlDocument PluginConfiguration { get; private set; }
     }
 }

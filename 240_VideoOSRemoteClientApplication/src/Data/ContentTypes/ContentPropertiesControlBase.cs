@@ -31,6 +31,15 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
         }
 
         /// <summary>
+        /// A properties control of the view item in its own Windows Forms or WPF control (see <see cref="UIComponentBase"/>).
+        /// </summary>
+        protected ContentPropertiesControlBase([NotNull] ViewItemBase viewItem, [NotNull] IWorkroom workroom, [NotNull] object uiComponent)
+            : base(workroom, uiComponent)
+        {
+            _viewItem = viewItem;
+        }
+
+        /// <summary>
         /// Lets go of what the control holds; the panel calls it before dropping the control.
         /// </summary>
         public virtual void Close()
