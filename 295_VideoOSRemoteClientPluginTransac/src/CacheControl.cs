@@ -1,3 +1,5 @@
+using VideoOS.RemoteClient.Application.Controllers.BrowseController;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -95,7 +97,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         internal void Start()
         {
             //create delegate that allows goto to receive messages on time change
-            _contentHolder.ControllerManager.BrowseController.browseTimeChangedEvent+=new BrowseController.BrowseTimeChangedEventHandler(GotoTime);
+            _contentHolder.ControllerManager.BrowseController.BrowseTimeChangedEvent += GotoTime;
             _contentHolder.ControllerManager.BrowseController.BrowseBeginEvent += new EventHandler(GotoFirstLine);
             _contentHolder.ControllerManager.BrowseController.BrowseEndEvent += new EventHandler(GotoLastLine);
             _contentHolder.ControllerManager.BrowseController.BrowsePreviousEvent += new EventHandler(GotoPrevious);
@@ -111,14 +113,14 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
 
             Reload();
 
-            if ((_contentHolder.ControllerManager.ApplicationController.ApplicationMode==ApplicationController.ApplicationModeType.DRARIVELLive) || (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.DRARIVELLiveExtended))
+            if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode==ApplicationController.ApplicationModeType.LiveMode)
                 _liveTimer.Enabled = true;
             _statusTimer.Enabled = true;
         }
 
         public void Stop()
         {
-            _contentHolder.ControllerManager.BrowseController.browseTimeChangedEvent -=new BrowseController.BrowseTimeChangedEventHandler(GotoTime);
+            _contentHolder.ControllerManager.BrowseController.BrowseTimeChangedEvent -= GotoTime;
             _contentHolder.ControllerManager.BrowseController.BrowseBeginEvent -= new EventHandler(GotoFirstLine);
             _contentHolder.ControllerManager.BrowseController.BrowseEndEvent -= new EventHandler(GotoLastLine);
             _contentHolder.ControllerManager.BrowseController.BrowsePreviousEvent -= new EventHandler(GotoPrevious);
@@ -270,7 +272,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
 
         public void OnReloadBrowseModeEvent(EventArgs e)
         {
-            if (ReloadBrowseModeEvent != null && _contentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.DRARIVELBrowse)
+            if (ReloadBrowseModeEvent != null && _contentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
             {
                 ReloadBrowseModeEvent(this, new EventArgs());
             }
@@ -317,7 +319,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
             //Lock the data cache reading from the multiple threads
             lock (_cache)
             {
-                if (_cache.CurrentLine >= 0 && _cache.CurrentLine < _cache.AlertLines.Count && _contentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.DRARIVELBrowse)
+                if (_cache.CurrentLine >= 0 && _cache.CurrentLine < _cache.AlertLines.Count && _contentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
                 {
                     if (_cache.AlertLines[_cache.CurrentLine] != null && _cache.AlertLines[_cache.CurrentLine].Alert != null)
                     {
@@ -359,7 +361,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
                     if (!_contentHolder.Hidden)
                     {
 
-                        if (_contentHolder.ControllerManager.BrowseController.PlaybackMode == BrowseController.PlaybackModeType.BeginStop || _contentHolder.ControllerManager.BrowseController.PlaybackMode == BrowseController.PlaybackModeType.Stop)
+                        if (_contentHolder.ControllerManager.BrowseController.PlaybackMode == PlaybackModeType.Stop)
                         {
                             if (_setBrowseTime)
                             {
@@ -437,7 +439,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         /// </summary>
         /// <param name="from"></param>
         /// <param name="args"></param>
-        public void GotoTime(object from, BrowseController.TimeEventArgs args)
+        public void GotoTime(object from, TimeEventArgs args)
         {
             _setBrowseTime = false;
             try
@@ -695,7 +697,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
                         {
                             BrowseController controller = (BrowseController)from;
                             _setBrowseTime = true;
-                            if (_cache == null || !_connected || controller.PlaybackMode != BrowseController.PlaybackModeType.BeginStop)
+                            if (_cache == null || !_connected || controller.PlaybackMode != PlaybackModeType.Stop)
                                 return;
                         }
 
@@ -768,16 +770,13 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         {
             switch (args.ApplicationMode)
             {
-                case ApplicationController.ApplicationModeType.DRARIVELBrowse:
+                case ApplicationController.ApplicationModeType.BrowseMode:
                     _liveTimer.Enabled = false;
                     {
                         OnNewDataEvent(new NewDataEventArgs(true));
                     }
                     break;
-                case ApplicationController.ApplicationModeType.DRARIVELLiveExtended:
-                    _liveTimer.Enabled = true;                   
-                    break;
-                case ApplicationController.ApplicationModeType.DRARIVELLive:
+                case ApplicationController.ApplicationModeType.LiveMode:
                     if (_cache != null)
                     {
                         _liveTimer.Enabled = true;
@@ -950,7 +949,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
                 OnReloadEvent(new EventArgs());
                 OnStatusTimedEvent(null, null);
 
-                if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.DRARIVELLiveExtended)
+                if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode)
                 {
                     _liveTimer.Enabled = true;
                     goLive();
@@ -971,7 +970,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
                 {
                     if ( _cache == null || !_connected || !SortedOnTime)
                     {
-                        if (!SortedOnTime && _contentHolder.ControllerManager.BrowseController.PlaybackMode != BrowseController.PlaybackModeType.BeginStop)
+                        if (!SortedOnTime && _contentHolder.ControllerManager.BrowseController.PlaybackMode != PlaybackModeType.Stop)
                         {
                             OnShowErrorImage(new System.EventArgs());
                             
@@ -1329,8 +1328,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         {
             if (_connected)
             {
-                if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.DRARIVELLive
-                    || _contentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.DRARIVELLiveExtended)
+                if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode)
                 {
                     try
                     {

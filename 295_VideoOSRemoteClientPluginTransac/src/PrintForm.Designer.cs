@@ -37,7 +37,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         private Label _reportPrintTimeLabel;
         private Label _sourceNameValueLabel;
         private Label _reportPrintTimeValueLabel;
-        private VideoOS.RemoteClient.Application.UI.Common.RichTextBoxEx _userNoteTextBox;
+        private VideoOS.Central.ClientControl.Controls.General.RichTextBoxEx _userNoteTextBox;
         private PrintDialog _printDialog;
         private Button _pageSetupButton;
         private PageSetupDialog _pageSetupDialog;
@@ -118,7 +118,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
             this.panel12 = new System.Windows.Forms.Panel();
             this._userNoteLabel = new System.Windows.Forms.Label();
             this.panel13 = new System.Windows.Forms.Panel();
-            this._userNoteTextBox = new VideoOS.RemoteClient.Application.UI.Common.RichTextBoxEx();
+            this._userNoteTextBox = new VideoOS.Central.ClientControl.Controls.General.RichTextBoxEx();
             this.panel14 = new System.Windows.Forms.Panel();
             this._footerLabel = new System.Windows.Forms.Label();
             this._printDocument = new System.Drawing.Printing.PrintDocument();
@@ -542,7 +542,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         // Refer to .NET's MSDN documentation for details on PrintPage event
         private void _printDocument_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
         {
-            PrinterBounds printerBounds = new PrinterBounds(e);
+            VideoOS.Central.ClientControl.Dialogs.Print.PrinterBounds printerBounds = new VideoOS.Central.ClientControl.Dialogs.Print.PrinterBounds(e);
             Rectangle printBounds = printerBounds.Bounds;
 
             if (printBounds.Width < 500 || printBounds.Height < 851)

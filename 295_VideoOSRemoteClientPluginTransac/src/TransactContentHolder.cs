@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using System;
 using System.Drawing;
 using System.Text;
@@ -51,8 +52,8 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
 
         #region public override methods
 
-        public TransactContentHolder(ViewItemBase viewItem, ControllerManager controllerManager, TransactContentForm contentForm, TransactPluginBase pluginInstance)
-            : base(viewItem, controllerManager, contentForm)
+        public TransactContentHolder(ViewItemBase viewItem, IWorkroom workroom, TransactContentForm contentForm, TransactPluginBase pluginInstance)
+            : base(viewItem, workroom, contentForm)
         {
             // resource manager for localizable strings
             Assembly a = Assembly.GetExecutingAssembly();
@@ -134,9 +135,9 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
             {
                 // Launch the modal print render/print box
                 PrintForm printDialog = new PrintForm();
-                printDialog.ProductNameText = ControllerManager.OemResourceController.ProductNameString;
-                printDialog.CompanyNameText = ControllerManager.OemResourceController.CompanyNameString;
-                printDialog.FooterText = ControllerManager.OemResourceController.CopyrightString;
+                printDialog.ProductNameText = OemResourceController.Instance.ProductNameString;
+                printDialog.CompanyNameText = OemResourceController.Instance.CompanyNameString;
+                printDialog.FooterText = OemResourceController.Instance.CopyrightString;
                 printDialog.UserName = _controllerManager.ApplicationController.Configuration.UserId;
                 printDialog.StartPosition = FormStartPosition.CenterParent;
                 printDialog.CaptureDateTime = _controllerManager.BrowseController.BrowseTime;

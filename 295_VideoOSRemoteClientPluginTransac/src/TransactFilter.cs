@@ -1,3 +1,5 @@
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -17,6 +19,18 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
             Simple,
             Exact,
             Wildcards
+        }
+
+        /// <summary>
+        /// The kind of a saved pattern (its Type, the index of the setup dialog's type names), which gives the colour of
+        /// the marker beside a matching receipt line.
+        /// </summary>
+        public enum PatternType
+        {
+            Normal,
+            Important,
+            Warning,
+            OK
         }
 
         private string _name;
@@ -193,7 +207,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         /// application mode, to add support for showing additional toolbox items, to extract information about logged on user etc.
         /// </summary>
         /// <param name="controllerManager"></param>
-        public TransactContentForm(VideoOS.RemoteClient.Application.Controllers.ControllerManager controllerManager)
+        public TransactContentForm(IControllerManager controllerManager)
             : base(null)
         {
             _controllerManager = controllerManager;
@@ -205,7 +219,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
             _useSearchMethodComboBox.SelectedIndex = 0;
 
             //Buttons related to playback should only be visible when in playback mode
-            if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Playback)
+            if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
             {
                 _buttonPanel.Visible = true;
             }
@@ -249,7 +263,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         /// Required designer variable.
         /// </summary>
         protected System.ComponentModel.Container components = null;
-        protected ControllerManager _controllerManager;
+        protected IControllerManager _controllerManager;
         protected System.Windows.Forms.Panel _buttonPanel;
         protected System.Windows.Forms.Panel _mainPanel;
         protected TransactReciept _reciept;
@@ -501,7 +515,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         {
             switch (args.ApplicationMode)
             {
-                case ApplicationController.ApplicationModeType.Playback:
+                case ApplicationController.ApplicationModeType.BrowseMode:
                     _buttonPanel.Visible = true;
                     // When the form enters playback it is reset to an empty free-text search.
                     _findTextBox.Text = "";
@@ -516,8 +530,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
                     _setupButton.Visible = false;
                     break;
 
-                case ApplicationController.ApplicationModeType.LiveSingleChannel:
-                case ApplicationController.ApplicationModeType.LiveMultipleChannels:
+                case ApplicationController.ApplicationModeType.LiveMode:
                     _buttonPanel.Visible = false;
                     break;
                 default:

@@ -1,3 +1,5 @@
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -7,6 +9,7 @@ using System.Runtime.InteropServices;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
 using VideoOS.RemoteClient.Application;
@@ -14,7 +17,7 @@ using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.UI.Common;
-using VideoOS.Common.Proxy.Server;
+using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared;
 using VideoOS.Transact.Plugins.IndividualSearch;
 using VideoOS.Transact.Shared;
@@ -30,7 +33,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
 
     public class TransactPluginBase : ExtensionPluginBase, IDatabaseExportListenerPlugin
     {
-        protected ControllerManager _controllerManager;
+        protected IControllerManager _controllerManager;
         protected static List<SearchPattern> _multipleSearchPatterns = new List<SearchPattern>();
         /// <summary>
         /// One instance per InstanceName; a later plugin with the same name replaces the earlier
@@ -49,12 +52,12 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
 
         protected MenuItem _applicationSubContextMenu;
 
-        public ControllerManager ControllerManager
+        public new IControllerManager ControllerManager
         {
             get { return _controllerManager; }
         }
 
-        public override MenuItem ApplicationSubContextMenu
+        public virtual MenuItem ApplicationSubContextMenu
         {
             get
             {
@@ -127,15 +130,20 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
                 SourceListUpdatedEvent(this, new System.EventArgs());
         }
 
-        public override void Init(ControllerManager controllerManager)
+        protected override void DoInit()
         {
 
-            _controllerManager = controllerManager;
+            _controllerManager = base.ControllerManager;
 
-            _controllerManager.ApplicationController.SystemInformationChangedEvent += new EventHandler(ApplicationController_SystemInformationChangedEvent);
+            _controllerManager.ApplicationController.SystemInformationChangedEvent += ApplicationController_SystemInformationChangedEvent;
 
             // note that the system information is not available at this time.
-            _controllerManager.ApplicationController.ClosingEvent += new CancelEventHandler(ApplicationController_ClosingEvent);
+            ((ApplicationController)_controllerManager.ApplicationController).ClosingEvent += new CancelEventHandler(ApplicationController_ClosingEvent);
+        }
+
+        // The retrievers stop on the application's closing event.
+        protected override void DoClose()
+        {
         }
 
         /// <summary>
@@ -339,7 +347,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         /// <summary>
         /// Writes all search patterns as one global custom setting. DataVersion is raised before
         /// sending and rolled back if the call throws, so the next save retries the same version.
-        /// ItemModified means another client saved first.
+        /// ModifiedError means another client saved first.
         /// </summary>
         protected void Save()
         {
@@ -366,15 +374,15 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
             _transactSettingsData.DataVersion++;
             _transactSettingsData.CustomSettingDataXml = dataSet.SelectSingleNode("/transactsettings");
 
-            SetCustomSettingResultType result = _controllerManager.ServerCommandController.SetCustomSettingDataGlobal(TransactSettingGuid,_transactSettingsData, true);
+            SetCustomSettingResultType result = Task.Run(() => _controllerManager.ServerCommandController.SetCustomSettingDataGlobal2Async(TransactSettingGuid,_transactSettingsData, true, CancellationToken.None)).GetAwaiter().GetResult();
             switch (result)
             {
-                case SetCustomSettingResultType.Ok:
+                case SetCustomSettingResultType.Success:
                     break;
-                case SetCustomSettingResultType.Exception:
+                case SetCustomSettingResultType.UnspecifiedError:
                     _transactSettingsData.DataVersion--;
                     break;
-                case SetCustomSettingResultType.ItemModified:
+                case SetCustomSettingResultType.ModifiedError:
                     MessageBox.Show("ModifiedError");
                     break;
             }
@@ -385,7 +393,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         {
             _multipleSearchPatterns = new List<SearchPattern>();
             _transactSettingsData = null;
-            CustomSetting setting = _controllerManager.ServerCommandController.GetCustomSettingDataGlobal(TransactSettingGuid); 
+            CustomSetting setting = Task.Run(() => _controllerManager.ServerCommandController.GetCustomSettingDataGlobal2Async(TransactSettingGuid, CancellationToken.None)).GetAwaiter().GetResult(); 
                 
             if (setting != null)
             {

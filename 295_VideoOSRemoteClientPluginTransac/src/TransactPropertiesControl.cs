@@ -1,3 +1,5 @@
+using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using System;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Configuration;
@@ -10,8 +12,8 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
     /// </summary>
     public class TransactPropertiesControl : ContentPropertiesControlBase
     {
-        public TransactPropertiesControl(ViewItemBase viewItem, ControllerManager controllerManager, TransactPropertiesControlForm propertiesContentForm)
-            :  base(viewItem, controllerManager, propertiesContentForm)
+        public TransactPropertiesControl(ViewItemBase viewItem, IWorkroom workroom, TransactPropertiesControlForm propertiesContentForm)
+            :  base(viewItem, workroom, propertiesContentForm)
         {
             (FormControl as TransactPropertiesControlForm).UpdateEvent += TransactPropertiesControl_UpdateEvent;
         }
@@ -22,7 +24,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         private void TransactPropertiesControl_UpdateEvent(object sender, EventArgs e)
         {
             ViewGroup viewGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroupContaining(_viewItem);
-            ApplicationController.ViewGroupEventArgs eventArgs = new ApplicationController.ViewGroupEventArgs(viewGroup);
+            ViewGroupEventArgs eventArgs = new ViewGroupEventArgs(viewGroup);
             _controllerManager.ApplicationController.ViewGroupModified(eventArgs);
         }
     }

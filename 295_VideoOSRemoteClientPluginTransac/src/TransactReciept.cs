@@ -248,7 +248,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         /// <summary>
         /// ChangedSelectedViewItem this method is called whenever the user changes the selected view item.
         /// </summary>
-        public void ChangedSelectedViewItem(object from, VideoOS.RemoteClient.Application.Controllers.ApplicationController.SelectedViewItemChangedEventArgs args)
+        public void ChangedSelectedViewItem(object from, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.SelectedViewItemChangedEventArgs args)
         {
             if (args.ViewItem != null && args.ViewItem.Id == _contentHolder.ViewItem.Id)
             {
@@ -270,7 +270,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
 
         private void Reciept_MouseDown(object sender, MouseEventArgs e)
         {
-            if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Operational)
+            if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
             {
                 this._mouseDown = true;
                 this._mouseDiffY = e.Y;
@@ -279,7 +279,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
 
         private void Reciept_MouseUp(object sender, MouseEventArgs e)
         {
-            if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Operational)
+            if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
             {
                 this._mouseDown = false;
             }
@@ -287,7 +287,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
 
         protected void Reciept_MouseMove(object sender, MouseEventArgs e)
         {
-            if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Operational
+            if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode
                 && this._mouseDown)
             {
                 // Dragging moves one line per full font height of vertical travel. The anchor
@@ -302,7 +302,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         }
         protected override void OnMouseWheel(MouseEventArgs e)
         {
-            if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Operational)
+            if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
             {
                 // 120 is one standard wheel notch. Scrolling the wheel down gives a negative
                 // Delta, which maps to moving forward by lines.
@@ -398,7 +398,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
                             else
                             {
                                 int centerLinePos;
-                                if (this._contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Setup)
+                                if (this._contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode)
                                 {
                                     // In setup mode the current line sits three lines above the
                                     // bottom edge; in operational mode it is vertically centred,
@@ -571,7 +571,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         /// <param name="ypos">Vertical position of text on transaction data line.</param>
         protected void DrawSearchMarker(Graphics graphics, WSTransactLine line, int x, int ypos)
         {
-            if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Operational)
+            if (_contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
             {
                 foreach (SearchPattern pattern in _cacheController.Cache.SearchPatterns)
                 {
@@ -584,20 +584,20 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
                         int fontMarkerOffset = (int)(_lineHeight / 4.0);
                         graphics.FillRectangle(Brushes.LightGray, x + _topLeftImage.Width - fontMarkerSize, ypos + fontMarkerOffset + 1, fontMarkerSize, fontMarkerSize);
                         Brush markerBrush = Brushes.SteelBlue;
-                        switch (pattern.Type)
+                        switch ((SearchPattern.PatternType)pattern.Type)
                         {
-                            case SearchPattern.SearchType.Normal:
+                            case SearchPattern.PatternType.Normal:
                                 markerBrush = Brushes.SteelBlue;
                                 break;
 
-                            case SearchPattern.SearchType.Important:
+                            case SearchPattern.PatternType.Important:
                                 markerBrush = Brushes.Red;
                                 break;
 
-                            case SearchPattern.SearchType.Warning:
+                            case SearchPattern.PatternType.Warning:
                                 markerBrush = Brushes.Yellow;
                                 break;
-                            case SearchPattern.SearchType.OK:
+                            case SearchPattern.PatternType.OK:
                                 markerBrush = Brushes.Green;
                                 break;
                         }
@@ -645,7 +645,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         /// <param name="centerLinePos">Vertical center.</param>
         protected void DrawHighlight(Graphics graphics, int centerLinePos)
         {
-            if (this._contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Operational)
+            if (this._contentHolder.ControllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
             {
                 Color _lightSelectionColors = Color.FromArgb(75, Color.Orange.R, Color.Orange.G, Color.Orange.B);
                 Color _openingSelectionColors = Color.FromArgb(85, 255, 224, 32);
