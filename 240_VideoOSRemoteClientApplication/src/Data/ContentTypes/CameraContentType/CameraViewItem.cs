@@ -36,7 +36,11 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             ShowInTimeLine = 1,
             EnableDigitalZoom = 2,
             // Cleared by view items that may not be copied (the carousel plug-in, 204).
-            AllowCopyViewItem = 4
+            AllowCopyViewItem = 4,
+            // Cleared by the matrix view item (137), which raises no aggregated property change of its child properties
+            // and keeps no property containers; this version's view items have neither, so the flags only record it.
+            AggregatedPropertyChanged = 8,
+            UsePropertyContainers = 16
         }
 
         public enum ViewItemPointAndClickMode
