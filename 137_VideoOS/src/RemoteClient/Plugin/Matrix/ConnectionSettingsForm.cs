@@ -12,7 +12,6 @@ using VideoOS.RemoteClient.Application.Events;
 using VideoOS.RemoteClient.Application.Interfaces;
 using VideoOS.RemoteClient.Application.Data;
 
-using PluginConfiguration = VideoOS.RemoteClient.Application.ConfigurationTypes.PluginConfiguration;
 
 
 /// <summary>

@@ -25,6 +25,7 @@ using VideoOS.RemoteClient.UI.Common.WPF.UIComponentControls;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.Windows;
+using State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State;
 
 namespace VideoOS.RemoteClient.Plugin.Matrix
 {
@@ -76,7 +77,7 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
                 cameraViewItem.UseImprovedVideoRendererOption = true;
             }
 
-            _uiComponentControl.MouseDown += _uiComponentControl_MouseDown;
+            _uiComponentControl.Control.MouseDown += _uiComponentControl_MouseDown;
 
             // Browse mode is on, and PTZ, scroll wheel, middle click and smart search are off, so
             // that the matrix-driven image cannot be steered by the mouse.
@@ -92,7 +93,7 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
             _imageViewer.EnableMiddleButtonClick = false;
 
             _uiComponentControl.SetContent(_imageViewer.WpfPanel, "MatrixViewItem");
-            ((ImageViewerOverlayContentHolderWpf)UIComponentControl).SetOverlayImageViewerControl(_imageViewer);
+            ((ImageViewerOverlayContentHolderWpf)ContentHolderControl).SetOverlayImageViewerControl(_imageViewer);
             // Copies the holder's current selected and hidden state, and the camera (still null
             // here), to the new viewer so it starts in step with the holder.
             _imageViewer.Selected = _selected;
@@ -185,7 +186,7 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
         /// True only when the workspace is Active and in either live or playback. Setup or any
         /// other state counts as inactive, so no connection is made.
         /// </summary>
-        private bool IsActiveMode => _workroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.Active &&
+        private bool IsActiveMode => _workroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.Normal &&
                                      (_workroom.WorkSpaceController.IsLive || _workroom.WorkSpaceController.IsPlayback);
 
         public override Guid ActiveCameraId
@@ -232,7 +233,7 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
         /// </summary>
         private void WorkSpaceController_WorkSpaceModeChanged(object sender, VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceModeChangeEventArgs e)
         {
-            if (_workroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.Active)
+            if (_workroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.Normal)
             {
                 if (_workroom.WorkSpaceController.IsLive)
                 {
@@ -251,7 +252,7 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
         /// </summary>
         private void _imageViewer_ImageViewerConnectResponseReceivedEvent(object sender, ConnectResponseReceivedEventArgs e)
         {
-            if (e.ConnectionGranted == ConnectionGrantedResult.Rejected)
+            if (e.ConnectionGranted == 0)
             {
                 return;
             }
@@ -302,7 +303,7 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
 
         private void OptionManager_OptionChanged(object sender, Application.Data.Options.OptionChangedEventArgs e)
         {
-            if (e.HasOptionChanged(SharedComponent.Options.OptionId.ShowCameraTypeIcon))
+            if (e.HasOptionChanged(VideoOS.Common.SharedComponent.Options.OptionId.ShowTitlebars))
             {
                 ShowType(CameraContentHolder.ResolveShowTypeIcon((CameraViewItem)_viewItem));
             }
@@ -350,9 +351,9 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
 
             RemoveApplicationEventListeners();
 
-            _uiComponentControl.MouseDown -= _uiComponentControl_MouseDown;
+            _uiComponentControl.Control.MouseDown -= _uiComponentControl_MouseDown;
             _imageViewer.ImageViewerConnectResponseReceivedEvent -= _imageViewer_ImageViewerConnectResponseReceivedEvent;
-            ((ImageViewerOverlayContentHolderWpf)UIComponentControl).SetOverlayImageViewerControl(null);
+            ((ImageViewerOverlayContentHolderWpf)ContentHolderControl).SetOverlayImageViewerControl(null);
             _imageViewer.Dispose();
 
             base.Close();
@@ -360,7 +361,7 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
 
         private void SetVideoShown(bool show)
         {
-            ((ImageViewerOverlayContentHolderWpf)UIComponentControl).SetVideoShown(show);
+            ((ImageViewerOverlayContentHolderWpf)ContentHolderControl).SetVideoShown(show);
         }
 
         private void SetUpApplicationEventListeners()
@@ -542,9 +543,9 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
                 return;
             }
             // Always created as a live viewer. Playback is handled by the viewer's browse mode.
-            _imageViewer.Create(ImageViewerType.LiveImageViewer);
+            _imageViewer.Create(ImageViewerType.MatrixViewItem);
             _imageViewer.Initialize();
-            ((ImageViewerOverlayContentHolderWpf)UIComponentControl).SetOverlayImageViewerControl(_imageViewer);
+            ((ImageViewerOverlayContentHolderWpf)ContentHolderControl).SetOverlayImageViewerControl(_imageViewer);
         }
 
         protected void ImageViewerClose()
@@ -622,12 +623,12 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
         }
 
         /// <summary>
-        /// Outside Active the item is disabled. With no camera it is only visible. In playback it
-        /// needs browse rights; in live it is always enabled.
+        /// Outside the normal workspace state the item is disabled. With no camera it is only shown
+        /// (disabled). In playback it needs browse rights; in live it is always enabled.
         /// </summary>
         private void ToolBarItemCopyToClipboardProviderUpdate()
         {
-            if (_workroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.Active)
+            if (_workroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.Normal)
             {
                 if (_cameraDevice != null)
                 {
@@ -651,7 +652,7 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
                 }
                 else
                 {
-                    _toolBarItemCopyToClipboard.State = State.Visible;
+                    _toolBarItemCopyToClipboard.State = State.Disabled;
                 }
             }
             else
@@ -689,7 +690,7 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
             {
                 // Enabled only for an Active workspace with a camera that has a non-empty map
                 // position.
-                _toolBarItemOpenSmartMap.State = _cameraDevice != null && !_cameraDevice.GisPoint.IsPointEmpty && _workroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.Active ? State.Enabled : State.Disabled;
+                _toolBarItemOpenSmartMap.State = _cameraDevice != null && !_cameraDevice.GisPoint.IsPointEmpty && _workroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.Normal ? State.Enabled : State.Disabled;
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using VideoOS.RemoteClient.Application;
 using System.Collections.Generic;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 
 namespace VideoOS.RemoteClient.Plugin.Matrix
 {
@@ -73,8 +74,8 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
                 Application.Application.ControllerManager.ApplicationController.ApplicationMode;
                 // Operation mode is always active, Setup never, and any other mode only when
                 // activateallowedalways is positive.
-                return (ActiveInBrowseMode && applicationModeType != ApplicationController.ApplicationModeType.Setup) ||
-                applicationModeType == ApplicationController.ApplicationModeType.Operation;
+                return (ActiveInBrowseMode && applicationModeType != ApplicationController.ApplicationModeType.SetupMode) ||
+                applicationModeType == ApplicationController.ApplicationModeType.LiveMode;
             }
         }
     }

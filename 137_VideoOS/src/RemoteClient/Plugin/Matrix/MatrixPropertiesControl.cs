@@ -44,11 +44,11 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
 
         private void OptionManager_OptionChanged(object sender, OptionChangedEventArgs e)
         {
-            if (e.HasOptionChanged(OptionId.ButtonColors))
+            if (e.HasOptionChanged(OptionId.AdaptiveStreaming))
             {
                 Workroom.ViewSelector.RequestViewItemSelectionChange(null, false, false, true);
             }
-            else if (e.HasOptionChanged(OptionId.VideoQualityFull))
+            else if (e.HasOptionChanged(OptionId.LiveVideoBufferingGlobalPriority))
             {
                 _viewModel.UpdateMatrixControls();
             }

@@ -11,7 +11,7 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
     /// <summary>
     /// MatrixViewItem: this is the Type for the ContentDescription for matrix content.
     /// </summary>
-    public class MatrixViewItem : CameraContentType.CameraViewItem
+    public class MatrixViewItem : Application.Data.ContentTypes.CameraContentType.CameraViewItem
     {
         protected int _matrixWindow;
         protected SecureString _matrixPassword;
