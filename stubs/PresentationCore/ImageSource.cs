@@ -24,4 +24,11 @@ namespace System.Windows.Media.Imaging
     public abstract class BitmapSource : ImageSource
     {
     }
+
+    /// <summary>
+    /// A WPF bitmap image read from a URI (the carousel plug-in's content holder keeps its type icon as one).
+    /// </summary>
+    public class BitmapImage : BitmapSource
+    {
+    }
 }

@@ -62,4 +62,24 @@ namespace System.Windows.Controls
     public class PasswordBox
     {
     }
+
+    /// <summary>
+    /// The WPF grid, tree view, data grid and radio button that the carousel plug-in's (204) controls and
+    /// setup window hold.
+    /// </summary>
+    public class Grid
+    {
+    }
+
+    public class TreeView
+    {
+    }
+
+    public class DataGrid
+    {
+    }
+
+    public class RadioButton
+    {
+    }
 }
