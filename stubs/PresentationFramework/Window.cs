@@ -29,6 +29,14 @@ namespace System.Windows
         {
             _ = System.Windows.Threading.Dispatcher.CurrentDispatcher;
         }
+
+        /// <summary>
+        /// Shows nothing here (no window is shown), so the dialog ends with no result, as a closed one does.
+        /// </summary>
+        public bool? ShowDialog()
+        {
+            return null;
+        }
     }
 }
 
