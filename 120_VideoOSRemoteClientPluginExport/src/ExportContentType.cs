@@ -15,7 +15,8 @@ namespace VideoOS.RemoteClient.Plugin.Export
     public class ExportContentType
             :ContentTypeBase,
              IContentTypePlugin, // <-- gives the ContentType to the system
-             IExportPlugin
+             IExportPlugin,
+             IFileMappingExporter
     {
         public override bool HideSetupItem => true;
         public override bool PrintableLive => false;

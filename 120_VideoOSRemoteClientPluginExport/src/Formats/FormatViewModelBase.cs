@@ -99,15 +99,15 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
 
             switch ((OptionRequired)option.Value)
             {
-                case OptionRequired.Disabled:
-                    editModeToReturn = EditMode.Disabled;
+                case OptionRequired.Optional:
+                    editModeToReturn = EditMode.Optional;
                     break;
 
-                case OptionRequired.Enabled:
-                    editModeToReturn = EditMode.Enabled;
+                case OptionRequired.Required:
+                    editModeToReturn = EditMode.Required;
                     break;
 
-                case OptionRequired.NonEditable:
+                case OptionRequired.NotRequired:
                     editModeToReturn = EditMode.ReadOnly;
                     break;
             }

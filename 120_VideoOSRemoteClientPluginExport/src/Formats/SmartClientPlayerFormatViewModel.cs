@@ -86,10 +86,10 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             get
             {
-                OptionBase.FollowServerType followServer = GetFollowServer(OptionId.ExportFormatMediaPlayerIncludeOptionRequired);
+                OptionBase.FollowServerType followServer = GetFollowServer(OptionId.DefaultDownloadPlayer);
 
                 // Users may change the setting unless the option is set to follow the server.
-                return followServer != OptionBase.FollowServerType.True;
+                return followServer != OptionBase.FollowServerType.Forced;
             }
         }
 
@@ -113,9 +113,9 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             get
             {
-                OptionBase.FollowServerType followServer = GetFollowServer(OptionId.LateExportAllowOptionRequired);
+                OptionBase.FollowServerType followServer = GetFollowServer(OptionId.DefaultLockForReExport);
 
-                return followServer != OptionBase.FollowServerType.True;
+                return followServer != OptionBase.FollowServerType.Forced;
             }
         }
         public bool LockForReExport
@@ -137,9 +137,9 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             get
             {
-                OptionBase.FollowServerType followServer = GetFollowServer(OptionId.ExportEncryptionPolicyOptionRequired);
+                OptionBase.FollowServerType followServer = GetFollowServer(OptionId.DefaultEncryptDatabase);
 
-                return followServer != OptionBase.FollowServerType.True;
+                return followServer != OptionBase.FollowServerType.Forced;
             }
         }
 
@@ -156,9 +156,9 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             get
             {
-                OptionBase.FollowServerType followServer = GetFollowServer(OptionId.ExportFormatMediaPlayerSigningPolicyOptionRequired);
+                OptionBase.FollowServerType followServer = GetFollowServer(OptionId.DefaultDigitalSign);
 
-                return followServer != OptionBase.FollowServerType.True;
+                return followServer != OptionBase.FollowServerType.Forced;
             }
         }
 
@@ -183,10 +183,10 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
 
         private void UpdateChangingEncryptionStrengthIsAllowed()
         {
-            OptionBase.FollowServerType followServer = GetFollowServer(OptionId.ExportEncryptionOptionRequired);
+            OptionBase.FollowServerType followServer = GetFollowServer(OptionId.DefaultEncryptionStrength);
 
             // Strength is editable only when the server does not dictate it and encryption is on.
-            ChangingEncryptionStrengthIsAllowed = followServer != OptionBase.FollowServerType.True && EncryptData;
+            ChangingEncryptionStrengthIsAllowed = followServer != OptionBase.FollowServerType.Forced && EncryptData;
         }
 
         public bool SignData
@@ -230,19 +230,19 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
                 bool deviceCommentsFound = true;
 
                 // Check the option for the Project Comment edit mode
-                var projectCommentOptionEditMode = Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ExportCommentProjectModifyOptionRequired) as EnumOption;
+                var projectCommentOptionEditMode = Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ProjectComment) as EnumOption;
                 OptionRequired projectCommentEditMode = (OptionRequired)projectCommentOptionEditMode.Value;
 
-                if (projectCommentEditMode == OptionRequired.NonEditable)
+                if (projectCommentEditMode == OptionRequired.NotRequired)
                 {
                     projectCommentFound = false;
                 }
 
                 // Check the option for the Device Comments edit mode
-                var deviceCommentsOptionEditMode = Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ExportCommentDeviceModifyOptionRequired) as EnumOption;
+                var deviceCommentsOptionEditMode = Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.DeviceComments) as EnumOption;
                 OptionRequired deviceCommentsEditMode = (OptionRequired)deviceCommentsOptionEditMode.Value;
 
-                if (deviceCommentsEditMode == OptionRequired.NonEditable)
+                if (deviceCommentsEditMode == OptionRequired.NotRequired)
                 {
                     deviceCommentsFound = false;
                 }
@@ -260,7 +260,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             get
             {
-                return ConvertOptionRequiredToEditMode(OptionId.ExportCommentProjectModifyOptionRequired, EditMode.Disabled);
+                return ConvertOptionRequiredToEditMode(OptionId.ProjectComment, EditMode.Optional);
             }
         }
 
@@ -268,7 +268,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             get
             {
-                return ConvertOptionRequiredToEditMode(OptionId.ExportCommentDeviceModifyOptionRequired, EditMode.Disabled);
+                return ConvertOptionRequiredToEditMode(OptionId.DeviceComments, EditMode.Optional);
             }
         }
 

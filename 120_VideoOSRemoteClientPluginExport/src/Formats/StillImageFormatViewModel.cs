@@ -35,9 +35,9 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             get
             {
-                OptionBase.FollowServerType followServer = GetFollowServer(OptionId.StillImageAddTimestampOptionRequired);
+                OptionBase.FollowServerType followServer = GetFollowServer(OptionId.DefaultAddTimeStampToJpegImages);
 
-                return followServer != OptionBase.FollowServerType.True;
+                return followServer != OptionBase.FollowServerType.Forced;
             }
         }
 

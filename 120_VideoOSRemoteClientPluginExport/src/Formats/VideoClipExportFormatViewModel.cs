@@ -98,8 +98,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             get
             {
-                FollowServerType followServer = GetFollowServer(OptionId.sAVIVideoClipExportAllowChangingSettingAddTimeStamp);
-                return (followServer != FollowServerType.GroupPolicy);
+                FollowServerType followServer = GetFollowServer(OptionId.VideoClipAddTimestampOption);
+                return (followServer != FollowServerType.Forced);
             }
         }
 
@@ -122,8 +122,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             get
             {
-                FollowServerType followServer = GetFollowServer(OptionId.sAVIVideoClipExportAllowChangingSettingReduceFrameRate);
-                return (followServer != FollowServerType.GroupPolicy);
+                FollowServerType followServer = GetFollowServer(OptionId.VideoClipFullFrameRateOption);
+                return (followServer != FollowServerType.Forced);
             }
         }
 
@@ -158,8 +158,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             get
             {
-                var followServer = GetFollowServer(OptionId.sAVIVideoClipExportAllowChangingSettingAVIFormat);
-                return (followServer != FollowServerType.GroupPolicy);
+                var followServer = GetFollowServer(OptionId.VideoClipFormatOption);
+                return (followServer != FollowServerType.Forced);
             }
         }
 
@@ -221,7 +221,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
                 {
                     foreach (var item in _outputTypes)
                     {
-                        if (item.Type == VideoClipFormatData.OutputTypes.AviFormat)
+                        if (item.Type == VideoClipFormatData.OutputTypes.AVI)
                         {
                             return item;
                         }
@@ -313,12 +313,12 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             get
             {
-                EditMode editMode = ConvertOptionRequiredToEditMode(OptionId.AdvancedVideoTextsOverride, EditMode.Editable);
+                EditMode editMode = ConvertOptionRequiredToEditMode(OptionId.VideoClipSlidesEnabledOption, EditMode.Optional);
 
-                FollowServerType followServer = GetFollowServer(OptionId.sAVIVideoClipExportAllowPersonalization);
-                if (followServer == FollowServerType.GroupPolicy)
+                FollowServerType followServer = GetFollowServer(OptionId.VideoClipSlidesVisibilityOption);
+                if (followServer == FollowServerType.Forced)
                 {
-                    editMode = EditMode.Locked;
+                    editMode = EditMode.ReadOnly;
                 }
 
                 return editMode;
@@ -333,7 +333,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             get
             {
-                if (Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.AdvancedVideoTextsOverride) is EnumOption advancedVideoTextsOverride && (OptionRequired)advancedVideoTextsOverride.Value == OptionRequired.Required)
+                if (Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.VideoClipSlidesEnabledOption) is EnumOption advancedVideoTextsOverride && (OptionRequired)advancedVideoTextsOverride.Value == OptionRequired.Required)
                 {
                     return Visibility.Collapsed;
                 }
@@ -349,7 +349,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             get
             {
-                if (Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.AdvancedAutoCodecChoice) is EnumOption autoCodecOption && (OptionAvailable)autoCodecOption.Value == OptionAvailable.Yes)
+                if (Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.VideoClipAviCodecPropertiesOption) is EnumOption autoCodecOption && (OptionAvailable)autoCodecOption.Value == OptionAvailable.Unavailable)
                 {
                     return Visibility.Collapsed;
                 }
@@ -372,19 +372,19 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
                 {
                     switch (SelectedFormat.Format)
                     {
-                        case VideoClipFormatData.Format.AviImages:
+                        case VideoClipFormatData.Format.VideoOnly:
                         {
                             // Video only, no audio
                             properties.Add(Strings.ExportFormatDescription_VideoClipFormat_AVIImages);
                         }
                             break;
-                        case VideoClipFormatData.Format.AviAudio:
+                        case VideoClipFormatData.Format.AudioOnly:
                         {
                             // Sound only, no images.
                             properties.Add(Strings.ExportFormatDescription_VideoClipFormat_AVIAudio);
                         }
                             break;
-                        case VideoClipFormatData.Format.AviAudioAndImages:
+                        case VideoClipFormatData.Format.VideoAudio:
                         {
                             // Both sound and images.
                             properties.Add(Strings.ExportFormatDescription_VideoClipFormat_AVIAudioAndImages);
@@ -398,28 +398,28 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
                     // Codec, frame rate and timestamp entries apply only to AVI video; MKV and
                     // audio-only exports leave them out. SelectedFormat is assumed non-null from
                     // here on.
-                    if (SelectedOutputType?.Type != VideoClipFormatData.OutputTypes.MkvFormat && SelectedFormat.Format != VideoClipFormatData.Format.AviAudio)
+                    if (SelectedOutputType?.Type != VideoClipFormatData.OutputTypes.MKV && SelectedFormat.Format != VideoClipFormatData.Format.AudioOnly)
                     {
                         properties.Add(Export.VideoClipFormatData.SelectedCodec.Name);
                     }
                 }
 
-                if (SelectedOutputType != null && !string.IsNullOrEmpty(SelectedOutputType.DisplayName) && SelectedFormat.Format != VideoClipFormatData.Format.AviAudio)
+                if (SelectedOutputType != null && !string.IsNullOrEmpty(SelectedOutputType.DisplayName) && SelectedFormat.Format != VideoClipFormatData.Format.AudioOnly)
                 {
                     properties.Add(SelectedOutputType.DisplayName);
                 }
 
-                if (ReducedFrameRate && SelectedFormat.Format != VideoClipFormatData.Format.AviAudio)
+                if (ReducedFrameRate && SelectedFormat.Format != VideoClipFormatData.Format.AudioOnly)
                 {
-                    if (SelectedOutputType?.Type != VideoClipFormatData.OutputTypes.MkvFormat)
+                    if (SelectedOutputType?.Type != VideoClipFormatData.OutputTypes.MKV)
                     {
                         properties.Add(Strings.ExportFormatDescription_VideoClipFormat_ReducedFrameRate);
                     }
                 }
 
-                if (AddTimeStamp && SelectedFormat.Format != VideoClipFormatData.Format.AviAudio)
+                if (AddTimeStamp && SelectedFormat.Format != VideoClipFormatData.Format.AudioOnly)
                 {
-                    if (SelectedOutputType?.Type != VideoClipFormatData.OutputTypes.MkvFormat)
+                    if (SelectedOutputType?.Type != VideoClipFormatData.OutputTypes.MKV)
                     {
                         properties.Add(Strings.ExportFormatDescription_VideoClipFormat_AddTimestamp);
                     }
@@ -499,15 +499,15 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             _aviFormats = new List<AVIFormat>
                                   {
-                                       new AVIFormat {DisplayName = Strings.AVIAudioAndImages, Format = VideoClipFormatData.Format.AviAudioAndImages},
-                                       new AVIFormat {DisplayName = Strings.AVIImages, Format = VideoClipFormatData.Format.AviImages},
-                                       new AVIFormat {DisplayName = Strings.AVIAudio, Format = VideoClipFormatData.Format.AviAudio}
+                                       new AVIFormat {DisplayName = Strings.AVIAudioAndImages, Format = VideoClipFormatData.Format.VideoAudio},
+                                       new AVIFormat {DisplayName = Strings.AVIImages, Format = VideoClipFormatData.Format.VideoOnly},
+                                       new AVIFormat {DisplayName = Strings.AVIAudio, Format = VideoClipFormatData.Format.AudioOnly}
                                   };
 
             _outputTypes = new List<OutputType>
             {
-                new OutputType { DisplayName = Strings.AVIFormat, Type = VideoClipFormatData.OutputTypes.AviFormat },
-                new OutputType { DisplayName = Strings.MKVFormat, Type = VideoClipFormatData.OutputTypes.MkvFormat }
+                new OutputType { DisplayName = Strings.AVIFormat, Type = VideoClipFormatData.OutputTypes.AVI },
+                new OutputType { DisplayName = Strings.MKVFormat, Type = VideoClipFormatData.OutputTypes.MKV }
             };
         }
 
@@ -521,7 +521,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
                 var viewModel = new SlideViewModel(slide.Clone() as SlideData);
                 // Lock state is read once, so every slide in one call gets the same read-only
                 // flag.
-                viewModel.IsReadOnly = currentSlideEditMode == EditMode.Locked;
+                viewModel.IsReadOnly = currentSlideEditMode == EditMode.ReadOnly;
 
                 slideViewModels.Add(viewModel);
             }
@@ -535,15 +535,15 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         /// </summary>
         private void UpdateChangingSelectedOutputTypeIsAllowed()
         {
-            FollowServerType followServerOutputType = GetFollowServer(OptionId.sAVIVideoClipExportAllowChangingSettingOutputType);
+            FollowServerType followServerOutputType = GetFollowServer(OptionId.VideoClipOutputTypeOption);
             AVIFormat selectedFormat = SelectedFormat;
             bool outputTypeNotAvailableForSelectedFormat = false;
             if (selectedFormat != null)
             {
-                outputTypeNotAvailableForSelectedFormat = selectedFormat.Format == VideoClipFormatData.Format.AviAudio;
+                outputTypeNotAvailableForSelectedFormat = selectedFormat.Format == VideoClipFormatData.Format.AudioOnly;
             }
 
-            ChangingSelectedOutputTypeIsAllowed = followServerOutputType != FollowServerType.GroupPolicy && !outputTypeNotAvailableForSelectedFormat;
+            ChangingSelectedOutputTypeIsAllowed = followServerOutputType != FollowServerType.Forced && !outputTypeNotAvailableForSelectedFormat;
         }
 
         private void LaunchVideoTexts()
@@ -551,7 +551,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
             var preSlideViewModels = BuildPreSlideViewModels();
             var postSlideViewModels = BuildPostSlideViewModels();
 
-            var isReadOnly = SlideEditMode == EditMode.Locked;
+            var isReadOnly = SlideEditMode == EditMode.ReadOnly;
             var videoTextVm = new VideoTextWindowViewModel(preSlideViewModels, postSlideViewModels, isReadOnly);
 
             var videoTextWindow = new VideoTextWindow
@@ -559,7 +559,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
                 DataContext = videoTextVm,
                 Owner = DialogController.GetWindowFromWindowContext(DialogController.GetWindowContextFromActiveWindow()),
                 Icon = OemResourceController.Instance.ApplicationIcon,
-                HelpButtonVisible = ApplicationController.ApplicationController.IsHelpAvailable
+                HelpButtonVisible = Application.Controllers.ApplicationController.ApplicationController.IsHelpAvailable
             };
 
             videoTextWindow.HelpButtonClickedEvent += window_HelpButtonClickedEvent;
@@ -594,7 +594,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
 
         private void window_HelpButtonClickedEvent(object sender, EventArgs e)
         {
-            ApplicationController.ApplicationController.ShowHelp(21);
+            Application.Controllers.ApplicationController.ApplicationController.ShowHelp(21);
         }
 
         private void LaunchCodecConfiguration()

@@ -236,7 +236,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
                 if (Application.Application.ControllerManager?.ApplicationController?.SystemInformation?.ServerConfiguration != null)
                 {
                     Guid serverId = Application.Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.MasterServerId;
-                    MasterServerOptions options = Application.Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetServerOptions(serverId);
+                    var options = Application.Application.ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetServerOptions(serverId);
 
                     if (!options.MkvExportDisabled)
                         return Visibility.Visible;
@@ -262,11 +262,11 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
                 {
                     switch (SelectedFormat.Format)
                     {
-                        case MergedMediaFormat.AVIImages:
+                        case MergedMediaFormat.VideoOnly:
                             tmp.Add(Strings.ExportFormatDescription_VideoClipFormat_AVIImages);
                             break;
 
-                        case MergedMediaFormat.AVIAudioAndImages:
+                        case MergedMediaFormat.VideoAudio:
                             tmp.Add(Strings.ExportFormatDescription_VideoClipFormat_AVIAudioAndImages);
                             break;
                     }
@@ -347,7 +347,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
                 {
                     switch (SelectedResolution.Resolution)
                     {
-                        case Resolutions.UHD4K:
+                        case Resolutions.UHD4k:
                             tmp.Add(Strings.MergedMediaResolutionUHD4K);
                             break;
 
@@ -368,19 +368,19 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
                 {
                     switch (SelectedFps.Fps)
                     {
-                        case FramesPerSecond.FramesPerSecond15:
+                        case FramesPerSecond.fps15:
                             tmp.Add(Strings.MergedMediaFramePerSecond15);
                             break;
 
-                        case FramesPerSecond.FramesPerSecond24:
+                        case FramesPerSecond.fps24:
                             tmp.Add(Strings.MergedMediaFramePerSecond24);
                             break;
 
-                        case FramesPerSecond.FramesPerSecond30:
+                        case FramesPerSecond.fps30:
                             tmp.Add(Strings.MergedMediaFramePerSecond30);
                             break;
 
-                        case FramesPerSecond.FramesPerSecond60:
+                        case FramesPerSecond.fps60:
                             tmp.Add(Strings.MergedMediaFramePerSecond60);
                             break;
                     }
@@ -399,8 +399,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             _formats = new List<FormatOption>();
             // The list order sets the order shown in the drop-down.
-            _formats.Add(new FormatOption() { DisplayName = Strings.AVIAudioAndImages, Format = MergedMediaFormat.AVIAudioAndImages });
-            _formats.Add(new FormatOption() { DisplayName = Strings.AVIImages, Format = MergedMediaFormat.AVIImages });
+            _formats.Add(new FormatOption() { DisplayName = Strings.AVIAudioAndImages, Format = MergedMediaFormat.VideoAudio });
+            _formats.Add(new FormatOption() { DisplayName = Strings.AVIImages, Format = MergedMediaFormat.VideoOnly });
         }
 
         // Can the user change the SelectedFormat?
@@ -411,8 +411,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
 
             // Follow type Default means the server value governs, so the choice is locked. Any
             // other follow type leaves it editable.
-            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.AlsoIncludeAudioSequenceAvi);
-            ChangingSelectedFormatIsAllowed = followServer != OptionBase.FollowServerType.Default;
+            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergeVideoFormat);
+            ChangingSelectedFormatIsAllowed = followServer != OptionBase.FollowServerType.Forced;
         }
 
         // Should AdvancedSettings be shown?
@@ -473,16 +473,16 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
 
             // Output permission is derived from the same server option as format selection, so
             // both lock and unlock together.
-            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.AlsoIncludeAudioSequenceAvi);
-            ChangingOutputIsAllowed = followServer != OptionBase.FollowServerType.Default;
+            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergeVideoFormat);
+            ChangingOutputIsAllowed = followServer != OptionBase.FollowServerType.Forced;
         }
 
         private void UpdateChangingConstantRateFactorsIsAllowed()
         {
             ChangingConstantRateFactorsIsAllowed = true; // default
 
-            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergedMediaConstantRateFactor);
-            ChangingConstantRateFactorsIsAllowed = followServer != OptionBase.FollowServerType.Default;
+            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergeVideoFormatCRFPreset);
+            ChangingConstantRateFactorsIsAllowed = followServer != OptionBase.FollowServerType.Forced;
         }
 
         // _cRfPresetOptions
@@ -528,8 +528,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             ChangingPreventUpscalingIsAllowed = true; // default
 
-            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergedMediaPreventUpscaling);
-            ChangingPreventUpscalingIsAllowed = followServer != OptionBase.FollowServerType.Default;
+            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergeVideoFormatPreventAutomaticUpscale);
+            ChangingPreventUpscalingIsAllowed = followServer != OptionBase.FollowServerType.Forced;
         }
 
         // Can the user change @Strings.MergedMediaAddPadding?
@@ -544,12 +544,12 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             ChangingAddPaddingIsAllowed = true; // default
 
-            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergedMediaAddPadding);
+            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergeVideoFormatIncludePadding);
             // Padding is editable only when the server does not govern it and the sequence type is
             // not Adaptive. Adaptive always forces padding off, so editing it would have no
             // effect. The model value is read directly, so this must run after the sequence type
             // has been stored.
-            ChangingAddPaddingIsAllowed = followServer != OptionBase.FollowServerType.Default &&
+            ChangingAddPaddingIsAllowed = followServer != OptionBase.FollowServerType.Forced &&
                 Export.VideoClipMergedFormatData.SelectedSequenceType != SequenceType.Adaptive;
         }
 
@@ -560,10 +560,10 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         /// </summary>
         private void UpdateServerPaddingOption()
         {
-            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergedMediaAddPadding);
+            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergeVideoFormatIncludePadding);
             // When the server does not govern padding, the field keeps its default and is never
             // used to restore padding.
-            if (followServer == OptionBase.FollowServerType.Default)
+            if (followServer == OptionBase.FollowServerType.Forced)
             {
                 _addPaddingOptionFromServer = AddPadding;
             }
@@ -582,8 +582,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             ChangingResolutionIsAllowed = true; // default
 
-            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergedMediaResolution);
-            ChangingResolutionIsAllowed = followServer != OptionBase.FollowServerType.Default;
+            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergeVideoFormatResolution);
+            ChangingResolutionIsAllowed = followServer != OptionBase.FollowServerType.Forced;
         }
 
         // _resolution
@@ -593,7 +593,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         private void BuildDefinedResolutions()
         {
             // Ordered from largest to smallest, which is the drop-down order.
-            _resolution.Add(new ResolutionOption() { DisplayName = Strings.MergedMediaResolutionUHD4K, Resolution = Resolutions.UHD4K });
+            _resolution.Add(new ResolutionOption() { DisplayName = Strings.MergedMediaResolutionUHD4K, Resolution = Resolutions.UHD4k });
             _resolution.Add(new ResolutionOption() { DisplayName = Strings.MergedMediaResolutionFullHD, Resolution = Resolutions.FullHD });
             _resolution.Add(new ResolutionOption() { DisplayName = Strings.MergedMediaResolutionHD, Resolution = Resolutions.HD });
             _resolution.Add(new ResolutionOption() { DisplayName = Strings.MergedMediaResolutionSD, Resolution = Resolutions.SD });
@@ -627,8 +627,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             ChangingFpsIsAllowed = true; // default
 
-            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergedMediaFramePerSecond);
-            ChangingFpsIsAllowed = followServer != OptionBase.FollowServerType.Default;
+            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergeVideoFormatFPS);
+            ChangingFpsIsAllowed = followServer != OptionBase.FollowServerType.Forced;
         }
 
         // _fps
@@ -637,10 +637,10 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         private void BuildDefinedFps()
         {
             // Ascending frame rates, which is the drop-down order.
-            _fps.Add(new FpsOption() { DisplayName = Strings.MergedMediaFramePerSecond15, Fps = FramesPerSecond.FramesPerSecond15 });
-            _fps.Add(new FpsOption() { DisplayName = Strings.MergedMediaFramePerSecond24, Fps = FramesPerSecond.FramesPerSecond24 });
-            _fps.Add(new FpsOption() { DisplayName = Strings.MergedMediaFramePerSecond30, Fps = FramesPerSecond.FramesPerSecond30 });
-            _fps.Add(new FpsOption() { DisplayName = Strings.MergedMediaFramePerSecond60, Fps = FramesPerSecond.FramesPerSecond60 });
+            _fps.Add(new FpsOption() { DisplayName = Strings.MergedMediaFramePerSecond15, Fps = FramesPerSecond.fps15 });
+            _fps.Add(new FpsOption() { DisplayName = Strings.MergedMediaFramePerSecond24, Fps = FramesPerSecond.fps24 });
+            _fps.Add(new FpsOption() { DisplayName = Strings.MergedMediaFramePerSecond30, Fps = FramesPerSecond.fps30 });
+            _fps.Add(new FpsOption() { DisplayName = Strings.MergedMediaFramePerSecond60, Fps = FramesPerSecond.fps60 });
         }
 
         // Get/Set SelectedFps
@@ -671,8 +671,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             ChangingIncludeTimestampsIsAllowed = true; // default
 
-            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergedMediaIncludeTimestamps);
-            ChangingIncludeTimestampsIsAllowed = followServer != OptionBase.FollowServerType.Default;
+            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergeVideoFormatIncludeTimestamps);
+            ChangingIncludeTimestampsIsAllowed = followServer != OptionBase.FollowServerType.Forced;
         }
 
         // Can the user change @Strings.MergedMediaIncludeCameraNames?
@@ -687,8 +687,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             ChangingIncludeCameraNamesIsAllowed = true; // default
 
-            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergedMediaIncludeCameraNames);
-            ChangingIncludeCameraNamesIsAllowed = followServer != OptionBase.FollowServerType.Default;
+            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergeVideoFormatIncludeCameraNames);
+            ChangingIncludeCameraNamesIsAllowed = followServer != OptionBase.FollowServerType.Forced;
         }
 
         // Can the user change the MergeMergedMediaOutputType?
@@ -703,8 +703,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             ChangingMergedMediaOutputTypesIsAllowed = true; // default
 
-            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergedMediaOutputFormat);
-            ChangingMergedMediaOutputTypesIsAllowed = followServer != OptionBase.FollowServerType.Default;
+            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergeVideoFormatOutputType);
+            ChangingMergedMediaOutputTypesIsAllowed = followServer != OptionBase.FollowServerType.Forced;
         }
 
         // _mergedMediaOutputType
@@ -745,8 +745,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         {
             ChangingSequenceTypeIsAllowed = true; // default
 
-            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergedMediaSequenceType);
-            ChangingSequenceTypeIsAllowed = followServer != OptionBase.FollowServerType.Default;
+            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergeVideoFormatVideoSequence);
+            ChangingSequenceTypeIsAllowed = followServer != OptionBase.FollowServerType.Forced;
         }
 
         // _sequenceType
@@ -786,14 +786,14 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
         /// </summary>
         private void UpdatePaddingBasedOnSequenceType()
         {
-            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergedMediaAddPadding);
+            OptionBase.FollowServerType followServer = GetFollowServer(Options.OptionId.MergeVideoFormatIncludePadding);
             // SelectedSequenceType must resolve to a listed option here, since it is dereferenced
             // without a null check.
             if (SelectedSequenceType.SequenceType == SequenceType.Adaptive)
             {
                 AddPadding = false;
             }
-            else if (followServer == OptionBase.FollowServerType.Default)
+            else if (followServer == OptionBase.FollowServerType.Forced)
             {
                 AddPadding = _addPaddingOptionFromServer;
             }

@@ -77,14 +77,14 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
             {
                 // When the server forces the destination, the folder checkbox follows the forced
                 // value and overrides what the export data held.
-                _model.ExportToPath = ExportTo == OptionDestinationTypes.PCFiles || ExportTo == OptionDestinationTypes.PCFilesAndOpticalStorage;
+                _model.ExportToPath = ExportTo == OptionDestinationTypes.ToDisk || ExportTo == OptionDestinationTypes.Both;
             }
 
             if (OpticalRecordingPrerequisitesAreSatisfied && HasRecorders)
             {
                 if (IsExportingToForced)
                 {
-                    _model.ExportToOptics = ExportTo == OptionDestinationTypes.OpticalStorage || ExportTo == OptionDestinationTypes.PCFilesAndOpticalStorage;
+                    _model.ExportToOptics = ExportTo == OptionDestinationTypes.ToMediaBurner || ExportTo == OptionDestinationTypes.Both;
                 }
             }
             else
@@ -244,7 +244,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
         /// </summary>
         public bool OpticalRecorderDropDownIsEnabled => OpticalRecordingPrerequisitesAreSatisfied && HasRecorders
                                                         && (!IsExportingToForced
-                                                            || (IsExportingToForced && (ExportTo == OptionDestinationTypes.OpticalStorage || ExportTo == OptionDestinationTypes.PCFilesAndOpticalStorage)))
+                                                            || (IsExportingToForced && (ExportTo == OptionDestinationTypes.ToMediaBurner || ExportTo == OptionDestinationTypes.Both)))
                                                         && ExportToOptics;
 
         public DelegateCommand BrowseCommand => _browseCommand ?? (_browseCommand = new DelegateCommand(obj => OpenBrowseDialog?.Invoke()));
@@ -263,12 +263,12 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
             _exportData.SetExportName(_exportData.BaseExportName);
 
             var validationResult = _exportDataValidator.ValidateBaseExportName(_exportData);
-            BaseExportNameValidationMessage = validationResult != ValidationResult.Ok ? _exportDataValidator.GetSimpleErrorMessage(validationResult) : null;
+            BaseExportNameValidationMessage = validationResult != ValidationResult.OK ? _exportDataValidator.GetSimpleErrorMessage(validationResult) : null;
 
             if (ExportToPath)
             {
                 validationResult = _exportDataValidator.ValidateExportPathName(_exportData);
-                ExportPathValidationMessage = validationResult != ValidationResult.Ok ? _exportDataValidator.GetSimpleErrorMessage(validationResult) : null;
+                ExportPathValidationMessage = validationResult != ValidationResult.OK ? _exportDataValidator.GetSimpleErrorMessage(validationResult) : null;
             }
             else
             {
@@ -281,12 +281,12 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
             // exporting to a folder.
             if (!ExportToPath && !ExportToOptics)
             {
-                combinedValidationMessage = _exportDataValidator.GetSimpleErrorMessage(ValidationResult.NothingChecked);
+                combinedValidationMessage = _exportDataValidator.GetSimpleErrorMessage(ValidationResult.DestinationRequired);
             }
             else if (ExportToPath)
             {
                 validationResult = _exportDataValidator.ValidateExportPathLength(_exportData, _maximumAllowedExportPath);
-                combinedValidationMessage = validationResult != ValidationResult.Ok ? _exportDataValidator.GetSimpleErrorMessage(validationResult) : null;
+                combinedValidationMessage = validationResult != ValidationResult.OK ? _exportDataValidator.GetSimpleErrorMessage(validationResult) : null;
             }
 
             CombinedValidationMessage = combinedValidationMessage;
@@ -318,18 +318,18 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
             // May replace the export name with an available one; full validation runs only after
             // that succeeds.
             var validationResult = ExportDataHelper.TrySelectAvailableExportName(_exportData, _exportDataValidator);
-            if (validationResult == ValidationResult.Ok)
+            if (validationResult == ValidationResult.OK)
             {
                 validationResult = _exportDataValidator.ValidateExportDataFull(_exportData, _optionManager);
             }
 
-            if (validationResult != ValidationResult.Ok)
+            if (validationResult != ValidationResult.OK)
             {
                 string exportValidationMessage = _exportDataValidator.GetErrorMessage(validationResult);
 
                 VideoOSMessageBox.Show(System.Windows.Application.Current.MainWindow, Properties.Strings.ExportDialogTitle, 
-                    null, exportValidationMessage, VideoOSMessageBox.Buttons.OK, VideoOSMessageBox.ResultButtons.Not_Specified,
-                    new VideoOSIconBuiltInSource { Icon = VideoOSIconBuiltInSource.Icons.Error, Appearance = VideoOSIconBuiltInSource.Appearances.OnlyIcon });
+                    null, exportValidationMessage, VideoOSMessageBox.Buttons.Ok, VideoOSMessageBox.ResultButtons.OK,
+                    new VideoOSIconBuiltInSource { Icon = VideoOSIconBuiltInSource.Icons.Alert, Appearance = VideoOSIconBuiltInSource.Appearances.Default });
                 exitWithFalse = true;
             }
             else if (!EnsurePassword())
@@ -419,8 +419,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
         {
             get
             {
-                var enumOption = _optionManager.GetOption(OptionId.ExportTo) as Application.Data.Options.EnumOption;
-                if (enumOption != null && enumOption.FollowServer == Application.Data.Options.OptionBase.FollowServerType.Server)
+                var enumOption = _optionManager.GetOption(OptionId.ExportDestinationType) as Application.Data.Options.EnumOption;
+                if (enumOption != null && enumOption.FollowServer == Application.Data.Options.OptionBase.FollowServerType.Forced)
                 {
                     return true;
                 }
@@ -433,14 +433,14 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
         {
             get
             {
-                var option = _optionManager.GetOption(OptionId.ExportTo) as Application.Data.Options.EnumOption;
+                var option = _optionManager.GetOption(OptionId.ExportDestinationType) as Application.Data.Options.EnumOption;
                 if (option != null)
                 {
                     return (OptionDestinationTypes)(object)option.Value;
                 }
 
                 // If the option is missing, both destinations are assumed.
-                return OptionDestinationTypes.PCFilesAndOpticalStorage;
+                return OptionDestinationTypes.Both;
             }
         }
 
@@ -464,7 +464,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
             {
                 var customExportPathOption = _optionManager.GetOption(OptionId.CustomExportPath) as Application.Data.Options.StringOption;
 
-                if (customExportPathOption != null && customExportPathOption.FollowServer == Application.Data.Options.OptionBase.FollowServerType.Server)
+                if (customExportPathOption != null && customExportPathOption.FollowServer == Application.Data.Options.OptionBase.FollowServerType.Forced)
                 {
                     return true;
                 }
@@ -477,9 +477,9 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
         {
             get
             {
-                var globalCommentOption = _optionManager.GetOption(OptionId.GlobalComment) as Application.Data.Options.StringOption;
+                var globalCommentOption = _optionManager.GetOption(OptionId.ExportSmartClientPlayerGlobalCommentsContent) as Application.Data.Options.StringOption;
 
-                if (globalCommentOption != null && globalCommentOption.FollowServer == Application.Data.Options.OptionBase.FollowServerType.Server)
+                if (globalCommentOption != null && globalCommentOption.FollowServer == Application.Data.Options.OptionBase.FollowServerType.Forced)
                 {
                     return true;
                 }
@@ -510,13 +510,13 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
             var passwordRequirements = new PasswordRequirements { MinimumLength = 8 };
             PasswordDialogViewModel model;
 
-            var option = _optionManager.GetOption(OptionId.EncryptionPassword) as Application.Data.Options.StringOption;
+            var option = _optionManager.GetOption(OptionId.ExportSmartClientPlayerEncryptPassword) as Application.Data.Options.StringOption;
 
-            if (option != null && option.FollowServer != Application.Data.Options.OptionBase.FollowServerType.NoChoice && !string.IsNullOrWhiteSpace(option.Value))
+            if (option != null && option.FollowServer != Application.Data.Options.OptionBase.FollowServerType.Disabled && !string.IsNullOrWhiteSpace(option.Value))
             {
                 var password = option.Value;
 
-                if (option.FollowServer == Application.Data.Options.OptionBase.FollowServerType.Server && !string.IsNullOrWhiteSpace(password))
+                if (option.FollowServer == Application.Data.Options.OptionBase.FollowServerType.Forced && !string.IsNullOrWhiteSpace(password))
                 {
                     _exportData.SmartClientPlayerFormatData.EncryptionPassword = password;
                     return true;

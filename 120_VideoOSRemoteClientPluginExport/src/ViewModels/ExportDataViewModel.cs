@@ -423,7 +423,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
             }
             // This only forwards the request; the export line itself is added when the export
             // manager raises ExportSettingsAddIntervalEvent.
-            return _controllerManager.ApplicationController.ExportManager.TryAddInterval(settings.Model, interval);
+            return _controllerManager.ApplicationController.ExportManager.TryAddInterval((ExportSettings)settings.Model, interval);
         }
         #endregion Public methods
 

@@ -87,7 +87,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
             _exportWorkroom = (VideoOS.RemoteClient.Application.Controllers.Workroom.IExportEmbeddedWorkroom) exportEmbeddedWindowManager.WorkroomController.SwitchWorkroom(embeddedWorkroom);
             // Independent mode lets the embedded work space keep its own browse time, separate
             // from the rest of the application.
-            _exportWorkroom.WorkSpaceItem.SwitchMode(VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceMode.Independent);
+            _exportWorkroom.WorkSpaceItem.SwitchMode(VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceMode.Playback);
 
             _exportWorkroom.ViewSelector.SelectedViewItemChanged += ViewSelector_SelectedViewItemChanged;
 
@@ -216,7 +216,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
         /// </summary>
         private void UpdateTimeLine()
         {
-            _exportWorkroom.BrowseController.SetBrowseTime(StartTime, skipAudioTransitions: true);
+            _exportWorkroom.BrowseController.SetBrowseTime(StartTime, true);
             // The timeline shows 2.5 times the export duration. For example, a 10 minute export
             // gives a 25 minute span.
             Span = TimeSpan.FromMilliseconds(_exportData.TimeInterval.Duration.TotalMilliseconds * 2.5);
@@ -343,14 +343,14 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
 
             // The selection level depends on whether the embedded workroom is the globally
             // selected one. Only then is the change applied at host level.
-            _exportWorkroom.ViewSelector.SetSelectedView(template, false, isCurrentWorkroomSelected ? SelectionSetterLevel.Host : SelectionSetterLevel.SelectionHandling);
+            _exportWorkroom.ViewSelector.SetSelectedView(template, false, isCurrentWorkroomSelected ? SelectionSetterLevel.Application : SelectionSetterLevel.Window);
 
             if (template.ViewItems.Count > 0)
             {
                 // The first item is selected automatically. That raises SelectedViewItemChanged,
                 // which finishes any edit in progress and enables the privacy mask feature only
                 // for camera items.
-                _exportWorkroom.ViewSelector.RequestViewItemSelectionChange(template.ViewItems[0] as ViewItemBase, isUserAction: false, isCurrentWorkroomSelected, fireChangedEvent: true);
+                _exportWorkroom.ViewSelector.RequestViewItemSelectionChange(template.ViewItems[0] as ViewItemBase, false, isCurrentWorkroomSelected, true);
             }
 
             // Runs after the view is set, so the browse time is applied to the new items.
@@ -417,9 +417,9 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
         /// </summary>
         public bool PrivacyMaskBlockFinishEditing { get; set; }
 
-        public bool PrivacyMaskIsEditingAdding => (PrivacyMaskIsEditing && PrivacyMaskEditMode == ExportPrivacyMaskEditMode.Add);
+        public bool PrivacyMaskIsEditingAdding => (PrivacyMaskIsEditing && PrivacyMaskEditMode == ExportPrivacyMaskEditMode.Adding);
 
-        public bool PrivacyMaskIsEditingSubtracting => (PrivacyMaskIsEditing && PrivacyMaskEditMode == ExportPrivacyMaskEditMode.Subtract);
+        public bool PrivacyMaskIsEditingSubtracting => (PrivacyMaskIsEditing && PrivacyMaskEditMode == ExportPrivacyMaskEditMode.Subtracting);
 
         public DelegateCommand PrivacyMaskToggleAddCommand
         {
@@ -431,12 +431,12 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
                 {
                     if (PrivacyMaskIsEditing)
                     {
-                        if (PrivacyMaskEditMode == ExportPrivacyMaskEditMode.Subtract)
+                        if (PrivacyMaskEditMode == ExportPrivacyMaskEditMode.Subtracting)
                         {
                             // Stopping first saves the mask drawn so far. Starting again installs
                             // a fresh temporary property that carries the new EditMode.
                             PrivacyMaskStopEditing();
-                            PrivacyMaskEditMode = ExportPrivacyMaskEditMode.Add;
+                            PrivacyMaskEditMode = ExportPrivacyMaskEditMode.Adding;
                             PrivacyMaskStartEditing();
                         }
                         else
@@ -448,7 +448,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
                     else
                     {
                         PrivacyMaskIsEditing = true;
-                        PrivacyMaskEditMode = ExportPrivacyMaskEditMode.Add;
+                        PrivacyMaskEditMode = ExportPrivacyMaskEditMode.Adding;
                         PrivacyMaskStartEditing();
                     }
                 }));
@@ -463,10 +463,10 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
                 {
                     if (PrivacyMaskIsEditing)
                     {
-                        if (PrivacyMaskEditMode == ExportPrivacyMaskEditMode.Add)
+                        if (PrivacyMaskEditMode == ExportPrivacyMaskEditMode.Adding)
                         {
                             PrivacyMaskStopEditing();
-                            PrivacyMaskEditMode = ExportPrivacyMaskEditMode.Subtract;
+                            PrivacyMaskEditMode = ExportPrivacyMaskEditMode.Subtracting;
                             PrivacyMaskStartEditing();
                         }
                         else
@@ -478,7 +478,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
                     else
                     {
                         PrivacyMaskIsEditing = true;
-                        PrivacyMaskEditMode = ExportPrivacyMaskEditMode.Subtract;
+                        PrivacyMaskEditMode = ExportPrivacyMaskEditMode.Subtracting;
                         PrivacyMaskStartEditing();
                     }
                 }));
@@ -506,7 +506,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
             {
                 // Editing happens in playback mode, so the preview is not in live mode while the
                 // mask is drawn.
-                _exportWorkroom.BrowseController.SetPlaybackMode(VideoOS.RemoteClient.Application.Controllers.BrowseController.PlaybackModeType.Playback);
+                _exportWorkroom.BrowseController.SetPlaybackMode(VideoOS.RemoteClient.Application.Controllers.BrowseController.PlaybackModeType.Stop);
                 var viewItem = _exportWorkroom.ViewSelector.SelectedViewItem;
                 if (viewItem is CameraViewItem camViewItem)
                 {

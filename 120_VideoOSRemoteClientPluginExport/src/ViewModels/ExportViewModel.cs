@@ -3,6 +3,7 @@ using VideoOS.RemoteClient.Application.UI.Retrievals;
 using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Timers;
@@ -26,6 +27,7 @@ using VideoOS.RemoteClient.Application.Data.Export;
 using VideoOS.RemoteClient.Application.Data.Export.Job;
 using VideoOS.RemoteClient.Application.Data.Export.Validation;
 using VideoOS.RemoteClient.Application.Data.Options;
+using VideoOS.Common.SharedComponent.Options;
 using VideoOS.RemoteClient.Application.Data.ViewLayout;
 using VideoOS.RemoteClient.Application.Helper;
 using VideoOS.RemoteClient.Application.Managers;
@@ -151,10 +153,10 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
             UpdateDuration(ExportData);
 
             bool canSearch = false;
-            EnumOption enumOption = _applicationController.OptionManager.GetOption(OptionId.CameraListSearchFilter) as EnumOption;
+            EnumOption enumOption = _applicationController.OptionManager.GetOption(OptionId.ExportPrivacyMask) as EnumOption;
             if (enumOption != null)
             {
-                canSearch = (OptionAvailable)enumOption.Value == OptionAvailable.AvailableForAll;
+                canSearch = (OptionAvailable)enumOption.Value == OptionAvailable.Available;
             }
 
             LineDetails = new ExportLineDetailsViewModel(_workroom, ExportData, dialogController, canSearch);
@@ -356,7 +358,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
         private ValidationResult ValidateExportStart()
         {
             ValidationResult exportItemsResult = _exportDataValidator.ValidateExportItems(ExportData);
-            if (exportItemsResult != ValidationResult.Ok)
+            if (exportItemsResult != ValidationResult.OK)
             {
                 return exportItemsResult;
             }
@@ -386,7 +388,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
 
             ValidationResult result = ValidateExportStart();
 
-            if (result != ValidationResult.Ok)
+            if (result != ValidationResult.OK)
             {
                 string msg = _exportDataValidator.GetErrorMessage(result);
                 _dialogController.ShowMessageAsError(Strings.ExportDialogTitle, msg, _dialogController.GetWindowContextFromActiveWindow());
@@ -423,9 +425,9 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
 
         private bool _isShown = true;
         private string _collapseButtonString = Strings.ExportsFormatsNonCollapsed;
-        private readonly VideoOSIconBuiltInSource _chevronDown = new VideoOSIconBuiltInSource {Icon = VideoOSIconBuiltInSource.Icons.Chevrondown};
-        private readonly VideoOSIconBuiltInSource _chevronUp = new VideoOSIconBuiltInSource {Icon = VideoOSIconBuiltInSource.Icons.ChevronUp};
-        private VideoOSIconBuiltInSource _chevronIcon = new VideoOSIconBuiltInSource {Icon = VideoOSIconBuiltInSource.Icons.ChevronUp};
+        private readonly VideoOSIconBuiltInSource _chevronDown = new VideoOSIconBuiltInSource {Icon = VideoOSIconBuiltInSource.Icons.Chevron_Down};
+        private readonly VideoOSIconBuiltInSource _chevronUp = new VideoOSIconBuiltInSource {Icon = VideoOSIconBuiltInSource.Icons.Chevron_Up};
+        private VideoOSIconBuiltInSource _chevronIcon = new VideoOSIconBuiltInSource {Icon = VideoOSIconBuiltInSource.Icons.Chevron_Up};
 
         public bool FormatsIsShown
         {
@@ -499,6 +501,23 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
         private AddToExportResult TryAddCamera(ICamera camera)
         {
             return ExportData.TryAddInterval(new ExportSettingsViewModel(camera), GetNewItemTimeInterval());
+        }
+
+        /// <summary>
+        /// A view item picked in the camera search joins the export with the settings it makes for
+        /// its place in the view.
+        /// </summary>
+        private void cameraSearch_ViewItemAdded(object sender, ViewItemAddedEventArgs e)
+        {
+            ExportData.TryAddInterval(new ExportSettingsViewModel(e.ViewItem.CreateExportSettings(e.IsOnCurrentView, e.ViewItemIndex)), GetNewItemTimeInterval());
+        }
+
+        private void AddSelectedCameras(Camera[] cameras)
+        {
+            foreach (var camera in cameras)
+            {
+                TryAddCamera(camera);
+            }
         }
 
         /// <summary>

@@ -80,7 +80,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Views
 
         private void ShowHelp()
         {
-            ApplicationController.ShowHelp(HelpTopic.ExportHelp);
+            ApplicationController.ShowHelp(1132);
         }
         
         private void Help_OnClick(object sender, EventArgs e)

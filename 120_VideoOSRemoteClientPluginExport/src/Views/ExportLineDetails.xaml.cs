@@ -7,6 +7,7 @@ using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.UI.Content.Grid;
 using VideoOS.RemoteClient.Plugin.Export.ViewModels;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.Export.Views
 {

@@ -171,14 +171,14 @@ namespace VideoOS.RemoteClient.Plugin.Export.Views
             {
                 _smartClientTimelineHelper = new SmartClientTimelineHelper();
                 _smartClientTimelineHelper.Init(_timeline, ExportWorkroom, ExportWorkroom.BrowseController,
-                                                  FeatureMode.ViewInHouseVideo, 
-                                                  FeatureMode.ViewInHouseVideo, 
-                                                  FeatureMode.ViewInHouseVideo, 
-                                                  FeatureMode.ViewInHouseSequence, 
-                                                  FeatureMode.ViewInHouseSequence,
-                                                  FeatureMode.ViewInHouseVideo, 
-                                                  FeatureMode.ViewInHouseVideo, 
-                                                  FeatureMode.ViewInHouseSequence);
+                                                  FeatureMode.FollowOption, 
+                                                  FeatureMode.FollowOption, 
+                                                  FeatureMode.FollowOption, 
+                                                  FeatureMode.Disabled, 
+                                                  FeatureMode.Disabled,
+                                                  FeatureMode.FollowOption, 
+                                                  FeatureMode.FollowOption, 
+                                                  FeatureMode.Disabled);
                 // Cameras may have been set before the helper existed, so they are applied again
                 // here.
                 SetCameras(Cameras);

@@ -49,7 +49,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Views
 
         private void ShowHelp()
         {
-            ApplicationController.ShowHelp(ApplicationController.HelpTopic.ExportSettingsWindow);
+            ApplicationController.ShowHelp(1132);
         }
 
         /// <summary>

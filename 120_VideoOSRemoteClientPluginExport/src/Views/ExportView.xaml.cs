@@ -73,7 +73,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Views
 
         private void ShowHelp()
         {
-            ApplicationController.ShowHelp(ApplicationController.HelpTopic.ExportView);
+            ApplicationController.ShowHelp(1132);
         }
 
         /// <summary>
