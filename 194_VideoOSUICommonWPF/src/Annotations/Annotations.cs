@@ -19,4 +19,23 @@ namespace VideoOS.UI.Common.WPF.Annotations
     public sealed class NotNullAttribute : Attribute
     {
     }
+
+    /// <summary>
+    /// Marks the method that raises PropertyChanged for the property named by its argument (a code-analysis annotation;
+    /// it has no effect at run time).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+    {
+        public NotifyPropertyChangedInvocatorAttribute()
+        {
+        }
+
+        public NotifyPropertyChangedInvocatorAttribute(string parameterName)
+        {
+            ParameterName = parameterName;
+        }
+
+        public string ParameterName { get; }
+    }
 }
