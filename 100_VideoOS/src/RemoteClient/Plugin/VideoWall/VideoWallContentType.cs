@@ -1,6 +1,6 @@
 using System;
 using VideoOS.Platform.UI.Controls;
-using VideoOS.RemoteClient.Application.Application;
+using static VideoOS.RemoteClient.Application.Application;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;

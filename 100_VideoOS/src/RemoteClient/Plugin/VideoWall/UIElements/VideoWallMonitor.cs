@@ -32,7 +32,7 @@ using VideoOS.RemoteClient.Plugin.VideoWall.Resources.Strings;
 using VideoOS.RemoteClient.Plugin.VideoWall.UIElements.DropTargets;
 using VideoOS.RemoteClient.Plugin.VideoWall.Util;
 using VideoOS.UI.Common.WPF.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Interface;
+using VideoOS.UI.Common.WPF.Utils.Interface;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.Automation;
 using VideoOS.Utilities.Validation;
