@@ -79,6 +79,7 @@ using FloatingStatusDetailsWindowController = VideoOS.RemoteClient.Plugin.Map.Wi
 using Message = VideoOS.Platform.Messaging.Message;
 using Strings = VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Plugin.Map
     {

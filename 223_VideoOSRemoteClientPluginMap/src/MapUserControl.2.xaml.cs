@@ -284,7 +284,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
             if (control != null && this._controllerManager != null)
             {
                 // If the workspace is in neither Live nor Setup, the control is left as it is.
-                if (_mapViewItem != null && _workroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.Live)
+                if (_mapViewItem != null && _workroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.Normal)
                 {
                     control.IsLiveOrPlaybackMode = true;
                     control.StatusVisible = _mapViewItem.ShowStatus;

@@ -290,7 +290,7 @@
 								            VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_LoadFailedServerUnavailable, serverName),
 										VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_Title,
 										VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.YesNo,
-										VideoOS.RemoteClient.Common.Definition.WpfMessageBoxImage.Warning);
+										VideoOS.Common.Definition.WpfMessageBoxImage.Warning);
 								if (result2 == VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxResult.Yes)
 								{
 									Guid tmpId = Constants.ConvertStringToGuid(oldObj.OldMapId);
@@ -395,13 +395,13 @@
 								else
 								{
 									VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, message + " " + name + VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_ObjectLoadFailed,
-									VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_Title, VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK, VideoOS.RemoteClient.Common.Definition.WpfMessageBoxImage.Error);
+									VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_Title, VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK, VideoOS.Common.Definition.WpfMessageBoxImage.Error);
 								}
 							}
 							else
 							{
 								VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, message + " " + name + String.Format(CultureInfo.CurrentCulture, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_MapUnresponsive, VideoOS.RemoteClient.Application.Controllers.OemResourceController.Instance.ProductNameString),
-								VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_Title, VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK, VideoOS.RemoteClient.Common.Definition.WpfMessageBoxImage.Error);
+								VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_Title, VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBoxButton.OK, VideoOS.Common.Definition.WpfMessageBoxImage.Error);
 							}
 						}
 					}));
@@ -559,8 +559,8 @@
 														{
 															visualElement.Name = elementChange.VisualElement.Name;
 
-                                                            string newImage = Util.XMLHandling.ReadSingleXMLElement(elementChange.VisualElement.DisplayXML, Constants.MapImageXMLElementName);
-                                                            string currentImage = Util.XMLHandling.ReadSingleXMLElement(visualElement.DisplayXML, Constants.MapImageXMLElementName);
+                                                            string newImage = XMLHandling.ReadSingleXMLElement(elementChange.VisualElement.DisplayXML, Constants.MapImageXMLElementName);
+                                                            string currentImage = XMLHandling.ReadSingleXMLElement(visualElement.DisplayXML, Constants.MapImageXMLElementName);
                                                             // Only a changed background image forces the map
                                                             // element to be rebuilt; a rename alone just updates
                                                             // the name in place.
@@ -602,7 +602,7 @@
 							{
 								foreach (MapCommandToken.VisualElement ve in createNewElements.Values)
 								{
-									string relocateValue = Util.XMLHandling.ReadSingleXMLElement(ve.DisplayXML, Constants.ControlRelocateXMLElementName);
+									string relocateValue = XMLHandling.ReadSingleXMLElement(ve.DisplayXML, Constants.ControlRelocateXMLElementName);
 									// A relocate flag that is missing or not a valid bool is left
 									// untouched; only a true value is rewritten to false before
 									// the element is drawn.
@@ -613,7 +613,7 @@
 											// Must reset relocate to false
 											List<KeyValuePair<string, string>> pairs = new List<KeyValuePair<string, string>>();
 											pairs.Add(new KeyValuePair<string, string>(Constants.ControlRelocateXMLElementName, "false"));
-											ve.DisplayXML = Util.XMLHandling.GenerateDisplayXML(ve.DisplayXML, pairs);
+											ve.DisplayXML = XMLHandling.GenerateDisplayXML(ve.DisplayXML, pairs);
 										}
 									}
 								}

@@ -284,7 +284,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                                                 _clientLogger.LogError("MAP: While loading the map image an argument null exception was raised");
                                                 ClearAllMapData();
                                                 MapName = MapResources.Map_TitlebarSelectMap;
-                                                UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
+                                                VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
                                             }
                                             catch (FileFormatException)
                                             {
@@ -292,7 +292,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                                                 _clientLogger.LogError("MAP: While loading the map image a file format exception was raised");
                                                 ClearAllMapData();
                                                 MapName = MapResources.Map_TitlebarSelectMap;
-                                                UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
+                                                VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
                                             }
                                             catch (OutOfMemoryException)
                                             {
@@ -300,7 +300,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                                                 _clientLogger.LogError("MAP: While loading the map image an out of memory exception was raised");
                                                 ClearAllMapData();
                                                 MapName = MapResources.Map_TitlebarSelectMap;
-                                                UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_OutOfMemoryException, MapResources.Error_Caption);
+                                                VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_OutOfMemoryException, MapResources.Error_Caption);
                                             }
                                             catch (NotSupportedException)
                                             {
@@ -310,7 +310,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                                                 _clientLogger.LogError("MAP: While loading the map image an out of memory exception was raised");
                                                 ClearAllMapData();
                                                 MapName = MapResources.Map_TitlebarSelectMap;
-                                                UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
+                                                VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
                                             }
                                         }
                                         decodedImage = null;
@@ -331,7 +331,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                                             _isAMapLoaded = false;
                                             _clientLogger.LogError("MAP: While adding the map image to canvas an out of memory exception was raised");
                                             ClearAllMapData();
-                                            UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_OutOfMemoryException, MapResources.Error_Caption);
+                                            VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_OutOfMemoryException, MapResources.Error_Caption);
                                         }
 
                                         // This runs even after a load error, so the title shows
@@ -470,7 +470,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                                             _isAMapLoaded = false;
                                             _clientLogger.LogError("MAP: The Zoom/Pan information could not be retrieved correctly from the server.");
                                             ClearAllMapData();
-                                            UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
+                                            VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
                                         }
                                     }
                                     catch (ArgumentNullException ane)
@@ -478,21 +478,21 @@ namespace VideoOS.RemoteClient.Plugin.Map
                                         _isAMapLoaded = false;
                                         _clientLogger.LogError("MAP: The map image was not stored correctly in the DB. This was the error message: {ExceptionMessage}", ane.Message);
                                         ClearAllMapData();
-                                        UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
+                                        VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
                                     }
                                     catch (FormatException fe)
                                     {
                                         _isAMapLoaded = false;
                                         _clientLogger.LogError("MAP: The map image was stored in an incorrect format. This was the error message: {ExceptionMessage}", fe.Message);
                                         ClearAllMapData();
-                                        UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
+                                        VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
                                     }
                                     catch (ArgumentOutOfRangeException aore)
                                     {
                                         _isAMapLoaded = false;
                                         _clientLogger.LogError("MAP: The map image could not be decoded correctly. This was the error message: {ExceptionMessage}", aore.Message);
                                         ClearAllMapData();
-                                        UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
+                                        VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, MapResources.Error_ImageBadStorage, MapResources.Error_Caption);
                                     }
 
                                     // A load that succeeded clears the pending map ID. A failed

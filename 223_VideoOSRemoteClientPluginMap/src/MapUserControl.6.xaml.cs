@@ -190,7 +190,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
         /// </summary>
         private void Hotzone_KeyDown(object sender, KeyEventArgs e)
         {
-            if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Edit)
+            if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Setup)
             {
                 if (e.Key == Key.Delete && Keyboard.Modifiers == ModifierKeys.None)
                 {

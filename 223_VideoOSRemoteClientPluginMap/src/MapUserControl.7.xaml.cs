@@ -57,6 +57,7 @@ using VideoOS.RemoteClient.Plugin.Map.Views;
 using VideoOS.RemoteClient.Plugin.Map.Communication.MapFileProvider;
 using Microsoft.Extensions.Logging;
 using VideoOS.RemoteClient.Plugin.Map.Utilities;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Plugin.Map
 {

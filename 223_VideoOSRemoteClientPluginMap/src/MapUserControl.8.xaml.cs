@@ -63,6 +63,7 @@ using VideoOS.Shared;
 using vmsCameraCommands = VideoOS.RemoteClient.Application.Controllers.CameraCommand;
 using vmsMapElements = VideoOS.RemoteClient.Plugin.IMap.MAPElements;
 using HotZone = VideoOS.RemoteClient.Plugin.IMap.MAPElements.HotZone;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Plugin.Map
 {
@@ -606,7 +607,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
 		{
 			// Without forceSave, settings are saved only in the live workspace. forceSave skips
 			// both the workspace check and the canvas checks.
-			if (forceSave == true || (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Live && _canvasMap != null && _canvasMap.Children != null))
+			if (forceSave == true || (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal && _canvasMap != null && _canvasMap.Children != null))
 			{
 				MapContentControl rootMapContentControl = null;
 				if (_canvasMap.Children.Count > 0)

@@ -20,6 +20,7 @@ using VideoOS.RemoteClient.Plugin.Map.Resources.Strings;
 using VideoOS.RemoteClient.Plugin.Map.WPFObjects;
 using VideoOS.UI.Common.WPF;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Plugin.Map
 {

@@ -780,7 +780,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
         {
             if (_dragContentType)
             {
-                RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_DragAndDropNewViewitemNotAllowed,
+                VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_DragAndDropNewViewitemNotAllowed,
                 VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_DragAndDropNewViewitemNotAllowedTitle);
                 _dragContentType = false;
             }
@@ -888,7 +888,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                 if (_workroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.SlaveInitializing &&
                     item.ServerID != _navigationHomeServerID)
                 {
-                    RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.MapChangeToSlaveNotAllowed,
+                    VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.MapChangeToSlaveNotAllowed,
                         VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.MapChangeToSlaveNotAllowed_Title);
                     return;
                 }
@@ -986,7 +986,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                 if (_workroom.WorkSpaceController.WorkSpaceState == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState.SlaveInitializing &&
                     item.ServerID != _navigationHomeServerID)
                 {
-                    RemoteClient.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.MapChangeToSlaveNotAllowed,
+                    VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.MapChangeToSlaveNotAllowed,
                         VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.MapChangeToSlaveNotAllowed_Title);
                     return;
                 }

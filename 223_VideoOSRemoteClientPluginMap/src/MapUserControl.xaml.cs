@@ -733,7 +733,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
             // This keeps the locked canvas from zooming in when playback resumes. It is only
             // cleared for this exact transition.
             if (e.OldWorkSpaceState == WorkSpaceState.Setup &&
-                e.NewWorkSpaceState == WorkSpaceState.Live &&
+                e.NewWorkSpaceState == WorkSpaceState.Normal &&
                 Workroom.WorkSpaceController.IsPlayback)
             {
                 //save this flag to prevent locked cavas to zoom in on playback mode

@@ -200,7 +200,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
             {
                 UndoSelections(false, false, Guid.Empty, false);
 
-                if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Edit)
+                if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Setup)
                 {
                     RemoveResizeDotThumbControls(true);
                     IInputElement element = sender as IInputElement;
@@ -243,7 +243,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                 if (_shouldCenterOnPoint && (_hotZoneHandler == null || !_hotZoneHandler.IsDrawing))
                 {
                     if (_mapViewItem.IsZoomPanAllowed
-                        || _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Edit)
+                        || _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Setup)
                     {
                         SetMapCursor(Constants.LoadCursor("Center here.cur"));
                     }
@@ -705,7 +705,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
         /// </summary>
         private void Image_Loaded(object sender, RoutedEventArgs e)
         {
-            if (!_mapViewItem.IsZoomPanAllowed && _workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.Edit)
+            if (!_mapViewItem.IsZoomPanAllowed && _workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.Setup)
             {
                 System.Drawing.Size imgSize = new System.Drawing.Size((int)this.ActualWidth, (int)this.ActualHeight);
 
@@ -718,7 +718,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
             // again.
             _mapImage.Loaded -= new RoutedEventHandler(Image_Loaded);
 
-            if (!IsToolBoxShown() && _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Edit)
+            if (!IsToolBoxShown() && _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Setup)
             {
                 ShowToolBox();
             }
@@ -816,7 +816,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                         if (_lockedCanvasWidth != -1)
                         {
                             //Used to determine the zoom amount
-                            if (_workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.Edit)
+                            if (_workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.Setup)
                             {
                                 bool shouldResize = false;
                                 bool shouldZoomOut = false;

@@ -224,7 +224,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication
                         // Uses the application main window as owner, so this must run where that
                         // window is reachable, normally the UI thread.
                         WpfMessageBox.Show(System.Windows.Application.Current.MainWindow, MapResources.Error_Communication_NoServerInfo, MapResources.Error_Communication_Title,
-                            WpfMessageBoxButton.OK, VideoOS.RemoteClient.Common.Definition.WpfMessageBoxImage.Warning);
+                            WpfMessageBoxButton.OK, VideoOS.Common.Definition.WpfMessageBoxImage.Warning);
                     }
                 }
                 else

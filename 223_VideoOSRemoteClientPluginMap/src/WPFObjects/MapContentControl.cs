@@ -788,7 +788,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                 {
                     // Every list item carries the server id of the parent map. Without a map
                     // control it stays null.
-                    parentServerID = Constants.GetServerIdFromGuid(_mapUserControl.GuidMapServerID, Configuration.Instance.GetItems());
+                    parentServerID = Constants.GetServerIdFromGuid(_mapUserControl.GuidMapServerID, VideoOS.Platform.Configuration.Instance.GetItems());
                 }
                 if (_disableObjectState.Items.Length == 0)
                 {
@@ -834,7 +834,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                 VideoOS.Platform.ServerId parentServerID = null;
                 if (_mapUserControl != null)
                 {
-                    parentServerID = Constants.GetServerIdFromGuid(_mapUserControl.GuidMapServerID, Configuration.Instance.GetItems());
+                    parentServerID = Constants.GetServerIdFromGuid(_mapUserControl.GuidMapServerID, VideoOS.Platform.Configuration.Instance.GetItems());
                 }
                 if (_suppressObjectState.Items.Length == 0)
                 {

@@ -52,6 +52,7 @@ using EventType = VideoOS.EventServer.Communication.Configuration.EventType;
 using DisableAlarmItem = VideoOS.EventServer.Communication.Configuration.DisableAlarmItem;
 using SuppressStatusItem = VideoOS.EventServer.Communication.Configuration.SuppressStatusItem;
 using StatusCommandToken = VideoOS.EventServer.Communication.Status.Client;
+using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 
 namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
 {
@@ -139,13 +140,13 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
 
             //If no selection Contexts Menus are single Object only
             //If selection, Context Menu is for Multi-select
-            if (_mapUserControl.CountOfControlsSelected() <= 1 || _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.WorkSpaceSetup)
+            if (_mapUserControl.CountOfControlsSelected() <= 1 || _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Setup)
             {
                 VisualElement ve = control.Tag as VisualElement;
                 // A control without a VisualElement Tag gets an empty menu.
                 if (ve != null)
                 {
-                    if (_workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.WorkSpaceSetup)
+                    if (_workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.Setup)
                     {
                         // The type is compared as a string against the constants. A type that
                         // matches none of them is treated as a plug-in in the last branch.
@@ -402,7 +403,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
             //If selection, Context Menu is for Multi-select
             if (_mapUserControl.CountOfControlsSelected() <= 1)
             {
-                if (_workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.WorkSpaceSetup)
+                if (_workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.Setup)
                 {
                     resultContextMenu = AddContextMenuDefaultSection(resultContextMenu, control);
                     resultContextMenu.Items.Add(new Separator());
@@ -1464,7 +1465,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
             bool zoomEnabled = _mapUserControl.MapViewItem.IsZoomPanAllowed;
 
             //Zoom always enabled in Rule Editor
-            if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.WorkSpaceSetup)
+            if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Setup)
             {
                 zoomEnabled = true;
             }
@@ -3491,7 +3492,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
 
                     // In setup, a sub-map on another server, with a non-empty ServerID, cannot be
                     // opened. A message is shown instead.
-                    if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.WorkSpaceSetup && ve.RelationID.ServerID != Guid.Empty)
+                    if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Setup && ve.RelationID.ServerID != Guid.Empty)
                     {
                         WpfMessageBox.Show(_mapUserControl, MapResources.MapChangeToSlaveNotAllowed, MapResources.MapChangeToSlaveNotAllowed_Title);
                     }

@@ -144,7 +144,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
 
         internal void SetWindowState(FloatingWindowController.PersistMode persistMode)
         {
-            if (persistMode == FloatingWindowController.PersistMode.Persistent)
+            if (persistMode == FloatingWindowController.PersistMode.Persisted)
             {
                 Titlebar.Style = this.FindResource("TitlebarToolWindowCloseStyle") as Style;
             }
@@ -205,7 +205,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
 
             if (OnPersistWindowChanged != null)
             {
-                OnPersistWindowChanged(this, new PersistWindowChangedEventArgs(FloatingWindowController.PersistMode.NotPersistent));
+                OnPersistWindowChanged(this, new PersistWindowChangedEventArgs(FloatingWindowController.PersistMode.NotPersisted));
             }
 
             FireCloseWindowEvent();
@@ -444,7 +444,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
             {
                 if (OnPersistWindowChanged != null)
                 {
-                    OnPersistWindowChanged(this, new PersistWindowChangedEventArgs(FloatingWindowController.PersistMode.Persistent));
+                    OnPersistWindowChanged(this, new PersistWindowChangedEventArgs(FloatingWindowController.PersistMode.Persisted));
                 }
             }
         }

@@ -176,13 +176,13 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
             _currentServiceCommInterval = _defaultServiceCommInterval;
             _defaultStatusCommInterval = ClientApplicationConfiguration.StatusRequestInterval;
             _currentStatusCommInterval = _defaultStatusCommInterval;
-            Application.ControllerManager.ApplicationController.GlobalViewSelection.SelectedViewItemChanged += GlobalViewSelection_SelectedViewItemChanged;
+            Application.Application.ControllerManager.ApplicationController.GlobalViewSelection.SelectedViewItemChanged += GlobalViewSelection_SelectedViewItemChanged;
         }
 
         internal void SetCommunicationController([NotNull] CommunicationController commController)
         {
             commController.NullCheck();
-            IWindowManager windowManager = Application.ControllerManager.MultiWindowController.GetGlobalSelectedWindowManager();
+            IWindowManager windowManager = Application.Application.ControllerManager.MultiWindowController.GetGlobalSelectedWindowManager();
             IWorkroom workroom = windowManager.WorkroomController.SelectedWorkroom;
             // Only the first call that finds a selected workroom takes effect. Later calls are
             // ignored while _workroom is set.
@@ -281,7 +281,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
 
         private void GlobalViewSelection_SelectedViewItemChanged(object sender, SelectedViewItemChangedEventArgs e)
         {
-            IWindowManager windowManager = Application.ControllerManager.MultiWindowController.GetGlobalSelectedWindowManager();
+            IWindowManager windowManager = Application.Application.ControllerManager.MultiWindowController.GetGlobalSelectedWindowManager();
             IWorkroom workroom = windowManager.WorkroomController.SelectedWorkroom;
             MapViewItem mapItem = e.ViewItem as MapViewItem;
             // On a workroom switch, move the state-change handler to the new workroom and
@@ -360,7 +360,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
             Dispatcher.BeginInvoke(DispatcherPriority.Normal,
                                  new ThreadStart(() =>
                                                      {
-                                                         if (Application.ControllerManager.IsDisposed)
+                                                         if (Application.Application.ControllerManager.IsDisposed)
                                                          {
                                                              return;
                                                          }
@@ -460,7 +460,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                                                              else
                                                              {
                                                                  // Server not available
-                                                                 string serverName = Application.ControllerManager.ServerCommandController.GetServerName(serverID);
+                                                                 string serverName = Application.Application.ControllerManager.ServerCommandController.GetServerName(serverID);
                                                                  TreeViewItemData serverNotAvailable = new TreeViewItemData(null, string.Format(CultureInfo.CurrentCulture, MapResources.MapTrees_ServerNotAvailable, serverName), false, args.Data);
                                                                  List<TreeViewItemData> children = new List<TreeViewItemData> { serverNotAvailable };
                                                                  args.CallBackMethod(args.Data, children);
@@ -889,7 +889,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                 _statusVisualization.OnStatusBlinkChangedEvent -= StatusVisualization_OnStatusBlinkChangedEvent;
                 _statusVisualization = null;
             }
-            Application.ControllerManager.ApplicationController.GlobalViewSelection.SelectedViewItemChanged -= GlobalViewSelection_SelectedViewItemChanged;
+            Application.Application.ControllerManager.ApplicationController.GlobalViewSelection.SelectedViewItemChanged -= GlobalViewSelection_SelectedViewItemChanged;
             if (_workroom != null && _hasModeChangeHandler)
             {
                 _workroom.WorkSpaceController.WorkSpaceStateChangedEvent -= WorkSpaceController_WorkSpaceStateChangedEvent;

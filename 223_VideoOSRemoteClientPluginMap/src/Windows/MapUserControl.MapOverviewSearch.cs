@@ -23,7 +23,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
 
         internal void InitSearch(MapUserControl newMapUserCtrl, CommThread commExpandThread, Dictionary<Guid, List<TreeViewItemData>> mapOverViewItems)
         {
-            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate
             {
                 lock (_searchLock)
                 {
@@ -143,7 +143,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                                 TreeViewItemData item = _searchStart.RealNode;
                                 // Tree items are bound to the UI, so they are changed on the
                                 // dispatcher thread.
-                                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate
+                                System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate
                                 {
                                     item.IsExpanded = true;
                                 })
@@ -169,7 +169,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                                 //Make sure that the first node in the list gets expanded
                                 if (traverseNode.RealNode != null)
                                 {
-                                    Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate
+                                    System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate
                                     {
                                         traverseNode.RealNode.IsExpanded = true;
                                     })
