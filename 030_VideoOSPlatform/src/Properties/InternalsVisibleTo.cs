@@ -49,3 +49,6 @@ using System.Runtime.CompilerServices;
 
 // The desktop client's export plug-in (120) tracks its export events through ClientControl's TelemetryClient.
 [assembly: InternalsVisibleTo("VideoOS.RemoteClient.Plugin.Export")]
+
+// The desktop client's map plug-in (223) tracks the elements that a map holds and its tool box through ClientControl's TelemetryClient.
+[assembly: InternalsVisibleTo("VideoOS.RemoteClient.Plugin.Map")]

@@ -77,6 +77,26 @@ namespace VideoOS.UI.Common.WPF.Utils.Threading
         /// <summary>
         /// Queues <paramref name="action"/> with its argument on the dispatcher.
         /// </summary>
+        /// <summary>
+        /// Runs the action now when on the dispatcher's thread, else at the given priority, waiting for it (the form that
+        /// names the priority first, as 223's map calls it).
+        /// </summary>
+        public static void InvokeOrCall(this Dispatcher dispatcher, DispatcherPriority priority, Action action)
+        {
+            if (dispatcher.CheckAccess())
+                action();
+            else
+                dispatcher.Invoke(action, priority);
+        }
+
+        /// <summary>
+        /// Queues the action on the dispatcher at the given priority.
+        /// </summary>
+        public static DispatcherOperation BeginInvoke(Dispatcher dispatcher, DispatcherPriority priority, Action action)
+        {
+            return dispatcher.BeginInvoke(action, priority);
+        }
+
         public static DispatcherOperation BeginInvoke<T>(this Dispatcher dispatcher, Action<T> action, T argument)
         {
             return dispatcher.BeginInvoke(action, argument);
