@@ -774,8 +774,8 @@ namespace VideoOS.RemoteClient.Plugin.Map
                 if (info.Length < 1)
                 {
                     WpfMessageBox.Show(this, string.Format(CultureInfo.CurrentCulture,
-                        Resources.Strings.MapResources.Map_PTZPresetNotInserted, 1),
-                        Resources.Strings.MapResources.Map_PTZPresetMessageBoxCaption);
+                        VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_PTZPresetNotInserted, 1),
+                        VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_PTZPresetMessageBoxCaption);
                 }
 
                 // Prepare XML info about the PTZ preset
@@ -802,13 +802,13 @@ namespace VideoOS.RemoteClient.Plugin.Map
                     // object on the map, before we signal to unpress the selection button.
                     if (IsPTZPresetAlreadyOnMap(visualElement))
                     {
-                        WpfMessageBox.Show(this, Resources.Strings.MapResources.Map_InsertionObjectAlreadyOnMap,
-                                           Resources.Strings.MapResources.ElementSelector_Title);
+                        WpfMessageBox.Show(this, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_InsertionObjectAlreadyOnMap,
+                                           VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.ElementSelector_Title);
                         signalSelectionButtonPressed = true;
                     }
                     else
                     {
-                        WpfMessageBox.Show(this, Resources.Strings.MapResources.Map_PTZPresetMissingCameraObject, Resources.Strings.MapResources.ElementSelector_Title);
+                        WpfMessageBox.Show(this, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_PTZPresetMissingCameraObject, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.ElementSelector_Title);
                         signalSelectionButtonPressed = true;
                     }
                 }
@@ -830,8 +830,8 @@ namespace VideoOS.RemoteClient.Plugin.Map
                 {
                     if (_mapToolBox != null)
                         _mapToolBox.InsertionHasCompleted();
-                    WpfMessageBox.Show(this, Resources.Strings.MapResources.Map_InsertionObjectAlreadyOnMap,
-                                       Resources.Strings.MapResources.ElementSelector_Title);
+                    WpfMessageBox.Show(this, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_InsertionObjectAlreadyOnMap,
+                                       VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.ElementSelector_Title);
                     signalSelectionButtonPressed = true;
                 }
                 else
@@ -925,8 +925,8 @@ namespace VideoOS.RemoteClient.Plugin.Map
                 {
                     if (ptzPresetCount > Constants.PTZPresetMaxCount)
                     {
-                        WpfMessageBox.Show(this, string.Format(CultureInfo.CurrentCulture, Resources.Strings.MapResources.Map_PTZPresetToManyPresets, Constants.PTZPresetMaxCount),
-                            Resources.Strings.MapResources.Map_PTZPresetMessageBoxCaption);
+                        WpfMessageBox.Show(this, string.Format(CultureInfo.CurrentCulture, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_PTZPresetToManyPresets, Constants.PTZPresetMaxCount),
+                            VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_PTZPresetMessageBoxCaption);
                     }
                     return;
                 }
@@ -938,8 +938,8 @@ namespace VideoOS.RemoteClient.Plugin.Map
                 if (info.Length < ptzPresetCount)
                 {
                     // Not all of the PTZ presets could fit inside the alotted area
-                    WpfMessageBox.Show(this, string.Format(CultureInfo.CurrentCulture, Resources.Strings.MapResources.Map_PTZPresetNotInserted,
-                        ptzPresetCount - info.Length), Resources.Strings.MapResources.Map_PTZPresetMessageBoxCaption);
+                    WpfMessageBox.Show(this, string.Format(CultureInfo.CurrentCulture, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_PTZPresetNotInserted,
+                        ptzPresetCount - info.Length), VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_PTZPresetMessageBoxCaption);
                 }
 
                 int startIndex = 0; // start at first entry
@@ -961,7 +961,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                         // Prepare all information for XML
                         string path = XamlHandling.SavePTZPresetPath(info[startIndex].Path, null, true);
                         VisualElement visual = PreparePTZPreset(
-                            Resources.Strings.MapResources.ContextMenu_PTZCameraLive_PresetHome,
+                            VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.ContextMenu_PTZCameraLive_PresetHome,
                             info[startIndex].Position, info[startIndex].Angle, path, cameraID);
 
                         objects.Add(visual);

@@ -145,7 +145,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
 
                     if (showMessage)
                     {
-                        VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, Resources.Strings.MapResources.Map_HotzonesWithoutMapMessage, Resources.Strings.MapResources.Map_HotzonesWithoutMapMessageTitle);
+                        VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(this, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_HotzonesWithoutMapMessage, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_HotzonesWithoutMapMessageTitle);
                     }
                 }
 
@@ -186,7 +186,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                     return;
 
                 _overlayMapServerUnavailable.Visibility = System.Windows.Visibility.Visible;
-                MapName = Resources.Strings.MapResources.Map_ServerUnavailable;
+                MapName = VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_ServerUnavailable;
             }));
         }
 
@@ -219,28 +219,28 @@ namespace VideoOS.RemoteClient.Plugin.Map
                         }
                         else
                         {
-                            MapName = Resources.Strings.MapResources.Map_Deleted;
+                            MapName = VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_Deleted;
                         }
                     }
                     else if (!_loadingMap)
                     {
                         if (this._guidMap != null)
                         {
-                            MapName = Resources.Strings.MapResources.Map_Deleted;
+                            MapName = VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_Deleted;
                         }
                         else if (_controllerManager != null && !(Workroom.WindowManager is VideoOS.RemoteClient.Application.Controllers.WindowManager.IMainWindowManager))
                         {
-                            MapName = Resources.Strings.MapResources.Map_FloatingWindowCannotShow;
+                            MapName = VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_FloatingWindowCannotShow;
                         }
                         else
                         {
-                            MapName = Resources.Strings.MapResources.Map_NotSelected;
+                            MapName = VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_NotSelected;
                         }
                     }
                 }
                 else
                 {
-                    MapName = Resources.Strings.MapResources.Map_Deleted;
+                    MapName = VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_Deleted;
                 }
             }));
         }
