@@ -25,7 +25,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 			MapCommandCredentials.VisualElement newVisualElement = new MapCommandCredentials.VisualElement();
 			// A cast like this throws InvalidCastException when the input is not the previous
 			// version's record. Callers must pass objects of that version only.
-			MapCommandServices.VisualElement oldVisualElement1 = (MapCommandServices.VisualElement)oldVisualElement;
+			VideoOS.EventServer.Communication.Map.Client.VisualElement oldVisualElement1 = (VideoOS.EventServer.Communication.Map.Client.VisualElement)oldVisualElement;
 			// Without Bounds the new element keeps Bounds as null instead of getting an empty
 			// Bounds object.
 			if (oldVisualElement1.Bounds != null)
@@ -90,7 +90,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldTypeId != null)
 		{
 			MapCommandCredentials.TypeID newTypeID = new MapCommandCredentials.TypeID();
-			MapCommandServices.TypeID oldTypeID = (MapCommandServices.TypeID)oldTypeId;
+			VideoOS.EventServer.Communication.Map.Client.TypeID oldTypeID = (VideoOS.EventServer.Communication.Map.Client.TypeID)oldTypeId;
 			newTypeID.ExtensionData = oldTypeID.ExtensionData;
 			newTypeID.ID = oldTypeID.ID;
 			newTypeID.ServerID = oldTypeID.ServerID;
@@ -126,7 +126,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldPosition != null)
 		{
 			MapCommandCredentials.Position newPosition = new MapCommandCredentials.Position();
-			MapCommandServices.Position oldPosition1 = (MapCommandServices.Position)oldPosition;
+			VideoOS.EventServer.Communication.Map.Client.Position oldPosition1 = (VideoOS.EventServer.Communication.Map.Client.Position)oldPosition;
 			newPosition.Altitude = oldPosition1.Altitude;
 			newPosition.Angle = oldPosition1.Angle;
 			newPosition.ExtensionData = oldPosition1.ExtensionData;
@@ -146,7 +146,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldTypeForTree != null)
 		{
 			MapCommandCredentials.TypeForTree newTypeForTree = new MapCommandCredentials.TypeForTree();
-			MapCommandServices.TypeForTree oldTypeForTree1 = (MapCommandServices.TypeForTree)oldTypeForTree;
+			VideoOS.EventServer.Communication.Map.Client.TypeForTree oldTypeForTree1 = (VideoOS.EventServer.Communication.Map.Client.TypeForTree)oldTypeForTree;
 			newTypeForTree.ExtensionData = oldTypeForTree1.ExtensionData;
 			newTypeForTree.ID = (MapCommandCredentials.TypeID)ConvertToNewTypeId(oldTypeForTree1.ID, typeof(MapCommandCredentials.TypeID));
 			newTypeForTree.IsCyclic = oldTypeForTree1.IsCyclic;
@@ -184,7 +184,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldTypeChanged != null)
 		{
 			MapCommandCredentials.TypeChanged newTypeChanged = new MapCommandCredentials.TypeChanged();
-			MapCommandServices.TypeChanged oldTypeChanged1 = (MapCommandServices.TypeChanged)oldTypeChanged;
+			VideoOS.EventServer.Communication.Map.Client.TypeChanged oldTypeChanged1 = (VideoOS.EventServer.Communication.Map.Client.TypeChanged)oldTypeChanged;
 			// Changed and Timestamp are copied unchanged. No comparison with earlier values
 			// happens here.
 			newTypeChanged.Changed = oldTypeChanged1.Changed;
@@ -204,7 +204,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldVisualElementChange != null)
 		{
 			MapCommandCredentials.VisualElementChange newVisualElementChange = new MapCommandCredentials.VisualElementChange();
-			MapCommandServices.VisualElementChange oldVisualElementChange1 = (MapCommandServices.VisualElementChange)oldVisualElementChange;
+			VideoOS.EventServer.Communication.Map.Client.VisualElementChange oldVisualElementChange1 = (VideoOS.EventServer.Communication.Map.Client.VisualElementChange)oldVisualElementChange;
 			newVisualElementChange.Deleted = oldVisualElementChange1.Deleted;
 			newVisualElementChange.ExtensionData = oldVisualElementChange1.ExtensionData;
 			// A change with no element keeps VisualElement null. Deleted is copied as is, so a
@@ -241,10 +241,10 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		{
 			MapCommandCredentials.MapPlugIn[] newMapPlugIns = new MapCommandCredentials.MapPlugIn[oldMapPlugins.Length];
 			// The whole input array is cast at once, so it must really be a
-			// MapCommandServices.MapPlugIn[]. An object[] that only holds plug-ins fails here with
+			// VideoOS.EventServer.Communication.Map.Client.MapPlugIn[]. An object[] that only holds plug-ins fails here with
 			// InvalidCastException. ConvertToNewVisualElements casts each element instead and
 			// accepts a plain object[].
-			MapCommandServices.MapPlugIn[] oldMapPlugIns = (MapCommandServices.MapPlugIn[])oldMapPlugins;
+			VideoOS.EventServer.Communication.Map.Client.MapPlugIn[] oldMapPlugIns = (VideoOS.EventServer.Communication.Map.Client.MapPlugIn[])oldMapPlugins;
 			for (int newMapPlugInsNo = 0; newMapPlugInsNo < newMapPlugIns.Length; newMapPlugInsNo++)
 				newMapPlugIns[newMapPlugInsNo] = (MapCommandCredentials.MapPlugIn)ConvertToNewMapPlugin(oldMapPlugIns[newMapPlugInsNo], typeof(MapCommandCredentials.MapPlugIn));
 			if (newMapPlugIns.GetType() == stopType)
@@ -262,7 +262,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldMapPlugin != null)
 		{
 			MapCommandCredentials.MapPlugIn newMapPlugIn = new MapCommandCredentials.MapPlugIn();
-			MapCommandServices.MapPlugIn oldMapPlugIn = (MapCommandServices.MapPlugIn)oldMapPlugin;
+			VideoOS.EventServer.Communication.Map.Client.MapPlugIn oldMapPlugIn = (VideoOS.EventServer.Communication.Map.Client.MapPlugIn)oldMapPlugin;
 			newMapPlugIn.ExtensionData = oldMapPlugIn.ExtensionData;
 			newMapPlugIn.Icon = oldMapPlugIn.Icon;
 			newMapPlugIn.ID = oldMapPlugIn.ID;
@@ -285,7 +285,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldMapPluginTypes != null)
 		{
 			MapCommandCredentials.MapPlugInType[] newMapPlugInTypes = new MapCommandCredentials.MapPlugInType[oldMapPluginTypes.Length];
-			MapCommandServices.MapPlugInType[] oldMapPlugInTypes = (MapCommandServices.MapPlugInType[])oldMapPluginTypes;
+			VideoOS.EventServer.Communication.Map.Client.MapPlugInType[] oldMapPlugInTypes = (VideoOS.EventServer.Communication.Map.Client.MapPlugInType[])oldMapPluginTypes;
 
 			for (int newMapPlugInTypesNo = 0; newMapPlugInTypesNo < newMapPlugInTypes.Length; newMapPlugInTypesNo++)
 				newMapPlugInTypes[newMapPlugInTypesNo] = (MapCommandCredentials.MapPlugInType)ConvertToNewMapPluginType(oldMapPlugInTypes[newMapPlugInTypesNo], typeof(MapCommandCredentials.MapPlugInType));
@@ -303,7 +303,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldMapPluginType != null)
 		{
 			MapCommandCredentials.MapPlugInType newMapPlugInType = new MapCommandCredentials.MapPlugInType();
-			MapCommandServices.MapPlugInType oldMapPlugInType = (MapCommandServices.MapPlugInType)oldMapPluginType;
+			VideoOS.EventServer.Communication.Map.Client.MapPlugInType oldMapPlugInType = (VideoOS.EventServer.Communication.Map.Client.MapPlugInType)oldMapPluginType;
 			newMapPlugInType.DefaultIcon = oldMapPlugInType.DefaultIcon;
 			newMapPlugInType.Description = oldMapPlugInType.Description;
 			newMapPlugInType.ExtensionData = oldMapPlugInType.ExtensionData;
@@ -323,7 +323,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldMapPluginItems != null)
 		{
 			MapCommandCredentials.MapPlugInItems newMapPlugInItems = new MapCommandCredentials.MapPlugInItems();
-			MapCommandServices.MapPlugInItems oldMapPlugInItems = (MapCommandServices.MapPlugInItems)oldMapPluginItems;
+			VideoOS.EventServer.Communication.Map.Client.MapPlugInItems oldMapPlugInItems = (VideoOS.EventServer.Communication.Map.Client.MapPlugInItems)oldMapPluginItems;
 
 			newMapPlugInItems.ExtensionData = oldMapPlugInItems.ExtensionData;
 			// Items is an array, so this call picks the object[] overload, not this single-object
@@ -345,7 +345,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldMapPluginItems != null)
 		{
 			MapCommandCredentials.MapPlugInItem[] newMapPlugInItems = new MapCommandCredentials.MapPlugInItem[oldMapPluginItems.Length];
-			MapCommandServices.MapPlugInItem[] oldMapPlugInItems = (MapCommandServices.MapPlugInItem[])oldMapPluginItems;
+			VideoOS.EventServer.Communication.Map.Client.MapPlugInItem[] oldMapPlugInItems = (VideoOS.EventServer.Communication.Map.Client.MapPlugInItem[])oldMapPluginItems;
 			for (int newMapPlugInItemsNo = 0; newMapPlugInItemsNo < newMapPlugInItems.Length; newMapPlugInItemsNo++)
 				newMapPlugInItems[newMapPlugInItemsNo] = (MapCommandCredentials.MapPlugInItem)ConvertToNewMapPluginItem(oldMapPlugInItems[newMapPlugInItemsNo], typeof(MapCommandCredentials.MapPlugInItem));
 			if (newMapPlugInItems.GetType() == stopType)
@@ -362,7 +362,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldMapPluginItem != null)
 		{
 			MapCommandCredentials.MapPlugInItem newMapPlugInItem = new MapCommandCredentials.MapPlugInItem();
-			MapCommandServices.MapPlugInItem oldMapPlugInItem = (MapCommandServices.MapPlugInItem)oldMapPluginItem;
+			VideoOS.EventServer.Communication.Map.Client.MapPlugInItem oldMapPlugInItem = (VideoOS.EventServer.Communication.Map.Client.MapPlugInItem)oldMapPluginItem;
 
 			// The context menu goes through the array overload, which handles a null menu by
 			// returning null.
@@ -387,7 +387,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldMapPluginContextMenuItems != null)
 		{
 			MapCommandCredentials.MapPlugInContextMenuItem[] newMapPlugInContextMenuItems = new MapCommandCredentials.MapPlugInContextMenuItem[oldMapPluginContextMenuItems.Length];
-			MapCommandServices.MapPlugInContextMenuItem[] oldMapPlugInContextMenuItems = (MapCommandServices.MapPlugInContextMenuItem[])oldMapPluginContextMenuItems;
+			VideoOS.EventServer.Communication.Map.Client.MapPlugInContextMenuItem[] oldMapPlugInContextMenuItems = (VideoOS.EventServer.Communication.Map.Client.MapPlugInContextMenuItem[])oldMapPluginContextMenuItems;
 			for (int newMapPlugInContextMenuItemsNo = 0; newMapPlugInContextMenuItemsNo < newMapPlugInContextMenuItems.Length; newMapPlugInContextMenuItemsNo++)
 				newMapPlugInContextMenuItems[newMapPlugInContextMenuItemsNo] = (MapCommandCredentials.MapPlugInContextMenuItem)ConvertToNewMapPluginContextMenuItem(oldMapPlugInContextMenuItems[newMapPlugInContextMenuItemsNo], typeof(MapCommandCredentials.MapPlugInContextMenuItem));
 			if (newMapPlugInContextMenuItems.GetType() == stopType)
@@ -404,7 +404,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldMapPluginContextMenuItem != null)
 		{
 			MapCommandCredentials.MapPlugInContextMenuItem newMapPlugInContextMenuItem = new MapCommandCredentials.MapPlugInContextMenuItem();
-			MapCommandServices.MapPlugInContextMenuItem oldMapPlugInContextMenuItem = (MapCommandServices.MapPlugInContextMenuItem)oldMapPluginContextMenuItem;
+			VideoOS.EventServer.Communication.Map.Client.MapPlugInContextMenuItem oldMapPlugInContextMenuItem = (VideoOS.EventServer.Communication.Map.Client.MapPlugInContextMenuItem)oldMapPluginContextMenuItem;
 
 			newMapPlugInContextMenuItem.Checked = oldMapPlugInContextMenuItem.Checked;
 			newMapPlugInContextMenuItem.ContextMenuID = oldMapPlugInContextMenuItem.ContextMenuID;
@@ -434,7 +434,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 			// Status arrays follow the same rule as map arrays: elements stop at this version and
 			// the array type decides the chain.
 			StatusCommandCredentials.MapObjectState[] newMapObjectStates = new StatusCommandCredentials.MapObjectState[oldMapObjectStates.Length];
-			StatusCommandServices.MapObjectState[] oldMapObjectStates1 = (StatusCommandServices.MapObjectState[])oldMapObjectStates;
+			VideoOS.EventServer.Communication.Status.Client.MapObjectState[] oldMapObjectStates1 = (VideoOS.EventServer.Communication.Status.Client.MapObjectState[])oldMapObjectStates;
 			for (int newMapObjectStatesNo = 0; newMapObjectStatesNo < newMapObjectStates.Length; newMapObjectStatesNo++)
 				newMapObjectStates[newMapObjectStatesNo] = (StatusCommandCredentials.MapObjectState)ConvertToNewMapObjectState(oldMapObjectStates1[newMapObjectStatesNo], typeof(StatusCommandCredentials.MapObjectState));
 			if (newMapObjectStates.GetType() == stopType)
@@ -454,7 +454,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldMapObjectState != null)
 		{
 			StatusCommandCredentials.MapObjectState newMapObjectState = new StatusCommandCredentials.MapObjectState();
-			StatusCommandServices.MapObjectState oldMapObjectStates1 = (StatusCommandServices.MapObjectState)oldMapObjectState;
+			VideoOS.EventServer.Communication.Status.Client.MapObjectState oldMapObjectStates1 = (VideoOS.EventServer.Communication.Status.Client.MapObjectState)oldMapObjectState;
 			newMapObjectState.ExtensionData = oldMapObjectStates1.ExtensionData;
 			newMapObjectState.ID = oldMapObjectStates1.ID;
 			newMapObjectState.ServerID = oldMapObjectStates1.ServerID;
@@ -476,7 +476,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldMapObjectTreeNodes != null)
 		{
 			StatusCommandCredentials.MapObjectStateTreeNode[] newMapObjectTreeNodes = new StatusCommandCredentials.MapObjectStateTreeNode[oldMapObjectTreeNodes.Length];
-			StatusCommandServices.MapObjectStateTreeNode[] oldMapObjectTreeNodes1 = (StatusCommandServices.MapObjectStateTreeNode[])oldMapObjectTreeNodes;
+			VideoOS.EventServer.Communication.Status.Client.MapObjectStateTreeNode[] oldMapObjectTreeNodes1 = (VideoOS.EventServer.Communication.Status.Client.MapObjectStateTreeNode[])oldMapObjectTreeNodes;
 			for (int newMapObjectTreeNodesNo = 0; newMapObjectTreeNodesNo < newMapObjectTreeNodes.Length; newMapObjectTreeNodesNo++)
 				newMapObjectTreeNodes[newMapObjectTreeNodesNo] = (StatusCommandCredentials.MapObjectStateTreeNode)ConvertToNewMapObjectTreeNode(oldMapObjectTreeNodes1[newMapObjectTreeNodesNo], typeof(StatusCommandCredentials.MapObjectStateTreeNode));
 			if (newMapObjectTreeNodes.GetType() == stopType)
@@ -493,7 +493,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldMapObjectTreeNode != null)
 		{
 			StatusCommandCredentials.MapObjectStateTreeNode newMapObjectTreeNode = new StatusCommandCredentials.MapObjectStateTreeNode();
-			StatusCommandServices.MapObjectStateTreeNode oldMapObjectTreeNode1 = (StatusCommandServices.MapObjectStateTreeNode)oldMapObjectTreeNode;
+			VideoOS.EventServer.Communication.Status.Client.MapObjectStateTreeNode oldMapObjectTreeNode1 = (VideoOS.EventServer.Communication.Status.Client.MapObjectStateTreeNode)oldMapObjectTreeNode;
 			newMapObjectTreeNode.ExtensionData = oldMapObjectTreeNode1.ExtensionData;
 			// A node's ObjectState goes through ConvertToNewMapObjectState, so its Alarms are also
 			// null.
@@ -516,7 +516,7 @@ public class NewMapServiceCredentialsConverter : NewMapServiceTokenConverter
 		if (oldViusaulizationState != null)
 		{
 			StatusCommandCredentials.VisualizationState newVisualizationState = new StatusCommandCredentials.VisualizationState();
-			StatusCommandServices.VisualizationState oldVisualizationstate = (StatusCommandServices.VisualizationState)oldViusaulizationState;
+			VideoOS.EventServer.Communication.Status.Client.VisualizationState oldVisualizationstate = (VideoOS.EventServer.Communication.Status.Client.VisualizationState)oldViusaulizationState;
 			newVisualizationState.ExtensionData = oldVisualizationstate.ExtensionData;
 			newVisualizationState.Timestamp = oldVisualizationstate.Timestamp;
 			newVisualizationState.Visualization = oldVisualizationstate.Visualization;

@@ -24,21 +24,21 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
         {
             if (newVisualElement != null)
             {
-                VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement();
+                VideoOS.EventServer.Communication.Map.Client.VisualElement result = new VideoOS.EventServer.Communication.Map.Client.VisualElement();
 
                 VideoOS.EventServer.Communication.Map.Client.VisualElement _newVisualElement = (VideoOS.EventServer.Communication.Map.Client.VisualElement)newVisualElement;
-                result.Bounds = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Bounds)LocalConvertToOldBounds(_newVisualElement.Bounds, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Bounds));
+                result.Bounds = (VideoOS.EventServer.Communication.Map.Client.Bounds)LocalConvertToOldBounds(_newVisualElement.Bounds, typeof(VideoOS.EventServer.Communication.Map.Client.Bounds));
                 result.DisplayXML = _newVisualElement.DisplayXML;
                 // ExtensionData is passed across as the same object rather than copied, so members
                 // the old contract does not know about can still reach the server.
                 result.ExtensionData = _newVisualElement.ExtensionData;
                 // ID, RelationID and VisualOwnerID are converted one by one, and each one that is
                 // null stays null in the result.
-                result.ID = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID)LocalConvertToOldTypeId(_newVisualElement.ID, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID));
+                result.ID = (VideoOS.EventServer.Communication.Map.Client.TypeID)LocalConvertToOldTypeId(_newVisualElement.ID, typeof(VideoOS.EventServer.Communication.Map.Client.TypeID));
                 result.Name = _newVisualElement.Name;
-                result.RelationID = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID)LocalConvertToOldTypeId(_newVisualElement.RelationID, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID));
+                result.RelationID = (VideoOS.EventServer.Communication.Map.Client.TypeID)LocalConvertToOldTypeId(_newVisualElement.RelationID, typeof(VideoOS.EventServer.Communication.Map.Client.TypeID));
                 result.Timestamp = _newVisualElement.Timestamp;
-                result.VisualOwnerID = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID)LocalConvertToOldTypeId(_newVisualElement.VisualOwnerID, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID));
+                result.VisualOwnerID = (VideoOS.EventServer.Communication.Map.Client.TypeID)LocalConvertToOldTypeId(_newVisualElement.VisualOwnerID, typeof(VideoOS.EventServer.Communication.Map.Client.TypeID));
 
                 return result;
             }
@@ -59,10 +59,10 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
         {
             if (newVisualElements != null)
             {
-                VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement[] result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement[newVisualElements.Length];
+                VideoOS.EventServer.Communication.Map.Client.VisualElement[] result = new VideoOS.EventServer.Communication.Map.Client.VisualElement[newVisualElements.Length];
                 for (int Index = 0; Index < result.Length; ++Index)
                 {
-                    result[Index] = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement)LocalConvertToOldVisualElement(newVisualElements[Index], typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.VisualElement));
+                    result[Index] = (VideoOS.EventServer.Communication.Map.Client.VisualElement)LocalConvertToOldVisualElement(newVisualElements[Index], typeof(VideoOS.EventServer.Communication.Map.Client.VisualElement));
                 }
                 // The array is created as VisualElement[] and returned as object[] through array
                 // covariance. Because of this, a caller can cast it back to VisualElement[], but
@@ -86,13 +86,13 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
         {
             if (newBounds != null)
             {
-                VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Bounds result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Bounds();
+                VideoOS.EventServer.Communication.Map.Client.Bounds result = new VideoOS.EventServer.Communication.Map.Client.Bounds();
 
                 VideoOS.EventServer.Communication.Map.Client.Bounds _newBounds = (VideoOS.EventServer.Communication.Map.Client.Bounds)newBounds;
                 result.IsRealGPS = _newBounds.IsRealGPS;
                 result.ExtensionData = _newBounds.ExtensionData;
-                result.LowerRightPosition = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position)LocalConvertToOldPosition(_newBounds.LowerRightPosition, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position));
-                result.UpperLeftOrCenterPosition = (VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position)LocalConvertToOldPosition(_newBounds.UpperLeftOrCenterPosition, typeof(VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position));
+                result.LowerRightPosition = (VideoOS.EventServer.Communication.Map.Client.Position)LocalConvertToOldPosition(_newBounds.LowerRightPosition, typeof(VideoOS.EventServer.Communication.Map.Client.Position));
+                result.UpperLeftOrCenterPosition = (VideoOS.EventServer.Communication.Map.Client.Position)LocalConvertToOldPosition(_newBounds.UpperLeftOrCenterPosition, typeof(VideoOS.EventServer.Communication.Map.Client.Position));
 
                 return result;
             }
@@ -108,7 +108,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
         {
             if (newTypeId != null)
             {
-                VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.TypeID();
+                VideoOS.EventServer.Communication.Map.Client.TypeID result = new VideoOS.EventServer.Communication.Map.Client.TypeID();
 
                 VideoOS.EventServer.Communication.Map.Client.TypeID _newTypeId = (VideoOS.EventServer.Communication.Map.Client.TypeID)newTypeId;
                 result.ExtensionData = _newTypeId.ExtensionData;
@@ -134,7 +134,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
         {
             if (newPosition != null)
             {
-                VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position result = new VideoOS.RemoteClient.Plugin.Map.MapCommandServices.Position();
+                VideoOS.EventServer.Communication.Map.Client.Position result = new VideoOS.EventServer.Communication.Map.Client.Position();
 
                 VideoOS.EventServer.Communication.Map.Client.Position _newPosition = (VideoOS.EventServer.Communication.Map.Client.Position)newPosition;
                 result.Altitude = _newPosition.Altitude;
@@ -160,7 +160,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Converters
         {
             if (newVisualizationState != null)
             {
-                VideoOS.RemoteClient.Plugin.Map.StatusCommandServices.VisualizationState result = new VideoOS.RemoteClient.Plugin.Map.StatusCommandServices.VisualizationState();
+                VideoOS.EventServer.Communication.Status.Client.VisualizationState result = new VideoOS.EventServer.Communication.Status.Client.VisualizationState();
 
                 VideoOS.EventServer.Communication.Status.Client.VisualizationState _newVisualizationState = (VideoOS.EventServer.Communication.Status.Client.VisualizationState)newVisualizationState;
                 result.ExtensionData = _newVisualizationState.ExtensionData;

@@ -166,15 +166,15 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
         /// </summary>
         public MapCommandToken.VisualElement CreateObject(CreateObject createObject)
         {
-            MapCommandServices.VisualElement veIn = (MapCommandServices.VisualElement)_oldConverter.ConvertToOldVisualElement(createObject.VisualElem, typeof(MapCommandServices.VisualElement));
-            MapCommandServices.VisualElement veOut = _mapCommandClient.CreateObject(_controllerManager.ServerCommandController.GetLoginToken(_serverId), veIn);
+            VideoOS.EventServer.Communication.Map.Client.VisualElement veIn = (VideoOS.EventServer.Communication.Map.Client.VisualElement)_oldConverter.ConvertToOldVisualElement(createObject.VisualElem, typeof(VideoOS.EventServer.Communication.Map.Client.VisualElement));
+            VideoOS.EventServer.Communication.Map.Client.VisualElement veOut = _mapCommandClient.CreateObject(_controllerManager.ServerCommandController.GetLoginToken(_serverId), veIn);
             return (MapCommandToken.VisualElement)_newConverter.ConvertToNewVisualElement(veOut, typeof(MapCommandToken.VisualElement));
         }
 
         public MapCommandToken.VisualElement[] CreateObjects(CreateObjects createObjects)
         {
-            MapCommandServices.VisualElement[] ves = (MapCommandServices.VisualElement[])_oldConverter.ConvertToOldVisualElements(createObjects.VisualElem, typeof(MapCommandServices.VisualElement[]));
-            MapCommandServices.VisualElement[] ret = _mapCommandClient.CreateObjects(_controllerManager.ServerCommandController.GetLoginToken(_serverId), ves);
+            VideoOS.EventServer.Communication.Map.Client.VisualElement[] ves = (VideoOS.EventServer.Communication.Map.Client.VisualElement[])_oldConverter.ConvertToOldVisualElements(createObjects.VisualElem, typeof(VideoOS.EventServer.Communication.Map.Client.VisualElement[]));
+            VideoOS.EventServer.Communication.Map.Client.VisualElement[] ret = _mapCommandClient.CreateObjects(_controllerManager.ServerCommandController.GetLoginToken(_serverId), ves);
             return (MapCommandToken.VisualElement[])_newConverter.ConvertToNewVisualElements(ret, typeof(MapCommandToken.VisualElement[]));
         }
 
@@ -183,13 +183,13 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
         /// </summary>
         public DateTime UpdateObject(UpdateObject updateObject)
         {
-            MapCommandServices.VisualElement veIn = (MapCommandServices.VisualElement)_oldConverter.ConvertToOldVisualElement(updateObject.VisualElem, typeof(MapCommandServices.VisualElement));
+            VideoOS.EventServer.Communication.Map.Client.VisualElement veIn = (VideoOS.EventServer.Communication.Map.Client.VisualElement)_oldConverter.ConvertToOldVisualElement(updateObject.VisualElem, typeof(VideoOS.EventServer.Communication.Map.Client.VisualElement));
             return _mapCommandClient.UpdateObject(_controllerManager.ServerCommandController.GetLoginToken(_serverId), veIn, updateObject.ForceUpdate);
         }
 
         public DateTime[] UpdateObjects(UpdateObjects updateObjects)
         {
-            MapCommandServices.VisualElement[] ves = (MapCommandServices.VisualElement[])_oldConverter.ConvertToOldVisualElements(updateObjects.VisualElem, typeof(MapCommandServices.VisualElement[]));
+            VideoOS.EventServer.Communication.Map.Client.VisualElement[] ves = (VideoOS.EventServer.Communication.Map.Client.VisualElement[])_oldConverter.ConvertToOldVisualElements(updateObjects.VisualElem, typeof(VideoOS.EventServer.Communication.Map.Client.VisualElement[]));
             return _mapCommandClient.UpdateObjects(_controllerManager.ServerCommandController.GetLoginToken(_serverId), ves, updateObjects.ForceUpdate);
         }
 
@@ -200,7 +200,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
 
         public MapCommandToken.VisualElement GetObject(GetObject getObject)
         {
-            MapCommandServices.VisualElement veOut = _mapCommandClient.GetObject(_controllerManager.ServerCommandController.GetLoginToken(_serverId), getObject.ID, getObject.OwnerID);
+            VideoOS.EventServer.Communication.Map.Client.VisualElement veOut = _mapCommandClient.GetObject(_controllerManager.ServerCommandController.GetLoginToken(_serverId), getObject.ID, getObject.OwnerID);
             return (MapCommandToken.VisualElement)_newConverter.ConvertToNewVisualElement(veOut, typeof(MapCommandToken.VisualElement));
         }
 
@@ -213,26 +213,26 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
             {
                 maxLevels = 1;
             }
-            MapCommandServices.TypeForTree[] ttfs = _mapCommandClient.GetAllObjectsOfType(_controllerManager.ServerCommandController.GetLoginToken(_serverId), getAllObjectsOfType.Type, getAllObjectsOfType.RelationType, getAllObjectsOfType.ElementId, maxLevels);
+            VideoOS.EventServer.Communication.Map.Client.TypeForTree[] ttfs = _mapCommandClient.GetAllObjectsOfType(_controllerManager.ServerCommandController.GetLoginToken(_serverId), getAllObjectsOfType.Type, getAllObjectsOfType.RelationType, getAllObjectsOfType.ElementId, maxLevels);
             return (MapCommandToken.TypeForTree[])_newConverter.ConvertToNewTypeForTrees(ttfs, typeof(MapCommandToken.TypeForTree[]));
         }
 
         public MapCommandToken.VisualElement[] GetAllObjectsOnVisualElement(OnVisualElementObject onVisualElementObject)
         {
-            MapCommandServices.VisualElement[] veOut = _mapCommandClient.GetAllObjectsOnVisualElement(_controllerManager.ServerCommandController.GetLoginToken(_serverId), onVisualElementObject.ID);
+            VideoOS.EventServer.Communication.Map.Client.VisualElement[] veOut = _mapCommandClient.GetAllObjectsOnVisualElement(_controllerManager.ServerCommandController.GetLoginToken(_serverId), onVisualElementObject.ID);
             return (MapCommandToken.VisualElement[])_newConverter.ConvertToNewVisualElements(veOut, typeof(MapCommandToken.VisualElement[]));
         }
 
         public MapCommandToken.TypeID[] GetAllObjectIdsOnVisualElement(GetAllObjectIDsOnVisualElement getAllObjectIDsOnVisualElement)
         {
-            MapCommandServices.TypeID[] veOut = _mapCommandClient.GetAllObjectIDsOnVisualElement(_controllerManager.ServerCommandController.GetLoginToken(_serverId), getAllObjectIDsOnVisualElement.ID);
+            VideoOS.EventServer.Communication.Map.Client.TypeID[] veOut = _mapCommandClient.GetAllObjectIDsOnVisualElement(_controllerManager.ServerCommandController.GetLoginToken(_serverId), getAllObjectIDsOnVisualElement.ID);
             return (MapCommandToken.TypeID[])_newConverter.ConvertToNewTypeIds(veOut, typeof(MapCommandToken.TypeID[]));
         }
 
         public MapCommandToken.VisualElement[] GetObjectsWithinGPSArea(GetObjectsWithinGPSArea getObjectsWithinGpsArea)
         {
-            MapCommandServices.Bounds area = (MapCommandServices.Bounds)_oldConverter.ConvertToOldBounds(getObjectsWithinGpsArea.Area, typeof(MapCommandServices.Bounds));
-            MapCommandServices.VisualElement[] veOut = _mapCommandClient.GetObjectsWithinGPSArea(_controllerManager.ServerCommandController.GetLoginToken(_serverId), area);
+            VideoOS.EventServer.Communication.Map.Client.Bounds area = (VideoOS.EventServer.Communication.Map.Client.Bounds)_oldConverter.ConvertToOldBounds(getObjectsWithinGpsArea.Area, typeof(VideoOS.EventServer.Communication.Map.Client.Bounds));
+            VideoOS.EventServer.Communication.Map.Client.VisualElement[] veOut = _mapCommandClient.GetObjectsWithinGPSArea(_controllerManager.ServerCommandController.GetLoginToken(_serverId), area);
             return (MapCommandToken.VisualElement[])_newConverter.ConvertToNewVisualElements(veOut, typeof(MapCommandToken.VisualElement[]));
         }
 
@@ -241,13 +241,13 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
         /// </summary>
         public void DeleteObject(DeleteObject deleteObject)
         {
-            MapCommandServices.VisualElement veIn = (MapCommandServices.VisualElement)_oldConverter.ConvertToOldVisualElement(deleteObject.ElementToDelete, typeof(MapCommandServices.VisualElement));
+            VideoOS.EventServer.Communication.Map.Client.VisualElement veIn = (VideoOS.EventServer.Communication.Map.Client.VisualElement)_oldConverter.ConvertToOldVisualElement(deleteObject.ElementToDelete, typeof(VideoOS.EventServer.Communication.Map.Client.VisualElement));
             _mapCommandClient.DeleteObject(_controllerManager.ServerCommandController.GetLoginToken(_serverId), veIn);
         }
 
         public void DeleteObjects(DeleteObjects deleteObjects)
         {
-            MapCommandServices.VisualElement[] ves = (MapCommandServices.VisualElement[])_oldConverter.ConvertToOldVisualElements(deleteObjects.ElementsToDelete, typeof(MapCommandServices.VisualElement[]));
+            VideoOS.EventServer.Communication.Map.Client.VisualElement[] ves = (VideoOS.EventServer.Communication.Map.Client.VisualElement[])_oldConverter.ConvertToOldVisualElements(deleteObjects.ElementsToDelete, typeof(VideoOS.EventServer.Communication.Map.Client.VisualElement[]));
             _mapCommandClient.DeleteObjects(_controllerManager.ServerCommandController.GetLoginToken(_serverId), ves);
         }
 
@@ -262,25 +262,25 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
         /// </summary>
         public MapCommandToken.VisualElementChange[] GetVisualElementChanges(GetVisualElementChanges getVisualElementChanges)
         {
-            MapCommandServices.VisualElementChange[] changes = _mapCommandClient.GetVisualElementChanges(_controllerManager.ServerCommandController.GetLoginToken(_serverId), getVisualElementChanges.IncludeSubElementChanges, getVisualElementChanges.IgnoreCleanup, getVisualElementChanges.ID, getVisualElementChanges.Timestamp, getVisualElementChanges.Timeout);
+            VideoOS.EventServer.Communication.Map.Client.VisualElementChange[] changes = _mapCommandClient.GetVisualElementChanges(_controllerManager.ServerCommandController.GetLoginToken(_serverId), getVisualElementChanges.IncludeSubElementChanges, getVisualElementChanges.IgnoreCleanup, getVisualElementChanges.ID, getVisualElementChanges.Timestamp, getVisualElementChanges.Timeout);
             return (MapCommandToken.VisualElementChange[])_newConverter.ConvertToNewVisualElementChanges(changes, typeof(MapCommandToken.VisualElementChange[]));
         }
 
         public MapCommandToken.TypeChanged GetTypeChanged(GetTypeChanged getTypeChanged)
         {
-            MapCommandServices.TypeChanged t = _mapCommandClient.GetTypeChanged(_controllerManager.ServerCommandController.GetLoginToken(_serverId), getTypeChanged.Types, getTypeChanged.Timestamp, getTypeChanged.Timeout);
+            VideoOS.EventServer.Communication.Map.Client.TypeChanged t = _mapCommandClient.GetTypeChanged(_controllerManager.ServerCommandController.GetLoginToken(_serverId), getTypeChanged.Types, getTypeChanged.Timestamp, getTypeChanged.Timeout);
             return (MapCommandToken.TypeChanged)_newConverter.ConvertToNewTypeChanged(t, typeof(MapCommandToken.TypeChanged));
         }
 
         public MapCommandToken.MapPlugIn[] GetPlugins(GetPlugIns getPlugIns)
         {
-            MapCommandServices.MapPlugIn[] plugIns = _mapCommandClient.GetPlugIns(_controllerManager.ServerCommandController.GetLoginToken(_serverId));
+            VideoOS.EventServer.Communication.Map.Client.MapPlugIn[] plugIns = _mapCommandClient.GetPlugIns(_controllerManager.ServerCommandController.GetLoginToken(_serverId));
             return (MapCommandToken.MapPlugIn[])_newConverter.ConvertToNewMapPlugins(plugIns, typeof(MapCommandToken.MapPlugIn[]));
         }
 
         public MapCommandToken.MapPlugInItems GetPluginItems(GetPlugInItems getPlugInItems)
         {
-            MapCommandServices.MapPlugInItems plugInItems = _mapCommandClient.GetPlugInItems(_controllerManager.ServerCommandController.GetLoginToken(_serverId));
+            VideoOS.EventServer.Communication.Map.Client.MapPlugInItems plugInItems = _mapCommandClient.GetPlugInItems(_controllerManager.ServerCommandController.GetLoginToken(_serverId));
             return (MapCommandToken.MapPlugInItems)_newConverter.ConvertToNewMapPluginItems(plugInItems, typeof(MapCommandToken.MapPlugInItems));
         }
 
@@ -291,7 +291,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
 
         public MapCommandToken.MapPlugInItems GetPluginItemChanges(GetPlugInItemChanges getPlugInItemChanges)
         {
-            MapCommandServices.MapPlugInItems plugInItems = _mapCommandClient.GetPlugInItemChanges(_controllerManager.ServerCommandController.GetLoginToken(_serverId), getPlugInItemChanges.Since, getPlugInItemChanges.TimeOut);
+            VideoOS.EventServer.Communication.Map.Client.MapPlugInItems plugInItems = _mapCommandClient.GetPlugInItemChanges(_controllerManager.ServerCommandController.GetLoginToken(_serverId), getPlugInItemChanges.Since, getPlugInItemChanges.TimeOut);
             return (MapCommandToken.MapPlugInItems)_newConverter.ConvertToNewMapPluginItems(plugInItems, typeof(MapCommandToken.MapPlugInItems));
         }
 

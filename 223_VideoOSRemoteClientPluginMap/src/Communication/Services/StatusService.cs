@@ -177,7 +177,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
         {
             // Each call fetches a fresh login token for this server, so a token refreshed by the
             // controller is picked up without re-creating the channel.
-            StatusCommandServices.MapObjectState[] value = _statusCommandClient.GetStatus(_controllerManager.ServerCommandController.GetLoginToken(_serverId),
+            VideoOS.EventServer.Communication.Status.Client.MapObjectState[] value = _statusCommandClient.GetStatus(_controllerManager.ServerCommandController.GetLoginToken(_serverId),
                 getStatus.ID);
 
             // Server-side states are mapped to the plugin's own types. The same converter instance
@@ -195,7 +195,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
 
         public MapObjectStateTreeNode[] GetStatusForAllObjectsOfType(GetStatusForAllObjectsOfType getStatusForAllObjectsOfType)
         {
-            StatusCommandServices.MapObjectStateTreeNode[] value =
+            VideoOS.EventServer.Communication.Status.Client.MapObjectStateTreeNode[] value =
                 _statusCommandClient.GetStatusForAllObjectsOfType(_controllerManager.ServerCommandController.GetLoginToken(_serverId),
                     getStatusForAllObjectsOfType.ID, getStatusForAllObjectsOfType.Type, getStatusForAllObjectsOfType.RelationType,
                     getStatusForAllObjectsOfType.MaxLevels);
@@ -213,14 +213,14 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
         {
             // Outgoing state goes through the converter passed to Init, while incoming results use
             // the converter field created with the object.
-            StatusCommandServices.VisualizationState vis = (StatusCommandServices.VisualizationState)_oldConverter.ConvertToOldVisualizationState(setVisualization.VisualizationState, typeof(StatusCommandServices.VisualizationState));
+            VideoOS.EventServer.Communication.Status.Client.VisualizationState vis = (VideoOS.EventServer.Communication.Status.Client.VisualizationState)_oldConverter.ConvertToOldVisualizationState(setVisualization.VisualizationState, typeof(VideoOS.EventServer.Communication.Status.Client.VisualizationState));
             return _statusCommandClient.SetVisualization(_controllerManager.ServerCommandController.GetLoginToken(_serverId),
                 vis);
         }
 
         public VisualizationState GetVisualization(GetVisualization getVisualization)
         {
-            StatusCommandServices.VisualizationState value = _statusCommandClient.GetVisualization(_controllerManager.ServerCommandController.GetLoginToken(_serverId));
+            VideoOS.EventServer.Communication.Status.Client.VisualizationState value = _statusCommandClient.GetVisualization(_controllerManager.ServerCommandController.GetLoginToken(_serverId));
 
             return (VisualizationState)_newConverter.ConvertToNewVisualizationState(value, typeof(VisualizationState));
         }
@@ -229,7 +229,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
         {
             // Passes the caller's timestamp and timeout through to the server; how long the call
             // may block depends on that timeout and the binding's limits.
-            StatusCommandServices.VisualizationState value = _statusCommandClient.GetVisualizationChanges(_controllerManager.ServerCommandController.GetLoginToken(_serverId),
+            VideoOS.EventServer.Communication.Status.Client.VisualizationState value = _statusCommandClient.GetVisualizationChanges(_controllerManager.ServerCommandController.GetLoginToken(_serverId),
                 getVisualizationChanges.TimeStamp, getVisualizationChanges.Timeout);
 
             return (VisualizationState)_newConverter.ConvertToNewVisualizationState(value, typeof(VisualizationState));
