@@ -106,5 +106,9 @@ public enum WorkSpaceState
     Setup,
 
     // Another version's selection state, which the remembered workspace mode (Data/States/WorkspaceModeState) skips
-    Selection
+    Selection,
+
+    // Another version's video wall view state, in which the video wall plug-in (100) offers no presets; nothing enters
+    // it in this version
+    WallView
 }

@@ -9,6 +9,11 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
     public class DragOverInfo
     {
         public int DragOverPosition { get; set; }
+
+        /// <summary>
+        /// Whether the drag is over a cell of a video wall monitor (the video wall plug-in, 100, sets it while the pointer is there).
+        /// </summary>
+        public bool DragOverIsInsideSmartWall { get; set; }
     }
 
     /// <summary>

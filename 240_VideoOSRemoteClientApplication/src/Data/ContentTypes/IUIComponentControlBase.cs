@@ -23,6 +23,11 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes
         FrameworkElement Control { get; }
 
         /// <summary>
+        /// False where the content draws its own cursors while something is dragged over it (the video wall plug-in, 100).
+        /// </summary>
+        bool UseDefaultDraggingCursors { get; set; }
+
+        /// <summary>
         /// Places the content (a content type's view, or its properties view) in the control, tagged with the automation id.
         /// </summary>
         void SetContent(UIElement content, string automationId);
