@@ -438,7 +438,11 @@ namespace VideoOS.Common.SharedComponent.Options
         // Whether a shortcut may open Setup: refused where menu access, or access, is denied (019's show setup action reads
         // them by name); this build's own numbers.
         KeyboardDenyMenuAccess = 543,
-        AccessDenied = 544
+        AccessDenied = 544,
+
+        // Whether the user may not run client scripts in HTML pages (118's HTML view item reads it; Disabled lets
+        // them run); this build's own number.
+        DisableClientUserScripting = 545
     }
 
     public enum OptionShowHide
