@@ -19,6 +19,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPlayer;
 using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.SmoothScroller;
 using VideoOS.UI.Common.WPF.TileLayout;
 using VideoOS.RemoteClient.UI.Common.WPF.Utils.RecyclingFactory;
 using VideoOS.Shared;

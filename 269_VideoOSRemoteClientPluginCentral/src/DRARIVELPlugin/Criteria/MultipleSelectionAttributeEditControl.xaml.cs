@@ -84,6 +84,8 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria 
 				FilterText = string.Empty;
 			});
 			InitializeComponent();
+			// The root is named here: the markup compiler takes no Name on a root of the abstract SearchFilterEditControl.
+			RegisterName("Root", this);
 			_filteredItems = (CollectionViewSource)FindResource("FilteredItems");
 			Items.CollectionChanged += Items_CollectionChanged;
 		}

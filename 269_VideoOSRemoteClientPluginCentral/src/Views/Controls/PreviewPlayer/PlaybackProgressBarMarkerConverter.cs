@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.PlaybackProgressBar;
+using VideoOS.UI.Common.WPF.PlaybackProgressBar;
 using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPlayer

@@ -26,7 +26,7 @@ using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Utils;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
 using VideoOS.Common.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.PlaybackProgressBar;
+using VideoOS.UI.Common.WPF.PlaybackProgressBar;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.WPF.Utils.RightToLeft;
