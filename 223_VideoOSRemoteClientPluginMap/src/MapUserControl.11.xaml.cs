@@ -293,7 +293,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                         Strings.MapResources.Map_ServerConnectionLost,
                         serializingServerError);
 
-                    _controllerManager.ClientMessageController.AddMessage(message, ClientMessagePriority.High, _eventServerUnResponsiveId, MessageType.ListMessage);
+                    _controllerManager.ClientMessageController.AddMessage(message, ClientMessagePriority.High, _eventServerUnResponsiveId, MessageType.None);
                     // Turns the service channel on, so that polling for element changes resumes
                     // while the connection is being recovered.
                     ServiceChannelEnabled = true;
@@ -553,7 +553,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                                     Strings.MapResources.Error_Communication_StatusNotBeingRetrieved,
                                     OemResourceController.Instance.ProductNameString);
 
-                                _controllerManager.ClientMessageController.AddMessage(message, ClientMessagePriority.High, _statusRetrievedWithNullId, MessageType.ListMessage);
+                                _controllerManager.ClientMessageController.AddMessage(message, ClientMessagePriority.High, _statusRetrievedWithNullId, MessageType.None);
                             }
                             else
                             {

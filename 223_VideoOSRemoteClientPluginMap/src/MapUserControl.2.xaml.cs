@@ -297,7 +297,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
             }
         }
 
-        internal void UndoSelections(Boolean isShutdownUpdate, Boolean forceUpdate, Guid serverID, Boolean isHotzoneSubMapUpdate = false)
+        internal void UndoSelections(Boolean isShutdownUpdate, Boolean forceUpdate, Guid serverID = default(Guid), Boolean isHotzoneSubMapUpdate = false)
         {
             if (_selectedControls != null)
             {

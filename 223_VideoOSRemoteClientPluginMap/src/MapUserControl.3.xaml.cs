@@ -324,7 +324,7 @@
 									string serverName = _controllerManager.ServerCommandController.GetServerName(_commThread.ServerID);
 									string message = string.Format(CultureInfo.CurrentCulture, VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Error_Communication_AccessDenied, serverName);
 									_controllerManager.ClientMessageController.AddMessage(message,
-									ClientMessagePriority.Medium, _commThread.ServerID, MessageType.Warning);
+									ClientMessagePriority.Normal, _commThread.ServerID, MessageType.Warning);
 
 									_isAMapLoaded = false;
 								});
@@ -442,7 +442,7 @@
 					string message = name + VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.Map_EVSCommFailed;
 
 					_controllerManager.ClientMessageController.AddMessage(message,
-					ClientMessagePriority.Medium, _evsCommunicationFailedId, MessageType.Warning);
+					ClientMessagePriority.Normal, _evsCommunicationFailedId, MessageType.Warning);
 				}
 
 				if (error != null)

@@ -600,7 +600,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
             double newImgWidth = 0,
             double newImgHeight = 0)
         {
-            Position position = upperleft;
+            VideoOS.EventServer.Communication.Map.Client.Position position = upperleft;
 
             // Both of the new sizes must be non-zero before they are used. Passing only one of
             // them makes the method fall back to the rendered image.

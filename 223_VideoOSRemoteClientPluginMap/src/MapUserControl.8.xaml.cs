@@ -461,7 +461,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
 							if (_commThread.UnathorizedUser == true && _controllerManager != null)
 							{
 								var errorMsg = string.Format(CultureInfo.CurrentCulture, MapResources.Error_Communication_AccessDenied, serverNameToDisplay);
-								_controllerManager.ClientMessageController.AddMessage(errorMsg, ClientMessagePriority.Medium, serverID, MessageType.Control);
+								_controllerManager.ClientMessageController.AddMessage(errorMsg, ClientMessagePriority.Normal, serverID, MessageType.Error);
 							}
 							else
 							{

@@ -866,7 +866,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
             Path zonePath = sender as Path;
             // The left-button state is read from the global mouse state, not from the event
             // arguments.
-            if (VideoOS.Utilities.Mouse.MouseUtilities.IsLeftMouseButtonPressed)
+            if (Util.MouseUtilities.IsLeftMouseButtonPressed)
             {
                 if (_workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.Setup)
                 {

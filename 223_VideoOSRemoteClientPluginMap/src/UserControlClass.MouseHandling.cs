@@ -73,7 +73,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                         _dragContentType = true;
                         dragDropEventArguments.Effects = DragDropEffects.Copy;
                     }
-                    else if (dragDropEventArguments.Data.GetDataPresent(typeof(DraggedContentTypeList).FullName))
+                    else if (dragDropEventArguments.Data.GetDataPresent(typeof(VideoOS.RemoteClient.Application.DragDrop.DraggedContentTypeList).FullName))
                     {
                         _dragContentType = true;
                         dragDropEventArguments.Effects = DragDropEffects.Copy;
@@ -439,7 +439,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
         /// <summary>
         /// Removes all elements, event subscriptions and cached state of the current map.
         /// </summary>
-        private void ClearAllMapData(string newmapID, bool saveMapData)
+        private void ClearAllMapData(string newmapID = null, bool saveMapData = false)
         {
             if (saveMapData)
             {

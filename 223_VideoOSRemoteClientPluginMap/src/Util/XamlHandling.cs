@@ -141,7 +141,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Util
         /// Updates or inserts the path and fill elements in the given display XML, creating a root
         /// when it is empty. Returns null only when path is null.
         /// </summary>
-        internal static String SavePTZPresetPath(Path path, String displayXML, bool? isHome)
+        internal static String SavePTZPresetPath(Path path, String displayXML, bool? isHome = null)
         {
             if (path != null)
             {

@@ -48,6 +48,7 @@ using System.Windows.Shapes;
 using System.Windows.Input;
 using VideoOS.Common.Telemetry;
 using Microsoft.Extensions.Logging;
+using VideoOS.Utilities.Validation;
 using EventType = VideoOS.EventServer.Communication.Configuration.EventType;
 using DisableAlarmItem = VideoOS.EventServer.Communication.Configuration.DisableAlarmItem;
 using SuppressStatusItem = VideoOS.EventServer.Communication.Configuration.SuppressStatusItem;
@@ -3341,8 +3342,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
             // master workroom to the WS view first.
             ITabWorkroom destWorkroom = useSelectedWorkroom ? windowManager.WorkroomController.SelectedWorkroom : windowManager.WorkroomController.TrySwitchMasterWorkroom(WorkSpaceController.WsViewId);
             // The view is cleared before the new one is set.
-            if (destWorkroom != null) destWorkroom.ViewSelector.SetSelectedView(null, false, SelectionSetterLevel.RestoreWorkspaceOrConfigurationSelection);
-            if (destWorkroom != null) destWorkroom.ViewSelector.SetSelectedView(view, false, SelectionSetterLevel.RestoreWorkspaceOrConfigurationSelection);
+            if (destWorkroom != null) destWorkroom.ViewSelector.SetSelectedView(null, false, SelectionSetterLevel.Window);
+            if (destWorkroom != null) destWorkroom.ViewSelector.SetSelectedView(view, false, SelectionSetterLevel.Window);
         }
 
         private void CenterMapOnObject(object sender)

@@ -182,7 +182,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                     }
 
                     // the bounds of the control
-                    var controlBounds = MapMath.GetGlobalBounds(_thumbcontrol, canvas);
+                    var controlBounds = MapMath.GetGlobalBounds(_thumbcontrol, canvas, new Thickness(0));
                     // The move is shortened so the thumb's bounds stay inside the map rectangle
                     // starting at 0,0.
                     var adjustedRotatedThumbVector = MapMath.CalculateLimitedDragChange(rotatedThumbVector,

@@ -499,7 +499,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
         private ColorSelection()
         {
             InitializeComponent();
-            Title = Resources.MapResources.ColorTool_Title;
+            Title = VideoOS.RemoteClient.Plugin.Map.Resources.Strings.MapResources.ColorTool_Title;
             _controlColors = new Dictionary<string, ControlColor>();
             _isInitializing = false;
             _isFillingColor = false;

@@ -76,7 +76,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
 
             Point windowLocation = new ();
             Size windowSize = new (250, 250);
-            Point mousePosition = MouseUtilities.GetMouseScreenPosition();
+            Point mousePosition = Util.MouseUtilities.GetMouseScreenPosition();
             System.Drawing.Rectangle screenSize = Util.Screen.GetAllWindowsBounds();
             const int padding = 10;
 
@@ -110,7 +110,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
             // Flips the current mode: OpenDetached becomes Detached, and any other mode becomes
             // OpenDetached. The last argument is true only in that second case.
             PersistMode persistedMode = CurrentPersistMode == PersistMode.OpenDetached ? PersistMode.Detached : PersistMode.OpenDetached;
-            _detachedWindowId = ControllerManager.MultiWindowController.OpenFloatingWindow(view, WorkSpaceController.WsViewId, WorkSpaceMode.LiveView,
+            _detachedWindowId = ControllerManager.MultiWindowController.OpenFloatingWindow(view, WorkSpaceController.WsViewId, WorkSpaceMode.Live,
                 locationAndSize, persistedMode == PersistMode.OpenDetached);
 
             var newWindow = ControllerManager.MultiWindowController.GetWindow(_detachedWindowId);

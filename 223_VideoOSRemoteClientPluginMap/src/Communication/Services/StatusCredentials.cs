@@ -57,7 +57,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
             address += "Central/StatusServiceCredentials";
             // The SPN is derived from the full service URI. Windows authentication uses it to
             // identify the server, so it has to match the address the endpoint calls.
-            string spn = SpnFactory.GetSpn(new Uri(address));
+            string spn = VideoOS.Platform.Util.SpnFactory.GetSpn(new Uri(address));
             _ep = new EndpointAddress(
             new Uri(address), new SpnEndpointIdentity(spn));
 
