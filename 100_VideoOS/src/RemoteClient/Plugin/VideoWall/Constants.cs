@@ -318,7 +318,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall
         {
             // A fresh logger is created on every call; the category name is the shared client log
             // name rather than this class.
-            ILogger log = Telemetry.ProcessLoggerFactoryInstance.CreateLogger(LogClientLogName);
+            ILogger log = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger(LogClientLogName);
 
             // Null or empty names fall back to the arrow cursor without touching the cache, so no
             // empty key is ever stored.
@@ -398,7 +398,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall
         internal static BitmapFrame LoadIcon(int iconIndex, string name, string errorMessage)
         {
             // A fresh logger is created on every call, as in LoadCursor.
-            ILogger log = Telemetry.ProcessLoggerFactoryInstance.CreateLogger(LogClientLogName);
+            ILogger log = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger(LogClientLogName);
 
             // A null message becomes empty so it can be used as a prefix in every log line below.
             if (errorMessage == null)
@@ -558,7 +558,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall
 
             // log incorrect GUID
             ILogger log =
-                Telemetry.ProcessLoggerFactoryInstance.CreateLogger(LogClientLogName);
+                VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger(LogClientLogName);
             log.LogError("{SmartWallName}: The supplied string was not a GUID. The identifier was: {ElementID}. {ErrorDescription}", smartWallName, elementID, errorDescription);
         }
 

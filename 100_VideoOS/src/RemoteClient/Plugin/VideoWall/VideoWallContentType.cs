@@ -16,7 +16,8 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall
     /// </summary>
     /// <seealso cref="VideoOS.RemoteClient.Application.Data.ContentTypes.ContentTypeBase" />
     /// <seealso cref="VideoOS.RemoteClient.Application.Common.Plugin.IContentTypePlugin" />
-    class VideoWallContentType : ContentTypeBase, IContentTypePlugin, IPlugin
+    // Public: the client's plug-in loader (038) creates the content types that the plug-in assembly exports.
+    public class VideoWallContentType : ContentTypeBase, IContentTypePlugin, IPlugin
     {
         #region IContentTypePlugin implementation
 

@@ -27,7 +27,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
     internal class ContextMenuHandling
     {
 
-        private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger(Constants.LogClientLogName);
+        private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger(Constants.LogClientLogName);
         [NotNull] private IWorkroom _workroom;
         [NotNull] private IApplicationController _appController;
         [NotNull] private VideoWallManager _videoWallManager;
@@ -76,7 +76,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
 
             MenuItem menuItem;
             // Clear view
-            if (_permission.HasFlag(Permission.Edit))
+            if (_permission.HasFlag(Permission.ReadWrite))
             {
                 VideoOSIconBitmapSource icon = new VideoOSIconBitmapSource()
                 {
@@ -131,7 +131,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
             ContextMenu cm = new ContextMenu();
             cm.SnapsToDevicePixels = true;
 
-            if (_permission.HasFlag(Permission.Edit))
+            if (_permission.HasFlag(Permission.ReadWrite))
             {
                 VideoOSIconBitmapSource imgRemoveFromView = new VideoOSIconBitmapSource()
                 {
@@ -206,7 +206,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
                     // monitor greys out the whole tree.
                     subItem.IsEnabled = isEnabled;
                     List<ViewLayoutBase> filteredLayouts = new List<ViewLayoutBase> { };
-                    foreach (var layout in _appController.ViewLayouts)
+                    foreach (ViewLayoutBase layout in _appController.ViewLayouts)
                     {
                         // UnknownViewLayout entries are dropped so layouts that cannot be placed
                         // never show up.
@@ -221,7 +221,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
                     {
                         // Only vendor-default layouts are listed. A group with only custom layouts
                         // still appears as an empty submenu.
-                        if (viewLayoutBase.Source == ViewLayoutBase.ViewLayoutSource.VendorDefault)
+                        if (viewLayoutBase.Source == ViewLayoutBase.ViewLayoutSource.Server)
                         {
                             viewLayoutItem = CreateMenuItem(viewLayoutBase.IconSource, layoutBaseItem_Click, viewLayoutBase.DisplayName);
                             // The tag holds CustomId, which layoutBaseItem_Click uses to find the
@@ -343,7 +343,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
                     }
                     else
                     {
-                        _multiController.OpenFloatingWindow(view, Guid.Empty, WorkSpaceMode.Operation);
+                        _multiController.OpenFloatingWindow(view, Guid.Empty, WorkSpaceMode.Live);
                     }
                 }
             }
@@ -489,7 +489,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
                         {
                             return -1;
                         }
-                        return VideoOS.RemoteClient.Universal.Utilities.Comparison.StringLogicalComparer.Compare(x.Name, y.Name);
+                        return VideoOS.Universal.Utilities.Comparison.StringLogicalComparer.Compare(x.Name, y.Name);
                     }
                     else
                     {
@@ -499,7 +499,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
                         }
                     }
                 }
-                return VideoOS.RemoteClient.Universal.Utilities.Comparison.StringLogicalComparer.Compare(x.Name, y.Name);
+                return VideoOS.Universal.Utilities.Comparison.StringLogicalComparer.Compare(x.Name, y.Name);
             }
         }
 
@@ -520,7 +520,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
                     return 1;
                 }
 
-                return VideoOS.RemoteClient.Universal.Utilities.Comparison.StringLogicalComparer.Compare(x.DisplayName, y.DisplayName);
+                return VideoOS.Universal.Utilities.Comparison.StringLogicalComparer.Compare(x.DisplayName, y.DisplayName);
 
             }
         }

@@ -132,10 +132,10 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
                 // Desktop coordinates are scaled to window units before the window is placed.
                 Rect pos = WindowExtensions.DetermineScaledWindowLocationAndSize(windowLocation, windowSize);
 
-                bool singleView = CurrentPersistMode == PersistMode.Indefinite;
+                bool singleView = CurrentPersistMode == PersistMode.Persisted;
 
                 View view = new View(VideoWallResources.VideoMonitorCellPreview, new ViewLayout1x1());
-                view.ViewType = View.ViewTypes.Regular;
+                view.ViewType = View.ViewTypes.Normal;
                 view.IsSmartWallPreview = true;
 
                 if (_viewItem != null)
@@ -149,13 +149,13 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
 
                 // The hidden group gives the preview view a parent in the configuration, as a
                 // floating window expects.
-                ViewGroup tempGroup = new ViewGroup(Guid.NewGuid(),VideoWallResources.VideoMonitorCellPreview, ViewGroup.ViewGroupTypes.PublicCategory, true,0);
+                ViewGroup tempGroup = new ViewGroup(Guid.NewGuid(),VideoWallResources.VideoMonitorCellPreview, ViewGroup.ViewGroupTypes.Normal, true,0);
                 tempGroup.Visible = false;
                 tempGroup.Groups.Add(pseudoGroup);
                 
                 ControllerManager.ApplicationController.Configuration.ViewGroupManager.ViewGroups.Add(tempGroup);
 
-                Guid windowId = ControllerManager.MultiWindowController.OpenFloatingWindow(view, WorkSpaceController.WsViewId, WorkSpaceMode.Edit, pos, singleView);
+                Guid windowId = ControllerManager.MultiWindowController.OpenFloatingWindow(view, WorkSpaceController.WsViewId, WorkSpaceMode.Unspecificed, pos, singleView);
                 _detachedViewWindow = ControllerManager.MultiWindowController.GetWindow(windowId);
 
                 _detachedViewWindow.OnOpenWindowChanged += PreviewWindowOnOpenWindowChanged;

@@ -41,7 +41,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
 {
     public class VideoWallMonitor : ContentControl, INotifyPropertyChanged
     {
-        private readonly Microsoft.Extensions.Logging.ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger(Constants.LogClientLogName);
+        private readonly Microsoft.Extensions.Logging.ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger(Constants.LogClientLogName);
         private string _monitorName = "";
         private Guid _monitorID = Guid.Empty;
         private Guid _videoWallID = Guid.Empty;
@@ -184,7 +184,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
         private bool TitleMenuCanExecute(object o)
         {
             // It should not be possible to make changes to a monitor content when the playback operations is running.
-            return _controllerManager == null || _workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.CircuitPlayback;
+            return _controllerManager == null || !_workroom.WorkSpaceController.IsPlayback;
         }
 
         // Note! This method is used by the XAML
@@ -315,7 +315,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
                 // Border added for highlight border
                 var cellBorderHightlight = new Border {SnapsToDevicePixels = true, BorderThickness = new Thickness(cellBorderThicknessHighlight), BorderBrush = Constants.CellBorderInactive, Name = "highlightBorder_" + cellNumberAsStr };
 
-                if (_permission.HasFlag(Permission.Control))
+                if (_permission.HasFlag(Permission.Operate))
                 {
                     cellBorderHightlight.AllowDrop = true;
                     cellBorderHightlight.DragEnter += CellHightlightBorder_DragEnter;
@@ -373,7 +373,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
                     cellImage.Name = "CellImage_" + cellNumberAsStr;
                 }
 
-                if (_permission.HasFlag(Permission.Control))
+                if (_permission.HasFlag(Permission.Operate))
                 {
                     cellGrid.AllowDrop = true;
                     cellGrid.DragEnter += Cell_DragEnter;
@@ -468,7 +468,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
             // a cell position.
             titleGrid.Tag = new VideoWallMonitorCellData { ViewId = newMonitor.ViewID, CellId = VideoWallMonitorCellData.HEADER_CELL_ID };
 
-            if (!_permission.HasFlag(Permission.Control))
+            if (!_permission.HasFlag(Permission.Operate))
             {
                 return;
             }
@@ -482,7 +482,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
 
         private void TearDownEventsForHeader()
         {
-            if (!_permission.HasFlag(Permission.Delete))
+            if (!_permission.HasFlag(Permission.Operate))
             {
                 return;
             }
@@ -546,7 +546,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
             e.Handled = true;
 
             // It should not be possible to make changes to a monitor content when the playback operations is running.
-            if (_workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.CircuitPlayback)
+            if (!_workroom.WorkSpaceController.IsPlayback)
             {
                 // MonitorDropTargets and CellDropTargets keep the order of _dropTargets, so the
                 // first target whose CanHandle accepts the data wins. Reordering the constructor
@@ -565,7 +565,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
         private void HandleDropOnBorder(object sender, DragEventArgs e)
         {
             // It should not be possible to make changes to a monitor content when the playback operations is running.
-            if (_workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.CircuitPlayback)
+            if (!_workroom.WorkSpaceController.IsPlayback)
             {
                 if (sender is Border)
                 {
@@ -789,7 +789,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
             e.Handled = true;
 
             // It should not be possible to make changes to a monitor content when the playback operations is running.
-            if (_workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.CircuitPlayback && _controllerManager != null)
+            if (!_workroom.WorkSpaceController.IsPlayback && _controllerManager != null)
             {
                 // Only Copy drags are accepted. A disconnected monitor leaves the effects cleared,
                 // so the cursor shows no drop.
@@ -862,7 +862,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
         private void HandleDraggingOutOfCellGrid(DragEventArgs e)
         {
             // It should not be possible to make changes to a monitor content when the playback operations is running.
-            if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.CircuitPlayback)
+            if (_workroom.WorkSpaceController.IsPlayback)
             {
                 // During playback the event is left unhandled so it keeps routing to other
                 // elements.
@@ -919,7 +919,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
         private void HandleDropOnCellGrid(DragEventArgs e)
         {
             // It should not be possible to make changes to a monitor content when the playback operations is running.
-            if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.CircuitPlayback)
+            if (_workroom.WorkSpaceController.IsPlayback)
             {
                 e.Handled = false;
                 return;
@@ -1065,7 +1065,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
         private bool CreateAndOpenContextMenu(FrameworkElement frameworkElement, MenuType menuType)
         {
             // It should not be possible to make changes to a monitor content when the playback operations is running.
-            if (_controllerManager == null || _workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.CircuitPlayback || frameworkElement == null)
+            if (_controllerManager == null || _workroom.WorkSpaceController.IsPlayback || frameworkElement == null)
             {
                 return false;
             }

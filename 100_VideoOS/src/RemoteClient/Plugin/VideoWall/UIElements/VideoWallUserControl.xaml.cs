@@ -162,7 +162,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
             {
                 // Playback locks both wall and preset selection; leaving playback re-enables the
                 // wall list only when any wall exists.
-                if (e.WorkSpaceState == WorkSpaceState.Playback)
+                if (_workroom.WorkSpaceController.IsPlayback)
                 {
                     _comboHandler.EnablePresets = false;
                     _comboBoxVideoWalls.IsEnabled = false;
@@ -218,8 +218,8 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
             if (e != null && e.Data != null && _viewItem != null)
             {
                 if (e.Data.Action == VideoOS.RemoteClient.Data.ServiceChannelData.Action.Added ||
-                    e.Data.Action == VideoOS.RemoteClient.Data.ServiceChannelData.Action.Removed ||
-                    e.Data.Action == VideoOS.RemoteClient.Data.ServiceChannelData.Action.Changed)
+                    e.Data.Action == VideoOS.RemoteClient.Data.ServiceChannelData.Action.Deleted ||
+                    e.Data.Action == VideoOS.RemoteClient.Data.ServiceChannelData.Action.Updated)
                 {
                     // Any added, removed or changed monitor refreshes the wall list, since wall
                     // contents shown in the list may differ.
@@ -340,7 +340,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
                     // Selecting an entry in the preset list activates it at once;
                     // ConfigureAwait(true) keeps the continuation on the UI thread to touch the
                     // combo box.
-                    await _vwManager.ActivatePresetAsync(p.Parent.Id, p.Id).ConfigureAwait(true);
+                    await _vwManager.ActivatePresetAsync(p.Parent.Id, p.Id, System.Threading.CancellationToken.None).ConfigureAwait(true);
                 }
                 // Selection is cleared so picking the same preset again raises SelectionChanged
                 // again.
@@ -358,7 +358,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements
                     {
                         // The Activate button's DataContext is the templated preset item, so the
                         // button works without changing the selection.
-                        await _vwManager.ActivatePresetAsync(p.Parent.Id, p.Id).ConfigureAwait(true);
+                        await _vwManager.ActivatePresetAsync(p.Parent.Id, p.Id, System.Threading.CancellationToken.None).ConfigureAwait(true);
                     }
                 }
 

@@ -20,7 +20,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.Util
 			double returnvalue = 0;
 			double width = 0;
 			// Any ratio other than A4X3 is treated as 16:9.
-			if ( monitor.AspectRatio == AspectRatio.A4X3 )
+			if ( monitor.AspectRatio == AspectRatio.Aspect4x3 )
 			{
 				// The 3:4 diagonal is 5, so a 20 inch 4:3 monitor is 20 * 4/5 = 16 inches wide.
 				double diagonal = Math.Sqrt( Math.Pow( 3, 2 )  + Math.Pow( 4, 2 ));
@@ -56,7 +56,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.Util
 		{
 			double returnvalue = 0;
 			double height = 0;
-			if ( monitor.AspectRatio == AspectRatio.A4X3 )
+			if ( monitor.AspectRatio == AspectRatio.Aspect4x3 )
 			{
 				double diagonal = Math.Sqrt( Math.Pow( 3, 2 )  + Math.Pow( 4, 2 ));
 				height = monitor.Size * (3 / diagonal );

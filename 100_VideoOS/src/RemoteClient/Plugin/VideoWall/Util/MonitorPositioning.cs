@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
+using CameraContentType = VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Services.ControlPanel;
 using VideoOS.RemoteClient.Application.Util;
 using VideoOS.RemoteClient.Data.VideoWall;
@@ -34,7 +35,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.Util
     /// </summary>
     internal class MonitorPositioning
     {
-        private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger(Constants.LogClientLogName);
+        private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger(Constants.LogClientLogName);
         private Dictionary<Guid, MonitorLayout> _standardLayouts = new Dictionary<Guid, MonitorLayout>();
         [NotNull]
         private IWorkroom _workroom;
@@ -109,10 +110,10 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.Util
                 List<VideoWallMonitor> monitors = new List<VideoWallMonitor>();
 
                 // Compute the bounds encompassing all monitors
-                Rect totalArea = wall.Monitors.FirstOrDefault()?.Rectangle ?? new Rect();
+                Rect totalArea = ToRect(wall.Monitors.FirstOrDefault()?.Rectangle) ?? new Rect();
                 // Union of all monitor rectangles, starting from the first; with no monitors the
                 // union stays an empty Rect and the loop below adds nothing.
-                totalArea = wall.Monitors.Skip(1).Aggregate(totalArea, (current, monitor) => Rect.Union(current, monitor.Rectangle));
+                totalArea = wall.Monitors.Skip(1).Aggregate(totalArea, (current, monitor) => Rect.Union(current, ToRect(monitor.Rectangle).Value));
 
                 // Store the top-left of the rectangle in order to shift positions to (0,0)
                 var offset = new Point(-totalArea.Left, -totalArea.Top);
@@ -134,7 +135,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.Util
                     };
 
                     // Apply shift to position rectangle in the canvas
-                    var position = monitor.Rectangle;
+                    var position = ToRect(monitor.Rectangle).Value;
                     // Moves the wall's top-left corner to (0,0) before scaling, so monitors at
                     // negative or large coordinates still land inside the canvas.
                     position.Offset(offset.X, offset.Y);
@@ -259,6 +260,14 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.Util
             // An unknown monitor ID is passed on as Monitor.NotAnObject instead of null.
             Monitor monitor = _controllerManager.ApplicationController.VideoWallManager.GetMonitorById(monitorID) ?? Monitor.NotAnObject;
             _controllerManager.ApplicationController.VideoWallManager.SetView(videoWallID, monitor, viewID);
+        }
+
+        /// <summary>
+        /// A monitor's area (kept as a drawing rectangle) as the canvas's rectangle.
+        /// </summary>
+        private static Rect? ToRect(RectangleF? rectangle)
+        {
+            return rectangle.HasValue ? new Rect(rectangle.Value.X, rectangle.Value.Y, rectangle.Value.Width, rectangle.Value.Height) : (Rect?)null;
         }
 
         internal VideoWallMonitor FindMonitor(Guid monitorID)

@@ -41,7 +41,7 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall.UIElements.DropTargets
                         {
                             // The first view item plugin whose id matches any dragged content type
                             // wins; its match is cached for HandleDrop.
-                            foreach (var pluginDefinition in PluginManager.GetPluginDefinitions())
+                            foreach (VideoOS.Platform.PluginDefinition pluginDefinition in PluginManager.GetPluginDefinitions())
                             {
                                 if (pluginDefinition.ViewItemPlugins != null)
                                 {
