@@ -611,7 +611,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
             // The toolbar item's state is only ever set to Active here. It is never set back.
             if (_controllerManager.ApplicationController.VideoWallManager.HasVideoWallAndMonitors)
             {
-                _toolBarItemSendCameraToSmartWall.State = Application.Data.ToolbarItem.State.Active;
+                _toolBarItemSendCameraToSmartWall.State = Application.Data.ToolbarItem.State.Enabled;
             }
         }
 

@@ -93,11 +93,11 @@ namespace VideoOS.RemoteClient.Plugin.Map.Util
         {
             string type;
             // Central maps to "XPCO" and Local to "XPE". Any other server type falls back to "XP".
-            if (si.ServerType == ServerTypes.Central)
+            if (si.ServerType == ServerTypes.Corporate)
             {
                 type = "XPCO";
             }
-            else if (si.ServerType == ServerTypes.Local)
+            else if (si.ServerType == ServerTypes.LocalServer)
             {
                 type = "XPE";
             }

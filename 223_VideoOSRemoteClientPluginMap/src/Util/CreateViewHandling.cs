@@ -35,7 +35,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Util
                 dynamicView.ViewItems.ReplaceAt(i, camera);
             }
             //Create new dynamic view group.
-            var viewGroup = new ViewGroup(Guid.NewGuid(), MapResources.ViewCreation_DynamicViews, ViewGroup.ViewGroupTypes.PersonalDynamicView)
+            var viewGroup = new ViewGroup(Guid.NewGuid(), MapResources.ViewCreation_DynamicViews, ViewGroup.ViewGroupTypes.Normal, true, 0)
             {
                 Visible = false
             };

@@ -907,7 +907,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
 
         /// <summary>
         /// A profile counts as active only when it is the manually started profile and the last
-        /// session info shows patrolling or a normal user. Any other session type returns false
+        /// session info shows patrolling or a user (this one or another). Any other session type returns false
         /// even for the matching profile.
         /// </summary>
         private bool IsPatrollingProfileActive(Guid patrollingProfileId, Guid deviceId, PtzSessionControllerInfo lastReceivedInfo)
@@ -924,7 +924,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                 if (sessionInfo.ManualPatrollingProfileId.Equals(patrollingProfileId))
                 {
                     if (lastReceivedInfo.SessionUserType == PtzSessionUserType.Patrolling ||
-                        lastReceivedInfo.SessionUserType == PtzSessionUserType.Normal)
+                        lastReceivedInfo.SessionUserType == PtzSessionUserType.CurrentUser || lastReceivedInfo.SessionUserType == PtzSessionUserType.OtherUser)
                     {
                         return true;
                     }
@@ -965,20 +965,20 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                             {
                                 // This profile is currently running, stop manual patrolling profile
                                 _controllerManager.ServerCommandController.AsyncStopManualPatrollingProfile(activeCamera.DeviceId,
-                                    patrollingProfile.Id);
+                                    patrollingProfile.Id, null);
                             }
                             else
                             {
                                 // Start manual patrolling profile, other profile is already running
                                 _controllerManager.ServerCommandController.AsyncStartPatrollingProfile(activeCamera.DeviceId,
-                                    patrollingProfile.Id);
+                                    patrollingProfile.Id, null);
                             }
                         }
                         else
                         {
                             // This profile is not running, start manual patrolling profile
                             _controllerManager.ServerCommandController.AsyncStartPatrollingProfile(activeCamera.DeviceId,
-                                patrollingProfile.Id);
+                                patrollingProfile.Id, null);
                         }
                     }
                 }
@@ -1019,7 +1019,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
 
             PtzSessionControllerInfo sessionInfo = _controllerManager.PtzSessionController.GetPtzSessionInfo(activeCamera.DeviceId);
 
-            if (sessionInfo.SessionUserType != PtzSessionUserType.Available &&
+            if (sessionInfo.SessionUserType != PtzSessionUserType.Idle &&
                 sessionInfo.SessionUserType != PtzSessionUserType.Unknown)
             {
                 return Visibility.Visible;
@@ -1089,7 +1089,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
 
             // Reserving is asynchronous. The result comes back through the session events
             // subscribed while the menu is open.
-            _controllerManager.ServerCommandController.AsyncPtzReserveSession(activeCamera.DeviceId);
+            _controllerManager.ServerCommandController.AsyncPtzReserveSession(activeCamera.DeviceId, null);
         }
 
         private void cameraReleasePtzSessionItemTextItem_Click(object sender, RoutedEventArgs e)
@@ -1097,7 +1097,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
             if (activeCamera == null)
                 return;
 
-            _controllerManager.ServerCommandController.AsyncPtzReleaseSession(activeCamera.DeviceId);
+            _controllerManager.ServerCommandController.AsyncPtzReleaseSession(activeCamera.DeviceId, null);
         }
 
         private void cameraPausePatrollingPtzSessionItemTextItem_Click(object sender, RoutedEventArgs e)
@@ -1113,12 +1113,12 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                 if (menuItem.IsChecked)
                 {
                     // Currently paused, release the session
-                    _controllerManager.ServerCommandController.AsyncPtzReleaseSession(activeCamera.DeviceId);
+                    _controllerManager.ServerCommandController.AsyncPtzReleaseSession(activeCamera.DeviceId, null);
                 }
                 else
                 {
                     // Request a pause
-                    _controllerManager.ServerCommandController.AsyncPtzPausePatrollingSession(activeCamera.DeviceId);
+                    _controllerManager.ServerCommandController.AsyncPtzPausePatrollingSession(activeCamera.DeviceId, null);
                 }
             }
         }
@@ -1204,7 +1204,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
         }
 
         /// <summary>
-        /// Red shows that a user, administrator or normal, holds the session. Green shows
+        /// Red shows that a user, this one or another, holds the session. Green shows
         /// patrolling. Anything else gets the default icon.
         /// </summary>
         private void UpdateIcon(PtzSessionUserType sessionUserType)
@@ -1216,8 +1216,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
 
                 switch (sessionUserType)
                 {
-                    case PtzSessionUserType.Administrator:
-                    case PtzSessionUserType.Normal:
+                    case PtzSessionUserType.CurrentUser:
+                    case PtzSessionUserType.OtherUser:
                         resIconPreset = TryFindImageFromResources(this.mapControl, "ImgMapPTZPresetRed");
                         break;
                     case PtzSessionUserType.Patrolling:
@@ -3409,7 +3409,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
 
                         if (presetName == null)
                         {
-                            _controllerManager.ServerCommandController.AsyncPtzMoveHome(cameraGuid);
+                            _controllerManager.ServerCommandController.AsyncPtzMoveHome(cameraGuid, null);
                         }
                         else if (!string.IsNullOrEmpty(presetName))
                         {

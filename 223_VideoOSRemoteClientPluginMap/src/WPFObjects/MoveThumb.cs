@@ -1002,7 +1002,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                                     mapContentControl.Cursor = Constants.LoadCursor("Lightning.cur");
                                     // The notify form of the action is tried first; the plain
                                     // action is the fallback.
-                                    VideoOS.RemoteClient.Application.Actions.IAction action = VideoOS.RemoteClient.Application.Actions.ActionsManager.GetAction(typeof(VideoOS.RemoteClient.Application.Actions.ActivateOutputNotifyAction));
+                                    VideoOS.RemoteClient.Application.Common.Plugin.IAction action = VideoOS.RemoteClient.Application.Actions.ActionsManager.GetAction(typeof(VideoOS.RemoteClient.Application.Actions.ActivateOutputNotifyAction));
                                     if (action == null)
                                     {
                                         action = VideoOS.RemoteClient.Application.Actions.ActionsManager.GetAction(typeof(VideoOS.RemoteClient.Application.Actions.ActivateOutputAction));
@@ -1029,7 +1029,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                                 mapContentControl.Cursor = Constants.LoadCursor("Lightning.cur");
                                 // Events try the notify action first, like outputs. Events have no
                                 // permission check here.
-                                VideoOS.RemoteClient.Application.Actions.IAction action = VideoOS.RemoteClient.Application.Actions.ActionsManager.GetAction(typeof(VideoOS.RemoteClient.Application.Actions.ActivateEventNotifyAction));
+                                VideoOS.RemoteClient.Application.Common.Plugin.IAction action = VideoOS.RemoteClient.Application.Actions.ActionsManager.GetAction(typeof(VideoOS.RemoteClient.Application.Actions.ActivateEventNotifyAction));
                                 if (action == null)
                                 {
                                     action = VideoOS.RemoteClient.Application.Actions.ActionsManager.GetAction(typeof(VideoOS.RemoteClient.Application.Actions.ActivateEventAction));

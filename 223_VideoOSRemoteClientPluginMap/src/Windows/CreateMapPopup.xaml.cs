@@ -210,7 +210,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                 // missing or unexpected option leaves it allowed.
                 if (option is EnumOption enumOption && enumOption.Value is OptionAvailable value)
                 {
-                    isAvailable = value == OptionAvailable.Yes;
+                    isAvailable = value == OptionAvailable.Available;
                 }
 
                 NewMapAllowed = isAvailable;

@@ -493,7 +493,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                             Dispatcher.InvokeOrCall(DispatcherPriority.Normal, new Action(() =>
                             {
                                 List<TreeViewItemData> alternateChildren = fData.FoundItems;
-                                IControllerManager controllerManager = Application.ControllerManager;
+                                IControllerManager controllerManager = Application.Application.ControllerManager;
                                 // Count 1 means this is the last awaited answer, so the collected
                                 // children are delivered and the pending entry is dropped.
                                 if (fData.Count == 1)
@@ -872,7 +872,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
         private void Shutdown()
         {
             ShutDownCommunication();
-            _overviewSearch.StopSearch(stopSearchImediately: true);
+            _overviewSearch.StopSearch(true);
 
             if (_mapOverViewItems != null)
             {
@@ -1467,7 +1467,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
             {
                 // Stop the seach, no items ready yet, but 
                 // these won't be saved if nothing is found.
-                _overviewSearch.StopSearch(stopSearchImediately: true);
+                _overviewSearch.StopSearch(true);
 
                 // The new map will be compared with the current(old) map.
                 // It can be the same map because it should have been updated,
@@ -2221,7 +2221,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                             // selections are undone, before the new map loads.
                             if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Setup)
                             {
-                                _selectedMapUserControl.CacheMap(storeExistingMap: true);
+                                _selectedMapUserControl.CacheMap(true);
                                 _selectedMapUserControl.SaveMapInfo(false, false);
                                 _selectedMapUserControl.UndoSelections(false, false, Guid.Empty, false);
                             }

@@ -65,7 +65,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
             View view = new(MapResources.ViewCreation_CameraPreview_Title, viewLayout);
             Group group = new(MapResources.ViewCreation_DynamicViewGroup);
             group.Views.Add(view);
-            ViewGroup viewGroup = new(Guid.NewGuid(), MapResources.ViewCreation_DynamicViews, ViewGroup.ViewGroupTypes.Favorites)
+            ViewGroup viewGroup = new(Guid.NewGuid(), MapResources.ViewCreation_DynamicViews, ViewGroup.ViewGroupTypes.Normal, true, 0)
             {
                 Visible = false // Should not be shown to end user, they will link to views by diving down into View Groups
             };
@@ -106,12 +106,12 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                 windowLocation.Y = (int)mousePosition.Y;
             }
 
-            Rect locationAndSize = windowLocation.DetermineScaledWindowLocationAndSize(windowSize);
-            // Flips the current mode: OpenDetached becomes Detached, and any other mode becomes
-            // OpenDetached. The last argument is true only in that second case.
-            PersistMode persistedMode = CurrentPersistMode == PersistMode.OpenDetached ? PersistMode.Detached : PersistMode.OpenDetached;
+            Rect locationAndSize = WindowExtensions.DetermineScaledWindowLocationAndSize(windowLocation, windowSize);
+            // Flips the current mode: Persisted becomes NotPersisted, and any other mode becomes
+            // Persisted. The last argument is true only in that second case.
+            PersistMode persistedMode = CurrentPersistMode == PersistMode.Persisted ? PersistMode.NotPersisted : PersistMode.Persisted;
             _detachedWindowId = ControllerManager.MultiWindowController.OpenFloatingWindow(view, WorkSpaceController.WsViewId, WorkSpaceMode.Live,
-                locationAndSize, persistedMode == PersistMode.OpenDetached);
+                locationAndSize, persistedMode == PersistMode.Persisted);
 
             var newWindow = ControllerManager.MultiWindowController.GetWindow(_detachedWindowId);
             if (newWindow != null) // should never be null, but if it is we should still fail gracefully
@@ -123,7 +123,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
 
                 if (view.ViewItems[0] is ViewItemBase viewItem)
                 {
-                    var theGridToPutCameraOn = viewItem.GetContentHolder(_detachedWindowId) as GridContentHolder;
+                    var theGridToPutCameraOn = viewItem.GetContentHolder(_detachedViewWindow.WindowManager.WorkroomController.SelectedWorkroom);
                     if (theGridToPutCameraOn != null)
                     {
                         ContentGrid grid = theGridToPutCameraOn.ContainingGrid;
@@ -160,7 +160,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                 // Set first so repeat calls skip the close; base.Dispose still runs on every call.
                 _disposed = true;
 
-                if (_detachedViewWindow != null && CurrentPersistMode == PersistMode.Detached) // detached only - docked windows open for the entire time Map is active
+                if (_detachedViewWindow != null && CurrentPersistMode == PersistMode.NotPersisted) // detached only - docked windows open for the entire time Map is active
                 {
                     _detachedViewWindow.Close();
                     _detachedViewWindow.Dispose();
