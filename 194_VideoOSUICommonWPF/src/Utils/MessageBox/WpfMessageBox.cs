@@ -27,6 +27,14 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
         }
 
         /// <summary>
+        /// A message whose buttons take their texts and styles from <paramref name="configuration"/> where it sets them.
+        /// </summary>
+        public static WpfMessageBoxResult Show(DependencyObject owner, string text, string caption, WpfMessageBoxButton button, WpfMessageBoxConfiguration configuration)
+        {
+            return Show(owner, new DefaultMessageBoxContent(text, null, button, WpfMessageBoxImage.None, configuration), caption);
+        }
+
+        /// <summary>
         /// An error message whose details (behind the details link) describe <paramref name="exception"/> and the system.
         /// </summary>
         public static WpfMessageBoxResult Show(DependencyObject owner, string text, string caption, System.Exception exception,
