@@ -14,7 +14,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Results;
 using VideoOS.RemoteClient.SharedComponent;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RecyclingFactory;
+using VideoOS.UI.Common.WPF.Utils.RecyclingFactory;
 
 #endregion using
 

@@ -6,7 +6,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Results;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
 using VideoOS.UI.Common.WPF.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RecyclingFactory;
+using VideoOS.UI.Common.WPF.Utils.RecyclingFactory;
 using VideoOS.SearchAgents.Shared;
 using VideoOS.Utilities.Validation;
 

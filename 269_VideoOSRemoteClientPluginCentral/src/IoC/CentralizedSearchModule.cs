@@ -18,7 +18,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Utility;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Views;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RecyclingFactory;
+using VideoOS.UI.Common.WPF.Utils.RecyclingFactory;
 using VideoOS.Platform;
 using VideoOS.Platform.Search;
 using VideoOS.Platform.Search.FilterCategories;

@@ -41,6 +41,8 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Extensions;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Utilities.Validation;
 
+using ISearchManager = VideoOS.Platform.Search.ISearchManager;
+
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
 {
     internal partial class SearchResultsActionBarViewModel : ViewModelBase, ISearchResultsActionBarViewModel

@@ -33,17 +33,19 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Views;
 using VideoOS.Common.SharedComponent.Options;
-using VideoOS.RemoteClient.UI.Common.WPF.ObservableCollections;
+using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.DateTimePicker;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RecyclingFactory;
+using VideoOS.UI.Common.WPF.Utils.RecyclingFactory;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Managers;
 using VideoOS.Universal.Utilities.Comparison;
 using VideoOS.Utilities.Validation;
+
+using ISearchManager = VideoOS.Platform.Search.ISearchManager;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
 {

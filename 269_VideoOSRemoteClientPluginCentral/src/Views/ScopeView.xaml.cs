@@ -50,14 +50,14 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
         /// Replaces the current search: every existing criterion is removed before the chosen
         /// categories are added.
         /// </summary>
-        private void _addCriteriaPopup_OnNewSearchSelected(object sender, UI.Common.WPF.Utils.EventArgs<List<VideoOS.Platform.Search.SearchFilterCategory>> e)
+        private void _addCriteriaPopup_OnNewSearchSelected(object sender, VideoOS.UI.Common.WPF.Utils.EventArgs<List<VideoOS.Platform.Search.SearchFilterCategory>> e)
         {
             RemoveAllSearchCriterias();
             AddSearchCriterias(e.Value);
             _addCriteriaPopup.IsOpen = false;
         }
 
-        private void _addCriteriaPopup_OnAddToSearchSelected(object sender, UI.Common.WPF.Utils.EventArgs<List<VideoOS.Platform.Search.SearchFilterCategory>> e)
+        private void _addCriteriaPopup_OnAddToSearchSelected(object sender, VideoOS.UI.Common.WPF.Utils.EventArgs<List<VideoOS.Platform.Search.SearchFilterCategory>> e)
         {
             AddSearchCriterias(e.Value);
             _addCriteriaPopup.IsOpen = false;

@@ -13,7 +13,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.Utils;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Results;
 using VideoOS.UI.Common.WPF.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RecyclingFactory;
+using VideoOS.UI.Common.WPF.Utils.RecyclingFactory;
 using VideoOS.Utilities.Validation;
 using Strings = VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties.Strings;
 

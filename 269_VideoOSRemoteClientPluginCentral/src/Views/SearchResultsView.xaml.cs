@@ -21,7 +21,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPlayer
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.SmoothScroller;
 using VideoOS.UI.Common.WPF.TileLayout;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RecyclingFactory;
+using VideoOS.UI.Common.WPF.Utils.RecyclingFactory;
 using VideoOS.Shared;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views

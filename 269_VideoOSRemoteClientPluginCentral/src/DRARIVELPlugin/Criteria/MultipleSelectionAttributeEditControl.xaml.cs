@@ -192,16 +192,16 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria 
 
 	internal class RangeSelectorAttributeEditControl : SearchFilterEditControl {
 		public RangeSelectorAttributeEditControl() {
-			Content = new VideoOS.RemoteClient.UI.Common.WPF.RangeSelector.RangeSelector {
+			Content = new VideoOS.Platform.Search.Controls.Criteria.RangeSelector {
 				MinValue = 0,
 				MaxValue = 100,
 			};
 			KeyboardNavigation.SetIsTabStop(this, false);
 		}
 
-		public VideoOS.RemoteClient.UI.Common.WPF.RangeSelector.RangeSelector RangeSelector => (VideoOS.RemoteClient.UI.Common.WPF.RangeSelector.RangeSelector)Content;
+		public VideoOS.Platform.Search.Controls.Criteria.RangeSelector RangeSelector => (VideoOS.Platform.Search.Controls.Criteria.RangeSelector)Content;
 
-		private void RangeSelector_RangeChanged(object sender, UI.Common.WPF.RangeSelector.RangeChangedEventArgs e) {
+		private void RangeSelector_RangeChanged(object sender, VideoOS.Platform.Search.Controls.Criteria.RangeChangedEventArgs e) {
 			DoubleRangeFilterValue doubleRangeFilterValue = (DoubleRangeFilterValue)FilterValue;
 			doubleRangeFilterValue.Low = RangeSelector.RangeMin;
 			doubleRangeFilterValue.High = RangeSelector.RangeMax;

@@ -1,6 +1,6 @@
 using System;
 using VideoOS.Platform.Search;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RecyclingFactory;
+using VideoOS.UI.Common.WPF.Utils.RecyclingFactory;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Results
 {

@@ -12,7 +12,7 @@ using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Utils;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.RecyclingFactory;
+using VideoOS.UI.Common.WPF.Utils.RecyclingFactory;
 using VideoOS.RemoteClient.UI.Common.WPF.Workroom;
 using VideoOS.RemoteClient.UI.Common.WPF.Workroom.Dependencies;
 using VideoOS.Utilities.Validation;

@@ -17,10 +17,10 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates
     using RemoteClient.Application.Controllers;
     using RemoteClient.Application.UI.Common;
     using RemoteClient.Application.UI.Search;
-    using UI.Common.WPF.Annotations;
-    using UI.Common.WPF.CustomControls.SearchBox;
-    using UI.Common.WPF.ObservableCollections;
-    using UI.Common.WPF.Utils.MessageBox;
+    using VideoOS.UI.Common.WPF.Annotations;
+    using static VideoOS.UI.Common.WPF.CustomControls.SearchBox;
+    using VideoOS.RemoteClient.GisMapData.Common;
+    using VideoOS.UI.Common.WPF.Utils.MessageBox;
     using Utilities.Validation;
 
     /// <summary>

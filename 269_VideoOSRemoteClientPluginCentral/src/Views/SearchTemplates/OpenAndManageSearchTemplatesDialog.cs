@@ -18,7 +18,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
 using static VideoOS.UI.Common.WPF.CustomControls.SearchBox;
-using VideoOS.RemoteClient.UI.Common.WPF.ObservableCollections;
+using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Utilities.Validation;

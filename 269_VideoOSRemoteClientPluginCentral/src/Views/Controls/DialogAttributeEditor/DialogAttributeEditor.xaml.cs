@@ -29,7 +29,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DialogAtt
         private readonly SearchFilter _searchFilter;
         private readonly FilterValueBase _filterValue;
         private bool _isDialogOpen;
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.CanBeNull]
+        [VideoOS.UI.Common.WPF.Annotations.CanBeNull]
         private Window _editDialog;
 
         /// <summary>
@@ -99,10 +99,10 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DialogAtt
         }
 
         public ConfigureDialogViewModel(
-            [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] UIElement owner,
-            [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] SearchFilter searchFilter,
-            [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] FilterValueBase filterValue,
-            [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] SearchFilterEditControl editControl)
+            [VideoOS.UI.Common.WPF.Annotations.NotNull] UIElement owner,
+            [VideoOS.UI.Common.WPF.Annotations.NotNull] SearchFilter searchFilter,
+            [VideoOS.UI.Common.WPF.Annotations.NotNull] FilterValueBase filterValue,
+            [VideoOS.UI.Common.WPF.Annotations.NotNull] SearchFilterEditControl editControl)
             : this()
         {
             _owner = owner ?? throw new ArgumentNullException(nameof(owner));

@@ -22,8 +22,8 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DialogAtt
         }
 
         public DialogAttributeEditorHost(
-            [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] SearchFilterEditControl editControl,
-            [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNull] string title)
+            [VideoOS.UI.Common.WPF.Annotations.NotNull] SearchFilterEditControl editControl,
+            [VideoOS.UI.Common.WPF.Annotations.NotNull] string title)
             : this()
         {
             // These discards only validate the arguments. Null throws before any state changes.

@@ -886,7 +886,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPl
         }
     }
 
-    public class VideoDoubleClickedEventArgs : EventArgs
+    public partial class VideoDoubleClickedEventArgs : EventArgs
     {
         public VideoDoubleClickedEventArgs(object content)
         {

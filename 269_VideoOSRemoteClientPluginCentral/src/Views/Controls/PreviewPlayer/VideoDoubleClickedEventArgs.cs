@@ -6,7 +6,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPl
     /// <summary>
     /// Carries the container element of the video that was double-clicked.
     /// </summary>
-    public class VideoDoubleClickedEventArgs : EventArgs
+    public partial class VideoDoubleClickedEventArgs : EventArgs
     {
 
         public FrameworkElement VideoContainer { get; }
