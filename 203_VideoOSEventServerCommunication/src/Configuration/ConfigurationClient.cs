@@ -277,6 +277,71 @@ namespace VideoOS.EventServer.Communication.Configuration
 		#endregion
 
         #region Public methods
+        /// <summary>
+        /// Takes the id of a request that the caller files before it queues the request (with the Begin overloads that
+        /// take a request id), so that an answer that comes at once already finds what it answers.
+        /// </summary>
+        public int NextRequestId()
+        {
+            return Interlocked.Increment(ref _requestNumber);
+        }
+
+        public void BeginGetEventTypesForUser(int requestId, Guid sourceId, string languageId)
+        {
+            lock (_threadLock)
+            {
+                _requests.Enqueue(new GetEventTypesForUserRequestObject(requestId, sourceId, languageId));
+            }
+        }
+
+        public void BeginAddDisableAlarmItems(int requestId, DisableAlarmItem[] disableAlarmItems)
+        {
+            lock (_threadLock)
+            {
+                _requests.Enqueue(new AddDisableAlarmItemsRequestObject(requestId, disableAlarmItems));
+            }
+        }
+
+        public void BeginModifyDisableAlarmItem(int requestId, DisableAlarmItem disableAlarmItem)
+        {
+            lock (_threadLock)
+            {
+                _requests.Enqueue(new ModifyDisableAlarmItemRequestObject(requestId, disableAlarmItem));
+            }
+        }
+
+        public void BeginDeleteDisableAlarmItem(int requestId, Guid sourceId, Guid disableAlarmItemId)
+        {
+            lock (_threadLock)
+            {
+                _requests.Enqueue(new DeleteDisableAlarmItemRequestObject(requestId, sourceId, disableAlarmItemId));
+            }
+        }
+
+        public void BeginAddSuppressStatusItems(int requestId, SuppressStatusItem[] suppressStatusItems)
+        {
+            lock (_threadLock)
+            {
+                _requests.Enqueue(new AddSuppressStatusItemsRequestObject(requestId, suppressStatusItems));
+            }
+        }
+
+        public void BeginModifySuppressStatusItem(int requestId, SuppressStatusItem suppressStatusItem)
+        {
+            lock (_threadLock)
+            {
+                _requests.Enqueue(new ModifySuppressStatusItemRequestObject(requestId, suppressStatusItem));
+            }
+        }
+
+        public void BeginDeleteSuppressStatusItem(int requestId, Guid sourceId, Guid suppressStatusItemId)
+        {
+            lock (_threadLock)
+            {
+                _requests.Enqueue(new DeleteSuppressStatusItemRequestObject(requestId, sourceId, suppressStatusItemId));
+            }
+        }
+
         public abstract EventType[] GetEventTypesForUser(Guid sourceId, string languageId);
         public int BeginGetEventTypesForUser(Guid sourceId, string languageId)
         {
