@@ -424,7 +424,7 @@
 			/// Adds a medium-priority warning under the fixed _evsCommunicationFailedId, and logs
 			/// the exception message when one is given.
 			/// </summary>
-			private void EvsCommunication_FaultExceptionEvent(Exception error, int requestId)
+			private void EvsCommunication_FaultExceptionEvent(Exception error)
 			{
 				if (_controllerManager != null && _controllerManager.ClientMessageController != null)
 				{

@@ -290,7 +290,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
 			}
 			if (_evsCommunication != null)
 			{
-				((AbstractClient)_evsCommunication).Close();
+				_evsCommunication.Close();
 				_evsCommunication = null;
 			}
 			if (_serviceCommErrorTimer != null)

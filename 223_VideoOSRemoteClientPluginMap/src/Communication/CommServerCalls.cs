@@ -68,17 +68,16 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication
                 ServerAuthentication serverAuthentication = loginSettings.Credentials.ServerAuthentication;
                 switch (serverAuthentication)
                 {
-                    // Claims and OpenID-based logins have no user name and password to send, so
+                    // OAuth logins (claims, OpenID) have no user name and password to send, so
                     // they always use the token service.
-                    case (ServerAuthentication.UseExternalClaims):
-                    case (ServerAuthentication.UseOpenId):
-                    case (ServerAuthentication.UseOidc):
+                    case (ServerAuthentication.OAuthUnsecure):
+                    case (ServerAuthentication.OAuthSecure):
                         return (ServiceType.MapServiceToken); //No Authentication
                 }
                 // Only Windows and basic HTTP authentication use the credential service; every
                 // other value falls through to token.
-                if (serverAuthentication == ServerAuthentication.UseNtlm ||          //Windows AD
-                    serverAuthentication == ServerAuthentication.UseBasicHttp)            //Maybe not used
+                if (serverAuthentication == ServerAuthentication.LegacyWindows || serverAuthentication == ServerAuthentication.LegacyWindowsCurrentUser ||          //Windows AD
+                    serverAuthentication == ServerAuthentication.LegacyBasic)            //Maybe not used
                     return (ServiceType.MapServiceCredential);
                 //This is standard
                 return (ServiceType.MapServiceToken);
@@ -232,7 +231,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication
                     // Only a UserNotAllowed error sets the flag; other errors leave it unchanged
                     // and the method returns false.
                     ServerInfo.ErrorTypes errorType = controllerManager.ServerCommandController.GetServerError(serverId);
-                    if (errorType == ServerInfo.ErrorTypes.UserNotAllowed)
+                    if (errorType == ServerInfo.ErrorTypes.UnauthorizedAccess)
                         userNotAllowedOnServer = true;
                 }
             }

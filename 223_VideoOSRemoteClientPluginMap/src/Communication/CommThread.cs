@@ -1002,10 +1002,6 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication
                 {
                     HandleException(faultExc, reqObj);
                 }
-                catch (FaultException<MapServiceFault> faultExc)
-                {
-                    HandleException(faultExc, reqObj);
-                }
                 catch (EndpointNotFoundException endExc)
                 {
                     HandleException(endExc, reqObj);
@@ -1087,10 +1083,6 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication
                     }
                 }
                 catch (FaultException<MapCommandCredentials.MapServiceFault> faultExc)
-                {
-                    HandleException(faultExc, reqObj);
-                }
-                catch (FaultException<MapServiceFault> faultExc)
                 {
                     HandleException(faultExc, reqObj);
                 }

@@ -47,7 +47,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication
             _serverCalls = new CommServerCalls();
             // If the first login fails, no thread is started and Running is false from the start;
             // queued requests are then never processed.
-            bool initialized = _serverCalls.Init(_controllerManager, _serverId, out mustLogin, true, out newLogin);
+            bool initialized = _serverCalls.Init(_controllerManager, _serverId, ref mustLogin, true, ref newLogin);
             _evsMajorVersion = _serverCalls.EVSMajorVersion;
             if (initialized)
             {
@@ -280,7 +280,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication
                         _serverCalls.Close();
                         bool mustLogin = false;
                         bool newLogin = false;
-                        bool initialized = _serverCalls.Init(_controllerManager, _serverId, out mustLogin, true, out newLogin);
+                        bool initialized = _serverCalls.Init(_controllerManager, _serverId, ref mustLogin, true, ref newLogin);
                         if (!initialized)
                         {
                             String typeOfCall = WhatTypeOfServerCallWasIt(req);

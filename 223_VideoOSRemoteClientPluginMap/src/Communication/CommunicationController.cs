@@ -48,7 +48,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication
         internal CommThread CreateCommThread(String name, Guid serverId)
         {
             // Each call overwrites the no-server flag with the latest thread's result.
-            var t = new CommThread(name, serverId, _controllerManager, out _noServerInfo);
+            var t = new CommThread(name, serverId, _controllerManager, ref _noServerInfo);
             return t;
         }
 
