@@ -14,7 +14,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
     /// <summary>
     /// What SearchAttributeViewModel offers to the classes that take it through this interface.
     /// </summary>
-    internal interface ISearchAttributeViewModel : IDisposable, INotifyPropertyChanged
+    public interface ISearchAttributeViewModel : IDisposable, INotifyPropertyChanged
     {
         bool AutoEditAttributeValueWhenAdded { get; }
         FilterValueBase AttributeValue { get; set; }

@@ -14,7 +14,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
     /// <summary>
     /// What SearchDefinitionViewModel offers to the classes that take it through this interface.
     /// </summary>
-    internal interface ISearchDefinitionViewModel : IDisposable, INotifyPropertyChanged
+    public interface ISearchDefinitionViewModel : IDisposable, INotifyPropertyChanged
     {
         event EventHandler FilterValueModified;
         IWorkroom Workroom { get; }

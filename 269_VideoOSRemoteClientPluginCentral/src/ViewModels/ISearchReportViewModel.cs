@@ -31,7 +31,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
     /// <summary>
     /// What SearchReportViewModel offers to the classes that take it through this interface.
     /// </summary>
-    internal interface ISearchReportViewModel : INotifyPropertyChanged
+    public interface ISearchReportViewModel : INotifyPropertyChanged
     {
         ISearchReportData SearchReportData { get; set; }
         List<ISearchDefinitionViewModel> SearchDefinitions { get; set; }

@@ -40,6 +40,9 @@ using System.Threading;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Extensions;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
+using VideoOS.RemoteClient.Application.Components;
+using VideoOS.RemoteClient.Application;
 
 using ISearchManager = VideoOS.Platform.Search.ISearchManager;
 

@@ -14,6 +14,7 @@ using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
 using VideoOS.UI.Common.WPF.Utils;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.Managers;
+using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
 {

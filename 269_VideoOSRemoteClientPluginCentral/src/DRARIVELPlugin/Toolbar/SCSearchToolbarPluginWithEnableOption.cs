@@ -5,6 +5,7 @@ using VideoOS.Platform.Search;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
+using VideoOS.RemoteClient.Application;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Toolbar
 {

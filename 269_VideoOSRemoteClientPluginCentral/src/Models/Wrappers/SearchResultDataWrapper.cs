@@ -1,5 +1,6 @@
 using VideoOS.Platform.Search;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers
 {

@@ -8,6 +8,7 @@ using VideoOS.Platform.Data;
 using VideoOS.Platform.Search;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
 

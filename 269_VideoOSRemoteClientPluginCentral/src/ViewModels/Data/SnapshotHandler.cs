@@ -23,6 +23,7 @@ using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Application;
 using static VideoOS.Platform.Data.ThumbnailQueue;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;

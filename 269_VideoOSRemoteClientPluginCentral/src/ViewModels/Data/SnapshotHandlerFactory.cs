@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Microsoft.Extensions.Logging;
 using VideoOS.Platform.Search;
 using VideoOS.RemoteClient.Application.Managers.OptionManagers;
+using VideoOS.RemoteClient.Application;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
 

@@ -14,7 +14,6 @@ using VideoOS.Platform.Search.Results;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Options;
-using VideoOS.RemoteClient.DrarivelComponents.Report;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Results;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;

@@ -24,6 +24,7 @@ using VideoOS.Common.SharedComponent.Options;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.Managers;
 using VideoOS.Utilities.Validation;
+using VideoOS.DrarivelComponents.Report;
 using Font = System.Drawing.Font;
 using SolidBrush = System.Drawing.SolidBrush;
 

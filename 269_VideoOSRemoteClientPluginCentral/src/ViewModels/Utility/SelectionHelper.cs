@@ -4,6 +4,7 @@ using System.Linq;
 using VideoOS.RemoteClient.Application.Annotations;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers;
 using VideoOS.Utilities.Validation;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Utility
 {

@@ -6,6 +6,7 @@ using System.Windows.Media.Imaging;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.UI.Common.Managers;
+using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Converters
 {

@@ -7,6 +7,7 @@ using System.Windows.Media;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.UI.Common.Managers;
 using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
+using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Converters
 {

@@ -21,12 +21,12 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates
     using static VideoOS.UI.Common.WPF.CustomControls.SearchBox;
     using VideoOS.RemoteClient.GisMapData.Common;
     using VideoOS.UI.Common.WPF.Utils.MessageBox;
-    using Utilities.Validation;
+    using VideoOS.Utilities.Validation;
 
     /// <summary>
     /// Interaction logic for ManageSearchTemplatesDialog.xaml
     /// </summary>
-    public partial class ManageSearchTemplatesDialog : INotifyPropertyChanged
+    internal partial class ManageSearchTemplatesDialog : INotifyPropertyChanged
     {
         private readonly ISearchTemplateManager _searchTemplateManager;
         private readonly ISearchSerializer _searchSerializer;

@@ -18,13 +18,13 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates
     using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
     using VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates;
     using VideoOS.UI.Common.WPF.Annotations;
-    using VideoOS.UI.Common.WPF.ObservableCollections;
+    using VideoOS.RemoteClient.GisMapData.Common;
     using VideoOS.Utilities.Validation;
 
     /// <summary>
     /// Interaction logic for OpenSearchTemplateDialog.xaml
     /// </summary>
-    public partial class OpenSearchTemplateDialog : INotifyPropertyChanged
+    internal partial class OpenSearchTemplateDialog : INotifyPropertyChanged
     {
         /// <summary>
         /// Upper bound on how many templates one lookup asks the manager for; the dialog never

@@ -8,6 +8,7 @@ using VideoOS.Platform.Search;
 using VideoOS.Platform.Search.FilterValues;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.ViewModels
 {
@@ -33,6 +34,6 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.
         /// Must be called once, with a non-null controller manager, before the other members are
         /// used.
         /// </summary>
-        void Initialize(IControllerManager controllerManager, SearchScope searchScope, FilterValues.RegionSelectionFilterValue searchAttributeValue);
+        void Initialize(IControllerManager controllerManager, SearchScope searchScope, RegionSelectionFilterValue searchAttributeValue);
     }
 }

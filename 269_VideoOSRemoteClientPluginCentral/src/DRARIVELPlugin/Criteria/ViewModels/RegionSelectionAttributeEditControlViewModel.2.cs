@@ -11,6 +11,8 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.Shared.ServerAPI;
 using System.Drawing;
+using VideoOS.RemoteClient.Application.Controllers.SmartSearchController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.ViewModels
 {
@@ -25,7 +27,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.
         private IControllerManager _controllerManager;
 
         // Internally manged.
-        private FilterValues.RegionSelectionFilterValue _searchAttributeValue;
+        private RegionSelectionFilterValue _searchAttributeValue;
 
         public event EventHandler SelectedCameraValuesChanged;
 
@@ -124,7 +126,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.
         /// <param name="controllerManager">The controller manager.</param>
         /// <param name="searchScope">The SearchScope to use.</param>
         /// <param name="searchAttributeValue">The RegionSelectionFilterValue to edit.</param>
-        public void Initialize(IControllerManager controllerManager, SearchScope searchScope, FilterValues.RegionSelectionFilterValue searchAttributeValue)
+        public void Initialize(IControllerManager controllerManager, SearchScope searchScope, RegionSelectionFilterValue searchAttributeValue)
         {
             _controllerManager = controllerManager ?? throw new ArgumentNullException(nameof(controllerManager));
 
@@ -191,7 +193,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.
             }
         }
 
-        private void InitializeCameraList(SearchScope searchScope, FilterValues.RegionSelectionFilterValue attributeValue)
+        private void InitializeCameraList(SearchScope searchScope, RegionSelectionFilterValue attributeValue)
         {
             // Get the cameras the user has selected to search with and populate camera list
             foreach (var camera in searchScope.Items.ToList())
@@ -217,7 +219,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.
             SelectedCamera = Cameras.FirstOrDefault(x => x.RegionSelected);
         }
 
-        private RegionSelection GetOrCreateRegionSelection(Item camera, FilterValues.RegionSelectionFilterValue attributeValue)
+        private RegionSelection GetOrCreateRegionSelection(Item camera, RegionSelectionFilterValue attributeValue)
         {
             // Matches by object id, while SearchAttributeValue_Changed matches by item reference.
             var regionSelection =
@@ -243,7 +245,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.
             return result;
         }
 
-        private void SmartSearchControllerOnCurrentSmartSearchGridChangedEvent(object sender, SmartSearchController.CurrentSmartSearchGridChangedEventArgs e)
+        private void SmartSearchControllerOnCurrentSmartSearchGridChangedEvent(object sender, CurrentSmartSearchGridChangedEventArgs e)
         {
             var camera = Cameras.FirstOrDefault(c => Equals(c.CameraId, e.CameraViewItem.CameraId));
 
