@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using VideoOS.RemoteClient.Application.Actions;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.ExtensionPlugins.Html;
 using VideoOS.RemoteClient.Application.Scripting;
 using VideoOS.RemoteClient.Plugin.HtmlViewItem.resources;
@@ -122,7 +123,7 @@ font.key { color: darkgreen; font: bold; }
           _sortedActions = null;
           ScriptEngine scriptEngine = new ()
           {
-            ScriptLanguage = ScriptEngine.ScriptLaungauges.VBScript
+            ScriptLanguage = ScriptEngine.ScriptLaungauges.VB
           };
 
           StringBuilder sb = new StringBuilder();

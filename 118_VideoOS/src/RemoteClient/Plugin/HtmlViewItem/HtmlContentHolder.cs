@@ -51,7 +51,7 @@ namespace VideoOS.RemoteClient.Plugin.HtmlViewItem
 
       EnumOption option = (EnumOption)ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.DisableClientUserScripting);
       // The option disables scripting, so scripting is allowed only when it is set to No.
-      return (OptionEnabled)option.Value == OptionEnabled.No;
+      return (OptionEnabled)option.Value == OptionEnabled.Disabled;
     }
 
     /// <summary>

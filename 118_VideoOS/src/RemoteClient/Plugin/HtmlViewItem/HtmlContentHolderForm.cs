@@ -12,6 +12,7 @@ namespace VideoOS.RemoteClient.Plugin.HtmlViewItem
 	using mshtml;
 	using SHDocVw;
 	using VideoOS.RemoteClient.Application.Actions;
+	using VideoOS.RemoteClient.Application.Common.Plugin;
 	using VideoOS.RemoteClient.Application.Controllers;
 	using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
 	using VideoOS.RemoteClient.Application.Controllers.Workroom;
@@ -135,7 +136,7 @@ namespace VideoOS.RemoteClient.Plugin.HtmlViewItem
 
 		private void _webView_NavigationStarting(object sender, WebViewControlNavigationStartingEventArgs e)
 		{
-			if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Active && _url != "")
+			if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal && _url != "")
 			{
 				e.Cancel = true; // Cancelling a move away from a page that has been displayed in the workroom
 			}
@@ -611,7 +612,7 @@ namespace VideoOS.RemoteClient.Plugin.HtmlViewItem
 				float _x_scale = 1.0f;
 				float _y_scale = 1.0f;
 
-				switch (ViewItem.Scaling)
+				switch ((HtmlViewItem.ScalingType)ViewItem.Scaling)
 				{
 					case HtmlViewItem.ScalingType.SXGA:
 						_x_scale = Width / 1280.0f;
@@ -953,7 +954,7 @@ namespace VideoOS.RemoteClient.Plugin.HtmlViewItem
 
 		private void _axWebBrowser_BeforeNavigate2(object sender, DWebBrowserEvents2_BeforeNavigate2Event e)
 		{
-			if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Active && _url != "")
+			if (_workroom.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal && _url != "")
 			{
 				// _axWebBrowser_BeforeNavigate2 is also getting called the first time the web page is navigated to from Add.aspx:
 				if (e != null && String.Compare(e.uRL.ToString(), "about:blank", true) == 0)

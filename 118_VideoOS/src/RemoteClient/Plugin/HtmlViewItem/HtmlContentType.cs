@@ -18,7 +18,7 @@ namespace VideoOS.RemoteClient.Plugin.HtmlViewItem
     /// Content type for the HTML page view item; it builds the item through a setup dialog, and
     /// also builds its content holder and properties panel and takes part in exports.
     /// </summary>
-    public class HtmlContentType : ContentTypeBase, IContentTypePlugin
+    public class HtmlContentType : ContentTypeBase, IContentTypePlugin, IFileMappingExporter
     {
         /// <summary>
         /// Holds the last item passed to GenerateContentHolder, and the Printable* properties read

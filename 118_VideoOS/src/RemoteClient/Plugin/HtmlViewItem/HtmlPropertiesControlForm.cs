@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.UI.Common;
 using VideoOS.RemoteClient.Plugin.HtmlViewItem.resources;

@@ -6,6 +6,7 @@ using System.Xml;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.Offline;
+using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 
 namespace VideoOS.RemoteClient.Plugin.HtmlViewItem
 {
@@ -86,6 +87,20 @@ namespace VideoOS.RemoteClient.Plugin.HtmlViewItem
         {
             get { return _currentUrl; }
             set { _currentUrl = value; }
+        }
+
+        /// <summary>
+        /// The screen size that the page is scaled to fit (Scaling holds its number): none, 1280x1024, 1024x768,
+        /// 800x600, 640x480, 320x200, in the order of the properties panel's options.
+        /// </summary>
+        public enum ScalingType
+        {
+            None,
+            SXGA,
+            XGA,
+            SVGA,
+            VGA,
+            QVGA
         }
 
         // Scaling of the web page

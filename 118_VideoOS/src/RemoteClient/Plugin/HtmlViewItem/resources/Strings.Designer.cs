@@ -161,5 +161,220 @@ namespace VideoOS.RemoteClient.Plugin.HtmlViewItem.resources {
 				return ResourceManager.GetString("Url", _resourceCulture);
 			}
 		}
+		/// <summary>
+		///   Looks up a localized string similar to This group has no functions..
+		/// </summary>
+		internal static string GroupIsEmpty {
+			get {
+				return ResourceManager.GetString("GroupIsEmpty", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to HTML page.
+		/// </summary>
+		internal static string HtmlViewItemName {
+			get {
+				return ResourceManager.GetString("HtmlViewItemName", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to (option 1).
+		/// </summary>
+		internal static string Option1 {
+			get {
+				return ResourceManager.GetString("Option1", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to (option 2).
+		/// </summary>
+		internal static string Option2 {
+			get {
+				return ResourceManager.GetString("Option2", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to Copy.
+		/// </summary>
+		internal static string htmlCopy {
+			get {
+				return ResourceManager.GetString("htmlCopy", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to Example.
+		/// </summary>
+		internal static string htmlExample {
+			get {
+				return ResourceManager.GetString("htmlExample", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to A script in the page calls a function as SCS.Group.Function(parameters)..
+		/// </summary>
+		internal static string htmlExampleText {
+			get {
+				return ResourceManager.GetString("htmlExampleText", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to The page cannot be shown with the standard rendering engine while {0} runs with elevated rights..
+		/// </summary>
+		internal static string htmlFaildToLoadUsingElevatedRightsErrorMessage {
+			get {
+				return ResourceManager.GetString("htmlFaildToLoadUsingElevatedRightsErrorMessage", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to functions.
+		/// </summary>
+		internal static string htmlFunctions {
+			get {
+				return ResourceManager.GetString("htmlFunctions", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to The standard rendering engine shows only http and https addresses..
+		/// </summary>
+		internal static string htmlHttpErrorMessage {
+			get {
+				return ResourceManager.GetString("htmlHttpErrorMessage", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to Invoke.
+		/// </summary>
+		internal static string htmlInvoke {
+			get {
+				return ResourceManager.GetString("htmlInvoke", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to Other.
+		/// </summary>
+		internal static string htmlOther {
+			get {
+				return ResourceManager.GetString("htmlOther", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to HTML page.
+		/// </summary>
+		internal static string htmlPage {
+			get {
+				return ResourceManager.GetString("htmlPage", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to Purpose.
+		/// </summary>
+		internal static string htmlPurpose {
+			get {
+				return ResourceManager.GetString("htmlPurpose", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to Remark.
+		/// </summary>
+		internal static string htmlRemark {
+			get {
+				return ResourceManager.GetString("htmlRemark", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to Compatibility.
+		/// </summary>
+		internal static string htmlRenderingEngineCompatibility {
+			get {
+				return ResourceManager.GetString("htmlRenderingEngineCompatibility", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to Standard.
+		/// </summary>
+		internal static string htmlRenderingEngineStandard {
+			get {
+				return ResourceManager.GetString("htmlRenderingEngineStandard", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to This function cannot be called from a startup script..
+		/// </summary>
+		internal static string htmlScriptNotWorking {
+			get {
+				return ResourceManager.GetString("htmlScriptNotWorking", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to Client scripting.
+		/// </summary>
+		internal static string htmlSmartClientScripting {
+			get {
+				return ResourceManager.GetString("htmlSmartClientScripting", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to Test.
+		/// </summary>
+		internal static string htmlTest {
+			get {
+				return ResourceManager.GetString("htmlTest", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to Fill in the parameters and click Invoke to call the function..
+		/// </summary>
+		internal static string htmlToTest {
+			get {
+				return ResourceManager.GetString("htmlToTest", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to Check the address and the connection, then refresh the page..
+		/// </summary>
+		internal static string uiLoadPageErrorDetailsMessage {
+			get {
+				return ResourceManager.GetString("uiLoadPageErrorDetailsMessage", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to The page could not be loaded..
+		/// </summary>
+		internal static string uiLoadPageErrorMainMessage {
+			get {
+				return ResourceManager.GetString("uiLoadPageErrorMainMessage", _resourceCulture);
+			}
+		}
+
+		/// <summary>
+		///   Looks up a localized string similar to The server answered with HTTP status {0}..
+		/// </summary>
+		internal static string uiLoadPageHTTPErrorMessage {
+			get {
+				return ResourceManager.GetString("uiLoadPageHTTPErrorMessage", _resourceCulture);
+			}
+		}
     }
 }
