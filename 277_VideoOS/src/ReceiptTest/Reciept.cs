@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Plugin.Transact.Cache;
 using VideoOS.RemoteClient.Plugin.Transact;
 using VideoOS.RemoteClient.Application;
@@ -260,7 +261,7 @@ namespace ReceiptTest
         {
             // We should not scroll the content in live mode since the content is 
             // being updated as new lines are being recevied
-            if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Playback)
+            if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
             {
                 // The drag start is recorded only in playback, so in live mode MouseMove never
                 // sees _mouseDown set.
@@ -276,7 +277,7 @@ namespace ReceiptTest
         {
             // We should not scroll the content in live mode since the content is 
             // being updated as new lines are being recevied
-            if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Playback)
+            if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
             {
                 _mouseDown = false;
             }
@@ -289,7 +290,7 @@ namespace ReceiptTest
         {
             // We should not scroll the content in live mode since the content is 
             // being updated as new lines are being recevied
-            if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Playback && _mouseDown)
+            if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode && _mouseDown)
             {
                 // The pixel distance is turned into whole lines of the control font; with an
                 // 11-pixel line, a 25-pixel upward drag gives 2 lines and a 5-pixel drag gives 0.
@@ -312,7 +313,7 @@ namespace ReceiptTest
         {
             // We should not scroll the content in live mode since the content is 
             // being updated as new lines are being recevied
-            if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Playback)
+            if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
             {
                 // One wheel notch is 120 units; scrolling the wheel away from the user (+120)
                 // moves the receipt one line back (-1), and deltas under 120 truncate to 0.
@@ -421,7 +422,7 @@ namespace ReceiptTest
                     int startLinePos;
 
                     // Position the transaction line so that it is in the middle of the client (if playback)
-                    if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Live)
+                    if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode)
                     {
                         // In live mode the current line is placed three lines above the bottom so
                         // new lines appear at the bottom; in playback it sits at mid-height so the
@@ -647,7 +648,7 @@ namespace ReceiptTest
         private void DrawSearchMarker(Graphics graphics, TransactionLine line, int x, int ypos, int lineHeight, DataCache drawCache)
         {
             // This is not a wanted feature in the live view
-            if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Playback)
+            if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
             {
                 foreach (SearchPattern pattern in drawCache.SearchPatterns)
                 {
@@ -662,7 +663,7 @@ namespace ReceiptTest
                         graphics.FillRectangle(Brushes.LightGray, x + _topLeftImage.Width - markerWidth, ypos + markerYPos + 1, markerWidth, markerWidth);
 
                         Brush fillBrush = Brushes.SteelBlue;
-                        switch (pattern.Type)
+                        switch ((SearchPattern.PatternType)pattern.Type)
                         {
                             case SearchPattern.PatternType.User:
                                 fillBrush = Brushes.SteelBlue;
@@ -727,7 +728,7 @@ namespace ReceiptTest
         private void DrawHighlight(Graphics graphics, int centerLinePos, int lineHeight, bool lineTimeMatchBrowseTime)
         {
             // This is not a wanted feature in the live view
-            if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Playback)
+            if (ContentHolder.ControllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
             {
                 // Make sure the highlight really covers the entire width
                 int fullWidth = Math.Max(Width, AutoScrollMinSize.Width);

@@ -21,6 +21,12 @@ namespace ReceiptTest
         public enum SearchTypes { Simple, Exact, Wildcards };
 
         /// <summary>
+        /// The kind of a saved pattern (its Type, the index of the setup dialog's type names), which gives the colour of
+        /// the marker beside a matching receipt line.
+        /// </summary>
+        public enum PatternType { User, Error, Review, OK };
+
+        /// <summary>
         /// Used for the simple search. It is added implicitly.
         /// </summary>
         public SearchPattern(String searchPattern, SearchTypes searchType, bool caseSensetive)

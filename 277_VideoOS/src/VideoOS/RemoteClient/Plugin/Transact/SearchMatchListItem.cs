@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using System;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Plugin.Transact.Cache;
@@ -12,7 +13,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
     public class SearchMatchListItem
     {
         internal TransactionLine Line { get; private set; }
-        internal ApplicationController ApplicationController { get; private set; }
+        internal IApplicationController ApplicationController { get; private set; }
         // This override is for the displaying the item in the combobox
         public override string ToString()
         {
@@ -24,7 +25,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         /// <summary>
         /// Both arguments are stored as given; ToString dereferences both, so neither may be null.
         /// </summary>
-        internal SearchMatchListItem(ApplicationController applicationController, TransactionLine line)
+        internal SearchMatchListItem(IApplicationController applicationController, TransactionLine line)
         {
             ApplicationController = applicationController;
             Line = line;

@@ -1,3 +1,7 @@
+extern alias TransactBase;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -12,6 +16,8 @@ using VideoOS.RemoteClient.Application.Managers.TimeZone;
 using VideoOS.RemoteClient.Application.Managers;
 using VideoOS.RemoteClient.Plugin.Transact.Cache;
 using ReceiptTest;
+using MultipleSearchSetup = TransactBase::VideoOS.RemoteClient.Plugin.Transact.Base.MultipleSearchSetup;
+using SetupSearchPattern = TransactBase::VideoOS.RemoteClient.Plugin.Transact.Base.SearchPattern;
 
 namespace VideoOS.RemoteClient.Plugin.Transact
 {
@@ -45,7 +51,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         /// Constructor.
         /// </summary>
         /// <param name="controllerManager">The controllerManager.</param>
-        public TransactContentForm(ControllerManager controllerManager)
+        public TransactContentForm(IControllerManager controllerManager)
             : base(null)
         {
             _controllerManager = controllerManager;
@@ -64,7 +70,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
             _searchTypeComboBox.SelectedIndex = 0;
             _useSearchMethodComboBox.SelectedIndex = 0;
 
-            if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Search)
+            if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
             {
                 _buttonPanel.Visible = true;
             }
@@ -151,7 +157,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         /// Required designer variable.
         /// </summary>
         private Container components = null;
-        private ControllerManager _controllerManager;
+        private IControllerManager _controllerManager;
         private System.Windows.Forms.Panel _buttonPanel;
         private System.Windows.Forms.Panel _mainPanel;
         private ReceiptTest.Reciept _reciept;
@@ -388,7 +394,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         {
             switch (args.ApplicationMode)
             {
-                case ApplicationController.ApplicationModeType.Search:
+                case ApplicationController.ApplicationModeType.BrowseMode:
                     _buttonPanel.Visible = true;
                     // Search mode starts with empty text and no hits. The simple-search controls
                     // are shown here and then adjusted by UpdateSearchType.
@@ -408,8 +414,8 @@ namespace VideoOS.RemoteClient.Plugin.Transact
                     UpdateSearchType(viewItem.SearchModeSimple);
                     OnRefreshSearchMatchesEvent(null);
                     break;
-                case ApplicationController.ApplicationModeType.Browsing:
-                case ApplicationController.ApplicationModeType.Setup:
+                case ApplicationController.ApplicationModeType.LiveMode:
+                case ApplicationController.ApplicationModeType.SetupMode:
                     _buttonPanel.Visible = false;
                     // An empty pattern list clears all highlighting when the form leaves search
                     // mode.
@@ -478,7 +484,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
 
                 // Send command to server to store changes
                 ViewGroup viewGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroupContaining(viewItem);
-                ApplicationController.ViewGroupEventArgs args = new ApplicationController.ViewGroupEventArgs(viewGroup);
+                ViewGroupEventArgs args = new ViewGroupEventArgs(viewGroup);
                 _controllerManager.ApplicationController.ViewGroupModified(args);
             }
             UpdateSearchType(simpleSearch);
@@ -533,11 +539,12 @@ namespace VideoOS.RemoteClient.Plugin.Transact
             MultipleSearchSetup multipleSearchSetup = new MultipleSearchSetup();
             // The dialog edits its own list. The shared list is replaced only when the user
             // confirms with OK.
-            multipleSearchSetup.SearchPatterns.AddRange(MultipleSearchPatterns);
+            // The setup dialog (295's, the one that stands) edits its own search pattern type: the patterns go over field by field.
+            multipleSearchSetup.SearchPatterns.AddRange(MultipleSearchPatterns.ConvertAll(p => new SetupSearchPattern(p.Name, p.Type, p.Pattern, (SetupSearchPattern.SearchTypes)p.SearchType, p.CaseSensetive)));
             DialogResult dialogResult = multipleSearchSetup.ShowDialog(this);
             if (dialogResult == DialogResult.OK)
             {
-                MultipleSearchPatterns = multipleSearchSetup.SearchPatterns;
+                MultipleSearchPatterns = multipleSearchSetup.SearchPatterns.ConvertAll(p => new SearchPattern(p.Name, p.Type, p.Pattern, (SearchPattern.SearchTypes)p.SearchType, p.CaseSensetive));
                 List<SearchPattern> searchPatterns = new List<SearchPattern>();
                 searchPatterns.AddRange(MultipleSearchPatterns);
                 OnUpdateSearchPatternsEvent(new SearchPatternEventArgs(searchPatterns));

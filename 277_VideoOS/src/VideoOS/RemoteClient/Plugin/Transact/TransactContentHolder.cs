@@ -1,3 +1,6 @@
+extern alias TransactBase;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -32,8 +35,8 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         /// </summary>
         /// <param name="viewItem"></param>
         /// <param name="controllerManager"></param>
-        public TransactContentHolder(ViewItemBase viewItem, ControllerManager controllerManager)
-            : base(viewItem, controllerManager, new TransactContentForm(controllerManager))
+        public TransactContentHolder(ViewItemBase viewItem, IWorkroom workroom)
+            : base(viewItem, workroom, new TransactContentForm(workroom.WindowManager.ControllerManager))
         {
             // register our listeners
             TransactContentForm c = FormControl as TransactContentForm;
@@ -56,14 +59,14 @@ namespace VideoOS.RemoteClient.Plugin.Transact
             List<ReceiptTest.SearchPattern> tmpSearchPatterns = new List<ReceiptTest.SearchPattern>();
             // Saved multiple search patterns are only handed to the cache in setup mode with
             // advanced search; otherwise the cache starts with an empty list.
-            if(!tvi.SearchModeSimple &&  _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Setup)
+            if(!tvi.SearchModeSimple &&  _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.SetupMode)
             {
                  tmpSearchPatterns.AddRange(c.MultipleSearchPatterns);
             }
 
             // Offline mode reads exported files, online mode queries the server; both share
             // CacheControlBase so the rest of the holder does not care which.
-            if (controllerManager.ApplicationController.IsOffline)
+            if (_controllerManager.ApplicationController.IsOffline)
             {
                 _cacheControl = new CacheControlOffline(_controllerManager, ContentForm, viewItem as TransactViewItem, tmpSearchPatterns);
             }
@@ -167,10 +170,10 @@ namespace VideoOS.RemoteClient.Plugin.Transact
             // message rather than propagating.
             try
             {
-                PrintForm pf = new PrintForm();
-                pf.ProductNameText = ControllerManager.OemResourceController.ProductNameString;
-                pf.CompanyNameText = ControllerManager.OemResourceController.CompanyNameString;
-                pf.FooterText = ControllerManager.OemResourceController.CopyrightString;
+                TransactBase::VideoOS.RemoteClient.Plugin.Transact.Base.PrintForm pf = new TransactBase::VideoOS.RemoteClient.Plugin.Transact.Base.PrintForm();
+                pf.ProductNameText = OemResourceController.Instance.ProductNameString;
+                pf.CompanyNameText = OemResourceController.Instance.CompanyNameString;
+                pf.FooterText = OemResourceController.Instance.CopyrightString;
                 pf.UserName = _controllerManager.ApplicationController.Configuration.UserId;
                 pf.StartPosition = FormStartPosition.CenterParent;
                 // The print carries the browse time, since printing is only enabled from the

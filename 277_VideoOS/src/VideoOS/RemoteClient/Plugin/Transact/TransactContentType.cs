@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using System;
 using System.Drawing;
 using VideoOS.RemoteClient.Application.Common.Plugin;
@@ -64,7 +65,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         /// <summary>
         /// Returns a boolean value to determine whether this content type can be added to be exported in database.
         /// </summary>
-        public override bool DatabaseExportable
+        public virtual bool DatabaseExportable
         {
             get { return true; }
         }
@@ -97,6 +98,14 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         }
 
         /// <summary>
+        /// Generates a view item of the given identifier to represent this content type.
+        /// </summary>
+        public override ViewItemBase GenerateViewItem(Guid uniqueIdentifier)
+        {
+            return new TransactViewItem(uniqueIdentifier);
+        }
+
+        /// <summary>
         /// Creates and returns the transact view item.
         /// </summary>
         /// <returns></returns>
@@ -112,9 +121,9 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         /// <param name="viewItem"></param>
         /// <param name="controllerManager"></param>
         /// <returns></returns>
-        public override ContentHolderBase GenerateContentHolder(ViewItemBase viewItem, ControllerManager controllerManager)
+        public override ContentHolderBase GenerateContentHolder(ViewItemBase viewItem, IWorkroom workroom)
         {
-            return new TransactContentHolder(viewItem, controllerManager);
+            return new TransactContentHolder(viewItem, workroom);
         }
 
         /// <summary>
@@ -123,10 +132,10 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         /// <param name="viewItem"></param>
         /// <param name="controllerManager"></param>
         /// <returns></returns>
-        public override ContentPropertiesControlBase GeneratePropertiesControl(ViewItemBase viewItem, ControllerManager controllerManager)
+        public override ContentPropertiesControlBase GeneratePropertiesControl(ViewItemBase viewItem, IWorkroom workroom)
         {
             // The cast requires the view item to be a TransactViewItem.
-            return new TransactPropertiesControl((TransactViewItem)viewItem, controllerManager);
+            return new TransactPropertiesControl((TransactViewItem)viewItem, workroom);
         }
 
         public bool IncludeInExport

@@ -1,8 +1,10 @@
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
 using System.IO;
@@ -19,6 +21,7 @@ using VideoOS.RemoteClient.Application.Workspace.Containers.Components.Settings;
 using VideoOS.RemoteClient.Application.Workspace.Containers.Components.Attachments;
 using VideoOS.RemoteClient.Application.Server;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Server.ServerCommands;
 using VideoOS.RemoteClient.Application.Cache;
 using VideoOS.RemoteClient.Application.Common;
@@ -51,7 +54,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         VideoOS.RemoteClient.Application.Common.Plugin.IPluginExporter,
         VideoOS.RemoteClient.Application.Common.Plugin.IPlugin
     {
-        private ControllerManager _controllerManager;
+        private IControllerManager _controllerManager;
         private CustomSettingData _transactSettingsData;
         private List<Thread> _threadList = new List<Thread>();
         private List<SourcesRetriever> _sourceRetrievers = new List<SourcesRetriever>();
@@ -78,7 +81,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
             _applicationSubContextMenu = new MenuItem("Transact Setup");
         }
 
-        public ControllerManager ControllerManager
+        public new IControllerManager ControllerManager
         {
             get { return _controllerManager; }
         }
@@ -86,7 +89,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         /// <summary>
         /// Returns null, so no setup menu is shown even though one is built in the constructor.
         /// </summary>
-        public override MenuItem ApplicationSubContextMenu
+        public virtual MenuItem ApplicationSubContextMenu
         {
             get { return null; }
         }
@@ -107,12 +110,17 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         /// Retrievers are started on the system information event rather than here, because they
         /// need a login token and the server configuration.
         /// </summary>
-        public override void Init(ControllerManager controllerManager)
+        protected override void DoInit()
         {
-            _controllerManager = controllerManager;
-            _controllerManager.ApplicationController.SystemInformationChangedEvent += new EventHandler(ApplicationController_SystemInformationChangedEvent);
-            _controllerManager.ApplicationController.ClosingEvent += new CancelEventHandler(ApplicationController_ClosingEvent);
+            _controllerManager = base.ControllerManager;
+            _controllerManager.ApplicationController.SystemInformationChangedEvent += ApplicationController_SystemInformationChangedEvent;
+            ((ApplicationController)_controllerManager.ApplicationController).ClosingEvent += new CancelEventHandler(ApplicationController_ClosingEvent);
 
+        }
+
+        // The source retrievers stop on the application's closing event.
+        protected override void DoClose()
+        {
         }
 
         public override Guid Id
@@ -266,7 +274,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
             return null;
         }
 
-        static public List<VideoOS.RemoteClient.Plugin.Transact.ReceiptTest.SearchPattern> MultipleSearchPatterns
+        static public List<ReceiptTest.SearchPattern> MultipleSearchPatterns
         {
             get { return _multipleSearchPatterns; }
             // Assigning the list saves it to the server at once; changing items in place without
@@ -311,15 +319,15 @@ namespace VideoOS.RemoteClient.Plugin.Transact
             _transactSettingsData.DataVersion++;
 
             _transactSettingsData.CustomSettingDataXml = doc.SelectSingleNode("/transactsettings");
-            SetCustomSettingResultType result = _controllerManager.ServerCommandController.SetCustomSettingDataGlobal2(_transactSettingsGuid, _transactSettingsData, true);
+            SetCustomSettingResultType result = Task.Run(() => _controllerManager.ServerCommandController.SetCustomSettingDataGlobal2Async(_transactSettingsGuid, _transactSettingsData, true, CancellationToken.None)).GetAwaiter().GetResult();
             switch (result)
             {
-                case SetCustomSettingResultType.Succeeded:
+                case SetCustomSettingResultType.Success:
                     break;
                 case SetCustomSettingResultType.ModifiedError:
                     System.Windows.Forms.MessageBox.Show("ModifiedError");
                     break;
-                case SetCustomSettingResultType.Failed:
+                case SetCustomSettingResultType.UnspecifiedError:
                     // On failure the version goes back so the next save sends the same number
                     // again; on ModifiedError it stays raised.
                     _transactSettingsData.DataVersion--; //Set back
@@ -335,7 +343,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
             _multipleSearchPatterns = new List<ReceiptTest.SearchPattern>();
             _transactSettingsData = null;
 
-            CustomSetting customSetting = _controllerManager.ServerCommandController.GetCustomSettingDataGlobal2(_transactSettingsGuid);            
+            CustomSetting customSetting = Task.Run(() => _controllerManager.ServerCommandController.GetCustomSettingDataGlobal2Async(_transactSettingsGuid, CancellationToken.None)).GetAwaiter().GetResult();            
             if (customSetting != null)
             {
                 _transactSettingsData = customSetting.CustomSettingData;

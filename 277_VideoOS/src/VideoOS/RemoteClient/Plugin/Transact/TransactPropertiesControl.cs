@@ -1,3 +1,5 @@
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
+using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using System;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Configuration;
@@ -16,8 +18,8 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         /// </summary>
         /// <param name="viewItem"></param>
         /// <param name="controllerManager"></param>
-        public TransactPropertiesControl(TransactViewItem viewItem, ControllerManager controllerManager)
-            : base(viewItem, controllerManager, new TransactPropertiesControlForm(viewItem))
+        public TransactPropertiesControl(TransactViewItem viewItem, IWorkroom workroom)
+            : base(viewItem, workroom, new TransactPropertiesControlForm(viewItem))
         {
             (FormControl as TransactPropertiesControlForm).UpdateEvent += TransactPropertiesControl_UpdateEvent;
         }
@@ -29,7 +31,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         void TransactPropertiesControl_UpdateEvent(object sender, System.EventArgs e)
         {
             ViewGroup viewGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroupContaining(_viewItem);
-            ApplicationController.ViewGroupEventArgs args = new ApplicationController.ViewGroupEventArgs(viewGroup);
+            ViewGroupEventArgs args = new ViewGroupEventArgs(viewGroup);
             _controllerManager.ApplicationController.ViewGroupModified(args);
         }
     }

@@ -5,6 +5,7 @@ using VideoOS.RemoteClient.Application.Data.Configuration;
 using System;
 using VideoOS.RemoteClient.Application.Data.Offline;
 using VideoOS.RemoteClient.Application.Common.Plugin;
+using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Plugin.Transact.Cache;
 
 namespace VideoOS.RemoteClient.Plugin.Transact
@@ -18,7 +19,15 @@ namespace VideoOS.RemoteClient.Plugin.Transact
         /// Creates a new instance of the transact view item.
         /// </summary>
         public TransactViewItem()
-            : base("Transact ViewItem")
+            : this(Guid.NewGuid())
+        {
+        }
+
+        /// <summary>
+        /// Creates a new instance of the transact view item with the given identifier.
+        /// </summary>
+        public TransactViewItem(Guid uniqueIdentifier)
+            : base(uniqueIdentifier, "Transact ViewItem")
         {
             InitDefaults();
             // Offline, a new item asks at once for an exported file; cancelling leaves

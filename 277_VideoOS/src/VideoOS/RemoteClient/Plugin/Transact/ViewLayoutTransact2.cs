@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using System;
 using System.Drawing;
 using System.Reflection;
@@ -12,6 +13,7 @@ using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Plugin.Transact.Cache;
 using VideoOS.Transact;
 using VideoOS.Transact.Version;
+using View = VideoOS.RemoteClient.Application.Data.Configuration.View;
 
 namespace VideoOS.RemoteClient.Plugin.Transact
 {
@@ -92,7 +94,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact
             get { return _viewLayoutArray; }
         }
 
-        public override void Init(ControllerManager controlManager, View view)
+        public override void Init(IControllerManager controlManager, View view)
         {
             TransactViewItem viewItem = (TransactViewItem)TransactContentType.CreateViewItem();
             // Init relies on pane 0 existing; it is always the tall left pane.

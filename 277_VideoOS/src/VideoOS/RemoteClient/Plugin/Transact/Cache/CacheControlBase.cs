@@ -1,3 +1,5 @@
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using System;
 using System.Collections.Generic;
 using VideoOS.RemoteClient.Application;
@@ -11,7 +13,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Cache
     /// <summary>
     /// Base class for cache controls
     /// </summary>
-	public class CacheControlBase
+	public abstract class CacheControlBase
 	{
         /// <summary>
         /// The delegate used by StateChangedEventArgs
@@ -53,7 +55,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Cache
 
         protected object _cacheLock = new object();
 
-        protected ControllerManager _controllerManager;
+        protected IControllerManager _controllerManager;
         protected TransactContentForm _contentForm;
         protected TransactViewItem _viewItem;
 
@@ -74,7 +76,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Cache
             }
         }
 
-        public CacheControlBase(ControllerManager controllerManager, TransactContentForm contentForm, TransactViewItem viewItem)
+        public CacheControlBase(IControllerManager controllerManager, TransactContentForm contentForm, TransactViewItem viewItem)
         {
             _controllerManager = controllerManager;
             _contentForm = contentForm;
@@ -88,16 +90,27 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Cache
             }
         }
 
+        /// <summary>
+        /// The whole transactions of the source from beginTime to endTime, read in chunks of about lineChunkSize lines, for
+        /// an export; the server's and the exported files' caches read them each their own way.
+        /// </summary>
+        public abstract List<Transaction> GetExportChunkFromTime(DateTime beginTime, DateTime endTime, int lineChunkSize);
+
+        /// <summary>
+        /// The next chunk of an export's transactions, after the line of the given id.
+        /// </summary>
+        public abstract List<Transaction> GetExportChunkAfterLineId(int lineId, DateTime beginTime, DateTime endTime, int lineChunkSize);
+
         public virtual void Start()
         {
-            _controllerManager.BrowseController.browseTimeChangedEvent += new VideoOS.RemoteClient.Application.Controllers.BrowseController.BrowseTimeChangedEventHandler(this.BrowseControl_GotoTime);
+            _controllerManager.BrowseController.BrowseTimeChangedEvent += this.BrowseControl_GotoTime;
             _controllerManager.BrowseController.BrowseBeginEvent += new EventHandler(this.BrowseControl_GotoFirstLine);
             _controllerManager.BrowseController.BrowseEndEvent += new EventHandler(this.BrowseControl_GotoLastLine);
             _controllerManager.BrowseController.BrowsePreviousEvent += new EventHandler(this.BrowseControl_GotoPrevious);
             _controllerManager.BrowseController.BrowseNextEvent += new EventHandler(this.BrowseControl_GotoNext);
             _controllerManager.BrowseController.BrowsePreviousSequenceEvent += new EventHandler(this.BrowseControl_GotoPreviousTransaction);
             _controllerManager.BrowseController.BrowseNextSequenceEvent += new EventHandler(this.BrowseControl_GotoNextTransaction);
-            _controllerManager.ApplicationController.ApplicationModeChangedEvent += new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeChangedEventHandler(this.ApplicationModeChanged);                                    
+            _controllerManager.ApplicationController.ApplicationModeChangedEvent += new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeChangedEventHandler(this.ApplicationModeChanged);                                    
             _viewItem.PropertyChangedEvent += new EventHandler(this.ChangedViewItemProperty);
 
             if (_contentForm != null)
@@ -118,14 +131,14 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Cache
 
         public virtual void Stop()
         {
-            _controllerManager.BrowseController.browseTimeChangedEvent -= new VideoOS.RemoteClient.Application.Controllers.BrowseController.BrowseTimeChangedEventHandler(this.BrowseControl_GotoTime);
+            _controllerManager.BrowseController.BrowseTimeChangedEvent -= this.BrowseControl_GotoTime;
             _controllerManager.BrowseController.BrowseBeginEvent -= new EventHandler(this.BrowseControl_GotoFirstLine);
             _controllerManager.BrowseController.BrowseEndEvent -= new EventHandler(this.BrowseControl_GotoLastLine);
             _controllerManager.BrowseController.BrowsePreviousEvent -= new EventHandler(this.BrowseControl_GotoPrevious);
             _controllerManager.BrowseController.BrowseNextEvent -= new EventHandler(this.BrowseControl_GotoNext);
             _controllerManager.BrowseController.BrowsePreviousSequenceEvent -= new EventHandler(this.BrowseControl_GotoPreviousTransaction);
             _controllerManager.BrowseController.BrowseNextSequenceEvent -= new EventHandler(this.BrowseControl_GotoNextTransaction);
-            _controllerManager.ApplicationController.ApplicationModeChangedEvent -= new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeChangedEventHandler(this.ApplicationModeChanged);                                    
+            _controllerManager.ApplicationController.ApplicationModeChangedEvent -= new VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeChangedEventHandler(this.ApplicationModeChanged);                                    
             _viewItem.PropertyChangedEvent -= new EventHandler(this.ChangedViewItemProperty);
 
             if (_contentForm != null)
@@ -299,9 +312,9 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Cache
             }
             this.OnCacheUpdated(new EventArgs());
         }
-        public void ApplicationModeChanged(object from, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeChangedEventArgs args)
+        public void ApplicationModeChanged(object from, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeChangedEventArgs args)
         {
-            if (args.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Live)
+            if (args.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode)
             {
                 lock (_cacheLock)
                 {
@@ -466,8 +479,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Cache
                 // browse time is left alone.
                 if (!Hidden)
                 {
-                    if (_controllerManager.BrowseController.PlaybackMode == VideoOS.RemoteClient.Application.Controllers.BrowseController.PlaybackModeType.Live ||
-                        _controllerManager.BrowseController.PlaybackMode == VideoOS.RemoteClient.Application.Controllers.BrowseController.PlaybackModeType.Normal)
+                    if (_controllerManager.BrowseController.PlaybackMode == VideoOS.RemoteClient.Application.Controllers.BrowseController.PlaybackModeType.Stop)
                         _controllerManager.BrowseController.SetBrowseTime(currentTime, false);
                 }
                 _controllerManager.BrowseController.SetBrowseImageTime(_viewItem.Id, beforeTime, currentTime, afterTime);

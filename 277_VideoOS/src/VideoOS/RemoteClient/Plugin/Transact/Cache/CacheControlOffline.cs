@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +21,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Cache
         /// The search patterns are kept as given; UpdateSearchMatchList tests every cached line
         /// against them.
         /// </summary>
-        public CacheControlOffline(ControllerManager controllerManager, TransactContentForm contentForm, TransactViewItem viewItem, List<ReceiptTest.SearchPattern> searchPatterns)
+        public CacheControlOffline(IControllerManager controllerManager, TransactContentForm contentForm, TransactViewItem viewItem, List<ReceiptTest.SearchPattern> searchPatterns)
             : base(controllerManager, contentForm, viewItem)
         {
             _cache.SearchPatterns = searchPatterns;

@@ -1,3 +1,5 @@
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -35,7 +37,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Cache
         /// <param name="controllerManager"></param>
         /// <param name="contentForm"></param>
         /// <param name="viewItem"></param>
-        public CacheControlSOAP(VideoOS.RemoteClient.Application.Controllers.ControllerManager controllerManager, TransactContentForm contentForm, TransactViewItem viewItem, List<ReceiptTest.SearchPattern> searchPatterns)
+        public CacheControlSOAP(IControllerManager controllerManager, TransactContentForm contentForm, TransactViewItem viewItem, List<ReceiptTest.SearchPattern> searchPatterns)
             : base(controllerManager, contentForm, viewItem)
         {
             _searchMatchHandler = new SearchMatchHandler(this);
@@ -515,7 +517,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Cache
         {
             try
             {
-                if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Live)
+                if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode)
                 {
                     Guid sourceId;
                     lock (_cacheLock)
@@ -540,7 +542,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Cache
 
                     lock (_cacheLock)
                     {
-                        if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Live && _cache.SourceId == sourceId && newLines != null)
+                        if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode && _cache.SourceId == sourceId && newLines != null)
                         {
                             _cache.DataLines.Clear();
                             _cache.DataLines.AddRange(CreateLineListFromWSLines(newLines));

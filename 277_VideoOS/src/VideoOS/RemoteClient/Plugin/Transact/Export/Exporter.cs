@@ -1,8 +1,10 @@
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using VideoOS.RemoteClient.Application.Common.Plugin;
+using VideoOS.RemoteClient.Application.DRARIVEL;
 using System.IO;
 using System.Windows.Forms;
 using System.Threading;
@@ -31,14 +33,14 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Export
         private volatile bool _shouldStop;
         private volatile IExporterSettings _settings;
         private Thread _exporterThread;
-        private volatile ControllerManager _controllerManager;
+        private volatile IControllerManager _controllerManager;
         /// <summary>
         /// Defaults are used unless the app settings hold a positive integer.
         /// </summary>
         private int _exportFileSize = 10000;
         private int _lineChunkSize = 500;
 
-        public Exporter(IExporterSettings settings, ControllerManager controllerManager)
+        public Exporter(IExporterSettings settings, IControllerManager controllerManager)
         {
             this._settings = settings;
             this._controllerManager = controllerManager;
