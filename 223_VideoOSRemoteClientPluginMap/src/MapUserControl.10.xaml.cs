@@ -682,7 +682,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                 listOfMapinfo.Add(pairPanX);
                 KeyValuePair<string, string> pairPanY = new KeyValuePair<string, string>(Constants.CanvasPanYXMLElementName, Constants.InitialPanY.ToString("G", new System.Globalization.CultureInfo("en-US", false)));
                 listOfMapinfo.Add(pairPanY);
-                KeyValuePair<string, string> pairLockedCorner = new KeyValuePair<string, string>(Constants.LockedCanvasCornerXMLElementName, Constants.InitialLockedCorner.ToString("G", new System.Globalization.CultureInfo("en-US", false)));
+                KeyValuePair<string, string> pairLockedCorner = new KeyValuePair<string, string>(Constants.LockedCanvasCornerXMLElementName, ((IFormattable)Constants.InitialLockedCorner).ToString("G", new System.Globalization.CultureInfo("en-US", false)));
                 listOfMapinfo.Add(pairLockedCorner);
                 KeyValuePair<string, string> pairLockedWidth = new KeyValuePair<string, string>(Constants.LockedCanvasWidthXMLElementName, Constants.InitialLockedWidth.ToString("G", new System.Globalization.CultureInfo("en-US", false)));
                 listOfMapinfo.Add(pairLockedWidth);

@@ -312,8 +312,8 @@ namespace VideoOS.RemoteClient.Plugin.Map
                     Interlocked.Exchange(ref _serviceChannelRunning, 1);
                     _serviceCommThread.BeginGetVisualElementChanges(
                         _serviceCommThread.RequestNumber,
-                        shouldFilterBySizeAndPositionOnMap: true, 
-                        shouldFilterBasedOnCameraRelevance: false,
+                        true, 
+                        false,
                         _guidMap,
                         _latestVisualElementTimestamp,
                         _defaultServiceCommInterval,

@@ -385,9 +385,9 @@ namespace VideoOS.RemoteClient.Plugin.Map
                     }
                 }
 
-                // The returned task is discarded, so the method returns before the server call
-                // finishes, and failures are not seen here.
-                _ = CreateObjectsOnServer(objectsToCreate.ToArray());
+                // The creation is only queued on the communication thread, so the method returns
+                // before the server call finishes, and failures are not seen here.
+                CreateObjectsOnServer(objectsToCreate.ToArray());
             }
         }
 
@@ -593,9 +593,9 @@ namespace VideoOS.RemoteClient.Plugin.Map
 
                     if (createOnServer)
                     {
-                        // The task is discarded here as well. With createOnServer false, the
+                        // Only queued here as well. With createOnServer false, the
                         // elements are only added to the local display.
-                        _ = CreateObjectsOnServer(visualElements.ToArray());
+                        CreateObjectsOnServer(visualElements.ToArray());
                     }
                     else
                     {

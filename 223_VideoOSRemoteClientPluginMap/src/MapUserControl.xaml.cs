@@ -195,7 +195,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
         /// </summary>	
         internal event OnDoubleClickMapHandler OnDoubleClickEvent;
 
-        private readonly DependencyPropertyDescriptor _dpDescriptor =
+        private DependencyPropertyDescriptor _dpDescriptor =
             DependencyPropertyDescriptor.FromProperty(MapContentControl._isUpdating, typeof(MapContentControl));
 
         internal List<MapContentControl> SelectedControls { get { return _selectedControls; } }

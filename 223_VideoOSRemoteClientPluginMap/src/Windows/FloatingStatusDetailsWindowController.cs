@@ -129,12 +129,12 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
 
         protected void _statusDetailsWindow_OnPersistWindowChanged(object sender, FloatingStatusDetails.PersistWindowChangedEventArgs e)
         {
-            if (Preview != PreviewState.Previews)
-            { // Ignore setting persist if in "preview" state.
+            if (Preview != PreviewState.Closed)
+            { // Ignored once the window is closed, as the client's preview windows do.
                 CurrentPersistMode = e.PersistWindow;
                 WindowStateChanged(CurrentPersistMode);
                 // Switching persistence off closes the window outright.
-                if (CurrentPersistMode == PersistMode.None)
+                if (CurrentPersistMode == PersistMode.NotPersisted)
                 {
                     DoClose(true);
                 }
