@@ -442,7 +442,11 @@ namespace VideoOS.Common.SharedComponent.Options
 
         // Whether the user may not run client scripts in HTML pages (118's HTML view item reads it; Disabled lets
         // them run); this build's own number.
-        DisableClientUserScripting = 545
+        DisableClientUserScripting = 545,
+
+        // Whether the user may edit maps: creating, changing and deleting the image maps and their elements (223's map and
+        // its map creation dialog read it as an OptionAvailable value); this build's own number.
+        EditMaps = 546
     }
 
     public enum OptionShowHide
