@@ -44,5 +44,9 @@ namespace VideoOS.EventServer.Communication.Map.Client {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         InvalidAuthentication = 13,
+        
+        // The map service is too busy to answer; 223's map creation dialog handles it as it does an unreachable server.
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        ServerBusyNotification = 14,
     }
 }
