@@ -148,7 +148,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
             if (count > 0)
             {
                 View floatingWindowView = CreateViewHandling.CreateView(cameras, _controllerManager);
-                _controllerManager.MultiWindowController.OpenFloatingWindow(floatingWindowView, Guid.Empty, WorkSpaceMode.ApplicationMode);
+                _controllerManager.MultiWindowController.OpenFloatingWindow(floatingWindowView, Guid.Empty, WorkSpaceMode.Unspecificed);
             }
         }
 

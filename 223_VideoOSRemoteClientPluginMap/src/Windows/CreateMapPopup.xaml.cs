@@ -204,7 +204,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                 _clientLogger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger(Constants.LogClientLogName);
 
                 // Check if "DRARIVEL Map Editing" option is on or not, set create map availability accordingly
-                var option = _controllerManager.ApplicationController.OptionManager.GetOption(Options.DRARIVELMapEditing);
+                var option = _controllerManager.ApplicationController.OptionManager.GetOption(OptionId.EditMaps);
                 var isAvailable = true;
                 // Creating new maps is allowed unless the option explicitly says otherwise; a
                 // missing or unexpected option leaves it allowed.
