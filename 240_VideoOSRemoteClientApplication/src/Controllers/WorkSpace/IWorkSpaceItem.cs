@@ -110,5 +110,12 @@ public enum WorkSpaceState
 
     // Another version's video wall view state, in which the video wall plug-in (100) offers no presets; nothing enters
     // it in this version
-    WallView
+    WallView,
+
+    // Another version's states that the map plug-in (223) compares with: connected (the map title then leaves out the map
+    // status), a slave workspace initializing and the full-screen view (full screen is a window state in this version);
+    // nothing enters them in this version
+    Connected,
+    SlaveInitializing,
+    FullScreenView
 }

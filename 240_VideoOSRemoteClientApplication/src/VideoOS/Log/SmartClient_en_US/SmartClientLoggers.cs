@@ -380,6 +380,11 @@ namespace VideoOS.Log.SmartClient_en_US.SmartClient.Map
         public Navigation(LogClient logClient) : base(logClient, "MapControl")
         {
         }
+
+        public void MapNavigationServerChanged(string token, string objId, string objName, string objLocationId, string objLocationName, DateTime timestamp, string serverName)
+        {
+            Write(token, objId, objName, objLocationId, objLocationName, timestamp, "Map", Severity.Info, "MapNavigationServerChanged", "Map navigation through '{objName}' to server '{serverName}'", "serverName", serverName);
+        }
     }
 }
 
