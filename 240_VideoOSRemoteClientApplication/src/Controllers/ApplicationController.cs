@@ -39,6 +39,7 @@ using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.Platform.Search;
 using ISearchManager = VideoOS.RemoteClient.Application.Managers.SearchManagers.ISearchManager;
+using SearchManager = VideoOS.RemoteClient.Application.Managers.SearchManagers.SearchManager;
 using View = VideoOS.RemoteClient.Application.Data.Configuration.View;
 namespace VideoOS.RemoteClient.Application.Controllers.ApplicationController
 {
