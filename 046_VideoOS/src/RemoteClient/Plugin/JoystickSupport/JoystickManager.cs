@@ -375,7 +375,7 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
                     // failure does not trigger a reconnect.
                     return false;
                 }
-            }));
+            }), Array.Empty<object>());
         }
 
         #endregion

@@ -74,7 +74,7 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
                         // When connecting fails the options page is reported as disabled and no
                         // input listeners are attached.
                         _optionsUserControlEnabled = false;
-                        WpfMessageBox.Show(resources.Strings.ConnectionToJoystickFailedText,
+                        WpfMessageBox.Show(null, resources.Strings.ConnectionToJoystickFailedText,
                              resources.Strings.ConnectionToJoystickFailedTitle,
                              WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
                     }
@@ -353,7 +353,7 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
             if (_joystickManager.ConnectToJoysticks() == false)
             {
                 _optionsUserControlEnabled = false;
-                WpfMessageBox.Show(resources.Strings.ConnectionToJoystickFailedText,
+                WpfMessageBox.Show(null, resources.Strings.ConnectionToJoystickFailedText,
                                  resources.Strings.ConnectionToJoystickFailedTitle,
                                  WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
             }
@@ -433,7 +433,7 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
             {
                 Console.Out.WriteLine(fleLException.Message);
                 Console.Out.WriteLine(fleLException.StackTrace);
-                WpfMessageBox.Show(resources.Strings.MicrosoftDirectXDirectInputFileLoadErrorText,
+                WpfMessageBox.Show(null, resources.Strings.MicrosoftDirectXDirectInputFileLoadErrorText,
                                    resources.Strings.MicrosoftDirectXDirectInputFileLoadErrorTitle,
                                    WpfMessageBoxButton.OK, WpfMessageBoxImage.Warning);
             }

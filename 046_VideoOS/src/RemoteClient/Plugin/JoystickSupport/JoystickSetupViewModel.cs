@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Threading;
 using VideoOS.RemoteClient.Application.Actions;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Plugin.JoystickSupport.resources;
 
 namespace VideoOS.RemoteClient.Plugin.JoystickSupport

@@ -235,7 +235,7 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport.Configuration
                     // The action is stored by its IAction full name, which is the key
                     // ActionsManager.GetAction takes when the configuration is loaded again.
                     xmlTextWriter.WriteAttributeString("actiontype",
-                        (_action as VideoOS.RemoteClient.Application.Actions.IAction).FullName);
+                        (_action as VideoOS.RemoteClient.Application.Common.Plugin.IAction).FullName);
                 }
 
                 xmlTextWriter.WriteAttributeString("deadzoneRelative", Convert.ToString(_deadzoneRelative, CultureInfo.InvariantCulture));
@@ -307,17 +307,17 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport.Configuration
         /// <summary>
         /// Gets and sets the button action
         /// </summary>
-        public VideoOS.RemoteClient.Application.Actions.IButtonAction Action
+        public VideoOS.RemoteClient.Application.Common.Plugin.IButtonAction Action
         {
             // Resolved on every read. It returns null when the name is unknown, empty, or refers
             // to an action that is not a button action.
             get
             {
-                VideoOS.RemoteClient.Application.Actions.IButtonAction action = null;
+                VideoOS.RemoteClient.Application.Common.Plugin.IButtonAction action = null;
                 try
                 {
                     action = (VideoOS.RemoteClient.Application.Actions.ActionsManager.GetAction(_actionName)
-                        as VideoOS.RemoteClient.Application.Actions.IButtonAction);
+                        as VideoOS.RemoteClient.Application.Common.Plugin.IButtonAction);
                 }
                 catch (Exception)
                 {
@@ -332,7 +332,7 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport.Configuration
                 {
                     // Only the name is kept, so getting Action afterwards gives whatever GetAction
                     // returns for that name, not necessarily the object that was assigned.
-                    _actionName = (value as VideoOS.RemoteClient.Application.Actions.IAction).FullName;
+                    _actionName = (value as VideoOS.RemoteClient.Application.Common.Plugin.IAction).FullName;
                 }
                 else
                 {
