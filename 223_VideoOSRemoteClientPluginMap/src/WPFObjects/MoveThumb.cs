@@ -16,6 +16,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
     using Microsoft.Extensions.Logging;
 
     using VideoOS.RemoteClient.Application;
+    // 240's internals are visible to the map (its hidden mouse pointer); its own Constants stays the map's.
+    using Constants = VideoOS.RemoteClient.Plugin.Map.Constants;
     using VideoOS.RemoteClient.Application.Controllers;
     using VideoOS.RemoteClient.Application.Controllers.AudioController;
     using VideoOS.RemoteClient.Application.Controllers.WorkSpace;

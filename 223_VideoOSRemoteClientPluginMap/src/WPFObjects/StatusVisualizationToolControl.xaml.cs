@@ -37,6 +37,18 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
             }
         }
 
+        private string _title;
+
+        /// <summary>
+        /// The state whose line this control sets, as the status visualization tool names it; the control gives it as its
+        /// tooltip.
+        /// </summary>
+        public string Title
+        {
+            get { return _title; }
+            set { _title = value; ToolTip = value; }
+        }
+
         internal System.Windows.Media.Color LineColor
         {
             get { return _color; }
