@@ -32,6 +32,9 @@ using System.Runtime.CompilerServices;
 // The event server's events-and-state WebSocket server (268) reads resource type names through NameConvert.
 [assembly: InternalsVisibleTo("VideoOS.EventServer.Events.EventStatusSubscriptionWsApi")]
 
+// The joystick plug-in (046) tracks joystick connections through ClientControl's TelemetryClient.
+[assembly: InternalsVisibleTo("VideoOS.RemoteClient.Plugin.JoystickSupport")]
+
 // The desktop client (240) hosts platform plug-ins: its client control overrides ClientControl's TelemetryClient and its panels list TaggedItems.
 [assembly: InternalsVisibleTo("VideoOS.RemoteClient.Application")]
 

@@ -194,6 +194,15 @@ namespace VideoOS.Shared
         }
 
         /// <summary>
+        /// The pause between two polls of a joystick's axes for PTZ, in milliseconds (the joystick plug-in, 046; the joystick
+        /// component, 012, reads the same setting with the same default).
+        /// </summary>
+        public static int SleepPtzPollingMilliSec
+        {
+            get => ApplicationConfiguration.GetAppConfigValueOrDefault("SleepPtzPollingMilliSec", defaultValue: 10);
+        }
+
+        /// <summary>
         /// Whether the PlaybackTimer shall use Multimedia timer or Thread.Sleep
         /// </summary>
         public static bool PlaybackTimerThreadSleepBased

@@ -446,7 +446,11 @@ namespace VideoOS.Common.SharedComponent.Options
 
         // Whether the user may edit maps: creating, changing and deleting the image maps and their elements (223's map and
         // its map creation dialog read it as an OptionAvailable value); this build's own number.
-        EditMaps = 546
+        EditMaps = 546,
+
+        // Whether the client's own PTZ scheme applies, which hides the joystick plug-in's options (046 reads it as an
+        // OptionEnabled value); this build's own number.
+        ApplyMeltaLioPTZScheme = 547
     }
 
     public enum OptionShowHide
