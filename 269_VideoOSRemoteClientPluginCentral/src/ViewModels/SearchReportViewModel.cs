@@ -179,7 +179,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
                 _messageBoxService.Show(
                     Strings.SearchReportViewModel_UnableToSaveReport_Text,
                     Strings.SearchReportViewModel_UnableToSaveReport_Title,
-                    WpfMessageBoxButton.Ok,
+                    WpfMessageBoxButton.OK,
                     WpfMessageBoxImage.Error,
                     configuration);
                 return;

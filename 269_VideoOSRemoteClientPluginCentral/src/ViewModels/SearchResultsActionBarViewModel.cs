@@ -239,19 +239,19 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
 
             // Delete Bookmark
             scAction = new SCSearchToolbarPluginWithEnableOption(
-                    Strings.SearchResultsActionDeleteBookmarkTitle, Strings.SearchResultsActionDeleteBookmarkTooltip, deleteBookmarkIconSourceBase, ToolbarPluginOverflowMode.Always,
+                    Strings.SearchResultsActionDeleteBookmarkTitle, Strings.SearchResultsActionDeleteBookmarkTooltip, deleteBookmarkIconSourceBase, ToolbarPluginOverflowMode.AlwaysInOverflow,
                     DeleteBookmark, new[] { BookmarkProviderPluginId }, () => BookmarkEnabled, _controllerManager.ApplicationController.OptionManager);
             AddSearchResultAction(new SearchResultsActionViewModel(scAction, _resourceManager, false, "SearchResultsActionDeleteBookmark"));
 
             // Snapshot
             scAction = new SCSearchToolbarPluginWithEnableOption(
-                    Strings.SearchResultsActionSnapshotTitle, Strings.SearchResultsActionSnapshotTooltip, snapshotIconSource, ToolbarPluginOverflowMode.Always,
+                    Strings.SearchResultsActionSnapshotTitle, Strings.SearchResultsActionSnapshotTooltip, snapshotIconSource, ToolbarPluginOverflowMode.AlwaysInOverflow,
                     CreateSnapshot, Enumerable.Empty<Guid>(), () => SnapshotEnabled, _controllerManager.ApplicationController.OptionManager);
             AddSearchResultAction(new SearchResultsActionViewModel(scAction, _resourceManager, false, "SearchResultsActionCreateSnapshot"));
 
             // Create Evidence Lock
             scAction = new SCSearchToolbarPluginWithEnableOption(
-                    Strings.SearchResultsActionCreateEvidenceLockTitle, Strings.SearchResultsActionCreateEvidenceLockTooltip, evidenceLockIconSource, ToolbarPluginOverflowMode.Always,
+                    Strings.SearchResultsActionCreateEvidenceLockTitle, Strings.SearchResultsActionCreateEvidenceLockTooltip, evidenceLockIconSource, ToolbarPluginOverflowMode.AlwaysInOverflow,
                     CreateEvidenceLock, Enumerable.Empty<Guid>(), () => EvidenceLockEnabled, _controllerManager.ApplicationController.OptionManager);
             AddSearchResultAction(new SearchResultsActionViewModel(scAction, _resourceManager, false, "SearchResultsActionCreateEvidenceLock"));
 

@@ -291,7 +291,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
             // Always-overflow actions never take a slot in the bar. They only make the overflow
             // button appear.
             buttonHoldersVisibleInActionBar = _allActionButtonsHolders
-                .Where(h => h.Visible && (h.ViewModel.OverflowMode != ToolbarPluginOverflowMode.Always))
+                .Where(h => h.Visible && (h.ViewModel.OverflowMode != ToolbarPluginOverflowMode.AlwaysInOverflow))
                 .ToList();
 
             double selectionTextSize = selectionCountText != null
@@ -319,7 +319,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
             // fit.
             const int minimumActionBarButtonsBeforeMultipleLines = 4;
 
-            bool hasOverflowButtons = _allActionButtonsHolders.Any(h => h.Visible && h.ViewModel.OverflowMode == ToolbarPluginOverflowMode.Always);
+            bool hasOverflowButtons = _allActionButtonsHolders.Any(h => h.Visible && h.ViewModel.OverflowMode == ToolbarPluginOverflowMode.AlwaysInOverflow);
 
             if (availableButtonSpaces < minimumActionBarButtonsBeforeMultipleLines)
             {

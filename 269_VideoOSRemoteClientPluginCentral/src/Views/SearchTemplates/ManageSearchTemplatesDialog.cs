@@ -132,7 +132,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates
             else
             {
                 label = Strings.ManageSearchTemplatesDialog_DiscardChangesSaveNotPossible_Text;
-                buttons = WpfMessageBoxButton.OkCancel;
+                buttons = WpfMessageBoxButton.OKCancel;
                 configuration = new WpfMessageBoxConfiguration
                 {
                     Icon = Icon,
@@ -165,7 +165,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates
 
             // Discard maps to No in the three-button box and to Ok in the two-button box; only
             // those answers reset the edits.
-            if ((canSave && result == WpfMessageBoxResult.No) || (!canSave && result == WpfMessageBoxResult.Ok))
+            if ((canSave && result == WpfMessageBoxResult.No) || (!canSave && result == WpfMessageBoxResult.OK))
             {
                 searchTemplate.Reset();
             }
@@ -373,7 +373,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates
                 CancelButtonText = Strings.ManageSearchTemplatesDialog_ButtonCancel,
                 CancelButtonStyle = TryFindResource("ScSecondaryButton") as Style,
             };
-            if (_msgBoxService.Show(label, Strings.ManageSearchTemplatesDialog_DeleteConfirmation_Title, WpfMessageBoxButton.OkCancel, configuration) != WpfMessageBoxResult.Ok)
+            if (_msgBoxService.Show(label, Strings.ManageSearchTemplatesDialog_DeleteConfirmation_Title, WpfMessageBoxButton.OKCancel, configuration) != WpfMessageBoxResult.OK)
             {
                 return;
             }

@@ -224,7 +224,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates
 
             var buttons = canSave
                 ? WpfMessageBoxButton.SaveAndCancelAndDiscardChanges
-                : WpfMessageBoxButton.OkAndCancel;
+                : WpfMessageBoxButton.OKCancel;
 
             var config = canSave ? new WpfMessageBoxConfiguration
             {
@@ -260,7 +260,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates
 
             // No is Discard in the three-button box and Ok is Discard in the two-button box.
             // Reset(true) drops the edits.
-            if ((canSave && result == WpfMessageBoxResult.No) || (!canSave && result == WpfMessageBoxResult.Ok))
+            if ((canSave && result == WpfMessageBoxResult.No) || (!canSave && result == WpfMessageBoxResult.OK))
             {
                 searchTemplate.Reset(true);
             }
@@ -525,7 +525,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates
                 CancelButtonText = Strings.ManageSearchTemplatesDialog_ButtonCancel
             };
 
-            var result = _msgBoxService.Show(message, Strings.ManageSearchTemplatesDialog_DeleteConfirmation_Title, WpfMessageBoxButton.RemoveAndCancel, config);
+            var result = _msgBoxService.Show(message, Strings.ManageSearchTemplatesDialog_DeleteConfirmation_Title, WpfMessageBoxButton.RemoveCancel, config);
 
             if (result != WpfMessageBoxResult.Remove)
             {
