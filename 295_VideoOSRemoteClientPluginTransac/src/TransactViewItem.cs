@@ -27,9 +27,17 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
         protected ColumnProperties _cProperties = new ColumnProperties();
 		
         public TransactViewItem(string name)
-            : base(name)
+            : this(Guid.NewGuid(), name)
         {
 
+        }
+
+        /// <summary>
+        /// A new view item of the given identifier, as a content type generates one for a view.
+        /// </summary>
+        public TransactViewItem(Guid uniqueIdentifier, string name)
+            : base(uniqueIdentifier, name)
+        {
         }
 
         /// <summary>
