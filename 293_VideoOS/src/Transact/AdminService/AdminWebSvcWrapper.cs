@@ -1,3 +1,4 @@
+using VideoOS.Transact.Webservice;
 namespace VideoOS.Transact.AdminService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "3.0.0.0")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]

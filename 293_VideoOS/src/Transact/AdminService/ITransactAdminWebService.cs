@@ -1,3 +1,4 @@
+using VideoOS.Transact.Webservice;
 namespace VideoOS.Transact.AdminService {
     using System.Web.Services;
     using System.Web.Services.Protocols;

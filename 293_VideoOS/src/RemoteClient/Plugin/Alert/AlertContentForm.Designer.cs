@@ -33,7 +33,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         public event System.EventHandler UpdatePropertiesEvent;
         public event System.EventHandler CurrentLineChanged;
 
-        public AlertContentForm(VideoOS.RemoteClient.Application.Controllers.ControllerManager controllerManager)
+        public AlertContentForm(VideoOS.RemoteClient.Application.Controllers.ControllerManager.IControllerManager controllerManager)
             : base(controllerManager)
         {
             InitializeComponent();
@@ -89,7 +89,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
             base.Dispose(disposing);
         }
 
-        public VideoOS.RemoteClient.Application.Controllers.ControllerManager ControllerManager
+        public VideoOS.RemoteClient.Application.Controllers.ControllerManager.IControllerManager ControllerManager
         {
             get
             {
@@ -1260,7 +1260,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
             e.CacheData = false;
         }
 
-        private void ApplicationController_ApplicationModeChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeChangedEventArgs e)
+        private void ApplicationController_ApplicationModeChangedEvent(object sender, VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeChangedEventArgs e)
         {
             switch (e.ApplicationMode)
             {

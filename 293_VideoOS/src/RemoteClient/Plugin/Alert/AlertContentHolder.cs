@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using System;
 using ZaldaDex;
 using VideoOS.RemoteClient.Plugin.Transact.Base;
@@ -20,8 +21,8 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         public static event CloseEventHandler CloseContentHolder;
         public delegate void CloseEventHandler(object sender, EventArgs e);
 
-        public AlertContentHolder(ViewItemBase viewItem, ControllerManager controllerManager, TransactContentForm contentForm, TransactPluginBase pluginInstance)
-            : base(viewItem, controllerManager, contentForm, pluginInstance)
+        public AlertContentHolder(ViewItemBase viewItem, IWorkroom workroom, TransactContentForm contentForm, TransactPluginBase pluginInstance)
+            : base(viewItem, workroom, contentForm, pluginInstance)
         {
 
             ((AlertContentForm)contentForm).SetViewItem((TransactViewItem)_viewItem); 

@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -71,7 +72,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
 		/// <summary>
 		/// Can the the content of this content type be exported?
 		/// </summary>
-		public override bool DatabaseExportable
+		public virtual bool DatabaseExportable
 		{
 			get { return false; }
 		}
@@ -113,6 +114,14 @@ namespace VideoOS.RemoteClient.Plugin.Alert
             return CreateViewItem();
 		}
 
+		/// <summary>
+		/// Create a view item of the given identifier that matches this content type.
+		/// </summary>
+		public override ViewItemBase GenerateViewItem(Guid uniqueIdentifier)
+		{
+            return new TransactViewItem(uniqueIdentifier, "Alert ViewItem");
+		}
+
         /// <summary>
         /// Create a view item that matches this content type.
         /// </summary>
@@ -131,11 +140,11 @@ namespace VideoOS.RemoteClient.Plugin.Alert
 		/// <returns>The reference to the newly created content holder.</returns>
 		/// <param name="viewItem">The view item that the content holder should match.</param>
 		/// <param name="controllerManager">The controller manager that the content holder should be registered with.</param>
-		public override ContentHolderBase GenerateContentHolder(ViewItemBase viewItem, ControllerManager controllerManager)
+		public override ContentHolderBase GenerateContentHolder(ViewItemBase viewItem, IWorkroom workroom)
 		{
 			// Each holder gets its own new form. The plugin instance is looked up by the
 			// AlertPlugin type name, and the properties control uses the same key.
-			return new AlertContentHolder(viewItem, controllerManager, new AlertContentForm(controllerManager), TransactPluginBase.GetInstance(typeof(AlertPlugin).Name));
+			return new AlertContentHolder(viewItem, workroom, new AlertContentForm(workroom.WindowManager.ControllerManager), TransactPluginBase.GetInstance(typeof(AlertPlugin).Name));
 		}
 
 		/// <summary>
@@ -144,11 +153,11 @@ namespace VideoOS.RemoteClient.Plugin.Alert
 		/// <returns>The reference to the newly created property holder.</returns>
 		/// <param name="viewItem">The view item that the content holder should match.</param>
 		/// <param name="controllerManager">The controller manager that the content holder should be registered with.</param>
-		public override ContentPropertiesControlBase GeneratePropertiesControl(ViewItemBase viewItem, ControllerManager controllerManager)
+		public override ContentPropertiesControlBase GeneratePropertiesControl(ViewItemBase viewItem, IWorkroom workroom)
 		{
             // This throws InvalidCastException if the item is not a TransactViewItem, which is the
             // type ViewItemType declares.
-            return new AlertPropertiesControl(viewItem, controllerManager, new AlertPropertiesControlForm((TransactViewItem)viewItem, TransactPluginBase.GetInstance(typeof(AlertPlugin).Name))); 
+            return new AlertPropertiesControl(viewItem, workroom, new AlertPropertiesControlForm((TransactViewItem)viewItem, TransactPluginBase.GetInstance(typeof(AlertPlugin).Name))); 
 		}
 
 		#endregion

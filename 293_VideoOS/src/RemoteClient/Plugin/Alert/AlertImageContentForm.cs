@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -31,7 +32,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
 		private bool _fetchingImage;
 		private object _pendingLock = new object();
 
-		private ControllerManager _controllerManager;
+		private IControllerManager _controllerManager;
 
 		private AlertImageViewItem _viewItem;
 		private int _transactId = 0;
@@ -50,7 +51,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
 		/// <summary>
 		/// Initializes a new instance of the AlertImageContentForm class.
 		/// </summary>
-		public AlertImageContentForm(ControllerManager controllerManager, AlertImageViewItem viewItem) : base(null)
+		public AlertImageContentForm(IControllerManager controllerManager, AlertImageViewItem viewItem) : base(null)
 		{
 			_viewItem = viewItem;
 			_controllerManager = controllerManager;

@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
@@ -10,8 +11,8 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         /// The view item must be an AlertImageViewItem, or the cast throws. The form's events are
         /// relayed through the handlers below.
         /// </summary>
-        public AlertImageContentHolder(ViewItemBase viewIem, ControllerManager controllerManager)
-            : base(viewIem, controllerManager, new AlertImageContentForm(controllerManager, (AlertImageViewItem)viewIem))
+        public AlertImageContentHolder(ViewItemBase viewIem, IWorkroom workroom)
+            : base(viewIem, workroom, new AlertImageContentForm(workroom.WindowManager.ControllerManager, (AlertImageViewItem)viewIem))
         {
             ((AlertImageContentForm)_uiComponentForm).ClickEvent += new System.EventHandler(AlertImageContentHolder_ClickEvent);
             ((AlertImageContentForm)_uiComponentForm).DoubleClickEvent += new System.EventHandler(AlertImageContentHolder_DoubleClickEvent);

@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using System;
 using System.Drawing;
 using System.Windows.Forms.VisualStyles;
@@ -77,7 +78,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         /// True if export can be enabled.
         /// Must return false in the alert plugin.
         /// </summary>
-        public override bool DatabaseExportable
+        public virtual bool DatabaseExportable
         {
             // This content type can never be exported.
             get { return false; }
@@ -112,6 +113,14 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         }
 
         /// <summary>
+        /// Generates a view item of the given identifier.
+        /// </summary>
+        public override ViewItemBase GenerateViewItem(Guid uniqueIdentifier)
+        {
+            return new AlertImageViewItem(uniqueIdentifier, "Alert Image ViewItem");
+        }
+
+        /// <summary>
         /// A static method to create a view item. This is used by for example the content registration
         /// </summary>
         /// <returns>An CE view item</returns>
@@ -128,9 +137,9 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         /// <param name="viewItem">The view item.</param>
         /// <param name="controllerManager">The controller manager.</param>
         /// <returns>An instance of the content holder.</returns>
-        public override ContentHolderBase GenerateContentHolder(ViewItemBase viewItem, ControllerManager controllerManager)
+        public override ContentHolderBase GenerateContentHolder(ViewItemBase viewItem, IWorkroom workroom)
         {
-            return new AlertImageContentHolder(viewItem, controllerManager);
+            return new AlertImageContentHolder(viewItem, workroom);
         }
 
         /// <summary>
@@ -139,7 +148,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         /// <param name="viewItem">The view item.</param>
         /// <param name="controllerManager">The controller manager.</param>
         /// <returns>Always null; this content type has no properties control.</returns>
-        public override ContentPropertiesControlBase GeneratePropertiesControl(ViewItemBase viewItem, ControllerManager controllerManager)
+        public override ContentPropertiesControlBase GeneratePropertiesControl(ViewItemBase viewItem, IWorkroom workroom)
         {
             // Returns null, so no properties panel is shown for this type.
             return null;

@@ -1,3 +1,4 @@
+using System;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using System.Xml;
 using VideoOS.RemoteClient.Plugin.Transact.Base;
@@ -19,7 +20,14 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         /// Constructor
         /// </summary>
         /// <param name="itemName"></param>        
-        public AlertImageViewItem(string itemName) : base(itemName)
+        public AlertImageViewItem(string itemName) : this(Guid.NewGuid(), itemName)
+        {
+        }
+
+        /// <summary>
+        /// Constructor of a view item with the given identifier, as a content type generates one for a view.
+        /// </summary>
+        public AlertImageViewItem(Guid uniqueIdentifier, string itemName) : base(uniqueIdentifier, itemName)
         {
             // Both constructors register the item Id with CacheControl, so keep them in step.
             CacheControl.ViewItemIds.Add(Id.ToString());

@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using System;
 
 using System.Windows.Forms;
@@ -11,8 +12,8 @@ namespace VideoOS.RemoteClient.Plugin.Alert.Contents
 {
     class AlertImagePropertiesControl : ContentPropertiesControlBase
     {
-        public AlertImagePropertiesControl(ViewItemBase viewItem, ControllerManager controllerManager):
-            base(viewItem, controllerManager, new AlertImagePropertiesControlForm(viewItem))
+        public AlertImagePropertiesControl(ViewItemBase viewItem, IWorkroom workroom):
+            base(viewItem, workroom, new AlertImagePropertiesControlForm(viewItem))
         {
             ((AlertImagePropertiesControlForm)(FormControl)).UpdateEvent += new EventHandler(AlertPropertiesControl_UpdateEvent);
         }
