@@ -345,7 +345,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         /// <param name="userSettings">settings object to persist application state</param>
         private void SaveReportDestinationToUserSettings(XmlNode userSettings)
         {
-            Configuration.Instance.SaveOptionsConfiguration(SettingsOptionsId, true, userSettings);
+            VideoOS.Platform.Configuration.Instance.SaveOptionsConfiguration(SettingsOptionsId, true, userSettings);
         }
 
         private void Browse()
@@ -408,7 +408,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
 
         private XmlNode GetReportDestinationFromUserSettings()
         {
-            return Configuration.Instance.GetOptionsConfiguration(SettingsOptionsId, true);
+            return VideoOS.Platform.Configuration.Instance.GetOptionsConfiguration(SettingsOptionsId, true);
         }
 
         private string GetDefaultFolder()

@@ -46,6 +46,8 @@ using VideoOS.RemoteClient.Application;
 
 using ISearchManager = VideoOS.Platform.Search.ISearchManager;
 
+using EnumOption = VideoOS.RemoteClient.Application.Data.Options.EnumOption;
+
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
 {
     internal partial class SearchResultsActionBarViewModel : ViewModelBase, ISearchResultsActionBarViewModel

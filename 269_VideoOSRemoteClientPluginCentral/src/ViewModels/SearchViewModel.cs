@@ -47,6 +47,8 @@ using VideoOS.Utilities.Validation;
 
 using ISearchManager = VideoOS.Platform.Search.ISearchManager;
 
+using EnumOption = VideoOS.RemoteClient.Application.Data.Options.EnumOption;
+
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
 {
     internal class SearchViewModel : ViewModelBase, ISearchViewModel
@@ -1139,7 +1141,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
             var cameras = new List<Item>();
             foreach (var selectedCamera in selectedCameras)
             {
-                cameras.Add(Configuration.Instance.GetItem(selectedCamera.Id, Kind.Camera));
+                cameras.Add(VideoOS.Platform.Configuration.Instance.GetItem(selectedCamera.Id, Kind.Camera));
             }
 
             var scopeChanged = searchModel.Scope.UpdateScope(scopeDuration, timeScope.From, timeScope.To, cameras);

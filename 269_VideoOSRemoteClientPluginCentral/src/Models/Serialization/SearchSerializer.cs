@@ -414,7 +414,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Serialization
 
         private static Item GetConfigurationItemBy(Guid id, Guid ofKind) =>
             // As a configuration item is necessary for accessing the camera information from the state provider, look it up here.
-            Configuration.Instance.GetItem(id, ofKind);
+            VideoOS.Platform.Configuration.Instance.GetItem(id, ofKind);
 
         /// <summary>
         /// Items stays null until the first item is added, which lets a scope without valid items

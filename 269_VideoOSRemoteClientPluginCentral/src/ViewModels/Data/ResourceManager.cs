@@ -8,13 +8,13 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data
 		{
 			// This throws when the key is not found, and it requires Application.Current and its
 			// MainWindow to exist.
-			return Application.Current.MainWindow.FindResource(resourceKey);
+			return System.Windows.Application.Current.MainWindow.FindResource(resourceKey);
 		}
 
 		public object TryFindResource(object resourceKey)
 		{
 			// This returns null instead of throwing when the key is not found.
-			return Application.Current.MainWindow.TryFindResource(resourceKey);
+			return System.Windows.Application.Current.MainWindow.TryFindResource(resourceKey);
 		}
 	}
 }

@@ -70,8 +70,8 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DialogAtt
 
                     // The dialog is topmost only while the application is active, so it does not
                     // cover other applications' windows.
-                    Application.Current.Activated += ApplicationOnActivated;
-                    Application.Current.Deactivated += ApplicationOnDeactivated;
+                    System.Windows.Application.Current.Activated += ApplicationOnActivated;
+                    System.Windows.Application.Current.Deactivated += ApplicationOnDeactivated;
 
                     _editDialog.ShowDialog();
                 }
@@ -81,8 +81,8 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DialogAtt
                     // the flag is always reset.
                     EditControl.Close();
                     _editDialog = null;
-                    Application.Current.Activated -= ApplicationOnActivated;
-                    Application.Current.Deactivated -= ApplicationOnDeactivated;
+                    System.Windows.Application.Current.Activated -= ApplicationOnActivated;
+                    System.Windows.Application.Current.Deactivated -= ApplicationOnDeactivated;
                     IsDialogOpen = false;
                 }
             });
