@@ -626,7 +626,7 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
                 // When the client's own PTZ scheme option is enabled the joystick options page is
                 // always hidden.
                 EnumOption enabledOption = ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ApplyMeltaLioPTZScheme) as EnumOption;
-                if (enabledOption != null && (OptionAvailable)enabledOption.Value == OptionAvailable.Enabled)
+                if (enabledOption != null && (OptionEnabled)enabledOption.Value == OptionEnabled.Enabled)
                 {
                     return false;
                 }
