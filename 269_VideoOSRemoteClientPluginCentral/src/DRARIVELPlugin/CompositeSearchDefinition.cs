@@ -8,6 +8,7 @@ using VideoOS.Platform.Search;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
+using VideoOS.UI.Common.WPF.Dashboard;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin
 {

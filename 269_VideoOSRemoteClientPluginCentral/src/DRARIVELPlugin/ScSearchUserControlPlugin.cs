@@ -9,6 +9,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.RecyclingFactory;
 using VideoOS.SearchAgents.Shared;
 using VideoOS.Utilities.Validation;
+using VideoOS.UI.Common.WPF.Dashboard;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin
 {

@@ -8,6 +8,7 @@ using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Platform.Search;
+using VideoOS.UI.Common.WPF.Dashboard;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
 {

@@ -43,10 +43,12 @@ using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
 using VideoOS.RemoteClient.Application.Components;
 using VideoOS.RemoteClient.Application;
+using VideoOS.UI.Common.WPF.Dashboard;
 
 using ISearchManager = VideoOS.Platform.Search.ISearchManager;
 
 using EnumOption = VideoOS.RemoteClient.Application.Data.Options.EnumOption;
+using Camera = VideoOS.Shared.ServerAPI.Camera;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
 {

@@ -44,10 +44,12 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.UI.Common.Managers;
 using VideoOS.Universal.Utilities.Comparison;
 using VideoOS.Utilities.Validation;
+using VideoOS.UI.Common.WPF.Dashboard;
 
 using ISearchManager = VideoOS.Platform.Search.ISearchManager;
 
 using EnumOption = VideoOS.RemoteClient.Application.Data.Options.EnumOption;
+using Camera = VideoOS.Shared.ServerAPI.Camera;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
 {

@@ -24,6 +24,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application;
+using VideoOS.UI.Common.WPF.Dashboard;
 using static VideoOS.Platform.Data.ThumbnailQueue;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
