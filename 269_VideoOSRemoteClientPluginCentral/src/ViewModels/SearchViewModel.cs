@@ -1028,24 +1028,24 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
             {
                 case SearchOrderResultsByEnum.Relevance:
                     comparer = new RelevanceComparer();
-                    _searchModel.SortOrder = SearchSortOrder.TriggerTimeDesc;
+                    _searchModel.SortOrder = SearchSortOrder.NewestEventTime;
                     break;
                 case SearchOrderResultsByEnum.OldestFirst:
                     comparer = new BeginTimeWithPaddingComparer(false);
-                    _searchModel.SortOrder = SearchSortOrder.StartTimeAsc;
+                    _searchModel.SortOrder = SearchSortOrder.OldestStartTime;
                     break;
                 case SearchOrderResultsByEnum.NewestFirst:
                     comparer = new BeginTimeWithPaddingComparer(true);
-                    _searchModel.SortOrder = SearchSortOrder.StartTimeDesc;
+                    _searchModel.SortOrder = SearchSortOrder.NewestStartTime;
                     break;
                 case SearchOrderResultsByEnum.TriggerTimeAscending:
                     comparer = new TriggerTimeComparer(true);
-                    _searchModel.SortOrder = SearchSortOrder.TriggerTimeAsc;
+                    _searchModel.SortOrder = SearchSortOrder.OldestEventTime;
                     break;
                 case SearchOrderResultsByEnum.TriggerTimeDescending:
                 default:
                     comparer = new TriggerTimeComparer(false);
-                    _searchModel.SortOrder = SearchSortOrder.TriggerTimeDesc;
+                    _searchModel.SortOrder = SearchSortOrder.NewestEventTime;
                     break;
             }
 
