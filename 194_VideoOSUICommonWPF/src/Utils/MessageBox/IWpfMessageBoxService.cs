@@ -1,3 +1,5 @@
+using VideoOS.Common.Definition;
+
 namespace VideoOS.UI.Common.WPF.Utils.MessageBox
 {
     /// <summary>
@@ -6,5 +8,7 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
     public interface IWpfMessageBoxService
     {
         WpfMessageBoxResult Show(string text, string caption, WpfMessageBoxButton button = WpfMessageBoxButton.OK, WpfMessageBoxConfiguration configuration = null);
+
+        WpfMessageBoxResult Show(string text, string caption, WpfMessageBoxButton button, WpfMessageBoxImage image, WpfMessageBoxConfiguration configuration);
     }
 }

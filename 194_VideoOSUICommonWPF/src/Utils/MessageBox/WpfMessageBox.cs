@@ -31,7 +31,15 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
         /// </summary>
         public static WpfMessageBoxResult Show(DependencyObject owner, string text, string caption, WpfMessageBoxButton button, WpfMessageBoxConfiguration configuration)
         {
-            return Show(owner, new DefaultMessageBoxContent(text, null, button, WpfMessageBoxImage.None, configuration), caption);
+            return Show(owner, text, caption, button, WpfMessageBoxImage.None, configuration);
+        }
+
+        /// <summary>
+        /// As above, with an image; the window takes the configuration's icon where it sets one.
+        /// </summary>
+        public static WpfMessageBoxResult Show(DependencyObject owner, string text, string caption, WpfMessageBoxButton button, WpfMessageBoxImage image, WpfMessageBoxConfiguration configuration)
+        {
+            return Show(owner, new DefaultMessageBoxContent(text, null, button, image, configuration), caption, configuration?.Icon);
         }
 
         /// <summary>
@@ -44,7 +52,7 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
             return Show(owner, new DefaultMessageBoxContent(text, detailsText, button, image, null), caption);
         }
 
-        private static WpfMessageBoxResult Show(DependencyObject owner, DefaultMessageBoxContent content, string caption)
+        private static WpfMessageBoxResult Show(DependencyObject owner, DefaultMessageBoxContent content, string caption, System.Windows.Media.ImageSource icon = null)
         {
             var window = new WpfMessageBoxWindow
             {
@@ -54,6 +62,10 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
                 ResizeMode = ResizeMode.NoResize,
                 WindowStartupLocation = WindowStartupLocation.CenterScreen
             };
+            if (icon != null)
+            {
+                window.Icon = icon;
+            }
             var ownerWindow = owner == null ? null : Window.GetWindow(owner);
             if (ownerWindow != null && ownerWindow.IsVisible)
             {

@@ -19,5 +19,8 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
         public Style YesButtonStyle { get; set; }
         public Style NoButtonStyle { get; set; }
         public Style RemoveButtonStyle { get; set; }
+
+        /// <summary>The icon of the message box window; the window keeps its own where this is null.</summary>
+        public System.Windows.Media.ImageSource Icon { get; set; }
     }
 }

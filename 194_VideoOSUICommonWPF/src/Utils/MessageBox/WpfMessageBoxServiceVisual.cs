@@ -1,3 +1,4 @@
+using VideoOS.Common.Definition;
 using System.Windows;
 
 namespace VideoOS.UI.Common.WPF.Utils.MessageBox
@@ -17,6 +18,11 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
         public WpfMessageBoxResult Show(string text, string caption, WpfMessageBoxButton button = WpfMessageBoxButton.OK, WpfMessageBoxConfiguration configuration = null)
         {
             return WpfMessageBox.Show(_owner, text, caption, button, configuration);
+        }
+
+        public WpfMessageBoxResult Show(string text, string caption, WpfMessageBoxButton button, WpfMessageBoxImage image, WpfMessageBoxConfiguration configuration)
+        {
+            return WpfMessageBox.Show(_owner, text, caption, button, image, configuration);
         }
     }
 
