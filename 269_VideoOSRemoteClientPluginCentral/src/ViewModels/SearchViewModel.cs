@@ -73,7 +73,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         private ITimeScope _selectedTimeScope;
         private TimeZoneInfo _timeZone = TimeZoneInfo.Local;
         private bool _customIntervalOpen;
-        private FromToTimePickerResult _customPickerResult = FromToTimePickerResult.DidNotShow;
+        private FromToTimePickerResult _customPickerResult = FromToTimePickerResult.None;
         private ScopeDuration _durationWhenCustomIntervalOpened;
         private CameraSearchViewModel __cameraSearch;
         public BulkObservableCollection<ISelectedCamera> SelectedCameras { get; } = new BulkObservableCollection<ISelectedCamera>();
@@ -567,7 +567,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
                 {
                     switch (_customPickerResult)
                     {
-                        case FromToTimePickerResult.Ok:
+                        case FromToTimePickerResult.Set:
                             // The picker is expected to have already written the new range into
                             // SelectedTimeScope; this only refreshes bindings.
                             OnPropertyChanged(nameof(SelectedTimeScope));
