@@ -26,10 +26,10 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Utility
        
         public void OnSelectedItemsChanged(IEnumerable<ISearchResultDataWrapper> addedToSelection, IEnumerable<ISearchResultDataWrapper> removedFromSelection)
         {
-            _selectedIds.ExceptWith(removedFromSelection.Select(i => i.SearchResultData.Id));
+            _selectedIds.ExceptWith(removedFromSelection.Select(i => i.Id));
             // Results with an empty id are never remembered, because they cannot be matched again
             // later.
-            _selectedIds.UnionWith(addedToSelection.Where(i => i.SearchResultData.Id != System.Guid.Empty).Select(i => i.SearchResultData.Id));
+            _selectedIds.UnionWith(addedToSelection.Where(i => i.Id != System.Guid.Empty).Select(i => i.Id));
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Utility
         /// </summary>
         public void SaveSelection()
         {
-            var selected = _viewModel.SelectedSearchResults.Select(i => i.SearchResultData.Id).ToList();
+            var selected = _viewModel.SelectedSearchResults.Select(i => i.Id).ToList();
             _selectedIds = new HashSet<System.Guid>(selected);
         }
 
@@ -50,7 +50,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Utility
             var selected = new HashSet<ISearchResultDataWrapper>(_viewModel.SelectedSearchResults.ToList());
             foreach (var r in forResults)
             {
-                var id = r.SearchResultData.Id;
+                var id = r.Id;
                 if (id == System.Guid.Empty) continue;
                 if (!_selectedIds.Contains(id)) continue;
                 if (!selected.Contains(r))

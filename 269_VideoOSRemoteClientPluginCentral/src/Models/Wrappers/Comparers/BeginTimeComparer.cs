@@ -30,11 +30,11 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers.Comparer
             }
             else if (x != null)
             {
-                res = x.SearchResultData.BeginTime.CompareTo(y.SearchResultData.BeginTime);
+                res = x.BeginTime.CompareTo(y.BeginTime);
                 if (res == 0)
                 {
                     //if the time is the same order by item id to always get the same order for elements with same time
-                    res = x.SearchResultData.Item.FQID.ObjectId.CompareTo(y.SearchResultData.Item.FQID.ObjectId);
+                    res = x.Item.FQID.ObjectId.CompareTo(y.Item.FQID.ObjectId);
                 }
             }
 
