@@ -36,7 +36,7 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
         private IAudioRecorder _audioRecorder;
         private bool _isEnabled;
 
-        private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+        private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
 
         private Dictionary<string, ImageServerClient> _isClients = new Dictionary<string, ImageServerClient>();
         private Timer _retryConnectTimer = new Timer();
