@@ -55,3 +55,7 @@ using System.Runtime.CompilerServices;
 
 // The desktop client's map plug-in (223) tracks the elements that a map holds and its tool box through ClientControl's TelemetryClient.
 [assembly: InternalsVisibleTo("VideoOS.RemoteClient.Plugin.Map")]
+
+// The desktop client's centralized search (269) tracks its searches and result actions through ClientControl's
+// TelemetryClient and reads the filter values of a search definition's criteria (SearchCriteria.AllFilterValues).
+[assembly: InternalsVisibleTo("VideoOS.RemoteClient.Plugin.CentralizedSearch")]

@@ -59,7 +59,22 @@ namespace VideoOS.Platform.UI.Controls
 
             // The export plug-in's (120) content type node and its export line's split button.
             AddHyperLink,
-            SplitWide
+            SplitWide,
+
+            // The centralized search's (269) workspace tab, built-in filter groups, result actions and unknown results.
+            MasterLogo,
+            User,
+            Car,
+            CameraSnapshot,
+            Protect,
+            Export,
+            Documentreport,
+            Badge,
+            Editbadge,
+            Deletebadge,
+            ChangeWindowMode,
+            MacroSequenceSimple,
+            unknown
         }
 
         /// <summary>
@@ -74,7 +89,9 @@ namespace VideoOS.Platform.UI.Controls
             Default,
             LightBlue,
             // The client's (240) login information menu item when the connection is lost.
-            Critical
+            Critical,
+            // The centralized search's (269) built-in filter group icons.
+            Light
         }
 
         private Appearances __appearance;
