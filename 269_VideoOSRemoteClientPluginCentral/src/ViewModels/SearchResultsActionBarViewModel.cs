@@ -44,6 +44,7 @@ using VideoOS.RemoteClient.Application.UI.Export.DataValidation;
 using VideoOS.RemoteClient.Application.Components;
 using VideoOS.RemoteClient.Application;
 using VideoOS.UI.Common.WPF.Dashboard;
+using VideoOS.Platform.Search.Results;
 
 using ISearchManager = VideoOS.Platform.Search.ISearchManager;
 
@@ -710,7 +711,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
             {
                 BrowseTime = triggerTime,
                 TimelineSelectionMode = TimelineState.TimelineSelectionModeType.OverlappingDataItems,
-                TimeInterval = new UI.Common.WPF.Timeline.InterfaceData.TimeInterval(beginTime, maxEndTime)
+                TimeInterval = new VideoOS.UI.Common.WPF.Timeline.InterfaceData.TimeInterval(beginTime, maxEndTime)
             };
 
             try

@@ -10,6 +10,8 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 using VideoOS.RemoteClient.Application;
 
+using Bookmark = VideoOS.Platform.Data.Bookmark;
+
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
 
 /// <summary>
@@ -64,7 +66,7 @@ internal class DeleteBookmarkHandler : IDeleteBookmarkHandler
             // which ends the task without raising AllResultsReceived.
             foreach (SearchResultData searchResultData in _searchResults)
             {
-                Bookmark bookmark = ((SearchAgents.Shared.BookmarkSearchResultData)searchResultData).Bookmark;
+                Bookmark bookmark = ((VideoOS.Platform.Search.Results.BookmarkSearchResultData)searchResultData).Bookmark;
                 Camera camera = serverConfiguration.GetCamera(searchResultData.Item.FQID.ObjectId);
 
                 // Delete rights are checked per bookmark against its camera. A bookmark whose
