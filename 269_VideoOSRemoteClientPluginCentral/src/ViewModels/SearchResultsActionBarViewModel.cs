@@ -718,7 +718,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
             {
                 SearchViewModel.ControllerManager.MultiWindowController.ShowCamerasInFloatingWindow(firstCameraIdsInSelectedSearchResults, detachedWindowStartupOption);
             }
-            catch (MultiWindowController.FloatingWindowNoWorkroomsException)
+            catch (VideoOS.RemoteClient.Application.Controllers.MultiWindowController.FloatingWindowNoWorkroomsException)
             {
             }
 
