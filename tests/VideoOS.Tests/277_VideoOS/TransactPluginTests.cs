@@ -16,8 +16,8 @@ namespace VideoOS.Tests.Transact2
         [Fact]
         public void TheContentTypeMakesItsReceiptViewItemFromAStoredDefinition()
         {
-            // Made as the client's loader (038) makes it; under Mono the loader cannot take the assembly itself (its content
-            // form's base holds a WindowsFormsIntegration host).
+            // Made as the client's loader (038) makes it, by its parameterless constructor: under Mono the loader cannot take
+            // the assembly itself, as the three-pane view layout's base (240) makes a WPF bitmap in its type initializer.
             var contentType = new TransactContentType();
             Guid sourceId = Guid.NewGuid();
             var definition = new XmlDocument();

@@ -1,6 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Xml;
+using VideoOS.CommonUtility.Plugin;
+using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Plugin.Transact.Base;
 using VideoOS.Transact.Webservice;
 using Xunit;
@@ -10,6 +13,24 @@ namespace VideoOS.Tests.TransactBase
     /// <summary>The older Transact plug-in (295): an extension plug-in of the desktop client's plugin folder.</summary>
     public class TransactPluginBaseTests
     {
+        [Fact]
+        public void TheClientLoadsTheTransactPluginAsAnExtensionPluginFromItsFolder()
+        {
+            // As the client loads its plug-ins: the DLL with its plugin.def in a plug-in folder, through 038's loader.
+            string folder = Path.Combine(Path.GetTempPath(), "TransactBasePlugin-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.Copy(typeof(TransactPluginBase).Assembly.Location, Path.Combine(folder, "VideoOS.RemoteClient.Plugin.Transact.Base.dll"));
+            File.WriteAllText(Path.Combine(folder, "plugin.def"), "<plugin><file name=\"VideoOS.RemoteClient.Plugin.Transact.Base.dll\"/><load env=\"SmartClient\"/></plugin>");
+            PluginManager.CheckPluginDefFile = true;
+            PluginManager.LoadFromFolder(folder, "*.dll", typeof(IPlugin), true, false);
+
+            IExtensionPlugin plugin = PluginManager.GetPluginsOfType(typeof(IExtensionPlugin)).Cast<IExtensionPlugin>().Single(p => p.GetType() == typeof(TransactPluginBase));
+
+            Assert.Equal(new Guid("B3FE37A5-F2DC-4509-A49A-E14089341066"), plugin.Id);
+            // The plug-in registers itself under its instance name, where its receipts and filters find it.
+            Assert.Same(plugin, TransactPluginBase.GetInstance(typeof(TransactPluginBase).Name));
+        }
+
         /// <summary>Runs the plug-in's configuration reading, as its system information handler does after a login.</summary>
         private class ConfiguredTransactPlugin : TransactPluginBase
         {
@@ -19,8 +40,6 @@ namespace VideoOS.Tests.TransactBase
         [Fact]
         public void ThePluginTakesItsTransactServersFromThePluginConfigurationOneUrlPerAddress()
         {
-            // Made as the client's loader (038) makes it, by its parameterless constructor; under Mono the loader cannot
-            // take the assembly itself (its content form's base holds a WindowsFormsIntegration host).
             var plugin = new ConfiguredTransactPlugin();
             Assert.Same(plugin, TransactPluginBase.GetInstance(typeof(TransactPluginBase).Name));
             var configuration = new XmlDocument();
