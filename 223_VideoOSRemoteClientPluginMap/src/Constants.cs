@@ -175,7 +175,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
         internal const double InitialPanY = 0.0;
         internal const double InitialLockedWidth = 0.0;
         internal const double InitialLockedHeight = 0.0;
-        internal static readonly Point InitialLockedCorner = new Point(0, 0);
+        internal static Point InitialLockedCorner => new Point(0, 0);
         internal const double PathWidthHeight = 10.0;
         internal const double ViewzonePTZPresetDOTWidthHeight = 10.0;
         internal const double ViewzoneMinHeight = 10.0;
@@ -194,21 +194,21 @@ namespace VideoOS.RemoteClient.Plugin.Map
         #endregion
 
         #region Status visualization
-        internal static readonly Brush StatusStrokeOK = Brushes.Transparent;
+        internal static Brush StatusStrokeOK => Brushes.Transparent;
         internal const double StatusStrokeThicknessOK = 0.0;
-        internal static readonly DoubleCollection StatusStrokeDashesOK = new DoubleCollection();
-        internal static readonly Brush StatusStrokeHotZoneOK = Brushes.Transparent;
-        internal static readonly Brush TreeStatusBrushOk = Brushes.Black;
+        internal static DoubleCollection StatusStrokeDashesOK => new DoubleCollection();
+        internal static Brush StatusStrokeHotZoneOK => Brushes.Transparent;
+        internal static Brush TreeStatusBrushOk => Brushes.Black;
         internal const string StatusVisualizationLineSolid = "Solid";
         internal const string StatusVisualizationLineDashes = "Dashes";
         internal const string StatusVisualizationLineDashDot = "DashDot";
         internal const string StatusVisualizationLineDashDotDot = "DashDotDot";
         internal const string StatusVisualizationLineDotted = "Dotted";
-        internal static readonly DoubleCollection StatusLineDashesSolid = new DoubleCollection();
-        internal static readonly DoubleCollection StatusLineDashesDashes = new DoubleCollection { 4, 2 };
-        internal static readonly DoubleCollection StatusLineDashesDashDot = new DoubleCollection { 4, 2, 1, 2 };
-        internal static readonly DoubleCollection StatusLineDashesDashDotDot = new DoubleCollection { 4, 2, 1, 2, 1, 2 };
-        internal static readonly DoubleCollection StatusLineDashesDotted = new DoubleCollection { 1, 2 };
+        internal static DoubleCollection StatusLineDashesSolid => new DoubleCollection();
+        internal static DoubleCollection StatusLineDashesDashes => new DoubleCollection { 4, 2 };
+        internal static DoubleCollection StatusLineDashesDashDot => new DoubleCollection { 4, 2, 1, 2 };
+        internal static DoubleCollection StatusLineDashesDashDotDot => new DoubleCollection { 4, 2, 1, 2, 1, 2 };
+        internal static DoubleCollection StatusLineDashesDotted => new DoubleCollection { 1, 2 };
         /// <summary>Blink intervals in milliseconds; 0 is a line that does not blink.</summary>
         internal const int StatusVisualizationSpeedFixed = 0;
         internal const int StatusVisualizationSpeedSlow = 1000;
@@ -236,8 +236,16 @@ namespace VideoOS.RemoteClient.Plugin.Map
         internal const int StatusVisualizationDefaultDisabledLineBlinkInterval = StatusVisualizationSpeedFixed;
         #endregion
 
-        private static readonly Dictionary<string, Cursor> _cachedCursors = new Dictionary<string, Cursor>();
-        private static readonly Dictionary<string, IconBitmapDecoder> _cachedIcons = new Dictionary<string, IconBitmapDecoder>();
+        /// <summary>
+        /// The loaded cursors and icon files, in a class of their own: the WPF types of the map's values are properties and
+        /// its caches stand here, so that the ids and helpers of this class do not need WPF until a cursor or icon does.
+        /// </summary>
+        private static class Cache
+        {
+            internal static readonly Dictionary<string, Cursor> Cursors = new Dictionary<string, Cursor>();
+            internal static readonly Dictionary<string, IconBitmapDecoder> Icons = new Dictionary<string, IconBitmapDecoder>();
+        }
+
         private static readonly object _cacheLock = new object();
 
         private static ILogger Log => Telemetry.ProcessLoggerFactoryInstance.CreateLogger(LogClientLogName);
@@ -287,14 +295,14 @@ namespace VideoOS.RemoteClient.Plugin.Map
                 return Cursors.Arrow;
             lock (_cacheLock)
             {
-                if (_cachedCursors.TryGetValue(cur, out Cursor cached))
+                if (Cache.Cursors.TryGetValue(cur, out Cursor cached))
                     return cached;
                 try
                 {
                     using (Stream stream = System.Windows.Application.GetResourceStream(new Uri(ResourcePath + ResourceCursors + cur)).Stream)
                     {
                         var cursor = new Cursor(stream);
-                        _cachedCursors.Add(cur, cursor);
+                        Cache.Cursors.Add(cur, cursor);
                         return cursor;
                     }
                 }
@@ -329,14 +337,14 @@ namespace VideoOS.RemoteClient.Plugin.Map
                 IconBitmapDecoder decoder;
                 lock (_cacheLock)
                 {
-                    if (!_cachedIcons.TryGetValue(uri.AbsoluteUri, out decoder))
+                    if (!Cache.Icons.TryGetValue(uri.AbsoluteUri, out decoder))
                     {
                         using (Stream stream = System.Windows.Application.GetResourceStream(uri).Stream)
                         {
                             decoder = new IconBitmapDecoder(stream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
                         }
                         if (cache)
-                            _cachedIcons.Add(uri.AbsoluteUri, decoder);
+                            Cache.Icons.Add(uri.AbsoluteUri, decoder);
                     }
                 }
                 BitmapFrame frame = decoder.Frames[Math.Min(iconIndex, decoder.Frames.Count - 1)];
@@ -381,8 +389,8 @@ namespace VideoOS.RemoteClient.Plugin.Map
                 var decoder = new IconBitmapDecoder(new MemoryStream(iconData), BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
                 lock (_cacheLock)
                 {
-                    if (replace || !_cachedIcons.ContainsKey(id))
-                        _cachedIcons[id] = decoder;
+                    if (replace || !Cache.Icons.ContainsKey(id))
+                        Cache.Icons[id] = decoder;
                 }
             }
             catch (Exception e) when (e is IOException || e is ArgumentException || e is NotSupportedException || e is FileFormatException)
@@ -395,7 +403,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
         {
             lock (_cacheLock)
             {
-                return id != null && _cachedIcons.ContainsKey(id);
+                return id != null && Cache.Icons.ContainsKey(id);
             }
         }
 
@@ -408,7 +416,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
             IconBitmapDecoder decoder;
             lock (_cacheLock)
             {
-                _cachedIcons.TryGetValue(id ?? string.Empty, out decoder);
+                Cache.Icons.TryGetValue(id ?? string.Empty, out decoder);
             }
             if (decoder == null || decoder.Frames.Count == 0)
             {
