@@ -72,14 +72,18 @@ namespace System.Windows.Controls
     }
 
     /// <summary>
-    /// The WPF grid, tree view, data grid and radio button that the carousel plug-in's (204) controls and
-    /// setup window hold.
+    /// The WPF grid, tree view (with the item type of 194's tree view, whose field the carousel's camera tree
+    /// holds), data grid and radio button that the carousel plug-in's (204) controls and setup window hold.
     /// </summary>
     public class Grid
     {
     }
 
     public class TreeView
+    {
+    }
+
+    public class TreeViewItem
     {
     }
 
