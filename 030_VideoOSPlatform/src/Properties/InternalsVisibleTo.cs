@@ -59,3 +59,6 @@ using System.Runtime.CompilerServices;
 // The desktop client's centralized search (269) tracks its searches and result actions through ClientControl's
 // TelemetryClient and reads the filter values of a search definition's criteria (SearchCriteria.AllFilterValues).
 [assembly: InternalsVisibleTo("VideoOS.RemoteClient.Plugin.CentralizedSearch")]
+
+// The desktop client's outgoing audio plug-in (220) speaks to the recording servers through ImageServerClient.
+[assembly: InternalsVisibleTo("VideoOS.RemoteClient.Plugin.OutgoingAudio")]

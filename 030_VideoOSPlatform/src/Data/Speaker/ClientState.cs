@@ -23,6 +23,14 @@ namespace VideoOS.Platform.Data.Speaker
         BeginningSpeak = 5,
         Speaking = 6,
         EndingSpeak = 7,
-        UnInitializing = 8
+        UnInitializing = 8,
+        /// <summary>
+        /// The names that the desktop client's outgoing audio relay (220) reads: Streaming is a
+        /// connected and initialised client, ready to speak; Failed and FinitelyFailed are an error
+        /// that this client does not retry by itself.
+        /// </summary>
+        Streaming = Initialized,
+        Failed = ErrorDetected,
+        FinitelyFailed = ErrorDetected
     }
 }

@@ -38,7 +38,7 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
 
         private readonly ILogger _logger = VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
 
-        private Dictionary<string, ImageServerClient> _isClients = new Dictionary<string, ImageServerClient>();
+        private Dictionary<string, VideoOS.Platform.Data.Speaker.ImageServerClient> _isClients = new Dictionary<string, VideoOS.Platform.Data.Speaker.ImageServerClient>();
         private Timer _retryConnectTimer = new Timer();
         private int _retryConnectTimerInterval = 2;
 
@@ -239,7 +239,7 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
                 // recalculated once per streaming client, not once per buffer.
                 foreach (var isClient in _isClients.Values)
                 {
-                    if (isClient != null && isClient.ClientState == ClientState.Streaming)
+                    if (isClient != null && isClient.ClientState == VideoOS.Platform.Data.Speaker.ClientState.Speaking)
                     {
                         isClient.Speak(audioData, true);
                         var meterLevel = _audioRecorder.CalcMeterValue(audioData, audioData.Length);
@@ -271,7 +271,7 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
                 if (!_isClients.ContainsKey(recorder.Name))
                 {
                     //We create a client instance that can be re-used by each start-stop talking event
-                    var isClient = new ImageServerClient(_audioRecorder.OutgoingWaveFormatChannels,
+                    var isClient = new VideoOS.Platform.Data.Speaker.ImageServerClient(_audioRecorder.OutgoingWaveFormatChannels,
                         _audioRecorder.OutgoingWaveFormatBitsPerSample,
                         _audioRecorder.OutgoingAudioWaveFormatSamplesPerSecond);
 
@@ -363,7 +363,7 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
             starting = false;
             foreach (var isClient in _isClients.Values)
             {
-                if (isClient != null && isClient.ClientState != ClientState.Disconnected && !isClient.IsSpeaking())
+                if (isClient != null && isClient.ClientState != VideoOS.Platform.Data.Speaker.ClientState.Disconnected && !isClient.IsSpeaking())
                 {
                     starting = true;
                     OnConnectionStateChanged(OutgoingAudioConnectionState.Connecting);
@@ -460,13 +460,13 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
         /// dispatcher so that the client dictionary and the UI events are only touched there, and
         /// the sender's recorder name is read on that thread.
         /// </summary>
-        private void ISClient_ClientStateEvent(object sender, ImageServerClient.ClientStateEventArgs e)
+        private void ISClient_ClientStateEvent(object sender, VideoOS.Platform.Data.Speaker.ImageServerClient.ClientStateEventArgs e)
         {
             try
             {
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    HandleClientState(((ImageServerClient)sender).RecorderName, e.ClientState, e.ErrorMessage,
+                    HandleClientState(((VideoOS.Platform.Data.Speaker.ImageServerClient)sender).RecorderName, e.ClientState, e.ErrorMessage,
                         e.FailedDevices);
                 }));
             }
@@ -475,7 +475,7 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
             }
         }
 
-        private void HandleClientState(string recorderName, ClientState clientState, string errorMessage,
+        private void HandleClientState(string recorderName, VideoOS.Platform.Data.Speaker.ClientState clientState, string errorMessage,
             ArrayList failedDevices)
         {
             if (failedDevices != null)
@@ -489,13 +489,13 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
             var anyFailObservedEarlier = false;
             var allFinitelyFailed = false;
             var areAnyActive = false;
-            if (clientState == ClientState.Failed
-                || clientState == ClientState.FinitelyFailed
-                || clientState == ClientState.Streaming
-                || clientState == ClientState.Disconnected)
+            if (clientState == VideoOS.Platform.Data.Speaker.ClientState.Failed
+                || clientState == VideoOS.Platform.Data.Speaker.ClientState.FinitelyFailed
+                || clientState == VideoOS.Platform.Data.Speaker.ClientState.Streaming
+                || clientState == VideoOS.Platform.Data.Speaker.ClientState.Disconnected)
             {
                 allFinitelyFailed = true;
-                if (clientState == ClientState.Streaming)
+                if (clientState == VideoOS.Platform.Data.Speaker.ClientState.Streaming)
                 {
                     OnConnectionStateChanged(OutgoingAudioConnectionState.Connected);
                 }
@@ -504,12 +504,12 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
                 foreach (var isClient in _isClients.Values)
                 {
                     var state = isClient.ClientState;
-                    if (state == ClientState.Failed
-                        || state == ClientState.FinitelyFailed
-                        || state == ClientState.Streaming
-                        || state == ClientState.Disconnected)
+                    if (state == VideoOS.Platform.Data.Speaker.ClientState.Failed
+                        || state == VideoOS.Platform.Data.Speaker.ClientState.FinitelyFailed
+                        || state == VideoOS.Platform.Data.Speaker.ClientState.Streaming
+                        || state == VideoOS.Platform.Data.Speaker.ClientState.Disconnected)
                     {
-                        if (state != ClientState.Disconnected)
+                        if (state != VideoOS.Platform.Data.Speaker.ClientState.Disconnected)
                             areAnyActive = true;
 
                         if (isClient.FailedDeviceIds.Count > 0)
