@@ -62,3 +62,6 @@ using System.Runtime.CompilerServices;
 
 // The desktop client's outgoing audio plug-in (220) speaks to the recording servers through ImageServerClient.
 [assembly: InternalsVisibleTo("VideoOS.RemoteClient.Plugin.OutgoingAudio")]
+
+// The tests follow the outgoing audio plug-in's (220) connection through ImageServerClient as its relay sets it up.
+[assembly: InternalsVisibleTo("VideoOS.Tests")]

@@ -27,7 +27,7 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
     /// <summary>
     /// This is a plugin that handles the outgoing audio, that is communication with speaker devices.
     /// </summary>
-    internal class OutgoingAudioExtensionPlugin : ExtensionPluginBase
+    public class OutgoingAudioExtensionPlugin : ExtensionPluginBase
     {
         #region Private Fields
 
