@@ -38,7 +38,7 @@ namespace AxSHDocVw
 
         public virtual void Navigate2(ref object uRL, ref object flags, ref object targetFrameName, ref object postData, ref object headers)
         {
-            BeforeNavigate2?.Invoke(this, new DWebBrowserEvents2_BeforeNavigate2Event(null, uRL, flags, targetFrameName, postData, headers, false));
+            BeforeNavigate2?.Invoke(this, new DWebBrowserEvents2_BeforeNavigate2Event(null, uRL, false));
         }
 
         public void ExecWB(OLECMDID cmdID, OLECMDEXECOPT cmdexecopt, ref object pvaIn, ref object pvaOut)
@@ -54,20 +54,12 @@ namespace AxSHDocVw
     {
         public object pDisp;
         public object uRL;
-        public object flags;
-        public object targetFrameName;
-        public object postData;
-        public object headers;
         public bool cancel;
 
-        public DWebBrowserEvents2_BeforeNavigate2Event(object pDisp, object uRL, object flags, object targetFrameName, object postData, object headers, bool cancel)
+        public DWebBrowserEvents2_BeforeNavigate2Event(object pDisp, object uRL, bool cancel)
         {
             this.pDisp = pDisp;
             this.uRL = uRL;
-            this.flags = flags;
-            this.targetFrameName = targetFrameName;
-            this.postData = postData;
-            this.headers = headers;
             this.cancel = cancel;
         }
     }

@@ -65,14 +65,14 @@ namespace Microsoft.Toolkit.Forms.UI.Controls
 
         private bool Start(Uri uri)
         {
-            var e = new WebViewControlNavigationStartingEventArgs(uri);
+            var e = new WebViewControlNavigationStartingEventArgs();
             NavigationStarting?.Invoke(this, e);
             return !e.Cancel;
         }
 
         private void Complete(Uri uri)
         {
-            NavigationCompleted?.Invoke(this, new WebViewControlNavigationCompletedEventArgs(uri, false, WebErrorStatus.CannotConnect));
+            NavigationCompleted?.Invoke(this, new WebViewControlNavigationCompletedEventArgs(false, WebErrorStatus.CannotConnect));
         }
     }
 }
