@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Input;
 using Autofac;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Common.Telemetry;
 using VideoOS.GisMapCommunication;
 using VideoOS.Platform;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using ValidationExtensions = VideoOS.Utilities.Validation.ValidationExtensions;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.Configuration;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap
 {

@@ -19,7 +19,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.DRARIVEL
     using VideoOS.RemoteClient.GisMapData.Common;
     using VideoOS.RemoteClient.Plugin.GisMap.Controllers.Devices;
     using VideoOS.RemoteClient.Plugin.GisMap.Controls;
-    using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+    using VideoOS.UI.Common.WPF.Annotations;
     using VideoOS.Shared;
     using VideoOS.UI.Common.Facilitators;
     using VideoOS.Utilities.Validation;

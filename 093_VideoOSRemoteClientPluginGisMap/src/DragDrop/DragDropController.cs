@@ -5,7 +5,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.DragDrop.AccessUnitSelector;
 using VideoOS.RemoteClient.Plugin.GisMap.DragDrop.DeviceSelector;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Logging;
 using VideoOS.Utilities.Validation;
 

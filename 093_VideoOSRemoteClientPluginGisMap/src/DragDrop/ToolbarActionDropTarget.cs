@@ -14,7 +14,7 @@ using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapBuildings;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.ExtensionMethods;
+using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 using VideoOS.Utilities.Logging;
 using VideoOS.Utilities.Validation;
 

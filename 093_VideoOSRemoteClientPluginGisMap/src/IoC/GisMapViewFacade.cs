@@ -21,8 +21,8 @@ using VideoOS.RemoteClient.GisMapData.Common.Reactive;
 using VideoOS.RemoteClient.GisMapData.MapItems.Alarms;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.IoC
 {

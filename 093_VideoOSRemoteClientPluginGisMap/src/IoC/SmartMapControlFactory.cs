@@ -12,8 +12,8 @@ using VideoOS.RemoteClient.GisMapData.Util;
 using VideoOS.RemoteClient.Plugin.GisMap.MultiLingual;
 using VideoOS.RemoteClient.Plugin.GisMap.View.UiComponents;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 

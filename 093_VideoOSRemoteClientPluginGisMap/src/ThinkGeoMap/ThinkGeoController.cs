@@ -23,8 +23,8 @@ using VideoOS.RemoteClient.GisMapData.MapLayers.ViewZones;
 using VideoOS.RemoteClient.Plugin.GisMap.Controllers;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Settings;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.Utilities.Validation;
 

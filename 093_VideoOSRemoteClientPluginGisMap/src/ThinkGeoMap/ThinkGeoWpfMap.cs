@@ -8,7 +8,7 @@ using Microsoft.Extensions.Logging;
 using ThinkGeo.Core;
 using ThinkGeo.UI.Wpf;
 using VideoOS.RemoteClient.Application.Controllers;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
 using VideoOS.Utilities;
 using VideoOS.Utilities.Validation;

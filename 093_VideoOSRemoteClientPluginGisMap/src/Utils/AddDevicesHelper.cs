@@ -9,7 +9,7 @@ using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapBuildings;
 using VideoOS.RemoteClient.Plugin.GisMap.Strategies.Devices.MapItems;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Utils

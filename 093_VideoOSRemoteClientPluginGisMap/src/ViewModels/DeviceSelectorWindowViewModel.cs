@@ -10,8 +10,8 @@ using VideoOS.RemoteClient.GisMapData.MapLayers.Microphones;
 using VideoOS.RemoteClient.GisMapData.MapLayers.Outputs;
 using VideoOS.RemoteClient.Plugin.GisMap.UI;
 using VideoOS.RemoteClient.Plugin.GisMap.UI.DeviceSelectors.PanelComponents;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 
 using System;

@@ -4,7 +4,7 @@ using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapLayers;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Specifications;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels

@@ -9,8 +9,8 @@ using VideoOS.RemoteClient.GisMapData.MapLayers.LegacyLinks;
 using VideoOS.RemoteClient.GisMapData.MapLayers.Links;
 using VideoOS.RemoteClient.GisMapData.MapLayers.ViewZones;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels

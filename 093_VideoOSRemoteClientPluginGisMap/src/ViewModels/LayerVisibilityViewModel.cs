@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.Specifications;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.FixedLayers;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Specifications;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels
@@ -47,7 +47,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels
             }
         }
         
-        [VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNullAttribute]
+        [VideoOS.UI.Common.WPF.Annotations.NotNullAttribute]
         internal IFixedLayerManagerStrategy FixedLayerManagerStrategy
         {
             get
@@ -56,7 +56,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels
             }
         }
 
-        internal LayerVisibilityViewModel([VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.NotNullAttribute]IGisMapViewModel gisMapViewModel)
+        internal LayerVisibilityViewModel([VideoOS.UI.Common.WPF.Annotations.NotNullAttribute]IGisMapViewModel gisMapViewModel)
         {
             gisMapViewModel.NullCheck();
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using VideoOS.Platform;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Controllers.Devices
 {

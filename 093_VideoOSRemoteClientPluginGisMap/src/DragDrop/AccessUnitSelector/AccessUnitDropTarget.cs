@@ -12,7 +12,7 @@ using VideoOS.RemoteClient.GisMapData.MapLayers.AccessControl;
 using VideoOS.RemoteClient.GisMapData.Utilities;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MessageBox;
+using VideoOS.UI.Common.WPF.Utils.MessageBox;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.DragDrop.AccessUnitSelector
 {

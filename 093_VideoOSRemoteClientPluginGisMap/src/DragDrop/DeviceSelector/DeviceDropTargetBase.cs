@@ -5,7 +5,7 @@ using System.Windows;
 
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.Gis.DTOS;
 using VideoOS.Utilities.Logging;
 using VideoOS.Utilities.Validation;

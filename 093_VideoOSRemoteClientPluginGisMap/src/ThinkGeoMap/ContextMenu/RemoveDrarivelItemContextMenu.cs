@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using VideoOS.Platform.ConfigurationItems;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DrarivelItemMarker;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using static VideoOS.Utilities.Validation.ValidationExtensions;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.ContextMenu

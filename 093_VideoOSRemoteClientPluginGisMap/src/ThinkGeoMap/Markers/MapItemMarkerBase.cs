@@ -22,11 +22,11 @@ using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfa
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
 using VideoOS.RemoteClient.Plugin.GisMap.View;
-using VideoOS.RemoteClient.UI.Common.WPF.Behaviors.Input;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Behaviors.Input;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
-using InputEventArgs = VideoOS.RemoteClient.UI.Common.WPF.Behaviors.Input.InputEventArgs;
+using InputEventArgs = VideoOS.UI.Common.WPF.Behaviors.Input.InputEventArgs;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers
 {

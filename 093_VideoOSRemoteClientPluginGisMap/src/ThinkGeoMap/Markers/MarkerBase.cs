@@ -3,8 +3,8 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using ThinkGeo.Core;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Behaviors;
-using VideoOS.RemoteClient.UI.Common.WPF.Behaviors.Input;
+using VideoOS.UI.Common.WPF.Behaviors;
+using VideoOS.UI.Common.WPF.Behaviors.Input;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers
 {

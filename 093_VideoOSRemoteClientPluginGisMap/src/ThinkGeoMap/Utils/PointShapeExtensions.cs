@@ -1,5 +1,5 @@
 using System.Windows;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using System;
 using System.Linq;

@@ -6,7 +6,7 @@ using ThinkGeo.Core;
 using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapLayers;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Utils.Threading;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils
 {

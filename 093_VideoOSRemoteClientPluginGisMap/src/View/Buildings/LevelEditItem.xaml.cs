@@ -8,7 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using VideoOS.RemoteClient.GisMapData.MapBuildings;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.ExtensionMethods;
+using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.View.Buildings
 {

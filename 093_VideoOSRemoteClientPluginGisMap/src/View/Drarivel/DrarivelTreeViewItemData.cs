@@ -3,7 +3,7 @@ using System;
 using VideoOS.Platform;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.View.Drarivel
 {

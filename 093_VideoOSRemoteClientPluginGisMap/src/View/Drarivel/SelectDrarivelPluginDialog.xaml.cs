@@ -23,8 +23,8 @@ using VideoOS.RemoteClient.GisMapData.MapLayers;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.Geocoding;
 using VideoOS.RemoteClient.UI.Common.WPF.CursorView;
-using VideoOS.RemoteClient.UI.Common.WPF.LoadAndGrowTreeView;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Mouse;
 using CultureInfo = System.Globalization.CultureInfo;
 

@@ -26,7 +26,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
 using VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer;
 using VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using ClientControl = VideoOS.Platform.ClientControl;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.View.TransformLayer

@@ -1,6 +1,6 @@
 using System;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.Buildings
 {

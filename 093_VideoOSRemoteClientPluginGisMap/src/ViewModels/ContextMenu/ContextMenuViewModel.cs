@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.ContextMenu
 {

@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.Application.Common.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
 using VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Platform;
 
 using VideoOS.RemoteClient.Plugin.GisMap.resources;

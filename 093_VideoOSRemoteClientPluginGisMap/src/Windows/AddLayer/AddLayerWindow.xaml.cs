@@ -27,7 +27,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
 using VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities;
 using VideoOS.Utilities.Mouse;
 using VideoOS.Utilities.Validation;

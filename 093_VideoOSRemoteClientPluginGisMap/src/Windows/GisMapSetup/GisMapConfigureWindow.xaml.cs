@@ -5,7 +5,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Application.Common;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.GisMapSetup
 {

@@ -2,7 +2,7 @@ using System;
 
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.Plugin.GisMap.Handlers.Devices.MapItems;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Controllers.Devices.MapItems

@@ -1,6 +1,6 @@
 using VideoOS.RemoteClient.GisMapData.MapItems;
 using VideoOS.RemoteClient.GisMapData.MapLayers;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 using VideoOS.Utilities.Validation;
 

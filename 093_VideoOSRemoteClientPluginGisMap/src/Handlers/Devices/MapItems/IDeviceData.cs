@@ -1,4 +1,4 @@
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 using VideoOS.RemoteClient.GisMapData.MapItems;
 using VideoOS.RemoteClient.GisMapData.MapLayers;

@@ -1,5 +1,5 @@
 using VideoOS.RemoteClient.GisMapData.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Handlers.Devices.MapItems
 {

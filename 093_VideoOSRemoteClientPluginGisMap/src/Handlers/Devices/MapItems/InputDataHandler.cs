@@ -2,7 +2,7 @@ using System;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapItems.Inputs;
 using VideoOS.RemoteClient.GisMapData.MapLayers.Inputs;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Handlers.Devices.MapItems

@@ -8,7 +8,7 @@ using VideoOS.RemoteClient.GisMapData.MapItems;
 using VideoOS.RemoteClient.Plugin.GisMap.Settings;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
 using VideoOS.RemoteClient.Plugin.GisMap.Windows;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.LocationMarker

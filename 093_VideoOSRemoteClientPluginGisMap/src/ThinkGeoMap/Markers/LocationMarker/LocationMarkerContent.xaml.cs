@@ -11,7 +11,7 @@ using VideoOS.RemoteClient.GisMapData.MapItems;
 using VideoOS.RemoteClient.Plugin.GisMap.Settings;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.LocationMarker
 {

@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 
 using VideoOS.RemoteClient.GisMapData.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 using OverlayRefreshType = ThinkGeo.Core.OverlayRefreshType;
 

@@ -1,6 +1,6 @@
 using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces
 {

@@ -12,7 +12,7 @@ using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapBuildings;
 using VideoOS.RemoteClient.Plugin.GisMap.Settings;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Settings;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays
 {

@@ -17,7 +17,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfa
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.Buildings;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared;
 
 #nullable enable

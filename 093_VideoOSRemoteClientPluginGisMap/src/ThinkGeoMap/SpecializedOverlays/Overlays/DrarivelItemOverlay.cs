@@ -24,9 +24,9 @@ using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfa
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.ContextMenuUtils;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.Threading;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.Threading;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Shared;
 using ThinkGeo.Core;
 using System.Windows.Controls;

@@ -17,7 +17,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.resources;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Common;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 using GoogleMapsMapType = ThinkGeo.Core.GoogleMapsMapType;
 using MapLayerMapType = VideoOS.RemoteClient.GisMapData.Common.GoogleMapsMapType;

@@ -7,7 +7,7 @@ using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapItems;
 using VideoOS.RemoteClient.GisMapData.MapLayers;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using ThinkGeo.Core;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.LegacyLinkMarker;

@@ -9,7 +9,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Ove
     using VideoOS.RemoteClient.GisMapData.Interfaces;
     using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers;
     using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces;
-    using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+    using VideoOS.UI.Common.WPF.Annotations;
     using VideoOS.Utilities.Validation;
 
     /// <summary>

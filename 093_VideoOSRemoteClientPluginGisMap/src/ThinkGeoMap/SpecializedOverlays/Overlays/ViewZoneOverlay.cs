@@ -15,7 +15,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Common;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using Color = System.Windows.Media.Color;
 using ColorConverter = System.Windows.Media.ColorConverter;
 using Geometry = System.Windows.Media.Geometry;

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.GisMapData.Common.DeviceSelectors;
 using VideoOS.RemoteClient.Plugin.GisMap.MapLayers.Device;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.UI.DeviceSelectors.PanelComponents

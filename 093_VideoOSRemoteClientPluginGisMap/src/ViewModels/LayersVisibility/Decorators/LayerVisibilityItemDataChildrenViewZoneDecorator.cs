@@ -6,7 +6,7 @@ using VideoOS.RemoteClient.GisMapData.MapLayers.ViewZones;
 using VideoOS.RemoteClient.Plugin.GisMap.Specifications;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Devices;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Specifications;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Decorators

@@ -15,7 +15,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Decorators;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Devices;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Handlers;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Specifications;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using ISpecification = VideoOS.RemoteClient.Plugin.GisMap.Specifications.ISpecification<VideoOS.RemoteClient.GisMapData.MapLayers.MapLayer>;
 

@@ -2,7 +2,7 @@ using System;
 using VideoOS.RemoteClient.GisMapData.MapLayers;
 using VideoOS.RemoteClient.Plugin.GisMap.Specifications;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Specifications;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Handlers
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using VideoOS.RemoteClient.GisMapData.MapLayers;
 using VideoOS.RemoteClient.Plugin.GisMap.Specifications;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Specifications;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using Constants = VideoOS.GisMapSharedData.Constants;
 

@@ -3,7 +3,7 @@ using System.Windows;
 using VideoOS.RemoteClient.Plugin.GisMap.View.TransformLayer.AddLegacyMapFlow;
 using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
 using VideoOS.RemoteClient.Plugin.Map.Windows;
-using VideoOS.RemoteClient.UI.Common.WPF.LoadAndGrowTreeView;
+using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using Application = System.Windows.Application;
 using Window = System.Windows.Window;
 

@@ -7,7 +7,7 @@ using VideoOS.RemoteClient.GisMapData.MapLayers;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes
 {

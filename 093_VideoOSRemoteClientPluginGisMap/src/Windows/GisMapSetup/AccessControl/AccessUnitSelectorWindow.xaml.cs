@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
 using VideoOS.RemoteClient.Plugin.GisMap.Windows.Bases;

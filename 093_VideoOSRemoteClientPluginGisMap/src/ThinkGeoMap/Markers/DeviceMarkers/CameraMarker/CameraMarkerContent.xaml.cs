@@ -14,7 +14,7 @@ using VideoOS.RemoteClient.GisMapData.resources.ContextMenu;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.Animations;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Settings;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DeviceMarkers.CameraMarker {

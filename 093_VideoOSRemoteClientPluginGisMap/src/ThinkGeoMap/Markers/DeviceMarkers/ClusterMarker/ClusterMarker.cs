@@ -21,9 +21,9 @@ using VideoOS.RemoteClient.GisMapData.Utilities;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Settings;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
-using VideoOS.RemoteClient.UI.Common.WPF.Behaviors.Input;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using CanBeNullAttribute = VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations.CanBeNullAttribute;
+using VideoOS.UI.Common.WPF.Behaviors.Input;
+using VideoOS.UI.Common.WPF.Annotations;
+using CanBeNullAttribute = VideoOS.UI.Common.WPF.Annotations.CanBeNullAttribute;
 using Cursors = System.Windows.Input.Cursors;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DeviceMarkers.ClusterMarker

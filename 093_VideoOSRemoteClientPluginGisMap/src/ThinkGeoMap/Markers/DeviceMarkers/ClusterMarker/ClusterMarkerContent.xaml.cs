@@ -21,7 +21,7 @@ using VideoOS.RemoteClient.GisMapData.MapItems.Outputs;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.Animations;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Settings;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 using static VideoOS.RemoteClient.Plugin.GisMap.resources.Strings;
 

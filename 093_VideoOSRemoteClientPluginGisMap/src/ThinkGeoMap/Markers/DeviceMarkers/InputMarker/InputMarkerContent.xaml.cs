@@ -13,8 +13,8 @@ using VideoOS.RemoteClient.GisMapData.resources.ContextMenu;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.Animations;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Settings;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
-using VideoOS.RemoteClient.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DeviceMarkers.InputMarker

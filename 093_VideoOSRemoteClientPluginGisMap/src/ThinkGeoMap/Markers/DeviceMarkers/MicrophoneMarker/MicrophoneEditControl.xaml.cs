@@ -8,7 +8,7 @@ using System.Windows.Media;
 using VideoOS.RemoteClient.GisMapData.MapItems.Microphones;
 using VideoOS.RemoteClient.GisMapData.resources.ContextMenu;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DeviceMarkers.MicrophoneMarker
 {

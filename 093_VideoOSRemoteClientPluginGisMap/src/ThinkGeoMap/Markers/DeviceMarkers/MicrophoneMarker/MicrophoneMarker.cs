@@ -5,12 +5,12 @@ using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfa
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
 using BingMapPoint = ThinkGeo.Core.PointShape;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Settings;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
 using VideoOS.RemoteClient.Plugin.GisMap.Controllers;
 using VideoOS.RemoteClient.GisMapData.Controllers;
-using VideoOS.RemoteClient.UI.Common.WPF.Behaviors.Input;
+using VideoOS.UI.Common.WPF.Behaviors.Input;
 using VideoOS.Platform;
 using VideoOS.Platform.Messaging;
 using SmartClientMessageDataType = VideoOS.Platform.Messaging.SmartClientMessageDataType;

@@ -1,5 +1,5 @@
 using System;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.UI.Controls.NavigationListBoxes.EventArgs
 {

@@ -6,7 +6,7 @@ using VideoOS.RemoteClient.Application.Interfaces;
 using VideoOS.RemoteClient.Plugin.GisMap.UI.Controls.NavigationListBoxes.Behaviors;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.DataObjects;
-using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations;
+using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.UI.DeviceSelectors.NavigationListBox.Behaviors
 {
