@@ -52,7 +52,7 @@ public class CentralizedSearchContentHolder : ContentHolderBase, IDisposable
         // The serializer lambda reads _localScope only when it is called, so it needs LoadContent
         // to have run first. It serializes whatever the current scope's search model holds.
         _searchTemplateManager = new SearchTemplateManager(CentralizedSearchModule.SearchTemplateServiceInstance, workroom.WindowManager.ControllerManager,
-            Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client"),
+            VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client"),
             combineType => _localScope.Resolve<ISearchModel>().Serialize(combineType, true, true, true));
 
         // Switching template rebuilds the whole view through the handler below, so this
@@ -118,7 +118,7 @@ public class CentralizedSearchContentHolder : ContentHolderBase, IDisposable
         if (_workroom.WindowManager is IMainWindowManager)
         {
             // Update persistent properties in application state, since view is getting collapsed.
-            var centralizedSearchState = _centralizedSearchView.BuildState();
+            var centralizedSearchState = ((Views.SearchView)_centralizedSearchView).BuildState();
             vm.SaveStateTo(centralizedSearchState);
 
             _controllerManager.ApplicationController.StateManager.SetState(centralizedSearchState);
@@ -170,7 +170,7 @@ public class CentralizedSearchContentHolder : ContentHolderBase, IDisposable
             var stateManager = controllerManager.ApplicationController.StateManager;
             // The result is dereferenced below with no null check, so in offline mode the state
             // manager has to return a state.
-            centralizedSearchStateFromPreviousSession = (CentralizedSearchState)stateManager.GetState(StateTypes.CentralizedSearch);
+            centralizedSearchStateFromPreviousSession = (CentralizedSearchState)stateManager.GetState(StateTypes.CentralizedSearchState);
 
             // In offline mode the time range is clamped to the span of the offline data,
             // overriding any saved range.
@@ -214,7 +214,7 @@ public class CentralizedSearchContentHolder : ContentHolderBase, IDisposable
             return string.Empty;
         }
 
-        var state = _centralizedSearchView.BuildState();
+        var state = ((Views.SearchView)_centralizedSearchView).BuildState();
 
         var vm = (ISearchViewModel)_centralizedSearchView.DataContext;
         vm.SaveStateTo(state);

@@ -14,7 +14,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models
         public DuplicateResultError(string category)
         {
             Message = string.Format(CultureInfo.CurrentCulture, Strings.ErrorMessageDuplicateResultIds, category);
-            this.ErrorType = SearchErrorType.SearchRequestError;
+            this.ErrorType = SearchErrorType.Error;
         }
     }
 }

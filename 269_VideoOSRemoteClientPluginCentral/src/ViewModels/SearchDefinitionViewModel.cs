@@ -78,9 +78,9 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
             UpdateSearchAttributes();
 
             // If the search criteria was added, removed or modified, raise FilterValueModified event.
-            if (e.ChangeType == SearchCriteriaChangeType.Added ||
-                e.ChangeType == SearchCriteriaChangeType.Modified ||
-                e.ChangeType == SearchCriteriaChangeType.Removed)
+            if (e.ChangeType == SearchCriteriaChangeType.FilterValueAdded ||
+                e.ChangeType == SearchCriteriaChangeType.FilterValueUpdated ||
+                e.ChangeType == SearchCriteriaChangeType.FilterValueRemoved)
             {
                 FilterValueModified?.Invoke(this, EventArgs.Empty);
             }

@@ -46,7 +46,7 @@ using VideoOS.RemoteClient.Application;
 using VideoOS.UI.Common.WPF.Dashboard;
 using VideoOS.Platform.Search.Results;
 
-using ISearchManager = VideoOS.Platform.Search.ISearchManager;
+using ISearchManager = VideoOS.RemoteClient.Application.Components.Search.ISearchManager;
 
 using EnumOption = VideoOS.RemoteClient.Application.Data.Options.EnumOption;
 using Camera = VideoOS.Shared.ServerAPI.Camera;
@@ -409,12 +409,11 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         private bool BookmarkEnabled {
             get {
                 var optionManager = _controllerManager.ApplicationController.OptionManager;
-                var bookmarkOption = optionManager.GetOption(OptionId.AllowBookmarking) as EnumOption;
+                var bookmarkOption = optionManager.GetOption(OptionId.UserInterfaceClientBookmarkMode) as EnumOption;
 
-                // Bookmark actions are enabled only for the Conditional and Permitted modes. Any
-                // other mode disables create, edit and delete.
-                return (OptionBookmarkMode)bookmarkOption.Value == OptionBookmarkMode.Conditional ||
-                       (OptionBookmarkMode)bookmarkOption.Value == OptionBookmarkMode.Permitted;
+                // Bookmark actions are enabled unless the client's bookmark mode is Unavailable, as the
+                // client's own preview does; that mode disables create, edit and delete.
+                return (OptionBookmarkMode)bookmarkOption.Value != OptionBookmarkMode.Unavailable;
             }
         }
 
@@ -796,8 +795,8 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         {
             var enumOption = _controllerManager.ApplicationController.OptionManager.GetOption(option) as EnumOption;
             // A missing option, or one that is not an EnumOption, counts as available. Only an
-            // explicit Never disables the action.
-            if (enumOption != null && (OptionAvailable)enumOption.Value == OptionAvailable.Never)
+            // explicit Unavailable disables the action.
+            if (enumOption != null && (OptionAvailable)enumOption.Value == OptionAvailable.Unavailable)
             {
                 return false;
             }

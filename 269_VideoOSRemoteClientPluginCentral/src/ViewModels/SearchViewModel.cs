@@ -46,7 +46,7 @@ using VideoOS.Universal.Utilities.Comparison;
 using VideoOS.Utilities.Validation;
 using VideoOS.UI.Common.WPF.Dashboard;
 
-using ISearchManager = VideoOS.Platform.Search.ISearchManager;
+using ISearchManager = VideoOS.RemoteClient.Application.Components.Search.ISearchManager;
 
 using EnumOption = VideoOS.RemoteClient.Application.Data.Options.EnumOption;
 using Camera = VideoOS.Shared.ServerAPI.Camera;
@@ -254,19 +254,19 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
             // Unknown option values fall to the default of 100 cameras. Unlimited is int.MaxValue,
             // so the remaining-slot subtraction in AddSelectedCameras cannot overflow.
             EnumOption searchOnMaxDevicesOption =
-                (EnumOption)ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.CentralizedSearchMaxDevices);
+                (EnumOption)ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.CentralizedSearchMaxDeviceCount);
             switch ((OptionCentralizedSearchMaxDeviceCount)searchOnMaxDevicesOption.Value)
             {
-                case OptionCentralizedSearchMaxDeviceCount.FiftyDevices:
+                case OptionCentralizedSearchMaxDeviceCount.Count_50:
                     MaxCameraCount = 50;
                     break;
                 default:
                     MaxCameraCount = 100;
                     break;
-                case OptionCentralizedSearchMaxDeviceCount.FiveHundredDevices:
+                case OptionCentralizedSearchMaxDeviceCount.Count_500:
                     MaxCameraCount = 500;
                     break;
-                case OptionCentralizedSearchMaxDeviceCount.UnlimitedDevices:
+                case OptionCentralizedSearchMaxDeviceCount.Count_Unlimited:
                     MaxCameraCount = int.MaxValue;
                     break;
             }
@@ -1269,8 +1269,8 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         private string ResolveUnknownErrorText()
         {
             EnumOption logOption =
-                (EnumOption)ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ClientExceptionLoggingEnabled);
-            return (OptionEnabled)logOption.Value == OptionEnabled.Enable
+                (EnumOption)ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.LoggingEnabled);
+            return (OptionEnabled)logOption.Value == OptionEnabled.Enabled
                 ? Strings.ErrorMessageUnknownErrorLoggingEnabled
                 : Strings.ErrorMessageUnknownErrorLoggingDisabled;
         }

@@ -50,7 +50,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
 
             // handle other c types (custom components etc.)
             var displayMode = ViewModel.SearchAttribute.GetFilterConfiguration().DisplayMode;
-            if (displayMode == EditControlDisplayMode.ModalWindow)
+            if (displayMode == EditControlDisplayMode.InDialog)
             {
                 return InDialogTemplate;
             }

@@ -85,10 +85,10 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
             {
                 switch (e.ChangeType)
                 {
-                    case SearchCriteriaChangeType.AddChange:
+                    case SearchCriteriaChangeType.FilterValueAdded:
                         OnSearchAttributeActivated();
                         break;
-                    case SearchCriteriaChangeType.RemoveChange:
+                    case SearchCriteriaChangeType.FilterValueRemoved:
                         CloseEditControlIfNeeded();
                         break;
                     default:

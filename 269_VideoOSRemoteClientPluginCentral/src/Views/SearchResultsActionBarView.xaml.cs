@@ -464,7 +464,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
                     case ToolbarPluginOverflowMode.AsNeeded:
                         return 0;
 
-                    case ToolbarPluginOverflowMode.Never:
+                    case ToolbarPluginOverflowMode.NeverInOverflow:
                         return 1;
                 }
                 // Every mode other than AsNeeded and Never, including Always, maps to 2 and sorts

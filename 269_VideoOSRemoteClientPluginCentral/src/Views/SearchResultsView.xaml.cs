@@ -492,7 +492,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
         {
             IPlatformVideoControl detailsViewVideoControl = PlatformVideoControlFactory();
             detailsViewVideoControl.Live = false;
-            detailsViewVideoControl.TimelineMode = TimelineMode.TimelineExpanded;
+            detailsViewVideoControl.TimelineMode = TimelineMode.Full;
             detailsViewVideoControl.SelectedCamera = result.Item.FQID;
             detailsViewVideoControl.Cameras = new List<FQID> { result.Item.FQID };
             detailsViewVideoControl.PlaybackTime = result.TriggerTime;

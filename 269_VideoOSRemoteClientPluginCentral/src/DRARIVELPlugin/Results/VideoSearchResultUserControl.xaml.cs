@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Utils;
 using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.Platform.UI.Extensions;
 using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 using VideoOS.UI.Common.WPF.Utils.RecyclingFactory;
 using VideoOS.RemoteClient.UI.Common.WPF.Workroom;
@@ -361,7 +362,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Results
 
             // Shapes are scaled to the canvas, which is bound to the image's rendered size.
             var shapes = await _resultData.GetBoundingShapesAsync(SearchResultDataExtensions.BoundingShapeSources.FromBoundingShapes | SearchResultDataExtensions.BoundingShapeSources.FromMetadataObjects,
-                _resultData.TriggerTime, new Size(BoundingShapesCanvas.ActualWidth, BoundingShapesCanvas.ActualHeight), _defaultBoundingShapeLineBrush,
+                _resultData.TriggerTime, new Size(BoundingShapesCanvas.ActualWidth, BoundingShapesCanvas.ActualHeight), _defaultBoundingShapeLineBrush, null,
                 cancellationToken: cancellationToken);
 
             // Checked again after the await so shapes computed for an old canvas size are not

@@ -33,7 +33,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Combiners
             //combine step 2: do the combine for all the new lists (combined search result) which are overlapping
             var resultSearchResults = new List<ISearchResultDataWrapper>();
 
-            if (searchResultCombineType == SearchResultCombineType.Any)
+            if (searchResultCombineType == SearchResultCombineType.Or)
             {
                 foreach (var combinerSearchResult in combinerSearchResults)
                 {

@@ -43,12 +43,12 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Wrappers
         public void Close() => SearchDefinition.SearchCriteria.Changed -= SearchCriteriaOnChanged;
 
         /// <summary>
-        /// Only changes to the criteria themselves start the cleanup. Other change types are
+        /// Only a change of the search scope starts the cleanup. Other change types are
         /// ignored.
         /// </summary>
         private void SearchCriteriaOnChanged(object sender, SearchCriteriaChangedEventArgs e)
         {
-            if (e.ChangeType != SearchCriteriaChangeType.CriteriaChanged)
+            if (e.ChangeType != SearchCriteriaChangeType.SearchScopeUpdated)
             {
                 return;
             }

@@ -28,7 +28,7 @@ public class SearchReportClientMessage : ClientMessage, ISearchReportClientMessa
         _searchReportData = searchReportData;
         _destination = destination;
         _cancellationTokenSource = tokenSource;
-        MessageType = MessageType.WarningProgress;
+        MessageType = MessageType.Task;
         Priority = ClientMessagePriority.High;
         IsClosable = true;
         ButtonText = Strings.SearchResultActionCreateReportMessageBarButtonCancel;
@@ -113,7 +113,7 @@ public class SearchReportClientMessage : ClientMessage, ISearchReportClientMessa
                 ButtonText = Strings.SearchResultActionCreateReportMessageBarButtonDetails;
                 ProgressText = Strings.SearchResultActionCreateReportMessageBarCompleted;
                 ShowProgress = false;
-                MessageType = MessageType.WarningDismissible;
+                MessageType = MessageType.Warning;
             }
         }
     }

@@ -95,7 +95,7 @@ internal class SnapshotHandler : ISnapshotHandler
         _numberOfResults = searchResultDataList.Count();
         // Null if the option is missing or is not a StringOption. CreateDirectory then throws, and
         // every result fails with the invalid-path message.
-        _snapshotPath = (optionManager.GetOption(OptionId.SnapshotPath) as StringOption)?.Value;
+        _snapshotPath = (optionManager.GetOption(OptionId.ApplicationSnapshotPath) as StringOption)?.Value;
     }
 
     /// <summary>

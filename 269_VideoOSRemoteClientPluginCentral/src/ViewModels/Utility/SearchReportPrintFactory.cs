@@ -162,13 +162,13 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Utility
 
             ReportFont reportFont = ReportFont.DefaultFont;
 
-            var pageFormatOption = Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ReportPageFormat) as CustomOption;
+            var pageFormatOption = Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.PrintReportSize) as CustomOption;
             if (pageFormatOption != null && pageFormatOption.Value.Value is ReportPageFormat pageFormat)
             {
                 reportPageFormat = pageFormat;
             }
 
-            var reportFontOption = Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.ReportFont) as CustomOption;
+            var reportFontOption = Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.PrintReportFont) as CustomOption;
             if (reportFontOption != null && reportFontOption.Value.Value is ReportFont reporFontValue)
             {
                 // Looks up the stored font by Id among the known fonts. An unknown Id falls back

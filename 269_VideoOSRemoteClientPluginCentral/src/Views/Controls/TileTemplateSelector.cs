@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
+using VideoOS.Platform.UI.Extensions;
 using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls
@@ -22,7 +23,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls
 
             // When no ScrollViewer ancestor exists, the comparison is false and the single column
             // template is used.
-            var parent = element.GetVisualParent<ScrollViewer>();
+            var parent = element.FindAncestor<ScrollViewer>();
             return element.FindResource(parent?.ActualWidth > SearchResultDetailsControl._tileWidth ? "MultiColumnTemplate" : "SingleColumnTemplate") as DataTemplate;
         }
     }

@@ -61,9 +61,9 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.
 			set
 			{
 				SetProperty(ref __includeSearchArea, value, nameof(IncludeSearchArea));
-				// True maps to IncludeMotion and false to ExcludeMotion. Initialize reads the
-				// state back the same way.
-				_smartSearchController.ExcludeRegionsSelectState = value ? ExcludeRegionsSelectStateType.IncludeMotion : ExcludeRegionsSelectStateType.ExcludeMotion;
+				// True maps to Clear (clicks clear exclude regions) and false to Select, as the client's
+				// own smart search does. Initialize reads the state back the same way.
+				_smartSearchController.ExcludeRegionsSelectState = value ? ExcludeRegionsSelectStateType.Clear : ExcludeRegionsSelectStateType.Select;
 			}
 		}
 
@@ -167,7 +167,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.
 			_searchFilterValue = searchFilterValue;
 
 			// "Include area" depends on the exclude state of the smart search controller
-			IncludeSearchArea = _smartSearchController.ExcludeRegionsSelectState == ExcludeRegionsSelectStateType.IncludeMotion;
+			IncludeSearchArea = _smartSearchController.ExcludeRegionsSelectState == ExcludeRegionsSelectStateType.Clear;
 			// Initialize camera list
 			InitializeCameraList(searchScope, searchFilterValue);
 

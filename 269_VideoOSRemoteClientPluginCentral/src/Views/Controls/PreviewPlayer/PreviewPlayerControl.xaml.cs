@@ -684,7 +684,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPl
             // With looping on, playback repeats over the padded range and stop times are opened to
             // the full range. With looping off, playback stops at the padded bounds and any loop
             // is removed.
-            var optionForLooping = ApplicationController?.OptionManager?.GetOption(OptionId.AlarmManager_PreviewPlayerLoop) as EnumOption;
+            var optionForLooping = ApplicationController?.OptionManager?.GetOption(OptionId.LoopVideoClip) as EnumOption;
             if (optionForLooping?.Value is OptionYesNo && ((OptionYesNo)optionForLooping.Value) == OptionYesNo.Yes && SearchResult != null)
             {
                 _imageViewerControl.AsyncBrowseController.SetPlaybackLoopInterval(SearchResult.BeginTimeWithPadding, SearchResult.EndTimeWithPadding);
@@ -699,7 +699,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPl
             if (SearchResult != null)
             {
                 // Auto-play always starts from the padded start, not from the trigger time.
-                var optionAutoPlay = ApplicationController?.OptionManager?.GetOption(OptionId.AlarmManager_PreviewPlayerAutoPlay) as EnumOption;
+                var optionAutoPlay = ApplicationController?.OptionManager?.GetOption(OptionId.AutoPlayPreview) as EnumOption;
                 if (optionAutoPlay?.Value is OptionYesNo && ((OptionYesNo)optionAutoPlay.Value) == OptionYesNo.Yes)
                 {
                     PlaybackTime = SearchResult.BeginTimeWithPadding;
@@ -839,10 +839,10 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPl
                 SmartClientSecurity clientSecurity = systemInformation.ServerConfiguration.MasterServerApplicationAccess.SmartClientSecurity;
 
                 bool tabAllowed = true;
-                EnumOption tabBrowseSecurity = Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.RecordingPopulator_TabBrowseSecurity) as EnumOption;
+                EnumOption tabBrowseSecurity = Application.Application.ControllerManager.ApplicationController.OptionManager.GetOption(OptionId.AllowPlaybackTab) as EnumOption;
                 if (tabBrowseSecurity?.Value is OptionAvailable)
                 {
-                    tabAllowed = ((OptionAvailable)(tabBrowseSecurity.Value)) == OptionAvailable.Yes;
+                    tabAllowed = ((OptionAvailable)(tabBrowseSecurity.Value)) == OptionAvailable.Available;
                 }
 
                 return tabAllowed && clientSecurity.SmartClientBrowse;

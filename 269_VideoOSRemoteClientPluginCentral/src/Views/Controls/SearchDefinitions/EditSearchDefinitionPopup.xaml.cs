@@ -282,7 +282,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.SearchDef
                 // Dialog display mode takes precedence. Inline is used for types known to be
                 // inline, or for types not known to need a popup whose display mode is inline.
                 // Everything else uses the drop-down.
-                if (filterConfiguration.DisplayMode == EditControlDisplayMode.DialogWindow)
+                if (filterConfiguration.DisplayMode == EditControlDisplayMode.InDialog)
                 {
                     SearchFilterEditControl = new DialogAttributeEditor.DialogAttributeEditor
                     {
