@@ -42,7 +42,6 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.IconPicker { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Common.Indexer { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Common.MapExtent { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Utilities.Validation { }
-namespace VideoOS.RemoteClient.Plugin.GisMap.UI.Common { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.Utils.Extensions { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.View.Buildings.CustomListControl { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.View.UiComponents { }

@@ -80,11 +80,11 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.LegacyLinkMarke
             {
                 // The two roots use the static sentinel objects as identifiers, which the expand
                 // handler compares by reference.
-                var masterServerItem = new UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData(TreeItemIdentifierMasterServer,
+                var masterServerItem = new global::VideoOS.UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData(TreeItemIdentifierMasterServer,
                     string.Format(System.Globalization.CultureInfo.CurrentCulture, resources.Strings.LegacyLinkEditMasterServer, VideoOS.RemoteClient.Application.Application.ControllerManager.ServerCommandController.MasterServerInfo.Name),
                     true, null, null);
-                var slaveServersItem = new UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData(TreeItemIdentifierSlaveServers, resources.Strings.LegacyLinkEditSlaveServers, true, null, null);
-                var rootItems = new System.Collections.Generic.List<UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData>();
+                var slaveServersItem = new global::VideoOS.UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData(TreeItemIdentifierSlaveServers, resources.Strings.LegacyLinkEditSlaveServers, true, null, null);
+                var rootItems = new System.Collections.Generic.List<global::VideoOS.UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData>();
                 rootItems.Add(masterServerItem);
                 SetTreeViewItemImage(masterServerItem, TreeIconGroup);
                 rootItems.Add(slaveServersItem);
@@ -99,9 +99,9 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.LegacyLinkMarke
         /// Fills the children of the expanded node. The list goes back through args.CallBackMethod
         /// even when it is empty, for example for an unrecognised identifier.
         /// </summary>
-        private async void _legacyMapsTreeView_OnItemHasBeenExpandedASynchronousEvent(object sender, UI.Common.WPF.LoadAndGrowTreeView.ItemHasBeenExpandedASynchronousArgs args)
+        private async void _legacyMapsTreeView_OnItemHasBeenExpandedASynchronousEvent(object sender, global::VideoOS.UI.Common.WPF.LoadAndGrowTreeView.ItemHasBeenExpandedASynchronousArgs args)
         {
-            var treeViewItems = new System.Collections.Generic.List<UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData>();
+            var treeViewItems = new System.Collections.Generic.List<global::VideoOS.UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData>();
             var masterServerInfo = VideoOS.RemoteClient.Application.Application.ControllerManager.ServerCommandController.MasterServerInfo;
             if (args.Data.Identifier == TreeItemIdentifierSlaveServers)
             {
@@ -110,7 +110,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.LegacyLinkMarke
                 foreach (Shared.ServerAPI.IServerInfo slave in masterServerInfo.Slaves)
                 {
                     var slaveServerInfo = (Shared.ServerAPI.ServerInfo)slave;
-                    var slaveItem = new UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData(slaveServerInfo, slaveServerInfo.Name, true, args.Data, null);
+                    var slaveItem = new global::VideoOS.UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData(slaveServerInfo, slaveServerInfo.Name, true, args.Data, null);
                     SetTreeViewItemImage(slaveItem, slaveServerInfo.HasConfiguration ? TreeIconServer : TreeIconServerError);
                     treeViewItems.Add(slaveItem);
                 }
@@ -151,7 +151,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.LegacyLinkMarke
                 {
                     string message = string.Format(System.Globalization.CultureInfo.CurrentCulture, resources.Strings.LegacyLinkEditServerNotAvailable,
                         VideoOS.RemoteClient.Application.Application.ControllerManager.ServerCommandController.GetServerName(parentServerId));
-                    treeViewItems.Add(new UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData(null, message, false, args.Data, null));
+                    treeViewItems.Add(new global::VideoOS.UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData(null, message, false, args.Data, null));
                 }
                 else
                 {
@@ -161,7 +161,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.LegacyLinkMarke
                     foreach (var mapObject in System.Linq.Enumerable.Where(mapObjects, x => !x.IsCyclic && x.ID.ServerID == System.Guid.Empty))
                     {
                         mapObject.ID.ServerID = parentServerId;
-                        var mapItem = new UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData(mapObject, mapObject.Name, true, args.Data, null);
+                        var mapItem = new global::VideoOS.UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData(mapObject, mapObject.Name, true, args.Data, null);
                         SetTreeViewItemImage(mapItem, TreeIconMap);
                         treeViewItems.Add(mapItem);
                     }
@@ -175,7 +175,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.LegacyLinkMarke
         /// </summary>
         private void _legacyMapsTreeView_OnSelectedItemChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<object> e)
         {
-            if (_legacyMapsTreeView.SelectedItem is UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData selectedItem
+            if (_legacyMapsTreeView.SelectedItem is global::VideoOS.UI.Common.WPF.LoadAndGrowTreeView.TreeViewItemData selectedItem
                 && selectedItem.Identifier is EventServer.Communication.Map.Client.TypeForTree mapObject
                 && DataContext is GisMapData.MapItems.LegacyLinkMapItem legacyLinkMapItem
                 && System.Guid.TryParse(mapObject.ID.ID, out var targetMapId))

@@ -13,7 +13,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.LegacyLinkMarke
         /// The item position is converted from latitude/longitude before it reaches the base class.
         /// ImageSource is cleared because the content control draws the marker.
         /// </summary>
-        public LegacyLinkMarker([UI.Common.WPF.Properties.Annotations.NotNullAttribute()] SpecializedOverlays.Interfaces.IItemsMapLayerOverlay host, GisMapData.MapItems.LegacyLinkMapItem legacyLinkMapItem, Settings.IThinkGeoMapExtentManager mapExtentManager, ViewModels.IGisMapViewModel viewModel) : base(host, legacyLinkMapItem, ThinkGeoMap.Utils.PointShapeExtensions.FromLatLongToBing(legacyLinkMapItem.Position), mapExtentManager, viewModel)
+        public LegacyLinkMarker([global::VideoOS.UI.Common.WPF.Annotations.NotNullAttribute()] SpecializedOverlays.Interfaces.IItemsMapLayerOverlay host, GisMapData.MapItems.LegacyLinkMapItem legacyLinkMapItem, Settings.IThinkGeoMapExtentManager mapExtentManager, ViewModels.IGisMapViewModel viewModel) : base(host, legacyLinkMapItem, ThinkGeoMap.Utils.PointShapeExtensions.FromLatLongToBing(legacyLinkMapItem.Position), mapExtentManager, viewModel)
         {
             ImageSource = null;
             var content = new LegacyLinkMarkerContent(legacyLinkMapItem);
@@ -29,7 +29,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.LegacyLinkMarke
         /// The base handler runs first. Outside setup mode a click then navigates to the link
         /// target.
         /// </summary>
-        protected override void Marker_OnMouseLeftButtonClicked(object sender, UI.Common.WPF.Behaviors.Input.InputEventArgs e)
+        protected override void Marker_OnMouseLeftButtonClicked(object sender, global::VideoOS.UI.Common.WPF.Behaviors.Input.InputEventArgs e)
         {
             base.Marker_OnMouseLeftButtonClicked(sender, e);
             if (IsApplicationInSetupMode)

@@ -1,0 +1,9 @@
+namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels
+{
+    /// <summary>
+    /// The access unit selector window's view model (AccessUnitSelectorWindowViewModel).
+    /// </summary>
+    public interface IAccessUnitSelectorWindowViewModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Decorators
+{
+    /// <summary>
+    /// Adds child items (view zones, titles) to a layer visibility item.
+    /// </summary>
+    public interface ILayerVisibilityItemDataChildrenDecorator
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.GisMapSetup
+{
+    /// <summary>
+    /// The Smart Map setup window's view model (GisMapConfigureWindowViewModel).
+    /// </summary>
+    internal interface IViewModel
+    {
+    }
+}
