@@ -23,7 +23,25 @@ namespace VideoOS.Platform.Data
 
         private readonly ItemRequestQueue _queue;
         private readonly System.Collections.Concurrent.ConcurrentDictionary<ThumbnailRequest, bool> _waiting = new System.Collections.Concurrent.ConcurrentDictionary<ThumbnailRequest, bool>();
+        private readonly QueueDiagnostics _diagnostics = new QueueDiagnostics();
         private bool _disposed;
+
+        /// <summary>
+        /// Which image of the recording a request asks for, relative to its time.
+        /// </summary>
+        public enum ThumbnailGetStrategy
+        {
+            /// <summary>The image nearest to the time.</summary>
+            Default,
+            /// <summary>The image nearest to the time, before or after it.</summary>
+            NearestOrBeforeOrAfter,
+            /// <summary>The image at or before the time.</summary>
+            PreviousTimeProvider,
+            /// <summary>The image nearest to the time, as the recording server gives it.</summary>
+            FromRecordingServer,
+            /// <summary>The image at or after the time.</summary>
+            PreferNextFrame
+        }
 
         private ThumbnailQueue()
         {
@@ -58,6 +76,17 @@ namespace VideoOS.Platform.Data
         /// <returns>A handle that cancels the request when its Canceled flag is set.</returns>
         public ICancelableRequest Enqueue(Item item, DateTime time, Size size, Action<BitmapDataResult> callback)
         {
+            if (callback == null)
+                throw new ArgumentNullException("callback");
+            return Enqueue(item, time, ThumbnailGetStrategy.Default, size, (request, result) => callback(result));
+        }
+
+        /// <summary>
+        /// Requests the image of <paramref name="item"/> that <paramref name="strategy"/> picks for <paramref name="time"/>;
+        /// the callback gets the request handle with the result.
+        /// </summary>
+        public ICancelableRequest Enqueue(Item item, DateTime time, ThumbnailGetStrategy strategy, Size size, Action<ICancelableRequest, BitmapDataResult> callback)
+        {
             if (item == null)
                 throw new ArgumentNullException("item");
             if (callback == null)
@@ -75,17 +104,46 @@ namespace VideoOS.Platform.Data
                 _waiting.TryRemove(request, out _);
                 if (request.Canceled)
                     return;
-                BitmapDataResult result = GetImage(item, time, width, height);
+                BitmapDataResult result;
+                Interlocked.Increment(ref _diagnostics.Running);
+                try
+                {
+                    result = GetImage(item, time, strategy, width, height);
+                }
+                finally
+                {
+                    Interlocked.Decrement(ref _diagnostics.Running);
+                }
                 if (request.Canceled)
                 {
                     if (result.BitmapData != null)
                         result.BitmapData.Dispose();
                     return;
                 }
-                callback(result);
+                callback(request, result);
             }, request.Token);
 
             return request;
+        }
+
+        /// <summary>
+        /// The queue's current load: requests running (each on a video source of its own, closed when it is done) and waiting.
+        /// </summary>
+        public IThumbnailQueueDiagnostics Diagnostics
+        {
+            get
+            {
+                _diagnostics.Waiting = _waiting.Count;
+                return _diagnostics;
+            }
+        }
+
+        /// <summary>
+        /// The number of images kept for later requests: the queue fetches every image anew and keeps none.
+        /// </summary>
+        public int CacheSize
+        {
+            get { return 0; }
         }
 
         /// <summary>
@@ -122,14 +180,17 @@ namespace VideoOS.Platform.Data
             _queue.Dispose();
         }
 
-        private static BitmapDataResult GetImage(Item item, DateTime time, int width, int height)
+        private static BitmapDataResult GetImage(Item item, DateTime time, ThumbnailGetStrategy strategy, int width, int height)
         {
             BitmapVideoSource source = null;
             try
             {
                 source = new BitmapVideoSource(item);
                 source.Init(width, height);
-                var bitmapData = source.GetNearest(time) as BitmapData;
+                object image = strategy == ThumbnailGetStrategy.PreviousTimeProvider ? source.GetAtOrBefore(time)
+                    : strategy == ThumbnailGetStrategy.PreferNextFrame ? source.Get(time) ?? source.GetNearest(time)
+                    : source.GetNearest(time);
+                var bitmapData = image as BitmapData;
                 if (bitmapData == null)
                     return new BitmapDataResult(false, true);
                 return new BitmapDataResult(bitmapData);
@@ -153,6 +214,20 @@ namespace VideoOS.Platform.Data
                     }
                 }
             }
+        }
+
+        private sealed class QueueDiagnostics : IThumbnailQueueDiagnostics
+        {
+            internal int Running;
+            internal int Waiting;
+
+            public int MaxConcurrentRequests { get { return TotalRequestsInParallel; } }
+            public int MaxIdleTimeMillisBeforeVideoSourceCleanup { get { return 0; } }
+            public int ConcurrentRequests { get { return Running; } }
+            public int ActiveVideoSources { get { return Running; } }
+            public int IdleVideoSources { get { return 0; } }
+            public int VideoSources { get { return Running; } }
+            public int RequestsInQueue { get { return Waiting; } }
         }
 
         private sealed class ThumbnailRequest : ICancelableRequest

@@ -66,7 +66,11 @@ namespace VideoOS.Platform.Search
         /// <summary>
         /// Search criteria changed because the standard search scope filter was updated because the user changed the scope
         /// </summary>
-        SearchScopeUpdated
+        SearchScopeUpdated,
+
+        // Change types of another version that the centralized search (269) checks; this version's criteria raise none of them.
+        ResultItemLoaded,
+        MultipleCriteriaChanged
     }
 
     /// <summary>
@@ -138,6 +142,11 @@ namespace VideoOS.Platform.Search
         /// <param name="items">collection of Items to search among, i.e. what cameras/devices/hosts should be searched</param>
         /// <param name="sortOrder">Sort order specified by the caller. Used when merging search results from difference servers that uses different sorting orders.</param>
         void StartSearch(SearchDefinition definition, DateTime from, DateTime to, IEnumerable<Item> items, SearchSortOrder sortOrder);
+
+        /// <summary>
+        /// Starts a search as above, under the caller's session id: the results and errors of the search carry that id.
+        /// </summary>
+        void StartSearch(SearchDefinition definition, DateTime from, DateTime to, IEnumerable<Item> items, SearchSortOrder sortOrder, Guid sessionId);
 
         /// <summary>
         /// Cancels one or more search instances.

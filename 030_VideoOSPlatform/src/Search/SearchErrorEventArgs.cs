@@ -17,5 +17,10 @@ namespace VideoOS.Platform.Search
         /// Gets the search definition that was searching
         /// </summary>
         public SearchDefinition SearchDefinition { get; set; }
+
+        /// <summary>
+        /// Gets the id of the search session that the error belongs to
+        /// </summary>
+        public Guid SessionId { get; set; }
     }
 }

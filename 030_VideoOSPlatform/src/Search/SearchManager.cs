@@ -86,6 +86,11 @@ namespace VideoOS.Platform.Search
 
         public void StartSearch(SearchDefinition definition, DateTime from, DateTime to, IEnumerable<Item> items, SearchSortOrder sortOrder)
         {
+            StartSearch(definition, from, to, items, sortOrder, Guid.NewGuid());
+        }
+
+        public void StartSearch(SearchDefinition definition, DateTime from, DateTime to, IEnumerable<Item> items, SearchSortOrder sortOrder, Guid sessionId)
+        {
             if (definition == null)
             {
                 throw new ArgumentNullException(nameof(definition));
@@ -96,7 +101,6 @@ namespace VideoOS.Platform.Search
                 throw new ArgumentException("A search needs at least one item.", nameof(items));
             }
 
-            Guid sessionId = Guid.NewGuid();
             var cancellationTokenSource = new CancellationTokenSource();
             lock (_lock)
             {
@@ -186,7 +190,7 @@ namespace VideoOS.Platform.Search
             var definition = (SearchDefinition)sender;
             if (IsCurrentSession(definition, e.SessionId))
             {
-                ErrorOccurred?.Invoke(this, new SearchErrorEventArgs { SearchError = e.SearchError, SearchDefinition = definition });
+                ErrorOccurred?.Invoke(this, new SearchErrorEventArgs { SessionId = e.SessionId, SearchError = e.SearchError, SearchDefinition = definition });
             }
         }
     }

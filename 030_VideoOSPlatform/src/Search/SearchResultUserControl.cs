@@ -38,10 +38,7 @@ namespace VideoOS.Platform.Search
         /// <summary>
         /// Gets the margin the host gives its loading indicator over this control.
         /// </summary>
-        public virtual Thickness DefaultLoadingVisualizationMargin
-        {
-            get { return new Thickness(0); }
-        }
+        public virtual Thickness DefaultLoadingVisualizationMargin { get; protected set; }
 
         /// <summary>
         /// Shows the given result.

@@ -64,6 +64,19 @@ namespace VideoOS.Platform.Search.FilterConfigurations
         /// <summary>
         /// Only the edit control's content is shown, without a header
         /// </summary>
-        OnlyContent
+        OnlyContent,
+
+        // Modes of another version that the centralized search (269) checks and remaps; no filter of this version sets them.
+        Advanced,
+        Requested,
+        Basic,
+        Default,
+        DropDown,
+        Control,
+        TogglableControl,
+        InlineSelect,
+        InlineMultiSelect,
+        FixedSizeExtended,
+        invertInline
     }
 }

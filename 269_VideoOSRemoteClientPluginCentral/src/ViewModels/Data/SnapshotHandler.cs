@@ -159,8 +159,7 @@ internal class SnapshotHandler : ISnapshotHandler
                         (request, result) =>
                         {
                             HandleSnapshot(result, searchResultData);
-                        },
-                        true);
+                        });
                 });
             }
         }
