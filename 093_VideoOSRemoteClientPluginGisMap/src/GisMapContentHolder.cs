@@ -37,7 +37,7 @@ using VideoOS.Shared.ServerAPI;
 using VideoOS.Shared.Gis;
 using VideoOS.UI.Common.Facilitators;
 using VideoOS.UI.Common.IoC.DoNotUse;
-using VideoOS.RemoteClient.SharedComponent.Options;
+using VideoOS.Common.SharedComponent.Options;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 

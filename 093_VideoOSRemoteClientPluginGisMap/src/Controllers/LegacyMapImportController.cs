@@ -13,7 +13,7 @@ using VideoOS.Platform;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.GisMapData;
 using VideoOS.RemoteClient.GisMapData.Common;
-using VideoOS.RemoteClient.GisMapData.Extensions;
+using static VideoOS.RemoteClient.GisMapData.Extensions;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapBuildings;
 using VideoOS.RemoteClient.GisMapData.MapItems;

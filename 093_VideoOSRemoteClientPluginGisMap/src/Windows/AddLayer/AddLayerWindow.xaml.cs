@@ -311,8 +311,8 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer
         {
             // A location is added only when the option exists as an EnumOption and is set to Yes.
             // Otherwise the NotAnObject sentinel is returned.
-            if (_gisMapModel.ControllerManager.ApplicationController.OptionManager.GetOption(VideoOS.RemoteClient.SharedComponent.Options.OptionId.AutomaticallyAddLocationSource) is VideoOS.RemoteClient.Application.Data.Options.EnumOption autoAddLocationOption &&
-                (VideoOS.RemoteClient.SharedComponent.Options.OptionYesNo)autoAddLocationOption.Value == VideoOS.RemoteClient.SharedComponent.Options.OptionYesNo.Yes)
+            if (_gisMapModel.ControllerManager.ApplicationController.OptionManager.GetOption(VideoOS.Common.SharedComponent.Options.OptionId.AutomaticallyAddLocationSource) is VideoOS.RemoteClient.Application.Data.Options.EnumOption autoAddLocationOption &&
+                (VideoOS.Common.SharedComponent.Options.OptionYesNo)autoAddLocationOption.Value == VideoOS.Common.SharedComponent.Options.OptionYesNo.Yes)
             {
                 // The location sits at the centre of the layer's extent, at the map's current
                 // scale.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using VideoOS.RemoteClient.Plugin.GisMap.Windows.GisMapSetup.CustomLayers;
-using VideoOS.RemoteClient.Universal.Utilities.Comparison;
+using VideoOS.Universal.Utilities.Comparison;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.GisMapSetup
 {

@@ -3,7 +3,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.GisMapSetup
     /// <summary>
     /// The Smart Map setup window's view model (GisMapConfigureWindowViewModel).
     /// </summary>
-    internal interface IViewModel
+    public interface IViewModel
     {
     }
 }

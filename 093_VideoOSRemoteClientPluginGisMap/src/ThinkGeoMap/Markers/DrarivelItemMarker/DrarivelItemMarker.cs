@@ -12,6 +12,7 @@ using VideoOS.RemoteClient.GisMapData.MapItems;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Settings;
 using VideoOS.Utilities;
+using ContextMenu = System.Windows.Controls.ContextMenu;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DrarivelItemMarker
 {

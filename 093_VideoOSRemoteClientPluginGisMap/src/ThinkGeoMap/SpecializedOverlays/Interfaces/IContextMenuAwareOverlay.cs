@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers;
 
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
+using ContextMenu = System.Windows.Controls.ContextMenu;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces
 {

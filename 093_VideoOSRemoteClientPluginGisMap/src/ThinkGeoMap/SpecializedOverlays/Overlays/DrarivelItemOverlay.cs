@@ -33,7 +33,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using VideoOS.Utilities.Validation;
-using ContextMenu = VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.ContextMenuUtils.ContextMenu;
+using ContextMenu = System.Windows.Controls.ContextMenu;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays
 {

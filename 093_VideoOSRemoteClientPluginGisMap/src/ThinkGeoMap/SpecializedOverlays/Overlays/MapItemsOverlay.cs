@@ -21,9 +21,9 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Ove
     using Markers.DeviceMarkers.ClusterMarker;
     using Microsoft.Extensions.Logging;
     using Utilities;
-    using UI.Common.WPF.Properties.Annotations;
-    using UI.Common.WPF.Utils;
-    using UI.Common.WPF.Utils.MvvmHelpers;
+    using global::VideoOS.UI.Common.WPF.Annotations;
+    using global::VideoOS.UI.Common.WPF.Utils;
+    using global::VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
     using Utils;
     using ViewModels.Buildings;
     using GisMapData.Common;
@@ -36,7 +36,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Ove
     using Map.Utilities;
     using Shared;
     using SpecializedOverlays.Common;
-    using UI.Common.IoC.DoNotUse;
+    using global::VideoOS.UI.Common.IoC.DoNotUse;
     using Utilities.Validation;
 
     /// <summary>

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using ThinkGeo.Core;
 using VideoOS.RemoteClient.GisMapData.Common;
-using VideoOS.RemoteClient.GisMapData.Extensions;
+using static VideoOS.RemoteClient.GisMapData.Extensions;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapBuildings;
 using VideoOS.RemoteClient.GisMapData.MapLayers;

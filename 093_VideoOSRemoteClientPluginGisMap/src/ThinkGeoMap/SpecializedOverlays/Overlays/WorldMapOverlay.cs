@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using ThinkGeo.Core;
 using VideoOS.RemoteClient.GisMapData;
-using VideoOS.RemoteClient.GisMapData.Extensions;
+using static VideoOS.RemoteClient.GisMapData.Extensions;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapLayers;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Common;
