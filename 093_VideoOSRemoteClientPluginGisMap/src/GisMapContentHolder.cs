@@ -40,6 +40,8 @@ using VideoOS.UI.Common.IoC.DoNotUse;
 using VideoOS.Common.SharedComponent.Options;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
+using Microphone = VideoOS.Shared.ServerAPI.Microphone;
+using Speaker = VideoOS.Shared.ServerAPI.Speaker;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap
 {

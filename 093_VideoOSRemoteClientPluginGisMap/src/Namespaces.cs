@@ -66,3 +66,4 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Views.Dialogs { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.Views.Dialogs.CreateMap { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.MapLayers.Device { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Extensions.ThinkGeoMap { }
+namespace VideoOS.RemoteClient.Plugin.GisMap.Utils.Extensions { }

@@ -1,6 +1,9 @@
 // Stand-in for the projections of ThinkGeo.Core: WGS84 longitude/latitude (EPSG:4326) and spherical
 // Mercator (EPSG:3857, the tile servers' projection); other projection strings are not converted.
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace ThinkGeo.Core
 {
@@ -41,18 +44,42 @@ namespace ThinkGeo.Core
 
         public bool IsOpen { get; private set; }
 
-        public void Open() => IsOpen = true;
+        public void Open()
+        {
+            OpenCore();
+            IsOpen = true;
+        }
 
-        public void Close() => IsOpen = false;
+        public void Close()
+        {
+            CloseCore();
+            IsOpen = false;
+        }
+
+        protected virtual void OpenCore()
+        {
+        }
+
+        protected virtual void CloseCore()
+        {
+        }
+
+        /// <summary>Converts vertices from the internal to the external projection.</summary>
+        protected virtual Collection<Vertex> ConvertToExternalProjectionCore(IEnumerable<Vertex> vertices)
+            => new Collection<Vertex>(vertices.Select(v => Convert(v, InternalProjectionParametersString, ExternalProjectionParametersString)).ToList());
+
+        /// <summary>Converts vertices from the external to the internal projection.</summary>
+        protected virtual Collection<Vertex> ConvertToInternalProjectionCore(IEnumerable<Vertex> vertices)
+            => new Collection<Vertex>(vertices.Select(v => Convert(v, ExternalProjectionParametersString, InternalProjectionParametersString)).ToList());
 
         public BaseShape ConvertToExternalProjection(BaseShape shape)
-            => shape.Map(v => Convert(v, InternalProjectionParametersString, ExternalProjectionParametersString));
+            => shape.Map(v => ConvertToExternalProjectionCore(new[] { v })[0]);
 
         public RectangleShape ConvertToExternalProjection(RectangleShape shape)
             => (RectangleShape)ConvertToExternalProjection((BaseShape)shape);
 
         public BaseShape ConvertToInternalProjection(BaseShape shape)
-            => shape.Map(v => Convert(v, ExternalProjectionParametersString, InternalProjectionParametersString));
+            => shape.Map(v => ConvertToInternalProjectionCore(new[] { v })[0]);
 
         public RectangleShape ConvertToInternalProjection(RectangleShape shape)
             => (RectangleShape)ConvertToInternalProjection((BaseShape)shape);

@@ -242,4 +242,17 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Annotations
         [NotNull]
         public Type BaseType { get; private set; }
     }
+
+    /// <summary>
+    /// Indicates that the items of the marked collection or task result could be <c>null</c>
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property |
+        AttributeTargets.Delegate | AttributeTargets.Field)]
+    public sealed class ItemCanBeNullAttribute : Attribute { }
+
+    /// <summary>
+    /// Indicates that the marked parameter is a path to a file or folder (base of the path-reference annotations)
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter)]
+    public class PathReferenceAttribute : Attribute { }
 }

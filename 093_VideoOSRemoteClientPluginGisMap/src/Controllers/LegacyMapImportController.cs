@@ -50,6 +50,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.Windows.Common;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
 using VideoOS.RemoteClient.Common;
 using VideoOS.Platform.UI.Controls;
+using ItemCanBeNullAttribute = VideoOS.RemoteClient.Plugin.GisMap.Annotations.ItemCanBeNullAttribute;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Controllers
 {

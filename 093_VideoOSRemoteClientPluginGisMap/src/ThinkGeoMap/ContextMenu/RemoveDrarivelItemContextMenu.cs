@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using VideoOS.Platform.ConfigurationItems;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DrarivelItemMarker;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces;
+using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.ContextMenuUtils;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using static VideoOS.Utilities.Validation.ValidationExtensions;
 

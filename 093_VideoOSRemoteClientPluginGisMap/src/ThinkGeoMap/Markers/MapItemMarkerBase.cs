@@ -23,14 +23,15 @@ using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
 using VideoOS.RemoteClient.Plugin.GisMap.View;
 using VideoOS.UI.Common.WPF.Behaviors.Input;
+using VideoOS.UI.Common.WPF.Behaviors;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 using InputEventArgs = VideoOS.UI.Common.WPF.Behaviors.Input.InputEventArgs;
-using ContextMenu = System.Windows.Controls.ContextMenu;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers
 {
+    using ContextMenu = System.Windows.Controls.ContextMenu;
     public abstract class MapItemMarkerBase<TMapItem> : MarkerBase, ISelectableMarker, IDisposable
         where TMapItem : class, IPointMapItem
     {

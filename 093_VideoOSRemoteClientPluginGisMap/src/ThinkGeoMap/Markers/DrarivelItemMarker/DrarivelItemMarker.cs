@@ -12,10 +12,12 @@ using VideoOS.RemoteClient.GisMapData.MapItems;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Settings;
 using VideoOS.Utilities;
-using ContextMenu = System.Windows.Controls.ContextMenu;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DrarivelItemMarker
 {
+    using ContextMenu = System.Windows.Controls.ContextMenu;
+    using ILevelsContextMenu = VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.ContextMenuUtils.ILevelsContextMenu;
+    using LevelContextMenuClosingEventArgs = VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.ContextMenuUtils.LevelContextMenuClosingEventArgs;
     internal class DrarivelItemMarker : MapItemMarkerBase<DrarivelMapItem>, IDrarivelItemMarker
     {
         private readonly ILevelsContextMenu _levelsMenu;

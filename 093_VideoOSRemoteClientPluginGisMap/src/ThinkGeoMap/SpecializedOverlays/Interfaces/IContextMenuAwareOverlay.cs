@@ -4,10 +4,10 @@ using System.Windows.Controls;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers;
 
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
-using ContextMenu = System.Windows.Controls.ContextMenu;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces
 {
+    using ContextMenu = System.Windows.Controls.ContextMenu;
     /// <summary>
     /// Overlay implementors can feature context menu handling.
     /// </summary>

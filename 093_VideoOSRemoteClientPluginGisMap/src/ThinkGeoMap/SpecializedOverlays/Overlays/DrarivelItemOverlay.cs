@@ -33,10 +33,10 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using VideoOS.Utilities.Validation;
-using ContextMenu = System.Windows.Controls.ContextMenu;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays
 {
+    using ContextMenu = System.Windows.Controls.ContextMenu;
     /// <summary>
     /// Overlay that turns the items of one DrarivelItemsMapLayer into markers, single or clustered.
     /// Markers are keyed by the item's id string, so one id maps to at most one marker.

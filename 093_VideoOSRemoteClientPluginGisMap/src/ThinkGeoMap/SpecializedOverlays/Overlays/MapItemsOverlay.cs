@@ -14,6 +14,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Ove
     using IoC;
     using ObjectModel;
     using Settings;
+    using IMapExtentManager = VideoOS.RemoteClient.Plugin.GisMap.Settings.IMapExtentManager;
     using ThinkGeo.Core;
     using ThinkGeoMap;
     using Interfaces;

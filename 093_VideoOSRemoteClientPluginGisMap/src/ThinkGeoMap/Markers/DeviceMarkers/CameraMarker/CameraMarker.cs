@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels;
 using VideoOS.UI.Common.WPF.Behaviors.Input;
 using VideoOS.UI.Common.WPF.Annotations;
+using InputEventArgs = VideoOS.UI.Common.WPF.Behaviors.Input.InputEventArgs;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DeviceMarkers.CameraMarker {
     /// <summary>

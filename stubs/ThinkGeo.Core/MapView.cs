@@ -1,0 +1,164 @@
+// Stand-in for ThinkGeo's WPF map view (ThinkGeo.UI.Wpf.MapView) and its interactive overlays: the view
+// keeps its overlays, current extent and scale, raises its extent and scale events when they change, and
+// renders nothing.
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+using ThinkGeo.Core;
+
+namespace ThinkGeo.Core
+{
+    public class CurrentExtentChangingMapViewEventArgs : EventArgs
+    {
+        public CurrentExtentChangingMapViewEventArgs(RectangleShape currentExtent, RectangleShape newExtent)
+        {
+            CurrentExtent = currentExtent;
+            NewExtent = newExtent;
+        }
+
+        public RectangleShape CurrentExtent { get; }
+
+        public RectangleShape NewExtent { get; }
+
+        public bool Cancel { get; set; }
+    }
+
+    public class CurrentExtentChangedMapViewEventArgs : EventArgs
+    {
+        public CurrentExtentChangedMapViewEventArgs(RectangleShape oldExtent, RectangleShape newExtent)
+        {
+            OldExtent = oldExtent;
+            NewExtent = newExtent;
+        }
+
+        public RectangleShape OldExtent { get; }
+
+        public RectangleShape NewExtent { get; }
+    }
+
+    public class CurrentScaleChangedMapViewEventArgs : EventArgs
+    {
+        public CurrentScaleChangedMapViewEventArgs(double oldScale, double newScale)
+        {
+            OldScale = oldScale;
+            NewScale = newScale;
+        }
+
+        public double OldScale { get; }
+
+        public double NewScale { get; }
+    }
+
+    /// <summary>What an interactive overlay did with a mouse event.</summary>
+    public class InteractiveResult
+    {
+        public bool NeedsRefresh { get; set; }
+
+        public bool ProcessOtherOverlays { get; set; } = true;
+    }
+
+    /// <summary>A mouse event over the map, in world and screen coordinates.</summary>
+    public class InteractionArguments
+    {
+        public double WorldX { get; set; }
+
+        public double WorldY { get; set; }
+
+        public double ScreenX { get; set; }
+
+        public double ScreenY { get; set; }
+
+        public RectangleShape CurrentExtent { get; set; }
+    }
+
+    /// <summary>An overlay that takes the map's mouse input.</summary>
+    public class InteractiveOverlay : Overlay
+    {
+        public InteractiveResult MouseDown(InteractionArguments interactionArguments) => MouseDownCore(interactionArguments);
+
+        protected virtual InteractiveResult MouseDownCore(InteractionArguments interactionArguments) => new InteractiveResult();
+    }
+
+    /// <summary>The overlay through which the user pans and zooms the map's extent.</summary>
+    public class ExtentInteractiveOverlay : InteractiveOverlay
+    {
+    }
+}
+
+namespace ThinkGeo.UI.Wpf
+{
+    /// <summary>The map control: a stack of overlays over one extent.</summary>
+    public class MapView : UserControl, IDisposable
+    {
+        private RectangleShape _currentExtent = new RectangleShape();
+        private double _currentScale;
+
+        public MapView()
+        {
+        }
+
+        public GeoCollection<Overlay> Overlays { get; } = new GeoCollection<Overlay>();
+
+        public ExtentInteractiveOverlay ExtentOverlay { get; set; }
+
+        public RectangleShape CurrentExtent
+        {
+            get => _currentExtent;
+            set
+            {
+                var changing = new CurrentExtentChangingMapViewEventArgs(_currentExtent, value);
+                CurrentExtentChanging?.Invoke(this, changing);
+                if (changing.Cancel)
+                {
+                    return;
+                }
+                var old = _currentExtent;
+                _currentExtent = value;
+                CurrentExtentChanged?.Invoke(this, new CurrentExtentChangedMapViewEventArgs(old, value));
+            }
+        }
+
+        public double CurrentScale
+        {
+            get => _currentScale;
+            set
+            {
+                var old = _currentScale;
+                _currentScale = value;
+                CurrentScaleChanged?.Invoke(this, new CurrentScaleChangedMapViewEventArgs(old, value));
+            }
+        }
+
+        public event EventHandler<CurrentExtentChangingMapViewEventArgs> CurrentExtentChanging;
+
+        public event EventHandler<CurrentExtentChangedMapViewEventArgs> CurrentExtentChanged;
+
+        public event EventHandler<CurrentScaleChangedMapViewEventArgs> CurrentScaleChanged;
+
+        /// <summary>Draws each visible overlay over the current extent.</summary>
+        public Task RefreshAsync(OverlayRefreshType overlayRefreshType = OverlayRefreshType.Redraw, CancellationToken cancellationToken = default)
+            => DrawAsyncCore(CurrentExtent, overlayRefreshType, cancellationToken);
+
+        protected virtual async Task DrawAsyncCore(RectangleShape targetExtent, OverlayRefreshType overlayRefreshType, CancellationToken cancellationToken)
+        {
+            foreach (var overlay in Overlays)
+            {
+                if (overlay.IsVisible)
+                {
+                    await overlay.DrawAsync(targetExtent, overlayRefreshType, cancellationToken).ConfigureAwait(true);
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+        }
+    }
+}
