@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace VideoOS.UI.Common.WPF.Dashboard
 {
     /// <summary>
-    /// Runs an action on each item of a sequence, in order.
+    /// Runs an action on each item of a sequence, in order; reads a dictionary with a default.
     /// </summary>
     public static class EnumerableExtensions
     {
@@ -14,6 +14,23 @@ namespace VideoOS.UI.Common.WPF.Dashboard
             {
                 action(item);
             }
+        }
+
+        /// <summary>
+        /// The value under the key; when the key is absent, the default value, which is also stored under the key when
+        /// <paramref name="addIfMissing"/> is set (so that a caller can fill it).
+        /// </summary>
+        public static TValue GetValueOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue, bool addIfMissing)
+        {
+            if (dictionary.TryGetValue(key, out TValue value))
+            {
+                return value;
+            }
+            if (addIfMissing)
+            {
+                dictionary.Add(key, defaultValue);
+            }
+            return defaultValue;
         }
     }
 }

@@ -212,7 +212,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Utils
         /// </summary>
         private static string DT2Str(DateTime dt, ITimeZoneManager timeZoneManager, bool injectMilliseconds = false)
         {
-            return timeZoneManager.ConvertAndFormat("G", dt, injectMilliseconds);
+            return timeZoneManager.ConvertAndFormat("G", dt, injectMilliseconds, false);
         }
     }
 }

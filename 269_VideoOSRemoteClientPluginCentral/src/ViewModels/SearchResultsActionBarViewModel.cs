@@ -366,7 +366,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
             }
 
             _evidenceLockManager.ShowCreateDialog(
-                _dialogController.GetWindowFromWindowContext(_dialogController.GetWindowContextFromSelectedWindow())
+                _dialogController.GetWindowContextFromSelectedWindow()
                 , begin
                 , end
                 , addItemAction => CameraSearchViewModel.Create(
@@ -435,7 +435,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
                     result.EndTimeWithPadding - result.TriggerTime));
             }
 
-            wnd.AddBrowseBookmarks(browseBookmarksStruct);
+            wnd.AddBrowseBookmarks(browseBookmarksStruct, false);
             wnd.Closed += (sender, args) =>
             {
                 if (wnd.Succeeded)
@@ -709,7 +709,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
             var detachedWindowStartupOption = new PlaybackDetachedWindowStartupOptions()
             {
                 BrowseTime = triggerTime,
-                TimelineSelectionMode = TimelineState.TimelineSelectionModeType.OverlappingDataItems,
+                TimelineSelectionMode = Application.Controllers.TimelineState.TimelineSelectionModeType.TimelineSelectionModeEnabled,
                 TimeInterval = new VideoOS.UI.Common.WPF.Timeline.InterfaceData.TimeInterval(beginTime, maxEndTime)
             };
 
@@ -743,7 +743,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
             var initialReportName = Strings.SearchResultsActionCreateReportDefaultReportName;
             // The timestamp is local time, converted and formatted by the time zone manager with
             // the "G" general pattern.
-            var timestamp = _timeZoneManager.ConvertAndFormat("G", DateTime.Now, isUniversalTime: false);
+            var timestamp = _timeZoneManager.ConvertAndFormat("G", DateTime.Now);
             var userName = GetCurrentlyLoggedInUser();
 
             var window = _searchReportHandler.GetSearchReportDialog(
@@ -788,7 +788,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         private void SearchResultAction_ActionResultsDeletedOrSearchRestartRequested(object sender, EventArgs e)
         {
             // Deletions and restart requests both rerun every search, not just one agent's.
-            SearchViewModel.StartSearch();
+            SearchViewModel.StartSearch(null);
         }
 
         private bool IsOptionAvailable(OptionId option)

@@ -9,6 +9,7 @@ namespace VideoOS.UI.Common.WPF.Utils.ExtensionMethods
         /// Default value of this enum, so unset fields round down.
         /// </summary>
         Floor, //round down (Math.Floor)
-        Ceiling //round up (Math.Ceiling)
+        Ceiling, //round up (Math.Ceiling)
+        Nearest //round to the nearest (Math.Round, halves away from zero)
     }
 }

@@ -1,9 +1,10 @@
 namespace VideoOS.RemoteClient.Application.Common.Permission
 {
     /// <summary>
-    /// Marks the kind; implemented by <see cref="OverallPermissions"/>.
+    /// The overall permissions of the logged-in user; implemented by <see cref="OverallPermissions"/>.
     /// </summary>
     public interface IOverallPermissions
     {
+        ISearchTemplatePermissions SearchTemplatePermissions { get; }
     }
 }

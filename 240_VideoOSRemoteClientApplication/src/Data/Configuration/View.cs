@@ -26,7 +26,9 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
         public enum ViewTypes
         {
             Normal = 0,
-            SmartWall = 1
+            SmartWall = 1,
+            // A view type of another version that the centralized search's (269) preview checks; no view of this version has it.
+            CameraView = 2
         }
 
         /// <summary>

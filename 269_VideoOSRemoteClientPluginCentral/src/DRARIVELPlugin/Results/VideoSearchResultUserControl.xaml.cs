@@ -192,7 +192,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Results
                 }
                 // Uses the padded times and rounds to whole seconds; TotalHours keeps spans over
                 // 24 hours, e.g. 25h 3m 4.6s shows as "(25:03:05)".
-                var span = (_resultData.EndTimeWithPadding - _resultData.BeginTimeWithPadding).RoundToSecond(TimeSpanRoundMethod.Nearest);
+                var span = (_resultData.EndTimeWithPadding - _resultData.BeginTimeWithPadding).RoundToSecond(TimeSpanUnitRounding.Nearest);
                 return $"({(int)span.TotalHours:D2}:{span.Minutes:D2}:{span.Seconds:D2})";
             }
         }

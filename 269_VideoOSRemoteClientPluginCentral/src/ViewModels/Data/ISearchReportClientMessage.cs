@@ -11,7 +11,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data
     /// <summary>
     /// What SearchReportClientMessage offers to the classes that take it through this interface.
     /// </summary>
-    public interface ISearchReportClientMessage
+    public interface ISearchReportClientMessage : IClientMessage
     {
         void SetErrorState(IEnumerable<string> errorMessages);
         void UpdateStates(int progress);

@@ -26,6 +26,8 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
     {
         IBrowseControllerForAsyncPlayback AsyncBrowseController { get; }
 
+        IList<VideoOS.Platform.Search.SearchResultDataMetadataObjects> BoundingBoxFilters { get; set; }
+
         VideoOS.Shared.ServerAPI.Camera CameraDevice { get; set; }
 
         VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem ViewItem { get; set; }

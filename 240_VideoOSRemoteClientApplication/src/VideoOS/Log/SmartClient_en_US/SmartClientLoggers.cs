@@ -396,6 +396,12 @@ namespace VideoOS.Log.SmartClient_en_US.SmartClient.CentralizedSearch
         public Search(LogClient logClient) : base(logClient, "Search")
         {
         }
+
+        // The search's period (d2, d3) and its item and criteria lines (d4 and on), written like the export's entries.
+        public void SearchStarted(string token, string objId, string objName, string objLocationId, string objLocationName, DateTime timestamp, params string[] d)
+        {
+            Write(token, objId, objName, objLocationId, objLocationName, timestamp, "Server", Severity.Info, "SearchStarted", "Search started: {d2} - {d3}{d1}{d4}{d5}{d6}{d7}{d8}{d9}{d10}{d11}{d12}{d13}{d14}{d15}{d16}{d17}{d18}{d19}{d20}{d21}{d22}{d23}", Details(d));
+        }
     }
 }
 

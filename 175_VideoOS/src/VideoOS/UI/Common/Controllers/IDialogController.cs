@@ -36,6 +36,11 @@ namespace VideoOS.UI.Common.Controllers
 
         // A warning that lists the items to remove, answered Remove (true) or Cancel; 240 holds it, 049 calls it.
         bool? ShowMessageAsRemoveCancel(string caption, string message, System.Collections.Generic.IEnumerable<string> items, IWindowContext context);
+
+        // An error and a yes/no question that list the items concerned; 240 holds them, the centralized search (269) calls them.
+        bool? ShowMessageAsError(string caption, string message, System.Collections.Generic.IEnumerable<string> items, IWindowContext context);
+
+        bool? ShowMessageAsYesNoQuestion(string caption, string message, System.Collections.Generic.IEnumerable<string> items, IWindowContext context);
     }
 
     /// <summary>
