@@ -18,6 +18,8 @@ using System.Resources;
 [assembly: NeutralResourcesLanguage("en-US")]
 [assembly: AssemblyVersion(VideoOS.RemoteClient.Plugin.Map.AssemblyInfo.AssemblyVersion)]
 [assembly: AssemblyFileVersion(VideoOS.RemoteClient.Plugin.Map.AssemblyInfo.AssemblyVersion)]
+// The Smart Map plug-in imports a map of this plug-in as a layer through its content holder, overview and comm thread.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("VideoOS.RemoteClient.Plugin.GisMap")]
 namespace VideoOS.RemoteClient.Plugin.Map
 {
 	internal abstract class AssemblyInfo
