@@ -109,7 +109,7 @@ public class SearchTemplateManager : ISearchTemplateManager, IDisposable
         UpdateSearchTemplateParameters parameters = new(ActiveSearchTemplate.Id, ActiveSearchTemplate.Name, ActiveSearchTemplate.Description, ActiveSearchTemplate.IsPrivate, _getSearchQueryFunc(combineType));
         // Only the first result is used, and First throws if the service returns an empty
         // sequence.
-        var result = (await _searchTemplateService.UpdateSearchTemplateAsync(parameters)).First();
+        var result = (await _searchTemplateService.UpdateSearchTemplateAsync(new[] { parameters })).First();
         if (result.SearchTemplateError != null)
         {
             return new Result(false, string.Format(System.Globalization.CultureInfo.CurrentCulture,
@@ -128,7 +128,7 @@ public class SearchTemplateManager : ISearchTemplateManager, IDisposable
     public async Task<IResult> SaveAsNewSearchTemplateAsync(SearchResultCombineType combineType, string name, string description, bool isPrivate)
     {
         CreateSearchTemplateParameters parameters = new(name, description, isPrivate, _getSearchQueryFunc(combineType));
-        var result = (await _searchTemplateService.CreateSearchTemplateAsync(parameters)).First();
+        var result = (await _searchTemplateService.CreateSearchTemplateAsync(new[] { parameters })).First();
         if (result.SearchTemplateError != null)
         {
             return new Result(false, string.Format(System.Globalization.CultureInfo.CurrentCulture,
@@ -149,7 +149,7 @@ public class SearchTemplateManager : ISearchTemplateManager, IDisposable
         // Privacy is kept from the given template; only name, description and query can change
         // here.
         UpdateSearchTemplateParameters parameters = new(searchTemplate.Id, newName, newDescription, searchTemplate.IsPrivate, newSearchQuery);
-        var result = (await _searchTemplateService.UpdateSearchTemplateAsync(parameters)).First();
+        var result = (await _searchTemplateService.UpdateSearchTemplateAsync(new[] { parameters })).First();
         if (result.SearchTemplateError != null)
         {
             return new UpdateSearchTemplateResult(null, false,
@@ -173,7 +173,7 @@ public class SearchTemplateManager : ISearchTemplateManager, IDisposable
     {
         DeleteSearchTemplateParameters parameters = new(searchTemplateId);
         // Deleting the active template does not clear ActiveSearchTemplate.
-        var result = (await _searchTemplateService.DeleteSearchTemplateAsync(parameters)).First();
+        var result = (await _searchTemplateService.DeleteSearchTemplateAsync(new[] { parameters })).First();
         if (result.SearchTemplateError != null)
         {
             return new Result(false, string.Format(System.Globalization.CultureInfo.CurrentCulture,

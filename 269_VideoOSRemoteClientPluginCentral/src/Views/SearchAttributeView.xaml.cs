@@ -170,10 +170,9 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
 
         private void UpdateEditContainerMargin()
         {
-            // Uses a separate check (extra flag, no invertInline) from the creation decision, so
-            // the margin can differ from whether an inline control exists. The popup margin shifts
-            // up by 2.
-            var useInlineControl = AttributeEditControlTemplateSelector.IsKnownTypeToBeDisplayedInline(AttributeConfiguration, ListSelectionFilterInlineMax, true) ||
+            // Uses a separate check (no invertInline) from the creation decision, so the margin can
+            // differ from whether an inline control exists. The popup margin shifts up by 2.
+            var useInlineControl = AttributeEditControlTemplateSelector.IsKnownTypeToBeDisplayedInline(AttributeConfiguration, ListSelectionFilterInlineMax) ||
                                    _viewModel.SearchAttribute.GetFilterConfiguration()?.DisplayMode.IsInline() == true;
 
             _attributeEditContainer.Margin = useInlineControl ? InlineControlMargin : PopupControlMargin;

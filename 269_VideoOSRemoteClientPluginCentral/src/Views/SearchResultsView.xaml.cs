@@ -699,7 +699,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
             // When this view is not used by the user anymore reset the playback speed to keep the big playback buffer time as low as possible.
             if (platformVideoControl != null && (bool)e.NewValue)
             {
-                platformVideoControl.PlaybackMode = BrowseController.PlaybackModeType.Seek;
+                platformVideoControl.PlaybackMode = Application.Controllers.BrowseController.PlaybackModeType.Stop;
             }
         }
 

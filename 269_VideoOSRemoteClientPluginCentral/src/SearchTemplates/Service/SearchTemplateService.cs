@@ -47,7 +47,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates.Service
                         var addSaveSearchServerTask = folder.AddSaveSearch(parameters.Name, parameters.Description, parameters.SearchQuery,
                             parameters.IsPrivate ? SaveSearches.SaveSearchAvailability.Private : SaveSearches.SaveSearchAvailability.Public, true);
 
-                        if (addSaveSearchServerTask.State == StateEnum.Success)
+                        if (addSaveSearchServerTask.State == ServerTask.StateEnum.Success)
                         {
                             var saveSearch = addSaveSearchServerTask.Item;
 
@@ -113,7 +113,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates.Service
                         var addSaveSearchServerTask = folder.UpdateSaveSearch(parameters.SearchTemplateId, parameters.Name, parameters.Description, parameters.SearchQuery,
                             parameters.IsPrivate ? SaveSearches.SaveSearchAvailability.Private : SaveSearches.SaveSearchAvailability.Public, true);
 
-                        if (addSaveSearchServerTask.State == StateEnum.Success)
+                        if (addSaveSearchServerTask.State == ServerTask.StateEnum.Success)
                         {
                             var saveSearch = addSaveSearchServerTask.Item;
 
@@ -171,7 +171,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates.Service
                     {
                         var serverTask = folder.RemoveSaveSearch(parameters.SearchTemplateId);
 
-                        if (serverTask.State == StateEnum.Success)
+                        if (serverTask.State == ServerTask.StateEnum.Success)
                         {
                             // A null error means the delete succeeded. A delete result has no
                             // template to return.
@@ -223,7 +223,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates.Service
                     {
                         var getSaveSearchServerTask = folder.GetSaveSearch(parameters.SearchTemplateId);
 
-                        if (getSaveSearchServerTask.State == StateEnum.Success)
+                        if (getSaveSearchServerTask.State == ServerTask.StateEnum.Success)
                         {
                             var saveSearch = getSaveSearchServerTask.Item;
 
@@ -267,9 +267,9 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.SearchTemplates.Service
                         folder.FindSaveSearches(findSearchTemplateParameters.Count, findSearchTemplateParameters.StartIndex,
                             findSearchTemplateParameters.KeywordFilter, findSearchTemplateParameters.PrivateOnlyFilter);
 
-                    // Only the Error state short-circuits here. Any other state goes on to read
+                    // Only the Failed state short-circuits here. Any other state goes on to read
                     // Item.
-                    if (findSaveSearchesServerTask.State == StateEnum.Error)
+                    if (findSaveSearchesServerTask.State == ServerTask.StateEnum.Failed)
                     {
                         return new FindSearchTemplatesResult(null, new UnknownSearchTemplateError());
                     }

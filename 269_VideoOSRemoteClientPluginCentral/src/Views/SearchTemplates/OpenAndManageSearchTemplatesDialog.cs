@@ -223,7 +223,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates
                 : Strings.ManageSearchTemplatesDialog_DiscardChangesSaveNotPossible_Text;
 
             var buttons = canSave
-                ? WpfMessageBoxButton.SaveAndCancelAndDiscardChanges
+                ? WpfMessageBoxButton.YesNoCancel
                 : WpfMessageBoxButton.OKCancel;
 
             var config = canSave ? new WpfMessageBoxConfiguration

@@ -357,7 +357,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPl
             // The browse time is set in the main workspace before it switches to Browse mode, so
             // the mode opens at the previewed time.
             workRoom.BrowseController.SetBrowseTime(PlaybackTime, true, true);
-            workRoom.WorkSpaceItem.SwitchMode(WorkSpaceMode.Browse, true);
+            workRoom.WorkSpaceItem.SwitchMode(WorkSpaceMode.Playback, true);
 
             //track feature usage
             ClientControl.Instance.TelemetryClient.TrackEvent("Sync timeline action",
@@ -431,14 +431,13 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPl
             // AsyncBrowseController_BrowseTimeChangedEvent sets the flag after setting the time
             // for this reason.
             ClipPlayedToEnd = false;
-            _imageViewerControl.AsyncBrowseController.SetBrowseTime(PlaybackTime, skipCacheCheck: true);
+            _imageViewerControl.AsyncBrowseController.SetBrowseTime(PlaybackTime, stopPlayback: false);
         }
 
         private void PlayingPropertyChanged()
         {
-            // Playing uses FastAsPossible mode; paused uses Transition mode, which shows single
-            // frames.
-            _imageViewerControl.AsyncBrowseController.SetPlaybackMode(Playing ? PlaybackModeType.FastAsPossible : PlaybackModeType.Transition, true);
+            // Playing plays forward; paused stops, which shows single frames.
+            _imageViewerControl.AsyncBrowseController.SetPlaybackMode(Playing ? PlaybackModeType.Forward : PlaybackModeType.Stop, true);
         }
 
         /// <summary>
@@ -460,7 +459,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPl
 
             // Digital zoom is reset each time the player updates, so a zoom from the previous clip
             // is not carried over.
-            Workroom.DigitalZoomController.DigitalZoomPtz(Application.Common.PtzMoveRelativeTypes.UnZoomAll);
+            Workroom.DigitalZoomController.DigitalZoomPtz(VideoOS.Platform.SDK.Config.PtzMoveRelativeTypes.UnZoomAll);
 
             Camera camera = null;
             MetadataDevice metadataDevice = null;
@@ -505,13 +504,13 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPl
                     _imageViewerControl.ViewItem = CreateCameraViewItem(camera, true);
 
                     _imageViewerControl.CameraDevice = camera;
-                    _imageViewerControl.Create(ImageViewerType.NumberedViewItem);
+                    _imageViewerControl.Create(ImageViewerType.CentralizedSearchPreview);
 
                     // A shapes overlay is added only for cameras without a panoramic lens, so
                     // outlines are never drawn on panoramic views.
                     if (!camera.PanoramicLensSettings.PanoramicLensEnabled)
                     {
-                        _shapesOverlayId = _imageViewerControl.ShapesOverlayAdd(new List<Shape>(), new ShapesOverlayRenderParameters { FollowDigitalZoom = true });
+                        _shapesOverlayId = _imageViewerControl.ShapesOverlayAdd(new List<Shape>(), new VideoOS.UI.Common.WPF.VideoPlayer.ShapesOverlayRenderParameters { FollowDigitalZoom = true });
                     }
 
                     _imageViewerControl.UpdateStates();
@@ -532,7 +531,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPl
             {
                 // The browse controller is moved directly as well, because assigning an unchanged
                 // PlaybackTime raises no change callback.
-                _imageViewerControl.AsyncBrowseController.SetBrowseTime(_inactivePlayingState.Item1, skipCacheCheck: true);
+                _imageViewerControl.AsyncBrowseController.SetBrowseTime(_inactivePlayingState.Item1, stopPlayback: false);
                 PlaybackTime = _inactivePlayingState.Item1;
                 ClipPlayedToEnd = _inactivePlayingState.Item2;
                 _inactivePlayingState = null;
@@ -785,9 +784,8 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPl
         private static IImageViewerControlWithOverlay CreateImageViewer(IWorkroom workroom)
         {
             var imageViewer = new ImageViewerControlWithOverlay(workroom,
-                showViewItemOverlay: true,
-                showBoundingBoxOverlay: true,
-                showOverlayToolbar: true)
+                enableDigitalZoom: true,
+                enableIpix: true)
             {
                 EnableBrowseMode = true,
                 EnableSetupMode = false,
@@ -803,7 +801,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPl
                 Selected = true,
                 Hidden = false,
                 ShowImageViewer = true,
-                ForceDigitalZoom = ImageViewerEnums.ForceDigitalZoomType.UseLocalSetting,
+                ForceDigitalZoom = ImageViewerEnums.ForceDigitalZoomType.NoForce,
             };
 
             // The viewer starts in asynchronous playback with no browse time; the real time is set
