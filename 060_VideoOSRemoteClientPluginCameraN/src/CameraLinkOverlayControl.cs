@@ -179,6 +179,16 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 		public int ZIndex { get { return 10; } }
 
 		/// <summary>
+		/// This overlay is a Windows Forms control.
+		/// </summary>
+		public UserControl WindowsFormsControl { get { return this; } }
+
+		/// <summary>
+		/// This overlay has no WPF control.
+		/// </summary>
+		public System.Windows.Controls.UserControl WpfControl { get { return null; } }
+
+		/// <summary>
 		/// When in live mode, specify the way the control is to be shown. For the meaning of the different enum values, see the ShowMode 
 		/// enum. It is advised to use Never for ShowMode.Browse and ShowMode.Setup if it only makes sense to 
 		/// show the overlayed control when in live mode.

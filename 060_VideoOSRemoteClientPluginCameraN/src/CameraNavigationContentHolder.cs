@@ -35,7 +35,7 @@ using VideoOS.RemoteClient.Application.Util;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.CameraLoading;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.CameraLocation;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.History;
-using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.CommObjects;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.Previews;
@@ -1251,7 +1251,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 
         /// <summary>
         /// </summary>
-        private void CameraNavigationContentHolder_MapChangedEvent(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeForTree newMap)
+        private void CameraNavigationContentHolder_MapChangedEvent(VideoOS.EventServer.Communication.Map.Client.TypeForTree newMap)
         {
             if (newMap != null)
             {

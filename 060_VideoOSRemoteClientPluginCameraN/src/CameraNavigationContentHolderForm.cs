@@ -1,4 +1,5 @@
 using System;
+using VideoOS.EventServer.Communication.Map.Client;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -181,13 +182,13 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         /// <summary>
         /// Set the list of maps as hotzones in the hotzone list control
         /// </summary>
-        internal void AddRelatedMaps(MapCommandToken.TypeForTree[] maps)
+        internal void AddRelatedMaps(TypeForTree[] maps)
         {
             // A null array results in an empty list, which clears the previous items.
             List<HyperlinkListViewData> mapButtonList = new List<HyperlinkListViewData>();
             if (maps != null)
             {
-                foreach (MapCommandToken.TypeForTree map in maps)
+                foreach (TypeForTree map in maps)
                 {
                     HyperlinkListViewData mapHyperlink = new HyperlinkListViewData(map.Name);
                     mapHyperlink.Tag = map;
@@ -354,9 +355,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             }
         }
 
-        internal delegate void MapChangedHandler(MapCommandToken.TypeForTree newMap);
+        internal delegate void MapChangedHandler(TypeForTree newMap);
         internal event MapChangedHandler MapChangedEvent;
-        private void FireMapChangedEvent(MapCommandToken.TypeForTree newMap)
+        private void FireMapChangedEvent(TypeForTree newMap)
         {
             if (MapChangedEvent != null)
             {
@@ -421,7 +422,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             {
                 // Only items built by AddRelatedMaps carry a TypeForTree tag. Any other tag is
                 // ignored.
-                MapCommandToken.TypeForTree map = args.ClickedHyperLink.Tag as MapCommandToken.TypeForTree;
+                TypeForTree map = args.ClickedHyperLink.Tag as TypeForTree;
                 if (map != null)
                 {
                     FireMapChangedEvent(map);

@@ -9,7 +9,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Resources;
 using VideoOS.RemoteClient.Application.Annotations;
-using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.UI.Common.WPF.HyperlinkListView;
 using VideoOS.UI.Common.WPF.Utils.Threading;
 using WpfFrameworkElement = System.Windows.FrameworkElement;

@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.Configuration;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection;
 using VideoOS.Shared.ServerAPI;
 
@@ -63,7 +64,8 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             }
         }
 
-        public override bool DatabaseExportable { get { return false; } }
+        // The older export panel that asked a content type for this is not built in 240 (nothing overrides it there).
+        public virtual bool DatabaseExportable { get { return false; } }
         public override bool PrintableBrowse { get { return true; } }
         public override bool PrintableLive { get { return true; } }
         public override bool PrintableSetup { get { return false; } }
@@ -72,24 +74,24 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         /// Create a instance of an object that can show the Properties of the Content Type
         /// </summary>
         /// <param name="viewItem">Instance of the CameraNavigationViewItem to show properties for</param>
-        /// <param name="controllerManager">ControllerManager to use for all operations</param>
+        /// <param name="workroom">The workroom the properties are shown in</param>
         /// <returns>The Properties user control</returns>
-        public override ContentPropertiesControlBase GeneratePropertiesControl(ViewItemBase viewItem, ControllerManager controllerManager)
+        public override ContentPropertiesControlBase GeneratePropertiesControl(ViewItemBase viewItem, IWorkroom workroom)
         {
             // The cast requires that only CameraNavigationViewItem instances reach this content
             // type.
-            return new CameraNavigationPropertiesControl((CameraNavigationViewItem)viewItem, controllerManager);
+            return new CameraNavigationPropertiesControl((CameraNavigationViewItem)viewItem, workroom);
         }
 
         /// <summary>
         /// Create a instance of an object that can hold/display the Content of this Content Type
         /// </summary>
         /// <param name="viewItem">Instance of the CameraNavigationViewItem to show content for</param>
-        /// <param name="controllerManager">ControllerManager to use for all operations</param>
+        /// <param name="workroom">The workroom the content is shown in</param>
         /// <returns>The Content Holder</returns>
-        public override ContentHolderBase GenerateContentHolder(ViewItemBase viewItem, ControllerManager controllerManager)
+        public override ContentHolderBase GenerateContentHolder(ViewItemBase viewItem, IWorkroom workroom)
         {
-            return new CameraNavigationContentHolder(viewItem, controllerManager);
+            return new CameraNavigationContentHolder(viewItem, workroom);
         }
 
         /// <summary>
@@ -140,6 +142,14 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             }
             setupForm.Dispose();
             return null;
+        }
+
+        /// <summary>
+        /// Creates the view item that a stored view names by its unique identifier (its settings are then read from the view's definition).
+        /// </summary>
+        public override ViewItemBase GenerateViewItem(Guid uniqueIdentifier)
+        {
+            return new CameraNavigationViewItem(uniqueIdentifier);
         }
 
         /// <summary>

@@ -192,7 +192,15 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         /// Default constructor 
         /// </summary>
         public CameraNavigationViewItem()
-            : base("CameraNavigation")
+            : this(Guid.NewGuid())
+        {
+        }
+
+        /// <summary>
+        /// A new view item under the given unique identifier.
+        /// </summary>
+        public CameraNavigationViewItem(Guid uniqueIdentifier)
+            : base(uniqueIdentifier, "CameraNavigation")
         {
         }
 

@@ -1,4 +1,5 @@
 using System;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation
@@ -35,7 +36,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 
         void SetInfoTextVisible(bool isVisible, string text);
 
-        void AddRelatedMaps(MapCommandToken.TypeForTree[] maps);
+        void AddRelatedMaps(TypeForTree[] maps);
 
         void SetTitle(string title);
          

@@ -2,7 +2,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using System;
 using VideoOS.RemoteClient.Application.Annotations;
 
-using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 {

@@ -8,6 +8,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         using System.Runtime.Serialization;
         using System;
         using System.ServiceModel;
+        // The map plug-in lists are 203's data contracts (the same ones for every version of the service).
+        using MapPlugIn = VideoOS.EventServer.Communication.Map.Client.MapPlugIn;
+        using MapPlugInItems = VideoOS.EventServer.Communication.Map.Client.MapPlugInItems;
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
         [System.ServiceModel.ServiceContractAttribute(Namespace="http://videoos.net/2/MapServerMapCommand", ConfigurationName="MapCommandServices.IMapCommand", SessionMode=System.ServiceModel.SessionMode.NotAllowed)]

@@ -3,3 +3,4 @@
 namespace VideoOS.RemoteClient.Application.Util { }
 namespace VideoOS.Shared.UI { }
 namespace VideoOS.UI.Common.WPF.UserControls { }
+namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.CommThreadExceptions { }

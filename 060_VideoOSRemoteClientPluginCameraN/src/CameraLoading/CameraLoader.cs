@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Application.Controllers;
-using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.CommObjects;
 
@@ -58,7 +58,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.CameraLoading
         /// <summary>
         /// Communication exception from CommThread
         /// </summary>
-        private void CommThread_CommunicationFailureEvent(MapCommandToken.FaultType faultType, string typeOfCall, RequestObject reqObj)
+        private void CommThread_CommunicationFailureEvent(FaultType faultType, string typeOfCall, RequestObject reqObj)
         {
             // Failure is reported through the same event with the error flag set and a null camera
             // list.

@@ -4,6 +4,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials
     using System;
     using System.ServiceModel;
     using System.CodeDom.Compiler;
+    // The map plug-in lists are 203's data contracts (the same ones for every version of the service).
+    using MapPlugIn = VideoOS.EventServer.Communication.Map.Client.MapPlugIn;
+    using MapPlugInItems = VideoOS.EventServer.Communication.Map.Client.MapPlugInItems;
     
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]

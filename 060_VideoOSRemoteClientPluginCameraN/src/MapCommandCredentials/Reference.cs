@@ -554,15 +554,15 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials {
             base.Channel.DeleteObjectAndChildObjects(ID, visualOwnerID, recursive);
         }
         
-        public VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.MapPlugIn[] GetPlugIns() {
+        public VideoOS.EventServer.Communication.Map.Client.MapPlugIn[] GetPlugIns() {
             return base.Channel.GetPlugIns();
         }
         
-        public VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.MapPlugInItems GetPlugInItems() {
+        public VideoOS.EventServer.Communication.Map.Client.MapPlugInItems GetPlugInItems() {
             return base.Channel.GetPlugInItems();
         }
         
-        public VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.MapPlugInItems GetPlugInItemChanges(System.DateTime timestamp, int timeout) {
+        public VideoOS.EventServer.Communication.Map.Client.MapPlugInItems GetPlugInItemChanges(System.DateTime timestamp, int timeout) {
             return base.Channel.GetPlugInItemChanges(timestamp, timeout);
         }
         

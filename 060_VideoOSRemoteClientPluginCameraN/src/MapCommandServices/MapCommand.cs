@@ -3,7 +3,7 @@ using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.ServiceModel;
 
-using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandServices
 {

@@ -15,7 +15,7 @@ using VideoOS.RemoteClient.Plugin.CameraNavigation.Resources;
 using Strings = VideoOS.RemoteClient.Plugin.CameraNavigation.Resources.Strings;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converters;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Services;
-using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.CommObjects;
 using VideoOS.RemoteClient.Application.Controllers;
 

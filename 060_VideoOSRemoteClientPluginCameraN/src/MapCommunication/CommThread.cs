@@ -4,7 +4,7 @@ using System.ServiceModel;
 using System.Threading;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
-using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converters;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication

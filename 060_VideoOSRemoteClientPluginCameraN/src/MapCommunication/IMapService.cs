@@ -13,7 +13,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Services
 {
-    using MapCommandToken;
+    using VideoOS.EventServer.Communication.Map.Client;
     using System;
 
     /// <summary>

@@ -10,7 +10,7 @@ using VideoOS.UI.Common.WPF.Utils.MessageBox;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
-using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.CameraLoading;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.CommObjects;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.CommThreadExceptions;
@@ -35,7 +35,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
         /// <summary>Selected Camera from the CameraSelection Listview</summary>
         private Guid _selectedCamera = Guid.Empty;
         /// <summary>Selected Map from the TreeView</summary>
-        private MapCommandToken.TypeForTree _selectedExistingMap = null;
+        private TypeForTree _selectedExistingMap = null;
         /// <summary>ID of the selected server (not necessarily a master server)</summary>
         private Guid _selectedMapServerId = Guid.Empty;
         /// <summary>If possible maps from all connected master servers should be displayed as well</summary>
@@ -62,7 +62,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
         private readonly Guid _typeMap = new Guid("da39f4ca-20fc-48ab-82cf-8508bbb7e67a");
         private readonly Guid _relationTypeHotzone = new Guid("fb908a91-c777-4b52-8ebc-b529b44093c4");
         /// <summary>A list of all the types of map currently added to the treeview</summary>
-        private List<MapCommandToken.TypeForTree> _typesFound = new List<TypeForTree>();
+        private List<TypeForTree> _typesFound = new List<TypeForTree>();
         /// <summary>Implements a comparer for the maps in the treeview</summary>
         private TreeNodeSortComparer _nodeComparer = new TreeNodeSortComparer();
         /// <summary>If false the class is shutting down, and allows the background thread to end quickly</summary>
@@ -89,7 +89,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
         }
 
         /// <summary>The map the user selected</summary>
-        internal MapCommandToken.TypeForTree SelectedExistingMap
+        internal TypeForTree SelectedExistingMap
         {
             get { return _selectedExistingMap; }
         }
@@ -188,13 +188,13 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
             /// <summary>
             /// Is the actual type of map - The 'name' of the map is displayed to the user here
             /// </summary>
-            public MapCommandToken.TypeForTree Map { get; set; }
+            public TypeForTree Map { get; set; }
             /// <summary>
             /// The ctor for the MapID
             /// </summary>
             /// <param name="map">the map that this entry refers to</param>
             /// <param name="serverID">the server that the map were found on</param>
-            public MapID(MapCommandToken.TypeForTree map, Guid serverID)
+            public MapID(TypeForTree map, Guid serverID)
             {
                 Map = map;
                 ServerID = serverID;
@@ -603,7 +603,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
         /// Only used for the initial root load; the whole tree is replaced with a single
         /// unavailable entry.
         /// </summary>
-        private void CommThread_CommunicationFailureEvent(MapCommandToken.FaultType faultType, string typeOfCall, RequestObject reqObj)
+        private void CommThread_CommunicationFailureEvent(FaultType faultType, string typeOfCall, RequestObject reqObj)
         {
             this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(delegate
             {
@@ -622,7 +622,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
         /// </summary>
         /// <param name="typesFound">List of the maps that were found on the server</param>
         /// <param name="requestId">ID of the request sent</param>
-        private void CommThread_GetAllObjectsOfTypeEvent(MapCommandToken.TypeForTree[] typesFound, int requestId)
+        private void CommThread_GetAllObjectsOfTypeEvent(TypeForTree[] typesFound, int requestId)
         {
             try
             {
@@ -654,7 +654,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
         /// <param name="faultType">Reason for failure</param>
         /// <param name="typeOfCall">Which type of call was sent</param>
         /// <param name="reqObj">The id to register the problem with</param>
-        private void DifferentServerComm_CommunicationFailureEvent(MapCommandToken.FaultType faultType, string typeOfCall, RequestObject reqObj)
+        private void DifferentServerComm_CommunicationFailureEvent(FaultType faultType, string typeOfCall, RequestObject reqObj)
         {
             // The failed request's comm thread is removed and shut down first so it cannot deliver
             // a late reply.
@@ -673,8 +673,8 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
 
             // Only unreachable or authentication failures show an offline node; other faults leave
             // the expanded node without a callback.
-            if (faultType == MapCommandToken.FaultType.EndpointNotFound ||
-                faultType == MapCommandToken.FaultType.InvalidAuthentication)
+            if (faultType == FaultType.EndpointNotFound ||
+                faultType == FaultType.InvalidAuthentication)
             {
                 // Display offlineserver node
                 Guid serverId = Guid.Empty;
@@ -693,7 +693,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
         /// </summary>
         /// <param name="typesFound">Array of items found</param>
         /// <param name="requestId">ID of the request to respond to</param>
-        private void DifferentServerComm_GetAllObjectsOfTypeEvent(MapCommandToken.TypeForTree[] typesFound, int requestId)
+        private void DifferentServerComm_GetAllObjectsOfTypeEvent(TypeForTree[] typesFound, int requestId)
         {
             CommThread temp;
             if (_alternateCommThreads.TryGetValue(requestId, out temp))
@@ -712,7 +712,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
         /// </summary>
         /// <param name="typesFound">Array of items found</param>
         /// <param name="requestId">ID of the request to respond to</param>
-        private void CommThread_GetAllObjectsOfTypeEventExpanded(MapCommandToken.TypeForTree[] typesFound, int requestId)
+        private void CommThread_GetAllObjectsOfTypeEventExpanded(TypeForTree[] typesFound, int requestId)
         {
             // Replies from the main thread are tagged with the current server's id for the created
             // map nodes.
@@ -724,18 +724,18 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
         /// <param name="faultType">Why the failure happened</param>
         /// <param name="typeOfCall">Which type of call was sent</param>
         /// <param name="reqObj">Internal request to respond to</param>
-        private void CommThread_CommunicationFailureEventExpanded(MapCommandToken.FaultType faultType, string typeOfCall, RequestObject reqObj)
+        private void CommThread_CommunicationFailureEventExpanded(FaultType faultType, string typeOfCall, RequestObject reqObj)
         {
             // Other fault types leave the expanded node waiting with no callback.
-            if (faultType == MapCommandToken.FaultType.EndpointNotFound ||
-                faultType == MapCommandToken.FaultType.InvalidAuthentication)
+            if (faultType == FaultType.EndpointNotFound ||
+                faultType == FaultType.InvalidAuthentication)
             {
                 // Display offlineserver node
                 AddSubNodes(null, reqObj.RequestID, _commThread.ServerID, true);
             }
         }
 
-        private void ForeignMapsServerComm_CommunicationFailureEvent(MapCommandToken.FaultType faultType, string typeOfCall, RequestObject reqObj)
+        private void ForeignMapsServerComm_CommunicationFailureEvent(FaultType faultType, string typeOfCall, RequestObject reqObj)
         {
             int requestId = reqObj.RequestID;
             Guid serverId = Guid.Empty;
@@ -749,15 +749,15 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
                 temp.CommunicationFailureEvent -= new CommThread.CommunicationFailureHandler(ForeignMapsServerComm_CommunicationFailureEvent);
                 temp.ShutDown();
             }
-            if (faultType == MapCommandToken.FaultType.EndpointNotFound ||
-                faultType == MapCommandToken.FaultType.InvalidAuthentication)
+            if (faultType == FaultType.EndpointNotFound ||
+                faultType == FaultType.InvalidAuthentication)
             {
                 // Display offlineserver node
                 AddForeignMap(new TypeForTree[]{new TypeForTree()}, requestId, serverId, true);
             }
         }
 
-        private void ForeignMapsServerComm_GetAllObjectsOfTypeEvent(MapCommandToken.TypeForTree[] typesFound, int requestID)
+        private void ForeignMapsServerComm_GetAllObjectsOfTypeEvent(TypeForTree[] typesFound, int requestID)
         {
             CommThread temp;
             if (_alternateCommThreads.TryGetValue(requestID, out temp))
@@ -997,7 +997,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
         /// <param name="requestId">Identifier to retrieve the info from the internal list of requests</param>
         /// <param name="serverId">The server that these objects were found on. Needed for reply data</param>
         /// <param name="isServerUnavailable">Server has gone offline</param>
-        private void AddSubNodes(MapCommandToken.TypeForTree[] typesFound, int requestId, Guid serverId, bool isServerUnavailable)
+        private void AddSubNodes(TypeForTree[] typesFound, int requestId, Guid serverId, bool isServerUnavailable)
         {
             ItemHasBeenExpandedASynchronousArgs args;
             if (_expandedData.TryGetValue(requestId, out args))

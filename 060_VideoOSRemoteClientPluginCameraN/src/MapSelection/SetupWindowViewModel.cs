@@ -12,7 +12,7 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Common;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.CameraLoading;
-using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.CommObjects;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection.MapSelectionHelperClasses;

@@ -5,14 +5,14 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.CommObje
     /// </summary>
     internal class GetObjectsWithinGPSArea : RequestObject
     {
-        private VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Bounds _area;
-        internal VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Bounds Area
+        private VideoOS.EventServer.Communication.Map.Client.Bounds _area;
+        internal VideoOS.EventServer.Communication.Map.Client.Bounds Area
         {
             get { return _area; }
             set { _area = value; }
         }
 
-        internal GetObjectsWithinGPSArea(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Bounds area, int requestID)
+        internal GetObjectsWithinGPSArea(VideoOS.EventServer.Communication.Map.Client.Bounds area, int requestID)
         {
             _area = area;
             _requestID = requestID;

@@ -1,4 +1,4 @@
-using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converters
 {
@@ -14,7 +14,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
         /// </summary>
         internal MapServiceFault ConvertToNewFault(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandServices.MapServiceFault oldType)
         {
-            VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.MapServiceFault newType = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.MapServiceFault();
+            VideoOS.EventServer.Communication.Map.Client.MapServiceFault newType = new VideoOS.EventServer.Communication.Map.Client.MapServiceFault();
             newType.ErrorDescription = oldType.ErrorDescription;
             newType.ErrorReason = ConvertToNewFaultType(oldType.ErrorReason);
             newType.ExtensionData = oldType.ExtensionData;
@@ -26,7 +26,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
         /// </summary>
         internal MapServiceFault ConvertToNewFault(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.MapServiceFault oldType)
         {
-            VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.MapServiceFault newType = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.MapServiceFault();
+            VideoOS.EventServer.Communication.Map.Client.MapServiceFault newType = new VideoOS.EventServer.Communication.Map.Client.MapServiceFault();
             newType.ErrorDescription = oldType.ErrorDescription;
             newType.ErrorReason = ConvertToNewFaultType(oldType.ErrorReason);
             newType.ExtensionData = oldType.ExtensionData;

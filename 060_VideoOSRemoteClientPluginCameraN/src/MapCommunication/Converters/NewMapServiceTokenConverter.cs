@@ -27,7 +27,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
     {
       if (oldVisualElement != null)
       {
-        VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.VisualElement newVisualElement = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.VisualElement();
+        VideoOS.EventServer.Communication.Map.Client.VisualElement newVisualElement = new VideoOS.EventServer.Communication.Map.Client.VisualElement();
 
         // The cast throws InvalidCastException if the input is not a Credentials VisualElement;
         // derived converters must hand over their own result, never the caller's original object.
@@ -37,18 +37,18 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
         // exists.
         if (localVisualElement.Bounds != null)
         {
-          newVisualElement.Bounds = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Bounds();
+          newVisualElement.Bounds = new VideoOS.EventServer.Communication.Map.Client.Bounds();
 
           newVisualElement.Bounds.ExtensionData = localVisualElement.Bounds.ExtensionData;
           newVisualElement.Bounds.IsRealGPS = localVisualElement.Bounds.IsRealGPS;
           // Positions go through the private converter with the Token Position type as stop type,
           // so a null position stays null and a non-null one is always returned.
           newVisualElement.Bounds.LowerRightPosition =
-            (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Position)
-            LocalConvertToNewPosition(localVisualElement.Bounds.LowerRightPosition, typeof(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Position));
+            (VideoOS.EventServer.Communication.Map.Client.Position)
+            LocalConvertToNewPosition(localVisualElement.Bounds.LowerRightPosition, typeof(VideoOS.EventServer.Communication.Map.Client.Position));
           newVisualElement.Bounds.UpperLeftOrCenterPosition =
-            (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Position)
-            LocalConvertToNewPosition(localVisualElement.Bounds.UpperLeftOrCenterPosition, typeof(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Position));
+            (VideoOS.EventServer.Communication.Map.Client.Position)
+            LocalConvertToNewPosition(localVisualElement.Bounds.UpperLeftOrCenterPosition, typeof(VideoOS.EventServer.Communication.Map.Client.Position));
         }
 
         // DisplayXML, Name and Timestamp are copied as they are, with no conversion between
@@ -59,16 +59,16 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
         // Every TypeID field converts with the Token TypeID as stop type; a null ID gives a null
         // ID on the result rather than an empty TypeID.
         newVisualElement.ID =
-          (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID)
-          LocalConvertToNewTypeId(localVisualElement.ID, typeof(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID));
+          (VideoOS.EventServer.Communication.Map.Client.TypeID)
+          LocalConvertToNewTypeId(localVisualElement.ID, typeof(VideoOS.EventServer.Communication.Map.Client.TypeID));
         newVisualElement.Name = localVisualElement.Name;
         newVisualElement.RelationID =
-          (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID)
-          LocalConvertToNewTypeId(localVisualElement.RelationID, typeof(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID));
+          (VideoOS.EventServer.Communication.Map.Client.TypeID)
+          LocalConvertToNewTypeId(localVisualElement.RelationID, typeof(VideoOS.EventServer.Communication.Map.Client.TypeID));
         newVisualElement.Timestamp = localVisualElement.Timestamp;
         newVisualElement.VisualOwnerID =
-          (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID)
-          LocalConvertToNewTypeId(localVisualElement.VisualOwnerID, typeof(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID));
+          (VideoOS.EventServer.Communication.Map.Client.TypeID)
+          LocalConvertToNewTypeId(localVisualElement.VisualOwnerID, typeof(VideoOS.EventServer.Communication.Map.Client.TypeID));
 
         // The comparison is on the exact runtime type, so a base type or interface passed as
         // stopType also produces null.
@@ -96,9 +96,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
     {
       if (oldVisualElements != null)
       {
-        VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.VisualElement[] newVisualElements = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.VisualElement[oldVisualElements.Length];
+        VideoOS.EventServer.Communication.Map.Client.VisualElement[] newVisualElements = new VideoOS.EventServer.Communication.Map.Client.VisualElement[oldVisualElements.Length];
         for (int i = 0; i < newVisualElements.Length; i++)
-          newVisualElements[i] = (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.VisualElement)LocalConvertToNewVisualElement(oldVisualElements[i], typeof(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.VisualElement));
+          newVisualElements[i] = (VideoOS.EventServer.Communication.Map.Client.VisualElement)LocalConvertToNewVisualElement(oldVisualElements[i], typeof(VideoOS.EventServer.Communication.Map.Client.VisualElement));
 
         // stopType must be the array type, typeof(MapCommandToken.VisualElement[]); the element
         // type alone gives null.
@@ -126,7 +126,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
     {
       if (oldTypeId != null)
       {
-        VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID newTypeId = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID();
+        VideoOS.EventServer.Communication.Map.Client.TypeID newTypeId = new VideoOS.EventServer.Communication.Map.Client.TypeID();
 
         // The input must be a Credentials TypeID, or the cast throws.
         VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.TypeID localTypeId = (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.TypeID)oldTypeId;
@@ -160,9 +160,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
     {
       if (oldTypeIds != null)
       {
-        VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID[] newTypeIds = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID[oldTypeIds.Length];
+        VideoOS.EventServer.Communication.Map.Client.TypeID[] newTypeIds = new VideoOS.EventServer.Communication.Map.Client.TypeID[oldTypeIds.Length];
         for (int i = 0; i < newTypeIds.Length; i++)
-          newTypeIds[i] = (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID)LocalConvertToNewTypeId(oldTypeIds[i], typeof(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID));
+          newTypeIds[i] = (VideoOS.EventServer.Communication.Map.Client.TypeID)LocalConvertToNewTypeId(oldTypeIds[i], typeof(VideoOS.EventServer.Communication.Map.Client.TypeID));
 
         // Only typeof(MapCommandToken.TypeID[]) as stopType returns the array.
         if (newTypeIds.GetType() == stopType)
@@ -189,7 +189,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
     {
       if (oldPosition != null)
       {
-        VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Position newPosition = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Position();
+        VideoOS.EventServer.Communication.Map.Client.Position newPosition = new VideoOS.EventServer.Communication.Map.Client.Position();
 
         // The input must be a Credentials Position, or the cast throws.
         VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.Position localPosition = (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.Position)oldPosition;
@@ -224,20 +224,20 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
     {
       if (oldTypeForTree != null)
       {
-        VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeForTree newTypeForTree = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeForTree();
+        VideoOS.EventServer.Communication.Map.Client.TypeForTree newTypeForTree = new VideoOS.EventServer.Communication.Map.Client.TypeForTree();
 
         // The input must be a Credentials TypeForTree, or the cast throws.
         VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.TypeForTree localTypeForTree = (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.TypeForTree)oldTypeForTree;
 
         newTypeForTree.ExtensionData = localTypeForTree.ExtensionData;
         newTypeForTree.ID =
-          (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID)
-          LocalConvertToNewTypeId(localTypeForTree.ID, typeof(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID));
+          (VideoOS.EventServer.Communication.Map.Client.TypeID)
+          LocalConvertToNewTypeId(localTypeForTree.ID, typeof(VideoOS.EventServer.Communication.Map.Client.TypeID));
         newTypeForTree.IsCyclic = localTypeForTree.IsCyclic;
         newTypeForTree.Name = localTypeForTree.Name;
         newTypeForTree.VisualOwnerID =
-          (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID)
-          LocalConvertToNewTypeId(localTypeForTree.VisualOwnerID, typeof(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID));
+          (VideoOS.EventServer.Communication.Map.Client.TypeID)
+          LocalConvertToNewTypeId(localTypeForTree.VisualOwnerID, typeof(VideoOS.EventServer.Communication.Map.Client.TypeID));
 
         if (newTypeForTree.GetType() == stopType)
           return newTypeForTree;
@@ -262,9 +262,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
     {
       if (oldTypeForTrees != null)
       {
-        VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeForTree[] newTypeForTrees = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeForTree[oldTypeForTrees.Length];
+        VideoOS.EventServer.Communication.Map.Client.TypeForTree[] newTypeForTrees = new VideoOS.EventServer.Communication.Map.Client.TypeForTree[oldTypeForTrees.Length];
         for (int i = 0; i < newTypeForTrees.Length; i++)
-          newTypeForTrees[i] = (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeForTree)LocalConvertToNewTypeForTree(oldTypeForTrees[i], typeof(VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeForTree));
+          newTypeForTrees[i] = (VideoOS.EventServer.Communication.Map.Client.TypeForTree)LocalConvertToNewTypeForTree(oldTypeForTrees[i], typeof(VideoOS.EventServer.Communication.Map.Client.TypeForTree));
 
         // Only typeof(MapCommandToken.TypeForTree[]) returns the array; any other stop type gives
         // null.

@@ -19,7 +19,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
       {
         VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.VisualElement returnValue = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.VisualElement();
 
-        VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.VisualElement localVisualElement = (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.VisualElement)newVisualElement;
+        VideoOS.EventServer.Communication.Map.Client.VisualElement localVisualElement = (VideoOS.EventServer.Communication.Map.Client.VisualElement)newVisualElement;
 
         // The virtual ConvertToOldBounds resolves to this class's override, which expects a Token
         // Bounds. The Credentials stop type makes it return before the Services step.
@@ -89,7 +89,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
         VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.Bounds returnValue = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.Bounds();
 
         // The input must be a Token Bounds, or the cast throws.
-        VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Bounds localBounds = (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Bounds)newBounds;
+        VideoOS.EventServer.Communication.Map.Client.Bounds localBounds = (VideoOS.EventServer.Communication.Map.Client.Bounds)newBounds;
 
         returnValue.IsRealGPS = localBounds.IsRealGPS;
         returnValue.ExtensionData = localBounds.ExtensionData;
@@ -124,7 +124,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
       {
         VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.TypeID returnValue = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.TypeID();
 
-        VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID localTypeId = (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID)newTypeId;
+        VideoOS.EventServer.Communication.Map.Client.TypeID localTypeId = (VideoOS.EventServer.Communication.Map.Client.TypeID)newTypeId;
 
         returnValue.ExtensionData = localTypeId.ExtensionData;
         returnValue.ID = localTypeId.ID;
@@ -153,7 +153,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converte
       {
         VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.Position returnValue = new VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials.Position();
 
-        VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Position localPosition = (VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.Position)newPosition;
+        VideoOS.EventServer.Communication.Map.Client.Position localPosition = (VideoOS.EventServer.Communication.Map.Client.Position)newPosition;
 
         returnValue.Altitude = localPosition.Altitude;
         returnValue.Angle = localPosition.Angle;

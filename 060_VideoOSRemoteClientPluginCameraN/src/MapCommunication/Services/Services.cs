@@ -9,12 +9,12 @@ using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandCredentials;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandServices;
-using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken;
+using IMapCommandToken2Channel = VideoOS.EventServer.Communication.Map.Client.IMapCommandToken2Channel;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.CommObjects;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Converters;
-using VisualElement = VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.VisualElement;
-using TypeForTree = VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeForTree;
-using TypeID = VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandToken.TypeID;
+using VisualElement = VideoOS.EventServer.Communication.Map.Client.VisualElement;
+using TypeForTree = VideoOS.EventServer.Communication.Map.Client.TypeForTree;
+using TypeID = VideoOS.EventServer.Communication.Map.Client.TypeID;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Services
 {

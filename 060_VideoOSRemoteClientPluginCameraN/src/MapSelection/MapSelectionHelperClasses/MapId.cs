@@ -1,4 +1,5 @@
 using System;
+using VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection.MapSelectionHelperClasses
 {
@@ -8,12 +9,12 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection.MapSelection
     internal class MapId
     {
         public Guid ServerId { get; }
-        public MapCommandToken.TypeForTree Map { get; }
+        public TypeForTree Map { get; }
 
         /// <summary>
         /// Pairs a map entry with the server it belongs to; both values are fixed once set.
         /// </summary>
-        public MapId(MapCommandToken.TypeForTree map, Guid serverId)
+        public MapId(TypeForTree map, Guid serverId)
         {
             Map = map;
             ServerId = serverId;
