@@ -46,6 +46,11 @@ namespace Syncfusion.Pdf
         {
             Dispose();
         }
+
+        public void Close(bool completely)
+        {
+            Close();
+        }
     }
 
     public enum PdfPageOrientation
@@ -248,6 +253,18 @@ namespace Syncfusion.Pdf
             PdfPageSettings settings = Section.Document.PageSettings;
             return new SizeF(settings.Width - settings.Margins.Left - settings.Margins.Right,
                 settings.Height - settings.Margins.Top - settings.Margins.Bottom - TopTemplatesHeight - (Section.Document.Template.Bottom?.Height ?? 0));
+        }
+
+        /// <summary>
+        /// The page's own drawing as it stands on the whole page (its client area at its place inside the margins), to
+        /// draw on another page; the document's and section's templates are not part of it.
+        /// </summary>
+        public PdfTemplate CreateTemplate()
+        {
+            PdfPageSettings pageSettings = Section.Document.PageSettings;
+            var template = new PdfTemplate(new SizeF(pageSettings.Width, pageSettings.Height));
+            template.Graphics.Add(this, _graphics, ClientOrigin);
+            return template;
         }
 
         internal float TopTemplatesHeight => (Section.Document.Template.Top?.Height ?? 0) + (Section.Template.Top?.Height ?? 0);

@@ -68,6 +68,28 @@ namespace Syncfusion.Pdf.Graphics
         public float Right { get; set; }
         public float Top { get; set; }
         public float Bottom { get; set; }
+
+        /// <summary>Sets the four margins at once.</summary>
+        public float All
+        {
+            set { Left = Right = Top = Bottom = value; }
+        }
+    }
+
+    /// <summary>A colour of the PDF drawing, as a System.Drawing colour.</summary>
+    public struct PdfColor
+    {
+        private readonly Color _color;
+
+        public PdfColor(Color color)
+        {
+            _color = color;
+        }
+
+        public static implicit operator Color(PdfColor color)
+        {
+            return color._color;
+        }
     }
 
     public abstract class PdfBrush
@@ -152,6 +174,37 @@ namespace Syncfusion.Pdf.Graphics
 
         /// <summary>The drawing area: the client area of a page, or a template's bounds.</summary>
         internal SizeF Size => _page != null ? _page.GetClientSize() : _size;
+
+        public SizeF ClientSize => Size;
+
+        /// <summary>Draws a page's template with its top left corner at the location.</summary>
+        public void DrawPdfTemplate(PdfTemplate template, PointF location)
+        {
+            Add(null, template.Graphics, location);
+        }
+
+        /// <summary>
+        /// Draws what another graphics holds from the location on; page fields take the text of the source page when it
+        /// is given, else of the page drawn on.
+        /// </summary>
+        internal void Add(PdfPage sourcePage, PdfGraphics source, PointF location)
+        {
+            foreach (KeyValuePair<string, PdfFont> font in source.Fonts)
+                Fonts[font.Key] = font.Value;
+            foreach (PdfImage image in source.Images)
+            {
+                if (!Images.Contains(image))
+                    Images.Add(image);
+            }
+            List<Func<PdfPage, string>> operations = source.Operations;
+            Operations.Add(page =>
+            {
+                var content = new StringBuilder("q 1 0 0 1 " + N(location.X) + " " + N(location.Y) + " cm\n");
+                foreach (Func<PdfPage, string> operation in operations)
+                    content.Append(operation(sourcePage ?? page)).Append('\n');
+                return content.Append("Q").ToString();
+            });
+        }
 
         internal static string N(float value)
         {

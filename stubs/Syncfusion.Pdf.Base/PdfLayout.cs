@@ -37,6 +37,15 @@ namespace Syncfusion.Pdf.Graphics
             Bounds = bounds;
         }
 
+        public PdfLayoutResult(PdfPage page, RectangleF bounds)
+            : this(bounds)
+        {
+            Page = page;
+        }
+
+        /// <summary>The page that the element ends on.</summary>
+        public PdfPage Page { get; }
+
         /// <summary>The part of the element on its last page.</summary>
         public RectangleF Bounds { get; }
     }
@@ -56,9 +65,25 @@ namespace Syncfusion.Pdf.Graphics
             _format = format;
         }
 
+        public PdfTextElement(string text, PdfFont font, PdfBrush brush)
+            : this(text, font, null, brush, null)
+        {
+        }
+
         public PdfLayoutResult Draw(PdfPage page, PointF location)
         {
             return Draw(page, new RectangleF(location, SizeF.Empty), new PdfLayoutFormat());
+        }
+
+        public PdfLayoutResult Draw(PdfPage page, RectangleF layoutRectangle)
+        {
+            return Draw(page, layoutRectangle, new PdfLayoutFormat());
+        }
+
+        /// <summary>Draws the text from the location on a graphics (a template's), without wrapping.</summary>
+        public void Draw(PdfGraphics graphics, float x, float y)
+        {
+            graphics.DrawString(_text, _font, _brush, x, y, _format);
         }
 
         public PdfLayoutResult Draw(PdfPage page, PointF location, float width, PdfLayoutFormat format)
@@ -95,6 +120,44 @@ namespace Syncfusion.Pdf.Graphics
         }
     }
 
+    /// <summary>Drawing kept apart from a page (a page's template), drawn with PdfGraphics.DrawPdfTemplate.</summary>
+    public class PdfTemplate
+    {
+        public PdfTemplate(SizeF size)
+        {
+            Size = size;
+            Graphics = new PdfGraphics(size);
+        }
+
+        public SizeF Size { get; }
+
+        public PdfGraphics Graphics { get; }
+    }
+
+    /// <summary>The outline of a rectangle of a given size, drawn with a pen.</summary>
+    public class PdfRectangle
+    {
+        private readonly PdfPen _pen;
+
+        public PdfRectangle(PdfPen pen, float width, float height)
+        {
+            _pen = pen;
+            Width = width;
+            Height = height;
+        }
+
+        public float Width { get; }
+
+        public float Height { get; }
+
+        public PdfLayoutResult Draw(PdfPage page, PointF location)
+        {
+            var bounds = new RectangleF(location, new SizeF(Width, Height));
+            page.Graphics.DrawRectangle(_pen, bounds);
+            return new PdfLayoutResult(page, bounds);
+        }
+    }
+
     public abstract class PdfImage
     {
         private static int _count;
@@ -111,10 +174,35 @@ namespace Syncfusion.Pdf.Graphics
 
     public class PdfBitmap : PdfImage
     {
+        public PdfBitmap(Stream stream)
+        {
+            if (stream == null)
+                throw new ArgumentNullException(nameof(stream));
+            using (Image image = Image.FromStream(stream))
+                Load(image);
+        }
+
         public PdfBitmap(Image image)
         {
             if (image == null)
                 throw new ArgumentNullException(nameof(image));
+            Load(image);
+        }
+
+        /// <summary>The width in pixels, which the stand-in draws as points at the image's own size.</summary>
+        public int Width => PixelWidth;
+
+        /// <summary>The height in pixels, which the stand-in draws as points at the image's own size.</summary>
+        public int Height => PixelHeight;
+
+        /// <summary>Draws the image at its own size from the location.</summary>
+        public PdfLayoutResult Draw(PdfPage page, float x, float y)
+        {
+            return Draw(page, new RectangleF(x, y, Width, Height), new PdfLayoutFormat());
+        }
+
+        private void Load(Image image)
+        {
             using (var bitmap = new Bitmap(image))
             using (var output = new MemoryStream())
             {

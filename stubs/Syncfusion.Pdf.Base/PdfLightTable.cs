@@ -304,12 +304,8 @@ namespace Syncfusion.Pdf.Tables
     public class PdfLightTableLayoutResult : PdfLayoutResult
     {
         internal PdfLightTableLayoutResult(PdfPage page, RectangleF bounds)
-            : base(bounds)
+            : base(page, bounds)
         {
-            Page = page;
         }
-
-        /// <summary>The page that the table ends on.</summary>
-        public PdfPage Page { get; }
     }
 }
