@@ -26,6 +26,8 @@ using VideoOS.RemoteClient.Application.Data.ContentHolderToolbar;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
+using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data.Options;
 using VideoOS.RemoteClient.Application.Data.ToolbarItem;
 using VideoOS.RemoteClient.Application.UI.Bookmark;
@@ -53,8 +55,8 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
     /// </summary>
     public class CameraNavigationContentHolder : ContentHolderBase, IIndividualDigitalZoomContentHolder, 
         IBookmarkSupportContentHolder, IToolBarItemBookmarkProvider, IToolBarItemPtzControlProvider,
-        IToolBarItemCopyToClipboardProvider, IToolBarItemStartRecordingXPEProvider, IToolBarItemToggleDigitalZoomProvider, IToolBarItemSnapshotProvider, 
-        IToolBarItemStartRecordingXPCOProvider, IToolBarItemSmartSearchProvider
+        IToolBarItemCopyToClipboardProvider, IToolBarItemToggleDigitalZoomProvider, IToolBarItemSnapshotProvider, 
+        IToolBarItemStartRecordingXPCOProvider, IToolBarItemSearchProvider
     {
         /// <summary>
         /// </summary>
@@ -293,7 +295,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 
         private ToolBarItemSnapshot _toolBarItemSnapshot;
 
-        private ToolBarItemSmartSearch _toolBarItemSmartSearch;
+        private ToolBarItemSearch _toolBarItemSmartSearch;
 
         #region Constructor and Init
 
@@ -301,8 +303,8 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         /// </summary>
         /// <param name="viewItem"></param>
         /// <param name="controllerManager"></param>
-        public CameraNavigationContentHolder(ViewItemBase viewItem, ControllerManager controllerManager)
-            : base(viewItem, controllerManager, new CameraNavigationContentHolderForm())
+        public CameraNavigationContentHolder(ViewItemBase viewItem, IWorkroom workroom)
+            : base(viewItem, workroom, new CameraNavigationContentHolderForm())
         {
             _controllerManager.ApplicationController.ApplicationModeChangedEvent += this.ApplicationController_ApplicationModeChangedEvent;
 
@@ -2594,7 +2596,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 
         #region ToolBarItemSmartSearchProvider implementation
 
-        public void SmartSearchSetToolBarItem(ToolBarItemSmartSearch toolBarItem)
+        public void SearchSetToolBarItem(ToolBarItemSearch toolBarItem)
         {
             _toolBarItemSmartSearch = toolBarItem;
         }

@@ -1,6 +1,7 @@
 using System;
 using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
+using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 {

@@ -7,6 +7,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
+using VideoOS.RemoteClient.Plugin.CameraNavigation.Previews.Wpf;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.Resources;
 using VideoOS.Shared.ServerAPI;
 using System.Drawing;

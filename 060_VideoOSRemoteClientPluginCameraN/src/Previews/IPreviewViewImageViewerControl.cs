@@ -1,5 +1,6 @@
 using System;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
+using VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
 {
