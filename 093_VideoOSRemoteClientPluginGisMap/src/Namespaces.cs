@@ -4,7 +4,6 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.W
 namespace VideoOS.RemoteClient.Application.Data.Filtering { }
 namespace VideoOS.RemoteClient.Application.Interfaces { }
 namespace VideoOS.RemoteClient.Application.Providers { }
-namespace VideoOS.RemoteClient.Application.UI.Common.MessageBoxWithList.Data { }
 namespace VideoOS.RemoteClient.Application.UI.Controls { }
 namespace VideoOS.RemoteClient.Application.Util { }
 namespace VideoOS.RemoteClient.Application.Windows { }
@@ -67,3 +66,6 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Views.Dialogs.CreateMap { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.MapLayers.Device { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Extensions.ThinkGeoMap { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.Utils.Extensions { }
+namespace VideoOS.RemoteClient.GisMapData.MapLayers.SmartMapLayers.SmartMapViews { }
+namespace VideoOS.RemoteClient.Plugin.GisMap.View.UiComponents.Popup { }
+namespace VideoOS.RemoteClient.UI.Common.WPF.ObservableCollections { }

@@ -164,10 +164,20 @@ namespace ThinkGeo.Core
         }
     }
 
+    /// <summary>What a tile overlay does with a tile whose drawing failed.</summary>
+    public enum DrawingExceptionMode
+    {
+        ThrowException,
+        DrawException,
+        Ignore
+    }
+
     /// <summary>An overlay of map layers; its tiles would be drawn from the layers.</summary>
     public class LayerOverlay : Overlay
     {
         public GeoCollection<Layer> Layers { get; } = new GeoCollection<Layer>();
+
+        public DrawingExceptionMode DrawingExceptionMode { get; set; }
 
         public event EventHandler<DrawingExceptionTileOverlayEventArgs> DrawingException;
 
@@ -193,6 +203,10 @@ namespace ThinkGeo.Core
         public PointShape Position { get; set; }
 
         public ImageSource ImageSource { get; set; }
+
+        protected virtual void RefreshCore()
+        {
+        }
     }
 
     public abstract class MarkerOverlay : Overlay
@@ -203,5 +217,36 @@ namespace ThinkGeo.Core
     public class SimpleMarkerOverlay : MarkerOverlay
     {
         public GeoCollection<Marker> Markers { get; } = new GeoCollection<Marker>();
+    }
+
+    /// <summary>Google Maps tiles; nothing is fetched.</summary>
+    public class GoogleMapsOverlay : LayerOverlay
+    {
+    }
+
+    /// <summary>
+    /// An overlay of square tiles of one XYZ tile layer: the tile matrix of a scale and the cells that an extent covers.
+    /// </summary>
+    public class XyzTileOverlay<TLayer> : LayerOverlay where TLayer : WebRasterXyzTileAsyncLayer
+    {
+        public XyzTileOverlay(int tileSize)
+        {
+            TileSize = tileSize;
+        }
+
+        public int TileSize { get; }
+
+        public TLayer TileLayer { get; set; }
+
+        public RectangleShape WrappingExtent { get; set; }
+
+        public TileMatrix GetTileMatrix(double scale) => GetTileMatrixCore(scale);
+
+        public Dictionary<string, MatrixCell> GetDrawingCells(RectangleShape targetExtent, int tileBuffer) => GetDrawingCellsCore(targetExtent, tileBuffer);
+
+        protected virtual TileMatrix GetTileMatrixCore(double scale) => new TileMatrix(scale);
+
+        protected virtual Dictionary<string, MatrixCell> GetDrawingCellsCore(RectangleShape targetExtent, int tileBuffer)
+            => new Dictionary<string, MatrixCell>();
     }
 }

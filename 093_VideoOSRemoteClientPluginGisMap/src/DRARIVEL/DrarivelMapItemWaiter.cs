@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapItems;
-using VideoOS.RemoteClient.UI.Common.WPF.ObservableCollections;
+using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.DRARIVEL

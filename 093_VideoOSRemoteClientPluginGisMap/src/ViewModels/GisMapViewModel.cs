@@ -51,6 +51,7 @@ using OptionAvailable = VideoOS.Common.SharedComponent.Options.OptionAvailable;
 using SmartMapViews = VideoOS.RemoteClient.GisMapData.MapLayers.SmartMapLayers.SmartMapViews;
 using WorkSpaceState = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceState;
 using WorkSpaceStateEventArgs = VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceStateEventArgs;
+using IOptionManager = VideoOS.RemoteClient.Application.IOptionManager;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels
 {

@@ -3,7 +3,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers
     /// <summary>
     /// A marker that stands for a cluster of map items (ClusterMarkerBase).
     /// </summary>
-    public interface IClusterMarker
+    public interface IClusterMarker : ISelectableMarker
     {
     }
 }

@@ -7,6 +7,7 @@ using System.Windows.Shapes;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapBuildings;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.Buildings;
+using VideoOS.RemoteClient.GisMapData.Common;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.View.Buildings
 {

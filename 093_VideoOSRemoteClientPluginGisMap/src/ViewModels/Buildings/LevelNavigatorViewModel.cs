@@ -4,6 +4,7 @@ using System.Linq;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapBuildings;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
+using VideoOS.RemoteClient.GisMapData.Common;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.Buildings
 {

@@ -28,6 +28,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.Settings;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Settings;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
 using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Utilities;
 
 /// <summary>
 /// Map overlay that draws one CAD drawing as a single tile, clipped to its building level's outline

@@ -27,6 +27,7 @@ using VideoOS.Platform;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
 using VideoOS.Shared;
 using Constants = VideoOS.RemoteClient.GisMapData.Utilities.Constants;
+using IOptionManager = VideoOS.RemoteClient.Application.IOptionManager;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays
 {

@@ -18,6 +18,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.Buildings;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared;
+using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Utilities;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays
 {

@@ -1,3 +1,15 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
+using System.Resources;
+using System.Windows.Controls;
+using System.Windows.Input;
+using VideoOS.RemoteClient.Application.Common;
+using VideoOS.RemoteClient.GisMapData.Common.DeviceSelectors;
+using VideoOS.RemoteClient.Plugin.GisMap.MapLayers.Device;
+using VideoOS.UI.Common.WPF.Annotations;
+using VideoOS.Utilities.Validation;
+
 namespace VideoOS.RemoteClient.Plugin.GisMap.UI.DeviceSelectors.PanelComponents
 {
     /// <summary>
@@ -5,5 +17,6 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.UI.DeviceSelectors.PanelComponents
     /// </summary>
     public interface IDeviceSelectorPanelComponent
     {
+        Type DeviceMapLayerType { get; }
     }
 }

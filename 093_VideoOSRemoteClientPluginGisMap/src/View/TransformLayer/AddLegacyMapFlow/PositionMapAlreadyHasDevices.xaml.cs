@@ -9,7 +9,7 @@ using System.Xml.Linq;
 using VideoOS.Platform;
 using VideoOS.Platform.UI.Controls;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
-using VideoOS.RemoteClient.Application.UI.Common.MessageBoxWithList.Data;
+using static VideoOS.RemoteClient.Application.UI.Common.MessageBoxWithList.ViewModels.MessageBoxWithListViewModel;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.View.TransformLayer.AddLegacyMapFlow

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using VideoOS.RemoteClient.GisMapData.MapLayers.VisibilityManagement;
+using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Utilities.Validation;
 

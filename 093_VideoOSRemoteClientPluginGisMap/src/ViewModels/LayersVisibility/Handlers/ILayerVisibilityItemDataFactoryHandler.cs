@@ -1,3 +1,9 @@
+using System;
+using VideoOS.RemoteClient.GisMapData.MapLayers;
+using VideoOS.RemoteClient.Plugin.GisMap.Specifications;
+using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Specifications;
+using VideoOS.UI.Common.WPF.Annotations;
+
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Handlers
 {
     /// <summary>
@@ -5,5 +11,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Handler
     /// </summary>
     public interface ILayerVisibilityItemDataFactoryHandler
     {
+        Boolean CanHandle(MapLayer mapLayer);
+        LayerVisibilityItemData Handle(MapLayer mapLayer);
     }
 }

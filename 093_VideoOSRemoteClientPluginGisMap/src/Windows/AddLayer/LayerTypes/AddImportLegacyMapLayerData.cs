@@ -31,7 +31,8 @@ using VideoOS.RemoteClient.Plugin.Map.Util;
 using VideoOS.RemoteClient.Plugin.Map.Windows;
 using VideoOS.RemoteClient.SharedComponent.Service;
 
-using PositionMapRemote = VideoOS.RemoteClient.Plugin.Map.MapCommandToken.Position;
+using PositionMapRemote = VideoOS.EventServer.Communication.Map.Client.Position;
+using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using VideoOS.RemoteClient.Plugin.GisMap.View.TransformLayer.AddLegacyMapFlow;
-using VideoOS.RemoteClient.Plugin.Map.MapCommandToken;
+using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.Map.Windows;
 using VideoOS.UI.Common.WPF.LoadAndGrowTreeView;
 using Application = System.Windows.Application;

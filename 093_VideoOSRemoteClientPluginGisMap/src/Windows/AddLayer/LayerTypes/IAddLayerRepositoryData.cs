@@ -1,3 +1,15 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using VideoOS.RemoteClient.GisMapData;
+using VideoOS.RemoteClient.GisMapData.Interfaces;
+using VideoOS.RemoteClient.GisMapData.MapLayers;
+using VideoOS.RemoteClient.Plugin.GisMap.resources;
+using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
+using VideoOS.RemoteClient.Plugin.GisMap.Utils;
+
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes
 {
     /// <summary>
@@ -5,5 +17,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes
     /// </summary>
     public interface IAddLayerRepositoryData
     {
+        Task<RepositoryLayerData> CopyFilesAndCreateLayerAsync();
+        Task<IRepositionableMapLayer> SaveAsync();
     }
 }
