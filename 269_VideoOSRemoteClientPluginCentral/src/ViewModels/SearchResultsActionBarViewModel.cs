@@ -267,6 +267,29 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         /// </summary>
         private static int MaxCamerasToSendToFloatingWindow { get; } = 36;
 
+        /// <summary>
+        /// Adds the padded span of each selected result of a known device to the export and opens the export
+        /// workspace, as the client's own add-to-export command does.
+        /// </summary>
+        private ActivateResult OpenExportDialog(IEnumerable<SearchResultData> selectedSearchResults)
+        {
+            var serverConfiguration = _controllerManager.ApplicationController.SystemInformation.ServerConfiguration;
+            var itemsToExport = new List<(Device, VideoOS.Platform.Util.TimeInterval)>();
+            foreach (var result in selectedSearchResults)
+            {
+                var device = result.Item == null ? null : serverConfiguration.GetDevice(result.Item.FQID.ObjectId);
+                if (device != null)
+                {
+                    itemsToExport.Add((device, new VideoOS.Platform.Util.TimeInterval(result.BeginTimeWithPadding, result.EndTimeWithPadding)));
+                }
+            }
+
+            var exportManager = _controllerManager.ApplicationController.ExportManager;
+            exportManager.AddToExport(itemsToExport).ToList();
+            exportManager.NavigateToExportWorkSpace();
+            return ActivateResult.Default;
+        }
+
         private ActivateResult CreateSnapshot(IEnumerable<SearchResultData> srd)
         {
             var handler = _snapshotHandlerFactory.CreateSnapshotHandler(srd, _logger, _controllerManager.ApplicationController.OptionManager);

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Windows;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.DrarivelComponents.Report.UI;
+using VideoOS.DrarivelComponents.Report;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Properties;
 
 namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data;
