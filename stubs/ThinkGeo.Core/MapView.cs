@@ -50,6 +50,34 @@ namespace ThinkGeo.Core
         public double NewScale { get; }
     }
 
+    public enum MapMouseButton
+    {
+        None,
+        Left,
+        Middle,
+        Right
+    }
+
+    /// <summary>What a double click on the map does.</summary>
+    public enum MapDoubleClickMode
+    {
+        Default,
+        None
+    }
+
+    /// <summary>How the extent overlay is changing the extent.</summary>
+    public enum ExtentChangedType
+    {
+        None,
+        Pan,
+        TrackZoomIn,
+        TrackZoomOut,
+        DoubleClickZoomIn,
+        DoubleClickZoomOut,
+        MouseWheelZoomIn,
+        MouseWheelZoomOut
+    }
+
     /// <summary>What an interactive overlay did with a mouse event.</summary>
     public class InteractiveResult
     {
@@ -69,6 +97,8 @@ namespace ThinkGeo.Core
 
         public double ScreenY { get; set; }
 
+        public MapMouseButton MouseButton { get; set; }
+
         public RectangleShape CurrentExtent { get; set; }
     }
 
@@ -83,11 +113,43 @@ namespace ThinkGeo.Core
     /// <summary>The overlay through which the user pans and zooms the map's extent.</summary>
     public class ExtentInteractiveOverlay : InteractiveOverlay
     {
+        public MapDoubleClickMode DoubleLeftClickMode { get; set; }
+
+        public MapDoubleClickMode DoubleRightClickMode { get; set; }
+
+        public MapMouseButton RotationMouseButton { get; set; }
+
+        public ExtentChangedType ExtentChangedType { get; set; }
     }
 }
 
 namespace ThinkGeo.UI.Wpf
 {
+    /// <summary>Where the map zooms to on a mouse wheel: the pointer or the center.</summary>
+    public enum MapFocusMode
+    {
+        Default,
+        Pointer
+    }
+
+    /// <summary>A tool of the map view (pan and zoom bar, scale line, logo, mouse coordinates).</summary>
+    public class MapTool
+    {
+        public bool IsEnabled { get; set; } = true;
+    }
+
+    /// <summary>The tools that the map view shows over the map.</summary>
+    public class MapTools
+    {
+        public MapTool PanZoomBar { get; } = new MapTool();
+
+        public MapTool ScaleLine { get; } = new MapTool();
+
+        public MapTool Logo { get; } = new MapTool();
+
+        public MapTool MouseCoordinate { get; } = new MapTool();
+    }
+
     /// <summary>The map control: a stack of overlays over one extent.</summary>
     public class MapView : UserControl, IDisposable
     {
@@ -101,6 +163,10 @@ namespace ThinkGeo.UI.Wpf
         public GeoCollection<Overlay> Overlays { get; } = new GeoCollection<Overlay>();
 
         public ExtentInteractiveOverlay ExtentOverlay { get; set; }
+
+        public MapTools MapTools { get; } = new MapTools();
+
+        public MapFocusMode MapFocusMode { get; set; }
 
         public RectangleShape CurrentExtent
         {

@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -17,8 +18,47 @@ namespace ThinkGeo.Core
     /// <summary>Why a map or overlay is drawn again: a full redraw or only the newest extent.</summary>
     public enum OverlayRefreshType
     {
+        Default,
         Redraw,
-        Pan
+        Pan,
+        Panning,
+        Zooming,
+        ExtentOnly,
+        Partial,
+        Buffered,
+        Cache,
+        ClearCanvas,
+        Normal,
+        Regular,
+        ReloadAll,
+        Restore,
+        Recalculate,
+        External,
+        UpdateProjection
+    }
+
+    /// <summary>How tiles cover the map: one image for the whole view or a grid of tiles.</summary>
+    public enum TileType
+    {
+        MultiTile,
+        SingleTile
+    }
+
+    /// <summary>Whether a tile overlay repeats the world across the date line.</summary>
+    public enum WrappingMode
+    {
+        None,
+        WrapDateline
+    }
+
+    /// <summary>The state of the map that an overlay draws for: its extent, scale and unit.</summary>
+    public class MapArguments
+    {
+        public RectangleShape CurrentExtent { get; set; }
+
+        public double CurrentScale { get; set; }
+
+        public GeographyUnit MapUnit { get; set; } = GeographyUnit.Meter;
     }
 
     /// <summary>A collection whose items can also be reached by a string key.</summary>
@@ -52,6 +92,25 @@ namespace ThinkGeo.Core
         public bool Remove(T item) => _items.RemoveAll(i => Equals(i.Value, item)) > 0;
 
         public void Clear() => _items.Clear();
+
+        public int IndexOf(T item) => _items.FindIndex(i => Equals(i.Value, item));
+
+        public void Insert(int index, string key, T item)
+        {
+            if (Contains(key))
+            {
+                throw new ArgumentException("An item with the same key has already been added.", nameof(key));
+            }
+            _items.Insert(index, new KeyValuePair<string, T>(key, item));
+        }
+
+        /// <summary>Moves the item at one index to another, keeping its key.</summary>
+        public void MoveTo(int fromIndex, int toIndex)
+        {
+            var entry = _items[fromIndex];
+            _items.RemoveAt(fromIndex);
+            _items.Insert(toIndex, entry);
+        }
 
         public IEnumerable<string> GetKeys() => _items.Select(i => i.Key);
 
@@ -118,6 +177,8 @@ namespace ThinkGeo.Core
 
         public string Name { get; set; }
 
+        public MapArguments MapArguments { get; set; } = new MapArguments();
+
         public virtual bool IsVisible
         {
             get => _isVisible;
@@ -149,6 +210,10 @@ namespace ThinkGeo.Core
             return Task.CompletedTask;
         }
 
+        /// <summary>Draws the overlay again over the map's current extent.</summary>
+        public Task RefreshAsync(CancellationToken cancellationToken = default)
+            => DrawAsync(MapArguments.CurrentExtent, OverlayRefreshType.Redraw, cancellationToken);
+
         protected virtual void OnDrawing(DrawingOverlayEventArgs e) => Drawing?.Invoke(this, e);
 
         protected virtual void OnDrawn(DrawnOverlayEventArgs e) => Drawn?.Invoke(this, e);
@@ -178,6 +243,18 @@ namespace ThinkGeo.Core
         public GeoCollection<Layer> Layers { get; } = new GeoCollection<Layer>();
 
         public DrawingExceptionMode DrawingExceptionMode { get; set; }
+
+        public TileType TileType { get; set; }
+
+        public TileCache TileCache { get; set; }
+
+        public int TileWidth { get; set; } = 256;
+
+        public int TileHeight { get; set; } = 256;
+
+        public WrappingMode WrappingMode { get; set; }
+
+        public IWebProxy WebProxy { get; set; }
 
         public event EventHandler<DrawingExceptionTileOverlayEventArgs> DrawingException;
 

@@ -7,8 +7,58 @@ using System.Linq;
 
 namespace ThinkGeo.Core
 {
-    public abstract class Projection
+    /// <summary>A projection given by its Proj4 string.</summary>
+    public class Projection
     {
+        public Projection(string projString)
+        {
+            ProjString = projString;
+        }
+
+        public string ProjString { get; }
+
+        /// <summary>
+        /// The Proj4 string of an EPSG code that the stand-in converts (4326, and 3857 with its older numbers 900913 and
+        /// 102100); an empty string for any other code.
+        /// </summary>
+        public static string ConvertEpsgToProjString(int srid)
+        {
+            switch (srid)
+            {
+                case 4326:
+                    return LatLong;
+                case 3857:
+                case 900913:
+                case 102100:
+                    return SphericalMercator;
+                default:
+                    return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// The Proj4 string of a WKT projection (a .prj file) that the stand-in converts: a geographic WGS84 system or the
+        /// spherical (auxiliary sphere) Mercator; an empty string for any other.
+        /// </summary>
+        public static string ConvertWktToProjString(string wkt)
+        {
+            if (string.IsNullOrWhiteSpace(wkt))
+            {
+                return string.Empty;
+            }
+            if (wkt.IndexOf("Auxiliary_Sphere", StringComparison.OrdinalIgnoreCase) >= 0
+                || wkt.IndexOf("Pseudo-Mercator", StringComparison.OrdinalIgnoreCase) >= 0)
+            {
+                return SphericalMercator;
+            }
+            if (wkt.TrimStart().StartsWith("GEOGCS", StringComparison.OrdinalIgnoreCase)
+                && wkt.IndexOf("WGS", StringComparison.OrdinalIgnoreCase) >= 0)
+            {
+                return LatLong;
+            }
+            return string.Empty;
+        }
+
         private const string LatLong = "+proj=longlat +datum=WGS84 +no_defs";
         private const string SphericalMercator = "+proj=merc +a=6378137 +b=6378137 +lat_ts=0.0 +lon_0=0.0 +x_0=0.0 +y_0=0 +k=1.0 +units=m +nadgrids=@null +no_defs";
 
@@ -41,6 +91,18 @@ namespace ThinkGeo.Core
         public string InternalProjectionParametersString { get; set; }
 
         public string ExternalProjectionParametersString { get; set; }
+
+        public Projection InternalProjection
+        {
+            get => InternalProjectionParametersString == null ? null : new Projection(InternalProjectionParametersString);
+            set => InternalProjectionParametersString = value?.ProjString;
+        }
+
+        public Projection ExternalProjection
+        {
+            get => ExternalProjectionParametersString == null ? null : new Projection(ExternalProjectionParametersString);
+            set => ExternalProjectionParametersString = value?.ProjString;
+        }
 
         public bool IsOpen { get; private set; }
 

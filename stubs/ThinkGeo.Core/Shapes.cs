@@ -14,6 +14,10 @@ namespace ThinkGeo.Core
             Y = y;
         }
 
+        public Vertex(PointShape point) : this(point.X, point.Y)
+        {
+        }
+
         public double X { get; set; }
 
         public double Y { get; set; }
@@ -37,6 +41,22 @@ namespace ThinkGeo.Core
     public abstract class BaseShape
     {
         internal abstract BaseShape Map(Func<Vertex, Vertex> transform);
+
+        /// <summary>The smallest rectangle that holds every vertex of the shape.</summary>
+        public RectangleShape GetBoundingBox()
+        {
+            var vertices = new List<Vertex>();
+            Map(v =>
+            {
+                vertices.Add(v);
+                return v;
+            });
+            if (vertices.Count == 0)
+            {
+                return new RectangleShape();
+            }
+            return new RectangleShape(vertices.Min(v => v.X), vertices.Max(v => v.Y), vertices.Max(v => v.X), vertices.Min(v => v.Y));
+        }
     }
 
     public class PointShape : BaseShape
@@ -101,6 +121,26 @@ namespace ThinkGeo.Core
         public PointShape GetCenterPoint()
         {
             return new PointShape((UpperLeftPoint.X + LowerRightPoint.X) / 2, (UpperLeftPoint.Y + LowerRightPoint.Y) / 2);
+        }
+
+        /// <summary>Whether the point lies inside the rectangle or on its edge.</summary>
+        public bool Contains(PointShape point)
+        {
+            return point.X >= UpperLeftPoint.X && point.X <= LowerRightPoint.X && point.Y <= UpperLeftPoint.Y && point.Y >= LowerRightPoint.Y;
+        }
+
+        public BaseShape CloneDeep()
+        {
+            return new RectangleShape(UpperLeftPoint.X, UpperLeftPoint.Y, LowerRightPoint.X, LowerRightPoint.Y);
+        }
+
+        /// <summary>Widens the rectangle about its center by the given percentage of its width and height.</summary>
+        public void ScaleUp(double percentage)
+        {
+            var dx = Width * percentage / 200;
+            var dy = Height * percentage / 200;
+            UpperLeftPoint = new PointShape(UpperLeftPoint.X - dx, UpperLeftPoint.Y + dy);
+            LowerRightPoint = new PointShape(LowerRightPoint.X + dx, LowerRightPoint.Y - dy);
         }
 
         internal override BaseShape Map(Func<Vertex, Vertex> transform)
