@@ -196,7 +196,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 		public ShowMode LiveShowMode
 		{
             // Hidden in live and playback modes; only Setup mode shows the icons.
-            get { return ShowMode.NotVisible; }
+            get { return ShowMode.NeverVisible; }
 		}
 
 		/// <summary>
@@ -205,7 +205,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 		/// </summary>
 		public ShowMode SyncBrowseShowMode
 		{
-            get { return ShowMode.NotVisible; }
+            get { return ShowMode.NeverVisible; }
 		}
 
 		/// <summary>
@@ -214,7 +214,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 		/// </summary>
 		public ShowMode AsyncBrowseShowMode
 		{
-            get { return ShowMode.NotVisible; }
+            get { return ShowMode.NeverVisible; }
 		}
 
 		/// <summary>

@@ -139,7 +139,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                         return false;
                     }
 
-                    if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Live
+                    if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode
                         && _cameraDevice.CameraAccess.PtzSecurity.ManualControl && _cameraDevice.PtzSettings.PtzEnabled)
                     {
                         return false;
@@ -161,7 +161,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                     return false;
                 }
 
-                if (!_imageViewer.Selectable && _controllerManager.ApplicationController.ApplicationMode != ApplicationController.ApplicationModeType.Setup)
+                if (!_imageViewer.Selectable && _controllerManager.ApplicationController.ApplicationMode != ApplicationController.ApplicationModeType.SetupMode)
                 {
                     return false;
                 }
@@ -171,12 +171,12 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                     return false;
                 }
 
-                if (!_cameraDevice.CameraAccess.Live && _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Live)
+                if (!_cameraDevice.CameraAccess.Live && _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode)
                 {
                     return false;
                 }
 
-                if (!_cameraDevice.CameraAccess.Browse && _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Browse)
+                if (!_cameraDevice.CameraAccess.Browse && _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
                 {
                     return false;
                 }
@@ -623,7 +623,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         {
             if (_selectedMapId != null)
             {
-                if (e.ApplicationMode != ApplicationController.ApplicationModeType.Setup)
+                if (e.ApplicationMode != ApplicationController.ApplicationModeType.SetupMode)
                 {
                     CameraNavigationContentHolderForm contentForm = (CameraNavigationContentHolderForm)_uiComponentForm;
 
@@ -638,13 +638,13 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                     {
                         switch (e.ApplicationMode)
                         {
-                            case ApplicationController.ApplicationModeType.Live:
+                            case ApplicationController.ApplicationModeType.LiveMode:
                                 StartLive();
                                 break;
-                            case ApplicationController.ApplicationModeType.Browse:
+                            case ApplicationController.ApplicationModeType.BrowseMode:
                                 StartBrowse();
                                 break;
-                            case ApplicationController.ApplicationModeType.Setup:
+                            case ApplicationController.ApplicationModeType.SetupMode:
                                 StartSetup();
                                 break;
                         }
@@ -659,7 +659,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             }
             else
             {
-                if (e.ApplicationMode != ApplicationController.ApplicationModeType.Setup)
+                if (e.ApplicationMode != ApplicationController.ApplicationModeType.SetupMode)
                 {
                     CameraNavigationContentHolderForm contentForm = (CameraNavigationContentHolderForm)_uiComponentForm;
 
@@ -842,7 +842,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                         _imageViewer.ShowImageViewer = false;
                     });
 
-                if (_controllerManager != null && _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Setup)
+                if (_controllerManager != null && _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.SetupMode)
                 {
                     CameraNavigationContentHolderForm contentForm = (CameraNavigationContentHolderForm)_uiComponentForm;
                     
@@ -951,7 +951,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                     ((CameraNavigationContentHolderForm)_uiComponentForm).AddRelatedMaps(new TypeForTree[0]);
                 });
 
-            if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Setup)
+            if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.SetupMode)
             {
                 CameraNavigationContentHolderForm contentForm = (CameraNavigationContentHolderForm)_uiComponentForm;
 
@@ -971,13 +971,13 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             {
                 switch (_controllerManager.ApplicationController.ApplicationMode)
                 {
-                    case ApplicationController.ApplicationModeType.Live:
+                    case ApplicationController.ApplicationModeType.LiveMode:
                         StartLive();
                         break;
-                    case ApplicationController.ApplicationModeType.Browse:
+                    case ApplicationController.ApplicationModeType.BrowseMode:
                         StartBrowse();
                         break;
-                    case ApplicationController.ApplicationModeType.Setup:
+                    case ApplicationController.ApplicationModeType.SetupMode:
                         StartSetup();
                         break;
                 }
@@ -1397,7 +1397,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 
             if (_selectedMapId != null)
             {
-                if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Setup)
+                if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.SetupMode)
                 {
                     CameraNavigationContentHolderForm contentForm = (CameraNavigationContentHolderForm)_uiComponentForm;
 
@@ -1471,7 +1471,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             {
                 DateTime imageTime = DateTime.MinValue;
               
-                if (this._controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Browse)
+                if (this._controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
                 {
                     imageTime = _imageViewer.CurrentImageTime;
                 }
@@ -1624,15 +1624,15 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         /// </summary>
         private void UpdateImageViewerState()
         {
-            if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Live)
+            if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode)
             {
                 _imageViewer.ImageViewerState = ImageViewerState.Live;
             }
-            else if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Browse)
+            else if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
             {
                 _imageViewer.ImageViewerState = ImageViewerState.Browse;
             }
-            else if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Setup)
+            else if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.SetupMode)
             {
                 _imageViewer.ImageViewerState = ImageViewerState.Setup;
             }
@@ -1810,7 +1810,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 
             // In Setup the viewer is left unconnected. Leaving Setup reconnects it in the
             // mode-change handler.
-            if (_controllerManager.ApplicationController.ApplicationMode != ApplicationController.ApplicationModeType.Setup)
+            if (_controllerManager.ApplicationController.ApplicationMode != ApplicationController.ApplicationModeType.SetupMode)
             {
                 ImageViewerInit();
                 ImageViewerConnect();
@@ -2241,8 +2241,8 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                 {
                     // Presets are shown in Live with preset rights, or in Live or Browse for Ipix
                     // cameras.
-                    if ((_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Live && _cameraDevice.CameraAccess.PtzSecurity.PresetControl) ||
-                        ((_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Live || _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Browse)
+                    if ((_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode && _cameraDevice.CameraAccess.PtzSecurity.PresetControl) ||
+                        ((_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode || _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
                          && _cameraDevice.IpixSettings.IpixEnabled))
                     {
                         if (_cameraDevice.CameraAccess.PtzSecurity.ManualControl)
@@ -2273,7 +2273,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                         }
 
                         // Manage presets menu item
-                        if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Live && _cameraDevice.CameraAccess.ManagePresets && _cameraDevice.CameraAccess.PtzSecurity.PresetControl && _cameraDevice.CameraAccess.PtzSecurity.ManualControl && _cameraDevice.PtzSettings.EditPreset && !_cameraDevice.IpixSettings.IpixEnabled && !_cameraDevice.PanoramicLensSettings.PanoramicLensEnabled)
+                        if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode && _cameraDevice.CameraAccess.ManagePresets && _cameraDevice.CameraAccess.PtzSecurity.PresetControl && _cameraDevice.CameraAccess.PtzSecurity.ManualControl && _cameraDevice.PtzSettings.EditPreset && !_cameraDevice.IpixSettings.IpixEnabled && !_cameraDevice.PanoramicLensSettings.PanoramicLensEnabled)
                         {
                             MenuItem managePTZPresetsMenuItem = new MenuItem();
                             managePTZPresetsMenuItem.Header = Resources.Strings.PtzManagePresetsToolbarItemText;
@@ -2333,15 +2333,15 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                 // PTZ stays available in Setup only through the 360-lens branch, and only in
                 // Normal workspace state.
                 if (_cameraDevice.PtzSettings.PtzEnabled && _cameraDevice.CameraAccess.PtzSecurity.PresetControl &&
-                    _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Live)
+                    _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode)
                 {
                     _toolBarItemPtzControl.State = State.Enabled;
                     return;
                 }
                 else if (_cameraDevice.PtzSettings.PtzEnabled && _cameraDevice.IpixSettings.IpixEnabled)
                 {
-                    if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Live ||
-                        _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Browse)
+                    if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode ||
+                        _controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
                     {
                         _toolBarItemPtzControl.State = State.Enabled;
                         return;

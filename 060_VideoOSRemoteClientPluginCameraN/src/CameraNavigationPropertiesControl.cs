@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.Options;
@@ -27,8 +28,8 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 
        #region Constructor
 
-        public CameraNavigationPropertiesControl(CameraNavigationViewItem viewItem, ControllerManager controllerManager)
-            : base(viewItem, controllerManager, new CameraNavigationPropertiesControlForm())
+        public CameraNavigationPropertiesControl(CameraNavigationViewItem viewItem, IWorkroom workroom)
+            : base(viewItem, workroom, new CameraNavigationPropertiesControlForm())
         {
             // Connect to Form Events
             ((CameraNavigationPropertiesControlForm)_uiComponentForm).SettingsChangedEvent += CameraNavigationPropertiesControl_SettingsChangedEvent;

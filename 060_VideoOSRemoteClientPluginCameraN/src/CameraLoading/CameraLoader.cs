@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.EventServer.Communication.Map.Client;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication;
 using VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.CommObjects;
@@ -105,7 +106,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.CameraLoading
                 _mapName = mapName;
                 _oldCameraId = oldCameraId;
 
-                ControllerManager controllerManager = Application.Application.ControllerManager;
+                IControllerManager controllerManager = Application.Application.ControllerManager;
                 CommunicationController communicationController = new CommunicationController(controllerManager);
                 _commThread = communicationController.CreateCommThread("CameraNavigationCameraLoadingCommThread", serverId);
                 _commThread.GetAllObjectsOnVisualElementEvent += new CommThread.GetAllObjectsOnVisualElementHandler(CommThread_GetAllObjectsOnVisualElementEvent);

@@ -49,7 +49,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication
         /// Determines whether a server is running the current MapService interface.
         /// </summary>
         /// <returns></returns>
-        internal ServiceType IsServerRunningNewInterface(string xmlServerInfo, ControllerManager controllerManager)
+        internal ServiceType IsServerRunningNewInterface(string xmlServerInfo, IControllerManager controllerManager)
         {
             // Any failure, including malformed XML, falls back to the plain MapService interface.
             try
@@ -142,7 +142,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication
         /// <summary>
         /// Initializes the communication with the map server.
         /// </summary>
-        internal bool Init(ControllerManager controllerManager, Guid serverId, ref bool noServerInfo)
+        internal bool Init(IControllerManager controllerManager, Guid serverId, ref bool noServerInfo)
         {
             try
             {

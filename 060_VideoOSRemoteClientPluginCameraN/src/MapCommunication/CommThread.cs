@@ -26,7 +26,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication
         /// </summary>
         private static int _requestNumber;
 
-        private ControllerManager _controllerManager;
+        private IControllerManager _controllerManager;
         private Guid _serverId;
 
         private FaultTypeConverter _faultConverter = new FaultTypeConverter();
@@ -36,7 +36,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication
         /// fails, no worker thread is started and Running is false, so queued requests are never
         /// processed.
         /// </summary>
-        internal CommThread(string threadname, Guid serverId, ControllerManager controllerManager, ref bool noServerInfo)
+        internal CommThread(string threadname, Guid serverId, IControllerManager controllerManager, ref bool noServerInfo)
         {
             _serverId = serverId;
             _controllerManager = controllerManager;

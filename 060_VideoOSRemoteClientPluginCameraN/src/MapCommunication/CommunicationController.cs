@@ -12,7 +12,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication
     {
         #region Private members
 
-        private ControllerManager _controllerManager;
+        private IControllerManager _controllerManager;
         /// <summary>
         /// Stays at its default Guid value if any link in the chain below is null.
         /// </summary>
@@ -26,7 +26,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication
         /// <summary>
         /// Constructor
         /// </summary>
-        internal CommunicationController(ControllerManager controllerManager)
+        internal CommunicationController(IControllerManager controllerManager)
         {
             _controllerManager = controllerManager;
             if (_controllerManager != null 

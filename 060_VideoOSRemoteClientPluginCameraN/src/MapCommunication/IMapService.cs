@@ -25,7 +25,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Services
         /// <summary>
         /// Must run before any query.
         /// </summary>
-        void Init(string serverAddress, ControllerManager controllerManager, Guid serverId, OldConverterBase oldConverter);
+        void Init(string serverAddress, IControllerManager controllerManager, Guid serverId, OldConverterBase oldConverter);
         void Close();
         void CommunicationReady();
 

@@ -53,7 +53,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
         /// <summary>Camera loader class. Used to retrieve a list of cameras from the server</summary>
         private CameraLoading.CameraLoader _cameraLoader;
         /// <summary>Work connection to client controllers</summary>
-        private ControllerManager _controllerManager;
+        private IControllerManager _controllerManager;
         /// <summary>Writes information to ClientLogger</summary>
         private ILog _clientLogger;
         /// <summary>List of all the treeItems that have been expanded, indexed by there request id.</summary>
@@ -476,7 +476,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
                 string sy = y.Header as string;
                 // Headers are compared with logical ordering, so "Map 2" comes before "Map 10".
                 if (sx != null && sy != null)
-                    return StringLogicalComparer.Compare(sx, sy);
+                    return VideoOS.Universal.Utilities.Comparison.StringLogicalComparer.Compare(sx, sy);
 
                 return 0;
             }
@@ -778,7 +778,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
         /// <param name="controllerManager">Is used to handle any UI interraction</param>
         /// <param name="showMapsFromOtherServers">The user feels like he has access to other MS's then the internal one (local)</param>
         /// <param name="commController">The main communication controller to gather data from a server</param>
-        internal void SetDialogInformation(ControllerManager controllerManager, bool showMapsFromOtherServers, MapCommunication.CommunicationController commController)
+        internal void SetDialogInformation(IControllerManager controllerManager, bool showMapsFromOtherServers, MapCommunication.CommunicationController commController)
         {
             try
             {

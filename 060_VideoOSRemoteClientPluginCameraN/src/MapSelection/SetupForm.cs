@@ -39,7 +39,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
         /// Each call adds another subscription to both button events. The handlers are removed only
         /// once, when the form closes.
         /// </summary>
-        internal void SetDialogInformation(VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager controllerManager, bool showMapsFromOtherServers, CommunicationController commController)
+        internal void SetDialogInformation(VideoOS.RemoteClient.Application.Controllers.ControllerManager.IControllerManager controllerManager, bool showMapsFromOtherServers, CommunicationController commController)
         {
             if (combinedSelection1 != null)
             {

@@ -45,7 +45,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
         private bool _mouseOverState;
         private PreviewImageViewerControl _previewImageViewerControl;
         private Camera _camera;
-        private ControllerManager _controllerManager;
+        private IControllerManager _controllerManager;
         private int _frameRate;
         private System.ComponentModel.IContainer components = null;
         private Panel _imageViewerPanel;
@@ -107,7 +107,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
         /// <summary>
         /// Initializes the control, binds it to a camera.
         /// </summary>
-        internal void Init(ControllerManager controllerManager, Camera camera, int frameRate, int imageQuality, bool maintainAspectRatio)
+        internal void Init(IControllerManager controllerManager, Camera camera, int frameRate, int imageQuality, bool maintainAspectRatio)
         {
             _controllerManager = controllerManager;
             _camera = camera;
@@ -314,11 +314,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
                 // that is already shown is never cleared here.
                 switch (_controllerManager.ApplicationController.ApplicationMode)
                 {
-                    case ApplicationController.ApplicationModeType.Playback:
+                    case ApplicationController.ApplicationModeType.SetupMode:
                         break;
-                    case ApplicationController.ApplicationModeType.Setup:
-                        break;
-                    case ApplicationController.ApplicationModeType.Live:
+                    case ApplicationController.ApplicationModeType.LiveMode:
                         if (!_camera.CameraAccess.Live)
                         {
                             // Strings.LiveNotAllowed is used as a format string whose first
@@ -326,16 +324,12 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
                             _previewImageViewerControl.InfoText = string.Format(Strings.LiveNotAllowed, _camera.Name);
                         }
                         break;
-                    case ApplicationController.ApplicationModeType.Operational:
+                    case ApplicationController.ApplicationModeType.BrowseMode:
                         if (!_camera.CameraAccess.Browse)
                         {
                             _previewImageViewerControl.InfoText = string.Format(Strings.BrowseNotAllowed, _camera.Name);
                             break;
                         }
-                        break;
-                    case ApplicationController.ApplicationModeType.Opening:
-                        break;
-                    case ApplicationController.ApplicationModeType.Closing:
                         break;
                 }
             }

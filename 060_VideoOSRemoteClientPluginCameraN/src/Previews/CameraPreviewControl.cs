@@ -17,7 +17,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
     /// </summary>
     public class CameraPreviewControl : UserControl
     {
-        private ControllerManager _controllerManager;
+        private IControllerManager _controllerManager;
         private List<Camera> _cameras = new List<Camera>();
         private Camera _mouseOverCamera = null;
         private bool _hidden = false;
@@ -101,7 +101,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
         /// <param name="previewFrameRate">Preview frame rate</param>
         /// <param name="previewImageQuality">Preview image JPEG compession</param>
         /// <param name="previewMaintainAspectRatio">Maintain image aspect ratio in preview</param>
-        internal void Init(ControllerManager controllerManager, int previewFrameRate, int previewImageQuality, bool previewMaintainAspectRatio)
+        internal void Init(IControllerManager controllerManager, int previewFrameRate, int previewImageQuality, bool previewMaintainAspectRatio)
         {
             _controllerManager = controllerManager;
             _previewFrameRate = previewFrameRate;

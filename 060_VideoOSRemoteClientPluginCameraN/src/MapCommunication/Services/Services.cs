@@ -26,7 +26,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Services
         NewConverterBase _newConverter = new NewMapServiceTokenConverter();
         OldConverterBase _oldConverter;
 
-        public void Init(string serverAddress, ControllerManager controllerManager, Guid serverId, OldConverterBase oldConverter)
+        public void Init(string serverAddress, IControllerManager controllerManager, Guid serverId, OldConverterBase oldConverter)
         {
             _oldConverter = oldConverter;
 
@@ -199,11 +199,11 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Services
         private ChannelFactory<IMapCommandChannel> _mapCommandFactory;
         private IMapCommandChannel _mapCommandClient;
         private NewConverterBase _newConverter = new NewMapServiceCredentialsConverter();
-        private ControllerManager _controllerManager;
+        private IControllerManager _controllerManager;
         private Guid _serverId;
         private OldConverterBase _oldConverter;
 
-        public void Init(string serverAddress, ControllerManager controllerManager, Guid serverId, OldConverterBase oldConverter)
+        public void Init(string serverAddress, IControllerManager controllerManager, Guid serverId, OldConverterBase oldConverter)
         {
             _controllerManager = controllerManager;
             _serverId = serverId;
@@ -372,10 +372,10 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Services
         private EndpointAddress _ep;
         private ChannelFactory<IMapCommandToken2Channel> _mapCommandTokenFactory;
         private IMapCommandToken2Channel _mapCommandTokenClient;
-        private ControllerManager _controllerManager;
+        private IControllerManager _controllerManager;
         private Guid _serverId;
 
-        public void Init(string serverAddress, ControllerManager controllerManager, Guid serverId, OldConverterBase oldConverter)
+        public void Init(string serverAddress, IControllerManager controllerManager, Guid serverId, OldConverterBase oldConverter)
         {
             _controllerManager = controllerManager;
             _serverId = serverId;

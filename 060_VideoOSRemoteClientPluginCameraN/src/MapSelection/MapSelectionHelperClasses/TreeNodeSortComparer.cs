@@ -45,7 +45,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection.MapSelection
             string yHeader = y.Header as string;
 
             // Logical compare orders embedded numbers by value, so "Cam 2" sorts before "Cam 10".
-            return StringLogicalComparer.Compare(xHeader, yHeader);
+            return VideoOS.Universal.Utilities.Comparison.StringLogicalComparer.Compare(xHeader, yHeader);
         }
     }
 }
