@@ -17,7 +17,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
         /// Passes false for browse-controller registration, so preview viewers are kept out of
         /// browse controller handling.
         /// </summary>
-        internal PreviewImageViewerControl(IControllerManager controllerManager, bool enableDigitalZoom, bool enableIpix) :
+        internal PreviewImageViewerControl(ControllerManager controllerManager, bool enableDigitalZoom, bool enableIpix) :
             base(controllerManager, enableDigitalZoom, enableIpix, REGISTER_IN_BROWSE_CONTROLLER)
         {
         }
