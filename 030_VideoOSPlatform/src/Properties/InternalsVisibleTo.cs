@@ -65,3 +65,6 @@ using System.Runtime.CompilerServices;
 
 // The tests follow the outgoing audio plug-in's (220) connection through ImageServerClient as its relay sets it up.
 [assembly: InternalsVisibleTo("VideoOS.Tests")]
+
+// The desktop client's Smart Map plug-in (093) tracks its legacy map migration and selector windows through ClientControl's TelemetryClient.
+[assembly: InternalsVisibleTo("VideoOS.RemoteClient.Plugin.GisMap")]
