@@ -17,9 +17,5 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
     /// </summary>
     internal interface ICompositeSearchWarningViewModel : IDisposable, INotifyPropertyChanged
     {
-        ISearchViewModel SearchViewModel { get; }
-        ICommand ShowOrHidePartialResultsCommand { get; }
-        string ShowOrHidePartialResultsButtonText { get; }
-        string WarningText { get; }
     }
 }

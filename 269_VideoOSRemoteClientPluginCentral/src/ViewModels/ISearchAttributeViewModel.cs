@@ -18,13 +18,9 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
     {
         bool AutoEditAttributeValueWhenAdded { get; }
         FilterValueBase AttributeValue { get; set; }
-        string AttributeDisplayValue { get; set; }
-        bool IsDialogOpen { get; set; }
         IWorkroom Workroom { get; }
         SearchFilter SearchAttribute { get; }
         SearchDefinition SearchDefinition { get; }
-        System.Windows.Input.ICommand RemoveAttributeValueCommand { get; }
-        System.Windows.Input.ICommand AddAttributeValueCommand { get; }
         void UpdateAttributeValue();
     }
 }

@@ -20,6 +20,5 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         IWorkroom Workroom { get; }
         ISearchDefinitionWrapper SearchDefinitionWrapper { get; }
         ObservableCollection<ISearchAttributeViewModel> SearchAttributes { get; }
-        string DisplayName { get; }
     }
 }

@@ -33,11 +33,5 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
     /// </summary>
     public interface ISearchReportViewModel : INotifyPropertyChanged
     {
-        ISearchReportData SearchReportData { get; set; }
-        List<ISearchDefinitionViewModel> SearchDefinitions { get; set; }
-        System.Windows.Input.ICommand BrowseCommand { get; set; }
-        System.Windows.Input.ICommand CreateReportCommand { get; set; }
-        event PropertyChangedEventHandler PropertyChanged;
-        string ReportDestination { get; set; }
     }
 }

@@ -48,10 +48,8 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
     /// </summary>
     internal interface ISearchResultsActionBarViewModel : IDisposable, INotifyPropertyChanged
     {
-        ISearchViewModel SearchViewModel { get; }
         ObservableCollection<ISearchResultsActionViewModel> SearchResultActions { get; }
         bool IsVisible { get; }
         string SelectionCountDisplayText { get; }
-        ICommand ClearSelectedCommand { get; }
     }
 }

@@ -26,12 +26,8 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         event EventHandler<EventArgs<List<SearchResultData>>> ActionResultsModified;
         event EventHandler<EventArgs<List<SearchResultData>>> ActionResultsDeleted;
         event EventHandler ActionResultsRequestedRestartOfSearch;
-        string AutomationId { get; }
         bool IsThirdPartyAction { get; }
         ToolbarPluginOverflowMode OverflowMode { get; }
-        string Title { get; }
-        VideoOSIconSourceBase IconSource { get; }
-        ICommand Command { get; }
         bool Enabled { get; set; }
         void UpdateAction(Dictionary<Guid, List<ISearchResultDataWrapper>> searchAgentPluginIdToSearchResultsDictionary);
         string BuildToolTip();

@@ -18,21 +18,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
     /// </summary>
     internal interface ISearchResultsViewModel : IDisposable, INotifyPropertyChanged
     {
-        bool IsSearchInProgress { get; set; }
-        bool ResultsAvailable { get; }
-        string ResultCountText { get; }
         ISearchViewModel SearchViewModel { get; }
-        DateTime ScopeFrom { get; }
-        DateTime ScopeTo { get; }
-        ICompositeSearchWarningViewModel CompositeSearchWarningViewModel { get; }
-        List<string> ObjectIndications { get; }
-        string SelectedObjectIndication { get; set; }
-        bool ObjectIndicationsDropdownOpen { get; set; }
-        List<SearchOrderResultsByEnum> OrderResultsBy { get; }
-        SearchOrderResultsByEnum SelectedOrderResultsBy { get; set; }
-        bool OrderRecordingsByDropdownOpen { get; set; }
-        int SelectedDetailsPaneIndex { get; set; }
-        ISearchResultsActionBarViewModel SearchResultsActionBarViewModel { get; }
         void LoadStateFrom(CentralizedSearchState state);
         void SaveStateTo(CentralizedSearchState state);
     }

@@ -54,7 +54,6 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
     internal interface ISearchViewModel : IDisposable, INotifyPropertyChanged
     {
         ObservableCollection<ISearchDefinitionViewModel> SearchDefinitions { get; }
-        List<ScopeDuration> Durations { get; }
         BulkObservableCollection<ISelectedCamera> SelectedCameras { get; }
         ISearchTemplateManager SearchTemplateManager { get; }
         bool ActiveSearchTemplateModified { get; set; }
@@ -62,16 +61,10 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         SearchResultCombineType SearchResultCombineType { get; set; }
         ISearchSerializer SearchSerializer { get; }
         IRecyclingFactory<SearchResultContainerView> SearchResultContainerFactory { get; }
-        bool SearchTemplatesEnabled { get; }
-        IReadOnlyCollection<SearchFilterCategory> SearchAttributeCategories { get; }
         void SaveStateTo(CentralizedSearchState state);
-        TimeZoneInfo TimeZone { get; set; }
         ScopeDuration SelectedDuration { get; set; }
-        bool ScopeDropDownOpen { get; set; }
         ITimeScope SelectedTimeScope { get; set; }
         bool CustomIntervalOpen { get; set; }
-        FromToTimePickerResult CustomPickerResult { get; set; }
-        CameraSearchViewModel CameraSearch { get; }
         ISearchResultsViewModel ResultsViewModel { get; }
         int MaxCameraCount { get; }
         IWorkroom Workroom { get; }
@@ -80,8 +73,6 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         ISearchDefinitionViewModel InEditSearchDefinition { get; set; }
         DelegateCommand AddCriteriaCommand { get; }
         DelegateCommand RemoveCriteriaCommand { get; }
-        DelegateCommand EditCriteriaCommand { get; }
-        DelegateCommand RemoveSelectedCameraCommand { get; }
         DelegateCommand ClearSelectedCamerasCommand { get; }
         bool IsSearchInProgress { get; }
         void SearchResultsModified(IEnumerable<ISearchResultDataWrapper> range);
@@ -96,6 +87,5 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         void OnSearchResultsSelectionChangedByUser(IReadOnlyCollection<ISearchResultDataWrapper> addedToSelection, IReadOnlyCollection<ISearchResultDataWrapper> removedFromSelection);
         void DeactivateView();
         void ReactivateView();
-        bool Inactive { get; set; }
     }
 }

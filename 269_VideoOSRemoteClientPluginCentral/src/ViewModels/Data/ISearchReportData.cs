@@ -14,12 +14,10 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data
     {
         ISet<ISearchResultDataWrapper> SearchResults { get; set; }
         Guid ReportId { get; }
-        string ReportTitle { get; set; }
         string ReportName { get; set; }
         string UserNotes { get; set; }
         string ReportPrintTime { get; set; }
         string ReportPrintedBy { get; set; }
         string ReportFileName { get; set; }
-        event PropertyChangedEventHandler PropertyChanged;
     }
 }

@@ -33,8 +33,6 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels.Data
     internal interface ISnapshotHandler
     {
         event EventHandler<SnapshotHandlerEventArgs> AllResultsReceived;
-        bool CreateSnapshotPath();
         void GetSnapshots();
-        bool HasWritePermissionOnDir(string path);
     }
 }
