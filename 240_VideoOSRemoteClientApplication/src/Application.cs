@@ -473,6 +473,10 @@ namespace VideoOS.RemoteClient.Application
 			MainApplicationController.ExportManager = new ExportManager(_controllerManager);
 			// The container is built after the managers above are attached to the controller, and
 			// before the first Resolve calls that follow.
+			foreach (CommonUtility.Plugin.IIocContainerInitialization iocContainerInitialization in CommonUtility.Plugin.PluginManager.GetPluginsOfType(typeof(CommonUtility.Plugin.IIocContainerInitialization)))
+			{
+				iocContainerInitialization.Initialize();
+			}
 			_container = AutofacContainer.BuildContainer();
 			var privacyMaskManager = _container.Resolve<IPrivacyMaskManager>();
 			_controllerManager.ApplicationController.PrivacyMaskManager = privacyMaskManager;
@@ -909,6 +913,9 @@ namespace VideoOS.RemoteClient.Application
 
 			//load plugins found in plugin folder (if exists)
 			CommonUtility.Plugin.PluginManager.LoadFromFolder(Path.Combine(applicationFolder, "plugin"), "*.dll", typeof(IPlugin), true, false);
+
+			// Plug-ins that add their registrations to the client's container (Initialize runs before the container is built).
+			CommonUtility.Plugin.PluginManager.LoadFromFolder(Path.Combine(applicationFolder, "plugin"), "*.dll", typeof(CommonUtility.Plugin.IIocContainerInitialization), true, false);
 
 			CommonUtility.Plugin.PluginManager.LoadFromFolder(Path.Combine(applicationFolder, "PlatformPlugin"), "*.dll", typeof(PluginDefinition), true, false);
 		}
