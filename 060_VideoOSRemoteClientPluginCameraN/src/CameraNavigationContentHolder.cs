@@ -205,7 +205,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         {
             set
             {
-                if (_hidden != value)
+                if (Hidden != value)
                 {
                     base.Hidden = value;
                     _imageViewer.Hidden = value;
@@ -247,11 +247,11 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         
         /// <summary>
         /// </summary>
-        private readonly Guid _objectTypeMap = new Guid(MapCommandUtils.TypeMap);
+        private readonly Guid _objectTypeMap = new Guid(Constants.objectTypeMap);
                 
         /// <summary>
         /// </summary>
-        private readonly Guid _objectTypeHotzone = new Guid(MapCommandUtils.TypeHotZone);
+        private readonly Guid _objectTypeHotzone = new Guid(Constants.objectTypeHotzone);
 
         /// <summary>
         /// </summary>
@@ -319,7 +319,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                 _cameraPreviewControl.CameraClickedEvent += this.CameraPreviewControl_CameraClickedEvent;
                 _cameraPreviewControl.MouseOverCameraChangedEvent += this.CameraPreviewControl_MouseOverCameraChangedEvent;
                 _cameraPreviewControl.PreviewControlViewItemSelectionEvent += this.CameraPreviewControl_PreviewControlViewItemSelectionEvent;
-                _cameraPreviewControl.Init(controllerManager, cameraNavigationViewItem.PreviewFrameRate, cameraNavigationViewItem.PreviewImageQuality, cameraNavigationViewItem.PreviewMainTainImageAspectRatio);
+                _cameraPreviewControl.Init(_controllerManager, cameraNavigationViewItem.PreviewFrameRate, cameraNavigationViewItem.PreviewImageQuality, cameraNavigationViewItem.PreviewMainTainImageAspectRatio);
                 
                 viewItem.PropertyChangedEvent += this.ViewItem_PropertyChangedEvent;
                 cameraNavigationViewItem.HomeMapChangedEvent += this.CameraNavigationViewItem_HomeMapChangedEvent;
@@ -372,7 +372,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                 ToolBarItemSmartSearchProviderUpdate();
 
                 _controllerManager.WorkSpaceController.WorkSpaceStateChangedEvent += WorkSpaceController_WorkSpaceStateChangedEvent;
-                _controllerManager.WorkSpaceController.WorkSpaceChangedEvent += WorkSpaceController_WorkSpaceChangedEvent;
+                _controllerManager.WorkSpaceController.WorkSpaceItemChangedEvent += WorkSpaceController_WorkSpaceChangedEvent;
             }
 
             MouseOverContentChanged += ContentHolder_MouseOverContentChanged;
@@ -447,7 +447,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 
         private void OptionManager_OptionChanged(object sender, OptionChangedEventArgs e)
         {
-            if (e.OptionId == OptionId.PlaybackBookmarkButtonMode || e.OptionId == OptionId.LiveBookmarkButtonMode)
+            if (e.HasOptionChanged(OptionId.AllowIndividualBookmarksDuringPlayback) || e.HasOptionChanged(OptionId.AllowIndividualBookmarks))
             {
                 ToolBarItemBookmarkProviderUpdate();
             }
@@ -516,7 +516,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             _cameraPreviewControl.SetCameras(new List<VideoOS.Shared.ServerAPI.Camera>());
 
             _controllerManager.WorkSpaceController.WorkSpaceStateChangedEvent -= WorkSpaceController_WorkSpaceStateChangedEvent;
-            _controllerManager.WorkSpaceController.WorkSpaceChangedEvent -= WorkSpaceController_WorkSpaceChangedEvent;
+            _controllerManager.WorkSpaceController.WorkSpaceItemChangedEvent -= WorkSpaceController_WorkSpaceChangedEvent;
 
             base.Close();
         }
@@ -532,29 +532,20 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         {
             if (_imageViewer != null && _cameraDevice != null)
             {
-                object imageData = null;
-                long headerSize = 0;
-                short bitmapWidth = 0;
-                short bitmapHeight = 0;
-                short bitmapBpp = 0;
-                short retVal = _imageViewer.GetCurrentDisplayedImageAsBitmap2((short)2, (short)1, ref imageData, ref headerSize, ref bitmapWidth, ref bitmapHeight,
-                                                                    ref bitmapBpp);
+                // 240's image viewer hands the displayed image over as a bitmap (null when there is none).
+                Bitmap newBitmap = _imageViewer.GetCurrentDisplayedImageAsBitmap(true);
 
-                if (retVal != 0)
+                if (newBitmap != null)
                 {
-                    GCHandle pinnedArray = GCHandle.Alloc(imageData, GCHandleType.Pinned);
-
                     try
                     {
-                        Bitmap newBitmap = new Bitmap(bitmapWidth, bitmapHeight, bitmapBpp, PixelFormat.Format24bppRgb, pinnedArray.AddrOfPinnedObject());
-
                         PrintForm form = new PrintForm();
 
-                        form.ProductNameText = ControllerManager.OemResourceController.ProductNameWithVersionDisplayString;
-                        form.CompanyNameText = ControllerManager.OemResourceController.CompanyNameString;
-                        form.FooterText = ControllerManager.OemResourceController.CopyrightString;
+                        form.ProductNameText = OemResourceController.Instance.ProductNameWithVersionDisplayString;
+                        form.CompanyNameText = OemResourceController.Instance.CompanyNameString;
+                        form.FooterText = OemResourceController.Instance.CopyrightString;
 
-                        form.ControllerManager = _controllerManager;
+                        form.ControllerManager = (VideoOS.RemoteClient.Application.Controllers.ControllerManager.ControllerManager)_controllerManager;
                         form.StartPosition = FormStartPosition.CenterParent;
                         form.ImageDateTime = _imageViewer.CurrentImageTime;
 
@@ -568,10 +559,6 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                     catch
                     {
                         VideoOS.UI.Common.Forms.Utils.ShowMessageAsError(Resources.Strings.PrintErrorMessageBoxTitle, Resources.Strings.PrintErrorMessageBoxText);
-                    }
-                    finally
-                    {
-                        pinnedArray.Free();
                     }
                 }
                 else
@@ -606,7 +593,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 
         /// <summary>
         /// </summary>
-        private void ContentHolder_MouseOverContentChanged(object sender, VideoOS.UI.Common.Forms.EventArgs<bool> e)
+        private void ContentHolder_MouseOverContentChanged(object sender, VideoOS.UI.Common.WPF.Utils.EventArgs<bool> e)
         {
             if (_imageViewer != null)
             {
@@ -784,7 +771,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             string serverName = _controllerManager.ServerCommandController.GetServerName(_commThread.ServerID);
             string message = String.Format(Resources.Strings.SubMapEventServerUnavailable, serverName);
 
-            this._controllerManager.ClientMessageController.AddMessage(message, ClientMessagePriority.Warning, Guid.NewGuid(), MessageType.Hints);
+            this._controllerManager.ClientMessageController.AddMessage(message, ClientMessagePriority.Normal, Guid.NewGuid(), MessageType.Warning);
 
             _commThread.CommunicationFailureEvent -= CommThread_HotzoneCommunicationFailureEvent;
             _commThread.GetAllObjectsOfTypeEvent -= CommThread_GetAllObjectsOfTypeEvent;
@@ -963,11 +950,11 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void ImageViewer_ImageViewerConnectResponseReceivedEvent(object sender, _DImageViewerEvents_onConnectResponseReceivedEvent e)
+        private void ImageViewer_ImageViewerConnectResponseReceivedEvent(object sender, ConnectResponseReceivedEventArgs e)
         {
             // A nonzero value means the connection was granted. The mode-specific Start methods
             // only set info text for missing access or a missing camera.
-            if (e.bConnectionGranted != 0)
+            if (e.ConnectionGranted != 0)
             {
                 switch (_controllerManager.ApplicationController.ApplicationMode)
                 {
@@ -986,16 +973,16 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             UpdateImageViewerState();
         }
 
-        private void _imageViewer_ImageViewerVirtualJoystickMoveEvent(object sender, AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet._DImageViewerEvents_onVirtualJoystickMoveEvent e)
+        private void _imageViewer_ImageViewerVirtualJoystickMoveEvent(object sender, VirtualJoystickMoveEventArgs e)
         {
             // The toolbar is hidden only once when the joystick starts and shown again once when
             // it stops. Repeated move events with the same running state change nothing.
-            if (e.bRunning == 1 && !_virtualJoystickActive)
+            if (e.Running == 1 && !_virtualJoystickActive)
             {
                 _virtualJoystickActive = true;
                 ShowToolBar(false);
             }
-            else if (e.bRunning == 0 && _virtualJoystickActive)
+            else if (e.Running == 0 && _virtualJoystickActive)
             {
                 _virtualJoystickActive = false;
                 ShowToolBar(true);
@@ -1448,13 +1435,13 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         {
             EnumOption option = null;
 
-            if (_imageViewer.ImageViewerState == ImageViewerState.Live)
+            if (_imageViewer.ImageViewerState == ImageViewerEnums.ImageViewerState.Live)
             {
-                option = _controllerManager.ApplicationController.OptionManager.GetOption(OptionId.LiveBookmarkButtonMode) as EnumOption;
+                option = _controllerManager.ApplicationController.OptionManager.GetOption(OptionId.AllowIndividualBookmarks) as EnumOption;
             }
             else
             {
-                option = _controllerManager.ApplicationController.OptionManager.GetOption(OptionId.PlaybackBookmarkButtonMode) as EnumOption;
+                option = _controllerManager.ApplicationController.OptionManager.GetOption(OptionId.AllowIndividualBookmarksDuringPlayback) as EnumOption;
             }
 
             if (option != null)
@@ -1462,7 +1449,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                 return (OptionBookmarkMode)option.Value;
             }
 
-            return OptionBookmarkMode.NoBookmark;
+            return OptionBookmarkMode.Unavailable;
         }
 
         public void CreateBookmark(bool quickBookmark)
@@ -1481,7 +1468,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                 if (imageTime.ToUniversalTime() != TimeConverter.UnixEpochTime)
                 {
                     BookmarkEdit bookmarkEdit = new BookmarkEdit();
-                    bookmarkEdit.Initialize(this._controllerManager);
+                    bookmarkEdit.Initialize(_workroom);
                     System.Windows.Forms.Integration.ElementHost.EnableModelessKeyboardInterop(bookmarkEdit);
 
                     if (imageTime == DateTime.MinValue)
@@ -1626,15 +1613,15 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         {
             if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode)
             {
-                _imageViewer.ImageViewerState = ImageViewerState.Live;
+                _imageViewer.SetImageViewerStateLive();
             }
             else if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.BrowseMode)
             {
-                _imageViewer.ImageViewerState = ImageViewerState.Browse;
+                _imageViewer.SetImageViewerStateSyncPlayback();
             }
             else if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.SetupMode)
             {
-                _imageViewer.ImageViewerState = ImageViewerState.Setup;
+                _imageViewer.SetImageViewerStateSetup();
             }
         }
 
@@ -1725,22 +1712,22 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         {
             bool useImageTransformation = true;
 
-            _imageViewer = new ImageViewerControlWithOverlay(_controllerManager, true, true, useImageTransformation);
+            _imageViewer = new ImageViewerControlWithOverlay(_workroom, true, true, useImageTransformation);
             _imageViewer.EnableBrowseMode = true;
             _imageViewer.EnableSetupMode = true;
             _imageViewer.ReceiveLiveInformationStatePackages = false;
             _imageViewer.SuppressUpdateOnMotionOnly = true;
             _imageViewer.EnableRecordedImageDisplayedEvent = true;
-            _imageViewer.SetEClientMode = true;
             _imageViewer.EnableSmartSearch = true;
             _imageViewer.EnableMouseControlledPtz = true;
             _imageViewer.EnableScrollWheel = true;
             _imageViewer.EnableMiddleButtonClick = true;
             _imageViewer.EnableOverlayPtzControl = true;
 
-            (_uiComponentForm as CameraNavigationContentHolderForm).SetImageViewerControl(_imageViewer.Panel);
+            // 240's image viewer is a WPF panel: the form hosts it.
+            (_uiComponentForm as CameraNavigationContentHolderForm).SetImageViewerControl(new System.Windows.Forms.Integration.ElementHost { Child = _imageViewer.WpfPanel });
             _imageViewer.Selected = _selected;
-            _imageViewer.Hidden = _hidden;
+            _imageViewer.Hidden = Hidden;
             _imageViewer.ViewItem = _viewItem as VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem;
             _imageViewer.ClickEvent += this.ImageViewer_ClickEvent;
             _imageViewer.DoubleClickEvent += this.ImageViewer_DoubleClickEvent;
@@ -1806,7 +1793,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             }
 
             // Reset digital zoom on camera change. (split mode - because there can be more then 1 view item...)
-            _controllerManager.DigitalZoomController.SetCurrentDigitalZoomRectangle((VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem)_viewItem, new VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.DigitalZoomRectangle());
+            _workroom.DigitalZoomController.SetCurrentDigitalZoomRectangle((VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem)_viewItem, new VideoOS.RemoteClient.Application.Controllers.DigitalZoomController.DigitalZoomRectangle());
 
             // In Setup the viewer is left unconnected. Leaving Setup reconnects it in the
             // mode-change handler.
@@ -1859,19 +1846,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         /// </summary>
         private void IpixSplitModeUpdateStates()
         {
-            int imageViewerSplitMode = _imageViewer.ImageViewerGetIpixSplitMode();
-            int cameraNavigationSplitMode = ((CameraNavigationViewItem)_viewItem).IpixSplitMode;
-
-            // A split-mode change needs a reconnect. Otherwise refreshing the states is enough.
-            if (imageViewerSplitMode != cameraNavigationSplitMode)
-            {
-                ImageViewerDisconnect();
-                ImageViewerConnect();
-            }
-            else
-            {
-                _imageViewer.UpdateStates();
-            }
+            // 240's image viewer and view items show a 360 lens through one viewpoint (there are no split modes to
+            // reconnect for), so refreshing the states is enough.
+            _imageViewer.UpdateStates();
         }
 
         /// <summary>
@@ -2018,7 +1995,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         {
             if (_imageViewer != null)
             {
-                _imageViewer.Create(ImageViewerType.ImageViewerAxD);
+                _imageViewer.Create(ImageViewerType.CameraViewItem);
                 _imageViewer.Initialize();
             }
         }
@@ -2133,7 +2110,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 
         private void ToolBarItemBookmarkProviderUpdate()
         {
-            if (_cameraDevice != null && GetOptionBookmarkMode() != OptionBookmarkMode.NoBookmark &&
+            if (_cameraDevice != null && GetOptionBookmarkMode() != OptionBookmarkMode.Unavailable &&
                 _controllerManager.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal)
             {
                 _toolBarItemBookmark.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Enabled;
@@ -2148,7 +2125,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 		{
             bool quick = false;
 
-            if (GetOptionBookmarkMode() == OptionBookmarkMode.QuickMode)
+            if (GetOptionBookmarkMode() == OptionBookmarkMode.Quick)
             {
                 quick = true;
             }
@@ -2178,8 +2155,8 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                     {
                         // The item is enabled only when the HideToolbarItemDigitalZoom flag is
                         // set.
-                        if ((((VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem)_viewItem).Options & CameraViewItemOptions.HideToolbarItemDigitalZoom) ==
-                            CameraViewItemOptions.HideToolbarItemDigitalZoom)
+                        if ((((VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem)_viewItem).Options & CameraViewItem.ViewItemOptions.EnableDigitalZoom) ==
+                            CameraViewItem.ViewItemOptions.EnableDigitalZoom)
                         {
                             if (_controllerManager.IsDetachedControllerManager == false)
                             {
@@ -2205,8 +2182,8 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             // flip the global setting.
             if (this.UseGlobalDigitalZoomSetting)
             {
-                bool globalDigitalZoomEnabled = _controllerManager.DigitalZoomController.GlobalDigitalZoomEnabled;
-                _controllerManager.DigitalZoomController.GlobalDigitalZoomEnabled = !globalDigitalZoomEnabled;
+                bool globalDigitalZoomEnabled = _controllerManager.GlobalDigitalZoomController.GlobalDigitalZoomEnabled;
+                _controllerManager.GlobalDigitalZoomController.GlobalDigitalZoomEnabled = !globalDigitalZoomEnabled;
             }
             else
             {
@@ -2247,10 +2224,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                     {
                         if (_cameraDevice.CameraAccess.PtzSecurity.ManualControl)
                         {
-                            VideoOS.RemoteClient.Application.Data.Configuration.IpixSplitModes trueIpixSplitMode = (VideoOS.RemoteClient.Application.Data.Configuration.IpixSplitModes)Enum.ToObject(typeof(VideoOS.RemoteClient.Application.Data.Configuration.IpixSplitModes), ((VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem)_viewItem).IpixSplitMode);
-                            // The home and preset entries appear only when the split mode has a
-                            // single viewpoint. Their index 0 addresses that viewpoint.
-                            if (VideoOS.RemoteClient.Application.Data.Configuration.Ipix.GetNumberOfViewpoints(trueIpixSplitMode) == 1)
+                            // The home and preset entries address the single viewpoint (index 0) that 240's viewer shows.
                             {
                                 MenuItem homeItem2 = new MenuItem();
                                 homeItem2.Header = Resources.Strings.PtzPresetHomeToolbarItemText;
@@ -2261,8 +2235,6 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                         }
                         foreach (VideoOS.Shared.ServerAPI.Preset preset in _cameraDevice.PtzSettings.Presets)
                         {
-                            VideoOS.RemoteClient.Application.Data.Configuration.IpixSplitModes trueIpixSplitMode = (VideoOS.RemoteClient.Application.Data.Configuration.IpixSplitModes)Enum.ToObject(typeof(VideoOS.RemoteClient.Application.Data.Configuration.IpixSplitModes), ((VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem)_viewItem).IpixSplitMode);
-                            if (VideoOS.RemoteClient.Application.Data.Configuration.Ipix.GetNumberOfViewpoints(trueIpixSplitMode) == 1)
                             {
                                 MenuItem mi = new MenuItem();
                                 mi.Header = preset.Name;
@@ -2383,11 +2355,11 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                             double tilt;
                             double zoom;
                             _imageViewer.GetIpixViewPointHomePosition(tagInfo.Index, out pan, out tilt, out zoom);
-                            _imageViewer.ImageViewerSetIpixViewpoint(tagInfo.Index, pan, tilt, zoom);
+                            // 240's (DirectX) image viewer takes no Ipix viewpoint, as its own home positions show.
                         }
                         else if (_cameraDevice.PanoramicLensSettings.PanoramicLensEnabled)
                         {
-                            _controllerManager.DigitalZoomController.DigitalZoomPtz(PtzMoveRelativeTypes.Home);
+                            _workroom.DigitalZoomController.DigitalZoomPtz(VideoOS.Platform.SDK.Config.PtzMoveRelativeTypes.Home);
                         }
                         else
                         {
@@ -2401,7 +2373,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                         VideoOS.Shared.ServerAPI.Preset preset = (VideoOS.Shared.ServerAPI.Preset)tagInfo.Tag;
                         if (this._cameraDevice.IpixSettings.IpixEnabled)
                         {
-                            _imageViewer.ImageViewerSetIpixViewpoint(tagInfo.Index, preset.Position.Pan, preset.Position.Tilt, preset.Position.Zoom);
+                            // 240's (DirectX) image viewer takes no Ipix viewpoint to move to.
                         }
                         else if (_cameraDevice.PanoramicLensSettings.PanoramicLensEnabled)
                         {
@@ -2440,9 +2412,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             {
                 return;
             }
-            ManagePresets dialog = new ManagePresets();
+            ManagePresetDialog dialog = new ManagePresetDialog();
             dialog.Owner = System.Windows.Application.Current.MainWindow;
-            dialog.Init(this._controllerManager, this._cameraDevice.DeviceId);
+            dialog.Init(_workroom, this._cameraDevice.DeviceId);
             dialog.ShowDialog();
         }
 
@@ -2460,27 +2432,16 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         {
             if (_imageViewer != null)
             {
-                object imageData = null;
-                long headerSize = 0;
-                short bitmapWidth = 0;
-                short bitmapHeight = 0;
-                short bitmapBpp = 0;
                 bool error = false;
-                
-                short retVal = _imageViewer.GetCurrentDisplayedImageAsBitmap2((short)2, (short)1, ref imageData, ref headerSize, ref bitmapWidth, ref bitmapHeight,
-                                                                    ref bitmapBpp);
 
-                if (retVal != 0)
+                // 240's image viewer hands the displayed image over as a bitmap (null when there is none).
+                Bitmap newBitmap = _imageViewer.GetCurrentDisplayedImageAsBitmap(true);
+
+                if (newBitmap != null)
                 {
                     try
                     {
-                        GCHandle pinnedArray = GCHandle.Alloc(imageData, GCHandleType.Pinned);
-
-                        Bitmap newBitmap = new Bitmap(bitmapWidth, bitmapHeight, bitmapBpp, PixelFormat.Format24bppRgb, pinnedArray.AddrOfPinnedObject());
-
                         System.Windows.Forms.Clipboard.SetImage(newBitmap);
-
-                        pinnedArray.Free();
                     }
                     catch (Exception)
                     {
@@ -2488,7 +2449,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                     }
                 }
 
-                if (retVal == 0 || error)
+                if (newBitmap == null || error)
                 {
                     VideoOS.UI.Common.Forms.Utils.ShowMessageAsError(Resources.Strings.FailedToCopyImageFromActiveXHeadline, Resources.Strings.FailedToCopyImageFromActiveXText);
                 }
@@ -2534,16 +2495,22 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 
         private void ToolBarItemStartRecordingXPEProviderUpdate()
         {
+            // 240's view item toolbar has no such button (its start recording button is the XPCO one above), so
+            // none may have been handed in.
+            if (_toolBarItemStartRecordingXPE == null)
+            {
+                return;
+            }
+
             // Only on the live workspace, in Normal state, and with a positive default recording
             // time.
             if (_cameraDevice != null && _cameraDevice.CameraAccess.StartRecording && _cameraDevice.Recorder.DefaultRecordingTimeSeconds > 0
-                && _controllerManager.WorkSpaceController.WorkSpace != null
-                && _controllerManager.WorkSpaceController.WorkSpace.Id == VideoOS.RemoteClient.Application.Controllers.WorkSpace.WorkSpaceController.WsLiveId
+                && _controllerManager.WorkSpaceController.IsLive
                 && _controllerManager.WorkSpaceController.WorkSpaceState == WorkSpaceState.Normal)
             {
                 _toolBarItemStartRecordingXPE.State = VideoOS.RemoteClient.Application.Data.ToolbarItem.State.Enabled;
-                _toolBarItemStartRecordingXPE.Title = CameraContentHolder.ToolBarItemStartRecordingXPEGetText(_cameraDevice);
-                _toolBarItemStartRecordingXPE.Tooltip = CameraContentHolder.ToolBarItemStartRecordingXPEGetText(_cameraDevice);
+                _toolBarItemStartRecordingXPE.Title = VideoOS.RemoteClient.Application.Data.ContentHolderToolbar.resources.Strings.ToolBarItemStartRecordingXpcoOffTooltip;
+                _toolBarItemStartRecordingXPE.Tooltip = VideoOS.RemoteClient.Application.Data.ContentHolderToolbar.resources.Strings.ToolBarItemStartRecordingXpcoOffTooltip;
             }
             else
             {
@@ -2605,7 +2572,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         {
             if (_toolBarItemSmartSearch != null)
             {
-                _toolBarItemSmartSearch.State = _toolBarItemSmartSearch.UpdateItemState(_controllerManager, _cameraDevice);
+                _toolBarItemSmartSearch.State = _toolBarItemSmartSearch.ResolveItemState(_workroom, _viewItem as ICameraViewItem);
             }
         }
 

@@ -61,6 +61,11 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             }
         }
 
+        /// <summary>
+        /// Object type for hot zones (links to other maps), in string form as the map's.
+        /// </summary>
+        internal const string objectTypeHotzone = "fb908a91-c777-4b52-8ebc-b529b44093c4";
+
         #region Map Server Operations
         /// <summary>
         /// Operation names compared as plain strings, so their spelling and case must stay as they
