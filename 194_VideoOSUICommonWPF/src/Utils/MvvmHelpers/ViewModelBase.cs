@@ -64,6 +64,14 @@ namespace VideoOS.UI.Common.WPF.Utils.MvvmHelpers
             if (handler != null) handler(this, new PropertyChangedEventArgs(propertyName));
         }
 
+        /// <summary>
+        /// Raises PropertyChanged for the property that the expression reads (() => Property).
+        /// </summary>
+        protected void OnPropertyChanged<TProperty>(Expression<Func<TProperty>> property)
+        {
+            OnPropertyChanged(GetMemberInfo(property).Name);
+        }
+
 
         /// <summary>
         /// A UnaryExpression body comes from a value-type property boxed to object, so the member
