@@ -19,7 +19,6 @@ namespace VideoOS.RemoteClient.GisMapData.MapObjects { }
 namespace VideoOS.RemoteClient.GisMapData.Messages { }
 namespace VideoOS.RemoteClient.GisMapData.Repositories.Enums { }
 namespace VideoOS.RemoteClient.GisMapData.Util { }
-namespace VideoOS.RemoteClient.GisMapData.Utilities.Constants { }
 namespace VideoOS.RemoteClient.GisMapData.resources.Common { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.Controls { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.MapLayers { }

@@ -9,6 +9,7 @@ using DeviceSelectorInteractionState = VideoOS.RemoteClient.GisMapData.Common.De
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Utils
 {
+    using Application = System.Windows.Application;
     public class CursorHelper
     {
         private const string AcUnitDropCursorPath = "pack://application:,,,/VideoOS.RemoteClient.Plugin.GisMap;component/resources/cursors/DoorAddCursor32x32.cur";

@@ -8,6 +8,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.resources;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.Windows.GisMapSetup;
 using VideoOS.Shared;
+using Constants = VideoOS.RemoteClient.GisMapData.Constants;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Utils
 {

@@ -16,6 +16,7 @@ using VideoOS.UI.Common.WPF.Utils.MessageBox;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.DragDrop.AccessUnitSelector
 {
+    using Application = System.Windows.Application;
     internal class AccessUnitDropTarget : IDragDropItemTarget
     {
         protected IGisMapModel Model { get; }

@@ -8,6 +8,7 @@ using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapLayers;
 using VideoOS.RemoteClient.GisMapData.Utilities;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
+using Constants = VideoOS.RemoteClient.GisMapData.Constants;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils
 {

@@ -18,6 +18,7 @@ using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.ContextMenu
 {
+    using Application = System.Windows.Application;
     internal sealed class BuildingsContextMenuGenerator : ContextMenuGeneratorBase
     {
         [NotNull]

@@ -20,6 +20,7 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.ContextMenu
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// Context menu generator for map layers.
     /// </summary>

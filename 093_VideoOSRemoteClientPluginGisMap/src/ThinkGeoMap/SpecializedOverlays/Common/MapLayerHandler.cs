@@ -10,6 +10,7 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Common
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// Keeps an overlay in step with a MapLayer. IsVisible changes are applied on the WPF
     /// dispatcher thread, and all other property changes are passed to the overlay by name.

@@ -28,6 +28,7 @@ using Microsoft.Extensions.Logging;
 using VideoOS.Common.Telemetry;
 using VideoOS.RemoteClient.GisMapData.Utilities;
 using System.Net;
+using Constants = VideoOS.RemoteClient.GisMapData.Constants;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays
 {

@@ -22,6 +22,7 @@ using VideoOS.Shared;
 
 #nullable enable
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays;
+using Application = System.Windows.Application;
 
 using ThinkGeo.Core;
 using VideoOS.RemoteClient.Plugin.GisMap.Settings;

@@ -25,6 +25,7 @@ using Strings = VideoOS.RemoteClient.Plugin.GisMap.resources.Strings;
 using VideoOS.Common.Telemetry;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays;
+using Application = System.Windows.Application;
 
 /// <summary>
 /// Tile overlay backed by the ThinkGeo Google Maps overlay. It follows a GoogleMapLayer through

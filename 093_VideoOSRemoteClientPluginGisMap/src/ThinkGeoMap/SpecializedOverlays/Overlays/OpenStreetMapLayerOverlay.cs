@@ -26,7 +26,7 @@ using VideoOS.Common.Telemetry;
 using VideoOS.Platform;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
 using VideoOS.Shared;
-using Constants = VideoOS.RemoteClient.GisMapData.Utilities.Constants;
+using Constants = VideoOS.RemoteClient.GisMapData.Constants;
 using IOptionManager = VideoOS.RemoteClient.Application.IOptionManager;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays

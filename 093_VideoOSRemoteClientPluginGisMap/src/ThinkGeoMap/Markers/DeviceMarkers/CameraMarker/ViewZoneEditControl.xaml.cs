@@ -13,6 +13,7 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DeviceMarkers.CameraMarker
 {
+    using Application = System.Windows.Application;
     internal sealed partial class ViewZoneEditControl : UserControl, INotifyPropertyChanged, IDisposable
     {
         /// <summary>
