@@ -45,7 +45,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Combiners
                     }
                     else
                     {
-                        // "Any" mode takes the earliest begin and the latest end, the union of all
+                        // "Or" mode takes the earliest begin and the latest end, the union of all
                         // spans. Example: A 10:00–10:05 and B 10:03–10:08 give 10:00–10:08.
                         var combinedEarliestTriggerTime = combinerSearchResult.SearchResults
                             .OrderBy(r => r.BeginTimeWithPadding).First().BeginTimeWithPadding;
