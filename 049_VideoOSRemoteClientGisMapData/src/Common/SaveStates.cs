@@ -8,6 +8,12 @@ namespace VideoOS.RemoteClient.GisMapData.Common
         Unknown,
         Saving,
         Persisted,
-        Faulted
+        Faulted,
+
+        // The same states under the names that the Smart Map plug-in (093) reads and sets.
+        NotModified = Unknown,
+        Saved = Persisted,
+        Failed = Faulted,
+        SaveFailedInvalidDataInLayer = Faulted
     }
 }

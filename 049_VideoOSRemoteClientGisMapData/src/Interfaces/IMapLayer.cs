@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using VideoOS.RemoteClient.GisMapData.Common;
+using VideoOS.RemoteClient.GisMapData.MapLayers;
 
 namespace VideoOS.RemoteClient.GisMapData.Interfaces
 {
@@ -11,6 +12,21 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
     /// </summary>
     public interface IMapLayer : INotifyPropertyChanged, IPersistable
     {
+        /// <summary>
+        /// Raised when the layer asks the map to go to a position (and scale).
+        /// </summary>
+        event EventHandler<NavigateToPositionEventArgs> NavigateToPosition;
+
+        /// <summary>
+        /// Raised when the layer asks the map to show a rectangle.
+        /// </summary>
+        event EventHandler<ZoomToMapRectangleRequestedEventArgs> ZoomToMapRectangleRequested;
+
+        /// <summary>
+        /// The layer's selected items.
+        /// </summary>
+        List<ISelectableMapItem> GetSelectedItems();
+
         Guid Id { get; }
 
         string Name { get; set; }

@@ -1,3 +1,4 @@
+using System;
 using VideoOS.RemoteClient.GisMapData.Repositories;
 
 namespace VideoOS.RemoteClient.GisMapData.Interfaces
@@ -7,6 +8,11 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
     /// </summary>
     public interface IRepositoryDependent
     {
+        /// <summary>
+        /// The id of the layer's files in the map repository (the Smart Map keeps their tile cache under it).
+        /// </summary>
+        Guid RepositoryId { get; }
+
         Repository CreateRepository();
     }
 }

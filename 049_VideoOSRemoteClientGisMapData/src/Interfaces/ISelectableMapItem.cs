@@ -7,6 +7,11 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
     /// </summary>
     public interface ISelectableMapItem
     {
+        /// <summary>
+        /// The item's layer when it offers a context menu, else null.
+        /// </summary>
+        IContextMenuAwareMapLayer ContextMenuAwareLayer { get; }
+
         IPointMapItem MapItem { get; }
 
         bool IsSelected { get; }

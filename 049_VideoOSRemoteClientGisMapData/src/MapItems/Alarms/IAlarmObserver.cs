@@ -10,6 +10,11 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems.Alarms
     /// </summary>
     public interface IAlarmObserver : IObserver<IEnumerable<AlarmViewModel>>
     {
+        /// <summary>
+        /// Whether the device has active alarms (a cluster marker shows the alarms of its items).
+        /// </summary>
+        bool HasAlarms { get; }
+
         Guid DeviceId { get; }
 
         ServerId ServerId { get; }

@@ -13,6 +13,9 @@ namespace VideoOS.RemoteClient.GisMapData.Common.DeviceStates.Outputs
         /// <summary>
         /// The output is active.
         /// </summary>
-        Activated = 1
+        Activated = 1,
+
+        // The state under the name that the Smart Map plug-in (093) reads and sets.
+        Active = Activated
     }
 }
