@@ -319,7 +319,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                 _cameraPreviewControl.CameraClickedEvent += this.CameraPreviewControl_CameraClickedEvent;
                 _cameraPreviewControl.MouseOverCameraChangedEvent += this.CameraPreviewControl_MouseOverCameraChangedEvent;
                 _cameraPreviewControl.PreviewControlViewItemSelectionEvent += this.CameraPreviewControl_PreviewControlViewItemSelectionEvent;
-                _cameraPreviewControl.Init(_controllerManager, cameraNavigationViewItem.PreviewFrameRate, cameraNavigationViewItem.PreviewImageQuality, cameraNavigationViewItem.PreviewMainTainImageAspectRatio);
+                _cameraPreviewControl.Init(_controllerManager, _workroom, cameraNavigationViewItem.PreviewFrameRate, cameraNavigationViewItem.PreviewImageQuality, cameraNavigationViewItem.PreviewMainTainImageAspectRatio);
                 
                 viewItem.PropertyChangedEvent += this.ViewItem_PropertyChangedEvent;
                 cameraNavigationViewItem.HomeMapChangedEvent += this.CameraNavigationViewItem_HomeMapChangedEvent;

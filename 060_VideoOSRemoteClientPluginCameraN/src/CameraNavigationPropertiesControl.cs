@@ -131,7 +131,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         {
             // The warning uses the parent of the form control as its owner, so it appears over the
             // panel.
-            VideoQualityManager.ShowEnableLiveVideoBufferingWarningDialog(FormControl.Parent);
+            VideoQualityManager.ShowEnableLiveVideoBufferingWarningDialog();
         }
 
         private void CameraNavigationPropertiesControl_ChangeHomeMapAndCameraButtonClickedEvent(object sender, EventArgs e)
@@ -196,13 +196,8 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         #region Camera Navigation Specific Methods
         void OptionManager_OptionChanged(object sender, OptionChangedEventArgs e)
         {
-            // Only the DisplayVideoProperties option triggers the reselection; other option
-            // changes are ignored.
-            if (e.OptionId == Common.SharedComponent.Options.OptionId.DisplayVideoProperties)
-            {
-                //The view item is not activated after login, so call selectionchanged to simulate that here
-                ControllerManager.ApplicationController.SelectedViewItemChangeRequest(null, false);
-            }
+            // Another version re-selected the view item when its DisplayVideoProperties option changed (the view item
+            // was not activated after login); 218's options hold no such option, so no change here asks for it.
         }
 
         private void ApplyCameraNavigationSettings(CameraNavigationViewItem cameraNavigationViewItem)

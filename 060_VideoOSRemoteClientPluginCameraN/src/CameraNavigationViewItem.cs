@@ -26,6 +26,11 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         /// </summary>
         protected int _previewFrameRate = 0;
         protected bool _previewMaintainImageAspectRatio = true;
+        // The main camera's display settings that the properties panel edits (240's camera view item no longer holds them).
+        protected int _imageQuality = 100;
+        protected int _frameRate = 0;
+        protected bool _showLiveIndicator = true;
+        protected bool _keepImageQualityWhenMaximized = false;
 
         /// <summary>
         /// Created lazily on first access and never serialized, so each loaded item starts with a
@@ -175,6 +180,36 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             }
         }
 
+        /// <summary>
+        /// The main camera's image quality (the properties panel's tags, 100 = full).
+        /// </summary>
+        public int ImageQuality
+        {
+            get { return _imageQuality; }
+            set { _imageQuality = value; FirePropertyChangedEvent(); }
+        }
+
+        /// <summary>
+        /// The main camera's frame rate (the properties panel's tags, 0 = unlimited).
+        /// </summary>
+        public int FrameRate
+        {
+            get { return _frameRate; }
+            set { _frameRate = value; FirePropertyChangedEvent(); }
+        }
+
+        public bool ShowLiveIndicator
+        {
+            get { return _showLiveIndicator; }
+            set { _showLiveIndicator = value; FirePropertyChangedEvent(); }
+        }
+
+        public bool KeepImageQualityWhenMaximized
+        {
+            get { return _keepImageQualityWhenMaximized; }
+            set { _keepImageQualityWhenMaximized = value; FirePropertyChangedEvent(); }
+        }
+
         public bool PreviewMainTainImageAspectRatio
         {
             get
@@ -285,6 +320,26 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                 // writer produces.
                 _previewMaintainImageAspectRatio = bool.Parse(itemInfo.Attributes["previewmaintainimageaspectratio"].InnerText);
             }
+
+            if (itemInfo.Attributes["imagequality"] != null)
+            {
+                _imageQuality = Int32.Parse(itemInfo.Attributes["imagequality"].InnerText);
+            }
+
+            if (itemInfo.Attributes["framerate"] != null)
+            {
+                _frameRate = Int32.Parse(itemInfo.Attributes["framerate"].InnerText);
+            }
+
+            if (itemInfo.Attributes["showliveindicator"] != null)
+            {
+                _showLiveIndicator = bool.Parse(itemInfo.Attributes["showliveindicator"].InnerText);
+            }
+
+            if (itemInfo.Attributes["keepimagequalitywhenmaximized"] != null)
+            {
+                _keepImageQualityWhenMaximized = bool.Parse(itemInfo.Attributes["keepimagequalitywhenmaximized"].InnerText);
+            }
         }
 
         /// <summary>
@@ -310,6 +365,10 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             xmlTextWriter.WriteAttributeString("previewframerate", _previewFrameRate.ToString());
             // bool.ToString() yields "True" or "False", which bool.Parse accepts on load.
             xmlTextWriter.WriteAttributeString("previewmaintainimageaspectratio", _previewMaintainImageAspectRatio.ToString());
+            xmlTextWriter.WriteAttributeString("imagequality", _imageQuality.ToString());
+            xmlTextWriter.WriteAttributeString("framerate", _frameRate.ToString());
+            xmlTextWriter.WriteAttributeString("showliveindicator", _showLiveIndicator.ToString());
+            xmlTextWriter.WriteAttributeString("keepimagequalitywhenmaximized", _keepImageQualityWhenMaximized.ToString());
         }
     }
 }

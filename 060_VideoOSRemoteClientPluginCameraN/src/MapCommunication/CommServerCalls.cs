@@ -55,10 +55,10 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication
             try
             {
                 #region Retrieve relevant infomation from login
-                LoginSettings loginSettings = controllerManager.ApplicationController.SystemInformation.LoginSettings;
+                ILoginSettings loginSettings = controllerManager.ApplicationController.SystemInformation.LoginSettings;
 
-                LoginSettings.ServerTypes serverType = loginSettings.ServerType;
-                AuthenticationType authType = loginSettings.AuthenticationType;
+                VideoOS.Shared.ServerAPI.ServerTypes serverType = loginSettings.ServerType;
+                VideoOS.RemoteClient.Common.Login.AuthenticationType authType = loginSettings.AuthenticationType;
                 #endregion
 
                 XmlDocument xmlData = new System.Xml.XmlDocument();
@@ -97,12 +97,13 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication
                                 // Corporate needs major version 1 or higher. Windows default login
                                 // uses the token interface; any other login uses the credential
                                 // interface.
-                                if (serverType == LoginSettings.ServerTypes.MeltaLioCorporate)
+                                // The management server this client logs in to is Corporate in 135's server types.
+                                if (serverType == VideoOS.Shared.ServerAPI.ServerTypes.Corporate)
                                 {
                                     if (mainVerIndex < 1 || minorVerIndex < 0)
                                         continue;
 
-                                    if (authType == AuthenticationType.WindowsDefault)
+                                    if (authType == VideoOS.RemoteClient.Common.Login.AuthenticationType.WindowsDefault)
                                     {
                                         return ServiceType.MapServiceToken;
                                     }
@@ -111,14 +112,8 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication
                                         return ServiceType.MapServiceCredential;
                                     }
                                 }
-                                else if (serverType == LoginSettings.ServerTypes.Enterprise)
-                                {
-                                    // Enterprise needs major version 2 or higher and always uses
-                                    // the token interface.
-                                    if (mainVerIndex < 2 || minorVerIndex < 0)
-                                        continue;
-                                    return ServiceType.MapServiceToken;
-                                }
+                                // (Another version's separate Enterprise server type, which needed version 2, stands nowhere
+                                // in 135's server types: every other type takes the token interface.)
                                 else
                                 {
                                     // Any other server type uses the token interface whatever its
@@ -150,7 +145,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication
                 // showing a message.
                 if (controllerManager != null && controllerManager.ApplicationController != null && controllerManager.ApplicationController.SystemInformation != null && controllerManager.ApplicationController.SystemInformation.ServerConfiguration != null)
                 {
-                    VideoOS.Shared.ServerAPI.Configuration svrConf = controllerManager.ApplicationController.SystemInformation.ServerConfiguration;
+                    VideoOS.Shared.ServerAPI.IServerConfiguration svrConf = controllerManager.ApplicationController.SystemInformation.ServerConfiguration;
                     ReadOnlyCollection<VideoOS.Shared.ServerAPI.ServiceRegistration> srvRegs = svrConf.GetServiceRegistrations(serverId, Constants.ServiceTypeMapService);
                     // Only the first map service registration is used.
                     if (srvRegs.Count > 0)
@@ -205,7 +200,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication
                             if (!noServerInfo)
                             {
                                 noServerInfo = true;//only show this message box once
-                                VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(controllerManager.ApplicationController.ControlOnUiThread.Handle, Strings.Error_Communication_NoServerInfo, Strings.Error_Communication_Title, WpfMessageBoxButton.OK, VideoOS.Common.Definition.WpfMessageBoxImage.Information);
+                                VideoOS.UI.Common.WPF.Utils.MessageBox.WpfMessageBox.Show(System.Windows.Application.Current.MainWindow, Strings.Error_Communication_NoServerInfo, Strings.Error_Communication_Title, WpfMessageBoxButton.OK, VideoOS.Common.Definition.WpfMessageBoxImage.Information);
                             }
                         }
                     }

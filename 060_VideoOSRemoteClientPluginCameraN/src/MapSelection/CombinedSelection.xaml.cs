@@ -888,17 +888,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
 
                 if (_commThread != null)
                 {
-                    // NVR setups only support the current server's maps, so the other-servers
-                    // folders are turned off before any request is sent.
-                    if (_commThread.CurrentServiceType == ClientServiceRegistration.ServiceType.NVR)
-                    {
-                        //Without a recording server need to handle the setup differently - we use the fallback mechanism to connect to the central management server
-                        //and use that to connect to the master server  - this works for NVR setups - no recording servers needs to be installed.
-                        //That part of the work is handled by CommThread
-                        //We only respond properly to dual tall hierachies
-                        _showOtherServers = false;
-                    }
- 
+                    // (This version's map communication knows no NVR setup, whose maps another version kept to the
+                    // current server: its service type is the map service's interface version.)
+
                     // Handlers are attached before the request starts so an early reply is not
                     // missed.
                     _commThread.GetAllObjectsOfTypeEvent += new MapCommunication.CommThread.GetAllObjectsOfTypeHandler(CommThread_GetAllObjectsOfTypeEvent);

@@ -373,13 +373,8 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
                 return;
             }
 
-            //Remote does not support foreign servers
-            if (_commThread.CurrentServiceType == VideoOS.Platform.Login.ServiceType.RemoteManagementServer)
-            {
-                // Forcing this off here makes PopulateTreeview build the flat local list instead
-                // of the two root folders, whatever the caller asked for.
-                _showOtherServers = false;
-            }
+            // (This version's map communication knows no remote management server, whose maps another version
+            // kept to the local server: its service type is the map service's interface version.)
 
             _commThread.GetAllObjectsOfTypeEvent += CommThread_GetAllObjectsOfTypeEvent;
             _commThread.CommunicationFailureEvent += CommThread_CommunicationFailureEvent;

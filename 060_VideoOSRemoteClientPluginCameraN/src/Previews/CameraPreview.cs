@@ -4,6 +4,7 @@ using AxVideoOS.RemoteViewer.ImageViewerActiveXDotNet;
 using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Data;
 using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ImageViewer;
@@ -46,6 +47,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
         private PreviewImageViewerControl _previewImageViewerControl;
         private Camera _camera;
         private IControllerManager _controllerManager;
+        private IWorkroom _workroom;
+        // 240's preview image viewer is a WPF panel, hosted here.
+        private System.Windows.Forms.Integration.ElementHost _previewImageViewerHost;
         private int _frameRate;
         private System.ComponentModel.IContainer components = null;
         private Panel _imageViewerPanel;
@@ -107,9 +111,10 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
         /// <summary>
         /// Initializes the control, binds it to a camera.
         /// </summary>
-        internal void Init(IControllerManager controllerManager, Camera camera, int frameRate, int imageQuality, bool maintainAspectRatio)
+        internal void Init(IControllerManager controllerManager, IWorkroom workroom, Camera camera, int frameRate, int imageQuality, bool maintainAspectRatio)
         {
             _controllerManager = controllerManager;
+            _workroom = workroom;
             _camera = camera;
             _frameRate = frameRate;
             _imageQuality = imageQuality;
@@ -134,8 +139,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
             // InitializeImageViewer.
             if (_previewImageViewerControl != null)
             {
-                _previewImageViewerControl.ViewItem.FrameRate = _frameRate;
-                _previewImageViewerControl.ViewItem.ImageQuality = _imageQuality;
+                // 240's camera view items and image viewer take no image quality or frame rate of their own.
                 _previewImageViewerControl.ViewItem.MainTainImageAspectRatio = _maintainAspectRatio;
                 _previewImageViewerControl.UpdateStates();
             }
@@ -184,7 +188,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
             {
                 // The docked panel has already been resized by the Size change, so the viewer's
                 // panel copies its new size.
-                _previewImageViewerControl.Panel.Size = _imageViewerPanel.Size;
+                _previewImageViewerHost.Size = _imageViewerPanel.Size;
             }
         }
 
@@ -204,7 +208,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
             BeginInvoke(new Action(() => FireCameraClickedEvent()));
         }
 
-        private void _previewImageViewerControl_ImageViewerConnectResponseReceivedEvent(object sender, _DImageViewerEvents_onConnectResponseReceivedEvent e)
+        private void _previewImageViewerControl_ImageViewerConnectResponseReceivedEvent(object sender, ConnectResponseReceivedEventArgs e)
         {
             UpdateImageViewerInfoText();
         }
@@ -231,7 +235,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
         {
             // Requires that Init has been called first; _camera and _controllerManager are used
             // without null checks.
-            _previewImageViewerControl = new PreviewImageViewerControl(_controllerManager, false, false);
+            _previewImageViewerControl = new PreviewImageViewerControl(_workroom, false, false);
             _previewImageViewerControl.EnableBrowseMode = true;
             _previewImageViewerControl.EnableSetupMode = false;
             _previewImageViewerControl.EnableSmartSearch = false;
@@ -241,24 +245,24 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
             _previewImageViewerControl.EnableRecordedImageDisplayedEvent = true;
             _previewImageViewerControl.ReceiveLiveInformationStatePackages = false;
             _previewImageViewerControl.SuppressUpdateOnMotionOnly = false;
-            _previewImageViewerControl.SetEClientMode = true;
             _previewImageViewerControl.Selected = false;
             _previewImageViewerControl.Hidden = _hidden;
             // The viewer panel is sized before it is added so that it fills the host panel from
             // the start.
-            _previewImageViewerControl.Panel.Size = _imageViewerPanel.Size;
-            _imageViewerPanel.Controls.Add(_previewImageViewerControl.Panel);
+            _previewImageViewerHost = new System.Windows.Forms.Integration.ElementHost { Child = _previewImageViewerControl.WpfPanel };
+            _previewImageViewerHost.Size = _imageViewerPanel.Size;
+            _imageViewerPanel.Controls.Add(_previewImageViewerHost);
             _previewImageViewerControl.ShowImageViewer = true;
 
-            CameraContentType.CameraViewItem viewItem = new CameraContentType.CameraViewItem();
+            VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem viewItem = new VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem();
             viewItem.DefaultCameraId = _camera.DeviceId;
             viewItem.CameraId = _camera.DeviceId;
             viewItem.LastKnownDefaultCameraDisplayName = _camera.Name;
             viewItem.UseDefaultDisplaySettings = false;
             viewItem.ShowTitlebar = true;
-            viewItem.ShowLiveIndicator = false;
-            viewItem.ImageQuality = _imageQuality;
-            viewItem.FrameRate = _frameRate;
+            // The live indicator is the viewer's in 240; its camera view items and image viewer take no image quality
+            // or frame rate of their own.
+            _previewImageViewerControl.EnableImageHeaderLiveIndicator = false;
             viewItem.MainTainImageAspectRatio = _maintainAspectRatio;
             viewItem.UpdateOnMotionOnly = false;
 
@@ -266,7 +270,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
             _previewImageViewerControl.ViewItem = viewItem;
             // Create must come before Initialize and Connect, and the camera device and view item
             // must be set before Create.
-            _previewImageViewerControl.Create(ImageViewerType.JPEGImageViewer);
+            _previewImageViewerControl.Create(ImageViewerType.Unspecified);
 
             _previewImageViewerControl.Initialize();
             _previewImageViewerControl.Connect();
@@ -276,7 +280,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
             _previewImageViewerControl.MouseHoverEvent += new EventHandler(_previewImageViewerControl_MouseHoverEvent);
             _previewImageViewerControl.MouseLeaveEvent += new EventHandler(_previewImageViewerControl_MouseLeaveEvent);
             _previewImageViewerControl.ClickEvent += new EventHandler(_previewImageViewerControl_ClickEvent);
-            _previewImageViewerControl.ImageViewerConnectResponseReceivedEvent += new _DImageViewerEvents_onConnectResponseReceivedEventHandler(_previewImageViewerControl_ImageViewerConnectResponseReceivedEvent);
+            _previewImageViewerControl.ImageViewerConnectResponseReceivedEvent += _previewImageViewerControl_ImageViewerConnectResponseReceivedEvent;
         }
         
         /// <summary>
@@ -292,7 +296,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
                 _previewImageViewerControl.MouseHoverEvent -= new EventHandler(_previewImageViewerControl_MouseHoverEvent);
                 _previewImageViewerControl.MouseLeaveEvent -= new EventHandler(_previewImageViewerControl_MouseLeaveEvent);
                 _previewImageViewerControl.ClickEvent -= new EventHandler(_previewImageViewerControl_ClickEvent);
-                _previewImageViewerControl.ImageViewerConnectResponseReceivedEvent -= new _DImageViewerEvents_onConnectResponseReceivedEventHandler(_previewImageViewerControl_ImageViewerConnectResponseReceivedEvent);
+                _previewImageViewerControl.ImageViewerConnectResponseReceivedEvent -= _previewImageViewerControl_ImageViewerConnectResponseReceivedEvent;
                 _previewImageViewerControl.UnregisterEvents();
                 _previewImageViewerControl.Disconnect(true);
                 _previewImageViewerControl.Close();

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
@@ -18,6 +19,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
     public class CameraPreviewControl : UserControl
     {
         private IControllerManager _controllerManager;
+        private IWorkroom _workroom;
         private List<Camera> _cameras = new List<Camera>();
         private Camera _mouseOverCamera = null;
         private bool _hidden = false;
@@ -98,12 +100,14 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
         /// Initialize preview parameters
         /// </summary>
         /// <param name="controllerManager">Controller manager reference</param>
+        /// <param name="workroom">The workroom whose image viewers show the previews</param>
         /// <param name="previewFrameRate">Preview frame rate</param>
         /// <param name="previewImageQuality">Preview image JPEG compession</param>
         /// <param name="previewMaintainAspectRatio">Maintain image aspect ratio in preview</param>
-        internal void Init(IControllerManager controllerManager, int previewFrameRate, int previewImageQuality, bool previewMaintainAspectRatio)
+        internal void Init(IControllerManager controllerManager, IWorkroom workroom, int previewFrameRate, int previewImageQuality, bool previewMaintainAspectRatio)
         {
             _controllerManager = controllerManager;
+            _workroom = workroom;
             _previewFrameRate = previewFrameRate;
             _previewImageQuality = previewImageQuality;
             _previewMaintainAspectRatio = previewMaintainAspectRatio;
@@ -175,7 +179,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
             foreach (Camera camera in camerasToAdd)
             {
                 CameraPreview cp = new CameraPreview();
-                cp.Init(_controllerManager, camera, _previewFrameRate, _previewImageQuality, _previewMaintainAspectRatio);
+                cp.Init(_controllerManager, _workroom, camera, _previewFrameRate, _previewImageQuality, _previewMaintainAspectRatio);
                 cp.MouseOverStateChangedEvent += new EventHandler(cameraPreview_MouseOverStateChangedEvent);
                 cp.CameraClickedEvent += new EventHandler(cameraPreview_CameraClickedEvent);
                 // The scroll bar width is subtracted so a tile still fits when the vertical scroll

@@ -1,6 +1,7 @@
 using System;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using VideoOS.RemoteClient.Application.Controllers;
+using VideoOS.RemoteClient.Application.Controllers.Workroom;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews.Wpf
 {
@@ -14,8 +15,8 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews.Wpf
 		private const bool REGISTER_IN_BROWSE_CONTROLLER = false;
 #pragma warning restore VCR0002 // Consider changing code so that registration happens in OnLoad
 
-		internal PreviewImageViewerControl(IControllerManager controllerManager, bool enableDigitalZoom, bool enableIpix)
-			: base(controllerManager, enableDigitalZoom, enableIpix, REGISTER_IN_BROWSE_CONTROLLER)
+		internal PreviewImageViewerControl(IWorkroom workroom, bool enableDigitalZoom, bool enableIpix)
+			: base(workroom, enableDigitalZoom, enableIpix, REGISTER_IN_BROWSE_CONTROLLER)
 		{
 		}
 
