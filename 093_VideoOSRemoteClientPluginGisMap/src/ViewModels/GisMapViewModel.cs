@@ -263,11 +263,11 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels
         {
             get
             {
-                EnumOption editMapAvailable = _optionManager.GetOption(IApplicationOptionId.EditMapAvailable) as EnumOption;
+                EnumOption editMapAvailable = _optionManager.GetOption(IApplicationOptionId.EditMaps) as EnumOption;
                 // IsEditMapUnavailable is true only in setup mode when the edit-map option is not
                 // Yes.
                 OptionAvailable enumOption = (OptionAvailable)editMapAvailable.Value;
-                bool isEditMapAvailable = enumOption == OptionAvailable.Yes;
+                bool isEditMapAvailable = enumOption == OptionAvailable.Available;
                 return IsApplicationInSetupMode && !isEditMapAvailable;
             }
         }
