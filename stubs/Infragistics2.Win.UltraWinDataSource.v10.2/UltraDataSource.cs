@@ -2,6 +2,8 @@
 // columns of its band, kept in a DataTable, which a grid binds to (a column's DataType and
 // DefaultValue give the table's, AllowDBNull and ReadOnly too; a cell left empty holds DBNull). While
 // binding notifications are suspended the table loads its data without notifying the grid.
+// A cell that holds no data (a row added by SetCount) is asked for through CellDataRequested each
+// time the grid reads it; data given with CacheData is kept in the row.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,6 +20,81 @@ namespace Infragistics.Win.UltraWinDataSource
         {
             Band = new UltraDataBand(_table);
             Rows = new UltraDataRowsCollection(_table);
+            _view = new RequestingDataView(this, _table);
+        }
+
+        private readonly RequestingDataView _view;
+
+        /// <summary>Asks for the data of a cell that holds none.</summary>
+        public event CellDataRequestedEventHandler CellDataRequested;
+
+        /// <summary>The cell's data: that of the row, else that which CellDataRequested gives (kept in the row with CacheData).</summary>
+        private object GetCellData(DataRow row, DataColumn dataColumn)
+        {
+            object value = row[dataColumn];
+            if (value != DBNull.Value || CellDataRequested == null)
+                return value;
+            var args = new CellDataRequestedEventArgs(new UltraDataRow(row), Band.Columns.Find(dataColumn.ColumnName));
+            CellDataRequested(this, args);
+            if (args.Data == null)
+                return value;
+            if (args.CacheData && !dataColumn.ReadOnly)
+                row[dataColumn] = args.Data;
+            return args.Data;
+        }
+
+        /// <summary>The table's view, whose properties read a cell through GetCellData.</summary>
+        private class RequestingDataView : DataView, ITypedList
+        {
+            private readonly UltraDataSource _source;
+
+            internal RequestingDataView(UltraDataSource source, DataTable table) : base(table)
+            {
+                _source = source;
+            }
+
+            string ITypedList.GetListName(PropertyDescriptor[] listAccessors) => Table.TableName;
+
+            PropertyDescriptorCollection ITypedList.GetItemProperties(PropertyDescriptor[] listAccessors)
+            {
+                var properties = new List<PropertyDescriptor>();
+                foreach (DataColumn column in Table.Columns)
+                    properties.Add(new RequestingProperty(_source, column));
+                return new PropertyDescriptorCollection(properties.ToArray());
+            }
+        }
+
+        private class RequestingProperty : PropertyDescriptor
+        {
+            private readonly UltraDataSource _source;
+            private readonly DataColumn _column;
+
+            internal RequestingProperty(UltraDataSource source, DataColumn column) : base(column.ColumnName, null)
+            {
+                _source = source;
+                _column = column;
+            }
+
+            public override Type ComponentType => typeof(DataRowView);
+
+            public override bool IsReadOnly => _column.ReadOnly;
+
+            public override Type PropertyType => _column.DataType;
+
+            public override bool CanResetValue(object component) => false;
+
+            public override object GetValue(object component) => _source.GetCellData(((DataRowView)component).Row, _column);
+
+            public override void ResetValue(object component)
+            {
+            }
+
+            public override void SetValue(object component, object value)
+            {
+                ((DataRowView)component).Row[_column] = value ?? DBNull.Value;
+            }
+
+            public override bool ShouldSerializeValue(object component) => false;
         }
 
         public UltraDataSource(IContainer container) : this()
@@ -33,7 +110,7 @@ namespace Infragistics.Win.UltraWinDataSource
 
         IList IListSource.GetList()
         {
-            return _table.DefaultView;
+            return _view;
         }
 
         public void SuspendBindingNotifications()
@@ -94,12 +171,23 @@ namespace Infragistics.Win.UltraWinDataSource
             _table = table;
         }
 
+        private readonly List<UltraDataColumn> _columns = new List<UltraDataColumn>();
+
         public int Count => _table.Columns.Count;
+
+        internal UltraDataColumn Find(string key) => _columns.Find(c => c.Key == key);
 
         public void AddRange(object[] columns)
         {
             foreach (UltraDataColumn column in columns)
-                _table.Columns.Add(new DataColumn(column.Key, column.DataType) { DefaultValue = column.DefaultValue ?? DBNull.Value, AllowDBNull = column.AllowDBNull != Infragistics.Win.DefaultableBoolean.False, ReadOnly = column.ReadOnly == Infragistics.Win.DefaultableBoolean.True });
+                Add(column);
+        }
+
+        private UltraDataColumn Add(UltraDataColumn column)
+        {
+            _columns.Add(column);
+            _table.Columns.Add(new DataColumn(column.Key, column.DataType) { DefaultValue = column.DefaultValue ?? DBNull.Value, AllowDBNull = column.AllowDBNull != Infragistics.Win.DefaultableBoolean.False, ReadOnly = column.ReadOnly == Infragistics.Win.DefaultableBoolean.True });
+            return column;
         }
     }
 
@@ -206,5 +294,25 @@ namespace Infragistics.Win.UltraWinDataSource
         {
             return GetEnumerator();
         }
+    }
+
+    public delegate void CellDataRequestedEventHandler(object sender, CellDataRequestedEventArgs e);
+
+    /// <summary>The cell whose data is asked for, and the data given (kept in the row when CacheData is set).</summary>
+    public class CellDataRequestedEventArgs : EventArgs
+    {
+        public CellDataRequestedEventArgs(UltraDataRow row, UltraDataColumn column)
+        {
+            Row = row;
+            Column = column;
+        }
+
+        public UltraDataRow Row { get; }
+
+        public UltraDataColumn Column { get; }
+
+        public object Data { get; set; }
+
+        public bool CacheData { get; set; } = true;
     }
 }

@@ -29,6 +29,20 @@ namespace Infragistics.Win.UltraWinGrid
 
         public AddNewBox AddNewBox { get; } = new AddNewBox();
 
+        public LoadStyle LoadStyle { get; set; }
+
+        /// <summary>The named appearances that the layout's parts take (ActiveRowAppearance and the like).</summary>
+        public AppearancesCollection Appearances { get; } = new AppearancesCollection();
+
+        public Infragistics.Win.UltraWinScrollBar.ScrollBarLook ScrollBarLook { get; } = new Infragistics.Win.UltraWinScrollBar.ScrollBarLook();
+
+        public bool PriorityScrolling { get; set; }
+
+        /// <summary>The regions that show rows (the stand-in has one).</summary>
+        public RowScrollRegionsCollection RowScrollRegions => _rowScrollRegions ?? (_rowScrollRegions = new RowScrollRegionsCollection(this));
+
+        private RowScrollRegionsCollection _rowScrollRegions;
+
         /// <summary>The grid's rows (none before the layout is a grid's).</summary>
         public RowsCollection Rows => (_grid as UltraGrid)?.Rows ?? new RowsCollection(Enumerable.Empty<UltraGridRow>());
 
@@ -141,11 +155,23 @@ namespace Infragistics.Win.UltraWinGrid
         public UltraGridBand(string key, int parentIndex)
         {
             Key = key;
+            Columns = new ColumnsCollection { Band = this };
+            ColumnFilters = new ColumnFiltersCollection(this);
+            SortedColumns = new SortedColumnsCollection(this);
+            FilterRow = new UltraGridFilterRow(this);
         }
 
         public string Key { get; }
 
-        public ColumnsCollection Columns { get; } = new ColumnsCollection();
+        public ColumnsCollection Columns { get; }
+
+        /// <summary>The filter conditions of each column.</summary>
+        public ColumnFiltersCollection ColumnFilters { get; }
+
+        /// <summary>The columns the band is sorted by.</summary>
+        public SortedColumnsCollection SortedColumns { get; }
+
+        internal UltraGridFilterRow FilterRow { get; }
 
         public UltraGridOverride Override { get; } = new UltraGridOverride();
 
@@ -204,6 +230,14 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class ColumnsCollection : Collection<UltraGridColumn>
     {
+        internal UltraGridBand Band { get; set; }
+
+        protected override void InsertItem(int index, UltraGridColumn item)
+        {
+            item.Band = Band;
+            base.InsertItem(index, item);
+        }
+
         public UltraGridColumn this[string key]
         {
             get
@@ -256,6 +290,37 @@ namespace Infragistics.Win.UltraWinGrid
 
         /// <summary>The values that the column's cells offer.</summary>
         public ValueList ValueList { get; set; }
+
+        /// <summary>The band the column is in.</summary>
+        public UltraGridBand Band { get; internal set; }
+
+        /// <summary>The type of the column's data (that of the bound data; string before it is bound).</summary>
+        public System.Type DataType => GridColumn?.ValueType ?? typeof(string);
+
+        private string _format;
+
+        /// <summary>The format that the column's values are shown in.</summary>
+        public string Format
+        {
+            get { return _format; }
+            set { _format = value; Apply(); }
+        }
+
+        public FilterOperatorDropDownItems FilterOperatorDropDownItems { get; set; }
+
+        /// <summary>The operator of the column's filter cell until the user picks another.</summary>
+        public FilterOperatorDefaultValue FilterOperatorDefaultValue { get; set; }
+
+        public DefaultableBoolean FilterClearButtonVisible { get; set; }
+
+        public FilterOperandStyle FilterOperandStyle { get; set; }
+
+        public FilterOperatorLocation FilterOperatorLocation { get; set; }
+
+        /// <summary>True: the column chooser does not list the column.</summary>
+        public ExcludeFromColumnChooser ExcludeFromColumnChooser { get; set; }
+
+        public CellClickAction CellClickAction { get; set; }
 
         public object DefaultCellValue { get; set; }
 
@@ -340,6 +405,8 @@ namespace Infragistics.Win.UltraWinGrid
             if (GridColumn == null)
                 return;
             GridColumn.Visible = !_hidden;
+            if (_format != null)
+                GridColumn.DefaultCellStyle.Format = _format;
             GridColumn.ReadOnly = _cellActivation != Activation.AllowEdit;
             if (_minWidth > 0)
                 GridColumn.MinimumWidth = _minWidth;
@@ -522,6 +589,22 @@ namespace Infragistics.Win.UltraWinGrid
 
         public HeaderClickAction HeaderClickAction { get; set; }
 
+        /// <summary>True: the band shows its filter UI (FilterUIType), whose conditions the RowFilterAction applies.</summary>
+        public DefaultableBoolean AllowRowFiltering { get; set; }
+
+        public FilterUIType FilterUIType { get; set; }
+
+        public RowFilterAction RowFilterAction { get; set; }
+
+        public FilterEvaluationTrigger FilterEvaluationTrigger { get; set; }
+
+        /// <summary>The operator of the filter cells of the columns that set none.</summary>
+        public FilterOperatorDefaultValue FilterOperatorDefaultValue { get; set; }
+
+        public RowSelectorNumberStyle RowSelectorNumberStyle { get; set; }
+
+        public TipStyle TipStyleScroll { get; set; }
+
         public RowLayoutSizing AllowRowLayoutLabelSizing { get; set; }
 
         public DefaultableBoolean CellMultiLine { get; set; }
@@ -536,7 +619,19 @@ namespace Infragistics.Win.UltraWinGrid
 
         public DefaultableBoolean WrapHeaderText { get; set; }
 
-        public RowSelectorHeaderStyle RowSelectorHeaderStyle { get; set; }
+        private RowSelectorHeaderStyle _rowSelectorHeaderStyle;
+
+        /// <summary>ColumnChooserButton: the row selectors show, and their header opens the column chooser.</summary>
+        public RowSelectorHeaderStyle RowSelectorHeaderStyle
+        {
+            get { return _rowSelectorHeaderStyle; }
+            set
+            {
+                _rowSelectorHeaderStyle = value;
+                if (Grid != null && value == RowSelectorHeaderStyle.ColumnChooserButton)
+                    Grid.RowHeadersVisible = true;
+            }
+        }
 
         public Appearance RowSelectorHeaderAppearance { get; set; }
 
@@ -625,7 +720,7 @@ namespace Infragistics.Win.UltraWinGrid
 
     public enum SortIndicator { Default, None, Ascending, Descending, Disabled }
 
-    public enum HeaderClickAction { Default, Select, SortSingle, SortMulti }
+    public enum HeaderClickAction { Default, Select, SortSingle, SortMulti, ExternalSortSingle }
 
     public enum AllowAddNew { Default, No, Yes }
 
@@ -641,7 +736,7 @@ namespace Infragistics.Win.UltraWinGrid
 
     public enum RowLayoutColumnInfoContext { Column, Group }
 
-    public enum RowSelectorHeaderStyle { Default, None, ExtendFirstColumn, SeparateElement }
+    public enum RowSelectorHeaderStyle { Default, None, ExtendFirstColumn, SeparateElement, ColumnChooserButton }
 
     public enum FixedRowIndicator { Default, None, Button }
 

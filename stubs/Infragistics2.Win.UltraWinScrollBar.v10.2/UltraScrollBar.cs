@@ -56,5 +56,13 @@ namespace Infragistics.Win.UltraWinScrollBar
     public class ScrollBarLook
     {
         public Appearance TrackAppearance { get; set; }
+
+        public Appearance Appearance { get; } = new Appearance();
+
+        public Appearance ButtonAppearance { get; } = new Appearance();
+
+        public ScrollBarArrowStyle ScrollBarArrowStyle { get; set; }
     }
+
+    public enum ScrollBarArrowStyle { Default, None, BothAtLeftTop, BothAtRightBottom, OneAtEachEnd, WindowsVista }
 }

@@ -87,6 +87,9 @@ namespace Infragistics.Win.UltraWinTree
 
         public Color ImageTransparentColor { get; set; }
 
+        /// <summary>The space around a node's image (kept; the tree view draws its own).</summary>
+        public int ImagePadding { get; set; }
+
         public Color NodeConnectorColor
         {
             get { return LineColor; }

@@ -78,6 +78,9 @@ namespace Infragistics.Win
 
         public GradientStyle BackGradientStyle { get; set; }
 
+        /// <summary>How much of the themed look shows through (the stand-in draws no themes).</summary>
+        public Alpha ThemedElementAlpha { get; set; }
+
         public GradientAlignment BackGradientAlignment { get; set; }
     }
 

@@ -127,6 +127,14 @@ namespace Infragistics.Win
 
 namespace Infragistics.Win
 {
+    public enum Alpha
+    {
+        Default,
+        Opaque,
+        Transparent,
+        UseAlphaLevel
+    }
+
     /// <summary>How a background runs from BackColor to BackColor2.</summary>
     public enum GradientStyle
     {

@@ -13,6 +13,9 @@ namespace VideoOS.ExportClient
     {
         SingleThreaded = 0,
         MultiThreaded = 1,
+
+        /// <summary>The older clients' name of MultiThreaded.</summary>
+        COINIT_MULTITHREADED = MultiThreaded,
     }
 
     /// <summary>
@@ -33,6 +36,12 @@ namespace VideoOS.ExportClient
             ConfigurationXml = configurationXml;
             XmlEncoding = xmlEncoding;
             InitializationModel = initializationModel;
+        }
+
+        /// <summary>The older clients' form, without the XML encoding.</summary>
+        public ExportConnectionParameters(string username, string password, string configurationXml, ExportCOMInitializationModel initializationModel)
+            : this(username, password, configurationXml, null, initializationModel)
+        {
         }
     }
 
@@ -83,6 +92,13 @@ namespace VideoOS.ExportClient
         /// The time of the current image, boxed (the desktop client's form).
         /// </summary>
         public void GetCurrentTimeStampUTC(ref ValueType timestamp)
+        {
+        }
+
+        /// <summary>
+        /// The local time of the current image, boxed (the older clients' form).
+        /// </summary>
+        public void GetCurrentTimeStamp(ref ValueType timestamp)
         {
         }
 

@@ -3,8 +3,9 @@ namespace VideoOS.Transact.AdminService
     using System.Runtime.Serialization;
 
     // The Transact admin service's data contracts that its generated client names but whose generated classes the source
-    // lacks. Nothing here reads their members: each keeps what the service sends in its extension data, so that an item
-    // read from the service goes back to it whole.
+    // lacks. Of their members only a provider's name is read (the alert properties list the sources of the analytics
+    // provider): each keeps the rest of what the service sends in its extension data, so that an item read from the
+    // service goes back to it whole.
 
     [DataContract(Name = "WSTransactProperty", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Transact.Webservice")]
     public class WSTransactProperty : IExtensibleDataObject
@@ -27,6 +28,9 @@ namespace VideoOS.Transact.AdminService
     [DataContract(Name = "WSTransactProvider", Namespace = "http://schemas.datacontract.org/2004/07/VideoOS.Transact.Webservice")]
     public class WSTransactProvider : IExtensibleDataObject
     {
+        [DataMember]
+        public string Name { get; set; }
+
         public ExtensionDataObject ExtensionData { get; set; }
     }
 

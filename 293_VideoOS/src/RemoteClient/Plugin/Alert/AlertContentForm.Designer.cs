@@ -42,7 +42,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
             Controls.Clear();
             AddWinGridControl();
             _controllerManager.ApplicationController.ApplicationModeChangedEvent += ApplicationController_ApplicationModeChangedEvent;
-            _controllerManager.ApplicationController.KeyDownEvent += ApplicationController_KeyDownEvent;
+            _controllerManager.ApplicationController.KeyboardEvents.KeyDownEvent += ApplicationController_KeyDownEvent;
             _alertList.DataSource.CellDataRequested += DataSource_CellDataRequested;
             _alertList.RowSelected += _alertList_RowSelected;
             _alertList.Grid.BeforeRowFilterDropDown += _ultraGrid_BeforeRowFilterDropDown;
@@ -65,7 +65,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
             if (disposing)
             {
                 _controllerManager.ApplicationController.ApplicationModeChangedEvent -= ApplicationController_ApplicationModeChangedEvent;
-                _controllerManager.ApplicationController.KeyDownEvent -= ApplicationController_KeyDownEvent;
+                _controllerManager.ApplicationController.KeyboardEvents.KeyDownEvent -= ApplicationController_KeyDownEvent;
                 _alertList.DataSource.CellDataRequested -= DataSource_CellDataRequested;
                 _alertList.RowSelected -= _alertList_RowSelected;
                 _alertList.Grid.BeforeRowFilterDropDown -= _ultraGrid_BeforeRowFilterDropDown;
@@ -159,7 +159,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
             if (_viewItem != null)
             {
                 _filterProperties = _viewItem.FilterProperties;
-                if (_alertList.Grid.DisplayLayout != null && _controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Browse)
+                if (_alertList.Grid.DisplayLayout != null && _controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
                 {
                     lock (_filterProperties.ColumnFilters)
                     {
@@ -187,7 +187,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
                                 }
                             }
                         }
-                        if (_filterProperties.DateTimeFilter == VideoOS.RemoteClient.Plugin.Transact.Base.DateTimeFilterValue.Today || _filterProperties.DateTimeFilter == VideoOS.RemoteClient.Plugin.Transact.Base.DateTimeFilterValue.Week || _filterProperties.DateTimeFilter == VideoOS.RemoteClient.Plugin.Transact.Base.DateTimeFilterValue.All)
+                        if (_filterProperties.DateTimeFilter == VideoOS.RemoteClient.Plugin.Transact.Base.DateTimeFilterValue.Today || _filterProperties.DateTimeFilter == VideoOS.RemoteClient.Plugin.Transact.Base.DateTimeFilterValue.Weekly || _filterProperties.DateTimeFilter == VideoOS.RemoteClient.Plugin.Transact.Base.DateTimeFilterValue.All)
                         {
                             SetDateTimeDefaultFilterProperty();
                         }
@@ -224,7 +224,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
                     filterCell.Value = VideoOS.RemoteClient.Plugin.Alert.Properties.Resources.DropDownToday;
                     filterCell.ToolTipText = (_alertList.Grid.DisplayLayout.Bands[0].ColumnFilters["Time"].ToString());
                 }
-                else if (_filterProperties.DateTimeFilter == VideoOS.RemoteClient.Plugin.Transact.Base.DateTimeFilterValue.Week)
+                else if (_filterProperties.DateTimeFilter == VideoOS.RemoteClient.Plugin.Transact.Base.DateTimeFilterValue.Weekly)
                 {
                     _alertList.Grid.DisplayLayout.Bands[0].ColumnFilters["Time"].FilterConditions.Clear();
                     System.DateTime dt = (System.DateTime.Today.Subtract(System.TimeSpan.FromDays(7))).ToLocalTime();
@@ -321,7 +321,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
             {
                 _alertList.Grid.Visible = true;
                 _alertList.AlertListErrorLabel.Visible = false;
-                if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Live || _controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Setup)
+                if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode || _controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode)
                 {
                     StartLive();
                 }
@@ -383,7 +383,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
             SetDateTimeDisplayFormat();
             SetFilterProperties(_alertList.Grid.DisplayLayout);
             SetToolStrip();
-            if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Live || _controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Setup)
+            if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode || _controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode)
             {
                 StartLive();
             }
@@ -734,7 +734,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         protected void StartReload()
         {
             SetColumnProperties();
-            if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Browse)
+            if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
             {
                 StartBrowse();
             }
@@ -827,7 +827,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
 
         private void LoadData()
         {
-            if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Browse)
+            if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
             {
                 StartBrowse();
             }
@@ -871,7 +871,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         {
             try
             {
-                if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Browse)
+                if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
                 {
                     if (_cacheController.Cache.AlertLines.Count > _cacheController.Cache.CurrentLine && _cacheController.Cache.CurrentLine >= 0)
                     {
@@ -951,7 +951,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
                     CurrentLineChanged(this, null);
                 }
             }
-            if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Live || _controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Setup)
+            if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode || _controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode)
             {
                 if (_cacheController.Cache.AlertLines.Count > 0 && _cacheController.Cache.AlertLines.Count > _cacheController.Cache.CurrentLine)
                 {
@@ -1134,7 +1134,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
             {
                 if (_alertList != null && _alertList.Grid != null && _alertList.Grid.ActiveCell != null && _alertList.Grid.ActiveCell.IsFilterRowCell == true)
                 {
-                    _controllerManager.ApplicationController.ToggleViewItemMaximizedStateRequest(_controllerManager.ApplicationController.SelectedViewItem);
+                    ((VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController)_controllerManager.ApplicationController).ToggleViewItemMaximizedStateRequest(_controllerManager.ApplicationController.SelectedViewItem);
                     filterRow(true);
                 }
             }
@@ -1264,17 +1264,17 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         {
             switch (e.ApplicationMode)
             {
-                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Live:
+                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode:
                     {
                         StartLive();
                         break;
                     }
-                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Browse:
+                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode:
                     {
                         StartBrowse();
                         break;
                     }
-                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Setup:
+                case VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode:
                     {
                         StartSetup();
                         break;
@@ -1284,9 +1284,9 @@ namespace VideoOS.RemoteClient.Plugin.Alert
 
         private void _alertList_RowSelected(object sender, AlertList.RowSelectedEventArgs e)
         {
-            if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Browse || _initializing == true)
+            if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode || _initializing == true)
             {
-                if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Browse && e.Index >= 0)
+                if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode && e.Index >= 0)
                 {
                     ShowHighlightedRowColor();
                     _cacheController.updateCurrentLine(e.Index - _cacheController.Cache.CacheStart);
@@ -1465,7 +1465,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
                     SetDateTimeDefaultFilterProperty();
                     _Grid_BeforeRowFilterChanged(this, null);
                 }
-                else if (_filterProperties.DateTimeFilter == VideoOS.RemoteClient.Plugin.Transact.Base.DateTimeFilterValue.Week)
+                else if (_filterProperties.DateTimeFilter == VideoOS.RemoteClient.Plugin.Transact.Base.DateTimeFilterValue.Weekly)
                 {
                     e.ValueList.ValueListItems.Add(VideoOS.RemoteClient.Plugin.Alert.Properties.Resources.DropDownWeek);
                     SetDateTimeDefaultFilterProperty();
@@ -1611,7 +1611,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         {
             if (_cacheController != null && e.SortedColumns.Count != 0)
             {
-                if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationModeType.Browse)
+                if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.BrowseMode)
                 {
                     setOrderBy(e.SortedColumns[0].Key, e.SortedColumns[0].SortIndicator);
                     lock (_cacheController)

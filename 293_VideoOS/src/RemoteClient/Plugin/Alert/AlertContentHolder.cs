@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using System;
 using ZaldaDex;
@@ -38,7 +39,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         private void AlertContentHolder_UpdateEvent(object sender, EventArgs e)
         {
             ViewGroup viewGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroupContaining(_viewItem);
-            ApplicationController.ViewGroupEventArgs viewGroupEventArgs = new ApplicationController.ViewGroupEventArgs(viewGroup);
+            ViewGroupEventArgs viewGroupEventArgs = new ViewGroupEventArgs(viewGroup);
             _controllerManager.ApplicationController.ViewGroupModified(viewGroupEventArgs);
         }
 

@@ -15,7 +15,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
 	/// This content type allows viewing of a view item showing a list of alerts.
 	/// </summary>
 	[Serializable()]
-	public class AlertContentType : ContentTypeBase
+	public class AlertContentType : ContentTypeBase, VideoOS.RemoteClient.Application.Common.Plugin.IContentTypePlugin
 	{        
 		#region Public variables, properties and methods		
 

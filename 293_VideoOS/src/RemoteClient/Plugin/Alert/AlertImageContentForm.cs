@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.ApplicationController;
 using VideoOS.RemoteClient.Application.Controllers.ControllerManager;
 using System;
 using System.Drawing;
@@ -660,7 +661,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
 				{
 					// _scrolling skips the one-second wait for the fetch started by a slider move.
 					// It is reset here, so only that one fetch skips the wait.
-					if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.Normal && !_scrolling)
+					if (_controllerManager.ApplicationController.ApplicationMode == ApplicationController.ApplicationModeType.LiveMode && !_scrolling)
 					{
 						System.Threading.Thread.Sleep(1000);
 					}

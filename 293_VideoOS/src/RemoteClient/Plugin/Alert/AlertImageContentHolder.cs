@@ -1,3 +1,4 @@
+using VideoOS.RemoteClient.Application.Controllers.ViewSelection;
 using VideoOS.RemoteClient.Application.Controllers.Workroom;
 using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.Data.Configuration;
@@ -34,7 +35,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         private void AlertImageContentHolder_UpdateEvent(object sender, System.EventArgs e)
         {
             ViewGroup viewGroup = _controllerManager.ApplicationController.Configuration.ViewGroupManager.GetViewGroupContaining(_viewItem);
-            ApplicationController.ViewGroupEventArgs viewGroupEventArgs = new ApplicationController.ViewGroupEventArgs(viewGroup);
+            ViewGroupEventArgs viewGroupEventArgs = new ViewGroupEventArgs(viewGroup);
             _controllerManager.ApplicationController.ViewGroupModified(viewGroupEventArgs);       
         }
         private void AlertImageContentHolder_ClickEvent(object sender, System.EventArgs e)

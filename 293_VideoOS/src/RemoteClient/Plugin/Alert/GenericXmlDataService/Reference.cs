@@ -17,7 +17,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert.GenericXmlDataService {
         private bool useDefaultCredentialsSetExplicitly;
         
         public GenericXmlDataWebService() {
-            this.Url = global::VideoOS.RemoteClient.Plugin.Alert.Properties.Settings.Default.VideoOS_RemoteClient_Plugin_PelnoNix_GenericXmlDataService_GenericXmlDataWebService;
+            this.Url = global::VideoOS.RemoteClient.Plugin.Alert.Properties.Settings.Default.VideoOS_RemoteClient_Plugin_Alert_GenericXmlDataService_GenericXmlDataWebService;
             if ((this.IsLocalFileSystemWebService(this.Url) == true)) {
                 this.UseDefaultCredentials = true;
                 this.useDefaultCredentialsSetExplicitly = false;
