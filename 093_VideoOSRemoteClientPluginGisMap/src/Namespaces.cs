@@ -7,7 +7,6 @@ namespace VideoOS.RemoteClient.Application.Providers { }
 namespace VideoOS.RemoteClient.Application.UI.Controls { }
 namespace VideoOS.RemoteClient.Application.Util { }
 namespace VideoOS.RemoteClient.Application.Windows { }
-namespace VideoOS.RemoteClient.Common.Definition { }
 namespace VideoOS.RemoteClient.GisMapData.Common.Utils { }
 namespace VideoOS.RemoteClient.GisMapData.MapItems.Base { }
 namespace VideoOS.RemoteClient.GisMapData.MapItems.Buildings { }
@@ -34,7 +33,6 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.MapItemView { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.IconPicker { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Common.Indexer { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Common.MapExtent { }
-namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Utilities.Validation { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.View.UiComponents { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModel { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.DataObjects { }

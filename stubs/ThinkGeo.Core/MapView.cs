@@ -78,6 +78,28 @@ namespace ThinkGeo.Core
         MouseWheelZoomOut
     }
 
+    /// <summary>Where the map zooms to on a mouse wheel: the pointer or the center.</summary>
+    public enum MapFocusMode
+    {
+        Default,
+        Pointer
+    }
+
+    public enum ThinkGeoLogLevel
+    {
+        None,
+        Error,
+        Warning,
+        Info,
+        Verbose
+    }
+
+    /// <summary>The map components' own logging; the stand-in logs nothing, it keeps the level.</summary>
+    public static class ThinkGeoDebugger
+    {
+        public static ThinkGeoLogLevel LogLevel { get; set; }
+    }
+
     /// <summary>What an interactive overlay did with a mouse event.</summary>
     public class InteractiveResult
     {
@@ -125,12 +147,6 @@ namespace ThinkGeo.Core
 
 namespace ThinkGeo.UI.Wpf
 {
-    /// <summary>Where the map zooms to on a mouse wheel: the pointer or the center.</summary>
-    public enum MapFocusMode
-    {
-        Default,
-        Pointer
-    }
 
     /// <summary>A tool of the map view (pan and zoom bar, scale line, logo, mouse coordinates).</summary>
     public class MapTool

@@ -265,7 +265,7 @@ namespace ThinkGeo.Core
         protected virtual void OnDrawnException(DrawnExceptionTileOverlayEventArgs e) => DrawnException?.Invoke(this, e);
     }
 
-    /// <summary>A marker: WPF content at a position of the map.</summary>
+    /// <summary>A marker: WPF content at a position of the map (in the map's unit).</summary>
     public class Marker : ContentControl
     {
         public Marker()
@@ -274,10 +274,10 @@ namespace ThinkGeo.Core
 
         public Marker(PointShape position)
         {
-            Position = position;
+            Position = new Point(position.X, position.Y);
         }
 
-        public PointShape Position { get; set; }
+        public Point Position { get; set; }
 
         public ImageSource ImageSource { get; set; }
 

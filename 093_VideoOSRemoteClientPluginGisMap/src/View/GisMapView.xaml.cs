@@ -13,7 +13,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using VideoOS.Platform.ConfigurationItems;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;

@@ -6,7 +6,7 @@ using System.Windows.Input;
 
 using Microsoft.Xaml.Behaviors;
 
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.GisMapData;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;

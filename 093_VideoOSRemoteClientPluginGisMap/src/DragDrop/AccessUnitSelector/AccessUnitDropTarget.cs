@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapBuildings;

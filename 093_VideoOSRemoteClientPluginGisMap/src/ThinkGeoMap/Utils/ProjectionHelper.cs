@@ -4,7 +4,7 @@ using System.Windows;
 using Microsoft.Extensions.Logging;
 using ThinkGeo.Core;
 using VideoOS.Common.Telemetry;
-using VideoOS.RemoteClient.Common.Definition;
+using VideoOS.Common.Definition;
 using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.RemoteClient.GisMapData.MapLayers;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;

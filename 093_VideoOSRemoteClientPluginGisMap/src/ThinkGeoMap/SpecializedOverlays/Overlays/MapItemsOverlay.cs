@@ -27,6 +27,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Ove
     using global::VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
     using Utils;
     using ViewModels.Buildings;
+    using GisMapData;
     using GisMapData.Common;
     using GisMapData.Common.Indexer;
     using GisMapData.Interfaces;
@@ -38,7 +39,10 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Ove
     using Shared;
     using SpecializedOverlays.Common;
     using global::VideoOS.UI.Common.IoC.DoNotUse;
-    using Utilities.Validation;
+    using global::VideoOS.Utilities.Validation;
+    using CancellationTokenHandler = global::VideoOS.RemoteClient.Plugin.GisMap.Utils.CancellationTokenHandler;
+    using LanguageControl = global::VideoOS.RemoteClient.Application.Common.LanguageControl;
+    using MapLayer = global::VideoOS.RemoteClient.GisMapData.MapLayers.MapLayer;
 
     /// <summary>
     /// <para>An overlay that represents also everything else that is NOT <see cref="MapLayerType.GIS"/>,

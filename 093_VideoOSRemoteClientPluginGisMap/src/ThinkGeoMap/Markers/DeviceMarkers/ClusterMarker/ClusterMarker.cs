@@ -25,6 +25,7 @@ using VideoOS.UI.Common.WPF.Behaviors.Input;
 using VideoOS.UI.Common.WPF.Annotations;
 using CanBeNullAttribute = VideoOS.UI.Common.WPF.Annotations.CanBeNullAttribute;
 using Cursors = System.Windows.Input.Cursors;
+using VideoOS.RemoteClient.GisMapData;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DeviceMarkers.ClusterMarker
 {
