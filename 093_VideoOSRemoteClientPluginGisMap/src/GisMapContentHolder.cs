@@ -45,6 +45,7 @@ using Speaker = VideoOS.Shared.ServerAPI.Speaker;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap
 {
+    using Telemetry = VideoOS.Common.Telemetry.Telemetry;
     public class GisMapContentHolder : ContentHolderBase, IToolBarItemSendCameraToSmartWallProvider, IGisMapContentHolderViewControl, IRelatedToAudioDevices, IDisposable
     {
         private static readonly ILogger _transientStateLogger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");

@@ -17,6 +17,8 @@ using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
 using VideoOS.RemoteClient.UI.Common.WPF.Extensions;
 using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.Shared;
+using VideoOS.Utilities.Validation;
+using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap
 {

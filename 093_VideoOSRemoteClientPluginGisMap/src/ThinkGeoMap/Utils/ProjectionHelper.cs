@@ -13,6 +13,7 @@ using VideoOS.UI.Common.WPF.Utils.MessageBox;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils
 {
+    using Telemetry = VideoOS.Common.Telemetry.Telemetry;
     internal static class ProjectionHelper
     {
         /// <summary>

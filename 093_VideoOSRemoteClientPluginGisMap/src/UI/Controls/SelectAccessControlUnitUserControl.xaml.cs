@@ -14,6 +14,7 @@ using DragDropEffects = System.Windows.DragDropEffects;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.UI.Controls
 {
+    using DragDrop = System.Windows.DragDrop;
     public partial class SelectAccessControlUnitUserControl : UserControl
     {
         private readonly List<AccessControlSystemManager> _systemManagers;

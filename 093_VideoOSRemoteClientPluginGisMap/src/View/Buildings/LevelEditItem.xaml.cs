@@ -12,6 +12,7 @@ using VideoOS.UI.Common.WPF.Utils.ExtensionMethods;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.View.Buildings
 {
+    using DragDrop = System.Windows.DragDrop;
     /// <summary>
     /// Level list item with information about a level, and contextual actions
     /// </summary>

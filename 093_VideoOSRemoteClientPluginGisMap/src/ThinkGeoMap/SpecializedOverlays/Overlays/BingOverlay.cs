@@ -32,6 +32,7 @@ using Constants = VideoOS.RemoteClient.GisMapData.Constants;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays
 {
+    using Telemetry = VideoOS.Common.Telemetry.Telemetry;
     /// <summary>
     /// Map layer overlay that puts a theme-coloured background under the Bing Maps tiles and drops
     /// the Bing layer when zoomed in past MinimumScale. A change of MapType raises ReCreate, so the

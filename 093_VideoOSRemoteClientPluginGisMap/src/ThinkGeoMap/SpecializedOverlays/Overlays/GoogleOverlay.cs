@@ -25,6 +25,7 @@ using Strings = VideoOS.RemoteClient.Plugin.GisMap.resources.Strings;
 using VideoOS.Common.Telemetry;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays;
+using Telemetry = VideoOS.Common.Telemetry.Telemetry;
 using Application = System.Windows.Application;
 
 /// <summary>

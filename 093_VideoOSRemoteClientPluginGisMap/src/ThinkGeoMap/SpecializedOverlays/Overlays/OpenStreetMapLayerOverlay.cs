@@ -31,6 +31,7 @@ using IOptionManager = VideoOS.RemoteClient.Application.IOptionManager;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays
 {
+    using Telemetry = VideoOS.Common.Telemetry.Telemetry;
     /// <summary>
     /// OpenStreetMaLayerOverlay built on top of XyzTileOverlay
     /// </summary>

@@ -19,6 +19,7 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays
 {
+    using Telemetry = VideoOS.Common.Telemetry.Telemetry;
     /// <summary>
     /// A plain-colour background covering the whole map extent, used at scales where street tiles
     /// are not drawn. The scale range is the complement of OpenStreetMapLayerOverlay.

@@ -10,7 +10,7 @@ using VideoOS.RemoteClient.GisMapData.MapLayers.Inputs;
 using VideoOS.RemoteClient.GisMapData.MapLayers.Links;
 using VideoOS.RemoteClient.GisMapData.MapLayers.Microphones;
 using VideoOS.RemoteClient.GisMapData.MapLayers.Outputs;
-using VideoOS.RemoteClient.GisMapData.MapLayers.VisibilityManagement;
+using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Decorators;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Devices;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Handlers;

@@ -11,7 +11,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Handlers;
 using VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Specifications;
 using VideoOS.RemoteClient.GisMapData.MapLayers.Cameras;
 using VideoOS.RemoteClient.GisMapData.MapLayers.Streaming;
-using VideoOS.RemoteClient.GisMapData.MapLayers.VisibilityManagement;
+using VideoOS.RemoteClient.GisMapData.Interfaces;
 
 using VideoOS.Utilities.Validation;
 

@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.GisMapData.MapLayers;
 using VideoOS.RemoteClient.Plugin.GisMap.resources;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
+using VideoOS.RemoteClient.GisMapData.Common;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes
 {
