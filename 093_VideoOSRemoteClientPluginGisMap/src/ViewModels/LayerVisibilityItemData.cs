@@ -117,14 +117,15 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels
             Layer.PropertyChanged += Layer_PropertyChanged;
         }
 
-        internal LayerVisibilityItemData([NotNullAttribute]MapLayer layer, ObservableCollection<LayerVisibilityItemCommandData> commands)
+        internal LayerVisibilityItemData([NotNullAttribute]MapLayer layer, ObservableCollection<LayerVisibilityItemCommandData> commands = null)
         {
             layer.NullCheck();
 
             Layer = layer;
             UpdateHeadline(Layer.FlyoutName);
             _visible = Layer.IsVisible;
-            Commands = commands;
+            // A layer without commands keeps the empty command list.
+            Commands = commands ?? Commands;
             Layer.PropertyChanged += Layer_PropertyChanged;
         }
 

@@ -1,3 +1,5 @@
+using System.Windows;
+
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.Bases
 {
     /// <summary>
@@ -5,5 +7,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.Bases
     /// </summary>
     public interface IWindowDecorator
     {
+        void Decorate(Window w);
+        void Detach(Window w);
     }
 }

@@ -17,6 +17,8 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.UI.DeviceSelectors.PanelComponents
     /// </summary>
     public interface IDeviceSelectorPanelComponent
     {
+        void CloseDeviceSelectorUserControl();
+
         Type DeviceMapLayerType { get; }
     }
 }

@@ -1,3 +1,5 @@
+using VideoOS.UI.Common.WPF.Annotations;
+
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Decorators
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.Decorat
     /// </summary>
     public interface ILayerVisibilityItemDataChildrenDecorator
     {
+        void Decorate([NotNull] LayerVisibilityItemData layerVisibilityItemData);
     }
 }
