@@ -66,7 +66,7 @@ namespace VideoOS.RemoteClient.GisMapData.Common
         /// <param name="longitude">Longitude in degrees</param>
         /// <param name="latitude">Latitude in degrees</param>
         /// <param name="altitude">Altitude</param>
-        public MapPoint(double longitude, double latitude, double altitude)
+        public MapPoint(double longitude, double latitude, double altitude = 0)
         {
             Longitude = longitude;
             Latitude = latitude;
