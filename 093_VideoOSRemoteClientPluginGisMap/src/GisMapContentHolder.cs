@@ -42,6 +42,7 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using Microphone = VideoOS.Shared.ServerAPI.Microphone;
 using Speaker = VideoOS.Shared.ServerAPI.Speaker;
+using OptionGisMapKeepState = VideoOS.RemoteClient.Application.Managers.OptionManagers.OptionGisMapKeepState;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap
 {

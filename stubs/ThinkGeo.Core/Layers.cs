@@ -139,8 +139,28 @@ namespace ThinkGeo.Core
         }
     }
 
+    /// <summary>Whether an index file is built when one exists already.</summary>
+    public enum BuildIndexMode
+    {
+        Default,
+        Rebuild,
+        DoNotRebuild
+    }
+
     public class ShapeFileFeatureLayer : FeatureLayer
     {
+        /// <summary>
+        /// Builds the spatial index (.idx) of a shape file; the stand-in reads no shapes, so it only checks that the shape file
+        /// is there.
+        /// </summary>
+        public static void BuildIndexFile(string shapePathFilename, BuildIndexMode buildIndexMode)
+        {
+            if (!File.Exists(shapePathFilename))
+            {
+                throw new FileNotFoundException("The shape file is not there.", shapePathFilename);
+            }
+        }
+
         public ShapeFileFeatureLayer()
         {
         }
@@ -153,8 +173,18 @@ namespace ThinkGeo.Core
         public string ShapePathFilename { get; set; }
     }
 
+    /// <summary>How a CAD layer's own styles combine with the layer's styles.</summary>
+    public enum CadStylingType
+    {
+        StandardStyling,
+        EmbeddedStyling,
+        AddOrReplaceStroke
+    }
+
     public class CadFeatureLayer : FeatureLayer
     {
+        public CadStylingType StylingType { get; set; }
+
         public CadFeatureLayer()
         {
         }
@@ -210,6 +240,10 @@ namespace ThinkGeo.Core
         public RectangleShape MaxExtent { get; }
 
         public IWebProxy WebProxy { get; set; }
+
+        public int TimeoutInSeconds { get; set; }
+
+        public DrawingExceptionMode DrawingExceptionMode { get; set; }
 
         public Task<string> GetImageUriAsync(int zoomLevel, long x, long y, float resolutionFactor)
             => GetImageUriAsyncCore(zoomLevel, x, y, resolutionFactor);

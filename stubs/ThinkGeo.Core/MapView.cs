@@ -233,6 +233,20 @@ namespace ThinkGeo.UI.Wpf
             }
         }
 
+        /// <summary>Zooms in one step: the current scale halves.</summary>
+        public Task ZoomInAsync(CancellationToken cancellationToken = default)
+        {
+            CurrentScale /= 2;
+            return RefreshAsync(OverlayRefreshType.Redraw, cancellationToken);
+        }
+
+        /// <summary>Zooms out one step: the current scale doubles.</summary>
+        public Task ZoomOutAsync(CancellationToken cancellationToken = default)
+        {
+            CurrentScale *= 2;
+            return RefreshAsync(OverlayRefreshType.Redraw, cancellationToken);
+        }
+
         public void Dispose()
         {
             Dispose(true);

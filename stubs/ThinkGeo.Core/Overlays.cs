@@ -256,6 +256,9 @@ namespace ThinkGeo.Core
 
         public IWebProxy WebProxy { get; set; }
 
+        /// <summary>How many rings of tiles beyond the view are drawn too.</summary>
+        public int TileBuffer { get; set; }
+
         public event EventHandler<DrawingExceptionTileOverlayEventArgs> DrawingException;
 
         public event EventHandler<DrawnExceptionTileOverlayEventArgs> DrawnException;
@@ -296,9 +299,18 @@ namespace ThinkGeo.Core
         public GeoCollection<Marker> Markers { get; } = new GeoCollection<Marker>();
     }
 
-    /// <summary>Google Maps tiles; nothing is fetched.</summary>
+    /// <summary>Google Maps tiles; nothing is fetched. It keeps the account keys that the tile requests would be signed with.</summary>
     public class GoogleMapsOverlay : LayerOverlay
     {
+        public string ApiKey { get; set; }
+
+        public string ClientId { get; set; }
+
+        public string PrivateKey { get; set; }
+
+        public string UriSigningSecret { get; set; }
+
+        public GoogleMapsMapType MapType { get; set; }
     }
 
     /// <summary>
@@ -313,7 +325,7 @@ namespace ThinkGeo.Core
 
         public int TileSize { get; }
 
-        public TLayer TileLayer { get; set; }
+        public TLayer XyzTileAsyncLayer { get; set; }
 
         public RectangleShape WrappingExtent { get; set; }
 
