@@ -1,3 +1,5 @@
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("VideoOS.Tests")]
+
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 {
     internal abstract class AssemblyInfo

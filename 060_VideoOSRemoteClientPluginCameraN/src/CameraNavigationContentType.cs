@@ -17,7 +17,8 @@ using VideoOS.Shared.ServerAPI;
 
 namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 {
-    internal class CameraNavigationContentType : ContentTypeBase, IContentTypePlugin
+    // Public: the client's plug-in loader (038) creates the exported content types of a plug-in assembly.
+    public class CameraNavigationContentType : ContentTypeBase, IContentTypePlugin
     {
         /// <summary>
         /// Fixed identity of this content type. Changing it would orphan view items already saved
