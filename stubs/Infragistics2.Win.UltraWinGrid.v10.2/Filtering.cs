@@ -1,12 +1,15 @@
 // Stand-in for the row filtering of Infragistics.Win.UltraWinGrid: the conditions of each column
 // of a band (ColumnFilters), the filter row whose cells hold the operand typed for a column and its
-// operator, and the events a grid raises around them. The stand-in keeps the conditions for the
-// grid's owner to apply (the alert list sends them to its server as SQL); it hides no rows itself
-// and draws no filter row.
+// operator, and the events a grid raises around them. The filter row is a row of editors under the
+// column headers (a combo box where the column's operand style is Combo): a change of an operand is
+// FilterCellValueChanged, leaving it BeforeRowFilterChanged, opening a combo BeforeRowFilterDropDown.
+// The stand-in keeps the conditions for the grid's owner to apply (the alert list sends them to its
+// server as SQL); it hides no rows itself.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinGrid
 {
@@ -180,7 +183,24 @@ namespace Infragistics.Win.UltraWinGrid
             _column = column;
         }
 
-        public override object Value { get; set; }
+        private object _value;
+        private string _toolTipText;
+
+        /// <summary>Tells the filter row's editor of a value or tool tip set by code.</summary>
+        internal Action<UltraGridFilterCell> Changed;
+
+        /// <summary>The area of the cell's editor (grid client coordinates).</summary>
+        internal System.Drawing.Rectangle Bounds { get; set; }
+
+        public override object Value
+        {
+            get { return _value; }
+            set { _value = value; Changed?.Invoke(this); }
+        }
+
+        internal void SetValueFromEditor(object value) => _value = value;
+
+        public override UIElement GetUIElement() => new UIElement(Bounds, this);
 
         public override UltraGridColumn Column => _column;
 
@@ -196,7 +216,11 @@ namespace Infragistics.Win.UltraWinGrid
 
         public override EmbeddableEditorBase EditorResolved => new EmbeddableEditorBase(Value, Value?.ToString() ?? string.Empty, Activated, true);
 
-        public string ToolTipText { get; set; }
+        public string ToolTipText
+        {
+            get { return _toolTipText; }
+            set { _toolTipText = value; Changed?.Invoke(this); }
+        }
 
         /// <summary>Whether the operand's drop-down is open.</summary>
         public bool DroppedDown { get; set; }
@@ -217,8 +241,6 @@ namespace Infragistics.Win.UltraWinGrid
             set { _filterOperator = value; }
         }
     }
-
-    public delegate void FilterRowEventHandler(object sender, FilterRowEventArgs e);
 
     public class FilterRowEventArgs : EventArgs
     {
@@ -272,5 +294,127 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         public ColumnFilter NewColumnFilter { get; }
+    }
+
+    /// <summary>The editors of a band's filter row, one under each shown column's header.</summary>
+    internal sealed class FilterRowEditors : IDisposable
+    {
+        private const int EditorHeight = 22;
+        private readonly UltraGrid _grid;
+        private readonly UltraGridBand _band;
+        private readonly Dictionary<UltraGridFilterCell, Control> _editors = new Dictionary<UltraGridFilterCell, Control>();
+        private readonly ToolTip _toolTip = new ToolTip();
+        private readonly int _headerHeight;
+        private bool _showingValue;
+
+        internal FilterRowEditors(UltraGrid grid, UltraGridBand band)
+        {
+            _grid = grid;
+            _band = band;
+            _headerHeight = grid.ColumnHeadersHeight;
+            grid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
+            grid.ColumnHeadersHeight = _headerHeight + EditorHeight;
+            grid.ColumnHeadersDefaultCellStyle.Padding = new Padding(0, 0, 0, EditorHeight);
+            foreach (UltraGridFilterCell cell in band.FilterRow.Cells.Cast<UltraGridFilterCell>())
+            {
+                Control editor = cell.Column.FilterOperandStyle == FilterOperandStyle.Combo ? (Control)new ComboBox() : new TextBox();
+                editor.TextChanged += (s, e) => OnEdited(cell, editor.Text, false);
+                editor.Enter += (s, e) => band.FilterRow.Activated = true;
+                editor.Leave += (s, e) => OnLeave(cell);
+                if (editor is ComboBox combo)
+                {
+                    combo.DropDown += (s, e) => OnDropDown(cell, combo);
+                    combo.DropDownClosed += (s, e) => cell.DroppedDown = false;
+                    combo.SelectionChangeCommitted += (s, e) => OnEdited(cell, combo.SelectedItem?.ToString() ?? "", true);
+                }
+                cell.Changed = Show;
+                _editors[cell] = editor;
+                grid.Controls.Add(editor);
+                Show(cell);
+            }
+            grid.ColumnWidthChanged += Arrange;
+            grid.ColumnDisplayIndexChanged += Arrange;
+            grid.ColumnStateChanged += Arrange;
+            grid.Scroll += Arrange;
+            grid.Resize += Arrange;
+            Arrange(null, EventArgs.Empty);
+        }
+
+        /// <summary>The filter cell whose editor has the focus.</summary>
+        internal UltraGridFilterCell ActiveCell => _editors.FirstOrDefault(e => e.Value.Focused || e.Value.ContainsFocus).Key;
+
+        private void Arrange(object sender, EventArgs e)
+        {
+            foreach (KeyValuePair<UltraGridFilterCell, Control> pair in _editors)
+            {
+                DataGridViewColumn gridColumn = pair.Key.Column.GridColumn;
+                System.Drawing.Rectangle header = gridColumn == null ? System.Drawing.Rectangle.Empty : _grid.GetCellDisplayRectangle(gridColumn.Index, -1, false);
+                pair.Key.Bounds = new System.Drawing.Rectangle(header.X, header.Y + _headerHeight, header.Width, EditorHeight);
+                pair.Value.Bounds = pair.Key.Bounds;
+                pair.Value.Visible = gridColumn != null && gridColumn.Visible && header.Width > 0;
+            }
+        }
+
+        private void Show(UltraGridFilterCell cell)
+        {
+            Control editor = _editors[cell];
+            _showingValue = true;
+            editor.Text = cell.Value?.ToString() ?? "";
+            _showingValue = false;
+            _toolTip.SetToolTip(editor, cell.ToolTipText);
+        }
+
+        private void OnEdited(UltraGridFilterCell cell, string text, bool fromDropDown)
+        {
+            if (_showingValue)
+                return;
+            cell.SetValueFromEditor(text);
+            cell.DroppedDown = fromDropDown;
+            _band.FilterRow.Activated = true;
+            _grid.OnFilterCellValueChanged(new FilterCellValueChangedEventArgs(cell));
+            cell.DroppedDown = false;
+        }
+
+        private void OnLeave(UltraGridFilterCell cell)
+        {
+            _grid.OnBeforeRowFilterChanged(new BeforeRowFilterChangedEventArgs(_band.ColumnFilters[cell.Column]));
+            _band.FilterRow.Activated = false;
+        }
+
+        private void OnDropDown(UltraGridFilterCell cell, ComboBox combo)
+        {
+            var valueList = new ValueList();
+            foreach (object item in combo.Items)
+                valueList.ValueListItems.Add(item);
+            cell.DroppedDown = true;
+            var args = new BeforeRowFilterDropDownEventArgs(cell.Column, valueList);
+            _grid.OnBeforeRowFilterDropDown(args);
+            if (args.Cancel)
+            {
+                cell.DroppedDown = false;
+                combo.BeginInvoke((Action)(() => combo.DroppedDown = false));
+            }
+            combo.Items.Clear();
+            foreach (ValueListItem item in valueList.ValueListItems)
+                combo.Items.Add(item);
+            Show(cell);
+        }
+
+        public void Dispose()
+        {
+            _grid.ColumnWidthChanged -= Arrange;
+            _grid.ColumnDisplayIndexChanged -= Arrange;
+            _grid.ColumnStateChanged -= Arrange;
+            _grid.Scroll -= Arrange;
+            _grid.Resize -= Arrange;
+            foreach (KeyValuePair<UltraGridFilterCell, Control> pair in _editors)
+            {
+                pair.Key.Changed = null;
+                pair.Value.Dispose();
+            }
+            _toolTip.Dispose();
+            _grid.ColumnHeadersHeight = _headerHeight;
+            _grid.ColumnHeadersDefaultCellStyle.Padding = Padding.Empty;
+        }
     }
 }

@@ -437,7 +437,7 @@ namespace Infragistics.Win.UltraWinGrid
             Apply();
             Width = _width;
             Header.Caption = Header.Caption;
-            if (Header.VisiblePosition >= 0 && Header.VisiblePosition < gridColumn.DataGridView.ColumnCount)
+            if (Header.VisiblePositionSet && Header.VisiblePosition >= 0 && Header.VisiblePosition < gridColumn.DataGridView.ColumnCount)
                 gridColumn.DisplayIndex = Header.VisiblePosition;
         }
     }
@@ -501,7 +501,16 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
-        public int VisiblePosition { get; set; }
+        private int _visiblePosition;
+
+        /// <summary>The column's place among the shown columns; until set, where the grid shows it.</summary>
+        public int VisiblePosition
+        {
+            get { return VisiblePositionSet ? _visiblePosition : _column.GridColumn?.DisplayIndex ?? 0; }
+            set { _visiblePosition = value; VisiblePositionSet = true; }
+        }
+
+        internal bool VisiblePositionSet { get; private set; }
 
         public Appearance Appearance { get; set; }
 
@@ -589,10 +598,22 @@ namespace Infragistics.Win.UltraWinGrid
 
         public HeaderClickAction HeaderClickAction { get; set; }
 
-        /// <summary>True: the band shows its filter UI (FilterUIType), whose conditions the RowFilterAction applies.</summary>
-        public DefaultableBoolean AllowRowFiltering { get; set; }
+        private DefaultableBoolean _allowRowFiltering;
+        private FilterUIType _filterUIType;
 
-        public FilterUIType FilterUIType { get; set; }
+        /// <summary>True: the band shows its filter UI (FilterUIType), whose conditions the RowFilterAction applies.</summary>
+        public DefaultableBoolean AllowRowFiltering
+        {
+            get { return _allowRowFiltering; }
+            set { _allowRowFiltering = value; (Grid as UltraGrid)?.UpdateFilterRow(); }
+        }
+
+        /// <summary>FilterRow: a row of editors under the column headers takes each column's filter operand.</summary>
+        public FilterUIType FilterUIType
+        {
+            get { return _filterUIType; }
+            set { _filterUIType = value; (Grid as UltraGrid)?.UpdateFilterRow(); }
+        }
 
         public RowFilterAction RowFilterAction { get; set; }
 
