@@ -2566,6 +2566,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         public void SearchSetToolBarItem(ToolBarItemSearch toolBarItem)
         {
             _toolBarItemSmartSearch = toolBarItem;
+            // 240's search button leaves its action to the content holder: search from the shown time (live is
+            // DateTime.MaxValue), as 240's camera holder does.
+            _toolBarItemSmartSearch.Action = () => _toolBarItemSmartSearch.SearchAction(_workroom.WorkSpaceController.IsLive ? DateTime.MaxValue : _workroom.BrowseController.BrowseTime);
         }
 
         private void ToolBarItemSmartSearchProviderUpdate()
