@@ -18,6 +18,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DrarivelItemMar
     using ContextMenu = System.Windows.Controls.ContextMenu;
     using ILevelsContextMenu = VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.ContextMenuUtils.ILevelsContextMenu;
     using LevelContextMenuClosingEventArgs = VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.ContextMenuUtils.LevelContextMenuClosingEventArgs;
+    using LevelsContextMenuFactory = VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.ContextMenuUtils.LevelsContextMenuFactory;
     internal class DrarivelItemMarker : MapItemMarkerBase<DrarivelMapItem>, IDrarivelItemMarker
     {
         private readonly ILevelsContextMenu _levelsMenu;

@@ -36,7 +36,7 @@ public class GoogleOverlay : GoogleMapsOverlay, IMapLayerOverlay
 {
     private GoogleMapLayer _googleMapLayer;
     private MapLayerHandler _mapLayerHandler;
-    private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger(nameof(VideoOS.Platform.Message.MessageIdString.Client));
+    private readonly ILogger _logger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
     protected bool _disposed;
 
     public GoogleOverlay()

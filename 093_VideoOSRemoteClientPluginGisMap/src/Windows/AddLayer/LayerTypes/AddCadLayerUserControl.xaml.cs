@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
+using VideoOS.RemoteClient.Plugin.GisMap.Windows.GisMapSetup;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes
 {
@@ -29,7 +30,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes
 
             if (result != CadBrowseResult.NoResult)
             {
-                if (result.ValidationMessage == FileValidationMessages.Ok)
+                if (result.ValidationMessage == ValidationMessageType.NoError)
                 {
                     _data.FileName = result.FileName;
                     // Setting HasProjectionInfo resets SRIDCode, and clearing the box below fires

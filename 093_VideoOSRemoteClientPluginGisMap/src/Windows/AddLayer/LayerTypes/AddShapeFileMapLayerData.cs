@@ -11,6 +11,7 @@ using VideoOS.RemoteClient.Plugin.GisMap.resources;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
 using ThinkGeo.Core;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
+using VideoOS.RemoteClient.GisMapData.Common;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes
 {

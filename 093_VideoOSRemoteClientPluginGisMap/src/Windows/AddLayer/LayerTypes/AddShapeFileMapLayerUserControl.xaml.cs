@@ -2,6 +2,7 @@ using System.Windows;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
+using VideoOS.RemoteClient.Plugin.GisMap.Windows.GisMapSetup;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes
 {
@@ -28,7 +29,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes
             // A cancelled dialog leaves every current value untouched.
             if (browseResult != ShapeFileBrowseResult.NoResult)
             {
-                if (browseResult.ValidationMessage == ErrorMessageType.NoError)
+                if (browseResult.ValidationMessage == ValidationMessageType.NoError)
                 {
                     _shapeFileMapLayerData.FileName = browseResult.FileName;
                     _shapeFileMapLayerData.HasProjectionInfo = browseResult.HasProjectionInfo;
