@@ -69,6 +69,49 @@ namespace VideoOS.RemoteClient.GisMapData.Common
         /// <summary>
         /// Activated when the Add DRARIVEL Item button/action is active.
         /// </summary>
-        IsAddNewDrarivelItemState = 28
+        IsAddNewDrarivelItemState = 28,
+
+        // The same states under the names that the Smart Map plug-in's (093) markers, tools and views read and set
+        // (several generations of names): the normal (pan) state, the selection state and the add-item states.
+        Default = IsNormalState,
+        None = IsNormalState,
+        Standard = IsNormalState,
+        Navigation = IsNormalState,
+        FreeMode = IsNormalState,
+        Active = IsNormalState,
+        Interact = IsNormalState,
+        Browse = IsNormalState,
+        Selection = IsMarqueeSelectionState,
+        ItemSelection = IsMarqueeSelectionState,
+        SelectMapItem = IsMarqueeSelectionState,
+        Selected = IsMarqueeSelectionState,
+        ObjectSelection = IsMarqueeSelectionState,
+        FromObjectModelSelection = IsMarqueeSelectionState,
+        MarqueeSelect = IsMarqueeSelectionState,
+        DeviceSelect = IsAddNewDeviceState,
+        AccessControlUnitSelect = IsAddNewAccessControlUnitState,
+        AddLink = IsAddNewLinkState,
+        PreparingToDrawLink = IsAddNewLinkState,
+        AddLayer = IsAddNewLayerState,
+        AddingOverlayLayer = IsAddNewLayerState,
+        AddLocation = IsAddNewLocationState,
+        AddingLocation = IsAddNewLocationState,
+        AddBuilding = IsAddNewBuildingState,
+        AddingBuilding = IsAddNewBuildingState,
+        AddMobileServerItem = IsAddNewDrarivelItemState,
+
+        // States of the Smart Map's own tools and editors, which the map data never sets.
+        Pan = 40,
+        HandDragMap = 41,
+        RotateMap = 42,
+        SelectBuilding2D = 43,
+        SelectBuilding3D = 44,
+        DefiningCameraViewZone = 45,
+        EditingCameraViewZone = 46,
+        DrawingLink = 47,
+        PointerEntered = 48,
+        FilterDeviceStatuses = 49,
+        AddingGisPoint = 50,
+        Setup = 51
     }
 }

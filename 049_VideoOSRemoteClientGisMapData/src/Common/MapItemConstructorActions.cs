@@ -8,6 +8,14 @@ namespace VideoOS.RemoteClient.GisMapData.Common
     {
         Loaded,
         CreatedAutomatically,
-        CreatedByUser
+        CreatedByUser,
+
+        // The same actions under the names that the Smart Map plug-in (093) passes: items reloaded from the map's data,
+        // items that the user drops on the map (and on a building), and items made for the user's request in full.
+        Reload = Loaded,
+        SkipInitialize = CreatedAutomatically,
+        SetBuildingEntry = CreatedByUser,
+        CreateNewItemAndAddItToOverlay = CreatedByUser,
+        All = CreatedByUser
     }
 }

@@ -9,6 +9,12 @@ namespace VideoOS.RemoteClient.GisMapData.Common.DeviceSelectors
         AddCamera = 0,
         AddInput = 1,
         AddOutput = 2,
-        AddMicrophone = 3
+        AddMicrophone = 3,
+
+        // The same selectors under the names that the Smart Map's device selector window (093) gives its tabs.
+        CameraSelection = AddCamera,
+        InputSelection = AddInput,
+        OutputSelection = AddOutput,
+        MicrophoneSelection = AddMicrophone
     }
 }
