@@ -46,10 +46,9 @@ using OptionGisMapKeepState = VideoOS.RemoteClient.Application.Managers.OptionMa
 
 namespace VideoOS.RemoteClient.Plugin.GisMap
 {
-    using Telemetry = VideoOS.Common.Telemetry.Telemetry;
     public class GisMapContentHolder : ContentHolderBase, IToolBarItemSendCameraToSmartWallProvider, IGisMapContentHolderViewControl, IRelatedToAudioDevices, IDisposable
     {
-        private static readonly ILogger _transientStateLogger = Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
+        private static readonly ILogger _transientStateLogger = global::VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger("Client");
         /// <summary>
         /// Data Collection Interval for changed location data
         /// </summary>
