@@ -7,5 +7,15 @@ public enum SelectionType
 {
     NotSet,
     SingleItem,
-    Batch
+    Batch,
+
+    // The same kinds under the names that the Smart Map plug-in (093) selects with: a click or a programmatic selection of
+    // items (its selection helper handles them as a fence selection), and a marquee (a rectangle).
+    Fence = SingleItem,
+    TrySelect = SingleItem,
+    Custom = SingleItem,
+    Replace = SingleItem,
+    SameType = SingleItem,
+    Rectangle = Batch,
+    NoPoints = Batch
 }
