@@ -428,7 +428,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap
 
                 // With keeping state turned off, any snapshot left from earlier is removed instead
                 // of saved, so a later restore finds nothing.
-                if (ApplicationSettings.SmartMapKeepState == OptionGisMapKeepState.No)
+                if (ApplicationSettings.SmartMapKeepState == OptionGisMapKeepState.Disabled)
                 {
                     _transientStateStore.Remove(key);
                     return;
@@ -476,7 +476,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap
                     return;
                 }
 
-                if (ApplicationSettings.SmartMapKeepState == OptionGisMapKeepState.No)
+                if (ApplicationSettings.SmartMapKeepState == OptionGisMapKeepState.Disabled)
                 {
                     _transientStateStore.Remove(key);
                     return;

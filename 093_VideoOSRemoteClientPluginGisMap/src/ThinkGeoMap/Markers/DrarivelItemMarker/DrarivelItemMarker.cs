@@ -16,9 +16,9 @@ using VideoOS.Utilities;
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DrarivelItemMarker
 {
     using ContextMenu = System.Windows.Controls.ContextMenu;
-    using ILevelsContextMenu = VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.ContextMenuUtils.ILevelsContextMenu;
-    using LevelContextMenuClosingEventArgs = VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.ContextMenuUtils.LevelContextMenuClosingEventArgs;
-    using LevelsContextMenuFactory = VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.ContextMenuUtils.LevelsContextMenuFactory;
+    using ILevelsContextMenu = VideoOS.RemoteClient.GisMapData.resources.ContextMenu.ILevelsContextMenu;
+    using LevelContextMenuClosingEventArgs = VideoOS.RemoteClient.GisMapData.resources.ContextMenu.LevelContextMenuClosingEventArgs;
+    using LevelsContextMenuFactory = VideoOS.RemoteClient.GisMapData.resources.ContextMenu.LevelsContextMenuFactory;
     internal class DrarivelItemMarker : MapItemMarkerBase<DrarivelMapItem>, IDrarivelItemMarker
     {
         private readonly ILevelsContextMenu _levelsMenu;

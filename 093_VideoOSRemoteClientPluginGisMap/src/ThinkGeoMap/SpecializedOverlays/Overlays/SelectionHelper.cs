@@ -47,7 +47,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Ove
 
             switch (options.SelectionType)
             {
-                case Common.SelectionType.Fence:
+                case SelectionType.Fence:
                     {
                         if (options.AddToExistingSelection)
                         {
@@ -80,7 +80,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Ove
                     StartStopInPlaceEdit(source);
                     break;
                 // Rectangle selection is intentionally a no-op here and returns false.
-                case Common.SelectionType.Rectangle:
+                case SelectionType.Rectangle:
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
