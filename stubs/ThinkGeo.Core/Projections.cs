@@ -104,7 +104,7 @@ namespace ThinkGeo.Core
             set => ExternalProjectionParametersString = value?.ProjString;
         }
 
-        public bool IsOpen { get; private set; }
+        public bool IsOpen { get; protected set; }
 
         public void Open()
         {

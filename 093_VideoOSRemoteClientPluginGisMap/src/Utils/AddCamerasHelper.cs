@@ -94,7 +94,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Utils
                 {
                     text = Strings.CannotAddCameraMessageBoxText;
                 }
-                WpfMessageBox.Show(System.Windows.Application.Current.MainWindow, text, Strings.CannotAddCameraMessageBoxTitle, WpfMessageBoxButton.OK, Common.Definition.WpfMessageBoxImage.Warning);
+                WpfMessageBox.Show(System.Windows.Application.Current.MainWindow, text, Strings.CannotAddCameraMessageBoxTitle, WpfMessageBoxButton.OK, global::VideoOS.Common.Definition.WpfMessageBoxImage.Warning);
             }
         }
     }

@@ -9,6 +9,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.GisMapSetup
 {
+    using DragDrop = System.Windows.DragDrop;
     /// <summary>
     /// Interaction logic for GisMapConfigureWindow.xaml
     /// </summary>

@@ -22,6 +22,7 @@ using Application = System.Windows.Application;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.GisMapSetup
 {
+    using Application = System.Windows.Application;
     /// <summary>
     /// View model for the map setup dialog; it edits copies of the custom layers and buildings as
     /// DragListData and writes them back to the model only when saving.

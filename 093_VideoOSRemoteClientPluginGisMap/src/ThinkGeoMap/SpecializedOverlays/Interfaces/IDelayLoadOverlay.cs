@@ -3,7 +3,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Int
     /// <summary>
     /// An overlay whose content loads after it is added to the map (CAD, shape file, image).
     /// </summary>
-    public interface IDelayLoadOverlay
+    public interface IDelayLoadOverlay : IMapLayerOverlay
     {
     }
 }

@@ -392,7 +392,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Ove
             FormattedText formattedText = new FormattedText(
                 stringBuilder.ToString(),
                 System.Globalization.CultureInfo.CurrentCulture,
-                VideoOS.RemoteClient.UI.Common.WPF.Utils.RightToLeft.RtlUtility.SelectedFlowDirection,
+                global::VideoOS.UI.Common.WPF.Utils.RightToLeft.RtlUtility.SelectedFlowDirection,
                 new Typeface("Segoe UI"),
                 12,
                 Brushes.Black,

@@ -36,6 +36,7 @@ using VideoOS.Utilities.Validation;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Overlays
 {
+    using RemoveDrarivelItemContextMenu = VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.ContextMenu.RemoveDrarivelItemContextMenu;
     using ContextMenu = System.Windows.Controls.ContextMenu;
     /// <summary>
     /// Overlay that turns the items of one DrarivelItemsMapLayer into markers, single or clustered.

@@ -16,6 +16,7 @@ using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.Utilities.Validation;
 
 using ISpecification = VideoOS.RemoteClient.Plugin.GisMap.Specifications.ISpecification<VideoOS.RemoteClient.GisMapData.MapLayers.MapLayer>;
+using VideoOS.RemoteClient.GisMapData.MapLayers.Links;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.FixedLayers
 {

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using VideoOS.RemoteClient.Application;
 using VideoOS.RemoteClient.Plugin.GisMap.Utils;
 using VideoOS.RemoteClient.Plugin.GisMap.Windows.GisMapSetup;
+using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes
 {
