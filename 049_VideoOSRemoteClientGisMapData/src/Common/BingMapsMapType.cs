@@ -10,6 +10,10 @@ namespace VideoOS.RemoteClient.GisMapData.Common
         BirdseyeWithLabels = 1,
         Birdseye = 2,
         AerialWithLabels = 3,
-        Aerial = 4
+        Aerial = 4,
+
+        // The further map types that the Smart Map's Bing overlay (093) tells apart.
+        CanvasLight = 5,
+        Shaded = 6
     }
 }

@@ -10,6 +10,10 @@ namespace VideoOS.RemoteClient.GisMapData.Common
         Mobile,
         Satellite,
         Terrain,
-        Hybrid
+        Hybrid,
+
+        // The names under which the Smart Map's Google overlay (093) reads the layer's map type (Custom: a styled map).
+        Roadmap = RoadMap,
+        Custom
     }
 }

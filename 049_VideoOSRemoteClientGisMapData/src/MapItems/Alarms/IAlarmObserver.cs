@@ -15,6 +15,11 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems.Alarms
         /// </summary>
         bool HasAlarms { get; }
 
+        /// <summary>
+        /// The device's active alarms.
+        /// </summary>
+        IEnumerable<AlarmViewModel> Alarms { get; }
+
         Guid DeviceId { get; }
 
         ServerId ServerId { get; }
