@@ -204,6 +204,10 @@ namespace ThinkGeo.Core
         {
         }
 
+        public BingMapsAsyncLayer(string applicationId) : this(applicationId, BingMapsMapType.Road)
+        {
+        }
+
         public BingMapsAsyncLayer(string applicationId, BingMapsMapType mapType)
         {
             ApplicationId = applicationId;

@@ -84,6 +84,8 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels
         IMapExtentManager MapExtentManager { get; }
         Task<bool> NavigateAndSelectAsync(FQID itemId, DRARIVELItem drarivelItem, double scale, bool autoScale);
         void NavigateTo(MapPoint position, double scale);
+        void NavigateTo(LocationMapItem mapItem, bool addToHistory = true);
+        void NavigateTo(MapLayer targetLayer);
         DelegateCommand NavigateToHomeCommand { get; }
         void NotifyDrarivelMapItemRemoved(DrarivelMapItem drarivelMapItem);
         DelegateCommand ReCenterCommand { get; set; }

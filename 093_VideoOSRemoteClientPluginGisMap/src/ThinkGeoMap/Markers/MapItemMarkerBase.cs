@@ -118,7 +118,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers
             get
             {
                 // Items that are not IPersistable have a null Id.
-                return (MapItem as IPersistable)?.Id.ToString();
+                return (MapItem as IMapItem)?.Id.ToString();
             }
         }
 

@@ -227,7 +227,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Ove
 
         private static ThinkGeo.Core.BingMapsMapType FindBingMapsMapType(BingMapLayer mapLayer)
         {
-            switch (mapLayer.MapType)
+            switch ((GisMapData.Common.BingMapsMapType)mapLayer.MapType)
             {
                 case GisMapData.Common.BingMapsMapType.CanvasLight:
                     return ThinkGeo.Core.BingMapsMapType.CanvasLight;

@@ -151,7 +151,7 @@ public class GoogleOverlay : GoogleMapsOverlay, IMapLayerOverlay
 
     private static GoogleMapsMapType FindGoogleMapsMapType(GoogleMapLayer mapLayer)
     {
-        switch (mapLayer.MapType)
+        switch ((MapLayerMapType)mapLayer.MapType)
         {
             case MapLayerMapType.Roadmap:
                 return GoogleMapsMapType.Roadmap;
