@@ -79,7 +79,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Settings
         /// The position is latitude/longitude; useZoomTransition animates the move instead of
         /// jumping.
         /// </summary>
-        void CenterOn(MapPoint positionInLatLong, double scale, bool useZoomTransition);
+        void CenterOn(MapPoint positionInLatLong, double scale, bool useZoomTransition = false);
 
         MapPoint GetCenter();
         Point GetMousePositionOnMapScreen();

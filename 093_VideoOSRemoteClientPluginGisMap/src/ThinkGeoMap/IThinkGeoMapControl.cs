@@ -58,7 +58,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap
         /// <summary>
         /// Freezes or unfreezes the UI; by default the map is refreshed when it is unfrozen.
         /// </summary>
-        Task<int> FreezeUIAsync(bool doFreeze, bool doRefreshOnUnfreeze = true);
+        Task<int> FreezeUIAsync(bool doFreeze = true, bool doRefreshOnUnfreeze = true);
 
         void FireEndIsBusy();
 

@@ -263,7 +263,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap
         /// and the second gives 0 and refreshes. Unfreezing at 0 changes nothing. The return value
         /// is the count before this call.
         /// </summary>
-        public async Task<int> FreezeUIAsync(bool doFreeze, bool doRefreshOnUnfreeze = true)
+        public async Task<int> FreezeUIAsync(bool doFreeze = true, bool doRefreshOnUnfreeze = true)
         {
             var prevValue = _freezeUI;
             if (doFreeze)

@@ -11,7 +11,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Utils
         /// Needs at least one point. An empty sequence throws from First(). Points are enumerated
         /// twice.
         /// </summary>
-        public static StreamGeometry CreateGeometry(IEnumerable<Point> points, bool isFilled, bool isClosed)
+        public static StreamGeometry CreateGeometry(this IEnumerable<Point> points, bool isFilled = true, bool isClosed = true)
         {
             var geometry = new StreamGeometry();
             using (var context = geometry.Open())

@@ -24,7 +24,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Settings
         float GetScreenDistanceBetweenTwoWorldPoints(RectangleShape currentExtentInMeters, PointShape point1,
                                                       PointShape point2);
         List<Point> MapPolygonToScreenPoints(MapPolygon mapPolygon, RectangleShape extent);
-        void CenterOn(Point positionInMeters, double scale, bool useZoomTransition);
+        void CenterOn(Point positionInMeters, double scale, bool useZoomTransition = false);
         /// <summary>
         /// The multiplier sets how many zoom steps are taken at once.
         /// </summary>

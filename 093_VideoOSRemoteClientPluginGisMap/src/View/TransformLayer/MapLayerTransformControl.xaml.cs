@@ -322,7 +322,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.View.TransformLayer
         /// scale divides by the image's pixel width. _mapExtentManager must be set before the
         /// corners are projected to screen.
         /// </summary>
-        public async Task StartEdit(IRepositionableMapLayer mapLayer, IGisMapViewModel viewModel, bool isInitialEdit, [CanBeNull] AddLayerViewModel addLayerViewModel = null)
+        public async Task StartEdit(IRepositionableMapLayer mapLayer, IGisMapViewModel viewModel, bool isInitialEdit = false, [CanBeNull] AddLayerViewModel addLayerViewModel = null)
         {
             _addLayerViewModel = addLayerViewModel;
 

@@ -142,7 +142,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Ove
             return true;
         }
 
-        public List<IMapBuilding> HitTestVisibleBuildings(System.Windows.Point mousePositionRelativeToMap, bool updateIsMouseOver)
+        public List<IMapBuilding> HitTestVisibleBuildings(System.Windows.Point mousePositionRelativeToMap, bool updateIsMouseOver = false)
         {
             var result = new List<IMapBuilding>();
             bool isMouseOverSet = false;
