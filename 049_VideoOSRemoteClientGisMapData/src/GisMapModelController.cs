@@ -515,7 +515,7 @@ namespace VideoOS.RemoteClient.GisMapData {
             };
             ClientControl.Instance.TelemetryClient.TrackEvent("Camera sent to view", telemetry);
         }
-        public async Task<LocationMapItem> AddLocationMapItem(string name, MapPoint worldLocation, double scale, UIContext uiContext, MapItemConstructorActions constructorAction) {
+        public async Task<LocationMapItem> AddLocationMapItem(string name, MapPoint worldLocation, double scale, UIContext uiContext, MapItemConstructorActions constructorAction = MapItemConstructorActions.CreatedByUser) {
             DeselectAllMapItems();
             // An existing location layer is reused. Otherwise a new one is created and the item is
             // added to it before the layer is attached to the model.

@@ -61,7 +61,7 @@ namespace VideoOS.RemoteClient.GisMapData
         void SendSelectedCameraToSmartWall(CameraMapItem item, Guid viewId, int position);
         void HidePreviewOfCameras();
         Task<bool> AddDrarivelMapItem(DrarivelMapItem drarivelMapItem, MapLayers.DrarivelItemsMapLayer drarivelItemKindLayer);
-        Task<LocationMapItem> AddLocationMapItem(string name, MapPoint worldLocation, double scale, UIContext uiContext, MapItemConstructorActions constructorAction);
+        Task<LocationMapItem> AddLocationMapItem(string name, MapPoint worldLocation, double scale, UIContext uiContext, MapItemConstructorActions constructorAction = MapItemConstructorActions.CreatedByUser);
         /// <summary>
         /// The default color string is in the "#RRGGBB" form, so any custom value should be given
         /// in the same form.

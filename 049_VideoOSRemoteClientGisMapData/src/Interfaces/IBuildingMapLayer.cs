@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using VideoOS.RemoteClient.GisMapData.Common;
+using VideoOS.RemoteClient.GisMapData.MapBuildings;
 
 namespace VideoOS.RemoteClient.GisMapData.Interfaces
 {
@@ -11,5 +13,10 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
         IEnumerable<IMapBuilding> Buildings { get; }
 
         void RemoveBuildings(IEnumerable<IMapBuilding> deletedItems, UIContext context);
+
+        /// <summary>
+        /// New buildings with the given ids at a position (the Smart Map adds a building where the user clicks).
+        /// </summary>
+        IEnumerable<MapBuilding> ItemsFactory(IEnumerable<Guid> buildingIds, MapPoint gisPoint);
     }
 }
