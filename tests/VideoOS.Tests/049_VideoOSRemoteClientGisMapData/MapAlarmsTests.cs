@@ -32,6 +32,7 @@ namespace VideoOS.Tests.RemoteClientGisMapData
             public Guid DeviceId { get; } = Guid.NewGuid();
             public ServerId ServerId { get; set; }
             public IEnumerable<AlarmViewModel> Alarms { get; private set; }
+            public bool HasAlarms => Alarms != null && Alarms.Any();
             public ManualResetEventSlim Told { get; } = new ManualResetEventSlim();
             public void OnNext(IEnumerable<AlarmViewModel> value) { Alarms = value; Told.Set(); }
             public void OnError(Exception error) { }
