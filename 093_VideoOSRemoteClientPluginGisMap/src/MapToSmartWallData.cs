@@ -42,7 +42,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap
             var view = workroom.ViewSelector.SelectedView;
             if(view != null)
             {
-                result &= view.ViewType == View.ViewTypes.SmartWallView || view.IsSmartWallPreview;
+                result &= view.ViewType == global::VideoOS.RemoteClient.Application.Data.Configuration.View.ViewTypes.SmartWall || view.IsSmartWallPreview;
 
                 return result;
             }

@@ -75,7 +75,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DeviceMarkers.C
             // throw here.
             if (MapItemCluster is not null && !MapItemCluster.IsSuperCluster)
             {
-                Icon = GetClusterImageFor(MapItemCluster.MapItems.First().Layer.ClusterIconId);
+                Icon = GetClusterImageFor(((GisMapData.Common.Indexer.IIndexerHost)MapItemCluster.MapItems.First().Layer).ClusterIconId);
             }
 
             // Text, Icon and IsSuperCluster are bound by the content, so all three are announced
