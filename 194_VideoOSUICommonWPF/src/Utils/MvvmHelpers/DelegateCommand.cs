@@ -12,6 +12,16 @@ namespace VideoOS.UI.Common.WPF.Utils.MvvmHelpers
         private readonly Action<object> _execute;
         private readonly Func<object, bool> _canExecute;
 
+        /// <summary>
+        /// The action that Execute runs (a command that wraps this one calls it).
+        /// </summary>
+        public Action<object> ExecuteDelegate => _execute;
+
+        /// <summary>
+        /// The condition that CanExecute asks besides the command being enabled; null when there is none.
+        /// </summary>
+        public Func<object, bool> CanExecuteDelegate => _canExecute;
+
         public DelegateCommand(Action<object> execute, Func<object, bool> canExecute = null)
         {
             _execute = execute;

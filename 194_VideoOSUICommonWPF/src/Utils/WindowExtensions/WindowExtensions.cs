@@ -134,5 +134,44 @@ namespace VideoOS.UI.Common.WPF.Utils.WindowExtensions
             IntPtr hwnd = new WindowInteropHelper(window).Handle;
             SetWindowLong(hwnd, GWL_STYLE, GetWindowLong(hwnd, GWL_STYLE) & ~WS_MAXIMIZEBOX & ~WS_MINIMIZEBOX);
         }
+
+        /// <summary>
+        /// Shows the window as a dialog of the application's main window (when it has no owner), centred on its owner
+        /// unless the popup handler leaves dialogs where they place themselves.
+        /// </summary>
+        public static bool? ShowDialogScaled(this Window window)
+        {
+            SetOwner(window);
+            if (PopupHandler.Default.UseDefaultDialogPosition && window.Owner != null)
+            {
+                window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            }
+            return window.ShowDialog();
+        }
+
+        /// <summary>
+        /// Shows the window as a dialog of the application's main window (when it has no owner), centred across its owner
+        /// and at the vertical position that the window gives itself.
+        /// </summary>
+        public static bool? ShowDialogScaledHorizontalCenter(this Window window)
+        {
+            SetOwner(window);
+            var owner = window.Owner;
+            if (owner != null)
+            {
+                window.WindowStartupLocation = WindowStartupLocation.Manual;
+                window.Loaded += (sender, e) => window.Left = owner.Left + (owner.ActualWidth - window.ActualWidth) / 2;
+            }
+            return window.ShowDialog();
+        }
+
+        private static void SetOwner(Window window)
+        {
+            var mainWindow = Application.Current?.MainWindow;
+            if (window.Owner == null && mainWindow != null && !ReferenceEquals(mainWindow, window) && mainWindow.IsLoaded)
+            {
+                window.Owner = mainWindow;
+            }
+        }
     }
 }
