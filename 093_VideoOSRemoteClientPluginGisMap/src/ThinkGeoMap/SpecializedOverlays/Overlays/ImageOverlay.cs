@@ -303,7 +303,7 @@ public class ImageOverlay : Overlay, IDelayLoadOverlay
         // so its floor plan does not cover the active building.
         if (IsBuildingIntersectingWithActiveBuilding)
         {
-            return Geometry.Combine(_buildingsInExtentManager.GetBuildingOutlineGeometry(_imageMapLayer.Level.Building), _buildingsInExtentManager.BuildingsInExtent[BuildingsController.ActiveBuilding], GeometryCombineMode.Exclude, transformB: null);
+            return Geometry.Combine(_buildingsInExtentManager.GetBuildingOutlineGeometry(_imageMapLayer.Level.Building), _buildingsInExtentManager.BuildingsInExtent[BuildingsController.ActiveBuilding], GeometryCombineMode.Exclude, transform: null);
         }
         return _buildingsInExtentManager.GetBuildingOutlineGeometry(_imageMapLayer.Level.Building);
     }
