@@ -7,13 +7,15 @@ namespace VideoOS.Platform.UI.Converters
 {
     /// <summary>
     /// Shows an element for true and collapses it for false or no value, so that a hidden element
-    /// takes no room.
+    /// takes no room (or gives it FalseValue, such as Hidden, to keep its room).
     /// </summary>
     public class BoolToVisibilityConverter : IValueConverter
     {
+        public Visibility FalseValue { get; set; } = Visibility.Collapsed;
+
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is bool isVisible && isVisible ? Visibility.Visible : Visibility.Collapsed;
+            return value is bool isVisible && isVisible ? Visibility.Visible : FalseValue;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
