@@ -28,6 +28,7 @@ using VideoOS.UI.Common.WPF.Annotations;
 using VideoOS.UI.Common.WPF.Utils.MvvmHelpers;
 using VideoOS.Utilities.Validation;
 using InputEventArgs = VideoOS.UI.Common.WPF.Behaviors.Input.InputEventArgs;
+using VideoOS.Platform.UI.Converters;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers
 {
@@ -268,7 +269,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers
             // ReSharper disable once SuspiciousTypeConversion.Global
             if (!(mapItem.Layer is IIndexerHost))
             {
-                var binding = new Binding(nameof(IMapItem.IsVisible))
+                var binding = new Binding(nameof(IMapLayer.IsVisible))
                 {
                     Source = mapItem.Layer,
                     Converter = new BoolToVisibilityConverter { FalseValue = Visibility.Hidden }
