@@ -49,7 +49,6 @@ namespace VideoOS.RemoteClient.Plugin.Map.Utilities { }
 namespace VideoOS.RemoteClient.Plugin.ServerCommunication { }
 namespace VideoOS.RemoteClient.UI.Common.WPF.CursorView { }
 namespace VideoOS.RemoteClient.UI.Common.WPF.Extensions { }
-namespace VideoOS.RemoteClient.UI.Common.WPF.Utilities { }
 namespace VideoOS.UI.Common.Facilitators { }
 namespace VideoOS.UI.Common.WPF.ViewModels { }
 namespace VideoOS.Utilities.Logging { }

@@ -23,7 +23,7 @@ using VideoOS.Utilities.Validation;
 using ThinkGeo.Core;
 using VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Interfaces;
 using VideoOS.RemoteClient.Application.Controllers.WorkSpace;
-using VideoOS.RemoteClient.UI.Common.WPF.Utilities;
+using VideoOS.UI.Common.WPF.Utilities;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap
 {
