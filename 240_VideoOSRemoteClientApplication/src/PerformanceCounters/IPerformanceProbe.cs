@@ -10,6 +10,10 @@ namespace VideoOS.RemoteClient.Application.PerformanceCounters
     {
         bool Start();
 
+        bool Start(bool cancelLastStart);
+
+        void Reset();
+
         void Finish();
 
         void Start(Action methodBlockToMeasure, Action performanceExitAction);

@@ -117,5 +117,12 @@ public enum WorkSpaceState
     // nothing enters them in this version
     Connected,
     SlaveInitializing,
-    FullScreenView
+    FullScreenView,
+
+    // Another version's states that the Smart Map plug-in (093) compares with (a workspace shown, closed, restarting, or
+    // in edit mode); nothing enters them in this version
+    Visible,
+    Closed,
+    Restarting,
+    Editing
 }

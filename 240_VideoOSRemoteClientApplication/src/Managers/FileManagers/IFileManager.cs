@@ -18,5 +18,9 @@ namespace VideoOS.RemoteClient.Application.Managers.FileManagers
         bool SavePositioning(string formName, string settingsFolder, XmlDocument settingsXmlDocument);
 
         XmlDocument LoadPositioning(string formName, string settingsFolder);
+
+        XmlDocument LoadMigrateLegacyMapSettings();
+
+        bool SaveMigrateLegacyMapSettings(XmlDocument settingsXmlDocument);
     }
 }
