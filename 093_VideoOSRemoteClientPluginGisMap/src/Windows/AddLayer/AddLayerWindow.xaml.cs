@@ -311,7 +311,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer
         {
             // A location is added only when the option exists as an EnumOption and is set to Yes.
             // Otherwise the NotAnObject sentinel is returned.
-            if (_gisMapModel.ControllerManager.ApplicationController.OptionManager.GetOption(VideoOS.Common.SharedComponent.Options.OptionId.AutomaticallyAddLocationSource) is VideoOS.RemoteClient.Application.Data.Options.EnumOption autoAddLocationOption &&
+            if (_gisMapModel.ControllerManager.ApplicationController.OptionManager.GetOption(VideoOS.Common.SharedComponent.Options.OptionId.GisMapCreateLocationLayer) is VideoOS.RemoteClient.Application.Data.Options.EnumOption autoAddLocationOption &&
                 (VideoOS.Common.SharedComponent.Options.OptionYesNo)autoAddLocationOption.Value == VideoOS.Common.SharedComponent.Options.OptionYesNo.Yes)
             {
                 // The location sits at the centre of the layer's extent, at the map's current

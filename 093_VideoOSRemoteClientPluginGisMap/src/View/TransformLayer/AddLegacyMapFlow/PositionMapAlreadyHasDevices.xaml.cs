@@ -106,7 +106,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.View.TransformLayer.AddLegacyMapFlo
             for (int i = 0; i < items.Count(); i++)
             {
                 // Numbering starts at 1 for display, so the third device shows as 3.
-                IndexValueList.Add(new IndexValue(i + 1, items.ElementAt(i)));
+                IndexValueList.Add(new IndexValue { Index = i + 1, Value = items.ElementAt(i) });
             }
         }
     }
