@@ -45,7 +45,7 @@ namespace VideoOS.RemoteClient.GisMapData.Interfaces
 
         void DeleteBuildingAsync(IMapBuilding buildingToDelete);
 
-        Task DeleteLevelsAsync(IMapBuilding building, IEnumerable<MapLevel> levels, UIContext context);
+        Task DeleteLevelsAsync(IMapBuilding building, IEnumerable<MapLevel> levels, UIContext context = null);
 
         void OnSetupModeChanged(bool isEnteringSetup);
 

@@ -282,7 +282,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapBuildings
             await _model.ModelController.DeleteBuildingsAsync(new List<IMapBuilding> { buildingToDelete }, _model.UiContext);
         }
 
-        public Task DeleteLevelsAsync([NotNull] IMapBuilding building, [NotNull] IEnumerable<MapLevel> levels, UIContext context)
+        public Task DeleteLevelsAsync([NotNull] IMapBuilding building, [NotNull] IEnumerable<MapLevel> levels, UIContext context = null)
         {
             if (building == null) throw new ArgumentNullException(nameof(building));
             if (levels == null) throw new ArgumentNullException(nameof(levels));
