@@ -166,7 +166,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.ContextMenu
                 text,
                 resources.Strings.BuildingDeleteCaption,
                 WpfMessageBoxButton.YesNo,
-                WpfMessageBoxImage.Confirmation);
+                WpfMessageBoxImage.Question);
 
             if (messageBoxResult == WpfMessageBoxResult.Yes)
             {

@@ -374,7 +374,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.GisMapSetup
         {
             if (_gisMapModel.BuildingsController.ActiveBuilding == null) return;
             
-            if (buildingsToDelete.Any(b => b.Id == ((IPersistable)_gisMapModel.BuildingsController.ActiveBuilding).Id))
+            if (buildingsToDelete.Any(b => b.Id == _gisMapModel.BuildingsController.ActiveBuilding.Id))
             {
                 _gisMapModel.BuildingsController.DeactivateActiveBuilding();
             }
