@@ -131,6 +131,10 @@ namespace VideoOS.RemoteClient.Plugin.Map
         #region Map plug-in kinds (the event server's)
         internal static Guid DrarivelPluginKind => VideoOS.EventServer.Shared.Map.MapPluginKinds.DrarivelPluginKind;
         internal static Guid AccessControlPluginKind => VideoOS.EventServer.Shared.Map.MapPluginKinds.AccessControlPluginKind;
+
+        // The type of an access control unit on a map: the access control map plug-in's kind (the Smart Map's legacy map
+        // import tells the units apart by it).
+        internal static string objectTypeAccessControlUnit => AccessControlPluginKind.ToString();
         #endregion
 
         #region Ids of the plug-in's own
