@@ -638,7 +638,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap
             {
                 // The button state is only ever raised to ready here; without a video wall it
                 // keeps whatever state it had.
-                _toolBarItemSendCameraToSmartWall.State = State.SmartWallReady;
+                _toolBarItemSendCameraToSmartWall.State = State.Enabled;
             }
         }
 

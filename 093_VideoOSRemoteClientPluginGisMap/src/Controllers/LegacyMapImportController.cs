@@ -557,7 +557,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Controllers
                 new[] { acUnitMapItem },
                 _floorLevel,
                 _model.LoadTokenFactory(),
-                updateInfoActions: MapItemConstructorActions.Reload);
+                constructorAction: MapItemConstructorActions.Reload);
 
             // The layer is registered only when it was created above. This call is not awaited.
             if (!_model.Layers.Any(l => l is AccessUnitMapLayer))
@@ -748,7 +748,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Controllers
             var cmd = new TAddStrategy();
 
             var overlay = _viewModel.MapControl.OverlaysManager.GetOverlay<MapItemsOverlay>();
-            var addedItemsIds = (await cmd.AddMapItemsAsync(_model, overlay, new[]{ id }, position, _floorLevel, _model.LoadTokenFactory(), updateInfoActions: MapItemConstructorActions.Reload)).ToList();
+            var addedItemsIds = (await cmd.AddMapItemsAsync(_model, overlay, new[]{ id }, position, _floorLevel, _model.LoadTokenFactory(), constructorAction: MapItemConstructorActions.Reload)).ToList();
 
             // The strategy reports which ids it added. If none was added, the previously found
             // item (possibly null) is returned and nothing is counted.

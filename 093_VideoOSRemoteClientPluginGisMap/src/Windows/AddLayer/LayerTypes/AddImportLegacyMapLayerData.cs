@@ -33,6 +33,7 @@ using VideoOS.RemoteClient.SharedComponent.Service;
 
 using PositionMapRemote = VideoOS.EventServer.Communication.Map.Client.Position;
 using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
+using static VideoOS.RemoteClient.Plugin.GisMap.LayerTypes;
 
 namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes;
 
