@@ -632,7 +632,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers
                 // already hold it, so a drop on its own level adds no duplicate.
                 if (buildingsHitTest.DropBuilding.SelectedLevel != null && !buildingsHitTest.DropBuilding.SelectedLevel.Items.Contains(mapItem))
                 {
-                    success = ((PointMapItem)mapItem).AddItemToLevel(buildingsHitTest.DropBuilding.SelectedLevel, addToModel: true);
+                    success = ((PointMapItem)mapItem).AddItemToLevel(buildingsHitTest.DropBuilding.SelectedLevel, removeFromOtherLevels: true);
                 }
             }
         }

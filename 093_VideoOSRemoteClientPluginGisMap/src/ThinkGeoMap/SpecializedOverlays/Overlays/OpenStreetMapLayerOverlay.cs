@@ -246,7 +246,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Ove
         {
             // Only the server address affects this overlay. A new address needs a new tile layer
             // and cache folder, so the whole overlay is rebuilt rather than patched.
-            if (e.OptionIds.Contains(OptionId.SmartMap_OsmLocalServerAddress))
+            if (e.OptionIds.Contains(OptionId.GisMapAlternativeOpenStreetMapServer))
             {
                 ReCreate?.Invoke(this, new EventArgs());
             }

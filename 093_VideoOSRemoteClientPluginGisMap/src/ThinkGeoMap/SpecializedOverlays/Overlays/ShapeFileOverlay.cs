@@ -119,7 +119,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Ove
 
                 AddShapeFileFeatureLayer();
             }
-            else if (changedProperty is nameof(ShapeFileMapLayer.Opacity) or nameof(_shapeFileMapLayer.FillColor)
+            else if (changedProperty is nameof(_shapeFileMapLayer.FillColor)
                         or nameof(_shapeFileMapLayer.LineColor))
             {
                 if (_shapeFileFeatureLayer != null)

@@ -19,5 +19,6 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.AddLayer.LayerTypes
     {
         Task<RepositoryLayerData> CopyFilesAndCreateLayerAsync();
         Task<IRepositionableMapLayer> SaveAsync();
+        Task SaveAsync(MapLayer layer, VideoOS.RemoteClient.GisMapData.Repositories.Repository repository);
     }
 }
