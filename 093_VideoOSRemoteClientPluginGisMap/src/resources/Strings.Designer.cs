@@ -389,6 +389,12 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.resources {
             }
         }
         
+        public static string BuildingAllLevels {
+            get {
+                return ResourceManager.GetString("BuildingAllLevels", resourceCulture);
+            }
+        }
+        
         public static string BuildingCameraVisibleOnLevels {
             get {
                 return ResourceManager.GetString("BuildingCameraVisibleOnLevels", resourceCulture);

@@ -87,6 +87,16 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.ContextMenu
         [NotNull]
         public DelegateCommand EditPositionCommand { get; private set; }
 
+        /// <summary>
+        /// A layer's properties have no editor of their own in this version (the menu item stays collapsed): the menu
+        /// closes.
+        /// </summary>
+        public void StartEditProperties([NotNull] MapLayer mapLayer)
+        {
+            mapLayer.NullCheck(nameof(mapLayer));
+            ClosePopup();
+        }
+
         public void StartEditPosition([NotNull] MapLayer mapLayer)
         {
             mapLayer.NullCheck(nameof(mapLayer));
