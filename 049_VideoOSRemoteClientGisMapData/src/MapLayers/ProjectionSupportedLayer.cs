@@ -9,6 +9,7 @@ using VideoOS.RemoteClient.GisMapData.Common;
 using VideoOS.RemoteClient.GisMapData.Interfaces;
 using VideoOS.RemoteClient.GisMapData.MapBuildings;
 using VideoOS.RemoteClient.GisMapData.Utilities;
+using VideoOS.RemoteClient.GisMaps.Positions;
 using VideoOS.RemoteClient.UI.Common.WPF.Properties.Annotations; 
 using VideoOS.Utilities.Validation;
 
@@ -138,6 +139,51 @@ public abstract class ProjectionSupportedLayer : MapLayer, IRepositionableMapLay
     {
         get { return _originalExtent; }
         set { IsDirty |= SetProperty(ref _originalExtent, value, nameof(OriginalExtent)); }
+    }
+
+    /// <summary>
+    /// How far the placement moved the layer's top-left corner from where its data puts it (the original extent's),
+    /// in the map's meters.
+    /// </summary>
+    public System.Windows.Point GetOffSet()
+    {
+        var original = OriginalTopLeftInMeters();
+        var placed = TransformInfo.TopLeftCornerPoint.FromLatLongToBing().ToPoint();
+        return new System.Windows.Point(placed.X - original.X, placed.Y - original.Y);
+    }
+
+    /// <summary>
+    /// How much the placement scaled the layer: the length of its placed top edge over the width of its original
+    /// extent, both in the map's meters.
+    /// </summary>
+    public double GetScale()
+    {
+        var originalWidth = (OriginalTopRightInMeters() - OriginalTopLeftInMeters()).Length;
+        var placedTopEdge = TransformInfo.TopRightCornerPoint.FromLatLongToBing().ToPoint()
+                            - TransformInfo.TopLeftCornerPoint.FromLatLongToBing().ToPoint();
+        return placedTopEdge.Length / originalWidth;
+    }
+
+    /// <summary>
+    /// How far the placement turned the layer, in degrees clockwise: the original top edge runs along the X axis, so
+    /// this is the placed top edge's angle with the opposite sign (a projection converter turns points by the angle
+    /// less this rotation).
+    /// </summary>
+    public double GetRotation()
+    {
+        var placedTopEdge = TransformInfo.TopRightCornerPoint.FromLatLongToBing().ToPoint()
+                            - TransformInfo.TopLeftCornerPoint.FromLatLongToBing().ToPoint();
+        return -Math.Atan2(placedTopEdge.Y, placedTopEdge.X) * 180.0 / Math.PI;
+    }
+
+    private System.Windows.Point OriginalTopLeftInMeters()
+    {
+        return OriginalExtent.UpperLeft.FromLatLongToBing().ToPoint();
+    }
+
+    private System.Windows.Point OriginalTopRightInMeters()
+    {
+        return new MapPoint(OriginalExtent.LowerRight.Longitude, OriginalExtent.UpperLeft.Latitude).FromLatLongToBing().ToPoint();
     }
 
     /// <summary>
