@@ -195,6 +195,11 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems.AccessControl
 
         public bool HasAlarms => Alarms.Any();
 
+        /// <summary>
+        /// How the marker shows the unit (its label shows while this is Normal, which it always is in this version).
+        /// </summary>
+        public UIEvaluationState UIEvaluationState { get; set; } = UIEvaluationState.Normal;
+
         public bool CanShowAlarmTooltip => HasAlarms;
 
         /// <summary>
