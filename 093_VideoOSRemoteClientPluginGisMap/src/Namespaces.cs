@@ -30,7 +30,6 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Session { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.Settings.MapZoomLevels { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Extensions { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.MapItemView { }
-namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.IconPicker { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Common.Indexer { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Common.MapExtent { }
 namespace VideoOS.RemoteClient.Plugin.GisMap.View.UiComponents { }

@@ -473,6 +473,12 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.resources {
             }
         }
         
+        public static string BuildingSelectIconButtonText {
+            get {
+                return ResourceManager.GetString("BuildingSelectIconButtonText", resourceCulture);
+            }
+        }
+        
         public static string Cad {
             get {
                 return ResourceManager.GetString("Cad", resourceCulture);

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Windows;
 using System.Windows.Data;
 using System.Windows.Markup;
 
@@ -59,6 +60,18 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.Converters
         {
             EqualValue = true;
             NotEqualValue = false;
+        }
+    }
+
+    /// <summary>
+    /// Shows an element while all the values are equal and collapses it otherwise.
+    /// </summary>
+    public class EqualityToVisibilityMultiConverter : EqualityToObjectMultiConverter<Visibility>, IMultiValueConverter
+    {
+        public EqualityToVisibilityMultiConverter()
+        {
+            EqualValue = Visibility.Visible;
+            NotEqualValue = Visibility.Collapsed;
         }
     }
 }
