@@ -1,5 +1,8 @@
 using Path = System.IO.Path;
 
+// The tests follow the Smart Map's DRARIVEL item fetch area through its update strategy.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("VideoOS.Tests")]
+
 namespace VideoOS.RemoteClient.Plugin.GisMap
 {
     internal abstract class AssemblyInfo
