@@ -38,7 +38,7 @@ namespace AxSHDocVw
 
         public virtual void Navigate2(ref object uRL, ref object flags, ref object targetFrameName, ref object postData, ref object headers)
         {
-            BeforeNavigate2?.Invoke(this, new DWebBrowserEvents2_BeforeNavigate2Event(null, uRL, false));
+            BeforeNavigate2?.Invoke(this, new DWebBrowserEvents2_BeforeNavigate2Event(uRL, false));
         }
 
         public void ExecWB(OLECMDID cmdID, OLECMDEXECOPT cmdexecopt, ref object pvaIn, ref object pvaOut)
@@ -52,13 +52,11 @@ namespace AxSHDocVw
 
     public class DWebBrowserEvents2_BeforeNavigate2Event
     {
-        public object pDisp;
         public object uRL;
         public bool cancel;
 
-        public DWebBrowserEvents2_BeforeNavigate2Event(object pDisp, object uRL, bool cancel)
+        public DWebBrowserEvents2_BeforeNavigate2Event(object uRL, bool cancel)
         {
-            this.pDisp = pDisp;
             this.uRL = uRL;
             this.cancel = cancel;
         }
@@ -66,13 +64,6 @@ namespace AxSHDocVw
 
     public class DWebBrowserEvents2_DocumentCompleteEvent
     {
-        public object pDisp;
         public object uRL;
-
-        public DWebBrowserEvents2_DocumentCompleteEvent(object pDisp, object uRL)
-        {
-            this.pDisp = pDisp;
-            this.uRL = uRL;
-        }
     }
 }

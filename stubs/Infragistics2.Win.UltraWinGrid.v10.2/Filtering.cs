@@ -247,12 +247,9 @@ namespace Infragistics.Win.UltraWinGrid
         public FilterRowEventArgs(UltraGridRow row, bool rowFilteredOut)
         {
             Row = row;
-            RowFilteredOut = rowFilteredOut;
         }
 
         public UltraGridRow Row { get; }
-
-        public bool RowFilteredOut { get; set; }
     }
 
     public delegate void BeforeRowFilterDropDownEventHandler(object sender, BeforeRowFilterDropDownEventArgs e);
@@ -288,12 +285,9 @@ namespace Infragistics.Win.UltraWinGrid
     /// <summary>Before a column's filter changes to the new conditions; Cancel keeps the old.</summary>
     public class BeforeRowFilterChangedEventArgs : CancelEventArgs
     {
-        public BeforeRowFilterChangedEventArgs(ColumnFilter newColumnFilter)
+        public BeforeRowFilterChangedEventArgs()
         {
-            NewColumnFilter = newColumnFilter;
         }
-
-        public ColumnFilter NewColumnFilter { get; }
     }
 
     /// <summary>The editors of a band's filter row, one under each shown column's header.</summary>
@@ -377,7 +371,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         private void OnLeave(UltraGridFilterCell cell)
         {
-            _grid.OnBeforeRowFilterChanged(new BeforeRowFilterChangedEventArgs(_band.ColumnFilters[cell.Column]));
+            _grid.OnBeforeRowFilterChanged(new BeforeRowFilterChangedEventArgs());
             _band.FilterRow.Activated = false;
         }
 

@@ -167,10 +167,7 @@ namespace ThinkGeo.Core
 
         public ShapeFileFeatureLayer(string shapePathFilename)
         {
-            ShapePathFilename = shapePathFilename;
         }
-
-        public string ShapePathFilename { get; set; }
     }
 
     /// <summary>How a CAD layer's own styles combine with the layer's styles.</summary>
@@ -191,10 +188,7 @@ namespace ThinkGeo.Core
 
         public CadFeatureLayer(string cadPathFilename)
         {
-            CadPathFilename = cadPathFilename;
         }
-
-        public string CadPathFilename { get; set; }
     }
 
     /// <summary>Bing Maps tiles; nothing is fetched.</summary>
@@ -232,12 +226,9 @@ namespace ThinkGeo.Core
 
         public WebRasterXyzTileAsyncLayer(int tileSize, GeographyUnit mapUnit, RectangleShape maxExtent)
         {
-            TileSize = tileSize;
             MapUnit = mapUnit;
             MaxExtent = maxExtent;
         }
-
-        public int TileSize { get; }
 
         public GeographyUnit MapUnit { get; }
 
@@ -287,7 +278,6 @@ namespace ThinkGeo.Core
             TileWidth = tileWidth;
             TileHeight = tileHeight;
             BoundingBox = boundingBox;
-            BoundingBoxUnit = boundingBoxUnit;
         }
 
         public double Scale { get; }
@@ -297,8 +287,6 @@ namespace ThinkGeo.Core
         public int TileHeight { get; }
 
         public RectangleShape BoundingBox { get; }
-
-        public GeographyUnit BoundingBoxUnit { get; }
     }
 
     /// <summary>A cache of drawn tiles.</summary>
@@ -389,13 +377,10 @@ namespace ThinkGeo.Core
     {
         public GeoColor(int alpha, int red, int green, int blue)
         {
-            AlphaComponent = (byte)alpha;
             RedComponent = (byte)red;
             GreenComponent = (byte)green;
             BlueComponent = (byte)blue;
         }
-
-        public byte AlphaComponent { get; }
 
         public byte RedComponent { get; }
 
@@ -459,7 +444,6 @@ namespace ThinkGeo.Core
         public List<ZoomLevel> CustomZoomLevels { get; } = new List<ZoomLevel>();
 
         public ZoomLevel ZoomLevel01 => _levels[0];
-        public ZoomLevel ZoomLevel02 => _levels[1];
         public ZoomLevel ZoomLevel03 => _levels[2];
         public ZoomLevel ZoomLevel04 => _levels[3];
         public ZoomLevel ZoomLevel05 => _levels[4];

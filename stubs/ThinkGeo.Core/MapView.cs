@@ -28,11 +28,8 @@ namespace ThinkGeo.Core
     {
         public CurrentExtentChangedMapViewEventArgs(RectangleShape oldExtent, RectangleShape newExtent)
         {
-            OldExtent = oldExtent;
             NewExtent = newExtent;
         }
-
-        public RectangleShape OldExtent { get; }
 
         public RectangleShape NewExtent { get; }
     }
@@ -41,11 +38,8 @@ namespace ThinkGeo.Core
     {
         public CurrentScaleChangedMapViewEventArgs(double oldScale, double newScale)
         {
-            OldScale = oldScale;
             NewScale = newScale;
         }
-
-        public double OldScale { get; }
 
         public double NewScale { get; }
     }
@@ -103,18 +97,11 @@ namespace ThinkGeo.Core
     /// <summary>What an interactive overlay did with a mouse event.</summary>
     public class InteractiveResult
     {
-        public bool NeedsRefresh { get; set; }
-
-        public bool ProcessOtherOverlays { get; set; } = true;
     }
 
-    /// <summary>A mouse event over the map, in world and screen coordinates.</summary>
+    /// <summary>A mouse event over the map, in screen coordinates.</summary>
     public class InteractionArguments
     {
-        public double WorldX { get; set; }
-
-        public double WorldY { get; set; }
-
         public double ScreenX { get; set; }
 
         public double ScreenY { get; set; }

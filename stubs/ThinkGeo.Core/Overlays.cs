@@ -320,10 +320,7 @@ namespace ThinkGeo.Core
     {
         public XyzTileOverlay(int tileSize)
         {
-            TileSize = tileSize;
         }
-
-        public int TileSize { get; }
 
         public TLayer XyzTileAsyncLayer { get; set; }
 

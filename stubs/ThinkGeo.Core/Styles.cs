@@ -63,23 +63,14 @@ namespace ThinkGeo.Core
 
         public AreaStyle(GeoPen outlinePen, GeoBrush fillBrush)
         {
-            OutlinePen = outlinePen;
-            FillBrush = fillBrush;
         }
-
-        public GeoPen OutlinePen { get; }
-
-        public GeoBrush FillBrush { get; }
     }
 
     public class LineStyle
     {
         public LineStyle(GeoPen outerPen)
         {
-            OuterPen = outerPen;
         }
-
-        public GeoPen OuterPen { get; }
     }
 
     public enum PointSymbolType
@@ -93,16 +84,7 @@ namespace ThinkGeo.Core
     {
         public PointStyle(PointSymbolType symbolType, float symbolSize, GeoBrush fillBrush)
         {
-            SymbolType = symbolType;
-            SymbolSize = symbolSize;
-            FillBrush = fillBrush;
         }
-
-        public PointSymbolType SymbolType { get; }
-
-        public float SymbolSize { get; }
-
-        public GeoBrush FillBrush { get; }
     }
 
     /// <summary>A label placed while drawing.</summary>
@@ -115,8 +97,6 @@ namespace ThinkGeo.Core
     {
         public GeoImage Image { get; private set; }
 
-        public RectangleShape CurrentWorldExtent { get; private set; }
-
         public GeographyUnit MapUnit { get; private set; }
 
         public bool IsDrawing { get; private set; }
@@ -124,7 +104,6 @@ namespace ThinkGeo.Core
         public void BeginDrawing(GeoImage image, RectangleShape worldExtent, GeographyUnit drawingMapUnit)
         {
             Image = image;
-            CurrentWorldExtent = worldExtent;
             MapUnit = drawingMapUnit;
             IsDrawing = true;
         }
