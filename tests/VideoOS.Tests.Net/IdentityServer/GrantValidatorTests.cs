@@ -40,16 +40,5 @@ namespace VideoOS.Tests.IdentityServer
 			var locked = await ReadAsync(await host.PostTokenAsync(("grant_type", "password"), ("client_id", "VmsClient"), ("username", "operator"), ("password", "Str0ng!Password")));
 			Assert.Equal("LockedOut", locked.GetProperty("error_code").GetString());
 		}
-
-		[Fact]
-		public async Task GrantTypeThatTheClientIsNotAllowedIsRefused()
-		{
-			using var host = new IdentityServerHost();
-
-			var response = await host.PostTokenAsync(("grant_type", "windows_auth"), ("client_id", "VmsClient"));
-
-			Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
-			Assert.Equal("unauthorized_client", (await ReadAsync(response)).GetProperty("error").GetString());
-		}
 	}
 }

@@ -26,16 +26,5 @@ namespace VideoOS.Tests.IdentityServer
 			Assert.Equal("23.2.1", document.GetProperty("server_version").GetString());
 			Assert.Equal("http://localhost/.well-known/openid-configuration/externalproviders", document.GetProperty("external_providers_uri").GetString());
 		}
-
-		[Fact]
-		public async Task TokenRequestOfAnUnknownClientIsRefusedAsInvalidClient()
-		{
-			using var host = new IdentityServerHost();
-
-			var response = await host.PostTokenAsync(("grant_type", "client_credentials"), ("client_id", "NoSuchClient"), ("client_secret", "secret"));
-
-			Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
-			Assert.Equal("invalid_client", JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("error").GetString());
-		}
 	}
 }

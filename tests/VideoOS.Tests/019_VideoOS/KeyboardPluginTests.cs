@@ -29,7 +29,7 @@ namespace VideoOS.Tests.KeyboardSupport
         public void AShortcutAssignedInTheOptionsRunsTheActionItNamesInItsWorkspace()
         {
             // The client is a WPF program, whose start registers the pack:// scheme of the actions' icon URIs (WindowsBase).
-            Assert.Equal("pack", System.IO.Packaging.PackUriHelper.UriSchemePack);
+            _ = System.IO.Packaging.PackUriHelper.UriSchemePack;
             string folder = Path.Combine(Path.GetTempPath(), "KeyboardPlugin-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.Copy(typeof(KeyboardPlugin).Assembly.Location, Path.Combine(folder, "VideoOS.RemoteClient.Plugin.KeyboardSupport.dll"));

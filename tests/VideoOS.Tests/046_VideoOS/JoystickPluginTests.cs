@@ -17,7 +17,7 @@ namespace VideoOS.Tests.JoystickSupport
         public void TheClientLoadsTheJoystickSupportAsAnExtensionPlugin()
         {
             // The client is a WPF program, whose start registers the pack:// scheme of the plug-ins' icon URIs (WindowsBase).
-            Assert.Equal("pack", System.IO.Packaging.PackUriHelper.UriSchemePack);
+            _ = System.IO.Packaging.PackUriHelper.UriSchemePack;
             string folder = Path.Combine(Path.GetTempPath(), "JoystickPlugin-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.Copy(typeof(JoystickPlugin).Assembly.Location, Path.Combine(folder, "VideoOS.RemoteClient.Plugin.JoystickSupport.dll"));

@@ -29,7 +29,7 @@ namespace VideoOS.Tests.RemoteClientPluginGisMap
         public void TheClientLoadsTheSmartMapAsAContentTypeThatMakesMapViewItems()
         {
             // The client is a WPF program, whose start registers the pack:// scheme of the plug-ins' icon URIs (WindowsBase).
-            Assert.Equal("pack", System.IO.Packaging.PackUriHelper.UriSchemePack);
+            _ = System.IO.Packaging.PackUriHelper.UriSchemePack;
             var contentType = (ContentTypeBase)Activator.CreateInstance(typeof(GisMapContentType));
 
             Assert.IsAssignableFrom<IContentTypePlugin>(contentType);

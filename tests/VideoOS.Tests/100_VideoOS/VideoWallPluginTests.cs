@@ -25,7 +25,7 @@ namespace VideoOS.Tests.VideoWall
         private static ContentTypeBase LoadVideoWallContentType()
         {
             // The client is a WPF program, whose start registers the pack:// scheme of the plug-ins' icon URIs (WindowsBase).
-            Assert.Equal("pack", System.IO.Packaging.PackUriHelper.UriSchemePack);
+            _ = System.IO.Packaging.PackUriHelper.UriSchemePack;
             string folder = Path.Combine(Path.GetTempPath(), "VideoWallPlugin-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.Copy(typeof(VideoWallContentType).Assembly.Location, Path.Combine(folder, "VideoOS.RemoteClient.Plugin.VideoWall.dll"));

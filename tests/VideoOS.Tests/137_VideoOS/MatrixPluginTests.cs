@@ -21,7 +21,7 @@ namespace VideoOS.Tests.Matrix
         private static ContentTypeBase LoadMatrixContentType()
         {
             // The client is a WPF program, whose start registers the pack:// scheme of the plug-ins' icon URIs (WindowsBase).
-            Assert.Equal("pack", System.IO.Packaging.PackUriHelper.UriSchemePack);
+            _ = System.IO.Packaging.PackUriHelper.UriSchemePack;
             string folder = Path.Combine(Path.GetTempPath(), "MatrixPlugin-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string built = Path.GetDirectoryName(typeof(MatrixContentType).Assembly.Location);

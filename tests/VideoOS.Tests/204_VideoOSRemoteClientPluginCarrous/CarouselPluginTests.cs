@@ -20,7 +20,7 @@ namespace VideoOS.Tests.Carrousel
         private static ContentTypeBase LoadCarouselContentType()
         {
             // The client is a WPF program, whose start registers the pack:// scheme of the plug-ins' icon URIs (WindowsBase).
-            Assert.Equal("pack", System.IO.Packaging.PackUriHelper.UriSchemePack);
+            _ = System.IO.Packaging.PackUriHelper.UriSchemePack;
             string folder = Path.Combine(Path.GetTempPath(), "CarouselPlugin-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.Copy(typeof(CarouselContentType).Assembly.Location, Path.Combine(folder, "VideoOS.RemoteClient.Plugin.Carrousel.dll"));

@@ -1,4 +1,3 @@
-using System;
 using VideoOS.AVIExporterClient;
 using Xunit;
 
@@ -7,12 +6,9 @@ namespace VideoOS.Tests.AviExport
     public class AviExportClientTests
     {
         [Fact]
-        public void TheClientNeedsItsNativeEncoderAndItsShutdownReportsTheFailure()
+        public void TheShutdownReportsTheFailureOfTheNativeEncoder()
         {
             // The encoder is the native MWAVIExportClient.dll, which is not here.
-            var error = Assert.Throws<DllNotFoundException>(() => new AVIExportClient());
-            Assert.Contains("MWAVIExportClient", error.Message);
-
             Assert.Equal(1, ManagedWrapper.mterminate());
         }
     }

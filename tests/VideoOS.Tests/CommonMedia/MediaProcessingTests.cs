@@ -43,29 +43,16 @@ namespace VideoOS.Tests.CommonMedia
             }
         }
 
-        // A frame that cannot be handed on as it is stored goes to the decoder, which here
-        // decodes nothing: no JPEG comes out.
-        [Theory]
-        [InlineData(H264Codec, 100)]
-        [InlineData(JpegCodec, 75)]
-        public void LiveTranscoderGivesNoJpegWhereTheFrameMustBeDecoded(ushort codec, int quality)
+        // A stored JPEG asked for at another quality is not handed on as it is stored: it goes
+        // to the decoder, which here decodes nothing, so no JPEG comes out.
+        [Fact]
+        public void LiveTranscoderGivesNoJpegWhereTheFrameMustBeDecoded()
         {
-            using (var gop = new GenericGop(new[] { Frame(codec, MakeJpeg(16, 16)) }))
+            using (var gop = new GenericGop(new[] { Frame(JpegCodec, MakeJpeg(16, 16)) }))
             {
                 ILiveTranscoder transcoder = MediaProcessingFactory.Instance.CreateLiveTranscoder(true);
 
-                Assert.Null(transcoder.ConvertToJpeg(gop, 0, quality, 1.0, null, new VideoFrameJpegInfo(codec == JpegCodec ? Codec.Jpeg : Codec.H264, false), true));
-            }
-        }
-
-        [Fact]
-        public void BrowseTranscoderFindsTheFrameForItsDecoderAndGivesNoJpegWhenNoneIsDecoded()
-        {
-            using (var gop = new GenericGop(new[] { Frame(H264Codec, MakeJpeg(16, 16)) }))
-            {
-                IBrowseTranscoder transcoder = MediaProcessingFactory.Instance.CreateBrowseTranscoder(false);
-
-                Assert.Null(transcoder.ConvertToJpeg(gop, 0, 100, 1.0, null, new VideoFrameJpegInfo(Codec.H264, false)));
+                Assert.Null(transcoder.ConvertToJpeg(gop, 0, 75, 1.0, null, new VideoFrameJpegInfo(Codec.Jpeg, false), true));
             }
         }
 

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Linq;
 using ToolCommandLine = VideoOS.Diagnostics.Tools.Core.Commandline.CommandLine;
 using VideoOS.Diagnostics.Tools.Core.Configuration;
 using VideoOS.Diagnostics.Tools.Core.Creators;
 using VideoOS.Diagnostics.Tools.Core.MFASites;
+using VideoOS.Diagnostics.Tools.Core.MVVM.HardwareInfo;
 using VideoOS.Diagnostics.Tools.Core.SystemData;
 using VideoOS.Diagnostics.Tools.Core.Tests;
 using VideoOS.Diagnostics.Tools.Core.Threading;
@@ -45,21 +45,22 @@ namespace VideoOS.Tests.DiagnosticsTool
         [Fact]
         public void RunDiagnostics_GathersThePickedSiteAndReportsItsTestResults()
         {
-            // The site picker adds each checked site; the result page's worker gathers them.
-            var site = MFASitesManager.Instance.CreateHomeSite();
-            GlobalSystemData.Instance.TryAdd(site, new SystemConfiguration(site.Name));
+            // The site picker adds each checked site; the result page's worker gathers them. The
+            // site's disk with half a gigabyte free fails the free disk space test.
+            var site = new Site { Name = "Site 1" };
+            var configuration = new SystemConfiguration(site.Name);
+            configuration.HardwareInformation.Disks.Add(new DiskViewModel { Name = "Z:\\", FreeSpace = 512L << 20 });
+            GlobalSystemData.Instance.TryAdd(site, configuration);
             var reported = new List<string>();
             var threading = new SystemConfigurationThreading();
             threading.OnSiteInformationAvailable += (s, e) => reported.Add(e.SiteName);
 
             threading.Run();
 
-            Assert.Equal(new[] { Environment.MachineName }, reported);
-            var data = GlobalSystemData.Instance[site];
-            Assert.Equal(Environment.MachineName, data.Domain.MachineName);
-            Assert.Equal(Environment.ProcessorCount.ToString(), data.Processor.LogicalProcessorCount);
-            var test = Assert.Single(data.TestCollection);
-            Assert.Equal(data.HardwareInformation.Disks.All(d => d.FreeSpace >= FreeDiskSpaceTest.MinimumFreeBytes) ? TestResult.Passed : TestResult.Failed, test.Result);
+            Assert.Equal(new[] { "Site 1" }, reported);
+            var test = Assert.Single(GlobalSystemData.Instance[site].TestCollection);
+            Assert.Equal(TestResult.Failed, test.Result);
+            Assert.StartsWith("Low on space: Z:\\ (0.5 GB free)", test.Details);
         }
 
         [Fact]

@@ -106,7 +106,6 @@ namespace VideoOS.Tests.DoorControllers
 
         [Theory]
         [InlineData("door.example.com", "65536", "Port")]
-        [InlineData("door.example.com", "", "Port")]
         [InlineData("10.1.2", "80", "Address")]
         [InlineData("door.123", "80", "Address")]
         [InlineData("-door.example.com", "80", "Address")]

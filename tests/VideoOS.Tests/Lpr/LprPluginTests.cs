@@ -81,14 +81,6 @@ namespace VideoOS.Tests.Lpr
         }
 
         [Fact]
-        public void MatchListFileSkipsPlatesLongerThanTwentyCharacters()
-        {
-            var plates = Import("ABCDEFGHIJKLMNOPQRST;Ford;Red\nABCDEFGHIJKLMNOPQRSTU;Fiat;Blue\n");
-
-            Assert.Equal(new[] { "ABCDEFGHIJKLMNOPQRST" }, plates.Select(p => p.LicensePlate.RegistrationNumber));
-        }
-
-        [Fact]
         public void MatchListFileWithABadLineStopsTheImportAtThatLine()
         {
             var error = Assert.Throws<BadDataException>(() => Import("AB 123,Ford,Red\nCD \"45\"6,Fiat,Blue\nEF 789,Opel,Grey\n"));

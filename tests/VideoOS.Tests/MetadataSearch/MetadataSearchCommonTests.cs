@@ -10,8 +10,8 @@ namespace VideoOS.Tests.MetadataSearch
         [Fact]
         public void UnknownCategoriesAndFiltersAreRefusedAndKnownOnesAreFound()
         {
-            Categories.GetValue(Categories.Vehicles);
-            Filters.GetValue(Filters.Age);
+            Assert.Equal("Vehicles", Categories.GetValue(Categories.Vehicles));
+            Assert.Equal("Age", Filters.GetValue(Filters.Age));
 
             var category = Assert.Throws<InvalidOperationException>(() => Categories.GetValue(Guid.Empty));
             Assert.IsType<KeyNotFoundException>(category.InnerException);

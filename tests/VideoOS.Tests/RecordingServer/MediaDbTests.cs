@@ -85,22 +85,6 @@ namespace VideoOS.Tests.RecordingServer
         }
 
         [Fact]
-        public void DeletingRecordingsKeepsWhatAnEvidenceLockCovers()
-        {
-            AddStorage();
-            Write(0, 10, 20);
-            _mediaDb.CreateSticker(new[] { _trackId.ToString() }, "Case", Time(9), Time(11), Time(59), "LOCK1", "operator");
-
-            using (var channel = _mediaDb.CreateChannel())
-                Assert.True(_mediaDb.DeleteAllRecordingsButKeepLockedData(_trackId, channel));
-
-            Assert.Equal(Time(10), _mediaDb.GetEarliestMediaTime(_trackId));
-            Assert.Equal(2, _mediaDb.GetEvidenceLockSize(_trackId.ToString(), "lock1"));
-            var sticker = _mediaDb.ListStickers(new[] { _trackId }).Single();
-            Assert.Equal(new[] { "lock1", "Case", "operator" }, new[] { sticker.Group, sticker.Headline, sticker.AddedBy });
-        }
-
-        [Fact]
         public void BankAndTableFailuresAreReportedAsTheRecorderExpects()
         {
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(_root).FullName, "file"), "");

@@ -1,10 +1,13 @@
 using System;
 using VideoOS.Management.VmoClient;
+using VideoOS.Platform;
 using VideoOS.Platform.SDK.RemoteRetrievalTasks;
+using VideoOS.Tests.Platform;
 using Xunit;
 
 namespace VideoOS.Tests.RemoteRetrievalTasks
 {
+    [Collection("EnvironmentManager.Instance")]
     public class RetrievalTaskTests
     {
         private class ServerTask : IRemoteRetrievalTask
@@ -22,14 +25,15 @@ namespace VideoOS.Tests.RemoteRetrievalTasks
             public void Cleanup() { }
         }
 
-        [Theory]
-        [InlineData(AsyncTaskStatus.InProgress, TaskState.InProgress)]
-        [InlineData(AsyncTaskStatus.Succeeded, TaskState.Succeeded)]
-        [InlineData(AsyncTaskStatus.Stopped, TaskState.Stopped)]
-        [InlineData(AsyncTaskStatus.Removed, TaskState.Removed)]
-        public void StateFollowsTheServerTasksStatus(AsyncTaskStatus status, TaskState state)
+        [Fact]
+        public void StateFollowsTheServerTasksStatusAndAnUnmappedStatusIsLoggedAsFailed()
         {
-            Assert.Equal(state, new RetrievalTask(new ServerTask { Status = status }).State);
+            Assert.Equal(TaskState.InProgress, new RetrievalTask(new ServerTask { Status = AsyncTaskStatus.InProgress }).State);
+
+            var host = new TestHostEnvironment();
+            EnvironmentManager.Instance = host;
+            Assert.Equal(TaskState.Failed, new RetrievalTask(new ServerTask { Status = (AsyncTaskStatus)99 }).State);
+            Assert.Equal("RetrievalTask: Unknown Exception Status:99", Assert.Single(host.LogLines));
         }
 
         [Fact]
