@@ -3,7 +3,7 @@ using System.IO;
 using System.Security.AccessControl;
 using System.Security.Cryptography;
 
-namespace VideoOS.IdentityServer.Common.Handlers
+namespace VideoOS.Common.Crypto
 {
   /// <summary>
   /// Implementation of <see cref="ISecretProvider"/> that stores/retrieves secrets to/from file
