@@ -101,6 +101,8 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
 
                     switch (correctedVideoParams.SignalType)
                     {
+                        case VideoOS.Mobile.Portable.VideoChannel.Params.StreamParamsHelper.SignalType.Live:
+                        case VideoOS.Mobile.Portable.VideoChannel.Params.StreamParamsHelper.SignalType.Playback:
                         case VideoOS.Mobile.Portable.VideoChannel.Params.StreamParamsHelper.SignalType.Audio:
                         case VideoOS.Mobile.Portable.VideoChannel.Params.StreamParamsHelper.SignalType.Metadata:
                             responseCode = _commChannelStream.ProcessCommandRequestStreamOut(tCommand, correctedVideoParams, channelParams, VideoChannelOut.CreateChannel, flagsForItem);
@@ -110,8 +112,8 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
                             responseCode = ProcessCommandRequestStreamIn(tCommand, correctedVideoParams, channelParams);
                             break;
 
-                        // Video has no case here, so only audio, metadata and audio-in signals
-                        // open a channel. Any other signal type is rejected as invalid.
+                        // Live and playback video, audio, metadata and audio-in signals open a
+                        // channel. Any other signal type is rejected as invalid.
                         default:
                             responseCode = ErrorCodes.ProcomErrorParamInvalid;
                             break;
