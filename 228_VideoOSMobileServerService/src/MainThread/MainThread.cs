@@ -1,31 +1,43 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.ServiceModel;
 using System.Threading.Tasks;
 using VideoOS.Mobile.Http;
+using VideoOS.Mobile.KeyManagement;
 using VideoOS.Mobile.Portable.Interfaces;
 using VideoOS.Mobile.Portable.Upnp;
 using VideoOS.Mobile.SDK.Portable.Server.Communication;
 using VideoOS.Mobile.Server.Service.Configuration;
 using VideoOS.Mobile.Server.Service.AccessControl;
 using VideoOS.Mobile.Server.Service.ApiGateway;
+using VideoOS.Mobile.Server.Service.Export;
 using VideoOS.Mobile.Server.Service.HttpHandler;
 using VideoOS.Mobile.Server.Service.IdpReverseProxy;
+using VideoOS.Mobile.Server.Service.Investigations;
 using VideoOS.Mobile.Server.Service.MetaChannel;
+using VideoOS.Mobile.Server.Service.TrayIconSvc;
+using VideoOS.Mobile.Server.Service.TwoStepsVerification;
 using VideoOS.Mobile.Server.Service.Utilities;
 using VideoOS.Mobile.Server.Service.VideoUpload;
 using VideoOS.Mobile.TCP;
+using VideoOS.Mobile.TrayController.Common.Interfaces;
+using static VideoOS.Mobile.TrayIconComm.TrayComm;
 
 namespace VideoOS.Mobile.Server.Service.MainThread
 {
     /// <summary>
     /// The mobile server's work between the service's start and stop: its HTTP server on the
     /// configured address, with the handlers of its aliases; then its own login to the VMS, after which
-    /// it reads its settings from its server item and starts the parts that need the VMS.
+    /// it reads its settings from its server item and starts the parts that need the VMS; and the tray
+    /// controller's service on the named pipe of its service id.
     /// </summary>
     internal class MainThread : IControl
     {
         private HttpServer _httpServer;
+        private readonly TrayIconService _trayIconService = new TrayIconService();
+        private ServiceHost _trayIconServiceHost;
+        private bool _entryManagersStarted;
 
         public void Start()
         {
@@ -37,6 +49,9 @@ namespace VideoOS.Mobile.Server.Service.MainThread
             _httpServer.AddHandler(MobileServiceDescription.DeviceDescriptionPath.TrimStart('/'), HttpUpnpDeviceDescriptionHandler.Process);
             _httpServer.AddHandler("Branding/Cobranding", HttpCoBrandingHandler.Process);
             _httpServer.Start();
+            _trayIconServiceHost = new ServiceHost(_trayIconService, new Uri(TrayIconService.BaseAddress + InternalConfig.Config.ServerSettings.Identification.ServiceId));
+            _trayIconServiceHost.AddServiceEndpoint(typeof(ITrayIconServiceMobile), new NetNamedPipeBinding(), TrayIconService.EndpointName);
+            _trayIconServiceHost.Open();
             Task.Run(() => LogInToVms());
         }
 
@@ -52,6 +67,7 @@ namespace VideoOS.Mobile.Server.Service.MainThread
                 if (string.IsNullOrEmpty(server.Address.IP))
                 {
                     Log.Error("MainThread.LogInToVms", "No management server is configured.");
+                    _trayIconService.ConnectionState = MobileServerState.NotConnected;
                     return;
                 }
                 var pribeZo = new PribeZoWrapper(new LoginData
@@ -65,8 +81,10 @@ namespace VideoOS.Mobile.Server.Service.MainThread
                 pribeZo.InitializePribeZo();
                 if (!pribeZo.ServerLogIn())
                 {
+                    _trayIconService.ConnectionState = MobileServerState.NotConnected;
                     return;
                 }
+                _trayIconService.ConnectionState = MobileServerState.Connected;
                 pribeZo.InitializeDrarivelMultiUser(pribeZo.GetServersUris(pribeZo.GetSiteItem()));
 
                 var settings = pribeZo.GetConfigurations()?.FirstOrDefault()?.Properties ?? new Dictionary<string, string>();
@@ -74,6 +92,15 @@ namespace VideoOS.Mobile.Server.Service.MainThread
                 DrarivelConfiguration.Instance.InitFromConfigSettings(settings);
                 ServerAccessConfiguration.Instance.InitFromConfigSettings(settings);
                 VideoUploadManager.Instance.InitFromConfigSettings(settings);
+                // Exports and investigations load their entries from the work folder, then start when the
+                // settings enable them.
+                ExportManager.Instance.Initialize(PasswordManager.Instance);
+                InvestigationsManager.Instance.Initialize(PasswordManager.Instance);
+                ExportWorkFolder.Instance.Initialize(InvestigationsManager.Instance, ExportManager.Instance);
+                ExportManager.Instance.InitFromConfigSettings(settings, InternalConfig.Config);
+                InvestigationsManager.Instance.InitFromConfigSettings(settings);
+                _entryManagersStarted = true;
+                TwoStepsVerificationManager.Instance.InitFromConfigSettings(settings);
                 _ = AccessControlManager.Instance.InitializeAsync();
 
                 if (ServerFeaturesFlags.ProxyApiGatewayEnabled())
@@ -87,6 +114,7 @@ namespace VideoOS.Mobile.Server.Service.MainThread
             catch (Exception ex)
             {
                 Log.Error("MainThread.LogInToVms", ex.Message);
+                _trayIconService.ConnectionState = MobileServerState.Failure;
             }
         }
 
@@ -94,6 +122,13 @@ namespace VideoOS.Mobile.Server.Service.MainThread
         {
             _httpServer?.Stop();
             _httpServer = null;
+            _trayIconServiceHost?.Close();
+            _trayIconServiceHost = null;
+            if (_entryManagersStarted)
+            {
+                ExportManager.Instance.Stop();
+                InvestigationsManager.Instance.Stop();
+            }
         }
     }
 }

@@ -35,6 +35,20 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel
 
         ComChannelDelegates.OnEntryResponse IInputResponse.OnResponse => null;
 
+        /// <summary>
+        /// The sessions whose user is logged in, the users that the tray's server status counts.
+        /// </summary>
+        public int LoggedInSessionsCount
+        {
+            get
+            {
+                lock (_sessions)
+                {
+                    return _sessions.Values.Count(s => s.State == Portable.MetaChannel.CommEntries.LoginState.LoggedIn);
+                }
+            }
+        }
+
         public HttpStatuses Process(HttpListenerContext context)
         {
             var body = new MemoryStream();
