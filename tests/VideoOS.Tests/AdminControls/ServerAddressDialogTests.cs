@@ -3,11 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Xml;
 using VideoOS.Administration.Controls;
 using VideoOS.Common.Integration.Configuration;
 using VideoOS.Management.Common;
-using VideoOS.Utilities.OemResource;
 using Xunit;
 
 namespace VideoOS.Tests.AdminControls
@@ -21,7 +19,7 @@ namespace VideoOS.Tests.AdminControls
     /// The admin client's address dialogs (260): the registered server dialog's address grid by
     /// internal and external group, the address input that sets one group, and that input's refusals;
     /// the child site's address. The OEM resources (the grid's separator colours, the message caption)
-    /// are read from an unsigned package.
+    /// are read from the unsigned package that the programs ship.
     /// </summary>
     [Collection(nameof(ServerAddressDialogTests))]
     public class ServerAddressDialogTests : IDisposable
@@ -32,18 +30,15 @@ namespace VideoOS.Tests.AdminControls
             public string GetApplicationFolder(string resourceFileName) => Path;
         }
 
+        /// <summary>The shipped OEM branding package (256), which the admin client's build copies beside it.</summary>
+        private static readonly string ShippedResources = Path.Combine(Path.GetDirectoryName(typeof(ServerAddressDialogTests).Assembly.Location),
+            "..", "..", "..", "..", "..", "256_VideoOSVmsUtilities", "src", "Oem", "resources.xml");
+
         private readonly Folder _folder = new Folder { Path = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName };
 
         public ServerAddressDialogTests()
         {
-            var document = new XmlDocument();
-            document.LoadXml("<OemResourcePackage><ResourceItems/><Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\"><SignedInfo><SignatureMethod Algorithm=\"none\"/></SignedInfo></Signature></OemResourcePackage>");
-            var package = new OemResourcePackage(document);
-            foreach (var text in new[] { new[] { "GridSeparatorBackgroundColorName", "LightGray" }, new[] { "GridSeparatorForegroundColorName", "Black" }, new[] { "ManagerApplicationName", "Management Client" } })
-            {
-                package.Add(new OemResourceItemString { Name = text[0], ResourceValue = text[1] });
-            }
-            package.GetOemPackageXml().Save(Path.Combine(_folder.Path, "resources.xml"));
+            File.Copy(ShippedResources, Path.Combine(_folder.Path, "resources.xml"));
             new VideoOS.Common.Integration.OemResources(_folder);
         }
 

@@ -5,12 +5,10 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Xml;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Drivers;
 using RecordingServer::VideoOS.Recorder.DriverEvent;
 using RecordingServer::VideoOS.Recorder.DriverEvent.SMTP;
-using VideoOS.Utilities.OemResource;
 using Xunit;
 
 namespace VideoOS.Tests.RecordingServer
@@ -18,6 +16,10 @@ namespace VideoOS.Tests.RecordingServer
     public sealed class SmtpEventTests : IDisposable
     {
         private static readonly Guid DriverId = new Guid("5B1A6E0C-7D4F-4C2B-9E3A-1F8D6C5B4A30");
+
+        /// <summary>The shipped OEM branding package (256), which the recorder's build copies beside it.</summary>
+        private static readonly string ShippedResources = Path.Combine(Path.GetDirectoryName(typeof(SmtpEventTests).Assembly.Location),
+            "..", "..", "..", "..", "..", "256_VideoOSVmsUtilities", "src", "Oem", "resources.xml");
 
         private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
 
@@ -29,13 +31,8 @@ namespace VideoOS.Tests.RecordingServer
 
         public SmtpEventTests()
         {
-            // An unsigned OEM package (demo mode) with the names the recorder's configuration paths take.
-            var document = new XmlDocument();
-            document.LoadXml("<OemResourcePackage><ResourceItems/><Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\"><SignedInfo><SignatureMethod Algorithm=\"none\"/></SignedInfo></Signature></OemResourcePackage>");
-            var package = new OemResourcePackage(document);
-            foreach (string name in new[] { "CompanyName", "ProductName", "RecorderServiceName", "RecorderApplicationName", "RecorderApplicationNameSimple", "RecorderInstallDir" })
-                package.Add(new OemResourceItemString { Name = name, ResourceValue = "RecordingServerTests" });
-            package.GetOemPackageXml().Save(Path.Combine(_folder, "resources.xml"));
+            // The unsigned OEM package that the recorder ships (demo mode), with the names the recorder's configuration paths take.
+            File.Copy(ShippedResources, Path.Combine(_folder, "resources.xml"));
             // The recorder's SNMP agent configuration beside it (no trap settings).
             File.WriteAllText(Path.Combine(_folder, "SNMPAGNT.dll.config"), "<configuration/>");
             new OemResources(new Folder { Path = _folder });

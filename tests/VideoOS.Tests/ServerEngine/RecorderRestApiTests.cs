@@ -5,17 +5,19 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
-using System.Xml;
 using Microsoft.Owin.Hosting;
 using VideoOS.Common.Integration;
 using VideoOS.Server;
-using VideoOS.Utilities.OemResource;
 using Xunit;
 
 namespace VideoOS.Tests.ServerEngine
 {
     public sealed class RecorderRestApiTests : IDisposable
     {
+        /// <summary>The shipped OEM branding package (256), which the server's build copies beside it.</summary>
+        private static readonly string ShippedResources = Path.Combine(Path.GetDirectoryName(typeof(RecorderRestApiTests).Assembly.Location),
+            "..", "..", "..", "..", "..", "256_VideoOSVmsUtilities", "src", "Oem", "resources.xml");
+
         private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
 
         private sealed class Folder : IApplicationFolderLocater
@@ -41,18 +43,8 @@ namespace VideoOS.Tests.ServerEngine
 
         public RecorderRestApiTests()
         {
-            // An unsigned OEM package (the server runs it in demo mode) with the names the server's paths take.
-            var document = new XmlDocument();
-            document.LoadXml("<OemResourcePackage><ResourceItems/><Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\"><SignedInfo><SignatureMethod Algorithm=\"none\"/></SignedInfo></Signature></OemResourcePackage>");
-            var package = new OemResourcePackage(document);
-            foreach (var text in new[] { new[] { "CompanyName", "VideoOS" }, new[] { "ServerInstallDir", "ManagementServerTests" },
-                new[] { "ServerApplicationNameSimple", "ManagementServerTests" }, new[] { "ServerApplicationName", "Management Server" },
-                new[] { "ProductName", "VideoOS" }, new[] { "ServerServiceName", "VideoOS Management Server" },
-                new[] { "ManagementServerServiceName", "VideoOS Management Server" }, new[] { "ManagerOnlineActivationUrl", "http://127.0.0.1:1/" } })
-            {
-                package.Add(new OemResourceItemString { Name = text[0], ResourceValue = text[1] });
-            }
-            package.GetOemPackageXml().Save(Path.Combine(_folder, "resources.xml"));
+            // The unsigned OEM package that the server ships (it runs it in demo mode), with the names the server's paths take.
+            File.Copy(ShippedResources, Path.Combine(_folder, "resources.xml"));
             // The server's SNMP agent configuration beside it (no trap settings).
             File.WriteAllText(Path.Combine(_folder, "SNMPAGNTSRV.dll.config"), "<configuration/>");
             new OemResources(new Folder { Path = _folder });

@@ -1,19 +1,16 @@
 using System;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Xml;
 using VideoOS.Server.ChangeSqlAddress;
-using VideoOS.Utilities.OemResource;
 using Xunit;
 
 namespace VideoOS.Tests.ServerTools
 {
     /// <summary>
-    /// The management server's SQL address wizard (315), with an OEM resource package of its own
-    /// (unsigned, so the OEM resources run in demo mode) beside it.
+    /// The management server's SQL address wizard (315), with the OEM resource package that the programs
+    /// ship (unsigned, so the OEM resources run in demo mode) beside it.
     /// </summary>
     public class ChangeSqlAddressTests : IDisposable
     {
@@ -23,27 +20,15 @@ namespace VideoOS.Tests.ServerTools
             public string GetApplicationFolder(string resourceFileName) => Path;
         }
 
+        /// <summary>The shipped OEM branding package (256), which the wizard's build copies beside it.</summary>
+        private static readonly string ShippedResources = Path.Combine(Path.GetDirectoryName(typeof(ChangeSqlAddressTests).Assembly.Location),
+            "..", "..", "..", "..", "..", "256_VideoOSVmsUtilities", "src", "Oem", "resources.xml");
+
         private readonly Folder _folder = new Folder { Path = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName };
 
         public ChangeSqlAddressTests()
         {
-            var document = new XmlDocument();
-            document.LoadXml("<OemResourcePackage><ResourceItems/><Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\"><SignedInfo><SignatureMethod Algorithm=\"none\"/></SignedInfo></Signature></OemResourcePackage>");
-            var package = new OemResourcePackage(document);
-            foreach (string name in new[] { "WizardMainLogoTop", "WizardMainLogoMiddle", "WizardMainLogoBottom", "WizardSmallLogo", "WizardSmallTopBar" })
-            {
-                package.Add(new OemResourceItemImage { Name = name, ResourceValue = new Bitmap(4, 4) });
-            }
-            foreach (var text in new[] { new[] { "CompanyName", "VideoOS" }, new[] { "ManagementServerServiceName", "VideoOS Management Server" },
-                new[] { "LogServiceInstallDirectory", "Log Server" }, new[] { "WizardSmallTopBarTextColorName", "Black" } })
-            {
-                package.Add(new OemResourceItemString { Name = text[0], ResourceValue = text[1] });
-            }
-            using (var bitmap = new Bitmap(16, 16))
-            {
-                package.Add(new OemResourceItemIcon { Name = "ChangeSqlAddressIcon", ResourceValue = Icon.FromHandle(bitmap.GetHicon()) });
-            }
-            package.GetOemPackageXml().Save(Path.Combine(_folder.Path, "resources.xml"));
+            File.Copy(ShippedResources, Path.Combine(_folder.Path, "resources.xml"));
             new VideoOS.Common.Integration.OemResources(_folder);
             new VideoOS.Vms.Utilities.Oem.OemResources(_folder);
         }
