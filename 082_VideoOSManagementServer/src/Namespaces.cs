@@ -124,7 +124,6 @@ namespace Calbevia.Infrastructure.Common { }
 namespace DebugLogging { }
 namespace GeminiApplicationCore { }
 namespace GeminiDatabase { }
-namespace Microsoft.Owin.Infrastructure { }
 namespace RESTCommunication { }
 namespace Server.Shared.Extensions { }
 namespace VideoOS.AccessControl { }

@@ -54,6 +54,7 @@ namespace VideoOS.Server.WebApi
             // GlobalExceptionHandler.
             _config.Services.Replace(typeof(System.Web.Http.ExceptionHandling.IExceptionHandler), new GlobalExceptionHandler());
             _config.Services.Replace(typeof(System.Web.Http.ExceptionHandling.IExceptionLogger), new ServerUnhandledExceptionLogger(Server.DebugLoggerFactory.CreateLogger("WebApi")));
+            _config.Services.Replace(typeof(System.Web.Http.Dispatcher.IHttpControllerTypeResolver), new LoadableControllerTypeResolver());
 
             // Setup authentication
             var authorizationServerAddress = config.WebApiConfig.AuthorizationServerUri.ToString();

@@ -57,6 +57,7 @@ namespace VideoOS.Recorder.WebApi
             _config.Services.Replace(typeof(IHttpControllerActivator), new ControllerActivator());
             _config.Services.Replace(typeof(IExceptionHandler), new GlobalExceptionHandler());
             _config.Services.Replace(typeof(IExceptionLogger), new UnhandledExceptionLogger(log));
+            _config.Services.Replace(typeof(IHttpControllerTypeResolver), new LoadableControllerTypeResolver());
 
             _config.MessageHandlers.Add(new CompressionMessageHandler());
 

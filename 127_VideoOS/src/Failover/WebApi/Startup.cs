@@ -48,6 +48,7 @@ namespace VideoOS.Failover.WebApi
             _config.Services.Replace(typeof(System.Web.Http.Dispatcher.IHttpControllerActivator), new ControllerActivator());
             _config.Services.Replace(typeof(IExceptionHandler), new GlobalExceptionHandler());
             _config.Services.Replace(typeof(IExceptionLogger), new UnhandledExceptionLogger(log));
+            _config.Services.Replace(typeof(System.Web.Http.Dispatcher.IHttpControllerTypeResolver), new LoadableControllerTypeResolver());
             _config.MessageHandlers.Add(new CompressionMessageHandler());
 
             // Registered first, so this middleware wraps the bearer authentication, scope check
