@@ -1,8 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI;
 using VideoOS.RemoteClient.Application.UI.Notification;
+using VideoOS.RemoteClient.Application.UI.Panels.Views;
 using VideoOS.UI.Common;
 using VideoOS.Utilities.CommandLine;
 using ClientApplication = VideoOS.RemoteClient.Application.Application;
@@ -22,6 +24,8 @@ namespace VideoOS.RemoteClient.Client
             ClientApplication.Arguments = new Arguments(args);
             ClientApplication.ShowSplashScreen();
             ClientApplication.LoadPlugins();
+            // The views of the side panel and search view models stand in 075, which 240 cannot reference.
+            ViewLocator.AddViewAssembly(typeof(AudioPanelView).Assembly);
 
             var window = new MainWindow();
             app.MainWindow = window;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using VideoOS.UI.Common.Controllers;
@@ -11,7 +12,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
     /// Picks the view of a view model (the dialogs' "TheViewLocator" resource): an entry that a component added for the
     /// view model's type (or a base type), first for the context set on the element (<see cref="SetContext"/>), then
     /// for none; else the view of the same name without "ViewModel" (plain, or ending in View, Dialog or Window) in the
-    /// view model's assembly.
+    /// view model's assembly, or by its short name also in the assemblies of views that the program adds (<see cref="AddViewAssembly"/>).
     /// </summary>
     public class ViewLocator : DataTemplateSelector, IViewLocatorController
     {
@@ -20,6 +21,15 @@ namespace VideoOS.RemoteClient.Application.Controllers
 
         private readonly Dictionary<(Type ViewModelType, string Context), Type> _entries = new Dictionary<(Type, string), Type>();
         private readonly Dictionary<Type, DataTemplate> _templates = new Dictionary<Type, DataTemplate>();
+        private static readonly List<Assembly> ViewAssemblies = new List<Assembly>();
+
+        /// <summary>
+        /// Adds an assembly of views of this assembly's view models (which cannot reference it), where they are found by name.
+        /// </summary>
+        public static void AddViewAssembly(Assembly assembly)
+        {
+            ViewAssemblies.Add(assembly);
+        }
 
         public static void SetContext(DependencyObject element, string context)
         {
@@ -80,7 +90,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
             string baseName = name.Substring(0, name.Length - "ViewModel".Length);
             string shortName = baseName.Substring(baseName.LastIndexOf('.') + 1);
             var candidates = new[] { baseName, baseName + "View", baseName + "Dialog", baseName + "Window" };
-            Type[] types = viewModelType.Assembly.GetTypes();
+            Type[] types = viewModelType.Assembly.GetTypes().Concat(ViewAssemblies.SelectMany(assembly => assembly.GetTypes())).ToArray();
             return candidates.Select(candidate => viewModelType.Assembly.GetType(candidate)).FirstOrDefault(IsView)
                 ?? types.Where(type => type.Name == shortName || type.Name == shortName + "View" || type.Name == shortName + "Dialog" || type.Name == shortName + "Window").FirstOrDefault(IsView);
         }

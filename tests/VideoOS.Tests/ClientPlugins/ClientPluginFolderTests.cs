@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Linq;
+using VideoOS.CommonUtility.Plugin;
+using VideoOS.Platform;
+using VideoOS.RemoteClient.Application.Common.Plugin;
+using Xunit;
+
+namespace VideoOS.Tests.ClientPlugins
+{
+    /// <summary>The desktop client's program (Client.exe) as built, with its plug-ins in its plugin\ and PlatformPlugin\ folders.</summary>
+    public class ClientPluginFolderTests
+    {
+        private static readonly string TestFolder = Path.GetDirectoryName(typeof(ClientPluginFolderTests).Assembly.Location);
+
+        private static readonly string[] Plugins =
+        {
+            "VideoOS.CustomDevelopment.AlarmMatrix.SmartClientActions", "VideoOS.RemoteClient.API", "VideoOS.RemoteClient.Plugin.AdvancedKeyboardControl",
+            "VideoOS.RemoteClient.Plugin.Alert", "VideoOS.RemoteClient.Plugin.CameraNavigation", "VideoOS.RemoteClient.Plugin.Carrousel",
+            "VideoOS.RemoteClient.Plugin.CentralizedSearch", "VideoOS.RemoteClient.Plugin.Export", "VideoOS.RemoteClient.Plugin.GisMap",
+            "VideoOS.RemoteClient.Plugin.HtmlViewItem", "VideoOS.RemoteClient.Plugin.JoystickSupport", "VideoOS.RemoteClient.Plugin.KeyboardSupport",
+            "VideoOS.RemoteClient.Plugin.Map", "VideoOS.RemoteClient.Plugin.Matrix", "VideoOS.RemoteClient.Plugin.OutgoingAudio",
+            "VideoOS.RemoteClient.Plugin.TextViewItem", "VideoOS.RemoteClient.Plugin.Transact", "VideoOS.RemoteClient.Plugin.Transact.Base",
+            "VideoOS.RemoteClient.Plugin.VideoWall",
+        };
+
+        private static readonly string[] PlatformPlugins =
+        {
+            "VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin", "VideoOS.IM.Plugin", "VideoOS.MetadataSearch.Plugin", "VideoOS.SearchAgents.SearchAgentPlugin",
+        };
+
+        /// <summary>
+        /// Under Mono these assemblies' public types do not load (WPF types that the PresentationFramework stand-in lacks: converters,
+        /// items controls, thumbs, text blocks, the dialog base of 030), or 277's view layout fails in 240's ViewLayoutBase type
+        /// initializer (a WPF bitmap); a failed type stays failed for the rest of the domain, so they are not loaded here.
+        /// </summary>
+        private static readonly string[] NotLoadedUnderMono =
+        {
+            "VideoOS.RemoteClient.Plugin.CentralizedSearch", "VideoOS.RemoteClient.Plugin.Export", "VideoOS.RemoteClient.Plugin.GisMap",
+            "VideoOS.RemoteClient.Plugin.Map", "VideoOS.RemoteClient.Plugin.Transact", "VideoOS.MetadataSearch.Plugin",
+        };
+
+        [Fact]
+        public void TheClientsBuildPlacesItsPluginsWithTheirDefinitionFilesWhereItsPluginLoadingFindsThem()
+        {
+            string client = Path.GetFullPath(Path.Combine(TestFolder, "..", "..", "..", "..", "..", "240_VideoOSRemoteClientApplication", "Client", "bin",
+                new DirectoryInfo(TestFolder).Parent.Name, "net48"));
+            Assert.Equal(Plugins.OrderBy(name => name), Directory.GetDirectories(Path.Combine(client, "plugin")).Select(Path.GetFileName).OrderBy(name => name));
+            Assert.Equal(PlatformPlugins.OrderBy(name => name), Directory.GetDirectories(Path.Combine(client, "PlatformPlugin")).Select(Path.GetFileName).OrderBy(name => name));
+            foreach (string folder in Directory.GetDirectories(Path.Combine(client, "plugin")).Concat(Directory.GetDirectories(Path.Combine(client, "PlatformPlugin"))))
+                Assert.True(File.Exists(Path.Combine(folder, Path.GetFileName(folder) + ".dll")) && File.Exists(Path.Combine(folder, "plugin.def")), folder);
+            // The alarm matrix loads its WPF view item from the file beside it.
+            Assert.True(File.Exists(Path.Combine(client, "PlatformPlugin", "VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin", "VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.dll")));
+
+            // 038's loader keeps what it loads for the whole process, where other tests load some of the same plug-ins.
+            AppDomain domain = AppDomain.CreateDomain("ClientPlugins", null, new AppDomainSetup { ApplicationBase = TestFolder });
+            domain.SetData("client", client);
+            domain.DoCallBack(LoadPlugins);
+
+            Assert.Equal(Plugins.Concat(PlatformPlugins).Except(NotLoadedUnderMono).OrderBy(name => name), (string[])domain.GetData("assemblies"));
+        }
+
+        /// <summary>As Application.LoadPlugins does beside the program: plugin\ (IPlugin, container initializations), PlatformPlugin\ (PluginDefinition).</summary>
+        private static void LoadPlugins()
+        {
+            string client = (string)AppDomain.CurrentDomain.GetData("client");
+            // The client is a WPF program, whose start registers the pack:// scheme of the plug-ins' icon URIs (WindowsBase).
+            Assert.Equal("pack", System.IO.Packaging.PackUriHelper.UriSchemePack);
+            PluginManager.CheckPluginDefFile = true;
+            PluginManager.LoadFromFolder(client, "*.dll", typeof(IPlugin), false, false);
+            foreach (string folder in Directory.GetDirectories(Path.Combine(client, "plugin")).Where(folder => !NotLoadedUnderMono.Contains(Path.GetFileName(folder))))
+            {
+                PluginManager.LoadFromFolder(folder, "*.dll", typeof(IPlugin), true, false);
+                PluginManager.LoadFromFolder(folder, "*.dll", typeof(IIocContainerInitialization), true, false);
+            }
+            foreach (string folder in Directory.GetDirectories(Path.Combine(client, "PlatformPlugin")).Where(folder => !NotLoadedUnderMono.Contains(Path.GetFileName(folder))))
+                PluginManager.LoadFromFolder(folder, "*.dll", typeof(PluginDefinition), true, false);
+            AppDomain.CurrentDomain.SetData("assemblies", PluginManager.LoadedPlugins.Cast<object>().Select(plugin => plugin.GetType().Assembly.GetName().Name).Distinct().OrderBy(name => name).ToArray());
+        }
+    }
+}
