@@ -1,6 +1,6 @@
 // Stand-in for Managed DirectX DirectSound capture: the capture device, its buffer and the
-// notifications of buffer positions. There is no sound capture device here, so a Capture cannot be
-// created; the buffer types only hold what they are given.
+// notifications of buffer positions. There is no sound capture device here, so neither a Capture
+// nor a CaptureBuffer can be created.
 using System;
 
 namespace Microsoft.DirectX.DirectSound
@@ -47,50 +47,29 @@ namespace Microsoft.DirectX.DirectSound
         }
     }
 
+    /// <summary>
+    /// Never made here: a buffer needs a Capture, which cannot be created, so each member only
+    /// refuses as the device does. Its members are those that 232's AudioRecorder names.
+    /// </summary>
     public class CaptureBuffer : IDisposable
     {
-        private readonly byte[] _data;
+        public CaptureBuffer(CaptureBufferDescription description, Capture capture) => throw NoDevice();
 
-        public CaptureBuffer(CaptureBufferDescription description, Capture capture)
-        {
-            if (capture == null)
-                throw new ArgumentNullException(nameof(capture));
-            _data = new byte[description.BufferBytes];
-        }
+        public bool Capturing => throw NoDevice();
 
-        public bool Capturing { get; private set; }
+        public void Start(bool looping) => throw NoDevice();
 
-        public void Start(bool looping)
-        {
-            Capturing = true;
-        }
+        public void Stop() => throw NoDevice();
 
-        public void Stop()
-        {
-            Capturing = false;
-        }
+        public void GetCurrentPosition(out int capturePosition, out int readPosition) => throw NoDevice();
 
-        public void GetCurrentPosition(out int capturePosition, out int readPosition)
-        {
-            capturePosition = 0;
-            readPosition = 0;
-        }
-
-        /// <summary>
-        /// Copies the bytes of the buffer from the offset, as many as the first rank gives.
-        /// </summary>
-        public Array Read(int bufferStartingLocation, Type returnedDataType, int flag, int[] ranks)
-        {
-            var result = new byte[ranks[0]];
-            for (int i = 0; i < result.Length; i++)
-                result[i] = _data[(bufferStartingLocation + i) % _data.Length];
-            return result;
-        }
+        public Array Read(int bufferStartingLocation, Type returnedDataType, int flag, int[] ranks) => throw NoDevice();
 
         public void Dispose()
         {
-            Capturing = false;
         }
+
+        private static InvalidOperationException NoDevice() => new InvalidOperationException("No sound capture device was found.");
     }
 
     public class Notify : IDisposable

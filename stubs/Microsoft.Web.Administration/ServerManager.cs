@@ -3,8 +3,8 @@
 // with their process identities, and the sites with their bindings and applications, from IIS's
 // applicationHost.config; added or removed pools, bindings and applications and changed settings
 // are written back by CommitChanges. Without IIS the file is absent and there are no pools and no
-// sites. No web server runs here, so starting, stopping or recycling a site or a pool fails with a
-// ServerManagerException.
+// sites. No web server runs here, so every site and pool is Stopped, and starting, stopping or
+// recycling one fails with a ServerManagerException.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -115,8 +115,8 @@ namespace Microsoft.Web.Administration
 
         public string Name => (string)Element.Attribute("name");
 
-        /// <summary>The configuration holds no run state; a pool that is not marked autoStart="false" counts as started.</summary>
-        public ObjectState State => (string)Element.Attribute("autoStart") == "false" ? ObjectState.Stopped : ObjectState.Started;
+        /// <summary>No web server runs here and <see cref="Start"/> fails, so a pool is always stopped.</summary>
+        public ObjectState State => ObjectState.Stopped;
 
         public ObjectState Start()
         {
@@ -257,8 +257,8 @@ namespace Microsoft.Web.Administration
 
         public string Name { get; private set; }
 
-        /// <summary>The configuration holds no run state; a site that is not marked serverAutoStart="false" counts as started.</summary>
-        public ObjectState State { get; private set; }
+        /// <summary>No web server runs here and <see cref="Start"/> fails, so a site is always stopped.</summary>
+        public ObjectState State => ObjectState.Stopped;
 
         public BindingCollection Bindings { get; private set; }
 
@@ -278,7 +278,6 @@ namespace Microsoft.Web.Administration
                 Id = (long?)site.Attribute("id") ?? 0,
                 Name = (string)site.Attribute("name"),
                 ServerAutoStart = (string)site.Attribute("serverAutoStart") != "false",
-                State = (string)site.Attribute("serverAutoStart") == "false" ? ObjectState.Stopped : ObjectState.Started,
                 Bindings = new BindingCollection(site),
                 Applications = new ApplicationCollection(site)
             };

@@ -1,8 +1,8 @@
 // Stand-in for the native NmToolkit engine, the C++ media toolkit that VideoOS.Toolkit wraps
 // (sources, decoding, export writing). That engine cannot be had, so this plain stand-in keeps only
 // what the managed wrappers call. No recording server and no decoder are here: a source or audio
-// toolkit never connects and hands out no records, an export finds nothing to write. The native
-// objects are managed objects here; a pointer to one is its GCHandle.
+// toolkit never connects and hands out no records, and an export or its size estimate answers not
+// connected. The native objects are managed objects here; a pointer to one is its GCHandle.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -177,25 +177,24 @@ namespace NmToolkit
             }
         }
 
-        /// <summary>There is no media to write, so every export that is not cancelled ends empty.</summary>
+        /// <summary>There is no recording server to export from, so an export that is not cancelled is not connected.</summary>
         public static Status Export(ImExportToolkit* toolkit)
         {
             var state = Get<ToolkitState>(toolkit);
             lock (state)
             {
-                state.Progress = 100;
-                return state.Cancelled ? Status.Cancelled : Status.NoData;
+                return state.Cancelled ? Status.Cancelled : Status.NotConnected;
             }
         }
 
-        /// <summary>Nothing would be written, so the estimate is 0 bytes.</summary>
+        /// <summary>As <see cref="Export"/>: no size is estimated without a recording server.</summary>
         public static Status EstimateSize(ImExportToolkit* toolkit, out ulong size)
         {
             size = 0;
             var state = Get<ToolkitState>(toolkit);
             lock (state)
             {
-                return state.Cancelled ? Status.Cancelled : Status.Ok;
+                return state.Cancelled ? Status.Cancelled : Status.NotConnected;
             }
         }
 
@@ -208,14 +207,8 @@ namespace NmToolkit
             }
         }
 
-        public static int GetProgress(ImExportToolkit* toolkit)
-        {
-            var state = Get<ToolkitState>(toolkit);
-            lock (state)
-            {
-                return state.Progress;
-            }
-        }
+        /// <summary>No export runs, so none progresses.</summary>
+        public static int GetProgress(ImExportToolkit* toolkit) => 0;
 
         public static void SetAudioStateCallback(ImToolkit* toolkit, Action<AudioState> callback)
         {
@@ -283,7 +276,6 @@ namespace NmToolkit
             internal readonly ToolkitKind Kind;
             internal readonly XElement Config;
             internal readonly Dictionary<string, string> Entries = new Dictionary<string, string>();
-            internal int Progress;
             internal bool Cancelled;
             internal Action<AudioState> AudioStateChanged;
 

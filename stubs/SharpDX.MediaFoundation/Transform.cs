@@ -1,5 +1,6 @@
 // Stand-in for SharpDX.MediaFoundation (Media Foundation is Windows-only): a transform (encoder,
-// resampler). No Media Foundation transform is installed here, so a transform offers no media types.
+// resampler). No Media Foundation transform is installed here, so creating one fails as a COM class
+// that is not registered does.
 using System;
 using System.Runtime.InteropServices;
 
@@ -80,14 +81,12 @@ namespace SharpDX.MediaFoundation
     public class Transform : MediaAttributes
     {
         /// <summary>
-        /// The transform of the given class id.
+        /// Throws: no transform of any class id is installed here.
         /// </summary>
         public Transform(Guid clsid)
         {
-            Clsid = clsid;
+            throw new SharpDXException(unchecked((int)0x80040154), string.Format("Class not registered: the transform {0} is not installed", clsid));
         }
-
-        public Guid Clsid { get; }
 
         public MediaType InputType { get; private set; }
 

@@ -297,11 +297,10 @@ namespace VideoOS.Database
                 return Store.ReadInfo(bankPath, Store.BankFile).TryGetValue("description", out var description) ? description : string.Empty;
             }
 
+            /// <summary>Refused: the records are kept unencrypted, so no bank takes a password.</summary>
             public void SetBankPassword(string bankPath, string password)
             {
-                var info = Store.ReadInfo(bankPath, Store.BankFile);
-                info["encrypted"] = string.IsNullOrEmpty(password) ? "false" : "true";
-                Store.WriteInfo(bankPath, info, Store.BankFile);
+                throw new DatabaseException("The media database does not encrypt its banks: " + bankPath);
             }
 
             public void ApplyStorageConfiguration(StorageConfiguration configuration)
