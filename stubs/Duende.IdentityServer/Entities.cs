@@ -23,10 +23,6 @@ namespace Duende.IdentityServer.EntityFramework.Entities
         public bool UpdateAccessTokenClaimsOnRefresh { get; set; }
         public int RefreshTokenExpiration { get; set; } = 1;
         public int AbsoluteRefreshTokenLifetime { get; set; } = 2592000;
-        public int SlidingRefreshTokenLifetime { get; set; } = 1296000;
-        public bool RequirePkce { get; set; } = true;
-        public bool AllowAccessTokensViaBrowser { get; set; }
-        public bool RequireConsent { get; set; }
         public DateTime Created { get; set; } = DateTime.UtcNow;
         public List<ClientSecret> ClientSecrets { get; set; }
         public List<ClientGrantType> AllowedGrantTypes { get; set; }

@@ -28,7 +28,6 @@ namespace Duende.IdentityServer.Services.KeyManagement
         public string Id { get; set; }
         public string Algorithm { get; set; }
         public DateTime Created { get; set; }
-        public bool HasX509Certificate { get; set; }
 
         public abstract AsymmetricSecurityKey ToSecurityKey();
     }
@@ -65,7 +64,6 @@ namespace Duende.IdentityServer.Services.KeyManagement
                 Id = key.Id,
                 Created = key.Created,
                 Algorithm = key.Algorithm,
-                IsX509Certificate = key.HasX509Certificate,
                 Data = JsonSerializer.Serialize(data),
                 DataProtected = false
             };
@@ -102,7 +100,6 @@ namespace Duende.IdentityServer.Stores
     {
         Task<IEnumerable<SerializedKey>> LoadKeysAsync();
         Task StoreKeyAsync(SerializedKey key);
-        Task DeleteKeyAsync(string id);
     }
 }
 
@@ -140,16 +137,6 @@ namespace Duende.IdentityServer.EntityFramework.Stores
                 IsX509Certificate = key.IsX509Certificate, Data = key.Data, DataProtected = key.DataProtected
             });
             await _context.SaveChangesAsync();
-        }
-
-        public async Task DeleteKeyAsync(string id)
-        {
-            var key = await _context.Keys.FirstOrDefaultAsync(k => k.Use == Use && k.Id == id);
-            if (key != null)
-            {
-                _context.Keys.Remove(key);
-                await _context.SaveChangesAsync();
-            }
         }
     }
 }

@@ -52,7 +52,6 @@ namespace IMAPI2.Interop
     public interface MsftDiscMaster2 : IEnumerable
     {
         int Count { get; }
-        bool IsSupportedEnvironment { get; }
     }
 
     public class MsftDiscMaster2Class : MsftDiscMaster2
@@ -60,9 +59,6 @@ namespace IMAPI2.Interop
         private readonly List<string> _recorderIds = new List<string>();
 
         public int Count => _recorderIds.Count;
-
-        /// <summary>True when there is an optical recorder that may be used: none is here.</summary>
-        public bool IsSupportedEnvironment => _recorderIds.Count > 0;
 
         public IEnumerator GetEnumerator() => _recorderIds.GetEnumerator();
     }

@@ -222,15 +222,10 @@ namespace Infragistics.Win.UltraWinDataSource
             return _row[column];
         }
 
-        public void SetCellValue(int column, object value)
-        {
-            _row[column] = value ?? DBNull.Value;
-        }
-
         public object this[int column]
         {
             get { return GetCellValue(column); }
-            set { SetCellValue(column, value); }
+            set { _row[column] = value ?? DBNull.Value; }
         }
 
         public object this[string column]

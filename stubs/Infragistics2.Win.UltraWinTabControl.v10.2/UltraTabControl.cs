@@ -51,26 +51,21 @@ namespace Infragistics.Win.UltraWinTabControl
     {
         public ActiveTabChangedEventArgs(UltraTab previousTab, UltraTab tab)
         {
-            PreviousTab = previousTab;
+            PreviousActiveTab = previousTab;
             Tab = tab;
         }
 
-        public UltraTab PreviousTab { get; }
-
-        public UltraTab PreviousActiveTab => PreviousTab;
+        public UltraTab PreviousActiveTab { get; }
 
         public UltraTab Tab { get; }
     }
 
     public class SelectedTabChangedEventArgs : EventArgs
     {
-        public SelectedTabChangedEventArgs(UltraTab previousSelectedTab, UltraTab tab)
+        public SelectedTabChangedEventArgs(UltraTab tab)
         {
-            PreviousSelectedTab = previousSelectedTab;
             Tab = tab;
         }
-
-        public UltraTab PreviousSelectedTab { get; }
 
         public UltraTab Tab { get; }
     }
@@ -325,7 +320,7 @@ namespace Infragistics.Win.UltraWinTabControl
                         control.BringToFront();
                     }
                 }
-                SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(previous, value));
+                SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(value));
                 ActiveTabChanged?.Invoke(this, new ActiveTabChangedEventArgs(previous, value));
             }
         }

@@ -12,8 +12,6 @@ namespace Infragistics.Win.UltraWinTree
 
     public delegate void AfterNodeSelectEventHandler(object sender, SelectEventArgs e);
 
-    public delegate void ValidateLabelEditEventHandler(object sender, ValidateLabelEditEventArgs e);
-
     public delegate void BeforeCheckEventHandler(object sender, BeforeCheckEventArgs e);
 
     public class NodeEventArgs : System.EventArgs
@@ -83,8 +81,6 @@ namespace Infragistics.Win.UltraWinTree
         public string OriginalText { get; }
 
         public string LabelEditText { get; set; }
-
-        public bool StayInEditMode { get; set; }
     }
 
     /// <summary>The part of the tree that shows a node.</summary>

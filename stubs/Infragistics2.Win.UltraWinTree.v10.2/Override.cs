@@ -42,10 +42,6 @@ namespace Infragistics.Win.UltraWinTree
 
         public Appearance ExpandedNodeAppearance { get; set; } = new Appearance();
 
-        public Appearance ActiveNodeAppearance { get; set; } = new Appearance();
-
-        public Appearance HotTrackingNodeAppearance { get; set; } = new Appearance();
-
         public NodeDoubleClickAction NodeDoubleClickAction { get; set; }
 
         public SelectType SelectionType { get; set; }

@@ -1,8 +1,8 @@
 // Stand-in for Infragistics.Win.UltraWinTree.UltraTree: a Windows Forms tree view whose nodes are
 // UltraTreeNodes. Selection, activation, expansion and label editing go through the Infragistics
-// events (BeforeSelect may cancel, ValidateLabelEdit may cancel or change the text); the Override
-// gives sorting, label editing, check boxes and the selection colours; the node under the mouse is
-// reported through MouseEnterElement and MouseLeaveElement.
+// events (BeforeSelect may cancel; OnValidateLabelEdit, which subclasses override, may cancel or
+// change the text); the Override gives sorting, label editing, check boxes and the selection
+// colours; the node under the mouse is reported through MouseEnterElement and MouseLeaveElement.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -30,13 +30,11 @@ namespace Infragistics.Win.UltraWinTree
         public event EventHandler SelectionDragStart;
         public new event BeforeNodeChangedEventHandler BeforeExpand;
         public new event AfterNodeChangedEventHandler AfterExpand;
-        public new event BeforeNodeChangedEventHandler BeforeCollapse;
         public new event AfterNodeChangedEventHandler AfterCollapse;
         public new event BeforeCheckEventHandler BeforeCheck;
         public new event AfterNodeChangedEventHandler AfterCheck;
         public new event BeforeNodeChangedEventHandler BeforeLabelEdit;
         public new event AfterNodeChangedEventHandler AfterLabelEdit;
-        public event ValidateLabelEditEventHandler ValidateLabelEdit;
         public event UIElementEventHandler MouseEnterElement;
         public event UIElementEventHandler MouseLeaveElement;
 
@@ -318,14 +316,6 @@ namespace Infragistics.Win.UltraWinTree
                 OnAfterExpand(new NodeEventArgs((UltraTreeNode)e.Node));
         }
 
-        protected override void OnBeforeCollapse(TreeViewCancelEventArgs e)
-        {
-            base.OnBeforeCollapse(e);
-            CancelableNodeEventArgs args = new CancelableNodeEventArgs((UltraTreeNode)e.Node);
-            OnBeforeCollapse(args);
-            e.Cancel = args.Cancel;
-        }
-
         protected override void OnAfterCollapse(TreeViewEventArgs e)
         {
             base.OnAfterCollapse(e);
@@ -363,7 +353,7 @@ namespace Infragistics.Win.UltraWinTree
             e.CancelEdit = args.Cancel;
         }
 
-        /// <summary>The edited text goes through ValidateLabelEdit; the node takes the text it leaves.</summary>
+        /// <summary>The edited text goes through OnValidateLabelEdit; the node takes the text it leaves.</summary>
         protected override void OnAfterLabelEdit(NodeLabelEditEventArgs e)
         {
             base.OnAfterLabelEdit(e);
@@ -425,11 +415,6 @@ namespace Infragistics.Win.UltraWinTree
             AfterExpand?.Invoke(this, e);
         }
 
-        protected virtual void OnBeforeCollapse(CancelableNodeEventArgs e)
-        {
-            BeforeCollapse?.Invoke(this, e);
-        }
-
         protected virtual void OnAfterCollapse(NodeEventArgs e)
         {
             AfterCollapse?.Invoke(this, e);
@@ -447,7 +432,6 @@ namespace Infragistics.Win.UltraWinTree
 
         protected virtual void OnValidateLabelEdit(ValidateLabelEditEventArgs e)
         {
-            ValidateLabelEdit?.Invoke(this, e);
         }
 
         protected virtual void OnAfterLabelEdit(NodeEventArgs e)

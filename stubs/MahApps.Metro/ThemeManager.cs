@@ -23,11 +23,9 @@ namespace MahApps.Metro
         public Accent(string name, Uri resourceAddress)
         {
             Name = name;
-            ResourceAddress = resourceAddress;
         }
 
         public string Name { get; set; }
-        public Uri ResourceAddress { get; }
         public ResourceDictionary Resources { get; set; }
     }
 

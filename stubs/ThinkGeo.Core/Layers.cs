@@ -240,9 +240,6 @@ namespace ThinkGeo.Core
 
         public DrawingExceptionMode DrawingExceptionMode { get; set; }
 
-        public Task<string> GetImageUriAsync(int zoomLevel, long x, long y, float resolutionFactor)
-            => GetImageUriAsyncCore(zoomLevel, x, y, resolutionFactor);
-
         protected virtual Task<string> GetImageUriAsyncCore(int zoomLevel, long x, long y, float resolutionFactor)
             => Task.FromResult<string>(null);
     }

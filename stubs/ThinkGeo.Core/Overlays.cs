@@ -112,8 +112,6 @@ namespace ThinkGeo.Core
             _items.Insert(toIndex, entry);
         }
 
-        public IEnumerable<string> GetKeys() => _items.Select(i => i.Key);
-
         public IEnumerator<T> GetEnumerator() => _items.Select(i => i.Value).GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -325,10 +323,6 @@ namespace ThinkGeo.Core
         public TLayer XyzTileAsyncLayer { get; set; }
 
         public RectangleShape WrappingExtent { get; set; }
-
-        public TileMatrix GetTileMatrix(double scale) => GetTileMatrixCore(scale);
-
-        public Dictionary<string, MatrixCell> GetDrawingCells(RectangleShape targetExtent, int tileBuffer) => GetDrawingCellsCore(targetExtent, tileBuffer);
 
         protected virtual TileMatrix GetTileMatrixCore(double scale) => new TileMatrix(scale);
 

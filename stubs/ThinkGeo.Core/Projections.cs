@@ -66,10 +66,6 @@ namespace ThinkGeo.Core
 
         public static string GetBingMapProjString() => SphericalMercator;
 
-        public static string GetGoogleMapProjString() => SphericalMercator;
-
-        public static string GetSphericalMercatorProjString() => SphericalMercator;
-
         internal static bool IsSphericalMercator(string projString) => projString == SphericalMercator;
     }
 

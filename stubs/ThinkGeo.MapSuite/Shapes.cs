@@ -181,23 +181,15 @@ namespace ThinkGeo.MapSuite.Shapes
         }
     }
 
-    /// <summary>A shape with its column values (attribute data).</summary>
+    /// <summary>A shape with its column values (attribute data); nothing reads them back.</summary>
     public class Feature
     {
-        public Feature(BaseShape baseShape) : this(baseShape, new Dictionary<string, string>())
+        public Feature(BaseShape baseShape)
         {
         }
 
         public Feature(BaseShape baseShape, IDictionary<string, string> columnValues)
         {
-            Shape = baseShape;
-            ColumnValues = new Dictionary<string, string>(columnValues);
         }
-
-        private BaseShape Shape { get; }
-
-        public Dictionary<string, string> ColumnValues { get; }
-
-        public BaseShape GetShape() => Shape;
     }
 }

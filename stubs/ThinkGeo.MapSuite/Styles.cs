@@ -1,5 +1,5 @@
-// Stand-in for the style types of ThinkGeo Map Suite 10 (ThinkGeo.MapSuite.Styles): styles keep
-// their pens, brushes and symbols; nothing is drawn.
+// Stand-in for the style types of ThinkGeo Map Suite 10 (ThinkGeo.MapSuite.Styles): nothing is
+// drawn, so the styles keep none of their pens, brushes and symbols.
 using ThinkGeo.MapSuite.Drawing;
 
 namespace ThinkGeo.MapSuite.Styles
@@ -12,27 +12,18 @@ namespace ThinkGeo.MapSuite.Styles
     {
         public AreaStyle(GeoPen outlinePen)
         {
-            OutlinePen = outlinePen;
         }
 
         public AreaStyle(GeoSolidBrush fillSolidBrush)
         {
-            FillSolidBrush = fillSolidBrush;
         }
-
-        public GeoPen OutlinePen { get; set; }
-
-        public GeoSolidBrush FillSolidBrush { get; set; }
     }
 
     public class LineStyle : Style
     {
         public LineStyle(GeoPen outerPen)
         {
-            OuterPen = outerPen;
         }
-
-        public GeoPen OuterPen { get; set; }
     }
 
     public enum PointSymbolType
@@ -44,16 +35,7 @@ namespace ThinkGeo.MapSuite.Styles
     {
         public PointStyle(PointSymbolType symbolType, GeoSolidBrush symbolSolidBrush, float symbolSize)
         {
-            SymbolType = symbolType;
-            SymbolSolidBrush = symbolSolidBrush;
-            SymbolSize = symbolSize;
         }
-
-        public PointSymbolType SymbolType { get; set; }
-
-        public GeoSolidBrush SymbolSolidBrush { get; set; }
-
-        public float SymbolSize { get; set; }
     }
 
     public static class LineStyles
