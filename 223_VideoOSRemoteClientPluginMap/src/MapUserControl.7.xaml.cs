@@ -746,7 +746,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
 
             // Resize limits are recalculated only when leaving full screen, so the saved map info
             // reflects them.
-            if (_oldWorkSpaceState == WorkSpaceState.FullScreenView)
+            if (_workroom.WindowManager.WindowState == VideoOS.RemoteClient.Application.Controllers.WindowManager.WindowStates.FullScreen)
             {
                 CalculateResizeLimits();
             }

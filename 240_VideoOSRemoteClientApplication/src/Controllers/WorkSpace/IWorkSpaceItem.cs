@@ -113,11 +113,9 @@ public enum WorkSpaceState
     WallView,
 
     // Another version's states that the map plug-in (223) compares with: connected (the map title then leaves out the map
-    // status), a slave workspace initializing and the full-screen view (full screen is a window state in this version);
-    // nothing enters them in this version
+    // status) and a slave workspace initializing; nothing enters them in this version
     Connected,
     SlaveInitializing,
-    FullScreenView,
 
     // Another version's states that the Smart Map plug-in (093) compares with (a workspace shown, closed, restarting, or
     // in edit mode); nothing enters them in this version
