@@ -63,9 +63,5 @@ namespace VideoOS.Common.Integration.ServiceController
         FailoverServerOkRecoveryServerBackInUse = 19,
         FailoverStartUpError = 20,
         NoStatusFromFailoverServer = 21,
-        // Values the failover service (127) uses: the states in which it publishes its local recording server.
-        Primary = 22,
-        Secondary = 23,
-        Idle = 24,
     }
 }

@@ -1,18 +1,29 @@
 extern alias FailoverServer;
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
+using System.Reflection;
+using System.ServiceModel;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
 using FailoverServer::VideoOS.Failover.Service;
 using FailoverServer::VideoOS.Failover.WebApi;
 using Microsoft.Extensions.Logging.Abstractions;
+using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.ServiceController;
 using VideoOS.Diagnostics.Logging;
+using VideoOS.IdentityServer.Common.Handlers;
+using VideoOS.Management.VmoClient;
+using VideoOS.Management.VmoClient.Proxy;
+using VideoOS.Utilities.OemResource;
 using Xunit;
+using VmoFailoverServer = VideoOS.Management.VmoClient.FailoverServer;
 
 namespace VideoOS.Tests.FailoverServer
 {
@@ -99,12 +110,77 @@ namespace VideoOS.Tests.FailoverServer
                 {
                     Thread.Sleep(100);
                 }
-                Assert.Contains(Messages(state), m => m.StartsWith("Connection to server", StringComparison.Ordinal));
+                Assert.Contains("Connection to server '127.0.0.1' failed, will retry.", Messages(state));
                 Assert.Equal(ConnectStatus.Disconnected, state.State.ConnectStatus);
             }
             finally
             {
                 ServerModule.Instance.Stop();
+            }
+        }
+
+        /// <summary>
+        /// While the failover module waits, the server module's update of this failover server sends the local
+        /// recording server's address (from its RecorderConfig.xml) to the management server; while it starts,
+        /// it sends nothing.
+        /// </summary>
+        [Fact]
+        public void StatusUpdateSendsTheLocalRecorderWhileTheModuleWaits()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            var document = new XmlDocument();
+            document.LoadXml("<OemResourcePackage><ResourceItems/><Signature xmlns=\"http://www.w3.org/2000/09/xmldsig#\"><SignedInfo><SignatureMethod Algorithm=\"none\"/></SignedInfo></Signature></OemResourcePackage>");
+            var package = new OemResourcePackage(document);
+            package.Add(new OemResourceItemString { Name = "CompanyName", ResourceValue = "FailoverServerTests" });
+            package.Add(new OemResourceItemString { Name = "RecorderInstallDir", ResourceValue = "Recorder" });
+            package.GetOemPackageXml().Save(Path.Combine(folder, "resources.xml"));
+            File.WriteAllText(Path.Combine(folder, "SNMPAGNT.dll.config"), "<configuration/>");
+            new OemResources(new Folder { Path = folder });
+            string recorderConfigPath = OemResources.Instance.Recorder.ConfigFilePath;
+            Directory.CreateDirectory(Path.GetDirectoryName(recorderConfigPath));
+            File.WriteAllText(recorderConfigPath, RecorderConfigXml);
+            var listener = new HttpListener();
+            var connection = new ManagementServerConnection { Address = "http://127.0.0.1:" + FreePort() + "/" };
+            listener.Prefixes.Add(connection.Address);
+            listener.Start();
+            try
+            {
+                // The management server's service answers the call and hands on what it was sent.
+                var sent = listener.GetContextAsync().ContinueWith(call =>
+                {
+                    string request = new StreamReader(call.Result.Request.InputStream).ReadToEnd();
+                    byte[] reply = Encoding.UTF8.GetBytes("<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>"
+                        + "<ExecuteResponse xmlns=\"http://schemas.videoos/ManagementServerService/2008/06/Vmo/01\"/></s:Body></s:Envelope>");
+                    call.Result.Response.ContentType = "text/xml; charset=utf-8";
+                    call.Result.Response.OutputStream.Write(reply, 0, reply.Length);
+                    call.Result.Response.Close();
+                    return request;
+                });
+                var properties = Activator.CreateInstance(typeof(VmoFailoverServer).Assembly.GetType("VideoOS.Management.VmoClient.VmoPropertyCollection"));
+                properties.GetType().GetMethod("Add", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string), typeof(string) }, null)
+                    .Invoke(properties, new object[] { "WebServerUri", "http://failover.test:7563/" });
+                var failoverServer = Activator.CreateInstance(typeof(VmoFailoverServer), BindingFlags.NonPublic | BindingFlags.Instance, null,
+                    new[] { Guid.NewGuid().ToString(), properties, null, new VmoClient(connection).Repositories, true }, null);
+                var changeStatus = typeof(FailoverModule).GetMethod("ChangeStatus", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(WatchingState) }, null);
+                var update = typeof(ServerModule).GetMethod("UpdateRecordingServerServiceInformation", BindingFlags.NonPublic | BindingFlags.Instance);
+
+                changeStatus.Invoke(null, new object[] { WatchingState.Starting });
+                update.Invoke(ServerModule.Instance, new[] { failoverServer });
+                Assert.False(sent.IsCompleted);
+
+                changeStatus.Invoke(null, new object[] { WatchingState.Waiting });
+                update.Invoke(ServerModule.Instance, new[] { failoverServer });
+                Assert.True(sent.Wait(TimeSpan.FromSeconds(10)));
+                Assert.Contains("SetFailoverRecorderInformation", sent.Result);
+                Assert.Contains("recorder.test", sent.Result);
+                Assert.Equal("http://recorder.test:7563/", ((VmoFailoverServer)failoverServer).WebServerUri.AbsoluteUri);
+            }
+            finally
+            {
+                listener.Close();
+                OemResources.Refresh();
+                Directory.Delete(folder, true);
+                Directory.Delete(Path.GetDirectoryName(Path.GetDirectoryName(recorderConfigPath)), true);
             }
         }
 
@@ -114,6 +190,79 @@ namespace VideoOS.Tests.FailoverServer
             {
                 return state.StatusMessageState.MessageQueue.Cast<MessageEntry>().Select(e => e.Message).ToArray();
             }
+        }
+
+        /// <summary>
+        /// The local recording server's configuration as the recorder reads it: its web server at recorder.test:7563.
+        /// </summary>
+        private const string RecorderConfigXml = "<recorderconfig>"
+            + "<recorder><id>6C1D2E3F-4A5B-4C6D-8E7F-901A2B3C4D5E</id><garbagecollectinterval>0</garbagecollectinterval><memoryloginterval>0</memoryloginterval><unmanagedmemorypressure>0</unmanagedmemorypressure><threadpool minWorkerThreads=\"0\" minCompletionPortThreads=\"0\"/><hardwarestartup maxDelay=\"0\"/><shutdownProcedure maxTimeToWait=\"30\"/><displayname>Recorder</displayname><ClientRegistrationId>6C1D2E3F-4A5B-4C6D-8E7F-901A2B3C4D5F</ClientRegistrationId><serverEncryption enabled=\"false\"/><proxyServerSplitting maxVideoStreamsPerProxy=\"1\"/><driverspath>.</driverspath><mipdriverspath>.</mipdriverspath><pluginspath>.</pluginspath><ruleactionspath>.</ruleactionspath></recorder>"
+            + "<server><address>127.0.0.1</address><webapiport>1</webapiport><authorizationserveraddress>http://127.0.0.1:1/IDP</authorizationserveraddress><logenabled>false</logenabled><logbundleinterval>1000</logbundleinterval><logbundlemaxcount>1</logbundlemaxcount><sendstatustoserverinterval>1000</sendstatustoserverinterval><configversioncheckinterval>1000</configversioncheckinterval></server>"
+            + "<pipeline><gopframecountlimit>1</gopframecountlimit><gopbytecountlimit>1048576</gopbytecountlimit><goptimespanlimit>1000</goptimespanlimit><audiogoptimespan>1</audiogoptimespan><metadatagoptimespan>1</metadatagoptimespan><audioburstdelay>0</audioburstdelay><maxframesinqueue>1</maxframesinqueue><maxbytesinqueue>1</maxbytesinqueue><maxactivetimepipeline2>0</maxactivetimepipeline2><liveThread maxStackSizeKB=\"0\"/><processingThread maxStackSizeKB=\"0\"/></pipeline>"
+            + "<database><database_server><logging><path/></logging><table_database><path/></table_database><socket_communication><port_number>1</port_number><authentication><anonymous><enable>true</enable></anonymous><token><enable>false</enable></token></authentication></socket_communication></database_server><database_client><address>127.0.0.1</address><port>1</port><authentication><anonymous><enable>true</enable></anonymous><token><enable>false</enable></token></authentication></database_client><database_default><name>Local</name><path>/tmp</path></database_default><encryption><light><bytes>0</bytes></light></encryption><event_channel><max_queue_size>1</max_queue_size><event_timeout_ms>1</event_timeout_ms></event_channel><BankAvailability><KeepFailingRecordingStorageOffline>false</KeepFailingRecordingStorageOffline><AllowStartWithOfflineRecordingStorage>false</AllowStartWithOfflineRecordingStorage></BankAvailability><Failover><MaxRetentionMinutes>0</MaxRetentionMinutes><MaxSizeMb>0</MaxSizeMb></Failover><Caching><DiskUsageInformationBank TimeoutSeconds=\"1\"/><ListFileSystemDiskUsage TimeoutSeconds=\"1\"/></Caching></database>"
+            + "<logmanager><timerecurrence>1</timerecurrence></logmanager>"
+            + "<eventlimiter><disk_full_event>1</disk_full_event></eventlimiter>"
+            + "<webserver><host>recorder.test</host><port>7563</port><encryption enabled=\"false\" certificateHash=\"\"/><allowConnectIfPrivacyMaskNotSupported>false</allowConnectIfPrivacyMaskNotSupported><useRelaxedTokenCheck>false</useRelaxedTokenCheck><requestThread maxStackSizeKB=\"0\" maxRequestSizeKb=\"1024\"/><imageServerLiveThread maxStackSizeKB=\"0\"/></webserver>"
+            + "<webapi><port>1</port><timeoutfraction>1</timeoutfraction></webapi>"
+            + "<framemediadbconsumer><framerateconstant>1</framerateconstant></framemediadbconsumer>"
+            + "<traycontroller><port>1</port></traycontroller>"
+            + "<driverservices><alert><enabled>false</enabled><port>1</port><maxsessions>0</maxsessions></alert></driverservices>"
+            + "<DriverEventListener><Port>1</Port></DriverEventListener>"
+            + "<failoverserver><tokenmaxsize>1</tokenmaxsize></failoverserver>"
+            + "<SmartSearch><UseSecondaryColumns>false</UseSecondaryColumns></SmartSearch>"
+            + "<HardwareCheck><CheckFrequence>1</CheckFrequence></HardwareCheck>"
+            + "<rules><maxruleactionexecutioncommanddelay>1</maxruleactionexecutioncommanddelay></rules>"
+            + "<EdgeStorage StartupRetrieveSeconds=\"0\" FailoverSkipRetrieveSeconds=\"0\" MaxStackSizeKB=\"256\" MaxSimultaneousJobs=\"1\" MaxJobsAcrossHardware=\"1\" PeriodicUpdateSeconds=\"1\" JobMinSeconds=\"0\" WriteFinishedJobsXmlMinutes=\"1\" DisableAutomaticRetrievalOnStartup=\"true\"/>"
+            + "<Multicast SessionLingerSeconds=\"0\"/>"
+            + "<PerformanceCounters><DeviceDiskUsageIncrementIntervalInSeconds>0</DeviceDiskUsageIncrementIntervalInSeconds><MediaDBDiskUsageIncrementIntervalInSeconds>0</MediaDBDiskUsageIncrementIntervalInSeconds></PerformanceCounters>"
+            + "<FileStorage><storageQuotaMBLimit>1</storageQuotaMBLimit><persistedEntryDurationInSeconds>60</persistedEntryDurationInSeconds><temporaryEntryDurationInSeconds>60</temporaryEntryDurationInSeconds></FileStorage>"
+            + "<FirmwareUpdate><maximumSimultaneousFirmwareUpdates>1</maximumSimultaneousFirmwareUpdates></FirmwareUpdate>"
+            + "</recorderconfig>";
+
+        private sealed class Folder : IApplicationFolderLocater
+        {
+            public string Path { get; set; }
+            public string GetApplicationFolder(string fileName) => Path;
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// A management server connection of the current version whose services answer at <see cref="Address"/>.
+        /// </summary>
+        private sealed class ManagementServerConnection : IServerConnection
+        {
+            public string Address { get; set; }
+            public T GetClientProxy<T>() where T : ProxyClientBase
+            {
+                var proxy = (T)Activator.CreateInstance(typeof(T), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { new ServerConnection() }, null);
+                typeof(T).GetMethod("Initialize", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(ManagementServerServiceClient) }, null)
+                    .Invoke(proxy, new object[] { new ManagementServerServiceClient(new BasicHttpBinding(), new EndpointAddress(Address)) });
+                return proxy;
+            }
+            public bool CheckVersion(ServerVersion requiredVersion) => true;
+            public ServerVersion ServerVersion => ServerVersions.v22_2;
+            public IServerConnection Copy() => this;
+            public void Connect() { }
+            public void Disconnect() { }
+            public void Dispose() { }
+            public string LogOnName => null;
+            public bool IsOpen => true;
+            public string ServerName { get; set; }
+            public int ServerPort { get; set; }
+            public bool ConnectAsUser { get; set; }
+            public string ConnectAsUserPassword { get; set; }
+            public NetworkProtocol NetworkProtocol { get; set; }
+            public ITokenCache TokenCache => null;
+            public Uri ServerUri => null;
+            public string ConnectAsUserName => null;
         }
     }
 }

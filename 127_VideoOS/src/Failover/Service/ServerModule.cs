@@ -373,9 +373,9 @@ namespace VideoOS.Failover.Service
 			{
 				switch (FailoverServiceState.Instance.State.WatchingState)
 				{
-					case WatchingState.Primary:
-					case WatchingState.Secondary:
-					case WatchingState.Idle:
+					case WatchingState.Waiting:
+					case WatchingState.Watching:
+					case WatchingState.Failover:
 						var recorderConfig = TryLoadRecorderConfig();
 						if (recorderConfig != null)
 						{
@@ -446,10 +446,10 @@ namespace VideoOS.Failover.Service
 					switch (status)
 					{
 						case ConnectStatus.Disconnected:
-							StatusMessage.Instance.Log(Properties.Resource.ConnectionToServerFailed);
+							StatusMessage.Instance.Log(Properties.Resource.ConnectionToServerFailed, FailoverConfig.Instance.Server.Address);
 							break;
 						case ConnectStatus.Connected:
-							StatusMessage.Instance.Log(Properties.Resource.ConnectionToServerEstablished);
+							StatusMessage.Instance.Log(Properties.Resource.ConnectionToServerEstablished, FailoverConfig.Instance.Server.Address);
 							break;
 					}
 					FailoverServiceState.Instance.State.ConnectStatus = status;
