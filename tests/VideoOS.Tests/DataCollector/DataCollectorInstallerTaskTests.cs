@@ -32,14 +32,14 @@ namespace VideoOS.Tests.DataCollector
                 var parameters = new List<IPackageParameter> { new PackageParameter("INSTALLDIR", dir), new PackageParameter("ACCOUNTNAME", "NT AUTHORITY\\NetworkService") };
 
                 // After its MSI the task secures the service's folder under the product's branding,
-                // which is not here: the package fails there.
+                // whose shipped package is unsigned: the package fails at its signature.
                 GlobalData.Settings = new List<IPackageParameter>();
                 var windowsInstaller = new MsiHandler();
                 var sequencer = InstallerTaskPluginTests.Sequence(dir, windowsInstaller, TaskPlugin, parameters, "D");
                 var error = Assert.Throws<InstallerSequencerException>(() => sequencer.Install());
                 Assert.StartsWith("install " + Path.Combine(dir, "D.msi"), Assert.Single(windowsInstaller.Calls));
                 Assert.Equal("An error has occurred while running the DataCollector plugin during installation", error.Message);
-                Assert.EndsWith("resources.xml\"", Assert.IsType<FileNotFoundException>(error.GetBaseException()).Message);
+                Assert.Equal("The OEM resource file is signed with an invalid signature.", Assert.IsType<System.Security.SecurityException>(error.GetBaseException()).Message);
             }
             finally
             {
