@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Net.Http.Formatting;
 using System.Web.Http;
-using System.Web.Http.Controllers;
 using System.Web.Http.Dispatcher;
 using System.Web.Http.ExceptionHandling;
 
@@ -19,7 +18,7 @@ namespace VideoOS.Management.Server.RestApi
 
             // A type that the runtime cannot load (a field of a type it lacks) is no controller,
             // instead of failing the controller search.
-            config.Services.Replace(typeof(IHttpControllerTypeResolver), new DefaultHttpControllerTypeResolver(IsControllerType));
+            config.Services.Replace(typeof(IHttpControllerTypeResolver), new VideoOS.Common.Integration.WebApi.LoadableControllerTypeResolver());
 
             // Attribute routes must be mapped for the route attributes on controllers to be
             // reachable.
@@ -40,19 +39,6 @@ namespace VideoOS.Management.Server.RestApi
 
             // swallow exceptions for logging
             config.Services.Replace(typeof(IExceptionHandler), new RestApiExceptionHandler());
-        }
-
-        private static bool IsControllerType(Type type)
-        {
-            try
-            {
-                return type != null && type.IsClass && type.IsVisible && !type.IsAbstract && typeof(IHttpController).IsAssignableFrom(type)
-                    && type.Name.EndsWith(DefaultHttpControllerSelector.ControllerSuffix, StringComparison.OrdinalIgnoreCase);
-            }
-            catch (TypeLoadException)
-            {
-                return false;
-            }
         }
     }
 }
