@@ -88,9 +88,9 @@ namespace VideoOS.Tests.IoDrivers
 			Assert.Equal(new[] { "ICPDriverXPCO" }, reference.SupportedProductIds);
 
 			// Its setup initializes the platform SDK, which names its log folder from the OEM
-			// branding (resources.xml, signed, none here), before it logs on to the remote system.
-			var missing = Assert.Throws<FileNotFoundException>(() => reference.CreateSetupNewDriverInstance(ClosedPort(), "user", "pass", null, null, null, null));
-			Assert.Contains("resources.xml", missing.FileName ?? missing.Message);
+			// branding (the shipped unsigned resources.xml, demo mode), then logs on to the remote system.
+			var refused = Assert.Throws<ICPLogOnException>(() => reference.CreateSetupNewDriverInstance(ClosedPort(), "user", "pass", null, null, null, null));
+			Assert.Equal("Unable to log on to the remote system.", refused.Message);
 		}
 
 		[Fact]

@@ -16,13 +16,13 @@ namespace VideoOS.Tests.MobileAdmin
 {
     /// <summary>
     /// The mobile server's plug-in of the management client (237). Its definition reads the mobile OEM
-    /// resources before anything else, and the signed package they come from is not here.
+    /// resources before anything else, which refuse the unsigned package beside the tests.
     /// </summary>
     [Collection("EnvironmentManager.Instance")]
     public class MobileAdminPluginTests
     {
         [Fact]
-        public void TheManagementClientsLoaderStopsTheMobilePluginAtTheMissingOemPackage()
+        public void TheManagementClientsLoaderStopsTheMobilePluginAtTheUnsignedOemPackage()
         {
             var host = new AlarmAdministrationHost();
             EnvironmentManager.Instance = host;
@@ -35,7 +35,7 @@ namespace VideoOS.Tests.MobileAdmin
             Assert.Null(PluginManager.GetPluginDefinition(Definitions.MobilePluginId));
             string refusal = Assert.Single(host.LogLines, line => line.Contains("creating VideoOS.Mobile.Administrator.MobileDefinition"));
             Assert.Contains("TypeInitializationException", refusal);
-            Assert.Contains("resources.xml", refusal);
+            Assert.Contains("InvalidOemResourceException", refusal);
         }
 
         [Fact]
