@@ -138,7 +138,9 @@ namespace VideoOS.Tests.FailoverServer
             new OemResources(new Folder { Path = folder });
             string recorderConfigPath = OemResources.Instance.Recorder.ConfigFilePath;
             Directory.CreateDirectory(Path.GetDirectoryName(recorderConfigPath));
-            File.WriteAllText(recorderConfigPath, RecorderConfigXml);
+            // The recording server's shipped settings (243), its web server named recorder.test.
+            string shipped = Path.Combine(Path.GetDirectoryName(typeof(FailoverStatusTests).Assembly.Location), "..", "..", "..", "..", "..", "243_VideoOS", "RecorderConfig.xml");
+            File.WriteAllText(recorderConfigPath, File.ReadAllText(shipped).Replace("<host>0.0.0.0</host>", "<host>recorder.test</host>"));
             var listener = new HttpListener();
             var connection = new ManagementServerConnection { Address = "http://127.0.0.1:" + FreePort() + "/" };
             listener.Prefixes.Add(connection.Address);
@@ -191,33 +193,6 @@ namespace VideoOS.Tests.FailoverServer
                 return state.StatusMessageState.MessageQueue.Cast<MessageEntry>().Select(e => e.Message).ToArray();
             }
         }
-
-        /// <summary>
-        /// The local recording server's configuration as the recorder reads it: its web server at recorder.test:7563.
-        /// </summary>
-        private const string RecorderConfigXml = "<recorderconfig>"
-            + "<recorder><id>6C1D2E3F-4A5B-4C6D-8E7F-901A2B3C4D5E</id><garbagecollectinterval>0</garbagecollectinterval><memoryloginterval>0</memoryloginterval><unmanagedmemorypressure>0</unmanagedmemorypressure><threadpool minWorkerThreads=\"0\" minCompletionPortThreads=\"0\"/><hardwarestartup maxDelay=\"0\"/><shutdownProcedure maxTimeToWait=\"30\"/><displayname>Recorder</displayname><ClientRegistrationId>6C1D2E3F-4A5B-4C6D-8E7F-901A2B3C4D5F</ClientRegistrationId><serverEncryption enabled=\"false\"/><proxyServerSplitting maxVideoStreamsPerProxy=\"1\"/><driverspath>.</driverspath><mipdriverspath>.</mipdriverspath><pluginspath>.</pluginspath><ruleactionspath>.</ruleactionspath></recorder>"
-            + "<server><address>127.0.0.1</address><webapiport>1</webapiport><authorizationserveraddress>http://127.0.0.1:1/IDP</authorizationserveraddress><logenabled>false</logenabled><logbundleinterval>1000</logbundleinterval><logbundlemaxcount>1</logbundlemaxcount><sendstatustoserverinterval>1000</sendstatustoserverinterval><configversioncheckinterval>1000</configversioncheckinterval></server>"
-            + "<pipeline><gopframecountlimit>1</gopframecountlimit><gopbytecountlimit>1048576</gopbytecountlimit><goptimespanlimit>1000</goptimespanlimit><audiogoptimespan>1</audiogoptimespan><metadatagoptimespan>1</metadatagoptimespan><audioburstdelay>0</audioburstdelay><maxframesinqueue>1</maxframesinqueue><maxbytesinqueue>1</maxbytesinqueue><maxactivetimepipeline2>0</maxactivetimepipeline2><liveThread maxStackSizeKB=\"0\"/><processingThread maxStackSizeKB=\"0\"/></pipeline>"
-            + "<database><database_server><logging><path/></logging><table_database><path/></table_database><socket_communication><port_number>1</port_number><authentication><anonymous><enable>true</enable></anonymous><token><enable>false</enable></token></authentication></socket_communication></database_server><database_client><address>127.0.0.1</address><port>1</port><authentication><anonymous><enable>true</enable></anonymous><token><enable>false</enable></token></authentication></database_client><database_default><name>Local</name><path>/tmp</path></database_default><encryption><light><bytes>0</bytes></light></encryption><event_channel><max_queue_size>1</max_queue_size><event_timeout_ms>1</event_timeout_ms></event_channel><BankAvailability><KeepFailingRecordingStorageOffline>false</KeepFailingRecordingStorageOffline><AllowStartWithOfflineRecordingStorage>false</AllowStartWithOfflineRecordingStorage></BankAvailability><Failover><MaxRetentionMinutes>0</MaxRetentionMinutes><MaxSizeMb>0</MaxSizeMb></Failover><Caching><DiskUsageInformationBank TimeoutSeconds=\"1\"/><ListFileSystemDiskUsage TimeoutSeconds=\"1\"/></Caching></database>"
-            + "<logmanager><timerecurrence>1</timerecurrence></logmanager>"
-            + "<eventlimiter><disk_full_event>1</disk_full_event></eventlimiter>"
-            + "<webserver><host>recorder.test</host><port>7563</port><encryption enabled=\"false\" certificateHash=\"\"/><allowConnectIfPrivacyMaskNotSupported>false</allowConnectIfPrivacyMaskNotSupported><useRelaxedTokenCheck>false</useRelaxedTokenCheck><requestThread maxStackSizeKB=\"0\" maxRequestSizeKb=\"1024\"/><imageServerLiveThread maxStackSizeKB=\"0\"/></webserver>"
-            + "<webapi><port>1</port><timeoutfraction>1</timeoutfraction></webapi>"
-            + "<framemediadbconsumer><framerateconstant>1</framerateconstant></framemediadbconsumer>"
-            + "<traycontroller><port>1</port></traycontroller>"
-            + "<driverservices><alert><enabled>false</enabled><port>1</port><maxsessions>0</maxsessions></alert></driverservices>"
-            + "<DriverEventListener><Port>1</Port></DriverEventListener>"
-            + "<failoverserver><tokenmaxsize>1</tokenmaxsize></failoverserver>"
-            + "<SmartSearch><UseSecondaryColumns>false</UseSecondaryColumns></SmartSearch>"
-            + "<HardwareCheck><CheckFrequence>1</CheckFrequence></HardwareCheck>"
-            + "<rules><maxruleactionexecutioncommanddelay>1</maxruleactionexecutioncommanddelay></rules>"
-            + "<EdgeStorage StartupRetrieveSeconds=\"0\" FailoverSkipRetrieveSeconds=\"0\" MaxStackSizeKB=\"256\" MaxSimultaneousJobs=\"1\" MaxJobsAcrossHardware=\"1\" PeriodicUpdateSeconds=\"1\" JobMinSeconds=\"0\" WriteFinishedJobsXmlMinutes=\"1\" DisableAutomaticRetrievalOnStartup=\"true\"/>"
-            + "<Multicast SessionLingerSeconds=\"0\"/>"
-            + "<PerformanceCounters><DeviceDiskUsageIncrementIntervalInSeconds>0</DeviceDiskUsageIncrementIntervalInSeconds><MediaDBDiskUsageIncrementIntervalInSeconds>0</MediaDBDiskUsageIncrementIntervalInSeconds></PerformanceCounters>"
-            + "<FileStorage><storageQuotaMBLimit>1</storageQuotaMBLimit><persistedEntryDurationInSeconds>60</persistedEntryDurationInSeconds><temporaryEntryDurationInSeconds>60</temporaryEntryDurationInSeconds></FileStorage>"
-            + "<FirmwareUpdate><maximumSimultaneousFirmwareUpdates>1</maximumSimultaneousFirmwareUpdates></FirmwareUpdate>"
-            + "</recorderconfig>";
 
         private sealed class Folder : IApplicationFolderLocater
         {
