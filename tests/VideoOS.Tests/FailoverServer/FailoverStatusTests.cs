@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Reflection;
 using System.ServiceModel;
 using System.Text;
@@ -142,7 +141,7 @@ namespace VideoOS.Tests.FailoverServer
             string shipped = Path.Combine(Path.GetDirectoryName(typeof(FailoverStatusTests).Assembly.Location), "..", "..", "..", "..", "..", "243_VideoOS", "RecorderConfig.xml");
             File.WriteAllText(recorderConfigPath, File.ReadAllText(shipped).Replace("<host>0.0.0.0</host>", "<host>recorder.test</host>"));
             var listener = new HttpListener();
-            var connection = new ManagementServerConnection { Address = "http://127.0.0.1:" + FreePort() + "/" };
+            var connection = new ManagementServerConnection { Address = "http://127.0.0.1:" + IdentityServer.IdpStub.FreePort() + "/" };
             listener.Prefixes.Add(connection.Address);
             listener.Start();
             try
@@ -198,15 +197,6 @@ namespace VideoOS.Tests.FailoverServer
         {
             public string Path { get; set; }
             public string GetApplicationFolder(string fileName) => Path;
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         /// <summary>
