@@ -32,12 +32,14 @@ namespace VideoOS.Tests.ClientPlugins
         /// <summary>
         /// Under Mono these assemblies' public types do not load (WPF types that the PresentationFramework stand-in lacks: converters,
         /// items controls, thumbs, text blocks, the dialog base of 030), or 277's view layout fails in 240's ViewLayoutBase type
-        /// initializer (a WPF bitmap); a failed type stays failed for the rest of the domain, so they are not loaded here.
+        /// initializer (a WPF bitmap); a failed type stays failed for the rest of the domain, so they are not loaded here. The camera
+        /// navigation's content holder keeps 240's image viewer, whose WPF panels the stand-in lacks: once another test has touched that
+        /// viewer it stays failed in 240's assembly, which Mono shares with this test's domain, as it shares every assembly that the tests reference.
         /// </summary>
         private static readonly string[] NotLoadedUnderMono =
         {
-            "VideoOS.RemoteClient.Plugin.CentralizedSearch", "VideoOS.RemoteClient.Plugin.Export", "VideoOS.RemoteClient.Plugin.GisMap",
-            "VideoOS.RemoteClient.Plugin.Map", "VideoOS.RemoteClient.Plugin.Transact", "VideoOS.MetadataSearch.Plugin",
+            "VideoOS.RemoteClient.Plugin.CameraNavigation", "VideoOS.RemoteClient.Plugin.CentralizedSearch", "VideoOS.RemoteClient.Plugin.Export",
+            "VideoOS.RemoteClient.Plugin.GisMap", "VideoOS.RemoteClient.Plugin.Map", "VideoOS.RemoteClient.Plugin.Transact", "VideoOS.MetadataSearch.Plugin",
         };
 
         [Fact]
@@ -52,30 +54,33 @@ namespace VideoOS.Tests.ClientPlugins
             // The alarm matrix loads its WPF view item from the file beside it.
             Assert.True(File.Exists(Path.Combine(client, "PlatformPlugin", "VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin", "VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.dll")));
 
-            // 038's loader keeps what it loads for the whole process, where other tests load some of the same plug-ins.
-            AppDomain domain = AppDomain.CreateDomain("ClientPlugins", null, new AppDomainSetup { ApplicationBase = TestFolder });
-            domain.SetData("client", client);
-            domain.DoCallBack(LoadPlugins);
+            // 038's loader keeps what it loads for the whole process, where other tests load some of the same plug-ins. The domain's base is the
+            // client's folder, as Client.exe's own, so the plug-ins' own dependencies load from there and not from the tests' folder, where
+            // other tests have loaded them (under Mono, with types that failed to load).
+            AppDomain domain = AppDomain.CreateDomain("ClientPlugins", null, new AppDomainSetup { ApplicationBase = client });
+            var loader = (ClientPluginLoader)domain.CreateInstanceFromAndUnwrap(typeof(ClientPluginLoader).Assembly.Location, typeof(ClientPluginLoader).FullName);
 
-            Assert.Equal(Plugins.Concat(PlatformPlugins).Except(NotLoadedUnderMono).OrderBy(name => name), (string[])domain.GetData("assemblies"));
+            Assert.Equal(Plugins.Concat(PlatformPlugins).Except(NotLoadedUnderMono).OrderBy(name => name), loader.LoadPlugins(client));
         }
 
         /// <summary>As Application.LoadPlugins does beside the program: plugin\ (IPlugin, container initializations), PlatformPlugin\ (PluginDefinition).</summary>
-        private static void LoadPlugins()
+        private sealed class ClientPluginLoader : MarshalByRefObject
         {
-            string client = (string)AppDomain.CurrentDomain.GetData("client");
-            // The client is a WPF program, whose start registers the pack:// scheme of the plug-ins' icon URIs (WindowsBase).
-            Assert.Equal("pack", System.IO.Packaging.PackUriHelper.UriSchemePack);
-            PluginManager.CheckPluginDefFile = true;
-            PluginManager.LoadFromFolder(client, "*.dll", typeof(IPlugin), false, false);
-            foreach (string folder in Directory.GetDirectories(Path.Combine(client, "plugin")).Where(folder => !NotLoadedUnderMono.Contains(Path.GetFileName(folder))))
+            public string[] LoadPlugins(string client)
             {
-                PluginManager.LoadFromFolder(folder, "*.dll", typeof(IPlugin), true, false);
-                PluginManager.LoadFromFolder(folder, "*.dll", typeof(IIocContainerInitialization), true, false);
+                // The client is a WPF program, whose start registers the pack:// scheme of the plug-ins' icon URIs (WindowsBase).
+                _ = System.IO.Packaging.PackUriHelper.UriSchemePack;
+                PluginManager.CheckPluginDefFile = true;
+                PluginManager.LoadFromFolder(client, "*.dll", typeof(IPlugin), false, false);
+                foreach (string folder in Directory.GetDirectories(Path.Combine(client, "plugin")).Where(folder => !NotLoadedUnderMono.Contains(Path.GetFileName(folder))))
+                {
+                    PluginManager.LoadFromFolder(folder, "*.dll", typeof(IPlugin), true, false);
+                    PluginManager.LoadFromFolder(folder, "*.dll", typeof(IIocContainerInitialization), true, false);
+                }
+                foreach (string folder in Directory.GetDirectories(Path.Combine(client, "PlatformPlugin")).Where(folder => !NotLoadedUnderMono.Contains(Path.GetFileName(folder))))
+                    PluginManager.LoadFromFolder(folder, "*.dll", typeof(PluginDefinition), true, false);
+                return PluginManager.LoadedPlugins.Cast<object>().Select(plugin => plugin.GetType().Assembly.GetName().Name).Distinct().OrderBy(name => name).ToArray();
             }
-            foreach (string folder in Directory.GetDirectories(Path.Combine(client, "PlatformPlugin")).Where(folder => !NotLoadedUnderMono.Contains(Path.GetFileName(folder))))
-                PluginManager.LoadFromFolder(folder, "*.dll", typeof(PluginDefinition), true, false);
-            AppDomain.CurrentDomain.SetData("assemblies", PluginManager.LoadedPlugins.Cast<object>().Select(plugin => plugin.GetType().Assembly.GetName().Name).Distinct().OrderBy(name => name).ToArray());
         }
     }
 }
