@@ -14,6 +14,7 @@ using VideoOS.Mobile.Server.Service.ApiGateway;
 using VideoOS.Mobile.Server.Service.Export;
 using VideoOS.Mobile.Server.Service.HttpHandler;
 using VideoOS.Mobile.Server.Service.IdpReverseProxy;
+using VideoOS.Mobile.Server.Service.Logging;
 using VideoOS.Mobile.Server.Service.Investigations;
 using VideoOS.Mobile.Server.Service.MetaChannel;
 using VideoOS.Mobile.Server.Service.TrayIconSvc;
@@ -92,6 +93,7 @@ namespace VideoOS.Mobile.Server.Service.MainThread
                 DrarivelConfiguration.Instance.InitFromConfigSettings(settings);
                 ServerAccessConfiguration.Instance.InitFromConfigSettings(settings);
                 VideoUploadManager.Instance.InitFromConfigSettings(settings);
+                SystemLog.InitFromConfigSettings(settings);
                 // Exports and investigations load their entries from the work folder, then start when the
                 // settings enable them.
                 ExportManager.Instance.Initialize(PasswordManager.Instance);
