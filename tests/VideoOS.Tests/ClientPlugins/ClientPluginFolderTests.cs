@@ -1,14 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using VideoOS.CommonUtility.Plugin;
 using VideoOS.Platform;
+using VideoOS.Platform.AccessControl.Plugin;
 using VideoOS.RemoteClient.Application.Common.Plugin;
 using Xunit;
 
 namespace VideoOS.Tests.ClientPlugins
 {
-    /// <summary>The desktop client's program (Client.exe) as built, with its plug-ins in its plugin\ and PlatformPlugin\ folders.</summary>
+    /// <summary>The desktop client's program (Client.exe) as built, with its plug-ins in its plugin\ and PlatformPlugin\ folders, and the three
+    /// programs that load platform plug-ins from their QuadaRo\ folders.</summary>
     public class ClientPluginFolderTests
     {
         private static readonly string TestFolder = Path.GetDirectoryName(typeof(ClientPluginFolderTests).Assembly.Location);
@@ -42,11 +45,33 @@ namespace VideoOS.Tests.ClientPlugins
             "VideoOS.RemoteClient.Plugin.GisMap", "VideoOS.RemoteClient.Plugin.Map", "VideoOS.RemoteClient.Plugin.Transact", "VideoOS.MetadataSearch.Plugin",
         };
 
+        /// <summary>The platform plug-ins of each program's QuadaRo\ folder, by the environment that each serves: the desktop client (SmartClient),
+        /// the admin client (Administration) and the event server (Service, with its access control plug-in).</summary>
+        private static readonly Dictionary<string, string[]> QuadaRoPlugins = new Dictionary<string, string[]>
+        {
+            [Path.Combine("240_VideoOSRemoteClientApplication", "Client")] = new[]
+            {
+                "VideoOS.EventServer.AlarmPlugin.SmartClient", "VideoOS.GenericEvents", "VideoOS.LPR.PluginClient",
+            },
+            ["025_VideoOSAdministration"] = new[]
+            {
+                "UFilter", "VideoOS.AccessControl.Plugin", "VideoOS.AnalyticsEvents", "VideoOS.CUDAPlugin", "VideoOS.EventServer.AlarmPlugin.Admin",
+                "VideoOS.GenericEvents", "VideoOS.LPR.Plugin", "VideoOS.Mobile.Administrator.Admin", "VideoOS.ProcessingServer.Plugin.Admin",
+            },
+            ["026_VideoOS"] = new[]
+            {
+                "VideoOS.AnalyticsEvents", "VideoOS.CUDAPlugin", "VideoOS.GenericEvents", "VideoOS.LPR.Plugin", "VideoOS.PriteTia.Plugin",
+            },
+        };
+
+        /// <summary>A program's build folder, of the tests' configuration.</summary>
+        private static string BuildFolder(string project) =>
+            Path.GetFullPath(Path.Combine(TestFolder, "..", "..", "..", "..", "..", project, "bin", new DirectoryInfo(TestFolder).Parent.Name, "net48"));
+
         [Fact]
         public void TheClientsBuildPlacesItsPluginsWithTheirDefinitionFilesWhereItsPluginLoadingFindsThem()
         {
-            string client = Path.GetFullPath(Path.Combine(TestFolder, "..", "..", "..", "..", "..", "240_VideoOSRemoteClientApplication", "Client", "bin",
-                new DirectoryInfo(TestFolder).Parent.Name, "net48"));
+            string client = BuildFolder(Path.Combine("240_VideoOSRemoteClientApplication", "Client"));
             Assert.Equal(Plugins.OrderBy(name => name), Directory.GetDirectories(Path.Combine(client, "plugin")).Select(Path.GetFileName).OrderBy(name => name));
             Assert.Equal(PlatformPlugins.OrderBy(name => name), Directory.GetDirectories(Path.Combine(client, "PlatformPlugin")).Select(Path.GetFileName).OrderBy(name => name));
             foreach (string folder in Directory.GetDirectories(Path.Combine(client, "plugin")).Concat(Directory.GetDirectories(Path.Combine(client, "PlatformPlugin"))))
@@ -61,6 +86,44 @@ namespace VideoOS.Tests.ClientPlugins
             var loader = (ClientPluginLoader)domain.CreateInstanceFromAndUnwrap(typeof(ClientPluginLoader).Assembly.Location, typeof(ClientPluginLoader).FullName);
 
             Assert.Equal(Plugins.Concat(PlatformPlugins).Except(NotLoadedUnderMono).OrderBy(name => name), loader.LoadPlugins(client));
+        }
+
+        [Fact]
+        public void EachProgramsBuildPlacesItsPlatformPluginsInItsQuadaRoFolderWhereThePlatformsPluginManagerFindsThem()
+        {
+            foreach (KeyValuePair<string, string[]> program in QuadaRoPlugins)
+            {
+                string folder = BuildFolder(program.Key);
+                Assert.Equal(program.Value, Directory.GetDirectories(Path.Combine(folder, "QuadaRo")).Select(Path.GetFileName).OrderBy(name => name, StringComparer.Ordinal));
+                foreach (string name in program.Value)
+                    Assert.True(File.Exists(Path.Combine(folder, "QuadaRo", name, name + ".dll")), name);
+
+                // The domain's base is the program's folder, as the program's own: 030's PluginManager finds QuadaRo\ below it. Under Mono
+                // not every definition is made here (WPF types, no host environment, the unsigned branding), and an assembly that another
+                // domain has loaded keeps that domain's location, so the plug-ins are told by their assemblies' names.
+                AppDomain domain = AppDomain.CreateDomain(program.Key, null, new AppDomainSetup { ApplicationBase = folder });
+                var loader = (QuadaRoPluginLoader)domain.CreateInstanceFromAndUnwrap(typeof(QuadaRoPluginLoader).Assembly.Location, typeof(QuadaRoPluginLoader).FullName);
+                bool eventServer = program.Key == "026_VideoOS";
+                string[] found = loader.LoadPlugins(eventServer);
+
+                Assert.NotEmpty(found.Intersect(program.Value));
+                if (eventServer)
+                    Assert.Contains("VideoOS.PriteTia.Plugin", found);
+            }
+        }
+
+        /// <summary>As the programs' starts do: 030's PluginManager.Initialize, and in the event server LoadCustomPlugins of its access
+        /// control plug-ins; the names of the assemblies of the plug-in definitions found.</summary>
+        private sealed class QuadaRoPluginLoader : MarshalByRefObject
+        {
+            public string[] LoadPlugins(bool accessControlPlugins)
+            {
+                VideoOS.Platform.Util.PluginManager.Initialize();
+                IEnumerable<object> definitions = VideoOS.Platform.Util.PluginManager.GetPluginDefinitions().Cast<object>();
+                if (accessControlPlugins)
+                    definitions = definitions.Concat(VideoOS.Platform.Util.PluginManager.LoadCustomPlugins(typeof(ACPluginDefinition), "acplugin.def").Cast<object>());
+                return definitions.Select(definition => definition.GetType().Assembly.GetName().Name).Distinct().ToArray();
+            }
         }
 
         /// <summary>As Application.LoadPlugins does beside the program: plugin\ (IPlugin, container initializations), PlatformPlugin\ (PluginDefinition).</summary>
