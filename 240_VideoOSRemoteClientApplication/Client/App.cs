@@ -5,6 +5,7 @@ using VideoOS.RemoteClient.Application.Controllers;
 using VideoOS.RemoteClient.Application.UI;
 using VideoOS.RemoteClient.Application.UI.Notification;
 using VideoOS.RemoteClient.Application.UI.Panels.Views;
+using VideoOS.RemoteClient.Application.UI.Search;
 using VideoOS.UI.Common;
 using VideoOS.Utilities.CommandLine;
 using ClientApplication = VideoOS.RemoteClient.Application.Application;
@@ -30,6 +31,9 @@ namespace VideoOS.RemoteClient.Client
             var window = new MainWindow();
             app.MainWindow = window;
             var application = new ClientApplication(window);
+            // The search view models (the views panel's and the dialogs' camera searches) share 075's search box through their
+            // base; the client's container, built above, has put the view locator among the application's resources.
+            ((ViewLocator)app.Resources["TheViewLocator"]).AddEntry(typeof(SearchViewModelBase), typeof(SearchBoxWithPopup));
             window.Closing += (sender, e) => application.Closing(e);
             window.LocationChanged += (sender, e) => application.ApplicationLocationChanged();
             application.Start();

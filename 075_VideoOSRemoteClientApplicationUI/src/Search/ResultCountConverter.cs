@@ -26,7 +26,7 @@ namespace VideoOS.RemoteClient.Application.UI.Search
                     searchResultCountText = string.Format(culture, StringRes.CountTooLargeStringFormat, searchResultMaxCount);
                 }
 
-                return categoryName + " " + string.Format(culture, StringRes.SearchCategoryResultCountFormat, searchResultCountText);
+                return string.Format(culture, StringRes.SearchCategoryResultCountFormat, categoryName, searchResultCountText);
             }
 
             return Binding.DoNothing;

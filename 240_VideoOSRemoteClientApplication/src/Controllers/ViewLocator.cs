@@ -11,8 +11,10 @@ namespace VideoOS.RemoteClient.Application.Controllers
     /// <summary>
     /// Picks the view of a view model (the dialogs' "TheViewLocator" resource): an entry that a component added for the
     /// view model's type (or a base type), first for the context set on the element (<see cref="SetContext"/>), then
-    /// for none; else the view of the same name without "ViewModel" (plain, or ending in View, Dialog or Window) in the
-    /// view model's assembly, or by its short name also in the assemblies of views that the program adds (<see cref="AddViewAssembly"/>).
+    /// for none; else the view of the same name without "ViewModel" (or without "Model" where the name does not end in
+    /// "ViewModel"), plain or ending in View, Dialog or Window, in the view model's assembly, or by its short name also in
+    /// the assemblies of views that the program adds (<see cref="AddViewAssembly"/>), where the view whose namespace shares
+    /// the most leading parts with the view model's namespace (its own feature's view) comes first.
     /// </summary>
     public class ViewLocator : DataTemplateSelector, IViewLocatorController
     {
@@ -85,14 +87,26 @@ namespace VideoOS.RemoteClient.Application.Controllers
             }
 
             string name = viewModelType.FullName ?? string.Empty;
-            if (!name.EndsWith("ViewModel", StringComparison.Ordinal))
+            string suffix = name.EndsWith("ViewModel", StringComparison.Ordinal) ? "ViewModel" : name.EndsWith("Model", StringComparison.Ordinal) ? "Model" : null;
+            if (suffix == null)
                 return null;
-            string baseName = name.Substring(0, name.Length - "ViewModel".Length);
+            string baseName = name.Substring(0, name.Length - suffix.Length);
             string shortName = baseName.Substring(baseName.LastIndexOf('.') + 1);
             var candidates = new[] { baseName, baseName + "View", baseName + "Dialog", baseName + "Window" };
             Type[] types = viewModelType.Assembly.GetTypes().Concat(ViewAssemblies.SelectMany(assembly => assembly.GetTypes())).ToArray();
             return candidates.Select(candidate => viewModelType.Assembly.GetType(candidate)).FirstOrDefault(IsView)
-                ?? types.Where(type => type.Name == shortName || type.Name == shortName + "View" || type.Name == shortName + "Dialog" || type.Name == shortName + "Window").FirstOrDefault(IsView);
+                ?? types.Where(type => type.Name == shortName || type.Name == shortName + "View" || type.Name == shortName + "Dialog" || type.Name == shortName + "Window")
+                    .Where(IsView).OrderByDescending(type => SharedNamespaceParts(viewModelType.Namespace, type.Namespace)).FirstOrDefault();
+        }
+
+        private static int SharedNamespaceParts(string first, string second)
+        {
+            string[] firstParts = (first ?? string.Empty).Split('.');
+            string[] secondParts = (second ?? string.Empty).Split('.');
+            int count = 0;
+            while (count < firstParts.Length && count < secondParts.Length && firstParts[count] == secondParts[count])
+                count++;
+            return count;
         }
 
         private static bool IsView(Type type)

@@ -12,9 +12,11 @@ namespace VideoOS.RemoteClient.Application.UI.Panels
 
         public PanelManagerControl([NotNull] ITabWorkroom workroom)
         {
-            // The view model is placed as Content, so its view comes from a data template, and
-            // Dispose later finds it through this chain.
-            Content = new ContentControl { Content = new SidePanelsViewModel(workroom) };
+            // The view model is placed as Content, so its view comes from the "TheViewLocator"
+            // resource (075's SidePanelsView), and Dispose later finds it through this chain.
+            var contentControl = new ContentControl { Content = new SidePanelsViewModel(workroom) };
+            contentControl.SetResourceReference(ContentControl.ContentTemplateSelectorProperty, "TheViewLocator");
+            Content = contentControl;
         }
 
         protected virtual void Dispose(bool disposing)
