@@ -41,6 +41,10 @@ namespace VideoOS.RemoteClient.Application.UI.Search
             Loaded += SearchBoxWithPopup_Loaded;
             Unloaded += SearchBoxWithPopup_Unloaded;
             DataContextChanged += SearchBoxWithPopup_DataContextChanged;
+            // The keyword selector opens only while the search text, its results or the keywords hold keyboard focus.
+            _searchTextBox.IsKeyboardFocusWithinChanged += (s, e) => { if (_viewModel != null) _viewModel.IsSearchTextFocused = (bool)e.NewValue; };
+            _searchResults.IsKeyboardFocusWithinChanged += (s, e) => { if (_viewModel != null) _viewModel.IsResultListFocused = (bool)e.NewValue; };
+            _keywordsView.IsKeyboardFocusWithinChanged += (s, e) => { if (_viewModel != null) _viewModel.IsTagSelectorFocused = (bool)e.NewValue; };
         }
 
         private void SearchBoxWithPopup_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
