@@ -24,5 +24,13 @@ namespace VideoOS.RemoteClient.Application.UI.Search
         }
 
         #endregion Constructor
+
+        /// <summary>
+        /// Runs on release, after the row has taken focus, so the view model's FocusedItem is the clicked row.
+        /// </summary>
+        private void OnItemMouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            (DataContext as SearchViewModelBase)?.ClickItemCommand.Execute(null);
+        }
     }
 }
