@@ -90,6 +90,25 @@ namespace VideoOS.RemoteClient.Application.UI.ContentHolderToolbar
             }
         }
 
+        /// <summary>
+        /// A menu item with an action runs as other toolbar buttons do; one without builds its
+        /// subitems and opens them below its button.
+        /// </summary>
+        private void ToolbarMenuButton_Click(object sender, RoutedEventArgs e)
+        {
+            if (sender is Button button && button.DataContext is ContentHolderToolbarItemBase toolbarItem && toolbarItem.Action == null)
+            {
+                FireViewItemSelected();
+                toolbarItem.SubitemsRootShown();
+                button.ContextMenu.PlacementTarget = button;
+                button.ContextMenu.Placement = PlacementMode.Bottom;
+                button.ContextMenu.IsOpen = true;
+                return;
+            }
+
+            ToolbarButton_Click(sender, e);
+        }
+
         private void ToolbarButton_IsPressedChanged(object sender, RoutedEventArgs e)
         {
             var senderAsButton = sender as ContentHolderToolbarButton;

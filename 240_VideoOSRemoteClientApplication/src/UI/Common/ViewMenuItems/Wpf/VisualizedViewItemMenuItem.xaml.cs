@@ -26,11 +26,13 @@ namespace VideoOS.RemoteClient.Application.UI.Common.ViewMenuItems.Wpf
 
         public VisualizedViewItemMenuItem(Canvas content)
         {
+            // Set before InitializeComponent: the markup's Header binds Content once, and Content
+            // raises no change.
+            _content = content;
             InitializeComponent();
             // Tile positions are absolute canvas coordinates that do not depend on language.
             // Forcing left-to-right keeps a right-to-left UI from mirroring the layout.
             FlowDirection = FlowDirection.LeftToRight;           // Force LeftToRight in case other languages has different. It works because we gets a Canvas independent of language setting.
-            _content = content;
 
         }
 
