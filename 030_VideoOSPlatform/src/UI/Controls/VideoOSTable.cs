@@ -59,7 +59,8 @@ namespace VideoOS.Platform.UI.Controls
                 if (dataGrid.Columns.Count == 0)
                     dataGrid.Columns.Add(new DataGridTextColumn { Binding = new Binding("."), Width = new DataGridLength(1, DataGridLengthUnitType.Star) });
             };
-            dataGrid.SelectionChanged += (sender, e) => SelectionChanged?.Invoke(this, e);
+            // The handlers see this table as the source of the change (ExportView reads e.Source), not the inner grid.
+            dataGrid.SelectionChanged += (sender, e) => SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(e.RoutedEvent, e.RemovedItems, e.AddedItems) { Source = this });
             dataGrid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(nameof(ItemsSource)) { Source = this });
             dataGrid.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedItemProperty, new Binding(nameof(SelectedItem)) { Source = this, Mode = BindingMode.TwoWay });
             Content = dataGrid;

@@ -430,6 +430,11 @@ public partial class ManageIncidentSequence : UserControl, INotifyPropertyChange
     }
 
     //buttons
+    private void Button_refresh_Click(object sender, RoutedEventArgs e)
+    {
+        ReloadIncidentSequence();
+    }
+
     private void Button_add_Click(object sender, RoutedEventArgs e)
     {
         NotifyUserActionExecuted(sender, CurrentSelectedIncidentSequence, EManageIncidentSequenceActionId.CreateNew);
