@@ -176,6 +176,7 @@ namespace VideoOS.Transact.ClientPlugin.WorkspaceViewItem
 
         private void _searchTextBox_OnSearchTextChangedDelayed(object sender, EventArgs e)
         {
+            _viewModel.SearchText = _searchTextBox.SearchText;
             ExecuteSearchCommandIfPossible();
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.SearchCategorySelect;
 using VideoOS.UI.Common.WPF.Utils.DateTimePicker;
@@ -20,6 +21,16 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
         public ScopeView()
         {
             InitializeComponent();
+            // 194's drop-down closes itself on a click outside it; the view model hears of that too.
+            ((Popup)ScopeDropDown.Child).Closed += ScopeDropDown_OnClosed;
+        }
+
+        private void ScopeDropDown_OnClosed(object sender, EventArgs e)
+        {
+            if (DataContext is SearchViewModel searchViewModel)
+            {
+                searchViewModel.ScopeDropDownOpen = false;
+            }
         }
 
         private void _addCriteriaButton_OnClick(object sender, RoutedEventArgs e)
@@ -123,6 +134,18 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
         /// </summary>
         private void SearchViewModel_OnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
+            // 194's drop-down opens through a plain property, so the view model's flag is handed on here.
+            if (e.PropertyName == nameof(SearchViewModel.ScopeDropDownOpen))
+            {
+                Dispatcher.BeginInvokeOrCall(new Action(() =>
+                {
+                    if (DataContext is SearchViewModel viewModel)
+                    {
+                        ScopeDropDown.IsDropDownOpen = viewModel.ScopeDropDownOpen;
+                    }
+                }));
+            }
+
             if (e.PropertyName == nameof(ISearchViewModel.CustomIntervalOpen))
             {
                 Dispatcher.BeginInvokeOrCall(new Action(() =>

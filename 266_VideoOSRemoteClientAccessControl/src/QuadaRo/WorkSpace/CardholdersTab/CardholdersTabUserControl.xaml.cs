@@ -14,6 +14,14 @@ namespace VideoOS.RemoteClient.AccessControl.QuadaRo.WorkSpace.CardholdersTab
             InitializeComponent();
         }
 
+        private void _searchTextBox_OnSearchTextChangedDelayed(object sender, System.EventArgs e)
+        {
+            if (DataContext is CardholdersTabViewModel viewModel)
+            {
+                viewModel.SearchText = _searchTextBox.SearchText;
+            }
+        }
+
         private void _cardholdersDataGrid_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (_cardholdersDataGrid.SelectedItem != null)

@@ -74,11 +74,20 @@ namespace VideoOS.RemoteClient.AccessControl.QuadaRo.WorkSpace.UnitsTab
             }
         }
 
+        private void _searchTextBox_OnSearchTextChangedDelayed(object sender, System.EventArgs e)
+        {
+            if (DataContext is UnitsTabViewModel viewModel)
+            {
+                viewModel.SearchText = _searchTextBox.SearchText;
+            }
+        }
+
         private void _sourceSelectFilterTree_OnSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
             if (!(DataContext is UnitsTabViewModel viewModel))
                 return;
 
+            viewModel.SelectedFilterTreeItem = e.NewValue as FilterTreeItem;
             if (viewModel.SelectedFilterTreeItem == null)
                 return;
 

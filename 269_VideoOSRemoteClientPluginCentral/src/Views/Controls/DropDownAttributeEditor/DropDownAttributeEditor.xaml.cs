@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using VideoOS.Platform.Search;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin;
 using VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria;
@@ -52,6 +53,8 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DropDownA
         public DropDownAttributeEditor()
         {
             InitializeComponent();
+            // The drop-down closes itself on a click outside it, which ends the editing too.
+            ((Popup)_editAttributeDropDown.Child).Closed += (sender, args) => IsEditing = false;
             Loaded += (sender, args) =>
             {
                 // This is a hard cast, so DataContext must already be an ISearchAttributeViewModel
@@ -69,6 +72,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DropDownA
         private void CloseEdit()
         {
             EditControl?.Close();
+            _editAttributeDropDown.IsDropDownOpen = false;
 
             // Detaches the control from the drop-down. EditControl still points to it until the
             // next open replaces it.
@@ -95,6 +99,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DropDownA
                 if (EditControl == null)
                 {
                     _editContentControl.Content = new MissingSearchAttributeEditControlView();
+                    _editAttributeDropDown.IsDropDownOpen = true;
                     return;
                 }
 
@@ -124,6 +129,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.DropDownA
                 _editContentControl.Content = EditControl;
                 // Passing false leaves the scroll bar setting as the control defines it.
                 ApplyTypeSpecificProperties(EditControl, false);
+                _editAttributeDropDown.IsDropDownOpen = true;
             }
         }
 
