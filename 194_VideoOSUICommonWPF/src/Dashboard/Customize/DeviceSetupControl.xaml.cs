@@ -13,6 +13,15 @@ namespace VideoOS.UI.Common.WPF.Dashboard.Customize
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Hands the closed drop-down to the view model's DropDownClosedCommand, which re-applies an entry that needs
+        /// picking.
+        /// </summary>
+        private void TopBox_DropDownClosed(object sender, System.EventArgs e)
+        {
+            (DataContext as IDeviceSetupControlViewModel)?.DropDownClosedCommand?.Execute(TopBox);
+        }
     }
 
     /// <summary>

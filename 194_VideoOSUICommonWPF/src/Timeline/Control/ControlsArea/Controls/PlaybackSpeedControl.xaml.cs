@@ -67,6 +67,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.ControlsArea.Controls
         public void SetPlaybackSpeeds(PlaybackSpeed normalPlaybackSpeed, List<PlaybackSpeed> customPlaybackSpeeds, PlaybackSpeed playbackSpeed)
         {
             _normalPlaybackSpeed = normalPlaybackSpeed;
+            _normalPlaybackSpeedToggleButton.Content = _normalPlaybackSpeed.Text;
             _customPlaybackSpeeds = customPlaybackSpeeds;
             _customPlaybackSpeedSlider.Minimum = 0;
             _customPlaybackSpeedSlider.Maximum = _customPlaybackSpeeds.Count - 1;
