@@ -303,7 +303,9 @@ namespace VideoOS.UI.Common.Data.SequenceRetriever
         {
             var cameraJobs = stateInfo as CameraJobs;
             SequenceRetriever.Logger.LogDebug("ThumbFetcher: Job item thread started for camera={0}", cameraJobs.CameraId);
-            Thread.CurrentThread.Name = "ThumbFetcherThread: JobItemThreadProc";
+            // A pool thread keeps its name between work items, and a name can be set only once.
+            if (Thread.CurrentThread.Name == null)
+                Thread.CurrentThread.Name = "ThumbFetcherThread: JobItemThreadProc";
 
             try
             {
