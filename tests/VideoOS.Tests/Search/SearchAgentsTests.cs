@@ -63,6 +63,8 @@ namespace VideoOS.Tests.Search
                 // No site's licence lists bookmarks here, so the bookmarks agent stays out.
                 List<SearchAgentPlugin> agents = plugin.SearchAgentPlugins.ToList();
                 Assert.Equal(new[] { typeof(RecordingAgentPlugin), typeof(MotionAgentPlugin) }, agents.Select(a => a.GetType()));
+                // Nor the editor of its text filter, which comes with it.
+                Assert.Empty(plugin.SearchUserControlsPlugins);
                 foreach (SearchAgentPlugin agent in agents)
                     agent.Init();
                 Assert.Equal(new[] { "Recordings", "Motion sequences" }, agents.Select(a => a.SearchFilterCategory.Name));

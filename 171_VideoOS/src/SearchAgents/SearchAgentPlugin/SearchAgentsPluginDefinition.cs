@@ -7,6 +7,7 @@ using VideoOS.Platform;
 using VideoOS.Platform.Client;
 using VideoOS.Platform.Search;
 using VideoOS.SearchAgents.BookmarksAgent;
+using VideoOS.SearchAgents.BookmarksAgent.SearchFilters;
 using VideoOS.SearchAgents.RecordingsAgent;
 
 namespace VideoOS.SearchAgents.SearchAgentPlugin
@@ -24,6 +25,11 @@ namespace VideoOS.SearchAgents.SearchAgentPlugin
         /// clears. Calling Init twice without a Close in between adds each agent twice.
         /// </summary>
         private readonly List<VideoOS.Platform.Search.SearchAgentPlugin> _searchAgentPlugins = new List<VideoOS.Platform.Search.SearchAgentPlugin>();
+
+        /// <summary>
+        /// The editors of the agents' own filter configurations, offered with their agents.
+        /// </summary>
+        private readonly List<SearchUserControlsPlugin> _searchUserControlsPlugins = new List<SearchUserControlsPlugin>();
 
         // Customer Feature Strings
         private const string FEATURE_BOOKMARK = "Bookmarking";
@@ -59,6 +65,7 @@ namespace VideoOS.SearchAgents.SearchAgentPlugin
             if (features.Contains(FEATURE_BOOKMARK))
             {
                 _searchAgentPlugins.Add(new BookmarksAgentPlugin());
+                _searchUserControlsPlugins.Add(new BookmarksAgentSearchUserControlPlugin());
             }
         }
 
@@ -68,9 +75,10 @@ namespace VideoOS.SearchAgents.SearchAgentPlugin
         /// </summary>
         public override void Close()
         {
-            // Empties the list that SearchAgentPlugins exposes, so no agents are reported until
-            // Init runs again.
+            // Empties the lists that SearchAgentPlugins and SearchUserControlsPlugins expose, so
+            // no agents or editors are reported until Init runs again.
             _searchAgentPlugins.Clear();
+            _searchUserControlsPlugins.Clear();
         }
 
         /// <summary>
@@ -112,6 +120,14 @@ namespace VideoOS.SearchAgents.SearchAgentPlugin
             get
             {
                 return _searchAgentPlugins;
+            }
+        }
+
+        public override IEnumerable<SearchUserControlsPlugin> SearchUserControlsPlugins
+        {
+            get
+            {
+                return _searchUserControlsPlugins;
             }
         }
 
