@@ -2,10 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using VideoOS.CommonUtility.Plugin;
 using VideoOS.Platform;
 using VideoOS.Platform.AccessControl.Plugin;
 using VideoOS.RemoteClient.Application.Common.Plugin;
+using VideoOS.RemoteClient.Application.Data.ContentTypes.ImageContentType;
+using VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingType;
 using Xunit;
 
 namespace VideoOS.Tests.ClientPlugins
@@ -30,6 +33,7 @@ namespace VideoOS.Tests.ClientPlugins
         private static readonly string[] PlatformPlugins =
         {
             "VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin", "VideoOS.IM.Plugin", "VideoOS.MetadataSearch.Plugin", "VideoOS.SearchAgents.SearchAgentPlugin",
+            "VideoOS.Transact.ClientPlugin",
         };
 
         /// <summary>
@@ -43,6 +47,7 @@ namespace VideoOS.Tests.ClientPlugins
         {
             "VideoOS.RemoteClient.Plugin.CameraNavigation", "VideoOS.RemoteClient.Plugin.CentralizedSearch", "VideoOS.RemoteClient.Plugin.Export",
             "VideoOS.RemoteClient.Plugin.GisMap", "VideoOS.RemoteClient.Plugin.Map", "VideoOS.RemoteClient.Plugin.Transact", "VideoOS.MetadataSearch.Plugin",
+            "VideoOS.Transact.ClientPlugin",
         };
 
         /// <summary>The platform plug-ins of each program's QuadaRo\ folder, by the environment that each serves: the desktop client (SmartClient),
@@ -78,6 +83,10 @@ namespace VideoOS.Tests.ClientPlugins
                 Assert.True(File.Exists(Path.Combine(folder, Path.GetFileName(folder) + ".dll")) && File.Exists(Path.Combine(folder, "plugin.def")), folder);
             // The alarm matrix loads its WPF view item from the file beside it.
             Assert.True(File.Exists(Path.Combine(client, "PlatformPlugin", "VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin", "VideoOS.CustomDevelopment.AlarmMatrix.WPFControls.dll")));
+            // Beside the program, its plugin.def names 240's assembly alone, whose plug-ins (the image and reporting content types that
+            // ContentTypesManager looks for among them) LoadPlugins' first call loads; under Mono 038 cannot scan that assembly's WPF types.
+            Assert.Equal(new[] { typeof(ImageContentType), typeof(ReportingContentType) }.Select(type => type.Assembly.GetName().Name + ".dll").Distinct(),
+                XDocument.Load(Path.Combine(client, "plugin.def")).Descendants("file").Select(file => (string)file.Attribute("name")));
 
             // 038's loader keeps what it loads for the whole process, where other tests load some of the same plug-ins. The domain's base is the
             // client's folder, as Client.exe's own, so the plug-ins' own dependencies load from there and not from the tests' folder, where
@@ -85,7 +94,10 @@ namespace VideoOS.Tests.ClientPlugins
             AppDomain domain = AppDomain.CreateDomain("ClientPlugins", null, new AppDomainSetup { ApplicationBase = client });
             var loader = (ClientPluginLoader)domain.CreateInstanceFromAndUnwrap(typeof(ClientPluginLoader).Assembly.Location, typeof(ClientPluginLoader).FullName);
 
-            Assert.Equal(Plugins.Concat(PlatformPlugins).Except(NotLoadedUnderMono).OrderBy(name => name), loader.LoadPlugins(client));
+            // Each plug-in loads once, from its folder: the plugin.def beside the program does not load the plug-ins' DLLs there again.
+            string[] plugins = loader.LoadPlugins(client);
+            Assert.Equal(plugins.Distinct(), plugins);
+            Assert.Equal(Plugins.Concat(PlatformPlugins).Except(NotLoadedUnderMono).OrderBy(name => name), plugins.Select(plugin => plugin.Split(':')[0]).Distinct());
         }
 
         [Fact]
@@ -142,7 +154,7 @@ namespace VideoOS.Tests.ClientPlugins
                 }
                 foreach (string folder in Directory.GetDirectories(Path.Combine(client, "PlatformPlugin")).Where(folder => !NotLoadedUnderMono.Contains(Path.GetFileName(folder))))
                     PluginManager.LoadFromFolder(folder, "*.dll", typeof(PluginDefinition), true, false);
-                return PluginManager.LoadedPlugins.Cast<object>().Select(plugin => plugin.GetType().Assembly.GetName().Name).Distinct().OrderBy(name => name).ToArray();
+                return PluginManager.LoadedPlugins.Cast<object>().Select(plugin => plugin.GetType().Assembly.GetName().Name + ":" + plugin.GetType().FullName).OrderBy(name => name).ToArray();
             }
         }
     }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Xml;
 
 namespace VideoOS.CommonUtility.Plugin
 {
@@ -15,14 +16,15 @@ namespace VideoOS.CommonUtility.Plugin
     {
         /// <summary>
         /// The plug-in definition file that a folder must hold for its assemblies to be loaded
-        /// when CheckPluginDefFile is set.
+        /// when CheckPluginDefFile is set; its file elements name the assemblies that are loaded.
         /// </summary>
         private const string PluginDefFileName = "plugin.def";
 
         private static readonly List<IPluginAssembly> assemblies = new List<IPluginAssembly>();
 
         /// <summary>
-        /// When set, an assembly is loaded only if its folder holds a plug-in definition file.
+        /// When set, an assembly is loaded only if its folder holds a plug-in definition file that
+        /// names it: a plug-in's assembly that also stands beside the program loads once, from its folder.
         /// </summary>
         public static bool CheckPluginDefFile { get; set; }
 
@@ -47,7 +49,7 @@ namespace VideoOS.CommonUtility.Plugin
             SearchOption searchOption = includeSubFolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
             foreach (string file in Directory.GetFiles(folder, searchPattern, searchOption))
             {
-                if (CheckPluginDefFile && !File.Exists(Path.Combine(Path.GetDirectoryName(file), PluginDefFileName)))
+                if (CheckPluginDefFile && !IsNamedInPluginDefFile(file))
                     continue;
 
                 PluginAssembly pluginAssembly = new PluginAssembly();
@@ -73,6 +75,21 @@ namespace VideoOS.CommonUtility.Plugin
                     assemblies.Add(pluginAssembly);
                 }
             }
+        }
+
+        private static bool IsNamedInPluginDefFile(string file)
+        {
+            string pluginDefFile = Path.Combine(Path.GetDirectoryName(file), PluginDefFileName);
+            if (!File.Exists(pluginDefFile))
+                return false;
+            XmlDocument pluginDef = new XmlDocument();
+            pluginDef.Load(pluginDefFile);
+            foreach (XmlElement fileElement in pluginDef.GetElementsByTagName("file"))
+            {
+                if (string.Equals(fileElement.GetAttribute("name"), Path.GetFileName(file), StringComparison.OrdinalIgnoreCase))
+                    return true;
+            }
+            return false;
         }
 
         public static PluginCollection GetPluginsOfType(Type type)
