@@ -117,6 +117,9 @@ namespace VideoOS.RemoteClient.Plugin.Map
             /// </summary>
             public void InitializeComponent()
             {
+                // The styles and storyboards that the map's elements take by key.
+                Resources.MergedDictionaries.Add(new WPFObjects.MapWPFItem());
+
                 var rootGrid = new Grid();
                 rootGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
                 rootGrid.RowDefinitions.Add(new RowDefinition());

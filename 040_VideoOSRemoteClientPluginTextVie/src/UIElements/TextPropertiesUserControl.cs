@@ -13,8 +13,6 @@ namespace VideoOS.RemoteClient.Plugin.TextViewItem.UIElements
         /// </summary>
         public TextPropertiesUserControl()
         {
-            // Builds the control from its XAML markup; the markup holds only an empty grid, so the
-            // Properties tab shows no fields.
             InitializeComponent();
         }
     }

@@ -3,11 +3,14 @@ using System.Windows.Media;
 using MapCommandToken = VideoOS.EventServer.Communication.Map.Client;
 namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
 {
-    internal class TitlebarToolWindowsClose : System.Windows.ResourceDictionary, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    /// <summary>
+    /// The code of Styles/TitlebarToolWindowsClose.xaml: a tool window's title bar that moves the window and closes it.
+    /// </summary>
+    internal partial class TitlebarToolWindowsClose : System.Windows.ResourceDictionary
     {
-        private bool _contentLoaded;
         public TitlebarToolWindowsClose()
         {
+            InitializeComponent();
         }
 
         private void Moving_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -27,49 +30,13 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
 
             window.Close();
         }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-            {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/VideoOS.RemoteClient.Plugin.Map;component/styles/titlebartoolwindowsclose.xaml", System.UriKind.Relative);
-            
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            this._contentLoaded = true;
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IStyleConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    ((System.Windows.Controls.Grid)(target)).MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.Moving_MouseLeftButtonDown);
-                    break;
-                case 2:
-                    ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.CloseButton_CloseButtonClicked);
-                    break;
-            }
-        }
     }
 
-    internal class TitlebarToolWindowsPlain : System.Windows.ResourceDictionary, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    /// <summary>
+    /// The code of Styles/TitlebarToolWindowsPlain.xaml: a tool window's title bar that moves the window.
+    /// </summary>
+    internal partial class TitlebarToolWindowsPlain : System.Windows.ResourceDictionary
     {
-        private bool _contentLoaded;
         public TitlebarToolWindowsPlain()
         {
             InitializeComponent();
@@ -79,41 +46,6 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
         {
             var window = Constants.FindTopWindow(sender);
             window.DragMove();
-        }
-
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-            {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/VideoOS.RemoteClient.Plugin.Map;component/styles/titlebartoolwindowsplain.xaml", System.UriKind.Relative);
-
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            this._contentLoaded = true;
-        }
-
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IStyleConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    ((System.Windows.Controls.Grid)(target)).MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(this.Moving_MouseLeftButtonDown);
-                    break;
-            }
         }
     }
  	/// <summary>

@@ -10,6 +10,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
         /// </summary>
         public MapWPFItem()
         {
+            InitializeComponent();
         }
     }
 }
