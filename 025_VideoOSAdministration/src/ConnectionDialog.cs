@@ -32,7 +32,7 @@ namespace VideoOS.Administration
             _loginWorker.LogOnComplete += (sender, e) => LogOnComplete?.Invoke(this, e);
 
             ServerLogOnModel logOnModel = new ServerLogOnModel(credentialsProvider, _loginWorker, null);
-            logOnModel.Completed += (sender, e) => BeginInvoke(new Action(() => { DialogResult = DialogResult.OK; Close(); }));
+            logOnModel.ConnectCompleted += (sender, e) => BeginInvoke(new Action(() => { DialogResult = DialogResult.OK; Close(); }));
             logOnModel.CancelRequested += (sender, e) => BeginInvoke(new Action(() => { DialogResult = DialogResult.Cancel; Close(); }));
             _connectionModel = new ConnectionModel { SubViewModel = logOnModel };
             _connectionModel.CloseEvent += (sender, e) => Close();

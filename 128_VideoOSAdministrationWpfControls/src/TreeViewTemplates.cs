@@ -39,8 +39,8 @@ namespace VideoOS.UI.Common.TreeViewTemplates
 
         public void AddChild(BaseTreeItemViewModel child)
         {
-            _children.Add(child);
-            OnPropertyChanged(nameof(Children));
+            // A new list, so that a tree bound to Children shows the child: a List raises no change itself.
+            Children = new List<BaseTreeItemViewModel>(_children) { child };
         }
 
         public bool IsSelected

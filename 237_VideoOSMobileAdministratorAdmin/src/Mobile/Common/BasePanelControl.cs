@@ -42,7 +42,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.Common
         /// <summary>
         /// Pack URI into this assembly; {0} is the image file name.
         /// </summary>
-        private const string ImageResourcePath = "/VideoOS.Mobile.Administrator;component/Resources/{0}";
+        private const string ImageResourcePath = "/VideoOS.Mobile.Administrator.Admin;component/Resources/{0}";
 
         private readonly BitmapImage _statusGreenSource;
         private readonly BitmapImage _statusOrangeSource;
