@@ -1208,8 +1208,9 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             set
             {
                 // Compared by reference, so a new ComboBoxItem with the same text and tag still
-                // triggers a rebuild.
-                if (_message != value)
+                // triggers a rebuild. Typed text that matches no listed message makes the editable
+                // box select nothing (null): the message stays, and MessageStr filters on the text.
+                if (value != null && _message != value)
                 {
                     _message = value;
                     NotifyPropertyChanged("Message");

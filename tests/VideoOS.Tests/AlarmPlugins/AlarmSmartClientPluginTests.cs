@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using VideoOS.EventServer.Communication.AlarmClient;
 using VideoOS.EventServer.Communication.Configuration;
+using VideoOS.EventServer.AlarmPlugin.Shared;
 using VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView;
 using VideoOS.Platform;
 using VideoOS.Platform.License;
@@ -102,6 +103,25 @@ namespace VideoOS.Tests.AlarmPlugins
 
             Assert.True(inError.Wait(TimeSpan.FromSeconds(30)));
             controller.Close();
+        }
+
+        [Fact]
+        public void TheMessageFilterTakesAPickedMessageAndTypedTextThatMatchesNone()
+        {
+            ClientControl.Instance = new DesktopClientControl();
+            var filter = new FilterManager(ModeController.ViewMode.Alarm);
+            var motion = new ComboBoxItem<string>("Motion started", "Motion started");
+
+            filter.Message = motion;
+            Assert.Contains(filter.AlarmFilter.Conditions, c => c.Target == Target.Message && c.Operator == Operator.Equals && "Motion started".Equals(c.Value));
+            filter.Reset();
+            // The editable box selects nothing (null) for text that matches no listed message.
+            filter.Message = null;
+            filter.MessageStr = "Door";
+            Condition typed = Assert.Single(filter.AlarmFilter.Conditions, c => c.Target == Target.Message);
+            Assert.Equal(Operator.Contains, typed.Operator);
+            Assert.Equal("Door", typed.Value);
+            Assert.False(filter.IsReset);
         }
 
         [Fact]
