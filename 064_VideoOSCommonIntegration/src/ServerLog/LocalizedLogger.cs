@@ -104,7 +104,9 @@ namespace VideoOS.Common.ServerLog
             {
                 return item.Value;
             }
-            return item.ResourceManager.GetString(item.Value.ToString(), Culture) ?? item.Value;
+            // An enum value's text is its Enum_<type>_<member> resource, the key pattern of the log tables.
+            string key = item.Value is Enum ? "Enum_" + item.Value.GetType().Name + "_" + item.Value : item.Value.ToString();
+            return item.ResourceManager.GetString(key, Culture) ?? item.Value;
         }
     }
 }
