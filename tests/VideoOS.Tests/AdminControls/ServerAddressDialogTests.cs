@@ -102,7 +102,7 @@ namespace VideoOS.Tests.AdminControls
                 dialog.Show();
                 Application.DoEvents();
                 var grid = Field<DataGridView>(dialog, "GridAddress");
-                Assert.Equal(new[] { "  ", "http srv1.local 8080", "  ", "https srv1.example.com 443" }, Rows(grid));
+                Assert.Equal(new[] { "Internal  ", "http srv1.local 8080", "External  ", "https srv1.example.com 443" }, Rows(grid));
 
                 grid.CurrentCell = grid.Rows[3].Cells[0];
                 ClickAndAnswer(Field<Button>(dialog, "btnSet"), input =>
@@ -113,11 +113,11 @@ namespace VideoOS.Tests.AdminControls
                     fields[1].Text = "8443";
                     ((Button)input.AcceptButton).PerformClick();
                 });
-                Assert.Equal(new[] { "  ", "http srv1.local 8080", "  ", "https cam.example.com 8443" }, Rows(grid));
+                Assert.Equal(new[] { "Internal  ", "http srv1.local 8080", "External  ", "https cam.example.com 8443" }, Rows(grid));
 
                 grid.CurrentCell = grid.Rows[1].Cells[0];
                 Field<Button>(dialog, "btnRemove").PerformClick();
-                Assert.Equal(new[] { "  ", "  ", "https cam.example.com 8443" }, Rows(grid));
+                Assert.Equal(new[] { "Internal  ", "External  ", "https cam.example.com 8443" }, Rows(grid));
             }
         }
 
