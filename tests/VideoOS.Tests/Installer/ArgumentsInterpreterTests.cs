@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using VideoOS.Installer.Core.Arguments;
 using VideoOS.Installer.Core.Arguments.Interfaces;
+using VideoOS.SoftwareManager.Core.Package;
 using LicenseType = VideoOS.Installer.Core.Arguments.Interfaces.LicenseType;
 using Xunit;
 
@@ -44,6 +46,23 @@ namespace VideoOS.Tests.Installer
             Assert.Equal(ArgumentsXmlVersion.V1, version);
             Assert.Equal("en-US", arguments["LANGUAGE"].Value);
             Assert.Equal(LicenseType.None, arguments.LicenseType);
+        }
+
+        [Fact]
+        public void ArgumentsFileThatTheSoftwareManagerSendsIsReadByTheInstaller()
+        {
+            // A package of version 13.4 gets its install parameters as Arguments.xml beside the
+            // installer, which the installer reads with --arguments.
+            var parameters = new List<Parameter> { new StringParameter("Language", null, "LANGUAGE", "da-DK", true, false, false, false) };
+            var package = new CalbeviaInstallerFrameworkPackage("Recording Server", null, null, "VideoOS.RecordingServer", false, false,
+                new VersionInfo(13, 4, string.Empty, 0), null, "setup.exe", new List<string>(), true, true, parameters, new List<Parameter>(),
+                PackageSeverity.Service, new List<string>(), null, null, null, null, null, PackageStatus.Repository, "location", "repository", null, null);
+            DynamicFile file = package.InstallDynamicFiles(@"C:\Packages").Single(f => f.Name == "Arguments.xml");
+
+            var (arguments, version) = ArgumentsInterpreter.CreateArgumentsFromXmlStreamWithVersion(new MemoryStream(file.Data));
+
+            Assert.Equal(ArgumentsXmlVersion.V2, version);
+            Assert.Equal("da-DK", arguments["LANGUAGE"].Value);
         }
 
         [Fact]
