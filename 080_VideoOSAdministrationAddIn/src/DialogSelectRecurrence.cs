@@ -1614,13 +1614,13 @@ namespace VideoOS.Administration.AddIn
             string month;
             if (recurrence.PatternType == Infragistics.Win.UltraWinSchedule.RecurrencePatternType.ExplicitDayOfMonth)
             {
-                // Year 1 only carries the month and day for the "m" month-day pattern. It is not a
+                // Year 1 only carries the day and the month whose name is shown. It is not a
                 // leap year, so February 29 or month 0 makes the DateTime constructor throw
                 // ArgumentOutOfRangeException. CrossValidateFields never lets this dialog save
                 // February 29.
                 DateTime date = new DateTime(1, recurrence.PatternMonthOfYear, recurrence.PatternDayOfMonth);
-                month = String.Format(CultureInfo.CurrentCulture, "{0:m}", date);
-                return string.Format(CultureInfo.CurrentCulture, ConfigReportResources.TimeProfileRecurrencePatternYearly1, month);
+                month = String.Format(CultureInfo.CurrentCulture, "{0:MMMM}", date);
+                return string.Format(CultureInfo.CurrentCulture, ConfigReportResources.TimeProfileRecurrencePatternYearly1, date.Day, month);
             }
             else
             {

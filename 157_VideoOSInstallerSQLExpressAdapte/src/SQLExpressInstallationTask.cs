@@ -356,9 +356,7 @@ namespace VideoOS.Installer.SQLExpressAdapter
 
                 if (exitCode != 0)
                 {
-                    // SQL_InstallError expects {0} name and {1} code, but only the code is passed.
-                    // String.Format then throws FormatException instead of logging.
-                    LogManager.Write(string.Format(Properties.Resources.SQL_InstallError, exitCode), TraceEventType.Error);
+                    LogManager.Write(string.Format(Properties.Resources.SQL_InstallError, DisplayName, exitCode), TraceEventType.Error);
                     throw new Exception();
                 }
                 LogManager.Write(Properties.Resources.SQL_InstallOK, TraceEventType.Information);

@@ -1089,8 +1089,10 @@ namespace VideoOS.Recorder
 
             var logEntryId = (LogEntryId)logEntry.LogId;
             // The enum name is used both as the entry id and as the resource key for the
-            // description.
+            // description. The key is looked up without case, as some ids differ in case from
+            // the table's names (Snmp and SNMP, Ptz and PTZ).
             var logEntryIdString = logEntryId.ToString();
+            LogResources.ResourceManager.IgnoreCase = true;
             if (logEntry is LogEntryAudit auditEntry)
             {
                 // Audit

@@ -1568,7 +1568,7 @@ namespace VideoOS.Administration.AddIn.ConfigReports {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The features [{0}] will expire within {1} days..
+        ///   Looks up a localized string similar to Feature expires {0:d}.
         /// </summary>
         internal static string InfoMsgFeatureExpiresFormat {
             get {
@@ -1586,7 +1586,7 @@ namespace VideoOS.Administration.AddIn.ConfigReports {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The software license [{0}] is expiring within {1} days..
+        ///   Looks up a localized string similar to License expires {0:d}.
         /// </summary>
         internal static string InfoMsgLicenseExpiresFormat {
             get {

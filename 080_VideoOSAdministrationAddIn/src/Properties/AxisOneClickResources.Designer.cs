@@ -69,7 +69,7 @@ namespace VideoOS.Administration.AddIn.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Status of the camera registration:{0}{1}{0}{0}If the registration is successful, either the Dispatch Server address is unchanged, or you register the camera with a different Dispatch Server, and it is successful..
+        ///   Looks up a localized string similar to Registering camera {0}.
         /// </summary>
         internal static string MsgBoxCameraRegisterStatusMessage {
             get {
@@ -145,7 +145,7 @@ namespace VideoOS.Administration.AddIn.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Status of the camera deregistration:{0}{1}{0}{0}Note:  To ensure that the Axis Registration Status is in a known state, the deregistration is always assumed to be successful..
+        ///   Looks up a localized string similar to Deregistering camera {0}.
         /// </summary>
         internal static string MsgBoxCameraUnregisterStatusMessage {
             get {
@@ -355,7 +355,7 @@ namespace VideoOS.Administration.AddIn.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Status of the connection check:{0}{1}.
+        ///   Looks up a localized string similar to Checking the connection to {0}.
         /// </summary>
         internal static string MsgBoxSTServerCheckConnectionStatusMessage {
             get {

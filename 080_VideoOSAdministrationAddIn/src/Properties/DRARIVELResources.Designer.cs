@@ -75,7 +75,7 @@ namespace VideoOS.Administration.AddIn.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to  {0}&apos;{1}&apos;.
+        ///   Looks up a localized string similar to {0} information.
         /// </summary>
         internal static string ItemInformationFormat {
             get {

@@ -754,7 +754,7 @@ namespace VideoOS.Administration.AddIn.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} of {1} (at least {2} remaining).
+        ///   Looks up a localized string similar to Progress {0}%.
         /// </summary>
         internal static string UserControlCurrentTasksProgress {
             get {

@@ -61,37 +61,7 @@ namespace VideoOS.IM.Plugin.WPFControls.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 
-        ///&lt;html&gt;
-        ///&lt;head&gt;
-        ///&lt;style&gt;
-        ///p.activitylog-item  {
-        ///    margin-bottom: 0.5em;
-        ///}
-        ///
-        ///div.activitylog-item-time {
-        ///    color: #888888;
-        ///    font-weight: bold;
-        ///}
-        ///
-        ///div.activitylog-item-author {
-        ///    font-weight: bold;
-        ///}
-        ///
-        ///div.activitylog-item-content {
-        ///}
-        ///
-        ///&lt;/style&gt;
-        ///&lt;/head&gt;
-        ///
-        ///&lt;body&gt;
-        ///&lt;p class=&quot;activitylog-item&quot;&gt;
-        ///   &lt;div class=&quot;activitylog-item-time&quot;&gt;{0}&lt;/div&gt;
-        ///   &lt;div class=&quot;activitylog-item-author&quot;&gt;{1}&lt;/div&gt;
-        ///   &lt;div class=&quot;activitylog-item-content&quot;&gt;{2}&lt;/div&gt;
-        ///&lt;/p&gt;
-        ///&lt;/body&gt;
-        ///&lt;/html&gt;.
+        ///   Looks up a localized string similar to &lt;tr&gt;&lt;td&gt;{{datetime}}&lt;/td&gt;&lt;td&gt;{{user}}&lt;/td&gt;&lt;td&gt;{{description}}&lt;/td&gt;&lt;/tr&gt;.
         /// </summary>
         public static string Incident_activitylog_item_template {
             get {
@@ -100,14 +70,7 @@ namespace VideoOS.IM.Plugin.WPFControls.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 
-        ///&lt;html&gt;
-        ///&lt;body&gt;
-        ///&lt;p&gt;
-        ///{0}
-        ///&lt;/p&gt;
-        ///&lt;/body&gt;
-        ///&lt;/html&gt;.
+        ///   Looks up a localized string similar to &lt;tr&gt;&lt;td colspan=&quot;3&quot;&gt;{{text}}&lt;/td&gt;&lt;/tr&gt;.
         /// </summary>
         public static string Incident_activitylog_noitems_template {
             get {
@@ -116,33 +79,7 @@ namespace VideoOS.IM.Plugin.WPFControls.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 
-        ///&lt;html&gt;
-        ///&lt;head&gt;
-        ///&lt;style&gt;
-        ///p.call-item  {
-        ///    margin-bottom: 0.5em;
-        ///}
-        ///
-        ///div.call-item-title {
-        ///    position: absolute;
-        ///    color: #aaaaaa;
-        ///}
-        ///
-        ///div.call-item-content{
-        ///    font-weight: bold;
-        ///}
-        ///
-        ///&lt;/style&gt;
-        ///&lt;/head&gt;
-        ///
-        ///&lt;body&gt;
-        ///&lt;p class=&quot;call-item&quot;&gt;
-        ///   &lt;div class=&quot;call-item-title&quot;&gt;{0}&lt;/div&gt;
-        ///   &lt;div class=&quot;call-item-content&quot;&gt;{1}&lt;/div&gt;
-        ///&lt;/p&gt;
-        ///&lt;/body&gt;
-        ///&lt;/html&gt;.
+        ///   Looks up a localized string similar to &lt;tr&gt;&lt;td&gt;{{id}}&lt;/td&gt;&lt;td&gt;{{type}}&lt;/td&gt;&lt;td&gt;{{called}}&lt;/td&gt;&lt;td&gt;{{arrived}}&lt;/td&gt;&lt;td&gt;{{departed}}&lt;/td&gt;&lt;td&gt;{{notes}}&lt;/td&gt;&lt;/tr&gt;.
         /// </summary>
         public static string Incident_call_item_template {
             get {
@@ -151,14 +88,7 @@ namespace VideoOS.IM.Plugin.WPFControls.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 
-        ///&lt;html&gt;
-        ///&lt;body&gt;
-        ///&lt;p&gt;
-        ///{0}
-        ///&lt;/p&gt;
-        ///&lt;/body&gt;
-        ///&lt;/html&gt;.
+        ///   Looks up a localized string similar to &lt;tr&gt;&lt;td colspan=&quot;6&quot;&gt;{{text}}&lt;/td&gt;&lt;/tr&gt;.
         /// </summary>
         public static string Incident_call_noitems_template {
             get {
@@ -167,33 +97,7 @@ namespace VideoOS.IM.Plugin.WPFControls.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 
-        ///&lt;html&gt;
-        ///&lt;head&gt;
-        ///&lt;style&gt;
-        ///p.camera-item  {
-        ///    margin-bottom: 0.5em;
-        ///}
-        ///
-        ///div.camera-item-title {
-        ///    position: absolute;
-        ///    color: #aaaaaa;
-        ///}
-        ///
-        ///div.camera-item-content{
-        ///    font-weight: bold;
-        ///}
-        ///
-        ///&lt;/style&gt;
-        ///&lt;/head&gt;
-        ///
-        ///&lt;body&gt;
-        ///&lt;p class=&quot;camera-item&quot;&gt;
-        ///   &lt;div class=&quot;camera-item-title&quot;&gt;{0}&lt;/div&gt;
-        ///   &lt;div class=&quot;camera-item-content&quot;&gt;{1}&lt;/div&gt;
-        ///&lt;/p&gt;
-        ///&lt;/body&gt;
-        ///&lt;/html&gt;.
+        ///   Looks up a localized string similar to &lt;tr&gt;&lt;td&gt;{{id}}&lt;/td&gt;&lt;td&gt;{{camera}}&lt;/td&gt;&lt;td&gt;{{startTime}}&lt;/td&gt;&lt;td&gt;{{endTime}}&lt;/td&gt;&lt;td&gt;{{user}}&lt;/td&gt;&lt;/tr&gt;.
         /// </summary>
         public static string Incident_camera_item_template {
             get {
@@ -202,14 +106,7 @@ namespace VideoOS.IM.Plugin.WPFControls.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 
-        ///&lt;html&gt;
-        ///&lt;body&gt;
-        ///&lt;p&gt;
-        ///{0}
-        ///&lt;/p&gt;
-        ///&lt;/body&gt;
-        ///&lt;/html&gt;.
+        ///   Looks up a localized string similar to &lt;tr&gt;&lt;td colspan=&quot;5&quot;&gt;{{text}}&lt;/td&gt;&lt;/tr&gt;.
         /// </summary>
         public static string Incident_camera_noitems_template {
             get {
@@ -218,39 +115,7 @@ namespace VideoOS.IM.Plugin.WPFControls.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 
-        ///&lt;html&gt;
-        ///&lt;head&gt;
-        ///&lt;style&gt;
-        ///p.comment-item  {
-        ///    margin-bottom: 0.5em;
-        ///}
-        ///
-        ///div.comment-item-author {
-        ///    position: absolute;
-        ///    color: #aaaaaa;
-        ///}
-        ///
-        ///div.comment-item-time {
-        ///    float: right;
-        ///    color: #aaaaaa;
-        ///}
-        ///
-        ///div.comment-item-content{
-        ///    font-weight: bold;
-        ///}
-        ///
-        ///div.comment-item-category{
-        ///    color: #aaaaaa;
-        ///}
-        ///&lt;/style&gt;
-        ///&lt;/head&gt;
-        ///
-        ///&lt;body&gt;
-        ///&lt;p class=&quot;comment-item&quot;&gt;
-        ///   &lt;div class=&quot;comment-item-author&quot;&gt;{0}&lt;/div&gt;
-        ///   &lt;div class=&quot;comment-item-time&quot;&gt;{1}&lt;/div&gt;
-        ///   &lt;div  [rest of string was truncated]&quot;;.
+        ///   Looks up a localized string similar to &lt;tr&gt;&lt;td&gt;{{id}}&lt;/td&gt;&lt;td&gt;{{user}}&lt;/td&gt;&lt;td&gt;{{timestamp}}&lt;/td&gt;&lt;td&gt;{{comment}}&lt;/td&gt;&lt;/tr&gt;.
         /// </summary>
         public static string Incident_comment_item_template {
             get {
@@ -259,14 +124,7 @@ namespace VideoOS.IM.Plugin.WPFControls.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 
-        ///&lt;html&gt;
-        ///&lt;body&gt;
-        ///&lt;p&gt;
-        ///{0}
-        ///&lt;/p&gt;
-        ///&lt;/body&gt;
-        ///&lt;/html&gt;.
+        ///   Looks up a localized string similar to &lt;tr&gt;&lt;td colspan=&quot;4&quot;&gt;{{text}}&lt;/td&gt;&lt;/tr&gt;.
         /// </summary>
         public static string Incident_comment_noitems_template {
             get {
@@ -275,14 +133,64 @@ namespace VideoOS.IM.Plugin.WPFControls.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &lt;p style=&quot;color: red;&quot;&gt;{0}&lt;/p&gt;
-        ///&lt;h3 id=&quot;details&quot;&gt;{1}&lt;/h3&gt;
-        ///&lt;div class=&quot;prop-row&quot;&gt;&lt;span class=&quot;prop-left&quot;&gt;{2}&lt;/span&gt; &lt;span class=&quot;prop-right&quot;&gt;{3}&lt;/span&gt; &lt;/div&gt;
-        ///&lt;div class=&quot;prop-row&quot;&gt;&lt;span class=&quot;prop-left&quot;&gt;{4}&lt;/span&gt; &lt;span class=&quot;prop-right&quot;&gt;{5}&lt;/span&gt; &lt;/div&gt;
-        ///&lt;div class=&quot;prop-row&quot;&gt;&lt;span class=&quot;prop-left&quot;&gt;{6}&lt;/span&gt; &lt;span class=&quot;prop-right&quot;&gt;{7}&lt;/span&gt; &lt;/div&gt;
-        ///&lt;div class=&quot;prop-row&quot;&gt;&lt;span class=&quot;prop-left&quot;&gt;{8}&lt;/span&gt; &lt;span class=&quot;prop-right&quot;&gt;{9}&lt;/span&gt; &lt;/div&gt;
-        ///&lt;div class=&quot;section&quot;&gt;&lt;h3 id=&quot;details&quot;&gt;{10}&lt;/h3&gt;
-        ///&lt;div class=& [rest of string was truncated]&quot;;.
+        ///   Looks up a localized string similar to &lt;html dir=&quot;{{documentTextDirection}}&quot;&gt;
+        ///&lt;body&gt;
+        ///&lt;p style=&quot;visibility: {{mainLogoTextVisibility}}&quot;&gt;{{mainLogoTextValue}}&lt;/p&gt;
+        ///&lt;div style=&quot;visibility: {{mainLogoStaticImageVisibility}}&quot;&gt;&lt;/div&gt;
+        ///&lt;div style=&quot;visibility: {{mainLogoDynamicImageVisibility}}&quot;&gt;&lt;/div&gt;
+        ///&lt;h1&gt;{{incident.title.label}}&lt;/h1&gt;
+        ///&lt;h2&gt;{{mainDetailsItem.title.label}}&lt;/h2&gt;
+        ///&lt;p&gt;{{id.label}}: {{id}}&lt;/p&gt;
+        ///&lt;p&gt;{{mainDetailsItem.description.label}}: {{mainDetailsItem.description}}&lt;/p&gt;
+        ///&lt;p&gt;{{mainDetailsItem.reference.label}}: {{mainDetailsItem.reference}}&lt;/p&gt;
+        ///&lt;p&gt;{{mainDetailsItem.incidentProjectCreatedBy.label}}: {{mainDetailsItem.incidentProjectCreatedBy}}&lt;/p&gt;
+        ///&lt;p&gt;{{mainDetailsItem.type.label}}: {{mainDetailsItem.type}}&lt;/p&gt;
+        ///&lt;p&gt;{{mainDetailsItem.status.label}}: {{mainDetailsItem.status}}&lt;/p&gt;
+        ///&lt;p&gt;{{mainDetailsItem.start.label}}: {{mainDetailsItem.start}}&lt;/p&gt;
+        ///&lt;p&gt;{{mainDetailsItem.end.label}}: {{mainDetailsItem.end}}&lt;/p&gt;
+        ///&lt;h2&gt;{{incident.data.label}}&lt;/h2&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.dropDownProp1.On}}&quot;&gt;{{extendedProperties.dropDownProp1.title}}: {{extendedProperties.dropDownProp1.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.dropDownProp2.On}}&quot;&gt;{{extendedProperties.dropDownProp2.title}}: {{extendedProperties.dropDownProp2.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.dropDownProp3.On}}&quot;&gt;{{extendedProperties.dropDownProp3.title}}: {{extendedProperties.dropDownProp3.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.dropDownProp4.On}}&quot;&gt;{{extendedProperties.dropDownProp4.title}}: {{extendedProperties.dropDownProp4.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.dropDownProp5.On}}&quot;&gt;{{extendedProperties.dropDownProp5.title}}: {{extendedProperties.dropDownProp5.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.longProp1.On}}&quot;&gt;{{extendedProperties.longProp1.title}}: {{extendedProperties.longProp1.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.longProp2.On}}&quot;&gt;{{extendedProperties.longProp2.title}}: {{extendedProperties.longProp2.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.longProp3.On}}&quot;&gt;{{extendedProperties.longProp3.title}}: {{extendedProperties.longProp3.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.stringProp1.On}}&quot;&gt;{{extendedProperties.stringProp1.title}}: {{extendedProperties.stringProp1.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.stringProp2.On}}&quot;&gt;{{extendedProperties.stringProp2.title}}: {{extendedProperties.stringProp2.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.stringProp3.On}}&quot;&gt;{{extendedProperties.stringProp3.title}}: {{extendedProperties.stringProp3.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.boolProp1.On}}&quot;&gt;{{extendedProperties.boolProp1.title}}: {{extendedProperties.boolProp1.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.boolProp2.On}}&quot;&gt;{{extendedProperties.boolProp2.title}}: {{extendedProperties.boolProp2.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.boolProp3.On}}&quot;&gt;{{extendedProperties.boolProp3.title}}: {{extendedProperties.boolProp3.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.decimalProp1.On}}&quot;&gt;{{extendedProperties.decimalProp1.title}}: {{extendedProperties.decimalProp1.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.decimalProp2.On}}&quot;&gt;{{extendedProperties.decimalProp2.title}}: {{extendedProperties.decimalProp2.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.decimalProp3.On}}&quot;&gt;{{extendedProperties.decimalProp3.title}}: {{extendedProperties.decimalProp3.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.dateTimeProp1.On}}&quot;&gt;{{extendedProperties.dateTimeProp1.title}}: {{extendedProperties.dateTimeProp1.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.dateTimeProp2.On}}&quot;&gt;{{extendedProperties.dateTimeProp2.title}}: {{extendedProperties.dateTimeProp2.value}}&lt;/p&gt;
+        ///&lt;p style=&quot;visibility: {{extendedProperties.dateTimeProp3.On}}&quot;&gt;{{extendedProperties.dateTimeProp3.title}}: {{extendedProperties.dateTimeProp3.value}}&lt;/p&gt;
+        ///&lt;h2&gt;{{incident.comments.label}}&lt;/h2&gt;
+        ///&lt;table&gt;
+        ///&lt;tr&gt;&lt;th&gt;{{id.label}}&lt;/th&gt;&lt;th&gt;{{user.label}}&lt;/th&gt;&lt;th&gt;{{time.label}}&lt;/th&gt;&lt;th&gt;{{comment.label}}&lt;/th&gt;&lt;/tr&gt;
+        ///{{commentListItems}}
+        ///&lt;/table&gt;
+        ///&lt;h2&gt;{{incident.cameraList.label}}&lt;/h2&gt;
+        ///&lt;table&gt;
+        ///&lt;tr&gt;&lt;th&gt;{{id.label}}&lt;/th&gt;&lt;th&gt;{{camera.label}}&lt;/th&gt;&lt;th&gt;{{startTime.label}}&lt;/th&gt;&lt;th&gt;{{endTime.label}}&lt;/th&gt;&lt;th&gt;{{addedBy.label}}&lt;/th&gt;&lt;/tr&gt;
+        ///{{cameraListItems}}
+        ///&lt;/table&gt;
+        ///&lt;h2&gt;{{incident.calls.label}}&lt;/h2&gt;
+        ///&lt;table&gt;
+        ///&lt;tr&gt;&lt;th&gt;{{id.label}}&lt;/th&gt;&lt;th&gt;&lt;/th&gt;&lt;th&gt;{{timeOfCall.label}}&lt;/th&gt;&lt;th&gt;{{arrival.label}}&lt;/th&gt;&lt;th&gt;{{departure.label}}&lt;/th&gt;&lt;th&gt;{{callRecipientNotes.label}}&lt;/th&gt;&lt;/tr&gt;
+        ///{{callListItems}}
+        ///&lt;/table&gt;
+        ///&lt;h2&gt;{{incident.activityLog.label}}&lt;/h2&gt;
+        ///&lt;table&gt;
+        ///&lt;tr&gt;&lt;th&gt;{{time.label}}&lt;/th&gt;&lt;th&gt;{{user.label}}&lt;/th&gt;&lt;th&gt;{{description.label}}&lt;/th&gt;&lt;/tr&gt;
+        ///{{activityLogListItems}}
+        ///&lt;/table&gt;
+        ///&lt;/body&gt;
+        ///&lt;/html&gt;.
         /// </summary>
         public static string IncidentDetail_Report {
             get {

@@ -311,13 +311,7 @@ namespace VideoOS.Server.Admin.Utilities {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Creating certificate with following results:
-        ///
-        ///Name:         {0}
-        ///Storeubject:  {1}
-        ///
-        ///Hash:         {2}
-        ///.
+        ///   Looks up a localized string similar to Creating certificate {0}.
         /// </summary>
         internal static string Creating_certificate {
             get {

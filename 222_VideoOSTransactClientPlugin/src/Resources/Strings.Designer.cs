@@ -331,7 +331,7 @@ namespace VideoOS.Transact.ClientPlugin.Resources {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to {0} from source input {1}.
+        ///   Looks up a localized string similar to {0} export failed.
         /// </summary>
         public static string TransactExportManager_ExportFailed {
             get {

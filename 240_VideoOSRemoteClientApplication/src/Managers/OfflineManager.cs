@@ -307,7 +307,7 @@ namespace VideoOS.RemoteClient.Application.Managers
       {
         // Show message that the user is loading an offline project file which contains a different language
         // than is in the current settings.
-        WpfMessageBox.Show(null, string.Format(CultureInfo.CurrentCulture, Strings.LoadProjectWithDifferentLanguage, OemResourceController.Instance.ProductNameOfflineString),
+        WpfMessageBox.Show(null, string.Format(CultureInfo.CurrentCulture, Strings.LoadProjectWithDifferentLanguage, projectInterfaceLanguage, currentInterfaceLanguage),
           Strings.LoadProjectWithDifferentLanguageTitle, WpfMessageBoxButton.OK, WpfMessageBoxImage.Information);
       }
 

@@ -521,7 +521,7 @@ namespace VideoOS.RemoteClient.Application.resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Video Management System already contains a microphone with the name &apos;{0}&apos; under microphone group &apos;{1}&apos; of recording server &apos;{2}&apos;. No new device has been added..
+        ///   Looks up a localized string similar to Max path limit exceeded for {0}.
         /// </summary>
         public static string MaxPathLimitExceededExceptionMessage {
             get {

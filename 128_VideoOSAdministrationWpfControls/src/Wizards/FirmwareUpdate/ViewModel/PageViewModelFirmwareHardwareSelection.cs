@@ -118,7 +118,7 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.ViewModel
 
         public string SelectedHardwareDevices
             => string.Format(CultureInfo.InvariantCulture, WizardFirmwareUpdateResource.SelectedCameras_Count,
-                SelectedItems.Count());
+                SelectedItems.Count(), Items.Count());
 
         public IEnumerable<RecordingServerTreeNodeFirmware> SelectedTreeItems
         {

@@ -46,7 +46,7 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.ViewModel
         }
 
         public string SelectedDevicesLabelText => string.Format(CultureInfo.InvariantCulture,
-            WizardFirmwareUpdateResource.SelectedCameras_Count, Items.Count);
+            WizardFirmwareUpdateResource.SelectedCameras_Count, Items.Count, _data.SelectedHardware.Count);
 
         public string ErrorText
         {

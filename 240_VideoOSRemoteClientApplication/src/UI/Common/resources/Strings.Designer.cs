@@ -169,7 +169,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common.resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Index.
+        ///   Looks up a localized string similar to {0}..
         /// </summary>
         public static string MessageBoxWithListIndexText {
             get {

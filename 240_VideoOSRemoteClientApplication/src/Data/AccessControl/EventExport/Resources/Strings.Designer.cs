@@ -246,7 +246,7 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.EventExport.Resour
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Access report from {0} to {1}.
+        ///   Looks up a localized string similar to Access report {0}.
         /// </summary>
         public static string ExportDocumentAccessReportWithTime {
             get {

@@ -902,7 +902,7 @@ namespace VideoOS.IM.Plugin.Localization.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Found {0} errors with the Incident Project information. Please try to remove {1} missing camera(s) or removed sequence(s)..
+        ///   Looks up a localized string similar to Error generating report. Additional information: {0}.
         /// </summary>
         public static string ErrorGeneratingReportAdditionalInformation {
             get {
