@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
@@ -27,6 +28,9 @@ namespace VideoOS.Central.Client
 			env.productName = VideoOS.Configuration.AssemblyInfoClientBase.Product;
 			env.companyName = VideoOS.Configuration.AssemblyInfoClientBase.Company;
 			env.ROOT = dataFolder;
+			// The windows' icon, and the picture that the title bar scales into its left corner.
+			env.appIcon = Icon.ExtractAssociatedIcon(System.Windows.Forms.Application.ExecutablePath);
+			env.appImage = env.appIcon.ToBitmap();
 			env.sharedGUIdata = new SharedGUIdata("VideoOS.Central.ClientControl");
 			env.serverCommandThread = new ServerCommandThread();
 			env.serverData = new ServerData(dataFolder, env.serverCommandThread);
