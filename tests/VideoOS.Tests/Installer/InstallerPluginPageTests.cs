@@ -16,7 +16,7 @@ namespace VideoOS.Tests.Installer
     public class InstallerPluginPageTests
     {
         [Fact]
-        public void LogServerWarningsStayHiddenWithoutAManagementServerToAskAndNeedTheSignedBranding()
+        public void LogServerWarningsStayHiddenWithoutAManagementServerToAskAndNameTheProductFromTheirBranding()
         {
             // A management server address where nothing listens.
             var unreachable = new Dictionary<string, string> { { "MANAGEMENTAPPNAME", "http://127.0.0.1:1/" } };
@@ -29,10 +29,11 @@ namespace VideoOS.Tests.Installer
             Assert.False(moreSecure.BeforeActivate(unreachable));
             Assert.False(noBackwardCompability.BeforeActivate(unreachable));
             Assert.NotEqual(moreSecure.Id, noBackwardCompability.Id);
-            // Their texts name the product from its signed branding resources, which are not here.
-            Assert.Equal("OemResourceInvalidException", Assert.ThrowsAny<System.Exception>(() => moreSecure.GetContent()).GetType().Name);
+            // Their texts name the product and the links from the plug-in's own branding texts (installres.xml).
+            Assert.Equal("A more secure log server for VideoOS", moreSecure.GetContent().Heading);
             var page = (WizardPageBase)new LogServerWarningPage().CreateInstance("LogServerWarningPage");
-            Assert.Equal("OemResourceInvalidException", Assert.ThrowsAny<System.Exception>(() => page.SetParameters(unreachable)).GetType().Name);
+            page.SetParameters(unreachable);
+            Assert.Equal("http://localhost/", page.WizardPage.Controls.Find("labelInaccessibleLink", true).Single().Text);
         }
 
         [Fact]
