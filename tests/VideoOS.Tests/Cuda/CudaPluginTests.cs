@@ -243,5 +243,26 @@ namespace VideoOS.Tests.Cuda
                 Assert.Equal("slc=&siteid=" + EnvironmentManager.Instance.MasterSite.ObjectId, keyRequest.Item2);
             }
         }
+
+        [Fact]
+        public void ANotificationOfTwoAlarmsMatchesItsSchemaWhenPreparedForSending()
+        {
+            // The client prepares a notification only with the licence's key, which this site lacks, so the builder is
+            // called here as CUDAClient calls it: the notification of the alarms, then PrepareForSend with its checksum.
+            var host = new CudaHostEnvironment();
+            EnvironmentManager.Instance = host;
+            var logger = new Logger();
+            var builder = new NotificationBuilder(new EnvironmentProvider(logger), logger);
+            var alarms = new List<CUDAAlarm>
+            {
+                CUDAAlarmFactory.CreateCUDAAlarm(new CUDAInfo(CudaMessageIds.ArchiveNotFinished, CUDAType.System, true) { Message = "'Recorder 1' (Recording/Failover server)" }),
+                CUDAAlarmFactory.CreateCUDAAlarm(new CUDAInfo(CudaMessageIds.CameraLiveFps, CUDAType.Camera, false))
+            };
+
+            List<KeyValuePair<string, string>> form = builder.PrepareForSend(builder.BuildNotification(alarms), "checksum");
+
+            Assert.Equal(new[] { NotificationBuilder.Notification, NotificationBuilder.CheckSum }, form.Select(f => f.Key));
+            Assert.DoesNotContain(host.LogLines, l => l.Contains("XML validation error"));
+        }
     }
 }
