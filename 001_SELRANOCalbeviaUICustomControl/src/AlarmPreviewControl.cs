@@ -169,12 +169,14 @@ namespace SELRANO.Calbevia.UI.CustomControl
                     panelList.Add(panel);
                 }
 
-                // Removes the last panel in list order. With newestOnTop that is the oldest one;
-                // when appending it is the panel just added.
+                // Removes the oldest panel: the last one in list order with newestOnTop, the first
+                // one when appending.
                 if (panelList.Count > maxItems)
                 {
-                    panelList[panelList.Count - 1].Dispose();
-                    panelList.RemoveAt(panelList.Count-1);                    
+                    int removeIndex = newestOnTop ? panelList.Count - 1 : 0;
+                    if (panelList[removeIndex] == currentlySelectedPanel) currentlySelectedPanel = null;
+                    panelList[removeIndex].Dispose();
+                    panelList.RemoveAt(removeIndex);                    
                 }
 
                 reorderItems();
@@ -276,6 +278,7 @@ namespace SELRANO.Calbevia.UI.CustomControl
             else
             {
                 Panel p = panelList[index];
+                if (p == currentlySelectedPanel) currentlySelectedPanel = null;
                 this.Controls.Remove(p);
                 panelList.Remove(p);
                 p.Dispose();                
@@ -308,6 +311,7 @@ namespace SELRANO.Calbevia.UI.CustomControl
                 {
                     this.Controls.Remove(toBeRemoved);
                     panelList.Remove(toBeRemoved);
+                    if (toBeRemoved == currentlySelectedPanel) currentlySelectedPanel = null;
                     toBeRemoved.Dispose();
                     reorderItems();
                 }
@@ -477,6 +481,7 @@ namespace SELRANO.Calbevia.UI.CustomControl
                 p.Dispose();
             }
             panelList.Clear();
+            currentlySelectedPanel = null;
 
         }
 
@@ -566,7 +571,7 @@ namespace SELRANO.Calbevia.UI.CustomControl
         private void AlarmPreviewControl_KeyUp(object sender, KeyEventArgs e)
         {
             
-            if (e.Shift)
+            if (!e.Shift)
             {
                 isShiftKeyPressed = false;
             }

@@ -44,23 +44,26 @@ namespace VideoOS.Tests.SmartDesk
                 Assert.Equal(new[] { third, second }, preview.PanelList.ConvertAll(p => p.Tag));
                 Assert.Equal(2, preview.Controls.Count);
 
+                // Stepping after the selected alarm was removed starts again at the first one.
+                preview.setSelectedAlarm(third);
                 preview.RemoveAlarm(third);
                 Assert.Equal(new[] { second }, preview.PanelList.ConvertAll(p => p.Tag));
+                Assert.Same(second, preview.SelectNextAlarm());
             }
         }
 
-        // Added at the end of a full strip, the new alarm itself is the one that is dropped.
+        // Added at the end of a full strip, the new alarm stays and the oldest one is dropped.
         [Fact]
-        public void AlarmPreviewAppendingToAFullStripDropsTheNewAlarm()
+        public void AlarmPreviewAppendingToAFullStripDropsTheOldestAlarm()
         {
             using (var preview = new AlarmPreviewControl { MaxItems = 1 })
             using (var picture = new Bitmap(4, 3))
             {
-                object first = "first";
+                object first = "first", second = "second";
                 preview.Add(picture, "1", first, false);
-                preview.Add(picture, "2", "second", false);
+                preview.Add(picture, "2", second, false);
 
-                Assert.Equal(new[] { first }, preview.PanelList.ConvertAll(p => p.Tag));
+                Assert.Equal(new[] { second }, preview.PanelList.ConvertAll(p => p.Tag));
             }
         }
 
