@@ -306,8 +306,8 @@ namespace SELRANO.Calbevia.UI.CustomControl
             // stays where it is.
             minimizeBoxLocation = btn_minimize.Location;
 
-            this.btn_maximize.Visible = this.maximizeBox;
-            this.btn_close.Visible = this.closeBox;
+            this.btn_maximize.Visible = this.maximizeBox && this.showControlBoxes;
+            this.btn_close.Visible = this.closeBox && this.showControlBoxes;
 
             // When exactly one of close and maximize is hidden, each remaining button moves one
             // slot right. With the designer layout of 478, 502 and 526, a hidden close box puts
@@ -622,8 +622,15 @@ namespace SELRANO.Calbevia.UI.CustomControl
         /// </summary>
         private void CustomForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Runs for every close, from the button or from code, using the same BlendTime as
-            // HideWindow.
+            // The fade runs in FormClosed, once no handler has cancelled the close.
+        }
+
+        /// <summary>
+        /// Fades out the window for every completed close, from the button or from code, using
+        /// the same BlendTime as HideWindow.
+        /// </summary>
+        private void CustomForm_FormClosed(object sender, FormClosedEventArgs e)
+        {
             AnimateControl.AnimateWindow(this.Handle, blendTime, AnimateWindowStyle.AW_HIDE | AnimateWindowStyle.AW_BLEND);
         }
 
@@ -636,9 +643,8 @@ namespace SELRANO.Calbevia.UI.CustomControl
         /// </summary>
         private void CustomForm_Load(object sender, EventArgs e)
         {
-            // This also sets close and maximize visibility from CloseBox and MaximizeBox.
-            // ShowControlBoxes or ShowTitelBar set to false before Load therefore keeps only the
-            // minimize button hidden.
+            // This also sets close and maximize visibility from CloseBox and MaximizeBox, and
+            // keeps them hidden when ShowControlBoxes was set to false before Load.
             updateControlBoxPosition();
         }
 
@@ -812,6 +818,7 @@ namespace SELRANO.Calbevia.UI.CustomControl
             this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.TransparencyKey = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(192)))), ((int)(((byte)(0)))));
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.CustomForm_FormClosing);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.CustomForm_FormClosed);
             this.Load += new System.EventHandler(this.CustomForm_Load);
             this.topPanel.ResumeLayout(false);
             this.topPanel.PerformLayout();
