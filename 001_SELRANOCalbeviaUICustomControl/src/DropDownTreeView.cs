@@ -60,7 +60,25 @@ namespace SELRANO.Calbevia.UI.CustomControl
         /// </summary>
         public System.Windows.Forms.TreeView TriggerItemTreeView
         {
-            set { _TreeViewTriggerItems = value; }
+            set
+            {
+                if (_TreeViewTriggerItems != null)
+                {
+                    this.Controls.Remove(_TreeViewTriggerItems);
+                    _TreeViewTriggerItems.AfterCheck -= new TreeViewEventHandler(_TreeViewAlarms_AfterCheck);
+                    _TreeViewTriggerItems.MouseEnter -= new EventHandler(DropDownTreeView_MouseEnter);
+                    _TreeViewTriggerItems.MouseLeave -= new EventHandler(DropDownTreeView_MouseLeave);
+                }
+                _TreeViewTriggerItems = value;
+                if (value != null)
+                {
+                    this.Controls.Add(value);
+                    value.BringToFront();
+                    value.AfterCheck += new TreeViewEventHandler(_TreeViewAlarms_AfterCheck);
+                    value.MouseEnter += new EventHandler(DropDownTreeView_MouseEnter);
+                    value.MouseLeave += new EventHandler(DropDownTreeView_MouseLeave);
+                }
+            }
             get { return _TreeViewTriggerItems; }
         }
 
@@ -183,7 +201,7 @@ namespace SELRANO.Calbevia.UI.CustomControl
         /// </summary>
         private void DropDownTreeView_MouseLeave(object sender, EventArgs e)
         {
-            if (this._IsTreeViewAutoHiding)
+            if (this._IsTreeViewAutoHiding && !this.ClientRectangle.Contains(this.PointToClient(Cursor.Position)))
             {
                 this.Size = _TreeViewHideSize;
                 _VisibleTreeView = false;
@@ -219,6 +237,7 @@ namespace SELRANO.Calbevia.UI.CustomControl
             this._TxtAlarmSelection.TabIndex = 0;
             this._TxtAlarmSelection.Text = "No Selection";
             this._TxtAlarmSelection.MouseEnter += new System.EventHandler(this.DropDownTreeView_MouseEnter);
+            this._TxtAlarmSelection.MouseLeave += new System.EventHandler(this.DropDownTreeView_MouseLeave);
             // 
             // _TreeViewTriggerItems
             // 
@@ -230,6 +249,7 @@ namespace SELRANO.Calbevia.UI.CustomControl
             this._TreeViewTriggerItems.TabIndex = 2;
             this._TreeViewTriggerItems.AfterCheck += new System.Windows.Forms.TreeViewEventHandler(this._TreeViewAlarms_AfterCheck);
             this._TreeViewTriggerItems.MouseEnter += new System.EventHandler(this.DropDownTreeView_MouseEnter);
+            this._TreeViewTriggerItems.MouseLeave += new System.EventHandler(this.DropDownTreeView_MouseLeave);
             // 
             // panel1
             // 
@@ -238,6 +258,7 @@ namespace SELRANO.Calbevia.UI.CustomControl
             this.panel1.Size = new System.Drawing.Size(197, 132);
             this.panel1.TabIndex = 3;
             this.panel1.MouseEnter += new System.EventHandler(this.DropDownTreeView_MouseEnter);
+            this.panel1.MouseLeave += new System.EventHandler(this.DropDownTreeView_MouseLeave);
             // 
             // DropDownTreeView
             // 
