@@ -296,9 +296,9 @@ namespace SELRANO.SmartDesk.Alarm
                                         if (this.compareAlarmLines(alarmLine, (alarmItem.Tag as AlarmLine)))
                                         {
                                             this.listViewAlarms.BeginUpdate();
+                                            alarmItem.SubItems.Clear();
                                             alarmItem.Text = alarmLine.LocalId.ToString();
                                             alarmItem.Tag = alarmLine;
-                                            alarmItem.SubItems.Clear();
                                             alarmItem.SubItems.Add(alarmLine.Timestamp.ToLocalTime().ToString());
                                             alarmItem.SubItems.Add(alarmLine.Name);
                                             alarmItem.SubItems.Add(alarmLine.SourceName);
@@ -343,9 +343,9 @@ namespace SELRANO.SmartDesk.Alarm
                                         if (this.compareAlarmLines(alarmLine, (alarmItem.Tag as AlarmLine)))
                                         {
                                             this.listViewAlarms.BeginUpdate();
+                                            alarmItem.SubItems.Clear();
                                             alarmItem.Text = alarmLine.LocalId.ToString();
                                             alarmItem.Tag = alarmLine;
-                                            alarmItem.SubItems.Clear();
                                             alarmItem.SubItems.Add(alarmLine.Timestamp.ToLocalTime().ToString());
                                             alarmItem.SubItems.Add(alarmLine.Name);
                                             alarmItem.SubItems.Add(alarmLine.SourceName);
@@ -378,9 +378,13 @@ namespace SELRANO.SmartDesk.Alarm
                                     }
                                 }
 
-                                // Reached only in closed mode when the alarm is not yet listed. It
-                                // is added at the top with both counters raised, like a new alarm
-                                // in new mode.
+                                // Reached only in closed mode when the alarm is not yet listed. A
+                                // closed alarm is added at the top with both counters raised, like
+                                // a new alarm in new mode.
+                                if (alarmLine.State != 11)
+                                {
+                                    return;
+                                }
                                 this.listViewAlarms.BeginUpdate();
                                 alarmItem = new ListViewItem();
                                 alarmItem.Text = alarmLine.LocalId.ToString();
@@ -550,6 +554,7 @@ namespace SELRANO.SmartDesk.Alarm
                     AlarmListUpdateWatcher.Instance().CloseAlarmWithId((item.Tag as AlarmLine));
                     this.listViewAlarms.Items.Remove(item);
                     this.actualNewAlarms--;
+                    this.alarmRequestedAmount--;
                 }
                 catch (Exception)
                 {
@@ -557,7 +562,7 @@ namespace SELRANO.SmartDesk.Alarm
             }
             // The label text is fixed to new alarms because this button is visible only in new
             // mode.
-            this._LblAlarmAmount.Text = this.actualNewAlarms + " new Alarms!";
+            this._LblAlarmAmount.Text = this.actualNewAlarms + (this.alarmRequestedAmount > this.actualNewAlarms ? " new Alarms!" : "+ new Alarms!");
             this.listViewAlarms.EndUpdate();
         }
 
@@ -574,6 +579,7 @@ namespace SELRANO.SmartDesk.Alarm
                     AlarmListUpdateWatcher.Instance().ReopenAlarmWithId((item.Tag as AlarmLine));
                     this.listViewAlarms.Items.Remove(item);
                     this.actualNewAlarms--;
+                    this.alarmRequestedAmount--;
                 }
                 catch (Exception)
                 {
@@ -581,7 +587,7 @@ namespace SELRANO.SmartDesk.Alarm
             }
             // The label text is fixed to closed alarms because this button is visible only in
             // closed mode.
-            this._LblAlarmAmount.Text = this.actualNewAlarms + " closed Alarms!";
+            this._LblAlarmAmount.Text = this.actualNewAlarms + (this.alarmRequestedAmount > this.actualNewAlarms ? " closed Alarms!" : "+ closed Alarms!");
             this.listViewAlarms.EndUpdate();
         }
 

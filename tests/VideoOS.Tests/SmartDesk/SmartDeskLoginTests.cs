@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Windows.Forms;
 using SELRANO.SmartDesk.Alarm;
 using SELRANO.SmartDesk.Alarm.Util;
 using Xunit;
@@ -10,8 +11,8 @@ using Xunit;
 namespace VideoOS.Tests.SmartDesk
 {
     /// <summary>
-    /// The SmartDesk alarm desk (002) logging in as its start-up thread does, and the desks'
-    /// registration messages (003).
+    /// The SmartDesk alarm desk (002) logging in as its start-up thread does, its alarm list, and
+    /// the desks' registration messages (003).
     /// </summary>
     public class SmartDeskLoginTests
     {
@@ -43,6 +44,26 @@ namespace VideoOS.Tests.SmartDesk
 
             var login = typeof(SmartDeskForm).GetMethod("LoginToMultiSiteCalbeviaServer", BindingFlags.Instance | BindingFlags.NonPublic);
             Assert.False((bool)login.Invoke(desk, null));
+        }
+
+        // A listed alarm whose state changes is shown again with its Id in the first column.
+        [Fact]
+        public void AlarmListShowsAnUpdatedAlarmUnderItsId()
+        {
+            using (var list = new AlarmListForm(null))
+            {
+                var alarm = new VideoOS.Platform.Proxy.Alarm.AlarmLine
+                    { LocalId = 7, Id = Guid.NewGuid(), Timestamp = DateTime.UtcNow, Name = "Door", SourceName = "Cam", StateName = "New", State = 1 };
+                list.updateAlarmList(alarm, true);
+                list.updateAlarmList(new VideoOS.Platform.Proxy.Alarm.AlarmLine
+                    { LocalId = 7, Id = alarm.Id, Timestamp = alarm.Timestamp, Name = "Door", SourceName = "Cam", StateName = "In progress", State = 4 }, false);
+
+                var rows = (ListView)typeof(AlarmListForm).GetField("listViewAlarms", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list);
+                var row = rows.Items[0];
+                Assert.Equal("7", row.Text);
+                Assert.Equal("Door", row.SubItems[2].Text);
+                Assert.Equal("In progress", row.SubItems[7].Text);
+            }
         }
 
         // A registration is renewed 30 seconds after its date and dropped after 40.
