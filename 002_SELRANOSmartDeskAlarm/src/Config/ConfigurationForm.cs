@@ -153,12 +153,19 @@ namespace SELRANO.SmartDesk.Alarm.Config
             SELRANO.SmartDesk.Alarm.Properties.Settings.Default.MouseStartPosition = _CmbMouseStartPosition.SelectedIndex;
             if (_RadioUseDefaultPosition.Checked == true)
             {
+                try
+                {
                 SELRANO.SmartDesk.Alarm.Properties.Settings.Default.Location = new System.Drawing.Point(Int32.Parse(_TxtPosX.Text), Int32.Parse(_TxtPosY.Text));
                 SELRANO.SmartDesk.Alarm.Properties.Settings.Default.Size = new System.Drawing.Size(Int32.Parse(_TxtWidth.Text), Int32.Parse(_TxtHeight.Text));
                 SELRANO.SmartDesk.Alarm.Properties.Settings.Default.LocationListForm = new System.Drawing.Point(Int32.Parse(_TxtPosXAlarmList.Text), Int32.Parse(_TxtPosYAlarmList.Text));
                 SELRANO.SmartDesk.Alarm.Properties.Settings.Default.SizeAlarmList = new System.Drawing.Size(Int32.Parse(_TxtWidthAlarmList.Text), Int32.Parse(_TxtHeightAlarmList.Text));
                 SELRANO.SmartDesk.Alarm.Properties.Settings.Default.LocationAlarmPreviewForm = new System.Drawing.Point(Int32.Parse(_TxtPosXAlarmPrev.Text), Int32.Parse(_TxtPosYAlarmPrev.Text));
                 SELRANO.SmartDesk.Alarm.Properties.Settings.Default.SizeAlarmPreview = new System.Drawing.Size(Int32.Parse(_TxtWidthAlarmPrev.Text), Int32.Parse(_TxtHeightAlarmPrev.Text));
+                }
+                catch (FormatException)
+                {
+                    return;
+                }
             }
 
             SELRANO.SmartDesk.Alarm.Properties.Settings.Default.UseHardwareAcceleration = _ChkHWAccelerationOn.Checked;
