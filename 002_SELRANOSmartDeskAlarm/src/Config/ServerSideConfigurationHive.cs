@@ -28,6 +28,7 @@ namespace SELRANO.SmartDesk.Alarm.Config
         private bool _GetAllAlarms = true;
         private bool _GetAssignedToMe;
         private bool _GetAssignedToAll;
+        private bool _ConfigRead = false;
 
         //use singleton instance
         private ServerSideConfigurationHive(string user)
@@ -47,6 +48,12 @@ namespace SELRANO.SmartDesk.Alarm.Config
             if( objectInstance == null)
             {
                 objectInstance = new ServerSideConfigurationHive(user);
+            }
+            else if (!objectInstance._ConfigRead)
+            {
+                // A failed read is tried again before the caller changes and saves anything, so
+                // a Save after a passing failure does not write defaults over the stored settings.
+                objectInstance.readConfigFromServer();
             }
 
             return objectInstance;
@@ -155,6 +162,7 @@ namespace SELRANO.SmartDesk.Alarm.Config
             try
             {
                 XmlNode xmlConfigurationNode = CustomServerCommandService.ReadCustomSettingsData(ServerSideConfiguration_ID);
+                _ConfigRead = true;
                 createConfigurationFromXml(xmlConfigurationNode);
             }
             catch (Exception)
