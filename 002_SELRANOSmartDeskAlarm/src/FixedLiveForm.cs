@@ -206,17 +206,23 @@ namespace SELRANO.SmartDesk.Alarm
                 if (lastShownItems.Count > 0)
                 {
                     // Restores viewers in saved order. Ids that match no current camera are
-                    // skipped, and after the first match the inner loop stops.
-                    foreach (Guid g in lastShownItems)
+                    // dropped from the list, and after the first match the inner loop stops.
+                    foreach (Guid g in lastShownItems.ToList())
                     {
+                        bool found = false;
                         foreach (Item c in _camerasComboBox.Items)
                         {
                             if (c.FQID.ObjectId.ToString().Equals(g.ToString()))
                             {
                                 _selectedItem = c;
                                 addNewImageViewer(c);
+                                found = true;
                                 break;
                             }
+                        }
+                        if (!found)
+                        {
+                            lastShownItems.Remove(g);
                         }
                     }
                 }
