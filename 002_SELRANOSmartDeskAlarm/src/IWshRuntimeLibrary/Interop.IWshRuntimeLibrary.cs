@@ -10,7 +10,7 @@ namespace IWshRuntimeLibrary
     /// COM view of a Windows Script Host shortcut; the GUID and dispatch IDs must match the
     /// registered type library or calls bind to the wrong members.
     /// </summary>
-    [ComImport, Guid("F935DC23-1CF0-11D0-ADB9-00C04FD58A0B"), DefaultMember("FullName")]
+    [ComImport, Guid("F935DC23-1CF0-11D0-ADB9-00C04FD58A0B"), DefaultMember("FullName"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IWshShortcut
     {
         [DispId(0)]
