@@ -14,6 +14,7 @@ namespace SELRANO.SmartDesk.Alarm.Logging
         private string logDirectory;
         private int _KeepLogFilesForDays = 5;
         private bool _FileFromOtherProcess = false;
+        private bool _Retrying = false;
         private DateTime currentDateTime;
         public static string eventServer = @"EventServer\";
         public static string client = @"";
@@ -120,13 +121,27 @@ namespace SELRANO.SmartDesk.Alarm.Logging
                     {
                         //The seems to happen, if working with a different user => SELRANO.License.ID is still running
                         //Switch to different FileName and try again.
-                        _FileFromOtherProcess = true;
-                        printOut(toPrint, isLog);
+                        if (!_FileFromOtherProcess)
+                        {
+                            _FileFromOtherProcess = true;
+                            printOut(toPrint, isLog);
+                        }
                     }
                     catch (Exception ex)
                     {
-                        printOut(ex.Message + " try again...", true);
-                        printOut(toPrint, isLog);
+                        if (!_Retrying)
+                        {
+                            _Retrying = true;
+                            try
+                            {
+                                printOut(ex.Message + " try again...", true);
+                                printOut(toPrint, isLog);
+                            }
+                            finally
+                            {
+                                _Retrying = false;
+                            }
+                        }
                     }
                 }
             }
