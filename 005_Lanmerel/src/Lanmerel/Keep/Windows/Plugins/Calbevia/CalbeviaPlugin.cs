@@ -138,7 +138,8 @@ namespace Lanmerel.Keep.Windows.Plugins.Calbevia
             var login = new Login();
             if (login.ShowDialog() == true && Login(login.ServerAddress, login.Authentication, login.Username, login.Password))
             {
-                if (!UserCredentialsList.UserCredentials.Any(x => x.Server == login.ServerAddress))
+                var existing = UserCredentialsList.UserCredentials.FirstOrDefault(x => x.Server == login.ServerAddress);
+                if (existing == null)
                 {
                     UserCredentialsList.UserCredentials.Add(new UserCredentials
                     {
@@ -147,12 +148,18 @@ namespace Lanmerel.Keep.Windows.Plugins.Calbevia
                         Username = login.Username,
                         Password = login.Password
                     });
-
-                    SaveUserCredentials?.Invoke(this, new SaveUserCredentialsEventArgs
-                    {
-                        UserCredentials = UserCredentialsList
-                    });
                 }
+                else
+                {
+                    existing.Authentication = login.Authentication;
+                    existing.Username = login.Username;
+                    existing.Password = login.Password;
+                }
+
+                SaveUserCredentials?.Invoke(this, new SaveUserCredentialsEventArgs
+                {
+                    UserCredentials = UserCredentialsList
+                });
 
                 Server = login.ServerAddress;
 
