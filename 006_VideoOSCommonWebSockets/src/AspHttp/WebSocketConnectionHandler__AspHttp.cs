@@ -11,6 +11,10 @@ namespace VideoOS.Common.WebSockets.AspHttp
     {
         private const string _contentLenghtKey = "Content-Length";
 
+        public HeaderDictionary() : base(StringComparer.OrdinalIgnoreCase)
+        {
+        }
+
         /// <summary>
         /// The ContentLength property used by the dictionary.
         /// </summary>
