@@ -92,11 +92,10 @@ namespace VideoOS.Common.WebSockets.AspHttp
     {
         public static void WriteBody(this IHttpResponse httpResponse, string bodyString)
         {
-            // Disposes the current body stream, which may be the framework's own response stream,
-            // and replaces it with an in-memory UTF-8 copy of the string; nothing here writes that
-            // stream to the client.
-            httpResponse.Body?.Dispose();
-            httpResponse.Body = new MemoryStream(Encoding.UTF8.GetBytes(bodyString));
+            // Writes the UTF-8 bytes of the string to the current body stream, which may be the
+            // framework's own response stream, so they are sent to the client.
+            var bytes = Encoding.UTF8.GetBytes(bodyString);
+            httpResponse.Body?.WriteAsync(bytes, 0, bytes.Length).GetAwaiter().GetResult();
         }
     }
 }
