@@ -33,12 +33,12 @@ namespace VideoOS.GatewayService.DataModels
         public double Zoom { get; set; } = double.NaN;
 
         /// <summary>
-        /// Speed is a field rather than a property, so the Range check here and its JSON binding
-        /// may act differently from the other members.
+        /// Speed is a property like the other members, so the Range check here and its JSON binding
+        /// act the same way as theirs.
         /// </summary>
         [Range(0d, 1d, ErrorMessage = "The values for Speed are between 0..1")]
         [JsonProperty(Required = Required.Always)]
-        public double Speed;
+        public double Speed { get; set; }
 
         [JsonProperty(Required = Required.Always)]
         public bool AllowRepeats { get; set; }
