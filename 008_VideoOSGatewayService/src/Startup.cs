@@ -51,10 +51,11 @@ namespace VideoOS.GatewayService
             #pragma warning disable CA1416
             // #0: Setup NLog...
             var nLogLoggerProvider = new NLogLoggerProvider();
-            // The callback only creates a logger and never adds the provider to the builder, so
-            // this registration alone does not route ASP.NET Core logging through NLog.
+            // The callback adds the provider to the builder, so ASP.NET Core logging is routed
+            // through NLog.
             services.AddLogging(cp =>
             {
+                cp.AddProvider(nLogLoggerProvider);
                 nLogLoggerProvider.CreateLogger(typeof(Startup).FullName);
             });
             #pragma warning restore CA1416
