@@ -81,7 +81,7 @@ namespace VideoOS.IdentityServer.Common
             }
             catch (AggregateException ae)
             {
-                ae.Handle(e => true);
+                ae.Handle(e => false);
 
                 return value;
             }
