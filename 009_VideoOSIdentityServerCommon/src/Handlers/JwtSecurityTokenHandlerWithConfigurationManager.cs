@@ -102,13 +102,42 @@ namespace VideoOS.IdentityServer.Common.Handlers
         /// Gets or sets the minimum time between retrievals, in the event that a retrieval failed, or that a refresh is explicitly requested.
         /// Default value is 30 seconds.
         /// </summary>
-        public TimeSpan MinimumRefreshInterval { get; set; } = DefaultMinimumRefreshInterval;
+        public TimeSpan MinimumRefreshInterval
+        {
+            get => _minimumRefreshInterval;
+            set
+            {
+                _minimumRefreshInterval = value;
+                ApplyRefreshIntervals();
+            }
+        }
+
+        private TimeSpan _minimumRefreshInterval = DefaultMinimumRefreshInterval;
 
         /// <summary>
         /// Gets or sets the time between automatic refresh of configuration
         /// Default value is 1 day.
         /// </summary>
-        public TimeSpan RefreshInterval { get; set; } = DefaultRefreshInterval;
+        public TimeSpan RefreshInterval
+        {
+            get => _refreshInterval;
+            set
+            {
+                _refreshInterval = value;
+                ApplyRefreshIntervals();
+            }
+        }
+
+        private TimeSpan _refreshInterval = DefaultRefreshInterval;
+
+        private void ApplyRefreshIntervals()
+        {
+            if (_configurationManager is ConfigurationManager<OpenIdConnectConfiguration> configurationManager)
+            {
+                configurationManager.AutomaticRefreshInterval = new TimeSpan(Math.Max(RefreshInterval.Ticks / 2, ConfigurationManager<OpenIdConnectConfiguration>.MinimumAutomaticRefreshInterval.Ticks));
+                configurationManager.RefreshInterval = new TimeSpan(Math.Max(MinimumRefreshInterval.Ticks, ConfigurationManager<OpenIdConnectConfiguration>.MinimumRefreshInterval.Ticks));
+            }
+        }
 
 
         internal JwtSecurityTokenHandlerWithConfigurationManager(IConfigurationManager<OpenIdConnectConfiguration> configurationManager,
