@@ -69,9 +69,9 @@ namespace VideoOS.IdentityServer.Common.Handlers
         {
             IdpTokens = idpTokens ?? throw new System.ArgumentNullException(nameof(idpTokens));
 
-            // The settings null check happens here, after the token check; this constructor does
-            // not set IdentityServerClientSettings, so that property stays null.
+            // The settings null check happens here, after the token check.
             IdpClient = new IdpTokenClient(client, identityServerClientSettings ?? throw new System.ArgumentNullException(nameof(identityServerClientSettings)));
+            IdentityServerClientSettings = identityServerClientSettings;
         }
         #endregion
 
@@ -105,16 +105,15 @@ namespace VideoOS.IdentityServer.Common.Handlers
                 rsp = await IdpClient.RefreshTokenRequestAsync(IdpTokens.RefreshToken, cancellationToken).ConfigureAwait(false);
             }
 
-            // Tokens are stored before the check below, so an empty refresh token is still kept
-            // and the next call sends it.
-            IdpTokens = new IdpTokens(rsp.Refresh_Token, rsp.Access_Token, rsp.Id_Token);
-
-            if (string.IsNullOrEmpty(IdpTokens.RefreshToken))
+            // Tokens are stored only after the check below, so an empty refresh token is never kept.
+            if (string.IsNullOrEmpty(rsp.Refresh_Token))
             {
                 // Throwing here stops callers from getting a response that cannot be refreshed
                 // later.
                 throw new IdpInvalidRefreshTokenException();
             }
+
+            IdpTokens = new IdpTokens(rsp.Refresh_Token, rsp.Access_Token, rsp.Id_Token);
 
             return rsp;
         }

@@ -31,6 +31,9 @@ namespace VideoOS.Tests.IdentityServer
 
         public int Requests => Volatile.Read(ref _requests);
 
+        /// <summary>The form body of the latest request.</summary>
+        public string LastRequest { get; private set; }
+
         public static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -53,6 +56,7 @@ namespace VideoOS.Tests.IdentityServer
                 return; // stopped
             }
 
+            LastRequest = new System.IO.StreamReader(context.Request.InputStream).ReadToEnd();
             int count = Interlocked.Increment(ref _requests);
             var now = DateTime.UtcNow;
             var token = new JwtSecurityToken("idp", "managementserver",

@@ -3,7 +3,9 @@ using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
 using VideoOS.IdentityServer.Common;
+using VideoOS.IdentityServer.Common.Exceptions;
 using VideoOS.IdentityServer.Common.Handlers;
+using VideoOS.IdentityServer.Common.Utilities.Tokens;
 using Xunit;
 
 namespace VideoOS.Tests.IdentityServer
@@ -36,6 +38,22 @@ namespace VideoOS.Tests.IdentityServer
                 Assert.NotEqual(first.RawData, renewed.RawData);
                 Assert.True(renewed.ValidTo > first.ValidTo);
                 Assert.False(cache.IsTokenExpired());
+            }
+        }
+
+        [Fact]
+        public async Task ARefreshAnsweredWithoutARefreshTokenFailsAndTheNextRefreshStillSendsTheHeldToken()
+        {
+            // The stub's answers carry no refresh token.
+            using (var idp = new IdpStub())
+            using (var handler = new RefreshTokenHandler(new IdpTokens("held-refresh-token", "access-token", "id-token"),
+                       new IdentityServerClientSettings(idp.Address, "test-client")))
+            {
+                await Assert.ThrowsAsync<IdpInvalidRefreshTokenException>(() => handler.GetTokenResponseAsync());
+                await Assert.ThrowsAsync<IdpInvalidRefreshTokenException>(() => handler.GetTokenResponseAsync());
+
+                Assert.Equal(2, idp.Requests);
+                Assert.Contains("refresh_token=held-refresh-token", idp.LastRequest);
             }
         }
     }
