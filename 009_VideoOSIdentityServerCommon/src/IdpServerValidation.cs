@@ -214,6 +214,7 @@ namespace VideoOS.IdentityServer.Common
 
             using (var cancellationTokenSource = new CancellationTokenSource())
             {
+                var previousToken = _httpGet.CancelToken;
                 try
                 {
                     // The shared HTTP client takes the same token, so cancelling on the first
@@ -239,6 +240,10 @@ namespace VideoOS.IdentityServer.Common
                 }
                 catch (OperationCanceledException)
                 { }
+                finally
+                {
+                    _httpGet.CancelToken = previousToken;
+                }
             }
 
             // The null call tells the delegate that the search is over, whether a server was
