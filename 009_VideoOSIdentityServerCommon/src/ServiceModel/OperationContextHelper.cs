@@ -3,9 +3,11 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Security.Claims;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
 using static System.FormattableString;
 
@@ -63,8 +65,7 @@ namespace VideoOS.IdentityServer.Common.ServiceModel
                 .GetCustomAttributes(typeof(ClaimRequirementAttribute), true)
                 .Select(o => o as ClaimRequirementAttribute).ToList();
 
-            IEnumerable<ClaimRequirementAttribute> operationRequirementAttributes = contractImplementatingType
-                .GetMethod(dispatchOperation.Name)
+            IEnumerable<ClaimRequirementAttribute> operationRequirementAttributes = FindImplementationMethod(contractImplementatingType, dispatchOperation)
                 .GetCustomAttributes(typeof(ClaimRequirementAttribute), true)
                 .Select(o => o as ClaimRequirementAttribute);
 
@@ -77,6 +78,23 @@ namespace VideoOS.IdentityServer.Common.ServiceModel
             // TryAdd keeps the first stored result if two threads compute the same action at once.
             ClaimCache.TryAdd(action, resultRequiredClaims);
             return resultRequiredClaims;
+        }
+
+        private static MethodInfo FindImplementationMethod(Type implementationType, DispatchOperation dispatchOperation)
+        {
+            EndpointDispatcher endpointDispatcher = OperationContext.Current.EndpointDispatcher;
+            OperationDescription operationDescription = OperationContext.Current.Host.Description.Endpoints
+                .Where(e => e.Contract.Name == endpointDispatcher.ContractName && e.Contract.Namespace == endpointDispatcher.ContractNamespace)
+                .Select(e => e.Contract.Operations.Find(dispatchOperation.Name))
+                .First(o => o != null);
+            MethodInfo contractMethod = operationDescription.SyncMethod ?? operationDescription.TaskMethod ?? operationDescription.BeginMethod;
+            if (!contractMethod.DeclaringType.IsInterface)
+            {
+                return contractMethod;
+            }
+
+            InterfaceMapping map = implementationType.GetInterfaceMap(contractMethod.DeclaringType);
+            return map.TargetMethods[Array.IndexOf(map.InterfaceMethods, contractMethod)];
         }
 
         private static void ThrowIfOperationContextUnavailable()
