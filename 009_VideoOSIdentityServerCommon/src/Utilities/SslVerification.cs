@@ -74,9 +74,10 @@ namespace VideoOS.IdentityServer.Common.Utilities
                     throw new SocketException(TimedOut);
                 }
                 // A finished connect that failed still signals the handle, so Connected separates
-                // "refused" from "succeeded".
+                // "failed" from "succeeded", and EndConnect rethrows the actual connect error.
                 if (!tcpClient.Connected)
                 {
+                    tcpClient.EndConnect(asyncResult);
                     throw new SocketException(ConnectionRefused);
                 }
 
