@@ -165,7 +165,7 @@ namespace VideoOS.Joystick
 			get
 			{
 				JoystickDevice[] devices;
-				lock (_joystickDevices)
+				lock (_joystickDevicesLock)
 				{
 					devices = _joystickDevices;
 				}
@@ -266,7 +266,7 @@ namespace VideoOS.Joystick
 		{
 			// Old devices are only closed here, which stops their read threads, before the array
 			// is replaced.
-			lock (_joystickDevices)
+			lock (_joystickDevicesLock)
 			{
 				if (_joystickDevices != null)
 				{
@@ -287,7 +287,7 @@ namespace VideoOS.Joystick
 			{
 				Trace.Write("ConnectToJoysticks() - An unexpected error occured while getting joystick devices via DirectInput. ExceptionMessage: " + e.Message);
 
-				lock (_joystickDevices)
+				lock (_joystickDevicesLock)
 				{
 					_joystickDevices = new JoystickDevice[0];
 				}
@@ -297,7 +297,7 @@ namespace VideoOS.Joystick
 
 			if (joysticks != null)
 			{
-				lock (_joystickDevices)
+				lock (_joystickDevicesLock)
 				{
 					_joystickDevices = new JoystickDevice[joysticks.Count];
 
@@ -321,7 +321,7 @@ namespace VideoOS.Joystick
 		/// <returns>The JoystickDevice if found, otherwise null.</returns>
 		public JoystickDevice GetJoystickDevice(Guid joystickId)
 		{
-			lock (_joystickDevices)
+			lock (_joystickDevicesLock)
 			{
 				foreach (JoystickDevice device in _joystickDevices)
 				{
@@ -364,7 +364,7 @@ namespace VideoOS.Joystick
 					for (int i = 0; i < joyList.Count && !retVal; i++)
 					{
 						retVal = true;
-						lock (_joystickDevices)
+						lock (_joystickDevicesLock)
 						{
 							foreach (JoystickDevice jd in _joystickDevices)
 							{
@@ -400,6 +400,7 @@ namespace VideoOS.Joystick
 		/// This array contains the DrectX COM wrappers for any connected joysticks.
 		/// </summary>
 		protected JoystickDevice[] _joystickDevices = new JoystickDevice[0];
+		private readonly object _joystickDevicesLock = new object();
 		/// <summary>
 		/// The UI thread control that has been configured to receive notifications when joystick situation changes.
 		/// </summary>

@@ -144,18 +144,18 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
         }
 
         /// <summary>
-        /// The array is replaced, not resized, on every reconnect, and callers also lock on it, so
-        /// a lock taken on the old instance does not exclude a writer that has already swapped in a
-        /// new one.
+        /// The array is replaced, not resized, on every reconnect, so readers and writers lock on
+        /// _joystickDevicesLock rather than on the array.
         /// </summary>
         protected JoystickDevice[] _joystickDevices = new JoystickDevice[0];
+        private readonly object _joystickDevicesLock = new object();
         public JoystickDevice[] JoystickDevices
         {
             get 
             {
                 // The same array reference is returned, so callers iterate a snapshot that a later
                 // ConnectToJoysticks does not change in place.
-                lock (_joystickDevices)
+                lock (_joystickDevicesLock)
                 {
                     return _joystickDevices;
                 }
@@ -253,7 +253,7 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
         {
             // Existing devices are closed before enumeration so DirectInput handles are released
             // before the same devices are acquired again.
-            lock (_joystickDevices)
+            lock (_joystickDevicesLock)
             {
                 if (_joystickDevices != null)
                 {
@@ -275,7 +275,7 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
                 Trace.Write("ConnectToJoysticks() - An unexpected error occured while getting joystick devices via DirectInput. ExceptionMessage: " + ex.Message);
                 // On failure the list is left empty so no stale, closed device stays reachable
                 // through GetJoystickDevice.
-                lock (_joystickDevices)
+                lock (_joystickDevicesLock)
                 {
                     _joystickDevices = new JoystickDevice[0];
                 }
@@ -286,7 +286,7 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
             // on error or a null list.
             if(joysticks != null)
             {
-                lock (_joystickDevices)
+                lock (_joystickDevicesLock)
                 {
                     _joystickDevices = new JoystickDevice[joysticks.Count];
 
@@ -307,7 +307,7 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
         /// </summary>
         public JoystickDevice GetJoystickDevice(Guid joystickId)
         {
-            lock (_joystickDevices)
+            lock (_joystickDevicesLock)
             {
                 foreach (JoystickDevice device in _joystickDevices)
                 {
@@ -349,7 +349,7 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
                             for(int i = 0; i < joysticks.Count && !hasChanged; ++i)
                             {
                                 hasChanged = true;
-                                lock (_joystickDevices)
+                                lock (_joystickDevicesLock)
                                 {
                                     foreach (JoystickDevice device in _joystickDevices)
                                     {
