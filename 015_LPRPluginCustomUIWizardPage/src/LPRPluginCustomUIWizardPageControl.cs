@@ -18,9 +18,10 @@ namespace LPRPluginCustomUIWizardPage
 
         private void Instance_CultureChanged(object sender, VideoOS.Installer.Common.CultureChangedEventArgs e)
         {
-            // Clearing the items resets SelectedIndex to -1, so a culture change drops the user's
-            // choice. Until the user picks again, CollectParameters reports "no".
+            // Clearing the items resets SelectedIndex to -1, so the current selection is kept
+            // and restored once the localized items have been added again.
             Properties.Resources.Culture = e.Culture;
+            int selectedIndex = comboBoxComboParameter.SelectedIndex;
 
             //Localization
             comboBoxComboParameter.Items.Clear();
@@ -30,6 +31,7 @@ namespace LPRPluginCustomUIWizardPage
             // SetParameters and CollectParameters.
             comboBoxComboParameter.Items.Add(resources.GetString("comboBoxComboParameter.Items"));
             comboBoxComboParameter.Items.Add(resources.GetString("comboBoxComboParameter.Items1"));
+            comboBoxComboParameter.SelectedIndex = selectedIndex;
         }
         public override void ReloadResources(CultureInfo culture)
         {

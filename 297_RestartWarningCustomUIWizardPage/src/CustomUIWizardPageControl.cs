@@ -28,12 +28,13 @@ namespace RestartWarningCustomUIWizardPage
         }
 
         /// <summary>
-        /// Clearing and re-adding the items leaves the combo box with no selection, so the next
-        /// CollectParameters call reports "no" until a choice is made again.
+        /// Clearing and re-adding the items leaves the combo box with no selection, so the
+        /// current selection is kept and restored once the items have been added again.
         /// </summary>
         void Instance_CultureChanged(object sender, CultureChangedEventArgs e)
         {
             RestartWarningCustomUIWizardPage.Properties.Resources.Culture = e.Culture;
+            int selectedIndex = comboBoxComboParameter.SelectedIndex;
 
             comboBoxComboParameter.Items.Clear();
             var resources = new System.ComponentModel.ComponentResourceManager(typeof(CustomUIWizardPageControl));
@@ -41,6 +42,7 @@ namespace RestartWarningCustomUIWizardPage
             // The order must stay the same: index 0 is read as "yes" and index 1 as "no".
             comboBoxComboParameter.Items.Add(resources.GetString("comboBoxComboParameter.Items"));
             comboBoxComboParameter.Items.Add(resources.GetString("comboBoxComboParameter.Items1"));
+            comboBoxComboParameter.SelectedIndex = selectedIndex;
         }
 
         public override void ReloadResources(CultureInfo culture)

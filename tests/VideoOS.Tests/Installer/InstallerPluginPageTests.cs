@@ -59,9 +59,9 @@ namespace VideoOS.Tests.Installer
             page.SetParameters(new Dictionary<string, string> { { restart, "maybe" } });
             Assert.Equal("no", page.CollectParameters()[restart]);
             page.SetParameters(new Dictionary<string, string> { { restart, "yes" } });
-            // A change of language drops the choice.
+            // A change of language keeps the choice.
             CultureManager.Instance.Language_CultureChanged(this, new CultureChangedEventArgs(new CultureInfo("en-US")));
-            Assert.Equal("no", page.CollectParameters()[restart]);
+            Assert.Equal("yes", page.CollectParameters()[restart]);
 
             var actions = new LPRPluginCustomUIPageSetupActions();
             const string eventServerKey = @"SOFTWARE\Calbevia\MeltaLio Event Server";
