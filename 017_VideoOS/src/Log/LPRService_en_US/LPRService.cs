@@ -190,7 +190,7 @@ namespace VideoOS.Log.LPRService_en_US
                 System.Collections.Hashtable exceptionvars = new System.Collections.Hashtable();
                 string exceptionmsg = @"Arguments supplied for message - legacy id = '" + Id + @"' - did not match definition";
                 if (vars.Count > 0) {
-                    exceptionmsg = exceptionmsg + @"supplied variables are : <" + vars.ToString() + ">";
+                    exceptionmsg = exceptionmsg + @"supplied variables are : <" + FormatVars(vars) + ">";
                 }
                 if (messageExpectedVariables.Count > 0) {
                     exceptionmsg = exceptionmsg + @" expected variables are : <" + messageExpectedVariables.ToString() + ">";
@@ -206,10 +206,18 @@ namespace VideoOS.Log.LPRService_en_US
         public void LogWrite(string Id, string token, string objId, string objName, string objLocationId, string objLocationName, DateTime timestamp, Hashtable vars, System.Collections.Generic.List<LogMessageUserField> fields) {
             ValidateMessage(Id, token, objId, objName, objLocationId, objLocationName, timestamp, vars, fields);
             System.Collections.Hashtable unknownVar = new System.Collections.Hashtable();
-            string unknownMsg = "Unknown message - legacy id = '" + Id + "' values are : " + vars.ToString();
+            string unknownMsg = "Unknown message - legacy id = '" + Id + "' values are : " + FormatVars(vars);
             unknownVar.Add("legacy", unknownMsg);
             
             m_LogClient.LogWrite(token, @"", objId, objName, objLocationId, objLocationName, timestamp, @"", @"", @"", @"", @"", @"", Status.StatusQuo, Severity.Info, @"", @"{legacy}", @"en-US", unknownVar, fields);
+        }
+
+        private static string FormatVars(Hashtable vars) {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            foreach (DictionaryEntry de in vars) {
+                sb.Append(de.Key).Append('=').Append(de.Value).Append("; ");
+            }
+            return sb.ToString();
         }
 
         #region Variable legacy setup

@@ -649,7 +649,7 @@ namespace VideoOS.Log.LPRServiceenUS
 				Hashtable lvars = new Hashtable();
 				string msg = "Arguments supplied for message - legacy id = '" + Id + "' - did not match definition";
 				if (vars.Count > 0)
-					msg = msg + "supplied variables are : <" + vars.ToString() + ">";
+					msg = msg + "supplied variables are : <" + FormatVars(vars) + ">";
 				if (expected.Count > 0)
 					msg = msg + " expected variables are : <" + expected.ToString() + ">";
 				else
@@ -672,11 +672,19 @@ namespace VideoOS.Log.LPRServiceenUS
 			ValidateMessage(Id, token, objId, objName, objLocationId, objLocationName, timestamp, vars, fields);
 			Hashtable lvars = new Hashtable();
 
-			string msg = "Unknown message - legacy id = '" + Id + "' values are : " + vars.ToString();
+			string msg = "Unknown message - legacy id = '" + Id + "' values are : " + FormatVars(vars);
 			lvars.Add("legacy", msg);
 
 			m_LogClient.LogWrite(token, "", objId, objName, objLocationId, objLocationName, timestamp, "", "", "",
 			"", "", "", Status.Off, Severity.Info, "", "{legacy}", "en-US", lvars, fields);
+		}
+
+		private static string FormatVars(Hashtable vars)
+		{
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			foreach (DictionaryEntry de in vars)
+				sb.Append(de.Key).Append('=').Append(de.Value).Append("; ");
+			return sb.ToString();
 		}
 
 		// No variables are defined for legacy messages
