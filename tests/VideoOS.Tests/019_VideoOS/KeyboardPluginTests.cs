@@ -47,7 +47,9 @@ namespace VideoOS.Tests.KeyboardSupport
             var options = new InterfaceFake<IOptionManager>().On("GetOption", a => (OptionId)a[0] == OptionId.KeyboardDenyMenuAccess
                 ? new EnumOption(OptionId.KeyboardDenyMenuAccess, OptionGroup.Application, "", OptionAvailable.Available, null, 0) : null);
             var keyboard = new KeyboardEvents();
-            var application = new InterfaceFake<IApplicationController>().On("get_KeyboardEvents", _ => keyboard).On("get_OptionManager", _ => options.Object);
+            bool offline = false;
+            var application = new InterfaceFake<IApplicationController>().On("get_KeyboardEvents", _ => keyboard).On("get_OptionManager", _ => options.Object)
+                .On("get_IsOffline", _ => offline);
             var client = new InterfaceFake<IControllerManager>().On("get_ApplicationController", _ => application.Object).On("get_MultiWindowController", _ => windows.Object);
             ActionsManager.Init(client.Object);
             plugin.Init(client.Object);
@@ -69,6 +71,12 @@ namespace VideoOS.Tests.KeyboardSupport
                 // The key reached the action, which found the Setup menu denied and so opened nothing.
                 Assert.True(press.Handled);
                 Assert.Equal(OptionId.KeyboardDenyMenuAccess, (OptionId)Assert.Single(options.Calls).Value[0]);
+
+                // Offline the panel has no live group: it opens, leaves the live shortcut out of its list and keeps it.
+                offline = true;
+                var offlinePanel = new SettingsControlViewModel(plugin);
+                Assert.DoesNotContain(offlinePanel.AssignedKeys, k => k.AssignedKey.Group == KeyboardShortcutGroup.Live);
+                Assert.True(offlinePanel.Assigments.ContainsKey(new GroupKey(Keys.Control | Keys.K, KeyboardShortcutGroup.Live)));
             }
             finally
             {

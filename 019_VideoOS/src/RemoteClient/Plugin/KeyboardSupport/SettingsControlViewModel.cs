@@ -35,7 +35,7 @@ namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
 			_keyboardPlugin = plugin;
 
 			// Groups must be filled before assignments are read, because Assign looks up each
-			// key's group name in UseInGroups with First, which throws if the group is missing.
+			// key's group name in UseInGroups and skips keys whose group is missing.
 			FillGroups();	// Fetches available command groups
 			ReadActions();	// Fetches available commands
 			ReadAssignments();	// Fetches all existing assignments
@@ -196,7 +196,7 @@ namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
 			UseInGroups.Add(new UseInGroupData(Strings.Keyboard_ModeGlobal, KeyboardShortcutGroup.Global));
 
 			// The Live group is left out when the client is offline. Live shortcuts read back from
-			// the plugin would then have no matching group, and the lookup in Assign would throw.
+			// the plugin would then have no matching group, and Assign does not list them.
 			if (!_keyboardPlugin.ControllerManager.ApplicationController.IsOffline)
 			{
 				UseInGroups.Add(new UseInGroupData(Strings.Keyboard_ModeLive, KeyboardShortcutGroup.Live));
@@ -306,12 +306,11 @@ namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
 		private bool Assign(GroupKey key, string actionFullName, string actionParameter, bool displayErrorMessage, bool sort = true)
 		{
 			var item = ActionsManager.GetAction(actionFullName);
-			// This runs before the null check on the action, so an unknown group throws even when
-			// the action would have been rejected anyway.
-			var groupName = UseInGroups.First(x => x.Group == key.Group).Name;
+			// A key whose group is not available in this panel is not listed.
+			var groupName = UseInGroups.FirstOrDefault(x => x.Group == key.Group)?.Name;
 
-			// Action not found
-			if (item == null)
+			// Action or group not found
+			if (item == null || groupName == null)
 			{
 				return false;
 			}
