@@ -668,6 +668,8 @@ namespace VideoOS.RemoteClient.Plugin.KeyboardSupport
 
 		private void _deleteButton_Click(object sender, System.EventArgs e)
 		{
+			if (_assignedKeysListView.SelectedIndices.Count == 0)
+				return;
 			int index = _assignedKeysListView.SelectedIndices[0];
 			ListViewItem lvi = _assignedKeysListView.Items[index];
 			_assigments.Remove(lvi.Tag);
