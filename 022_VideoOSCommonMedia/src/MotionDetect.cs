@@ -336,13 +336,16 @@ namespace VideoOS.Common.Media
         }
 
         /// <summary>
-        /// This reads and clears the result without taking the lock, unlike the other accessors.
+        /// This reads and clears the result under the lock, like the other accessors.
         /// </summary>
         public MotionEventArgs FindLastResultAndClear()
         {
-            MotionEventArgs result = _lastResult;
-            _lastResult = null;
-            return result;
+            lock (this)
+            {
+                MotionEventArgs result = _lastResult;
+                _lastResult = null;
+                return result;
+            }
         }
 
         void UpdateStreamMotionDetection()
