@@ -10,7 +10,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmBackgroundHand
 {
     /// <summary>
     /// Definition class for the AlarmBackgroundHandlerPlugin
-    /// NOTE: This is executed in the Management Application
+    /// NOTE: This is executed in the Smart Client
     /// </summary>
     public class AlarmBackgroundHandler : BackgroundPlugin
     {
@@ -63,8 +63,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmBackgroundHand
         /// </summary>
         public override List<EnvironmentType> TargetEnvironments
         {
-            // Runs only in the administration environment.
-            get { return new List<EnvironmentType>() { EnvironmentType.Administration }; }
+            // Runs only in the smart client environment.
+            get { return new List<EnvironmentType>() { EnvironmentType.SmartClient }; }
         }
 
         private void SetUpApplicationEventListeners()
