@@ -125,6 +125,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 // overlay stay detached until a later call succeeds.
                 if (_imageViewerControl.CameraFQID != null && _imageViewerControl.IsHandleCreated)
                 {
+                    _imageViewerControl.ShowImageViewer = true;
                     _analyticsOverlay.Attach(_imageViewerControl);
 
                     // Initialize() runs once per viewer, but Connect() runs on every call because
