@@ -97,8 +97,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
             List<VVPA.Condition> list = new List<VVPA.Condition>();
 
-            // Throws if Conditions is null.
-            foreach (VVPA.Condition c in filter.Conditions)
+            // A null Conditions array is treated as empty.
+            foreach (VVPA.Condition c in filter.Conditions ?? new VVPA.Condition[0])
             {
 
                 // State and Priority conditions whose text matches none of the listed values are
