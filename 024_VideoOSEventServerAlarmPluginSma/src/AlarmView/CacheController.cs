@@ -454,12 +454,12 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                         (args.UpdateData.Updated != null && args.UpdateData.Updated.Count > 0))
                     {
                         // The cache is updated under _sessionLock before the view is refreshed, so
-                        // the redraw sees the new lines. The Invoke also runs while the lock is
-                        // held.
+                        // the redraw sees the new lines. The update thread redraws the view on its
+                        // next pass.
                         _itemCache.UpdateRange(args.UpdateData, args.Session);
-                        _viewControl.Invoke(_onLinesReceived);
-                        // Resetting the counter postpones the next timed refresh by about three
-                        // seconds, because the view was just redrawn.
+                        _immediateListUpdate = true;
+                        // Resetting the counter postpones the timed refresh that would follow, because
+                        // the view is redrawn on the next pass.
                         _updateCount = 0;
                     }
                 }
