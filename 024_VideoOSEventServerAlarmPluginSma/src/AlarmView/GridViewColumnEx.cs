@@ -96,6 +96,11 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             if (!double.IsNaN(col.FixedWidth) &&     // FixedWidth is configured
                 col.IsVisible)                      // column is visible
             {
+                var fixedHeader = col.Header as GridViewColumnHeader;
+                if (fixedHeader != null)
+                {
+                    fixedHeader.IsHitTestVisible = true;
+                }
                 return col.FixedWidth;              // return the fixed width
             }
             else if (col != null && col.IsVisible)
