@@ -138,7 +138,16 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                         foreach (SenderMessage mesg in privateData)
                         {
                             if (mesg != null)
-                                SendMessage(mesg);
+                            {
+                                // A failure in SendMessage skips only that message.
+                                try
+                                {
+                                    SendMessage(mesg);
+                                }
+                                catch
+                                {
+                                }
+                            }
                         }
                     }
                 }

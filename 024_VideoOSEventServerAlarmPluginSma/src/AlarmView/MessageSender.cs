@@ -120,13 +120,23 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     // check if there is any data to be sent to the client
                     if (data != null)
                     {
-                        // Only ThreadAbortException is caught; any other exception from
-                        // SendMessage ends the worker thread.
+                        // A failure in SendMessage skips only that message; the worker keeps
+                        // running.
                         foreach (SenderMessage dat in data)
                         {
                             if (dat != null)
                             {
-                                SendMessage(dat);
+                                try
+                                {
+                                    SendMessage(dat);
+                                }
+                                catch (ThreadAbortException)
+                                {
+                                    throw;
+                                }
+                                catch
+                                {
+                                }
                             }
                         }
                     }
