@@ -157,12 +157,12 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         {
             switch (op)
             {
-                // The text forms are compared with the condition's digits as the string searched.
-                // For example, condition 123 BeginsWith item 12 is true.
+                // The text forms are compared with the item's digits as the string searched.
+                // For example, item 123 BeginsWith condition 12 is true.
                 case Operator.BeginsWith:
-                    return val1.ToString().StartsWith(val2.ToString());
+                    return val2.ToString().StartsWith(val1.ToString());
                 case Operator.Contains:
-                    return val1.ToString().Contains(val2.ToString());
+                    return val2.ToString().Contains(val1.ToString());
                 case Operator.Equals:
                     return val1 == val2;
                 case Operator.GreaterThan:
