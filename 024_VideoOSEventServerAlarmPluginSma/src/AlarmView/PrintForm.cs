@@ -129,7 +129,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         {
             try
             {
-                using (MemoryStream stream = new MemoryStream(img.Length))
+                MemoryStream stream = new MemoryStream(img.Length);
                 {
                     stream.Write(img, 0, img.Length);
                     stream.Position = 0;
@@ -718,6 +718,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             // y" footer, and then the real first page is drawn in the same call.
             if (_numberOfPages == 0)
             {
+                _lastPrintedImage = 0;
                 PrintFirstPage(e, bounds, true); // Just simulate the print
                 _numberOfPages = 1;
                 while (e.HasMorePages)
@@ -999,10 +1000,11 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     // This centres a 320 wide image. With a bounds width of 800 the offset is (800
                     // - 320) / 2 = 240.
                     int mLeft = (printBounds.Width - 320) / 2;
-                    if (!simulate)
+                    Image referenceImage = simulate ? null : ConvertImage(_referenceImages[_lastPrintedImage].Image);
+                    if (referenceImage != null)
                     {
                         e.Graphics.DrawImage(
-                            ConvertImage(_referenceImages[_lastPrintedImage].Image),
+                            referenceImage,
                             printBounds.Left + mLeft,
                             printBounds.Top + yCoord,
                             320,
