@@ -546,6 +546,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify
         {
             // A lower number means a higher priority. Among alarms of the top priority, the most
             // recent one is chosen.
+            if (!alarms.Any())
+                return;
             int highestPriority = alarms.Min(a => a.Priority);
             var highestPriorityAlarm = alarms
                 .OrderByDescending(alarm => alarm.Time)
