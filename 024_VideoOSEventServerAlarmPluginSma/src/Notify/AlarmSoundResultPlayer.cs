@@ -82,14 +82,14 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify
         /// </summary>
         private void Play(Action action)
         {
-            // These streams are disposed when this method returns, while WaveOut may still be
+            // These streams stay open after this method returns, because WaveOut keeps
             // reading from them.
-            using (var soundBytesStream = new MemoryStream(_soundResult.SoundBytes, 0, _soundResult.SoundBytes.Length, false, false))
-            using (var waveFileStream = new WaveFileReader(soundBytesStream))
+            var soundBytesStream = new MemoryStream(_soundResult.SoundBytes, 0, _soundResult.SoundBytes.Length, false, false);
+            var waveFileStream = new WaveFileReader(soundBytesStream);
             {
                 if (waveFileStream.WaveFormat.Encoding == WaveFormatEncoding.Adpcm)
                 {
-                    using (var pcmWaveFormatConversionStream = WaveFormatConversionStream.CreatePcmStream(waveFileStream))
+                    var pcmWaveFormatConversionStream = WaveFormatConversionStream.CreatePcmStream(waveFileStream);
                     {
                         var desiredLatency = (int)pcmWaveFormatConversionStream.TotalTime.TotalMilliseconds;
                         InitializeAndStartPlayer(pcmWaveFormatConversionStream, desiredLatency);
