@@ -337,8 +337,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify
             {
                 // ...if not in disk cache, fetch from the server
                 soundBytes = DownloadSoundFromServer(serverId, soundId);
-                // A failed download yields an empty array marked as Server, which is then cached
-                // and saved as an empty file.
+                // A failed download yields an empty array marked as Server, which is not cached so
+                // a later call downloads it again.
                 return new SoundResult()
                 {
                     SoundBytes = soundBytes,
@@ -355,6 +355,9 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.Notify
 
         private void CacheSound(Guid soundId, SoundResult result)
         {
+            if (result.Source == SoundSource.Server && (result.SoundBytes == null || result.SoundBytes.Length == 0))
+                return;
+
             // Bytes already in memory are not written back to it.
             if (result.Source != SoundSource.SoundCache)
             {
