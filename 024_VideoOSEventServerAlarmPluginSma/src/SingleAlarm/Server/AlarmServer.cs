@@ -380,7 +380,10 @@ public class AlarmServer
         // outstanding retry at once.
         CancellationTokenSource cancellationtTokenSource = new CancellationTokenSource();
         Guid cancellationId = Guid.NewGuid();
-        _cancellationDictionary.Add(cancellationId, cancellationtTokenSource);
+        lock (_cancellationDictionary)
+        {
+            _cancellationDictionary.Add(cancellationId, cancellationtTokenSource);
+        }
         Task.Run(async () =>
         {
             // Cancelling the token makes Task.Delay throw, so retryAction is skipped.
@@ -388,7 +391,10 @@ public class AlarmServer
             retryAction.Invoke();
         }, cancellationtTokenSource.Token).ContinueWith((t) =>
         {
-            return _cancellationDictionary.Remove(cancellationId);
+            lock (_cancellationDictionary)
+            {
+                return _cancellationDictionary.Remove(cancellationId);
+            }
         }, TaskContinuationOptions.OnlyOnRanToCompletion);
     }
 
@@ -481,10 +487,13 @@ public class AlarmServer
     {
         // Sources are cancelled and disposed but left in the dictionary; the retry tasks see the
         // cancellation and skip their action.
-        foreach (CancellationTokenSource cancellationTokenSource in _cancellationDictionary.Values)
+        lock (_cancellationDictionary)
         {
-            cancellationTokenSource.Cancel();
-            cancellationTokenSource.Dispose();
+            foreach (CancellationTokenSource cancellationTokenSource in _cancellationDictionary.Values)
+            {
+                cancellationTokenSource.Cancel();
+                cancellationTokenSource.Dispose();
+            }
         }
     }
 
@@ -1161,6 +1170,17 @@ public class AlarmServer
                             throw error;
                         }
                         DelayedRetry(BeginGetActivitiesLoop, 5000);
+                        break;
+                    }
+                case RequestType.StartAlarmLineSession:
+                case RequestType.GetSessionAlarmLine:
+                    {
+                        ExceptionResponse exceptionResponse = HandleAlarmClientReadException(error);
+                        if (!exceptionResponse.Handled)
+                        {
+                            throw error;
+                        }
+                        DelayedRetry(BeginStartAlarmLineSession, 5000);
                         break;
                     }
                 // A failed one-off fetch records the error message but is not retried, because no
