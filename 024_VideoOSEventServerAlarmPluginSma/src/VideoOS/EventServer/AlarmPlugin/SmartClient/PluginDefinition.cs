@@ -199,10 +199,9 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient
             bool hasPermissions = false;
             if (servers != null)
             {
-                // The continuation is registered with the same token it cancels. Continuations
-                // that have not run yet become cancelled, so WhenAll can fault with a cancellation
-                // exception instead of returning. Any continuation still runs only when its check
-                // returned true, so a check never clears the flag.
+                // The continuation is registered without the token it cancels, so every check's
+                // continuation runs and WhenAll returns normally. It sets the flag only when its
+                // check returned true, so a check never clears the flag.
                 await Task.WhenAll(servers.Select((Func<Item, Task>)(x => (Task)checkPermissionMethod.Invoke(x.FQID.ServerId, cancellationTokenSource.Token).ContinueWith((Action<Task<bool>>)(task =>
                 {
                     if (task.Result)
@@ -210,7 +209,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient
                         hasPermissions = true;
                         cancellationTokenSource.Cancel();
                     }
-                }), cancellationTokenSource.Token))).ToArray());
+                })))).ToArray());
             }
 
             return hasPermissions;
