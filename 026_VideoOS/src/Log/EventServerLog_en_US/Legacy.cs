@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace VideoOS.Log.EventServerLog_en_US
 {
     [System.CodeDom.Compiler.GeneratedCode("VelveVo.LogService.InterfaceGenerator", "1.0.0.0")]
@@ -190,7 +192,7 @@ namespace VideoOS.Log.EventServerLog_en_US
                 System.Collections.Hashtable hashtableEn = new System.Collections.Hashtable();
                 string mismatchMessage = "Arguments supplied for message - legacy id = '" + Id + "' - did not match definition";
                 if (vars.Count > 0)
-                    mismatchMessage += "supplied variables are : <" + vars.ToString() + ">";
+                    mismatchMessage += "supplied variables are : <" + string.Join(", ", vars.Cast<System.Collections.DictionaryEntry>().Select(e => e.Key + "=" + e.Value)) + ">";
                 if (messageVariables.Count > 0)
                     mismatchMessage += " expected variables are : <" + messageVariables.ToString() + ">";
                 else
@@ -204,7 +206,7 @@ namespace VideoOS.Log.EventServerLog_en_US
         {
             ValidateMessage(Id, token, objId, objName, objLocationId, objLocationName, timestamp, vars, fields);
             System.Collections.Hashtable hashtable = new System.Collections.Hashtable();
-            string messageNotFoundText = "Unknown message - legacy id = '" + Id + "' values are : " + vars.ToString();
+            string messageNotFoundText = "Unknown message - legacy id = '" + Id + "' values are : " + string.Join(", ", vars.Cast<System.Collections.DictionaryEntry>().Select(e => e.Key + "=" + e.Value));
             hashtable.Add("legacy", messageNotFoundText);
             m_LogClient.LogWrite(token, "", objId, objName, objLocationId, objLocationName, timestamp, "", "", "", "", "", "", Status.Pending, Severity.High, "", "{legacy}", "en-US", hashtable, fields);
         }

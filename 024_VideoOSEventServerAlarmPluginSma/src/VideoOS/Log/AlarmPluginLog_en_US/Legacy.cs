@@ -1,6 +1,7 @@
 using System;
 using System.CodeDom.Compiler;
 using System.IO;
+using System.Linq;
 
 namespace VideoOS.Log.AlarmPluginLog_en_US
 {
@@ -168,7 +169,7 @@ namespace VideoOS.Log.AlarmPluginLog_en_US
                 string message = "Arguments supplied for message - legacy id = '" + Id + "' - did not match definition";
                 if (vars.Count > 0)
                 {
-                    message = message + "supplied variables are : <" + vars.ToString() + ">";
+                    message = message + "supplied variables are : <" + string.Join(", ", vars.Cast<System.Collections.DictionaryEntry>().Select(e => e.Key + "=" + e.Value)) + ">";
                 }
                 if (expectedVars.Count > 0)
                 {
@@ -188,7 +189,7 @@ namespace VideoOS.Log.AlarmPluginLog_en_US
             ValidateMessage(Id, token, objId, objName, objLocationId, objLocationName, timestamp, vars, fields);
 
             System.Collections.Hashtable legacyVars = new System.Collections.Hashtable();
-            string message = "Unknown message - legacy id = '" + Id + "' values are : " + vars.ToString();
+            string message = "Unknown message - legacy id = '" + Id + "' values are : " + string.Join(", ", vars.Cast<System.Collections.DictionaryEntry>().Select(e => e.Key + "=" + e.Value));
             legacyVars.Add("legacy", message);
             m_LogClient.LogWrite(token, "", objId, objName, objLocationId, objLocationName, timestamp, "", "", "", "", "", "", Status.Failure, Severity.Info, "", "{legacy}", "en-US", legacyVars, fields);
         }

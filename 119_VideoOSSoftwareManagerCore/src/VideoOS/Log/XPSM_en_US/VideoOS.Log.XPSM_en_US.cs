@@ -2,6 +2,7 @@ namespace VideoOS.Log.XPSM_en_US {
     using System;
     using System.Collections;
     using System.Collections.Generic;
+    using System.Linq;
 
     /// <summary>
     /// Forwards every call to a LogClient and reports legacy message ids as generic Info entries.
@@ -116,7 +117,7 @@ namespace VideoOS.Log.XPSM_en_US {
 
                 if (vars.Count > 0)
                 {
-                    LogVarsText = LogVarsText + "supplied variables are : <" + vars.ToString() + ">";
+                    LogVarsText = LogVarsText + "supplied variables are : <" + string.Join(", ", vars.Cast<System.Collections.DictionaryEntry>().Select(e => e.Key + "=" + e.Value)) + ">";
                 }
 
                 if (expectedVariables.Count > 0)
@@ -144,7 +145,7 @@ namespace VideoOS.Log.XPSM_en_US {
 
             // default log - unknown message
             Hashtable logVars = new Hashtable();
-            string LogVarsText = "Unknown message - legacy id = '" + Id + "' values are : " + vars.ToString();
+            string LogVarsText = "Unknown message - legacy id = '" + Id + "' values are : " + string.Join(", ", vars.Cast<System.Collections.DictionaryEntry>().Select(e => e.Key + "=" + e.Value));
 
             logVars.Add("legacy", LogVarsText);
             // Every id is written as an "Unknown message" Info entry, including ids that passed
