@@ -301,8 +301,8 @@ namespace VideoOS.Administration
                 if (slaveSiteConnectionResult.IsFail)
                 {
                     // If a direct connection fails, the launch falls back to the site's first
-                    // External address. First throws if the site has no such address.
-                    uri = siteInfo.ServerAddresses.First(x => x.AddressType == AddressType.External).ServerUrl;
+                    // External address. Without such an address the connection failure is reported.
+                    uri = siteInfo.ServerAddresses.Where(x => x.AddressType == AddressType.External).Select(x => x.ServerUrl).FirstOrDefault() ?? throw new ConnectionFailureException(string.Format(CultureInfo.CurrentCulture, Properties.Main.MsgBoxSiteFailedConnect, siteInfo.Name));
                 }
                 else
                 {
@@ -484,6 +484,7 @@ namespace VideoOS.Administration
                         }
                         return;
                     }
+                    homeSiteManagementServer = (VmoClient)slaveSiteConnectionResult.VmoClient;
                 }
 
                 App.Logger.LogInfo("Add site '{0}' under site '{1}'", slaveSiteName, masterSiteName);
