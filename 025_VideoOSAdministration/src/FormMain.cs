@@ -422,9 +422,7 @@ namespace VideoOS.Administration
                     if (activeTokenCache == null)
                     {
                         // We did not get a token cache - try again
-                        retryNeeded = true;
-                        // A null token cache is retried without checking retryCount, so this loop
-                        // runs for as long as the factory keeps returning null.
+                        retryNeeded = retryCount >= 0;
                         retryCount--;
                         continue;
                     }
@@ -516,11 +514,13 @@ namespace VideoOS.Administration
                 catch (InvalidVersionException)
                 {
                     e.AuthenticationSucceeded = true;
+                    retryNeeded = false;
                     continue;
                 }
                 catch (DualAuthorizationRequiredException)
                 {
                     e.AuthorizeNeeded = true;
+                    retryNeeded = false;
                     continue;
                 }
                 catch (OperationCanceledException)
@@ -654,6 +654,12 @@ namespace VideoOS.Administration
             // current UI culture to the reset page.
             string query = string.Format(CultureInfo.InvariantCulture, "Username={0}&Culture={1}", userName, CultureInfo.CurrentUICulture);
             UriBuilder changePasswordUriBuilder = new UriBuilder(serverAddress) { Path = "IDP/Identity/Account/Manage/ChangePassword", Query = query };
+
+            // There is no dialog to own the reset page during a silent login.
+            if (_connectionDialog == null)
+            {
+                return;
+            }
 
             // The reset dialog runs on its own background thread so the sign-in flow is not
             // blocked; a background thread does not keep the process alive on exit.
