@@ -141,8 +141,8 @@ namespace VideoOS.Administration
                 argList.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, NameEqualsParamFormat, "AuthorizationId", authorizationId);
                 // Domain is left out when empty, so a plain user name is passed.
                 if (!string.IsNullOrEmpty(credentials.Domain))
-                    argList.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, NameEqualsParamFormat, "Domain", credentials.Domain);
-                argList.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, NameEqualsParamFormat, "UserName", credentials.UserName);
+                    argList.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, NameEqualsParamFormat, "Domain", "\"" + credentials.Domain + "\"");
+                argList.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, NameEqualsParamFormat, "UserName", "\"" + credentials.UserName + "\"");
                 // The password only goes on the command line in encrypted form; the launched
                 // client is expected to decrypt it.
                 argList.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, NameEqualsParamFormat, "EncryptedPassword", CommandLine.EncryptStringData(credentials.Password));
@@ -172,7 +172,7 @@ namespace VideoOS.Administration
             var currentVersionRoot = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             // Major, Minor and Revision are joined with no separator, e.g. new Version(2, 1, 5, 0)
             // gives MC210, because Build is not used.
-            string foldername = string.Format(System.Globalization.CultureInfo.InvariantCulture, "MC{0}{1}{2}", mcVersion.Major, mcVersion.Minor, mcVersion.Revision);
+            string foldername = string.Format(System.Globalization.CultureInfo.InvariantCulture, "MC{0}{1}{2}", mcVersion.Major, mcVersion.Minor, mcVersion.Revision < 0 ? mcVersion.Build : mcVersion.Revision);
             return currentVersionRoot + "\\" + foldername;
         }
 
