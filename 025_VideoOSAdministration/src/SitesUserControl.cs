@@ -303,7 +303,7 @@ namespace VideoOS.Administration
             Dictionary<string, ChildSite> managementServerChildIdList = new Dictionary<string, ChildSite>();
             Dictionary<ChildSite, string> managementServerChildSiteList = new Dictionary<ChildSite, string>();
             bool loadOk = false;
-            // This loop retries with no delay and no limit until the tree loads. Each pass
+            // This loop retries with a one-second pause and no limit until the tree loads. Each pass
             // refreshes the server and its child sites again first. If the load never succeeds,
             // Init never returns.
             do
@@ -313,6 +313,10 @@ namespace VideoOS.Administration
                 // load slave sites.
                 GetServerSlaveSitesInfo(StaticApp.App.VmoClient.ManagementServer, managementServerChildIdList, managementServerChildSiteList);
                 loadOk = TreeSites.LoadWithStateIconAndToolTip(StaticApp.App.VmoClient.ManagementServer, imageList, true);
+                if (!loadOk)
+                {
+                    Thread.Sleep(1000);
+                }
             }
             while (!loadOk);
             // The home site is taken to be the first root node after a successful load. It starts
