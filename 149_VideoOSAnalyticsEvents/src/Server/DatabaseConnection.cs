@@ -86,7 +86,7 @@ namespace VideoOS.Analytics.Events.Server
                                         "WHERE [DeviceType] = 'Camera' " +
                                         "AND [DeviceIndex] = @channel " +
                                         // URI is defined as NTEXT, cast to varchar to handle it in where clause
-                                        "AND CAST(URI as varchar) = @uri";
+                                        "AND CAST(URI as varchar(max)) = @uri";
 
                     using (var conn = new SqlConnection(ConnectionString))
                     {

@@ -95,7 +95,7 @@ namespace VideoOS.Analytics.Events.Server
                         "FROM [dbo].[Hardware]" +
                         "JOIN [dbo].[Devices]" +
                         "ON [dbo].[Hardware].[IDHardware] = [dbo].[Devices].[IDHardware]" +
-                        "WHERE [DeviceType] = 'Camera' AND [DeviceIndex] = @channel AND CAST(URI as varchar) = @uri";
+                        "WHERE [DeviceType] = 'Camera' AND [DeviceIndex] = @channel AND CAST(URI as varchar(max)) = @uri";
 
                     // Exequte command and extract recorder and device id from output
                     using (SqlConnection sqlCon = new SqlConnection(ConnectionString))
