@@ -45,7 +45,15 @@ namespace VideoOS.EventServer.Common.Domain.Configuration
         /// </summary>
         public void Refresh()
         {
-            _devices.Clear();
+            _readerWriterLock.AcquireWriterLock(-1);
+            try
+            {
+                _devices.Clear();
+            }
+            finally
+            {
+                _readerWriterLock.ReleaseWriterLock();
+            }
         }
 
         /// <summary>

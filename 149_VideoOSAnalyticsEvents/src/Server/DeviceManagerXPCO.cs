@@ -23,8 +23,15 @@ namespace VideoOS.Analytics.Events.Server
 
         public void Refresh()
         {
-            // Clears without the lock, unlike Add and Lookup.
-            _devices.Clear();
+            _readerWriterLock.AcquireWriterLock(-1);
+            try
+            {
+                _devices.Clear();
+            }
+            finally
+            {
+                _readerWriterLock.ReleaseWriterLock();
+            }
         }
 
         public void Add(string address, int port, int channel, FQID deviceId)

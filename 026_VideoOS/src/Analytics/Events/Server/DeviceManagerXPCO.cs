@@ -32,8 +32,16 @@ namespace VideoOS.Analytics.Events.Server
         /// </summary>
         public void Refresh()
         {
-            // Clear runs without taking the lock, so it can race with a concurrent Lookup or Add.
-            _devices.Clear();
+            // Clear runs under the writer lock so it cannot race with a concurrent Lookup or Add.
+            _readerWriterLock.AcquireWriterLock(-1);
+            try
+            {
+                _devices.Clear();
+            }
+            finally
+            {
+                _readerWriterLock.ReleaseWriterLock();
+            }
         }
 
         /// <summary>
