@@ -13,7 +13,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
     public class DeviceProvider : IDeviceRepository
     {
         /// <summary>
-        /// Null when no camera matches, or when the lookup fails (the error is logged).
+        /// Null when no camera matches; a failed lookup is logged and rethrown.
         /// </summary>
         public virtual FQID LookupDevice(string address, int port, int channel)
         {
@@ -43,7 +43,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
             catch (Exception ex)
             {
                 EnvironmentManager.Instance.Log(true, "Analytics Events", "Failed to lookup camera in database: " + ex.Message);
-                return null;
+                throw;
             }
         }
     }

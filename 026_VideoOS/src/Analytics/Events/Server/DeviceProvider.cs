@@ -79,9 +79,10 @@ namespace VideoOS.Analytics.Events.Server
                 }
                 catch (Exception ex)
                 {
-                    // Errors are logged and a null FQID is returned, so the caller cannot tell
+                    // Errors are logged and rethrown, so the caller can tell
                     // "not found" from "failed".
                     EnvironmentManager.Instance.Log(true, "Analytics Events", "Failed to lookup camera in database: " + ex.Message);
+                    throw;
                 }
             }
             return retFQID;
