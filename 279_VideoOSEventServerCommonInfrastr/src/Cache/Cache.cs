@@ -162,7 +162,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Cache
                             _currentItems = null;
                             var exc = string.Format(CultureInfo.InvariantCulture, "Failed to add {0}. Exception: {1}", CacheItemName, ex.Message);
                             if (ex.InnerException != null)
-                                exc = string.Format(CultureInfo.InvariantCulture, exc + Environment.NewLine + "InnerException: {0}", ex.InnerException);
+                                exc = exc + Environment.NewLine + string.Format(CultureInfo.InvariantCulture, "InnerException: {0}", ex.InnerException);
                             _logger.LogError(CacheName, exc, ex);
                         }
                     }

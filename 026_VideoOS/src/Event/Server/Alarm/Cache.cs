@@ -169,7 +169,7 @@ namespace VideoOS.Event.Server.Alarm
                             _currentItems = null;
                             string exceptionString = string.Format(CultureInfo.InvariantCulture, "Failed to add {0}. Exception: {1}", CacheItemName, ex.Message);
                             if (ex.InnerException != null)
-                                exceptionString = string.Format(CultureInfo.InvariantCulture, exceptionString + Environment.NewLine + "InnerException: {0}", ex.InnerException);
+                                exceptionString = exceptionString + Environment.NewLine + string.Format(CultureInfo.InvariantCulture, "InnerException: {0}", ex.InnerException);
 
                             Loggers.Log.Error(CacheName, exceptionString, ex);
                             continue;
