@@ -87,7 +87,7 @@ namespace VideoOS.Event.Server.Alarm
                 }
                 catch (System.Exception ex)
                 {
-                    Loggers.Log.Error("ItemCleanUp", string.Format(CultureInfo.InvariantCulture, "Failed to read {0}s to delete:" + ex.Message, ItemName), ex);
+                    Loggers.Log.Error("ItemCleanUp", string.Format(CultureInfo.InvariantCulture, "Failed to read {0}s to delete:", ItemName) + ex.Message, ex);
                 }
 
                 while (!exit)
@@ -106,7 +106,7 @@ namespace VideoOS.Event.Server.Alarm
                         }
                         catch (System.Exception ex)
                         {
-                            Loggers.Log.Error("ItemCleanUp", string.Format(CultureInfo.InvariantCulture, "Failed to mark {0}s for deletion:" + ex.Message, ItemName), ex);
+                            Loggers.Log.Error("ItemCleanUp", string.Format(CultureInfo.InvariantCulture, "Failed to mark {0}s for deletion:", ItemName) + ex.Message, ex);
                         }
                         if (itemsToDeleteCount > 0)
                         {
