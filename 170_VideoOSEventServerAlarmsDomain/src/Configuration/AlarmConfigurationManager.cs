@@ -283,7 +283,7 @@ namespace VideoOS.EventServer.Alarms.Domain.Configuration
             try
             {
                 cad = GetConfigAlarmDetail(guid, out bool oldEnabled);
-                if (cad != null && oldEnabled != enabled)
+                if (cad != null && (oldEnabled != enabled || !_alarmDefinitionEnabled.ContainsKey(guid)))
                 {
                     _statusRepository.SaveStatus(cad.IdNumber.ToString(CultureInfo.InvariantCulture), AlarmStatusType.AlarmEnable, cad.Name, enabled ? 1 : 2);
                     _alarmDefinitionEnabled[guid] = enabled;

@@ -324,11 +324,11 @@ namespace VideoOS.Event.Server.Alarm
                 // this on the same thread and counts it against the writer lock, so it does not
                 // deadlock.
                 cad = GetConfigAlarmDetail(guid, out var oldEnabled);
-                if (cad != null && oldEnabled != enabled)
+                if (cad != null && (oldEnabled != enabled || !_alarmDefinitionEnabled.ContainsKey(guid)))
                 {
                     // The stored status is 1 for enabled and 2 for disabled;
                     // LoadAlarmDefinitionEnabled reads any value other than 2 as enabled. The
-                    // database is written only when the state actually changes.
+                    // database is written only when the state changes or none is recorded yet.
                     Server.Instance.getsqlManager().saveStatus(cad.IdNumber.ToString(CultureInfo.InvariantCulture) ?? "", AlarmStatusType.AlarmEnable, cad.Name, enabled ? 1 : 2);
                     _alarmDefinitionEnabled[guid] = enabled;
                 }
