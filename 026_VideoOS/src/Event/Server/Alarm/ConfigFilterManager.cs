@@ -661,8 +661,11 @@ namespace VideoOS.Event.Server.Alarm
                 {
                     if (Guid.TryParse(hardware.Id, out Guid hardwareId))
                     {
-                        _eventTypeMapping.Add(hardwareId, CreateHardwareEventType(hardwareId, hardware.Name));
-                        _hardwareEventTypeMapping.Add(hardwareId, hardware);
+                        if (!_eventTypeMapping.ContainsKey(hardwareId))
+                            _eventTypeMapping.Add(hardwareId, CreateHardwareEventType(hardwareId, hardware.Name));
+
+                        if (!_hardwareEventTypeMapping.ContainsKey(hardwareId))
+                            _hardwareEventTypeMapping.Add(hardwareId, hardware);
                     }
                 }
 
@@ -670,8 +673,11 @@ namespace VideoOS.Event.Server.Alarm
                 {
                     if (Guid.TryParse(device.Id, out Guid deviceId))
                     {
-                        _eventTypeMapping.Add(deviceId, CreateDeviceEventType(deviceId, device.Name));
-                        _deviceEventTypeMapping.Add(deviceId, device);
+                        if (!_eventTypeMapping.ContainsKey(deviceId))
+                            _eventTypeMapping.Add(deviceId, CreateDeviceEventType(deviceId, device.Name));
+
+                        if (!_deviceEventTypeMapping.ContainsKey(deviceId))
+                            _deviceEventTypeMapping.Add(deviceId, device);
                     }
                 }
 
