@@ -160,7 +160,7 @@ namespace VideoOS.Event.Server.Alarm.Data
                 cad.Description,
                 cad.EventType,
                 cad.Sources,
-                cad.Sources,
+                cad.LinkSources,
                 cad.Priority,
                 cad.Category,
                 cad.Operators,
