@@ -325,6 +325,7 @@ namespace VideoOS.Event.Server.Alarm
                                         }
                                         catch (TimeProfileCreationException tpce)
                                         {
+                                            retryCount++;
                                             Log.Error("TimeProfileManager", String.Format(CultureInfo.InvariantCulture, "Failed to upgrade time profile: {0} with message: {1}", newTp.Name, tpce.Message), tpce);
                                         }
                                     }
@@ -547,13 +548,9 @@ namespace VideoOS.Event.Server.Alarm
             {
                 if (_timeProfiles.ContainsKey(timeprofileDefinition.Id))
                 {
-                    // The stored object is mutated in place before Update, so if Update rejects
-                    // the definition, the new name, description and definition stay on the stored
-                    // profile while the evaluator keeps the old one.
-                    TimeProfile tp = _timeProfiles[timeprofileDefinition.Id];
-                    tp.Name = timeprofileDefinition.Name;
-                    tp.Description = timeprofileDefinition.Description;
-                    tp.Definition = timeprofileDefinition.Definition;
+                    // A new object is passed to Update, so if Update rejects the definition the
+                    // stored profile and the evaluator both keep the old values.
+                    TimeProfile tp = new TimeProfile(timeprofileDefinition.Id, timeprofileDefinition.Name, timeprofileDefinition.Description, timeprofileDefinition.Definition);
                     Update(tp, userIds);
                 }
                 else
