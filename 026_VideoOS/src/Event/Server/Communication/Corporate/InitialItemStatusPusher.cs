@@ -50,7 +50,7 @@ namespace VideoOS.Event.Server.Communication.Corporate
         private void OnInitialStatusReceived(object sender, Status status)
         {
             //Combine normal and hardware status into one object type
-            Event[] events = GetInitialStatusItems(status).Select(GetCommunicationEvent).ToArray();
+            Event[] events = GetInitialStatusItems(status).Select(GetCommunicationEvent).Where(e => e != null).ToArray();
             //And send an event with every attribute in the batch, so the receiver only gets a single event containing the batch
             if (events.Length != 0)
             {
@@ -105,8 +105,8 @@ namespace VideoOS.Event.Server.Communication.Corporate
         }
 
         /// <summary>
-        /// Returns null when the source id cannot be resolved to an FQID. The caller passes these
-        /// nulls on in the pushed array, so receivers must handle null entries.
+        /// Returns null when the source id cannot be resolved to an FQID. The caller drops these
+        /// nulls, so the pushed array holds no null entries.
         /// </summary>
         private Event GetCommunicationEvent(ItemStatusContainer itemStatus)
         {
