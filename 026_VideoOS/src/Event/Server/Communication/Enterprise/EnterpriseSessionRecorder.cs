@@ -147,6 +147,8 @@ namespace VideoOS.Event.Server.Communication.Enterprise
                 {
                     UnicodeEncoding encoding = new UnicodeEncoding(false, false);
                     UTF8Encoding utf8encoding = new UTF8Encoding();
+                    Decoder decoder = encoding.GetDecoder();
+                    Decoder utf8decoder = utf8encoding.GetDecoder();
                     bool autoDetect = true;
                     bool useUnicode = true;
 
@@ -180,13 +182,15 @@ namespace VideoOS.Event.Server.Communication.Enterprise
 
                             if (useUnicode)
                             {
-                                char[] chars = encoding.GetChars(bb, start, count);
-                                _receiveBuffer += new string(chars);
+                                char[] chars = new char[decoder.GetCharCount(bb, start, count)];
+                                int charCount = decoder.GetChars(bb, start, count, chars, 0);
+                                _receiveBuffer += new string(chars, 0, charCount);
                             }
                             else
                             {
-                                char[] chars = utf8encoding.GetChars(bb, start, count);
-                                _receiveBuffer += new string(chars);
+                                char[] chars = new char[utf8decoder.GetCharCount(bb, start, count)];
+                                int charCount = utf8decoder.GetChars(bb, start, count, chars, 0);
+                                _receiveBuffer += new string(chars, 0, charCount);
                             }
 
                             bool loop = true;
