@@ -254,10 +254,13 @@ namespace VideoOS.Event.Server.Communication.Enterprise
                                                     // remove.
                                                     if (!serverCheckPermission.RealServerID.Equals(Guid.Empty)) //device rights is not empty => Item manager cache empty too
                                                     {
-                                                        if (!userIDCheckPermission.UserId.Guid.Equals(Guid.Empty))
+                                                        foreach (string sid in roleIDCheckPermission.UserSIDs)
                                                         {
-                                                            _itemHandler.RemoveItemRights(serverCheckPermission.RealServerID, userIDCheckPermission.UserId.Guid);
-                                                            SignalConfigLoaded(serverCheckPermission.RealServerID);
+                                                            if (_userIDCheckPermissions.TryGetValue(sid, out UserIdCheckPermission roleUser) && !roleUser.UserId.Guid.Equals(Guid.Empty))
+                                                            {
+                                                                _itemHandler.RemoveItemRights(serverCheckPermission.RealServerID, roleUser.UserId.Guid);
+                                                                SignalConfigLoaded(serverCheckPermission.RealServerID);
+                                                            }
                                                         }
                                                     }
                                                 }
