@@ -325,12 +325,12 @@ namespace VideoOS.Event.Server.Communication.Enterprise
                     if (writeRights)
                     {
                         itemHandler.AddItemWithRights(outputID, serverId,
-                            safeCameraName, safeCameraName, VideoOS.Platform.Kind.Output, accessIdsXml, changeTimestamp);
+                            outputName, outputName, VideoOS.Platform.Kind.Output, accessIdsXml, changeTimestamp);
                     }
                     else
                     {
                         itemHandler.AddItem(outputID, serverId,
-                            safeCameraName, safeCameraName, VideoOS.Platform.Kind.Output, changeTimestamp);
+                            outputName, outputName, VideoOS.Platform.Kind.Output, changeTimestamp);
                     }
                     deviceIds.Add(outputID.ToString());
                 }
