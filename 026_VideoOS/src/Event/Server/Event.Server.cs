@@ -2221,7 +2221,7 @@ namespace VideoOS.Event.Server
                     ((address.HostNameType == UriHostNameType.IPv4) && (address.Host == "127.0.0.1")) ||
                     ((address.HostNameType == UriHostNameType.IPv6) &&
                      (address.Host == @"[0000:0000:0000:0000:0000:0000:0000:0001]")))
-                    parameters.Address = Dns.GetHostEntry(parameters.Address).HostName;
+                    parameters.Address = Dns.GetHostEntry(address.DnsSafeHost).HostName;
             }
             catch (Exception ex)
             {

@@ -81,7 +81,7 @@ namespace VideoOS.Event.Server.Communication
                 {
                     // A loopback address is swapped for the machine's host name so the address
                     // sent in the registration can be reached from other machines.
-                    parameters.Address = Dns.GetHostEntry(parameters.Address).HostName;
+                    parameters.Address = Dns.GetHostEntry(uri.DnsSafeHost).HostName;
                 }
             }
             catch (Exception ex)
