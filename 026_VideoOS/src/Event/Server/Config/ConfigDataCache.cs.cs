@@ -627,7 +627,7 @@ namespace VideoOS.Event.Server.Config
                         AddToCache(id, data);
                         return data;
                     }
-                    catch (FileNotFoundException)
+                    catch (Exception ex) when (ex is FileNotFoundException || ex is DirectoryNotFoundException)
                     {
                         // This is not an error! We simply didn't find a matching file in that directory.
                     }
