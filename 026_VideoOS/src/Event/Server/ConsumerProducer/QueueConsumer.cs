@@ -152,6 +152,14 @@ namespace VideoOS.Event.Server.ConsumerProducer
             }
         }
 
+        private bool IsExitRequested(ThreadInfo threadInfo)
+        {
+            lock (PadLock)
+            {
+                return _exitRequested[threadInfo];
+            }
+        }
+
         private void ConsumerWorker(object userState)
         {
             if (!(userState is ThreadInfo)) return;
@@ -162,7 +170,7 @@ namespace VideoOS.Event.Server.ConsumerProducer
             {
                 // The thread reads its own flag, which is set by the remove methods under the
                 // lock; the flag is removed only when the thread finishes.
-                while (!_exitRequested[threadInfo])
+                while (!IsExitRequested(threadInfo))
                 {
                     if (_allExitRequested) break;
 
