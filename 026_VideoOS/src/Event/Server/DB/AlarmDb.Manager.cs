@@ -527,9 +527,12 @@ namespace VideoOS.Event.Server.DB
         /// <returns></returns>
         public virtual BaseEvent GetEvent(Guid id, UserId[] userIds)
         {
-            // No access check or sid filter is applied to this single-event read, unlike
-            // GetEvents.
-            return AlarmDbHandlers.EventsHandler.Read(id);
+            // The single-event read uses the same sid and role filtering as GetEvents.
+            AlarmDbHandlers.AlarmSecurityHandler.CheckReadAccess(userIds);
+            IEnumerable<string> sids = userIds.ToList().SelectMany(x => x.AllSids);
+            IEnumerable<Guid> roles = userIds.ToList().SelectMany(x => x.Roles);
+            BaseEvent[] events = AlarmDbHandlers.EventsHandler.Read(new Guid[] { id }, sids.ToArray(), roles.ToArray()).GetAwaiter().GetResult();
+            return events == null ? null : events.FirstOrDefault();
         }
 
 
