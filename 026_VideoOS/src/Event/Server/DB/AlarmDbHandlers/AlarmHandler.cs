@@ -63,10 +63,11 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
                     // execute stored procedure and retrieve the output value
                     try
                     {
-                        // The reader is only opened to run the procedure. The output parameter is
-                        // read inside this block, before the reader is disposed.
-                        using (command.ExecuteReader())
+                        // The reader is only opened to run the procedure. It is closed first so that
+                        // the output parameter is filled in before it is read.
+                        using (SqlDataReader reader = command.ExecuteReader())
                         {
+                            reader.Close();
                             DataContractSerializer serializer = new DataContractSerializer(typeof(Platform.Data.Alarm));
                             // If the procedure returns SQL NULL, the value is DBNull and this cast
                             // throws InvalidCastException. That exception is caught below and
@@ -135,8 +136,9 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
                     // execute stored procedure and retrieve the output value
                     try
                     {
-                        using (command.ExecuteReader())
+                        using (SqlDataReader reader = command.ExecuteReader())
                         {
+                            reader.Close();
                             DataContractSerializer serializer = new DataContractSerializer(typeof(Platform.Data.Alarm));
                             using (MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes((string)commandparams[1].Value)))
                             {
