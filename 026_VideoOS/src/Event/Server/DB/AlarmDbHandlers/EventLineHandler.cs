@@ -485,6 +485,8 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
                             {
                                 return true;
                             });
+                            cmd.Dispose();
+                            connection.Dispose();
                             Log.Error("EventLineHandler", "Reading event line from database failed. Exception: " + t.Exception.Message);
                             throw new AlarmServiceFaultException("Reading event line failed. Exception: " + t.Exception.Message, AlarmFaultType.DbRead);
                         });
