@@ -109,6 +109,8 @@ namespace VideoOS.EventServer.Events.Infrastructure.Repository
                     cmd.AddParameters(sqlParams);
                     using (cmd.ExecuteReader())
                     {
+                    }
+                    {
                         var eventLineXmlValue = sqlParams[1].Value as string;
                         // An empty output means no row was returned for this id under the given
                         // SIDs and flags. The exception is caught below and rethrown as
@@ -163,6 +165,8 @@ namespace VideoOS.EventServer.Events.Infrastructure.Repository
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.AddParameters(sqlParams);
                     using (await cmd.ExecuteReaderAsync())
+                    {
+                    }
                     {
                         var eventLineXmlValue = sqlParams[1].Value as string;
                         // Unlike the synchronous Read, this overload returns null when nothing is

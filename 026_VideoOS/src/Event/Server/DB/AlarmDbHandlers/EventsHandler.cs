@@ -97,9 +97,10 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
                 {
                     using (SqlDataReader reader = cmd.ExecuteReader())
                     {
-                        // Output parameters are read while the reader is still open, straight
-                        // after ExecuteReader; an empty or null Xml value is treated as "no such
+                        // Output parameters are read after the reader is closed, since they are
+                        // only populated then; an empty or null Xml value is treated as "no such
                         // event".
+                        reader.Close();
                         xml = sqlParams[1].Value as string;
                         if (string.IsNullOrEmpty(xml))
                         {
@@ -848,19 +849,23 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
         internal static class SerializerFactory
         {
             /// <summary>
-            /// The cache is a plain Dictionary with no locking, so concurrent first calls for the
-            /// same or new types are not synchronized.
+            /// The cache is a plain Dictionary guarded by a lock, so concurrent first calls for the
+            /// same or new types are synchronized.
             /// </summary>
             private static Dictionary<Type, DataContractSerializer> _serializers = new Dictionary<Type, DataContractSerializer>();
+            private static readonly object _serializersLock = new object();
 
             internal static DataContractSerializer Create(Type type)
             {
                 // One serializer is kept per type and reused for later calls.
-                if (!_serializers.ContainsKey(type))
+                lock (_serializersLock)
                 {
-                    _serializers.Add(type, new DataContractSerializer(type));
+                    if (!_serializers.ContainsKey(type))
+                    {
+                        _serializers.Add(type, new DataContractSerializer(type));
+                    }
+                    return _serializers[type];
                 }
-                return _serializers[type];
             }
         }
     }
