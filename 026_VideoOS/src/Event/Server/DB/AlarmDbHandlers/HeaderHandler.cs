@@ -59,10 +59,11 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
                     // execute stored procedure and retrieve the output value
                     try
                     {
-                        // The output parameter is read while the reader is still open, inside this
-                        // block.
-                        using (command.ExecuteReader())
+                        // The reader is closed first so that the output parameter is populated
+                        // before it is read inside this block.
+                        using (SqlDataReader reader = command.ExecuteReader())
                         {
+                            reader.Close();
                             DataContractSerializer serializer = new DataContractSerializer(typeof(EventHeader));
                             // A NULL output becomes DBNull, and the string cast throws. The outer
                             // handler turns that into a DbRead fault.
@@ -131,8 +132,9 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
                     // execute stored procedure and retrieve the output value
                     try
                     {
-                        using (command.ExecuteReader())
+                        using (SqlDataReader reader = command.ExecuteReader())
                         {
+                            reader.Close();
                             DataContractSerializer serializer = new DataContractSerializer(typeof(EventHeader));
                             using (MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes((string)commandparams[1].Value)))
                             {
