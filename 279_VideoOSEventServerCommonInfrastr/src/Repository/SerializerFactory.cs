@@ -10,19 +10,21 @@ namespace VideoOS.EventServer.Common.Infrastructure.Repository
     public static class SerializerFactory
     {
         /// <summary>
-        /// A plain Dictionary without locking; concurrent Create calls for a new type may throw or
-        /// corrupt the cache.
+        /// A plain Dictionary, so Create takes its lock.
         /// </summary>
         private static readonly Dictionary<Type, DataContractSerializer> Serializers = new Dictionary<Type, DataContractSerializer>();
 
         public static DataContractSerializer Create(Type type)
         {
-            if (!Serializers.TryGetValue(type, out var serializer))
+            lock (Serializers)
             {
-                serializer = new DataContractSerializer(type);
-                Serializers.Add(type, serializer);
+                if (!Serializers.TryGetValue(type, out var serializer))
+                {
+                    serializer = new DataContractSerializer(type);
+                    Serializers.Add(type, serializer);
+                }
+                return serializer;
             }
-            return serializer;
         }
     }
 }

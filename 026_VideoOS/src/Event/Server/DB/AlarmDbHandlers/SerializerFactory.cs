@@ -14,11 +14,14 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
         /// </summary>
         internal static DataContractSerializer Create(Type type)
         {
-            if (!Serializers.ContainsKey(type))
+            lock (Serializers)
             {
-                Serializers.Add(type, new DataContractSerializer(type));
+                if (!Serializers.ContainsKey(type))
+                {
+                    Serializers.Add(type, new DataContractSerializer(type));
+                }
+                return Serializers[type];
             }
-            return Serializers[type];
         }
     }
 }
