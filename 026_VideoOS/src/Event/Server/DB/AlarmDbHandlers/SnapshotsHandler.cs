@@ -60,10 +60,11 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
                     {
                         // The result comes back in the @output XML parameter, not in the rows.
                         // Output parameters are only filled once the reader is closed, so the
-                        // value is read inside the using block only after the procedure has
-                        // completed.
-                        using (sqlcommand.ExecuteReader())
+                        // value is read inside the using block only after the reader has been
+                        // closed.
+                        using (SqlDataReader reader = sqlcommand.ExecuteReader())
                         {
+                            reader.Close();
                             DataContractSerializer serializer = new DataContractSerializer(typeof(SnapshotList));
                             // Unlike the Guid overload, this line has no null check. If @output
                             // comes back as DBNull, the cast throws and the caller gets a Read
@@ -130,8 +131,9 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
 
                     try
                     {
-                        using (sqlcommand.ExecuteReader())
+                        using (SqlDataReader reader = sqlcommand.ExecuteReader())
                         {
+                            reader.Close();
                             DataContractSerializer serializer = new DataContractSerializer(typeof(SnapshotList));
 
                             // A DBNull output fails the "is string" test, so the method returns
