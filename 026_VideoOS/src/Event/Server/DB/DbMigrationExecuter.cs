@@ -37,17 +37,17 @@ namespace VideoOS.Event.Server.DB
         /// </summary>
         public async void Start()
         {
+            CancellationToken token;
             lock (_tokenSourceLock)
             {
                 // Cancels any earlier run before starting a new one, so only the latest run keeps
                 // a live token.
                 CloseTokenSource();
                 _tokenSource = new CancellationTokenSource();
+                // The token is read inside the lock, so a later Close cannot leave it unset.
+                token = _tokenSource.Token;
             }
 
-            // The token is read outside the lock, so a Close that runs right after the lock can
-            // leave _tokenSource null here.
-            var token = _tokenSource.Token;
             Log.Info("DbMigrationExecuter", "Starting database migration");
             var tasks = new List<Task>();
             foreach (var migration in _migrations)
