@@ -39,9 +39,10 @@ namespace VideoOS.Event.Server.DB.MigrationDbHandlers
 
                     using (await cmd.ExecuteReaderAsync(token))
                     {
-                        if (sqlParams[1] != null)
-                            return (int)sqlParams[1].Value;
                     }
+
+                    if (sqlParams[1].Value != null && sqlParams[1].Value != DBNull.Value)
+                        return (int)sqlParams[1].Value;
 
                     // Returns 0 when no count is obtained.
                     return 0;
