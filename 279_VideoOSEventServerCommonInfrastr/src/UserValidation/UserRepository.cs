@@ -173,10 +173,8 @@ public sealed class UserRepository : IUserRepository
                         {
                             if (!reader.IsDBNull(reader.GetOrdinal("ItemID")))
                             {
-                                // The matching below is ordinal string comparison against the
-                                // caller's strings. SqlGuid.ToString gives lowercase hyphenated
-                                // text, so an id passed in uppercase or another format is reported
-                                // as not permitted.
+                                // SqlGuid.ToString gives lowercase hyphenated text, so the
+                                // caller's ids are normalised through Guid before matching below.
                                 var itemId = reader.GetSqlGuid(reader.GetOrdinal("ItemID")).ToString();
                                 permittedLookup.Add(itemId);
                             }
@@ -188,7 +186,7 @@ public sealed class UserRepository : IUserRepository
 
                 for (var i = 0; i < objectIdList.Length; i++)
                 {
-                    if (permittedLookup.Contains(objectIdList[i]))
+                    if (permittedLookup.Contains(new Guid(objectIdList[i]).ToString()))
                     {
                         isObjectPermitted[i] = true;
                     }

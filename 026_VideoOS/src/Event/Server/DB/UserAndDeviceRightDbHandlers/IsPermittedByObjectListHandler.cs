@@ -137,10 +137,9 @@ namespace VideoOS.Event.Server.DB.UserAndDeviceRightDbHandlers
 		    bool[] retVal = new bool[objectIdList.Length];
 		    for (int i = 0; i < objectIdList.Length; i++)
 		    {
-			    // The match is an ordinal string comparison against SqlGuid.ToString() output, so
-			    // an id passed in upper case or with braces is reported as false even when the
-			    // item is permitted.
-			    if (res.Contains(objectIdList[i]))
+			    // Each id is normalised through Guid before the ordinal comparison against
+			    // SqlGuid.ToString() output, so case and braces in the input do not matter.
+			    if (res.Contains(new Guid(objectIdList[i]).ToString()))
 			    {
 				    retVal[i] = true;
 			    }
