@@ -338,8 +338,8 @@ namespace VideoOS.Event.Server.DB.UserAndDeviceRightDbHandlers
                         {
                             cmd.CommandType = CommandType.StoredProcedure;
                             cmd.AddParameters(
-                                new DatabaseParameter("@serverid", SqlDbType.UniqueIdentifier) {Value = userID},
-                                new DatabaseParameter("@userid", SqlDbType.UniqueIdentifier) { Value = serverID } );
+                                new DatabaseParameter("@serverid", SqlDbType.UniqueIdentifier) {Value = serverID},
+                                new DatabaseParameter("@userid", SqlDbType.UniqueIdentifier) { Value = userID } );
 
                             cmd.ExecuteNonQuery();
                         }
