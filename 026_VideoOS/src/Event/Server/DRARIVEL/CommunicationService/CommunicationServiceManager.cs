@@ -11,6 +11,12 @@ namespace VideoOS.Event.Server.DRARIVEL.CommunicationService
 
         internal static void Init(TokenValidation tokenValidation)
         {
+            System.Threading.Thread oldThread = _thread;
+            if (oldThread != null && _stop)
+            {
+                oldThread.Join();
+                _thread = null;
+            }
             if (_thread == null)
             {
                 _stop = false;
