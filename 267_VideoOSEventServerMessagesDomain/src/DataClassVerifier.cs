@@ -216,7 +216,7 @@ namespace VideoOS.EventServer.Messages.Domain
 
             private bool VerifyName()
             {
-                if (ProhibitedInternalClasses.Contains(Name))
+                if (ProhibitedInternalClasses.Contains(Name.TrimEnd('[', ']')))
                     return false;
 
                 return !(Name.StartsWith("System.", StringComparison.InvariantCulture) || Name.StartsWith("Microsoft.", StringComparison.InvariantCulture)) ||

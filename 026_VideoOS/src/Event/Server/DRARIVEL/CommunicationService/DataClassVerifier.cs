@@ -260,7 +260,7 @@ namespace VideoOS.Event.Server.DRARIVEL.CommunicationService
 
             private bool VerifyName()
             {
-                if (ProhibitedInternalClasses.Contains(Name))
+                if (ProhibitedInternalClasses.Contains(Name.TrimEnd('[', ']')))
                     return false;
 
                 if (!Name.StartsWith("System.", StringComparison.InvariantCulture)
