@@ -452,10 +452,11 @@ namespace VideoOS.EventServer.Messages.Domain
 						if (_clientRegisteredFiltersToDelete.TryGetValue(clientEndPoint.ObjectId, out filtersToRemove)
 							&& filtersToRemove.Count > 0)
 						{
+							_clientRegisteredFilters.TryGetValue(clientEndPoint.ObjectId, out var registeredFilters);
 							foreach (var guid in filtersToRemove)
 							{
 								result.Add(guid);
-								_clientRegisteredFilters[clientEndPoint.ObjectId].Remove(guid);
+								registeredFilters?.Remove(guid);
 							}
 							filtersToRemove.Clear();
 						}
@@ -572,7 +573,7 @@ namespace VideoOS.EventServer.Messages.Domain
 					if (filter.CommunicationIdFilter.MatchId(newFilter.CommunicationIdFilter.MessageId))
 					{
 						var nameIdentity = string.Empty;
-						if (_activeEndPoints.TryGetValue(filter.RequesterEndPoint.ObjectId, out var endPoint))
+						if (filter.RequesterEndPoint != null && _activeEndPoints.TryGetValue(filter.RequesterEndPoint.ObjectId, out var endPoint))
 						{
 							nameIdentity = endPoint.IdentityData.IdentityName;
 						}
@@ -924,6 +925,7 @@ namespace VideoOS.EventServer.Messages.Domain
 						{
 							Collection<ItemState> foundItemStates = new Collection<ItemState>();
 
+							lock (_itemStateCache)
 							switch (message.Data)
 							{
 								default:  // Provide all states
@@ -1139,13 +1141,14 @@ namespace VideoOS.EventServer.Messages.Domain
 			}
 		}
 
-		private static void CleanEndPointMessageFilters(Dictionary<Guid, CommunicationFilter> filterList, Guid endPointId)
+		private void CleanEndPointMessageFilters(Dictionary<Guid, CommunicationFilter> filterList, Guid endPointId)
 		{
 			// find all related filters
 			foreach (Guid toBeRemovedFilterId in filterList.Values.Where(f => f.RequesterEndPoint.ObjectId == endPointId)
 				.Select(f => f.Id).ToArray())
 			{
 				filterList.Remove(toBeRemovedFilterId);
+				_filterIndex.TryRemoveFilter(toBeRemovedFilterId);
 			}
 		}
 

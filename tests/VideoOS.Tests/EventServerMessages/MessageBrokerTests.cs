@@ -99,6 +99,20 @@ namespace VideoOS.Tests.EventServerMessages
         }
 
         [Fact]
+        public void AClientWithoutFiltersStillPollsAfterAMessageCommunicationFilterIsUnregistered()
+        {
+            var (broker, _) = CreateAsTheEventServerDoes(new PrefixAuthorizationFilter("Test."));
+            FQID client = NewClientEndPoint();
+            broker.Receive(client, 0, null);
+            CommunicationFilter ping = ClientFilter(NewClientEndPoint(), "MessageCommunication.PingRequest");
+            broker.RegisterCommunicationFilter(ping);
+
+            broker.UnRegisterCommunicationFilter(null, ping.Id);
+
+            Assert.Equal(new object[] { ping.Id }, broker.Receive(client, 1000, null));
+        }
+
+        [Fact]
         public void TransmitRefusesRestrictedNamespacesWrongDataClassesAndUnauthorizedUsers()
         {
             var (broker, _) = CreateAsTheEventServerDoes(new PrefixAuthorizationFilter("Control.", "Test."));

@@ -367,9 +367,13 @@ namespace VideoOS.Event.Server.DRARIVEL.CommunicationService {
                         System.Collections.ObjectModel.Collection<System.Guid> filtersToList = null;
                         if ((_clientRegistreredFiltersToDelete.TryGetValue(endPoint.ObjectId, out filtersToList) 
                                     && (0 < filtersToList.Count))) {
+                            System.Collections.Generic.Dictionary<System.Guid, VideoOS.Platform.Messaging.Internal.CommunicationFilter> registeredFilters = null;
+                            _clientRegistreredFilters.TryGetValue(endPoint.ObjectId, out registeredFilters);
                             foreach (System.Guid filterId in filtersToList) {
                                 result.Add(filterId);
-                                _clientRegistreredFilters[endPoint.ObjectId].Remove(filterId);
+                                if ((registeredFilters != null)) {
+                                    registeredFilters.Remove(filterId);
+                                }
                             }
                             filtersToList.Clear();
                         }
@@ -465,7 +469,8 @@ namespace VideoOS.Event.Server.DRARIVEL.CommunicationService {
                     if (filter.CommunicationIdFilter.MatchId(newFilter.CommunicationIdFilter.MessageId)) {
                         ActiveEndPointData endPoint1 = null;
                         string endPointInfo = string.Empty;
-                        if (_activeEndPoints.TryGetValue(filter.RequesterEndPoint.ObjectId, out endPoint1)) {
+                        if (((filter.RequesterEndPoint != null) 
+                                    && _activeEndPoints.TryGetValue(filter.RequesterEndPoint.ObjectId, out endPoint1))) {
                             endPointInfo = endPoint1.IdentityData.IdentityName;
                         }
                         info = (newFilter.CommunicationIdFilter.MessageId + ("  " + endPointInfo));
@@ -789,13 +794,15 @@ namespace VideoOS.Event.Server.DRARIVEL.CommunicationService {
                     lock (_communicationFilters) {
                         System.Collections.ObjectModel.Collection<VideoOS.Platform.Messaging.ItemState> cacheState = new System.Collections.ObjectModel.Collection<VideoOS.Platform.Messaging.ItemState>();
                         System.Collections.Generic.IEnumerable<string> list = (message.Data as string[]);
-                        foreach (VideoOS.Platform.Messaging.ItemState itemState in _itemStateCache.Values) {
-                            if ((list != null)) {
-                                if ((list.Contains(itemState.FQID.ObjectId.ToString()) == false)) {
-                                    continue;
+                        lock (_itemStateCache) {
+                            foreach (VideoOS.Platform.Messaging.ItemState itemState in _itemStateCache.Values) {
+                                if ((list != null)) {
+                                    if ((list.Contains(itemState.FQID.ObjectId.ToString()) == false)) {
+                                        continue;
+                                    }
                                 }
+                                cacheState.Add(itemState);
                             }
-                            cacheState.Add(itemState);
                         }
                         VideoOS.Platform.Messaging.ExternalMessage msgResponse = new VideoOS.Platform.Messaging.ExternalMessage("MessageCommunication.ProvideCurrentStateResponse") {
                                 SourceEndPointType = VideoOS.Platform.Messaging.EndPointType.Server, 
@@ -980,6 +987,7 @@ namespace VideoOS.Event.Server.DRARIVEL.CommunicationService {
             System.Guid[] filters = filterList.Values.Where(f => f.RequesterEndPoint.ObjectId == endPointId).Select(f => f.Id).ToArray();
             foreach (System.Guid id in filters) {
                 filterList.Remove(id);
+                _filterIndex.TryRemoveFilter(id);
             }
         }
         
