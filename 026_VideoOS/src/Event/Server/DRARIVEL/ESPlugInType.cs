@@ -556,7 +556,7 @@ namespace VideoOS.Event.Server.DRARIVEL
         /// <returns>Localized type name</returns>
         public string GetLocalizedTypeName(System.Globalization.CultureInfo culture)
         {
-            var translationDictionary = _itemNode.ItemManager.GetTranslationDictionary(culture);
+            var translationDictionary = _itemNode.ItemManager?.GetTranslationDictionary(culture);
             // Translation keys are the upper-case Guid string of the type id; without a match the
             // untranslated TypeName is returned.
             string typeId = TypeId.ToString().ToUpperInvariant();
