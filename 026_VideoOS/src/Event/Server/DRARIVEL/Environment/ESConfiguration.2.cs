@@ -932,7 +932,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
 			{
 				// The shared session of this server is never closed here; GetCommandService closes
 				// it when it expires.
-				if (serverId.Id == _serverId.Id)
+				if (serverId.Id == _serverId.Id || scs == _scs)
 					return;
 
 				scs.Close();
