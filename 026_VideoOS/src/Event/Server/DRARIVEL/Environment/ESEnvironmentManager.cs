@@ -250,8 +250,8 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
         {
             get => _configurationChangedService != null;
             // Turning it on creates and starts the service only once. Turning it off closes the
-            // service but keeps the reference, so the getter still reports true and a later true
-            // will not create a new one.
+            // service and drops the reference, so the getter reports false and a later true
+            // creates a new one.
             set
             {
                 if (value)
@@ -268,6 +268,7 @@ namespace VideoOS.Event.Server.DRARIVEL.Environment
                 else
                 {
                     _configurationChangedService?.Close();
+                    _configurationChangedService = null;
                 }
             }
         }
