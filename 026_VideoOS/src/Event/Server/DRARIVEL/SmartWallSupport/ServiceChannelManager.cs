@@ -147,7 +147,7 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport
 							foreach (Guid m in guidsToRemove)
 							{
 								if (monitorInfos.ContainsKey(m))
-									_wallManager.WallChangeManager.MonitorDeleted(changes.ParentId, m, monitorInfos[m].Name);
+									_wallManager.WallChangeManager.MonitorDeleted(changes.Id, m, monitorInfos[m].Name);
 
 								_wallManager.ConfigurationManager.RemoveMonitor(changes.Id, m);
 							}
