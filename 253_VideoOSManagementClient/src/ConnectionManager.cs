@@ -300,14 +300,15 @@ namespace VideoOS.Management.Client
 						throw new UsernamePasswordException(exception);
 					}
 
-					// A MessageSecurityException without an inner exception falls through and is
-					// not rethrown, leaving _serverVersion null.
+					// A MessageSecurityException is a login error, carrying its inner exception
+					// when it has one and otherwise the exception itself.
 					if (exception is MessageSecurityException)
 					{
 						if (exception.InnerException != null)
 						{
 							throw new UsernamePasswordException(exception.InnerException);
 						}
+						throw new UsernamePasswordException(exception);
 					}
 					else
 					{

@@ -299,13 +299,13 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClien
                     if (occuredException is SecurityNegotiationException)
                         throw new UsernamePasswordException(occuredException);
 
-                    // A MessageSecurityException is turned into a login error only when it has an
-                    // inner exception. With no inner exception, nothing is thrown and
-                    // _serverVersion stays unset.
+                    // A MessageSecurityException is turned into a login error, carrying its inner
+                    // exception when it has one and otherwise the exception itself.
                     if (occuredException is MessageSecurityException messageSecurityException)
                     {
                         if (messageSecurityException.InnerException != null)
                             throw new UsernamePasswordException(messageSecurityException.InnerException);
+                        throw new UsernamePasswordException(messageSecurityException);
                     }
                     else
                     {
