@@ -95,8 +95,17 @@ namespace VideoOS.SCH.Clients.SmartClient
         /// </summary>
         public virtual void Clear()
         {
-            // Empties the list without raising ExpressionUpdated.
+            // Raises a removal for each expression, as Remove does.
+            List<Expression> removed = new List<Expression>(ExprList);
             ExprList.Clear();
+
+            if (ExpressionUpdated != null)
+            {
+                foreach (Expression expr in removed)
+                {
+                    ExpressionUpdated(expr, ExpressionUpdateType.Removed);
+                }
+            }
         }
 
         /// <summary>

@@ -88,9 +88,14 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClien
         /// </summary>
         public virtual void Clear()
         {
-            // No Removed notice is raised here, so an attached generic watch keeps its expressions
-            // after Clear.
+            // A Removed notice is raised for each expression, so an attached generic watch drops
+            // them as well.
+            var removed = ExprList.ToList();
             ExprList.Clear();
+            foreach (var expr in removed)
+            {
+                ExpressionUpdated?.Invoke(expr, ExpressionUpdateType.Removed);
+            }
         }
 
         /// <summary>
