@@ -192,6 +192,7 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClien
 					// _running is set after BeginSession, so events raised during BeginSession are
 					// dropped by the handlers' _running check.
 					BeginSession();
+					_resetEvent = new AutoResetEvent(false);
 					_running = true;
 					// The worker is started even when BeginSession failed to connect; it then only
 					// drains errors and state changes.
@@ -523,10 +524,11 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClien
 		[SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
 		private void AsyncEventNotification()
 		{
+			AutoResetEvent resetEvent = _resetEvent;
 			while (_running)
 			{
 				// Timeout lets the loop notice _running turning false even when nothing is queued.
-				if (_resetEvent.WaitOne(1000))
+				if (resetEvent.WaitOne(1000))
 				{
 					// Pending items are discarded once the client is disconnecting.
 					if (!_running)
@@ -667,7 +669,7 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClien
 			}
 			// Disposed by the worker on exit, so a handler still firing afterwards would hit a
 			// disposed event; the handlers check _running first to avoid that.
-			_resetEvent.Dispose();
+			resetEvent.Dispose();
 		}
 
 		private void _serviceChannelClient_MessageReceived(object sender, MessageReceivedEventArgs e)
