@@ -189,6 +189,9 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ServiceChannelWallClien
                 case MessageMonitorViewChanged.TypeName:
                     watch = new WatchMonitorViewChanged();
                     break;
+                case MessageMonitorChanged.TypeName:
+                    watch = new WatchMonitorChanged();
+                    break;
                 case MessageRecordingServerActivated.TypeName:
                     watch = new WatchRecordingServerActivated();
                     break;
