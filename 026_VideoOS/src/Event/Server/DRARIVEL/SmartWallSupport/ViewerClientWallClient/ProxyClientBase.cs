@@ -283,7 +283,7 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
             {
                 call();
             }
-            catch (FaultException<ExceptionDetail>)
+            catch (FaultException)
             {
                 throw;
             }
@@ -307,7 +307,7 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
             {
                 return call();
             }
-            catch (FaultException<ExceptionDetail>)
+            catch (FaultException)
             {
                 throw;
             }
