@@ -1157,8 +1157,6 @@ namespace VideoOS.Event.Server
                     _itemRepository.UpdateEnabledItem(args.ConfigHost.GuidParent, args.ConfigHost.GuidHost,
                         ItemType.Server, 0, args.ConfigHost.EngineName);
 
-                    _fipsMigrationProcess.Start();
-
                     _eventsTypeCache.Initialize(configRestApiClient);
                     // The event type cache is filled synchronously so that the mappers and the
                     // authorization have types before any API starts.
@@ -1228,6 +1226,8 @@ namespace VideoOS.Event.Server
                     StartAlarmsRestApi(path, port, new EventMessageCollector(lineFetchUpdateEvent), packetHandlerProvider,
                         clientValidation, userAuthenticationAsync);
 
+                    _fipsMigrationProcess.Start();
+
                     // Users who logged on before the alarm launcher existed were counted in
                     // _temporaryUsersLoggedInCounter. The counter is swapped to zero atomically
                     // and its value is replayed into UserInc, so each of those logons is counted
@@ -1285,6 +1285,7 @@ namespace VideoOS.Event.Server
                         string.Format(CultureInfo.InvariantCulture,
                             "Fatal error starting features with message: {0} Stackstace: {1}", ex.Message,
                             ex.StackTrace), ex);
+                    ShutDown(false);
                 }
             }
         }
