@@ -10,11 +10,11 @@ namespace VideoOS.Event.Server.Event.EventDataProviders
         {
             try
             {
-                // Only JsonSerializationException is caught; malformed JSON raises
-                // JsonReaderException, which is not handled here and propagates.
+                // JsonException covers both JsonSerializationException and
+                // JsonReaderException, so malformed JSON yields null data.
                 return JsonConvert.DeserializeObject<JObject>(freeFormBaseEvent.DataBlob);
             }
-            catch (JsonSerializationException)
+            catch (JsonException)
             {
                 return null;
             }
