@@ -6,6 +6,7 @@ using VideoOS.EventServer.Events.Domain.Retention;
 
 namespace VideoOS.Event.Server.Event
 {
+    using Log = VideoOS.Event.Server.Utils.Loggers.Log;
     /// <summary>
     /// Helps low level interaction with the event handling
     /// </summary>
@@ -70,7 +71,14 @@ namespace VideoOS.Event.Server.Event
 
             if (enforceUpdate)
             {
-                await _eventCleanUp.UpdateEventsExpiration();
+                try
+                {
+                    await _eventCleanUp.UpdateEventsExpiration();
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(this, "Updating events expiration failed.", ex);
+                }
             }
         }
 
