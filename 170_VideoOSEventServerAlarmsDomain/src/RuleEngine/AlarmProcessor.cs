@@ -105,7 +105,9 @@ namespace VideoOS.EventServer.Alarms.Domain.RuleEngine
 
                     // Match on an opening- or closing event
                     // if it's a closing event and does not exist in config, the alarm will be autocleared. If opening- it will cause an alarm to be created
-                    _alarmRepository.AutoCloseAlarm(Guid.Parse(sourceId), matchingResult.Item1.Id, messageIdOpen, closeReason);
+                    // A source id that is not a Guid, for example an ObjectIdString-only source, is skipped.
+                    if (Guid.TryParse(sourceId, out var sourceGuid))
+                        _alarmRepository.AutoCloseAlarm(sourceGuid, matchingResult.Item1.Id, messageIdOpen, closeReason);
                 }
             }
         }

@@ -82,6 +82,36 @@ namespace VideoOS.Tests.EventServer
             Assert.Equal("System Alarm", stored.EventHeader.Type);
         }
 
+        // An event whose auto-closing definition matches closes the source's open alarms; a
+        // source known only by a string id (no Guid) has none to close and the event is processed.
+        [Fact]
+        public void AnEventMatchingAnAutoCloseDefinitionClosesItsSourcesAlarmsAndAStringIdSourceIsSkipped()
+        {
+            var serverId = new ServerId("XP", "localhost", 0, Guid.NewGuid());
+            var definition = new ConfigAlarmDetail { Id = Guid.NewGuid(), Name = "Door closed" };
+            var definitions = new InterfaceFake<IAlarmConfigurationManager>()
+                .On("CheckAlarmFilter", a => new List<Tuple<ConfigAlarmDetail, bool>> { Tuple.Create(definition, false) });
+            var alarms = new InterfaceFake<IAlarmRepository>();
+            var processor = new AlarmProcessor(new InterfaceFake<IEventActivatorClientProvider>().Object,
+                new InterfaceFake<IConfigFilterMessageManager>().Object, alarms.Object, definitions.Object,
+                Settings(false), new InterfaceFake<IAccessControlRepository>().Object, new InterfaceFake<IItemRepository>().Object,
+                new InterfaceFake<IAlarmChangeNotifier>().Object, new InterfaceFake<IPerformanceCounter>().Object,
+                new InterfaceFake<IPerformanceCounter>().Object, new InterfaceFake<IFullyQualifiedIdentifierProvider>().Object,
+                NullLogger.Instance, null);
+            var doorId = Guid.NewGuid();
+            foreach (var fqid in new[] { new FQID(serverId, Guid.Empty, "door-7", FolderType.No, Kind.TriggerEvent), new FQID(serverId, Guid.Empty, doorId, FolderType.No, Kind.TriggerEvent) })
+            {
+                processor.Process(new BaseEvent
+                {
+                    EventHeader = new EventHeader { ID = Guid.NewGuid(), Message = "Door closed", MessageId = Guid.NewGuid(), Timestamp = DateTime.UtcNow, Source = new EventSource { FQID = fqid } },
+                });
+            }
+
+            var closed = alarms.Calls.Single(c => c.Key == "AutoCloseAlarm").Value;
+            Assert.Equal(doorId, closed[0]);
+            Assert.Equal(definition.Id, closed[1]);
+        }
+
         [Fact]
         public void ClosingAnAlarmWhoseDefinitionRequiresAReasonIsRefusedWithoutAKnownReason()
         {

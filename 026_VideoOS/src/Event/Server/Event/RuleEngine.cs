@@ -700,10 +700,13 @@ using AccessControlManager = VideoOS.EventServer.AccessControl.Plugin.AccessCont
                 }
                 else
                 {
-                    // A non-triggering match closes open alarms for this source. Guid.Parse throws
-                    // when the source id is not a Guid, for example an ObjectIdString-only source,
-                    // which aborts the remaining definitions.
-                    _server.GetAlarmDbManager().AutoCloseAlarm(Guid.Parse(sourceIdString), alarmDef.Item1.Id, openingMsgId);
+                    // A non-triggering match closes open alarms for this source. A source id that
+                    // is not a Guid, for example an ObjectIdString-only source, is skipped.
+                    Guid sourceGuid;
+                    if (Guid.TryParse(sourceIdString, out sourceGuid))
+                    {
+                        _server.GetAlarmDbManager().AutoCloseAlarm(sourceGuid, alarmDef.Item1.Id, openingMsgId);
+                    }
                 }
             }
         }
