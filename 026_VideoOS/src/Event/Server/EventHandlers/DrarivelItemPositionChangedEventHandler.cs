@@ -55,6 +55,11 @@ namespace VideoOS.Event.Server.EventHandlers
                 _logger.LogInformation("Could not parse data of event with type: DrarivelItemPositionChanged");
                 return null;
             }
+            catch (Newtonsoft.Json.JsonException)
+            {
+                _logger.LogInformation("Could not parse data of event with type: DrarivelItemPositionChanged");
+                return null;
+            }
         }
 
         void HandleEvent(EventServer.Events.Domain.Entity.Event @event)
