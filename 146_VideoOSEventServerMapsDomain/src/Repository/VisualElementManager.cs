@@ -1751,6 +1751,9 @@ namespace VideoOS.EventServer.Maps.Domain.Repository
                                 if (bounds.UpperLeftOrCenterPosition.Latitude <= iv.Bounds.UpperLeftOrCenterPosition.Latitude &&
                                     bounds.UpperLeftOrCenterPosition.Longitude <= iv.Bounds.UpperLeftOrCenterPosition.Longitude &&
                                     bounds.UpperLeftOrCenterPosition.Altitude <= iv.Bounds.UpperLeftOrCenterPosition.Altitude &&
+                                    bounds.LowerRightPosition.Latitude >= iv.Bounds.UpperLeftOrCenterPosition.Latitude &&
+                                    bounds.LowerRightPosition.Longitude >= iv.Bounds.UpperLeftOrCenterPosition.Longitude &&
+                                    bounds.LowerRightPosition.Altitude >= iv.Bounds.UpperLeftOrCenterPosition.Altitude &&
                                     !visualElements.ContainsKey(iv.ID.Id) &&
                                     this._visualElementAccessManager.CheckElementAccessControl(userIds, iv))
                                 {
@@ -2053,11 +2056,9 @@ namespace VideoOS.EventServer.Maps.Domain.Repository
                     var id = VisualElementManagerUtils.ConvertGuidString(visualElement.ID.ID);
 
                     var visualOwnerId = "";
-                    // The owner id is used exactly as given, without the conversion applied to the
-                    // element id.
                     if (visualElement.VisualOwnerID != null && visualElement.VisualOwnerID.ID != null)
                     {
-                        visualOwnerId = visualElement.VisualOwnerID.ID;
+                        visualOwnerId = VisualElementManagerUtils.ConvertGuidString(visualElement.VisualOwnerID.ID);
                     }
                     
                     if (!this._visualElementStorageDatabase.Elements.TryGetValue(id,out Dictionary<string, IVisualElementStorage> vevs))
@@ -2211,7 +2212,7 @@ namespace VideoOS.EventServer.Maps.Domain.Repository
                     // Remove all of the child elements that belongs to this element (recursive in case there is a structure in the visual elements)
                     foreach (var handlerVisualElement in visualElements.Values)
                     {
-                        if (!handlerVisualElement.IsDeleted)
+                        if (!handlerVisualElement.IsDeleted && !knownVisualElements.Contains(handlerVisualElement))
                         {
                             this.RemoveElementAndChildElementsRecursive(userIds, handlerVisualElement, recursive, knownVisualElements);
                         }

@@ -76,6 +76,21 @@ namespace VideoOS.Tests.EventServer
             Assert.Equal(MapFaultType.InvalidID, fault.Detail.ErrorReason);
         }
 
+        // A GPS area query returns the single-point elements that lie between its two corners,
+        // and none beyond its lower-right corner.
+        [Fact]
+        public void AGpsAreaHoldsOnlyThePointsBetweenItsCorners()
+        {
+            var manager = Manager(new VisualElementStorageDatabase(), new InterfaceFake<IVisualElementRelationNotifier>().Object);
+            Bounds At(double latitude, double longitude) => new Bounds { IsRealGPS = true, UpperLeftOrCenterPosition = new Position { Latitude = latitude, Longitude = longitude } };
+            var inside = manager.InsertElement(Users, new VisualElement(new TypeID(null, VisualElementObjectTypes.Map, Guid.Empty), null, null, null, "Harbour", At(10, 10)));
+            manager.InsertElement(Users, new VisualElement(new TypeID(null, VisualElementObjectTypes.Map, Guid.Empty), null, null, null, "Airport", At(50, 50)));
+
+            var found = manager.GetAllElementsWithinGPSArea(Users, new Bounds { UpperLeftOrCenterPosition = new Position(), LowerRightPosition = new Position { Latitude = 20, Longitude = 20 } });
+
+            Assert.Equal(new[] { inside.ID.ID }, Array.ConvertAll(found, e => e.ID.ID));
+        }
+
         [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
         private sealed class ChildEventServer : IInterCommunicationCommand
         {

@@ -1603,12 +1603,14 @@ namespace VideoOS.Event.Server.Map
                             }
                             else
                             {
-                                // An element with a single point is kept when that point is not
-                                // below the requested upper-left corner. No upper limit is applied
-                                // to it.
+                                // An element with a single point is kept when that point lies
+                                // between the requested upper-left and lower-right corners.
                                 if (bounds.UpperLeftOrCenterPosition.Latitude <= pair2.Value.Bounds.UpperLeftOrCenterPosition.Latitude &&
                                     bounds.UpperLeftOrCenterPosition.Longitude <= pair2.Value.Bounds.UpperLeftOrCenterPosition.Longitude &&
                                     bounds.UpperLeftOrCenterPosition.Altitude <= pair2.Value.Bounds.UpperLeftOrCenterPosition.Altitude &&
+                                    bounds.LowerRightPosition.Latitude >= pair2.Value.Bounds.UpperLeftOrCenterPosition.Latitude &&
+                                    bounds.LowerRightPosition.Longitude >= pair2.Value.Bounds.UpperLeftOrCenterPosition.Longitude &&
+                                    bounds.LowerRightPosition.Altitude >= pair2.Value.Bounds.UpperLeftOrCenterPosition.Altitude &&
                                     !visualElements.ContainsKey(pair2.Value.ID.Id) &&
                                     _visualElementAccessManager.CheckElementAccessControl(userIds, pair2.Value))
                                 {
@@ -1918,8 +1920,8 @@ namespace VideoOS.Event.Server.Map
                     string visualOwnerId = "";
                     if (visualElement.VisualOwnerID != null && visualElement.VisualOwnerID.ID != null)
                     {
-                        // The owner id is used here without GUID conversion, unlike the id.
-                        visualOwnerId = visualElement.VisualOwnerID.ID;
+                        // The owner id is converted in the same way as the id.
+                        visualOwnerId = _visualElementManagerUtils.ConvertGuidString(visualElement.VisualOwnerID.ID);
                     }
 
                     if (!_visualElementStorageDatabase.Elements.TryGetValue(id, out var elementStorages))
@@ -1954,7 +1956,7 @@ namespace VideoOS.Event.Server.Map
                     string visualOwnerId = "";
                     if (visualElement.VisualOwnerID != null && visualElement.VisualOwnerID.ID != null)
                     {
-                        visualOwnerId = visualElement.VisualOwnerID.ID;
+                        visualOwnerId = _visualElementManagerUtils.ConvertGuidString(visualElement.VisualOwnerID.ID);
                     }
                     _visualElementStorageDatabase.Elements.TryGetValue(id, out var elementStorages);
                     elementStorages.TryGetValue(visualOwnerId, out var elementStorage); 
@@ -2069,7 +2071,7 @@ namespace VideoOS.Event.Server.Map
                 {
                     foreach (var childVisualElementStorage in visualOwnerElements.Values)
                     {
-                        if (!childVisualElementStorage.IsDeleted)
+                        if (!childVisualElementStorage.IsDeleted && !knownVisualElements.Contains(childVisualElementStorage))
                         {
                             RemoveElementAndChildElementsRecursive(userIds, childVisualElementStorage, recursive, knownVisualElements);
                         }
