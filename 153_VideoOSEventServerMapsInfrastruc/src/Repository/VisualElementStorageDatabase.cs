@@ -308,6 +308,8 @@ namespace VideoOS.EventServer.Maps.Infrastructure.Repository
             try
             {
                 string value;
+                if (_removedDisplayData.Contains(id))
+                    return null;
                 if (_displayData.TryGetValue(id, out value))
                     return value;
 

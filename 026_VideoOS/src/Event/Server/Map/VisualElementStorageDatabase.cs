@@ -274,6 +274,10 @@ namespace VideoOS.Event.Server.Map
             try
             {
                 string data;
+                if (_removedDisplayData.Contains(id))
+                {
+                    return null;
+                }
                 if (_displayData.TryGetValue(id, out data))
                 {
                     return data;
