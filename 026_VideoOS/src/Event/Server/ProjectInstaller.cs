@@ -159,12 +159,19 @@ namespace VideoOS.Event.Server
         }
 
         /// <summary>
-        /// The service to remove is named by the displayname parameter, so uninstall must pass the
-        /// same value used as the service name at install.
+        /// The service to remove is named by the displayname parameter, or else by the servicename
+        /// parameter; without either, the default service name is kept.
         /// </summary>
         void ProjectInstaller_BeforeUninstall(object sender, InstallEventArgs e)
         {
-            ((ServiceInstaller)serviceInstaller1).ServiceName = Context.Parameters["displayname"];
+            if (Context.Parameters.ContainsKey("displayname"))
+            {
+                ((ServiceInstaller)serviceInstaller1).ServiceName = Context.Parameters["displayname"];
+            }
+            else if (Context.Parameters.ContainsKey("servicename"))
+            {
+                ((ServiceInstaller)serviceInstaller1).ServiceName = Context.Parameters["servicename"];
+            }
         }
 
         protected override void Dispose(bool disposing)
