@@ -364,8 +364,13 @@ namespace VideoOS.Event.Server.Security.Authorization
             {
                 if (disposing)
                 {
-                    // Only the lock is released here. Stopping the threads and clearing the cache
-                    // is done by Close.
+                    // Close stops the threads and clears the cache, if it has not run yet, before
+                    // the lock is released.
+                    if (!_exit)
+                    {
+                        Close();
+                    }
+
                     _cacheLock.Dispose();
                 }
 
