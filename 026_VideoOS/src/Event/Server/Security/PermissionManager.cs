@@ -328,12 +328,15 @@ namespace VideoOS.Event.Server.Security
                 throw new ArgumentException("userIds is empty");
 
             // Only the trigger dictionary is searched, so an item on an HTTP event server or
-            // unknown host gives null, and the CheckAuthorization call then throws.
+            // unknown host gives null, and access is then denied with None.
             var itemAuthorization = FindUserDefinedEventTriggerItemAuthorization(itemId.ToString());
             var userId = FindCorrectUserId(userIds, VideoOS.Management.Common.SecurityNamespaceIdentifier.UserDefinedEvent, itemId.ToString());
 
             // Trigger checks always use forceCheck true and pass the TriggerEvent kind, whatever
             // the item's kind.
+            if (itemAuthorization == null)
+                return AuthorizationType.None;
+
             return itemAuthorization.CheckAuthorization(userId, VideoOS.Platform.Kind.TriggerEvent, itemId.ToString(), true);
         }
 
@@ -727,13 +730,19 @@ namespace VideoOS.Event.Server.Security
             _itemAuthorizationLock.EnterWriteLock();
             try
             {
-                // Trigger authorizations are not closed or cleared here.
                 foreach (var itemAuthorization in _cachedItemReadAuthorizations.Values)
                 {
                     itemAuthorization.Close();
                 }
 
                 _cachedItemReadAuthorizations.Clear();
+
+                foreach (var itemAuthorization in _cachedItemTriggerAuthorizations.Values)
+                {
+                    itemAuthorization.Close();
+                }
+
+                _cachedItemTriggerAuthorizations.Clear();
             }
             finally
             {
