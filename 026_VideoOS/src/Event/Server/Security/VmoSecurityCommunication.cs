@@ -82,11 +82,12 @@ namespace VideoOS.Event.Server.Security
             // The default communication split can be overridden by the system configuration file for Event Server
             var bulkSplit = DEFAULT_MULTIPLE_ITEMS_SPLIT;
             string userConfigSplit = ConfigurationManager.AppSettings["DeviceAuthorizationRetrievalBulkSplit"];
-            // A failed TryParse sets bulkSplit to 0, but the value is then never used because the
+            // A value that is not a number leaves bulkSplit at the default because the
             // branch is skipped. Only a parsed value is clamped, for example "0" becomes 1 and
             // "5000" becomes 1000.
-            if (!string.IsNullOrWhiteSpace(userConfigSplit) && int.TryParse(userConfigSplit, out bulkSplit))
+            if (!string.IsNullOrWhiteSpace(userConfigSplit) && int.TryParse(userConfigSplit, out var parsedSplit))
             {
+                bulkSplit = parsedSplit;
                 if (bulkSplit < 1)
                 {
                     bulkSplit = 1;
@@ -104,8 +105,9 @@ namespace VideoOS.Event.Server.Security
             var bulkTimeout = DEFAULT_MULTIPLE_ITEMS_INITIAL_TIMEOUT;
             // Like the split, a value that is not a number leaves the default in place. A value of
             // zero or less also falls back to 60000.
-            if (!string.IsNullOrWhiteSpace(userConfigBulkTimeout) && int.TryParse(userConfigBulkTimeout, out bulkTimeout))
+            if (!string.IsNullOrWhiteSpace(userConfigBulkTimeout) && int.TryParse(userConfigBulkTimeout, out var parsedTimeout))
             {
+                bulkTimeout = parsedTimeout;
                 if (bulkTimeout <= 0)
                 {
                     bulkTimeout = DEFAULT_MULTIPLE_ITEMS_INITIAL_TIMEOUT;
