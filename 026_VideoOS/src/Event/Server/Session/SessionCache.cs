@@ -198,9 +198,14 @@ namespace VideoOS.Event.Server.Session
                                           },
                                (key, cacheData) =>
                                {
-                                   // Adding merges into the existing set, so a user already
-                                   // present stays once and the session's expiry restarts.
-                                   cacheData.UserIds.UnionWith(userIds);
+                                   // Adding merges into a copy of the existing set, so a user
+                                   // already present stays once and the session's expiry restarts.
+                                   lock (cacheData)
+                                   {
+                                       HashSet<IUser> merged = new HashSet<IUser>(cacheData.UserIds);
+                                       merged.UnionWith(userIds);
+                                       cacheData.UserIds = merged;
+                                   }
                                    cacheData.ResetTimeout();
                                    FireSessionUpdated(key, cacheData.UserIds);
                                    return cacheData;
