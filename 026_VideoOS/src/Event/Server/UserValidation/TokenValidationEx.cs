@@ -3,6 +3,7 @@ using System.Xml;
 using System.Text;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
+using System.Security;
 
 using VideoOS.EventServer.UserValidation;
 using VideoOS.Event.Server.UserValidation.Data;
@@ -34,7 +35,7 @@ namespace VideoOS.Event.Server.UserValidation
                 builder.Path = "tokenvalidationex.xml";
 
                 // build post data
-                string postData = string.Format(CultureInfo.InvariantCulture, "inputxml=<methodcall><token>{0}</token><retrievegroups /></methodcall>", tokenString);
+                string postData = string.Format(CultureInfo.InvariantCulture, "inputxml=<methodcall><token>{0}</token><retrievegroups /></methodcall>", SecurityElement.Escape(tokenString));
 
                 // do request
                 XmlDocument resultXml = DoRequestDocument(builder.Uri, "POST", Encoding.UTF8.GetBytes(postData));
