@@ -221,10 +221,11 @@ namespace VideoOS.Event.Server.Utils
             try
             {
                 var metadataValueXdoc = new XmlDocument();
-                // The whole XML is upper-cased first so element names match the upper-case XPath
-                // regardless of input case; Guid parsing is case-insensitive, so ids are
-                // unaffected.
-                metadataValueXdoc.Load(SecureXmlReader.Create(value.ToUpperInvariant()));
+                // A leading XML declaration is left out, and the rest is upper-cased so element names
+                // match the upper-case XPath regardless of input case; Guid parsing is
+                // case-insensitive, so ids are unaffected.
+                var declarationEnd = value.StartsWith("<?xml", StringComparison.Ordinal) ? value.IndexOf("?>", StringComparison.Ordinal) + 2 : 0;
+                metadataValueXdoc.Load(SecureXmlReader.Create(value.Substring(declarationEnd).TrimStart().ToUpperInvariant()));
 
                 // Only DEVICEID elements under the root TARGETDEVICES/DEVICEIDS path are read;
                 // other layouts yield no devices.

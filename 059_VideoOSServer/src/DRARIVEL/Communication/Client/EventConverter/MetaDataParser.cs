@@ -86,9 +86,11 @@ namespace VideoOS.Server.DRARIVEL.Communication.Client.EventConverter
                 MaxCharactersFromEntities = 1024
             };
 
-            // The whole value is upper-cased before parsing, which is why the XPath below uses
-            // upper-case element names; GUID parsing is case-insensitive, so ids survive this.
-            var valueAsBytes = Encoding.Unicode.GetBytes(value.ToUpperInvariant());
+            // A leading XML declaration is left out, and the rest is upper-cased before parsing,
+            // which is why the XPath below uses upper-case element names; GUID parsing is
+            // case-insensitive, so ids survive this.
+            var declarationEnd = value.StartsWith("<?xml", StringComparison.Ordinal) ? value.IndexOf("?>", StringComparison.Ordinal) + 2 : 0;
+            var valueAsBytes = Encoding.Unicode.GetBytes(value.Substring(declarationEnd).TrimStart().ToUpperInvariant());
 
             using (var memoryStream = new System.IO.MemoryStream(valueAsBytes))
             {
