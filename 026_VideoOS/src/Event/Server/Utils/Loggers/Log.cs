@@ -23,6 +23,7 @@ namespace VideoOS.Event.Server.Utils.Loggers
         private static string _rootPath = "";
         private static volatile bool _traceFlag = false;
         private static StreamWriter _traceFile = null;
+        private static readonly object _traceLock = new object();
         /// <summary>
         /// Read once at type initialization; a value that does not parse as a boolean counts as
         /// false.
@@ -356,9 +357,15 @@ namespace VideoOS.Event.Server.Utils.Loggers
             }
             else if (_traceFile != null)
             {
-                _traceFile.Flush();
-                _traceFile.Close();
-                _traceFile = null;
+                lock (_traceLock)
+                {
+                    if (_traceFile != null)
+                    {
+                        _traceFile.Flush();
+                        _traceFile.Close();
+                        _traceFile = null;
+                    }
+                }
             }
         }
 
@@ -391,7 +398,7 @@ namespace VideoOS.Event.Server.Utils.Loggers
 
                 DRARIVELLoggerSettings drarivelLoggerSettings = GetDRARIVELLoggerSettings();
 
-                if (!Directory.Exists(drarivelLoggerSettings.Path))
+                if (drarivelLoggerSettings != null && !Directory.Exists(drarivelLoggerSettings.Path))
                 {
                     Directory.CreateDirectory(drarivelLoggerSettings.Path);
                 }
@@ -424,7 +431,7 @@ namespace VideoOS.Event.Server.Utils.Loggers
                         // day.
                         logFile = new StreamWriter(Path.Combine(_rootPath, "logs", logText), true);
                         // drarivelLogFile stays null when the DRARIVELLoggerSettings section is absent, so
-                        // the Flush and Close calls below rely on that section being configured.
+                        // the DRARIVEL writes, Flush and Close calls below are skipped then.
                         if (drarivelLoggerSettings != null)
                         {
                             string drarivelLogText = Path.Combine(drarivelLoggerSettings.Path, string.Format(CultureInfo.InvariantCulture, "DRARIVEL{0}.log", timeString));
@@ -457,11 +464,14 @@ namespace VideoOS.Event.Server.Utils.Loggers
                         logFile.WriteLine(String.Format(CultureInfo.InvariantCulture, "{0} {1}  {2}  {3}", LogDateTime(utcTimeLogging), "Info".PadRight(logType), "Log".PadRight(className), String.Format(CultureInfo.InvariantCulture, "Local time is now: {0}", timeLogging.ToLongTimeString())));
                         logFile.WriteLine(String.Format(CultureInfo.InvariantCulture, "{0} {1}  {2}  {3}", LogDateTime(utcTimeLogging), "Info".PadRight(logType), "Log".PadRight(className), String.Format(CultureInfo.InvariantCulture, "UTC time is now: {0}", utcTimeLogging.ToLongTimeString())));
 
-                        if (_traceFile != null)
+                        lock (_traceLock)
                         {
-                            _traceFile.Flush();
-                            _traceFile.Close();
-                            _traceFile = null;
+                            if (_traceFile != null)
+                            {
+                                _traceFile.Flush();
+                                _traceFile.Close();
+                                _traceFile = null;
+                            }
                         }
                         // The trace file was just closed, so re-applying the current flag opens a
                         // fresh trace file named for the new day, with the same header lines.
@@ -495,7 +505,8 @@ namespace VideoOS.Event.Server.Utils.Loggers
                         DRARIVELLogEntry drarivelEntry = entry as DRARIVELLogEntry;
                         if (drarivelEntry != null)
                         {
-                            drarivelEntry.WriteLine(drarivelLogFile);
+                            if (drarivelLogFile != null)
+                                drarivelEntry.WriteLine(drarivelLogFile);
                         }
                         else
                         {
@@ -515,29 +526,32 @@ namespace VideoOS.Event.Server.Utils.Loggers
 
                             // With tracing on, every entry, including Info, Warning and Error, is
                             // copied to the trace file, flushed per entry.
-                            if (_traceFlag && _traceFile != null)
+                            lock (_traceLock)
                             {
-                                string output = entry.OriginClass;
-                                if (entry.OriginMethod != null)
-                                    output = String.Format(CultureInfo.InvariantCulture, "{0}[{1}]", entry.OriginClass,
-                                        entry.OriginMethod);
-
-                                // The class[method] origin is padded to 50 characters, wider than
-                                // the 28 used in the daily file, to fit the method name.
-                                string traceLogContent = String.Format(CultureInfo.InvariantCulture, "{0} {1}  {2}  {3}", LogDateTime(entry.Timestamp), entry.LogType.ToString().PadRight(logType), output.PadRight(50), entry.Text);
-                                _traceFile.WriteLine(traceLogContent);
-                                if (entry.Exception != null)
+                                if (_traceFlag && _traceFile != null)
                                 {
-                                    _traceFile.WriteLine("Exception details:");
-                                    _traceFile.WriteLine(entry.Exception.ToString());
-                                    _traceFile.WriteLine();
+                                    string output = entry.OriginClass;
+                                    if (entry.OriginMethod != null)
+                                        output = String.Format(CultureInfo.InvariantCulture, "{0}[{1}]", entry.OriginClass,
+                                            entry.OriginMethod);
+
+                                    // The class[method] origin is padded to 50 characters, wider than
+                                    // the 28 used in the daily file, to fit the method name.
+                                    string traceLogContent = String.Format(CultureInfo.InvariantCulture, "{0} {1}  {2}  {3}", LogDateTime(entry.Timestamp), entry.LogType.ToString().PadRight(logType), output.PadRight(50), entry.Text);
+                                    _traceFile.WriteLine(traceLogContent);
+                                    if (entry.Exception != null)
+                                    {
+                                        _traceFile.WriteLine("Exception details:");
+                                        _traceFile.WriteLine(entry.Exception.ToString());
+                                        _traceFile.WriteLine();
+                                    }
+                                    _traceFile.Flush();
                                 }
-                                _traceFile.Flush();
                             }
                         }
                     }
                     logFile.Flush();
-                    drarivelLogFile.Flush();
+                    drarivelLogFile?.Flush();
                     // The close flag is checked only after the queue has been drained and flushed,
                     // so entries queued before Close are written.
                     if (_close)
@@ -547,14 +561,17 @@ namespace VideoOS.Event.Server.Utils.Loggers
                     Thread.Sleep(50);
                 }
                 logFile.Close();
-                drarivelLogFile.Close();
+                drarivelLogFile?.Close();
 
-                if (_traceFile != null)
+                lock (_traceLock)
                 {
-                    _traceFile.Flush();
-                    _traceFile.Close();
+                    if (_traceFile != null)
+                    {
+                        _traceFile.Flush();
+                        _traceFile.Close();
+                    }
+                    _traceFile = null;
                 }
-                _traceFile = null;
             }
             catch (UnauthorizedAccessException ex)
             {
