@@ -75,15 +75,21 @@ namespace VideoOS.Event.Server.WebService.Alarm {
             if (Orders != null && Orders.Any())
             {
                 result.Append(" ORDER BY ");
+                bool isFirst = true;
                 for (int i = 0; i < Orders.Length; ++i)
                 {
                     string dbFieldName = EventDataFieldManager.Instance.GetDbField(Orders[i].Target);
-                    if (dbFieldName != null)
-                        result.Append(" " + dbFieldName + " " + GetOrderByString(Orders[i].Order));
+                    if (dbFieldName == null)
+                        continue;
 
-                    if (i != (Orders.Length - 1))
+                    if (isFirst == false)
                         result.Append(" , ");
+
+                    result.Append(" " + dbFieldName + " " + GetOrderByString(Orders[i].Order));
+                    isFirst = false;
                 }
+                if (isFirst)
+                    result.Append(EventDataFieldManager.Instance.GetDbField(Target.Timestamp) + " " + GetOrderByString(Order.Descending));
             }
             else
             {
@@ -303,16 +309,21 @@ namespace VideoOS.Event.Server.WebService.Alarm {
             if (_orders != null && _orders.Length > 0)
             {
                 result = " ORDER BY ";
+                bool isFirst = true;
                 for (int i = 0; i < _orders.Length; ++i)
                 {
                     // AlarmDataFieldManager.Instance is valid to use here
                     AlarmDbDataField db = AlarmDataFieldManager.Instance.GetDbField(_orders[i].Target);
-                    if (db != null)
-                        result += " " + db.DbFilterName + " " + GetOrderByString(_orders[i].Order);
+                    if (db == null) continue;
 
-                    if (i != (_orders.Length - 1))
+                    if (isFirst == false)
                         result += " , ";
+
+                    result += " " + db.DbFilterName + " " + GetOrderByString(_orders[i].Order);
+                    isFirst = false;
                 }
+                if (isFirst)
+                    result += AlarmDataFieldManager.Instance.GetDbField(VideoOS.Event.Server.WebService.Alarm.Target.Timestamp).DbFilterName + " " + GetOrderByString(Order.Descending);
             }
             else
             {
