@@ -284,10 +284,10 @@ namespace VideoOS.EventServer.Alarms.Domain.Configuration
 
             alarmDetail.MapType = MapType;
 
-            // A null AlarmActions list throws here, because ConvertAll is called without a null
-            // check.
-            alarmDetail.AlarmActions =
-                AlarmActions.ConvertAll(x => new ConfigAlarmAction(x.Id, x.ActionType, x.Data));
+            // A null AlarmActions list is stored as an empty list.
+            alarmDetail.AlarmActions = AlarmActions == null
+                ? new List<ConfigAlarmAction>()
+                : AlarmActions.ConvertAll(x => new ConfigAlarmAction(x.Id, x.ActionType, x.Data));
         }
 
         /// <summary>

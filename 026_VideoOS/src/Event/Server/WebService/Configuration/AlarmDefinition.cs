@@ -172,9 +172,11 @@ namespace VideoOS.Event.Server.WebService.Configuration
             alarmDetail.ManagementTimeoutEvents = TypeConverter.GetIdsAndServerIdsAsHashtable(ManagementTimeoutEvents);
             alarmDetail.ManagementTimeoutTime = ManagementTimeoutTime;
             alarmDetail.MapType = MapType;
-            // AlarmActions must not be null here, because ConvertAll is called on it directly.
+            // A null AlarmActions list is stored as an empty list.
             // Each action is copied into a new ConfigAlarmAction.
-            alarmDetail.AlarmActions = AlarmActions.ConvertAll(delegate(AlarmAction x) { return new ConfigAlarmAction(x.Id, x.ActionType, x.Data); });
+            alarmDetail.AlarmActions = AlarmActions == null
+                ? new List<ConfigAlarmAction>()
+                : AlarmActions.ConvertAll(delegate(AlarmAction x) { return new ConfigAlarmAction(x.Id, x.ActionType, x.Data); });
         }
 
         /// <summary>
@@ -189,8 +191,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
 
 
         /// <summary>
-        /// A parameterless constructor used for deserialization. It leaves every list null, so
-        /// UpdateConfigAlarmDetail cannot be called until AlarmActions is set.
+        /// A parameterless constructor used for deserialization. It leaves every list null.
         /// </summary>
         public AlarmDefinition()
         {
