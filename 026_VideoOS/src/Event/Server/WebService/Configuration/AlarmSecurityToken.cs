@@ -74,7 +74,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
             catch (System.Exception e)
             {
                 Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-                var fault = new AlarmSecurityServiceFault("Unhandled exception: " + e, AlarmSecurityFaultType.Unknown);
+                var fault = new AlarmSecurityServiceFault("Unhandled exception", AlarmSecurityFaultType.Unknown);
                 var reasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<AlarmSecurityServiceFault>(fault, new FaultReason(reasonText), new FaultCode("Sender"));
             }
@@ -111,7 +111,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
             catch (System.Exception e)
             {
                 Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-                var fault = new AlarmSecurityServiceFault("Unhandled exception: " + e, AlarmSecurityFaultType.Unknown);
+                var fault = new AlarmSecurityServiceFault("Unhandled exception", AlarmSecurityFaultType.Unknown);
                 var reasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<AlarmSecurityServiceFault>(fault, new FaultReason(reasonText), new FaultCode("Sender"));
             }
@@ -148,7 +148,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
             catch (System.Exception e)
             {
                 Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-                var fault = new AlarmSecurityServiceFault("Unhandled exception: " + e, AlarmSecurityFaultType.Unknown);
+                var fault = new AlarmSecurityServiceFault("Unhandled exception", AlarmSecurityFaultType.Unknown);
                 var reasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<AlarmSecurityServiceFault>(fault, new FaultReason(reasonText), new FaultCode("Sender"));
             }
@@ -188,7 +188,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
             catch (System.Exception e)
             {
                 Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-                var fault = new AlarmSecurityServiceFault("Unhandled exception: " + e, AlarmSecurityFaultType.Unknown);
+                var fault = new AlarmSecurityServiceFault("Unhandled exception", AlarmSecurityFaultType.Unknown);
                 var reasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<AlarmSecurityServiceFault>(fault, new FaultReason(reasonText), new FaultCode("Sender"));
             }
@@ -225,7 +225,7 @@ namespace VideoOS.Event.Server.WebService.Configuration
                 // Unexpected exceptions are logged with the exception object before being wrapped
                 // as an Unknown fault.
                 Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-                var fault = new AlarmSecurityServiceFault("Unhandled exception: " + e, AlarmSecurityFaultType.Unknown);
+                var fault = new AlarmSecurityServiceFault("Unhandled exception", AlarmSecurityFaultType.Unknown);
                 var reasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<AlarmSecurityServiceFault>(fault, new FaultReason(reasonText), new FaultCode("Sender"));
             }
