@@ -506,6 +506,10 @@ namespace VideoOS.Event.Server.WebService.InterCommunication
                 var faultReason = new FaultReasonText(reportServiceFault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<IntercommunicationServiceFault>(reportServiceFault, new FaultReason(faultReason), new FaultCode("Sender"));
             }
+            catch (FaultException<IntercommunicationServiceFault>)
+            {
+                throw;
+            }
             catch (Exception e)
             {
                 Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
