@@ -105,9 +105,9 @@ namespace VideoOS.Event.Server.WebService.Status
 			catch (Exception e)
 			{
 				// Any other error is logged and returned as an Unknown fault. The description
-				// holds the full exception text, including its stack trace.
+				// is a generic message; the exception details stay in the log.
 				Log.Error(this, String.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-				Map.MapServiceFault fault = new Map.MapServiceFault("Unhandled exception: " + e.ToString(), Map.MapFaultType.Unknown);
+				Map.MapServiceFault fault = new Map.MapServiceFault("Unhandled exception", Map.MapFaultType.Unknown);
 				FaultReasonText reasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
 				throw new FaultException<VideoOS.Event.Server.WebService.Map.MapServiceFault>(fault, new FaultReason(reasonText), new FaultCode("Sender"));
 			}
@@ -148,7 +148,7 @@ namespace VideoOS.Event.Server.WebService.Status
 			catch (Exception e)
 			{
 				Log.Error(this, String.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-				Map.MapServiceFault fault = new Map.MapServiceFault("Unhandled exception: " + e.ToString(), Map.MapFaultType.Unknown);
+				Map.MapServiceFault fault = new Map.MapServiceFault("Unhandled exception", Map.MapFaultType.Unknown);
 				FaultReasonText reasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
 				throw new FaultException<VideoOS.Event.Server.WebService.Map.MapServiceFault>(fault, new FaultReason(reasonText), new FaultCode("Sender"));
 			}
@@ -185,7 +185,7 @@ namespace VideoOS.Event.Server.WebService.Status
 			catch (Exception e)
 			{
 				Log.Error(this, String.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-				Map.MapServiceFault fault = new Map.MapServiceFault("Unhandled exception: " + e.ToString(), Map.MapFaultType.Unknown);
+				Map.MapServiceFault fault = new Map.MapServiceFault("Unhandled exception", Map.MapFaultType.Unknown);
 				FaultReasonText reasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
 				throw new FaultException<VideoOS.Event.Server.WebService.Map.MapServiceFault>(fault, new FaultReason(reasonText), new FaultCode("Sender"));
 			}
@@ -222,7 +222,7 @@ namespace VideoOS.Event.Server.WebService.Status
 			catch (Exception e)
 			{
 				Log.Error(this, String.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-				Map.MapServiceFault fault = new Map.MapServiceFault("Unhandled exception: " + e.ToString(), Map.MapFaultType.Unknown);
+				Map.MapServiceFault fault = new Map.MapServiceFault("Unhandled exception", Map.MapFaultType.Unknown);
 				FaultReasonText reasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
 				throw new FaultException<VideoOS.Event.Server.WebService.Map.MapServiceFault>(fault, new FaultReason(reasonText), new FaultCode("Sender"));
 			}
@@ -256,7 +256,7 @@ namespace VideoOS.Event.Server.WebService.Status
 			catch (Exception e)
 			{
 				Log.Error(this, String.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-				Map.MapServiceFault fault = new Map.MapServiceFault("Unhandled exception: " + e.ToString(), Map.MapFaultType.Unknown);
+				Map.MapServiceFault fault = new Map.MapServiceFault("Unhandled exception", Map.MapFaultType.Unknown);
 				FaultReasonText reasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
 				throw new FaultException<VideoOS.Event.Server.WebService.Map.MapServiceFault>(fault, new FaultReason(reasonText), new FaultCode("Sender"));
 			}
@@ -347,7 +347,7 @@ namespace VideoOS.Event.Server.WebService.Status
 			catch (Exception e)
 			{
 				Log.Error(this, String.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-				Map.MapServiceFault fault = new Map.MapServiceFault("Unhandled exception: " + e.ToString(), Map.MapFaultType.Unknown);
+				Map.MapServiceFault fault = new Map.MapServiceFault("Unhandled exception", Map.MapFaultType.Unknown);
 				FaultReasonText reasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
 				throw new FaultException<VideoOS.Event.Server.WebService.Map.MapServiceFault>(fault, new FaultReason(reasonText), new FaultCode("Sender"));
 			}
