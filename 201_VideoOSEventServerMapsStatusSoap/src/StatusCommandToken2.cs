@@ -100,7 +100,7 @@ namespace VideoOS.EventServer.Maps.Status.SoapApi
             catch (Exception e)
             {
                 _logger.LogError(string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-                StatusServiceFault fault = new StatusServiceFault("Unhandled exception: " + e.ToString(), StatusFaultType.Unknown);
+                StatusServiceFault fault = new StatusServiceFault("Unhandled exception", StatusFaultType.Unknown);
                 FaultReasonText reason = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<StatusServiceFault>(fault, new FaultReason(reason), new FaultCode("Sender"));
             }
@@ -158,7 +158,7 @@ namespace VideoOS.EventServer.Maps.Status.SoapApi
             catch (Exception e)
             {
                 Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Exception in web service: {0}, called from: {1}", e.Message, ipAddress));
-                MapServiceFault fault = new MapServiceFault("Unhandled exception: " + e.ToString(), MapFaultType.Unknown);
+                MapServiceFault fault = new MapServiceFault("Unhandled exception", MapFaultType.Unknown);
                 FaultReasonText reason = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<MapServiceFault>(fault, new FaultReason(reason), new FaultCode("Sender"));
             }
@@ -200,7 +200,7 @@ namespace VideoOS.EventServer.Maps.Status.SoapApi
             catch (Exception e)
             {
                 _logger.LogError(string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-                StatusServiceFault fault = new StatusServiceFault("Unhandled exception: " + e.ToString(), StatusFaultType.Unknown);
+                StatusServiceFault fault = new StatusServiceFault("Unhandled exception", StatusFaultType.Unknown);
                 FaultReasonText reason = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<StatusServiceFault>(fault, new FaultReason(reason), new FaultCode("Sender"));
             }
@@ -241,7 +241,7 @@ namespace VideoOS.EventServer.Maps.Status.SoapApi
             catch (Exception e)
             {
                 _logger.LogError(string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-                StatusServiceFault fault = new StatusServiceFault("Unhandled exception: " + e.ToString(), StatusFaultType.Unknown);
+                StatusServiceFault fault = new StatusServiceFault("Unhandled exception", StatusFaultType.Unknown);
                 FaultReasonText reason = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<StatusServiceFault>(fault, new FaultReason(reason), new FaultCode("Sender"));
             }
@@ -278,7 +278,7 @@ namespace VideoOS.EventServer.Maps.Status.SoapApi
             catch (Exception e)
             {
                 _logger.LogError(string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-                StatusServiceFault fault = new StatusServiceFault("Unhandled exception: " + e.ToString(), StatusFaultType.Unknown);
+                StatusServiceFault fault = new StatusServiceFault("Unhandled exception", StatusFaultType.Unknown);
                 FaultReasonText reason = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<StatusServiceFault>(fault, new FaultReason(reason), new FaultCode("Sender"));
             }
@@ -314,7 +314,7 @@ namespace VideoOS.EventServer.Maps.Status.SoapApi
             catch (Exception e)
             {
                 _logger.LogError(string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-                StatusServiceFault fault = new StatusServiceFault("Unhandled exception: " + e.ToString(), StatusFaultType.Unknown);
+                StatusServiceFault fault = new StatusServiceFault("Unhandled exception", StatusFaultType.Unknown);
                 FaultReasonText reason = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<StatusServiceFault>(fault, new FaultReason(reason), new FaultCode("Sender"));
             }
@@ -395,7 +395,7 @@ namespace VideoOS.EventServer.Maps.Status.SoapApi
             catch (Exception e)
             {
                 _logger.LogError(string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", e.Message), e);
-                StatusServiceFault fault = new StatusServiceFault("Unhandled exception: " + e.ToString(), StatusFaultType.Unknown);
+                StatusServiceFault fault = new StatusServiceFault("Unhandled exception", StatusFaultType.Unknown);
                 FaultReasonText reason = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<StatusServiceFault>(fault, new FaultReason(reason), new FaultCode("Sender"));
             }

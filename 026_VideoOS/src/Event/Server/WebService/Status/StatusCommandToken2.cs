@@ -70,7 +70,7 @@ namespace VideoOS.Event.Server.WebService.Status
             catch (Exception ex)
             {
                 Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
-                var statusFault = new StatusServiceFault("Unhandled exception: " + ex.ToString(), StatusFaultType.Unknown);
+                var statusFault = new StatusServiceFault("Unhandled exception", StatusFaultType.Unknown);
                 var errorText = new FaultReasonText(statusFault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<StatusServiceFault>(statusFault, new FaultReason(errorText), new FaultCode("Sender"));
             }
@@ -106,7 +106,7 @@ namespace VideoOS.Event.Server.WebService.Status
             catch (Exception ex)
             {
                 Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
-                var statusFault = new StatusServiceFault("Unhandled exception: " + ex.ToString(), StatusFaultType.Unknown);
+                var statusFault = new StatusServiceFault("Unhandled exception", StatusFaultType.Unknown);
                 var errorText = new FaultReasonText(statusFault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<StatusServiceFault>(statusFault, new FaultReason(errorText), new FaultCode("Sender"));
             }
@@ -137,7 +137,7 @@ namespace VideoOS.Event.Server.WebService.Status
             catch (Exception ex)
             {
                 Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
-                var statusFault = new StatusServiceFault("Unhandled exception: " + ex.ToString(), StatusFaultType.Unknown);
+                var statusFault = new StatusServiceFault("Unhandled exception", StatusFaultType.Unknown);
                 var errorText = new FaultReasonText(statusFault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<StatusServiceFault>(statusFault, new FaultReason(errorText), new FaultCode("Sender"));
             }
@@ -168,7 +168,7 @@ namespace VideoOS.Event.Server.WebService.Status
             catch (Exception ex)
             {
                 Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
-                var statusFault = new StatusServiceFault("Unhandled exception: " + ex.ToString(), StatusFaultType.Unknown);
+                var statusFault = new StatusServiceFault("Unhandled exception", StatusFaultType.Unknown);
                 var errorText = new FaultReasonText(statusFault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<StatusServiceFault>(statusFault, new FaultReason(errorText), new FaultCode("Sender"));
             }
@@ -199,7 +199,7 @@ namespace VideoOS.Event.Server.WebService.Status
             catch (Exception ex)
             {
                 Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
-                var statusFault = new StatusServiceFault("Unhandled exception: " + ex.ToString(), StatusFaultType.Unknown);
+                var statusFault = new StatusServiceFault("Unhandled exception", StatusFaultType.Unknown);
                 var errorText = new FaultReasonText(statusFault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<StatusServiceFault>(statusFault, new FaultReason(errorText), new FaultCode("Sender"));
             }
@@ -281,7 +281,7 @@ namespace VideoOS.Event.Server.WebService.Status
             catch (Exception ex)
             {
                 Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
-                var statusFault = new StatusServiceFault("Unhandled exception: " + ex.ToString(), StatusFaultType.Unknown);
+                var statusFault = new StatusServiceFault("Unhandled exception", StatusFaultType.Unknown);
                 var errorText = new FaultReasonText(statusFault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<StatusServiceFault>(statusFault, new FaultReason(errorText), new FaultCode("Sender"));
             }
