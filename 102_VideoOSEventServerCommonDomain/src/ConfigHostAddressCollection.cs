@@ -114,6 +114,14 @@ namespace VideoOS.EventServer.Common.Domain
         }
 
         /// <summary>
+        /// Blocks clearing through the base Clear, since at least one item must remain.
+        /// </summary>
+        protected override void ClearItems()
+        {
+            throw new Exception("Unable to clear all items, atleast one must remain.");
+        }
+
+        /// <summary>
         /// Get default address
         /// </summary>
         public Uri Default

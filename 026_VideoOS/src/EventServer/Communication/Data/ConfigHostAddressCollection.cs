@@ -95,7 +95,14 @@ namespace VideoOS.EventServer.Communication.Data
         protected new void Clear()
         {
             // The new modifier hides the base method only from code that holds this exact type; a
-            // call through Collection or KeyedCollection runs the base Clear.
+            // call of the base Clear is stopped by ClearItems below.
+            throw new Exception("Unable to clear all items, atleast one must remain.");
+        }
+        /// <summary>
+        /// Blocks clearing through the base Clear, since at least one item must remain.
+        /// </summary>
+        protected override void ClearItems()
+        {
             throw new Exception("Unable to clear all items, atleast one must remain.");
         }
         /// <summary>
