@@ -12,8 +12,7 @@ namespace VideoOS.EventServer.Reporting
     /// retriever: entry 0 and the last entry are its boundary points, entries 1 to N the buckets,
     /// the last of them the one that holds the report's floored start time. The bucket count per
     /// interval is this tree's own choice derived from that layout (nothing else in the tree gives
-    /// it): hourly buckets up to a day, daily buckets up to 31 days, months beyond (at most 11, as
-    /// the handler's month index wraps after a year).
+    /// it): hourly buckets up to a day, daily buckets up to 31 days, months beyond (at most 11).
     /// </summary>
     public class ReportDBManager
     {

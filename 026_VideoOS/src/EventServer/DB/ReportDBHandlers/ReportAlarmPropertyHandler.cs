@@ -189,11 +189,10 @@ namespace VideoOS.EventServer.DB.ReportDBHandlers
                                         }
                                         else
                                         {
-                                            // The offset from `from` is treated as a date counted
-                                            // from 1 January of year 1, and its month is used. An
-                                            // offset of 40 days gives 10 February, so index 1.
-                                            // Offsets of a year or more wrap back to month 1.
-                                            int indexToUpdate = new DateTime(timeStamp.Subtract(from).Ticks).Month - 1;
+                                            // The index is the number of calendar months between
+                                            // the month of `from` and the month of the row. A row
+                                            // dated 10 February for a January start gives index 1.
+                                            int indexToUpdate = (timeStamp.Year - from.Year) * 12 + timeStamp.Month - from.Month;
                                             if (indexToUpdate >= 0 && indexToUpdate < sampleCount)
                                             {
                                                 ArrayCount.SetValue(count, indexToUpdate);
