@@ -370,7 +370,7 @@ namespace VideoOS.EventServer.Alarms.Domain.Disable
                 _lock.EnterWriteLock();
                 try
                 {
-                    if (sourceItem.DisableAlarmsItems.Count == 0)
+                    if (sourceItem.DisableAlarmsItems.Count == 0 && sourceItem.SuppressStatusItems.Count == 0)
                     {
                         if (_sourcesWithActiveItem.Contains(sourceId))
                         {
@@ -693,7 +693,7 @@ namespace VideoOS.EventServer.Alarms.Domain.Disable
             _lock.EnterWriteLock();
             try
             {
-                if (sourceItem.SuppressStatusItems.Count == 0)
+                if (sourceItem.SuppressStatusItems.Count == 0 && sourceItem.DisableAlarmsItems.Count == 0)
                 {
                     if (_sourcesWithActiveItem.Contains(sourceItem.Guid))
                     {

@@ -300,7 +300,7 @@ namespace VideoOS.EventServer.Disable
                 _lock.EnterWriteLock();
                 try
                 {
-                    if (baseItem1.DisableAlarmsItems.Count == 0)
+                    if (baseItem1.DisableAlarmsItems.Count == 0 && baseItem1.SuppressStatusItems.Count == 0)
                     {
                         if (_sourcesWithActiveItem.Contains(sourceId))
                             UpdateSourcesWithActiveItem(false, sourceId);
@@ -323,7 +323,7 @@ namespace VideoOS.EventServer.Disable
                 _lock.EnterWriteLock();
                 try
                 {
-                    if (baseItem1.SuppressStatusItems.Count == 0)
+                    if (baseItem1.SuppressStatusItems.Count == 0 && baseItem1.DisableAlarmsItems.Count == 0)
                     {
                         if (_sourcesWithActiveItem.Contains(sourceId))
                             UpdateSourcesWithActiveItem(false, sourceId);
