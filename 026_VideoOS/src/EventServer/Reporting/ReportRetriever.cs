@@ -309,8 +309,8 @@ namespace VideoOS.EventServer.Reporting
 					queue = new Queue<ReportRetrieverQueueItem>();
 					_checkQueue.Add(primaryServerId, queue);
 				}
-				// Lock order is queue lock, then worker lock. The worker loop only ever holds one
-				// of them at a time.
+				// Lock order is queue lock, then worker lock. The worker loop takes them in the
+				// same order.
 				lock (_workerThreadsLock)
 				{
 					if (!_workerThreads.TryGetValue(primaryServerId, out Dictionary<int, Thread> slaveThreads))
@@ -678,10 +678,21 @@ namespace VideoOS.EventServer.Reporting
 								{
 									// The loop stops only when the queue is empty and nothing was
 									// processed for the idle timeout. It then unregisters itself
-									// in the finally block, and the next EnqueueItem starts a new
-									// worker.
+									// while the queue lock is still held, and the next EnqueueItem
+									// starts a new worker.
 									if (lastActiveTime.AddMilliseconds(WORKER_THREAD_TIMEOUT).CompareTo(DateTime.UtcNow) <= 0)
 									{
+										lock (_workerThreadsLock)
+										{
+											if (_workerThreads.TryGetValue(serverID, out Dictionary<int, Thread> threads))
+											{
+												threads.Remove(Thread.CurrentThread.ManagedThreadId);
+												if (threads.Count == 0)
+												{
+													_workerThreads.Remove(serverID);
+												}
+											}
+										}
 										break;
 									}
 								}
