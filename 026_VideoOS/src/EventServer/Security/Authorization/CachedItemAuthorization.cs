@@ -490,6 +490,10 @@ namespace VideoOS.EventServer.Security.Authorization
             {
                 if (disposing)
                 {
+                    if (!_exit)
+                    {
+                        Close();
+                    }
                     _cacheLock.Dispose();
                 }
 
