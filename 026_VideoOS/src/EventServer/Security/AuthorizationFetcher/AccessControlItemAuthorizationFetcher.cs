@@ -371,14 +371,17 @@ namespace VideoOS.EventServer.Security.AuthorizationFetcher
                         // Starts with a count of 1, so the fetch does not block on it, because it
                         // already runs behind the previous task.
                         SemaphoreSlim startEvent = new SemaphoreSlim(1, 1);
+                        var taskCompletionSource = new TaskCompletionSource<object>();
 
                         // Wait for the previous thread to finish
                         // and then start a new thread with a delay
                         itemAuthorizationFetcherActiveThreadsData.Task.ContinueAfterDelay(delay, async (waitTask) =>
                         {
                             await FetchItemAuthorizationsForUser(startEvent, user, cancellationTokenSource.Token)
-                                .ContinueWith(fetchTask => cancellationTokenSource.Dispose());
+                                .ContinueWith(fetchTask => cancellationTokenSource.Dispose())
+                                .ContinueWith(fetchTask => taskCompletionSource.SetResult(null));
                         });
+                        queue.Enqueue(new ItemAuthorizationFetcherActiveThreadsData(taskCompletionSource.Task, cancellationTokenSource));
                     }
                     else if (queue.Count == 2)
                     {
