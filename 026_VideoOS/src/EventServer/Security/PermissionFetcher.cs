@@ -199,11 +199,14 @@ namespace VideoOS.EventServer.Security
             }
 
             // Users are keyed by SID, and the stored instance, not the argument, is passed on.
-            if (_userIds.TryRemove(user.Sid, out IUser value))
+            lock (_lock)
             {
-                foreach (IItemAuthorizationFetcher itemAuthorizationFetcher in _itemAuthorizationFetchers.Values)
+                if (_userIds.TryRemove(user.Sid, out IUser value))
                 {
-                    itemAuthorizationFetcher.RemoveUser(value);
+                    foreach (IItemAuthorizationFetcher itemAuthorizationFetcher in _itemAuthorizationFetchers.Values)
+                    {
+                        itemAuthorizationFetcher.RemoveUser(value);
+                    }
                 }
             }
         }
