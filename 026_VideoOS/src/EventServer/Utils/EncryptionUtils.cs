@@ -91,10 +91,16 @@ namespace VideoOS.EventServer.Utils
                         // Plaintext is never longer than the ciphertext, so a buffer of
                         // data.Length always fits the result.
                         byte[] TempData = new byte[data.Length];
-                        // A single Read on the BufferedStream may return fewer bytes than are
-                        // available. The result is trimmed to the count it reports. Wrong padding
-                        // or a wrong key makes this throw a CryptographicException.
-                        int TempLength = bstream.Read(TempData, 0, data.Length);
+                        // Reads repeat until the stream reports no more bytes, because one Read
+                        // may return fewer bytes than are available. The result is trimmed to the
+                        // total count. Wrong padding or a wrong key makes this throw a
+                        // CryptographicException.
+                        int TempLength = 0;
+                        int ReadCount;
+                        while ((ReadCount = bstream.Read(TempData, TempLength, data.Length - TempLength)) > 0)
+                        {
+                            TempLength += ReadCount;
+                        }
 
                         byte[] ReturnData = new byte[TempLength];
 
@@ -124,8 +130,13 @@ namespace VideoOS.EventServer.Utils
                     using (BufferedStream bstream = new BufferedStream(csDecrypt))
                     {
                         byte[] TempData = new byte[data.Length];
-                        // Same single-read-and-trim approach as the TripleDES decrypt above.
-                        int TempLength = bstream.Read(TempData, 0, data.Length);
+                        // Same read-until-end-and-trim approach as the TripleDES decrypt above.
+                        int TempLength = 0;
+                        int ReadCount;
+                        while ((ReadCount = bstream.Read(TempData, TempLength, data.Length - TempLength)) > 0)
+                        {
+                            TempLength += ReadCount;
+                        }
 
                         byte[] ReturnData = new byte[TempLength];
 
