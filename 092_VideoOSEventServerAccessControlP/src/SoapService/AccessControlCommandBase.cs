@@ -72,10 +72,10 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
                 Logger.LogError("Unhandled exception in access control web service with message: {Message}", error.Message);
             }
 
-            // The whole exception text, stack trace included, is sent to the client as the fault
-            // description, with reason Unknown.
+            // A generic description is sent to the client as the fault description, with reason
+            // Unknown; the message is logged above.
             AccessControlServiceFault detail =
-                new AccessControlServiceFault($"Unhandled exception: {error.ToString()}",
+                new AccessControlServiceFault("Unhandled exception in access control web service.",
                     CommonCommandFaultExceptionErrorReason.Unknown);
             FaultReasonText faultReasonText =
                 new FaultReasonText(detail.ErrorDescription, CultureInfo.InvariantCulture);

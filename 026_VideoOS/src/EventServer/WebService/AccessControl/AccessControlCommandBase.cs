@@ -66,10 +66,10 @@ namespace VideoOS.EventServer.WebService.AccessControl
                         "Unhandled exception in access control web service with message: {0}", error.Message), error);
             }
 
-            // The reply to the caller contains the full exception text, and the reason is always
+            // The reply to the caller contains a generic description only, and the reason is always
             // the common Unknown.
             var fault = new AccessControlServiceFault(
-                string.Format(CultureInfo.InvariantCulture, "Unhandled exception: {0}", error.ToString()),
+                "Unhandled exception in access control web service.",
                 CommonCommandFaultExceptionErrorReason.Unknown);
             var faultReason = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
 
