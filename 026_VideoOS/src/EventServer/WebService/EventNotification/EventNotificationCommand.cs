@@ -91,9 +91,9 @@ namespace VideoOS.EventServer.WebService.EventNotification
                 {
                     Log.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in event notification web service with message: {0}", error.Message), error);
                 }
-                // error.ToString() includes the type and the full stack trace, and all of it goes
-                // back to the caller in the fault.
-                EventNotificationServiceFault serviceFault = new EventNotificationServiceFault(string.Format(CultureInfo.InvariantCulture, "Unhandled exception: {0}", error.ToString()));
+                // The full details are only in the log; the caller gets a generic description in
+                // the fault.
+                EventNotificationServiceFault serviceFault = new EventNotificationServiceFault("Unhandled exception");
                 FaultReasonText text = new FaultReasonText(serviceFault.ErrorDescription, CultureInfo.InvariantCulture);
                 return new FaultException<EventNotificationServiceFault>(serviceFault, new FaultReason(text), new FaultCode("Sender"));
             }
