@@ -221,12 +221,12 @@ namespace VideoOS.EventServer.XPCORuleSystem.ActionUpdate
 
             // An empty stored list and a null sub-filter list are treated as the same thing. For
             // example, zero stored kinds with null SubFilterKinds returns true.
-            if (vmoAction.DRARIVELKinds.DRARIVELKindList.Length == 0 && drarivelAction.ActionItemKind.SubFilterKinds == null)
+            if (vmoAction.DRARIVELKinds.DRARIVELKindList?.Length == 0 && drarivelAction.ActionItemKind.SubFilterKinds == null)
             {
                 return true;
             }
 
-            if (drarivelAction.ActionItemKind.SubFilterKinds == null)
+            if (vmoAction.DRARIVELKinds.DRARIVELKindList == null || drarivelAction.ActionItemKind.SubFilterKinds == null)
             {
                 return false;
             }
@@ -250,12 +250,12 @@ namespace VideoOS.EventServer.XPCORuleSystem.ActionUpdate
                 return true;
             }
 
-            if (vmoAction.DRARIVELKinds2.DRARIVELKindList.Length == 0 && drarivelAction.ActionItemKind2.SubFilterKinds == null)
+            if (vmoAction.DRARIVELKinds2.DRARIVELKindList?.Length == 0 && drarivelAction.ActionItemKind2.SubFilterKinds == null)
             {
                 return true;
             }
 
-            if (drarivelAction.ActionItemKind2.SubFilterKinds == null)
+            if (vmoAction.DRARIVELKinds2.DRARIVELKindList == null || drarivelAction.ActionItemKind2.SubFilterKinds == null)
             {
                 return false;
             }
