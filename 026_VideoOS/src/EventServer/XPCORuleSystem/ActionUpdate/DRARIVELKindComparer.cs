@@ -25,12 +25,12 @@ namespace VideoOS.EventServer.XPCORuleSystem.ActionUpdate
                 return false;
             }
 
-            // Two kinds with null SubFilters are equal without comparing Kind.
+            // Two kinds with null SubFilters are equal when their Kind matches.
             if (x.SubFilters is null)
             {
                 if (y.SubFilters is null)
                 {
-                    return true;
+                    return x.Kind == y.Kind;
                 }
                 return false;
             }
