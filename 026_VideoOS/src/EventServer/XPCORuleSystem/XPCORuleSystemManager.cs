@@ -7,6 +7,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.Text;
+using System.Threading;
 using System.Xml;
 using VideoOS.EventServer.AccessControl;
 using VideoOS.EventServer.Common.Infrastructure.Logging;
@@ -55,7 +56,7 @@ namespace VideoOS.EventServer.XPCORuleSystem
 		private IVmoClient _eventTriggerVMOClient;
 		private IVmoClient _repositoryVMOClient;
 		private bool _disposed;
-		private bool _shutdown;
+		private volatile bool _shutdown;
 
 		private readonly EventTypeLookupCache _eventTypeCache = new EventTypeLookupCache();
 		private readonly EventTypeUpdate.EventGroupComparer _eventGroupComparer = new EventTypeUpdate.EventGroupComparer();
@@ -787,16 +788,16 @@ namespace VideoOS.EventServer.XPCORuleSystem
 		/// <summary>
 		/// Runs the call against the given client, creating it when null and reconnecting it when
 		/// its connection is closed. A TimeoutException or CommunicationException disconnects the
-		/// client and loops to try again with no delay or retry limit. FaultException and
+		/// client and loops to try again after a short pause, with no retry limit. FaultException and
 		/// VmoException go straight to the caller, since retrying them is not expected to help. The
 		/// client is passed by ref so a newly created instance is stored back in the caller's
 		/// field. When the loop does not run, default(T) is returned.
 		/// </summary>
-		private static T CallWithRetry<T>(Func<IVmoClient, T> call, bool shutDown, ref IVmoClient client)
+		private T CallWithRetry<T>(Func<IVmoClient, T> call, bool shutDown, ref IVmoClient client)
 		{
-			// shutDown is a copy of the flag taken when the call was made, so this loop does not
-			// see a Stop that happens while it is retrying.
-			while (!shutDown)
+			// shutDown is a copy of the flag taken when the call was made, so the field is also
+			// checked to see a Stop that happens while it is retrying.
+			while (!shutDown && !_shutdown)
 			{
 				try
 				{
@@ -834,6 +835,11 @@ namespace VideoOS.EventServer.XPCORuleSystem
 				catch (VmoException)
 				{
 					throw;
+				}
+
+				if (!_shutdown)
+				{
+					Thread.Sleep(1000);
 				}
 			}
 
