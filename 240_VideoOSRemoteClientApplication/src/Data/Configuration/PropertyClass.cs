@@ -59,8 +59,9 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
             XmlNode properties = xmlNode.SelectSingleNode("properties");
 
             int numProps = 0;
-            // Throws if the node has no "properties" child, and also if any child lacks a name or
+            // A missing "properties" child counts as no properties. Throws if any child lacks a name or
             // value attribute. Unlike Deserialize, comment and text children are not skipped here.
+            if (properties != null)
             foreach (XmlNode property in properties)
             {
                 numProps++;
@@ -83,6 +84,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
             // The content is replaced only after the comparison, so the return value describes the
             // difference from the previous state.
             _properties.Clear();
+            if (properties != null)
             foreach (XmlNode property in properties)
             {
                 _properties.Add(property.Attributes["name"].InnerText, property.Attributes["value"].InnerText);
