@@ -231,8 +231,9 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                                 // bad Base64 reaches the outer catch and replaces the whole custom
                                 // layout.
                                 using (MemoryStream memStream = new MemoryStream(Convert.FromBase64String(iconNode.InnerText)))
+                                using (Bitmap streamBitmap = new Bitmap(memStream))
                                 {
-                                    icon = new Bitmap(memStream);
+                                    icon = new Bitmap(streamBitmap);
                                 }
                             }
                             catch (ArgumentException argEx)
