@@ -26,12 +26,11 @@ namespace VideoOS.RemoteClient.Application.Data.ViewLayouts
 
 			string clientName = assembly.GetName().Name;
 
-			// Unlike the other layouts, the resource names here are fixed strings and are not
-			// built from the assembly name.
-			_stringResourceManager = new ResourceManager("BarcoWallBridge.Data.ViewLayouts.resources.Strings", assembly);
+			// As in the other layouts, the resource names here are built from the assembly name.
+			_stringResourceManager = new ResourceManager(clientName + ".Data.ViewLayouts.resources.Strings", assembly);
 			_viewLayoutArray = GenerateSquareViewLayout(2, 2);
 
-            System.IO.Stream iconFile = assembly.GetManifestResourceStream("BarcoWallBridge.Data.ViewLayouts.resources.View Layout 2x2 16 n p.png");
+            System.IO.Stream iconFile = assembly.GetManifestResourceStream(clientName + ".Data.ViewLayouts.resources.View Layout 2x2 16 n p.png");
             // A missing icon is tolerated here and leaves Icon null instead of throwing.
             if (iconFile != null)
             {
