@@ -553,8 +553,12 @@ namespace VideoOS.EventServer.Alarms.Infrastructure
         {
             // Ad-hoc fix for client memberOf not being filled as it should be
             Identity[] members = _securityClient.QueryRoleMembers(roleId);
-            // Throws if the service returns null members. An empty MemberOf is filled with the
+            // A null result is returned as is. An empty MemberOf is filled with the
             // queried role so that later merges know which role the user came from.
+            if (members == null)
+            {
+                return null;
+            }
             foreach (Identity member in members)
             {
                 if (member != null)
