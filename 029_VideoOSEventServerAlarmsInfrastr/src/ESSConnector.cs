@@ -61,7 +61,17 @@ namespace VideoOS.EventServer.Alarms.Infrastructure
                 }
 
                 // The lambda is stored so StopAsync can detach the same delegate instance.
-                _alarmDefinitionModifiedHandler = async (x, y) => await OnAlarmDefinitionModified(x, y);
+                _alarmDefinitionModifiedHandler = async (x, y) =>
+                {
+                    try
+                    {
+                        await OnAlarmDefinitionModified(x, y);
+                    }
+                    catch (FormatException)
+                    {
+                        // A definition whose event type is not a GUID is left without a subscription.
+                    }
+                };
                 _alarmDefinitionsRepository.AlarmDefinitionModified += _alarmDefinitionModifiedHandler;
                 _started = true;
             }
