@@ -96,9 +96,8 @@ namespace VideoOS.EventServer.Alarms.Infrastructure
                 {
                     try
                     {
-                        // A null JSON value makes ToString throw; the catch below then turns the
-                        // whole event's metadata into null.
-                        return JsonConvert.DeserializeObject<Dictionary<string, Object>>(jsonString).ToDictionary(x => x.Key, x => x.Value.ToString());
+                        // A null JSON value is kept as a null string.
+                        return JsonConvert.DeserializeObject<Dictionary<string, Object>>(jsonString).ToDictionary(x => x.Key, x => x.Value?.ToString());
                     }
                     catch
                     {
