@@ -57,18 +57,23 @@ namespace VideoOS.EventServer.Alarms.Infrastructure
             {
                 sql = " ORDER BY ";
 
+                // True until the first mapped order is written, so no leading separator is emitted.
+                var addOrder = true;
                 for (var i = 0; i < orders.Length; i++)
                 {
                     var dataField = _alarmDataFieldManager.GetDbField(orders[i].Target);
                     if (dataField != null)
                     {
+                        // The separator is added only between entries that have a column.
+                        if (!addOrder)
+                            sql += " , ";
                         sql = sql + " " + dataField.DbOrderName + " " + GetOrderByString(orders[i].Order);
+                        addOrder = false;
                     }
-                    // The separator is added even when this entry had no column, so an unmapped
-                    // Target leaves an empty slot between commas.
-                    if (i != orders.Length - 1)
-                        sql += " , ";
                 }
+                // With no mapped order, sorting falls back to the default.
+                if (addOrder)
+                    return ConvertOrder(null);
             }
             else
             {

@@ -67,17 +67,14 @@ namespace VideoOS.EventServer.Events.Infrastructure.Communication
             if (Orders != null && Orders.Any())
             {
                 // ORDER BY is always emitted, with the given orders or the default.
-                result.Append(" ORDER BY ");
                 for (int i = 0; i < Orders.Length; i++)
                 {
                     var field = EventDataFieldManager.Instance.GetDbField(Orders[i].Target);
                     if (field != null)
-                        result.Append(" " + field + " " + GetOrderByString(Orders[i].Order));
-                    if (i != Orders.Length - 1)
-                        result.Append(" , ");
+                        result.Append((result.Length == 0 ? " ORDER BY " : " , ") + " " + field + " " + GetOrderByString(Orders[i].Order));
                 }
             }
-            else
+            if (result.Length == 0)
             {
                 // With no orders, results sort newest first: " ORDER BY UtcCreated  DESC ".
                 var defaultSortingField = EventDataFieldManager.Instance.GetDbField(Target.Time);

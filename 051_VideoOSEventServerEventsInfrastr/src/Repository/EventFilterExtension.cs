@@ -14,24 +14,19 @@ namespace VideoOS.EventServer.Events.Infrastructure.Repository
 
             if (eventFilter.Orders != null && eventFilter.Orders.Length > 0)
             {
-                builder.Append(" ORDER BY ");
                 for (int i = 0; i < eventFilter.Orders.Length; i++)
                 {
                     string target = EventDataFieldManager.Instance.GetDbField(eventFilter.Orders[i].Target);
                     if (target != null)
                     {
+                        // The separator is added only between fields that could be resolved.
+                        builder.Append(builder.Length == 0 ? " ORDER BY " : " , ");
                         builder.Append($" {target} {GetOrderByString(eventFilter.Orders[i].Order)}");
-                    }
-
-                    // The separator is added even when the field could not be resolved, so an
-                    // unresolvable target can leave a dangling or doubled comma.
-                    if (i != eventFilter.Orders.Length - 1)
-                    {
-                        builder.Append(" , ");
                     }
                 }
             }
-            else
+            // With no resolvable order, sorting falls back to the default.
+            if (builder.Length == 0)
             {
                 string target = EventDataFieldManager.Instance.GetDbField(Target.Timestamp); 
                 builder.Append($" ORDER BY {target} {GetOrderByString(Order.Descending)}");
