@@ -22,8 +22,8 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
         {
             try
             {
-                // Reading the output parameter inside the reader's using block ties the value to
-                // the reader's lifetime; the ExecuteReader call is only there to run the
+                // The output parameter is filled only once the reader is closed, so it is read
+                // after the reader's using block; the ExecuteReader call is only there to run the
                 // procedure.
                 return DBConnectionManager.SqlConnectionManager.ExecuteRetryable<int>(
                                 connection =>
@@ -36,6 +36,8 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
                                         command.AddParameter(itemsParameter);
 
                                         using (command.ExecuteReader())
+                                        {
+                                        }
                                         {
                                             // The cast throws if the procedure leaves the output
                                             // parameter unset as DBNull, and that exception then
@@ -80,6 +82,8 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
                                         command.AddParameters(parameter1, parameter2, parameter3);
 
                                         using (command.ExecuteReader())
+                                        {
+                                        }
                                         {
                                             return (int)parameter3.Value;
                                         }

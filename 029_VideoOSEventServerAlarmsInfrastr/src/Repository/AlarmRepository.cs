@@ -405,10 +405,12 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
                         };
                         cmd.AddParameters(sqlParams);
 
-                        // The output parameter is only populated once the reader is opened; it is
-                        // read inside the using block while the reader is still open, and a null
+                        // The output parameter is only populated once the reader is closed; it is
+                        // read after the reader's using block has ended, and a null
                         // or DBNull value means no alarm exists for the id.
                         using (await cmd.ExecuteReaderAsync())
+                        {
+                        }
                         {
                             if (sqlParams[1].Value == null || sqlParams[1].Value == DBNull.Value)
                                 return null;

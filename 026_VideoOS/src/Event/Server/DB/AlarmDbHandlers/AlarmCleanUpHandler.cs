@@ -46,6 +46,8 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
                     // output value is read, so the parameter is filled in.
                     using (cmd.ExecuteReader())
                     {
+                    }
+                    {
                         // The cast throws if the procedure leaves the output NULL; that becomes a
                         // DbWrite fault.
                         return (int)parameters[0].Value;
@@ -93,6 +95,8 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
                 try
                 {
                     using (cmd.ExecuteReader())
+                    {
+                    }
                     {
                         // Output value is read only after the reader is disposed; a NULL output
                         // throws on the cast.
