@@ -51,8 +51,9 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository.AlarmSearchCriter
             }
 
             // The result is wrapped in parentheses so that OR-joined parts stay grouped when
-            // combined. An empty provider result gives "()".
-            return "(" + searchConditionProvider.Value.Get(alarmSearchCriteria) + ")";
+            // combined. An empty provider result stays empty, so the search leaves it out.
+            var condition = searchConditionProvider.Value.Get(alarmSearchCriteria);
+            return condition.Length == 0 ? condition : "(" + condition + ")";
         }
     }
 }

@@ -7,7 +7,7 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository.AlarmSearchCriter
         public string Get(AlarmSearchCriteria alarmSearchCriteria)
         {
             string[] values = GetSafeValues(alarmSearchCriteria);
-            // With no values the condition is empty, which the factory wraps as "()".
+            // With no values the condition is empty, and the search leaves it out.
             if (values.Length == 0)
             {
                 return string.Empty;
