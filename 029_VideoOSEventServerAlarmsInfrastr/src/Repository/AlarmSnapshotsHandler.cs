@@ -57,6 +57,8 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
                         // reader closes.
                         using (await cmd.ExecuteReaderAsync())
                         {
+                        }
+                        {
                             var dcs = new DataContractSerializer(typeof(SnapshotList));
 
                             // A DBNull or missing value is not a string, so this falls through to
