@@ -31,14 +31,15 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
                         };
 
                         parameters[0].Value = id.ToString();
-                        // The output value is read only after the reader is opened; the retry
+                        // The output value is read only after the reader is closed; the retry
                         // wrapper reruns the whole lambda on a retryable failure.
                         parameters[1].Direction = ParameterDirection.Output;
 
                         cmd.AddParameters(parameters);
 
-                        using (cmd.ExecuteReader())
+                        using (var reader = cmd.ExecuteReader())
                         {
+                            reader.Dispose();
                             EventHeader header = null;
                             var ser = new DataContractSerializer(typeof(EventHeader));
                             // A null output, which happens when no header matches the id, fails
