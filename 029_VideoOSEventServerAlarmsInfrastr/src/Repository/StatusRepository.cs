@@ -43,13 +43,14 @@ namespace VideoOS.EventServer.Alarms.Infrastructure.Repository
                 // are written without culture-specific signs or separators.
                 cmd = "SELECT value FROM Central.STATUS where id=@id AND statustype=" +
                       ((int) statusType).ToString(CultureInfo.InvariantCulture);
+                var selectCmd = cmd;
 
                 DBConnectionManager.SqlConnectionManager.ExecuteRetryable(sqlConnection =>
                 {
                     lock (_lock)
                     {
                         bool row;
-                        using (var oleDbCmd = sqlConnection.CreateCommand(cmd))
+                        using (var oleDbCmd = sqlConnection.CreateCommand(selectCmd))
                         {
                             oleDbCmd.AddParameters(new[] { CreateTextParameter("@id", id) });
                             using (var oleDbReader = oleDbCmd.ExecuteReader())
