@@ -32,12 +32,11 @@ public class XPathSqlCommand : IDisposable
     }
 
     /// <summary>
-    /// These builders are static, so every instance shares them and each constructor clears them;
-    /// two instances built at the same time would mix their column and value lists.
+    /// These builders belong to each instance, so every command keeps its own column and value lists.
     /// </summary>
-    private static readonly StringBuilder _columns = new StringBuilder();
-    private static readonly StringBuilder _values = new StringBuilder();
-    private static readonly StringBuilder _identity = new StringBuilder();
+    private readonly StringBuilder _columns = new StringBuilder();
+    private readonly StringBuilder _values = new StringBuilder();
+    private readonly StringBuilder _identity = new StringBuilder();
 
     private string _parentIdName = string.Empty;
     private string _identityParameter = string.Empty;
@@ -52,7 +51,7 @@ public class XPathSqlCommand : IDisposable
 
     // To get the column lists and values right, the first item will not be prefixed with a comma.
     // This makes it simpler to append sql statements and additional database parameters.
-    private static bool _isPastFirstColumn;
+    private bool _isPastFirstColumn;
 
     /// <param name="logger">Logger instance for diagnostic messages.</param>
     public XPathSqlCommand(ILogger logger)
@@ -60,8 +59,7 @@ public class XPathSqlCommand : IDisposable
         _logger = logger;
 
         _ignoreMissingDatabaseObjects = true; // Backwards compatibility: don't throw exception on unknown columns etc.
-        // Clearing the shared builders here means any instance still being set up loses what it
-        // had appended so far.
+        // The builders start empty for this instance.
         _columns.Length = 0;
         _values.Length = 0;
         _identity.Length = 0;
@@ -387,7 +385,7 @@ public class XPathSqlCommand : IDisposable
                 }
                 case SqlDbType.Date:
                 {
-                    dbParameter.Value = Convert.ToDateTime(innerText, CultureInfo.InvariantCulture).ToUniversalTime();
+                    dbParameter.Value = Convert.ToDateTime(innerText, CultureInfo.InvariantCulture);
                     break;
                 }
                 case SqlDbType.TinyInt:
@@ -575,7 +573,7 @@ public class XPathSqlCommand : IDisposable
     public void SetCommandText(string fullyQualifiedTableName)
     {
         // Calls to AddParentIdParameter, AddParameter and AddIdentityOutputParameter must all come
-        // before this, since the shared builders are read only here. Example: columns
+        // before this, since the builders are read only here. Example: columns
         // "Parent_ID,Name" give "INSERT INTO [t] (Parent_ID,Name ) VALUES (@Parent_ID,@Name) SET
         // @ID = SCOPE_IDENTITY()".
         var commandText = new StringBuilder(128);

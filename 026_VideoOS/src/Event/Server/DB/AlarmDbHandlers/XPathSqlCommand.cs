@@ -26,14 +26,13 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
         private bool _hasParentID;
         private string _identityParameter = String.Empty;
         /// <summary>
-        /// These builders and the flag are static. They are shared by every instance, and every
-        /// constructor clears them, so only one command can be built at a time. Building two at
-        /// once from different threads or interleaved calls would mix their column lists.
+        /// These builders and the flag belong to each instance, so every command keeps its own
+        /// column lists.
         /// </summary>
-        private static StringBuilder _columns = new StringBuilder();
-        private static StringBuilder _values = new StringBuilder();
-        private static StringBuilder _identity = new StringBuilder();
-        private static bool _isPastFirstColumn = false;
+        private StringBuilder _columns = new StringBuilder();
+        private StringBuilder _values = new StringBuilder();
+        private StringBuilder _identity = new StringBuilder();
+        private bool _isPastFirstColumn = false;
         private SqlCommand sqlInsertCommand = new SqlCommand();
         private SqlCommand sqlPostCommand = new SqlCommand();
         private bool _nodeContentAsText;
@@ -348,8 +347,8 @@ namespace VideoOS.Event.Server.DB.AlarmDbHandlers
                         sqlInsertCommand.Parameters[parameterName].Value = System.Convert.ToDateTime(innerText, CultureInfo.InvariantCulture).ToUniversalTime();
                         break;
 
-                    case SqlDbType.Date: // Translate to UTC
-                        sqlInsertCommand.Parameters[parameterName].Value = System.Convert.ToDateTime(innerText, CultureInfo.InvariantCulture).ToUniversalTime();
+                    case SqlDbType.Date:
+                        sqlInsertCommand.Parameters[parameterName].Value = System.Convert.ToDateTime(innerText, CultureInfo.InvariantCulture);
                         break;
 
                     case SqlDbType.TinyInt:
