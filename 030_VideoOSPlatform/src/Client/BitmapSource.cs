@@ -629,11 +629,12 @@ namespace VideoOS.Platform.Client
                                     if (updatedPlaybackTimeInformationData)
                                     {
                                         lastCheckForTimeUpdate = DateTime.UtcNow;
-                                        _currentTimeInformation = CreatePlaybackTimeInformation(bitmapData);
+                                        if (bitmapData != null)
+                                            _currentTimeInformation = CreatePlaybackTimeInformation(bitmapData);
                                         // When a forced reverse time refresh returns a frame older
                                         // than requested, the frame is dropped; only the time
                                         // information is kept.
-                                        if (_currentTimeInformation != null && _currentTimeInformation.PreviousTime < utcTime)
+                                        if (bitmapData != null && _currentTimeInformation != null && _currentTimeInformation.PreviousTime < utcTime)
                                         {
                                             // If timestamp returned is less then requested then this is not the frame we are looking for. Release it.
                                             bitmapData.Dispose();
