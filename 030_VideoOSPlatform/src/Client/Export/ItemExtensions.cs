@@ -41,8 +41,8 @@ namespace VideoOS.Platform.Client.Export
                 // The round-trip "O" format keeps the DateTimeKind, so a stored value such as
                 // 2020-01-02T03:04:05.0000000Z comes back as UTC.
                 return new VideoOS.Platform.Util.TimeInterval(
-                        DateTime.ParseExact(beginTime, "O", CultureInfo.InvariantCulture),
-                        DateTime.ParseExact(endTime, "O", CultureInfo.InvariantCulture));
+                        DateTime.ParseExact(beginTime, "O", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind),
+                        DateTime.ParseExact(endTime, "O", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind));
             }
         }
 
