@@ -57,7 +57,7 @@ namespace VideoOS.Platform.Client
                 else if (i >= 1.5) timeSpan = new TimeSpan(2, 0, 0, 0);
                 else timeSpan = new TimeSpan(1, 0, 0, 0);
             }
-            else if (timeSpan.TotalHours >= 1)
+            else if (timeSpan.TotalMinutes >= 40)
             {
                 var i = timeSpan.TotalHours;
                 // Cut-offs 18, 14, 10, 6 and 3 hours sit midway between stops; for example 5 hours
