@@ -252,7 +252,10 @@ namespace VideoOS.Platform.Client
         }
         public void Refresh()
         {
-            UpdateUiTimeLine(_currentTime);
+            if (_currentTime != DateTime.MinValue)
+            {
+                UpdateUiTimeLine(_currentTime);
+            }
         }
 
         public override bool ShowTallUserControl
