@@ -505,12 +505,13 @@ namespace VideoOS.Platform.Client
             }
             lock (_rawVideoSourceLock)
             {
+                _rawVideoSource?.Close();
                 _rawVideoSource = new RawVideoSource(_selectedItem);
                 _rawVideoSource.Init();
+                // Cleared after the new source exists, so a stop request still pending from the close
+                // does not tear it down.
+                _stopPlayback = false;
             }
-            // Cleared after the new source exists, so a stop request still pending from the close
-            // does not tear it down.
-            _stopPlayback = false;
         }
 
         private void ClosePlaybackSession()
@@ -584,6 +585,7 @@ namespace VideoOS.Platform.Client
             {
                 if (_wasStopped)
                 {
+                    _groupOfPictures.Clear();
                     _rawVideoSource.GoTo(utcTime, "Forward");
                 }
 
@@ -601,7 +603,7 @@ namespace VideoOS.Platform.Client
                     // The wait until the next frame is scaled by playback speed. For example, 400
                     // ms ahead at speed 2 gives 200 ms. The return value is still capped at 10 ms.
                     sleepTime = rawVideoSourceData.IsNextAvailable
-                        ? (int)((rawVideoSourceData.NextDateTime - utcTime).TotalMilliseconds / _playbackController.PlaybackSpeed)
+                        ? (int)((rawVideoSourceData.NextDateTime - utcTime).TotalMilliseconds / (_playbackController != null ? _playbackController.PlaybackSpeed : 1))
                         : 10;
 
                     RawVideoSourceDataTimeStamp(utcTime, rawVideoSourceData);
@@ -680,9 +682,12 @@ namespace VideoOS.Platform.Client
             errorRecovery = false;
             try
             {
-                if (_stopPlayback)
+                lock (_rawVideoSourceLock)
                 {
-                    StopPlayback();
+                    if (_stopPlayback)
+                    {
+                        StopPlayback();
+                    }
                 }
             }
             catch
@@ -740,6 +745,7 @@ namespace VideoOS.Platform.Client
 
                     if (dataList != null)
                     {
+                        _groupOfPictures.Clear();
                         dataList.List.ForEach(r => _groupOfPictures.Enqueue(r));
                         // After a jump, the timeline is moved to the first frame returned, which
                         // sets where fetching continues from.
@@ -827,10 +833,10 @@ namespace VideoOS.Platform.Client
             lock (_rawVideoSourceLock)
             {
                 _rawVideoSource?.Close();
+                // Cleared inside the lock, so a source that a session switch opens meanwhile is not
+                // dropped. ReadyToPerformVideoRequest and HandleNextCommand check for null before using it.
+                _rawVideoSource = null;
             }
-            // Cleared outside the lock. ReadyToPerformVideoRequest and HandleNextCommand check for
-            // null before using it.
-            _rawVideoSource = null;
 
             _nextCommand = MyPlayCommand.None;
 
