@@ -57,6 +57,8 @@ namespace VideoOS.Tests.AlarmPlugins
                 alarms.ViewItemPlugins.Take(2).Select(v => v.Id));
             Assert.Equal(new[] { "AlarmViewItemPlugin", "AlarmPreviewItemPlugin", "AlarmRelatedItemPlugin" }, alarms.ViewItemPlugins.Select(v => v.GetType().Name));
             Assert.Equal(new[] { "AlarmBackgroundHandler", "AlarmNotifyManager" }, alarms.BackgroundPlugins.Select(b => b.GetType().Name));
+            // The client starts only the background plug-ins that name its environment.
+            Assert.All(alarms.BackgroundPlugins, b => Assert.Contains(EnvironmentType.SmartClient, b.TargetEnvironments));
             // The alarms agent and the alarm manager workspace need read access, which no security service grants here.
             Assert.Equal("EventsSearchAgentPlugin", Assert.Single(alarms.SearchAgentPlugins).GetType().Name);
             Assert.Empty(alarms.WorkSpacePlugins);
@@ -136,6 +138,8 @@ namespace VideoOS.Tests.AlarmPlugins
             Assert.False(cache.MatchFilter(Filter(priority, new Condition { Target = Target.State, Operator = Operator.NotEquals, Value = 1 }), alarm));
             // A condition on a target that the list does not filter on fails the whole filter.
             Assert.False(cache.MatchFilter(Filter(new Condition { Target = Target.ZoneName, Operator = Operator.Equals, Value = "Lobby" }), alarm));
+            // The alarm's id is the text searched: alarm 123 begins with 12.
+            Assert.True(cache.MatchFilter(Filter(new Condition { Target = Target.LocalId, Operator = Operator.BeginsWith, Value = "12" }), Alarm(server, 123, DateTime.UtcNow)));
             cache.Close();
         }
 

@@ -35,10 +35,10 @@ namespace VideoOS.Tests.EventServerHost
         private static readonly Guid Enabled = Guid.NewGuid();
         private static readonly Guid Disabled = Guid.NewGuid();
 
-        private static AlarmConfigurationManager CreateManager(InterfaceFake<IAuditLogger> auditLogger = null) =>
+        private static AlarmConfigurationManager CreateManager(InterfaceFake<IAuditLogger> auditLogger = null, InterfaceFake<IStatusRepository> status = null) =>
             new AlarmConfigurationManager(new InterfaceFake<ITimeProfileManager>().Object, new UserToAlarmDefinitionOwnerFactory(),
                 // Definition 2 is stored as disabled (2); any other is enabled.
-                new InterfaceFake<IStatusRepository>().On("ReadStatus", a => (string)a[0] == "2" ? 2L : 0L).Object,
+                (status ?? new InterfaceFake<IStatusRepository>().On("ReadStatus", a => (string)a[0] == "2" ? 2L : 0L)).Object,
                 new InterfaceFake<IFullyQualifiedIdentifierProvider>().On("GetFQIDsFromIds", a => new System.Collections.Generic.List<VideoOS.Platform.FQID>())
                     .On("GetIdsAsHashtable", a => new System.Collections.Hashtable()).On("GetIdsAndServerIdsAsHashtable", a => new System.Collections.Hashtable())
                     .On("GetIdsAsStringList", a => new System.Collections.Generic.List<string>()).Object, new InterfaceFake<IAccessControlRepository>().Object,
@@ -80,7 +80,8 @@ namespace VideoOS.Tests.EventServerHost
 
         // Through the alarm configuration SOAP service: a token that does not validate, and a user
         // who may not edit alarm settings, are refused as an invalid authentication and change
-        // nothing; a user who may creates the definition, with an audit entry.
+        // nothing; a user who may creates the definition, with an audit entry, also one sent
+        // without its action list.
         [Fact]
         public void AlarmDefinitionIsCreatedOnlyForAValidTokenOfAUserWhoMayEditSettings()
         {
@@ -108,6 +109,25 @@ namespace VideoOS.Tests.EventServerHost
             Assert.True(service.CreateAlarmDefinition("editor", definition));
             Assert.Equal("Door forced", Assert.Single(manager.GetAlarmDefinitions()).Name);
             Assert.Contains(auditLogger.Calls, c => c.Key == "LogCreateAlarmDefinition" && (string)c.Value[2] == "Door forced");
+
+            // A definition sent without its optional action list is created with no actions.
+            Assert.True(service.CreateAlarmDefinition("editor", new AlarmDefinition { Id = Guid.NewGuid(), Name = "Door held", EventType = Motion.ToString() }));
+            Assert.Empty(Assert.Single(manager.GetAlarmDefinitions(), d => d.Name == "Door held").AlarmActions);
+        }
+
+        // A definition created disabled has its state stored as disabled (2); a definition with no
+        // stored state is read back as enabled at the next start.
+        [Fact]
+        public void AnAlarmDefinitionCreatedDisabledIsStoredAsDisabled()
+        {
+            var status = new InterfaceFake<IStatusRepository>();
+            var manager = CreateManager(status: status);
+            var definition = new AlarmDefinition { Id = Guid.NewGuid(), Name = "Door forced", EventType = Motion.ToString(), Enabled = false, AlarmActions = new System.Collections.Generic.List<AlarmAction>() };
+
+            manager.CreateAlarmDefinition(definition, new IUser[0]);
+
+            Assert.Equal(2L, Assert.Single(status.Calls, c => c.Key == "SaveStatus").Value[3]);
+            Assert.False(Assert.Single(manager.GetAlarmDefinitions()).Enabled);
         }
     }
 }
