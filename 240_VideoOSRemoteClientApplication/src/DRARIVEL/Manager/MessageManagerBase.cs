@@ -81,6 +81,10 @@ internal abstract class MessageManagerBase<TWindowManager> : IMessageManager, ID
         // Unsubscribing must happen before Closing so no workroom change reaches a half-closed
         // manager.
         WindowManager.WorkroomController.SelectedWorkroomChanged -= WorkroomController_SelectedWorkroomChanged;
+        if (CurrentWorkroom != null)
+        {
+            UnsubscribeBrowseController(CurrentWorkroom);
+        }
         Closing();
     }
 
