@@ -509,6 +509,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 throw new ArgumentException("device FQID cannot be null", nameof(deviceFQID));
 
             var result = _controllerManager.ServerCommandController.BookmarkGetNewReference(deviceFQID.ObjectId, live, false);
+            if (result == null)
+                return null;
             return new VideoOS.Platform.Data.BookmarkReference
             {
                 Reference = result.Reference,
