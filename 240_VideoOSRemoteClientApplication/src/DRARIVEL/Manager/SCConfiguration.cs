@@ -537,20 +537,24 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 }
 
                 XmlDocument pluginConfigurationXml = null;
-                // This read happens outside the lock, after the entry has been loaded or found.
-                if (_pluginCommonConfiguration.ContainsKey(serverId.Id))
+                var pluginCache = _pluginCommonConfiguration;
+                lock (pluginCache)
                 {
-                    if (_pluginCommonConfiguration[serverId.Id].ContainsKey(platformDefinitionId))
-                        pluginConfigurationXml = _pluginCommonConfiguration[serverId.Id][platformDefinitionId];
-                }
+                    // This read happens under the lock, after the entry has been loaded or found.
+                    if (pluginCache.ContainsKey(serverId.Id))
+                    {
+                        if (pluginCache[serverId.Id].ContainsKey(platformDefinitionId))
+                            pluginConfigurationXml = pluginCache[serverId.Id][platformDefinitionId];
+                    }
 
-                // When no configuration was found or stored, an empty one is cached. Later calls
-                // then get the same document, and edits to it persist for the session.
-                if (pluginConfigurationXml == null)
-                {
-                    pluginConfigurationXml = new XmlDocument();
-                    pluginConfigurationXml.LoadXml(CreateInitialXml(platformDefinitionId));
-                    _pluginCommonConfiguration[serverId.Id][platformDefinitionId] = pluginConfigurationXml;
+                    // When no configuration was found or stored, an empty one is cached. Later calls
+                    // then get the same document, and edits to it persist for the session.
+                    if (pluginConfigurationXml == null)
+                    {
+                        pluginConfigurationXml = new XmlDocument();
+                        pluginConfigurationXml.LoadXml(CreateInitialXml(platformDefinitionId));
+                        pluginCache[serverId.Id][platformDefinitionId] = pluginConfigurationXml;
+                    }
                 }
 
                 XmlNode resultNode = pluginConfigurationXml.SelectSingleNode("/PlatformConfiguration");
