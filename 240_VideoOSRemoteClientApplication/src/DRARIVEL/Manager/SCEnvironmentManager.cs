@@ -1851,6 +1851,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 
             _allLoginPlugins.Clear();
             _allBackgroundPlugins.Clear();
+            _allHidPlugins.Clear();
             _allViewItemToolbarPlugins.Clear();
             _allWorkSpacePlugins.Clear();
             _allWorkSpaceToolbarPlugins.Clear();
