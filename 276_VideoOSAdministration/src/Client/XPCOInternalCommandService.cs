@@ -1259,16 +1259,15 @@ namespace VideoOS.Administration.Client
                         var mediaData = vec[i];
                         var currTime = mediaData.BeginTimeStamp;
 
-                        // The properties are read again from the record, not from the individual
-                        // media entry, so every entry in the vector gets the same mask, motion
-                        // flag and sequence number.
-                        UpdatePrivacyMask(record.GetProperty("Privacy_Mask") as IPrivacyMaskProperty, sessionInfo);
-                        if (record.GetProperty("Has_Motion") is BooleanProperty p)
+                        // The properties are read from each media entry, so every entry in the
+                        // vector gets its own mask, motion flag and sequence number.
+                        UpdatePrivacyMask(mediaData.GetProperty("Privacy_Mask") as IPrivacyMaskProperty, sessionInfo);
+                        if (mediaData.GetProperty("Has_Motion") is BooleanProperty p)
                         {
                             hasMotion = p.Value;
                         }
 
-                        if (record.GetProperty("Sequence_Number") is Int64Property p1)
+                        if (mediaData.GetProperty("Sequence_Number") is Int64Property p1)
                         {
                             sequenceNumber = p1.Value;
                         }

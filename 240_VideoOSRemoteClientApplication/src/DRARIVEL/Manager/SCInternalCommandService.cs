@@ -1119,17 +1119,17 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                         var iterate = mediaDataArray[i];
                         var beginTime = iterate.BeginTimeStamp;
 
-                        property = mediaData.GetProperty("Privacy_Mask") as IPrivacyMaskProperty;
+                        property = iterate.GetProperty("Privacy_Mask") as IPrivacyMaskProperty;
                         UpdatePrivacyMask(property, sessionInfo);
 
-                        var decoderInfoProp2 = mediaData.GetProperty("Has_Motion") as BooleanProperty;
+                        var decoderInfoProp2 = iterate.GetProperty("Has_Motion") as BooleanProperty;
                         if (decoderInfoProp2 != null)
                         {
                             hasMotion = decoderInfoProp2.Value;
                         }
 
                         //Get the sequence number from the media data.
-                        var sequenceNumberProperty2 = mediaData.GetProperty("Sequence_Number") as Int64Property;
+                        var sequenceNumberProperty2 = iterate.GetProperty("Sequence_Number") as Int64Property;
                         if (sequenceNumberProperty2 != null)
                         {
                             sequenceNumber = sequenceNumberProperty2.Value;
