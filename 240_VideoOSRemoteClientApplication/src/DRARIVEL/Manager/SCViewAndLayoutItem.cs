@@ -612,8 +612,11 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                 encoder.Save(ms);
                 ms.Seek(0, System.IO.SeekOrigin.Begin);
 
-                // The bitmap is built from a stream that is disposed straight after this line.
-                return new System.Drawing.Bitmap(ms);
+                // The returned bitmap is a copy, so it does not depend on the stream disposed below.
+                using (System.Drawing.Bitmap decoded = new System.Drawing.Bitmap(ms))
+                {
+                    return new System.Drawing.Bitmap(decoded);
+                }
             }
         }
     }
