@@ -27,11 +27,11 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             {
                 return null;
             }
-            // A "BLK" server always resolves to the global configuration's server, even when a
-            // user context is set.
+            // A "BLK" server resolves to the server of the configuration chosen above, which is the
+            // user context's configuration when one is set.
             if (@this.ServerType == "BLK")
             {
-                return VideoOS.Platform.Configuration.Instance.ServerFQID.ServerId;
+                return configuration.ServerFQID.ServerId;
             }
             Item serverItem = configuration.GetItem(@this.Id, Kind.Server);
             // Walks up at most five parents looking for an "XPCO" ancestor. If none is found, the
