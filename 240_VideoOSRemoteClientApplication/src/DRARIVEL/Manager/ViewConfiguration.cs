@@ -17,10 +17,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 	public class ViewConfiguration
 	{
         /// <summary>
-        /// Created anew on each process start, so combined identifiers are stable only within one
-        /// run and are never the same across restarts.
+        /// Derived from this type, so combined identifiers stay the same across restarts.
         /// </summary>
-        private static readonly Guid _viewControlNamespaceGuid = Guid.NewGuid();
+        private static readonly Guid _viewControlNamespaceGuid = typeof(ViewConfiguration).GUID;
 
 		public static void InsertViewControlItemsIntoView(List<ViewControlItem> viewControlItems, View view,View existingView)
 		{
