@@ -109,9 +109,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
             else if (int.TryParse(fqid.ObjectIdString, out ix))
             {
                 ix -= 1; // Primary Screen is index 0
-                if (ix > 0 && ix < _controllerManager.MultiWindowController.SecondaryScreens.Length)
+                if (ix >= 0 && ix < _controllerManager.MultiWindowController.SecondaryScreens.Length)
                 {
-                    MultiWindowController.ScreenInfo screenInfo = _controllerManager.MultiWindowController.SecondaryScreens[ix - 1];
+                    MultiWindowController.ScreenInfo screenInfo = _controllerManager.MultiWindowController.SecondaryScreens[ix];
                     Item item = new Item(_serverId, screenInfo.DisplayName, VideoOS.Platform.FolderType.No, Kind.Screen);
                     item.Properties["Id"] = screenInfo.ScreenIndex.ToString() ?? "";
                     item.FQID.ObjectIdString = screenInfo.ScreenIndex.ToString() ?? "";
