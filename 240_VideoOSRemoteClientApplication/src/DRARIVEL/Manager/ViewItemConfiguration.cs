@@ -265,9 +265,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 							break;
 						}
 
-						// Any other matching custom content type builds its item without the
-						// unique identifier, so a new identity is assigned there.
-						viewItem = contentTypeBase.GenerateViewItem();
+						// Any other matching custom content type builds its item with the
+						// unique identifier.
+						viewItem = contentTypeBase.GenerateViewItem(uniqueIdentifier);
 						break;
 					}
 				}
@@ -506,8 +506,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 				xmlTextWriter.WriteAttributeString("path", GetProperty(viewItemProperties, "path", string.Empty));
 				xmlTextWriter.WriteAttributeString("showSiteTree", GetProperty(viewItemProperties, "showSiteTree", "false"));
 				xmlTextWriter.WriteAttributeString("showNavigationBar", GetProperty(viewItemProperties, "showNavigationBar", "true"));
-				// Always written as "true"; a caller's value for this key is not consumed, so it
-				// would be written again by the loop and duplicate the attribute.
+				// Always written as "true"; a caller's value for this key is consumed and not
+				// written again by the loop.
+				GetProperty(viewItemProperties, "enforceoldreportview", "true");
 				xmlTextWriter.WriteAttributeString("enforceoldreportview", "true");
 				xmlTextWriter.WriteAttributeString("refreshOnTokenChange", GetProperty(viewItemProperties, "refreshOnTokenChange", "false"));
 
