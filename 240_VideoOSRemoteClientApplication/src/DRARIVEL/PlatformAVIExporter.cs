@@ -208,7 +208,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                     // width. An empty Window exports the full image.
                     if (Window.Height > 0)
                         if (Window.Width > 0)
-                            settings.ExportDeviceSetting.DigitalZoomRectangle = new DigitalZoomRectangle(new Size(Width, Height), new Rectangle(Window.Left, Window.Top, Window.Right, Window.Bottom));
+                            settings.ExportDeviceSetting.DigitalZoomRectangle = new DigitalZoomRectangle(new Size(Width, Height), new Rectangle(Window.Left, Window.Top, Window.Width, Window.Height));
                 }
             }
 
