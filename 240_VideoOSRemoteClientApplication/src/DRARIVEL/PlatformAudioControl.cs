@@ -298,8 +298,17 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             // configuration itself.
             if (_initialized && _fqid != null && e.ServerId == _managementServerId && ControllerManager.ApplicationController.SystemInformation != null && !_connectHasBeenRequested)
             {
+                if (_fqid.Kind == Kind.Speaker)
+                {
+                    Speaker speaker = ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetSpeaker(_fqid.ObjectId);
+                    if (speaker != null && e.ServerId == speaker.ServerId)
+                    {
+                        _audioPlayerControl.UpdateConfiguration(speaker);
+                    }
+                    return;
+                }
                 Microphone mic = ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetMicrophone(_fqid.ObjectId);
-                // The token change must belong to the same server as the microphone, not just the
+                // The token change must belong to the same server as the device, not just the
                 // management server derived from the device's parent.
                 if (mic != null && e.ServerId == mic.ServerId)
                 {
@@ -440,6 +449,10 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             get { return _fqid; }
             set
             {
+                if (_browseController != null)
+                {
+                    UnregisterBrowseControllerEvents(_browseController);
+                }
                 _fqid = value;
                 if (_fqid == null)
                 {

@@ -119,8 +119,8 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
         {
             if (browseController != null)
             {
-                // This uses the current MicrophoneFQID. If _fqid has already been replaced, the
-                // instance registered for the old device is not unregistered here.
+                // This uses the current MicrophoneFQID, so the MicrophoneFQID setter calls it
+                // before _fqid is replaced.
                 if (MicrophoneFQID != null)
                 {
                     browseController.UnRegisterDeviceInstance(this.MicrophoneFQID.ObjectId);
@@ -311,9 +311,16 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                 {
                     return;
                 }
+                if (_fqid.Kind == Platform.Kind.Speaker)
+                {
+                    var speaker = ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetSpeaker(_fqid.ObjectId);
+                    if (speaker != null && e.ServerId == speaker.ServerId)
+                    {
+                        _audioPlayerControl.UpdateConfiguration(speaker);
+                    }
+                    return;
+                }
                 var microphone = ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetMicrophone(_fqid.ObjectId);
-                // The device is always looked up as a microphone. For a speaker FQID the lookup
-                // can return null, and then nothing is refreshed.
                 if (microphone != null && e.ServerId == microphone.ServerId)
                 {
                     _audioPlayerControl.UpdateConfiguration(microphone);
@@ -455,9 +462,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             }
             set
             {
+                UnregisterBrowseControllerEvents(this.Workroom?.BrowseController);
                 _fqid = value;
-                // Setting null keeps the previous management server id and the browse
-                // registrations.
+                // Setting null keeps the previous management server id.
                 if (_fqid == null)
                 {
                     return;
