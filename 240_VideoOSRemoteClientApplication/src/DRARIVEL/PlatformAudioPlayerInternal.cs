@@ -633,14 +633,14 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                 if (value != null)
                 {
                     var browseController = ((SCClientControl)Platform.ClientControl.Instance).GetBrowseController(_playbackFQID);
-                    var controller = browseController.GetBrowseController();
-                    // If no controller is found, the controller.Workroom line below dereferences
-                    // null.
+                    var controller = browseController?.GetBrowseController();
+                    // If no controller is found, no events are registered and the workroom is
+                    // set to null.
                     if (controller != null)
                     {
                         RegisterBrowseControllerEvents(controller);
                     }
-                    Workroom = controller.Workroom;
+                    Workroom = controller?.Workroom;
                 }
                 else
                 {
