@@ -39,6 +39,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
         private int _notifySize;
         private Thread _captureThread;
         private bool _capturing;
+        private readonly object _bufferLock = new object();
         private const int DefaultRecordingFrequency = 16000;
 
         /// <summary>
@@ -138,12 +139,15 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             {
                 _capturing = false;
                 _notificationEvent.Set();
-                StopRecording();
-
-                if (_captureBuffer != null)
+                lock (_bufferLock)
                 {
-                    _captureBuffer.Dispose();
-                    _captureBuffer = null;
+                    StopRecording();
+
+                    if (_captureBuffer != null)
+                    {
+                        _captureBuffer.Dispose();
+                        _captureBuffer = null;
+                    }
                 }
                 _notificationEvent.Dispose();
                 _notificationEvent = null;
@@ -354,8 +358,11 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
                 // WaitOne with Timeout.Infinite blocks until a position notification or Free sets
                 // the event.
                 _notificationEvent.WaitOne(Timeout.Infinite, true);
-                if (_capturing == true)
-                    HandleCapturedData();
+                lock (_bufferLock)
+                {
+                    if (_capturing == true && _captureBuffer != null)
+                        HandleCapturedData();
+                }
             }
             _captureThread = null;
         }

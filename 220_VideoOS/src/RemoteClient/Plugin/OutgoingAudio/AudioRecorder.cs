@@ -59,6 +59,7 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
 
         private Thread captureThread = null;                            // WIN32 Thread to handle notifications
         private bool capturing;                                         // Helper member to control that notification Thread is running
+        private readonly object bufferLock = new object();              // Guards captureBuffer between Free and the notification Thread
         
         #endregion
 
@@ -151,12 +152,15 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
                 notificationEvent.Set();
             }
             // Stopped before disposal, so the buffer is not released while it is still capturing.
-            StopRecording();
-            if (null != captureBuffer)
-			{
-				((IDisposable)captureBuffer).Dispose();
-                captureBuffer = null;
-			} // END if (null != captureBuffer)
+            lock (bufferLock)
+            {
+                StopRecording();
+                if (null != captureBuffer)
+                {
+                    ((IDisposable)captureBuffer).Dispose();
+                    captureBuffer = null;
+                } // END if (null != captureBuffer)
+            }
 
 			if(null != captureDevice)
 			{
@@ -447,10 +451,14 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
                 // Waits with no timeout, so the thread ends only when Free sets the event after
                 // clearing the flag.
                 notificationEvent.WaitOne(-1, true);
-                // Rechecked after waking, so the wake from Free does not trigger a read.
-                if (capturing)
+                // Rechecked after waking, under the lock Free takes, so the wake from Free does
+                // not trigger a read of the buffer it disposes.
+                lock (bufferLock)
                 {
-                    HandleCapturedData();
+                    if (capturing)
+                    {
+                        HandleCapturedData();
+                    }
                 }
             }
         }
