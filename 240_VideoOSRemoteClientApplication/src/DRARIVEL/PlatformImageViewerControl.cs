@@ -784,15 +784,23 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 
         /// <summary>
         /// Runs on a thread-pool thread, so OnMouseHoverEvent is raised off the UI thread. The null
-        /// check covers a tick racing with Close or Dispose. The timer can still be disposed
-        /// between the check and Change.
+        /// check covers a tick racing with Close or Dispose. A timer disposed between the check
+        /// and Change ends the tick without raising hover.
         /// </summary>
         private void HoverTimerHandler(object state)
         {
-            if (_hoverTimer == null)
+            System.Threading.Timer hoverTimer = _hoverTimer;
+            if (hoverTimer == null)
                 return;
 
-            _hoverTimer.Change(Timeout.Infinite, Timeout.Infinite); // Stop the timer
+            try
+            {
+                hoverTimer.Change(Timeout.Infinite, Timeout.Infinite); // Stop the timer
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
             OnMouseHoverEvent();
         }
 
