@@ -538,6 +538,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             {
                 _exportJob.ProgressChanged -= _exportJob_ProgressChanged;
                 _exportJob = null;
+                _progress = 0;
             }
             else if (_sequenceExporter != null)
             {

@@ -462,6 +462,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             {
                 _exportJob.ProgressChanged -= _exportJob_ProgressChanged;
                 _exportJob = null;
+                _progress = 0;
             }
 
             // Fresh lists are assigned instead of clearing the old ones, so lists a caller passed

@@ -364,6 +364,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             {
                 _exportJob.ProgressChanged -= _exportJob_ProgressChanged;
                 _exportJob = null;
+                _progress = 0;
             }
             _cameraList = new List<Item>();
             _audioList = new List<Item>();

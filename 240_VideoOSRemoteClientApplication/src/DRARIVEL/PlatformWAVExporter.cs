@@ -240,6 +240,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
             {
                 _exportJob.ProgressChanged -= _exportJob_ProgressChanged;
                 _exportJob = null;
+                _progress = 0;
             }
 
             _audioList = new List<VideoOS.Platform.Item>();
