@@ -34,7 +34,7 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.EventExport
             IDrawable imageTableDrawable = _factory.CreateDrawableImageTable(_eventData.ImageData, _settings);
             // The image table starts ImageTableXOffset to the right and gets the remaining page
             // width up to the right margin.
-            DrawingResult imageTableOverlap = imageTableDrawable.Draw(new DrawingPosition(startPosition.X + _settings.ImageTableXOffset, startPosition.Y, startPosition.Page), doc.PageSettings.Width - startPosition.X - doc.PageSettings.Margins.Right, doc);
+            DrawingResult imageTableOverlap = imageTableDrawable.Draw(new DrawingPosition(startPosition.X + _settings.ImageTableXOffset, startPosition.Y, startPosition.Page), doc.PageSettings.Width - startPosition.X - _settings.ImageTableXOffset - doc.PageSettings.Margins.Right, doc);
 
             IDrawable eventDataTableDrawable = _factory.CreateDrawableEventDataTable(_eventData.EventData, _settings);
             // The data table is drawn in the left strip, from X 0 and ImageTableXOffset wide, at
