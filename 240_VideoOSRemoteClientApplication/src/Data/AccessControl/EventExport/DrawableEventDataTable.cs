@@ -10,7 +10,7 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.EventExport
     /// Class that draws an event data table.
     /// It is basically a key value table extended by a second event seperator line.
     /// </summary>
-    public class DrawableEventDataTable : DrawableKeyValueTable
+    public class DrawableEventDataTable : DrawableKeyValueTable, IDrawable
     {
         private PageSettings _settings;
 
