@@ -11,7 +11,7 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.EventExport
     /// <summary>
     /// Class that draws a filter table centered.
     /// </summary>
-    public class DrawableFilterTableCentered : DrawableKeyValueTable
+    public class DrawableFilterTableCentered : DrawableKeyValueTable, IDrawable
     {
         private PageSettings _settings;
 
