@@ -428,14 +428,25 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.EventExport
 
         /// <summary>
         /// async void: exceptions from the count query are not observed by the caller, and
-        /// EventCount is set whenever the query finishes.
+        /// EventCount is set when the query succeeds; failures are logged.
         /// </summary>
         public async void GetEstimatedEventCount(VideoOS.EventServer.Communication.AccessControl.Client.SearchGroup searchGroup,
                 VideoOS.EventServer.Communication.AccessControl.Client.SearchOrders searchOrders, IEnumerable<Guid> systems)
         {
             Guid id = Guid.NewGuid();
-            var result = await VideoOS.RemoteClient.AccessControl.AccessControlManager.Instance.SearchEventCountAsync(id, searchGroup, searchOrders, systems);
-            EventCount = result.Count;
+            try
+            {
+                var result = await VideoOS.RemoteClient.AccessControl.AccessControlManager.Instance.SearchEventCountAsync(id, searchGroup, searchOrders, systems);
+                EventCount = result.Count;
+            }
+            catch (Exception ex)
+            {
+                var log = LogManager.GetLogger("ClientLogger");
+                if (log != null)
+                {
+                    log.LogError("Access Control event count query failed with exception: " + ex.Message);
+                }
+            }
         }
 
         internal void PersistUserData()
