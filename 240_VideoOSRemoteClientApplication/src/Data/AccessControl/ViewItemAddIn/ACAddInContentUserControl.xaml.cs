@@ -334,7 +334,7 @@ namespace VideoOS.RemoteClient.Application.Data.AccessControl.ViewItemAddIn
                 parent = VisualTreeHelper.GetParent(parent);
             }
 
-            if (parent == null)
+            if (parent == null || parent is ComboBox)
             {
                 return;
             }
