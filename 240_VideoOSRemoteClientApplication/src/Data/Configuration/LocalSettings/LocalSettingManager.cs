@@ -288,8 +288,8 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration.LocalSettings
                 lock (_settingsList)
                 {
                     // Sorting reorders the stored list itself, so the file comes out in a stable
-                    // order. It reads SettingData.InnerXml, so every stored setting must have data
-                    // at this point.
+                    // order. It reads SettingData.InnerXml and treats a setting without data as
+                    // having empty data.
                     _settingsList.Sort((a, b) => Comparer(a, b));
                     // Every entry must derive from SettingBase, since the loop casts each one.
                     foreach (SettingBase storedSetting in _settingsList)
@@ -345,7 +345,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration.LocalSettings
         /// </summary>
         int Comparer(ISetting a, ISetting b)
         {
-            int compareValue = string.Compare(a.SettingId + a.SettingData.InnerXml.ToString(), b.SettingId + b.SettingData.InnerXml.ToString());
+            int compareValue = string.Compare(a.SettingId + (a.SettingData != null ? a.SettingData.InnerXml : string.Empty), b.SettingId + (b.SettingData != null ? b.SettingData.InnerXml : string.Empty));
             return compareValue;
         }
         #endregion
