@@ -1262,15 +1262,12 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
 
                 if (viewGroups is not null)
                 {
-                    var parallelOptions =
-                        new ParallelOptions { MaxDegreeOfParallelism = useMultipleThreads ? -1 : 1 };
-
-                    // The lambda is async void to Parallel.ForEach. ForEach returns once each body
-                    // reaches its first await, not when the loads finish, so the list can still be
-                    // filling after it is returned.
-                    Parallel.ForEach(viewGroups,
-                                     parallelOptions,
-                                     async (viewGroup) =>
+                    // Every load is awaited before the list is returned. With useMultipleThreads
+                    // the loads run concurrently; otherwise they run one at a time.
+                    var loadTasks = new List<Task>();
+                    foreach (var viewGroup in viewGroups)
+                    {
+                                     Func<Task> load = async () =>
                                      {
                                          var viewGroupDataInfo =
                                              await LoadViewGroupDataInfoAsync(viewServerCommunication,
@@ -1284,7 +1281,10 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                                                  list.Add(viewGroupDataInfo);
                                              }
                                          }
-                                     });
+                                     };
+                        if (useMultipleThreads) { loadTasks.Add(load()); } else { await load(); }
+                    }
+                    await Task.WhenAll(loadTasks);
                 }
 
                 return list;
@@ -1343,16 +1343,15 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
 
             var lockObject = new object();
 
-            var parallelOptions = new ParallelOptions { MaxDegreeOfParallelism = useMultipleThreads ? -1 : 1 };
-
             var groupDatas = await viewServerCommunication.GetSubGroupsAsync(parentGroupId, cancellationToken);
 
-            // Same pattern as in LoadDataAsync: the bodies are async void, so the returned list
-            // can be incomplete at return time. With useMultipleThreads false,
-            // MaxDegreeOfParallelism is 1; otherwise -1 means no limit.
-            Parallel.ForEach(groupDatas,
-                             parallelOptions,
-                             async (groupData) =>
+            // Same pattern as in LoadDataAsync: every load is awaited before the list is
+            // returned. With useMultipleThreads false the loads run one at a time; otherwise
+            // they run concurrently.
+            var loadTasks = new List<Task>();
+            foreach (var groupData in groupDatas)
+            {
+                             Func<Task> load = async () =>
                              {
                                  GroupDataInfo gdi = new GroupDataInfo()
                                  {
@@ -1369,7 +1368,10 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                                  {
                                      groups.Add(gdi);
                                  }
-                             });
+                             };
+                if (useMultipleThreads) { loadTasks.Add(load()); } else { await load(); }
+            }
+            await Task.WhenAll(loadTasks);
 
             return groups;
         }
@@ -1960,7 +1962,15 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
 
                                         if (viewGroup != null)
                                         {
-                                            viewGroup.Groups.Add(newGroup);
+                                            _updatedItemCollection.IgnoreAddedRemovedItemsBegin(newGroup);
+                                            try
+                                            {
+                                                viewGroup.Groups.Add(newGroup);
+                                            }
+                                            finally
+                                            {
+                                                _updatedItemCollection.IgnoreAddedRemovedItemsEnd(newGroup);
+                                            }
                                         }
                                         else
                                         {
@@ -1970,7 +1980,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                                                 // Adding under a group is excluded from change
                                                 // tracking, so an item that came from the server is
                                                 // not sent back as a create. Adding directly under a
-                                                // view group is not wrapped this way.
+                                                // view group is wrapped the same way.
                                                 _updatedItemCollection.IgnoreAddedRemovedItemsBegin(newGroup);
                                                 try
                                                 {
@@ -2195,7 +2205,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
 
                                             if (!oldViewItem.CompareContent(newViewItem))
                                             {
-                                                InitializeDrarivel(newViewItem as PlatformViewItem, view.Id, view.ViewItems.Count);
+                                                InitializeDrarivel(newViewItem as PlatformViewItem, view.Id, i);
                                                 view.ViewItems.ReplaceAt(i, newViewItem);
 
                                                 oldNewViewItemMappings.Add(oldViewItem.Id, newViewItem);
@@ -2283,7 +2293,7 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
 
                                                 if (!oldViewItem.CompareContent(newViewItem))
                                                 {
-                                                    InitializeDrarivel(newViewItem as PlatformViewItem, oldViewItem.Id, i);
+                                                    InitializeDrarivel(newViewItem as PlatformViewItem, view.Id, i);
                                                     view.ViewItems.ReplaceAt(i, newViewItem);
 
                                                     oldNewViewItemMappings.Add(oldViewItem.Id, newViewItem);
