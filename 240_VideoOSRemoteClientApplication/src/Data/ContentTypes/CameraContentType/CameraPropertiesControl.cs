@@ -411,8 +411,8 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
             ((CameraPropertiesControlForm)_uiComponentForm).SetLiveStreamOptions(_liveStreamOptions);
 
             // If the stored stream id is no longer among the camera's streams, the selection is
-            // set to null, which is later read as the default stream.
-            TaggedItem taggedItem = null;
+            // set to the default-stream entry.
+            TaggedItem taggedItem = _liveStreamOptions[0];
             foreach (TaggedItem item in _liveStreamOptions)
             {
                 if ((Guid)item.Tag == ((CameraViewItem)_viewItem).DefaultLiveStreamId)
