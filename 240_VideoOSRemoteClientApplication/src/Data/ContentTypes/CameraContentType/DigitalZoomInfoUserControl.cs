@@ -56,9 +56,9 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
         /// </summary>
         ~DigitalZoomInfoUserControl()
         {
-            if (!_isDisposed)
+            if (!_isDisposed && this._backgroundImageDataHandle.IsAllocated)
             {
-                Dispose();
+                this._backgroundImageDataHandle.Free();
             }
         }
 
@@ -177,6 +177,8 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                     g.DrawRectangle(Pens.WhiteSmoke, new Rectangle(x1, y1, x2 - x1, y2 - y1));
                 }
                 e.Graphics.DrawImageUnscaled(bmp, 0, 0);
+                g.Dispose();
+                bmp.Dispose();
             }
         }
 
@@ -280,6 +282,10 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                BackgroundImageFree();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
