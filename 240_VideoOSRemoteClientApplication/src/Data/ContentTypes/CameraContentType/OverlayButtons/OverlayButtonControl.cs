@@ -477,6 +477,8 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.O
 
             //Copy backbuffer to real buffer
             e.Graphics.DrawImageUnscaled(backBuffer, 0, 0);
+            g.Dispose();
+            backBuffer.Dispose();
         }
 
         /// <summary>
