@@ -134,7 +134,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType
                 // A plain mask must be a perfect square of cells; 16 characters give a 4x4 grid,
                 // while 15 truncate to 3 and fail the length check.
                 var newGridSize = (short) Math.Sqrt(privacyMask.Length);
-                if (privacyMask.Length == newGridSize*newGridSize)
+                if (privacyMask.Length > 0 && privacyMask.Length == newGridSize*newGridSize)
                 {
                     var rgx = new Regex("[0-1]+$");
                     if (!rgx.IsMatch(privacyMask))
