@@ -143,8 +143,9 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.W
             {
                 if (!ReferenceEquals(existingElement, element))
                 {
-                    // The saved value is overwritten on each call.
-                    _visibilityStates[existingElement] = existingElement.Visibility;
+                    // The saved value is kept until the overlay is hidden.
+                    if (!_visibilityStates.ContainsKey(existingElement))
+                        _visibilityStates[existingElement] = existingElement.Visibility;
                     existingElement.Visibility = Visibility.Collapsed;
                 }
             }
@@ -165,6 +166,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.W
                     if (_visibilityStates.ContainsKey(existingElement))
                     {
                         existingElement.Visibility = _visibilityStates[existingElement];
+                        _visibilityStates.Remove(existingElement);
                     }
                     // no former value set, set visible
                     else
