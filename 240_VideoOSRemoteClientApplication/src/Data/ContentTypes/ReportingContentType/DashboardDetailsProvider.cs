@@ -294,7 +294,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
                 !type.ServerInstanceId.Equals(Guid.Empty))
             {
                 stateSources[type] = _dashboardCommunication.GetSystemMonitorStateSourcesByIds(_selectedServerId,
-                    new[] { type.ServerInstanceId.ToString() }).ToList();
+                    new[] { type.ServerInstanceId.ToString() })?.ToList() ?? new List<ISystemDashboardStateSource>();
             }
             else
             {
