@@ -199,7 +199,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
 
         /// <summary>
         /// Stops the current tile state handler, then rebuilds the dashboard for the selected site
-        /// when that site is newer than 800 and the old view is not enforced.
+        /// when that site reports version 0 or is newer than 800 and the old view is not enforced.
         /// </summary>
         public void Refresh()
         {
@@ -207,7 +207,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
             // Stopped in every case, so a site that falls back to the old view leaves no handler
             // polling the previous site.
             _dashboardTileStateHandler.Stop();
-            if (version > 800 && !_state.EnforceOldView)
+            if ((version == 0 || version > 800) && !_state.EnforceOldView)
             {
                 // The providers must point at the new site before the dashboard is rebuilt and
                 // asked to refresh.
@@ -223,8 +223,8 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingContentTyp
         }
 
         /// <summary>
-        /// A version of 0 is treated like a new server and gets the tile dashboard, while Refresh
-        /// only rebuilds for versions above 800.
+        /// A version of 0 is treated like a new server and gets the tile dashboard, and Refresh
+        /// rebuilds for the same versions.
         /// </summary>
         private void SetActiveDashboardViewModel(int version)
         {
