@@ -301,7 +301,7 @@ namespace VideoOS.RemoteClient.Application.Data.ContentTypes.ReportingType
         {
             xmlTextWriter.WriteStartElement("iteminfo");
             xmlTextWriter.WriteAttributeString("siteId", _siteId.ToString());
-            xmlTextWriter.WriteAttributeString("homepath", _path);
+            xmlTextWriter.WriteAttributeString("path", _path);
             xmlTextWriter.WriteAttributeString("serverid", _serverId.ToString());
             xmlTextWriter.WriteAttributeString("filtertype", _filterType.ToString());
             xmlTextWriter.WriteAttributeString("filterinstance", _filterInstance.ToString());
