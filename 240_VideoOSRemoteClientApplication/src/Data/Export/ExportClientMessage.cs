@@ -93,9 +93,9 @@ namespace VideoOS.RemoteClient.Application.Data.Export
 
         internal void CancelJob()
         {
-            // A job whose progress already shows 100 is not cancelled; UpdateStates sets 100 for
-            // finished, failed and waiting states.
-            if (_exportJob != null && this.Progress != 100f)
+            // A job whose progress already shows 100 is not cancelled unless it is waiting;
+            // UpdateStates sets 100 for finished, failed and waiting states.
+            if (_exportJob != null && (this.Progress != 100f || _exportJob.ExportState == ExportJob.ExportStates.Waiting))
             {
                 _exportJob.Cancel();
             }
