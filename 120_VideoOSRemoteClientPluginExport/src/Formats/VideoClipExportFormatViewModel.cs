@@ -463,7 +463,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.Formats
                 OnSizeEstimationInvalidated();
                 OnPropertyChanged("FormatDescriptionAsString");
             }
-            else if (!Export.VideoClipFormatData.SelectedCodec.ConfigurationData.Equals(SelectedCodecViewModel.ConfigurationData) ||
+            else if (!object.Equals(Export.VideoClipFormatData.SelectedCodec.ConfigurationData, SelectedCodecViewModel.ConfigurationData) ||
                 !Export.VideoClipFormatData.SelectedCodec.Name.Equals(SelectedCodecViewModel.Name))
             {
                 Export.VideoClipFormatData.SelectedCodec.ConfigurationData = SelectedCodecViewModel.ConfigurationData;

@@ -54,9 +54,11 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Formats {
             writer.WriteEndElement();
 
             // Configuration
-            writer.WriteStartElement(ConfigurationDataXmlName);
-            writer.WriteString(Convert.ToBase64String(ConfigurationData));
-            writer.WriteEndElement();
+            if (ConfigurationData != null) {
+                writer.WriteStartElement(ConfigurationDataXmlName);
+                writer.WriteString(Convert.ToBase64String(ConfigurationData));
+                writer.WriteEndElement();
+            }
         }
     }
 }

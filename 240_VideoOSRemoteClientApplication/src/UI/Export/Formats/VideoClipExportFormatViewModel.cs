@@ -434,7 +434,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.Formats
                 Export.VideoClipFormatData.SelectedCodec.Name = SelectedCodecViewModel.Name;
                 OnSizeEstimationInvalidated();
             }
-            else if (!Export.VideoClipFormatData.SelectedCodec.ConfigurationData.Equals(SelectedCodecViewModel.ConfigurationData) ||
+            else if (!object.Equals(Export.VideoClipFormatData.SelectedCodec.ConfigurationData, SelectedCodecViewModel.ConfigurationData) ||
                      !Export.VideoClipFormatData.SelectedCodec.Name.Equals(SelectedCodecViewModel.Name))
             {
                 Export.VideoClipFormatData.SelectedCodec.ConfigurationData = SelectedCodecViewModel.ConfigurationData;
