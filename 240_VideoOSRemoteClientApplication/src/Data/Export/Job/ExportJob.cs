@@ -463,11 +463,13 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
                     FailedDataExporterPlugins();
                 }
                 // Cleanup failures are swallowed so that they cannot replace the state already
-                // reported. This call removes WorkingPath even when it is the folder the user
-                // selected and not a temporary one.
+                // reported. This call removes WorkingPath only when it is a temporary directory.
                 try
                 {
-                    SourceFilesHandler.RemoveTemporaryDirectory(_exportJobData.WorkingPath);
+                    if (ExportingToTemporaryLocation)
+                    {
+                        SourceFilesHandler.RemoveTemporaryDirectory(_exportJobData.WorkingPath);
+                    }
                 }
                 catch
                 {
