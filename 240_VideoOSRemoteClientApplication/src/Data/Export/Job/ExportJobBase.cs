@@ -459,14 +459,15 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
 
         private void TimerCallback_UpdateProgress(object state)
         {
-            if (_progressTimer == null)
+            Timer timer = _progressTimer;
+            if (timer == null)
                 return;
 
             try
             {
                 // Pausing the timer keeps ticks from overlapping while progress is collected; it
                 // is re-armed at the end.
-                _progressTimer.Change(-1, 0);
+                timer.Change(-1, 0);
             }
             catch (ObjectDisposedException)
             {
@@ -535,8 +536,13 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job
                     totalProgress = Math.Max(0, sumOfWeightTimesProgress / sumOfWeights);
                 }
                 eventHandler.Invoke(this, new ProgressEventArgs((int)totalProgress));
-                if (_progressTimer != null)
-                    _progressTimer.Change(_timerInterval, _timerInterval);
+                try
+                {
+                    timer.Change(_timerInterval, _timerInterval);
+                }
+                catch (ObjectDisposedException)
+                {
+                }
             }
         }
     }
