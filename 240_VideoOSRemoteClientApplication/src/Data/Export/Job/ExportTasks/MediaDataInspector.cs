@@ -123,7 +123,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks
                                 // 10:00.
                                 if (dataBefore.EndTimeStamp > exportStart.ToUniversalTime())
                                     dataInformation.BeginTime = dataBefore.BeginTimeStamp;
-                                if (dataAfter.BeginTimeStamp < exportEnd.ToUniversalTime())
+                                if (dataAfter.EndTimeStamp > exportEnd.ToUniversalTime())
                                     dataInformation.EndTime = dataAfter.EndTimeStamp;
                             }
 
