@@ -248,6 +248,8 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.SmartClie
                 {
                     logClient.LogDebug("SmartClientPlayer - Could not export device '" + _device.Name + "'. A StreamException was thrown. ErrorType: " + ex.ErrorType.ToString(CultureInfo.InvariantCulture) + " Exception: " + ex.ToString());
                 }
+
+                CleanUpOnError(deviceId, exportPath);
             }
             catch (System.Exception ex)
             {
