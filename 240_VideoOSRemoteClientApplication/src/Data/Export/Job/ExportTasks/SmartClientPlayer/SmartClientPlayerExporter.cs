@@ -202,7 +202,7 @@ internal class SmartClientPlayerExporter : IFormatExporter, IDisposable
 
                         // Only this result registers the track for the package. Stopped is
                         // reported as success but registers no data path.
-                        if (exportResult == IExportToolkit.ExportResult.StopAfterError)
+                        if (exportResult == IExportToolkit.ExportResult.Success)
                         {
                             // Each device gets one OfflineDatabaseInfo with a fresh SourceId,
                             // shared by all of its tracks. Track ids are added once, compared
