@@ -228,10 +228,10 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.SmartClie
         protected override void DoCancel()
         {
             _isCancelled = true;
-            // Assumes DoExecute has already created the builder; only an active build is
-            // cancelled.
-            if (_viewerBuilder.State == ViewerBuilder.ViewerBuilderState.Active)
-                _viewerBuilder.Cancel();
+            // The builder may not exist yet; only an active build is cancelled.
+            ViewerBuilder viewerBuilder = _viewerBuilder;
+            if (viewerBuilder != null && viewerBuilder.State == ViewerBuilder.ViewerBuilderState.Active)
+                viewerBuilder.Cancel();
 
             lock (_lockObject)
             {
