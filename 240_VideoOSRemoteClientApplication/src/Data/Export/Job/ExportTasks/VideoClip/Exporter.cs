@@ -172,7 +172,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
         {
             get
             {
-                if (!_cameraInformation.ContainsData)
+                if (!_cameraInformation.ContainsData || _cameraDevice == null)
                 {
                     return false;
                 }
@@ -227,10 +227,11 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
                         isSuccessful = SetupVideoExport();
                         break;
                 }
-                // Setup failure returns without adding a result entry; the finally block still
+                // Setup failure adds an error result entry and returns; the finally block still
                 // releases the client.
                 if (!isSuccessful)
                 {
+                    _exportResultCollection.Add(_cameraInformation, _aviExportClient.GetLastErrorCode() != ErrorCode.NoError ? AviExportClientLastErrorMessage() : Strings.SecurityDenied, MessageLevel.Error);
                     return;
                 }
                 AviCodecHelper helper = new AviCodecHelper();
@@ -965,6 +966,8 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
 
         private static Device FindRelatedDevice(Guid deviceId, Camera cameraDevice)
         {
+            if (cameraDevice == null)
+                return null;
             foreach (Device device in cameraDevice.RelatedDevices)
             {
                 if (device.DeviceId.Equals(deviceId))
