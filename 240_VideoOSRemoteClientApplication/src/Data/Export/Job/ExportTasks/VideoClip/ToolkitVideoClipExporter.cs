@@ -59,9 +59,10 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
                         {
                             if (audioDevice.ExportDeviceSetting != null && audioDevice.ExportDeviceSetting.DeviceId != Guid.Empty)
                             {
-                                microphone = _controllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetMicrophone(audioDevice.ExportDeviceSetting.DeviceId);
-                                if (microphone != null)
+                                Microphone foundMicrophone = _controllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetMicrophone(audioDevice.ExportDeviceSetting.DeviceId);
+                                if (foundMicrophone != null)
                                 {
+                                    microphone = foundMicrophone;
                                     _currentMicrophone = microphone;
                                 }
                                 else
@@ -80,8 +81,8 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
                         }
                     }
 
-                    // Falls back to the camera's related devices when the last resolved setting
-                    // gave no microphone. This can replace the speaker chosen above.
+                    // Falls back to the camera's related devices when no setting
+                    // gave a microphone. This can replace the speaker chosen above.
                     if (microphone == null)
                     {
                         FindDeviceRelatedMicrophoneAndSpeaker();
