@@ -248,6 +248,24 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
                         exportDetail.StartTime, exportDetail.EndTime, privacyMaskData, _controllerManager.ApplicationController.PrivacyMaskManager.IsRemovableMasksLifted);
 
 
+                    if (toolkit != null)
+                    {
+                        lock (_toolkitLock)
+                        {
+                            if (exportPropertyData != null)
+                            {
+                                exportPropertyData.Dispose();
+                                exportPropertyData = null;
+                            }
+
+                            _toolkitFactory.DeleteInstance(toolkit);
+
+                            toolkit = null;
+
+                            _exportToolkit = null;
+                        }
+                    }
+
                     toolkit = _toolkitFactory.CreateInstance(videoConfig);
                     if (toolkit != null)
                     {
