@@ -339,7 +339,10 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
                                 var deviceId = connection.DeviceId;
                                 if (deviceId != Guid.Empty)
                                 {
-                                    var device = FindRelatedDevice(deviceId, _cameraDevice);
+                                    Device standaloneDevice = (Device)_microphoneDevice ?? _speakerDevice;
+                                    var device = _cameraDevice != null
+                                        ? FindRelatedDevice(deviceId, _cameraDevice)
+                                        : (standaloneDevice != null && standaloneDevice.DeviceId.Equals(deviceId) ? standaloneDevice : null);
                                     if (device != null && device.ServerId == serverId)
                                     {
                                         if (device is Speaker speaker)
@@ -398,7 +401,7 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
         /// </summary>
         private string GetValidFileName(DateTime beginTime)
         {
-            string folder = FilePathValidator.ConvertToValidFileName(_cameraDevice.Name);
+            string folder = FilePathValidator.ConvertToValidFileName(_cameraInformation.Device.Name);
             string filename = GetFileName(beginTime);
             string validFilename = FilePathValidator.ConvertToValidFileName(filename);
 
