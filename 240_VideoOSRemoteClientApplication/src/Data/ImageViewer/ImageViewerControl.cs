@@ -1337,6 +1337,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer
         /// </summary>
         public void ReconnectApplicationEventListeners()
         {
+            RemoveApplicationEventListeners();
             SetUpApplicationEventListeners();
         }
 

@@ -2209,6 +2209,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
 
         public void ReconnectApplicationEventListeners()
         {
+            RemoveApplicationEventListeners();
             SetUpApplicationEventListeners();
         }
 
