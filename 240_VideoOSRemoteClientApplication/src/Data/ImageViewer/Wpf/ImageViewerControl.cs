@@ -3163,10 +3163,10 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
                     // same place.
                     if (imageViewerDigitalZoomRectangle.RefSize != currentDigitalZoomRectangle.RefSize || imageViewerDigitalZoomRectangle.ZoomRectangle != currentDigitalZoomRectangle.ZoomRectangle)
                     {
-                        // System.Drawing.Rectangle.Right and Bottom are one past the last column
-                        // and row, so 1 is taken off to pass the inclusive corner. Left 10 with
-                        // Width 50 gives Right 60, and 59 is passed.
-                        ImageViewerPtzRectangleAbsolute(currentDigitalZoomRectangle.RefSize.Width, currentDigitalZoomRectangle.RefSize.Height, currentDigitalZoomRectangle.ZoomRectangle.Left, currentDigitalZoomRectangle.ZoomRectangle.Top, currentDigitalZoomRectangle.ZoomRectangle.Right - 1, currentDigitalZoomRectangle.ZoomRectangle.Bottom - 1);
+                        // The rectangle was built from the viewer's corners, so Right and Bottom
+                        // are the viewer's right and bottom values. Left 10 with Width 50 gives
+                        // Right 60, and 60 is passed.
+                        ImageViewerPtzRectangleAbsolute(currentDigitalZoomRectangle.RefSize.Width, currentDigitalZoomRectangle.RefSize.Height, currentDigitalZoomRectangle.ZoomRectangle.Left, currentDigitalZoomRectangle.ZoomRectangle.Top, currentDigitalZoomRectangle.ZoomRectangle.Right, currentDigitalZoomRectangle.ZoomRectangle.Bottom);
                     }
                 }
             }
