@@ -2270,7 +2270,7 @@ namespace VideoOS.RemoteClient.Application.Data.ImageViewer.Wpf
             headerOptions = _showImageHeaderNewImageSignalStatus ? headerOptions | HeaderOptions.ShowNewImageSignal : headerOptions & ~HeaderOptions.ShowNewImageSignal;
             // With the live indicator off, both the live indicator and the new-image signal are
             // cleared, even if SetShowNewImageSignalStatus enabled the latter.
-            headerOptions = _showImageHeaderLiveIndicator ? headerOptions | HeaderOptions.ShowNewImageSignal : headerOptions & ~(HeaderOptions.ShowLiveIndicator | HeaderOptions.ShowNewImageSignal);
+            headerOptions = _showImageHeaderLiveIndicator ? headerOptions | HeaderOptions.ShowLiveIndicator : headerOptions & ~(HeaderOptions.ShowLiveIndicator | HeaderOptions.ShowNewImageSignal);
             _smartClientVideoPlayer.HeaderOptions = headerOptions;
         }
 
