@@ -124,10 +124,10 @@ namespace VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes
 
         public int GetScaledTextSize(int paintHeight)
         {
-            // Size is relative to the full surface height, so a factor of 2 converts from the
-            // -1..1 range. For example, with the default 0.05 and a paint height of 720, the
-            // result is ceil(18) = 18.
-            return (int)Math.Ceiling(this.Size * paintHeight / 2f);
+            // Size is relative to the full surface height, so it is multiplied by the paint
+            // height directly. For example, with the default 0.05 and a paint height of 720, the
+            // result is ceil(36) = 36.
+            return (int)Math.Ceiling(this.Size * paintHeight);
         }
 
         public int GetScaledCenterX(int paintWidth)
