@@ -80,12 +80,17 @@ namespace VideoOS.RemoteClient.Application.Data.Metadata.BoundingBoxes
         /// <inheritdoc />
         public void StopPlayback()
         {
-            // Only signals the worker. It leaves the loop after its current wait or fetch, at most
-            // about 500 ms when idle, and closes its own source.
+            // Signals the worker and waits for it. It leaves the loop after its current wait or fetch,
+            // at most about 500 ms when idle, and closes its own source.
             if (_playbackThread != null)
             {
+                var playbackThread = _playbackThread;
                 _playbackRunning = false;
                 _playbackThread = null;
+                if (playbackThread != Thread.CurrentThread)
+                {
+                    playbackThread.Join();
+                }
             }
         }
 
