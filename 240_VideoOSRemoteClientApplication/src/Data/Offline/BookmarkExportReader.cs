@@ -98,9 +98,8 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                 else
                 {
                     escapeTime = time.ToUniversalTime() + timeLimit;
-                    // The end of the window is the time as given, not converted to UTC like the
-                    // start.
-                    newerTime = time;
+                    // The end of the window is the time converted to UTC, like the start.
+                    newerTime = time.ToUniversalTime();
                 }
 
                 // Prepare filter
@@ -464,41 +463,43 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                     return false;
                 }
 
-                // Header and Description must not be null when their filter or search text is set.
-                // Otherwise this throws.
-                bool matchHeaderFilter = string.IsNullOrEmpty(_headerFilter) || (bookmark.Header.IndexOf(_headerFilter, StringComparison.OrdinalIgnoreCase) >= 0);
-                bool matchDescriptionFilter = string.IsNullOrEmpty(_descriptionFilter) || (bookmark.Description.IndexOf(_descriptionFilter, StringComparison.OrdinalIgnoreCase) >= 0);
+                // A missing Header or Description does not match its filter or search text.
+                bool matchHeaderFilter = string.IsNullOrEmpty(_headerFilter) || (bookmark.Header != null && bookmark.Header.IndexOf(_headerFilter, StringComparison.OrdinalIgnoreCase) >= 0);
+                bool matchDescriptionFilter = string.IsNullOrEmpty(_descriptionFilter) || (bookmark.Description != null && bookmark.Description.IndexOf(_descriptionFilter, StringComparison.OrdinalIgnoreCase) >= 0);
                 // Reference and User must match exactly and are case-sensitive. Header and
                 // Description match any case-insensitive substring. Any one of them is enough.
                 bool matchText = string.IsNullOrEmpty(_optSearchStr)
                     || (_searchReference && string.Equals(_optSearchStr, bookmark.Reference, StringComparison.Ordinal))
                     || (_searchUser && string.Equals(_optSearchStr, bookmark.User, StringComparison.Ordinal))
-                    || (_searchHeader && (bookmark.Header.IndexOf(_optSearchStr, StringComparison.OrdinalIgnoreCase) >= 0))
-                    || (_searchDescription && (bookmark.Description.IndexOf(_optSearchStr, StringComparison.OrdinalIgnoreCase) >= 0));
+                    || (_searchHeader && bookmark.Header != null && (bookmark.Header.IndexOf(_optSearchStr, StringComparison.OrdinalIgnoreCase) >= 0))
+                    || (_searchDescription && bookmark.Description != null && (bookmark.Description.IndexOf(_optSearchStr, StringComparison.OrdinalIgnoreCase) >= 0));
 
                 return (matchHeaderFilter && matchDescriptionFilter && matchText);
             }
         }
 
         /// <summary>
-        /// Runs without taking _accessLock, so it can overlap with a search that is running.
+        /// Takes _accessLock, so it does not overlap with a search that is running.
         /// </summary>
         private void OfflineManager_DeviceRemoved(object sender, DeviceEventArgs e)
         {
-            _loadedDevices.Remove(e.DeviceId);
-            var bookmarksRemove = new List<Bookmark>();
-            foreach (var bookmark in _cache)
+            lock (_accessLock)
             {
-                if (bookmark.DeviceId.Equals(e.DeviceId))
+                _loadedDevices.Remove(e.DeviceId);
+                var bookmarksRemove = new List<Bookmark>();
+                foreach (var bookmark in _cache)
                 {
-                    bookmarksRemove.Add(bookmark);
+                    if (bookmark.DeviceId.Equals(e.DeviceId))
+                    {
+                        bookmarksRemove.Add(bookmark);
+                    }
                 }
-            }
-            if (bookmarksRemove.Count > 0)
-            {
-                foreach (var bookmark in bookmarksRemove)
+                if (bookmarksRemove.Count > 0)
                 {
-                    _cache.Remove(bookmark);
+                    foreach (var bookmark in bookmarksRemove)
+                    {
+                        _cache.Remove(bookmark);
+                    }
                 }
             }
         }
