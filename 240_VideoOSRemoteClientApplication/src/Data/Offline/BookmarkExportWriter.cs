@@ -404,6 +404,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
             _isCancelled = false;
             _lastErrorMessage = string.Empty;
             _progress = 0;
+            _resetEvent.Reset();
             ThreadPool.QueueUserWorkItem(GetBookmarksThread);
         }
 
