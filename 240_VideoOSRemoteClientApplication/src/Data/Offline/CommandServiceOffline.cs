@@ -1671,9 +1671,9 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
 
         public ReadOnlyCollection<Preset> PresetsGet(Guid deviceId)
         {
-            // An empty ReadOnlyCollection cannot wrap a null list. This constructor throws
-            // ArgumentNullException instead of returning an empty collection.
-            return new ReadOnlyCollection<Preset>(null);
+            // An empty ReadOnlyCollection cannot wrap a null list, so it wraps an empty list
+            // instead.
+            return new ReadOnlyCollection<Preset>(new List<Preset>());
         }
 
         public Guid PresetCreate(Guid deviceId, string presetName)
