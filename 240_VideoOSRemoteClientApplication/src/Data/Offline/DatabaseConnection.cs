@@ -64,7 +64,8 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                     _clientLogger.LogDebug("DatabaseConnection: Error in GetTimeLineInformation. MediaType {MediaType}, ActivityType {ActivityType}, BeginTime {BeginTime}, Resolution {Resolution}, Count {Count}", mediaType, activityType, beginTime.ToString("yyyy-MM-ddTHH:mm:ss.fffffff", CultureInfo.InvariantCulture), resolution, count);
                     // Error plus closing drops the database, so the next query opens from scratch
                     // rather than reusing a half-failed instance.
-                    _state = State.Error;
+                    if (_state != State.Closed)
+                        _state = State.Error;
                     InternalCloseConnection();
                     throw;
                 }
@@ -89,7 +90,8 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                 catch (Exception)
                 {
                     _clientLogger.LogDebug("DatabaseConnection: Error in SequencesGetAroundWithSpan. SequenceType {SequenceType}, CenterTime {CenterTime}, MaxTimeBefore {MaxTimeBefore}, MaxCountBefore {MaxCountBefore}, MaxTimeAfter {MaxTimeAfter}, MaxCountAfter {MaxCountAfter}", sequenceType, centerTime.ToString("yyyy-MM-ddTHH:mm:ss.fffffff", CultureInfo.InvariantCulture), maxTimeBefore, maxCountBefore.ToString(CultureInfo.InvariantCulture), maxTimeAfter, maxCountAfter.ToString(CultureInfo.InvariantCulture));
-                    _state = State.Error;
+                    if (_state != State.Closed)
+                        _state = State.Error;
                     InternalCloseConnection();
                     throw;
                 }
