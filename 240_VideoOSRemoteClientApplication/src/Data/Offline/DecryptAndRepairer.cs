@@ -84,7 +84,10 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
         {
             foreach (var decryptAndRepairObject in decryptAndRepairObjects)
             {
-                DecryptMediaStorage(decryptAndRepairObject);
+                if (decryptAndRepairObject.DatabaseType == OfflineDatabaseType.MediaStorage)
+                {
+                    DecryptMediaStorage(decryptAndRepairObject);
+                }
                 // Counts finished sources; the progress formula uses it as the base for the
                 // current source.
                 _currentDecryptSourceNumber++;
