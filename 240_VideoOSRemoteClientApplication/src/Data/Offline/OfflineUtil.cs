@@ -37,7 +37,7 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
             // Check if this is for a URI first.
             try
             {
-                var localUri = new UriBuilder(path);
+                var localUri = new UriBuilder(new Uri(path, UriKind.Absolute));
                 if (localUri.Scheme == "http")
                     return path;
                 if (localUri.Scheme == "file")
