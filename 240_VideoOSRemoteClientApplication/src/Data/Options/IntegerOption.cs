@@ -172,6 +172,7 @@ public class IntegerOption : OptionBase
         catch (ArgumentNullException) { }
         catch (ArgumentException) { }
         catch (OverflowException) { }
+        catch (FormatException) { }
     }
 
     /// <summary>
