@@ -93,6 +93,13 @@ namespace VideoOS.RemoteClient.Data.EdgeRetrieval
                         Identifier = Guid.Parse(val);
                     }
 
+                    int depth = reader.Depth;
+                    if (reader.IsEmptyElement)
+                    {
+                        reader.Read();
+                        return;
+                    }
+
                     // Moves past the start tag so MoveToContent can land on the first child
                     // element.
                     reader.Read();
@@ -129,6 +136,12 @@ namespace VideoOS.RemoteClient.Data.EdgeRetrieval
                             } while (reader.Read());
                         }
                     }
+
+                    // Move past the end tag of RetrievalMetadata so the caller can read on.
+                    while ((reader.NodeType != XmlNodeType.EndElement || reader.Depth > depth) && reader.Read())
+                    {
+                    }
+                    reader.Read();
                 }
             }
         }
