@@ -183,9 +183,8 @@ namespace VideoOS.RemoteClient.Application.Managers.AuditLog
                 _serverCultures.TryGetValue(serverId, out CultureInfo culture))
             {
                 auditLog.LogType = Strings.ResourceManager.GetString("LogType_Audit", culture);
-                // Passes the original auditLog.ServerId, which may be empty, not the resolved
-                // master ID.
-                auditLog.UserCredentials = GetUserCredentials(culture, auditLog.ServerId);
+                // Passes the resolved server ID, so an empty ID maps to the master server.
+                auditLog.UserCredentials = GetUserCredentials(culture, serverId);
 
                 // A caller-supplied description is kept as it is. Only a known LogEntryId may omit
                 // it, because other IDs throw.
