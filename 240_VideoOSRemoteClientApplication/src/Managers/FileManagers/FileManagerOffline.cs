@@ -842,6 +842,7 @@ namespace VideoOS.RemoteClient.Application.Managers.FileManagers
             }
             finally
             {
+                xmlReader.Dispose();
                 CheckForProjectFileTampering();
             }
         }
@@ -1766,9 +1767,8 @@ namespace VideoOS.RemoteClient.Application.Managers.FileManagers
             if (adaptiveView != null)
             {
                 AddViewToViewContainerManager(viewGroupSerializationController, offlineSerializationData, group, adaptiveView);
+                group.Views.Add(adaptiveView);
             }
-
-            group.Views.Add(adaptiveView);
 
             _controllerManager.ApplicationController.ViewGroupModified(new ViewGroupEventArgs(vgGroup));
         }
