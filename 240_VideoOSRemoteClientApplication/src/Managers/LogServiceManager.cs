@@ -386,8 +386,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 
         /// <summary>
         /// The two locks are taken one after the other, never nested, so this cannot deadlock with
-        /// PrepareLogClientAsync. Only the video wall cache is emptied; the other caches keep
-        /// entries whose clients were just disposed.
+        /// PrepareLogClientAsync. All logger caches are emptied along with the disposed clients.
         /// </summary>
         internal void Clear()
         {
@@ -405,6 +404,16 @@ namespace VideoOS.RemoteClient.Application.Managers
                 _logClients.Clear();
 
                 _cacheVideoWall.Clear();
+                _cacheCombined.Clear();
+                _cacheExportAVIJPEG.Clear();
+                _cacheExportDB.Clear();
+                _cacheMap.Clear();
+                _cachePtzPresetsManage.Clear();
+                _cachePrint.Clear();
+                _cacheCameraSnapshot.Clear();
+                _cacheCameraPrivacyProtection.Clear();
+                _cacheUserLogOut.Clear();
+                _cacheSearch.Clear();
             }
         }
 
