@@ -148,9 +148,17 @@ namespace VideoOS.RemoteClient.Application.Managers
 
         private void model_Completed(object sender, EventArgs e)
         {
-            // UnregisterEvents also detaches the front page close handler, so closing the window
-            // after the first screen finishes no longer raises Closed.
-            UnregisterEvents();
+            // Only the finished screen's handlers are detached here; the front page close handler
+            // stays attached until the last screen has finished.
+            if (_subViewModels != null && _subViewModels.Count > 0)
+            {
+                _currentSubViewModel.Completed -= model_Completed;
+                _currentSubViewModel.CancelRequested -= model_CancelRequested;
+            }
+            else
+            {
+                UnregisterEvents();
+            }
 
             ExecuteNext();
         }
