@@ -133,6 +133,8 @@ namespace VideoOS.RemoteClient.Application.Managers
                     // continuation, which may run on a pool thread, can restore it before any
                     // culture-dependent work.
                     isManualRecordingTask.ContinueWith(SetManualRecordingStateAction, CultureInfo.CurrentUICulture);
+                    List<Guid> queriedCameraIds = recorderIdToCameraIds.Value;
+                    isManualRecordingTask.ContinueWith(t => RemoveRetrievingStates(queriedCameraIds), TaskContinuationOptions.NotOnRanToCompletion);
                 }
             }
 
@@ -150,8 +152,8 @@ namespace VideoOS.RemoteClient.Application.Managers
 
                 List<ManualRecordingState> states = new List<ManualRecordingState>();
                 // Reading Result on a faulted task throws AggregateException. It is caught below,
-                // so a failed query leaves the affected cameras in Retrieving until another event
-                // updates them.
+                // and the affected cameras are removed from the cache elsewhere so that the next
+                // request queries them again.
                 foreach (IManualRecordingInfo item in task.Result)
                 {
                     states.Add(new ManualRecordingState(item.DeviceId, item.IsManualRecording ? ManualRecordingStateValue.Started : ManualRecordingStateValue.Stopped));
@@ -166,6 +168,20 @@ namespace VideoOS.RemoteClient.Application.Managers
                 _logger.LogDebug(e1, "ManualRecordingManager - ServerCommandController.IsManualRecordingAsync exception: {ErrorMessage}", e1.Flatten().InnerExceptions[0].Message + e1.Flatten().InnerExceptions[0].StackTrace);
             }
 #pragma warning restore CA1031 // Do not catch general exception types
+        }
+
+        private void RemoveRetrievingStates(IEnumerable<Guid> cameraIds)
+        {
+            lock (_manualRecordingStateCache)
+            {
+                foreach (Guid cameraId in cameraIds)
+                {
+                    if (_manualRecordingStateCache.TryGetValue(cameraId, out ManualRecordingState state) && state.State == ManualRecordingStateValue.Retrieving)
+                    {
+                        _manualRecordingStateCache.Remove(cameraId);
+                    }
+                }
+            }
         }
 
         /// <summary>
