@@ -116,7 +116,14 @@ namespace VideoOS.RemoteClient.Application.Managers.Offline.ViewerBuilder
                         // A cancelled zip is not stored in the cache.
                         if (!_cancel)
                         {
-                            File.Copy(ZipFilePath, cachedZipFilePath);
+                            try
+                            {
+                                File.Copy(ZipFilePath, cachedZipFilePath);
+                            }
+                            catch (Exception cacheEx)
+                            {
+                                _logger.LogDebug(cacheEx, "ClientCompression - Could not cache the client. Message: {ExceptionMessage}", cacheEx.Message);
+                            }
                         }
                     }
                     catch (Exception ex)
