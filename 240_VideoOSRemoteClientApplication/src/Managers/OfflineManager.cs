@@ -233,6 +233,7 @@ namespace VideoOS.RemoteClient.Application.Managers
           Strings.LoadProjectTampered, Environment.NewLine, Strings.LoadProjectTamperedLine2);
         WpfMessageBox.Show(null, msg, Strings.LoadProjectTamperedTitle, WpfMessageBoxButton.OK, WpfMessageBoxImage.Error);
         FireLoginCompleted(new LoginCompletedEventArgs { FirstLogin = firstLogin });
+        return;
       }
       else if (!_fileManagerOffline.IsProjectTamperingValidationPossible)
       {
@@ -243,6 +244,7 @@ namespace VideoOS.RemoteClient.Application.Managers
         if (result == WpfMessageBoxResult.No)
         {
           FireLoginCompleted(new LoginCompletedEventArgs { FirstLogin = firstLogin });
+          return;
         }
       }
 
@@ -337,6 +339,7 @@ namespace VideoOS.RemoteClient.Application.Managers
       if (loginSuceeded == false) //Tried to open the same project while process is running.
       {
         FireLoginCompleted(new LoginCompletedEventArgs { FirstLogin = _firstLogin });
+        return;
       }
 
       // The system information cache is refreshed before the data below is gathered from it.
@@ -462,7 +465,7 @@ namespace VideoOS.RemoteClient.Application.Managers
         return true;
       }
 
-      // Only Cancel stops the logout. Yes saves, No discards the changes, and both return true.
+      // Cancel, or a save that does not complete, stops the logout. No discards the changes and returns true.
       if (HasUnsavedChanges())
       {
         WpfMessageBoxResult msgBoxResult = WpfMessageBox.Show(null, Strings.SaveUnsavedDataToProjectFileBeforeCloseConfirmationBoxText,
@@ -474,8 +477,7 @@ namespace VideoOS.RemoteClient.Application.Managers
         }
         else if (msgBoxResult == WpfMessageBoxResult.Yes)
         {
-          SaveProjectInternal(false);
-          return true;
+          return SaveProjectInternal(false);
         }
       }
 
@@ -864,7 +866,7 @@ namespace VideoOS.RemoteClient.Application.Managers
       catch (UnauthorizedAccessException)
       {
         // Without write access the user is asked for a different file through the save-as path.
-        SaveProjectInternal(true);
+        return SaveProjectInternal(true);
       }
       catch (Exception e)
       {
@@ -883,6 +885,7 @@ namespace VideoOS.RemoteClient.Application.Managers
         }
 
         WpfMessageBox.Show(null, Strings.SaveErrorMessage, Strings.SaveErrorTitle, WpfMessageBoxButton.OK, WpfMessageBoxImage.Error);
+        return false;
       }
 
       return true;
