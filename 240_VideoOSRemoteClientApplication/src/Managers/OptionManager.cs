@@ -548,6 +548,7 @@ namespace VideoOS.RemoteClient.Application.Managers
             _options.Clear();
             _unknownServerOptions.Clear();
             _neverUpdateServerOptions.Clear();
+            _savedAdvancedModeOptions.Clear();
 
             _viewCustomLogoInEmptySpaces = null;
         }
