@@ -740,7 +740,7 @@ namespace VideoOS.RemoteClient.Application.Managers.OptionManagers
             int retVal = 0;
 
             retVal += clientProfile.Id.ToString().GetHashCode();
-            retVal += clientProfile.Name.GetHashCode();
+            retVal += (clientProfile.Name ?? string.Empty).GetHashCode();
 
             foreach (ClientProfileSetting csetting in clientProfile.ClientProfileSettings)
             {
