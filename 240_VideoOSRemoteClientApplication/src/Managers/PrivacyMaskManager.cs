@@ -88,9 +88,8 @@ namespace VideoOS.RemoteClient.Application.Managers
 				switch ((OptionLiftPrivacyMaskTimeout)option.Value)
 				{
 					case OptionLiftPrivacyMaskTimeout.OneMinute:
-						// The OneMinute option maps to 2 minutes (120000 ms), not one; keep this
-						// in mind before changing the table.
-						_liftTimeoutDurationMS = 1000 * 60 * 2; //2 minutes
+						// The OneMinute option maps to 1 minute (60000 ms).
+						_liftTimeoutDurationMS = 1000 * 60; //1 minute
 						break;
 					case OptionLiftPrivacyMaskTimeout.TenMinutes:
 						_liftTimeoutDurationMS = 1000 * 60 * 10; //10 minutes
