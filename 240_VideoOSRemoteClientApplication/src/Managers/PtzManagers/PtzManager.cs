@@ -138,6 +138,7 @@ namespace VideoOS.RemoteClient.Application.Managers.PtzManagers
             }
             if (supported)
             {
+                _ptzStepTimer.Enabled = false;
                 ExecutePtzContinuousCommand(cameraId, ptzType);
                 return;
             }
