@@ -54,7 +54,14 @@ namespace VideoOS.RemoteClient.Application.Managers
 					return;
 				// Waits for the computed interval; the stop event wakes it early on logout or when
 				// a recording server is activated.
-				threadState.StopEvent.WaitOne(nextCheck);
+				try
+				{
+					threadState.StopEvent.WaitOne(nextCheck);
+				}
+				catch (ObjectDisposedException)
+				{
+					return;
+				}
 				if (!threadState.IsLoggedIn)
 					return;
 
