@@ -42,6 +42,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 
         private Dictionary<StateTypes, StateWrapper> _states = new Dictionary<StateTypes, StateWrapper>();
         private Dictionary<SerializedType, List<XmlNode>> _unknownServerStates = new Dictionary<SerializedType, List<XmlNode>>();
+        private Dictionary<SerializedType, HashSet<StateWrapper>> _writtenWrappers = new Dictionary<SerializedType, HashSet<StateWrapper>>();
 
         private object _lockSaveObject = new object();
         private object _lockStatesObject = new object();
@@ -223,7 +224,15 @@ namespace VideoOS.RemoteClient.Application.Managers
         private void _saveTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             _saveTimer.Enabled = false;
-            Save();
+            try
+            {
+                Save();
+            }
+            catch (Exception ex)
+            {
+                ILog logger = LogManager.GetLogger("ClientLogger");
+                if (logger != null) logger.LogError("StateManager: While saving states on timer the following error occured:" + ex.Message);
+            }
             _saveTimer.Enabled = true;
         }
 
@@ -369,10 +378,12 @@ namespace VideoOS.RemoteClient.Application.Managers
 
                 lock (_lockStatesObject)
                 {
+                    HashSet<StateWrapper> written = new HashSet<StateWrapper>();
                     foreach (StateTypes key in states.Keys)
                     {
                         if (states[key].State.SerializedType == type)
                         {
+                            written.Add(states[key]);
                             if (states[key].SavePending)
                                 savingNeeded = true;
                             writer.WriteStartElement("State");
@@ -383,6 +394,8 @@ namespace VideoOS.RemoteClient.Application.Managers
                             writer.WriteEndElement();
                         }
                     }
+                    if (states == _states)
+                        _writtenWrappers[type] = written;
                 }
 
                 lock (_lockUnknownServerStatesObject)
@@ -703,15 +716,18 @@ namespace VideoOS.RemoteClient.Application.Managers
         }
 
         /// <summary>
-        /// Every state of the given type is cleared, including states that were not pending.
+        /// Every state of the given type that was last serialized is cleared, including states that were not pending.
         /// </summary>
         private void ClearSavePendingFlags(SerializedType type)
         {
             lock (_lockStatesObject)
             {
+                HashSet<StateWrapper> written;
+                if (!_writtenWrappers.TryGetValue(type, out written))
+                    return;
                 foreach (StateWrapper stateWrapper in _states.Values)
                 {
-                    if (stateWrapper.State.SerializedType == type)
+                    if (stateWrapper.State.SerializedType == type && written.Contains(stateWrapper))
                     {
                         stateWrapper.SavePending = false;
                     }

@@ -60,6 +60,7 @@ namespace VideoOS.RemoteClient.Application.Managers.StateManagers
         /// store they came from. SerializeData appends them raw to that store's output.
         /// </summary>
         private Dictionary<SerializedType, List<XmlNode>> _unknownServerStates = new Dictionary<SerializedType, List<XmlNode>>();
+        private Dictionary<SerializedType, HashSet<StateWrapper>> _writtenWrappers = new Dictionary<SerializedType, HashSet<StateWrapper>>();
 
         private Timer _saveTimer;
         private bool _disposed;
@@ -430,12 +431,14 @@ namespace VideoOS.RemoteClient.Application.Managers.StateManagers
 
                 lock (_lockStatesObject)
                 {
+                    var written = new HashSet<StateWrapper>();
                     foreach (var stateType in states.Keys)
                     {
                         // The state's own SerializedType picks the destination, not its dictionary
                         // key.
                         if (states[stateType].State.SerializedType == type)
                         {
+                            written.Add(states[stateType]);
                             if (states[stateType].SavePending)
                             {
                                 savePending = true;
@@ -449,6 +452,10 @@ namespace VideoOS.RemoteClient.Application.Managers.StateManagers
                             states[stateType].State.Serialize(writer, false);
                             writer.WriteEndElement();
                         }
+                    }
+                    if (states == _states)
+                    {
+                        _writtenWrappers[type] = written;
                     }
                 }
                 // Unknown nodes come after the known ones and are read from _unknownServerStates
@@ -788,16 +795,21 @@ namespace VideoOS.RemoteClient.Application.Managers.StateManagers
         }
 
         /// <summary>
-        /// Clears every state of the destination, including any that SerializeData wrote without a
-        /// pending flag.
+        /// Clears every state of the destination that SerializeData last wrote, including any
+        /// written without a pending flag.
         /// </summary>
         private void ClearSavePendingFlags(SerializedType type)
         {
             lock (_lockStatesObject)
             {
+                HashSet<StateWrapper> written;
+                if (!_writtenWrappers.TryGetValue(type, out written))
+                {
+                    return;
+                }
                 foreach (var state in _states.Values)
                 {
-                    if (state.State.SerializedType == type)
+                    if (state.State.SerializedType == type && written.Contains(state))
                     {
                         state.SavePending = false;
                     }
