@@ -274,7 +274,14 @@ namespace VideoOS.RemoteClient.Application.Managers.StateManagers
             // overlap the next tick. Re-enabling afterwards makes the interval count from the end
             // of the save.
             _saveTimer.Enabled = false;
-            Save(true);
+            try
+            {
+                Save(true);
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "StateManager: While saving states on timer the following error occured: {ExceptionMessage}", ex.Message);
+            }
             _saveTimer.Enabled = true;
         }
 
