@@ -405,7 +405,7 @@ namespace VideoOS.RemoteClient.Application.Managers.UserActivity
                 }
                 else
                 {
-                    _currentState = State.WarningGiven;
+                    _currentState = State.Restarting;
                 }
             }
 
