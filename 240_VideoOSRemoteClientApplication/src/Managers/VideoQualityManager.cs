@@ -569,10 +569,10 @@ namespace VideoOS.RemoteClient.Application.Managers
         public static bool SetLiveVideoBufferingEnabled(CameraViewItem viewItem, bool enabled)
         {
             bool wasChanged = false;
-            bool isEnabled = false;
+            bool isEnabled = GetLiveVideoBufferingEnabled(viewItem);
             string liveVideoBufferingEnabled = viewItem.GetProperty(LIVE_VIDEO_BUFFERING_ENABLED_PROPERTY_KEY);
-            // A missing or unparsable stored value counts as false, so setting false on an item
-            // with nothing stored reports no change and writes nothing.
+            // The current value is what the getter reports, including its fallback on the older
+            // VideoQualitySettings when nothing is stored.
             if (!string.IsNullOrEmpty(liveVideoBufferingEnabled))
             {
                 bool.TryParse(liveVideoBufferingEnabled, out isEnabled);
@@ -678,11 +678,11 @@ namespace VideoOS.RemoteClient.Application.Managers
         public static bool SetLiveVideoBufferingPriority(CameraViewItem viewItem, int priority)
         {
             bool wasChanged = false;
-            int currentPriority = 0;
+            int currentPriority = GetLiveVideoBufferingPriority(viewItem);
             string liveVideoBufferingPriority = viewItem.GetProperty(LIVE_VIDEO_BUFFERING_PRIORITY_PROPERTY_KEY);
             // The current value is parsed and clamped the same way the getter does, so the
-            // comparison matches what the getter would return. A missing value counts as 0, so
-            // setting 0 writes nothing.
+            // comparison matches what the getter would return. A missing value uses the getter's
+            // fallback level.
             if (!string.IsNullOrEmpty(liveVideoBufferingPriority))
             {
                 int result = 0;
