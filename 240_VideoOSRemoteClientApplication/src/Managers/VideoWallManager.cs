@@ -176,7 +176,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 		private IRegularWindowManager GetWindowManagerForMonitor(Guid monitorId)
 		{
 			//Check main window
-			if(GetMonitorForMainWindow().Id == monitorId)
+			if((GetMonitorForMainWindow() ?? Monitor.NotAnObject).Id == monitorId)
 			{
 				return _controllerManager.MultiWindowController.MainUIWindowManager;
 			}
@@ -697,7 +697,7 @@ namespace VideoOS.RemoteClient.Application.Managers
 					    if (!addedFromServer)
 					    {
 						    var v = GetMonitorView(m);
-						    if (v.Id == viewId)
+						    if (v != null && v.Id == viewId)
 						    {
 							    var monitor = new Monitor(m);
 							    return monitor;                            
@@ -941,7 +941,8 @@ namespace VideoOS.RemoteClient.Application.Managers
 							if (videoWallGroup != null) {
 								View view = this.GetMonitorView(monitorToBeRemoved);
 								
-								videoWallGroup.Views.RemoveAllById(view.Id);
+								if (view != null)
+									videoWallGroup.Views.RemoveAllById(view.Id);
 
 								ViewGroupEventArgs changedViewGroupEventArg = new ViewGroupEventArgs(videoWallGroup.Parent as ViewGroup);
 								changedViewGroupEventArg.CustomData = new ViewGroupChangedInfo(true, ViewChangeType.ViewChange);
