@@ -210,7 +210,7 @@ namespace VideoOS.RemoteClient.Application.Managers
             {
                 // Replies of this type are forwarded to the dispatcher with extra data. Anything
                 // else, or an exception below, goes to the fail handler.
-                if (args.Result is VideoOS.Shared.ServerAPI.Interface.SetViewGroupDataResultType)
+                if (args.Result is VideoOS.Shared.ServerAPI.SetViewGroupDataResultType)
                 {
                     VideoOS.Shared.ServerAPI.SetViewGroupDataResultType setViewGroupDataResultType = (VideoOS.Shared.ServerAPI.SetViewGroupDataResultType)args.Result;
                     object data = null;
