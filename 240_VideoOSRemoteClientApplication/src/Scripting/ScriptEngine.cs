@@ -74,7 +74,7 @@ namespace VideoOS.RemoteClient.Application.Scripting
         /// <param name="scriptLanguage">Script Language to use.</param>
         public ScriptEngine(string script, string scriptExtension, ScriptLaungauges scriptLanguage)
         {
-            _scriptLanguage = scriptLanguage;
+            ScriptLanguage = scriptLanguage;
             _script = script;
             _scriptExtension = scriptExtension;
         }
@@ -448,7 +448,8 @@ namespace VideoOS.RemoteClient.Application.Scripting
                 _scriptLogin = t.Login;
                 foreach (string s in t.NamespaceImports)
                 {
-                    NamespaceImports.Add(s);
+                    if (!NamespaceImports.Contains(s))
+                        NamespaceImports.Add(s);
                 }
             }
             catch
