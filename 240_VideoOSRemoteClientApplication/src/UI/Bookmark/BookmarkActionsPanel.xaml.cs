@@ -121,7 +121,9 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
                 // Building the Bitmap from the stream first and then closing it follows the order
                 // the code relies on.
                 MemoryStream ms = new MemoryStream(jpegImage.Data);
-                image = new System.Drawing.Bitmap(ms);
+                System.Drawing.Bitmap decoded = new System.Drawing.Bitmap(ms);
+                image = new System.Drawing.Bitmap(decoded);
+                decoded.Dispose();
                 ms.Close();
                 ms.Dispose();
                 imageTime = jpegImage.Time;
