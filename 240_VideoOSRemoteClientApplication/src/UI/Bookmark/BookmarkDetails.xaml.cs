@@ -13,8 +13,8 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
     public partial class BookmarkDetails : UserControl
     {
         /// <summary>
-        /// Replaced on every Bookmark assignment and used as the DataContext; TimeZone changes are
-        /// forwarded to it.
+        /// Replaced on every Bookmark assignment and every TimeZone change, and used as the
+        /// DataContext.
         /// </summary>
         private BookmarkDataContext _bookmarkDataContext;
 
@@ -35,7 +35,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
                     // propagate
                     if (_bookmarkDataContext != null)
                     {
-                        _bookmarkDataContext.TimeZone = _timeZone;
+                        Bookmark = _bookmarkDataContext.Bookmark;
                     }
                 }
             }
