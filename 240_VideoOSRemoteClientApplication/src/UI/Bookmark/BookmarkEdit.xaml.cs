@@ -1137,6 +1137,12 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
                 }
 
                 _logger.LogDebug("ServerCommandController_BookmarkCreateResultCallback EXCEPTION");
+
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, (ThreadStart)(() =>
+                {
+                    if (_bookmarkEditStatus != null)
+                        _bookmarkEditStatus.UpdateStatus(_succeeded);
+                }));
             }
         }
 
@@ -1212,6 +1218,12 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
                 }
 
                 _logger.LogDebug("ServerCommandController_BookmarkUpdateResultCallback EXCEPTION");
+
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, (ThreadStart)(() =>
+                {
+                    if (_bookmarkEditStatus != null)
+                        _bookmarkEditStatus.UpdateStatus(_succeeded);
+                }));
             }
         }
 
