@@ -34,7 +34,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
                 }
                 // The picker shows times in the camera's zone. This converts them back to local
                 // time for the filter.
-                DateTime convertedFromTime = TimeZoneInfo.ConvertTime(fromTime, TimeZone, TimeZoneInfo.Local);
+                DateTime convertedFromTime = fromTime == DateTime.MaxValue ? fromTime : TimeZoneInfo.ConvertTime(fromTime, TimeZone, TimeZoneInfo.Local);
                 return convertedFromTime;
             }
             set
@@ -56,7 +56,7 @@ namespace VideoOS.RemoteClient.Application.UI.Bookmark
                 {
                     toTime = toTime.Add(_toTime.Time);
                 }
-                DateTime convertedToTime = TimeZoneInfo.ConvertTime(toTime, TimeZone, TimeZoneInfo.Local);
+                DateTime convertedToTime = toTime == DateTime.MaxValue ? toTime : TimeZoneInfo.ConvertTime(toTime, TimeZone, TimeZoneInfo.Local);
                 return convertedToTime;
             }
             set
