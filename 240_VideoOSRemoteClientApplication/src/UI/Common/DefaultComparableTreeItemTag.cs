@@ -46,11 +46,11 @@ namespace VideoOS.RemoteClient.Application.UI.Common
                     return +1;
                 }
 
-                // Only this tag is checked for being a camera group; the other tag is then read
-                // without a null check, so two tags of different kinds are not expected here.
+                // Both tags are checked for being camera groups before their flags are compared,
+                // so tags of different kinds fall through to the name comparison.
                 var mygroupTag = Tag as CameraGroup;
                 var othergroupTag = other.Tag as CameraGroup;
-                if (mygroupTag != null && mygroupTag.IsManagementServer != othergroupTag.IsManagementServer)
+                if (mygroupTag != null && othergroupTag != null && mygroupTag.IsManagementServer != othergroupTag.IsManagementServer)
                 {
                     // Among camera groups without shortcuts, the management server group goes
                     // after all other groups.
