@@ -34,7 +34,9 @@ namespace VideoOS.RemoteClient.Application.UI.Common
             System.DateTime dt = (System.DateTime)e.NewValue;
             // ConvertTimeFromUtc throws for Local kind; SpecifyKind keeps the clock value and only
             // relabels it as UTC.
-            if (dt.Kind != System.DateTimeKind.Utc)
+            if (dt.Kind == System.DateTimeKind.Local)
+                dt = dt.ToUniversalTime();
+            else if (dt.Kind != System.DateTimeKind.Utc)
                 dt = System.DateTime.SpecifyKind(dt, System.DateTimeKind.Utc);
             System.DateTime vs = System.TimeZoneInfo.ConvertTimeFromUtc(dt, tsc._timeZone);
             // Skips the notifications when the converted value is unchanged.
