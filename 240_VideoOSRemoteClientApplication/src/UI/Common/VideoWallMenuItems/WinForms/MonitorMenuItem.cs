@@ -150,7 +150,8 @@ namespace VideoOS.RemoteClient.Application.UI.Common.VideoWallMenuItems.WinForms
 						}
                     }
                     // e.Number is 1-based, while SetViewItem takes a 0-based index.
-                    Application.ControllerManager.ApplicationController.VideoWallManager.SetViewItem(monitor.Parent.Id, monitor.Id, _viewItem, e.Number-1);
+                    if (monitor.Parent != null)
+                        Application.ControllerManager.ApplicationController.VideoWallManager.SetViewItem(monitor.Parent.Id, monitor.Id, _viewItem, e.Number-1);
                 }
             }
 
