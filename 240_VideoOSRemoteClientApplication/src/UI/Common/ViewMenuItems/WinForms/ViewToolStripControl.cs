@@ -80,8 +80,10 @@ namespace VideoOS.RemoteClient.Application.UI.Common.ViewMenuItems.WinForms
         private void ClearItems()
         {
             // Detaches the click handler from each old button before the buttons are removed.
+            List<Control> oldControls = new List<Control>();
             foreach (Control control in Controls)
             {
+                oldControls.Add(control);
                 ViewItemButton toolStripItem = control as ViewItemButton;
                 if (toolStripItem != null)
                 {
@@ -89,6 +91,10 @@ namespace VideoOS.RemoteClient.Application.UI.Common.ViewMenuItems.WinForms
                 }
             }
             Controls.Clear();
+            foreach (Control control in oldControls)
+            {
+                control.Dispose();
+            }
         }
 
         private void PositionItems()
@@ -114,7 +120,7 @@ namespace VideoOS.RemoteClient.Application.UI.Common.ViewMenuItems.WinForms
                 for (int i = 0; i < _rectangles.Length; ++i)
                 {
                     ViewItemButton viewItemButton = new ViewItemButton(i + 1);
-                    viewItemButton.Enabled = _itemButtonEnabler.ItemIsEnabled(_view.ViewItems[i] as ViewItemBase);
+                    viewItemButton.Enabled = _view != null && _itemButtonEnabler.ItemIsEnabled(_view.ViewItems[i] as ViewItemBase);
                     viewItemButton.Size = resizingResult.Items[i].Size;
                     viewItemButton.Location = resizingResult.Items[i].Location;
                     viewItemButton.Clicked += item_Clicked;
