@@ -23,10 +23,10 @@ namespace VideoOS.RemoteClient.Application.UI.Common.ViewTree
             foreach (ConfigurationItemBase configurationItem in _configurationItemList)
             {
                 ViewGroup vg = configurationItem as ViewGroup;
-                if (vg == null || vg.Visible)
+                if (vg != null && vg.Visible)
                 {
-                    // An item that is not a view group passes the check but vg is null here, so
-                    // DisplayName throws; the list is expected to hold only view groups.
+                    // An item that is not a view group is skipped here;
+                    // the list is expected to hold only view groups.
                     yield return NodeFactory.CreateViewGroupNode(ParentTree, vg.DisplayName, vg);
                 }
             }
