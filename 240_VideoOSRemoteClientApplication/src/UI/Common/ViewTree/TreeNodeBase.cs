@@ -347,24 +347,34 @@ namespace VideoOS.RemoteClient.Application.UI.Common.ViewTree
                 TaskCompletionSource<Object> tcs = new TaskCompletionSource<object>();
                 _childrenLoaded = tcs.Task;
 
-                // Compile list of children and sort them.
-                var children = LoadChildrenOverride();
-                // Started before the await, so an asynchronous override is already running while
-                // the synchronous part is set up.
-                var childrenAsync = LoadChildrenAsyncOverride();
+                try
+                {
+                    // Compile list of children and sort them.
+                    var children = LoadChildrenOverride();
+                    // Started before the await, so an asynchronous override is already running while
+                    // the synchronous part is set up.
+                    var childrenAsync = LoadChildrenAsyncOverride();
 
-                // OfType drops null entries, so factory methods that return null add no child.
-                // OrderBy uses CompareTo and is stable, so ties keep their load order.
-                IOrderedEnumerable<TreeNodeBase> orderedChildren =
-                    ((IEnumerable<TreeNodeBase>)children.Concat(await childrenAsync))
-                        .OfType<TreeNodeBase>()
-                        .OrderBy(x => x);
+                    // OfType drops null entries, so factory methods that return null add no child.
+                    // OrderBy uses CompareTo and is stable, so ties keep their load order.
+                    IOrderedEnumerable<TreeNodeBase> orderedChildren =
+                        ((IEnumerable<TreeNodeBase>)children.Concat(await childrenAsync))
+                            .OfType<TreeNodeBase>()
+                            .OrderBy(x => x);
 
-                // Set children
-                Children = new List<TreeNodeBase>(orderedChildren);
+                    // Set children
+                    Children = new List<TreeNodeBase>(orderedChildren);
 
-                // We are done - and have set the result in the task completion source.
-                tcs.SetResult(null);
+                    // We are done - and have set the result in the task completion source.
+                    tcs.SetResult(null);
+                }
+                catch (Exception ex)
+                {
+                    // Allow a later call to load again, and release any concurrent waiters.
+                    _childrenLoaded = null;
+                    tcs.SetException(ex);
+                    throw;
+                }
             }
 
             // Wait for results - either from the above load, or from a concurrent load that finishes before this Task.
