@@ -343,8 +343,12 @@ namespace VideoOS.RemoteClient.Application.UI.Content.ClientMessageArea
 
         private void ClientMessageListBox_ContextMenuClosing(object sender, ContextMenuEventArgs e)
         {
-            _rightClickedMessage = null;
-            _copyTextMenuItem.IsEnabled = false;
+            // Deferred so a menu item click that closes the menu still sees the message.
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                _rightClickedMessage = null;
+                _copyTextMenuItem.IsEnabled = false;
+            }), System.Windows.Threading.DispatcherPriority.Background);
         }
 
         private void TimeZoneManager_SelectedTimeZoneChanged(object sender, TimeZoneChangedEventArgs e)
