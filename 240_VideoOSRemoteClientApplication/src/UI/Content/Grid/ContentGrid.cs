@@ -2506,10 +2506,10 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
             }
 
             RestoreContentHolder();
-            // Assumes every slot is non-null when more than one holder exists.
+            // Null slots are skipped.
             foreach (var holder in _contentHolders)
             {
-                if (holder != contentHolder)
+                if (holder != null && holder != contentHolder)
                 {
                     holder.Hidden = true;
                 }
@@ -2548,6 +2548,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
                     contentHolder.Maximized = false;
                 }
 
+                _maximizedContentHolder = null;
                 UpdateContentHoldersHiddenState();
                 return;
             }
@@ -2596,7 +2597,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
                     }
                 }
 
-                if (contentHolderBase.Hidden != newHiddenValue)
+                if (contentHolderBase != null && contentHolderBase.Hidden != newHiddenValue)
                 {
                     contentHolderBase.Hidden = newHiddenValue;
                 }
@@ -2632,9 +2633,9 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
         {
             foreach (ContentHolderBase contentHolder in _contentHolders)
             {
-                // Assumes no null slots; compares by reference so a cloned view item never
+                // Skips null slots; compares by reference so a cloned view item never
                 // matches.
-                if (contentHolder.ViewItem == viewItem)
+                if (contentHolder != null && contentHolder.ViewItem == viewItem)
                     return contentHolder;
             }
 
@@ -2688,7 +2689,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
                 {
                     // Only selectable holders are candidates; if none match, the previous
                     // selection stays unset.
-                    if (contentHolderBase.Selectable && contentHolderBase.ViewItem == selectedViewItem)
+                    if (contentHolderBase != null && contentHolderBase.Selectable && contentHolderBase.ViewItem == selectedViewItem)
                     {
                         newSelectedContentHolder = contentHolderBase;
                         break;
