@@ -178,7 +178,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
                     GridPanel gridPanel = p as GridPanel;
                     if (gridPanel != null)
                     {
-                        if (gridPanel.GridControl == _selectedGridControl)
+                        if (_selectedGridControl != null && gridPanel.GridControl == _selectedGridControl)
                         {
                             gridPanel.Selected = true;
                         }
@@ -205,7 +205,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
                     GridPanel gridPanel = p as GridPanel;
                     if (gridPanel != null)
                     {
-                        if (gridPanel.GridControl == value)
+                        if (value != null && gridPanel.GridControl == value)
                         {
                             gridPanel.GlobalSelected = true;
                         }
@@ -360,9 +360,9 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
             {
                 Control gridControl = ((GridPanel) sender).GridControl;
                 // DragEventArgs reports screen coordinates, so they are turned into the target
-                // control's client space. This throws when the cell has no content, because
-                // gridControl is then null.
-                var dragDropEventArgs = new DragDropEventArgs(gridControl, dragData, gridControl.PointToClient(new Point(e.X, e.Y)));
+                // control's client space, or the cell's when the cell has no content.
+                Control target = gridControl ?? (Control) sender;
+                var dragDropEventArgs = new DragDropEventArgs(gridControl, dragData, target.PointToClient(new Point(e.X, e.Y)));
                 FireDragDropEvent(dragDropEventArgs);
             }
         }
@@ -429,6 +429,8 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
                     gp.DragDrop -= ContentGridForm_DragDrop;
                     gp.RemoveButtonClickedEvent -= newPanel_RemoveButtonClickedEvent;
                     gp.Close();
+                    gp.GridControl = null;
+                    gp.Dispose();
                 }
             }
 
@@ -961,9 +963,9 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
                         // No spacer - content will fill grid cell
                         UpdateSizeAndLocation(0);
                     }
-                    // Clear also detaches the border control without disposing it, and
-                    // _borderControl still points to it, so the AddBorderControl below does
-                    // nothing.
+                    // The border control is released first, so the AddBorderControl below
+                    // builds a new one for a selected cell.
+                    RemoveBorderControl();
                     _controlPanel.Controls.Clear();
                     if (value != null)
                     {

@@ -98,7 +98,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
                 // Selected on all panels.
                 foreach (GridPanelHolder panel in Children)
                 {
-                    panel.Selected = panel.GetGridControl() == __selectedGridControl;
+                    panel.Selected = panel.GetGridControl() == __selectedGridControl && __selectedGridControl != null;
                 }
             }
         }
