@@ -130,8 +130,8 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
             set
             {
                 __maximizedGridControl = value;
-                // Setting null relays the normal grid. That branch is also the only place that
-                // makes hidden panels visible again.
+                // Setting null relays the normal grid. That branch makes all hidden panels visible
+                // again.
                 UpdateGridPositions();
             }
         }
@@ -380,6 +380,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
 
                         child.Width = ActualWidth;
                         child.Height = ActualHeight;
+                        panel.Visibility = Visibility.Visible;
                     }
                     else
                     {
