@@ -330,10 +330,10 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
                         // control is at index 1.
                         if (_controlPanel.Controls.Count == 1)
                         {
-                            return (IContentHolderControlBase)_controlPanel.Controls[0];
+                            return _controlPanel.Controls[0] as IContentHolderControlBase;
                         }
-                        // With exactly one child it is taken to be content. If that child is the
-                        // border, the cast throws.
+                        // With exactly one child it is returned only if it is content, so a lone
+                        // border gives null.
                         return (IContentHolderControlBase)_controlPanel.Controls[1];
                     }
                     return null;
@@ -346,9 +346,9 @@ namespace VideoOS.RemoteClient.Application.UI.Content.Grid
                 {
                     UpdateSizeAndLocation();
                 }
-                // Clearing also removes the border, but _borderControl still points to it, so
-                // AddBorderControl below adds nothing. A selected panel then loses its border
-                // until the selection changes.
+                // The border is released before clearing, so AddBorderControl below adds a new
+                // one for a selected panel.
+                RemoveBorderControl();
                 _controlPanel.Controls.Clear();
                 if (value != null)
                 {
