@@ -61,6 +61,9 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
                 if (!((ContentTimeLineForm)_uiComponentForm).Visible)
                 {
                     ((ContentTimeLineForm)_uiComponentForm).Visible = true;
+                    if (_controllerManager.ApplicationController.SelectedView != null)
+                        _contentTimeLineControl.SetConfigurationItemList(_controllerManager.ApplicationController.SelectedView.ViewItems);
+                    UpdateSelectedCamera();
                     // The time line is switched on here only if the form is exactly 200 wide as it
                     // becomes visible. At any other width EnableTimeLine keeps its previous value.
                     if (((ContentTimeLineForm) _uiComponentForm).Width == 200) // Default collapse width
