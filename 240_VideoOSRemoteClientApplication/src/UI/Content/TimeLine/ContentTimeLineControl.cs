@@ -1456,6 +1456,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.TimeLine
 			g.DrawImage(tempBitmap, new RectangleF(leftMagin, _topBottomMagin, Width - leftMagin, Height - 2 * _topBottomMagin), new RectangleF(0f, visibleBeginFractionOfMinute, (float)tempBitmap.Width, (float)_timeLineSpan.TotalMinutes), GraphicsUnit.Pixel);
 
 			tempGraphics.Dispose();
+			tempBitmap.Dispose();
 		}
 
 		protected void QueryNewTimeLineData(bool now)
