@@ -115,8 +115,8 @@ namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
 
         public void Close()
         {
-            // Registration maps are cleared but _allPluginGroups is not, so groups from an earlier
-            // load stay defined and IsGroupDefined skips their re-registration.
+            // Registration maps, including _allPluginGroups, are cleared so the next load
+            // registers its groups afresh.
             ClearDRARIVELPluginFields();
             ClearWorkspaceToolbarItems();
         }
@@ -297,6 +297,7 @@ namespace VideoOS.RemoteClient.Application.UI.Content.WorkspaceToolbar
 
         private void ClearDRARIVELPluginFields()
         {
+            _allPluginGroups.Clear();
             _mainPluginGroups.Clear();
             _parentGroupChildGroupsPairs.Clear();
             _groupPluginsPairs.Clear();
