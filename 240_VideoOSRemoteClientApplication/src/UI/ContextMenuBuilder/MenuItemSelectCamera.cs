@@ -124,9 +124,9 @@ namespace VideoOS.RemoteClient.Application.UI.ContextMenuBuilder {
 			}
 
 			Guid liveStreamId;
-			// The default live stream is kept only while the tile still shows its default camera;
+			// The default live stream is kept only when the selected camera is the default camera;
 			// otherwise an empty Guid is passed as the stream id.
-			if (_cameraViewItem.CameraId == _cameraViewItem.DefaultCameraId) {
+			if (camera.DeviceId == _cameraViewItem.DefaultCameraId) {
 				liveStreamId = _cameraViewItem.DefaultLiveStreamId;
 			} else {
 				liveStreamId = Guid.Empty;
