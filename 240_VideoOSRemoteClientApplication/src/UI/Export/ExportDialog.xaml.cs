@@ -285,13 +285,13 @@ namespace VideoOS.RemoteClient.Application.UI.Export
             // A server-supplied password is stored encrypted and Base64 encoded. It is decoded
             // only when the option follows the server and is not blank; otherwise the default
             // stays empty.
-            if (passwordOption.FollowServer != OptionBase.FollowServerType.NotFollowingServer && !String.IsNullOrWhiteSpace(passwordOption.Value))
+            if (passwordOption != null && passwordOption.FollowServer != OptionBase.FollowServerType.NotFollowingServer && !String.IsNullOrWhiteSpace(passwordOption.Value))
             {
                 EncryptionHelper e = new EncryptionHelper(EncryptionConfigurationHelper.PasswordEncryptionConfiguration);
                 defaultPassword = e.DecryptStringData(Convert.FromBase64String(passwordOption.Value));
             }
             // Are we allowed to change password
-            if (passwordOption.FollowServer == OptionBase.FollowServerType.Forced)
+            if (passwordOption != null && passwordOption.FollowServer == OptionBase.FollowServerType.Forced)
             {
                 _exportData.SmartClientPlayerFormatData.EncryptionPassword = defaultPassword;
                 return true;
