@@ -136,9 +136,9 @@ namespace VideoOS.RemoteClient.Application.UI.Export {
             }
             else {
                 ExportPanelVisibility = Visibility.Collapsed;
-                // This assumes a data view model exists whenever the panel is hidden, as it would
-                // after being shown in simple mode.
-                ExportPanelDataViewModel.Dispose();
+                // A data view model may be absent when the panel was shown outside simple mode,
+                // so it is disposed only when present.
+                ExportPanelDataViewModel?.Dispose();
                 ExportPanelDataViewModel = null;
             }
         }
