@@ -163,7 +163,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
             
             // Reloads the preview and raises the size change only when the dialog was accepted and
             // the mask really differs.
-            if (result.HasValue && result.Value && _selectedExportSettings.ExportDeviceSetting != null && !_selectedExportSettings.ExportDeviceSetting.PrivacyMask.Equals(privacyMaskDialog.PrivacyMask))
+            if (result.HasValue && result.Value && _selectedExportSettings.ExportDeviceSetting != null && !object.Equals(_selectedExportSettings.ExportDeviceSetting.PrivacyMask, privacyMaskDialog.PrivacyMask))
             {
                 _selectedExportSettings.ExportDeviceSetting.PrivacyMask = privacyMaskDialog.PrivacyMask;
                 UpdateCameraImage(_selectedExportSettings.ExportDeviceSetting.DeviceId, _selectedExportSettings.ExportDeviceSetting.PrivacyMask, _selectedExportSettings.ExportDeviceSetting.DigitalZoomRectangle,
@@ -232,6 +232,8 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
                         imageInformation = _currentImageInformation;
                         _currentImageInformation = null;
                     }
+                    if (imageInformation == null)
+                        continue;
 
                     //Get the image from the server
                     JPEGData jpegData = ImageExporter.JPEGGetImage(imageInformation.CameraId, imageInformation.ImageStartTime, VideoOS.RemoteClient.Application.Data.ImageServer.ImageExporter.RetrievalMethod.AtOfAfter, imageInformation.PrivacyMask, false, imageInformation.DigitalZoomRectangle);
