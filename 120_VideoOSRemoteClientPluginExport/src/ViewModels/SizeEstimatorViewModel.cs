@@ -29,7 +29,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
         private readonly IExportData _exportData;
         private readonly IControllerManager _controllerManager;
         private readonly AutoResetEvent _resetEvent = new AutoResetEvent(false);
-        private bool _keepRunning = true;
+        private volatile bool _keepRunning = true;
         private readonly SizeCalculationEnabler _sizeCalculationEnabler;
         private State _state;
         private string _calculationLabelText = "";
@@ -155,7 +155,17 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
             {
                 // The 500 ms timeout lets the loop re-check _keepRunning even when no
                 // recalculation is requested.
-                if (_resetEvent.WaitOne(500))
+                bool signaled;
+                try
+                {
+                    signaled = _resetEvent.WaitOne(500);
+                }
+                catch (ObjectDisposedException)
+                {
+                    break;
+                }
+
+                if (signaled)
                 {
                     if (!_keepRunning)
                         return;

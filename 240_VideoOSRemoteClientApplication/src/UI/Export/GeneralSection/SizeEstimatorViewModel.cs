@@ -118,7 +118,17 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
         {
             while (_keepRunning)
             {
-                if (_resetEvent.WaitOne(500))
+                bool signaled;
+                try
+                {
+                    signaled = _resetEvent.WaitOne(500);
+                }
+                catch (ObjectDisposedException)
+                {
+                    break;
+                }
+
+                if (signaled)
                 {
                     // Dispose clears _keepRunning before closing the event, so a wake after
                     // disposal ends the loop without starting a job.
@@ -181,7 +191,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.GeneralSection
 
         private string _calculationLabelText = "";
         private AutoResetEvent _resetEvent = new AutoResetEvent(false);
-        private bool _keepRunning = true;
+        private volatile bool _keepRunning = true;
 
         private enum State
         {
