@@ -456,17 +456,24 @@ namespace VideoOS.RemoteClient.Application.UI.Export
                 updateRelatedTasks.Add(viewItem.UpdateRelatedCamerasHaveAvailableData(timeInterval));
             }
 
-            // Each item's main-video check is awaited first, so the overall flag can update
-            // without waiting on the slower checks for related cameras.
-            await Task.WhenAll(updateTasks);
-            // A run that was replaced while awaiting must not overwrite the result of the newer
-            // run.
-            if (!cancellationToken.IsCancellationRequested)
-                IsDataAvailableForCurrentPeriodForAllItems = updateTasks.All(t => t.Result);
+            try
+            {
+                // Each item's main-video check is awaited first, so the overall flag can update
+                // without waiting on the slower checks for related cameras.
+                await Task.WhenAll(updateTasks);
+                // A run that was replaced while awaiting must not overwrite the result of the newer
+                // run.
+                if (!cancellationToken.IsCancellationRequested)
+                    IsDataAvailableForCurrentPeriodForAllItems = updateTasks.All(t => t.Result);
 
-            // Related-camera results only feed RelatedCamerasWithData, which is read when export
-            // settings are rebuilt. Nothing here depends on them.
-            await Task.WhenAll(updateRelatedTasks);
+                // Related-camera results only feed RelatedCamerasWithData, which is read when export
+                // settings are rebuilt. Nothing here depends on them.
+                await Task.WhenAll(updateRelatedTasks);
+            }
+            catch (Exception)
+            {
+                // Availability could not be determined; the optimistic state is kept.
+            }
         }
 
         /// <summary>
