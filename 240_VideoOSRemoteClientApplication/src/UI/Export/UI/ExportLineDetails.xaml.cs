@@ -47,8 +47,8 @@ namespace VideoOS.RemoteClient.Application.UI.Export.UI
                 return;
             _isInvalidated = false;
 
-            // The grid is built only once, on the first load that has an
-            // ExportLineDetailsViewModel DataContext. If the DataContext is anything else, no grid
+            // The grid is built on a load that has an ExportLineDetailsViewModel DataContext.
+            // If the DataContext is anything else, no grid
             // is built and a later load tries again.
             if (IsLoaded)
             {
@@ -65,13 +65,14 @@ namespace VideoOS.RemoteClient.Application.UI.Export.UI
             }
             else
             {
-                // On unload the ContentGrid is disposed. _model is not reset, so a later reload
-                // does not build a new grid.
+                // On unload the ContentGrid is disposed. _model is reset, so a later reload
+                // builds a new grid.
                 if (_contentGrid != null)
                 {
                     _contentGrid.Dispose();
                     _contentGrid = null;
                 }
+                _model = null;
             }
         }
 
