@@ -66,6 +66,7 @@ namespace VideoOS.RemoteClient.Application.UI.Export.UI
 			Keyboard.Focus(canvas);
 			_mouseDownPosition = e.GetPosition(canvas);
 			_isMouseDown = true;
+			_previousLeftX = _previousRightX = _previousTopY = _previousBottomY = -1;
 
 			// save original mask in case user move mouse out of canvas
 			_originalMask = new ObservableCollection<bool>(((PrivacyMaskControlViewModel)canvas.DataContext).Mask);
