@@ -53,10 +53,24 @@ namespace VideoOS.RemoteClient.Application.UI.Export
         public string ViewItemType
         {
             get { return _model.ViewItemType.FullName; }
-            // The getter returns FullName and the setter resolves the name with Type.GetType, so a
-            // name that does not resolve leaves ViewItemType null and the next read of this
-            // property throws.
-            set { SetProperty(() => _model.ViewItemType.FullName, val => _model.ViewItemType = Type.GetType(val), value); }
+            // The getter returns FullName and the setter resolves the name against the current type
+            // and the loaded assemblies, so a name that does not resolve leaves ViewItemType null
+            // and the next read of this property throws.
+            set { SetProperty(() => _model.ViewItemType.FullName, val => _model.ViewItemType = ResolveType(val), value); }
+        }
+
+        private Type ResolveType(string name)
+        {
+            Type type = Type.GetType(name);
+            if (type != null)
+                return type;
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                type = assembly.GetType(name);
+                if (type != null)
+                    return type;
+            }
+            return null;
         }
 
         public string ViewItemXml
