@@ -681,7 +681,7 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
                 {
                     resultType = ResultType.Warning;
                 }
-                else if (deviceResults.Any() == false)
+                else
                 {
                     foreach (var deviceId in deviceIds)
                     {
@@ -689,10 +689,6 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
                         // gets both a fault message and a status message.
                         if (deviceResults.Any(fd => fd.DeviceId == deviceId) == false)
                         {
-                            // This branch runs only when the shared list is still completely
-                            // empty. Because the list is shared with earlier servers and unknown
-                            // devices, a failing status on a later server adds no per-device
-                            // message once anything has been recorded.
                             deviceResults.Add(new DeviceResult(_serverConfiguration, deviceId, BuildErrorMessage(markedDataResult.Status), false));
                         }
                     }

@@ -694,7 +694,7 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.EvidenceLock
                 {
                     returnValue = ResultType.Warning;
                 }
-                else if (!deviceResults.Any())
+                else
                 {
                     // Fill missing device result messages with a generic error status
                     foreach (Guid deviceId in deviceIds)
