@@ -179,7 +179,7 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.EvidenceLock.SelectInt
 
             // Goes through SelectedIntervalOption so the option and the index stay in step. If the
             // previous option is a preset, this raises SelectedIntervalOptionIndexChanged.
-            SelectedIntervalOption = SelectIntervalOptions[_previousSelectedIntervalOptionIndex];
+            SelectedIntervalOption = _previousSelectedIntervalOptionIndex >= 0 ? SelectIntervalOptions[_previousSelectedIntervalOptionIndex] : null;
         }
     }
 }
