@@ -146,6 +146,7 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs
                 if (_state != value)
                 {
                     SetProperty(ref _state, value);
+                    OnPropertyChanged("IsActive");
                     switch (_state)
                     {
                         case EdgeRetrievalTaskStates.Canceled: //Stopped
@@ -209,9 +210,10 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs
             Progress = _task.Progress;
             State = _task.State;
             // Writes the backing fields directly without raising change notifications; the next
-            // line pushes the text through the setter, but the sort order stays unannounced.
+            // lines announce both the text and the sort order.
             SetStatusTextAndSortOrder(_task.State);
-            StatusText = _statusText;
+            OnPropertyChanged("StatusText");
+            OnPropertyChanged("StatusSortOrder");
         }
 
         public void Close()
