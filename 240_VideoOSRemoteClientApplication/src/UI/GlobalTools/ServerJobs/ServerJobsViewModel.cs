@@ -187,11 +187,12 @@ namespace VideoOS.RemoteClient.Application.UI.GlobalTools.ServerJobs
         {
             // Prevents overlapping requests. The flag is cleared only when AllTasksRetrieved is
             // handled, so if no reply arrives, every later refresh is skipped.
-            if (!Refreshing)
+            var taskManager = (_controllerManager.ApplicationController as Controllers.ApplicationController.ApplicationController)?.EdgeRetrievalTaskManager;
+            if (!Refreshing && taskManager != null)
             {
                 Refreshing = true;
 
-                (_controllerManager.ApplicationController as Controllers.ApplicationController.ApplicationController).EdgeRetrievalTaskManager.GetAndSubscribeAllTasksAsync(_subscriber);
+                taskManager.GetAndSubscribeAllTasksAsync(_subscriber);
             }
         }
 
