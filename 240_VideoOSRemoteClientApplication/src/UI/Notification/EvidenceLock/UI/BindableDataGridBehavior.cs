@@ -273,7 +273,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock.UI
 
             // Only changes coming from the bound source rewrite columns; changes made in OnSorting
             // are skipped.
-            if (!(behavior._isInternalUpdate))
+            if (!(behavior._isInternalUpdate) && behavior.AssociatedObject != null)
             {
                 bool foundResult = false;
                 // An empty path matches no column, so the column directions are left as they are.
