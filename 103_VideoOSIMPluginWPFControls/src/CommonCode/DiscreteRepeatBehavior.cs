@@ -44,6 +44,7 @@ namespace VideoOS.IM.Plugin.WPFControls.CommonCode
             base.OnAttached();
 
             AssociatedObject.Unloaded += AssociatedObject_Unloaded;
+            Update();
         }
 
         private void AssociatedObject_Unloaded(object sender, RoutedEventArgs e)
@@ -84,7 +85,7 @@ namespace VideoOS.IM.Plugin.WPFControls.CommonCode
 
         private void Update()
         {
-            if (IsActive && !_isStoryboardActive)
+            if (IsActive && !_isStoryboardActive && Storyboard != null && AssociatedObject != null)
             {
                 // Controllable begin lets Stop on the element halt it later.
                 Storyboard.Begin(AssociatedObject, true);

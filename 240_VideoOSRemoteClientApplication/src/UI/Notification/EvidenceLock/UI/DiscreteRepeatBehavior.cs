@@ -81,6 +81,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock.UI
             base.OnAttached();
 
             AssociatedObject.Unloaded += new RoutedEventHandler(AssociatedObject_Unloaded);
+            this.Update();
         }
 
         private void AssociatedObject_Unloaded(object sender, RoutedEventArgs e)
@@ -130,7 +131,7 @@ namespace VideoOS.RemoteClient.Application.UI.Notification.EvidenceLock.UI
 
         private void Update()
         {
-            if (IsActive && !_isStoryboardActive)
+            if (IsActive && !_isStoryboardActive && Storyboard != null && AssociatedObject != null)
             {
                 // Begin with isControllable true is required for the later Stop(AssociatedObject)
                 // to have effect.
