@@ -128,7 +128,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.AddSource
                         }
                     }
                 }
-                FireWizardPageStateUpdateEvent(true);
+                FireWizardPageStateUpdateEvent(e.Success);
                 if (DoneDecryptingAndRepair != null)
                 {
                     DoneDecryptingAndRepair(this, new DoneDecryptingAndRepairEventArgs(e.Success, statusText));
