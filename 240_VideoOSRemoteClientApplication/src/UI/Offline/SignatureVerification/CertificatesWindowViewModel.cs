@@ -25,7 +25,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.SignatureVerification
                     OnPropertyChanged(nameof(SelectedVerificationTimeSpan));
                     // A newly selected time slice gets its first certificate preselected when none
                     // is chosen yet and it has any.
-                    if (value.SelectedCertificateData == null && value.CertificateDataItems.Count > 0)
+                    if (value != null && value.SelectedCertificateData == null && value.CertificateDataItems.Count > 0)
                     {
                         value.SelectedCertificateData = value.CertificateDataItems[0];
                     }
