@@ -33,7 +33,7 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.SignatureVerification
             // The base call runs first so that Items already reflects the change when
             // HasSelectedItems is recomputed.
             base.OnCollectionChanged(e);
-            bool eraseSelection = false;
+            bool eraseSelection = e.Action == NotifyCollectionChangedAction.Reset && HasSelectedItems;
             var oldItems = e.OldItems;
             if(oldItems != null)
             {
@@ -73,6 +73,18 @@ namespace VideoOS.RemoteClient.Application.UI.Offline.SignatureVerification
             {
                 OnSelectionChanged(new SelectionChangedEventArgs());
             }
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (var item in Items)
+            {
+                if (item != null)
+                {
+                    item.PropertyChanged -= VerificationItem_PropertyChanged;
+                }
+            }
+            base.ClearItems();
         }
 
         private void VerificationItem_PropertyChanged(object sender, PropertyChangedEventArgs e)
