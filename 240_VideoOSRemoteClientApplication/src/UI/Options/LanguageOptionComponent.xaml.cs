@@ -103,7 +103,10 @@ namespace VideoOS.RemoteClient.Application.UI.Options
 
             // Runs after the selection is set; it indexes Items with SelectedIndex, so it needs a
             // selected entry to exist.
-            ShowRestartWarning();
+            if (_languageComboBox.SelectedIndex != -1)
+            {
+                ShowRestartWarning();
+            }
 
             _userControlInitialized = true;
             return this;
