@@ -235,9 +235,9 @@ namespace VideoOS.RemoteClient.Application.UI.Options
 
         private void _listBox_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            // Guards the cast below; SelectedItem may still be null, for example when the
-            // selection is cleared.
-            if (_listBox.Items.Count > 0)
+            // Guards the cast below, including when the selection is cleared and SelectedItem is
+            // null.
+            if (_listBox.Items.Count > 0 && _listBox.SelectedItem != null)
             {
                 IOptionsDialogWPFComponent optionsDialogWPFComponent = (_listBox.SelectedItem as ListBoxItem).Tag as IOptionsDialogWPFComponent;
                 if (optionsDialogWPFComponent != null)
@@ -266,9 +266,8 @@ namespace VideoOS.RemoteClient.Application.UI.Options
         private bool HandleHelp()
         {
             bool returnValue = false;
-            // Assumes an item is selected; SelectIOptionComponent always sets an index once items
-            // are loaded.
-            IOptionsDialogWPFComponent optionsDialogWPFComponent = (_listBox.SelectedItem as ListBoxItem).Tag as IOptionsDialogWPFComponent;
+            // With the selection cleared there is no page, and the default help is shown.
+            IOptionsDialogWPFComponent optionsDialogWPFComponent = (_listBox.SelectedItem as ListBoxItem)?.Tag as IOptionsDialogWPFComponent;
             if (optionsDialogWPFComponent != null)
             {
                 returnValue = optionsDialogWPFComponent.ShowHelp();
