@@ -343,9 +343,10 @@ namespace VideoOS.RemoteClient.Application.UI.Options
 
         public void CloseOptionsUserControl()
         {
-            // Clearing the rows does not reset _userControlInitialized, so reopening shows an
-            // empty grid.
+            // Clearing the rows also resets _userControlInitialized, so reopening loads the rows
+            // again.
             _dataGridView.Rows.Clear();
+            _userControlInitialized = false;
         }
 
         public bool ShowHelp()
