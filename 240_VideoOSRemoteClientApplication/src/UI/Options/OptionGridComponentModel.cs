@@ -146,7 +146,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
             }
 
             // Saves every option in the group, including options hidden in the dialog.
-            if (!_controllerManager.ApplicationController.OptionManager.Save(_options.Values))
+            if (_options != null && !_controllerManager.ApplicationController.OptionManager.Save(_options.Values))
             {
                 success = false;
                 _lastError = Strings.OptionGridComponentSaveError;
