@@ -129,9 +129,8 @@ namespace VideoOS.RemoteClient.Application.UI.Options
 
             if (optionBase.ReadOnly)
             {
-                // Read-only options still get an enabled value cell; only forced options turn the
-                // cell off.
-                SettingEnabled = true;
+                // Read-only options get a disabled value cell.
+                SettingEnabled = false;
             }
             else
             {

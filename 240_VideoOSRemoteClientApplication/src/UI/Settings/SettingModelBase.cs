@@ -93,7 +93,7 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
 
             if (optionBase.ReadOnly)
             {
-                SettingEnabled = true;
+                SettingEnabled = false;
             }
             else
             {
