@@ -26,7 +26,7 @@ namespace VideoOS.RemoteClient.Application.UI.Options
             {
                 // Returns before any write when the same item is picked again, so FollowServer
                 // stays unchanged.
-                if (_selectedValue.Equals(value)) return;
+                if (Equals(_selectedValue, value)) return;
                 _selectedValue = value;
                 // A choice made by the user stops the setting from following the server value.
                 FollowServer = false;

@@ -22,7 +22,7 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
             set
             {
                 // Re-selecting the current entry returns here, so it does not clear FollowServer.
-                if (_selectedValue.Equals(value))
+                if (Equals(_selectedValue, value))
                     return;
 
                 _selectedValue = value;
