@@ -34,9 +34,8 @@ namespace VideoOS.RemoteClient.Application.UI.Options
         public SettingModelInteger(IntegerOption option)
             : base(option)
         {
-            // Goes through the setter, so FollowServer is set to false here unless the value
-            // equals the initial "".
-            SelectedValue = option.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            // Sets the field directly, so FollowServer keeps the state the option started with.
+            _selectedValue = option.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         protected override void ResetSelectedValue()
