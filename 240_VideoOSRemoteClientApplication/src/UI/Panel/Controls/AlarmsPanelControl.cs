@@ -58,10 +58,16 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 
             ((AlarmsPanelControlForm)_uiComponentForm).AlarmsTreeView.Nodes.Clear();
             ((AlarmsPanelControlForm)_uiComponentForm).ShowRetrievingAlarmsText = true;
+            _alarmsRequestDevice = device;
+            _alarmsRequestViewItem = viewItem;
 
             // Asks for up to 20 trigger sequences within 24 hours before and up to 20 within 24
             // hours after the current browse time, so at most 40 entries come back.
-            _controllerManager.ServerCommandController.AsyncSequencesGetAroundWithSpan(device.DeviceId, CommandApiIDs.SequenceTypeGuids.RecordingWithTriggerSequence, _controllerManager.BrowseController.BrowseTime, new TimeSpan(24, 0, 0), 20, new TimeSpan(24, 0, 0), 20, new ServerCommandController.ResultCallbackEventHandler(ServerCommandController_ResultCallback));
+            _controllerManager.ServerCommandController.AsyncSequencesGetAroundWithSpan(device.DeviceId, CommandApiIDs.SequenceTypeGuids.RecordingWithTriggerSequence, _controllerManager.BrowseController.BrowseTime, new TimeSpan(24, 0, 0), 20, new TimeSpan(24, 0, 0), 20, new ServerCommandController.ResultCallbackEventHandler(delegate(object s, AsyncResultEventArgs a)
+                {
+                    if (_alarmsRequestDevice == device)
+                        ServerCommandController_ResultCallback(s, a);
+                }));
         }
 
         private delegate void HandleCommandServiceAsyncResultDelegate(SequenceEntry[] sequences);
@@ -88,13 +94,13 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
         {
             ((AlarmsPanelControlForm)_uiComponentForm).ShowRetrievingAlarmsText = false;
             // The selected view item can change while the request is in flight, so the camera is
-            // looked up again here instead of reusing the one from the request.
+            // looked up again here and the result is dropped unless it still matches the request.
             if (!(_controllerManager.ApplicationController.SelectedViewItem is CameraViewItem))
                 return;
 
             CameraViewItem viewItem = (CameraViewItem)_controllerManager.ApplicationController.SelectedViewItem;
             Camera device = _controllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetCamera(viewItem.CameraId);
-            if (device == null)
+            if (device == null || viewItem != _alarmsRequestViewItem || _alarmsRequestDevice == null || !object.Equals(device.DeviceId, _alarmsRequestDevice.DeviceId))
                 return;
 
             TreeView alarmsTreeView = ((AlarmsPanelControlForm)_uiComponentForm).AlarmsTreeView;
@@ -243,6 +249,8 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
         }
 
         private VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType.CameraViewItem _selectedCameraViewItem = null;
+        private Camera _alarmsRequestDevice = null;
+        private CameraViewItem _alarmsRequestViewItem = null;
         internal AlarmPreviewForm _alarmPreviewForm = null;
         protected System.Windows.Forms.Timer _previewStartTimer = new Timer();
 
