@@ -337,7 +337,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
 
         public event EventHandler OutgoingAudioTransmitButtonStateUpEvent;
         /// <summary>
-        /// Raised only by the input that raised the down event.
+        /// Raised by the input that raised the down event, or when transmit is disabled during a press.
         /// </summary>
         protected virtual void FireOutgoingAudioTransmitButtonUpEvent()
         {
@@ -485,12 +485,15 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
             {
                 _outgoingAudioTransmitButton.Enabled = value;
                 _outgoingLevelMeter.Enabled = value; 
-                // Disabling clears both flags so the first press after re-enabling is accepted. No
-                // up event is raised here.
+                // Disabling clears both flags so the first press after re-enabling is accepted. If
+                // a press was active, its up event is raised here.
                 if (value == false) 
                 {
+                    bool wasPressed = _ButtonPressed || _KeyPressed;
                     _ButtonPressed = false;
                     _KeyPressed = false; 
+                    if (wasPressed)
+                        FireOutgoingAudioTransmitButtonUpEvent();
                 }
             }
         }
