@@ -1091,6 +1091,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
             // the form always closes, even during an export.
             if (_exportInProgress)
             {
+                _updateExportProgressTimer.Stop();
                 _aviExportClient.Cancel();
 
 				foreach (IExportListenerPlugin plugin in PluginManager.GetPluginsOfType(typeof(IExportListenerPlugin), false))
