@@ -415,7 +415,25 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls
             _pollTimer.Stop();
             if (_smartSearchId != Guid.Empty)
             {
-                _controllerManager.ServerCommandController.SmartSearchCancel(_cameraId, _smartSearchId);
+                try
+                {
+                    _controllerManager.ServerCommandController.SmartSearchCancel(_cameraId, _smartSearchId);
+                }
+                catch (Exception ex)
+                {
+                    if (ex is CommandAPIException && ex.InnerException is System.Net.WebException)
+                    {
+                        _searchStatusLabel.Text = SmartSearchPanelControlResources.SmartSearchServerConnectionFailedErrorText;
+                    }
+                    else
+                    {
+                        _searchStatusLabel.Text = SmartSearchPanelControlResources.SmartSearchSearchUnspecifiedServerErrorText;
+                    }
+                    _searchAnimationTimer.Stop();
+                    _smartSearchId = Guid.Empty;
+                    _stopCloseButton.Text = SmartSearchPanelControlResources.SmartSearchStopCloseButtonCloseText;
+                    e.Cancel = true;
+                }
             }
         }
         #endregion
