@@ -196,6 +196,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
                         _controllerManager.BrowseController.SetBrowseTime(itemData.Entry.TimeTrigged.ToUniversalTime(), true);
                         _updateSelectionPropertiesPending = false;
                         _selectedRecordingItemData = itemData;
+                        itemData.SelectedVisibility = Visibility.Visible;
                     }
                 }
             }
@@ -643,9 +644,12 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
             {
                 _sequenceRetriever.IsThumbFetchingEnabled = _showDetailsCheckBox.IsChecked.GetValueOrDefault();
                 // The retriever is asked again for the cached range so thumbnails are fetched or
-                // dropped at once. First and Last take the cache's enumeration order and throw
-                // when the cache is empty while a retriever exists.
-                _sequenceRetriever.SetVisibleIndexes(_itemDataDictionary.Keys.First(), _itemDataDictionary.Keys.Last());
+                // dropped at once. First and Last take the cache's enumeration order; an empty
+                // cache sends nothing.
+                if (_itemDataDictionary.Count > 0)
+                {
+                    _sequenceRetriever.SetVisibleIndexes(_itemDataDictionary.Keys.First(), _itemDataDictionary.Keys.Last());
+                }
             }
 
             _itemDataDictionary.Values.ToList().ForEach(UpdateRecordingItemContentVisibility);
@@ -851,13 +855,13 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
                 {
                     RecordingItemData itemData;
                     _itemDataDictionary.TryGetValue(index, out itemData);
+                    if (_selectedIndex != UNSELECTED_INDEX && _itemDataDictionary.ContainsKey(_selectedIndex))
+                    {
+                        _itemDataDictionary[_selectedIndex].SelectedVisibility = Visibility.Collapsed;
+                    }
 
                     if (itemData != null && (itemData.Entry != null))
                     {
-                        if (_selectedIndex != UNSELECTED_INDEX && _itemDataDictionary.ContainsKey(_selectedIndex))
-                        {
-                            _itemDataDictionary[_selectedIndex].SelectedVisibility = Visibility.Collapsed;
-                        }
                         _selectedIndex = index;
                         // The selected data is cleared before the browse time moves, so handlers
                         // run by SetBrowseTime see no stale selection. It is set again afterwards.

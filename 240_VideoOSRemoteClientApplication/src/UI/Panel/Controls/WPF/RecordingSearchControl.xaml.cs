@@ -298,9 +298,10 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls.WPF
                     // Check if we have a selected item data waiting for initialization
                     if (_updateSelectionPropertiesPending && itemData.Index == _selectedIndex)
                     {
-                        _controllerManager.BrowseController.SetBrowseTime(itemData.Entry.TimeTrigged.ToUniversalTime(), true);
+                        _controllerManager.BrowseController.SetBrowseTime(itemData.Entry.TimeTrigged.ToLocalTime(), true);
                         _updateSelectionPropertiesPending = false;
                         _selectedRecordingItemData = itemData;
+                        itemData.SelectedVisibility = Visibility.Visible;
                     }
                 }
             }
@@ -882,9 +883,12 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls.WPF
             if (_sequenceRetriever != null)
             {
                 _sequenceRetriever.IsThumbFetchingEnabled = _showDetailsCheckBox.IsChecked.GetValueOrDefault();
-                // First() throws on an empty cache. This runs whenever a retriever exists,
-                // including before the scroller has requested any items.
-                _sequenceRetriever.SetVisibleIndexes(_itemDataDictionary.Keys.First(), _itemDataDictionary.Keys.Last());
+                // Visible indexes are sent only when the cache holds items, so nothing is sent
+                // before the scroller has requested any items.
+                if (_itemDataDictionary.Count > 0)
+                {
+                    _sequenceRetriever.SetVisibleIndexes(_itemDataDictionary.Keys.First(), _itemDataDictionary.Keys.Last());
+                }
             }
 
             // Update visibility for al RecordingItemData
@@ -1110,14 +1114,14 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls.WPF
                 {
                     RecordingItemData itemData;
                     _itemDataDictionary.TryGetValue(index, out itemData);
+                    // Clear selection of the old selected data
+                    if (_selectedIndex != Int32.MinValue && _itemDataDictionary.ContainsKey(_selectedIndex))
+                    {
+                        _itemDataDictionary[_selectedIndex].SelectedVisibility = Visibility.Collapsed;
+                    }
+
                     if (itemData != null && itemData.Entry != null)
                     {
-                        // Clear selection of the old selected data
-                        if (_selectedIndex != Int32.MinValue && _itemDataDictionary.ContainsKey(_selectedIndex))
-                        {
-                            _itemDataDictionary[_selectedIndex].SelectedVisibility = Visibility.Collapsed;
-                        }
-
                         // Save selected index
                         _selectedIndex = index;
                         // The selection is cleared before the browse time moves, so handlers
@@ -1138,8 +1142,8 @@ namespace VideoOS.RemoteClient.Application.UI.Panel.Controls.WPF
                     {
                         // The item at this index has no entry yet, so selection is deferred. The
                         // results handler completes it once data for _selectedIndex arrives.
-                        // _selectedIndex is not changed here, so the deferred path only fires if
-                        // _selectedIndex already equals the index.
+                        _selectedIndex = index;
+                        _selectedRecordingItemData = null;
                         _updateSelectionPropertiesPending = true;
                     }
                 }
