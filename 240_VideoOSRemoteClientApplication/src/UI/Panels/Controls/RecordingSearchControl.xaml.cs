@@ -191,9 +191,9 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
                     // The selection is completed here once that row's result arrives.
                     if (_updateSelectionPropertiesPending && itemData.Index == _selectedIndex)
                     {
-                        // Unlike the direct path in SelectIndex, which passes local time, this
-                        // path passes the trigger time converted to UTC.
-                        _controllerManager.BrowseController.SetBrowseTime(itemData.Entry.TimeTrigged.ToUniversalTime(), true);
+                        // Like the direct path in SelectIndex, this path passes the trigger time
+                        // in local time.
+                        _controllerManager.BrowseController.SetBrowseTime(itemData.Entry.TimeTrigged.ToLocalTime(), true);
                         _updateSelectionPropertiesPending = false;
                         _selectedRecordingItemData = itemData;
                         itemData.SelectedVisibility = Visibility.Visible;
@@ -876,7 +876,9 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.Controls
                     else
                     {
                         // The row has no entry yet, so the selection is finished later by the
-                        // results handler. _selectedIndex is not changed here.
+                        // results handler. _selectedIndex records the requested row.
+                        _selectedIndex = index;
+                        _selectedRecordingItemData = null;
                         _updateSelectionPropertiesPending = true;
                     }
                 }
