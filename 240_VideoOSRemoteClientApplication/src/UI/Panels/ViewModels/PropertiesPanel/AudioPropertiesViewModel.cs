@@ -22,7 +22,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels.PropertiesPanel 
 		/// </summary>
 		internal static bool CanCreatePropertyViewModel( IControllerManager controllerManager, AudioViewItem viewItem )
 		{
-			return controllerManager.ApplicationController.SystemInformation != null && controllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetCamera( viewItem.DeviceId ) != null;
+			return controllerManager.ApplicationController.SystemInformation != null && ( controllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetMicrophone( viewItem.DeviceId ) != null || controllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetSpeaker( viewItem.DeviceId ) != null );
 		}
 
 		internal AudioPropertiesViewModel(IControllerManager controllerManager, AudioViewItem viewItem)
