@@ -52,13 +52,13 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
         /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
         public override int GetHashCode()
         {
-            // Falls back to the object's own hash when no device is set.
-            if (MetadataDevice != null)
+            // Hashes the display name with the same culture-sensitive rules that Equals uses.
+            if (DisplayName != null)
             {
-                return MetadataDevice.GetHashCode();
+                return StringComparer.CurrentCulture.GetHashCode(DisplayName);
             }
 
-            return base.GetHashCode();
+            return 0;
         }
 
         /// <summary>
