@@ -76,6 +76,7 @@ namespace VideoOS.RemoteClient.Application.UI.Panels.ViewModels
             // rebuild. That is why the constructor table has to be filled before them.
             WorkspaceState = Workroom.WorkSpaceController.WorkSpaceState;
             WorkspaceMode = Workroom.WorkSpaceItem.WorkSpaceMode;
+            WorkspaceItem = Workroom.WorkSpaceItem;
         }
 
         public ITabWorkroom Workroom { get; }
