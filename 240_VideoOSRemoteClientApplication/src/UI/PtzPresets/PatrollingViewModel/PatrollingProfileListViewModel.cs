@@ -119,6 +119,7 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingViewModel
                 patrollingProfile.DeviceId = _deviceId;
                 patrollingProfile.Name = CreateNewPatrollingProfileName();
                 var patrollingProfileViewModel = new PatrollingProfileViewModel(_patrollingProfileRepository, patrollingProfile, this);
+                patrollingProfileViewModel.PropertyChanged += patrollingProfileViewModel_PropertyChanged;
                 // Only the new profile stays in edit mode; the loop below clears it on all others.
                 // The new profile is dirty so Save sends it even if left unchanged.
                 patrollingProfileViewModel.IsInEditMode = true;
