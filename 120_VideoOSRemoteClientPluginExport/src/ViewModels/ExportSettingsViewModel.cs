@@ -1,7 +1,6 @@
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using VideoOS.Platform.Util;
 using VideoOS.RemoteClient.Application.Controllers.DigitalZoomController;
 using VideoOS.RemoteClient.Application.Data;
@@ -220,7 +219,7 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
         public Guid ViewItemId { get => _model.ViewItemId; set => SetProperty(() => _model.ViewItemId, x => _model.ViewItemId = x, value); }
 
         /// <summary> ViewItemType FullName </summary>
-        public string ViewItemType { get => _model.ViewItemType.FullName; set => SetProperty(() => _model.ViewItemType.FullName, x => _model.ViewItemType = Type.GetType(x, false) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(x)).FirstOrDefault(t => t != null), value); }
+        public string ViewItemType { get => _model.ViewItemType.FullName; set => SetProperty(() => _model.ViewItemType.FullName, x => _model.ViewItemType = Type.GetType(x, false), value); }
 
         /// <summary> ViewItemXml </summary>
         public string ViewItemXml { get => _model.ViewItemXml; set => SetProperty(() => _model.ViewItemXml, x => _model.ViewItemXml = x, value); }
