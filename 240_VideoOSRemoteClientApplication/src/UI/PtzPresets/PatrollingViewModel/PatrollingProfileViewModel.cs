@@ -277,7 +277,8 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets.PatrollingViewModel
             }
             profile.PatrollingSteps = patrollingSteps.ToArray();
 
-            profile.EndPositionPresetId = patrollingProfileViewModel.SelectedEndPosition.Id;
+            profile.EndPositionPresetId = patrollingProfileViewModel.SelectedEndPosition?.Id
+                                          ?? patrollingProfileViewModel._originalPatrollingProfile.EndPositionPresetId;
 
             return profile;
         }
