@@ -432,8 +432,8 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView
 					!String.IsNullOrWhiteSpace(state.HorizontalSplitterTop) && !String.IsNullOrWhiteSpace(state.HorizontalSplitterBottom))
 				{
 					var converter = new GridLengthConverter();
-					var left = converter.ConvertFromInvariantString(state.VerticalSplitterLeft);
-					var right = converter.ConvertFromInvariantString(state.VerticalSplitterRight);
+					var left = converter.ConvertFromString(state.VerticalSplitterLeft);
+					var right = converter.ConvertFromString(state.VerticalSplitterRight);
 					var top = converter.ConvertFromString(state.HorizontalSplitterTop);
 					var bottom = converter.ConvertFromString(state.HorizontalSplitterBottom);
 
