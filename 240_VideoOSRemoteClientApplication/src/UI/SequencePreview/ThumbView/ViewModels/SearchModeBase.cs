@@ -78,7 +78,7 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
                     // Index 2 is used when there was no earlier list; SetListMode clamps it, so a
                     // list with fewer than three items selects its last item.
                     int selectedItemIndex = 2; // Medium is default
-                    if (_listModeItems != null)
+                    if (_listModeItems != null && _listModeItems.Count > 0)
                     {
                         // Remember the selected item between different search modes, because different search modes have different lists.
                         selectedItemIndex = _listModeItems.IndexOf(SelectedListModeItem);
