@@ -942,6 +942,8 @@ namespace VideoOS.RemoteClient.Application.UI.SequencePreview.ThumbView.ViewMode
                 int cameraChange = 0;
                 foreach (Camera camera in cameras)
                 {
+                    if (addedCount >= maxCamerasToAdd)
+                        break;
                     if (camera != null)
                     {
                         Guid cameraId = camera.DeviceId;
