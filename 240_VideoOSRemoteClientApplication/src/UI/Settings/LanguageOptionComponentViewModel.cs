@@ -272,6 +272,9 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
         {
             errorMessage = string.Empty;
 
+            if (_originalCultureSelection == null)
+                return true;
+
             if (_originalCultureSelection.LCID != SelectedCulture.LCID)
             {
                 ApplicationSettings.ApplicationLanguage = SelectedCulture.Name;
