@@ -112,7 +112,7 @@ namespace VideoOS.RemoteClient.Application.UI.Settings
         {
             bool sucess = true;
             errorMessage = string.Empty;
-            if (!_userControlInitialized)
+            if (!_userControlInitialized || _options == null)
                 return sucess;
 
             if (!_controllerManager.ApplicationController.OptionManager.Save(_options.Values, true))
