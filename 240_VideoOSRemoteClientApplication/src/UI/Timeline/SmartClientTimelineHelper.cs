@@ -304,7 +304,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
         private void OptionManager_OptionChanged(object sender, VideoOS.RemoteClient.Application.Data.Options.OptionChangedEventArgs e)
         {
             // A single rebuild covers any display option changed at once. The skip-gaps option is
-            // checked only when no display option matched, because it affects the browse
+            // checked separately, because it affects the browse
             // controller and not the timeline.
             if (e.HasOptionChanged(OptionId.ShowMotion) && _motionFeatureMode == FeatureMode.FollowOption ||
                 e.HasOptionChanged(OptionId.PlayAudio) && _incomingAudioFeatureMode == FeatureMode.FollowOption ||
@@ -316,7 +316,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             {
                 UpdateTimelineState();
             }
-            else if (e.HasOptionChanged(OptionId.PlaybackSkipNoData) && _skipGapsFeatureMode == FeatureMode.FollowOption)
+            if (e.HasOptionChanged(OptionId.PlaybackSkipNoData) && _skipGapsFeatureMode == FeatureMode.FollowOption)
             {
                 UpdateBrowseControllerState();
             }

@@ -369,7 +369,7 @@ namespace VideoOS.RemoteClient.Application.UI.Timeline
             {
                 UpdateTimelineState();
             }
-            else if (e.HasOptionChanged(OptionId.TimelineFeature_SkipGapsWhenPlaying) && _skipGapsFeatureMode == FeatureMode.FollowOption)
+            if (e.HasOptionChanged(OptionId.TimelineFeature_SkipGapsWhenPlaying) && _skipGapsFeatureMode == FeatureMode.FollowOption)
             {
                 UpdateBrowseControllerState();
             }
