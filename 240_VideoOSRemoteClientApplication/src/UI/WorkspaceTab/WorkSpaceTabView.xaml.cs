@@ -44,6 +44,8 @@ namespace VideoOS.RemoteClient.Application.UI.WorkspaceTab
             Model.WorkspaceEnabledChanged += Model_WorkSpaceEnabledChanged;
 
             Model.PropertyChanged += Model_PropertyChanged;
+
+            UpdateWorkSpaceTabItems();
             
             // Stops tab selection from being disabled while a tab is dragged, so a drag can begin
             // from any tab.
@@ -355,12 +357,12 @@ namespace VideoOS.RemoteClient.Application.UI.WorkspaceTab
             var adornerDecorator = this.FindAncestor<AdornerDecorator>();
             if (adornerDecorator != null)
             {
-                // The adorner decorator found above this view is made no tab stop and given no
-                // focus visual. It is left alone when there is none, as when the view is not yet
-                // in a visual tree.
+                // The adorner decorator found above this view is made no tab stop, given no
+                // focus visual and has directional navigation turned off. It is left alone when
+                // there is none, as when the view is not yet in a visual tree.
                 KeyboardNavigation.SetIsTabStop(adornerDecorator, false);
                 adornerDecorator.FocusVisualStyle = null;
-                KeyboardNavigation.SetIsTabStop(adornerDecorator, false);
+                KeyboardNavigation.SetDirectionalNavigation(adornerDecorator, KeyboardNavigationMode.None);
             }
         }
     }
