@@ -17,6 +17,7 @@ namespace VideoOS.CertificateRegistration.Common
         /// </summary>
         public ServiceRegistrationParameters()
         {
+            Uris = new string[0];
         }
 
         /// <summary>
