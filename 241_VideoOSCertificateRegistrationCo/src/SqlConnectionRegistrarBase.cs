@@ -23,7 +23,7 @@ namespace VideoOS.CertificateRegistration.Common
         /// no action will be taken with regards to stopping and starting the service.</param>
         /// <param name="timeout">The timeout for waiting when stopping and starting the server.</param>
         public SqlConnectionRegistrarBase(string serviceName, TimeSpan timeout)
-            : this(serviceName, new TimeSpan(0, 3, 0), true)
+            : this(serviceName, timeout, true)
         {
         }
 
