@@ -69,7 +69,7 @@ namespace VideoOS.Log
         public void SetCredentials(string username, string password)
         {
             // Only the user name is kept; the password is discarded. UserName is used as the
-            // writing user only when UserId is null.
+            // writing user only when UserId is null or empty.
             UserName = username;
         }
 
@@ -121,8 +121,9 @@ namespace VideoOS.Log
         /// <param name="userId">The user identification, e.g. AD user name or basic user name.</param>
         public void SetUserId(string userId)
         {
-            // UserId wins over UserName when writing. An empty string still counts as set, and
-            // GetUserOrDefault then falls back to the Windows domain and user.
+            // UserId wins over UserName when writing. An empty string counts as unset, so UserName
+            // is used, and when that is empty too GetUserOrDefault falls back to the Windows
+            // domain and user.
             UserId = userId;
         }
 

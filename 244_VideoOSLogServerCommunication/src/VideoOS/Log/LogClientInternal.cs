@@ -489,14 +489,14 @@ namespace VideoOS.Log
             {
                 // The legacy client gets the resolved user, falling back to the Windows account,
                 // while the new path resolves it inside the task.
-                LegacyClient.LogWrite(token, objectType, objectId, objectName, objectLocationId, objectLocationName, timestamp, version, application, component, module, group, category, status, severity, messageId, messageText, messageCulture, variables, fields, GetUserOrDefault(UserId ?? UserName), UserLocation);
+                LegacyClient.LogWrite(token, objectType, objectId, objectName, objectLocationId, objectLocationName, timestamp, version, application, component, module, group, category, status, severity, messageId, messageText, messageCulture, variables, fields, GetUserOrDefault(string.IsNullOrEmpty(UserId) ? UserName : UserId), UserLocation);
                 return;
             }
 
             // Keys are cast to string, so a non-string key throws here. Non-string values become
             // empty strings. A null Hashtable gives null parameters.
             var parameters = variables?.Cast<DictionaryEntry>().ToDictionary(d => (string)d.Key, d => d.Value as string ?? string.Empty);
-            DoLogWrite(token, messageId, parameters, timestamp, objectName, UserId ?? UserName, UserLocation, severity, fields);
+            DoLogWrite(token, messageId, parameters, timestamp, objectName, string.IsNullOrEmpty(UserId) ? UserName : UserId, UserLocation, severity, fields);
         }
 
         internal void DoLogWrite(string token, string messageId, IDictionary<string, string> parameters, DateTime clientTimestamp, string source, string user, string userLocation, Severity severity, List<LogMessageUserField> fields)
