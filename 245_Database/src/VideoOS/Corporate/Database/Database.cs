@@ -40,11 +40,11 @@ namespace VideoOS.Corporate.Database
             var imScripts = new ImScripts(logger);
 
 
-            // The non-short-circuit & makes the IDP update run even when the MS update fails. The
-            // && that follows skips the IM update unless both earlier results were true.
+            // The short-circuit && skips the IDP update unless the MS update succeeded, and skips
+            // the IM update unless both earlier results were true.
             return UpdateRunner.Run(// MS
                                     appConfigMS, encryptionKeyCreator, logger, "VideoOS.Corporate.Database.Scripts.MS", msScripts.GetUpgradeScripts(), msScripts.GetBaselineScripts(),
-                                    assemblyWrapper, msDatabaseVersionProvider, new CorporateDatabaseSkuProvider(logger)) &
+                                    assemblyWrapper, msDatabaseVersionProvider, new CorporateDatabaseSkuProvider(logger)) &&
                                     // IDP
                                     UpdateRunner.Run(appConfigIDP, encryptionKeyCreator, logger, "VideoOS.Corporate.Database.Scripts.IDP", idpScripts.GetUpgradeScripts(), idpScripts.GetBaselineScripts(),
                                     assemblyWrapper, idpDatabaseVersionProvider) &&
