@@ -156,8 +156,8 @@ namespace VideoOS.Common.Integration.Definition
 		}
 
 		/// <summary>
-		/// Writes a "ptzsettings" root and leaves out formatexpression, while LoadXml expects
-		/// "ptzpresets", so this output cannot be read back by LoadXml unchanged.
+		/// Writes the "ptzpresets" root that LoadXml reads; formatexpression, which LoadXml
+		/// treats as optional, is left out.
 		/// </summary>
 		public string SaveAsXml()
 		{
@@ -166,7 +166,7 @@ namespace VideoOS.Common.Integration.Definition
 			// local format.
 			using (XmlTextWriter textWriter = new XmlTextWriter(new StringWriter(stringBuilder, CultureInfo.InvariantCulture)))
 			{
-				textWriter.WriteStartElement("ptzsettings");
+				textWriter.WriteStartElement("ptzpresets");
 				switch (presetType)
 				{
 					case VideoOS.Common.Integration.Definition.PresetType.Internal:

@@ -257,9 +257,8 @@ namespace VideoOS.Common.Definition
             // text that ValueAsBoolean reads back.
             using (XmlTextWriter writer = new XmlTextWriter(new StringWriter(s, System.Globalization.CultureInfo.InvariantCulture)))
             {
-                // The root is written as "ptzsettings", but LoadXml reads from "/ptzpresets".
-                // Output from here does not load back through LoadXml as written.
-                writer.WriteStartElement("ptzsettings");
+                // The root is written as "ptzpresets", the same root that LoadXml reads from.
+                writer.WriteStartElement("ptzpresets");
                 switch (presetType)
                 {
                     case PresetType.Internal:
