@@ -253,6 +253,7 @@ namespace VideoOS.Common.Definition
             // The Id property reflects the new value at once, because it reads _hardware.ID on
             // each call.
             _hardware.ID = Guid.NewGuid().ToString();
+            if (_hardware.devices != null)
             foreach (deviceType device in _hardware.devices)
             {
                 device.ID = Guid.NewGuid().ToString();
