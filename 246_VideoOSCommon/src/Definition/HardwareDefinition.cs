@@ -130,15 +130,16 @@ namespace VideoOS.Common.Definition
                 lock (this)
                 {
                     if (_deviceDefinitions != null) return _deviceDefinitions;
-                    _deviceDefinitions = new DeviceDefinitionCollection();
+                    DeviceDefinitionCollection deviceDefinitions = new DeviceDefinitionCollection();
                     // Missing devices give an empty collection rather than null.
                     if (Base.devices != null)
                         foreach (deviceType device in Base.devices)
                         {
                             // Device definitions are built from the device list as it is on first
                             // access.
-                            _deviceDefinitions.Add(new DeviceDefinition(_mainDefinition, device));
+                            deviceDefinitions.Add(new DeviceDefinition(_mainDefinition, device));
                         }
+                    _deviceDefinitions = deviceDefinitions;
                     return _deviceDefinitions;
                 }
             }

@@ -152,19 +152,19 @@ namespace VideoOS.Common.Definition
                 {
                     if (this._streams == null)
                     {
-                        // The collection is created before it is filled, but it is only published
-                        // outside the lock after the loop ends, since the first check reads the
-                        // field directly.
-                        this._streams = new StreamDefinitionCollection();
+                        // The collection is filled before it is stored in the field, since the
+                        // first check reads the field outside the lock.
+                        StreamDefinitionCollection streams = new StreamDefinitionCollection();
 
                         // When there are no streams, the collection is empty rather than null.
                         if (this._device.streams != null)
                         {
                             foreach (streamType s in this._device.streams)
                             {
-                                this._streams.Add(new StreamDefinition(this, s));
+                                streams.Add(new StreamDefinition(this, s));
                             }
                         }
+                        this._streams = streams;
                     }
                     return this._streams;
                 }
