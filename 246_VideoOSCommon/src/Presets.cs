@@ -111,6 +111,7 @@ namespace VideoOS.Common
             string presetName = "";
             string presetDesc = "";
             PTZArgs args = new PTZArgs();
+            Clear();
 
             StringReader stringReader = new StringReader(xml);
             XmlTextReader xmlReader = new XmlTextReader(stringReader);
