@@ -42,8 +42,8 @@ namespace VideoOS.Common
         /// </summary>
         int _errorCode;
         /// <summary>
-        /// Not written by the serialization constructor, so after deserialization this reads as
-        /// zero.
+        /// Restored by the serialization constructor, so after deserialization this keeps the
+        /// serialized code.
         /// </summary>
         public int ErrorCode { get { return _errorCode; } set { _errorCode = value; } }
 
@@ -89,6 +89,20 @@ namespace VideoOS.Common
         /// </summary>
         protected ServerServiceException(SerializationInfo info, StreamingContext context)
             : base(info, context)
-        { }
+        {
+            foreach (SerializationEntry entry in info)
+            {
+                if (entry.Name == "ErrorCode")
+                {
+                    _errorCode = Convert.ToInt32(entry.Value);
+                }
+            }
+        }
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("ErrorCode", _errorCode);
+        }
     }
 }

@@ -75,6 +75,19 @@ namespace VideoOS.Common
         /// </summary>
         protected ServerServiceException(SerializationInfo info, StreamingContext context) : base(info, context)
         {
+            foreach (SerializationEntry entry in info)
+            {
+                if (entry.Name == "ErrorCode")
+                {
+                    _errorCode = Convert.ToInt32(entry.Value);
+                }
+            }
+        }
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("ErrorCode", _errorCode);
         }
 
         /// <summary>
