@@ -608,7 +608,7 @@ namespace VideoOS.Common
         /// <param name="writer">Target for data to be written to.</param>
         public void SaveToStream(XmlWriter writer)
         {
-            // Requires ServerAddress to be set and both history collections to exist. This also
+            // Requires ServerAddress to be set and creates missing history collections. This also
             // changes the object: it records the current address and user in the histories and,
             // for WindowsDefault, clears the user name and password.
             writer.WriteStartElement("login");
@@ -633,6 +633,8 @@ namespace VideoOS.Common
             }
             writer.WriteEndElement();
 
+            if (_serverAddressHistory == null) _serverAddressHistory = new List<string>();
+            if (_userNameHistory == null) _userNameHistory = new Dictionary<string, string>();
             writer.WriteStartElement("historyaddress");
             {
                 if (!_serverAddressHistory.Contains(_serverAddress.ToString()))

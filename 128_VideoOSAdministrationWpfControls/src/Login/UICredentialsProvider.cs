@@ -402,6 +402,8 @@ namespace VideoOS.Administration.WpfControls.Login
             writer.WriteElementString("showrememberpassword", ShowRememberPassword.ToString());
             writer.WriteEndElement();
 
+            if (_serverAddressHistory == null) _serverAddressHistory = new List<string>();
+            if (_userNameHistory == null) _userNameHistory = new Dictionary<string, string>();
             writer.WriteStartElement("historyaddress");   // Server address history
             if (!_serverAddressHistory.Contains(ServerAddress.ToString()))
                 _serverAddressHistory.Add(ServerAddress.ToString());

@@ -353,6 +353,7 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
             writer.WriteStartElement("historyaddress");                                 // <historyaddress>
             // The current server is added to the history only if it is not already there, so
             // repeated saves add no duplicates.
+            if (_serverAddressHistory == null) _serverAddressHistory = new List<string>();
             if (!_serverAddressHistory.Contains(ServerAddress.ToString()))
                 _serverAddressHistory.Add(ServerAddress.ToString());
             foreach (string serverAddress in _serverAddressHistory)
