@@ -46,10 +46,11 @@ namespace VideoOS.Installer.CoGraphicsPlugin
                 }
 
                 var defaultFileName = Path.Combine("en-US", GraphicsResFileName);
-                // The existence check uses a path relative to the current working directory, while
-                // the reader later receives it combined with the assembly folder, so the two can
-                // disagree.
-                if (!File.Exists(defaultFileName))
+                // The existence check uses the same assembly folder that the reader later receives
+                // combined with the file name.
+                if (!File.Exists(Path.Combine(
+                        Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) ?? string.Empty,
+                        defaultFileName)))
                 {
                     defaultFileName = GraphicsResFileName;
                 }
