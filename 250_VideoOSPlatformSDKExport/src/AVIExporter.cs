@@ -677,8 +677,11 @@ namespace VideoOS.Platform.SDK.Export
 						}
 						else
 						{
-							VideoOS.AVIExporterClient.CameraConfiguration config = BuildCameraConfiguration(_cameraList[0], DateTime.MinValue, DateTime.MinValue);
-							_avi.UpdateVideoConnectionParameters(config);
+							if (_cameraList.Count > 0)
+							{
+								VideoOS.AVIExporterClient.CameraConfiguration config = BuildCameraConfiguration(_cameraList[0], DateTime.MinValue, DateTime.MinValue);
+								_avi.UpdateVideoConnectionParameters(config);
+							}
 							var audioConfig = BuildAudioConfig();
 							if (audioConfig.Count > 0)
                             {
