@@ -192,8 +192,8 @@ namespace VideoOS.Platform.SDK.Export
                         return null;
                     }
 
-                    // The remaining span runs from the end of the last bookmark to the end time.
-                    duration = _endTime - lastBookmark.TimeEnd;
+                    // The remaining span runs from the start of the last bookmark to the end time.
+                    duration = _endTime - lastBookmark.TimeBegin;
                     response = bookmarkService.BookmarkSearchFromBookmark(
                         lastBookmark.BookmarkFQID,
                         (long)duration.TotalMilliseconds * 1000,

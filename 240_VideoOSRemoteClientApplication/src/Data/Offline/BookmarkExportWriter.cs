@@ -231,9 +231,9 @@ namespace VideoOS.RemoteClient.Application.Data.Offline
                 while (events.Length == ClientApplicationConfiguration.BookmarkExportWriter_MaxChunkSize)
                 {
                     var last = events.Last();
-                    // The next page's span runs from the end of the last bookmark to the export
+                    // The next page's span runs from the start of the last bookmark to the export
                     // end, so it shrinks as paging advances.
-                    offset = endTime - last.TimeEnd.ToUniversalTime();
+                    offset = endTime - last.TimeBegin.ToUniversalTime();
                     CheckIfCancelled();
                     events = serverController.BookmarkSearchFromBookmark(serverId, last.Id, offset,
                         ClientApplicationConfiguration.BookmarkExportWriter_MaxChunkSize,
