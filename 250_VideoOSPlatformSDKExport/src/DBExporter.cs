@@ -317,8 +317,7 @@ namespace VideoOS.Platform.SDK.Export
         private Device[] BuildDeviceArray(bool init, out Hashtable cameraSources, out Hashtable audioSources)
         {
             // Sized for every selected item, but devices without login settings are skipped,
-            // leaving null entries at the end; a camera that matches several source entries can
-            // fill extra slots and overrun the array.
+            // leaving null entries at the end.
             Device[] devices = new Device[_cameraList.Count + _audioList.Count];
             bool foundSourceDevice = false;
             cameraSources = new Hashtable();
@@ -375,7 +374,7 @@ namespace VideoOS.Platform.SDK.Export
                                     string cameraTableFake = string.Format(
                                         cameraXMLFake,
                                         fake.FQID.ObjectId,
-                                        fake.Name,
+                                        System.Security.SecurityElement.Escape(fake.Name),
                                         recorder.FQID.ServerId.ServerHostname,
                                         recorder.FQID.ServerId.Serverport);
                                     devices[++index] =
@@ -384,6 +383,7 @@ namespace VideoOS.Platform.SDK.Export
                                     // though the stored device describes the sibling, so
                                     // StartExport can still find it by the camera's id.
                                     cameraSources[camera.FQID.ObjectId] = devices[index];
+                                    break;
                                 }
                             }
                         }
@@ -404,7 +404,7 @@ namespace VideoOS.Platform.SDK.Export
                         string cameraTable = string.Format(
                             cameraXML,
                             camera.FQID.ObjectId,
-                            camera.Name,
+                            System.Security.SecurityElement.Escape(camera.Name),
                             recorder.FQID.ServerId.ServerHostname,
                             recorder.FQID.ServerId.Serverport);
 
@@ -445,7 +445,7 @@ namespace VideoOS.Platform.SDK.Export
                     string audioTable = string.Format(
                         audioXML,
                         audioDevice.FQID.ObjectId,
-                        audioDevice.Name,
+                        System.Security.SecurityElement.Escape(audioDevice.Name),
                         recorder.FQID.ServerId.ServerHostname,
                         recorder.FQID.ServerId.Serverport);
 
