@@ -165,7 +165,7 @@ namespace VideoOS.Platform.SDK.Export
 
             // The project file is saved only once per StartExport, so a repeated EndExport or
             // Close does not write it again.
-            if (!_hasFinished)
+            if (!_hasFinished && _scpFileHandler != null)
             {
                 _scpFileHandler.SetupProjectFilePassword(Password, _itemDataInfoPairs);
                 _scpFileHandler.Save(true);
@@ -196,7 +196,7 @@ namespace VideoOS.Platform.SDK.Export
                 {
                     foreach (ExportJob job in _jobs)
                     {
-                        // Jobs that are finished, or not yet started, count as 100 percent.
+                        // Jobs that are finished count as 100 percent.
                         int jobProgress = 100;
                         if (job is DbJob && job.ExportInProgress)
                         {
@@ -433,7 +433,7 @@ namespace VideoOS.Platform.SDK.Export
                     {
                         SessionIds = sessionIds,
                         Item = item,
-                        ExportInProgress = false,
+                        ExportInProgress = true,
                         PathForIniFile = firstDataPath,
                         SessionIdsConfirmed = new List<object>()
                     };
@@ -452,8 +452,8 @@ namespace VideoOS.Platform.SDK.Export
                 {
                     var job = new BookmarkJob()
                     {
-                        ExportInProgress = false,
-                        Exporter = new BookmarkExporter(itemsWithBookmarks, start, end, dataDirectory)
+                        ExportInProgress = true,
+                        Exporter = new BookmarkExporter(itemsWithBookmarks, start, end, uncNotSupported ? @"\\" + dataDirectory : dataDirectory)
                     };
                     job.Thread = new Thread(RunBookmarkExport);
                     job.Thread.Name = "DBExport Bookmark Thread";
@@ -541,7 +541,7 @@ namespace VideoOS.Platform.SDK.Export
                     else if (r == _exportExceptionDuringTokenRegistration)
                     {
                         // This only flags the sign error; the session counts as not done and is
-                        // still listed in SessionIdsConfirmed.
+                        // not listed in SessionIdsConfirmed.
                         SignErrorsDetected = true;
                     }
                 }
@@ -570,9 +570,9 @@ namespace VideoOS.Platform.SDK.Export
 
             lock (job.SessionIdsLock)
             {
-                // SessionIdsConfirmed holds the sessions that did not return _exportDone.
+                // SessionIdsConfirmed holds the sessions that returned _exportDone.
                 // EndExport registers these as sources in the project file.
-                job.SessionIdsConfirmed = job.SessionIds.Except(doneSessionIds);
+                job.SessionIdsConfirmed = doneSessionIds;
             }
 
             // This is cleared last, so EndExport and Progress never treat the job as finished

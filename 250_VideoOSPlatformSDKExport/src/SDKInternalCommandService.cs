@@ -425,13 +425,13 @@ namespace VideoOS.Platform.SDK.Export
                 IData errorRecord;
                 var result = toolkit.Export(out errorRecord);
 
-                // Maps the export result to an int: Success 0, Cancelled 1, Error 2, Partial 3.
+                // Maps the export result to an int: Cancelled 0, Success 1, Error 2, Partial 3.
                 switch (result)
                 {
                     case IExportToolkit.ExportResult.Success:
-                        return 0;
-                    case IExportToolkit.ExportResult.Cancelled:
                         return 1;
+                    case IExportToolkit.ExportResult.Cancelled:
+                        return 0;
                     case IExportToolkit.ExportResult.Error:
                         return 2;
                     case IExportToolkit.ExportResult.Partial:
@@ -443,7 +443,7 @@ namespace VideoOS.Platform.SDK.Export
                     errorRecord.Dispose();
             }
 
-            // Objects that are not export toolkits also return 0, the same value as success.
+            // Objects that are not export toolkits also return 0, the same value as cancelled.
             return 0;
         }
 
