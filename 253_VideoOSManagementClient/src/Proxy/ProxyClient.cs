@@ -539,6 +539,7 @@ namespace VideoOS.Management.Client.Proxy
 
         public void Dispose()
         {
+            if (CommunicationObject != null)
             try
             {
                 CommunicationObject.Close();

@@ -204,6 +204,7 @@ namespace VideoOS.Event.Server.DRARIVEL.SmartWallSupport.ViewerClientWallClient
         {
             // Close the service client
             // If an error occurs during Close, abort
+            if (CommunicationObject != null)
             try
             {
                 CommunicationObject.Close();
