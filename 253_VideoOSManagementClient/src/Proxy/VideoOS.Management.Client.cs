@@ -716,7 +716,7 @@ namespace VideoOS.Management.Client {
 
             set
             {
-                if (_archiveSchedule == null)
+                if (value == null)
                     throw new ArgumentNullException("ArchiveSchedule");
 
                 _archiveSchedule = value;
