@@ -474,6 +474,7 @@ namespace VideoOS.Management.VmoClient
             // The count is reset per call. This relies on workers from an earlier call having
             // finished, because late finishers would still increment it.
             this._threadsDoneCount = 0;
+            this._returnValue = null;
 
             if (site == null)
             {

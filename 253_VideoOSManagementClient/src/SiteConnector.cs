@@ -113,6 +113,7 @@ namespace VideoOS.Management.Client
             // Reset per call. Workers from an earlier call that are still running can still
             // increment the count.
             _threadsDoneCount = 0;
+            _returnValue = null;
             _exceptionStep1 = null;
             _exceptionStep2 = null;
 
@@ -248,7 +249,8 @@ namespace VideoOS.Management.Client
             // block.
             if (sci != null && sci.ServerUrl != null)
                 hostNameForThreadTitle = sci.ServerUrl.DnsSafeHost;
-            Thread.CurrentThread.Name = "SiteConnectionThread Host: " + hostNameForThreadTitle;
+            if (Thread.CurrentThread.Name == null)
+                Thread.CurrentThread.Name = "SiteConnectionThread Host: " + hostNameForThreadTitle;
                 
             ServerConnection serverConnection = new ServerConnection();
             // connect to the ServerAddreses aspect of parameter site
