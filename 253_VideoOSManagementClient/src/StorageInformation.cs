@@ -47,6 +47,7 @@ namespace VideoOS.Management.Client
 
         internal StorageDiskUsage(StorageDiskUsageInfo diskUsageInfo)
         {
+            AvailableSpace = diskUsageInfo.AvailableSpace;
             UsedSpace = diskUsageInfo.UsedSpace;
             LastUpdated = diskUsageInfo.LastUpdated;
         }
