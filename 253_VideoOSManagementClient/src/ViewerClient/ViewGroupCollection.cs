@@ -110,7 +110,7 @@ namespace VideoOS.Management.Client.ViewerClient
         /// </summary>
         /// <param name="array">An object that will contain the copied collection on invocation.</param>
         /// <param name="index">The start position for the copy operation.</param>
-        public void CopyTo(VideoWall[] array, int index)
+        public void CopyTo(ViewGroup[] array, int index)
         {
             // Delegate to ICollection implementation - .NET will type check and call CopyTo<ViewGroup>()
             ((ICollection)this).CopyTo(array, index);
