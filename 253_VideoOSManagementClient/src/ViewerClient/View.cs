@@ -525,10 +525,9 @@ namespace VideoOS.Management.Client.ViewerClient
         }
 
         /// <summary>
-        /// Typed as a VideoWall array although this collection holds views; the ICollection.CopyTo
-        /// call decides at run time whether the element types fit.
+        /// Copies the views of the collection to an array, starting at the given index.
         /// </summary>
-        public void CopyTo(VideoWall[] array, int index)
+        public void CopyTo(View[] array, int index)
         {
             ((ICollection)this).CopyTo(array, index);
         }

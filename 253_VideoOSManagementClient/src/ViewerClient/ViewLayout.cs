@@ -256,7 +256,7 @@ namespace VideoOS.Management.Client.ViewerClient
         /// </summary>
         /// <param name="array">The array.</param>
         /// <param name="index">The index.</param>
-        public void CopyTo(VideoWall[] array, int index)
+        public void CopyTo(ViewLayout[] array, int index)
         {
             ((ICollection)this).CopyTo((Array)array, index);
         }
