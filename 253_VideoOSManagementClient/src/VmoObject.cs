@@ -275,7 +275,7 @@ namespace VideoOS.Management.Client
             GenericObjectKey genericObjectKey = Key.ToGenericObjectKey();
             genericObjectKey.Id = GetObjectId();
 
-            if (GetParentObject() != null)
+            if (ParentCollection != null || SingletonParent != null)
                 genericObjectKey.ParentId = GetParentObject().GetObjectId();
 
             return genericObjectKey;
