@@ -78,7 +78,7 @@ namespace VideoOS.Installer.UI
             if (!String.IsNullOrEmpty(dependentPackId))
                 foreach (InstallerPackageType installerPackage in installerManager.InstallerConfig.InstallerPackages)
                     if (installerPackage.ID == dependentPackId)
-                        return installerPackage.ProductManifest.PackageData.ProductInfo.TargetPlatform.ToUpper(CultureInfo.InvariantCulture) == PlatformType.x64.ToString();
+                        return installerPackage.ProductManifest.PackageData.ProductInfo.TargetPlatform.ToUpper(CultureInfo.InvariantCulture) == PlatformType.x64.ToString().ToUpper(CultureInfo.InvariantCulture);
 
             return false;
         }
