@@ -97,7 +97,7 @@ namespace VideoOS.Installer.UI
                     string displayName = null;
                     // The install state is checked by product code and by the pack's first primary
                     // file under the current directory.
-                    ComponentInstalledHelper.InstallationState state = ComponentInstalledHelper.ComponentIsInstalled(sePackage.ProductManifest.PackageData.ProductInfo.ProductCode, Path.Combine(InstallerManager.Instance.CurrentDirectory, sePackage.ProductManifest.PackageData.PrimaryFile[0]), out displayName);
+                    ComponentInstalledHelper.InstallationState state = ComponentInstalledHelper.ComponentIsInstalled(sePackage.ProductManifest.PackageData.ProductInfo.ProductCode, Path.Combine(InstallerManager.Instance.CurrentDirectory, sePackage.ProductManifest.PackageData.PrimaryFile[0]), ref displayName);
                     if (InstallerManager.Instance.SequenceManager.InstalledPackages.Contains(packageRefType.ID))
                     {
                         // If pack was set for install, lets write installed for modify too
