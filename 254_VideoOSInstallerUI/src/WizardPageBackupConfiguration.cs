@@ -177,9 +177,9 @@ namespace VideoOS.Installer.UI
                     credential = (NetworkCredential)CredentialCache.DefaultCredentials;
                 }
 
-                // Only ArgumentException and InvalidOperationException are caught and logged; the
-                // page still returns true, so a failed or cancelled backup does not stop the
-                // wizard from moving on.
+                // Only ArgumentException, InvalidOperationException and UriFormatException are caught
+                // and logged; the page still returns true, so a failed or cancelled backup does not
+                // stop the wizard from moving on.
                 if (!_backupConfigCompleted)
                 {
                     ILog logger = null;
@@ -198,6 +198,10 @@ namespace VideoOS.Installer.UI
                     catch (InvalidOperationException ex)
                     {
                         logger?.LogError("An invalid operation error has occurred on {0}: {1}", nameof(StartBackupProcess), ex);
+                    }
+                    catch (UriFormatException ex)
+                    {
+                        logger?.LogError("An invalid server address error has occurred on {0}: {1}", nameof(StartBackupProcess), ex);
                     }
                 }
             }
