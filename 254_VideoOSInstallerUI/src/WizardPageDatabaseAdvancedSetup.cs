@@ -249,7 +249,7 @@ namespace VideoOS.Installer.UI
             }
 
             // The values are written to global setup data only here, after every check has passed.
-            connectionStrings.ForEach(x => GlobalData.SetValue(x.Name, x.Value, "dbAdvancedSetup.OnBeforeContinue()"));
+            connectionStrings.ToList().ForEach(x => GlobalData.SetValue(x.Name, x.Value, "dbAdvancedSetup.OnBeforeContinue()"));
             return true;
         }
 

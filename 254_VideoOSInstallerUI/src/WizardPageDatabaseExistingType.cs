@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using VideoOS.Installer.UI.Framework;
 using VideoOS.Installer.UI.Properties;
 using System.Collections.Generic;
+using System.Linq;
 using VideoOS.Installer.Common.Utilities;
 using VideoOS.Installer.Common;
 using VideoOS.Installer.Manager;
@@ -177,7 +178,7 @@ namespace VideoOS.Installer.UI
                 // distinct and do not clash with the SQL-CREATE-DATABASE and SQL-KEEP-DATA keys
                 // added below.
                 TemporaryGenerateConnectionStringsByConvention(serverName, databaseName, logServerDbName)
-                    .ForEach(x => parameters.Add(x.connectionStringName, x.connectionString));
+                    .ToList().ForEach(x => parameters.Add(x.connectionStringName, x.connectionString));
             }
             else if (!isCorpInstaller && InstallerManager.Instance.Parameters.ContainsKey("SQL_CONNECTION_STRING_LOG"))
             {
@@ -306,7 +307,7 @@ namespace VideoOS.Installer.UI
 
                 var connectionStringDetails = TemporaryGenerateConnectionStringsByConvention(serverName, databaseName, logServerDbName);
 
-                connectionStringDetails.ForEach(x => GlobalData.SetValue(x.connectionStringName, x.connectionString, "dbExist. OnBeforeContinue()"));
+                connectionStringDetails.ToList().ForEach(x => GlobalData.SetValue(x.connectionStringName, x.connectionString, "dbExist. OnBeforeContinue()"));
             }
             else if (!isCorpInstaller && InstallerManager.Instance.Parameters.ContainsKey("SQL_CONNECTION_STRING_LOG"))
             {

@@ -613,7 +613,7 @@ namespace VideoOS.Installer.UI
                 // database name "Surveillance" these are "Surveillance" for MS and ES,
                 // "Surveillance_IDP", "Surveillance_IM", and the fixed log database name.
                 TemporaryGenerateConnectionStringsByConvention(sqlServerLocation, masterConnectionInfo.DatabaseName, authenticationType, logServerDatabaseName)
-                    .ForEach(x => GlobalData.SetValue(x.propertyName, x.connectionString, "dbInstallPage. OnBeforeContinue()"));
+                    .ToList().ForEach(x => GlobalData.SetValue(x.propertyName, x.connectionString, "dbInstallPage. OnBeforeContinue()"));
 
                 // Reads back the MS string just stored, so the check below tests the same server.
                 GlobalData.TryGetValue("SQL_CONNECTION_STRING_MS", out sqlConnectionString);
