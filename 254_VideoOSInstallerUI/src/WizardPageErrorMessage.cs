@@ -98,23 +98,12 @@ namespace VideoOS.Installer.UI
                 // Link text replaces SubLine, and each link's StartIndex and Length index into
                 // this text.
                 labelSubHeading.Text = ErrorInfo.SubLineLinkText.Text;
+                labelSubHeading.Links.Clear();
                 foreach (var link in ErrorInfo.SubLineLinkText.ContentLinks)
                     labelSubHeading.Links.Add(new LinkLabel.Link(link.StartIndex, link.Length, link));
 
-                labelSubHeading.LinkClicked += (s, e) =>
-                {
-                    var link = e.Link.LinkData as ContentLink;
-                    if (link != null)
-                    {
-                        // A link may carry both a URI and a click action; both run.
-                        if (link.Uri != null)
-                        {
-                            Process.Start(link.Uri.AbsoluteUri);
-                        }
-
-                        link.ClickAction?.Invoke();
-                    }
-                };
+                labelSubHeading.LinkClicked -= OnSubHeadingLinkClicked;
+                labelSubHeading.LinkClicked += OnSubHeadingLinkClicked;
             }
 
             // A general error without text shows no detail panel.
@@ -164,6 +153,21 @@ namespace VideoOS.Installer.UI
                 buttonAction.Hide();
                 buttonDone.Show();
                 buttonDone.Focus();
+            }
+        }
+
+        private void OnSubHeadingLinkClicked(object s, LinkLabelLinkClickedEventArgs e)
+        {
+            var link = e.Link.LinkData as ContentLink;
+            if (link != null)
+            {
+                // A link may carry both a URI and a click action; both run.
+                if (link.Uri != null)
+                {
+                    Process.Start(link.Uri.AbsoluteUri);
+                }
+
+                link.ClickAction?.Invoke();
             }
         }
 
