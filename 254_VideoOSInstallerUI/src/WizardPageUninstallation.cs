@@ -93,9 +93,9 @@ namespace VideoOS.Installer.UI
                     var htmlState = ComponentInstalledHelper.ComponentIsInstalled(installerPackage.ProductManifest.PackageData.ProductInfo.ProductCode, fullPath, ref displayNameFromRegistry);
                     // A not-installed package is still queued when this source installed it, when
                     // it has no uninstall conditions, or when other sources are allowed and the
-                    // state is NotInstalled.
+                    // state is not NotInstalled.
                     if (htmlState == ComponentInstalledHelper.InstallationState.InstalledByThisSource || installerPackage.UninstallConditions == null ||
-                        (installerPackage.UninstallConditions.AllowOtherSource && htmlState == ComponentInstalledHelper.InstallationState.NotInstalled))
+                        (installerPackage.UninstallConditions.AllowOtherSource && htmlState != ComponentInstalledHelper.InstallationState.NotInstalled))
                     {
                         if (displayNameFromRegistry != null && displayNameFromRegistry.
                             Contains(InstallerManager.Instance.InstallerConfig.InstallerInfo.Publisher))
