@@ -251,8 +251,8 @@ namespace VideoOS.EventServer.Alarms.RestApi.Controllers
                 return Forbid();
             }
 
-            // isAdmin is passed as false even for a null user, unlike the other calls.
-            _disableAlarmManager.DeleteDisableAlarmItem(disable.SourceId, id, users, isAdmin: false);
+            // isAdmin is passed as true for a null user, as in the other calls.
+            _disableAlarmManager.DeleteDisableAlarmItem(disable.SourceId, id, users, isAdmin: users.Length == 0);
 
             var dto = new DeleteAlarmDisableResponse();
 
