@@ -354,7 +354,10 @@ namespace VideoOS.EventServer.Alarms.RestApi.Controllers
             }
 
             // Validate business field lengths independently (always required)
-            _alarmUpdateValidator.ValidateReasonComment(body.Comment, "comment", out _);
+            if (!_alarmUpdateValidator.ValidateReasonComment(body.Comment, "comment", out var commentError))
+            {
+                return BadRequest(commentError);
+            }
 
             // Only changed values go into the property list sent to the repository, so history
             // records real changes. Comment and reason are added whenever present, even if nothing
@@ -891,7 +894,7 @@ namespace VideoOS.EventServer.Alarms.RestApi.Controllers
                 Criteria = target.ToString(),
             };
 
-            for (int filterIndex = 0; filterIndex < nameFilters.Count; filterIndex++)
+            for (int filterIndex = 0; filterIndex < nameFilters.Count && filterIndex < numberFilters.Count; filterIndex++)
             {
                 var key = numberFilters.ElementAt(filterIndex).Key;
                 var valueName = nameFilters.ElementAt(filterIndex).Value;
@@ -948,10 +951,14 @@ namespace VideoOS.EventServer.Alarms.RestApi.Controllers
         {
             var nameList = nameObjValues as List<object>;
             var numberList = numberObjValues as List<object>;
+            if (nameList == null || numberList == null)
+            {
+                return;
+            }
 
             // Lists are paired by index. Entries whose number does not parse are skipped, not
             // rejected.
-            for (int i = 0; i < nameList.Count; i++)
+            for (int i = 0; i < nameList.Count && i < numberList.Count; i++)
             {
                 if (TryCreateNameNumberPairValue(nameList.ElementAt(i), numberList.ElementAt(i), out var value))
                 {
