@@ -36,11 +36,11 @@ namespace VideoOS.EventServer.Maps.Status.SoapApi
                 options.AddPolicy(CorsPolicy,
                     builder =>
                     {
-                        // Lets any site call the service and send credentials with the request.
+                        // Lets any site call the service, but not send credentials with the request.
                         builder.AllowAnyOrigin()
                             .AllowAnyMethod()
                             .AllowAnyHeader()
-                            .AllowCredentials();
+                            .DisallowCredentials();
                     });
             });
             services.AddSoapCore();

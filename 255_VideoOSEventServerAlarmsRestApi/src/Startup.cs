@@ -55,13 +55,13 @@ namespace VideoOS.EventServer.Alarms.RestApi
             
             services.AddCors(options =>
             {
-                // Any origin, method and header is accepted, and credentials are allowed as well.
+                // Any origin, method and header is accepted, but credentials are not allowed.
                 options.AddPolicy(CorsPolicy,
                     builder => builder
                         .AllowAnyOrigin()
                         .AllowAnyMethod()
                         .AllowAnyHeader()
-                        .AllowCredentials());
+                        .DisallowCredentials());
             });
            services.AddMvc().SetCompatibilityVersion(CompatibilityVersion.Version_2_1);
 

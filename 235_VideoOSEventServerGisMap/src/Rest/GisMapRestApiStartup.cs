@@ -50,8 +50,8 @@ namespace VideoOS.EventServer.GisMap.Rest
             {
                 options.AddPolicy(CorsPolicy, builder =>
                 {
-                    // This policy lets any origin call the API, with credentials.
-                    builder.AllowAnyOrigin().AllowAnyMethod().AllowAnyHeader().AllowCredentials();
+                    // This policy lets any origin call the API, without credentials.
+                    builder.AllowAnyOrigin().AllowAnyMethod().AllowAnyHeader().DisallowCredentials();
                 });
             });
 
