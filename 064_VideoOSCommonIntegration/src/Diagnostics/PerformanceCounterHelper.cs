@@ -112,7 +112,7 @@ namespace VideoOS.Common.Integration.Diagnostics
         public Guid[] GetInstanceIds()
         {
             // Returns a copy, so callers cannot change the ids used for renaming.
-            return _instanceIds.ToArray();
+            return _instanceIds?.ToArray() ?? new Guid[0];
         }
 
         /// <summary>

@@ -101,7 +101,7 @@ namespace VideoOS.Vms.Utilities.Diagnostics
         public Guid[] GetInstanceIds()
         {
             // ToArray hands out a copy, so callers cannot change the stored ids.
-            return _instanceIds.ToArray();
+            return _instanceIds?.ToArray() ?? new Guid[0];
         }
 
         /// <summary>
