@@ -295,6 +295,10 @@ namespace VideoOS.Common.Integration
                 if (timeSpan < TimeSpan.Zero)
                     timeSpan = TimeSpan.Zero;
                 long num = Convert.ToInt64(timeSpan.TotalMilliseconds);
+                // The pool cannot wait longer than Int32.MaxValue ms; a capped wait fires early
+                // and the callback arms a further wait for the remainder.
+                if (num > int.MaxValue)
+                    num = int.MaxValue;
                 // Executes only once; the callback always re-arms through WaitNext for the next
                 // timestamp.
                 waitHandle = ThreadPool.RegisterWaitForSingleObject(waitObject, WaitCallBack, timestamp, num, true);
@@ -307,6 +311,20 @@ namespace VideoOS.Common.Integration
             try
             {
                 DateTime dateTime = (DateTime)state;
+                lock (this)
+                {
+                    // A capped wait ended before the slot is due; wait again for the rest.
+                    if (currentTimeStamp == dateTime && DateTime.UtcNow < dateTime)
+                    {
+                        if (waitHandle != null)
+                        {
+                            waitHandle.Unregister(null);
+                            waitHandle = null;
+                        }
+                        WaitNext();
+                        return;
+                    }
+                }
                 if (alwaysUseSeparateThreads)
                 {
                     TaskInfo taskInfo = null;

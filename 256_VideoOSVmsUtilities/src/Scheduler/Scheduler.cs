@@ -349,6 +349,12 @@ namespace VideoOS.Vms.Utilities.Scheduler
                     toWait = TimeSpan.Zero;
                 }
                 long ms = Convert.ToInt64(toWait.TotalMilliseconds);
+                // The pool cannot wait longer than Int32.MaxValue ms; a capped wait fires early
+                // and the callback arms a further wait for the remainder.
+                if (ms > Int32.MaxValue)
+                {
+                    ms = Int32.MaxValue;
+                }
 
                 // executeOnlyOnce is true and waitObject is never signalled, so the callback fires
                 // by timeout once; dt is passed as state to tell which batch it was for.
@@ -371,6 +377,21 @@ namespace VideoOS.Vms.Utilities.Scheduler
             try
             {
                 DateTime scheduledTime = (DateTime) state;
+
+                lock (syncRoot)
+                {
+                    // A capped wait ended before the batch is due; wait again for the rest.
+                    if (currentTimeStamp == scheduledTime && DateTime.UtcNow < scheduledTime)
+                    {
+                        if (waitHandle != null)
+                        {
+                            waitHandle.Unregister(null);
+                            waitHandle = null;
+                        }
+                        WaitNext();
+                        return;
+                    }
+                }
 
                 if (alwaysUseSeparateThreads)
                 {

@@ -306,6 +306,10 @@ namespace VideoOS.Shared.Scheduling
                 // of our first scheduled item, so we will need to execute that immediately
                 if (timeToWait < TimeSpan.Zero)
                     timeToWait = TimeSpan.Zero;
+                // The pool cannot wait longer than Int32.MaxValue ms; a capped wait fires early
+                // and the callback arms a further wait for the remainder.
+                if (timeToWait > TimeSpan.FromMilliseconds(int.MaxValue))
+                    timeToWait = TimeSpan.FromMilliseconds(int.MaxValue);
 
                 // wait with the TimeSpan overload of RegisterWaitForSingleObject and execute only once
                 // (waitHandle.Unregister() is used to cancel it when needed)
@@ -328,6 +332,20 @@ namespace VideoOS.Shared.Scheduling
             // state should contain the timestamp that our wait was - if this has been changed by another
             // thread in the meantime, we are acting on an old flag so just ignore it
             DateTime calledWaitFor = (DateTime) state;
+            lock (this)
+            {
+                // A capped wait ended before the slot is due; wait again for the rest.
+                if (currentTimeStamp == calledWaitFor && DateTime.UtcNow < calledWaitFor)
+                {
+                    if (waitHandle != null)
+                    {
+                        waitHandle.Unregister((WaitHandle) null);
+                        waitHandle = null;
+                    }
+                    WaitNext();
+                    return;
+                }
+            }
             // Read outside the lock; changing the property between fires switches mode only for
             // later callbacks.
             if (alwaysUseSeparateThreads)
