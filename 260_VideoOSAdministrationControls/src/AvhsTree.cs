@@ -42,8 +42,8 @@ namespace VideoOS.Administration.Controls
 
         /// <summary>
         /// Maps the keys from GetTunnelServerKey and GetHostedHardwareKey to their tree nodes.
-        /// Hashtable.Add throws ArgumentException on a duplicate key, so each id may be added once
-        /// per Load.
+        /// Hashtable.Add throws ArgumentException on a duplicate key, so each id may be in the map
+        /// only once at a time.
         /// </summary>
         private readonly Hashtable _avhsToTreeNode = new Hashtable();
 
@@ -231,10 +231,17 @@ namespace VideoOS.Administration.Controls
         /// <returns><c>true</c> if the node could be removed, otherwise <c>false</c>.</returns>
         public bool RemoveTunnelServerNode(int id)
         {
-            // Removes the node from the tree. The map entry for this key is left as it is.
+            // Removes the node from the tree, and its map entry together with those of its children.
             if (_avhsToTreeNode.ContainsKey(GetTunnelServerKey(id)))
             {
-                ((AvhsTunnelServerNode)_avhsToTreeNode[GetTunnelServerKey(id)]).Remove();
+                var tunnelServerNode = (AvhsTunnelServerNode)_avhsToTreeNode[GetTunnelServerKey(id)];
+                foreach (UltraTreeNode childNode in tunnelServerNode.Nodes)
+                {
+                    _avhsToTreeNode.Remove(childNode.Key);
+                }
+
+                tunnelServerNode.Remove();
+                _avhsToTreeNode.Remove(GetTunnelServerKey(id));
                 return true;
             }
 
@@ -279,6 +286,7 @@ namespace VideoOS.Administration.Controls
             if (_avhsToTreeNode.ContainsKey(GetHostedHardwareKey(id)))
             {
                 ((AvhsHardwareNode)_avhsToTreeNode[GetHostedHardwareKey(id)]).Remove();
+                _avhsToTreeNode.Remove(GetHostedHardwareKey(id));
                 return true;
             }
 
@@ -328,11 +336,11 @@ namespace VideoOS.Administration.Controls
         /// <param name="tunnelServerNode">The hosting server that the hardware is hosted in.</param>
         private void CreateHostedHardwareNodes(AvhsTunnelServerNode tunnelServerNode)
         {
-            // Reads the cameras from the server object in the node's Tag. Null entries are
-            // skipped.
+            // Reads the cameras from the server object in the node's Tag. Null entries and cameras
+            // already in the tree are skipped.
             foreach (AxisOneClickCamera axisOneClickCamera in tunnelServerNode.Info.HostingServer.AxisOneClickCameras)
             {
-                if (axisOneClickCamera == null)
+                if (axisOneClickCamera == null || _avhsToTreeNode.ContainsKey(GetHostedHardwareKey(axisOneClickCamera.Id)))
                 {
                     continue;
                 }
@@ -545,9 +553,9 @@ namespace VideoOS.Administration.Controls
                     continue;
                 }
 
-                // Runs on the iteration after the match, before previousInfoTree is overwritten,
-                // so it captures the value previousInfoTree holds at that moment.
-                if (found && previousPreviousInfoTree == null)
+                // Runs on the matching iteration, before previousInfoTree is overwritten, so it
+                // captures the node preceding the match.
+                if (previousPreviousInfoTree == null && string.Equals(ie.Current.Key, GetTunnelServerKey(tunnelServerId), StringComparison.OrdinalIgnoreCase))
                 {
                     previousPreviousInfoTree = previousInfoTree;
                 }
@@ -567,7 +575,7 @@ namespace VideoOS.Administration.Controls
                 }
 
                 // found stays true for exactly one iteration, the one after the node whose key
-                // matches, which is where nextInfoTree and previousPreviousInfoTree get captured.
+                // matches, which is where nextInfoTree gets captured.
                 // Keys are compared ignoring case, though both sides come from GetTunnelServerKey.
                 found = string.Equals(ie.Current.Key, GetTunnelServerKey(tunnelServerId), StringComparison.OrdinalIgnoreCase);
             }
@@ -637,7 +645,7 @@ namespace VideoOS.Administration.Controls
                     continue;
                 }
 
-                if (found && previousPreviousInfoTree == null)
+                if (previousPreviousInfoTree == null && string.Equals(ie.Current.Key, GetHostedHardwareKey(hostedHardwareId), StringComparison.OrdinalIgnoreCase))
                 {
                     previousPreviousInfoTree = previousInfoTree;
                 }
