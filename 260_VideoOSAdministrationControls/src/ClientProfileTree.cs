@@ -206,7 +206,7 @@ namespace VideoOS.Administration.Controls
                 // Positions are numbered the same way as in Load, starting at 1, so the sort order
                 // stays consistent.
                 UltraTreeNode node = GetNodeByKey(clientProfile.Id);
-                if (node.Tag is ClientProfileInfoTree clientProfileInfoTree)
+                if (node?.Tag is ClientProfileInfoTree clientProfileInfoTree)
                     clientProfileInfoTree.Position = pos;
             }
             RefreshSort();
