@@ -111,6 +111,8 @@ namespace VideoOS.Administration.Controls
             parentNode.Nodes.Add(recorderTreeNode);
             // The recorder node is added first; the warning only tells the user that the
             // management server has no matching recording server.
+            if (App.VmoClient.ManagementServer == null)
+                return;
             if (App.VmoClient.ManagementServer.RecordingServers[recorder.ID] == null)
             {
                 Utils.ShowMessageAsWarning(OemResources.Instance.Manager.ApplicationName, Forms.MsgBoxMustRefresh, this);
