@@ -92,7 +92,7 @@ namespace VideoOS.Administration.Controls
 			}
 
 			_configurationManager = configurationManager;
-			_devicetypes = deviceTypes;
+			_devicetypes = deviceTypes ?? configurationManager.RegisteredDeviceTypes.Keys.Cast<string>().ToArray();
 			_deviceFilter = deviceFilter;
 			_allowLabelEdit = allowLabelEdit;
 			_doubleClickExpands = doubleClickExpands;
