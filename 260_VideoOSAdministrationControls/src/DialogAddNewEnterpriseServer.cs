@@ -301,7 +301,7 @@ namespace VideoOS.Administration.Controls
             {
                 if (!string.IsNullOrEmpty(txtUserName.Text))
                 {
-                    Identity identity = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentityFromSource(SearchFactor.DistinguishedName, txtUserName.Text);
+                    Identity identity = StaticApp.App.VmoClient.ManagementServer.SecuritySection.ReadIdentityFromSource(SearchFactor.AccountName, txtUserName.Text);
                     if (identity == null)
                     {
                         Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, Properties.EnterpriseServerResources.MsgBoxSelectUserNotFound, this);
