@@ -235,6 +235,7 @@ namespace VideoOS.Administration.Controls
 				this.Cursor = Cursors.Default;
 				this.DialogResult = DialogResult.None;
                 Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, ex, this);
+				return;
 			}
 			finally
 			{
