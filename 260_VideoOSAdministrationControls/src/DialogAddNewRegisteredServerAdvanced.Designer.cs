@@ -68,7 +68,7 @@ namespace VideoOS.Administration.Controls
 
         private bool HasExternalGroupAddresses => GridAddress.Rows.Count - _firstExternalIndex > 1;
 
-        private bool GroupFocus => GridAddress.CurrentRow.Index >= 0;
+        private bool GroupFocus => GridAddress.CurrentRow?.Index >= 0;
 
         private void DialogAddNewRegisteredServer_Load(object sender, EventArgs e)
         {
@@ -77,7 +77,7 @@ namespace VideoOS.Administration.Controls
                 _initializing = true;
                 _addressesChanged = false;
 
-                EndpointDefinitions = EndpointDefinitionCollection.GetFromXml(RegisteredServer.EndpointDefinitions);
+                EndpointDefinitions = EndpointDefinitionCollection.GetFromXml(RegisteredServer?.EndpointDefinitions);
                 cellSeparatorBackgroundColor = OemResources.Instance.Manager.GridSeparatorBackgroundColor;
                 cellSeparatorForegroundColor = OemResources.Instance.Manager.GridSeparatorForegroundColor;
 
@@ -231,6 +231,7 @@ namespace VideoOS.Administration.Controls
                 Cursor = Cursors.Default;
                 DialogResult = DialogResult.None;
                 Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, ex, this);
+                return;
             }
             finally
             {
