@@ -82,6 +82,14 @@ namespace VideoOS.Administration.Controls
 
       return;
      }           // send the command
+     catch (ServerCommunicationException ex)
+     {
+      OnFailed(this, new FailedEventArgs(ex, ex.Message));
+      OnCompleted(this, new CompletedEventArgs(Properties.Forms.DialogBackupSubTaskOnCompletedFailed,
+                                               Properties.Forms.DialogBackupTotalOnCompletedFailed));
+
+      return;
+     }
 
      while (!finished) // loop until finished or user abort
      {
@@ -145,7 +153,14 @@ namespace VideoOS.Administration.Controls
      {
       if (Aborting)
        return;
-      DoAuditLog();
+      try
+      {
+       DoAuditLog();
+      }
+      catch (ServerCommunicationException)
+      {
+       ; // the backup file is already written, so completion is still reported
+      }
       if (Aborting)
        return;
       OnCompleted(this, new CompletedEventArgs(Properties.Forms.DialogBackupSubTaskOnCompletedSuccess,
