@@ -63,12 +63,14 @@ namespace VideoOS.Administration.Controls
         {
             // Cleared on load so SelectedStorage is only ever set by the OK path of this showing.
             SelectedStorage = null;
+            btnOK.Enabled = listViewStorages.SelectedItems.Count > 0;
         }
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // Requires exactly one selected item; MultiSelect is off, and SelectedItems[0] throws
-            // when nothing is selected.
+            // Takes the one selected item (MultiSelect is off); with nothing selected, no storage
+            // is chosen.
+            if (listViewStorages.SelectedItems.Count == 0) return;
             SelectedStorage = (RecordingStorage) listViewStorages.SelectedItems[0].Tag;
             // Setting DialogResult closes the modal dialog.
             DialogResult = DialogResult.OK;
