@@ -143,8 +143,8 @@ namespace VideoOS.Administration.Controls
 				_siteName = siteInfo.Name;
 				// The service account may be a SID string or already a readable name. An
 				// ArgumentException from the SecurityIdentifier constructor means it is not a SID,
-				// so the raw text is shown instead. Translate can throw other exceptions, such as
-				// IdentityNotMappedException, and those are not caught here.
+				// so the raw text is shown instead. An IdentityNotMappedException from Translate
+				// also shows the raw text.
 				try
 				{
 					// try convert service account
@@ -152,6 +152,10 @@ namespace VideoOS.Administration.Controls
 					_siteServiceAccount = sid.Translate(typeof(NTAccount)).Value;
 				}
 				catch(ArgumentException)
+				{
+					_siteServiceAccount = siteInfo.ServiceAccount;
+				}
+				catch(IdentityNotMappedException)
 				{
 					_siteServiceAccount = siteInfo.ServiceAccount;
 				}
@@ -183,6 +187,10 @@ namespace VideoOS.Administration.Controls
 					{
                         _masterSiteServiceAccount = masterSiteInfo.ServiceAccount;
 					}
+					catch (IdentityNotMappedException)
+					{
+                        _masterSiteServiceAccount = masterSiteInfo.ServiceAccount;
+					}
                     try
                     {
                         _masterSiteVersionStr = DialogUtils.ConvertManagementServerVersionToString(masterSiteInfo.ServerVersion.Version);
@@ -202,6 +210,10 @@ namespace VideoOS.Administration.Controls
                         _masterSiteServiceAccount = sid.Translate(typeof(NTAccount)).Value;
                     }
                     catch (ArgumentException)
+                    {
+                        _masterSiteServiceAccount = masterSite.ServiceAccount;
+                    }
+                    catch (IdentityNotMappedException)
                     {
                         _masterSiteServiceAccount = masterSite.ServiceAccount;
                     }
