@@ -428,7 +428,8 @@ namespace VideoOS.Administration.Controls
 				UltraTreeNode selectedNode = SelectedNodes[0];
 				// UIElement can be null for a node that has not been drawn, such as one scrolled
 				// out of view.
-				Point clientPoint = new Point(selectedNode.UIElement.Rect.Left, selectedNode.UIElement.Rect.Bottom);
+				var nodeElement = selectedNode.UIElement;
+				Point clientPoint = nodeElement != null ? new Point(nodeElement.Rect.Left, nodeElement.Rect.Bottom) : Point.Empty;
 				Point point = PointToScreen(clientPoint);
 
 				if (ShowPopup != null)
