@@ -93,7 +93,7 @@ namespace VideoOS.Administration.Controls
                     if (node == null) break;
                     // Segments already covered by the current selection are only loaded, not
                     // selected again, so the selection does not jump back up while descending.
-                    if (CurrentPath.StartsWith(p, StringComparison.OrdinalIgnoreCase))
+                    if (IsSameOrAncestorPath(p, CurrentPath) && (!PathsAreEqual(p, path) || PathsAreEqual(p, CurrentPath)))
                     {
                         if (!PathsAreEqual(path, CurrentPath))
                             EnsureDirectoriesLoaded(node, Forms.TreeNodeExpanding); // Default Infragistics behaviour, causing "+"-sign to stay there
@@ -364,6 +364,14 @@ namespace VideoOS.Administration.Controls
                 CreateDirectoryNode(CurrentSelectedNode, folderName);
 
             SelectPath(newPath);
+        }
+
+        private static bool IsSameOrAncestorPath(string ancestor, string path)
+        {
+            if (!path.StartsWith(ancestor, StringComparison.OrdinalIgnoreCase)) return false;
+            if (path.Length == ancestor.Length || ancestor.EndsWith(Path.DirectorySeparatorChar.ToString()) || ancestor.EndsWith(Path.AltDirectorySeparatorChar.ToString())) return true;
+            var c = path[ancestor.Length];
+            return c == Path.DirectorySeparatorChar || c == Path.AltDirectorySeparatorChar;
         }
 
         /// <summary>
