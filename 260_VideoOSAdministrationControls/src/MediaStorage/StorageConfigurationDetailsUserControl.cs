@@ -224,6 +224,7 @@ namespace VideoOS.Administration.Controls.MediaStorage
                 }
                 else
                 {
+                    lockedUsedSpace = -1;
                     // Without disk usage there is no state information, so the item is shown as
                     // not accessible with -1 for sizes and progress.
                     archiveInfo = new StorageItemUIDataInfo(archive.Id, StorageType.Archive,
@@ -334,6 +335,7 @@ namespace VideoOS.Administration.Controls.MediaStorage
             }
             else
             {
+                lockedUsedSpace = -1;
                 recordingStorageInfo = new StorageItemUIDataInfo(recordingStorage.Id, StorageType.RecorderStorage,
                                                                  Properties.Forms.StorageConfigDetailsRecordingStorageDisplayName, recordingStorage.Path, prevItem == null ? "" : prevItem.Path,
                                                                  StorageState.Unavailable, // status information not available without disk usage
