@@ -139,6 +139,10 @@ namespace VideoOS.Administration.Controls
             {
                 node = GetNodeByKey(clientProfile.Id.ToString());
             }
+            if (node == null)
+            {
+                return;
+            }
             // Clearing and setting Selected again makes the selection events fire even when the
             // node was already selected.
             if (node.Selected)

@@ -367,6 +367,8 @@ namespace VideoOS.Administration.Controls
 				treeNode = Nodes[0];
 			else
 				treeNode = (UltraTreeNode)EventToTreeNode[eventType.ID];
+			if (treeNode == null)
+				return;
 
 			// Clearing and setting Selected again forces the selection to be re-applied even when
 			// the node was already selected.

@@ -101,6 +101,8 @@ namespace VideoOS.Administration.Controls
                 node = Nodes[0];
             else
                 node = GetNodeByKey(matrixView.IDMatrix.ToString());
+            if (node == null)
+                return;
 
             // Clearing the selection first makes it set again, so selection handling runs even for
             // an already selected node.

@@ -116,7 +116,7 @@ namespace VideoOS.Administration.Controls
 
         /// <summary>
         /// A null category selects the root; Nodes[0] throws if the tree was never loaded, and an
-        /// unknown category id leaves selectNode null.
+        /// unknown category id leaves the selection unchanged.
         /// </summary>
         public void SelectViewGroupNode(MetadataCategory metadataCategory)
         {
@@ -125,6 +125,8 @@ namespace VideoOS.Administration.Controls
                 selectNode = Nodes[0];
             else
                 selectNode = GetNodeByKey(metadataCategory.Id.ToString());
+            if (selectNode == null)
+                return;
             // Deselecting first makes the following assignment raise selection change again even
             // if the node was already selected.
             if (selectNode.Selected == true)

@@ -86,6 +86,8 @@ namespace VideoOS.Administration.Controls
                 node = Nodes[0];
             else
                 node = GetNodeByKey(notificationProfile.ID.ToString());
+            if (node == null)
+                return;
 
             // Clearing the selection first makes it set again, so selection handling runs even for
             // an already selected node.

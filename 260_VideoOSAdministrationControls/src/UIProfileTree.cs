@@ -139,8 +139,12 @@ namespace VideoOS.Administration.Controls
             }
             else
             {
-                // Returns null when the profile has no node, and then the next line throws.
+                // Returns null when the profile has no node; the selection then stays unchanged.
                 node = GetNodeByKey(clientProfile.Id.ToString());
+            }
+            if (node == null)
+            {
+                return;
             }
 
             if (node.Selected)

@@ -90,6 +90,8 @@ namespace VideoOS.Administration.Controls
                 selectNode = Nodes[0]; // Root node
             else
                 selectNode = GetNodeByKey(eventType.ID.ToString());
+            if (selectNode == null)
+                return;
 
             if (selectNode.Selected)
                 selectNode.Selected = false;
