@@ -27,6 +27,19 @@ namespace VideoOS.Administration.Controls
         {
             // This is a required call by the Windows.Forms Designer.
             InitializeComponent();
+            AfterCheck += PluginTree_AfterCheck;
+        }
+
+        private void PluginTree_AfterCheck(object sender, NodeEventArgs e)
+        {
+            RecorderPlugin plugin = e.TreeNode.DataKey as RecorderPlugin;
+            if (plugin == null)
+                return;
+            if (_selectedPluginIds == null)
+                _selectedPluginIds = new ArrayList();
+            _selectedPluginIds.Remove(plugin.ID);
+            if (e.TreeNode.CheckedState == CheckState.Checked)
+                _selectedPluginIds.Add(plugin.ID);
         }
 
         /// <summary>
@@ -53,9 +66,10 @@ namespace VideoOS.Administration.Controls
             ImageList = imageList;
 
             // A null list keeps the current one, so the two-argument Load reuses IDs from an
-            // earlier load or from the setter.
+            // earlier load or from the setter. A given list is copied, so ticks change only the
+            // tree's list and the caller's list stays as it was when the dialog is cancelled.
             if (selectedPluginIds != null)
-                _selectedPluginIds = selectedPluginIds;
+                _selectedPluginIds = new ArrayList(selectedPluginIds);
 
             BeginUpdate();
             Nodes.Clear();
