@@ -91,8 +91,8 @@ namespace VideoOS.Administration.Controls
 		{
 			_configurationManager = configurationManager;
 			_loadHierarchy = loadHierarchy;
-			// Types accumulate across calls because the list is never cleared, so a second Load
-			// keeps the earlier types as well.
+			// Types from an earlier Load are replaced by the ones given here.
+			_deviceTypes.Clear();
 			_deviceTypes.AddRange(deviceTypes);
 			_deviceFilter = deviceFilter;
 			_hardwareFilter = hardwareFilter;
