@@ -55,7 +55,7 @@ namespace VideoOS.Administration.Controls
 			Nodes.Add(pt);
 
 			// Get all rules and create nodes for these rules
-			foreach (Rule rule in StaticApp.App.ServerManager.OfflineConfigurationManager.Rules.Values)
+			foreach (Rule rule in configurationManager.Rules.Values)
 			{
 				if (StaticApp.App.RuleVisible(rule.ID))
 				{
