@@ -271,7 +271,15 @@ namespace VideoOS.Administration.Controls
                 {
                     // After a VmoException the loop sleeps a full period before the next attempt.
                     App.Logger.LogError(string.Format(CultureInfo.InvariantCulture, "ThreadGetLatestSlaveSiteInformation Error: {0}", vmoException));
-                    Thread.Sleep(_slaveSiteInformationUpdateSleepMs);
+                    try
+                    {
+                        Thread.Sleep(_slaveSiteInformationUpdateSleepMs);
+                    }
+                    catch (ThreadInterruptedException)
+                    {
+                        // Application is shutting down, exit thread
+                        break;
+                    }
                 }
                 catch (ThreadInterruptedException)
                 {
