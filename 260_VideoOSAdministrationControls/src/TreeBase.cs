@@ -478,6 +478,9 @@ namespace VideoOS.Administration.Controls
                     if (node.Control == null)
                         node = GetNodeFromPoint(clickPoint);
 
+                    if (node == null)
+                        return;
+
                     // ActiveNode is only moved to nodes still attached to this tree.
                     if (node.Control != null)
                         ActiveNode = node;
@@ -498,7 +501,7 @@ namespace VideoOS.Administration.Controls
                 if (SelectedNodes.Count > 0)
                 {
                     UltraTreeNode node = SelectedNodes[0];
-                    Point clickPoint = new Point(node.UIElement.Rect.Left, node.UIElement.Rect.Bottom);
+                    Point clickPoint = node.UIElement != null ? new Point(node.UIElement.Rect.Left, node.UIElement.Rect.Bottom) : Point.Empty;
                     Point screenPoint = PointToScreen(clickPoint);
 
                     if (ShowPopup != null)
