@@ -213,7 +213,7 @@ namespace VideoOS.Administration.Controls
             {
                 position++;
                 var node = GetNodeByKey(clientProfile.Id);
-                ManagementClientProfileInfoTree pi = node.Tag as ManagementClientProfileInfoTree;
+                ManagementClientProfileInfoTree pi = node?.Tag as ManagementClientProfileInfoTree;
                 // Only nodes that carry profile info get a new position. After renumbering,
                 // RefreshSort reorders the tree.
                 if (pi != null)
