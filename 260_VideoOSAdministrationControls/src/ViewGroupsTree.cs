@@ -124,7 +124,7 @@ namespace VideoOS.Administration.Controls
 
         /// <summary>
         /// A null view group selects the root; Nodes[0] throws if the tree is empty, and an unknown
-        /// id leaves selectNode null.
+        /// id leaves the selection unchanged.
         /// </summary>
         public void SelectViewGroupNode(ViewGroup viewGroup)
         {
@@ -133,6 +133,8 @@ namespace VideoOS.Administration.Controls
                 selectNode = Nodes[0];
             else
                 selectNode = GetNodeByKey(viewGroup.Id.ToString());
+            if (selectNode == null)
+                return;
             // Deselecting first makes the following assignment raise selection change again even
             // if the node was already selected.
             if (selectNode.Selected == true)
