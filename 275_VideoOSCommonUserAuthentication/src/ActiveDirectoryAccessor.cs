@@ -448,10 +448,11 @@ namespace VideoOS.Common.UserAuthentication
             }
             catch (Exception e)
             {
-                // Errors are logged and swallowed, so the primary group search still runs and the
-                // caller gets a partial member list.
+                // Errors are logged and rethrown, so the caller can retry rather than keep a
+                // partial member list.
                 _logger.LogError(ObjectExtensions.GetPrefixedLogFormat(this,
                         "Error in QueryGroupMembersAD for {0}. Error: {1}"), _identity.DistinguishedName, e.Message);
+                throw;
             }
         }
 
@@ -499,11 +500,11 @@ namespace VideoOS.Common.UserAuthentication
             }
             catch (Exception e)
             {
-                // Logged and swallowed like the memberOf search. Members already passed to the
-                // delegate are kept.
+                // Logged and rethrown like the memberOf search.
                 _logger.LogError(ObjectExtensions.GetPrefixedLogFormat(this,
                         "Error querying {0}. Error: {1}"),
                     _identity.DistinguishedName, e.Message);
+                throw;
             }
         }
 

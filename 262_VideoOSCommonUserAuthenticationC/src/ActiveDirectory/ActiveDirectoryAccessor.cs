@@ -159,7 +159,7 @@ namespace VideoOS.Common.UserAuthenticationCache.ActiveDirectory
             throw exception;
         }
 
-        //Populates member in the context captures exceptions, if any does occur
+        //Populates member in the context; search errors are logged and passed on to the caller
         public void GetGroupMembers(IdentityToProcess identityToProcess)
         {
             // Members found through memberOf are processed first, then members whose primary group
@@ -408,9 +408,10 @@ namespace VideoOS.Common.UserAuthenticationCache.ActiveDirectory
             }
             catch (Exception ex)
             {
-                // Errors are logged and swallowed, so a failed search quietly leaves the member
-                // list partial.
+                // Errors are logged and rethrown, so the caller can retry rather than keep a
+                // partial member list.
                 _logger.LogError(this.GetPrefixedLogFormat("Error in QueryGroupMembersAD for {0}. Error: {1}", "QueryGroupMembersAD"), _identity.DistinguishedName, ex.Message);
+                throw;
             }
         }
 
@@ -449,6 +450,7 @@ namespace VideoOS.Common.UserAuthenticationCache.ActiveDirectory
             catch (Exception ex)
             {
                 _logger.LogError(this.GetPrefixedLogFormat("Error querying {0}. Error: {1}", "QueryGroupMemberPrimary"), _identity.DistinguishedName, ex.Message);
+                throw;
             }
         }
 
