@@ -105,6 +105,7 @@ namespace VideoOS.Common.UserAuthenticationCache.ActiveDirectory
                     // No account found, we'll return null to indicate no account was found.  Calling function can and should handle nun performance as they are responsible for generating an exception to bubble up.
                     return null;
                 }
+                throw;
             }
 
             // An empty domain sends the SID to the generic accessor instead of a SAM or directory
@@ -354,7 +355,8 @@ namespace VideoOS.Common.UserAuthenticationCache.ActiveDirectory
 
         /// <summary>
         /// Uses the same resolution rules as GetAccessor. True only for a SID with a non-local,
-        /// non-BUILTIN domain. Error 1332 returns false.
+        /// non-BUILTIN domain. Error 1332, and any other lookup error, returns false; the caller
+        /// then looks the user up by account name and, failing that, by SID.
         /// </summary>
         internal static bool IsActiveDirectoryUser(string sid, ILog logger)
         {
