@@ -86,7 +86,8 @@ namespace VideoOS.Common.UserAuthenticationCache.Cache
             {
                 // BeginInvoke runs the handlers on a thread-pool thread, so subscribers must not
                 // assume they run on the caller's thread or before this method returns.
-                _userLogOnEvent.BeginInvoke(this, new UserEventArgs(user), null, null);
+                foreach (EventHandler<UserEventArgs> handler in _userLogOnEvent.GetInvocationList())
+                    handler.BeginInvoke(this, new UserEventArgs(user), null, null);
             }
         }
 
@@ -108,7 +109,8 @@ namespace VideoOS.Common.UserAuthenticationCache.Cache
         {
             if (_userLogOffEvent != null)
             {
-                _userLogOffEvent.BeginInvoke(this, new UserEventArgs(user), null, null);
+                foreach (EventHandler<UserEventArgs> handler in _userLogOffEvent.GetInvocationList())
+                    handler.BeginInvoke(this, new UserEventArgs(user), null, null);
             }
         }
 
