@@ -62,7 +62,11 @@ namespace VideoOS.Common.UserAuthenticationCache.User
             get
             {
                 List<string> sids = new List<string>();
-                if (!string.IsNullOrEmpty(Sid))
+                if (!string.IsNullOrEmpty(LocalSid))
+                {
+                    sids.Add(LocalSid);
+                }
+                if (!string.IsNullOrEmpty(Sid) && Sid != LocalSid)
                 {
                     sids.Add(Sid);
                 }
