@@ -22,9 +22,9 @@ namespace VideoOS.Common.UserAuthentication
                 return true;
             }
 
-            // The key is plain concatenation with no separator, so different splits of the same
-            // text share one cache entry.
-            var id = user.Sid + securityNamespace + permission;
+            // The key puts the length in front of the Sid and of the namespace, so different
+            // Sid/namespace/permission triples cannot give the same key.
+            var id = (user.Sid?.Length ?? -1) + ":" + user.Sid + (securityNamespace?.Length ?? -1) + ":" + securityNamespace + permission;
             var permitted = false;
             if (TryGetCachedValue(id, ref permitted))
             {

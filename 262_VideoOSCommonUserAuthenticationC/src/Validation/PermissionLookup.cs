@@ -38,10 +38,9 @@ namespace VideoOS.Common.UserAuthenticationCache.Validation
                 return true;
             }
           
-            // The key is a plain concatenation with no separator. For example, Sid "S-1" with
-            // namespace "AB" and permission "C" gives the same key as namespace "A" and permission
-            // "BC".
-            string id = user.Sid + securityNamespace + permission;
+            // The key puts the length in front of the Sid and of the namespace, so different
+            // Sid/namespace/permission triples cannot give the same key.
+            string id = (user.Sid?.Length ?? -1) + ":" + user.Sid + (securityNamespace?.Length ?? -1) + ":" + securityNamespace + permission;
 
             var permitted = false;
             // A cached false counts as a hit, so a denied permission is not asked again until the
