@@ -91,7 +91,7 @@ namespace VideoOS.Installer.Sequencer.Prerequisite
                     break;
                 case CompareType.NotEqualTo:
                 case CompareType.NotEqualToFilter:
-                    if (curVersion == neededVersion) retVal = false;
+                    if (String.Compare(curVersion, neededVersion, comparison) == 0) retVal = false;
                     break;
 
                 default:
