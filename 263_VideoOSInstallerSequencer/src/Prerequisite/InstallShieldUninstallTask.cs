@@ -65,10 +65,12 @@ namespace VideoOS.Installer.Sequencer.Prerequisite
                         if (uninstallString != null)
                         {
                             // Splits at the first case-sensitive ".exe": "C:\a\setup.exe -x" gives
-                            // process "C:\a\setup.exe" and arguments " -x".
+                            // process "C:\a\setup.exe" and arguments " -x". A path in quotes loses
+                            // both quotes.
                             int exeIndex = uninstallString.IndexOf(".exe");
-                            _uninstallProcess = uninstallString.Substring(0, exeIndex + 4);
-                            _uninstallArgs = uninstallString.Substring((exeIndex + 4), (uninstallString.Length - exeIndex - 4));
+                            int quote = uninstallString.StartsWith("\"") ? 1 : 0;
+                            _uninstallProcess = uninstallString.Substring(quote, exeIndex + 4 - quote);
+                            _uninstallArgs = uninstallString.Substring(exeIndex + 4 + quote);
                         }
                         else
                             LogManager.Write(
