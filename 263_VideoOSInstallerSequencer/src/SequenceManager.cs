@@ -931,7 +931,7 @@ namespace VideoOS.Installer.Sequencer
             //Upgrade product, uninstall related
             if (installerPackage.PostUninstallActions != null && installerPackage.PostUninstallActions.UpgradeCode != null)
             {
-                AddRelatedProductUninstallTask(installerPackage);
+                AddRelatedProductUninstallTask(installerPackage, packageParameters);
             }
         }
 
@@ -1815,7 +1815,7 @@ namespace VideoOS.Installer.Sequencer
             return false;
         }
 
-        void AddRelatedProductUninstallTask(InstallerPackageType uninstallPackage)
+        void AddRelatedProductUninstallTask(InstallerPackageType uninstallPackage, Dictionary<string, List<IPackageParameter>> packageParameters)
         {
             // The upgrade code comes from configuration, not from the MSI file, so it can point at
             // a product family this package does not own.
@@ -1881,7 +1881,7 @@ namespace VideoOS.Installer.Sequencer
 
                 // The uninstall task targets the product code found through the upgrade code, not
                 // the package's own code.
-                var uninstallTask = new MSIUninstallerTask(_clMsiHandler, _currentInstallation.PackageParameters[uninstallPackage.ID]);
+                var uninstallTask = new MSIUninstallerTask(_clMsiHandler, packageParameters[uninstallPackage.ID]);
                 AddImmediateUnistallActions(uninstallTask, uninstallPackage);
                 AddTask(GetRelatedUninstallTaskDisplayName(productcode, uninstallPackage.ProductManifest.PackageData), productcode.ToString(), uninstallPackage.ID, uninstallPackage.ProductManifest.PackageData.PrimaryFile[0], uninstallTask);
             }
