@@ -71,11 +71,11 @@ namespace VideoOS.Installer.Sequencer
             else
             {
                 // Example: OverallProgress 120 gives Ceiling(2.4) = 3, so forward resumes at index
-                // 2 and backward with 5 tasks also at 5 - 3 = 2.
+                // 2 and backward at index 3, since removal progress already counts down.
                 if (_direction == TaskSeqencerDirection.Forward)
                     _taskNo = (int)System.Math.Ceiling((double)OverallProgress / (double)TASK_TICKS) - 1;
                 else
-                    _taskNo = _tasks.Count - (int)System.Math.Ceiling((double)OverallProgress / (double)TASK_TICKS);
+                    _taskNo = (int)System.Math.Ceiling((double)OverallProgress / (double)TASK_TICKS);
             }
 
             Status = TaskStatus.Started;
