@@ -193,13 +193,12 @@ namespace VideoOS.EventServer.Common.Cache
                 _lock.ExitWriteLock();
             }
 
-            // Between releasing the lock and this check another thread can add the same id;
-            // AddItem ignores duplicates, but then the incoming item is returned instead of the
-            // stored one.
-            if (_itemsById.TryGetValue(baseItem.Id, out existingItem) == false)
+            // Another thread can add the same id after the lock is released; AddItem ignores
+            // duplicates, so the stored item is looked up again and returned.
+            if (existingItem == null)
             {
                 AddItem(baseItem);
-                existingItem = baseItem;
+                existingItem = Item(baseItem.Id) ?? baseItem;
             }
             if (changed)
                 SignalItemUpdated(existingItem);
