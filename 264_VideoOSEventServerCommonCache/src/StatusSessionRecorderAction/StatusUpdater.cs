@@ -195,13 +195,12 @@ namespace VideoOS.EventServer.Common.Cache.StatusSessionRecorderAction
             var (item, groupKey, referenceId) = _eventConverter.ConvertEventStatusToBaseItem(eventStatus, new ReadOnlyDictToIDictTryGetValueProxy<Guid, string>(_eventIds.EventIds));
 
             // The converter is handed this server's event id table, so an item whose Guid equals
-            // the incoming event id is an event this server produced itself; returning false parks
-            // it as a leftover instead of re-triggering it, and it is dropped once it is older
-            // than two minutes.
+            // the incoming event id is an event this server produced itself; returning true drops
+            // it as handled instead of re-triggering it.
             if (item != null && eventId == item.Guid)
             {
                 // Do not handle events coming from ourselves (loop happens)...
-                return false; 
+                return true; 
             }
 
             if (groupKey != null && _eventIds.EventIds.ContainsKey(eventId))
@@ -216,6 +215,8 @@ namespace VideoOS.EventServer.Common.Cache.StatusSessionRecorderAction
                         BaseEvent baseEvent = _serverController.CreateServerEvent(groupKey, referenceId, ceh);
                         _eventProcessor.ProcessBaseEvent(baseEvent, false);
                     }
+                    else
+                        return false;
                 }
                 else
                 {
@@ -241,12 +242,13 @@ namespace VideoOS.EventServer.Common.Cache.StatusSessionRecorderAction
                             TriggerEvent(item, groupKey, referenceId, eventStatus.Time, metadataResult.ReferenceIds, metadataResult.OtherMetadata);
                         }
                     }
+                    else
+                        return false;
                 }
             }
 
-            // Every path except the self-originated check counts as handled, including unknown
-            // event ids and a missing config host, so only self-originated events are ever
-            // retried.
+            // Unknown event ids count as handled; an event whose item or config host is not yet
+            // known returns false above so it is retried as a leftover.
             return true;
         }
 
