@@ -102,10 +102,11 @@ namespace VideoOS.EventServer.Common.Cache.StatusSessionServerAction
                     {
                         try
                         {
-                            // Both lists are cleared on every attempt, so a failed attempt leaves
+                            // The lists are cleared on every attempt, so a failed attempt leaves
                             // no partial entries behind for the next one.
                             _registeredServicesQueue.Clear();
                             _registeredServicesRemovalList.Clear();
+                            childSites.Clear();
 
                             using (var serverConnection = new ServerConnection(_configHost.Address)
                             {
