@@ -558,17 +558,18 @@ namespace VideoOS.RemoteClient.AccessControl
                 }
                 else {
                     lock (_accessControlCredentialHolderTaskCompletionSourceDictionary) {
-                        // Requests are coalesced by holder id. Only the first waiter for an id
-                        // sends a request, and later callers just join the waiting list until the
-                        // response completes all of them. The key is the holder id alone, not the
-                        // system id.
+                        // Requests are coalesced by system id and holder id. Only the first waiter
+                        // for a pair sends a request, and later callers just join the waiting list
+                        // until the response completes all of them. The key combines the system id
+                        // and the holder id.
+                        var requestKey = GetCredentialHolderRequestKey(accessControlSystemId, credentialHolderId);
                         if (_accessControlCredentialHolderTaskCompletionSourceDictionary.ContainsKey(
-                            credentialHolderId)) {
-                            _accessControlCredentialHolderTaskCompletionSourceDictionary[credentialHolderId].Add(
+                            requestKey)) {
+                            _accessControlCredentialHolderTaskCompletionSourceDictionary[requestKey].Add(
                                 taskCompletionSource);
                         }
                         else {
-                            _accessControlCredentialHolderTaskCompletionSourceDictionary.Add(credentialHolderId,
+                            _accessControlCredentialHolderTaskCompletionSourceDictionary.Add(requestKey,
                                 new List<TaskCompletionSource<AccessControlCredentialHolder>>() {
                                     taskCompletionSource
                                 });
@@ -617,7 +618,7 @@ namespace VideoOS.RemoteClient.AccessControl
                         t
                             .Result
                             .GetResult(accessControlSystem.ServerId)
-                            .CredentialHolders
+                            ?.CredentialHolders
                             .FirstOrDefault(credentialHolder => credentialHolder.AccessControlCredentialHolderId == credentialHolderId);
 
                     // The fetched holder goes through the SeqNo check, so a newer holder that
@@ -625,10 +626,11 @@ namespace VideoOS.RemoteClient.AccessControl
                     credentialHolderResult = UpdateCredentialHolderCacheIfRequired(accessControlSystem, credentialHolderId, credentialHolderResult);
                 }
 
-                if (_accessControlCredentialHolderTaskCompletionSourceDictionary.ContainsKey(credentialHolderId)) {
+                var requestKey = GetCredentialHolderRequestKey(accessControlSystemId, credentialHolderId);
+                if (_accessControlCredentialHolderTaskCompletionSourceDictionary.ContainsKey(requestKey)) {
                     taskCompletionSources =
-                        _accessControlCredentialHolderTaskCompletionSourceDictionary[credentialHolderId];
-                    _accessControlCredentialHolderTaskCompletionSourceDictionary.Remove(credentialHolderId);
+                        _accessControlCredentialHolderTaskCompletionSourceDictionary[requestKey];
+                    _accessControlCredentialHolderTaskCompletionSourceDictionary.Remove(requestKey);
                 }
             }
 
@@ -639,6 +641,11 @@ namespace VideoOS.RemoteClient.AccessControl
                     taskCompletionSource.SetResult(credentialHolderResult);
                 }
             }
+        }
+
+        private static string GetCredentialHolderRequestKey(Guid accessControlSystemId, string credentialHolderId)
+        {
+            return accessControlSystemId.ToString("D") + ":" + credentialHolderId;
         }
 
         public async Task<IEnumerable<AccessControlState>> GetAccessControlStatesAsync(
@@ -796,7 +803,7 @@ namespace VideoOS.RemoteClient.AccessControl
                     t
                         .Result
                         .GetResult(accessControlSystem.ServerId)
-                        .AccessControlStates
+                        ?.AccessControlStates
                         .FirstOrDefault(state =>
                             state.AccessControlOperationableInstanceId ==
                             accessControlOperationableInstance.Id);
@@ -863,7 +870,7 @@ namespace VideoOS.RemoteClient.AccessControl
                 _accessControlAggregator
                     .AggregateExecuteCommandAsync(new List<ServerId>() { accessControlSystem.ServerId },
                         accessControlExecuteCommandParams).ContinueWith(t => {
-                        if (t.Result.HasResult(accessControlSystem.ServerId))
+                        if (t.Result.GetResult(accessControlSystem.ServerId) != null)
                         {
                             var result = t.Result.GetResult(accessControlSystem.ServerId);
 
@@ -921,8 +928,8 @@ namespace VideoOS.RemoteClient.AccessControl
                         }
                         else
                         {
-                            // When the aggregation holds neither a result nor an exception for the
-                            // server, the task completes with null.
+                            // When the aggregation holds neither a non-null result nor an exception
+                            // for the server, the task completes with null.
                             taskCompletionSource.SetResult(null);
                         }
                     });
@@ -1291,7 +1298,7 @@ namespace VideoOS.RemoteClient.AccessControl
 
                     taskCompletionSource.SetResult(new SearchCredentialHoldersResult()
                     {
-                        PartialResult = searchCredentialHoldersResp.PartialResult,
+                        PartialResult = searchCredentialHoldersResp != null && searchCredentialHoldersResp.PartialResult,
                         CredentialHolders = credentialHolderSearchResults,
                     });
                 }
@@ -1792,7 +1799,7 @@ namespace VideoOS.RemoteClient.AccessControl
                 }
 
                 foreach (var accessControlStateChange in accessControlStateChanges) {
-                    lock (_stateChangedSubscription) {
+                    lock (_stateChangedSubscriptionLock) {
                         if (_stateChangedSubscription.ContainsKey(accessControlStateChange.AccessControlOperationableInstance.Id)) {
                             foreach (var stateChangeReceiver in _stateChangedSubscription[accessControlStateChange.AccessControlOperationableInstance.Id]) {
                                 stateChangeReceiver.StateChanged(accessControlStateChange);
