@@ -148,7 +148,7 @@ namespace VideoOS.RemoteClient.AccessControl.UI
 
       // Apply a custom sorter on the view for casing where a custom sort is required
       if (dgv is not null)
-        dgv.CustomSort = new AlphaNumericComparer() { Direction = e.Column.SortDirection.GetValueOrDefault() };
+        dgv.CustomSort = new AlphaNumericComparer() { Direction = e.Column.SortDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending };
 
       //then update the sorting variables(since this is an extended sort)
       OnSorting(e);
