@@ -66,8 +66,10 @@ namespace VideoOS.RemoteClient.AccessControl.UI
         protected override Size MeasureOverride(Size availableSize)
         {
             base.MeasureOverride(availableSize);
-            UpdateUI(availableSize);
-            return availableSize;
+            var size = new Size(double.IsInfinity(availableSize.Width) ? 0 : availableSize.Width,
+                double.IsInfinity(availableSize.Height) ? 0 : availableSize.Height);
+            UpdateUI(size);
+            return size;
         }
         private void FloatingCameraControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
