@@ -178,7 +178,7 @@ namespace VideoOS.RemoteClient.AccessControl.UI
                 }
                 // The button is shown only when the relay is enabled and has at least one speaker.
                 // Hidden keeps its layout space.
-                AssociatedObject.SetCurrentValue(UIElement.VisibilityProperty, _audioRelay != null && _audioRelay.IsEnabled && _audioRelay.ActiveSpeakerIds.Count > 0 ? Visibility.Visible : Visibility.Hidden);
+                AssociatedObject.SetCurrentValue(UIElement.VisibilityProperty, _audioRelay != null && _audioRelay.IsEnabled && _audioRelay.ActiveSpeakerIds != null && _audioRelay.ActiveSpeakerIds.Count > 0 ? Visibility.Visible : Visibility.Hidden);
             }
             else
             {
