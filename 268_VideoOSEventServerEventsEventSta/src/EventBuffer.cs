@@ -35,7 +35,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi
                 if (_buffer.Count != 0)
                 {
                     UnsafeProcessEvents(_buffer);
-                    _buffer.Clear();
+                    _buffer = new List<Event>();
                 }
             }
         }
