@@ -71,22 +71,23 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi
         }
 
         /// <summary>
-        /// Sends a snapshot of current states. Both caches start buffering under the push lock, so
-        /// no event is split between before and after the snapshot. Events buffered meanwhile are
-        /// released only after func has finished, so they follow the states.
+        /// Sends a snapshot of current states. The states are read and the event cache starts
+        /// buffering under the push lock, so no event is split between before and after the
+        /// snapshot. Events buffered meanwhile are released only after func has finished, so they
+        /// follow the states.
         /// </summary>
         public async Task GetCurrentState(Func<IEnumerable<Event>, Task> func)
         {
             try
             {
-                // Lock, so that no new events are being produced
+                IEnumerable<Event> states;
+                // Lock, so that no new events are being produced. The shared state cache is read
+                // here rather than switched to buffering, which another session could switch off.
                 lock (_eventPusher.PushProcessingLock)
                 {
-                    _stateCache.SetBuffering(true);
                     _eventCache.SetBuffering(true);
+                    states = _stateCache.GetCurrentStates();
                 }
-
-                var states = _stateCache.GetCurrentStates();
                
                 var permittedEvents = _rightsFilter.GetPermittedEvents(states);
 
@@ -112,7 +113,6 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi
             {
                 lock (_eventPusher.PushProcessingLock)
                 {
-                    _stateCache.SetBuffering(false);
                     _eventCache.SetBuffering(false);
                 }
             }
