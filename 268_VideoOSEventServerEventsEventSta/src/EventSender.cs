@@ -71,13 +71,14 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi
                     if (_eventReceiver != null)
                         SetEventReceiver(null);
                     _eventReceiver = eventReceiver;
+                    // The token source is recreated here because detaching a receiver disposes
+                    // it and sets it to null.
+                    if (_cancelSenderTokenSource == null)
+                        _cancelSenderTokenSource = new CancellationTokenSource();
+                    var cancellationToken = _cancelSenderTokenSource.Token;
                     _senderTask = Task.Run(()=> 
                     {
-                        // The token source is recreated here because detaching a receiver disposes
-                        // it and sets it to null.
-                        if (_cancelSenderTokenSource == null)
-                            _cancelSenderTokenSource = new CancellationTokenSource();
-                        KeepSending(_cancelSenderTokenSource.Token);
+                        return KeepSending(cancellationToken);
                     });
                 }
                 else
