@@ -16,9 +16,11 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Protocol
                 case TypeCode.Int16:
                 case TypeCode.Int32:
                 case TypeCode.Int64:
-                    // Works only when the boxed runtime type equals T exactly, so a JSON integer
-                    // read as long fails the cast for Int32.
-                    return (T)token.ToObject<object>();
+                    // Only JSON integers are accepted; the value is converted to T and a value
+                    // outside the range of T throws.
+                    return token.Type == JTokenType.Integer
+                        ? (T)Convert.ChangeType(token.ToObject<object>(), typeof(T))
+                        : throw new InvalidCastException($"Unable to cast {token} to {typeof(T)}");
                 case TypeCode.UInt64:
                     // The value is first read as signed long, so a value above long.MaxValue fails
                     // even though it fits in ulong.
