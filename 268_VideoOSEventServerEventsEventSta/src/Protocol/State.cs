@@ -16,7 +16,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Protocol
         [JsonProperty("type")] public Guid Type { get; set; }
         [JsonProperty("source")] public string Source { get; set; }
 
-        [JsonProperty("id")] public Guid Id => new Guid();
+        [JsonProperty("id")] public Guid Id { get; } = Guid.NewGuid();
 
         [JsonProperty("time")] public DateTime Time { get; set; }
 
