@@ -32,6 +32,8 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi
             InactiveTimeoutSeconds = inactiveTimeoutSeconds;
 
             _inactiveSessions = new InactiveSessions(timerFactory, TimeSpan.FromSeconds(InactiveTimeoutSeconds), logger);
+            // The timer callbacks lock the InactiveSessions instance, so the cache shares that lock.
+            _lockObject = _inactiveSessions;
         }
 
         private readonly Dictionary<Guid, ISession> _sessions = new Dictionary<Guid, ISession>();
@@ -231,11 +233,26 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi
 
 
             /// <summary>
-            /// Runs on the timer thread without taking the outer cache lock.
+            /// Runs on the timer thread and takes the outer cache lock, which is the owning
+            /// InactiveSessions instance.
             /// </summary>
             private void InactiveTimeout(object sender, EventArgs e)
             {
-                _sessionCache.RemoveInactiveSession(_session.SessionId);
+                var sessionCache = _sessionCache;
+                if (sessionCache == null)
+                {
+                    return;
+                }
+
+                lock (sessionCache)
+                {
+                    if (_sessionCache == null || _session == null)
+                    {
+                        return;
+                    }
+
+                    _sessionCache.RemoveInactiveSession(_session.SessionId);
+                }
             }
 
             internal ISession TryResumeSession(Guid lastGoodEventId, IUser user)
