@@ -111,6 +111,11 @@ public class CentralizedSearchContentHolder : ContentHolderBase, IDisposable
     /// </summary>
     public void CloseContent()
     {
+        if (_centralizedSearchView == null)
+        {
+            return;
+        }
+
         var vm = (ISearchViewModel)_centralizedSearchView.DataContext;
 
         // The state is written to the application state only for the main window. Other window
