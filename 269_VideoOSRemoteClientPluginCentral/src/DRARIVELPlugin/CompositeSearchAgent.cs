@@ -49,6 +49,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin
             // the combined category.
             var filters = searchAgentPlugins.SelectMany(p => p.SearchFilterCategory.Filters).Distinct();
             Id = searchAgentId;
+            Name = name;
             SearchFilterCategory = new OtherSearchFilterCategory(name, iconSource, filters);
         }
 
