@@ -167,14 +167,21 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.
             for (var i = 0; i < Cameras.Count; i++)
             {
                 var camera = Cameras[i];
-                var regionSelection = _searchAttributeValue.Selections.SingleOrDefault(x => x.Item == camera.RegionSelection.Item);
+                var regionSelection = _searchAttributeValue.Selections.SingleOrDefault(x => ReferenceEquals(x, camera.RegionSelection));
                 if (regionSelection == null)
                 {
                     // Replacing the item in place keeps list order and the selected index valid.
-                    // The new item does not get the Threshold handler attached in
+                    // The new item gets the same Threshold handler attached in
                     // InitializeCameraList.
                     Cameras.Remove(camera);
                     var newCamera = new CameraListItem(GetOrCreateRegionSelection(camera.RegionSelection.Item, _searchAttributeValue), camera.Enabled);
+                    newCamera.PropertyChanged += (sender, args) =>
+                    {
+                        if (Equals(args.PropertyName, nameof(CameraListItem.Threshold)))
+                        {
+                            NotifySelectedCameraValuesChanged();
+                        }
+                    };
                     Cameras.Insert(i, newCamera);
                     addUpdateCameras = true;
                 }
@@ -221,7 +228,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.
 
         private RegionSelection GetOrCreateRegionSelection(Item camera, RegionSelectionFilterValue attributeValue)
         {
-            // Matches by object id, while SearchAttributeValue_Changed matches by item reference.
+            // Matches by object id, while SearchAttributeValue_Changed matches by selection reference.
             var regionSelection =
                 attributeValue.Selections.FirstOrDefault(s => Equals(s.Item.FQID.ObjectId, camera.FQID.ObjectId));
 
@@ -287,10 +294,10 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.
                 return;
             }
 
-            var regionSelection = SelectedCamera.RegionSelection;
+            var regionSelection = SelectedCamera?.RegionSelection;
 
             // An empty mask is never sent, so the controller keeps whatever grid it has.
-            if (!string.IsNullOrEmpty(regionSelection.Mask))
+            if (regionSelection != null && !string.IsNullOrEmpty(regionSelection.Mask))
             {
                 _controllerManager.SmartSearchController.SetCurrentSmartSearchGrid(CameraViewItem,
                     regionSelection.Size, regionSelection.Mask);
