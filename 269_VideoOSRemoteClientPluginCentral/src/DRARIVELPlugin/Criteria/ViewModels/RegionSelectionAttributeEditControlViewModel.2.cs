@@ -202,6 +202,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.
 
         private void InitializeCameraList(SearchScope searchScope, RegionSelectionFilterValue attributeValue)
         {
+            Cameras.Clear();
             // Get the cameras the user has selected to search with and populate camera list
             foreach (var camera in searchScope.Items.ToList())
             {

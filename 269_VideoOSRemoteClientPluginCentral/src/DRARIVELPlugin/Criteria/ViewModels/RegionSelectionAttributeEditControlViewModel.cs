@@ -222,6 +222,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.DRARIVELPlugin.Criteria.
 		/// </summary>
 		private void InitializeCameraList(SearchScope searchScope, TFilterValue attributeValue)
 		{
+			Cameras.Clear();
 			var items = searchScope.Items.ToList();
 			foreach (var item in items)
 			{
