@@ -55,7 +55,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Audit
                     string loginToken = ControllerManager.ServerCommandController.GetLoginToken(serverId);
                     // This path marks line ends with the "{newLine}" token and passes
                     // Environment.NewLine as the NewLine argument.
-                    var linesItems = PrepareItemNames(items, maxOutItems: _maxItems, itemsProcessed: out itemsProcessed, useOldNewline: true, maxCharsPerLine: _auditLineMaxLength);
+                    var linesItems = PrepareItemNames(items, maxOutItems: _maxItems - 1, itemsProcessed: out itemsProcessed, useOldNewline: true, maxCharsPerLine: _auditLineMaxLength);
 
                     int iItem = 0;
 
@@ -97,10 +97,11 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Audit
                 }
                 else
                 {
-                    var linesItems = PrepareItemNames(items, maxOutItems: _maxItems, itemsProcessed: out itemsProcessed, useOldNewline: false, maxCharsPerLine: _auditLineMaxLength);
+                    var linesItems = PrepareItemNames(items, maxOutItems: _maxItems - 1, itemsProcessed: out itemsProcessed, useOldNewline: false, maxCharsPerLine: _auditLineMaxLength);
+                    Array.Resize(ref linesItems, _maxItems);
                     var linesCriteria = PrepareCriteria(definition, _maxDefinitions, ref strSourceName, false);
 
-                    // The last item line is overwritten with the count of cameras left out. For
+                    // The last item line, left free above, holds the count of cameras left out. For
                     // example, 25 cameras with 18 processed logs 7.
                     if (items.Count > itemsProcessed)
                         linesItems[_maxItems - 1] = FormattableString.Invariant($"  {MakeMoreItemsString(Strings.AuditMoreCameras, items.Count - itemsProcessed)}\n");
@@ -284,9 +285,9 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Audit
                     ++itemsProcessed;
                 }
 
-                // All lines are full while items remain. The name still held in the builder is
+                // All lines are full, or items remain. The name still held in the builder is
                 // never written, so it is taken off the count.
-                if (itemEnumerator.MoveNext())
+                if (bufLine >= maxOutItems || itemEnumerator.MoveNext())
                 {
                     --itemsProcessed; // last item is NOT processed
                     return bufLines;
