@@ -99,7 +99,9 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models
             var localTimeToday = new DateTime(localTimeNow.Year, localTimeNow.Month,
                 localTimeNow.Day, 0, 0, 0, DateTimeKind.Unspecified);
             localTimeToday = localTimeToday.AddDays(daysToOffset);
-            return TimeZoneInfo.ConvertTimeToUtc(localTimeToday, timeZone);
+            return timeZone != null
+                ? TimeZoneInfo.ConvertTimeToUtc(localTimeToday, timeZone)
+                : DateTime.SpecifyKind(localTimeToday, DateTimeKind.Utc);
         }
 
         public static ScopeDuration Parse(int scopeType)
