@@ -518,7 +518,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models
                 PendingSearchInfo psi = null;
                 // d.Result is the wrapper returned by the delegate, which is the key this search
                 // was registered under in PostponePendingSearchIfNeeded.
-                if (_pendingSearches.ContainsKey(d.Result))
+                if (_pendingSearches.ContainsKey(d.Result) && _pendingSearches[d.Result] == pending)
                 {
                     psi = _pendingSearches[d.Result];
                     _pendingSearches.Remove(d.Result);
@@ -608,6 +608,11 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models
                 {
                     // Removing the entry makes a waiting continuation skip DoStartSearch, which is
                     // how a pending delayed start is cancelled.
+                    if (_pendingSearches.TryGetValue(container.SearchDefinitionWrapper, out PendingSearchInfo removedPending))
+                    {
+                        removedPending.CancellationTokenSource.Cancel();
+                        removedPending.CancellationTokenSource.Dispose();
+                    }
                     _pendingSearches.Remove(container.SearchDefinitionWrapper);
                     _searchManager.CancelSearch(new[] {container.SearchDefinitionWrapper.SearchDefinition});
                     container.IsSearchInProgress = false;
