@@ -433,7 +433,24 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models
 		/// </summary>
 		private void ScheduleAction(Action action)
 		{
-			Task.Run(action);
+			Task.Run(() =>
+			{
+				try
+				{
+					action();
+				}
+				catch (Exception ex)
+				{
+					_logger?.LogError(ex, "Processing search results failed");
+					lock (_pendingProcessResultsInfo)
+					{
+						if (!_pendingProcessResultsInfo.ResultsPending && !_pendingProcessResultsInfo.IsProcessResultScheduled)
+						{
+							IsProcessing = false;
+						}
+					}
+				}
+			});
 		}
 
 		private bool _disposed;
