@@ -242,18 +242,18 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Models.Serialization
             }
 
             var navDurationType = navScope.SelectSingleNode(_xpathScopeDurationType);
-            if(navDurationType != null)
-                parsedScope.ScopeDurationType = navDurationType.ValueAsInt;
+            if(navDurationType != null && int.TryParse(navDurationType.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var durationType))
+                parsedScope.ScopeDurationType = durationType;
             else
                 errors.Add(new ScopeSerializerError(ScopeSerializerError.ScopeErrors.ScopeDurationTypeIsMissing));
             var navFrom = navScope.SelectSingleNode(_xpathFrom);
-            if (navFrom != null)
-                parsedScope.FromTime = DateTime.ParseExact(navFrom.Value, _dateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+            if (navFrom != null && DateTime.TryParseExact(navFrom.Value, _dateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var fromTime))
+                parsedScope.FromTime = fromTime;
             else
                 errors.Add(new ScopeSerializerError(ScopeSerializerError.ScopeErrors.FromIsMissing));
             var navTo = navScope.SelectSingleNode(_xpathTo);
-            if(navTo != null)
-                parsedScope.ToTime = DateTime.ParseExact(navTo.Value, _dateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+            if(navTo != null && DateTime.TryParseExact(navTo.Value, _dateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var toTime))
+                parsedScope.ToTime = toTime;
             else
                 errors.Add(new ScopeSerializerError(ScopeSerializerError.ScopeErrors.ToIsMissing));
             // This check runs from the root, while items are read relative to Scope. An empty
