@@ -252,7 +252,16 @@ internal class SnapshotHandler : ISnapshotHandler
                 string errorMessage;
                 // The folder's ACL decides which message is shown. The exception is logged either
                 // way.
-                if (!HasWritePermissionOnDir(_snapshotPath))
+                bool hasWritePermission = true;
+                try
+                {
+                    hasWritePermission = HasWritePermissionOnDir(_snapshotPath);
+                }
+                catch (Exception aclException)
+                {
+                    _logger.LogError(aclException, "{ErrorMessage}", aclException.Message);
+                }
+                if (!hasWritePermission)
                 {
                     errorMessage = Strings.SearchResultsActionSnapshotErrorMessageNoWritePermissionOnDirectory;
                 }
@@ -359,12 +368,15 @@ internal class SnapshotHandler : ISnapshotHandler
     {
         // Only the first error message is kept and logged. Every failure still adds its title to
         // the list.
-        if (string.IsNullOrEmpty(_firstErrorMessage))
+        lock (_lockObject)
         {
-            _firstErrorMessage = errorMessage;
-            _logger.LogError(exception, "{ErrorMessage}", errorMessage);
+            if (string.IsNullOrEmpty(_firstErrorMessage))
+            {
+                _firstErrorMessage = errorMessage;
+                _logger.LogError(exception, "{ErrorMessage}", errorMessage);
+            }
+            _failedSnapshots.Add(BuildSnapshotTitle(searchResultData));
         }
-        _failedSnapshots.Add(BuildSnapshotTitle(searchResultData));
     }
 
     /// <summary>
