@@ -137,6 +137,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
                             // The loop breaks right after Remove, because changing the collection
                             // while enumerating it would throw on the next step.
                             SearchAttributes.Remove(item);
+                            item.Dispose();
                             break;
                         }
                     }
