@@ -309,6 +309,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
             // The final path is written back to the report data, replacing any earlier value.
             searchReportData.ReportFileName = MakeReportFileName(searchReportData.ReportName, ReportDestination);
 
+            Directory.CreateDirectory(ReportDestination);
             document.Save(searchReportData.ReportFileName);
 
             document.Close(true);
