@@ -473,7 +473,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         /// <summary>
         /// Custom does not change the scope itself; it opens the custom interval popup and
         /// remembers the prior duration. Any other duration, including null, recomputes the time
-        /// scope in the current time zone and pushes it to the model.
+        /// scope in the current time zone and pushes it to the model when it is not null.
         /// </summary>
         private void HandleSelectedDurationChanged(ScopeDuration previousDuration, ScopeDuration duration)
         {
@@ -1132,6 +1132,11 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.ViewModels
         /// </summary>
         private void UpdateSearchScopeInModel(ISearchModel searchModel, IEnumerable<ISelectedCamera> selectedCameras, ITimeScope timeScope, ScopeDuration scopeDuration, bool checkActiveSearchTemplateForChanges)
         {
+            if (timeScope == null)
+            {
+                return;
+            }
+
             // Track telemetry of scope changes
             var telemetry = new Dictionary<string, string>
             {
