@@ -614,7 +614,10 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.PreviewPl
                 // that reads them.
                 task.ContinueWith(_ =>
                 {
-                    if (!_boundingShapesCancellationTokenSource.Token.IsCancellationRequested)
+                    if (task.Status == TaskStatus.RanToCompletion
+                        && _boundingShapesCancellationTokenSource != null
+                        && !_boundingShapesCancellationTokenSource.Token.IsCancellationRequested
+                        && _imageViewerControl != null)
                     {
                         _imageViewerControl.ShapesOverlayUpdate(_shapesOverlayId, task.Result.Cast<Shape>().ToList());
                     }
