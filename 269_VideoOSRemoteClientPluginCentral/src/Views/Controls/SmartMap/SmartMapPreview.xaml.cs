@@ -203,6 +203,10 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.SmartMap
         // On false the map goes home and the error banner is shown, but the layer restore and
         // outline below still run.
         var navigateAndSelect = await _smartMapControl.NavigateAndSelectAsync(focusedSearchResult.Item.FQID);
+        if (_disposed || !ReferenceEquals(focusedSearchResult, FocusedSearchResult))
+        {
+          return;
+        }
         if (!navigateAndSelect)
         {
           _smartMapControl.NavigateToHome();
