@@ -21,6 +21,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.Controls.TimelineR
       }
 
       Visual = visual;
+      AddVisualChild(visual);
     }
 
     /// <inheritdoc />
