@@ -55,6 +55,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
         {
             // Holders are rebuilt for every DataContext. Old handlers are detached so stale view
             // models no longer trigger repositioning.
+            RemoveActionButtonsFromActionBarAndOverflowMenu();
             _allActionButtonsHolders.Clear();
 
             var oldViewModel = e.OldValue as ISearchResultsActionBarViewModel;
@@ -79,6 +80,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
                     actionModel.PropertyChanged += ActionBarActionViewModelOnPropertyChanged;
 
                     var actionButtonHolder = new ActionBarButtonHolder(index++, actionModel);
+                    actionButtonHolder.Visible = actionModel.Enabled;
                     _allActionButtonsHolders.Add(actionButtonHolder);
                 }
                 // Sorting decides both the left-to-right order and which buttons overflow first.
@@ -120,8 +122,8 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views
             {
                 // Single throws if the sender matches no holder, or more than one holder.
                 ActionBarButtonHolder button = _allActionButtonsHolders.Single(h => h.ViewModel.Equals(sender));
-                // Visible starts false. It is only set here, when an action reports a change to
-                // Enabled.
+                // Visible is taken from Enabled when the holder is created, and updated here when
+                // an action reports a change to Enabled.
                 button.Visible = viewModel.Enabled;
 
                 RepositionActionButtons();
