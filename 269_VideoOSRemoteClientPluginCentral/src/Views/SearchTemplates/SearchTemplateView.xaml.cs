@@ -74,7 +74,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates
 					? TemplateModifiedIndicator.ActualWidth + TemplateModifiedIndicator.Margin.Left : 0;
 			// Runs on both the view's and the indicator's size changes. The indicator's width plus
 			// its left margin is reserved only once it has been laid out.
-			TemplateNameDecorator.MaxWidth = ActualWidth - 85 - modifyIndicatorWidth;
+			TemplateNameDecorator.MaxWidth = System.Math.Max(0, ActualWidth - 85 - modifyIndicatorWidth);
 		}
 
 		private void HamburgerMenu_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
