@@ -110,6 +110,7 @@ namespace VideoOS.IO.Drivers
 				// the first wait on the new one.
 				signalFeedEvent.Reset();
 				dataAvailableEvent.Reset();
+				isStopping = false;
 
 				openedMediaType = mediaType;
 
