@@ -280,6 +280,7 @@ namespace VideoOS.IO.Drivers
     {
         int retryOutputDeactivationCount = RecorderConfig.Instance.Main.RetryOutputDeactivationCount;
         int retryOutputDeactivationInterval = RecorderConfig.Instance.Main.RetryOutputDeactivationInterval;
+        bool recordedActive = false;
 
         try
         {
@@ -311,6 +312,7 @@ namespace VideoOS.IO.Drivers
                     if (success)
                     {
                         UpdateIOStateInternal(IOState.Active);
+                        recordedActive = true;
 
                         var now = DateTime.UtcNow;
 
@@ -355,6 +357,7 @@ namespace VideoOS.IO.Drivers
                     doneTime = DateTime.UtcNow.AddMilliseconds(duration);
 
                     UpdateIOStateInternal(IOState.Active);
+                    recordedActive = true;
                     lock (interopParent.CrossDeviceOutputLock)
                     {
                         interopParent.InteropDevice.TriggerOutput(Index, duration);
@@ -378,8 +381,14 @@ namespace VideoOS.IO.Drivers
         {
             throw;
         }
-        catch
+        catch (Exception e)
         {
+            Trace.TraceError("Output trigger failed: {0}", e);
+            lock (outputLock)
+            {
+                if (recordedActive && ioState == IOState.Active)
+                    UpdateIOStateInternal(IOState.Inactive);
+            }
             return;
         }
     }
