@@ -690,14 +690,14 @@ namespace VideoOS.IO.Drivers
                 {
                     throw new DriverPtzException("Unable to perform MoveAbsolute, querying the position from the device has failed.");
                 }
-                // Missing axes are filled only when the queried position fails validation. A valid
-                // queried position leaves them NaN, and the check below then rejects the move.
-                if (!ValidatePTZPos(tempPan, tempTilt, tempZoom))
+                // Missing axes are filled only when the queried position passes validation. The
+                // device tilt is negated into caller convention, because tilt is flipped below.
+                if (ValidatePTZPos(tempPan, tempTilt, tempZoom))
                 {
                     if (double.IsNaN(pan))
                         pan = tempPan;
                     if (double.IsNaN(tilt))
-                        tilt = tempTilt;
+                        tilt = -tempTilt;
                     if (double.IsNaN(zoom))
                         zoom = tempZoom;
                 }
@@ -1516,6 +1516,7 @@ namespace VideoOS.IO.Drivers
                     moveCommand = MoveCommand.PTZ_MOVE_STOP;
 
                     _moveState.ResetPanTiltCommands();
+                    _moveState.ResetPTZMoveXY();
                 }
                 else if (string.Equals(precmdarr[0], "PanTilt", StringComparison.OrdinalIgnoreCase))
                 {
