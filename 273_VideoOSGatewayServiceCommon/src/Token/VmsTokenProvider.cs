@@ -271,6 +271,10 @@ namespace VideoOS.GatewayService.Common.Token
             {
                 // ignored.
             }
+            catch (Exception e)
+            {
+                _logger.LogError($"Failed to handle changed temp secret: {e}");
+            }
             finally
             {
                 _waitForInitialization.Set();
