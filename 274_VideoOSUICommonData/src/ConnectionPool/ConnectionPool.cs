@@ -130,16 +130,24 @@ namespace VideoOS.UI.Common.Data.ConnectionPool
         public ConnectionBase GetConnection(Guid connectionId)
         {
             // Get an active connection or create a new one
-            ConnectionBase connection = InternalGetConnection(connectionId, _poolId);
+            int poolId = _poolId;
+            ConnectionBase connection = InternalGetConnection(connectionId, poolId);
             while (connection == null)
             {
+                if (poolId != _poolId)
+                { // the generation changed before the lock was taken, retry on the current pool
+                    poolId = _poolId;
+                    connection = InternalGetConnection(connectionId, poolId);
+                    continue;
+                }
                 // Index 0 means some connection was released, so the request is retried. Index 1
                 // means the pool is closing, and null is returned.
                 if (WaitHandle.WaitAny(_waitHandles) != 0)
                 { // closing
                     break;
                 }
-                connection = InternalGetConnection(connectionId, _poolId);
+                poolId = _poolId;
+                connection = InternalGetConnection(connectionId, poolId);
             }
 
             return connection;

@@ -174,10 +174,17 @@ namespace VideoOS.Common.Utilities.ConnectionPool
         /// <returns></returns>
         public ConnectionBase GetConnection(Guid connectionId)
         {
-            ConnectionBase connection = InternalGetConnection(connectionId, _poolId);
+            int poolId = _poolId;
+            ConnectionBase connection = InternalGetConnection(connectionId, poolId);
 
             while (connection == null)
             {
+                if (poolId != _poolId)
+                { // the generation changed before the lock was taken, retry on the current pool
+                    poolId = _poolId;
+                    connection = InternalGetConnection(connectionId, poolId);
+                    continue;
+                }
                 int index = WaitHandle.WaitAny(_waitHandles);
                 // Index 1 is _closingEvent, so the caller receives null when the pool is being
                 // closed.
@@ -185,7 +192,8 @@ namespace VideoOS.Common.Utilities.ConnectionPool
                 {
                     break; // _closingEvent took us out of the wait
                 }
-                connection = InternalGetConnection(connectionId, _poolId);
+                poolId = _poolId;
+                connection = InternalGetConnection(connectionId, poolId);
             }
 
             return connection;
