@@ -122,7 +122,10 @@ namespace VideoOS.UI.Common.Data.SequenceRetriever
                     SequenceRetriever.Logger.LogDebug("CameraConnection: Error getting thumb, guid={0}, code={1}, ex={2}", CameraId, tdex.ErrorFlag, tdex.Message);
                     // The exporter is dropped after any failure, so the next call reconnects from
                     // scratch.
-                    _state = State.Error;
+                    if (_state != State.Closed)
+                    {
+                        _state = State.Error;
+                    }
                     InternalCloseConnection();
                     thumbData.ErrorFlag = tdex.ErrorFlag;
                 }
