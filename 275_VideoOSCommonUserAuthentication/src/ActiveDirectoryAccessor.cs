@@ -312,9 +312,8 @@ namespace VideoOS.Common.UserAuthentication
             // Give name to members of a role. At least the Administrator role has members without names.
             if (string.IsNullOrEmpty(identity.DisplayName))
             {
-                // AccountName is read without a null check, so an entry with no sAMAccountName and
-                // no display name throws here.
-                identity.DisplayName = identity.AccountName.Length == 0 ? identity.Sid : identity.AccountName;
+                // An entry with no sAMAccountName and no display name falls back to the SID.
+                identity.DisplayName = string.IsNullOrEmpty(identity.AccountName) ? identity.Sid : identity.AccountName;
             }
             return identity;
         }
@@ -406,9 +405,9 @@ namespace VideoOS.Common.UserAuthentication
             // Give name to members of a role. At least the Administrator role has members without names.
             if (string.IsNullOrEmpty(identity.DisplayName))
             {
-                // Same fallback as for directory entries. AccountName must not be null when
-                // DisplayName is empty.
-                identity.DisplayName = identity.AccountName.Length == 0 ? identity.Sid : identity.AccountName;
+                // Same fallback as for directory entries. A missing AccountName falls back to the
+                // SID.
+                identity.DisplayName = string.IsNullOrEmpty(identity.AccountName) ? identity.Sid : identity.AccountName;
             }
             return identity;
         }
