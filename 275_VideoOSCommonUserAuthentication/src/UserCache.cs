@@ -56,13 +56,25 @@ namespace VideoOS.Common.UserAuthentication
         private void FireUserLogOn(IUser user)
         {
             // BeginInvoke on a multicast delegate throws when more than one handler is attached,
-            // so only a single subscriber works here.
-            _userLogOnEvent?.BeginInvoke(this, new UserEventArgs(user), null, null); // using fire and forget here to prevent locking validation threads and simplify error handling
+            // so each subscriber is started on its own.
+            FireUserEvent(_userLogOnEvent, user); // using fire and forget here to prevent locking validation threads and simplify error handling
         }
 
         private void FireUserLogOff(IUser user)
         {
-            _userLogOffEvent?.BeginInvoke(this, new UserEventArgs(user), null, null); // using fire and forget here to prevent locking validation threads and simplify error handling
+            FireUserEvent(_userLogOffEvent, user); // using fire and forget here to prevent locking validation threads and simplify error handling
+        }
+
+        private void FireUserEvent(EventHandler<UserEventArgs> handlers, IUser user)
+        {
+            if (handlers == null)
+            {
+                return;
+            }
+            foreach (EventHandler<UserEventArgs> handler in handlers.GetInvocationList())
+            {
+                handler.BeginInvoke(this, new UserEventArgs(user), null, null);
+            }
         }
 
         public void AddOrUpdateUser(IUser user)
