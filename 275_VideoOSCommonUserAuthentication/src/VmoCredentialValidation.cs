@@ -193,8 +193,8 @@ namespace VideoOS.Common.UserAuthentication
         }
 
         /// <summary>
-        /// Polls every 50 ms until the entry leaves InProgress; if the entry expires or is never
-        /// completed, this loop has no timeout of its own.
+        /// Polls every 50 ms until the entry leaves InProgress; if the entry expires the wait ends
+        /// with Unknown, and if it is never completed, this loop has no timeout of its own.
         /// </summary>
         private ValidationResult WaitForValidation(IUser user, out VideoOS.WebService.Common.SecurityService.Identity identity)
         {
@@ -215,6 +215,10 @@ namespace VideoOS.Common.UserAuthentication
                     state = value.State;
                     result = value.Result;
                     identity = value.Identity;
+                }
+                else
+                {
+                    break;
                 }
 
                 if (state.Equals(ValidationState.InProgress))

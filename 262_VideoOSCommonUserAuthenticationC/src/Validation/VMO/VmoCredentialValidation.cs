@@ -214,7 +214,7 @@ namespace VideoOS.Common.UserAuthenticationCache.Validation.VMO
 
         /// <summary>
         /// Polls every 50 ms until the entry leaves InProgress. There is no timeout, and if the
-        /// entry is gone the last values read are kept and polling continues.
+        /// entry is gone the wait ends with the last values read.
         /// </summary>
         private ValidationResult WaitForValidation(IUser user, out VideoOS.Management.Common.Identity identity)
         {
@@ -234,6 +234,10 @@ namespace VideoOS.Common.UserAuthenticationCache.Validation.VMO
                     state = data.State;
                     result = data.Result;
                     identity = data.Identity;
+                }
+                else
+                {
+                    break;
                 }
 
                 if (state.Equals(ValidationState.InProgress))
