@@ -456,7 +456,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
 
         /// <summary>
         /// Roles skip the tree and return the all-roles folder alone. Other kinds keep the top
-        /// items of that kind plus the server folder, whose children are filtered by kind.
+        /// items of or containing that kind plus the server folder, whose children are filtered by kind.
         /// </summary>
         internal List<Item> GetAllOfKind(Guid kind, ItemHierarchy itemHierarchy)
         {
@@ -471,7 +471,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
 
             foreach (var item in topItems)
             {
-                if (item.FQID.Kind == kind)
+                if (item.FQID.Kind == kind || kind != Guid.Empty && item is PlugInItemNodeTopItem)
                 {
                     itemList.Add(item);
                     continue;
