@@ -46,8 +46,8 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
             Name = hardware.Name;
             // The server id is used both as the FQID's server and as its parent id, so the item
             // sits directly under its recorder.
-            FQID = new FQID(_serverId, _serverId.Id, hardware.ID, FolderType.No, Kind.Hardware);
-            Recorder recorder = StaticApp.App.ServerManager.OfflineConfigurationManager.Recorders[_serverId.Id];
+            FQID = new FQID(_serverId, hardware.IDRecorder, hardware.ID, FolderType.No, Kind.Hardware);
+            Recorder recorder = StaticApp.App.ServerManager.OfflineConfigurationManager.Recorders[hardware.IDRecorder];
             // When the recorder is not in the offline configuration, the parent stays null and
             // GetParent returns null.
             if (recorder != null)
@@ -304,9 +304,9 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.Environment
             _deviceType = device.DeviceType;
             // Device types not in the mapping become TriggerEvent.
             _itemType = Util.CorporateTypeToKind(device.DeviceType);
-            FQID = new FQID(_serverId, _serverId.Id, device.ID, FolderType.No, _itemType);
+            FQID = new FQID(_serverId, device.IPHardware.IDRecorder, device.ID, FolderType.No, _itemType);
 
-            Recorder recorder = StaticApp.App.ServerManager.OfflineConfigurationManager.Recorders[_serverId.Id];
+            Recorder recorder = StaticApp.App.ServerManager.OfflineConfigurationManager.Recorders[device.IPHardware.IDRecorder];
             if (recorder != null)
             {
                 _parentItem = new RecorderItemFolder(recorder, StaticApp.App.VmoClient.ManagementServer.Id);
