@@ -488,6 +488,10 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.UI
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                Stop();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
