@@ -894,6 +894,7 @@ namespace VideoOS.Administration.AddIn
             {
                 if (disposing)
                 {
+                    Image = null;
                     // Child controls are detached and disposed explicitly before the base control.
                     picBox.Controls.Remove(lblFrontText);
                     lblFrontText.Dispose();

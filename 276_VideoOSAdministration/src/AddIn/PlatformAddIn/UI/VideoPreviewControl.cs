@@ -257,6 +257,9 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn.UI
                     videoAnalysis.Dispose();
                     videoAnalysis = null;
                 }
+                _image = null;
+                bitmapWrapper?.DecrementReferenceCount();
+                bitmapWrapper = null;
             }
             base.Dispose( disposing );
         }
