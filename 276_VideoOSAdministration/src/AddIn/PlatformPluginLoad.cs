@@ -242,9 +242,9 @@ namespace VideoOS.Administration.AddIn
                                     {
                                         foreach (ItemNode itemNode in otherPluginDefinition.ItemNodes)
                                         {
-                                            // Rights are checked against the owning plug-in, while
+                                            // Rights are checked against the other plug-in, and
                                             // the entry is built under the other plug-in's id.
-                                            if (DRARIVELAdminRights.IsViewAllowed(pluginDefinition, itemNode))
+                                            if (DRARIVELAdminRights.IsViewAllowed(otherPluginDefinition, itemNode))
                                             {
                                                 BuildTreeEntry(itemNode, imageList, wr, otherPluginDefinition);
                                             }
