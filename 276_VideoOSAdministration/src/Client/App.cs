@@ -459,8 +459,8 @@ namespace VideoOS.Administration.Client
                 }
                 catch (VmoException)
                 {
-                    // Just catch all other exceptions - we need this for the test utility!
-                    return true;
+                    // Any other server error means the permission could not be confirmed
+                    return false;
                 }
             }
             return false;
