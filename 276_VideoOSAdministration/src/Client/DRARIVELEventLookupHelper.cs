@@ -19,10 +19,10 @@ namespace VideoOS.Administration.Client
         /// </summary>
         internal static EventType LookupEventType(Guid eventTypeId, PluginDefinition pluginDefinition)
         {
-            if (pluginDefinition != null)
+            if (pluginDefinition != null && pluginDefinition.ItemNodes != null)
             {
-                // ItemNodes is not null-checked here, unlike LookupEventGroup, so a plugin with a
-                // null node collection throws.
+                // ItemNodes is null-checked here, as in LookupEventGroup, so a plugin with a
+                // null node collection returns null.
                 foreach (ItemNode node in pluginDefinition.ItemNodes)
                 {
                     EventType eventType = LookupEventTypeRecursive(eventTypeId, pluginDefinition, node);
