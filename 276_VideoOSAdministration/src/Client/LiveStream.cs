@@ -276,11 +276,12 @@ namespace VideoOS.Administration.Client
                 lock (dataReadyDic)
                 {
                     // Releases frame references held by data that was queued but never processed.
-                    foreach (LiveData ld in dataReadyDic.Values)
+                    foreach (LiveData ld in dataReadyDic.Values.Concat(dataStatusDic.Values))
                     {
                         ld.ClearData();
                     }
                     dataReadyDic.Clear();
+                    dataStatusDic.Clear();
                 }
 
                 if (_eventsReceivedPrSec != null)
@@ -428,9 +429,9 @@ namespace VideoOS.Administration.Client
         {
             // Checked before filtering, since the filter below removes the IO devices that trigger
             // the state resend.
-            bool registeredIODevicePresent = liveStreamRegistrations.Any(lsr=>lsr.IsIODevice);
+            bool registeredIODevicePresent = liveStreamRegistrations != null && liveStreamRegistrations.Any(lsr=>lsr.IsIODevice);
 
-            liveStreamRegistrations = liveStreamRegistrations.Where(lsr => !lsr.IsIODevice).ToArray();
+            liveStreamRegistrations = liveStreamRegistrations?.Where(lsr => !lsr.IsIODevice).ToArray();
 
             BatchResult[] res;
             lock (this)
@@ -592,7 +593,7 @@ namespace VideoOS.Administration.Client
             
             LiveStreamRecorderStatusEventArgs rsea = e as LiveStreamRecorderStatusEventArgs;
 
-            // Device status args carry no device id, so the key stays Guid.Empty for them.
+            // Device status args are LiveStreamEventArgs too, so they are keyed by their device.
             if (lsea != null)
                 deviceId = lsea.DeviceID;
             else if (rsea != null)
@@ -647,12 +648,20 @@ namespace VideoOS.Administration.Client
                     {
                     }
 
-                    // All device statuses share the Guid.Empty key, so only the most recent
-                    // pending status is kept.
+                    // Device statuses are keyed by device, so only the most recent pending
+                    // status per device is kept.
                     if(data.IsDeviceStatus)
+                    {
+                        if (dataStatusDic.TryGetValue(deviceId, out LiveData oldStatus) && oldStatus != data)
+                            oldStatus.ClearData();
                         dataStatusDic[deviceId] = data;
+                    }
                     else
+                    {
+                        if (dataReadyDic.TryGetValue(deviceId, out LiveData oldData) && oldData != data)
+                            oldData.ClearData();
                         dataReadyDic[deviceId] = data;          // if exist - then remove from procssed list
+                    }
                     
                     // Wakes the worker. A pulse with no waiter is harmless, because the worker
                     // checks the counts before waiting.
@@ -716,6 +725,11 @@ namespace VideoOS.Administration.Client
                             // arrives after that status.
                             ProcessLiveIOChange(data);
                             ProcessLiveRecorderStatus(data);
+                            lock (dataInactiveDic)
+                            {
+                                if (!dataInactiveDic.ContainsValue(data))
+                                    data.ClearData();
+                            }
                         }
                         else
                         {
