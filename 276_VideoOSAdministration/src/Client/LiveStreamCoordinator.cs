@@ -163,12 +163,12 @@ namespace VideoOS.Administration.Client
                     if (reg.BitmapNeeded)
                     {
                         BitmapNeeded = true;
-                        if (reg.Width > Width || reg.Height > Height)
+                        if (reg.Width != -1 && reg.Height != -1)
                         {
-                            Width = reg.Width;
-                            Height = reg.Height;
+                            Width = Math.Max(Width, reg.Width);
+                            Height = Math.Max(Height, reg.Height);
                         }
-                        else if (reg.Width == -1 || reg.Height == -1)
+                        else
                         {
                             Width = -1;
                             Height = -1;
