@@ -109,7 +109,7 @@ namespace VideoOS.Administration.Client
                 string securitytoken = ConnectionManager.Instance.Token.IsNull
                     ? string.Empty
                     : ConnectionManager.Instance.Token.Value;
-                return new UriBuilder(_liveUri.Scheme, _liveUri.DnsSafeHost, _liveUri.Port, "live", "?controlid=" + _controlID.ToString() + "&clientid=" + _clientID.ToString() + "&" + HttpUtility.UrlEncode("securitytoken=" + securitytoken)).Uri;
+                return new UriBuilder(_liveUri.Scheme, _liveUri.DnsSafeHost, _liveUri.Port, "live", "?controlid=" + _controlID.ToString() + "&clientid=" + _clientID.ToString() + "&securitytoken=" + HttpUtility.UrlEncode(securitytoken)).Uri;
             }
         }
 
@@ -295,7 +295,15 @@ namespace VideoOS.Administration.Client
                 Socket tempSocket =
                     new Socket(endPoint.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 
-                tempSocket.Connect(endPoint);
+                try
+                {
+                    tempSocket.Connect(endPoint);
+                }
+                catch (SocketException)
+                {
+                    tempSocket.Close();
+                    continue;
+                }
 
                 if (tempSocket.Connected)
                 {
