@@ -364,11 +364,11 @@ namespace VideoOS.Administration.Client
                             clientProxyManager.Dispose();
                             clientProxyManager = null;
                         }
-                        // An UnauthorizedAccessException anywhere in the inner-exception chain is
-                        // rethrown, which leaves the loop and ends this thread.
+                        // An UnauthorizedAccessException anywhere in the inner-exception chain
+                        // leaves the loop, which ends this thread.
                         if (IsUnauthorizedAccessException(ex))
                         {
-                            throw;
+                            break;
                         }
                         if (_isDisposing)
                             break;
