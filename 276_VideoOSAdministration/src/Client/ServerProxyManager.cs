@@ -274,10 +274,10 @@ namespace VideoOS.Administration.Client
         ResponseBase[] IServerProxyManager.GetResponses(Guid proxyId, TimeSpan timeout) => CallWithLog(c => c.GetResponses(proxyId, timeout));
 
         /// <summary>
-        /// Blocks on the same lock, so it cannot run while a GetResponses call for the same proxy
+        /// Runs without the send lock, so it can end a GetResponses call for the same proxy that
         /// is still waiting under that lock.
         /// </summary>
-        void IServerProxyManager.ReleaseGetResponses(Guid proxyId) => CallWithLog(c => c.ReleaseGetResponses(proxyId));
+        void IServerProxyManager.ReleaseGetResponses(Guid proxyId) => CallWithRetry(c => Instance.ReleaseGetResponses(proxyId));
         #endregion
 
         #region ISecurityProvider Members
