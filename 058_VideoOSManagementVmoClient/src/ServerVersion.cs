@@ -413,8 +413,12 @@ namespace VideoOS.Management.VmoClient
 
         private static string GetRevisionLetter(Version version)
         {
-            // Revisions 0 to 25 map to letters through the character code Revision + 96: 1 gives
-            // 'a' and 2 gives 'b'. Revision 0 gives code 96, which is not a letter.
+            // Revisions 1 to 25 map to letters through the character code Revision + 96: 1 gives
+            // 'a' and 2 gives 'b'. Revision 0 gives no letter.
+            if (version.Revision == 0)
+            {
+                return string.Empty;
+            }
             if (version.Revision >= 0 && version.Revision <= 25)
             {
                 return Convert.ToChar(version.Revision + 96).ToString(CultureInfo.InvariantCulture);

@@ -169,6 +169,10 @@ namespace VideoOS.Administration.Client
         private static string GetRevisionLetter(Version ver)
         {
             // A revision from 1 to 25 maps to a lower-case letter, e.g. 2 gives 'b'.
+            if (ver.Revision == 0)
+            {
+                return string.Empty;
+            }
             if (ver.Revision >= 0 && ver.Revision <= 25)
             {
                 return Convert.ToChar(ver.Revision + 96).ToString();
