@@ -470,7 +470,7 @@ namespace VideoOS.Administration.Client
                 string[] options = contentType.Split(new[] {';'});
                 foreach (string o in options)
                 {
-                    if (o.StartsWith("boundary", StringComparison.Ordinal))
+                    if (o.TrimStart().StartsWith("boundary", StringComparison.Ordinal))
                     {
                         string[] b = o.Split(new[] {'='});
                         // An option with more than one '=' is ignored; if several options qualify,
