@@ -213,20 +213,24 @@ namespace VideoOS.Administrator.Platform.UI
 						// An empty string clears the overlay when the status is fine. A null
 						// status leaves the overlay unchanged.
 						errorText = "";
-						if (!e.Status.IsEnabled && _showedErrorText != ShowedErrorText.Disabled)
+						if (!e.Status.IsEnabled)
 						{
-							errorText = _device.Name + " - Disabled";
+							errorText = _showedErrorText != ShowedErrorText.Disabled ? _device.Name + " - Disabled" : null;
 							_showedErrorText = ShowedErrorText.Disabled;
 						}
-						else if (e.Status.Error && _showedErrorText != ShowedErrorText.Error)
+						else if (e.Status.Error)
 						{
-							errorText = _device.Name + " - Error";
+							errorText = _showedErrorText != ShowedErrorText.Error ? _device.Name + " - Error" : null;
 							_showedErrorText = ShowedErrorText.Error;
 						}
-						else if (!e.Status.IsStarted && _showedErrorText != ShowedErrorText.NotConnected)
+						else if (!e.Status.IsStarted)
 						{
-							errorText = _device.Name + " - Connecting";
+							errorText = _showedErrorText != ShowedErrorText.NotConnected ? _device.Name + " - Connecting" : null;
 							_showedErrorText = ShowedErrorText.NotConnected;
+						}
+						else
+						{
+							_showedErrorText = ShowedErrorText.None;
 						}
 					}
 					if (errorText != null)
