@@ -391,7 +391,11 @@ namespace ReceiptTest
             // In the designer there is no cache controller, so painting stops after the
             // background; the bitmap is never copied to the screen in that case.
             if (this.DesignMode)
+            {
+                graphics.Dispose();
+                outputBitmap.Dispose();
                 return;
+            }
 
             DataCache drawCache = _cacheController.DrawCache;
 
@@ -412,9 +416,9 @@ namespace ReceiptTest
                 AutoScrollMinSize = new Size(0, 0);
             }
 
-            // Receipt lines are drawn only in the NotConnected and Offline states; every other
+            // Receipt lines are drawn only in the Connected and Offline states; every other
             // state shows only the title bar and any message.
-            if (_state == PluginState.NotConnected || _state == PluginState.Offline)
+            if (_state == PluginState.Connected || _state == PluginState.Offline)
             {
                 if (drawCache.SourceState != VideoOS.Transact.Webservice.WSTransactSourceState.Undefined &&
                     drawCache.CurrentTransactionLine != null)
@@ -541,6 +545,9 @@ namespace ReceiptTest
             ControlPaint.DrawBorder3D(e.Graphics, 0, 0, Width, Height, Border3DStyle.SunkenInner, Border3DSide.All);
 
             e.Graphics.DrawImageUnscaled(outputBitmap, 0, 0);
+
+            graphics.Dispose();
+            outputBitmap.Dispose();
         }
 
         private void DrawTitleBarAndErrorMessage(Graphics graphics, DataCache drawCache)
