@@ -43,9 +43,10 @@ namespace VideoOS.RemoteClient.Plugin.Transact
 	    {
 		    InitializeComponent();
 
-            // This constructor never assigns _controllerManager, so this line runs against a null
-            // field.
-            _controllerManager.ThemeController.AddWinFormControl(this);
+            // This constructor never assigns _controllerManager, so theming is applied only when
+            // the field has been set.
+            if (_controllerManager != null)
+                _controllerManager.ThemeController.AddWinFormControl(this);
 	    }
         /// <summary>
         /// Constructor.
@@ -133,10 +134,13 @@ namespace VideoOS.RemoteClient.Plugin.Transact
             if (disposing)
             {
                 // Unsubscribes from the long-lived controller events so the controllers do not
-                // keep a disposed form alive.
-                _controllerManager.ThemeController.ThemeChangedEvent -= ThemeController_ThemeChangedEvent;
-                _controllerManager.ApplicationController.ApplicationModeChangedEvent -= ChangedApplicationMode;
-                _controllerManager.ApplicationController.TimeZoneManager.SelectedTimeZoneChanged -= TimeZoneManager_SelectedTimeZoneChanged;
+                // keep a disposed form alive; the parameterless constructor subscribed to none.
+                if (_controllerManager != null)
+                {
+                    _controllerManager.ThemeController.ThemeChangedEvent -= ThemeController_ThemeChangedEvent;
+                    _controllerManager.ApplicationController.ApplicationModeChangedEvent -= ChangedApplicationMode;
+                    _controllerManager.ApplicationController.TimeZoneManager.SelectedTimeZoneChanged -= TimeZoneManager_SelectedTimeZoneChanged;
+                }
                 if (_cacheControl != null)
                 {
                     _cacheControl.SetSearchHitsEvent -= HandleSetSearchHits;
