@@ -70,7 +70,7 @@ namespace VideoOS.Mobile.SDK.Management
                 {
                     switch (userConnection.GetConnectionType())
                     {
-                        case UserConnection.ConnectionTypes.LiveVideo:
+                        case UserConnection.ConnectionTypes.Live:
                             ++LivesCount;
                             break;
 

@@ -153,7 +153,7 @@ namespace VideoOS.Mobile.SDK.Management
                         InputBandKB += conn.InputBandwidth.BandwidthInKB;
                         // Only live IDs are recorded, so a playback never stops a later live
                         // stream of the same camera from being counted.
-                        if (conn.GetConnectionType() == UserConnection.ConnectionTypes.LiveVideo)
+                        if (conn.GetConnectionType() == UserConnection.ConnectionTypes.Live)
                         {
                             liveCameraIds.Add(conn.CameraId);
                         }
