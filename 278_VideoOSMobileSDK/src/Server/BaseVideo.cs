@@ -32,12 +32,12 @@ namespace VideoOS.Mobile.SDK.Server
         }
 
         /// <summary>
-        /// The finalizer passes true as well, so CloseStream still sends a command from the
+        /// The finalizer passes false, so CloseStream does not send a command from the
         /// finalizer thread.
         /// </summary>
         ~BaseVideo()
         {
-            Dispose(true);
+            Dispose(false);
         }
 
         public void Dispose()

@@ -113,9 +113,9 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Video
         /// </summary>
         ~BaseVideo()
         {
-            // Takes the same path as Dispose(), so finalization also sends StopRequestStream and
+            // Skips the managed path, so finalization neither sends StopRequestStream nor
             // notifies the listener.
-            Dispose();
+            Dispose(false, false);
         }
 
         public void Dispose()
