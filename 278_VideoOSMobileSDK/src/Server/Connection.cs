@@ -299,9 +299,10 @@ namespace VideoOS.Mobile.SDK.Server
                 {
                     if (response.PlainAuthentication)
                     {
-                        // Only the message is recorded here. The constructor still goes on to
-                        // derive the secret key.
+                        // Without the server key no secret key can be derived, so the
+                        // constructor aborts here.
                         ErrorMessage = "Server didn't respond with public key";
+                        throw new Exception(ErrorMessage);
                     }
                     _encryption.GenerateSecretKey(response.ServerPublicKey);
                 }
@@ -488,9 +489,9 @@ namespace VideoOS.Mobile.SDK.Server
         /// </summary>		
         ~Connection()
         {
-            // The finalizer also takes the managed path, so it queues a disconnect and sleeps on
-            // the finalizer thread.
-            Dispose(true);
+            // The finalizer skips the managed path, so it neither queues a disconnect nor sleeps
+            // on the finalizer thread.
+            Dispose(false);
         }
 
         /// <summary>

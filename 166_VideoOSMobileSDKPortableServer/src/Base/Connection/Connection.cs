@@ -874,11 +874,11 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Connection
 
         #region implement IDisposable
         /// <summary>
-        /// The finalizer takes the same path as Dispose(), including the disconnect attempt.
+        /// The finalizer skips the managed path, so it makes no disconnect attempt.
         /// </summary>
         ~Connection()
         {
-            Dispose();
+            Dispose(false, false);
         }
 
         public void Dispose()
