@@ -48,7 +48,8 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
 
         /// <summary>
         /// Returns false when the sizes do not check out or an exception happens; the frame is
-        /// still sent to the callback when only CheckSizes fails.
+        /// still sent to the callback when only CheckSizes fails, unless it runs past the bytes
+        /// written.
         /// </summary>
         public static bool ExtractFrame(ByteBuffer buffer, Video.OnVideoFrame newFrame, MainHeaderExt tHeader, bool networkByteOrder = false)
         {
@@ -58,6 +59,8 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
                 HeadersExtractor headersExtractor = ExtractHeader(buffer, tHeader, networkByteOrder);
 
                 ok = headersExtractor.CheckSizes();
+                if (tHeader.FrameSizeBytes > buffer.lenWritten - tHeader.HeaderSizeBytes)
+                    return false;
 
                 Video.VideoFrame frame = new Video.VideoFrame
                 {

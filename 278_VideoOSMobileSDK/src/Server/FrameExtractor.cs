@@ -32,7 +32,7 @@ namespace VideoOS.Mobile.SDK.Server
             if (networkByteOrder)
                 BinaryFrameInvertor.Invert(ref tHeader);
 
-            return ExtractFrame(buffer, newFrame, tHeader);
+            return ExtractFrame(buffer, newFrame, tHeader, networkByteOrder);
         }
 
         /// <summary>
@@ -92,6 +92,9 @@ namespace VideoOS.Mobile.SDK.Server
 
                 //Check sizes.
                 bStatus = HE.CheckSizes();
+                // A frame running past the bytes written is not copied or delivered.
+                if (tHeader.FrameSizeBytes > buffer.lenWritten - tHeader.HeaderSizeBytes)
+                    return false;
 
                 VideoFrame tVideoFrame = new VideoFrame()
                 {
