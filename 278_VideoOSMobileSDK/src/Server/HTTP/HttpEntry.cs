@@ -67,7 +67,8 @@ namespace VideoOS.Mobile.SDK.Server.HTTP
                 webRequest.ContentLength = (int)memStream.Position - byteOrderMarkUtf8.Length + _bytesEOC.Length;
 
                 //This gets the writable request stream
-                Stream newStream = webRequest.GetRequestStream();
+                using (Stream newStream = webRequest.GetRequestStream())
+                {
 
                 // Writing starts after the byte order mark, matching ContentLength.
                 newStream.Write(_buffer.data, byteOrderMarkUtf8.Length, (int)memStream.Position - byteOrderMarkUtf8.Length);
@@ -78,12 +79,14 @@ namespace VideoOS.Mobile.SDK.Server.HTTP
 
                 //Close the Stream Object.
                 newStream.Close();
+                }
                 // Cleared so the response can be read into the same buffer.
                 _buffer.Clear();
 
                 //Take the response from the server as a HttpWebResponse.
-                HttpWebResponse webResponse =
-                    (HttpWebResponse) webRequest.GetResponse();
+                using (HttpWebResponse webResponse =
+                    (HttpWebResponse) webRequest.GetResponse())
+                {
 
                 Stream socketStream = webResponse.GetResponseStream();
 
@@ -98,6 +101,7 @@ namespace VideoOS.Mobile.SDK.Server.HTTP
 
                 socketStream.Close();
                 webResponse.Close();
+                }
             }
             catch (Exception ex)
             {

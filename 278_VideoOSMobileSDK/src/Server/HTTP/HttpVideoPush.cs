@@ -43,13 +43,15 @@ namespace VideoOS.Mobile.SDK.Server.HTTP
                 webRequest.ContentType = "image/jpeg";
 
                 //This gets the writable request stream
-                Stream newStream = webRequest.GetRequestStream();
+                using (Stream newStream = webRequest.GetRequestStream())
+                {
 
                 // push stream to HTTP Server
                 _binaryVideoPush.Send(frame, newStream, null);
 
                 //Close the Stream Object.
                 newStream.Close();
+                }
 
                 //Take the response from the server as a HttpWebResponse.
                 HttpWebResponse webResponse = (HttpWebResponse) webRequest.GetResponse();
