@@ -112,14 +112,16 @@ namespace VideoOS.Mobile.SDK.Server.HTTP
                     webRequest.Method = "GET";
                     webRequest.ContentType = "text/xml";
                     webRequest.ContentLength = 0;
-                    var webResponse = (HttpWebResponse)webRequest.GetResponse();
-                    var streamResponse = webResponse.GetResponseStream();
-                    // The buffer is cleared first so leftover bytes from an earlier response never
-                    // join onto this one.
-                    _buffer.Clear();
-                    ProcessMultipleFrames(streamResponse);
-                    streamResponse.Close();
-                    webResponse.Close();
+                    using (var webResponse = (HttpWebResponse)webRequest.GetResponse())
+                    using (var streamResponse = webResponse.GetResponseStream())
+                    {
+                        // The buffer is cleared first so leftover bytes from an earlier response never
+                        // join onto this one.
+                        _buffer.Clear();
+                        ProcessMultipleFrames(streamResponse);
+                        streamResponse.Close();
+                        webResponse.Close();
+                    }
                 }
                 catch (Exception e)
                 {
