@@ -73,15 +73,15 @@ namespace VideoOS.Mobile.SDK.Server.Registration
         /// <returns>Hash code.</returns>
         public override int GetHashCode()
         {
-            // Throws when ComputerName, ServerVersion, S or T is null, unlike Equals, which
+            // A null ComputerName, ServerVersion, S or T contributes 0, matching Equals, which
             // compares nulls without error. Ports are mixed in by XOR, so equal values cancel;
             // e.g. HttpPort 80 and HttpSecurePort 80 add nothing.
-            return ComputerName.GetHashCode()
+            return (ComputerName == null ? 0 : ComputerName.GetHashCode())
                 ^ HttpPort
                 ^ HttpSecurePort
-                ^ ServerVersion.GetHashCode()
-                ^ S.GetHashCode()
-                ^ T.GetHashCode();
+                ^ (ServerVersion == null ? 0 : ServerVersion.GetHashCode())
+                ^ (S == null ? 0 : S.GetHashCode())
+                ^ (T == null ? 0 : T.GetHashCode());
         }
 
         /// <summary>
