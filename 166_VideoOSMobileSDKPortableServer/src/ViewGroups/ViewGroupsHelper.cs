@@ -37,10 +37,10 @@ namespace VideoOS.Mobile.SDK.Portable.Server.ViewGroups
                 // If there are any sub-items - keep searching deeper 
                 foreach (var viewItem in response.SubItems.ViewItems)
                 {
-                    // Only View items record their own ID as parent id; every other item type gets
+                    // Only Camera items record their own ID as camera id; every other item type gets
                     // Guid.Empty.
-                    var parentId = viewItem.TypeItem == ViewItem.ItemType.View ? viewItem.ID : System.Guid.Empty;
-                    var nextViewGroupTree = new ViewGroupTree((ViewItemType)viewItem.TypeItem, viewItem.Name, viewItem.ID, parentId, viewItem.Timeout, null);
+                    var cameraId = viewItem.TypeItem == ViewItem.ItemType.Camera ? viewItem.ID : System.Guid.Empty;
+                    var nextViewGroupTree = new ViewGroupTree((ViewItemType)viewItem.TypeItem, viewItem.Name, viewItem.ID, cameraId, viewItem.Timeout, null);
 
                     // Folders and other non-leaf items are expanded depth-first with one request
                     // per node, so deep trees cost one round trip each.

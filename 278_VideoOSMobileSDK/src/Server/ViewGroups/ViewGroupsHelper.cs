@@ -21,15 +21,15 @@ namespace VideoOS.Mobile.SDK.Server.ViewGroups
             Guid camId;
             foreach (VideoOS.Mobile.MetaChannel.CommEnties.ViewItem subItems in response.SubItems.ViewItems)
             {
-                // For a view item the item's own id is used as the camera id; other kinds get
+                // For a camera item the item's own id is used as the camera id; other kinds get
                 // Guid.Empty.
-                camId = (subItems.TypeItem == MetaChannel.CommEnties.ViewItem.ItemType.View)
+                camId = (subItems.TypeItem == MetaChannel.CommEnties.ViewItem.ItemType.Camera)
                             ? subItems.ID
                             : Guid.Empty;
                 ViewGroupTree t = new ViewGroupTree(subItems.TypeItem,
                                                               subItems.Name, subItems.ID, camId);
-                // Only non-view items are descended into; a view is a leaf.
-                if (t.ItemType != ViewItemType.View)
+                // Only non-camera items are descended into; a camera is a leaf.
+                if (t.ItemType != ViewItemType.Camera)
                     GetViewTree(connection, t, timeout);
                 // Added after its own subtree is filled, so the parent only ever holds complete
                 // children.
@@ -107,7 +107,7 @@ namespace VideoOS.Mobile.SDK.Server.ViewGroups
         
         public static void ExtractCameras(List<ViewGroupTree> cameras, ViewGroupTree item)
         {
-            if (item.ItemType == ViewItemType.View)
+            if (item.ItemType == ViewItemType.Camera)
             {
                 cameras.Add(item);
                 return;
