@@ -32,5 +32,22 @@ namespace VideoOS.Tests.ClientLogin
                 File.Delete(historyFile);
             }
         }
+
+        [Fact]
+        public void FirstLoginSaveWritesTheHistoryFile()
+        {
+            string historyFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                var login = new UIConnectionInfo(connectionInfo => DialogLoginResult.Connect) { HistoryFile = historyFile, ServerAddress = new Uri("http://localhost:1") };
+                login.SaveToFile();
+
+                Assert.Contains("http://localhost:1/", File.ReadAllText(historyFile));
+            }
+            finally
+            {
+                File.Delete(historyFile);
+            }
+        }
     }
 }

@@ -37,6 +37,10 @@ namespace VideoOS.Tests.Common
             string xml = loaded.SaveAsXml();
             Assert.Equal(presets.SaveAsXml(), xml);
             Assert.Contains("<movement><name>pan</name><value>0.25</value></movement>", xml);
+
+            // Loading again replaces the presets held, as when the same XML is set twice.
+            loaded.LoadXml(xml);
+            Assert.Equal(2, loaded.Count);
         }
     }
 }

@@ -1,6 +1,12 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Cors.Infrastructure;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging.Abstractions;
+using Microsoft.Extensions.Options;
+using VideoOS.EventServer.Alarms.RestApi;
 using VideoOS.EventServer.Alarms.RestApi.Middlewares;
 using VideoOS.EventServer.Common.Domain;
 using Xunit;
@@ -30,6 +36,31 @@ namespace VideoOS.Tests.EventServer
                 new AlarmServiceFaultExceptionToStatusMiddleware().InvokeAsync(new DefaultHttpContext(), c => throw fault));
 
             Assert.Same(fault, thrown);
+        }
+
+        [Fact]
+        public void ARequestFromAnotherOriginIsAllowedByTheApisCorsPolicy()
+        {
+            var services = new ServiceCollection();
+            // As when the OpenAPI document is made offline, the host's own services are left out.
+            Environment.SetEnvironmentVariable("GENERATING_NSWAG", "true");
+            try
+            {
+                Startup.ConfigureServices(services);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GENERATING_NSWAG", null);
+            }
+            var options = new CorsOptions();
+            foreach (var configure in services.Select(service => service.ImplementationInstance).OfType<IConfigureOptions<CorsOptions>>())
+                configure.Configure(options);
+            var context = new DefaultHttpContext();
+            context.Request.Headers["Origin"] = "http://localhost:1";
+
+            var result = new CorsService(Options.Create(options), NullLoggerFactory.Instance).EvaluatePolicy(context, options.GetPolicy("AllowAll"));
+
+            Assert.Equal("*", result.AllowedOrigin);
         }
     }
 }

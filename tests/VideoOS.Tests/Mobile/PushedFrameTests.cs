@@ -58,7 +58,9 @@ namespace VideoOS.Tests.Mobile
         public void FrameLongerThanTheRequest_IsNotFound()
         {
             // The channel answers 400 Bad Request when the extractor does not find the whole frame.
-            Assert.False(FrameExtractor.ExtractFrame(Request(Guid.NewGuid(), (uint)Jpeg.Length + 100), f => { }, false));
+            bool delivered = false;
+            Assert.False(FrameExtractor.ExtractFrame(Request(Guid.NewGuid(), (uint)Jpeg.Length + 100), f => delivered = true, false));
+            Assert.False(delivered);
         }
     }
 }

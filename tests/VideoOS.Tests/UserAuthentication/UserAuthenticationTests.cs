@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using Microsoft.Extensions.Logging;
 using VideoOS.Common.UserAuthentication;
 using VideoOS.IdentityServer.Common;
@@ -61,6 +62,22 @@ namespace VideoOS.Tests.UserAuthentication
                 Assert.Equal("S-1-5-21-1-2-3-1001", user.Sid);
                 // The server command service's WINNT:// form is asked for as domain\account.
                 Assert.Contains(server.Requests, request => request.StartsWith("/ManagementServer/SecurityServiceOAuth.svc") && request.Contains(@"corp\alice"));
+            }
+        }
+
+        [Fact]
+        public void EveryLogOnSubscriberHearsOfANewUser()
+        {
+            // The factory hands out one cache for the process, so the user is one no other test logs on.
+            IUserCache cache = UserCacheFactory.Create(new Uri("http://localhost:" + ClosedPort() + "/"), new RecordingLogger());
+            using (var heard = new CountdownEvent(2))
+            {
+                cache.UserLogOnEvent += (sender, e) => heard.Signal();
+                cache.UserLogOnEvent += (sender, e) => heard.Signal();
+
+                cache.AddOrUpdateUser(new User { Name = @"corp\bob", Sid = "S-1-5-21-1-2-3-1002" });
+
+                Assert.True(heard.Wait(TimeSpan.FromSeconds(10)));
             }
         }
 

@@ -40,5 +40,17 @@ namespace VideoOS.Tests.VmsUtilities
 				Assert.Null(scheduler.FindTask(dueId));
 			}
 		}
+
+		[Fact]
+		public void TaskDueLaterThanTheLongestPoolWaitIsScheduled()
+		{
+			using (var scheduler = new Scheduler())
+			{
+				// The pool waits at most Int32.MaxValue ms, about 24.8 days.
+				Guid id = scheduler.ScheduleTask(new RecordingTask(), TimeSpan.FromDays(30));
+
+				Assert.NotNull(scheduler.FindTask(id));
+			}
+		}
 	}
 }
