@@ -55,7 +55,7 @@ namespace VideoOS.Analytics.Events.Server
                 return new UriBuilder("http", address).Uri.Host;
             }
 
-            if (!address.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+            if (!address.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !address.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 address = "http://" + address;
             }
@@ -91,7 +91,7 @@ namespace VideoOS.Analytics.Events.Server
                 return 80;
             }
 
-            if (!address.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+            if (!address.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !address.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 address = "http://" + address;
             }

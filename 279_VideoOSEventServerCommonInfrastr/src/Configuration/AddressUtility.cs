@@ -54,7 +54,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
             }
             // Strings like "host:8080" or "host/path" are not bare hosts, so a scheme is added and
             // the host is parsed out of the URI.
-            if(!address.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+            if(!address.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !address.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 address = "http://" + address;
             if (Uri.TryCreate(address, UriKind.Absolute, out var result))
             {
@@ -83,7 +83,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
             {
                 return 80;
             }
-            if (!address.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+            if (!address.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !address.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 address = "http://" + address;
             if (Uri.TryCreate(address, UriKind.Absolute, out var result))
             {

@@ -61,7 +61,7 @@ namespace VideoOS.Analytics.Events.Server
             }
             // This might be a complete Uri or something not supported, 
             // the following hack will make sure it is interpreted correctly and that only Uri's in supported protocols are accepted
-            if (!address.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+            if (!address.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !address.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 // Adding a scheme allows a form like "host:8080/path" to be parsed so its host can
                 // be pulled out.
@@ -99,7 +99,7 @@ namespace VideoOS.Analytics.Events.Server
                 return 80;
             // This might be a complete Uri or something not supported, 
             // the following hack will make sure it is interpreted correctly and that only Uri's in supported protocols are accepted
-            if (!address.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+            if (!address.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !address.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 address = "http://" + address;
             }
