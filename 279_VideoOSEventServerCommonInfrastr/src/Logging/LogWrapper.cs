@@ -38,8 +38,8 @@ namespace VideoOS.EventServer.Common.Infrastructure.Logging
         }
 
         /// <summary>
-        /// Forwards one MEL call to the static Log. Debug, Warning, Error and Information are
-        /// mapped; Trace, Critical and None fall through the switch and are dropped.
+        /// Forwards one MEL call to the static Log. Debug, Warning, Error, Critical (as Error) and
+        /// Information are mapped; Trace and None fall through the switch and are dropped.
         /// </summary>
         public void Log<TState>(Microsoft.Extensions.Logging.LogLevel logLevel, EventId eventId, TState state, Exception exception,
             Func<TState, Exception, string> formatter)
@@ -77,6 +77,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Logging
                         Infrastructure.Logging.Log.Warning(_origin, exception.ToString());
                     }
                     break;
+                case Microsoft.Extensions.Logging.LogLevel.Critical:
                 case Microsoft.Extensions.Logging.LogLevel.Error:
                     Infrastructure.Logging.Log.Error(_origin, line);
                     if (exception != null)
