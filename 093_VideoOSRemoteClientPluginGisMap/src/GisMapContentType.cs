@@ -99,7 +99,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap
         }
 
         /// <summary>
-        /// Parses the Version element of the service data XML, for example "10.2b" gives 10.2.0.1.
+        /// Parses the Version element of the service data XML, for example "10.2b" gives 10.2.0.2.
         /// Empty data, a missing node or text that does not match the pattern gives 0.0.0.0. XML
         /// that does not parse throws from LoadXml.
         /// </summary>
@@ -133,8 +133,8 @@ namespace VideoOS.RemoteClient.Plugin.GisMap
 
                         try
                         {
-                            // 'a'-'a' = 0, 'b'-'a' = 1, etc
-                            revision = Math.Max(match.Groups["revision"].Value[0] - 97, 0);
+                            // 'a' = 1, 'b' = 2, etc, as the event server writes it
+                            revision = Math.Max(match.Groups["revision"].Value[0] - 96, 0);
                         }
                         catch (Exception)
                         {

@@ -86,8 +86,8 @@ namespace VideoOS.LPR.Common.Utils
                         catch (Exception) { }
                         try
                         {
-                            // Convert 'a'-'z' to 0-25.
-                            revision = Math.Max(match.Groups["revision"].Value[0] - 'a', 0);
+                            // Convert 'a'-'z' to 1-26, as the event server writes it.
+                            revision = Math.Max(match.Groups["revision"].Value[0] - 'a' + 1, 0);
                         }
                         catch (Exception) { }
                         // The build part is always 0 and the letter goes into Revision. A major

@@ -75,7 +75,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Registration
 				var revision = 0;
 				try
 				{
-					revision = Math.Max(m.Groups["revision"].Value[0] - 'a', 0);
+					revision = Math.Max(m.Groups["revision"].Value[0] - 'a' + 1, 0);
 				}
 				catch
 				{
@@ -120,7 +120,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Registration
 
 				using (var xmlWriter = XmlWriter.Create(stream, xmlWriterSettings))
 				{
-					string version = string.Format(CultureInfo.InvariantCulture,"{0}.{1}{2}", major, minor, (char)(96 + revision));
+					string version = string.Format(CultureInfo.InvariantCulture,"{0}.{1}{2}", major, minor, revision > 0 ? ((char)(96 + revision)).ToString() : string.Empty);
 					xmlWriter.WriteStartElement("EventServer");
 					xmlWriter.WriteElementString("Version", version);
 					xmlWriter.WriteEndElement();
