@@ -38,8 +38,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Repository
                     // Throws on duplicate item ids in items; that is caught below and nothing is
                     // written.
                     var permissions = items.ToDictionary(i => i.id, i => i.mask);
-                    // If reading fails this is empty, so every item is treated as new and inserts
-                    // may collide with existing rows.
+                    // If reading fails the exception is caught below and nothing is written.
                     var existing = ReadCurrentSettings(userId, securityNamespaceId);
                     var toBeAdded = new List<ItemIdMask>();
                     var toBeRemoved = new List<Guid>();
@@ -82,8 +81,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Repository
         }
 
         /// <summary>
-        /// Returns an empty dictionary on any read error instead of throwing, which also keeps the
-        /// retry wrapper from seeing the failure.
+        /// Logs and rethrows any read error, so the retry wrapper sees the failure.
         /// </summary>
         private static Dictionary<Guid, ulong> ReadCurrentSettings(string userId, Guid securityNamespaceId)
         {
@@ -123,6 +121,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Repository
                 catch (Exception ex)
                 {
                     Log.Error(nameof(SecurityPermissionRepository), ex.Message);
+                    throw;
                 }
                 return new Dictionary<Guid, ulong>();
             });
@@ -202,7 +201,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Repository
                                     cmd.AddParameter(new DatabaseParameter(itemIdParam, System.Data.SqlDbType.UniqueIdentifier) { Value = item.ItemId });
                                     // ulong values above long.MaxValue must map onto BIGINT's
                                     // signed range, matching the cast used when reading.
-                                    cmd.AddParameter(new DatabaseParameter(maskParam, System.Data.SqlDbType.BigInt) { Value = item.Mask });
+                                    cmd.AddParameter(new DatabaseParameter(maskParam, System.Data.SqlDbType.BigInt) { Value = unchecked((long)item.Mask) });
                                     cmd.Prepare();
                                     cmd.ExecuteNonQuery();
                                 }
@@ -251,7 +250,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Repository
                                     cmd.AddParameter(new DatabaseParameter(userIdParam, System.Data.SqlDbType.VarChar, 128) { Value = userId });
                                     cmd.AddParameter(new DatabaseParameter(secParam, System.Data.SqlDbType.UniqueIdentifier) { Value = securityNamespaceId });
                                     cmd.AddParameter(new DatabaseParameter(itemIdParam, System.Data.SqlDbType.UniqueIdentifier) { Value = item.ItemId });
-                                    cmd.AddParameter(new DatabaseParameter(maskParam, System.Data.SqlDbType.BigInt) { Value = item.Mask });
+                                    cmd.AddParameter(new DatabaseParameter(maskParam, System.Data.SqlDbType.BigInt) { Value = unchecked((long)item.Mask) });
                                     cmd.Prepare();
                                     cmd.ExecuteNonQuery();
                                 }
