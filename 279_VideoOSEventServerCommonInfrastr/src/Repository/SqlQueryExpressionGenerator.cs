@@ -120,7 +120,7 @@ namespace VideoOS.EventServer.Common.Infrastructure.Repository
                             break;
 
                         case string text:
-                            builder.Append("'" + text + "'");
+                            builder.Append("'" + text.Replace("{", "{{").Replace("}", "}}") + "'");
                             break;
 
                         case Guid guid:
