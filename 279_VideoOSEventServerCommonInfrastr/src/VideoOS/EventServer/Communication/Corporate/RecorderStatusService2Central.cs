@@ -227,13 +227,24 @@ namespace VideoOS.EventServer.Communication.Corporate
         private Guid _parentId;
 
         /// <summary>
-        /// Only marks the instance disposed; the proxy is neither closed nor aborted here, and no
-        /// member checks the flag.
+        /// Marks the instance disposed and closes the proxy channel, aborting it if the close
+        /// fails; no member checks the flag.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
             if (!disposedValue)
             {
+                if (disposing && _recorderStatusService2 != null)
+                {
+                    try
+                    {
+                        _recorderStatusService2.InnerChannel.Close();
+                    }
+                    catch (Exception)
+                    {
+                        _recorderStatusService2.InnerChannel.Abort();
+                    }
+                }
                 disposedValue = true;
             }
         }
