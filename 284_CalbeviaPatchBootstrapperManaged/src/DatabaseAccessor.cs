@@ -97,6 +97,11 @@ namespace Calbevia.Patch.Bootstrapper.ManagedApplication
                 query += lineOfText;
                 query += "\r\n";
             }
+
+            if (!string.IsNullOrWhiteSpace(query))
+            {
+                PerformDatabaseQuery(CreateSqlConnectionManager(service), query, fileName);
+            }
         }
     }
 }
