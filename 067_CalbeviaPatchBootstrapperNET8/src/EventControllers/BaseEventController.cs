@@ -261,14 +261,14 @@ public abstract class BaseEventController
                 try
                 {
                     // This runs only on a detect with no pending plan. A failure here is reported
-                    // with whatever ExitCode is already set, not a fixed code.
+                    // with the ExitCode already set, or 0x643 when none is set.
                     ApplicationService.SetupVariables(PatchBootstrapper.Engine, PatchBootstrapper.Command);
                     ApplicationService.ProcessAction?.DetectionProcessAction();
                     GetDetectCompleteAction().Invoke(e);
                 }
                 catch (Exception ex)
                 {
-                    GetErrorAction().Invoke(new ErrorEventArgs(ErrorType.WindowsInstaller, null, ApplicationService.ExitCode, ex.Message, 0, null, Result.None, Result.None));
+                    GetErrorAction().Invoke(new ErrorEventArgs(ErrorType.WindowsInstaller, null, ApplicationService.ExitCode != 0 ? ApplicationService.ExitCode : 0x00000643, ex.Message, 0, null, Result.None, Result.None));
                 }
             }
 

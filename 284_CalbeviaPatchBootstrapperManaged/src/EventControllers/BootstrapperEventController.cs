@@ -78,9 +78,10 @@ namespace Calbevia.Patch.Bootstrapper.ManagedApplication.EventControllers
                 }
                 catch (Exception exc)
                 {
-                    // Passes the current exit code as the error code, so the error action keeps
-                    // whatever exit code is already set and does not replace it.
-                    this.GetErrorAction().Invoke(new ErrorEventArgs(ErrorType.WindowsInstaller, null, ApplicationService.ExitCode, exc.Message, 0, null, 0));
+                    // Passes the current exit code as the error code when one is set, so the error
+                    // action keeps it. A zero exit code is replaced by 1603 so the failure is not
+                    // reported as success.
+                    this.GetErrorAction().Invoke(new ErrorEventArgs(ErrorType.WindowsInstaller, null, ApplicationService.ExitCode != 0 ? ApplicationService.ExitCode : 1603, exc.Message, 0, null, 0));
                 }
             });
 
