@@ -63,10 +63,10 @@ namespace Calbevia.Patch.Bootstrapper.ManagedApplication.EventControllers
 
                         if (param.Contains("="))
                         {
-                            // Split breaks at every '=', so only the text before the first '='
-                            // becomes the name and only the text after it up to a second '='
-                            // becomes the value; "A=B=C" sets A to "B".
-                            string[] kvp = param.Split('=');
+                            // Split breaks at the first '=' only, so the text before it
+                            // becomes the name and all the text after it
+                            // becomes the value; "A=B=C" sets A to "B=C".
+                            string[] kvp = param.Split(new[] { '=' }, 2);
 
                             Trace.WriteLine(MethodBase.GetCurrentMethod().Name + ": Set property " + kvp[0] + "=" + kvp[1]);
 
