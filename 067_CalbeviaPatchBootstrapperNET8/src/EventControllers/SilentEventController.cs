@@ -76,7 +76,7 @@ public class SilentEventController : BaseEventController
                 {
                     if (item.Contains('='))
                     {
-                        var pas = item.Split('=');
+                        var pas = item.Split('=', 2);
                         Trace.WriteLine($"{MethodBase.GetCurrentMethod().Name}: Set property {pas[0]}={pas[1]}");
                         PatchBootstrapper.Engine.SetVariableString(pas[0], pas[1] ?? string.Empty, true);
                     }

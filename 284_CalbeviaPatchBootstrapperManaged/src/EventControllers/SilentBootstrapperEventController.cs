@@ -68,8 +68,8 @@ namespace Calbevia.Patch.Bootstrapper.ManagedApplication.EventControllers
                             // '=' are ignored.
                             if (parameter.Contains("="))
                             {
-                                // Splits on every '=', so "A=b=c" sets A to "b" and drops "=c".
-                                var keyValue = parameter.Split('=');
+                                // Splits at the first '=', so "A=b=c" sets A to "b=c".
+                                var keyValue = parameter.Split(new[] { '=' }, 2);
                                 Trace.WriteLine($"{MethodBase.GetCurrentMethod().Name}: Set property {keyValue[0]}={keyValue[1]}");
                                 this._bootstrapperApplication.Engine.StringVariables[keyValue[0]] = keyValue[1] ?? string.Empty;
                             }
