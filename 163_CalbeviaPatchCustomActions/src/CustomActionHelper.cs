@@ -178,7 +178,10 @@ namespace Calbevia.Patch.CustomActions
                     {
                         session.Log("StartWindowsService: Processing Service Name: " + serviceController.ServiceName +
                                     " -> Starting");
-                        serviceController.Start();
+                        if (serviceController.Status != ServiceControllerStatus.Running && serviceController.Status != ServiceControllerStatus.StartPending)
+                        {
+                            serviceController.Start();
+                        }
 
                         // WaitForStatus throws System.ServiceProcess.TimeoutException after one
                         // minute, and the remaining services are then not processed.

@@ -71,7 +71,10 @@ namespace Calbevia.Patch.Bootstrapper.ManagedApplication.Services.Processing
                     if (!(string.IsNullOrEmpty(forceStart) && hasState && parsedState != ServiceControllerStatus.Running) || parsedState == ServiceControllerStatus.StartPending)
                     {
                         session.Log("StartWindowsService: Processing Service Name: " + serviceController.ServiceName + " -> Starting");
-                        serviceController.Start();
+                        if (serviceController.Status != ServiceControllerStatus.Running && serviceController.Status != ServiceControllerStatus.StartPending)
+                        {
+                            serviceController.Start();
+                        }
                         // WaitForStatus throws after one minute without reaching Running, and that
                         // exception escapes to the caller.
                         serviceController.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromMinutes(1));
