@@ -133,9 +133,11 @@ namespace Calbevia.Patch.Bootstrapper.ManagedApplication.Services
             if (Current == null)
                 return false;
 
-            // With no successor, such as from the error or final view, Current becomes null and
-            // the next line throws.
-            Current = hasErrors ? Current.NextOnFail : Current.NextOnSuccess;
+            // With no successor, such as from the error or final view, there is nowhere to move.
+            var next = hasErrors ? Current.NextOnFail : Current.NextOnSuccess;
+            if (next == null)
+                return false;
+            Current = next;
             Current.Details = details;
             if (Current.PreAction != null)
             {
