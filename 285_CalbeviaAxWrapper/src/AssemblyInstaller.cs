@@ -53,7 +53,9 @@ namespace Calbevia.AxWrapper {
             base.Commit(savedState);
             Assembly asm = Assembly.GetExecutingAssembly();
             LogMessage("Calling RegAsmHelper.RegisterAssembly: {0}", asm);
-            RegAsmHelper.RegisterAssembly(asm);
+            if (!RegAsmHelper.RegisterAssembly(asm)) {
+                throw new InstallException("RegAsm.exe failed to register the assembly for COM: " + asm);
+            }
         }
         /// <summary>
         /// Overrides the roll back method to unregister the assembly.
@@ -65,7 +67,9 @@ namespace Calbevia.AxWrapper {
             // RegAsm.exe runs against it.
             Assembly asm = Assembly.GetExecutingAssembly();
             LogMessage("Calling RegAsmHelper.UnregisterAssembly: {0}", asm);
-            RegAsmHelper.UnregisterAssembly(asm);
+            if (!RegAsmHelper.UnregisterAssembly(asm)) {
+                LogMessage("RegAsm.exe failed to unregister the assembly for COM: {0}", asm);
+            }
             base.Rollback(savedState);
         }
         /// <summary>
@@ -78,7 +82,9 @@ namespace Calbevia.AxWrapper {
             // RegAsm.exe has to load.
             Assembly asm = Assembly.GetExecutingAssembly();
             LogMessage("Calling RegAsmHelper.UnregisterAssembly: {0}", asm);
-            RegAsmHelper.UnregisterAssembly(asm);
+            if (!RegAsmHelper.UnregisterAssembly(asm)) {
+                LogMessage("RegAsm.exe failed to unregister the assembly for COM: {0}", asm);
+            }
             base.Uninstall(savedState);
         }
         /// <summary>
@@ -176,13 +182,14 @@ namespace Calbevia.AxWrapper {
                 bool exited = false;
                 try {
                     using (Process p = Process.Start(psi)) {
-                        // Returns true only if RegAsm.exe exits within the timeout. Its exit code
-                        // is not checked, so a failed registration that exits in time still counts
-                        // as success.
-                        exited = p.WaitForExit((int)Timeout.TotalMilliseconds);
+                        // Returns true only if RegAsm.exe exits within the timeout with exit code
+                        // 0, so a failed registration does not count as success.
+                        exited = p.WaitForExit((int)Timeout.TotalMilliseconds) && p.ExitCode == 0;
                     }
                 }
-                catch { }  // Catch Process exceptions.
+                catch (Exception ex) {  // Catch Process exceptions.
+                    Trace.WriteLine("RegAsm.exe could not be run: " + ex);
+                }
 
                 return exited;
             }
