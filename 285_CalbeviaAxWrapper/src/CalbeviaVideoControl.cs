@@ -1701,7 +1701,7 @@ namespace Calbevia.AxWrapper
 
             if (string.IsNullOrEmpty(settings.CodecName))
             {
-                settings.CodecName = _exportSettings.CodecName;
+                settings.CodecName = _exportSettings?.CodecName;
             }
 
             var exporter = new AVIExporter()
