@@ -30,8 +30,8 @@ namespace Calbevia.AxWrapper {
         #endregion
 
         /// <summary>
-        /// These collections are never pruned, so every task and token source stays referenced for
-        /// the life of the manager. They are also not synchronised.
+        /// Entries are removed, and the token source disposed, once the tasks sharing it finish.
+        /// Access is synchronised on _cancelTokenSources.
         /// </summary>
         HashSet<Task> _reaperTasks = new HashSet<Task>();
         Dictionary<Task, CancellationTokenSource> _cancelTokenSources =
@@ -265,7 +265,9 @@ namespace Calbevia.AxWrapper {
             // The token only stops a task that has not yet started. A handler that is already
             // running keeps going unless it watches the token itself.
             var task = Task.Factory.StartNew(handler, state, cts.Token);
-            _cancelTokenSources[task] = cts;
+            lock (_cancelTokenSources) {
+                _cancelTokenSources[task] = cts;
+            }
 
             if (Log.Verbose) {
                 Log.WriteLine("{0}ProcessBackgroundCommandAsync: Started task: " +
@@ -276,6 +278,9 @@ namespace Calbevia.AxWrapper {
             // Only add a task reaper if need be.
             if (timeout != TimeSpan.Zero) {
                 this.AddReaper(task, cts, state);
+            }
+            else {
+                task.ContinueWith(t => this.ReleaseTasks(cts, t));
             }
 
             state.Task = task;
@@ -320,8 +325,11 @@ namespace Calbevia.AxWrapper {
             // The reaper uses the same token source as the task it watches. Cancelling on timeout
             // also cancels the reaper if it has not yet started.
             var reaperTask = Task.Factory.StartNew(handler, asyncState, tokenSource.Token);
-            _reaperTasks.Add(reaperTask);
-            _cancelTokenSources[reaperTask] = tokenSource;
+            lock (_cancelTokenSources) {
+                _reaperTasks.Add(reaperTask);
+                _cancelTokenSources[reaperTask] = tokenSource;
+            }
+            Task.Factory.ContinueWhenAll(new[] { task, reaperTask }, ts => this.ReleaseTasks(tokenSource, ts));
 
             if (Log.Verbose) {
                 Log.WriteLine("{0}AddReaper: Created reaper for task: " +
@@ -330,6 +338,16 @@ namespace Calbevia.AxWrapper {
                         state.Timeout, task, task.Id, reaperTask, reaperTask.Id
                         );
             }
+        }
+
+        private void ReleaseTasks(CancellationTokenSource tokenSource, params Task[] tasks) {
+            lock (_cancelTokenSources) {
+                foreach (var t in tasks) {
+                    _reaperTasks.Remove(t);
+                    _cancelTokenSources.Remove(t);
+                }
+            }
+            tokenSource.Dispose();
         }
 
         void MonitorTaskForCancellation(object stateObject) {
