@@ -67,10 +67,10 @@ namespace Calbevia.AxWrapper.ImageServer
                 string[] tokens = value.Split('&');
                 for (int i = 0, l = tokens.Length; i < l; i++)
                 {
-                    // A value containing '=' is cut at the first '=' after the key. A token with
+                    // Everything after the first '=' is the value, even if it holds more '='. A token with
                     // no '=' at all, such as an empty token from "a=1&&b=2", leaves tokenPair with
                     // one element, so reading index 1 throws.
-                    string[] tokenPair = tokens[i].Split('=');
+                    string[] tokenPair = tokens[i].Split(new[] { '=' }, 2);
                     string key = tokenPair[0];
                     string tokenValue = tokenPair[1];
                     if (!String.IsNullOrWhiteSpace(tokenValue))
