@@ -102,10 +102,14 @@ namespace Calbevia.AxWrapper.ImageServer
                 this.MotionOnly = XmlHelper.ReadOptionalYesNoAttribute(reader, AttributeNames.MotionOnly);
 
                 // Read the start tag of the element.
+                var isEmpty = reader.IsEmptyElement;
                 reader.ReadStartElement();
 
                 // Read past the end of this element.
-                reader.ReadEndElement();
+                if (!isEmpty)
+                {
+                    reader.ReadEndElement();
+                }
             }
 
             public void WriteXml(XmlWriter writer)
