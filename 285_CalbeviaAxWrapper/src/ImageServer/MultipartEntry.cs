@@ -65,19 +65,18 @@ namespace Calbevia.AxWrapper.ImageServer
 		{
 			if (String.IsNullOrEmpty(key)) { return; }
 
-			// The match is case-sensitive, and any other header name throws, which stops the whole
-			// parse.
-			switch (key)
+			// The match ignores case, and any other header name is skipped.
+			switch (key.ToLowerInvariant())
 			{
-				case "Content-length":
+				case "content-length":
 					// A missing or non-numeric length is stored as -1.
 					this.ContentLength = ValueHelper.ParseOptionalInt32(value) ?? -1;
 					break;
-				case "Content-type":
+				case "content-type":
 					this.ContentType = value;
 					break;
 				default:
-					throw new InvalidOperationException();
+					break;
 			}
 		}
 	}
