@@ -97,6 +97,7 @@ namespace Calbevia.AxWrapper.ImageServer
         public void ReadXml(XmlReader reader)
         {
             var depth = reader.Depth;
+            var isEmpty = reader.MoveToContent() == XmlNodeType.Element && reader.IsEmptyElement;
             reader.ReadStartElement("clientcapabilities");
             while (reader.Depth > depth && reader.IsStartElement())
             {
@@ -113,7 +114,10 @@ namespace Calbevia.AxWrapper.ImageServer
                         break;
                 }
             }
-            reader.ReadEndElement();
+            if (!isEmpty)
+            {
+                reader.ReadEndElement();
+            }
         }
 
         public void WriteXml(XmlWriter writer)

@@ -90,6 +90,7 @@ namespace Calbevia.AxWrapper.ImageServer
         public void ReadXml(XmlReader reader)
         {
             var depth = reader.Depth;
+            var isEmpty = reader.MoveToContent() == XmlNodeType.Element && reader.IsEmptyElement;
             reader.ReadStartElement("servercapabilities");
             // Stops at the first node that isn't a start element, or at the closing tag; with
             // repeated tags, the last value wins.
@@ -101,7 +102,10 @@ namespace Calbevia.AxWrapper.ImageServer
                 this[tagName] = tagValue;
             }
 
-            reader.ReadEndElement();
+            if (!isEmpty)
+            {
+                reader.ReadEndElement();
+            }
         }
 
         public void WriteXml(XmlWriter writer)
