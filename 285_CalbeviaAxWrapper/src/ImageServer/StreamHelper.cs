@@ -57,7 +57,8 @@ namespace Calbevia.AxWrapper.ImageServer
                         }
                         else
                         {
-                            // Start matching from the beginning of the pattern.
+                            // Start matching from the beginning of the pattern, one byte past where the partial match began.
+                            index -= matchedBytes;
                             matchedBytes = 0;
                         }
                     }
@@ -68,6 +69,8 @@ namespace Calbevia.AxWrapper.ImageServer
                 // (in case we're not out of data and continuing the search).
                 currentOffset += readStep;
             }
+
+            throw new InvalidDataException("Pattern not found before buffer space was filled.");
         }
     }
 }
