@@ -72,7 +72,12 @@ namespace Calbevia.AxWrapper.ImageServer
 		/// </summary>
 		public void ReadXml( XmlReader reader )
 		{
+			bool isEmpty = reader.IsEmptyElement;
 			reader.ReadStartElement( "transcode" );
+			if( isEmpty )
+			{
+				return;
+			}
 			while( reader.IsStartElement() )
 			{
 				switch( reader.LocalName )
@@ -91,6 +96,9 @@ namespace Calbevia.AxWrapper.ImageServer
 					break;
 				case "allowupsizing":
 					this.AllowUpsizing = XmlHelper.ReadOptionalYesNoElement( reader );
+					break;
+				default:
+					reader.Skip();
 					break;
 				}
 			}
