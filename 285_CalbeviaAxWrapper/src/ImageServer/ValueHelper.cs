@@ -52,7 +52,7 @@ namespace Calbevia.AxWrapper.ImageServer
 					{
 						string key = header.Substring( headerNextIndex, separatorIndex - headerNextIndex ).Trim();
 						int valueIndex = separatorIndex + 1;
-						while( valueIndex < headerLength && _LineSeparatorChars.Contains( header[ valueIndex ] ) )
+						while( valueIndex < lineIndex && _LineSeparatorChars.Contains( header[ valueIndex ] ) )
 							++valueIndex;
 						string value = header.Substring( valueIndex, lineIndex - valueIndex ).Trim();
 						yield return new KeyValuePair<string, string>( key, value );
@@ -155,11 +155,11 @@ namespace Calbevia.AxWrapper.ImageServer
 					if( contentType.Substring( 0, mediaTypeIndex ).Trim().Equals( "multipart/related", StringComparison.InvariantCultureIgnoreCase ) )
 					{
 						string mediaParameters = contentType.Substring( mediaTypeIndex + 1 ).Trim();
-						// Only the first '=' is examined. "boundary=abc; type=x" yields "abc;
-						// type=x", and "type=x; boundary=abc" yields a null boundary.
+						// Only the first '=' is examined. "boundary=abc; type=x" yields "abc",
+						// and "type=x; boundary=abc" yields a null boundary.
 						int parameterIndex = mediaParameters.IndexOf( '=' );
 						if( parameterIndex >= 0 && mediaParameters.Substring( 0, parameterIndex ).Trim().Equals( "boundary", StringComparison.InvariantCultureIgnoreCase ) )
-							boundary = mediaParameters.Substring( parameterIndex + 1 ).Trim();
+							boundary = mediaParameters.Substring( parameterIndex + 1 ).Split( ';' )[ 0 ].Trim();
 						// This returns true for multipart/related even when no boundary was found.
 						return true;
 					}
