@@ -299,7 +299,7 @@ namespace Calbevia.AxWrapper.ImageServer
 				streamWriter.Flush();
 				stream.Seek( 0, SeekOrigin.Begin );
 				// With defattr true, default attributes from a DTD are copied too.
-				using( XmlReader outerXmlReader = XmlReader.Create( stream ) )
+				using( XmlReader outerXmlReader = XmlReader.Create( stream, settings ) )
 					writer.WriteNode( outerXmlReader, defattr: true );
 			}
 		}
