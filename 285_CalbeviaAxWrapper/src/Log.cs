@@ -457,7 +457,7 @@ namespace Calbevia.AxWrapper
 			var jsonObject = new JObject();
 			foreach (var kvp in items)
 			{
-				JToken value = JToken.FromObject(kvp.Value != null ? kvp.Value.ToString() : null);
+				JToken value = new JValue(kvp.Value != null ? kvp.Value.ToString() : null);
 				jsonObject[kvp.Key] = value;
 			}
 			WriteLine(prefix + jsonObject.ToJsonString(formatting));
