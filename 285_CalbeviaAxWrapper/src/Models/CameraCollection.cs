@@ -81,8 +81,8 @@ namespace Calbevia.AxWrapper.Models
 
 		IEnumerator<ICameraInfo> System.Collections.Generic.IEnumerable<ICameraInfo>.GetEnumerator()
 		{
-			// Cast yields the same objects typed as the interface; no copies are made.
-			return this.Cast<ICameraInfo>().GetEnumerator();
+			// Select yields the same objects typed as the interface; no copies are made.
+			return ((IEnumerable<CameraInfo>) this).Select<CameraInfo, ICameraInfo>(camera => camera).GetEnumerator();
 		}
 
 		void System.Collections.Generic.ICollection<ICameraInfo>.Add(ICameraInfo item)
@@ -94,7 +94,7 @@ namespace Calbevia.AxWrapper.Models
 		{
 			// Copies through a temporary list because the CameraInfo array of the base cannot be
 			// written into an ICameraInfo array directly.
-			var copy = new List<ICameraInfo>(this);
+			var copy = ((IEnumerable<CameraInfo>) this).Select<CameraInfo, ICameraInfo>(camera => camera).ToList();
 			copy.CopyTo(array, arrayIndex);
 		}
 

@@ -79,8 +79,8 @@ namespace Calbevia.AxWrapper.Models
 
 		IEnumerator<IRecorderInfo> System.Collections.Generic.IEnumerable<IRecorderInfo>.GetEnumerator()
 		{
-			// Cast yields the same objects typed as the interface; no copies are made.
-			return this.Cast<IRecorderInfo>().GetEnumerator();
+			// Select yields the same objects typed as the interface; no copies are made.
+			return ((IEnumerable<RecorderInfo>) this).Select<RecorderInfo, IRecorderInfo>(recorder => recorder).GetEnumerator();
 		}
 
 		void System.Collections.Generic.ICollection<IRecorderInfo>.Add(IRecorderInfo item)
@@ -92,7 +92,7 @@ namespace Calbevia.AxWrapper.Models
 		{
 			// Copies through a temporary list because the RecorderInfo array of the base cannot be
 			// written into an IRecorderInfo array directly.
-			var copy = new List<IRecorderInfo>(this);
+			var copy = ((IEnumerable<RecorderInfo>) this).Select<RecorderInfo, IRecorderInfo>(recorder => recorder).ToList();
 			copy.CopyTo(array, arrayIndex);
 		}
 
