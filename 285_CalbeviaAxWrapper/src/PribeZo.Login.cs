@@ -106,13 +106,14 @@ namespace Calbevia.AxWrapper
 
             Log.WriteLine("{0}Logout: Starting logout: [ServerUri={1}, UserContext={2}, ServerInfo={3}]", CLASS_LOGPREFIX, state.ServerUri, state.UserContext, state.ServerInfo);
 
-            // Lookup and removal take the lock separately, so two threads logging out the same key
-            // can both decrement the count before either removes the key.
+            // The key is removed under the lock before the count is decremented, so only one
+            // thread logging out the same key decrements the count.
             lock (_staticLock)  // make sure we're not already trying to login
             {
-                LogoutGlobalEnvironment(state);
+                if (!_logins.Remove(loginKey))
+                    return; // already logged out
 
-                _logins.Remove(loginKey);
+                LogoutGlobalEnvironment(state);
             }
         }
 
@@ -314,8 +315,8 @@ namespace Calbevia.AxWrapper
         }
 
         /// <summary>
-        /// Sets every count to 0 but keeps the keys. LoginGlobalEnvironment then finds the entry
-        /// and increments to 1 without calling AddServer or Login again.
+        /// Removes every count entry, so the next LoginGlobalEnvironment for a server calls
+        /// AddServer and Login again.
         /// </summary>
         private static void LogoutAllGlobalEnvironment()
         {
@@ -335,7 +336,7 @@ namespace Calbevia.AxWrapper
                 // enumerated.
                 foreach (var serverUri in _serverLoginCounts.Keys.ToList())
                 {
-                    _serverLoginCounts[serverUri] = 0;
+                    _serverLoginCounts.Remove(serverUri);
                 }
 
                 EnvironmentSDK.RemoveAllServers();
