@@ -67,7 +67,7 @@ namespace Calbevia.AxWrapper.ServiceClients
                              {
                                  Scheme = GetUriScheme(scheme),
                                  Host = host,
-                                 Port = port > 0 ? port : GetDefaultPort(serverType),
+                                 Port = port > 0 ? port : (scheme == ConnectionScheme.Https ? 443 : GetDefaultPort(serverType)),
                                  Path = GetServicePath(serverType)
                              };
             return uriBuilder.Uri;

@@ -1621,7 +1621,7 @@ namespace Calbevia.AxWrapper.ServiceClients
                     Host = host,
                     Port = port > 0
                         ? port
-                        : GetDefaultSystemInfoPort(serverType),
+                        : (scheme == ConnectionScheme.Https ? 443 : GetDefaultSystemInfoPort(serverType)),
                     Path = GetSystemInfoServicePath(serverType)
                 };
 

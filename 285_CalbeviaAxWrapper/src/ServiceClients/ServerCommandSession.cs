@@ -746,7 +746,7 @@ namespace Calbevia.AxWrapper.ServiceClients
             {
                 Scheme = CalbeviaServiceSession.GetUriScheme(scheme),
                 Host = host,
-                Port = port > 0 ? port : GetDefaultPort(serverType),
+                Port = port > 0 ? port : (scheme == ConnectionScheme.Https ? 443 : GetDefaultPort(serverType)),
                 Path = GetServicePath(serverType),
             };
 
