@@ -430,6 +430,7 @@ namespace Calbevia.AxWrapper.ServiceClients
             var lifespan = GetExpirationTime(info)
                 - this.RenewTokenLifeSpan
                 - DateTime.Now;
+            if (lifespan < TimeSpan.Zero) lifespan = TimeSpan.Zero;
 
             // A period of -1 ms makes the timer fire once; it is armed again only when a new
             // LoginInfo instance is attached.
@@ -787,7 +788,7 @@ namespace Calbevia.AxWrapper.ServiceClients
         internal static TimeSpan GetRemainingTimeSpan(ServerCommand.LoginInfo loginInfo)
         {
             var expiryDate = GetExpirationTime(loginInfo);
-            return DateTime.Now - expiryDate;
+            return expiryDate - DateTime.Now;
         }
 
         public const string ServicePath_Corporate = "/ServerAPI/ServerCommandService.asmx";
