@@ -227,7 +227,7 @@ namespace Calbevia.AxWrapper
 					// A zero module handle with a nonzero thread id installs a thread-local hook
 					// for a callback inside this process.
 					var hMod = IntPtr.Zero;
-					_hookHandle = NativeMethods.SetWindowsHookEx(NativeMethods.HookType.WH_CALLWNDPROC, _hookProc, hMod, _nativeThreadId);
+					_hookHandle = NativeMethods.SetWindowsHookEx(NativeMethods.HookType.WH_GETMESSAGE, _hookProc, hMod, _nativeThreadId);
 
 					if(_hookHandle == IntPtr.Zero)
 						Marshal.ThrowExceptionForHR(Marshal.GetLastWin32Error());
@@ -295,9 +295,9 @@ namespace Calbevia.AxWrapper
 
 		private IntPtr OnThreadCallback(int code, IntPtr wParam, IntPtr lParam)
 		{
-			// The hook receives every sent window message for the thread; only the registered code
+			// The hook receives every message retrieved from the thread's queue; only the registered code
 			// triggers processing, and every message is passed on.
-			if(code == _threadCallbackMessageCode) ProcessPendingInvokes();
+			if(code >= 0 && lParam != IntPtr.Zero && Marshal.ReadInt32(lParam, IntPtr.Size) == _threadCallbackMessageCode) ProcessPendingInvokes();
 
 			return NativeMethods.CallNextHookEx(IntPtr.Zero, code, wParam, lParam);
 		}

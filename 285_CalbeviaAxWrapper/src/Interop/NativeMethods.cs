@@ -21,11 +21,11 @@ namespace Calbevia.AxWrapper.Interop
 		/// The hooks that SynchronizedComponent sets on its owning thread to run pending calls when
 		/// its registered message arrives. Where there is no Win32 (Mono on Linux), a thread's
 		/// message goes to its hook through the synchronization context that the thread had when
-		/// its id was first asked for.
+		/// its id was first asked for, as a get-message hook gets it (HC_ACTION, PM_REMOVE, a MSG).
 		/// </summary>
 		internal enum HookType
 		{
-			WH_CALLWNDPROC = 4,
+			WH_GETMESSAGE = 3,
 		}
 
 		internal delegate IntPtr HookProc(int code, IntPtr wParam, IntPtr lParam);
@@ -92,7 +92,10 @@ namespace Calbevia.AxWrapper.Interop
 				HookProc[] procs;
 				lock (Hooks)
 					procs = Hooks.Values.Where(hook => hook.Key == idThread).Select(hook => hook.Value).ToArray();
-				foreach (var proc in procs) proc(msg, wParam, lParam);
+				var message = Marshal.AllocHGlobal(IntPtr.Size * 2);
+				Marshal.WriteInt32(message, IntPtr.Size, msg);
+				try { foreach (var proc in procs) proc(0, new IntPtr(1), message); }
+				finally { Marshal.FreeHGlobal(message); }
 			}, null);
 			return true;
 		}
