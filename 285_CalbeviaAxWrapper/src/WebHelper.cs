@@ -117,9 +117,9 @@ namespace Calbevia.AxWrapper
 
 			try
 			{
-				// Charset wins over Content-Encoding, and UTF-8 is used when both are blank; an
-				// unknown name makes GetEncoding throw before the stream is read, while the
-				// finally block still disposes the response.
+				// Charset wins over Content-Encoding, and UTF-8 is used when both are blank or
+				// Content-Encoding is not a charset name; an unknown charset makes GetEncoding
+				// throw before the stream is read, while the finally block still disposes the response.
 				Encoding encoding = null;
 				if (!String.IsNullOrWhiteSpace(response.CharacterSet))
 				{
@@ -127,7 +127,14 @@ namespace Calbevia.AxWrapper
 				}
 				else if (!String.IsNullOrWhiteSpace(response.ContentEncoding))
 				{
-					encoding = Encoding.GetEncoding(response.ContentEncoding);
+					try
+					{
+						encoding = Encoding.GetEncoding(response.ContentEncoding);
+					}
+					catch (ArgumentException)
+					{
+						// Content-Encoding names a compression scheme such as gzip, not a charset.
+					}
 				}
 
 				using (var reader = new StreamReader(response.GetResponseStream(), encoding ?? Encoding.UTF8))
