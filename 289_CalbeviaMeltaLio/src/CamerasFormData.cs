@@ -16,11 +16,12 @@ namespace Calbevia.MeltaLio
         }
 
         /// <summary>
-        /// Only the credentials are set here; the device id and port arguments are not stored and
-        /// the lists stay null.
+        /// The credentials, device id and camera lists are set here; the port argument is not stored.
         /// </summary>
         public CamerasFormData(string deviceId, int port, string user, string passwd)
+            : this()
         {
+            DeviceId = deviceId;
             Username = user;
             Password = passwd;
         }
