@@ -30,6 +30,8 @@ namespace Calbevia.MeltaLio
 
         public ServerInstance(string name, string ip, bool needsCredentials, DeviceConfiguration config) : base(name, ip, "XP-R0-TE-CT-00-00", 0, config)
         {
+            _durationThreads = new Dictionary<string, Thread>();
+            _abortEvents = new Dictionary<string, AutoResetEvent>();
             _cameras = new List<FQID>();
             _triggers = new List<FQID>();
         }
@@ -40,6 +42,8 @@ namespace Calbevia.MeltaLio
             IPAddress = contract.IPAddress;
             Name = contract.Name;
             Id = contract.Id;
+            _durationThreads = new Dictionary<string, Thread>();
+            _abortEvents = new Dictionary<string, AutoResetEvent>();
             _cameras = new List<FQID>();
             _triggers = new List<FQID>();
         }
