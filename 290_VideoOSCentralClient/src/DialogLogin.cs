@@ -441,7 +441,7 @@ namespace VideoOS.Central.Client
             }
 
             // success - save auto complete cache
-            if (_EnableAutoComplete)
+            if (_EnableAutoComplete && _AutoComplete != null)
             {
                 // The auto complete cache is saved only after a successful validation, so failed
                 // entries are not remembered.
@@ -510,8 +510,8 @@ namespace VideoOS.Central.Client
                 this.Height -= (int)pnlLoginInfo.Height;
                 cmdOptions.Text = resources.GetString("OptionsExpand");
 
-                // got final no-need for options -> enable auto login
-                chkAuto.Enabled = true;
+                // got final no-need for options -> enable auto login if the feature is enabled
+                chkAuto.Enabled = _EnableAutoLogin;
             }
 
             // initialize auto complete?
