@@ -101,6 +101,12 @@ namespace VideoOS.Central.Client.Dialogs.General.Controls
 				settings.openWindowSize = normalSize;
 				settings.openWindowLocation = normalLocation;
 			}
+			else if (mainFrame.WindowState == FormWindowState.Minimized)
+			{
+				settings.openMaximized = false;
+				settings.openWindowSize = normalSize;
+				settings.openWindowLocation = normalLocation;
+			}
 			else
 			{
 				settings.openMaximized = false;
