@@ -158,7 +158,8 @@ namespace VideoOS.Central.Client.Dialogs
                         videoView.Show(cameraConfigList, new DateTime(_ticks));
                     }
                     // If the view has already shown an error, it is closed and dropped. After
-                    // that, Play, showLive and closing skip it because they check for null.
+                    // that, Play, showLive, closing and the control handlers skip it because they
+                    // check for null.
                     if (videoView.ErrorDisplayed)
                     {
                         videoView.Close();
@@ -476,6 +477,8 @@ namespace VideoOS.Central.Client.Dialogs
         /// </summary>
         private void OnBookmarkSet(object sender, EventArgs e)
         {
+            if (videoView == null)
+                return;
             DateTime currentTime = videoView.Time;
             DateTime datetime = currentTime.ToUniversalTime();
             // check if bookmark already exist for current time
@@ -501,7 +504,7 @@ namespace VideoOS.Central.Client.Dialogs
 
         private void OnBookmarkSelect(object sender, EventArgs e)
         {
-            if (listBoxBookmarks.SelectedIndex >= 0)
+            if (videoView != null && listBoxBookmarks.SelectedIndex >= 0)
             {
                 Bookmark bookmark = (Bookmark)listBoxBookmarks.Items[listBoxBookmarks.SelectedIndex];
                 videoView.Time = bookmark.Time.ToLocalTime();
@@ -537,18 +540,22 @@ namespace VideoOS.Central.Client.Dialogs
 
         private void OnMouseDownTalk(object sender, MouseEventArgs e)
         {
+            if (videoView == null)
+                return;
             progressBarMeter.Visible = true;
             videoView.OutgoingAudio.TransmitStart();
         }
         private void OnMouseUpTalk(object sender, MouseEventArgs e)
         {
-            videoView.OutgoingAudio.TransmitStop();
+            if (videoView != null)
+                videoView.OutgoingAudio.TransmitStop();
             progressBarMeter.Visible = false;
         }
 
         private void OnScrollFrameRate(object sender, ScrollEventArgs e)
         {
-            if ((e.NewValue >= 0)
+            if ((videoView != null)
+                && (e.NewValue >= 0)
                 && (e.NewValue <= _frameRateOptions.Length))
             {
                 _frameRateIx = e.NewValue;
@@ -563,7 +570,8 @@ namespace VideoOS.Central.Client.Dialogs
 
         private void OnScrollImageQuality(object sender, ScrollEventArgs e)
         {
-            if ((e.NewValue >= 0)
+            if ((videoView != null)
+                && (e.NewValue >= 0)
                 && (e.NewValue <= _imageQualityOptions.Length))
             {
                 _imageQualityIx = e.NewValue;
@@ -578,6 +586,8 @@ namespace VideoOS.Central.Client.Dialogs
         /// </summary>
         private void OnKeyDown(object sender, KeyEventArgs e)
         {
+            if (videoView == null)
+                return;
             if (e.KeyCode == Keys.F5)
             {
                 videoView.SendAUXcommandToAllDrivers(VideoOS.Central.ClientControl.PtzPanelControlForm.PtzEventArgs.PtzTypes.Aux1On);
