@@ -295,21 +295,26 @@ namespace VideoOS.Central.Client
                 // The image is scaled to the preview's current size. A later resize of the box
                 // does not redraw it.
                 Bitmap b = new Bitmap(pictureBox.Width, pictureBox.Height);
-                Graphics graph = Graphics.FromImage(b);
-                System.Drawing.Image sc = System.Drawing.Image.FromFile(fileName);
-                graph.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                if (oldImage)
+                using (Graphics graph = Graphics.FromImage(b))
+                using (System.Drawing.Image sc = System.Drawing.Image.FromFile(fileName))
                 {
-                    graph.DrawImage(sc, new Rectangle(0, 0, pictureBox.Width, pictureBox.Height), 0, 0,
-                         sc.Width, sc.Height, GraphicsUnit.Pixel, imgAttributes);
-                }
-                else
-                {
-                    graph.DrawImage(sc, new Rectangle(0, 0, pictureBox.Width, pictureBox.Height), 0, 0,
-                         sc.Width, sc.Height, GraphicsUnit.Pixel);
+                    graph.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                    if (oldImage)
+                    {
+                        graph.DrawImage(sc, new Rectangle(0, 0, pictureBox.Width, pictureBox.Height), 0, 0,
+                             sc.Width, sc.Height, GraphicsUnit.Pixel, imgAttributes);
+                    }
+                    else
+                    {
+                        graph.DrawImage(sc, new Rectangle(0, 0, pictureBox.Width, pictureBox.Height), 0, 0,
+                             sc.Width, sc.Height, GraphicsUnit.Pixel);
+                    }
                 }
                 pictureBox.BackColor = Color.White;
+                System.Drawing.Image previous = pictureBox.Image;
                 pictureBox.Image = b;
+                if (previous != null)
+                    previous.Dispose();
             }
             catch (Exception)
             {
