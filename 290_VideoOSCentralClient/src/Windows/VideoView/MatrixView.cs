@@ -516,6 +516,14 @@ namespace VideoOS.Central.Client.Windows.VideoView
 						// Create image
 						PictureBox logoBox = new PictureBox();
 						System.IO.Stream iconStream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(System.Reflection.Assembly.GetExecutingAssembly().GetName().Name + ".Resources.logo_watermark.png");
+						if (iconStream != null)
+						{
+							using (iconStream)
+							using (Image logoImage = Image.FromStream(iconStream))
+							{
+								logoBox.Image = new Bitmap(logoImage);
+							}
+						}
 						logoBox.SizeMode = PictureBoxSizeMode.StretchImage;
 						logoBox.BorderStyle = BorderStyle.FixedSingle;
                         logoBox.BackColor = Color.White;

@@ -443,7 +443,15 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
                     if (_logoImages.Count < _logoImageListCounter)
                     {
                         PictureBox pictureBox = new PictureBox();
-                        Assembly.GetExecutingAssembly().GetManifestResourceStream(Assembly.GetExecutingAssembly().GetName().Name + ".Resources.logo_watermark.png");
+                        System.IO.Stream iconStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(Assembly.GetExecutingAssembly().GetName().Name + ".Resources.logo_watermark.png");
+                        if (iconStream != null)
+                        {
+                            using (iconStream)
+                            using (Image logoImage = Image.FromStream(iconStream))
+                            {
+                                pictureBox.Image = new Bitmap(logoImage);
+                            }
+                        }
                         pictureBox.SizeMode = PictureBoxSizeMode.StretchImage;
                         pictureBox.BorderStyle = BorderStyle.FixedSingle;
                         pictureBox.BackColor = Color.White;
