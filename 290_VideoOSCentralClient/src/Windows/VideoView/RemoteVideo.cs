@@ -174,10 +174,10 @@ namespace VideoOS.Central.Client.Windows.VideoView
                 xmlOut.WriteElementString("ptzjoystick", "no");
             }
 
-            // The preset value is written as text, so the writer escapes any markup in it; it
-            // lands directly inside the ptz element.
+            // The preset value is written as raw markup, unescaped; it lands directly inside the
+            // ptz element.
             if (_presets)
-                xmlOut.WriteString(_presetValues);
+                xmlOut.WriteRaw(_presetValues);
             else
             {
                 xmlOut.WriteStartElement("presets");
