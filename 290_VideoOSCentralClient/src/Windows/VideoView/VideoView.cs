@@ -448,8 +448,11 @@ namespace VideoOS.Central.Client.Windows.VideoView
                 }
                 else
                 {
-                    _audioViewer.Disconnect();
+                    // With no device and out of live, Connect only drops the old speaker clients.
                     _outgoingAudio.DeviceGuid = Guid.Empty;
+                    _outgoingAudio.ShowLive = false;
+                    _outgoingAudio.Connect();
+                    _outgoingAudio.ShowLive = _live;
 
                     // Without a speaker, transmitting is disabled and the change is raised
                     // directly so listeners of OnSpeakerAvailableEvent hide talk-back.
@@ -460,9 +463,11 @@ namespace VideoOS.Central.Client.Windows.VideoView
             else
             {
                 _audioViewer.Disconnect();
-                _audioViewer.Disconnect();
                 _audioViewer.DeviceGuid = Guid.Empty;
                 _outgoingAudio.DeviceGuid = Guid.Empty;
+                _outgoingAudio.ShowLive = false;
+                _outgoingAudio.Connect();
+                _outgoingAudio.ShowLive = _live;
 
                 _outgoingAudio._controllerManager.AudioController.OutgoingAudioTransmitEnableState = false;
                 AudioController_OutgoingAudioTransmitEnableStateChangedEvent(this, null);
