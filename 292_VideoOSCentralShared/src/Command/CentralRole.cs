@@ -171,10 +171,9 @@ namespace VideoOS.Central.Shared.Command
 		/// <param name="data"></param>
 		public void addItem(string id, object data)
 		{
-			// The first entry wins. A null data value reads back as null, so such an item looks
-			// absent to isItemAllowed and a second add with it is not skipped; Add then throws on
-			// the duplicate key.
-			if(itemInfoTable[id] != null)
+			// The first entry wins. An entry with null data still counts as present, so
+			// isItemAllowed reports it as allowed and a second add with it is skipped.
+			if(itemInfoTable.ContainsKey(id))
 				return;
 			itemInfoTable.Add(id, data);
 		}
@@ -194,7 +193,7 @@ namespace VideoOS.Central.Shared.Command
 			if(itemId.StartsWith("map"))
 				return true;
 
-			if(itemInfoTable[itemId] == null)
+			if(!itemInfoTable.ContainsKey(itemId))
 				return false;
 			return true;
 		}
