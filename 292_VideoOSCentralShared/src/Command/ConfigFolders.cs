@@ -70,14 +70,15 @@ namespace VideoOS.Central.Shared.Command
 
 				foreach (string folder in foldersClone) 
 				{
-					// This is a plain prefix match: renaming "a" to "b" also turns "ab/x" into
-					// "bb/x", not only children of "a".
-					if (folder.StartsWith(oldPath)) 
+					// Only the folder itself and its children match: renaming "a" to "b" turns
+					// "a.x" into "b.x" and leaves "ab.x" alone.
+					if (folder == oldPath || folder.StartsWith(oldPath + ".")) 
 					{
 						string newName = path + folder.Substring(oldPath.Length);
 						// A renamed entry is added at the end, so the list order changes.
 						folders.Remove(folder);
-						folders.Add(newName);
+						if (!folders.Contains(newName))
+							folders.Add(newName);
 					}
 				}
 			}
