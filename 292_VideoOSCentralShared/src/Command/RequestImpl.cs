@@ -66,7 +66,7 @@ namespace VideoOS.Central.Shared.Command
         /// Guards _uptimes and _downtimes, which Operativ writes while Uptimes and Downtimes copy
         /// them.
         /// </summary>
-        private object _lock = new object();
+        private object _lock = new object[0];
         private List<DateTime> _uptimes;
         private List<DateTime> _downtimes;
 
