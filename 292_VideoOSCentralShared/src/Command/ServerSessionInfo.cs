@@ -198,9 +198,9 @@ namespace VideoOS.Central.Shared.Command
             }
             if (disableNewAlarmsUntil != 0)
             {
-                // Disable new alarms takes precedence over open and snooze; -1 does not show here
-                // because it is not greater than now.
-                if (disableNewAlarmsUntil > DateTime.Now.ToUniversalTime().Ticks)
+                // Disable new alarms takes precedence over open and snooze; -1 shows here
+                // as the forever state.
+                if (disableNewAlarmsUntil > DateTime.Now.ToUniversalTime().Ticks || disableNewAlarmsUntil == -1)
                     b = '6';
             }
             // For example, open with an alarm in progress gives "1D".
