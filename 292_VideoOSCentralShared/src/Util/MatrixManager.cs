@@ -161,7 +161,7 @@ namespace VideoOS.Central.Shared.Util
 		public bool disconnect()
 		{
 			string comstr = 
-				"/NetMatrixMonitorBegin+0+"+ matrixPassword+"+DISCONNECT++NetMatrixMonitorEnd";
+				"GET /NetMatrixMonitorBegin+0+"+ matrixPassword+"+DISCONNECT++NetMatrixMonitorEnd";
 			string ret = getMatrixResponse(comstr);
 			if(matrixResponseExtractCommandId(ret)=="DISCONNECT")
 				return true;
@@ -199,11 +199,16 @@ namespace VideoOS.Central.Shared.Util
 						mimeArray[i] = (byte)command[i];
 					s.Send(mimeArray,command.Length,SocketFlags.None);
 
-					// Only one Receive of up to 1000 bytes is made, so a longer or split reply is
-					// cut short.
-					int bytesRec = s.Receive(mimeArray,1000,SocketFlags.None);
-					for(int i=0;i<bytesRec;i++)
-						mimeString = mimeString + (char)mimeArray[i];
+					// The reply is read until the end marker arrives or the matrix closes the
+					// connection.
+					int bytesRec;
+					while((bytesRec = s.Receive(mimeArray,1000,SocketFlags.None)) > 0)
+					{
+						for(int i=0;i<bytesRec;i++)
+							mimeString = mimeString + (char)mimeArray[i];
+						if(mimeString.IndexOf("NetMatrixMonitorEnd")!=-1)
+							break;
+					}
 
 					s.Close();
 					return mimeString; 
