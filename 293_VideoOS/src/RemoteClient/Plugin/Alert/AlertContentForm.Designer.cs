@@ -147,6 +147,11 @@ namespace VideoOS.RemoteClient.Plugin.Alert
                 fodv = Infragistics.Win.UltraWinGrid.FilterOperatorDefaultValue.LessThan;
                 fco = Infragistics.Win.UltraWinGrid.FilterComparisionOperator.LessThan;
             }
+            if (value == "Contains")
+            {
+                fodv = Infragistics.Win.UltraWinGrid.FilterOperatorDefaultValue.Contains;
+                fco = Infragistics.Win.UltraWinGrid.FilterComparisionOperator.Contains;
+            }
             if (value == "GreaterThan")
             {
                 fodv = Infragistics.Win.UltraWinGrid.FilterOperatorDefaultValue.GreaterThan;
@@ -953,7 +958,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
             }
             if (_controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.LiveMode || _controllerManager.ApplicationController.ApplicationMode == VideoOS.RemoteClient.Application.Controllers.ApplicationController.ApplicationController.ApplicationModeType.SetupMode)
             {
-                if (_cacheController.Cache.AlertLines.Count > 0 && _cacheController.Cache.AlertLines.Count > _cacheController.Cache.CurrentLine)
+                if (_cacheController.Cache.AlertLines.Count > 0 && _cacheController.Cache.AlertLines.Count > _cacheController.Cache.CurrentLine && _cacheController.Cache.CurrentLine >= 0)
                 {
                     int lineId = _cacheController.Cache.AlertLines[_cacheController.Cache.CurrentLine].TransactionId;
                     if (lineId != _lastTransactionId)
@@ -1002,6 +1007,7 @@ namespace VideoOS.RemoteClient.Plugin.Alert
             {
                 compareValue = compareValue.Replace("'", "''");
             }
+            string previousCondition = condition;
             if (condition != "")
             {
                 condition += " AND ";
@@ -1094,6 +1100,10 @@ namespace VideoOS.RemoteClient.Plugin.Alert
                 {
                     condition += string.Format(" GenericXmlInfo.Xml.value(' {0}[1]', 'float') < '{1}' ", _columnToXPath[column], compareValue);
                 }
+            }
+            if (condition == previousCondition + " AND ")
+            {
+                condition = previousCondition;
             }
         }
 
