@@ -163,7 +163,10 @@ namespace VideoOS.RemoteClient.Plugin.Alert
 			{
 				if (ms.Length > 0)
 				{
-					image = new System.Drawing.Bitmap(ms);
+					using (System.Drawing.Image decoded = new System.Drawing.Bitmap(ms))
+					{
+						image = new System.Drawing.Bitmap(decoded);
+					}
 				}
 				ms.Dispose();
 			}
@@ -751,14 +754,28 @@ namespace VideoOS.RemoteClient.Plugin.Alert
 		private void CallbackMethod(IAsyncResult ar)
 		{
 			FectchImageAsyncDelegate target = (FectchImageAsyncDelegate)ar.AsyncState;
-            ImageData imageData = target.EndInvoke(ar);
-			DrawImage(imageData);
+			try
+			{
+				ImageData imageData = target.EndInvoke(ar);
+				DrawImage(imageData);
+			}
+			catch (Exception)
+			{
+			}
 			System.Threading.Interlocked.Decrement(ref requestCounter);
-			if (AllowUpdateImage())
+			UpdateAlertImageEventArgs pending = null;
+			lock (_pendingLock)
+			{
+				if (AllowUpdateImage())
+				{
+					pending = _pendingUpdateImage;
+				}
+			}
+			if (pending != null)
 			{
 				// The pending request is replayed from the worker thread, and the new fetch it
 				// starts is queued through BeginInvoke again.
-				AlertImageContentForm_UpdateAlertImage(this, _pendingUpdateImage);
+				AlertImageContentForm_UpdateAlertImage(this, pending);
 			}
 		}
 
