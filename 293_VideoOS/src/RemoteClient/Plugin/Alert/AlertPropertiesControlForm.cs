@@ -365,8 +365,9 @@ namespace VideoOS.RemoteClient.Plugin.Alert
         private void InitSourceTree()
         {
             _init = true;
-            _sourceIds.Clear();
-            _sourceNames.Clear();
+            _sourceTree.Nodes.Clear();
+            _sourceIds = new List<Guid>();
+            _sourceNames = new List<String>();
 
             string base64TID = null;
             UltraTreeNode server;
@@ -565,7 +566,10 @@ namespace VideoOS.RemoteClient.Plugin.Alert
 
         private void Path_box_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this._selected = this.Path_box.SelectedItem.ToString();
+            if (this.Path_box.SelectedItem != null)
+            {
+                this._selected = this.Path_box.SelectedItem.ToString();
+            }
         }
 
         private void _sourceTree_AfterSelect(object sender, SelectEventArgs e)
