@@ -916,7 +916,7 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
                 _cache = new DataCache();
             }
 
-            if (transactViewItem.SourceIds.Count > 0 && transactViewItem.SourceIds.Count == transactViewItem.SourceNames.Count && _cache.SourceIds.Count != transactViewItem.SourceIds.Count)
+            if (transactViewItem.SourceIds.Count > 0 && transactViewItem.SourceIds.Count == transactViewItem.SourceNames.Count && SourcesChanged(transactViewItem))
             {
                 _cache = new DataCache();
                 List<string> currentUrls = new List<string>();
@@ -959,6 +959,18 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
             {
                 OnReloadEvent(new EventArgs());
             }
+        }
+
+        private bool SourcesChanged(TransactViewItem transactViewItem)
+        {
+            if (_cache.SourceIds.Count != transactViewItem.SourceIds.Count)
+                return true;
+            for (int i = 0; i < _cache.SourceIds.Count; i++)
+            {
+                if (!_cache.SourceIds[i].Equals(transactViewItem.SourceIds[i]))
+                    return true;
+            }
+            return false;
         }
 
         private void GotoTime(DateTime time)
