@@ -499,10 +499,13 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
                         if (lines.Length > 0)
                         {
                             // The first line after the begin time already lies past the end, so
-                            // this source has nothing to export. connectionsNum is not advanced
-                            // here, unlike the empty case below.
+                            // this source has nothing to export. connectionsNum is advanced
+                            // here, as in the empty case below.
                             if (lines[0].TimeStamp > exportEndDataTime)
+                            {
+                                connectionsNum++;
                                 continue;
+                            }
                             transactLines.Add(lines[0]);
                         }
                         else
