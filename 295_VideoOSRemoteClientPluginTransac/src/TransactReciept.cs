@@ -420,17 +420,17 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
                                 // centred. For example a 300 wide line in a 500 wide control
                                 // starts at x = 100.
                                 int x = (AutoScrollMinSize.Width > this.Width ? 5 : (this.Width - AutoScrollMinSize.Width) / 2);
-                                int ypos = centerLinePos;
+                                int ypos = centerLinePos - _lineHeight;
                                 int pos = 0;
-                                // The first pass walks upward from the current line, drawing it
-                                // and the lines before it; the second pass walks downward from the
-                                // same start, so the current line is drawn twice.
+                                // The first pass walks upward from just above the current line,
+                                // drawing the lines before it; the current entry itself is drawn
+                                // only by the second pass, which walks downward from it.
                                 while (ypos >= 0)
                                 {
                                     if (_cacheController.Cache.CurrentLine + pos < 0) break; // don't draw above transaction start
 
                                     VideoOS.Transact.Webservice.WSTransactLine line = _cacheController.Cache.DataLines[_cacheController.Cache.CurrentLine + pos];
-                                    string[] texts = line.Text.Split('\n');
+                                    string[] texts = pos == 0 ? new string[0] : line.Text.Split('\n');
                                     // Sublines are drawn bottom to top so that, while moving up, a
                                     // multi-line entry still reads in its natural order.
                                     for (int i = texts.Length - 1; i >= 0; i--)
@@ -515,6 +515,8 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
             // final draw to base graphics
             ControlPaint.DrawBorder3D(e.Graphics, 0, 0, this.Width, this.Height, Border3DStyle.SunkenInner, Border3DSide.All);
             e.Graphics.DrawImageUnscaled(doubleBufferBitmap, 1, 1);
+            graphics.Dispose();
+            doubleBufferBitmap.Dispose();
         }
 
         /// <summary>
@@ -770,9 +772,11 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
                 Graphics graphics = Graphics.FromImage(measureBitmap);
 
                 int width = 1;
+                int sublineCount = 0;
 
                 foreach (VideoOS.Transact.Webservice.WSTransactLine line in lines)
                 {
+                    sublineCount += line.Text.Split('\n').Length;
                     // Lines are measured as whole strings, and embedded newlines are not split as
                     // they are in the live view.
                     int nwidth = (int)graphics.MeasureString(line.Text, Font).Width;
@@ -781,9 +785,9 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
 
                 // calculate size
                 int imagewidth = 5 + _topLeftImage.Width + width + _topRightImage.Width + 5;
-                // 5 pixel margins around top edge, one line height per line and the bottom edge.
+                // 5 pixel margins around top edge, one line height per subline and the bottom edge.
                 // For example 10 lines at 14 pixels with 8 pixel edges gives 5+8+140+8+5 = 166.
-                int imageheight = 5 + _topHeight + lines.Count * _lineHeight + _bottomHeight + 5;
+                int imageheight = 5 + _topHeight + sublineCount * _lineHeight + _bottomHeight + 5;
 
 
                 // draw into image
@@ -801,9 +805,12 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
 
                 foreach (VideoOS.Transact.Webservice.WSTransactLine line in lines)
                 {
-                    DrawTransactionLineBackground(graphics, 5, ypos, width, _lineHeight);
-                    DrawText(graphics, line.Text, 5, ypos);
-                    ypos += _lineHeight;
+                    foreach (string text in line.Text.Split('\n'))
+                    {
+                        DrawTransactionLineBackground(graphics, 5, ypos, width, _lineHeight);
+                        DrawText(graphics, text, 5, ypos);
+                        ypos += _lineHeight;
+                    }
                 }
                 // transaction end
                 DrawTransactionEnd(graphics, 5, ypos, width);

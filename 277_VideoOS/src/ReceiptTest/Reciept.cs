@@ -447,12 +447,12 @@ namespace ReceiptTest
 
                     TransactionLine line = drawCache.CurrentTransactionLine;
 
-                    // Draw all lines from the startline postion and up
-                    for (int yStart = startLinePos; yStart >= 0 && line != null; line = line.Previous)
+                    // Draw all lines above the startline postion; the current line itself is drawn below
+                    for (int yStart = startLinePos - lineHeight; yStart >= 0 && line != null; line = line.Previous)
                     {
                         // A line's text is split on '\n' and drawn bottom-up, so the last sub-line
                         // ends up just above the previous start position.
-                        string[] lines = line.Text.Split(new char[] { '\n' });
+                        string[] lines = line == drawCache.CurrentTransactionLine ? new string[0] : line.Text.Split(new char[] { '\n' });
 
                         // Text message can contain newline characters 
                         // Make each line (separated by a newline) a line in the transaction line
@@ -862,11 +862,13 @@ namespace ReceiptTest
                 Bitmap bitmap = new Bitmap(1, 1);
                 Graphics graphics = Graphics.FromImage(bitmap);
                 int textWidth = 1;
+                int lineCount = 0;
                 // Text widths here are measured with the control font, but DrawText draws in the
                 // cache's receipt font, so the two fonts must match in size or the text may be cut
                 // or leave space.
                 foreach (var line in drawCache.CurrentTransactionLine.Parent.Lines)
                 {
+                    lineCount += line.Text.Split(new char[] { '\n' }).Length;
                     int width = (int)graphics.MeasureString(line.Text, this.Font).Width;
                     if (width > textWidth)
                         textWidth = width;
@@ -879,7 +881,7 @@ namespace ReceiptTest
                 int width2 = 5 + _topLeftImage.Width + textWidth + _topRightImage.Width + 5;
 
                 // Determine the total height of the picture
-                int height = 5 + _topHeight + drawCache.CurrentTransactionLine.Parent.Lines.Count * lineHeight + _bottomHeight + 5;
+                int height = 5 + _topHeight + lineCount * lineHeight + _bottomHeight + 5;
 
                 // Create the output bitmap
                 bitmap = new Bitmap(width2, height);
@@ -895,9 +897,12 @@ namespace ReceiptTest
                 int yStart = 5 + _topLeftImage.Height;
                 foreach (var line in drawCache.CurrentTransactionLine.Parent.Lines)
                 {
-                    DrawTransactionLineBackground(graphics, 5, yStart, textWidth, lineHeight);
-                    DrawText(graphics, line.Text, 5, yStart, drawCache);
-                    yStart += lineHeight;
+                    foreach (string text in line.Text.Split(new char[] { '\n' }))
+                    {
+                        DrawTransactionLineBackground(graphics, 5, yStart, textWidth, lineHeight);
+                        DrawText(graphics, text, 5, yStart, drawCache);
+                        yStart += lineHeight;
+                    }
                 }
 
                 // Draw the end transaction marker
