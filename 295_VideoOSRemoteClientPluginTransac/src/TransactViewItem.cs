@@ -107,6 +107,11 @@ namespace VideoOS.RemoteClient.Plugin.Transact.Base
                 DisplayName = _sourceName;
             }
             catch { }
+            try
+            {
+                _sourceId = new Guid(viewItemInfo.Attributes["source-id"].InnerXml);
+            }
+            catch { }
 
             // Source names
             _sourceNames.Clear();
