@@ -13,6 +13,7 @@ namespace VideoOS.Shared.ActiveDirectory
 	public class ActiveDirectory: MarshalByRefObjectLifeTime
 	{
 		private SecurityManager _manager;
+		private bool _importIncomplete;
 
 		[DllImport("advapi32", CharSet=CharSet.Auto)]
 		static extern bool ConvertSidToStringSid(IntPtr pSID,
@@ -32,8 +33,8 @@ namespace VideoOS.Shared.ActiveDirectory
 		/// </summary>
 		public void Syncronize()
 		{
-			// An entry that fails to import is skipped, so its principals disappear from the
-			// result and are then disabled in the steps below.
+			// An entry that fails to import is skipped; then nothing is disabled and the stored
+			// group memberships are kept as they are.
 			SecurityManager manager = ImportFromActiveDirectory(_manager.ActiveDirectorySyncronizationItems);
 			foreach (Principals itemList in new Principals[] {_manager.Users,_manager.Groups})
 			{
@@ -95,6 +96,7 @@ namespace VideoOS.Shared.ActiveDirectory
 				}
 
 				// Step 3: Do the deletion
+				if (!_importIncomplete)
 				foreach (string SID in toRemove.Keys)
 				{
 					if (itemList is Users)
@@ -109,6 +111,7 @@ namespace VideoOS.Shared.ActiveDirectory
 			}
 
 			// Step 4: update group memberships
+			if (!_importIncomplete)
 			foreach (Group group in _manager.Groups.Values)
 			{
 				// By this point every remaining local group also exists in the imported set, so
@@ -129,6 +132,7 @@ namespace VideoOS.Shared.ActiveDirectory
 		private SecurityManager ImportFromActiveDirectory(ActiveDirectorySyncronizationItems items)
 		{
 			SecurityManager authorizationManager = new SecurityManager(new SecurityDataset());
+			_importIncomplete = false;
 			foreach (ActiveDirectorySyncronizationItem item in items.Values)
 			{
 				DirectoryEntry de = new DirectoryEntry(item.ActiveDirectoryPath);
@@ -176,6 +180,7 @@ namespace VideoOS.Shared.ActiveDirectory
 				{
 					// One failing entry does not stop the import of the others.
 					ex = ex;
+					_importIncomplete = true;
 					// Skip bad entries (internal entries)
 				}
 			}
