@@ -67,9 +67,9 @@ namespace VideoOS.Shared.ActiveDirectory
 		/// <returns></returns>
 		public IEnumerator GetEnumerator()
 		{
-			// A Hashtable enumerator yields DictionaryEntry items of IDRole and Role, not Role
-			// objects, unlike MembersBase which enumerates Values.
-			return BuildDictionary().GetEnumerator();
+			// Enumerates the Hashtable's Values so the items are Role objects, as MembersBase
+			// does.
+			return BuildDictionary().Values.GetEnumerator();
 		}
 
 		/// <summary>

@@ -55,7 +55,7 @@ namespace VideoOS.Shared.Security
 
         public IEnumerator GetEnumerator()
         {
-            return BuildDictionary().GetEnumerator();
+            return BuildDictionary().Values.GetEnumerator();
         }
         #endregion
 
