@@ -64,9 +64,9 @@ namespace VideoOS.Shared.ActiveDirectory
 			{
 				SecurityDataset.SecurityAttributesRow t = val.DataRow;
 				Dictionary.Remove(Name);
-				// This removes the row outright instead of marking it deleted, so the removal is
-				// not tracked as a change.
-				_manager.Dataset.SecurityAttributes.RemoveSecurityAttributesRow(t);
+				// This marks the row deleted, so the removal is
+				// tracked as a change.
+				t.Delete();
 			}
 		}
 		

@@ -80,7 +80,7 @@ namespace VideoOS.Common.Integration.Security
             {
                 SecurityDataSet.SecurityAttributesRow r = sa.DataRow;
                 Dictionary.Remove(Name);
-                _manager.DataSet.SecurityAttributes.RemoveSecurityAttributesRow(r);
+                r.Delete();
             }
         }
     }

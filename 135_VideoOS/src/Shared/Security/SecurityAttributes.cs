@@ -120,7 +120,7 @@ namespace VideoOS.Shared.Security
                 // The dictionary entry is removed before the row, keeping the collection and the
                 // table in step for every name that was found.
                 Dictionary.Remove(Name);
-                _manager.Dataset.SecurityAttributes.RemoveSecurityAttributesRow(row);
+                row.Delete();
             }
         }
     }
