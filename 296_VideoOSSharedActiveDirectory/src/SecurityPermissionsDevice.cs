@@ -104,8 +104,8 @@ namespace VideoOS.Shared.ActiveDirectory
 
             if (row == null)
             {
-                // New rows store an empty value, so GetDeviceAttributeValue fails to parse such a
-                // row for attributes that have an object.
+                // New rows store an empty value, which GetDeviceAttributeValue reads as the
+                // attribute's default value for attributes that have an object.
                 _table.AddSecurityPermissionsDeviceRow(attribute.ID, _role.IDRole.ToString(), DeviceID.ToString(), "");
             }
         }
@@ -203,6 +203,11 @@ namespace VideoOS.Shared.ActiveDirectory
             }
 
             SecurityPermissionDevice permission = new SecurityPermissionDevice(_manager, row);
+
+            if (String.IsNullOrEmpty(permission.Value))
+            {
+                return attribute.Definition.GetDefaultAttributeValue();
+            }
 
             // Throws FormatException if the stored value is not an integer.
             return Int32.Parse(permission.Value);

@@ -719,7 +719,8 @@ namespace VideoOS.Common.Integration.Security
 
                 attributeValue = null;
 
-                if (itemDevice != null)
+                // A row added without a value gives the default, as a missing row does.
+                if (itemDevice != null && !string.IsNullOrEmpty(itemDevice.Value))
                 {
                     // Stored values are parsed with the invariant culture, and a value that is not
                     // an integer makes int.Parse throw FormatException.

@@ -133,6 +133,11 @@ namespace VideoOS.Common.Integration.Security
 					return attribute.Definition.GetDefaultAttributeValue();
 				}
 				SecurityPermissionDevice securityPermissionCamera = new SecurityPermissionDevice(_securityManager, row);
+				// A row added without a value gives the default value, as a missing row does.
+				if (string.IsNullOrEmpty(securityPermissionCamera.Value))
+				{
+					return attribute.Definition.GetDefaultAttributeValue();
+				}
 				// Stored values are parsed as integers with the invariant culture; a non-numeric
 				// value throws FormatException.
 				return System.Int32.Parse(securityPermissionCamera.Value, CultureInfo.InvariantCulture);

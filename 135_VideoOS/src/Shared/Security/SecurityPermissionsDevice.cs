@@ -116,8 +116,8 @@ namespace VideoOS.Shared.Security
 			// value is left as it was, not reset to empty.
 			if(row==null)
 			{
-				// New rows start with an empty value string, which GetDeviceAttributeValue will
-				// later parse as an integer for attributes that carry an object.
+				// New rows start with an empty value string, which GetDeviceAttributeValue reads
+				// as the default value for attributes that carry an object.
 				_table.AddSecurityPermissionsDeviceRow(DateTime.UtcNow,attribute.ID,_role.IDRole.ToString(),DeviceID.ToString(),"");
 			}
 		}
@@ -213,8 +213,12 @@ namespace VideoOS.Shared.Security
 				}
 				// Return the value found in the row
 				SecurityPermissionDevice permDevice = new SecurityPermissionDevice(_manager,row);
-				// The stored value must be an integer in invariant format, or Parse throws; an
-				// empty value also throws.
+				// A row added without a value gives the default value, as a missing row does.
+				if(String.IsNullOrEmpty(permDevice.Value))
+				{
+					return attribute.Definition.GetDefaultAttributeValue();
+				}
+				// The stored value must be an integer in invariant format, or Parse throws.
 				return Int32.Parse(permDevice.Value,CultureInfo.InvariantCulture);
 			}
 		}
