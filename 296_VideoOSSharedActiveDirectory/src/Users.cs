@@ -73,10 +73,17 @@ namespace VideoOS.Shared.ActiveDirectory
 			SecurityDataset.SecurityPrincipalsRow row = _table.FindBySID(SID);
 			if (row != null)
 			{
+				User existing = this[SID];
+				if (existing != null) _usernames.Remove(existing.DomainUserName.ToLower());
 				row.Enabled = true;
 				row.Name = displayName;
 				row.ActiveDirectoryPath = activeDirectoryPath;
 				row.DomainUserName = domainUsername;
+				if (existing != null)
+				{
+					_usernames.Add(domainUsername.ToLower(), existing);
+					return existing;
+				}
 				return this.Add(row);
 			}
 
@@ -88,9 +95,8 @@ namespace VideoOS.Shared.ActiveDirectory
 
 		public bool Contains(IPrincipal principal) 
 		{ 
-			// This checks a lower-cased identity name against the SID-keyed dictionary rather than
-			// the name index.
-			return Dictionary.Contains(principal.Identity.Name.ToLower());  
+			// This checks the identity name against the name index.
+			return GetUserByIdentity(principal.Identity.Name) != null;  
 		}
 		
 		public bool Contains(string SID) 

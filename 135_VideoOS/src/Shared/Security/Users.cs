@@ -112,9 +112,8 @@ namespace VideoOS.Shared.Security
         
         public bool Contains(IPrincipal principal)
         {
-            // The key here is the lower-cased identity name, not a SID, so it only matches where a
-            // SID equals that text.
-            return Dictionary.Contains(principal.Identity.Name.ToLower(System.Globalization.CultureInfo.InvariantCulture));
+            // The identity name is looked up in the user-name index.
+            return GetUserByIdentity(principal.Identity.Name) != null;
         }
 
         public new bool Contains(string sid)
