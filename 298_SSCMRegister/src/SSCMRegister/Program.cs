@@ -257,6 +257,10 @@ namespace SSCMRegister
                 if (count == 0)
                 {
                     count++;
+                    if (argsfile == "args.xml" && Array.IndexOf(args, "-i") < 0)
+                    {
+                        argsfile = Path.Combine(System.Windows.Forms.Application.StartupPath, argsfile);
+                    }
 
                     try
                     {
