@@ -122,7 +122,16 @@ namespace UFilter.Admin
             // removed later by CleanupOldTempFiles in the constructor.
             foreach (var file in _filesToCleanUp.Where(File.Exists))
             {
-                File.Delete(file);
+                try
+                {
+                    File.Delete(file);
+                }
+                catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
             }
 
             _filesToCleanUp.Clear();
@@ -179,6 +188,12 @@ namespace UFilter.Admin
             Invoke(new Action(async () =>
             {
                 var selectedItem = SelectedCameraItem;
+                if (selectedItem.CameraItem == null)
+                {
+                    MessageBox.Show($"Unable to get snapshot from camera: {selectedItem.Name}, try again later.",
+                        $"Export error {selectedItem.Name}", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
                 Cursor = Cursors.WaitCursor;
                 var source = new JPEGLiveSource(selectedItem.CameraItem)
                 {
