@@ -65,12 +65,12 @@ namespace UFilter.Admin
             // Setting a Value outside the current Minimum..Maximum throws
             // ArgumentOutOfRangeException. Each ValueChanged also moves the other box's limit, so
             // the order of these six lines matters.
-            _minSizeInput.Value = config.MinSize;
             _minSizeInput.Minimum = UFilterConfig.MinMinSize;
             _minSizeInput.Maximum = config.MaxSize;
-            _maxSizeInput.Value = config.MaxSize;
             _maxSizeInput.Minimum = config.MinSize;
             _maxSizeInput.Maximum = UFilterConfig.MaxMaxSize;
+            _minSizeInput.Value = config.MinSize;
+            _maxSizeInput.Value = config.MaxSize;
         }
 
         /// <summary>
@@ -161,6 +161,7 @@ namespace UFilter.Admin
             _sendingModeCombobox.SelectedIndex = (int)config.ForwardType;
 
             _frameRateInput.Value = config.FrameRate;
+            _timeoutInput.Value = config.TimeoutInSec;
             
             _coolDownInput.Value = config.CooldownInSec;
             _overloadCooldown.Value = config.OverloadCooldownInSec;
