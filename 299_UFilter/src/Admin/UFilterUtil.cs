@@ -40,12 +40,13 @@ namespace UFilter.Admin
             var configOneLine = WebUtility.UrlEncode(JsonConvert.SerializeObject(JsonConvert.DeserializeObject(streamConfig)));
             // A zero-second refresh lets the temp page open the bundled page with a fragment,
             // passing image path and config after "#/".
-            var html = "<meta http-equiv=\"Refresh\" content=\"0; url='file://" +
+            var html = "<meta charset=\"utf-8\">\n" +
+                       "<meta http-equiv=\"Refresh\" content=\"0; url='file://" +
                        scuiPath + "#/" +
                        "&image_url=file://" + imagePath + "&data=" + configOneLine + "'\" />\n";
-            // ASCII turns any non-ASCII character in the paths into "?", so such paths break the
+            // UTF-8 keeps any non-ASCII character in the paths intact, so such paths still
             // link.
-            return WriteFileToTempDir(guidStr + ".html", Encoding.ASCII.GetBytes(html));
+            return WriteFileToTempDir(guidStr + ".html", Encoding.UTF8.GetBytes(html));
         }
 
         /// <summary>
