@@ -11,6 +11,7 @@ namespace UFilterExportService
     public class CameraManager
     {
         private readonly Dictionary<Guid, Camera> _runningCameras = new Dictionary<Guid, Camera>();
+        private readonly Dictionary<Guid, DateTime> _lastEventStart = new Dictionary<Guid, DateTime>();
 
         public bool StartUntilEndEvent(Guid cameraId, UFilterCommon.UFilterConfig config, DateTime eventTimestamp)
         {
@@ -75,8 +76,8 @@ namespace UFilterExportService
         }
 
         /// <summary>
-        /// RunUntil counts from the event start, not from now; with RunFrom at 10:00:00 and a 30 s
-        /// span it becomes 10:00:30.
+        /// RunUntil counts from the latest event start, not from now; with that start at 10:00:00
+        /// and a 30 s span it becomes 10:00:30.
         /// </summary>
         public void SetRunTimeSpan(Guid cameraId, TimeSpan span)
         {
@@ -84,7 +85,7 @@ namespace UFilterExportService
             {
                 if (!_runningCameras.TryGetValue(cameraId, out var camera))
                     return;
-                camera.RunUntil = camera.RunFrom + span;
+                camera.RunUntil = (_lastEventStart.TryGetValue(cameraId, out var lastStart) ? lastStart : camera.RunFrom) + span;
             }
         }
 
@@ -93,6 +94,7 @@ namespace UFilterExportService
             lock (_runningCameras)
             {
                 _runningCameras.Clear();
+                _lastEventStart.Clear();
             }
         }
 
@@ -141,6 +143,7 @@ namespace UFilterExportService
 
         private bool _start(Guid cameraId, UFilterCommon.UFilterConfig config, DateTime startTime, bool startStopActive = false)
         {
+            _lastEventStart[cameraId] = startTime;
             // A stopped camera is revived in place: its fresh config starts the merge, and true
             // asks the caller to start its stream.
             if (_runningCameras.TryGetValue(cameraId, out var camera))
