@@ -263,10 +263,10 @@ namespace UFilterExportService
             // Images must be non-empty; Last() throws on an empty list. This line sits before the
             // try, so that exception reaches the frame handler's catch instead.
             var ts = action.Images.Last().BeginTime;
+            HttpResponseMessage response = null;
             try
             {
                 var url = config.HostName + "/v3/jpeg_sequence?config=" + config.UrlConfig;
-                HttpResponseMessage response;
                 // Deadline for the retries, e.g. TimeoutInSec = 10 keeps retrying 503 replies for
                 // up to 10 s after this point.
                 DateTime timeout = DateTime.Now.AddSeconds(config.TimeoutInSec);
@@ -276,9 +276,10 @@ namespace UFilterExportService
                 // Framework disposes the request content once it has been sent.
                 do
                 {
-                    MultipartFormDataContent multipartFormDataContent = CreateContent(action.Images);
-                    var httpClient = new HttpClient();
-                    response = httpClient.PostAsync(url, multipartFormDataContent).Result;
+                    response?.Dispose();
+                    using (MultipartFormDataContent multipartFormDataContent = CreateContent(action.Images))
+                    using (var httpClient = new HttpClient())
+                        response = httpClient.PostAsync(url, multipartFormDataContent).Result;
                 } while (response.StatusCode == HttpStatusCode.ServiceUnavailable && DateTime.Now < timeout);
 
                 // Any status other than OK ends the batch here, including a 503 still returned at
@@ -343,6 +344,10 @@ namespace UFilterExportService
                     EventLogEntryType.Error);
                 if (_cameraManager.NeedOverloadMessage(cameraId, ts1, config.OverloadCooldownInSec))
                     SendErrorEvent(ts1, cameraItem.FQID, UFilterErrorEventName, "Unknown exception happened.");
+            }
+            finally
+            {
+                response?.Dispose();
             }
         }
 
@@ -443,8 +448,8 @@ namespace UFilterExportService
         {
             // An empty list selects every recording server. Otherwise the camera's parent id must
             // be in the list.
-            return !_recordingServers.Any() ||
-                   _recordingServers.Contains(cameraItem.GetParent().FQID.ObjectId);
+            return cameraItem != null && (!_recordingServers.Any() ||
+                   _recordingServers.Contains(cameraItem.GetParent().FQID.ObjectId));
         }
 
 
