@@ -67,6 +67,7 @@ namespace VideoOS.PriteTia.Communication.Clients
                     if (_client.State == CommunicationState.Faulted)
                     {
                         _client.Abort();
+                        _client = null;
                     }
                     else
                     {
@@ -89,8 +90,7 @@ namespace VideoOS.PriteTia.Communication.Clients
                             throw;
                         }
 
-                        // Cleared only on the non-faulted path, so a faulted client stays
-                        // referenced until AbortIfFailed replaces it.
+                        // Cleared on both paths, so the next Client read builds a fresh one.
                         _client = null;
                     }
                 }
