@@ -52,7 +52,10 @@ namespace VideoOS.PriteTia.Communication.Clients
 
                 // Pages are appended in the order returned; a failure on any page discards
                 // everything read so far.
-                items.AddRange(response.DoorConfiguration);
+                if (response.DoorConfiguration != null)
+                {
+                    items.AddRange(response.DoorConfiguration);
+                }
 
                 startNode = response.NextStartReference;
             }

@@ -44,9 +44,11 @@ namespace VideoOS.PriteTia.Communication.Clients
                 // Each page is retried on its own, so a failure partway through never repeats
                 // pages already added.
                 var response = await CallWithRetryAsync<GetDoorListResponse>(c => (callback, state) => c.BeginGetDoorList(request, callback, state), c => result => c.EndGetDoorList(result));
-                // AddRange throws if a page's Door array is null, so a page with no doors must
-                // still come back as an empty array.
-                doorList.AddRange(response.Door);
+                // A page with no doors comes back with a null Door array, which adds nothing.
+                if (response.Door != null)
+                {
+                    doorList.AddRange(response.Door);
+                }
                 nextStartReference = response.NextStartReference;
             } while (!string.IsNullOrEmpty(nextStartReference));
 

@@ -71,7 +71,10 @@ namespace VideoOS.PriteTia.Communication.Clients
 				response = await CallWithRetryAsync<GetAccessPointListResponse>(
 				client => (callback, state) => client.BeginGetAccessPointList(request, callback, state),
 				client => client.EndGetAccessPointList);
-				accessPoints.AddRange(response.AccessPoint);
+				if (response.AccessPoint != null)
+				{
+					accessPoints.AddRange(response.AccessPoint);
+				}
 				startReference = response.NextStartReference;
 			}
 			while (!string.IsNullOrEmpty(startReference));
