@@ -384,6 +384,7 @@ namespace VideoOS.PriteTia.Plugin
                     // minutes 30 seconds. The offset leaves time for the renew round trip to
                     // finish before the controller drops the subscription.
                     var renewAt = terminationTime - DateTime.UtcNow - TimeSpan.FromSeconds(30); // let's renew at most 30 seconds before the subscription ends.
+                    if (renewAt < TimeSpan.Zero) renewAt = TimeSpan.Zero;
                     // The delay observes the linked token, so it also ends when the pull loop
                     // finishes and the parent cancels the linked source. In that case the delay
                     // throws OperationCanceledException and the caller absorbs it.
@@ -684,7 +685,7 @@ namespace VideoOS.PriteTia.Plugin
                 eventMessage = StringResources.Event_AccessControlAccessDeniedAnonymous;
                 eventMessageDetails = GetAccessDeniedReason(reasonCode);
             }
-            else if (message.XmlPath.StartsWith(AccessControlDeniedCredential))
+            else if (message.XmlPath.StartsWith(AccessControlDeniedCredential) && !message.XmlPath.StartsWith(AccessControlDeniedCredentialNotFound))
             {
                 string accessPointToken;
                 message.Properties.TryGetValue("AccessPointToken", out accessPointToken);
@@ -987,9 +988,9 @@ namespace VideoOS.PriteTia.Plugin
             switch (state)
             {
                 case "0":
-                    return StringResources.Event_NetworkLost;
-                case "1":
                     return StringResources.Event_NetworkNotLost;
+                case "1":
+                    return StringResources.Event_NetworkLost;
             }
             return state ?? string.Empty;
         }
