@@ -102,6 +102,10 @@ namespace VideoOS.PriteTia.Plugin
             foreach (var door in accessController.Children)
             {
                 door.ResetStatus();
+                lock (_previousStates)
+                {
+                    _previousStates.Remove(door.Id);
+                }
             }
 
             var states = new List<ACState>();
