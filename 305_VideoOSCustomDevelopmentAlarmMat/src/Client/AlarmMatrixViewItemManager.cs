@@ -261,7 +261,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.Common.Client
                 case "EventHeader.Timestamp":
                     return a => a.EventHeader.Timestamp;
                 case "EventHeader.Source.Name":
-                    return a => a.EventHeader.Source.Name;
+                    return a => a.EventHeader.Source?.Name;
                 case "EventHeader.Message":
                     return a => a.EventHeader.Message;
                 default:
@@ -677,8 +677,16 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.Common.Client
                             // The next alarm is chosen before the current one is removed.
                             // GetNextAlarm finds the successor by locating the current id in the
                             // list, and after removal the id would be missing and the first alarm
-                            // would be shown instead.
-                            ShowAlarm(null);
+                            // would be shown instead. With toggling off it would return the last
+                            // alarm, which is this one, so the last other alarm is shown.
+                            if (_toggleAlarms)
+                            {
+                                ShowAlarm(null);
+                            }
+                            else
+                            {
+                                ShowAlarm(_alarms.LastOrDefault(a => a.EventHeader.ID != AlarmId));
+                            }
                         }
                         else
                         {
