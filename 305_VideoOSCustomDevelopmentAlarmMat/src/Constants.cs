@@ -115,18 +115,21 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.Common
         {
             get
             {
-                var attrs = Assembly.GetCallingAssembly().CustomAttributes;
+                var entry = Assembly.GetEntryAssembly();
+                if (entry == null) return null;
+                var attrs = entry.CustomAttributes;
 
                 foreach (var attr in attrs)
                 {
                     // Takes the first AssemblyInformationalVersionAttribute that has a constructor
-                    // argument. The attribute is read from the calling assembly, not from this
-                    // library.
+                    // argument. The attribute is read from the entry assembly (the Smart Client
+                    // executable), not from this library or the calling plugin.
                     if (attr.AttributeType.Name != "AssemblyInformationalVersionAttribute" || attr.ConstructorArguments.Count <= 0) continue;
                     var arg = attr.ConstructorArguments[0];
-                    // new Version throws if the informational version is not in dotted numeric
+                    // Returns null if the informational version is not in dotted numeric
                     // form, for example "1.2.3-beta".
-                    return new Version(arg.Value.ToString());
+                    Version version;
+                    return Version.TryParse(arg.Value.ToString(), out version) ? version : null;
                 }
                 return null;
             }
