@@ -109,9 +109,10 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
 				if (AlarmListHeight > 0)
 				{
 					checkBoxShowAlarmList.Checked = true;
-					// Setting Value outside the control's Minimum and Maximum (20 to 400) throws.
-					// The catch below logs it.
-					numericUpDownAlarmListHeight.Value = AlarmListHeight;
+					// Value is kept within the control's Minimum and Maximum (20 to 400), since
+					// setting it outside them throws.
+					numericUpDownAlarmListHeight.Value = Math.Max(numericUpDownAlarmListHeight.Minimum,
+						Math.Min(numericUpDownAlarmListHeight.Maximum, AlarmListHeight));
 				}
 				else
 				{
@@ -137,16 +138,18 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
 					// Constants.CloseActions.
 					comboBoxCloseAlarmAction.SelectedIndex = CloseAlarmActionIndex + 1;
 				}
-
+			}
+			catch (Exception ex)
+			{
+				Logger.LogException(_className, "SetViewItemProperties", ex);
+			}
+			finally
+			{
 				comboBoxOrientation.SelectedIndexChanged += new EventHandler(comboBoxOrientation_SelectedIndexChanged);
 				checkBoxShowAlarmList.CheckedChanged += new EventHandler(checkBoxShowAlarmList_CheckedChanged);
 				numericUpDownAlarmListHeight.ValueChanged += new EventHandler(numericUpDownAlarmListHeight_ValueChanged);
 				comboBoxMode.SelectedIndexChanged += new EventHandler(comboBoxMode_SelectedIndexChanged);
 				comboBoxCloseAlarmAction.SelectedIndexChanged += new EventHandler(comboBoxCloseAlarmAction_SelectedIndexChanged);
-			}
-			catch (Exception ex)
-			{
-				Logger.LogException(_className, "SetViewItemProperties", ex);
 			}
 		}
 
