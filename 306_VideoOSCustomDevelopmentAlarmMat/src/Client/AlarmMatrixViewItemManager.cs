@@ -77,7 +77,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
         {
             if (_viewItemUserControl != null)
             {
-                // Runs on a timer thread every 1.5 s; the assignment flips the flag and then
+                // Runs on the control's thread every 1.5 s; the assignment flips the flag and then
                 // chooses the colour from its new value, so the border alternates between the two
                 // colours.
                 _viewItemUserControl.BackColor = (_showPrimaryBorderColor = !_showPrimaryBorderColor) ?
@@ -121,6 +121,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
                 };
 
                 _viewItemUserControl.LoopEnded += PlaybackLoopEnded;
+                _flashTimer.SynchronizingObject = _viewItemUserControl;
             }
             catch (Exception ex)
             {
@@ -520,7 +521,14 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
                     {
                         if (_alarms.Count > 1)
                         {
-                            ShowNextAlarm();
+                            if (_toggleAlarms)
+                            {
+                                ShowNextAlarm();
+                            }
+                            else
+                            {
+                                ShowAlarm(_alarms.LastOrDefault(a => a.EventHeader.ID != AlarmId));
+                            }
                         }
                         else
                         {
