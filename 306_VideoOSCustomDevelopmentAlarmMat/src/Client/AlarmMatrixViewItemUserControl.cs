@@ -493,7 +493,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
 
                 viewItemSplitContainer.Orientation = (_orientation == AlarmMatrixItemOrientation.LiveOnLeft ||
                     _orientation == AlarmMatrixItemOrientation.LiveOnRight)
-                    ? System.Windows.Forms.Orientation.Horizontal : System.Windows.Forms.Orientation.Vertical;
+                    ? System.Windows.Forms.Orientation.Vertical : System.Windows.Forms.Orientation.Horizontal;
 
                 // Windowless layouts pin the splitter at 0, so Panel1 collapses and Panel2 fills
                 // the item.
