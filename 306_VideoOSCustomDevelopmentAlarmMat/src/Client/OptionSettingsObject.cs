@@ -17,7 +17,7 @@ namespace VideoOS.CustomDevelopment.AlarmMatrix.DRARIVELPlugin.Client
         private AlarmMatrixOptionsDialogPlugin _parent;
 
         public delegate void SettingsChangedHandler(object sender, EventArgs e);
-        private SettingsChangedHandler _SettingsChanged;
+        private SettingsChangedHandler _SettingsChanged = delegate { };
         public event SettingsChangedHandler SettingsChanged
         {
             add
