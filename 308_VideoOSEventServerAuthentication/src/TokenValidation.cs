@@ -339,7 +339,19 @@ namespace VideoOS.EventServer.Authentication
                         if (removedToken != null)
                         {
                             // We could not resolve the name so remove it from the cache
-                            RemoveTokenFromCache(removedToken);
+                            _tokenCacheLock.EnterWriteLock();
+                            try
+                            {
+                                IToken currentToken;
+                                if (_tokenStringCache.TryGetValue(removedToken.TokenString, out currentToken) && ReferenceEquals(currentToken, removedToken))
+                                {
+                                    RemoveTokenFromCache(removedToken);
+                                }
+                            }
+                            finally
+                            {
+                                _tokenCacheLock.ExitWriteLock();
+                            }
                         }
                     }
                 }

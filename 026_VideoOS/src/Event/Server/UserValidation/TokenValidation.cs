@@ -359,7 +359,19 @@ namespace VideoOS.Event.Server.UserValidation
 						// expired token never stays cached.
 						if (expiredToken != null)
 						{
-							RemoveTokenFromCache(expiredToken);
+							_tokenCacheLock.EnterWriteLock();
+							try
+							{
+								IToken currentToken;
+								if (_tokenStringCache.TryGetValue(expiredToken.TokenString, out currentToken) && ReferenceEquals(currentToken, expiredToken))
+								{
+									RemoveTokenFromCache(expiredToken);
+								}
+							}
+							finally
+							{
+								_tokenCacheLock.ExitWriteLock();
+							}
 						}
 					}
 				}
