@@ -239,6 +239,8 @@ namespace VideoOS.EventServer.Authentication
                         {
                             return identities[0];
                         }
+
+                        return null;
                     }
                     finally
                     {
