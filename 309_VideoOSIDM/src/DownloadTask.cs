@@ -103,6 +103,15 @@ namespace VideoOS.IDM
                                     WebResponse webres = webreq.GetResponse();
                                     _connected = true;
 
+                                    // If the server ignored the requested range, start the file over
+                                    if (totalDownloadedByte > 0 && webres is HttpWebResponse && ((HttpWebResponse)webres).StatusCode != HttpStatusCode.PartialContent)
+                                    {
+                                        totalDownloadedByte = 0;
+                                        fsLocalFile.SetLength(0);
+                                        CurrentProgress = 0;
+                                        NotifyObservers();
+                                    }
+
                                     // Get content length for this download ...
                                     // and re-calculate file length by adding to bytes downloaded
                                     long fileLength = webres.ContentLength + totalDownloadedByte;
@@ -115,17 +124,23 @@ namespace VideoOS.IDM
                                         do
                                         {
                                             // If this task is paused, wait for it to be resumed
-                                            if (Status == TaskStatus.Paused)
+                                            while (Status == TaskStatus.Paused)
                                             {
                                                 Thread.Sleep(500);
-                                                continue;
                                             }
                                             // If this task has been cancelled, abort completely without waiting for a result (cleanup will be done in PostRun)
                                             if (Status == TaskStatus.Terminating)
                                                 return;
 
                                             // Start reading bytes - will throw exception - handled below
-                                            size = streamReadFromServer.Read(buffer, 0, m_BufferSize);
+                                            try
+                                            {
+                                                size = streamReadFromServer.Read(buffer, 0, m_BufferSize);
+                                            }
+                                            catch (IOException ioEx)
+                                            {
+                                                throw new WebException(ioEx.Message, ioEx);
+                                            }
 
                                             // Write actual number of bytes read to the temporary file
                                             fsLocalFile.Write(buffer, 0, size);
