@@ -216,12 +216,12 @@ internal sealed class NAudioPlayerComponent : IAudioPlayerComponent, IDisposable
     }
 
     /// <summary>
-    /// The finalizer passes disposing true, so the finalizer thread also waits for toolkit deletion
-    /// and disposes the output device.
+    /// The finalizer passes disposing false, so the finalizer thread neither waits for toolkit
+    /// deletion nor touches other managed objects.
     /// </summary>
     ~NAudioPlayerComponent()
     {
-        Dispose(disposing: true);
+        Dispose(disposing: false);
     }
 
     /// <summary>
@@ -612,7 +612,7 @@ internal sealed class NAudioPlayerComponent : IAudioPlayerComponent, IDisposable
 
     private void Dispose(bool disposing)
     {
-        // Both the finalizer and Dispose pass true, so only _disposed stops a second run.
+        // Only Dispose passes true; the finalizer passes false and does no cleanup here.
         if (_disposed || !disposing)
         {
             return;
