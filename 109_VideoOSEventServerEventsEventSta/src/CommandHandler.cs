@@ -149,10 +149,11 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
         {
             lock (_lockObject)
             {
-                // Only the timers are disposed here; the awaiting tasks are not completed, so
-                // callers still awaiting them stay pending.
+                // The awaiting tasks are failed and the timers disposed, so callers still
+                // awaiting them get an error.
                 foreach (var subscribedCommand in _pendingcommands.Values)
                 {
+                    subscribedCommand.ReturnResponse(null, new CommunicationDRARIVELException("Command handler was disposed before receiving response"));
                     subscribedCommand.Dispose();
                 }
 

@@ -163,10 +163,10 @@ namespace VideoOS.Platform.Common.EventsAndState
         {
             lock (_lockObject)
             {
-                // Disposing only stops the timers. Callers still awaiting these commands are never
-                // completed.
+                // Disposing fails the callers still awaiting these commands and stops the timers.
                 foreach (var command in _pendingcommands.Values)
                 {
+                    command.ReturnResponse(null, new CommunicationDRARIVELException("Command handler was disposed before receiving response"));
                     command.Dispose();
                 }
                 _pendingcommands.Clear();
