@@ -39,7 +39,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
             {
                 lock (_eventLock)
                 {
-                    foreach (var eventReceiver in _eventReceivers)
+                    foreach (var eventReceiver in _eventReceivers.ToList())
                     {
                         // Each receiver's task is not awaited, so receivers run concurrently,
                         // their exceptions go unobserved, and this method returns before they

@@ -36,7 +36,7 @@ namespace VideoOS.Platform.Common.EventsAndState
                 // until a batch has been delivered.
                 lock (_eventLock)
                 {
-                    foreach (var eventReceiver in _eventReceivers)
+                    foreach (var eventReceiver in _eventReceivers.ToList())
                     {
                         // The returned tasks are not awaited. Receivers run their asynchronous
                         // work unobserved, and their failures are not seen here.
