@@ -249,10 +249,14 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
 
         private async Task RunAsync()
         {
-            await WebSocketClient.RunAsync(CancellationToken.None);
+            var webSocketClient = WebSocketClient;
+            await webSocketClient.RunAsync(CancellationToken.None);
             // When the receive loop ends, the client is cleared so Connected is false and any new
             // command fails at once.
-            WebSocketClient = null;
+            if (ReferenceEquals(WebSocketClient, webSocketClient))
+            {
+                WebSocketClient = null;
+            }
         }
 
         /// <inheritdoc />

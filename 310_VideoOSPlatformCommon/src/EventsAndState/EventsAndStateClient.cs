@@ -236,8 +236,12 @@ namespace VideoOS.Platform.Common.EventsAndState
         private async Task RunAsync()
         {
             // The run loop ignores caller cancellation and ends only when the socket closes.
-            await WebSocketClient.RunAsync(CancellationToken.None);
-            WebSocketClient = null;
+            var webSocketClient = WebSocketClient;
+            await webSocketClient.RunAsync(CancellationToken.None);
+            if (ReferenceEquals(WebSocketClient, webSocketClient))
+            {
+                WebSocketClient = null;
+            }
         }
 
         /// <inheritdoc/>
