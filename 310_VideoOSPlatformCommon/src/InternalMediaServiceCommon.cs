@@ -558,21 +558,24 @@ namespace VideoOS.Platform.Common
         {
             if (sessionId is ILiveSourceToolkit tk)
             {
-                // This read and the write of _cameraForkIdPostfix happen without _stateLock.
-                if (_mediaSessionInfos.TryGetValue(tk, out var sessionInfo))
+                // This read and the write of _cameraForkIdPostfix happen under _stateLock.
+                lock (_stateLock)
                 {
-                    // Raising the numeric postfix for this camera changes the "is" fork name that
-                    // the next connect builds. New sessions then get a fresh fork instead of
-                    // sharing the existing one, and existing sessions keep theirs. A missing or
-                    // non-numeric value counts as 0, so the first call stores "1".
-                    var fid = "";
-                    var idx = 0;
-                    if (_cameraForkIdPostfix.TryGetValue(sessionInfo.DeviceFQID.ObjectId, out fid))
+                    if (_mediaSessionInfos.TryGetValue(tk, out var sessionInfo))
                     {
-                        _ = int.TryParse(fid, out idx);
+                        // Raising the numeric postfix for this camera changes the "is" fork name that
+                        // the next connect builds. New sessions then get a fresh fork instead of
+                        // sharing the existing one, and existing sessions keep theirs. A missing or
+                        // non-numeric value counts as 0, so the first call stores "1".
+                        var fid = "";
+                        var idx = 0;
+                        if (_cameraForkIdPostfix.TryGetValue(sessionInfo.DeviceFQID.ObjectId, out fid))
+                        {
+                            _ = int.TryParse(fid, out idx);
+                        }
+                        idx++;
+                        _cameraForkIdPostfix[sessionInfo.DeviceFQID.ObjectId] = idx.ToString() ?? "";
                     }
-                    idx++;
-                    _cameraForkIdPostfix[sessionInfo.DeviceFQID.ObjectId] = idx.ToString() ?? "";
                 }
             }
         }
@@ -661,7 +664,10 @@ namespace VideoOS.Platform.Common
         private string CreateMediaForkWithIsSource(RawConnectParams parameters, MediaSessionInfo sessionInfo, bool enableMulticast)
         {
             var idx = "";
-            _ = _cameraForkIdPostfix.TryGetValue(parameters.DeviceFqid.ObjectId, out idx);
+            lock (_stateLock)
+            {
+                _ = _cameraForkIdPostfix.TryGetValue(parameters.DeviceFqid.ObjectId, out idx);
+            }
             // Fork name = camera id + stream id + reuse postfix. Sessions with the same camera,
             // stream and postfix share one server connection. An empty StreamId still takes part
             // in the name as the all-zero Guid text.
