@@ -31,6 +31,7 @@ namespace VideoOS.Platform.Common.MessageClient
     private ClientState _state = ClientState.Closed;
     private readonly object _stateLock = new object();
     private bool _disposed;
+    private CancellationTokenSource _connectCts;
     
     public MessageClient(LoginSettings loginSettings) : this(loginSettings, new UnmanagedMessageClient(), WellKnownInformation.GetApiGatewayUri)
     {
@@ -54,15 +55,15 @@ namespace VideoOS.Platform.Common.MessageClient
       }
       private set
       {
-        // Subscribers are notified before the field changes, so reading State inside a
-        // StateChanged handler still returns the old value.
+        // The field changes before subscribers are notified, so reading State inside a
+        // StateChanged handler returns the new value.
         if(_state == value)
         {
           return;
         }
 
-        StateChanged?.Invoke(this, value);
         _state = value;
+        StateChanged?.Invoke(this, value);
       }
     }
 
@@ -76,11 +77,15 @@ namespace VideoOS.Platform.Common.MessageClient
         }
 
         State = ClientState.Connecting;
+        _connectCts = new CancellationTokenSource();
       }
 
       // A fresh store on each start drops subscriptions from any earlier session.
       _subscriptionStore = new SubscriptionStore();
-      await DoConnectWithRetry(cancellationToken).ConfigureAwait(false);
+      using (var linkedCts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, _connectCts.Token))
+      {
+        await DoConnectWithRetry(linkedCts.Token).ConfigureAwait(false);
+      }
     }
 
     public async Task CloseAsync()
@@ -95,6 +100,7 @@ namespace VideoOS.Platform.Common.MessageClient
         State = ClientState.Closing;
       }
 
+      _connectCts?.Cancel();
       UnRegisterMessageClientHandlers();
       try
       {
@@ -201,7 +207,7 @@ namespace VideoOS.Platform.Common.MessageClient
     }
 
     /// <summary>
-    /// Async void: the retry loop runs until connected, since no token can cancel it.
+    /// Async void: the retry loop runs until connected or until the client is closed.
     /// </summary>
     private async void OnUnexpectedDisconnectAsync(object sender, WebSocketCloseStatus status)
     {
@@ -210,7 +216,10 @@ namespace VideoOS.Platform.Common.MessageClient
         State = ClientState.ReconnectingWithSession;
       }
 
-      await DoConnectWithRetry(System.Threading.CancellationToken.None).ConfigureAwait(false);
+      using (var linkedCts = CancellationTokenSource.CreateLinkedTokenSource(_connectCts?.Token ?? System.Threading.CancellationToken.None))
+      {
+        await DoConnectWithRetry(linkedCts.Token).ConfigureAwait(false);
+      }
     }
 
     private void OnSessionId(object sender, Guid sessionId)
@@ -293,6 +302,10 @@ namespace VideoOS.Platform.Common.MessageClient
 
         lock (_stateLock)
         {
+          if (cancellationToken.IsCancellationRequested || State == ClientState.Closing)
+          {
+            throw new OperationCanceledException(cancellationToken);
+          }
           State = ClientState.Connected;
         }
       }
