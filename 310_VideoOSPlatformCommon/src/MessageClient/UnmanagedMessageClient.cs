@@ -127,7 +127,7 @@ namespace VideoOS.Platform.Common.MessageClient
                         UnexpectedlyDisconnected?.Invoke(this, closeStatus.CloseStatusCode);
                     }
                 },
-                cancellationToken);
+                CancellationToken.None);
         }
 
         private void ThrowIfInvalidConnectRequest(Uri uri, string token)
