@@ -295,6 +295,7 @@ namespace VideoOS.Common.Proxy.Server.WCF
         
         public void RemoveCamera(System.Guid deviceId) {
             CameraInfo[] list = this.Cameras;
+            if (list == null || !System.Array.Exists(list, d => d.DeviceId.Equals(deviceId))) return;
             this.Cameras = new CameraInfo[list.Length - 1];
             for (int i = 0, m = 0; i < list.Length && m < list.Length - 1; i++) {
                 if (!list[i].DeviceId.Equals(deviceId)) {
@@ -306,6 +307,7 @@ namespace VideoOS.Common.Proxy.Server.WCF
         
         public void RemoveMicrophone(System.Guid deviceId) {
             MicrophoneInfo[] list = this.Microphones;
+            if (list == null || !System.Array.Exists(list, d => d.DeviceId.Equals(deviceId))) return;
             this.Microphones = new MicrophoneInfo[list.Length - 1];
             for (int i = 0, m = 0; i < list.Length && m < list.Length - 1; i++) {
                 if (!list[i].DeviceId.Equals(deviceId)) {
@@ -317,6 +319,7 @@ namespace VideoOS.Common.Proxy.Server.WCF
         
         public void RemoveSpeaker(System.Guid deviceId) {
             SpeakerInfo[] list = this.Speakers;
+            if (list == null || !System.Array.Exists(list, d => d.DeviceId.Equals(deviceId))) return;
             this.Speakers = new SpeakerInfo[list.Length - 1];
             for (int i = 0, m = 0; i < list.Length && m < list.Length - 1; i++) {
                 if (!list[i].DeviceId.Equals(deviceId)) {

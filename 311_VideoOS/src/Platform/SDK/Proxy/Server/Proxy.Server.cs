@@ -685,6 +685,7 @@ namespace VideoOS.Platform.SDK.Proxy.Server {
 
         public void RemoveCamera(System.Guid deviceId) {
             CameraInfo[] cameraInfoArray = this.Cameras;
+            if (cameraInfoArray == null || !System.Array.Exists(cameraInfoArray, d => d.DeviceId.Equals(deviceId))) return;
             this.Cameras = new CameraInfo[cameraInfoArray.Length - 1];
             for (int i = 0, j = 0; ((i < cameraInfoArray.Length)
                         && (j < (cameraInfoArray.Length - 1))); i = (i + 1)) {
@@ -697,6 +698,7 @@ namespace VideoOS.Platform.SDK.Proxy.Server {
 
         public void RemoveMicrophone(System.Guid deviceId) {
             MicrophoneInfo[] microphoneInfoArray = this.Microphones;
+            if (microphoneInfoArray == null || !System.Array.Exists(microphoneInfoArray, d => d.DeviceId.Equals(deviceId))) return;
             this.Microphones = new MicrophoneInfo[microphoneInfoArray.Length - 1];
             for (int i = 0, j = 0; ((i < microphoneInfoArray.Length)
                         && (j < (microphoneInfoArray.Length - 1))); i = (i + 1)) {
@@ -709,6 +711,7 @@ namespace VideoOS.Platform.SDK.Proxy.Server {
 
         public void RemoveSpeaker(System.Guid deviceId) {
             SpeakerInfo[] speakerInfoArray = this.Speakers;
+            if (speakerInfoArray == null || !System.Array.Exists(speakerInfoArray, d => d.DeviceId.Equals(deviceId))) return;
             this.Speakers = new SpeakerInfo[speakerInfoArray.Length - 1];
             for (int i = 0, j = 0; ((i < speakerInfoArray.Length)
                         && (j < (speakerInfoArray.Length - 1))); i = (i + 1)) {

@@ -365,6 +365,7 @@ namespace VideoOS.Common.Proxy.Server.WCF.Net
         public void RemoveCamera(System.Guid deviceId)
         {
             CameraInfo[] cameras = Cameras;
+            if (cameras == null || !Array.Exists(cameras, c => c.DeviceId.Equals(deviceId))) return;
             Cameras = new CameraInfo[cameras.Length - 1];
             for (int i = 0, j = 0; i < cameras.Length && j < cameras.Length - 1; i++)
             {
@@ -383,6 +384,7 @@ namespace VideoOS.Common.Proxy.Server.WCF.Net
         public void RemoveMicrophone(System.Guid deviceId)
         {
             MicrophoneInfo[] microphones = Microphones;
+            if (microphones == null || !Array.Exists(microphones, m => m.DeviceId.Equals(deviceId))) return;
             Microphones = new MicrophoneInfo[microphones.Length - 1];
             for (int i = 0, j = 0; i < microphones.Length && j < microphones.Length - 1; i++)
             {
@@ -401,6 +403,7 @@ namespace VideoOS.Common.Proxy.Server.WCF.Net
         public void RemoveSpeaker(System.Guid deviceId)
         {
             SpeakerInfo[] speakers = Speakers;
+            if (speakers == null || !Array.Exists(speakers, s => s.DeviceId.Equals(deviceId))) return;
             Speakers = new SpeakerInfo[speakers.Length - 1];
             for (int i = 0, j = 0; i < speakers.Length && j < speakers.Length - 1; i++)
             {
