@@ -60,7 +60,7 @@ namespace VideoOS.Common.Proxy.Server.WCF {
             get { return Utilities.Xml.SafeXmlDocument.LoadXml(ViewGroupDataXml); }
             set
             {
-                if (value != null && value.Attributes["xmlns"] == null)
+                if (value != null && value.Attributes?["xmlns"] == null)
                 {
                     if (value is System.Xml.XmlElement)
                         (value as System.Xml.XmlElement).SetAttribute("xmlns", "");

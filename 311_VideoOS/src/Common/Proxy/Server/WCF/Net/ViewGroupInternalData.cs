@@ -68,7 +68,7 @@ namespace VideoOS.Common.Proxy.Server.WCF.Net
             {
                 if ((value != null))
                 {
-                    if ((value.Attributes["xmlns"] == null))
+                    if ((value.Attributes?["xmlns"] == null))
                     {
                         var axml = (value as System.Xml.XmlElement);
                         if ((axml != null))
@@ -77,7 +77,7 @@ namespace VideoOS.Common.Proxy.Server.WCF.Net
                         }
                     }
                 }
-                ViewGroupDataXml = (value.OuterXml);
+                ViewGroupDataXml = (value?.OuterXml);
             }
         }
     }
