@@ -136,7 +136,22 @@ namespace VideoOS.Platform.Mobile.Http
                         }
                     }
 
-                    using (var response = (HttpWebResponse)request.GetResponse())
+                    HttpWebResponse httpResponse;
+                    try
+                    {
+                        httpResponse = (HttpWebResponse)request.GetResponse();
+                    }
+                    catch (WebException ex)
+                    {
+                        httpResponse = ex.Response as HttpWebResponse;
+                        if (httpResponse == null)
+                        {
+                            EnvironmentManager.Instance.ExceptionHandler(GetType().Name, ex);
+                            continue; // retry
+                        }
+                    }
+
+                    using (var response = httpResponse)
                     {
                         if (response.StatusCode == HttpStatusCode.BadRequest ||     // 400
                             response.StatusCode == HttpStatusCode.Forbidden)        // 403
