@@ -99,6 +99,8 @@ namespace VideoOS.Platform.Mobile
 
             _connType = connType;
             _commGateway = OpenCommGateway();
+            if (_commGateway == null)
+                return false;
             if (_commGateway.Connect(uri, EXTENSION_COMM_URL))
            {
                 ServerType = "SYVENEX";
