@@ -200,7 +200,7 @@ namespace VideoOS.Platform.SDK
     internal sealed class Ptz
     {
         #region fields
-        private List<Capability> _capabilityList;
+        private volatile List<Capability> _capabilityList;
         /// <summary>
         /// The IPtzInfo constructor replaces this default with its argument, which may be null;
         /// CapabilityList tolerates null, but PtzEnabled and the IsXxxSupported getters do not.
@@ -269,16 +269,17 @@ namespace VideoOS.Platform.SDK
                     {
                         if (_capabilityList == null)
                         {
-                            _capabilityList = new List<Capability>();
+                            var capabilityList = new List<Capability>();
 
                             if (_ptzInfo != null &&
                                 _ptzInfo.Capabilities != null)
                             {
                                 foreach (ICapabilityInfo capabilityInfo in _ptzInfo.Capabilities)
                                 {
-                                    _capabilityList.Add(new Capability(capabilityInfo));
+                                    capabilityList.Add(new Capability(capabilityInfo));
                                 }
                             }
+                            _capabilityList = capabilityList;
                         }
                     }
                 }
