@@ -41,6 +41,8 @@ namespace VideoOS.Platform.SDK.Config
         private bool _isLoggedIn;
         private readonly string _fileAndPath;
         private DBLoginServer _dbLoginServer;
+        private RecorderInFile _bankRecorder;
+        private readonly HashSet<string> _populatedBanks = new HashSet<string>();
 
         /// <summary>
         /// Resolves the login URI to an export project file (path ending in SCP) or a bank folder
@@ -82,7 +84,11 @@ namespace VideoOS.Platform.SDK.Config
             bankPath = bankPath.Replace("/", "\\");
             string directoryPath;
             if (bankPath.StartsWith("file:\\"))
+            {
                 directoryPath = bankPath.Substring("file:\\".Length);
+                if (directoryPath.TrimStart('\\').IndexOf(':') == 1)
+                    directoryPath = directoryPath.TrimStart('\\');
+            }
             else
                 directoryPath = bankPath;
             _dbLoginServer.RootPath = directoryPath;
@@ -361,8 +367,12 @@ namespace VideoOS.Platform.SDK.Config
         {
             if (_populated == populated.notattempted)
             {
-                var rec = new RecorderInFile(this, "Bank", ServerId.Id, ServerId);
-                Recorders.Add(rec);
+                if (_bankRecorder == null)
+                {
+                    _bankRecorder = new RecorderInFile(this, "Bank", ServerId.Id, ServerId);
+                    Recorders.Add(_bankRecorder);
+                }
+                var rec = _bankRecorder;
                 if (ServerId.ServerType == "BLK")
                 {
                     if (_fileAndPath.ToUpper().EndsWith("SCP"))
@@ -470,6 +480,8 @@ namespace VideoOS.Platform.SDK.Config
         /// </summary>
         private void PopulateFromBank(string cacheXmlPath, IRecorder recorder)
         {
+            if (_populatedBanks.Contains(cacheXmlPath))
+                return;
             var folderPath = Path.GetDirectoryName(cacheXmlPath);
             var bank = new DatabaseBank(folderPath);
 
@@ -703,6 +715,7 @@ namespace VideoOS.Platform.SDK.Config
                 }
 
             }
+            _populatedBanks.Add(cacheXmlPath);
         }
 
         /// <summary>
