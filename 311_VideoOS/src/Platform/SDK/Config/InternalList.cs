@@ -108,7 +108,7 @@ namespace VideoOS.Platform.SDK.Config
         {
             lock(this)
             {
-                return _listOfTypes.GetEnumerator();
+                return new List<T>(_listOfTypes).GetEnumerator();
             }
         }
 
@@ -116,7 +116,7 @@ namespace VideoOS.Platform.SDK.Config
         {
             lock(this)
             {
-                return _listOfTypes.GetEnumerator();
+                return new List<T>(_listOfTypes).GetEnumerator();
             }
         }
     }
