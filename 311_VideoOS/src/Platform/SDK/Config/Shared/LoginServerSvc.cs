@@ -369,9 +369,8 @@ namespace VideoOS.Platform.SDK.Config.Shared
         private void CallWithRetry(Action<ServerCommandServiceClient> call)
         {
             // Runs the result-returning overload on a thread-pool thread and blocks until it
-            // finishes. Any exception from the call therefore reaches the caller wrapped in an
-            // AggregateException, not as the original type.
-            _ = Task.Run(() => CallWithRetry(s => { call(s); return (string)null;})).Result;
+            // finishes. Any exception from the call reaches the caller as its original type.
+            _ = Task.Run(() => CallWithRetry(s => { call(s); return (string)null;})).GetAwaiter().GetResult();
         }
         
         /// <summary>
