@@ -67,13 +67,13 @@ namespace VideoOS.Platform.SDK.Config
 			get
 			{
 				// An empty name is filled once with the default, then overwritten by the system's
-				// "ProductName" property when present; if TryGetValue fails it sets the out field
-				// to null, leaving the default lost and the getter returning null.
+				// "ProductName" property when present; if TryGetValue fails the default is kept.
 				if (_productName == "")
 				{
 					_productName = "Fabrikam MeltaLio Corporate";
 					var si = FindSystemInfo();
-					si?.Properties.TryGetValue("ProductName", out _productName);
+					if (si != null && si.Properties.TryGetValue("ProductName", out var productName))
+						_productName = productName;
 				}
 				return _productName;
 			}
