@@ -612,10 +612,9 @@ namespace VideoOS.Platform.SDK.Config
             XmlNode childNode = xmlNode.SelectSingleNode("childs");
             if (childNode != null)
             {
-                // The path "//childs/site" searches the whole document, not just this node, so
-                // every nested child site is matched at each level. Repeats are cut off by the
-                // duplicate check above, but the ids are still appended to Children.
-                XmlNodeList xmlNodeList = childNode.SelectNodes("//childs/site");
+                // The path "site" matches only the direct child sites of this node. Deeper sites
+                // are reached through the recursive call.
+                XmlNodeList xmlNodeList = childNode.SelectNodes("site");
                 if (xmlNodeList != null)
                 {
                     foreach (XmlNode childSiteNode in xmlNodeList)
@@ -928,9 +927,8 @@ namespace VideoOS.Platform.SDK.Config
             XmlNode childNode = xmlNode.SelectSingleNode("childs");
             if (childNode != null)
             {
-                // As in UnpackSiteInfo, this path searches the whole document, so nested sites can
-                // be listed more than once.
-                foreach (XmlNode childSiteNode in childNode.SelectNodes("//childs/site"))
+                // As in UnpackSiteInfo, this path matches only the direct child sites of this node.
+                foreach (XmlNode childSiteNode in childNode.SelectNodes("site"))
                 {
                     UnpackSiteUri(childSiteNode, result);
                 }
