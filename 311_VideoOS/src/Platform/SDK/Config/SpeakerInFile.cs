@@ -61,8 +61,8 @@ namespace VideoOS.Platform.SDK.Config
 			{
 				XmlTextWriter writer = new XmlTextWriter(stream, Encoding.UTF8);
 				writer.WriteStartDocument(true);
-				// Only for server type "BLK" is a toolkit element written. For any other type the
-				// document has no root element.
+				// Only for server type "BLK" is a toolkit element written. For any other type an
+				// empty document is returned.
 				if (_systemInfo.ServerId.ServerType == "BLK")
 				{
 					writer.WriteStartElement("toolkit");
@@ -92,6 +92,8 @@ namespace VideoOS.Platform.SDK.Config
 					writer.WriteEndElement();
 					writer.WriteEndElement();
 				}
+				if (_systemInfo.ServerId.ServerType != "BLK")
+					return new XmlDocument();
 				writer.WriteEndDocument();
 				writer.Flush();
 				stream.Position = 0;
