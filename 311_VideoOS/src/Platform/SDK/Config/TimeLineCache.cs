@@ -72,8 +72,10 @@ namespace VideoOS.Platform.SDK.Config
                     TimeLineInformationCollection timelines = _recorder.GetTimeLineInformation(_deviceGuid, _timeLineTypes, fromReqBefore, 1*60, 4*60);
                     if (timelines != null)
                     {
+                        DateTime previousBegin = _cacheBegin;
                         MergeInfo(timelines, fromReqBefore, true);
-                        needsGap = false;
+                        if (_cacheBegin != previousBegin)
+                            needsGap = false;
                     }
                 }
                 // The window starts one minute earlier so a sequence covering the requested minute
@@ -84,9 +86,10 @@ namespace VideoOS.Platform.SDK.Config
                     TimeLineInformationCollection timelines = _recorder.GetTimeLineInformation(_deviceGuid, _timeLineTypes, _cacheEnd, 1 * 60, 4 * 60);
                     if (timelines != null)
                     {
+                        DateTime previousEnd = _cacheEnd;
                         MergeInfo(timelines, fromReqAfter, false);
                         // An empty first timeline stops further forward fetching for this pass.
-                        if (timelines.Count > 0 && timelines[0].Data != "")
+                        if (timelines.Count > 0 && timelines[0].Data != "" && _cacheEnd != previousEnd)
                             needsGap = false;
                     }
                 }
