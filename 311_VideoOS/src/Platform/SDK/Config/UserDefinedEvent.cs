@@ -168,9 +168,9 @@ namespace VideoOS.Platform.SDK.Config
         /// <param name="deviceGroup"></param>
         public void Trigger(string device, string deviceGroup)
         {
-            // Both arrays hold one element even when an argument is null; a null device would make
-            // ToUpper throw, which is caught and traced.
-            Trigger(new string[] { device }, new string[] {deviceGroup} );
+            // A null device is sent as an empty device list; the group array always holds one
+            // element.
+            Trigger(device != null ? new string[] { device } : null, new string[] {deviceGroup} );
         }
 
 
