@@ -125,6 +125,10 @@ namespace VideoOS.Platform.SDK.Mobile
             }
             catch (Exception)
             {
+                if (throwexception)
+                {
+                    throw;
+                }
             } 
         }
 
