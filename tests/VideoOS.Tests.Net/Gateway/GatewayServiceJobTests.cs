@@ -49,7 +49,7 @@ namespace VideoOS.Tests.Gateway
 		/// <summary>An environment logged in at the start whose user logins succeed, with no configuration.</summary>
 		private class LoggedInEnvironment : IMultiUserEnvironmentWrapper
 		{
-			public UserContext CreateUserContext(IDrarivelTokenCache drarivelToken) => VideoOS.Platform.SDK.MultiUserEnvironment.CreateUserContext(drarivelToken);
+			public UserContext CreateUserContext(IDrarivelTokenCache drarivelToken) => VideoOS.Platform.SDK.MultiUserEnvironment.CreateUserContext(drarivelToken, "External");
 			public void LoginUserContext(UserContext userContext) { }
 			public void Logout(UserContext userContext) { }
 			public bool IsLoggedIn(UserContext userContext, Uri managementServerUri) => true;

@@ -53,7 +53,7 @@ namespace VideoOS.Tests.Gateway
             Assert.False(string.IsNullOrEmpty(refused.Message));
 
             // A user context that is not logged in holds no configuration: the camera is not found.
-            UserContext notLoggedIn = MultiUserEnvironment.CreateUserContext(new ManualDrarivelTokenCache(Token("user-1", "3")), "Basic");
+            UserContext notLoggedIn = MultiUserEnvironment.CreateUserContext(new ManualDrarivelTokenCache(Token("user-1", "3")), "External");
             var executer = new CommandExecuter();
             var error = Assert.Throws<PathNotFoundDRARIVELException>(() => executer.GetLiveJpeg(Guid.NewGuid(), notLoggedIn, 320, 240));
             Assert.Equal("Camera not found.", error.Message);

@@ -685,9 +685,9 @@ namespace VideoOS.Platform.SDK
             ServerTypeCache.Fill(ls);
             uc.AddLoginSettings(ls);
 
-            // This flag is named ignoreMasterOnly, yet a true value skips site discovery entirely,
-            // so only the master login setting is used.
-            if (!ignoreMasterOnly)
+            // A true ignoreMasterOnly runs site discovery; otherwise only the master login
+            // setting is used.
+            if (ignoreMasterOnly)
             {
                 List<SiteInfo> sites = new SiteInfoManager()
                     .FindSiteUriWithOAuthToken(ls, uc, _masterSecureOnly, out bool invalidCredentials);
