@@ -370,9 +370,10 @@ namespace VideoOS.Platform.SDK.Multicast
                 if (multicastDevices == null)
                     break;
 
-                // Requests the given devices from this recorder, even when ProcessStart picked
-                // them from a different recorder's entry.
-                AsyncMulticastStart(multicastDevices, recorder);
+                // Requests the given devices from the recorder whose entry ProcessStart picked
+                // them from.
+                var startRecorder = FindRecorderFromDeviceId(multicastDevices[0].DeviceID) ?? recorder;
+                AsyncMulticastStart(multicastDevices, startRecorder);
             }
         }
 
@@ -413,7 +414,7 @@ namespace VideoOS.Platform.SDK.Multicast
                                         continue;
                                     }
 
-                                    SetDeviceInfo(recorder, multicastInfo.DeviceId, multicastInfo.MulticastSessionId, multicastInfo.IPAddress, multicastInfo.ClientPort, (int)multicastInfo.SSRC, multicastInfo.PrivacyMask, multicastInfo.PrivacyMaskVersion, keepAliveInterval, multicastInfo.Encrypted, multicastInfo.Success);
+                                    SetDeviceInfo(recorderToUse, multicastInfo.DeviceId, multicastInfo.MulticastSessionId, multicastInfo.IPAddress, multicastInfo.ClientPort, (int)multicastInfo.SSRC, multicastInfo.PrivacyMask, multicastInfo.PrivacyMaskVersion, keepAliveInterval, multicastInfo.Encrypted, multicastInfo.Success);
                                 }
                             }
                             else if (deviceIds != null)
@@ -432,6 +433,16 @@ namespace VideoOS.Platform.SDK.Multicast
                             }
                         }
                     );
+                task.ContinueWith(t =>
+                    {
+                        MulticastLogger.LogError("AsyncMulticastStart", t.Exception.GetBaseException().Message);
+                        foreach (var deviceId in deviceIds)
+                        {
+                            var recorderToUse = FindRecorderFromDeviceId(deviceId);
+                            if (recorderToUse != null)
+                                SetError(recorderToUse, deviceId);
+                        }
+                    }, System.Threading.Tasks.TaskContinuationOptions.OnlyOnFaulted);
             }
             catch (Exception e)
             {
@@ -561,12 +572,14 @@ namespace VideoOS.Platform.SDK.Multicast
 
         private VideoOS.Platform.SDK.Config.IRecorder FindRecorderFromDeviceId(Guid deviceId)
         {
-            // Reads the collection without taking the lock itself. The calls shown run with
-            // _lockObject already held, except the one in the start task.
-            foreach (var recorder in _multicastRecorderCollection.Values)
+            // Reads the collection under _lockObject, which callers may already hold.
+            lock (_lockObject)
             {
-                if (recorder.GetDevice(deviceId) != null)
-                    return recorder.Recorder;
+                foreach (var recorder in _multicastRecorderCollection.Values)
+                {
+                    if (recorder.GetDevice(deviceId) != null)
+                        return recorder.Recorder;
+                }
             }
 
             return null;
