@@ -186,7 +186,7 @@ namespace VideoOS.Platform.SDK.Platform
                 {
                     BookmarkService.BookmarkSearchCompletedEventArgs eventArgs =
                         new BookmarkService.BookmarkSearchCompletedEventArgs(
-                            task.Result.Select(re => new Bookmark()
+                            task.Result?.Select(re => new Bookmark()
                             {
                                 BookmarkFQID = new FQID(serverId, re.DeviceId, re.Id, FolderType.No, Kind.Bookmark),
                                 Description = re.Description, Header = re.Header, Reference = re.Reference,
@@ -215,7 +215,7 @@ namespace VideoOS.Platform.SDK.Platform
             var orderedBookmarkEnumerable =
                 ((SDKConfiguration) userContext.Configuration).SystemInfoList.Values
                 .Where(systemInfo => systemInfo.Populate())
-                .SelectMany(systemInfo => BookmarkSearchTime(systemInfo.ServerId, time, timeLimitUSec, countLimit, kinds, fqids, optUsers, optSearchStr))
+                .SelectMany(systemInfo => BookmarkSearchTime(systemInfo.ServerId, time, timeLimitUSec, countLimit, kinds, fqids, optUsers, optSearchStr) ?? new Data.Bookmark[0])
                 .OrderBy(bookmark => bookmark.TimeTrigged);
             // Each system returns up to countLimit results, so the merged list can hold countLimit
             // times the number of systems before it is cut back. With three systems and countLimit
@@ -239,7 +239,7 @@ namespace VideoOS.Platform.SDK.Platform
             var orderedBookmarkEnumerable =
                 ((SDKConfiguration)userContext.Configuration).SystemInfoList.Values
                 .Where(systemInfo => systemInfo.Populate())
-                .SelectMany(systemInfo => BookmarkSearchTime(systemInfo.ServerId, time, timeLimitUSec, countLimit, kinds, fqids, optUsers, optSearchStr, searchHeader, searchDescription, searchReference, searchUser, headerFilter, descriptionFilter))
+                .SelectMany(systemInfo => BookmarkSearchTime(systemInfo.ServerId, time, timeLimitUSec, countLimit, kinds, fqids, optUsers, optSearchStr, searchHeader, searchDescription, searchReference, searchUser, headerFilter, descriptionFilter) ?? new Data.Bookmark[0])
                 .OrderBy(bookmark => bookmark.TimeTrigged);
             if (timeLimitUSec < 0)
                 return orderedBookmarkEnumerable.TakeLast(countLimit).ToArray();
@@ -318,6 +318,8 @@ namespace VideoOS.Platform.SDK.Platform
             if (userContext == null)
                 return null;
             Data.Bookmark fromBookmark = BookmarkGet(userContext, fromBookmarkID);
+            if (fromBookmark == null)
+                return null;
             // Only the system that holds the source bookmark is searched by bookmark id. Every
             // other populated system is searched by time, starting at the source bookmark's
             // TimeTrigged. All results are then merged and cut to countLimit as in the time
@@ -326,9 +328,9 @@ namespace VideoOS.Platform.SDK.Platform
                  ((SDKConfiguration)userContext.Configuration).SystemInfoList.Values
                 .Where(systemInfo => systemInfo.Populate())
                 .SelectMany(systemInfo =>
-                    systemInfo.ServerId == fromBookmark.BookmarkFQID.ServerId
+                    (systemInfo.ServerId == fromBookmark.BookmarkFQID.ServerId
                         ? BookmarkSearchFromBookmark(fromBookmark.BookmarkFQID, timeLimitUSec, countLimit, kinds, fqids, optUsers, optSearchStr)
-                        : BookmarkSearchTime(systemInfo.ServerId, fromBookmark.TimeTrigged, timeLimitUSec, countLimit, kinds, fqids, optUsers, optSearchStr))
+                        : BookmarkSearchTime(systemInfo.ServerId, fromBookmark.TimeTrigged, timeLimitUSec, countLimit, kinds, fqids, optUsers, optSearchStr)) ?? new Data.Bookmark[0])
                 .OrderBy(bookmarк => bookmarк.TimeTrigged);
             if (timeLimitUSec < 0)
                 return orderedBookmarkEnumerable.TakeLast(countLimit).ToArray();
@@ -344,13 +346,15 @@ namespace VideoOS.Platform.SDK.Platform
             if (userContext == null)
                 return null;
             Data.Bookmark fromBookmark = BookmarkGet(userContext, fromBookmarkID);
+            if (fromBookmark == null)
+                return null;
             var orderedBookmarkEnumerable =
                 ((SDKConfiguration)userContext.Configuration).SystemInfoList.Values
                 .Where(systemInfo => systemInfo.Populate())
                 .SelectMany(systemInfo =>
-                    systemInfo.ServerId == fromBookmark.BookmarkFQID.ServerId
+                    (systemInfo.ServerId == fromBookmark.BookmarkFQID.ServerId
                         ? BookmarkSearchFromBookmark(fromBookmark.BookmarkFQID, timeLimitUSec, countLimit, kinds, fqids, optUsers, optSearchStr, searchHeader, searchDescription, searchReference, searchUser, headerFilter, descriptionFilter)
-                        : BookmarkSearchTime(systemInfo.ServerId, fromBookmark.TimeTrigged, timeLimitUSec, countLimit, kinds, fqids, optUsers, optSearchStr, searchHeader, searchDescription, searchReference, searchUser, headerFilter, descriptionFilter))
+                        : BookmarkSearchTime(systemInfo.ServerId, fromBookmark.TimeTrigged, timeLimitUSec, countLimit, kinds, fqids, optUsers, optSearchStr, searchHeader, searchDescription, searchReference, searchUser, headerFilter, descriptionFilter)) ?? new Data.Bookmark[0])
                 .OrderBy(bookmarк => bookmarк.TimeTrigged);
             if (timeLimitUSec < 0)
                 return orderedBookmarkEnumerable.TakeLast(countLimit).ToArray();
@@ -542,14 +546,14 @@ namespace VideoOS.Platform.SDK.Platform
         private static VideoOS.Platform.SDK.Config.ILoginServer GetLoginServer(VideoOS.Platform.ServerId serverId)
         {
             ServerId xpServerId = GetServerId(serverId);
-            SDKConfiguration sdkConfiguration = (SDKConfiguration)serverId.UserContext.Configuration;
+            SDKConfiguration sdkConfiguration = serverId.UserContext == null ? Configuration.Instance as SDKConfiguration : (SDKConfiguration)serverId.UserContext.Configuration;
             if (sdkConfiguration == null)
                 return null;
             foreach (VideoOS.Platform.SDK.Config.ISystemInfo sysem in sdkConfiguration.SystemInfoList.Values)
             {
                 if (sysem.Populate())
                 {
-                    if (sysem.Id == xpServerId.Id)
+                    if (xpServerId != null && sysem.Id == xpServerId.Id)
                     {
                         return sysem.LoginServer;
                     }
@@ -564,14 +568,14 @@ namespace VideoOS.Platform.SDK.Platform
         private static VideoOS.Platform.SDK.Config.ILoginServer GetLoginServer(VideoOS.Platform.FQID fqid)
         {
             ServerId xpServerId = GetServerId(fqid.ServerId);
-            SDKConfiguration sdkConfiguration = (SDKConfiguration)fqid.ServerId.UserContext.Configuration;
+            SDKConfiguration sdkConfiguration = fqid.ServerId.UserContext == null ? Configuration.Instance as SDKConfiguration : (SDKConfiguration)fqid.ServerId.UserContext.Configuration;
             if (sdkConfiguration == null)
                 return null;
             foreach (VideoOS.Platform.SDK.Config.ISystemInfo sysem in sdkConfiguration.SystemInfoList.Values)
             {
                 if (sysem.Populate())
                 {
-                   if (sysem.Id == xpServerId.Id)
+                   if (xpServerId != null && sysem.Id == xpServerId.Id)
                     {
                         return sysem.LoginServer;
                     }
