@@ -389,13 +389,12 @@ namespace VideoOS.Platform.SDK.Platform
 
 		private static ILoginServer GetLoginServer(ServerId serverId)
 		{
-			// This may be null, and then the Id comparison below throws a NullReferenceException
-			// rather than ServerNotFoundDRARIVELException.
+			// This may be null, and then no system matches and ServerNotFoundDRARIVELException is
+			// thrown.
 			var managementServerId = GetServerId(serverId);
 
-			// The user context is taken as set here, unlike GetServerId, which falls back to the
-			// shared configuration when there is none.
-			var config = (SDKConfiguration)serverId.UserContext.Configuration;
+			// As in GetServerId, the shared configuration is used when there is no user context.
+			var config = serverId.UserContext == null ? Configuration.Instance as SDKConfiguration : (SDKConfiguration)serverId.UserContext.Configuration;
 
 			if (config == null)
 			{
@@ -411,7 +410,7 @@ namespace VideoOS.Platform.SDK.Platform
 					continue;
 				}
 
-				if (item.Id == managementServerId.Id)
+				if (managementServerId != null && item.Id == managementServerId.Id)
 				{
 					return item.LoginServer;
 				}
