@@ -198,7 +198,7 @@ namespace VideoOS.Platform.SDK.Server
 
                 if (si1 != null)
                 {
-                    par.Add(Populate(si1, si2));
+                    par.Add(Populate(si1, si2 ?? si1));
                 }
             }
 
