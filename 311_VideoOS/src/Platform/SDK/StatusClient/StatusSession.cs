@@ -883,23 +883,26 @@ namespace VideoOS.Platform.SDK.StatusClient
             {
                 if (!_devicesSubscribedOnServer)
                 {
-                    if (_idsOfNextDevicesToSubscribe != null)
-                        _soapClient.SubscribeDeviceStatus(_loginSettings.Token, _statusSessionId.Value, CreateArrayOfGuid(_idsOfNextDevicesToSubscribe));
-                    _devicesSubscribedOnServer = true;
+                    var idsOfDevices = _idsOfNextDevicesToSubscribe;
+                    if (idsOfDevices != null)
+                        _soapClient.SubscribeDeviceStatus(_loginSettings.Token, _statusSessionId.Value, CreateArrayOfGuid(idsOfDevices));
+                    _devicesSubscribedOnServer = ReferenceEquals(idsOfDevices, _idsOfNextDevicesToSubscribe);
                 }
 
                 if (!_hardwareSubscribedOnServer)
                 {
-                    if (_idsOfNextHardwareToSubscribe != null)
-                        _soapClient.SubscribeHardwareStatus(_loginSettings.Token, _statusSessionId.Value, CreateArrayOfGuid(_idsOfNextHardwareToSubscribe));
-                    _hardwareSubscribedOnServer = true;
+                    var idsOfHardware = _idsOfNextHardwareToSubscribe;
+                    if (idsOfHardware != null)
+                        _soapClient.SubscribeHardwareStatus(_loginSettings.Token, _statusSessionId.Value, CreateArrayOfGuid(idsOfHardware));
+                    _hardwareSubscribedOnServer = ReferenceEquals(idsOfHardware, _idsOfNextHardwareToSubscribe);
                 }
 
                 if (!_eventsSubscribedOnServer)
                 {
-                    if (_idsOfNextEventsToSubscribe != null)
-                        _soapClient.SubscribeEventStatus(_loginSettings.Token, _statusSessionId.Value, CreateArrayOfGuid(_idsOfNextEventsToSubscribe));
-                    _eventsSubscribedOnServer = true;
+                    var idsOfEvents = _idsOfNextEventsToSubscribe;
+                    if (idsOfEvents != null)
+                        _soapClient.SubscribeEventStatus(_loginSettings.Token, _statusSessionId.Value, CreateArrayOfGuid(idsOfEvents));
+                    _eventsSubscribedOnServer = ReferenceEquals(idsOfEvents, _idsOfNextEventsToSubscribe);
                 }
 
                 // The configuration subscription is always sent once per session, even when its
