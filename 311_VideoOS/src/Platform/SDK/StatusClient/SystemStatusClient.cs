@@ -190,21 +190,15 @@ namespace VideoOS.Platform.SDK.StatusClient
             }
             _regObj1 = null;
 
+            List<StatusSession> stoppedSessions;
             lock (_stateLock)
             {
+                stoppedSessions = new List<StatusSession>(_sessions.Values);
                 // Every session is disposed before any wait starts, so all of them shut down in
                 // parallel instead of one at a time.
-                foreach (StatusSession session in _sessions.Values)
+                foreach (StatusSession session in stoppedSessions)
                 {
                     session.Dispose();
-                }
-
-                if (waitForsessionCompletetion)
-                {
-                    foreach (StatusSession session in _sessions.Values)
-                    {
-                        session.WaitForSessionCompletion();
-                    }
                 }
 
                 // After the clear, previously requested device kinds are forgotten and must be
@@ -212,6 +206,14 @@ namespace VideoOS.Platform.SDK.StatusClient
                 _sessions.Clear();
                 _userdefinedEvents.Clear();
                 _deviceKinds.Clear();
+            }
+
+            if (waitForsessionCompletetion)
+            {
+                foreach (StatusSession session in stoppedSessions)
+                {
+                    session.WaitForSessionCompletion();
+                }
             }
         }
 
@@ -345,7 +347,7 @@ namespace VideoOS.Platform.SDK.StatusClient
                             HandleRecordingServerItem(recorderServerItem);
                             // Looks up by FQID right after the add. If TryAdd failed because the
                             // key already existed, this returns the earlier session and not the
-                            // one just started.
+                            // one just created.
                             StatusSession newSession = _sessions[recorderServerItem.FQID];
                             sessionsToResubscribe.Add(newSession);
                         }
@@ -414,8 +416,8 @@ namespace VideoOS.Platform.SDK.StatusClient
         }
 
         /// <summary>
-        /// The session is started even when TryAdd fails, so a duplicate FQID leaves a running
-        /// session that is not in _sessions.
+        /// The session is started only when TryAdd succeeds, so a duplicate FQID does not leave a
+        /// running session that is not in _sessions.
         /// </summary>
         private void HandleRecordingServerItem(Item item)
         {
@@ -424,6 +426,7 @@ namespace VideoOS.Platform.SDK.StatusClient
             if (!_sessions.TryAdd(item.FQID, session))
             {
                 EnvironmentManager.Instance.Log(true, GetType().FullName, "Status API server with FQID " + item.FQID + " already registered");
+                return;
             }
             session.StartSession();
         }
