@@ -192,7 +192,7 @@ namespace VideoOS.Platform.SDK
             {
                 // For DateTimeOffset.ArgumentException exception, for instance when date skips to "the next day",
                 // just show the time in UTC in ISO-8601 format.
-                return new DateTimeOffset(input, new TimeSpan(0));
+                return new DateTimeOffset(input.ToUniversalTime(), new TimeSpan(0));
             }
         }
 
@@ -202,14 +202,17 @@ namespace VideoOS.Platform.SDK
             // own entry. Example: "[G][True][False]".
             var key = string.Format(CultureInfo.InvariantCulture, "[{0}][{1}][{2}]", inputPattern, withMilliseconds, withOffset);
 
-            // The plain Dictionary is read and written without a lock, so concurrent first calls
-            // race on the same static map.
-            if (!_formatPatternsMap.ContainsKey(key))
+            // The plain Dictionary is read and written under a lock, so concurrent first calls
+            // do not race on the same static map.
+            lock (_formatPatternsMap)
             {
-                _formatPatternsMap[key] = Inject(inputPattern, withMilliseconds, withOffset);
-            }
+                if (!_formatPatternsMap.ContainsKey(key))
+                {
+                    _formatPatternsMap[key] = Inject(inputPattern, withMilliseconds, withOffset);
+                }
 
-            return _formatPatternsMap[key];
+                return _formatPatternsMap[key];
+            }
         }
 
         private static string Inject(string inputFormatPattern, bool injectMilliseconds, bool injectTimeZoneOffset)
