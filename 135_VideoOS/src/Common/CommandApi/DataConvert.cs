@@ -67,11 +67,11 @@ namespace VideoOS.Common.CommandApi
                 HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 if (httpWebResponse.StatusCode == HttpStatusCode.OK)
                 {
-                    byte[] buffer = new byte[httpWebResponse.ContentLength];
-                    long position = 0L;
-                    while (position != (long)buffer.Length)
+                    byte[] buffer;
+                    using (MemoryStream memoryStream = new MemoryStream())
                     {
-                        position += (long)httpWebResponse.GetResponseStream().Read(buffer, (int)position, buffer.Length - (int)position);
+                        httpWebResponse.GetResponseStream().CopyTo(memoryStream);
+                        buffer = memoryStream.ToArray();
                     }
                     System.Text.Encoding encoding;
                     string str = System.Text.Encoding.ASCII.GetString(buffer);

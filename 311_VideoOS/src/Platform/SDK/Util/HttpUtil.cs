@@ -21,16 +21,29 @@ namespace VideoOS.Platform.SDK.Util
                 {
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        // ContentLength of -1 (chunked or not sent) makes this array size invalid
-                        // and throws.
-                        byte[] buf = new byte[response.ContentLength];
+                        // ContentLength of -1 (chunked or not sent) means the body is read until
+                        // the stream ends.
+                        byte[] buf = response.ContentLength >= 0 ? new byte[response.ContentLength] : null;
                         int totalByte = 0;
                         using (Stream stream = response.GetResponseStream())
                         {
-                            // If the stream ends early, Read returns 0 and the loop never
-                            // finishes.
+                            if (buf == null)
+                            {
+                                using (MemoryStream ms = new MemoryStream())
+                                {
+                                    stream.CopyTo(ms);
+                                    buf = ms.ToArray();
+                                }
+                                totalByte = buf.Length;
+                            }
+                            // If the stream ends early, Read returns 0 and the read fails.
                             while (totalByte != buf.Length)
-                                totalByte += stream.Read(buf, totalByte, buf.Length - totalByte);
+                            {
+                                int read = stream.Read(buf, totalByte, buf.Length - totalByte);
+                                if (read == 0)
+                                    throw new IOException("Response ended before the declared content length.");
+                                totalByte += read;
+                            }
                         }
                         string stringXML = Encoding.ASCII.GetString(buf);
                         string encodingString = "";
