@@ -15,11 +15,11 @@ namespace VideoOS.Shared.ServerAPI
 
         static ServerApiSvcDecorator()
         {
-            // For dealing with servers that doesn't have a verified certificate
+            // Accept server certificates only when they pass standard validation
             ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(
-                delegate
+                delegate (object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
                 {
-                    return true;
+                    return sslPolicyErrors == SslPolicyErrors.None;
                 }
             );
         }
