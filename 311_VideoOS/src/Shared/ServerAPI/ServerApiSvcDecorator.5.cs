@@ -232,32 +232,26 @@ namespace VideoOS.Shared.ServerAPI
 
 		public IRecorderInfo QueryRecorderInfo(string token, Guid recorderId)
 		{
-			// Unlike most members of this class, the four QueryRecorderInfo entry points call
-			// _serverCommandService directly, so a connection failure here surfaces to the caller
-			// on the first attempt instead of being retried. Only EndQueryRecorderInfo goes
-			// through CallWithRetry.
-			return _serverCommandService.QueryRecorderInfo(token, recorderId);
+			return CallWithRetry(client => { return client.QueryRecorderInfo(token, recorderId); });
 		}
 
 		public void QueryRecorderInfoAsync(string token, Guid recorderId)
 		{
-			_serverCommandService.QueryRecorderInfoAsync(token, recorderId);
+			CallWithRetry(client => client.QueryRecorderInfoAsync(token, recorderId));
 		}
 
 		public void QueryRecorderInfoAsync(string token, Guid recorderId, object userState)
 		{
-			_serverCommandService.QueryRecorderInfoAsync(token, recorderId, userState);
+			CallWithRetry(client => client.QueryRecorderInfoAsync(token, recorderId, userState));
 		}
 
 		public System.IAsyncResult BeginQueryRecorderInfo(string token, Guid recorderId, AsyncCallback callback, object asyncState)
 		{
-			return _serverCommandService.BeginQueryRecorderInfo(token, recorderId, callback, asyncState);
+			return CallWithRetry(client => { return client.BeginQueryRecorderInfo(token, recorderId, callback, asyncState); });
 		}
 
 		public IRecorderInfo EndQueryRecorderInfo(System.IAsyncResult asyncResult)
 		{
-			// This End call is wrapped in CallWithRetry even though the matching Begin is not, so
-			// the retry policy is not the same across one Begin/End pair.
 			return CallWithRetry(client => { return client.EndQueryRecorderInfo(asyncResult); });
 		}
 

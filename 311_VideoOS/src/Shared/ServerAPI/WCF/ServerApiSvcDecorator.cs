@@ -1283,32 +1283,31 @@ namespace VideoOS.Shared.ServerAPI.WCF
         #region QueryRecorderInfo Method
         
         /// <summary>
-        /// The QueryRecorderInfo forms except End call the current client directly, with no lazy
-        /// connect and no reconnect. They rely on an earlier call having already created the
-        /// client.
+        /// The QueryRecorderInfo forms go through CallWithRetry, so they connect on demand and
+        /// reconnect like the other operations.
         /// </summary>
         public IRecorderInfo QueryRecorderInfo(string token, System.Guid recorderId)
         {
-            return _serverCommandService.QueryRecorderInfo(token, recorderId);
+            return CallWithRetry(client => client.QueryRecorderInfo(token, recorderId));
         }
 
         public void QueryRecorderInfoAsync(string token, System.Guid recorderId)
         {
-            _serverCommandService.QueryRecorderInfoAsync(token, recorderId);
+            CallWithRetry(client => client.QueryRecorderInfoAsync(token, recorderId));
         }
 
         public void QueryRecorderInfoAsync(string token, System.Guid recorderId, Object userState)
         {
-            _serverCommandService.QueryRecorderInfoAsync(token, recorderId, userState);
+            CallWithRetry(client => client.QueryRecorderInfoAsync(token, recorderId, userState));
         }
 
         public System.IAsyncResult BeginQueryRecorderInfo(string token, System.Guid recorderId, System.AsyncCallback callback, object asyncState)
         {
-            return _serverCommandService.BeginQueryRecorderInfo(token, recorderId, callback, asyncState);
+            return CallWithRetry(client => client.BeginQueryRecorderInfo(token, recorderId, callback, asyncState));
         }
 
         /// <summary>
-        /// Only the End form goes through CallWithRetry.
+        /// The End form goes through CallWithRetry as well.
         /// </summary>
         public IRecorderInfo EndQueryRecorderInfo(System.IAsyncResult asyncResult)
         {
