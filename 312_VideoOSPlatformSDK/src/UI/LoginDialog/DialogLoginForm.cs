@@ -505,7 +505,17 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
         private async void ChangePassword()
         {
 
-            var siteUri = new Uri(loginControl.ServerAddress);
+            Uri siteUri;
+            try
+            {
+                siteUri = VideoOS.Platform.Util.UrlUtil.BuildUri(loginControl.ServerAddress);
+            }
+            catch (DRARIVELException)
+            {
+                MessageBox.Show(Resources.URIError, Resources.LoginDialogTitle);
+                loginControl.SetFocus(DialogLoginControls.ServerAddress);
+                return;
+            }
             string serverScheme = siteUri.Scheme;
             if (loginControl.SecureOnly)
             {
