@@ -18,6 +18,7 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
     {
         private UIConnectionInfo _uiConnectionInfo;
         private readonly IdpExternalProviderUtility _idpExternalProviderUtility = new IdpExternalProviderUtility();
+        private int _externalProviderLookupVersion;
 
         internal LoginControl()
         {
@@ -169,7 +170,11 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
             {
                 // Removes the external provider item at index 3.
                 if (cbAuthentication.Items.Count == 4)
+                {
+                    if (cbAuthentication.SelectedIndex == 3)
+                        cbAuthentication.SelectedIndex = 0;
                     cbAuthentication.Items.RemoveAt(3);
+                }
             }
         }
 
@@ -392,7 +397,13 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
         /// </summary>
         private void UpdateExternalProviderSelection()
         {
-            UpdateExternalProviderName(cbServerName.Text, UpdateDropdown);
+            var lookupVersion = ++_externalProviderLookupVersion;
+            UpdateExternalProviderName(cbServerName.Text, (s, idpInfos) =>
+                BeginInvoke(new Action(() =>
+                {
+                    if (lookupVersion == _externalProviderLookupVersion)
+                        UpdateDropdown(s, idpInfos);
+                })));
         }
 
         private void UpdateDropdown(object sender, List<IdpExternalProviderInfo> idpInfos)
@@ -436,7 +447,7 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
                 address.StartsWith("https:", StringComparison.OrdinalIgnoreCase);
             try
             {
-                plainUri = new Uri(address);
+                plainUri = new Uri(address.Contains(Uri.SchemeDelimiter) ? address : Uri.UriSchemeHttp + Uri.SchemeDelimiter + address);
             }
             catch (UriFormatException)
             {
