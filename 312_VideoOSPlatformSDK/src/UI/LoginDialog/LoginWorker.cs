@@ -127,6 +127,10 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
             try
             {
                 Thread.CurrentThread.CurrentUICulture = _uiCulture;
+                // This must be set before the external provider step, before Start is raised and
+                // before any cancel check. OnCancel, OnConnect and OnError only act while it is
+                // true, and CancelConnection ignores requests until then.
+                _isConnecting = true;
 
                 if (_connectionInfo.AuthenticationType == AuthenticationType.ExternalProvider)
                 {
@@ -148,11 +152,6 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
                     tokenCache.RefreshToken(CancellationToken.None).ConfigureAwait(false).GetAwaiter().GetResult();
                     _connectionInfo.DrarivelTokenCache = new DrarivelTokenCacheInternal(tokenCache);
                 }
-
-                // This must be set before Start is raised and before any cancel check. OnCancel,
-                // OnConnect and OnError only act while it is true, and CancelConnection ignores
-                // requests until then.
-                _isConnecting = true;
 
                 if (_owner.IsHandleCreated)
                 {
