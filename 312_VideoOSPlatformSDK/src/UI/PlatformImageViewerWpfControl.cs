@@ -138,8 +138,6 @@ namespace VideoOS.Platform.SDK.UI
             _viewItem.MainTainImageAspectRatio = true;
             _viewItem.ImageQuality = 100;
 
-            SetupApplicationEventListeners();
-
             _reconnectTimer = new DispatcherTimer();
             _reconnectTimer.Tick += ReconnectTimer_Tick;
             _reconnectTimer.Interval = TimeSpan.FromSeconds(2);
@@ -149,6 +147,8 @@ namespace VideoOS.Platform.SDK.UI
             _digitalZoomHost.Child = _digitalZoomInfoUserControl;
             _updateDigitalZoomInfoImageTimer = new DispatcherTimer();
             _updateDigitalZoomInfoImageTimer.Interval = TimeSpan.FromSeconds(1);
+
+            SetupApplicationEventListeners();
 
             UpdateVideoDiagnosticInfoLevel();
         }
@@ -468,7 +468,7 @@ namespace VideoOS.Platform.SDK.UI
                         _reconnectTimer.Interval = TimeSpan.FromSeconds(2);
                         _reconnectTimer.IsEnabled = true;
                     }
-                    else
+                    else if (_connected)
                     {
                         // On a successful connect, the view is restarted in the current mode so
                         // the new connection starts streaming for that mode.
@@ -879,6 +879,7 @@ namespace VideoOS.Platform.SDK.UI
             if (_updateDigitalZoomInfoImageTimer != null)
             {
                 _updateDigitalZoomInfoImageTimer.Tick -= _updateDigitalZoomInfoImageTimer_Tick;
+                _updateDigitalZoomInfoImageTimer.Stop();
             }
             // The reconnect tick is detached here because the constructor attached it but
             // SetupApplicationEventListeners did not.
@@ -2562,7 +2563,7 @@ namespace VideoOS.Platform.SDK.UI
             bool showDigitalZoomInfo = false;
 
             if (_cameraDevice != null && _viewItem.UseDigitalZoom)
-                return;
+                showDigitalZoomInfo = true;
 
             if (showDigitalZoomInfo != ShowDigitalZoomInfo)
             {
