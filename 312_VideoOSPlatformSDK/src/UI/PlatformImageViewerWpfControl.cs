@@ -324,6 +324,7 @@ namespace VideoOS.Platform.SDK.UI
         {
             _lastConnectTryDateTime = DateTime.MinValue;
             _disconnectedFromOutside = true;
+            _reconnectTimer.IsEnabled = false;
             DisconnectInternal();
         }
 

@@ -180,8 +180,14 @@ namespace VideoOS.Platform.SDK.UI
         /// </summary>
         public override void Disconnect()
         {
-            // This does nothing when already Disconnected. Close therefore calls it
-            // unconditionally, and a repeated call does not unregister or disconnect twice.
+            // A failed attempt leaves the state Disconnected with the reconnect timer running, so
+            // the timer is stopped first, whatever the state.
+            if (_reconnectTimer != null)
+            {
+                _reconnectTimer.Enabled = false;
+            }
+            // Apart from that, this does nothing when already Disconnected. Close therefore calls
+            // it unconditionally, and a repeated call does not unregister or disconnect twice.
             if (DeviceConnectionState != ConnectStates.Disconnected)
             {
                 EnvironmentManager.Instance.UnRegisterReceiver(_regObj2);

@@ -200,6 +200,10 @@ namespace VideoOS.Platform.SDK.Audio
             // unregistering a null _regObj2 a second time.
             if (DeviceConnectionState != ConnectStates.NotConnected)
             {
+                if (_reconnectTimer != null)
+                {
+                    _reconnectTimer.Enabled = false;
+                }
                 EnvironmentManager.Instance.UnRegisterReceiver(_regObj2);
                 _regObj2 = null;
 
