@@ -246,10 +246,13 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
         {
             CaptureBufferDescriptionMW bufferDescription;
             bufferDescription = new CaptureBufferDescriptionMW();
-            if (_captureBuffer != null)
+            lock (_bufferLock)
             {
-                _captureBuffer.Dispose();
-                _captureBuffer = null;
+                if (_captureBuffer != null)
+                {
+                    _captureBuffer.Dispose();
+                    _captureBuffer = null;
+                }
             }
 
             // No buffer is created when the format has no channels, so Initialize still continues
@@ -276,6 +279,9 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL
 
             // The thread and the event are created only once, but notification positions are set
             // again for each new buffer.
+            Thread oldThread = _captureThread;
+            if (oldThread != null && !_capturing)
+                oldThread.Join();
             if (_captureThread == null)
             {
                 _notificationEvent = new AutoResetEvent(false);

@@ -36,6 +36,7 @@ namespace VideoOS.Platform.SDK.UI.Speaker
 		public int notifySize;
 		private Thread captureThread;
 		private bool capturing;
+		private readonly object bufferLock = new object();
 		public VideoOS.DirectXMW.DirectSound.BufferPositionNotifyMW[] positionNotify = new VideoOS.DirectXMW.DirectSound.BufferPositionNotifyMW[numberRecordNotifications + 1];
 
 		/// <summary>
@@ -227,10 +228,13 @@ namespace VideoOS.Platform.SDK.UI.Speaker
 		{
 			CaptureBufferDescriptionMW bufferDescription = new CaptureBufferDescriptionMW();
 
-			if (captureBuffer != null)
+			lock (bufferLock)
 			{
-				captureBuffer.Dispose();
-				captureBuffer = null;
+				if (captureBuffer != null)
+				{
+					captureBuffer.Dispose();
+					captureBuffer = null;
+				}
 			}
 			
 			//Check for no audio recording
@@ -268,6 +272,9 @@ namespace VideoOS.Platform.SDK.UI.Speaker
 
 			// Only one capture thread and event exist. Recreating the buffer reuses them and just
 			// re-registers the notification positions.
+			Thread oldThread = captureThread;
+			if (oldThread != null && !capturing)
+				oldThread.Join();
 			if (captureThread == null)
 			{
 				// Create a notification event, signalled when captured data is available
@@ -373,7 +380,9 @@ namespace VideoOS.Platform.SDK.UI.Speaker
 				// the thread.
 				notificationEvent.WaitOne(-1, true);
 				if (capturing == true)
-					HandleCapturedData();
+					lock (bufferLock)
+						if (captureBuffer != null)
+							HandleCapturedData();
 			}
 			
 			// Clearing the field lets a later InitNotifications start a fresh capture thread.
