@@ -70,7 +70,7 @@ namespace VideoOS.ProcessingServer.Plugin.Admin.UI
                 Format = format.ToLower(),
                 Description = description,
                 TopicKey = new TopicKey(bridgeId, appId, name, "Metadata", format).ToString(),
-                VpsEndpoint = new Uri(new Uri(vpsEndpoint), $"metadata/{appId}/{name}/{format.ToLower()}").ToString()
+                VpsEndpoint = new Uri(new Uri(vpsEndpoint + "/"), $"metadata/{appId}/{name}/{format.ToLower()}").ToString()
             };
         }
 
