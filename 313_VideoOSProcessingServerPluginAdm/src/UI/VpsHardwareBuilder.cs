@@ -99,11 +99,14 @@ namespace VideoOS.ProcessingServer.Plugin.Admin.UI
             }
             metadataDeviceGroup?.MetadataFolder.AddDeviceGroupMember(vpsMetadata.Path);
             
-            // Links the new metadata to the source camera's client settings; FirstOrDefault can
-            // yield null here.
+            // Links the new metadata to the source camera's client settings; a camera without
+            // client settings gets no link.
             var settings = new Camera(item.FQID).ClientSettingsFolder.ClientSettings.FirstOrDefault();
-            settings.Related += "," + vpsMetadata.Path;
-            settings.Save();
+            if (settings != null)
+            {
+                settings.Related += "," + vpsMetadata.Path;
+                settings.Save();
+            }
 
             return hardwareId;
         }
