@@ -83,20 +83,27 @@ namespace VideoOS.ProcessingServer.Plugin.Admin.WarningWizardPage.UserControls
             _isCheckingForWebView2 = new CancellationTokenSource();
             RefreshUI();
 
-            await Task.Run(async () =>
+            try
             {
-                try
+                await Task.Run(async () =>
                 {
-                    while (!_webView2Service.IsWebView2RuntimeInstalled)
+                    try
                     {
-                        await Task.Delay(CheckWebView2RuntimePresenceInMs, _isCheckingForWebView2.Token);
+                        while (!_webView2Service.IsWebView2RuntimeInstalled)
+                        {
+                            await Task.Delay(CheckWebView2RuntimePresenceInMs, _isCheckingForWebView2.Token);
+                        }
                     }
-                }
-                catch (OperationCanceledException)
-                {
-                    // Operation has been canceled using the Cancellation token.
-                }
-            }, _isCheckingForWebView2.Token);
+                    catch (OperationCanceledException)
+                    {
+                        // Operation has been canceled using the Cancellation token.
+                    }
+                }, _isCheckingForWebView2.Token);
+            }
+            catch (OperationCanceledException)
+            {
+                // The job was canceled before it started running.
+            }
 
             // Updates UI after job has been finished.
             RefreshUI();
