@@ -1402,7 +1402,7 @@ namespace VideoOS.Server.ChangeSqlAddress
                     // Use only the 3rd part of the splitted string in both cases, eignoring the directory name used for structures
                     string[] msInstallationPathParts = msInstallationPath.Split('\\');
                     // Part 0 is the drive.
-                    msInstallationPath = msInstallationPathParts[0];
+                    msInstallationPath = msInstallationPathParts[0] + "\\";
                     for (int i = 1; i < msInstallationPathParts.Length - 2; i++)
                     {
                         msInstallationPath = Path.Combine(msInstallationPath, msInstallationPathParts[i]);
@@ -1580,7 +1580,7 @@ namespace VideoOS.Server.ChangeSqlAddress
                     // Use only the 3rd part of the splitted string in both cases, eignoring the directory name used for structures
                     string[] msInstallationPathParts = msInstallationPath.Split('\\');
                     // Part 0 is the drive.
-                    msInstallationPath = msInstallationPathParts[0];
+                    msInstallationPath = msInstallationPathParts[0] + "\\";
                     for (int i = 1; i < msInstallationPathParts.Length - 2; i++)
                     {
                         msInstallationPath = Path.Combine(msInstallationPath, msInstallationPathParts[i]);
@@ -2351,15 +2351,19 @@ namespace VideoOS.Server.ChangeSqlAddress
         {
             // Any rethrown exception surfaces here.
             EndGetSqlServers(ar);
+            // Shown once the search ends, whether or not servers were found. It is queued before
+            // the fill, so a preselected existing server replaces it.
+            BeginInvoke((MethodInvoker)delegate
+            {
+                cboSqlServer.Text = Properties.Resources.SqlServerSelectOrEnter;
+                cboSqlServer.Enabled = true;
+                btnNext.Enabled = true;
+            });
             // Fills the combo only when a server list exists.
             if (_availableSqlServers != null)
             {
                 FillAvailableSqlServers();
             }
-            // Shown once the search ends, whether or not servers were found.
-            cboSqlServer.Text = Properties.Resources.SqlServerSelectOrEnter;
-            cboSqlServer.Enabled = true;
-            btnNext.Enabled = true;
             if (OnNextFocus != null)
             {
                 // Gives Next the focus through the UI-thread handler.
