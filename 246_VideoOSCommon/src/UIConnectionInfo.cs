@@ -654,11 +654,16 @@ namespace VideoOS.Common
             {
                 if (_authenticationType != AuthenticationType.WindowsDefault)
                 {
-                    // A known user's stored entry is not updated here. The current user's password
-                    // is written from the current value only when PersistPassword is set.
+                    // A known user's stored entry is not updated here unless remembering is off.
+                    // The current user's password is written from the current value only when
+                    // PersistPassword is set.
                     if (!_userNameHistory.ContainsKey(_userName))
                     {
-                        _userNameHistory.Add(_userName, _encryptedPassword);
+                        _userNameHistory.Add(_userName, _persistPassword ? _encryptedPassword : string.Empty);
+                    }
+                    else if (!_persistPassword)
+                    {
+                        _userNameHistory[_userName] = string.Empty;
                     }
                 }
 

@@ -418,7 +418,9 @@ namespace VideoOS.Administration.WpfControls.Login
 
             // Ensure recently used user name is in history
             if (AuthenticationType != ConnectionAuthenticationType.WindowsDefault && !_userNameHistory.ContainsKey(UserName))
-                _userNameHistory.Add(UserName, EncryptedPassword);
+                _userNameHistory.Add(UserName, PersistPassword ? EncryptedPassword : string.Empty);
+            else if (AuthenticationType != ConnectionAuthenticationType.WindowsDefault && !PersistPassword)
+                _userNameHistory[UserName] = string.Empty;
 
             foreach (string userName in _userNameHistory.Keys)
             {

@@ -366,11 +366,16 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
             writer.WriteStartElement("historyusername");                                // <historyusername>
             if (AuthenticationType != AuthenticationType.WindowsDefault)
             {
-                // A user already in the history keeps the stored password. The current Password
-                // reaches the file only through the PersistPassword branch below.
+                // A user already in the history keeps the stored password unless remembering is
+                // off. The current Password reaches the file only through the PersistPassword
+                // branch below.
                 if (!_userNameHistory.ContainsKey(UserName))
                 {
-                    _userNameHistory.Add(UserName, Password);
+                    _userNameHistory.Add(UserName, PersistPassword ? Password : null);
+                }
+                else if (!PersistPassword)
+                {
+                    _userNameHistory[UserName] = null;
                 }
             }
 
