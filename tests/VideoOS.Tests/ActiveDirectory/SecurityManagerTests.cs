@@ -26,5 +26,17 @@ namespace VideoOS.Tests.ActiveDirectory
 			group.Users.Remove(member);
 			Assert.False(manager.IsAllowed(member, remoteViewer));
 		}
+
+		[Fact]
+		public void ADevicePermissionAddedWithoutAValueReadsAsTheAttributesDefault()
+		{
+			var manager = new SecurityManager(new SecurityDataset());
+			var attribute = manager.SecurityAttributes.Add("DEVICEPTZPRIORITY", "PTZ priority", "", "", "DEVICE", true, 1, "<definition><data><defaultvalue>7</defaultvalue></data></definition>");
+			var role = manager.Roles.Add("Operators", "", false);
+			var device = System.Guid.NewGuid();
+			role.DeviceSecurity.Add(attribute, device);
+
+			Assert.Equal(7, role.DeviceSecurity.GetDeviceAttributeValue(attribute, device));
+		}
 	}
 }

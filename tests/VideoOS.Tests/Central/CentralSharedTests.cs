@@ -67,5 +67,17 @@ namespace VideoOS.Tests.Central
             camera.DisableNewAlarmsUntil = DateTime.UtcNow.AddHours(1).Ticks;
             Assert.Equal("6D", camera.StatusView);
         }
+
+        [Fact]
+        public void RenamingAFolderRenamesItsChildrenAndLeavesASiblingWithTheSamePrefix()
+        {
+            var folders = new ConfigFolders();
+            foreach (var path in new[] { "a", "a.x", "ab" })
+                folders.AddFolder("node", path);
+
+            folders.RenameFolder("node", "a", "b");
+
+            Assert.Equal(new[] { "ab", "b", "b.x" }, folders.FolderNodes("node").ToArray(typeof(string)));
+        }
     }
 }

@@ -49,5 +49,30 @@ namespace VideoOS.Tests.ClientLogin
                 File.Delete(historyFile);
             }
         }
+
+        [Fact]
+        public void APasswordNotToBeRememberedIsNotSavedWhenAnotherUserLogsInLater()
+        {
+            string historyFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            try
+            {
+                var login = new UIConnectionInfo(connectionInfo => DialogLoginResult.Connect) { HistoryFile = historyFile, ServerAddress = new Uri("http://localhost:1"), AuthenticationType = AuthenticationType.Simple };
+                login.UserName = "ann";
+                login.Password = "secret";
+                login.SaveToFile();
+                login.UserName = "bob";
+                login.Password = "other";
+                login.PersistPassword = true;
+                login.SaveToFile();
+
+                var saved = new UIConnectionInfo(connectionInfo => DialogLoginResult.Connect) { HistoryFile = historyFile };
+                Assert.True(saved.UserNameHistory.ContainsKey("ann"));
+                Assert.True(string.IsNullOrEmpty(saved.UserNameHistory["ann"]));
+            }
+            finally
+            {
+                File.Delete(historyFile);
+            }
+        }
     }
 }

@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using VideoOS.EventServer.Common.Infrastructure;
+using VideoOS.EventServer.Common.Infrastructure.Registration;
 using VideoOS.EventServer.Communication.Corporate;
 using Xunit;
 
@@ -27,6 +28,14 @@ namespace VideoOS.Tests.EventServer
         private static InterfaceFake<IServerSessionInfo> Session()
         {
             return new InterfaceFake<IServerSessionInfo>().On("get_Token", a => "recorder-token");
+        }
+
+        [Fact]
+        public void TheEventServersRegisteredVersionIsReadBackAsItWasWritten()
+        {
+            // Revision 0 writes no letter, and 'a' stands for revision 1.
+            Assert.Equal(new Version(25, 2, 0, 0), EventServerCustomData.GetEventServerVersion(EventServerCustomData.GetEventServerServiceData(25, 2, 0)));
+            Assert.Equal(new Version(25, 2, 0, 1), EventServerCustomData.GetEventServerVersion(EventServerCustomData.GetEventServerServiceData(25, 2, 1)));
         }
 
         [Fact]

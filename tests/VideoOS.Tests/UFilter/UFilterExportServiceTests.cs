@@ -101,5 +101,21 @@ namespace VideoOS.Tests.UFilter
             Assert.True(cameraManager.StartUntilEndEvent(cameraId, new UFilterConfig(), start.AddSeconds(10)));
             Assert.Equal(UFilterExportService.Action.Analyze, frameAt(11).Action);
         }
+
+        [Fact]
+        public void ASecondOnceStartWhileTheCameraRunsCountsItsSpanFromThatStart()
+        {
+            var cameraManager = new CameraManager();
+            var cameraId = Guid.NewGuid();
+            var start = new DateTime(2026, 12, 13, 10, 0, 0, DateTimeKind.Utc);
+
+            cameraManager.StartUntilDateTime(cameraId, new UFilterConfig(), start);
+            cameraManager.SetRunTimeSpan(cameraId, TimeSpan.FromSeconds(2));
+            cameraManager.StartUntilDateTime(cameraId, new UFilterConfig(), start.AddSeconds(10));
+            cameraManager.SetRunTimeSpan(cameraId, TimeSpan.FromSeconds(2));
+
+            var frame = new LiveSourceContent { BeginTime = start.AddSeconds(11), Content = new byte[] { 1 } };
+            Assert.Equal(UFilterExportService.Action.Analyze, cameraManager.AddFrame(cameraId, frame).Action);
+        }
     }
 }
