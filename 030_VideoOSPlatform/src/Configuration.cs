@@ -52,8 +52,8 @@ namespace VideoOS.Platform
         private static Configuration _instance;
 
         /// <summary>
-        /// One cache per server, keyed by ServerId.Id. Writes take _configurationCacheServersLock,
-        /// but reads in PrepareCache and RefreshConfiguration do not take it.
+        /// One cache per server, keyed by ServerId.Id. Reads and writes take
+        /// _configurationCacheServersLock.
         /// </summary>
         private Dictionary<Guid, ConfigurationCache> _configurationCacheServers = new Dictionary<Guid, ConfigurationCache>();
 
@@ -729,12 +729,11 @@ namespace VideoOS.Platform
         /// Used at <see cref="SaveItemConfiguration(System.Guid,VideoOS.Platform.Item)"/> and <see cref="SaveItemConfiguration(VideoOS.Platform.ServerId,System.Guid,VideoOS.Platform.Item)"/>
         /// to remove any cache problem that currently prevents ConfigurationItem.Save because of outdated property values for LastModified.
         /// </summary>
+        /// <param name="serverId"></param>
         /// <param name="item"></param>
-        private void UpdateLastModifiedFromCache(Item item)
+        private void UpdateLastModifiedFromCache(ServerId serverId, Item item)
         {
-            // Uses the selected server's cache even when the item is saved to a different
-            // serverId, so for other servers the lookup may miss.
-            ConfigurationCache cache = PrepareCache(ServerFQID.ServerId);
+            ConfigurationCache cache = PrepareCache(serverId);
             if (cache != null)
             {
                 Item cachedItem = cache.GetItem(item.FQID.Kind, item.FQID.ObjectId);
@@ -759,14 +758,13 @@ namespace VideoOS.Platform
         }
 
         /// <summary>
-        /// Update cache based on a new or changed Item data.
+        /// Update the cache of the given server based on a new or changed Item data.
         /// </summary>
+        /// <param name="serverId"></param>
         /// <param name="item"></param>
-        private void UpdateCache(Item item)
+        private void UpdateCache(ServerId serverId, Item item)
         {
-            // Stores the item in the selected server's cache, not the cache of the serverId it was
-            // saved to.
-            ConfigurationCache cache = PrepareCache(ServerFQID.ServerId);
+            ConfigurationCache cache = PrepareCache(serverId);
             if (cache != null)
             {
                 cache.Store(item);
@@ -815,7 +813,7 @@ namespace VideoOS.Platform
 
             // Done before encoding and before building the folder, so the item sent already
             // carries the newest known LastModified.
-            UpdateLastModifiedFromCache(item);
+            UpdateLastModifiedFromCache(serverId, item);
 
             DRARIVELItemFolder itemFolder;
             bool boolAttribute;
@@ -884,7 +882,7 @@ namespace VideoOS.Platform
             }
 
             // Update cache with changed data
-            UpdateCache(item);
+            UpdateCache(serverId, item);
         }
 
         /// <summary>
@@ -900,11 +898,11 @@ namespace VideoOS.Platform
             }
 
             ThrowIfNoEnvironment();
-            ConfigurationCache cache = PrepareCache(ServerFQID.ServerId);
+            ConfigurationCache cache = PrepareCache(EnvironmentManager.Instance.MasterSite.ServerId);
             if (cache != null)
             {
-                // The whole kind is flushed rather than the one item, and only in the selected
-                // server's cache, while the removal below always targets the master site.
+                // The whole kind is flushed rather than the one item, in the master site's
+                // cache, matching the removal below.
                 cache.Flush(item.FQID.Kind);
             }
 
@@ -948,10 +946,14 @@ namespace VideoOS.Platform
         /// <remarks>Refresh all known servers caches</remarks>
         public virtual void RefreshConfiguration(Guid kind)
         {
-            // Read without the lock, which can race with PrepareCache adding a server.
-            if (_configurationCacheServers.ContainsKey(ServerFQID.ServerId.Id))
+            ConfigurationCache cache;
+            lock (_configurationCacheServersLock)
             {
-                _configurationCacheServers[ServerFQID.ServerId.Id].Flush(kind);
+                _configurationCacheServers.TryGetValue(ServerFQID.ServerId.Id, out cache);
+            }
+            if (cache != null)
+            {
+                cache.Flush(kind);
                 // Also clears DRARIVELItemFolder's own caches for the kind, so the next read really
                 // reaches the server.
                 DRARIVELItemFolder.ClearCaches(kind);
@@ -982,9 +984,14 @@ namespace VideoOS.Platform
 
             // A server that has no cache yet is left alone, and the folder caches are not cleared
             // in that case.
-            if (_configurationCacheServers.ContainsKey(serverId.Id))
+            ConfigurationCache cache;
+            lock (_configurationCacheServersLock)
             {
-                _configurationCacheServers[serverId.Id].Flush(kind);
+                _configurationCacheServers.TryGetValue(serverId.Id, out cache);
+            }
+            if (cache != null)
+            {
+                cache.Flush(kind);
                 DRARIVELItemFolder.ClearCaches(kind);
             }
         }
@@ -1240,19 +1247,18 @@ namespace VideoOS.Platform
                 return null;
             }
 
-            // Checked outside the lock, so two threads may both create a cache and the later one
-            // replaces the earlier one's entries.
-            if (!_configurationCacheServers.ContainsKey(serverId.Id))
+            // Checked and created under the lock, so only one cache is ever made per server.
+            lock (_configurationCacheServersLock)
             {
-                lock (_configurationCacheServersLock)
+                ConfigurationCache cache;
+                if (!_configurationCacheServers.TryGetValue(serverId.Id, out cache))
                 {
-                    _configurationCacheServers[serverId.Id] = new ConfigurationCache(serverId);
+                    cache = new ConfigurationCache(serverId);
+                    _configurationCacheServers[serverId.Id] = cache;
                 }
-            }
 
-            // Read without the lock, so this can race with Clear in RefreshConfiguration and throw
-            // KeyNotFoundException.
-            return _configurationCacheServers[serverId.Id];
+                return cache;
+            }
         }
 
         /// <summary>
