@@ -109,9 +109,8 @@ namespace VideoOS.Platform.ConfigurationItems
         {
             get
             {
-                // Only a null value counts as undefined; an empty string written by the setter
-                // still reads as defined here.
-                return Wrapper.GetPropertyValue("Shortcut") != null;
+                // A null value or an empty string written by the setter counts as undefined.
+                return !string.IsNullOrEmpty(Wrapper.GetPropertyValue("Shortcut"));
             }
             set
             {
@@ -120,7 +119,7 @@ namespace VideoOS.Platform.ConfigurationItems
                 string propValue = Wrapper.GetPropertyValue("Shortcut");
 
                 // If already defined don't need to do anything
-                if (value && propValue != null)
+                if (value && !string.IsNullOrEmpty(propValue))
                     return;
 
                 // Setting true on an undefined shortcut seeds "0"; setting false always writes an
