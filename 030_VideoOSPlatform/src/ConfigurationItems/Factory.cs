@@ -341,7 +341,7 @@ namespace VideoOS.Platform.ConfigurationItems
             Guid.TryParse(id, out myId);
             Guid kindId;
             Guid.TryParse(kind, out kindId);
-            Item res = new Item(new FQID(new ServerId(type, host, portInt, myServerIdGuid), myParentIdGuid, myId, FolderType.No, kindId), name);
+            Item res = new Item(new FQID(new ServerId(type, scheme, host, portInt, myServerIdGuid), myParentIdGuid, myId, FolderType.No, kindId), name);
             // Without an enable property the Item keeps its default Enabled value.
             if (configItem.EnableProperty != null)
                 res.Enabled = configItem.EnableProperty.Enabled;
