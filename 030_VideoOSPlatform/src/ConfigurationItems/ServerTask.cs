@@ -513,9 +513,9 @@ namespace VideoOS.Platform.ConfigurationItems
         internal ServerTaskResult(ServerTask serverTask)
         {
             ServerTask = serverTask;
-            // Only Idle and Completed count as success. Because a missing State reads as Success,
-            // such a task does not count as successful here.
-            Success = serverTask.State == ServerTask.StateEnum.Idle ||
+            // Only Success and Completed count as success. Because a missing State reads as Success,
+            // such a task counts as successful here.
+            Success = serverTask.State == ServerTask.StateEnum.Success ||
                       serverTask.State == ServerTask.StateEnum.Completed;
         }
     }
