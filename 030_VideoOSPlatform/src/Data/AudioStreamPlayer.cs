@@ -431,6 +431,10 @@ namespace VideoOS.Platform.Data
         var extensionSize = _reader.ReadInt16();
         _reader.ReadBytes(extensionSize); // skip
       }
+      else if (size > 16)
+      {
+        _reader.ReadBytes(size - 16); // skip the rest of the fmt chunk
+      }
 
       OutgoingWaveFormatChannels = numChannels;
       OutgoingWaveFormatBitsPerSample = bitdepth;
