@@ -284,13 +284,14 @@ namespace VideoOS.Platform.Data
         {
             // Tries the toolkit's own "Next" first; only when that gives nothing does it ask for
             // the item 1 ms after the last received time.
+            var lastReceived = _lastReceived;
             var i = GetNextViaLowerLevel();
             if (i != null)
                 return i;
 
-            if (_lastReceived != DateTime.MaxValue)
+            if (lastReceived != DateTime.MaxValue)
             {
-                var d = _lastReceived + TimeSpan.FromMilliseconds(1);
+                var d = lastReceived + TimeSpan.FromMilliseconds(1);
                 return Get(d);
             }
 
