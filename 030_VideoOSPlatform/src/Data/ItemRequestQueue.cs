@@ -93,7 +93,7 @@ namespace VideoOS.Platform.Data
             
             // The task is created but not started. The queue starts it by running it synchronously
             // on the processor thread, so the returned task stays unstarted until its turn comes.
-            Task mainTask = new Task(action);
+            Task mainTask = new Task(action, cancellationToken);
 
             MultiLevelResourceQueueInput<bool> input = null;
 
@@ -104,7 +104,15 @@ namespace VideoOS.Platform.Data
                 {
                     if (!input.Canceled)
                     {
-                        mainTask.RunSynchronously();
+                        try
+                        {
+                            mainTask.RunSynchronously();
+                        }
+                        catch (InvalidOperationException)
+                        {
+                            if (!mainTask.IsCanceled)
+                                throw;
+                        }
                     }
                 };
 
@@ -123,8 +131,8 @@ namespace VideoOS.Platform.Data
                     input.Canceled = true;
             }
 
-            // A canceled input is still queued but skipped when its turn comes, so its returned
-            // task never runs and never completes.
+            // A canceled input is still queued but skipped when its turn comes; its returned
+            // task never runs and completes as canceled through the token.
             _queue.Enqueue(input);
 
             return mainTask;
