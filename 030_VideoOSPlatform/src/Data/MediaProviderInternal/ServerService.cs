@@ -92,10 +92,15 @@ namespace VideoOS.Platform.Data.MediaProviderInternal
             {
                 if (!_closed)
                 {
-                    acceptSocket = _listener.EndAcceptSocket(ar);
-
-                    // Call for the next client to connect
-                    _listener.BeginAcceptSocket(AcceptCallback, null);
+                    try
+                    {
+                        acceptSocket = _listener.EndAcceptSocket(ar);
+                    }
+                    finally
+                    {
+                        // Call for the next client to connect
+                        _listener.BeginAcceptSocket(AcceptCallback, null);
+                    }
 
                     System.Diagnostics.Trace.WriteLine("Accepted session from " + acceptSocket.RemoteEndPoint + " in thread " + Thread.CurrentThread.ManagedThreadId + " at " + DateTime.Now.ToLongTimeString());
 
