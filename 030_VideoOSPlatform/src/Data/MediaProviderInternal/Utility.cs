@@ -93,7 +93,7 @@ namespace VideoOS.Platform.Data.MediaProviderInternal
                             }
                         }
                     }
-                    return result;
+                    return result.Take(i + 1).ToArray();
                 }
             }
 #pragma warning restore CA1416
