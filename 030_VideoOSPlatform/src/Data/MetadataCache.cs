@@ -135,7 +135,7 @@ namespace VideoOS.Platform.Data
                     return _data[i + 1];
                 }
             }
-            return null;
+            return _data[_data.Count - 1];
         }
 
         public MetadataPlaybackData GetAtOrBefore(DateTime timestamp)
