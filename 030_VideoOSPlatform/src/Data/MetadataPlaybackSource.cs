@@ -238,6 +238,8 @@ namespace VideoOS.Platform.Data
                     return null;
                 }
                 _metadataCache.SetCacheContents(dataList.List.Select(input => ConvertToMetadataPlaybackContent(input)));
+                if (!dataList.List.Any())
+                    return null;
 
                 //Check if time before first in block, then use the first in block  
                 if (timestamp <= _metadataCache.FirstEntry.DateTime)
@@ -278,6 +280,8 @@ namespace VideoOS.Platform.Data
                     return null;
                 }
                 _metadataCache.SetCacheContents(dataList.List.Select(input => ConvertToMetadataPlaybackContent(input)));
+                if (!dataList.List.Any())
+                    return null;
 
                 //Check if time after last in block, then use the last in block  
                 if (timestamp >= _metadataCache.LastEntry.DateTime)
