@@ -79,9 +79,9 @@ namespace VideoOS.Platform.Data.MetadataSuppliersInternal
             var tagValues = new MetadataSource(metadataSourceItem).GetTypes().Select(dt => dt.Properties["ValidTime"]);
             if (tagValues.Any())
             {
-                // Max compares strings, not numbers, so "9" ranks above "10". With no types the
-                // value stays 0.
-                validTimeInSecondsGreatest = int.Parse(tagValues.Max(), CultureInfo.InvariantCulture);
+                // Each value is parsed before comparing, so the numerically greatest wins. With no
+                // types the value stays 0.
+                validTimeInSecondsGreatest = tagValues.Max(v => int.Parse(v, CultureInfo.InvariantCulture));
             }
         }
 
@@ -271,8 +271,13 @@ namespace VideoOS.Platform.Data.MetadataSuppliersInternal
             try
             {
                 // Setting this flag lets the fetch thread exit after its current iteration. Stop
-                // does not wait for the thread to end.
+                // waits for the thread to end unless called from that thread.
                 _stopFetchThread = true;
+                var fetchThread = _fetchThread;
+                if (fetchThread != null && fetchThread != System.Threading.Thread.CurrentThread)
+                {
+                    fetchThread.Join();
+                }
                 if (_playbackTimeChangedHandler != null)
                 {
                     EnvironmentManager.Instance.UnRegisterReceiver(_playbackTimeChangedHandler);
@@ -383,7 +388,7 @@ namespace VideoOS.Platform.Data.MetadataSuppliersInternal
             DateTime lastInvalidDateTime = DateTime.MaxValue;
             try
             {
-                while (!_stopFetchThread)
+                while (!_stopFetchThread && _fetchThread == System.Threading.Thread.CurrentThread)
                 {
                     DateTime? incomingTargetTimeUtc = RemoveTimeFromQueue(_lastPresentedTimeUtc);
                     if (incomingTargetTimeUtc != null)
@@ -450,8 +455,11 @@ namespace VideoOS.Platform.Data.MetadataSuppliersInternal
                 OnError("Unexpected error. Playback thread has been shut down. Exception: " + ex.Message);
             }
             // The flag is reset on exit so that a later Start finds the supplier ready.
-            _stopFetchThread = false;
-            _fetchThread = null;
+            if (_fetchThread == System.Threading.Thread.CurrentThread)
+            {
+                _stopFetchThread = false;
+                _fetchThread = null;
+            }
         }
 
         public override void Dispose()
