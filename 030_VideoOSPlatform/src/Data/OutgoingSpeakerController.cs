@@ -122,6 +122,12 @@ namespace VideoOS.Platform.Data
             // not keep producing buffers with nowhere to send them.
             StopCapturing();
             base.Close(timeoutMSec);
+            if (_audioRecorder != null)
+            {
+                _audioRecorder.AudioDataReadyEvent -= AudioRecorder_AudioDataReadyEvent;
+                _audioRecorder.Free();
+                _audioRecorder = null;
+            }
         }
 
         /// <summary>
