@@ -319,17 +319,18 @@ namespace VideoOS.Platform.Data
         {
             // The server's own "Next" step is tried first, and the timestamp-based fetch is used
             // only when that returns nothing.
+            DateTime lastReceived = _lastReceived;
             object next = GetNextViaLowerLevel();
             if (next != null)
                 return next;
             
             
             //otherwise use NextDateTime, but it is not 100% reliable in adding the maximum number of images, rather it adds almost every time
-            if (_lastReceived != DateTime.MaxValue)
+            if (lastReceived != DateTime.MaxValue)
             {
                 // Continues 1 ms after the last frame received. Example: a last frame at
                 // 12:00:00.500 gives a request at 12:00:00.501.
-                DateTime now = _lastReceived + TimeSpan.FromMilliseconds(1);
+                DateTime now = lastReceived + TimeSpan.FromMilliseconds(1);
                 // Get(now) updates _lastReceived itself, so repeated calls keep moving forward.
                 return Get(now);
             } else
@@ -437,8 +438,8 @@ namespace VideoOS.Platform.Data
 
             lock (_syncObject)
             {
-                // A null or empty result sets _lastReceived to MaxValue. After that, the caller
-                // GetNext() skips its timestamp fallback.
+                // A null or empty result sets _lastReceived to MaxValue. The caller GetNext()
+                // keeps the earlier position for its timestamp fallback.
                 RawVideoSourceDataList result = InternalCommandService.Instance.ImageExporterRawCommand(_sessionId, "Next");
                 FillLastDateTime(result);
                 return result;
