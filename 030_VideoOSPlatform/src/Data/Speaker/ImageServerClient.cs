@@ -647,13 +647,21 @@ namespace VideoOS.Platform.Data.Speaker
                     }
                     startIndex++;
                 }
-                // Each attempt does one non-blocking Receive. Up to 1000 attempts are made before
-                // the loop gives up on finding a line end.
+                // Each attempt does one non-blocking Receive, and waits 5 ms when nothing came,
+                // so the rest of a line that arrives in pieces is awaited for about 5 s. Up to
+                // 1000 attempts are made before the loop gives up on finding a line end.
                 if (!fullLineRead)
                 {
-                    Receive(connection);
+                    if (Receive(connection) == 0)
+                    {
+                        Thread.Sleep(5);
+                    }
                     maxTryAttempts--;
                 }
+            }
+            if (!fullLineRead)
+            {
+                throw new InvalidDataException("Response line is incomplete.");
             }
             string retString = new string(_encoding.GetChars(_inputBuffer, 0, startIndex));
             // This drops the line plus its CR LF from the front of the buffer. For example, with
