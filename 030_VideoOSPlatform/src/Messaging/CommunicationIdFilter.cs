@@ -38,9 +38,9 @@ namespace VideoOS.Platform.Messaging
 			if (other == null)
 				return false;
 
-			// Two filters that differ only in event type or event message still compare equal
-			// here.
-			return _messageId == other.MessageId && __startWith == other.__startWith && __endsWith == other.__endsWith;
+			// Event type and event message take part in the comparison, in line with GetHashCode.
+			return _messageId == other.MessageId && __startWith == other.__startWith && __endsWith == other.__endsWith
+				&& __eventHeaderType == other.__eventHeaderType && __eventHeaderMessage == other.__eventHeaderMessage;
 		}
 
 		/// <summary>
