@@ -55,8 +55,11 @@ namespace VideoOS.Platform.Messaging.Internal
         {
             try
             {
-                // A second Init while the thread is running does nothing; the thread clears this
-                // field when it exits, so Init can start it again.
+                // A second Init while the thread is running does nothing; after Close, Init waits
+                // for the old thread to exit, which clears this field, and then starts it again.
+                var oldThread = _thread;
+                if (oldThread != null && _stop)
+                    oldThread.Join();
                 if (_thread == null)
                 {
                     _stop = false;
@@ -130,9 +133,9 @@ namespace VideoOS.Platform.Messaging.Internal
         /// <param name="id">The id of the filter to unregister.</param>
         internal override void ToBeRemoved(Guid id)
         {
-            // This is added without a lock while the worker may swap the collection, so an id
-            // added during the swap can be lost.
-            _toBeRemovedFilters.Add(id);
+            // This is added under the same lock the worker holds while it swaps the collection.
+            lock (_lockObject)
+                _toBeRemovedFilters.Add(id);
         }
 
         /// <summary>
