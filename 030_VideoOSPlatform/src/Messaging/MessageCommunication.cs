@@ -130,12 +130,22 @@ namespace VideoOS.Platform.Messaging
         {
             if (_clientLock == null)
                 return;
-            if (_client != null)
+            VideoOS.Platform.Messaging.Internal.ICommunicationClient client;
+            _clientLock.EnterWriteLock();
+            try
+            {
+                client = _client;
+                _client = null;
+            }
+            finally
+            {
+                _clientLock.ExitWriteLock();
+            }
+            if (client != null)
             {
                 if (EnvironmentManager.Instance.TraceMessageCommunication)
                     DrarivelTrace.MgsCom("MessageCommunication", "Close - " + _serverId.Id);
-                _client.Close();
-                _client = null;
+                client.Close();
             }
         }
 
