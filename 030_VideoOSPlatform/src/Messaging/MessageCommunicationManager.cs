@@ -16,7 +16,7 @@ namespace VideoOS.Platform.Messaging
     {
         /// <summary>
         /// Both maps are keyed by ServerId.Id. This map also serves as the lock for Init, Start,
-        /// Stop and Get, and Close takes it only while choosing the next key.
+        /// Stop and Get, and Close takes it while choosing and closing the next key.
         /// </summary>
         private static Dictionary<Guid, MessageCommunication> _messageCommunications;
         /// <summary>
@@ -89,7 +89,7 @@ namespace VideoOS.Platform.Messaging
         {
             if (IsTraceEnabled) DrarivelTrace.MgsCom("MessageCommunicationManager", "Close");
             var ready = false;
-            // Each pass holds the lock only long enough to pick one key, then closes that channel.
+            // Each pass holds the lock while it picks one key and closes that channel.
             // The loop ends when the map is empty.
             while (!ready)
             {
@@ -98,12 +98,12 @@ namespace VideoOS.Platform.Messaging
                 {
                     if (_messageCommunications.Count > 0)
                         id = _messageCommunications.Keys.ElementAt(0);
-                }
 
-                if (id != Guid.Empty)
-                    CloseMessageCommunicationClient(id);
-                else
-                    ready = true;
+                    if (id != Guid.Empty)
+                        CloseMessageCommunicationClient(id);
+                    else
+                        ready = true;
+                }
             }
             // Gives the endpoint a new identity after shutdown, so a later session does not reuse
             // the previous FQID.
@@ -250,11 +250,11 @@ namespace VideoOS.Platform.Messaging
                 {
 
                     MessageCommunication messageCom = _messageCommunications[serverId.Id];
-                    // The channel is released only when its ServerId has no user context, or when
+                    // The channel is released only when it has no ServerId or user context, or when
                     // that context's InstanceGuid matches the caller's. Any other caller leaves
                     // the count unchanged.
-                    if ((messageCom.ServerId.UserContext == null) ||
-                        (messageCom.ServerId.UserContext.InstanceGuid == serverId.UserContext.InstanceGuid))
+                    if ((messageCom.ServerId == null) || (messageCom.ServerId.UserContext == null) ||
+                        (serverId.UserContext != null && messageCom.ServerId.UserContext.InstanceGuid == serverId.UserContext.InstanceGuid))
                     {
                         if (_startCallsByServerId.ContainsKey(serverId.Id))
                         {
