@@ -38,10 +38,8 @@ namespace VideoOS.Platform.Proxy.BookmarkApi {
                 throw new System.ArgumentNullException("loginSettings");
             }
             // The version check runs before base initialization, so a server that fails it is
-            // never connected. The comparison is a culture-invariant string comparison, not a
-            // numeric one, so the stored version text is ordered character by character against
-            // "24.2".
-            if (string.Compare(loginSettings.ServerProductInfo.ProductVersion, "24.2", false, System.Globalization.CultureInfo.InvariantCulture) < 0) {
+            // never connected. The major and minor parts are compared numerically against 24.2.
+            if (IsVersionBelow(loginSettings.ServerProductInfo.ProductVersion, 24, 2)) {
                 throw new CommunicationDRARIVELException("Server does not support /bookmarks RestAPI");
             }
             base.Initialize(loginSettings, debug);

@@ -40,10 +40,9 @@ namespace VideoOS.Platform.Proxy.EvidenceLockApi
             }
 
             var productVersion = loginSettings.ServerProductInfo.ProductVersion;
-            // Version check is an ordinal-style string comparison, not a numeric one: "24.2" and
-            // "25.1" pass, but "3.0" would also pass and "100.1" would fail, since the first
-            // character decides. Older servers get an exception instead of an initialized client.
-            if (string.Compare(productVersion, "24.2", false, CultureInfo.InvariantCulture) >= 0)
+            // The major and minor parts are compared numerically: "24.2" and "25.1" pass, "3.0"
+            // fails. Older servers get an exception instead of an initialized client.
+            if (!IsVersionBelow(productVersion, 24, 2))
             {
                 // Only reached on a supported server, so the base class never opens a session to
                 // one without the evidence lock service.

@@ -546,5 +546,21 @@ namespace VideoOS.Platform.Proxy.RestApi
 
 			return false;
 		}
+
+		/// <summary>
+		/// Compares the leading digits of the first two dot-separated parts of a version text
+		/// numerically. Missing or unreadable parts count as 0.
+		/// </summary>
+		internal static bool IsVersionBelow(string version, int major, int minor)
+		{
+			string[] parts = (version ?? string.Empty).Split('.');
+			int[] numbers = new int[2];
+			for (int i = 0; i < 2 && i < parts.Length; i++)
+			{
+				string digits = new string(parts[i].Trim().TakeWhile(char.IsDigit).ToArray());
+				int.TryParse(digits, NumberStyles.None, CultureInfo.InvariantCulture, out numbers[i]);
+			}
+			return numbers[0] < major || (numbers[0] == major && numbers[1] < minor);
+		}
 	}
 }

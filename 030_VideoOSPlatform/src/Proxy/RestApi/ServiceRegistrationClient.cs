@@ -44,10 +44,9 @@ namespace VideoOS.Platform.Proxy.RestApi
 
         public static ServiceRegistrationClient Create(LoginSettings loginSettings, bool debugLog)
         {
-            // The version check is an ordinal string comparison, not a numeric one, so "100.0"
-            // sorts below "24.1" and would be rejected.
+            // The major and minor parts are compared numerically against 24.1.
             string productVersion = WellKnownInformation.GetProductVersion(loginSettings);
-            if (productVersion == null || string.Compare(productVersion, "24.1") < 0)
+            if (productVersion == null || RestApiBase.IsVersionBelow(productVersion, 24, 1))
                 return null;
 
             ServiceRegistrationClient result = new ServiceRegistrationClient
@@ -67,7 +66,7 @@ namespace VideoOS.Platform.Proxy.RestApi
         public static ServiceRegistrationClient Create(Uri uri, bool debugLog)
         {
             string productVersion = WellKnownInformation.GetProductVersion(uri.ToString());
-            if (productVersion == null || string.Compare(productVersion, "24.1") < 0)
+            if (productVersion == null || RestApiBase.IsVersionBelow(productVersion, 24, 1))
                 return null;
 
             ServiceRegistrationClient result = new ServiceRegistrationClient

@@ -88,10 +88,9 @@ namespace VideoOS.Platform.Proxy.SecurityApi
             if (loginSettings == null)
                 throw new ArgumentNullException(nameof(loginSettings));
 
-            // The version is compared as text with an invariant, case-sensitive comparison, not as
-            // numbers. For example, "24.2" and "25.1" pass and "24.1" fails. Only a passing server
-            // reaches base.Initialize.
-            if (string.Compare(loginSettings.ServerProductInfo.ProductVersion, "24.2", false, CultureInfo.InvariantCulture) >= 0)
+            // The major and minor parts are compared numerically. For example, "24.2" and "25.1"
+            // pass and "24.1" fails. Only a passing server reaches base.Initialize.
+            if (!IsVersionBelow(loginSettings.ServerProductInfo.ProductVersion, 24, 2))
             {
                 base.Initialize(loginSettings, debug);
                 return;
@@ -120,9 +119,9 @@ namespace VideoOS.Platform.Proxy.SecurityApi
             // throws.
             _userOrRoleId = userOrRoleId;
 
-            // Same text comparison as in the other Initialize, with a higher bar: "25.3" passes
+            // Same numeric comparison as in the other Initialize, with a higher bar: "25.3" passes
             // and "25.2" fails.
-            if (string.Compare(loginSettings.ServerProductInfo.ProductVersion, "25.3", false, CultureInfo.InvariantCulture) >= 0)
+            if (!IsVersionBelow(loginSettings.ServerProductInfo.ProductVersion, 25, 3))
             {
                 base.Initialize(loginSettings, debug);
                 return;
