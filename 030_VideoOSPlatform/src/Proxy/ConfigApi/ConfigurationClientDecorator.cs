@@ -188,9 +188,16 @@ namespace VideoOS.Platform.Proxy.ConfigApi
         {
             try
             {
-                if (_configurationServiceClient == null)
-                    Connect();
-                call(_configurationServiceClient);
+                var client = _configurationServiceClient;
+                if (client == null)
+                {
+                    lock (_lockOpenCall)
+                    {
+                        Connect();
+                        client = _configurationServiceClient;
+                    }
+                }
+                call(client);
                 return;
             }
             catch (FaultException)
@@ -243,9 +250,16 @@ namespace VideoOS.Platform.Proxy.ConfigApi
             TResult result;
             try
             {
-                if (_configurationServiceClient == null)
-                    Connect();
-                result = call(_configurationServiceClient);
+                var client = _configurationServiceClient;
+                if (client == null)
+                {
+                    lock (_lockOpenCall)
+                    {
+                        Connect();
+                        client = _configurationServiceClient;
+                    }
+                }
+                result = call(client);
             }
             catch (FaultException)
             {
