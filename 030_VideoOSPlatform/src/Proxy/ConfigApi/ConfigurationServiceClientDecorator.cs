@@ -211,14 +211,19 @@ namespace VideoOS.Platform.Proxy.ConfigApi
         {
             try
             {
-                // The first attempt runs outside the lock, so several threads may reach Connect
-                // together; Connect checks for null again under the lock.
-                if (_configurationServiceClient == null)
+                // The client is picked up under the lock, but the first attempt itself runs
+                // outside it; Connect checks for null again under the lock.
+                ConfigurationServiceClient client;
+                lock (_lockOpenCall)
                 {
-                    Connect();
+                    if (_configurationServiceClient == null)
+                    {
+                        Connect();
+                    }
+                    client = _configurationServiceClient;
                 }
 
-                call(_configurationServiceClient);
+                call(client);
             }
             catch (FaultException)
             {
@@ -282,11 +287,16 @@ namespace VideoOS.Platform.Proxy.ConfigApi
 
             try
             {
-                if (_configurationServiceClient == null)
+                ConfigurationServiceClient client;
+                lock (_lockOpenCall)
                 {
-                    Connect();
+                    if (_configurationServiceClient == null)
+                    {
+                        Connect();
+                    }
+                    client = _configurationServiceClient;
                 }
-                ret = call(_configurationServiceClient);
+                ret = call(client);
             }
             catch (FaultException)
             {
