@@ -244,11 +244,11 @@ namespace VideoOS.Platform.Proxy.RestApi
             {
                 var urisJson = new JsonBuilder(true);
                 foreach (var uri in uris)
-                    urisJson.AppendElement(uri);
+                    urisJson.AppendElement($"\"{uri}\"");
                 json.AppendKeyValue("uris", urisJson.ToJson());
             }
             if (enabled.HasValue)
-                json.AppendKeyValue("enabled", enabled.Value.ToString());
+                json.AppendKeyValue("enabled", enabled.Value ? "true" : "false");
             if (customData != null)
                 json.AppendKeyStringEscaped("customData", customData);
 
