@@ -199,7 +199,7 @@ namespace VideoOS.Platform.Proxy.RestApi
 
         /// <summary>
         /// Unauthenticated GET. The body is read before the status check, but it is returned only
-        /// for 200. A timeout gives null, while other request failures propagate to the caller.
+        /// for 200. Timeouts and HttpRequestException both give null.
         /// </summary>
         private static string PerformHTTPGet(Uri url)
         {
@@ -223,6 +223,10 @@ namespace VideoOS.Platform.Proxy.RestApi
                     if (response.StatusCode != System.Net.HttpStatusCode.OK)
                         return null;
                     return resultString;
+                }
+                catch (HttpRequestException)
+                {
+                    return null;
                 }
                 catch (TaskCanceledException)
                 {
