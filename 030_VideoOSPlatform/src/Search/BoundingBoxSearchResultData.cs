@@ -41,9 +41,9 @@ namespace VideoOS.Platform.Search
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate", Justification = "This operation can be very time consuming, or throw an Exception")]
         public Task<IEnumerable<BoundingBox>> GetRelatedBoundingBoxesAsync()
         {
-            // The task is created but never started, so awaiting it or calling Wait on it blocks
-            // until some caller invokes Start. Once run, it yields an empty sequence.
-            return new Task<IEnumerable<BoundingBox>>(Enumerable.Empty<BoundingBox>);
+            // The task is returned already completed, so awaiting it or calling Wait on it
+            // returns at once. It yields an empty sequence.
+            return Task.FromResult(Enumerable.Empty<BoundingBox>());
         }
     }
 }
