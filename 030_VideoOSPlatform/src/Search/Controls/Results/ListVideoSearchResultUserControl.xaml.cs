@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -55,13 +56,18 @@ namespace VideoOS.Platform.Search.Controls.Results
             else
             {
                 TaskScheduler originalScheduler = TaskScheduler.FromCurrentSynchronizationContext();
-                // The callback always converts BitmapData, with no handling of the no-image or
-                // failure cases that the tile shows.
+                // The callback converts BitmapData when present and otherwise just ends the
+                // loading state.
                 _imageRequest = ThumbnailQueue.Instance.Enqueue(resultData.Item, resultData.TriggerTime, new Size(), data =>
                 {
+                    if (data == null || data.BitmapData == null)
+                    {
+                        Task.Factory.StartNew(() => { IsLoading = false; }, CancellationToken.None, TaskCreationOptions.None, originalScheduler);
+                        return;
+                    }
                     ThumbnailQueue.Instance.ConvertToBitmapSource(data.BitmapData).ContinueWith(task =>
                     {
-                        var bitmapSource = task.Result;
+                        var bitmapSource = task.Status == TaskStatus.RanToCompletion ? task.Result : null;
                         PreviewImage.Source = bitmapSource;
                         IsLoading = false;
                     }, originalScheduler);
