@@ -104,8 +104,8 @@ namespace VideoOS.Platform.Search.Results
         {
             unchecked
             {
-                // This throws if Reference is null.
-                return base.GetHashCode() * 397 ^ Bookmark.Reference.GetHashCode();
+                // A null Reference contributes zero to the hash.
+                return base.GetHashCode() * 397 ^ (Bookmark.Reference?.GetHashCode() ?? 0);
             }
         }
     }
