@@ -186,9 +186,10 @@ namespace VideoOS.Platform.Search.Results
             // Returns null on any failure. The callers' catch blocks then turn the null
             // dereference into an empty result.
             XmlDocument result = null;
+            MetadataPlaybackSource metadataPlaybackSource = null;
             try
             {
-                var metadataPlaybackSource = new MetadataPlaybackSource(MetadataItem);
+                metadataPlaybackSource = new MetadataPlaybackSource(MetadataItem);
                 metadataPlaybackSource.Init();
                 cancellationToken.ThrowIfCancellationRequested();
                 // Reads the metadata frame at or before the trigger time, which is the frame that
@@ -201,6 +202,19 @@ namespace VideoOS.Platform.Search.Results
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                if (metadataPlaybackSource != null)
+                {
+                    try
+                    {
+                        metadataPlaybackSource.Close();
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
             }
             cancellationToken.ThrowIfCancellationRequested();
             return result;
