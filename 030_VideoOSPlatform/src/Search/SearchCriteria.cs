@@ -69,9 +69,9 @@ namespace VideoOS.Platform.Search
         /// <returns>A <see cref="ReadOnlyCollection{T}"/> of filter values for the type.</returns>
         public ReadOnlyCollection<T> GetFilterValues<T>(SearchFilter searchFilter)
         {
-            // Empty values are removed first, and values that are not of type T are then dropped
+            // Empty values are kept, and values that are not of type T are dropped
             // silently.
-            return GetFilterValues(searchFilter, true).OfType<T>().ToList().AsReadOnly();
+            return GetFilterValues(searchFilter, false).OfType<T>().ToList().AsReadOnly();
         }
 
         /// <summary>
