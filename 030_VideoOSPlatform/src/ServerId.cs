@@ -200,6 +200,12 @@ namespace VideoOS.Platform
             SetupDefaultPortHttpScheme();
         }
 
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            SetupDefaultPortHttpScheme();
+        }
+
         /// <summary>
         /// Create a new copy of this object
         /// </summary>
@@ -251,7 +257,7 @@ namespace VideoOS.Platform
         /// <returns>The hash code for the current object.</returns>
         public override int GetHashCode()
         {
-            return ServerHostname.GetHashCode() * Id.GetHashCode();
+            return NormalizedHost(ServerHostname).GetHashCode() * Id.GetHashCode();
         }
 
         /// <summary>
