@@ -12,6 +12,7 @@ namespace VideoOS.Platform.UI.Automation.AutomationPeers
     internal class VideoOSCalendarAutomationPeer : VideoOSAutomationPeerBase
     {
         private readonly CalendarAutomationPeer _calendarAutomationPeer;
+        private readonly List<FrameworkElement> _additionalChildren;
 
         /// <summary>
         /// Builds a separate calendar peer and appends peers for the extra elements to the child
@@ -22,7 +23,14 @@ namespace VideoOS.Platform.UI.Automation.AutomationPeers
         {
             _calendarAutomationPeer = new CalendarAutomationPeer(owner);
 
-            _calendarAutomationPeer.GetChildren().AddRange(additionalChildren.Select(UIElementAutomationPeer.CreatePeerForElement));
+            _additionalChildren = additionalChildren;
+        }
+
+        protected override List<AutomationPeer> GetChildrenCore()
+        {
+            var children = new List<AutomationPeer>(_calendarAutomationPeer.GetChildren() ?? new List<AutomationPeer>());
+            children.AddRange(_additionalChildren.Select(UIElementAutomationPeer.CreatePeerForElement));
+            return children;
         }
     }
 }
