@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace VideoOS.Platform.UI.Automation.Serialization
 {
@@ -9,6 +10,9 @@ namespace VideoOS.Platform.UI.Automation.Serialization
     internal class SerializationContext
     {
         private readonly Dictionary<string, object> _hostObjects = new Dictionary<string, object>();
+        private readonly ConditionalWeakTable<object, object> _objectIds = new ConditionalWeakTable<object, object>();
+        private readonly Dictionary<object, object> _valueIds = new Dictionary<object, object>();
+        private int _nextObjectId;
 
         public AutomationObjectSerializationOptions Options { get; }
 
@@ -19,9 +23,22 @@ namespace VideoOS.Platform.UI.Automation.Serialization
 
         public THostObject GetOrAddHostObject<THostObject>(string keyPrefix, object obj, Func<THostObject> factory)
         {
-            // Keys use hash codes, so distinct objects with equal hashes share a host, and a null
-            // obj throws.
-            var key = GetKey(keyPrefix, obj);
+            // Keys use a per-instance id, so each distinct object gets its own host, and a null
+            // obj throws. Boxed values have no identity of their own, so equal values share an id.
+            object id;
+            if (obj.GetType().IsValueType)
+            {
+                if (!_valueIds.TryGetValue(obj, out id))
+                {
+                    id = _nextObjectId++;
+                    _valueIds.Add(obj, id);
+                }
+            }
+            else
+            {
+                id = _objectIds.GetValue(obj, _ => (object)_nextObjectId++);
+            }
+            var key = GetKey(keyPrefix, id);
             if (!_hostObjects.TryGetValue(key, out var hostObject))
             {
                 hostObject = factory();
