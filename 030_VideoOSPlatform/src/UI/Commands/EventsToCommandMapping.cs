@@ -27,8 +27,8 @@ namespace VideoOS.Platform.UI.Commands
             typeof(EventsToCommandMapping),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender, EventsChangedCallback));
         /// <summary>
-        /// Handlers are re-subscribed on every change; a proxy manager is created or updated only
-        /// when the element is already loaded, otherwise Loaded or Initialized builds it later.
+        /// Handlers are re-subscribed on every change; an existing proxy manager is updated, and a new
+        /// one is created only when the element is already loaded, otherwise Loaded or Initialized builds it later.
         /// </summary>
         private static void EventsChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -48,9 +48,10 @@ namespace VideoOS.Platform.UI.Commands
                     // lifecycle tracking depends on.
                     throw new ArgumentOutOfRangeException(nameof(d), d, $"Must be either a {nameof(FrameworkElement)} or a {nameof(FrameworkContentElement)}.");
             }
-            if (isLoaded)
+            var hasManager = EventProxyManagers.TryGetValue(d, out var eventProxyManager);
+            if (isLoaded || hasManager)
             {
-                if (!EventProxyManagers.TryGetValue(d, out var eventProxyManager))
+                if (!hasManager)
                 {
                     eventProxyManager = new EventToCommandProxyManager(d);
                     EventProxyManagers.Add(d, eventProxyManager);
