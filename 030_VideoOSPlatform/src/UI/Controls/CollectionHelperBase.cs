@@ -182,7 +182,7 @@ namespace VideoOS.Platform.UI.Controls
             // The old instance is unsubscribed before the new one is subscribed, so the helper
             // listens to at most the current collection.
             if (e.OldValue is INotifyCollectionChanged oldValue) oldValue.CollectionChanged -= self.HandleCollectionChanged;
-            if (e.NewValue is INotifyCollectionChanged newValue) newValue.CollectionChanged += self.HandleCollectionChanged;
+            if (that.IsLoaded && e.NewValue is INotifyCollectionChanged newValue) newValue.CollectionChanged += self.HandleCollectionChanged;
 
             // A swap is reported as one NewOrResetCollection: the old contents as removed and the
             // new contents as added. Either side is empty when its value is null.
@@ -205,6 +205,8 @@ namespace VideoOS.Platform.UI.Controls
                 throw new System.ArgumentException($"Must be of type {typeof(System.Collections.Generic.ICollection<TItem>).Name}", nameof(dependencyProperty));
             }
 
+            _collectionChangedCallback = collectionChangedCallback;
+
             if (defaultCollection != null)
             {
                 // SetCurrentValue keeps any binding or style on the property intact. It fires
@@ -214,7 +216,6 @@ namespace VideoOS.Platform.UI.Controls
                 Host.SetCurrentValue(DependencyProperty, defaultCollection);
             }
 
-            _collectionChangedCallback = collectionChangedCallback;
         }
 
         public static void Initialize(FrameworkElement host, DependencyProperty dependencyProperty, System.Action<CollectionChangedInfo<TItem>> collectionChangedAction, System.Collections.ObjectModel.Collection<TItem> defaultCollection = null, bool aggregateCallbackInvocations = false)
@@ -248,12 +249,13 @@ namespace VideoOS.Platform.UI.Controls
                 throw new System.ArgumentException($"Must be of type {nameof(ICollection)}", nameof(dependencyProperty));
             }
 
+            _collectionChangedCallback = collectionChangedCallback;
+
             if (defaultCollection != null)
             {
                 Host.SetCurrentValue(DependencyProperty, defaultCollection);
             }
 
-            _collectionChangedCallback = collectionChangedCallback;
         }
 
         public static void Initialize(FrameworkElement host, DependencyProperty dependencyProperty, System.Action<CollectionChangedInfo> collectionChangedAction, ICollection defaultCollection = null, bool aggregateCallbackInvocations = false)
