@@ -29,7 +29,7 @@ namespace VideoOS.Platform.UI.Controls
         BorderPressedColor = 10,
         BorderPressedBrush = 11,
         BorderDisabledColor = 12,
-        BorderDisabledBrush = 12,
+        BorderDisabledBrush = 55,
         BorderSelectedColor = 13,
         BorderSelectedBrush = 14,
         BorderHighlightColor = 15,
