@@ -102,6 +102,10 @@ namespace VideoOS.Platform.UI.Controls
             // The template parts are looked up again each time a template is applied, so changing
             // the template updates the cached parts.
             base.OnApplyTemplate();
+            if (IsLoaded)
+            {
+                RemoveProgressRingRelatedPropertyChangedHandlers();
+            }
 
             _trackPath = this.GetTemplateChild<Path>("PART_TrackPath");
             _trackPathFigure = this.GetTemplateChild<PathFigure>("PART_TrackPathFigure");
@@ -110,6 +114,10 @@ namespace VideoOS.Platform.UI.Controls
             _indicatorPath = this.GetTemplateChild<Path>("PART_IndicatorPath");
             _indicatorPathFigure = this.GetTemplateChild<PathFigure>("PART_IndicatorPathFigure");
             _indicatorArcSegment = this.GetTemplateChild<ArcSegment>("PART_IndicatorArcSegment");
+            if (IsLoaded)
+            {
+                AddProgressRingRelatedPropertyChangedHandlers();
+            }
 
             // Redraws straight away with the new parts, because the size and value may already be
             // set before any change event fires.
@@ -170,9 +178,12 @@ namespace VideoOS.Platform.UI.Controls
             // rotation from there. A change to the Tag, from an animation for example, has to
             // redraw the arc. This subscription uses the _indicatorPath that was cached when the
             // template was applied.
-            DependencyPropertyDescriptor
-                .FromProperty(TagProperty, typeof(Path))
-                .AddValueChanged(_indicatorPath, ProgressRingRelatedPropertyChanged);
+            if (_indicatorPath != null)
+            {
+                DependencyPropertyDescriptor
+                    .FromProperty(TagProperty, typeof(Path))
+                    .AddValueChanged(_indicatorPath, ProgressRingRelatedPropertyChanged);
+            }
         }
 
         private void RemoveProgressRingRelatedPropertyChangedHandlers()
@@ -201,11 +212,14 @@ namespace VideoOS.Platform.UI.Controls
                 .FromProperty(ValueProperty, typeof(VideoOSProgressRing))
                 .RemoveValueChanged(this, ProgressRingRelatedPropertyChanged);
 
-            // Detaches from the same _indicatorPath instance that was subscribed. If the template
-            // has changed since then, the old path's handler stays attached.
-            DependencyPropertyDescriptor
-                .FromProperty(TagProperty, typeof(Path))
-                .RemoveValueChanged(_indicatorPath, ProgressRingRelatedPropertyChanged);
+            // Detaches from the same _indicatorPath instance that was subscribed; a new template
+            // detaches the old path before its parts are replaced.
+            if (_indicatorPath != null)
+            {
+                DependencyPropertyDescriptor
+                    .FromProperty(TagProperty, typeof(Path))
+                    .RemoveValueChanged(_indicatorPath, ProgressRingRelatedPropertyChanged);
+            }
         }
 
         /// <summary>
@@ -225,7 +239,7 @@ namespace VideoOS.Platform.UI.Controls
             if (IsIndeterminate)
             {
                 // The indicator path's Tag holds the current rotation as a fraction of a full turn
-                var speed = _indicatorPath.Tag is double ? (double)_indicatorPath.Tag : 0.0;
+                var speed = _indicatorPath?.Tag is double ? (double)_indicatorPath.Tag : 0.0;
                 // A Tag of 0.25 gives a start of 90 degrees and an end of 180 degrees. A
                 // non-double Tag is treated as 0, so the arc sits at the top.
                 startAngle = 360 * speed;
