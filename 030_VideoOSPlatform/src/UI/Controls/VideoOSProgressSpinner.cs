@@ -59,6 +59,10 @@ namespace VideoOS.Platform.UI.Controls
 		public override void OnApplyTemplate()
 		{
 			base.OnApplyTemplate();
+			if (IsLoaded)
+			{
+				RemoveProgressRingRelatedPropertyChangedHandlers();
+			}
 
 			_trackPath = this.GetTemplateChild<Path>("PART_TrackPath");
 			_trackPathFigure = this.GetTemplateChild<PathFigure>("PART_TrackPathFigure");
@@ -66,6 +70,10 @@ namespace VideoOS.Platform.UI.Controls
 			_indicatorPath = this.GetTemplateChild<Path>("PART_IndicatorPath");
 			_indicatorPathFigure = this.GetTemplateChild<PathFigure>("PART_IndicatorPathFigure");
 			_indicatorArcSegment = this.GetTemplateChild<ArcSegment>("PART_IndicatorArcSegment");
+			if (IsLoaded)
+			{
+				AddProgressRingRelatedPropertyChangedHandlers();
+			}
 			// Redraws once the template parts are known, since earlier changes were skipped while
 			// _trackPath was still null.
 			ProgressRingRelatedPropertyChanged(this, EventArgs.Empty);
@@ -95,7 +103,10 @@ namespace VideoOS.Platform.UI.Controls
 			// The template is expected to animate the indicator's Tag with a fraction from 0 to 1,
 			// which drives the indeterminate sweep. This requires the template to have been
 			// applied before Loaded.
-			DependencyPropertyDescriptor.FromProperty(FrameworkElement.TagProperty, typeof(Path)).AddValueChanged(_indicatorPath, ProgressRingRelatedPropertyChanged);
+			if (_indicatorPath != null)
+			{
+				DependencyPropertyDescriptor.FromProperty(FrameworkElement.TagProperty, typeof(Path)).AddValueChanged(_indicatorPath, ProgressRingRelatedPropertyChanged);
+			}
 		}
 
 		private void RemoveProgressRingRelatedPropertyChangedHandlers()
@@ -106,7 +117,10 @@ namespace VideoOS.Platform.UI.Controls
 			DependencyPropertyDescriptor.FromProperty(RangeBase.MinimumProperty, typeof(VideoOSProgressSpinner)).RemoveValueChanged(this, ProgressRingRelatedPropertyChanged);
 			DependencyPropertyDescriptor.FromProperty(RangeBase.MaximumProperty, typeof(VideoOSProgressSpinner)).RemoveValueChanged(this, ProgressRingRelatedPropertyChanged);
 			DependencyPropertyDescriptor.FromProperty(RangeBase.ValueProperty, typeof(VideoOSProgressSpinner)).RemoveValueChanged(this, ProgressRingRelatedPropertyChanged);
-			DependencyPropertyDescriptor.FromProperty(FrameworkElement.TagProperty, typeof(Path)).RemoveValueChanged(_indicatorPath, ProgressRingRelatedPropertyChanged);
+			if (_indicatorPath != null)
+			{
+				DependencyPropertyDescriptor.FromProperty(FrameworkElement.TagProperty, typeof(Path)).RemoveValueChanged(_indicatorPath, ProgressRingRelatedPropertyChanged);
+			}
 		}
 
 		private void ProgressRingRelatedPropertyChanged(object sender, EventArgs e)
@@ -117,7 +131,7 @@ namespace VideoOS.Platform.UI.Controls
 				// A Tag that is not a double is treated as offset 0. The arc is always 90 degrees
 				// long; example: an offset of 0.9 gives 324°, and 324 + 90 = 414 wraps round to
 				// 54.
-				double indeterminateOffset = _indicatorPath.Tag is double indeterminateOffsetValue ? indeterminateOffsetValue : 0;
+				double indeterminateOffset = _indicatorPath?.Tag is double indeterminateOffsetValue ? indeterminateOffsetValue : 0;
 				startAngle = 360 * indeterminateOffset;
 				endAngle = startAngle + 90;
 				if (endAngle > 360)
