@@ -59,14 +59,13 @@ namespace VideoOS.Platform.UI.Controls
             var key = InternalResourceKey ?? ResourceKey;
             var binding = (MultiBinding)CreateResourceBinding(key);
 
-            // A dependency property target gets the binding attached, and the converted value is
-            // also returned now as its initial value.
+            // A dependency property target gets the binding attached, and a binding expression is
+            // returned so that the target stays bound.
             if (markupTarget.TargetObject is DependencyObject targetDependencyObject &&
                 markupTarget.TargetProperty is DependencyProperty targetDependencyProperty)
             {
                 BindingOperations.SetBinding(targetDependencyObject, targetDependencyProperty, binding);
-                return binding.Converter.Convert(new object[] {key, targetDependencyObject},
-                    targetDependencyProperty.PropertyType, null, System.Globalization.CultureInfo.CurrentCulture);
+                return binding.ProvideValue(serviceProvider);
             }
 
             // Any other target receives the MultiBinding itself.
