@@ -298,6 +298,7 @@ namespace VideoOS.Platform.UI.Controls
 			// With TickFrequency 0 the lower tick is Minimum, so the value snaps to whichever end
 			// of the range is closer.
 			double lowerTick = tickFrequency.IsEqualTo(0) ? minimum : upperTick - tickFrequency;
+			upperTick = Math.Min(upperTick, maximum);
 			double distanceFromLower = newValue - lowerTick;
 			double distanceFromUpper = upperTick - newValue;
 
