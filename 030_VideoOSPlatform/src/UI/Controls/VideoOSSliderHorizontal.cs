@@ -191,6 +191,7 @@ namespace VideoOS.Platform.UI.Controls
             {
                 _thumb.ReleaseMouseCapture();
             }
+            UpdateLabelColumnDefinitionsMaxWidth();
         }
 
         void Track_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
