@@ -378,10 +378,10 @@ namespace VideoOS.Platform.UI.Controls
         {
             base.OnApplyTemplate();
 
-            // The inner tree is wired to this control only once. A second template application
-            // throws instead of attaching the selection handler and binding again.
+            // On a later template application the previous inner tree is detached before the
+            // new one is wired up.
             if (_treeView != null)
-                throw new System.Xaml.XamlException("Template has already been applied.");
+                _treeView.SelectedItemChanged -= _treeView_SelectedItemChanged;
 
             // The template must contain a CustomTreeView named PART_TreeView, because the lines
             // below dereference it without a null check.
