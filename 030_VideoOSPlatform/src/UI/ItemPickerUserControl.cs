@@ -730,7 +730,7 @@ namespace VideoOS.Platform.UI
                     labelKind.Location = _labelKindLocation;
                     comboBoxKind.Location = _comboBoxKindFilterLocation;
                 }
-                else
+                else if (_kindUserSelectable)
                 {
                     labelCategory.Location = _labelCategoryLocation;
                     comboBoxCategoryFilter.Location = _comboBoxCategoryFilterLocation;
