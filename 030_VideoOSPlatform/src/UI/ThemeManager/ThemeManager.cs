@@ -131,17 +131,17 @@ namespace VideoOS.Platform.UI
 
             // Each call appends these dictionaries again and nothing is removed.
             // GetCallingAssembly names the assembly that called ApplyTheme.
-            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName()};component/UI/BaseResources.xaml", UriKind.RelativeOrAbsolute) });
-            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName()};component/UI/Styles/ButtonStyles.xaml", UriKind.RelativeOrAbsolute) });
-            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName()};component/UI/Styles/CheckBoxStyles.xaml", UriKind.RelativeOrAbsolute) });
-            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName()};component/UI/Styles/TextBlockStyles.xaml", UriKind.RelativeOrAbsolute) });
-            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName()};component/UI/Styles/ToggleButtonStyles.xaml", UriKind.RelativeOrAbsolute) });
-            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName()};component/UI/Styles/PathStyles.xaml", UriKind.RelativeOrAbsolute) });
-            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName()};component/UI/Styles/RadioButtonStyles.xaml", UriKind.RelativeOrAbsolute) });
-            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName()};component/UI/Styles/CustomControlsStyles.xaml", UriKind.RelativeOrAbsolute) });
-            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName()};component/UI/Styles/IconImageStyles.xaml", UriKind.RelativeOrAbsolute) });
-            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName()};component/UI/Styles/LabelStyles.xaml", UriKind.RelativeOrAbsolute) });
-            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName()};component/UI/Styles/TabControlStyles.xaml", UriKind.RelativeOrAbsolute) });
+            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName().Name};component/UI/BaseResources.xaml", UriKind.RelativeOrAbsolute) });
+            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName().Name};component/UI/Styles/ButtonStyles.xaml", UriKind.RelativeOrAbsolute) });
+            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName().Name};component/UI/Styles/CheckBoxStyles.xaml", UriKind.RelativeOrAbsolute) });
+            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName().Name};component/UI/Styles/TextBlockStyles.xaml", UriKind.RelativeOrAbsolute) });
+            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName().Name};component/UI/Styles/ToggleButtonStyles.xaml", UriKind.RelativeOrAbsolute) });
+            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName().Name};component/UI/Styles/PathStyles.xaml", UriKind.RelativeOrAbsolute) });
+            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName().Name};component/UI/Styles/RadioButtonStyles.xaml", UriKind.RelativeOrAbsolute) });
+            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName().Name};component/UI/Styles/CustomControlsStyles.xaml", UriKind.RelativeOrAbsolute) });
+            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName().Name};component/UI/Styles/IconImageStyles.xaml", UriKind.RelativeOrAbsolute) });
+            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName().Name};component/UI/Styles/LabelStyles.xaml", UriKind.RelativeOrAbsolute) });
+            current.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri($"/{System.Reflection.Assembly.GetCallingAssembly().GetName().Name};component/UI/Styles/TabControlStyles.xaml", UriKind.RelativeOrAbsolute) });
 
             // Must follow the brush loops, because it copies brushes by key.
             SetChangableThemeColors(DarkThemeOn);
