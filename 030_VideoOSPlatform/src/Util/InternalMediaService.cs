@@ -98,9 +98,8 @@ namespace VideoOS.Platform.Util
         /// <returns></returns>
         public virtual Object LiveVideoRawConnect(FQID deviceFQID, Guid streamId, String media, Boolean requestSignatures, bool enableMulticast, TimeSpan connectTimeout)
         {
-            // connectTimeout is dropped, and false is passed instead of enableMulticast, so the
-            // multicast request never reaches the four-argument overload.
-            return LiveVideoRawConnect(deviceFQID, streamId, media, requestSignatures, false);
+            // connectTimeout is dropped.
+            return LiveVideoRawConnect(deviceFQID, streamId, media, requestSignatures, enableMulticast);
         }
 
         /// <summary>
