@@ -37,7 +37,7 @@ namespace VideoOS.Platform.Util.Queue
 				{
 					// Dequeue timing out after the idle time with no item ends the loop, which
 					// shuts an idle group down on its own.
-					var queueItem = _queue.Dequeue(_limitManager.ConfiguredLimits.MaxIdleTimeMillisBeforeGroupQueueCleanup);
+					var queueItem = _queue.Dequeue(_limitManager.ConfiguredLimits.MaxIdleTimeMillisBeforeGroupQueueCleanup, _shutdownCancellationTokenSource.Token);
 					if (queueItem == null)
 						break;
 
