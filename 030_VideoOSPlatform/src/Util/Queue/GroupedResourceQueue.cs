@@ -190,8 +190,14 @@ namespace VideoOS.Platform.Util.Queue
 			lock (_groupQueues)
 			{
 				groupQueue.ShutdownComplete -= GroupQueue_ShutdownComplete;
-				_groupQueues.Remove(groupQueue.Identifier);
-				_groupQueueShutdownEvent.Set();
+				if (_groupQueues.TryGetValue(groupQueue.Identifier, out var current) && ReferenceEquals(current, groupQueue))
+				{
+					_groupQueues.Remove(groupQueue.Identifier);
+				}
+				if (!_disposed)
+				{
+					_groupQueueShutdownEvent.Set();
+				}
 			}
 			if (groupQueue is IDisposable disposable)
 			{
@@ -261,8 +267,12 @@ namespace VideoOS.Platform.Util.Queue
 				// are not disposed while it still uses them.
 				_queueShutdownEvent.WaitOne();
 			}
+			Clear();
 			_queueShutdownEvent.Dispose();
-			_groupQueueShutdownEvent.Dispose();
+			lock (_groupQueues)
+			{
+				_groupQueueShutdownEvent.Dispose();
+			}
 			_limitManager.Dispose();
 		}
 
