@@ -102,6 +102,11 @@ namespace VideoOS.Platform.Util.Queue {
             lock (_queueLock)
             {
                 _queue.Clear();
+                if (IsStopping)
+                {
+                    IsStopped = true;
+                    System.Threading.Monitor.PulseAll(_queueLock);
+                }
             }
         }
     }
