@@ -168,8 +168,8 @@ namespace VideoOS.Platform.Util
             // UriBuilder adds http when url has no scheme.
             var uri = new UriBuilder(url).Uri;
 
-            // ServicePath is taken from the fragment, so a url without "#" gives an empty path.
-            ServicePath = uri.Fragment;
+            // ServicePath is taken from the path, without its leading "/".
+            ServicePath = uri.AbsolutePath.TrimStart('/');
             AuthenticationType = authenticationType;
             Name = name;
             Description = description;
