@@ -156,7 +156,6 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.DigitalZoom
                 }
                 // Stops any running animation and starts from the current values, so a retarget
                 // continues smoothly from where the last one stopped.
-                _storyBoard.Stop();
                 _scaleXAnimation.From = _scaleTransform.ScaleX;
                 _scaleXAnimation.To = scaleX;
                 _scaleYAnimation.From = _scaleTransform.ScaleY;
@@ -165,12 +164,14 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.DigitalZoom
                 _translateXAnimation.To = translateX;
                 _translateYAnimation.From = _translateTransform.Y;
                 _translateYAnimation.To = translateY;
+                _storyBoard.Stop();
                 _storyBoard.Begin();
             }
             else
             {
-                // This sets the local values directly. A Storyboard that ran earlier and still
-                // holds its end values may override them.
+                // This sets the local values directly. A Storyboard that ran earlier is stopped
+                // first so its held end values do not override them.
+                _storyBoard?.Stop();
                 _scaleTransform.ScaleX = scaleX;
                 _scaleTransform.ScaleY = scaleY;
                 _translateTransform.X = translateX;
