@@ -15,15 +15,26 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.FrameworkElementsOverlay
 
         internal ObservableCollection<FrameworkElementsOverlayItemModel> FrameworkElementsOverlayItems { get; set; }
 
+        // The collection that holds the handler. The parent sets FrameworkElementsOverlayItems to
+        // the new model's collection before this control sees the DataContext change.
+        private ObservableCollection<FrameworkElementsOverlayItemModel> _subscribedFrameworkElementsOverlayItems;
+
         MainModel Model => DataContext as MainModel;
 
         /// <summary>
-        /// Subscribes on every DataContext change without removing earlier handlers, so each change
-        /// adds another subscription. FrameworkElementsOverlayItems must be set and DataContext
-        /// must be a MainModel before this fires.
+        /// Moves the handlers from the old model to the new one on every DataContext change.
+        /// FrameworkElementsOverlayItems must be set before this fires.
         /// </summary>
         private void FrameworkElementsOverlayContainer_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (e.OldValue is MainModel oldModel)
+                oldModel.VideoFeedModel.ImageInfoChanged -= VideoFeedModel_ImageInfoChanged;
+            if (_subscribedFrameworkElementsOverlayItems != null)
+                _subscribedFrameworkElementsOverlayItems.CollectionChanged -= FrameworkElementsOverlayItems_CollectionChanged;
+            _subscribedFrameworkElementsOverlayItems = null;
+            if (this.Model == null)
+                return;
+            _subscribedFrameworkElementsOverlayItems = FrameworkElementsOverlayItems;
             FrameworkElementsOverlayItems.CollectionChanged += FrameworkElementsOverlayItems_CollectionChanged;
             this.Model.VideoFeedModel.ImageInfoChanged += VideoFeedModel_ImageInfoChanged;
 

@@ -14,6 +14,10 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.ImageOverlay
     {
         internal ObservableCollection<ImageOverlayItemModel> ImageOverlayItems { get; set; }
 
+        // The collection that holds the handler. The parent sets ImageOverlayItems to the new
+        // model's collection before this control sees the DataContext change.
+        private ObservableCollection<ImageOverlayItemModel> _subscribedImageOverlayItems;
+
         private MainModel Model => DataContext as MainModel;
 
         public ImageOverlayContainer()
@@ -23,8 +27,17 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.ImageOverlay
 
         private void ImageOverlayContainer_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Handlers are added on every DataContext change and never removed, and both
-            // ImageOverlayItems and the new Model must be non-null here.
+            // Handlers are moved from the old model to the new one on every DataContext change,
+            // and ImageOverlayItems must be non-null here.
+            var oldModel = e.OldValue as MainModel;
+            if (oldModel != null)
+                oldModel.VideoFeedModel.ImageInfoChanged -= VideoFeedModel_ImageInfoChanged;
+            if (_subscribedImageOverlayItems != null)
+                _subscribedImageOverlayItems.CollectionChanged -= ImageOverlayItems_CollectionChanged;
+            _subscribedImageOverlayItems = null;
+            if (Model == null)
+                return;
+            _subscribedImageOverlayItems = ImageOverlayItems;
             ImageOverlayItems.CollectionChanged += ImageOverlayItems_CollectionChanged;
             Model.VideoFeedModel.ImageInfoChanged += VideoFeedModel_ImageInfoChanged;
             UpdateOverlays();
