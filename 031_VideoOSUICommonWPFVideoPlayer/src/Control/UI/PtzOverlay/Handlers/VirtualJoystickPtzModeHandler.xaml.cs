@@ -152,9 +152,8 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.PTZOverlay.Handlers
             if (angle < 0) angle += 360;
             // We need to add half of the size of image to have the cursor direction like screen coordinates
             angle = angle + (360.0 / cursors.Count / 2);
-            // Wraps angles past 360 back to index 0; an angle of exactly 360 would index past the
-            // end of the list.
-            if (angle > 360) angle -= 360;
+            // Wraps angles of 360 and past back to index 0, so the index stays inside the list.
+            if (angle >= 360) angle -= 360;
             var index = (int) (angle / (360.0 / cursors.Count));
             return cursors[index];
         }
