@@ -16,11 +16,18 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.DigitalZoom
         DigitalZoomPreviewImage _digitalZoomPreviewImage;
 
         /// <summary>
-        /// Handlers are added on every DataContext change and never removed. DataContext must be a
-        /// MainModel.
+        /// Moves the handlers from the previous model to the new one on every DataContext change;
+        /// a context that is not a MainModel gets no handlers.
         /// </summary>
         private void DigitalZoomPreviewControl_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (e.OldValue is MainModel oldModel)
+            {
+                oldModel.DigitalZoomModel.ActualZoomRectangleChanged -= DigitalZoomModel_ActualZoomRectangleChanged;
+                oldModel.BehaviourModel.ControlsMarginChanged -= BehaviourModel_ControlsMarginChanged;
+            }
+            if (Model == null)
+                return;
             Model.DigitalZoomModel.ActualZoomRectangleChanged += DigitalZoomModel_ActualZoomRectangleChanged;
             Model.BehaviourModel.ControlsMarginChanged += BehaviourModel_ControlsMarginChanged;
         }

@@ -54,11 +54,20 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.PtzOverlay
         #region Control events
 
         /// <summary>
-        /// Subscribes on every data context change, so the model is assumed non-null here and each
-        /// change adds another set of handlers.
+        /// Moves the handlers from the previous model to the new one on every data context change;
+        /// a context that is not a model gets no handlers.
         /// </summary>
         private void PtzOverlayControl_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (e.OldValue is MainModel oldModel)
+            {
+                oldModel.PtzModel.ModeChanged -= PtzModel_ModeChanged;
+                oldModel.PtzModel.ButtonsModeChanged -= PtzModel_ButtonsModeChanged;
+                oldModel.BehaviourModel.ControlsMarginChanged -= BehaviourModel_ControlsMarginChanged;
+                oldModel.BehaviourModel.IsMouseOverChanged -= BehaviourModel_IsMouseOverChanged;
+            }
+            if (Model == null)
+                return;
             Model.PtzModel.ModeChanged += PtzModel_ModeChanged;
             Model.PtzModel.ButtonsModeChanged += PtzModel_ButtonsModeChanged;
             Model.BehaviourModel.ControlsMarginChanged += BehaviourModel_ControlsMarginChanged;
