@@ -20,12 +20,31 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.ShapesOverlay
         internal ObservableCollection<ShapesOverlayItemModel> ShapesOverlayItems { get; set; }
 
         /// <summary>
+        /// The collection that holds the collection handler; it is another one once a new model is set.
+        /// </summary>
+        private ObservableCollection<ShapesOverlayItemModel> _subscribedShapesOverlayItems;
+
+        /// <summary>
         /// Null when DataContext is not a MainModel.
         /// </summary>
         private MainModel Model => DataContext as MainModel;
 
         private void ShapesOverlayContainer_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            if (e.OldValue is MainModel oldModel)
+            {
+                oldModel.VideoFeedModel.ImageInfoChanged -= VideoFeedModel_ImageInfoChanged;
+            }
+            if (_subscribedShapesOverlayItems != null)
+            {
+                _subscribedShapesOverlayItems.CollectionChanged -= ShapesOverlayItems_CollectionChanged;
+                _subscribedShapesOverlayItems = null;
+            }
+            if (Model == null)
+            {
+                return;
+            }
+            _subscribedShapesOverlayItems = ShapesOverlayItems;
             ShapesOverlayItems.CollectionChanged += ShapesOverlayItems_CollectionChanged;
             Model.VideoFeedModel.ImageInfoChanged += VideoFeedModel_ImageInfoChanged;
             UpdateOverlays();
