@@ -107,6 +107,21 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.StateOverlay
 
         private void StateOverlayControl_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            var oldModel = e.OldValue as MainModel;
+            if (oldModel != null)
+            {
+                oldModel.VideoFeedModel.ConnectionStateChanged -= VideoFeedModel_ConnectionStateChanged;
+                oldModel.VideoFeedModel.ImageInfoChanged -= VideoFeedModel_ImageInfoChanged;
+                oldModel.VideoFeedModel.VideoDiagnosticInfoChanged -= VideoFeedModel_VideoDiagnosticInfoChanged;
+                oldModel.VideoFeedModel.LiveStatusDataChanged -= VideoFeedModel_LiveStatusDataChanged;
+                oldModel.StateTextModel.StateTextAppearanceChanged -= StateTextModel_StateTextAppearanceChanged;
+                oldModel.DigitalZoomModel.ActualZoomRectangleChanged -= DigitalZoomModel_ActualZoomRectangleChanged;
+            }
+
+            if (Model == null)
+            {
+                return;
+            }
             Model.VideoFeedModel.ConnectionStateChanged += VideoFeedModel_ConnectionStateChanged;
             Model.VideoFeedModel.ImageInfoChanged += VideoFeedModel_ImageInfoChanged;
             Model.VideoFeedModel.VideoDiagnosticInfoChanged += VideoFeedModel_VideoDiagnosticInfoChanged;
@@ -451,8 +466,9 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.StateOverlay
                     if (appearance == StateTextAppearance.Hidden)
                     {
                         // The continuation still runs after cancellation, because no continuation
-                        // options are passed. It skips the display and then clears the token
-                        // source.
+                        // options are passed. It skips the display unless a visible update
+                        // arrived since, and then clears the token source.
+                        __delayedStateInfoAppearance = StateTextAppearance.Hidden;
                         _delayStateInfoTaskCancellationTokenSource.Cancel();
                     }
                     else
@@ -481,9 +497,10 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Control.UI.StateOverlay
                     // touches the WPF elements on the thread that called this method.
                     Task.Delay(Model.StateTextModel.StateTextDelay, _delayStateInfoTaskCancellationTokenSource.Token).ContinueWith(task =>
                     {
-                        // The flag is checked here, not the task status, because Cancel may arrive
-                        // after the delay elapsed but before the continuation ran.
-                        if (!_delayStateInfoTaskCancellationTokenSource.IsCancellationRequested)
+                        // The delayed appearance is checked here, not the task status, because a
+                        // Hidden update may arrive after the delay elapsed but before the
+                        // continuation ran, and a visible update may follow it.
+                        if (__delayedStateInfoAppearance != StateTextAppearance.Hidden)
                         {
                             // The latest delayed values are used, not the ones captured when the
                             // timer started. Updates during the wait therefore end up shown.
