@@ -61,6 +61,7 @@ namespace VideoOS.UI.Common.WPF.VideoPlayer.Toolkit
             // only react to later changes.
             _videoImage.KeepAspectRatio = _mainModel.VideoFeedModel.VideoKeepAspectRatio;
             _videoImage.VideoDiagnosticInfoLevel = _mainModel.VideoFeedModel.VideoDiagnosticInfoLevel;
+            _videoImage.VideoEffect = _mainModel.VideoFeedModel.VideoEffect;
 
             // Register events
             // Generic
