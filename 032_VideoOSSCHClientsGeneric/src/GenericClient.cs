@@ -1251,10 +1251,11 @@ namespace VideoOS.SCH.Clients.Generic
                 WriteToTextLog(0, "SessionID is null, now exiting from ClearMessageWatchersFromServer().", LogType.Error);
                 return false;
             }
-            // As with expression removal, a null status is not guarded and throws into the
-            // caller's handler.
+            // A null status is treated as a connection failure and reported as not completed.
             VideoOS.SCH.Clients.Generic.Contracts.schMain.OperationStatus operationStatus = ServerProxyManagerWindows.ClearMessageWatchersFromServer(
                 strLocalSessionId, this);
+            if (operationStatus == null)
+                return false;
             ServerErrorEventArgs serverErrorEventArgs =
                 CheckAndFireServerErrors(operationStatus);
             ResetMySessionIfServerSessionLost(serverErrorEventArgs);

@@ -1409,6 +1409,8 @@ namespace VideoOS.RemoteClient.ServiceChannel.GenericClient
             VideoOS.RemoteClient.ServiceChannel.GenericClient.Contracts.schMain.OperationStatus operationStatus = null;
             operationStatus = await VideoOS.RemoteClient.ServiceChannel.GenericClient.ServerProxyManagerWindows.ClearMessageWatchersFromServerAsync(sessionIDLocalCopy, this, cancellationToken).ConfigureAwait(false);
 
+            if (operationStatus == null)
+                return false;
             ServerErrorEventArgs serverErrorEventArgs = CheckAndFireServerErrors(operationStatus);
             ResetMySessionIfServerSessionLost(serverErrorEventArgs);
 
