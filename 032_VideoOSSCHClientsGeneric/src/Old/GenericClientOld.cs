@@ -599,8 +599,8 @@ namespace VideoOS.SCH.Clients.Generic.Old
                 msgOut = ServerProxyManagerBasicOld.SentMessages_Basic(schMessages, schDataItems, this);
             }
 
-            // msgOut is dereferenced without a null check here, unlike BeginSession and the other
-            // session calls below.
+            // Unlike the session calls below, the send methods rethrow on failure instead of
+            // returning null, so msgOut is not checked for null here.
             CheckAndFireServerErrors(msgOut.CurrentStatus);
 
             // Any status other than Completed gives 0, even when the server created some messages;
@@ -1444,6 +1444,10 @@ namespace VideoOS.SCH.Clients.Generic.Old
                 opStatus = ServerProxyManagerBasicOld.ClearMessageWatchersFromServer_Basic(sessionID, this);
             }
 
+            if (opStatus == null)
+            {
+                return false;
+            }
             ServerErrorEventArgs eventArgs = CheckAndFireServerErrors(opStatus);
             ResetMySessionIfServerSessionLost(eventArgs);
             ActivateCorrectMsgChkState(opStatus);
