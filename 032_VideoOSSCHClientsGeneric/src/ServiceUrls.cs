@@ -169,11 +169,11 @@ namespace VideoOS.SCH.Clients.Generic
         // Clears all member variables. Don't lock, only called from a locked method.
         private void ClearNoLock()
         {
-            // The registration URL and the AllUrlsTested flag are kept, so the flag can stay true
-            // for a list that is now empty.
+            // The registration URL is kept; the AllUrlsTested flag is reset for the new list.
             _serviceUrls.Clear();
             _activeUrlIndex = 0;
             _lastWorkingServiceUrl = null;
+            _allUrlsTested = false;
         }
 
         /// <summary>
@@ -208,9 +208,9 @@ namespace VideoOS.SCH.Clients.Generic
                 _dataLock.WaitOne();
                 try
                 {
-                    // Throws if no URL has been marked working yet, since _lastWorkingServiceUrl
+                    // Returns null if no URL has been marked working yet, since _lastWorkingServiceUrl
                     // is then null.
-                    return _lastWorkingServiceUrl.Value;
+                    return _lastWorkingServiceUrl == null ? null : _lastWorkingServiceUrl.Value;
                 }
                 finally
                 {

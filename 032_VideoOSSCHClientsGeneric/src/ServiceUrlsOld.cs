@@ -162,13 +162,14 @@ namespace VideoOS.SCH.Clients.Generic
         }
 
         /// <summary>
-        /// Caller must hold _dataLock. _allUrlsTested is left as it is.
+        /// Caller must hold _dataLock. _allUrlsTested is reset for the new list.
         /// </summary>
         void ClearNoLock()
         {
             _serviceUrls.Clear();
             _activeUrlIndex = 0;
             _lastWorkingServiceUrl = null;
+            _allUrlsTested = false;
         }
         #endregion
 
