@@ -34,6 +34,7 @@ namespace VideoOS.ServiceHost.Common
         {
             try 
             {
+                var allOpened = true;
                 foreach (var host in Hosts)
                 {
                     try
@@ -43,11 +44,13 @@ namespace VideoOS.ServiceHost.Common
                     catch (Exception e)
                     {
                         Console.WriteLine(e);
+                        _communicationServiceHostLog.Error(this, GetLogErrorMessage(e) + e.Message, e);
+                        allOpened = false;
                     }
                 }
 
                 var logSuccessMessage = LogSuccessMessage;
-                if (!String.IsNullOrEmpty(logSuccessMessage))
+                if (allOpened && !String.IsNullOrEmpty(logSuccessMessage))
                 {
                     _communicationServiceHostLog.Info(this, logSuccessMessage);
                 }
