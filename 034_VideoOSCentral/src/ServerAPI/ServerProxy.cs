@@ -184,6 +184,7 @@ namespace VideoOS.Central.ServerAPI
 			catch
 			{
 				command = null;
+				throw;
 			}
 		}
 
