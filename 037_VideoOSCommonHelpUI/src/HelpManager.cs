@@ -145,6 +145,7 @@ namespace VideoOS.Common.Help.UI
             // When working offline, CheckOnlineHelp returns at once, so IsOnline stays false.
             _goOnline = !workOffline;
             _isHeartbeatOfflineChecked = false;
+            _offLineHelpAvailable = true;
             // Both checks are queued on the calling thread's dispatcher and run only once that
             // thread pumps messages, so IsOnline is still false for any ShowHelp call made before
             // then.

@@ -152,6 +152,7 @@ namespace VideoOS.Utilities.Help
 
             _goOnline = !workOffline;
             _isHeartbeatOfflineChecked = false;
+            _offLineHelpAvailable = true;
             HeartbeatCheckAsync();
             _isInitialized = true;
 

@@ -118,6 +118,7 @@ namespace VideoOS.RemoteClient.Application.UI.Help
             _goOnline = !workOffline;
             // Reset so the offline check queued below runs again after a Close and re-Initialize.
             _isHeartbeatOfflineChecked = false;
+            _offLineHelpAvailable = true;
             // Check if help is online.
             HeartbeatCheckAsync();
 
