@@ -238,8 +238,10 @@ namespace VideoOS.Utilities.Database.Authentication
             commandString.AppendLine($"    END");
             // The database owner is already mapped to dbo and cannot be added to db_owner, so the
             // role change is skipped for it.
+            commandString.AppendLine($"DECLARE @sql nvarchar(300)");
+            commandString.AppendLine($"SET @sql = N'ALTER ROLE db_owner ADD MEMBER ' + QUOTENAME(@user)");
             commandString.AppendLine($"IF @user != N'dbo'");
-            commandString.AppendLine($"ALTER ROLE db_owner ADD MEMBER [{EscapeIdentifier(userName)}]");
+            commandString.AppendLine($"EXEC(@sql)");
 
             try
             {
