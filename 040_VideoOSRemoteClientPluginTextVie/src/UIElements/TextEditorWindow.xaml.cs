@@ -388,7 +388,15 @@ namespace VideoOS.RemoteClient.Plugin.TextViewItem.UIElements
 
         private void PasteAction()
         {
-            RichBox.Selection.Text = Clipboard.GetData(DataFormats.Text).ToString();
+            var text = Clipboard.GetData(DataFormats.Text).ToString();
+            if (IsDroppedSizeOk(text.Length))
+            {
+                RichBox.Selection.Text = text;
+            }
+            else
+            {
+                ShowMaxSizeExceededWarning();
+            }
         }
 
         private bool CanPaste(object o)
@@ -479,9 +487,9 @@ namespace VideoOS.RemoteClient.Plugin.TextViewItem.UIElements
             if (backwardLength > 0)
             {
                 int pos = backwardText.LastIndexOfAny(splitCharacters);
-                int length = backwardText.Length - pos;
+                int length = backwardText.Length - pos - 1;
 
-                if (length != -1)
+                if (pos != -1)
                 {
                     startOfWord = caret.GetPositionAtOffset(-length);
                 }
@@ -805,10 +813,9 @@ namespace VideoOS.RemoteClient.Plugin.TextViewItem.UIElements
                 string trimmed = textRange.Text.Trim();
                 if (trimmed.Length > MAX_INPUT_SIZE)
                 {
-                    int i = 0;
                     while (RichBox.CaretPosition.DeleteTextInRun(-1) == 0)
                     {
-                        RichBox.CaretPosition = RichBox.CaretPosition.GetPositionAtOffset(--i);
+                        RichBox.CaretPosition = RichBox.CaretPosition.GetPositionAtOffset(-1);
                     }
 
                     ShowMaxSizeExceededWarning();
