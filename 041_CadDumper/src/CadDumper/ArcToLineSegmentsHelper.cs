@@ -153,11 +153,11 @@ namespace CadDumper
             // A vertical chord has no slope, so the centre is offset along X only.
             if (p1.X == p2.X)
             {
-                center = new Vertex(p1.X - describle * chord, (p1.Y + p2.Y) / 2);
+                center = new Vertex(p1.X - describle * distanceToCenter, (p1.Y + p2.Y) / 2);
             }
             else if (p1.Y == p2.Y)
             {
-                center = new Vertex((p1.X + p2.X) / 2, p1.Y - describle * chord);
+                center = new Vertex((p1.X + p2.X) / 2, p1.Y - describle * distanceToCenter);
             }
             else
             {
