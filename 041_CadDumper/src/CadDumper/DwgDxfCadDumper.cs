@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows;
 using ThinkGeo.MapSuite.Drawing;
 using ThinkGeo.MapSuite.Shapes;
@@ -362,11 +363,11 @@ namespace CadDumper
             double knotTol, ctrlTol;
             spline.getNurbsData(out degree, out rational, out closed, out periodic, controlPts, knots, weights, out knotTol, out ctrlTol);
             // Spline control points are used directly as the line's vertices, so the drawn line
-            // follows the control polygon rather than the curve, and block scale and offset are
-            // not applied to them.
+            // follows the control polygon rather than the curve; block scale and offset are
+            // applied to them.
             for (int i = 0; i < controlPts.Count; i++)
             {
-                Vertex vertex = new Vertex(controlPts[i].x, controlPts[i].y);
+                Vertex vertex = GetActualPosition(controlPts[i].x, controlPts[i].y, parentAttributes);
                 lineShape.Vertices.Add(vertex);
             }
 
@@ -498,24 +499,24 @@ namespace CadDumper
         {
             if (text != null)
             {
-                // The text is lower-cased before control codes are replaced, so codes written in
-                // upper case are matched and all labels render in lower case.
-                string textString = text.textString().Trim().ToLowerInvariant();
+                // Control codes are matched regardless of case, and labels keep their original
+                // case.
+                string textString = text.textString().Trim();
 
                 // Handle special strings
-                if (textString.Contains("%%d"))
+                if (textString.IndexOf("%%d", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
-                    textString = textString.Replace("%%d", "\u00B0");
+                    textString = Regex.Replace(textString, "%%d", "\u00B0", RegexOptions.IgnoreCase);
                 }
 
-                if (textString.Contains("%%p"))
+                if (textString.IndexOf("%%p", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
-                    textString = textString.Replace("%%p", "\u00B1");
+                    textString = Regex.Replace(textString, "%%p", "\u00B1", RegexOptions.IgnoreCase);
                 }
 
-                if (textString.Contains("%%c"))
+                if (textString.IndexOf("%%c", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
-                    textString = textString.Replace("%%c", "\u2205");
+                    textString = Regex.Replace(textString, "%%c", "\u2205", RegexOptions.IgnoreCase);
                 }
 
                 // The literal percent code is handled last, after the degree, plus-minus and
