@@ -387,32 +387,36 @@ public sealed class DatabaseConnection : DbConnection
     public void ExecuteRetryable(Action action, System.Threading.CancellationToken cancellationToken)
     {
         IncrementRetryLevel();
-        for (; ; )
+        try
         {
-            cancellationToken.ThrowIfCancellationRequested();
-            try
+            for (; ; )
             {
-                action();
-                DecrementRetryLevel();
-                break;
-            }
-            catch (Exception e) when (e is DatabaseException or SqlException)
-            {
-                // A DatabaseException built without an inner SqlException yields an empty list,
-                // which only retries if the connection is closed.
-                var dbe = e is DatabaseException exception ? exception.Errors : ((SqlException)e).DatabaseErrors();
-                if (ShouldRetry(dbe))
+                cancellationToken.ThrowIfCancellationRequested();
+                try
                 {
-                    // Cancellation during the wait surfaces as an AggregateException from Wait,
-                    // and the retry level is not popped on that path.
-                    Task.Delay(RetryAttemptDelay, cancellationToken).Wait();
-                    _retryCount++;
-                    continue;
+                    action();
+                    break;
                 }
+                catch (Exception e) when (e is DatabaseException or SqlException)
+                {
+                    // A DatabaseException built without an inner SqlException yields an empty list,
+                    // which only retries if the connection is closed.
+                    var dbe = e is DatabaseException exception ? exception.Errors : ((SqlException)e).DatabaseErrors();
+                    if (ShouldRetry(dbe))
+                    {
+                        // Cancellation during the wait surfaces as an AggregateException from Wait.
+                        Task.Delay(RetryAttemptDelay, cancellationToken).Wait();
+                        _retryCount++;
+                        continue;
+                    }
 
-                DecrementRetryLevel();
-                throw;
+                    throw;
+                }
             }
+        }
+        finally
+        {
+            DecrementRetryLevel();
         }
     }
 
@@ -424,28 +428,32 @@ public sealed class DatabaseConnection : DbConnection
     public T ExecuteRetryable<T>(Func<T> func, CancellationToken cancellationToken)
     {
         IncrementRetryLevel();
-        for (; ; )
+        try
         {
-            cancellationToken.ThrowIfCancellationRequested();
-            try
+            for (; ; )
             {
-                T ret = func();
-                DecrementRetryLevel();
-                return ret;
-            }
-            catch (Exception e) when (e is DatabaseException or SqlException)
-            {
-                var dbe = e is DatabaseException exception ? exception.Errors : ((SqlException)e).DatabaseErrors();
-                if (ShouldRetry(dbe))
+                cancellationToken.ThrowIfCancellationRequested();
+                try
                 {
-                    Task.Delay(RetryAttemptDelay, cancellationToken).Wait();
-                    _retryCount++;
-                    continue;
+                    return func();
                 }
+                catch (Exception e) when (e is DatabaseException or SqlException)
+                {
+                    var dbe = e is DatabaseException exception ? exception.Errors : ((SqlException)e).DatabaseErrors();
+                    if (ShouldRetry(dbe))
+                    {
+                        Task.Delay(RetryAttemptDelay, cancellationToken).Wait();
+                        _retryCount++;
+                        continue;
+                    }
 
-                DecrementRetryLevel();
-                throw;
+                    throw;
+                }
             }
+        }
+        finally
+        {
+            DecrementRetryLevel();
         }
     }
 
@@ -457,28 +465,32 @@ public sealed class DatabaseConnection : DbConnection
     public async Task<T> ExecuteRetryableAsync<T>(Func<Task<T>> func, CancellationToken cancellationToken)
     {
         IncrementRetryLevel();
-        for (; ; )
+        try
         {
-            cancellationToken.ThrowIfCancellationRequested();
-            try
+            for (; ; )
             {
-                var ret = await func();
-                DecrementRetryLevel();
-                return ret;
-            }
-            catch (Exception e) when (e is DatabaseException or SqlException)
-            {
-                var dbe = e is DatabaseException exception ? exception.Errors : ((SqlException)e).DatabaseErrors();
-                if (ShouldRetry(dbe))
+                cancellationToken.ThrowIfCancellationRequested();
+                try
                 {
-                    await Task.Delay(RetryAttemptDelay, cancellationToken);
-                    _retryCount++;
-                    continue;
+                    return await func();
                 }
+                catch (Exception e) when (e is DatabaseException or SqlException)
+                {
+                    var dbe = e is DatabaseException exception ? exception.Errors : ((SqlException)e).DatabaseErrors();
+                    if (ShouldRetry(dbe))
+                    {
+                        await Task.Delay(RetryAttemptDelay, cancellationToken);
+                        _retryCount++;
+                        continue;
+                    }
 
-                DecrementRetryLevel();
-                throw;
+                    throw;
+                }
             }
+        }
+        finally
+        {
+            DecrementRetryLevel();
         }
     }
 
@@ -490,28 +502,33 @@ public sealed class DatabaseConnection : DbConnection
     public async Task ExecuteRetryableAsync(Func<Task> action, CancellationToken cancellationToken)
     {
         IncrementRetryLevel();
-        for (; ; )
+        try
         {
-            cancellationToken.ThrowIfCancellationRequested();
-            try
+            for (; ; )
             {
-                await action();
-                DecrementRetryLevel();
-                break;
-            }
-            catch (Exception e) when (e is DatabaseException or SqlException)
-            {
-                var dbe = e is DatabaseException exception ? exception.Errors : ((SqlException)e).DatabaseErrors();
-                if (ShouldRetry(dbe))
+                cancellationToken.ThrowIfCancellationRequested();
+                try
                 {
-                    await Task.Delay(RetryAttemptDelay, cancellationToken);
-                    _retryCount++;
-                    continue;
+                    await action();
+                    break;
                 }
+                catch (Exception e) when (e is DatabaseException or SqlException)
+                {
+                    var dbe = e is DatabaseException exception ? exception.Errors : ((SqlException)e).DatabaseErrors();
+                    if (ShouldRetry(dbe))
+                    {
+                        await Task.Delay(RetryAttemptDelay, cancellationToken);
+                        _retryCount++;
+                        continue;
+                    }
 
-                DecrementRetryLevel();
-                throw;
+                    throw;
+                }
             }
+        }
+        finally
+        {
+            DecrementRetryLevel();
         }
     }
 
