@@ -54,8 +54,8 @@ namespace VideoOS.Utilities.Database.KeyManagement.PasswordProvider
             try
             {
                 var path = Path.Combine(folderPath, filename);
-                // OpenOrCreate does not truncate. A shorter new password leaves stale trailing
-                // bytes from the old file, which then get unprotected together.
+                // OpenOrCreate does not truncate. Write trims the file to the written length so
+                // no stale trailing bytes from the old file remain.
                 _fileStream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite);
             }
             catch (Exception ex) when (ex is PathTooLongException || ex is DirectoryNotFoundException || ex is ArgumentOutOfRangeException || ex is IOException || ex is NotSupportedException)
@@ -89,6 +89,7 @@ namespace VideoOS.Utilities.Database.KeyManagement.PasswordProvider
             // Written at the current stream position, which is 0 on the first Write. A second
             // Write in the same session appends.
             _fileStream.Write(encodedAndProtected, 0, encodedAndProtected.Length);
+            _fileStream.SetLength(_fileStream.Position);
         }
 
         private void CreateFolderAndSetPermission()

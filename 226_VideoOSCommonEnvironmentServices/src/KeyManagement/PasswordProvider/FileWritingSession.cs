@@ -46,8 +46,8 @@ namespace VideoOS.Common.EnvironmentServices.KeyManagement.PasswordProvider
             try
             {
                 var filepath = Path.Combine(folderPath, filename);
-                // OpenOrCreate does not truncate; writing a shorter protected blob over a longer
-                // existing one leaves old trailing bytes in the file.
+                // OpenOrCreate does not truncate; Write trims the file to the written length, so no
+                // old trailing bytes remain.
                 _fileStream = new FileStream(filepath, FileMode.OpenOrCreate, FileAccess.ReadWrite);
             }
             catch (Exception e) when (e is PathTooLongException or DirectoryNotFoundException or ArgumentOutOfRangeException or IOException or NotSupportedException)
@@ -80,6 +80,7 @@ namespace VideoOS.Common.EnvironmentServices.KeyManagement.PasswordProvider
 
             // Write failures here are not wrapped and surface as the raw stream exception.
             _fileStream.Write(encodedText, 0, encodedText.Length);
+            _fileStream.SetLength(_fileStream.Position);
         }
 
         private void CreateFolderAndSetPermission()
