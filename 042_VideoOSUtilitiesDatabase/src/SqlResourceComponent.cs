@@ -381,6 +381,11 @@ namespace VideoOS.Utilities.Database
                         break;
                 }
             }
+            catch (DatabaseException ex)
+            {
+                MapException(ex);
+                throw;
+            }
             finally
             {
                 Trace("SQL operation completed");
