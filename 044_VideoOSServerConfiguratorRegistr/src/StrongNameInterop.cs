@@ -52,6 +52,14 @@ namespace VideoOS.ServerConfigurator.RegistrationContainer
         /// </summary>
         private sealed class LibraryStrongName : ICLRStrongName
         {
+            void ICLRStrongName.Slot01() { } void ICLRStrongName.Slot02() { } void ICLRStrongName.Slot03() { }
+            void ICLRStrongName.Slot04() { } void ICLRStrongName.Slot05() { } void ICLRStrongName.Slot06() { }
+            void ICLRStrongName.Slot07() { } void ICLRStrongName.Slot08() { } void ICLRStrongName.Slot09() { }
+            void ICLRStrongName.Slot10() { } void ICLRStrongName.Slot11() { } void ICLRStrongName.Slot12() { }
+            void ICLRStrongName.Slot13() { } void ICLRStrongName.Slot14() { } void ICLRStrongName.Slot15() { }
+            void ICLRStrongName.Slot16() { } void ICLRStrongName.Slot17() { } void ICLRStrongName.Slot18() { }
+            void ICLRStrongName.Slot19() { } void ICLRStrongName.Slot20() { }
+
             public sbyte StrongNameSignatureVerificationEx(string pwzFilePath, sbyte fForceVerification)
             {
                 global::StrongNameInterop.StrongName.StrongNameSignatureVerificationEx(pwzFilePath, fForceVerification);
@@ -73,7 +81,16 @@ namespace CLRMetaHost
     public interface ICLRStrongName
     {
         /// <summary>
-        /// This declaration lists only the method used here.
+        /// The 20 methods of ICLRStrongName before the signature check (GetHashFromAssemblyFile ...
+        /// StrongNameSignatureVerification) keep their slots in the table; a gap method declared in
+        /// source is one ordinary slot, not 20.
+        /// </summary>
+        void Slot01(); void Slot02(); void Slot03(); void Slot04(); void Slot05(); void Slot06(); void Slot07();
+        void Slot08(); void Slot09(); void Slot10(); void Slot11(); void Slot12(); void Slot13(); void Slot14();
+        void Slot15(); void Slot16(); void Slot17(); void Slot18(); void Slot19(); void Slot20();
+
+        /// <summary>
+        /// Only this method of the interface is called here.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
         sbyte StrongNameSignatureVerificationEx([In, MarshalAs(UnmanagedType.LPWStr)] string pwzFilePath, [In] sbyte fForceVerification);
