@@ -322,7 +322,11 @@ namespace VideoOS.UI.PlaybackTimeControl
         {
             // Must cover the same rectangle as speedArea in the paint handler, or the speed text
             // is not fully redrawn.
-            _backgroundPictureBox.Invalidate(new Rectangle((int)_baseWidth - 100, 5, 90, 30));
+            int left = (int)Math.Floor(((int)_baseWidth - 100) * _scalex);
+            int top = (int)Math.Floor(5 * _scaley);
+            int right = (int)Math.Ceiling(((int)_baseWidth - 10) * _scalex);
+            int bottom = (int)Math.Ceiling(35 * _scaley);
+            _backgroundPictureBox.Invalidate(Rectangle.FromLTRB(left, top, right, bottom));
         }
 
         #region Paint metods
