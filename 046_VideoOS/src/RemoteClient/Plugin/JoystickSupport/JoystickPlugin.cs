@@ -583,11 +583,12 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
                     int parameterCounter = 0;
                     foreach (Type type in paramAction.Types)
                     {
-                        // Each type must have a public parameterless constructor; Activator throws
-                        // outside the try otherwise.
-                        Object param = Activator.CreateInstance(type);
+                        // Each type other than string must have a public parameterless constructor;
+                        // otherwise the parameters are rejected.
+                        Object param = null;
                         try
                         {
+                            param = type == typeof(string) ? string.Empty : Activator.CreateInstance(type);
                             TypeConverter converter = TypeDescriptor.GetConverter(type);
                             if (param == null || converter == null)
                             {
