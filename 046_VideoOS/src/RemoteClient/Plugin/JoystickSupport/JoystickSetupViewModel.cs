@@ -111,7 +111,13 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
                 {
                     // Saves the outgoing joystick's rows first. This must run before the device
                     // and collections below are replaced, because it reads them.
-                    UpdateJoystickConfiguration();
+                    if (!UpdateJoystickConfiguration() && _joystickConfiguration != null &&
+                        _joystickConfiguration.GetJoystick(_selectedJoystickDevice.Id) != null)
+                    {
+                        // Rows that fail validation are kept and the current joystick stays selected.
+                        NotifyPropertyChanged("SelectedJoystick");
+                        return;
+                    }
 
                     _selectedJoystickDevice = value;
                     NotifyPropertyChanged("SelectedJoystick");
@@ -351,14 +357,20 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
         /// </summary>
         private void _updatePreviewTimer_Tick(object sender, EventArgs e)
         {
-            foreach (UIJoystickAxisInput uiJAI in _selectedJoystickAxisInputs)
+            if (_selectedJoystickAxisInputs != null)
             {
-                uiJAI.Preview = uiJAI.JoystickAxisInput.Value;
+                foreach (UIJoystickAxisInput uiJAI in _selectedJoystickAxisInputs)
+                {
+                    uiJAI.Preview = uiJAI.JoystickAxisInput.Value;
+                }
             }
 
-            foreach (UIJoystickButtonInput uiJBI in _selectedJoystickButtonInputs)
+            if (_selectedJoystickButtonInputs != null)
             {
-                uiJBI.Preview = uiJBI.JoystickButtonInput.Value;
+                foreach (UIJoystickButtonInput uiJBI in _selectedJoystickButtonInputs)
+                {
+                    uiJBI.Preview = uiJBI.JoystickButtonInput.Value;
+                }
             }
         }
         /// <summary>
@@ -512,7 +524,7 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
     /// <summary>
     /// A placeholder action with an empty body, so "no action" can be chosen in the action lists.
     /// </summary>
-    public class NoAction : ActionBase, IButtonAction
+    public class NoAction : ActionBase, IButtonAction, IAxisAction
     {
         public NoAction()
             : base()
@@ -546,6 +558,8 @@ namespace VideoOS.RemoteClient.Plugin.JoystickSupport
         {
             get { return false; }
         }
+
+        public AxisActionBase.AxisTypes PreferredAxis => AxisActionBase.AxisTypes.None;
 
         public static void NoActionFunc()
         {
