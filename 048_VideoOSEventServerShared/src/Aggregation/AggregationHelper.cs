@@ -62,8 +62,8 @@ namespace VideoOS.EventServer.Shared.Aggregation
         /// </summary>
         private static Task<Result<S, T>> ApplyAsync<S, T>(S source, Func<S, Task<T>> func)
         {
-           // A returned null task throws here. A cancelled task is not faulted, so it reaches the
-           // Result read below, which throws and faults this continuation.
+           // A returned null task throws here. A cancelled task is recorded as a
+           // TaskCanceledException, like a fault.
            return func(source).ContinueWith(task =>
                    {
                        var result = new Result<S, T>();
@@ -74,6 +74,10 @@ namespace VideoOS.EventServer.Shared.Aggregation
                            // Only the first inner exception is kept. With several faults the rest
                            // are dropped, e.g. an aggregate of two keeps just the first.
                            result.Exception = task.Exception.InnerException;                                              
+                       }
+                       else if (task.IsCanceled)
+                       {
+                           result.Exception = new TaskCanceledException(task);
                        }
                        else
                        {
