@@ -203,7 +203,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates
                 // have been changed in the meantime.
                 SearchTemplates.Clear();
                 SearchTemplates.AddRange(
-                    result.SearchTemplates.Select(t => OpenSearchTemplateDialog.CreateSearchTemplateListItem(_searchSerializer, t)));
+                    result.SearchTemplates.Select(t => OpenSearchTemplateDialog.CreateSearchTemplateListItem(_searchSerializer, t)), System.Collections.Specialized.NotifyCollectionChangedAction.Reset);
                 if (SearchTemplates.Any())
                 {
                     SelectedSearchTemplate = SearchTemplates.First();

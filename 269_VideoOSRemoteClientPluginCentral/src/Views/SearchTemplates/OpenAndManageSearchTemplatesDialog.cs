@@ -291,7 +291,7 @@ namespace VideoOS.RemoteClient.Plugin.CentralizedSearch.Views.SearchTemplates
                 if (result.Success)
                 {
                     SearchTemplates.Clear();
-                    SearchTemplates.AddRange(result.SearchTemplates.Select(t => CreateSearchTemplateListItem(_searchSerializer, t)));
+                    SearchTemplates.AddRange(result.SearchTemplates.Select(t => CreateSearchTemplateListItem(_searchSerializer, t)), System.Collections.Specialized.NotifyCollectionChangedAction.Reset);
 
                     if (SearchTemplates.Any())
                     {
