@@ -470,14 +470,15 @@ namespace VideoOS.RemoteClient.GisMapData.Common.Indexer
             => FormattableString.Invariant($"{nameof(this.MainIndex.HasIndex)}:{this.MainIndex.HasIndex} Items:{this.MainIndex.GetAllItems().Count()} Excluded:{this._excludedItems.Count} Buildings:{this._buildingIndexes.Count}");
 
         /// <summary>
-        /// Batches change notifications. The counter is static, so it is shared by every Gate of
-        /// every indexer instance: the callback runs only when all open Gates have closed and the
-        /// closing one is not suppressed. It is incremented and decremented without interlocking,
-        /// so Gates are opened and closed only while holding an indexer lock.
+        /// Batches change notifications. The counter is thread-static, so it is shared only by the
+        /// Gates opened on the same thread: the callback runs only when all Gates open on that
+        /// thread have closed and the closing one is not suppressed. Each thread has its own
+        /// counter, so it needs no interlocking.
         /// </summary>
         private class Gate : IDisposable
         {
-            private static int _pending = 0;
+            [ThreadStatic]
+            private static int _pending;
 
             private readonly Action _fn;
 
