@@ -30,7 +30,7 @@ namespace VideoOS.RemoteClient.GisMapData.Common.Indexer
 
         /// <summary>
         /// When moving to a smaller level number, column and row are halved with integer division
-        /// and then multiplied by the level distance. For example, level 5 column 7 row 3 converted
+        /// once per level of distance. For example, level 5 column 7 row 3 converted
         /// to level 4 gives column 3 row 1. When moving to an equal or larger level, column and row
         /// are copied unchanged.
         /// </summary>
@@ -41,8 +41,8 @@ namespace VideoOS.RemoteClient.GisMapData.Common.Indexer
             var times = Math.Abs(newLevel - this.Level);
             if (newLevel < this.Level)
             {
-                column = (this.Column / 2) * times;
-                row = (this.Row / 2) * times;
+                column = this.Column / (1 << times);
+                row = this.Row / (1 << times);
             }
 
             return new IndexCell()

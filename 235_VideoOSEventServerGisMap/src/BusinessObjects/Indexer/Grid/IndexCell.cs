@@ -27,8 +27,8 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Indexer.Grid
             
             if (newLevel < this.Level)
             {
-               newColumn = (this.Column / 2 * stepsDiff);
-               newRow = (this.Row / 2 * stepsDiff);
+               newColumn = (this.Column / (1 << stepsDiff));
+               newRow = (this.Row / (1 << stepsDiff));
             }
             
             return new IndexCell()
