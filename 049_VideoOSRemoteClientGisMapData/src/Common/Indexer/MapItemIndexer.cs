@@ -206,10 +206,13 @@ namespace VideoOS.RemoteClient.GisMapData.Common.Indexer
                         if (isFullCoverageBlock)
                         {
                             itemsRemovedFromIndex.AddRange(indexGrid[cell].Values);
-                            // Removes this cell's items from every level now. The later
+                            // At MaxLevel, removes this cell's items from every level now. The later
                             // RemoveItems call then finds nothing for them at MaxLevel and skips
                             // them.
-                            this.RemoveCellFromEntireIndex(cell);
+                            if (indexGeometry.Level == MaxLevel)
+                            {
+                                this.RemoveCellFromEntireIndex(cell);
+                            }
                         }
                         else
                         {
@@ -318,7 +321,7 @@ namespace VideoOS.RemoteClient.GisMapData.Common.Indexer
                     // IndexGridExtent is created from current map resolution. For index maps, camera clusters must be created from the index level closest to the map resolution.
                     // If indexExtent.Level below minimum Index level - IndexGrid for minimum level will be used automatically (see GetGridCellsIntersectingWith).
                     // Find appropriate level for cluster creation - this is highest level with an IndexGrid equal to or below map resolution (indexExtent.Level)
-                    int findLevel = indexExtent.Level;
+                    int findLevel = Math.Min(indexExtent.Level, MaxLevel);
                     // Moves toward finer levels until a grid exists. This covers requested levels
                     // below MinLevel.
                     while (!MapItemIndexGrids.ContainsKey(findLevel))
