@@ -85,16 +85,15 @@ namespace VideoOS.RemoteClient.GisMapData.Controllers.Osm
             // Without the alternative server option nothing counts as valid, even when the company
             // service is enabled.
             if (gisMapOpenStreetMapAlternativeServerOption == null) return false;
-            var gisMapOpenStreetMapAlternativeServerAddress = gisMapOpenStreetMapAlternativeServerOption.Value;
+            var gisMapOpenStreetMapAlternativeServerAddress = GetOpenStreetMapAlternativeServerAddress(gisMapOpenStreetMapAlternativeServerOption);
 
             // With no layer option, only the alternative server address decides validity.
             if (gisMapOpenStreetMapGeographicLayerOption == null)
             {
                 return HasValidUrlServer(gisMapOpenStreetMapAlternativeServerAddress);
             }
-            // Unlike the caption and address paths, this reads the user Value and ignores
-            // FollowServer and ServerValue.
-            var gisMapOpenStreetMapServiceOptionAvailable = (OptionAvailable)gisMapOpenStreetMapGeographicLayerOption.Value;
+            // Like the caption and address paths, this honours FollowServer and ServerValue.
+            var gisMapOpenStreetMapServiceOptionAvailable = GetGisMapOpenStreetMapServiceOptionAvailable(gisMapOpenStreetMapGeographicLayerOption);
 
             // The enabled company service counts only if its URL is an absolute http or https URL.
             var isUservalid = gisMapOpenStreetMapServiceOptionAvailable == OptionAvailable.Available && HasValidUrlServer(OemResourceController.Instance.CompanyGisMapServiceUrl);
