@@ -125,12 +125,11 @@ namespace VideoOS.RemoteClient.GisMapData {
                 // callers never apply them twice. The flag is set even if no offline camera
                 // matched a live device.
                 if (_controllerManager.ApplicationController.IsOffline && _lazyOfflineDevices.Value.Any() && !_offlineInitialized) {
-                    // ToDictionary throws if two recorders report the same DeviceId, so device ids
-                    // must be unique across all recorders.
-                    var dict = recorders.SelectMany(r => r.Cameras).ToDictionary(i => i.DeviceId, c => c);
+                    // A DeviceId reported by several recorders maps to every matching camera.
+                    var dict = recorders.SelectMany(r => r.Cameras).ToLookup(i => i.DeviceId);
                     foreach (var offline in _lazyOfflineDevices.Value) {
                         //Skip if device is not added in offline cache - probably it is a source for layer of real devices
-                        if (dict.TryGetValue(offline.cam.Id, out var camInList)) {
+                        foreach (var camInList in dict[offline.cam.Id]) {
                             var pos = new GisPoint(offline.cam.Position.X, offline.cam.Position.Y, offline.cam.Position.Z);
                             camInList.UpdateGisPoint(pos);
                             // Offline view zones are stored in radians. The coverage call takes
