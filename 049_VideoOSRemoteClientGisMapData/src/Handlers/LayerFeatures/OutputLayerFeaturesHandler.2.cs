@@ -19,8 +19,8 @@ namespace VideoOS.RemoteClient.GisMapData.Handlers.LayerFeatures
 
         protected override bool CanHandle(Guid kind)
         {
-            // The base check must pass too, and only output events are accepted here.
-            return base.CanHandle(kind) && kind == Kind.OutputEvent;
+            // The base check must pass too, and only outputs are accepted here.
+            return base.CanHandle(kind) && kind == Kind.Output;
         }
 
         protected override bool CanHandle(Guid kind, ILayerFeatures layerFeatures)
