@@ -106,7 +106,9 @@ namespace VideoOS.RemoteClient.GisMapData.MapBuildings
 
 		protected override void SetItem(int index, MapItem item)
 		{
+			var oldId = this[index].Id;
 			base.SetItem(index, item);
+			_itemIds.Remove(oldId);
 			_itemIds.Add(item.Id);
 		}
 
