@@ -191,17 +191,18 @@ namespace VideoOS.RemoteClient.GisMapData.MapBuildings
             if (building == null) throw new ArgumentNullException(nameof(building));
             if (newLevel == null) throw new ArgumentNullException(nameof(newLevel));
 
-            // StartNew with an async lambda returns the outer task, which completes once
-            // AddLevelAsync reaches its first await rather than when the add finishes.
+            // StartNew with an async lambda returns an outer task, so it is unwrapped to complete
+            // only when the add finishes.
             return Task.Factory.StartNew(async () => await building.AddLevelAsync(newLevel, context),
                 CancellationToken.None, TaskCreationOptions.None, _model.TaskScheduler)
+                    .Unwrap()
                     .ContinueWith(task =>
                     {
                         // When the task failed, the error is reported and no level is selected.
                         if (_model.ReportIfTaskFailed(task))
                             return;
 
-                        building.SelectLevelBy(task.Id);
+                        building.SelectLevelBy(task.Result);
 
                     }, TaskScheduler.FromCurrentSynchronizationContext())
                     .ContinueWith(task => _model.ReportIfTaskFailed(task), TaskScheduler.FromCurrentSynchronizationContext());
