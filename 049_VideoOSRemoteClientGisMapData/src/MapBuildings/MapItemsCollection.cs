@@ -46,6 +46,12 @@ namespace VideoOS.RemoteClient.GisMapData.MapBuildings
             _host.IsDirty = true;
             base.RemoveItem(index);
         }
+
+        protected override void MoveItem(int oldIndex, int newIndex)
+        {
+            _host.IsDirty = true;
+            base.MoveItem(oldIndex, newIndex);
+        }
     }
 
     /// <summary>
