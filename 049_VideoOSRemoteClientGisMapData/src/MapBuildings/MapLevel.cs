@@ -304,10 +304,9 @@ namespace VideoOS.RemoteClient.GisMapData.MapBuildings
                 // model layers, a layer of Order 2 goes to position 7.
                 var orderBase = Model.Layers.Count;
 
-                // The async lambda becomes async void. ForEach does not wait for it, so DataReady
-                // below can be set before any layer is added, and exceptions inside the lambda are
-                // not caught by this try block.
-                res.Layers.OrderBy(i => i.Order).ForEach(async layerData =>
+                // Each async lambda returns a task, and all of them are awaited before DataReady is
+                // set, so exceptions inside the lambda are caught by this try block.
+                await Task.WhenAll(res.Layers.OrderBy(i => i.Order).Select(async layerData =>
                 {
                     var buildingLayer = await LoadBackgroundLayerAsync(context, layerData);
                     if (buildingLayer == null)
@@ -320,7 +319,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapBuildings
                     // Reads IsSelected when each layer finishes, so a layer that arrives after
                     // deselection starts hidden.
                     buildingLayer.IsVisible = IsSelected;
-                });
+                }));
 
                 LayersLoadState = LoadStates.DataReady;
 
