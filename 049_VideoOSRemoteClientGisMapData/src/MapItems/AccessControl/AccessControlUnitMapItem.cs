@@ -301,7 +301,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems.AccessControl
         {
             // The position is pushed to the access control system only when latitude or longitude
             // differ from the unit's stored position, which avoids a round trip on every save.
-            if (Position.Latitude != AcUnitItem.Position.Latitude || Position.Longitude != AcUnitItem.Position.Longitude)
+            if (AcUnitItem != null && (Position.Latitude != AcUnitItem.Position.Latitude || Position.Longitude != AcUnitItem.Position.Longitude))
             {
                 AcUnitItem.Position = new PositioningInformation(Position.Latitude, Position.Longitude, 0d, 0d, 0d);
                 Layer.Model.AccessControlConnector.SetAccessUnitPosition(AcSystemId, AcUnitId, Position.Latitude, Position.Longitude);
@@ -390,7 +390,10 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems.AccessControl
         {
             // The unit's position is reset and 0, 0 is written to the access control system, and
             // this item stops receiving state changes for the unit.
-            AcUnitItem.Position = new PositioningInformation(GisPoint.EmptyPoint.ToString(), 0d, 0d, 0d);
+            if (AcUnitItem != null)
+            {
+                AcUnitItem.Position = new PositioningInformation(GisPoint.EmptyPoint.ToString(), 0d, 0d, 0d);
+            }
             Model.AccessControlConnector.SetAccessUnitPosition(AcSystemId, AcUnitId, 0d, 0d);
             var accessControlStateChangeManager = Model.AccessControlConnector.AccessControlStateChangeManager;
             accessControlStateChangeManager?.Unsubscribe(AcUnitId, this);
