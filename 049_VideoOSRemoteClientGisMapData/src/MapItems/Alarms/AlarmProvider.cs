@@ -178,7 +178,8 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems.Alarms
                             session.RetainedAlarmCount);
                     }
 
-                    return session.CurrentAlarmLines();
+                    var requestedDevices = new HashSet<Guid>(deviceIds);
+                    return session.CurrentAlarmLines().Where(a => requestedDevices.Contains(a.SourceId)).ToList();
                 }
             }
             catch (Exception ex)
@@ -219,13 +220,13 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems.Alarms
                 // what was actually requested.
                 var capacityUsed = session.RequestedCapacity;
                 AlarmUpdateData alarmUpdates;
-                //  A failure at a capacity already confirmed falls to the caller, which abandons
-                //  the session and uses the paged query instead.
+                //  A failure at a capacity already confirmed, or on the first poll, falls to the
+                //  caller, which abandons the session and uses the paged query instead.
                 try
                 {
                     alarmUpdates = client.GetSessionAlarmLines(capacityUsed, session.SessionId);
                 }
-                catch (Exception ex) when (capacityUsed > session.ConfirmedCapacity && _failureClassifier.IsTransient(ex))
+                catch (Exception ex) when (session.ConfirmedCapacity > 0 && capacityUsed > session.ConfirmedCapacity && _failureClassifier.IsTransient(ex))
                 {
                     session.RollbackCapacity();
                     _logger.LogWarning(
