@@ -34,7 +34,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems
         
         public LocationMapItem([NotNull] IMapLayer hostLayer, MapItemConstructorActions constructorAction) : base(hostLayer, constructorAction)
         {
-            // Only this constructor creates SetAsHomeCommand; the other two leave it null.
+            // The protected constructor leaves SetAsHomeCommand null.
             InitializeCommands();
         }
 
@@ -46,6 +46,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapItems
             Scale = scale;
             _name = name;
             _color = color;
+            InitializeCommands();
         }
 
         protected LocationMapItem(string name, double scale, MapPoint worldLocation)
