@@ -26,6 +26,8 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
     private readonly LayerAlarmNotification _layerAlarmNotification;
     private bool _isIndexing;
     private bool _disposed;
+    private List<IPointMapItem> _indexedItems = new List<IPointMapItem>();
+    private readonly bool _ownsIndexer;
 
     protected DeviceSubscriptionMapItemLayer([NotNull]IGisMapModel model, Guid idSeed, [NotNull]IObservable<IEnumerable<AlarmViewModel>> alarmsNotificationSubscriber, [CanBeNull] IBuildingsAwareIndexer indexer) : base(model, idSeed)
     {
@@ -34,6 +36,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
       _layerAlarmNotification = new LayerAlarmNotification(Items.OfType<DeviceMapItem>(), alarmsNotificationSubscriber);
       // The default indexer gets the constants 3 and 21 when the caller passes none.
       Indexer = indexer ?? new BuildingsAwareIndexer(model.BuildingsController, 3, 21);
+      _ownsIndexer = indexer == null;
     }
 
     [NotNull]
@@ -133,6 +136,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
         // Adds every current point item; items already present in the indexer are not cleared
         // first.
         Indexer.AddItems(Items.OfType<IPointMapItem>());
+        _indexedItems = Items.OfType<IPointMapItem>().ToList();
         OnItemsChanged();
       }
       catch (Exception exception)
@@ -158,8 +162,8 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
 
     /// <summary>
     /// Only items created by the user are indexed on Add, because loaded items are indexed by
-    /// RebuildIndex. On Reset, OldItems is usually null, so the indexer is left unchanged in that
-    /// case.
+    /// RebuildIndex. On Reset, which carries no OldItems, the items that left the collection are
+    /// removed from the indexer.
     /// </summary>
     private void Items_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
     {
@@ -178,9 +182,11 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
       }
       else if (e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Reset)
       {
-        if (e.OldItems != null)
+        if (e.OldItems != null || e.Action == NotifyCollectionChangedAction.Reset)
         {
-          List<IPointMapItem> removedItems = e.OldItems.OfType<IPointMapItem>().ToList();
+          List<IPointMapItem> removedItems = e.Action == NotifyCollectionChangedAction.Reset
+            ? _indexedItems.Except(Items.OfType<IPointMapItem>()).ToList()
+            : e.OldItems.OfType<IPointMapItem>().ToList();
 
           if (removedItems.Any())
           {
@@ -189,6 +195,8 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
           }
         }
       }
+
+      _indexedItems = Items.OfType<IPointMapItem>().ToList();
 
       if (itemsChanged)
         OnItemsChanged();
@@ -325,7 +333,8 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
       Items.CollectionChanged -= Items_CollectionChanged;
       _layerAlarmNotification.Disable(false);
       Model.BuildingsController.OnBuildingsLayerLoaded -= OnBuildingsControllerOnBuildingsLayerLoaded;
-      (Indexer as IDisposable)?.Dispose();
+      if (_ownsIndexer)
+        (Indexer as IDisposable)?.Dispose();
       base.Dispose(disposing);
     }
   }

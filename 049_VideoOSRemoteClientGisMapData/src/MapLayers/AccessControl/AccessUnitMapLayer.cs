@@ -29,11 +29,10 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.AccessControl;
 public class AccessUnitMapLayer : MapItemLayer, IAlarmEnablingOnLayer, IBackgroundDiskToggleable, ITitleToggleable, ILocalDatagram, IIndexerHost, IContextMenuAwareMapLayer
 {
     /// <summary>
-    /// Static, so every instance shares one connector: the most recently constructed layer or the
-    /// latest LoadItemsAsync call decides which connector the others use, including for
-    /// UnregisterMessageObject in Dispose.
+    /// Each instance holds its own connector: set in the constructor and replaced by
+    /// LoadItemsAsync, and used for UnregisterMessageObject in Dispose.
     /// </summary>
-    private static IAccessControlConnector? _accessControlConnector;
+    private IAccessControlConnector? _accessControlConnector;
     
     public override bool IsBuildingAware => true;
     
@@ -51,6 +50,10 @@ public class AccessUnitMapLayer : MapItemLayer, IAlarmEnablingOnLayer, IBackgrou
     private readonly LayerAlarmNotification _layerAlarmNotification;
     
     private bool _isIndexing;
+    
+    private List<IPointMapItem> _indexedItems = new();
+    
+    private readonly bool _ownsIndexer;
     
     public AccessUnitMapLayer([NotNull] IGisMapModel model, IObservable<IEnumerable<AlarmViewModel>> alarmsNotificationSubscriber)
         : this(model, model.AccessControlConnector, alarmsNotificationSubscriber)
@@ -81,6 +84,7 @@ public class AccessUnitMapLayer : MapItemLayer, IAlarmEnablingOnLayer, IBackgrou
         // A shared indexer on the model takes precedence; a private building-aware indexer is
         // created only when the model has none.
         Indexer = model.Indexer ?? new BuildingsAwareIndexer(model.BuildingsController);
+        _ownsIndexer = model.Indexer == null;
 
         alarmsNotificationSubscriber.NullCheck();
         AlarmsNotificationSubscriber = alarmsNotificationSubscriber;
@@ -228,6 +232,7 @@ public class AccessUnitMapLayer : MapItemLayer, IAlarmEnablingOnLayer, IBackgrou
 		try
         {
             Indexer.AddItems(Items.OfType<IPointMapItem>());
+            _indexedItems = Items.OfType<IPointMapItem>().ToList();
             OnItemsChanged();
         }
         catch (Exception ex)
@@ -265,9 +270,11 @@ public class AccessUnitMapLayer : MapItemLayer, IAlarmEnablingOnLayer, IBackgrou
                 hasChanges = true;
             }
         }
-        else if ((e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Reset) && e.OldItems != null)
+        else if ((e.Action == NotifyCollectionChangedAction.Remove && e.OldItems != null) || e.Action == NotifyCollectionChangedAction.Reset)
         {
-            var removedMapItems = e.OldItems.OfType<IPointMapItem>().ToList();
+            var removedMapItems = e.Action == NotifyCollectionChangedAction.Reset
+                ? _indexedItems.Except(Items.OfType<IPointMapItem>()).ToList()
+                : e.OldItems!.OfType<IPointMapItem>().ToList();
 			
             if (removedMapItems.Any())
             {
@@ -275,6 +282,8 @@ public class AccessUnitMapLayer : MapItemLayer, IAlarmEnablingOnLayer, IBackgrou
                 hasChanges = true;
             }
         }
+
+        _indexedItems = Items.OfType<IPointMapItem>().ToList();
 
         if (hasChanges)
         {
@@ -398,7 +407,7 @@ public class AccessUnitMapLayer : MapItemLayer, IAlarmEnablingOnLayer, IBackgrou
         _accessControlConnector!.UnregisterMessageObject();
         Items.CollectionChanged -= Items_CollectionChanged;
         _disposed = true;
-        if (Indexer is IDisposable indexer)
+        if (_ownsIndexer && Indexer is IDisposable indexer)
             indexer.Dispose();
         // Passes false here where DisableAlarmsNotification passes true, so disposal disables
         // alarms differently from a user switching them off.
