@@ -149,10 +149,11 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
             foreach (var data in buildings.OrderBy(x => x.Order))
             {
                 var item = DatagramClassFactory<MapBuildingData, MapBuilding>.CreateFrom(data, context, new object[] { this });
-                // Once one building fails, result stays false and none of the later buildings are
-                // added either, even though each is still created and loaded.
-                result &= item.Load(data, context);
-                if (result)
+                // Once one building fails, result stays false, but later buildings that load are
+                // still added.
+                var loaded = item.Load(data, context);
+                result &= loaded;
+                if (loaded)
                 {
                     buildingList.Add(item);
                     // Dictionary.Add throws on a duplicate id, so a building already in the model
@@ -164,9 +165,8 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
             // The whole batch is added together after the loop.
             Model.Buildings.AddRange(buildingList);
 
-            // buildings.Any() is checked, not buildingList, so if every load failed, First throws
-            // on the empty list.
-            if (constructorAction == MapItemConstructorActions.CreatedByUser && buildings.Any())
+            // buildingList is checked, so nothing is selected if every load failed.
+            if (constructorAction == MapItemConstructorActions.CreatedByUser && buildingList.Any())
             {
                 // If we just placed the item, select it.
                 Model.BuildingsController?.ActivateBuildingAsync(buildingList.First());
