@@ -37,6 +37,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
       // The default indexer gets the constants 3 and 21 when the caller passes none.
       Indexer = indexer ?? new BuildingsAwareIndexer(model.BuildingsController, 3, 21);
       _ownsIndexer = indexer == null;
+      model.BuildingsController.OnBuildingsLayerLoaded += OnBuildingsControllerOnBuildingsLayerLoaded;
     }
 
     [NotNull]
