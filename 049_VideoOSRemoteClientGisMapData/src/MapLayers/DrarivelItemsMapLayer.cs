@@ -102,7 +102,7 @@ public class DrarivelItemsMapLayer : MapLayer, IFixedZOrderMapItemLayer
     {
         // Duplicate ids are not added twice, but the added event and the background check still
         // run.
-        if (!HasItem(drarivelMapItem.Id))
+        if (!HasItem(drarivelMapItem.DrarivelItemId))
         {
             Items.Add(drarivelMapItem);
             _itemsGuids.Add(drarivelMapItem.DrarivelItemId);
