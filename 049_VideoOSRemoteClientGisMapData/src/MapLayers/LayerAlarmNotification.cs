@@ -82,7 +82,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
             ModifyAlarmsNotification(token =>
                 Task.Factory.StartNew(() =>
                 {
-                    UnsubscribeDevices(token);
+                    UnsubscribeDevices(CancellationToken.None);
                     if (cleanupExistingAlarms)
                     {
                         // Pushes an empty alarm list to items that still show alarms so they clear
@@ -100,7 +100,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
             ModifyAlarmsNotification(token =>
                 Task.Factory.StartNew(() =>
                 {
-                    UnsubscribeAcUnits(token);
+                    UnsubscribeAcUnits(CancellationToken.None);
                     if (cleanupExistingAlarms)
                     {
                         IterateOverAcMapItem(
@@ -133,8 +133,8 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
         {
             foreach (IDisposable unSubscriber in _unSubscribers)
             {
-                // A default token can never be cancelled, so the check only matters when a real
-                // token is passed; all unsubscribers are cleared even after an early break.
+                // Disable passes CancellationToken.None, so a Disable cancelled by Enable still
+                // disposes every unsubscriber before the set is cleared.
                 if (token != default && token.IsCancellationRequested)
                 {
                     break;
