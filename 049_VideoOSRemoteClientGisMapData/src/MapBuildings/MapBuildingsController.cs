@@ -243,7 +243,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapBuildings
                                 ((MapBuilding)building).SaveState = SaveStates.Persisted;
                             }
                         },
-                    TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.FromCurrentSynchronizationContext());
+                    TaskContinuationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void DoUpdateBuildingRecursive(IMapBuilding building, IEnumerable<MapLevel> levels, UIContext context)
@@ -340,7 +340,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapBuildings
                             }
                         }
                     },
-                    TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.FromCurrentSynchronizationContext());
+                    TaskContinuationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         public void OnSetupModeChanged(bool isEnteringSetup)

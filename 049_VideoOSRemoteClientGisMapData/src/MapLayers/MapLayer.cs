@@ -579,7 +579,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
                         {
                             SaveState = SaveStates.Persisted;
                         }
-                    }, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.FromCurrentSynchronizationContext());
+                    }, TaskContinuationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
             }
             catch (Exception e)
             {
@@ -627,7 +627,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
                         // layer never shows an item as gone that still exists on the server.
                         RemoveItems(task.Result.ToList(), context);
                     }
-                }, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.FromCurrentSynchronizationContext());
+                }, TaskContinuationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         internal virtual IEnumerable<IPointMapItem> GetItemsInBuilding(IMapBuilding building)
@@ -764,7 +764,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
                         Model.LoadNewItems(task.Result, context, constructorAction, null);
                     }
                 }
-            }, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.FromCurrentSynchronizationContext())
+            }, TaskContinuationOptions.None, TaskScheduler.FromCurrentSynchronizationContext())
             // Log error if processing the reply fails
             .ContinueWith((task, _) =>
                 {
