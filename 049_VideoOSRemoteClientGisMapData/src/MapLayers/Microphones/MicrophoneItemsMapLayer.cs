@@ -418,7 +418,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.Microphones
             // per live connection. SingleOrDefault throws if more than one unmuted item has this
             // id.
             var microphone = MicrophoneMapItems.ToList().SingleOrDefault(
-                m => m.Id == e.DeviceId && m.State == MicrophoneState.Unmuted);
+                m => m.DeviceId == e.DeviceId && m.State == MicrophoneState.Unmuted);
 
             if (microphone != null)
             {
