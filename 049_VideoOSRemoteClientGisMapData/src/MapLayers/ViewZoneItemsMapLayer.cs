@@ -86,7 +86,9 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
 
         private void RemoveCameraMapLayerEventListener()
         {
-            CameraMapLayer.PropertyChanged -= CameraMapLayer_PropertyChanged;
+            var cameraLayer = Model.Layers.OfType<CameraItemsMapLayer>().FirstOrDefault();
+            if (cameraLayer != null)
+                cameraLayer.PropertyChanged -= CameraMapLayer_PropertyChanged;
         }
 
         private void CameraMapLayer_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -124,7 +126,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
             if (disposing)
             {
                 // Unsubscribes from the camera layer, which would otherwise keep this layer alive;
-                // this needs a camera layer still in the model.
+                // this is skipped when no camera layer is left in the model.
                 this.RemoveCameraMapLayerEventListener();
             }
             base.Dispose(disposing);

@@ -146,7 +146,11 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.ViewZones
 
         private void RemoveCameraMapLayerEventListener()
         {
-            CameraMapLayer.PropertyChanged -= CameraMapLayer_PropertyChanged;
+            var layer = Model.Layers.OfType<CameraItemsMapLayer>().FirstOrDefault();
+            if (layer != null)
+            {
+                layer.PropertyChanged -= CameraMapLayer_PropertyChanged;
+            }
         }
 
         private void CameraMapLayer_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -180,7 +184,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers.ViewZones
         {
             get
             {
-                // First throws when the model has no camera layer, so the listener methods require
+                // First throws when the model has no camera layer, so adding the listener requires
                 // one to be present.
                 return Model.Layers.OfType<CameraItemsMapLayer>().First();
             }
