@@ -58,7 +58,7 @@ namespace VideoOS.RemoteClient.GisMapData.Repositories
             {
                 // Only top-level files are packed; subfolders are not searched, so entry names are
                 // bare file names with no path.
-                var fList = Directory.EnumerateFiles(sourceDirectory);
+                var fList = Directory.Exists(sourceDirectory) ? Directory.EnumerateFiles(sourceDirectory) : new string[0];
                 using (var archive = new ZipArchive(ms, ZipArchiveMode.Create,true))
                 {
                     foreach (var fName in fList)
