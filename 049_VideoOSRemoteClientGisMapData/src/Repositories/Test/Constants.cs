@@ -106,7 +106,7 @@ namespace VideoOS.RemoteClient.GisMapData.Repositories.Test
         internal static Guid _buildingId1_2 = new Guid("FB000002-0004-0000-0000-000000000000");
 
         internal static Guid _levelId1_1 = new Guid("FC000001-0005-0000-0000-000000000000");
-        internal static Guid _levelId1_2 = new Guid("FC000001-0005-0000-0000-000000000000");
+        internal static Guid _levelId1_2 = new Guid("FC000002-0005-0000-0000-000000000000");
 
         internal static Guid _deviceIconId = new Guid("C132C3B5-7947-4937-8518-3320F4F60BD2");
 
@@ -171,6 +171,8 @@ namespace VideoOS.RemoteClient.GisMapData.Repositories.Test
                     return MakeMapData3();
                 case 3:
                     return MakeMapData4();
+                case 4:
+                    return MakeMapData5();
                 case 5:
                     return MakeMapData6();
                 default:
