@@ -24,7 +24,7 @@ namespace VideoOS.RemoteClient.GisMapData.Utilities
             {
                 // Parsed with invariant culture, e.g. "1048576" gives 1048576. "3000000000"
                 // overflows Int32 and takes the fallback.
-                return Convert.ToInt32(ConfigurationManager.AppSettings[settingName], CultureInfo.InvariantCulture);
+                return Convert.ToInt32(ConfigurationManager.AppSettings[settingName] ?? string.Empty, CultureInfo.InvariantCulture);
             }
             catch (FormatException exception)
             {
