@@ -365,6 +365,7 @@ namespace VideoOS.Vms.BackupRestore
                 catch (DatabaseException)
                 {
                     trans.Rollback();
+                    throw;
                 }
                 trans.Dispose();
                 trans = null;

@@ -307,10 +307,11 @@ namespace VideoOS.Common.Integration.BackupRestore
                 }
                 catch (SqlException)
                 {
-                    // A SqlException rolls back and is swallowed, so the caller is not told the
-                    // import failed. Exceptions of any other type skip both the rollback and
-                    // Dispose, and the rollback then happens when the connection is disposed.
+                    // A SqlException rolls back and is rethrown, so the caller is told the import
+                    // failed. Exceptions of any other type skip both the rollback and Dispose, and
+                    // the rollback then happens when the connection is disposed.
                     transaction.Rollback();
+                    throw;
                 }
                 transaction.Dispose();
                 transaction = null;
