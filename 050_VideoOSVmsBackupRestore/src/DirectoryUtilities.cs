@@ -145,6 +145,10 @@ namespace VideoOS.Vms.BackupRestore
 				{
 					// Ok its the Network Service - we need to use the Sql Server machine account name
 					sqlServerUserSecurityIdentifier = GetSid(sqlServerInfo.MachineName + "$", sqlServerInfo.MachineName);
+					if (sqlServerUserSecurityIdentifier == null)
+					{
+						throw new SqlServerUseLocalUserAccountException(BackupRestoreResources.SqlServerUseLocalUserAccountException);
+					}
 				}
 
 				// Share selected backup folder with Sql Server user

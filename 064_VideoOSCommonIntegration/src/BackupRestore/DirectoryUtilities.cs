@@ -180,6 +180,10 @@ namespace VideoOS.Common.Integration.BackupRestore
 				if (sqlServerAccountSid.Equals(_networkServiceSid))
 				{
 					sqlServerAccountSid = GetSid(sqlServerInfo.MachineName + "$", sqlServerInfo.MachineName); // Network Service -> Special account used: DOMAIN\MachineName$
+					if (sqlServerAccountSid == null)
+					{
+						throw new SqlServerUseLocalUserAccountException(Properties.BackupRestoreResources.SqlServerUseLocalUserAccountException);
+					}
 				}
 
 				var createResult = CreateSharedFolder(fullBackupFolderPath, shareName, new[] { sqlServerAccountSid });
