@@ -35,7 +35,7 @@ namespace VideoOS.EventServer.Events.Infrastructure.Cache
             // A missing, unparsable or non-positive setting leaves a batch size of 10000; a failed
             // TryParse writes 0 into the field, which the check below resets.
             var bulkInsertCountSetting = ConfigurationManager.AppSettings["EventBulkInsertCount"];
-            if (!string.IsNullOrEmpty(bulkInsertCountSetting) && int.TryParse(bulkInsertCountSetting, out _bulkInsertCount))
+            if (!string.IsNullOrEmpty(bulkInsertCountSetting) && (!int.TryParse(bulkInsertCountSetting, out _bulkInsertCount) || _bulkInsertCount < 1))
             {
                 if (_bulkInsertCount < 1)
                 {
