@@ -30,9 +30,17 @@ namespace VideoOS.EventServer.Events.Infrastructure
                 xmlIds = xmlIds + "<Id>" + id + "</Id>";
             }
             xmlIds = xmlIds + "</Ids>";
-            // The timeout lives outside the delegate so that a raised value carries over into the
-            // next retried attempt.
-            return DBConnectionManager.SqlConnectionManager.ExecuteRetryable<Guid[]>(delegate (DatabaseConnection connection)
+            // The timeout lives outside the attempt so that a raised value carries over into the
+            // next one; an attempt that timed out returns null and the check runs again.
+            Guid[] result;
+            do
+            {
+                result = DBConnectionManager.SqlConnectionManager.ExecuteRetryable<Guid[]>(CheckOnce);
+            }
+            while (result == null);
+            return result;
+
+            Guid[] CheckOnce(DatabaseConnection connection)
             {
                 var ids = new List<Guid>();
                 try
@@ -69,6 +77,7 @@ namespace VideoOS.EventServer.Events.Infrastructure
                             throw new Exception("Failed to check generic events in within reasnoable time, giving up");
                         }
                         Log.Error("GenericEventsValidator", string.Format(CultureInfo.InvariantCulture, "Failed to check generic events in the database, because of timeout, raising timeout to {0} seconds", timeout));
+                        return null;
                     }
                     else
                     {
@@ -81,11 +90,7 @@ namespace VideoOS.EventServer.Events.Infrastructure
                     Log.Error("GenericEventsValidator", string.Format(CultureInfo.InvariantCulture, "Failed to check generic events in the database with message: {0}", ex.Message));
                     throw;
                 }
-
-                // Reached only after a timeout is swallowed; it returns the ids read so far, which
-                // may be none.
-                return ids.ToArray();
-            });
+            }
         }
     }
 }

@@ -692,11 +692,10 @@ namespace VideoOS.Event.Server.DB.CommonDbHandlers
         /// <param name="eventIds">Generic event id array</param>
         /// <returns>Id array for undeleted events</returns>
         [SuppressMessage("Microsoft.Usage", "CA2201:DoNotRaiseReservedExceptionTypes")]
-        public static Guid[] CheckGenericEvents(string[] eventIds)
+        public static Guid[] CheckGenericEvents(string[] eventIds, int timeout = DEFAULT_DATABASE_TIMEOUT)
         {
             List<Guid> resultList = new List<Guid>();
 
-            int timeout = DEFAULT_DATABASE_TIMEOUT;
             string eventIdsXml = @"<Ids>";
             // Strings are concatenated here, so the cost grows quadratically with the number of
             // ids.
@@ -735,9 +734,7 @@ namespace VideoOS.Event.Server.DB.CommonDbHandlers
                     }
                     catch (SqlException dbEx)
                     {
-                        // There is no loop around this call. Raising the timeout has no further
-                        // effect, and execution falls through to return whatever was read before
-                        // the timeout.
+                        // A timeout runs the check again with the raised timeout.
                         if (dbEx.Number == -2)
                         {
                             timeout += TIMEOUT_INCREMENT;
@@ -746,6 +743,7 @@ namespace VideoOS.Event.Server.DB.CommonDbHandlers
                                 throw new Exception("Failed to check generic events in within reasnoable time, giving up");
                             }
                             Log.Error("ConfigurationHandler", string.Format(CultureInfo.InvariantCulture, "Failed to check generic events in the database, because of timeout, raising timeout to {0} seconds", timeout));
+                            return CheckGenericEvents(eventIds, timeout);
                         }
                         else
                         {
@@ -765,8 +763,6 @@ namespace VideoOS.Event.Server.DB.CommonDbHandlers
                     throw new Exception("Database connection fault when checking genric events.");
                 }
             }
-
-            return resultList.ToArray();
         }
     }
 }
