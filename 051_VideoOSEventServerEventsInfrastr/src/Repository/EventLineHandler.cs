@@ -572,9 +572,9 @@ namespace VideoOS.EventServer.Events.Infrastructure.Repository
                         parameters[0].Value = filter.ConvertFilter();
                         parameters[1].Value = ToXmlConverters.SidsToXml(sids);
                         parameters[2].Value = isVmsAdmin ? 1 : 0;
-                        // The service-user flag is sent exactly as given here, with no admin
-                        // folding.
-                        parameters[3].Value = isServiceUser ? 1 : 0;
+                        // The admin flag is folded into the service-user flag here, as in the
+                        // Read overloads.
+                        parameters[3].Value = (isServiceUser || isVmsAdmin) ? 1 : 0;
                         cmd.AddParameters(parameters);
 
                         using (var reader = await cmd.ExecuteReaderAsync())
