@@ -28,7 +28,7 @@ namespace VideoOS.Installer.SamplePlugin
         private Dictionary<string, string> _parameters;
         private List<Label> labels;
         /// <summary>
-        /// Handlers ignore changes until the first SetParameters call ends. The designer's "32"
+        /// Handlers ignore changes until the first SetParameters call with parameters ends. The designer's "32"
         /// text and the values SetParameters pushes in both fire change events before _dictionary
         /// has its keys.
         /// </summary>
@@ -55,7 +55,7 @@ namespace VideoOS.Installer.SamplePlugin
         //only making model which goes with the gui is transmited
         private void textBoxParam1_TextChanged(object sender, EventArgs e)
         {
-            if (!_isInitialization)
+            if (!_isInitialization && this._dictionary[this.labelParam1.Text] != null)
             {
                 this._parameters[this._dictionary[this.labelParam1.Text]] = this.textBoxParam1.Text;
             }
@@ -63,7 +63,7 @@ namespace VideoOS.Installer.SamplePlugin
 
         private void comboBoxParam2_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!_isInitialization)
+            if (!_isInitialization && this._dictionary[this.labelParam2.Text] != null)
             {
                 this._parameters[this._dictionary[this.labelParam2.Text]] = this.comboBoxParam2.SelectedItem.ToString();
             }
@@ -71,7 +71,7 @@ namespace VideoOS.Installer.SamplePlugin
 
         private void textBoxParam3_TextChanged(object sender, EventArgs e)
         {
-            if (!_isInitialization)
+            if (!_isInitialization && this._dictionary[this.labelParam3.Text] != null)
             {
                 this._parameters[this._dictionary[this.labelParam3.Text]] = this.textBoxParam3.Text;
             }
@@ -79,7 +79,7 @@ namespace VideoOS.Installer.SamplePlugin
 
         private void checkBox1_CheckedChanged(object sender, EventArgs e)
         {
-            if (!_isInitialization)
+            if (!_isInitialization && this._dictionary[this.labelParam4.Text] != null)
             {
                 this._parameters[this._dictionary[this.labelParam4.Text]] = this.checkBox1.Checked.ToString();
             }
@@ -119,7 +119,7 @@ namespace VideoOS.Installer.SamplePlugin
                 {
                     // The comparison is case-sensitive, so only lowercase values reach the check
                     // box; any other value becomes the control's text.
-                    if (item.Value == "true" || item.Value == "false")
+                    if ((item.Value == "true" || item.Value == "false") && this.labels[j].Tag is CheckBox)
                     {
                         tmpCheckBox = this.labels[j].Tag as CheckBox;
 
@@ -144,8 +144,8 @@ namespace VideoOS.Installer.SamplePlugin
                     if (j >= this.labels.Count)
                         break;
                 }
+                this._isInitialization = false;
             }
-            this._isInitialization = false;
         }
 
         private string GetKey(Dictionary<string, string> parameters, int j)
