@@ -470,7 +470,7 @@ namespace VideoOS.UI.Common.Forms
                     _uiConnectionInfo.Password = _loginControl.Password;
                     _uiConnectionInfo.PersistPassword = _loginControl.PersistPassword;
                     _uiConnectionInfo.AutoLogin = _loginControl.AutoLogin;
-                    if (EnsureDomain && _uiConnectionInfo.AuthenticationType == AuthenticationType.Windows && !_uiConnectionInfo.UserName.Contains("\\"))
+                    if (EnsureDomain && _uiConnectionInfo.AuthenticationType == AuthenticationType.Windows && !string.IsNullOrEmpty(_uiConnectionInfo.UserName) && !_uiConnectionInfo.UserName.Contains("\\"))
                     {
                         string domain = GetDomainName();
                         string userName = BuildUserNameInput(domain);

@@ -561,9 +561,9 @@ namespace VideoOS.Platform.SDK.UI.LoginDialog
                 _uiConnectionInfo.AutoLogin = loginControl.AutoLogin;
                 _uiConnectionInfo.IdpExternalProviderInfo = loginControl.IdpExternalProviderInfo;
 
-                // Qualification applies only with EnsureDomain, Windows authentication, and a name
-                // that has no backslash.
-                if (EnsureDomain && _uiConnectionInfo.AuthenticationType == AuthenticationType.Windows && !_uiConnectionInfo.UserName.Contains(@"\"))
+                // Qualification applies only with EnsureDomain, Windows authentication, and a
+                // non-empty name that has no backslash.
+                if (EnsureDomain && _uiConnectionInfo.AuthenticationType == AuthenticationType.Windows && !string.IsNullOrEmpty(_uiConnectionInfo.UserName) && !_uiConnectionInfo.UserName.Contains(@"\"))
                 {
                     // GetDomainName returns null on failure. BuildUserNameInput then keeps the
                     // name unchanged.
