@@ -48,14 +48,16 @@ namespace VideoOS.UI.Common.Forms
 
         	[MethodImpl(MethodImplOptions.Synchronized)]
         	remove {
+				Delegate before = _handlers[_mouseMoveKey];
 				_handlers.RemoveHandler(_mouseMoveKey, value);
-				DecreaseRefCount();
+				if (!ReferenceEquals(before, _handlers[_mouseMoveKey]))
+					DecreaseRefCount();
         	}
         }
 
 		/// <summary>
-		/// Removing a handler that was never added still decrements, so the count can reach zero
-		/// early and dispose the filter too soon.
+		/// Called only after a handler was actually removed, so the count stays in step with the
+		/// subscribed handlers.
 		/// </summary>
 		private static void DecreaseRefCount()
 		{
@@ -86,8 +88,10 @@ namespace VideoOS.UI.Common.Forms
 
         	[MethodImpl(MethodImplOptions.Synchronized)]
         	remove {
+				Delegate before = _handlers[_mouseWheelKey];
 				_handlers.RemoveHandler(_mouseWheelKey, value);
-				DecreaseRefCount();
+				if (!ReferenceEquals(before, _handlers[_mouseWheelKey]))
+					DecreaseRefCount();
         	}
         }
 

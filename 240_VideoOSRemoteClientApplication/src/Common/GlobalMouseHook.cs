@@ -82,8 +82,10 @@ namespace VideoOS.RemoteClient.Application.Common
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
+                System.Delegate before = _appHandlers[_mouseMoveKey];
                 _appHandlers.RemoveHandler(_mouseMoveKey, value);
-                DecreaseAppRefCount();
+                if (!ReferenceEquals(before, _appHandlers[_mouseMoveKey]))
+                    DecreaseAppRefCount();
             }
         }
         public static event System.Windows.Forms.MouseEventHandler MouseWheel
@@ -97,8 +99,10 @@ namespace VideoOS.RemoteClient.Application.Common
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
+                System.Delegate before = _appHandlers[_mouseWheelKey];
                 _appHandlers.RemoveHandler(_mouseWheelKey, value);
-                DecreaseAppRefCount();
+                if (!ReferenceEquals(before, _appHandlers[_mouseWheelKey]))
+                    DecreaseAppRefCount();
             }
         }
 
@@ -113,8 +117,10 @@ namespace VideoOS.RemoteClient.Application.Common
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
+                System.Delegate before = _appHandlers[_mouseButtonKey];
                 _appHandlers.RemoveHandler(_mouseButtonKey, value);
-                DecreaseAppRefCount();
+                if (!ReferenceEquals(before, _appHandlers[_mouseButtonKey]))
+                    DecreaseAppRefCount();
             }
         }
 
