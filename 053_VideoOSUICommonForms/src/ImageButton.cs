@@ -48,8 +48,8 @@ namespace VideoOS.UI.Common.Forms
             {
                 Image oldImage = _disabledImage;
                 _disabledImage = value;
-                // Same rule as PlaneImage, applied to the disabled image.
-                if (Image == null || Image == oldImage) Image = _disabledImage;
+                // Same rule as PlaneImage, applied to the disabled image while the control is disabled.
+                if (!base.Enabled && (Image == null || Image == oldImage)) Image = _disabledImage;
             }
         }
 
