@@ -141,6 +141,7 @@ namespace VideoOS.UI.Common.Forms.LevelMeter
                 g.FillRectangle(_levelMeterBrush, current, _levelMeterPadding.Top, currentWidth, this.Height - _levelMeterPadding.Bottom);
             }   
  
+            _textRectangle = new Rectangle(0, 0, Width, Height);
             e.Graphics.DrawString(_text, _font, _foregroundBrush, _textRectangle, _stringFormat);
             
         }
