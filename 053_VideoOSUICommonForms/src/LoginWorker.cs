@@ -114,7 +114,8 @@ namespace VideoOS.UI.Common.Forms
             // below the decoder's frame count, and 0 takes the first image.
             var ms = new MemoryStream();
             inputImage.Save(ms);
-            var decoder = new System.Windows.Media.Imaging.IconBitmapDecoder(ms, BitmapCreateOptions.None, BitmapCacheOption.None);
+            ms.Position = 0;
+            var decoder = new System.Windows.Media.Imaging.IconBitmapDecoder(ms, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
             var outputImage = decoder.Frames[frameIndex];
             ms.Close();
             return outputImage;
