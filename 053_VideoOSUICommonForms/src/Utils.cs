@@ -145,9 +145,11 @@ namespace VideoOS.UI.Common.Forms
             if (!string.IsNullOrEmpty(message))
                 dialogException.Text = message;
             dialogException.MessageLevelDefault = 1;    // Always start in simple mode
-            // Yes/No dialogs always get the first button, Yes, as their default.
+            // Yes/No dialogs get No as their default when Button2 is asked for, otherwise Yes.
             if (buttons == MessageBoxButtons.YesNo)
-                dialogException.DefaultButton = DialogExceptionDefaultButton.Button1;
+                dialogException.DefaultButton = defaultButton == MessageBoxDefaultButton.Button2
+                    ? DialogExceptionDefaultButton.Button2
+                    : DialogExceptionDefaultButton.Button1;
 
             // PreConfigureHandler is a static that is read on each call. Setting it affects every
             // later dialog shown through this class, and whatever it holds at call time is passed

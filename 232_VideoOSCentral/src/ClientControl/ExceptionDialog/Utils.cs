@@ -85,10 +85,12 @@ namespace VideoOS.Central.ClientControl.ExceptionDialog
             exd.Caption = caption;
             exd.ContinuesBeep = continuesBeep;
 
-            // The dialog's default button is set only for Yes/No, and only ever to Button1 (Yes).
-            // For every other button set the dialog keeps its own default.
+            // The dialog's default button is set only for Yes/No: No when Button2 is asked for,
+            // otherwise Yes. For every other button set the dialog keeps its own default.
             if (buttons == MessageBoxButtons.YesNo)
-                exd.DefaultButton = ExceptionDialogDefaultButton.Button1;
+                exd.DefaultButton = defaultButton == MessageBoxDefaultButton.Button2
+                    ? ExceptionDialogDefaultButton.Button2
+                    : ExceptionDialogDefaultButton.Button1;
 
             return exd.Show(owner);
         }
