@@ -51,7 +51,7 @@ namespace VideoOS.EventServer.Common.RestApi.Helpers
 			// discriminator.
 			foreach (var attribute in type.GetCustomAttributes(typeof(JsonInheritanceAttribute), true))
 			{
-				if (attribute is JsonInheritanceAttribute jsonInheritanceAttribute)
+				if (attribute is JsonInheritanceAttribute jsonInheritanceAttribute && jsonInheritanceAttribute.Type == type)
 					return jsonInheritanceAttribute.Key;
 			}
 
