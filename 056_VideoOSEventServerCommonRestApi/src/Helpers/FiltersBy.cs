@@ -42,6 +42,11 @@ namespace VideoOS.EventServer.Common.RestApi.Helpers {
                     value = vals;
                     return true;
                 }
+                System.Collections.Generic.List<object> objs = val as System.Collections.Generic.List<object>;
+                if (objs != null && objs.All(o => o is TValue)) {
+                    value = objs.Cast<TValue>().ToList();
+                    return true;
+                }
             }
 
             value = null;
