@@ -338,21 +338,18 @@ namespace VideoOS.RemoteClient.OpticalMediaRecorder
 			// name appears in the image. A drive root has no parent and is never nested.
 			if (directory.Parent != null && writeSettings.IncludeBaseDirectory)
 			{
-				directory = directory.Parent;
+				rootPath = directory.Parent.FullName;
 				includeSourceDirectoryName = true;
+			}
+			else
+			{
+				rootPath = directory.FullName;
 			}
 
 			// Without the base directory, the root wrapper is neither removed nor added, so its
 			// children attach to the image root.
-			DirectoryInfoWrapper rootDirectoryWrapper = new DirectoryInfoWrapper()
-			{
-				DirectoryInSource = directory,
-				IncludeWhenRemovingItems = includeSourceDirectoryName,
-				IncludeWhenAddingItems = includeSourceDirectoryName,
-			};
+			DirectoryInfoWrapper rootDirectoryWrapper = new DirectoryInfoWrapper(directory, rootPath, includeSourceDirectoryName, includeSourceDirectoryName);
 			matchingDirectories.Add(rootDirectoryWrapper);
-
-			rootPath = directory.FullName;
 
 			List<DirectoryInfoWrapper> searchDirectories = new List<DirectoryInfoWrapper>();
 			searchDirectories.Add(rootDirectoryWrapper);
@@ -559,9 +556,18 @@ namespace VideoOS.RemoteClient.OpticalMediaRecorder
 		{
 			if (_cancel) return;
 
-			RemoveExistingFiles(matchingFiles);
+			try
+			{
+				RemoveExistingFiles(matchingFiles);
 
-			RemoveExistingDirectories(matchingDirectories);
+				RemoveExistingDirectories(matchingDirectories);
+			}
+			catch (COMException cex)
+			{
+				WriteResult result = ConvertExceptionToWriteResultDuringWrite(cex);
+
+				throw new WriteException("An error occurred while removing existing content from file system image", cex, result);
+			}
 		}
 
 		private void RemoveExistingFiles(List<FileInfoWrapper> matchingFiles)
