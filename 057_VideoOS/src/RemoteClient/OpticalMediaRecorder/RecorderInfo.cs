@@ -63,7 +63,8 @@ namespace VideoOS.RemoteClient.OpticalMediaRecorder
 			finally
 			{
 				// This runs even when creation threw, so discRecorder can still be null here.
-				Marshal.FinalReleaseComObject(discRecorder);
+				if (discRecorder != null)
+					Marshal.FinalReleaseComObject(discRecorder);
 			}
 		}
 
@@ -90,7 +91,8 @@ namespace VideoOS.RemoteClient.OpticalMediaRecorder
 			}
 			finally
 			{
-				Marshal.FinalReleaseComObject(discRecorder);
+				if (discRecorder != null)
+					Marshal.FinalReleaseComObject(discRecorder);
 			}
 		}
 
