@@ -298,11 +298,11 @@ namespace VideoOS.Management.VmoClient
                     }
                     else
                     {
-                        // The base certificate validator will throw an exception if the certificate is self signed.
+                        // A self signed certificate is accepted when it is placed in the trusted people store.
                         channelFactory.Credentials.ServiceCertificate.SslCertificateAuthentication =
                             new System.ServiceModel.Security.X509ServiceCertificateAuthentication()
                             {
-                                CertificateValidationMode = System.ServiceModel.Security.X509CertificateValidationMode.None
+                                CertificateValidationMode = System.ServiceModel.Security.X509CertificateValidationMode.PeerOrChainTrust
                             };
                         channelFactory.Credentials.UserName.UserName = networkCredential.UserName;
                         channelFactory.Credentials.UserName.Password = networkCredential.Password;
@@ -335,11 +335,11 @@ namespace VideoOS.Management.VmoClient
                         }
                         else
                         {
-                            // The base certificate validator will throw an exception if the certificate is self signed.
+                            // A self signed certificate is accepted when it is placed in the trusted people store.
                             channelFactory.Credentials.ServiceCertificate.SslCertificateAuthentication =
                                 new System.ServiceModel.Security.X509ServiceCertificateAuthentication()
                                 {
-                                    CertificateValidationMode = System.ServiceModel.Security.X509CertificateValidationMode.None
+                                    CertificateValidationMode = System.ServiceModel.Security.X509CertificateValidationMode.PeerOrChainTrust
                                 };
                             channelFactory.Credentials.UserName.UserName = networkCredential.UserName;
                             channelFactory.Credentials.UserName.Password = networkCredential.Password;
