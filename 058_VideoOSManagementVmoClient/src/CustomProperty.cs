@@ -166,8 +166,8 @@ namespace VideoOS.Management.VmoClient
                 }
                 else
                 {
-                    // A new key is added as dirty. If the full list loads later, the storage is
-                    // cleared and this value is lost.
+                    // A new key is added as dirty. If the list is reloaded through Refresh, the
+                    // storage is cleared and this value is lost.
                     _internalStorage[key] = new CustomProperty(key, value, true);
                 }
             }
@@ -198,6 +198,7 @@ namespace VideoOS.Management.VmoClient
             if (!_isInitialized || forceReload)
             {
                 var properties = _repositories.ServerCommunication.GetCustomProperties(CustomPropertyEntityId);
+                var pending = forceReload ? new CustomProperty[0] : DirtyCustomPropertyArray();
                 _internalStorage.Clear();
                 _isInitialized = true;
                 if (properties != null)
@@ -207,6 +208,11 @@ namespace VideoOS.Management.VmoClient
                         // Add throws if the server returns the same key twice.
                         _internalStorage.Add(p.Key, p);
                     }
+                }
+
+                foreach (CustomProperty d in pending)
+                {
+                    _internalStorage[d.Key] = d;
                 }
             }
         }
