@@ -50,9 +50,9 @@ namespace VideoOS.Management.VmoClient
             // as "A1B2…".
             this.SetPropertyValue("Id", id.ToString().ToUpper(CultureInfo.InvariantCulture));
             this.SetPropertyValue("ServiceId", recordingServerServiceId.ToString().ToUpper(CultureInfo.InvariantCulture));
-            // The parent is the management server's own internal id. Only the marker constant
-            // makes ParentFailoverServerGroup return null.
-            this.SetPropertyValue("ParentServerGroupId", managementServer.InternalId);
+            // The parent is the marker constant, which makes ParentFailoverServerGroup return
+            // null.
+            this.SetPropertyValue("ParentServerGroupId", ParentGroupIdIfIsMemberOfManagementServer);
 
             this.SetPropertyValue("ClientEncryptionEnabled", clientEncryptionEnabled);
             this.SetPropertyValue("WebServerHostName", serverHostName);
