@@ -49,8 +49,8 @@ namespace VideoOS.Management.VmoClient
         public FailoverServerGroup(ManagementServer managementServer)
             : this(managementServer.Repositories)
         {
-            // A group created under the management server gets that server's id as its parent.
-            SetPropertyValue("ParentServerGroupId", managementServer.InternalId);
+            // A group created under the management server gets the failover root id as its parent.
+            SetPropertyValue("ParentServerGroupId", FailoverGroupId);
         }
 
         internal FailoverServerGroup(IVmoRepositories repositories)
