@@ -93,9 +93,9 @@ namespace VideoOS.Management.VmoClient
 
         private void CredentialsChanged(object sender, EventArgs e)
         {
-            // This writes "credentialsListXml" through SetPropertyValue, not the nested
-            // "InputParameters" setter that StartNew uses.
-            SetPropertyValue<string>("credentialsListXml", _cameraCredentials.ToServerCameraCredentialXml());
+            // This writes "credentialsListXml" through the nested "InputParameters" setter,
+            // the same one that StartNew uses.
+            SetNestedPropertyValue<string>("InputParameters", "credentialsListXml", _cameraCredentials.ToServerCameraCredentialXml());
         }
 
         /// <inheritdoc/>
