@@ -464,7 +464,8 @@ namespace VideoOS.Management.VmoClient
             _initialExpectedTransitionTimeToPreset = schema.InitialTransition.ExpectedTransitionTime;
 
             // An end position is loaded only when its preset key is present. If it is absent,
-            // _endPosition keeps its earlier value, so a Refresh does not clear a stale one.
+            // _endPosition is cleared, so a Refresh does not keep a stale one.
+            _endPosition = null;
             if (schema.EndPosition != null && schema.EndPosition.StartPosition != null && schema.EndPosition.StartPosition.Preset != null && !string.IsNullOrEmpty(schema.EndPosition.StartPosition.Preset.Key))
             {
                 var preset = new PatrollingPreset(schema.EndPosition.StartPosition.Preset.Key);
