@@ -317,8 +317,8 @@ namespace VideoOS.Management.VmoClient
         {
             get
             {
-                // This returns true when FailoverId equals Guid.Empty.
-                return FailoverId.Equals(Guid.Empty);
+                // This returns true when FailoverId differs from Guid.Empty.
+                return !FailoverId.Equals(Guid.Empty);
             }
         }
 
