@@ -12,7 +12,7 @@ namespace VideoOS.Management.VmoClient
     {
         /// <summary>
         /// The default constructor never sets defaultFailoverUdpPort, so it stays 0 until the
-        /// setter is used. The setter itself rejects 0.
+        /// setter is used. The setter also accepts 0.
         /// </summary>
         private string defaultStorageName;
 
@@ -185,8 +185,8 @@ namespace VideoOS.Management.VmoClient
 
         private static void ValidatePortNumber(long value, string parameterName)
         {
-            // Port 0 is refused, so the valid range is 1 to 65535.
-            if (value < 1L || value > 65535L)
+            // The valid range is 0 to 65535.
+            if (value < 0L || value > 65535L)
             {
                 throw new ArgumentOutOfRangeException(parameterName, VmoResources.VMO60183);
             }
