@@ -277,7 +277,7 @@ namespace VideoOS.Management.VmoClient
                 throw new NotSupportedException();
             // Unknown accounts are rejected here with UserNotExistsException. Otherwise the server
             // would simply answer the log-on query.
-            if (ReadIdentityFromSource(SearchFactor.Sid, userAccountName) == null)
+            if (ReadIdentityFromSource(SearchFactor.AccountName, userAccountName) == null)
                 throw new UserNotExistsException();
 
             var retVal = Repositories.ServerCommunication.Execute("ClientLogOnAllowed",
