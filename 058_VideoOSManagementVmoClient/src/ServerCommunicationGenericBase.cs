@@ -1281,8 +1281,12 @@ namespace VideoOS.Management.VmoClient
             // none is found.
             string userName = GetUserName();
             var groups = _vmoClient.ServerConnection.GetClientProxy<ManagementServerProxy>().QueryPrivateServerGroups();
-            // Unlike CreatePrivateUserViewGroupIfNeeded, a null group array from the server is not
-            // guarded here, and the loop throws in that case.
+            // As in CreatePrivateUserViewGroupIfNeeded, a null group array from the server means
+            // there are no groups, so null is returned.
+            if (groups == null)
+            {
+                return null;
+            }
             foreach (var i in groups)
             {
                 if (string.Equals(i.Name, userName, StringComparison.OrdinalIgnoreCase))

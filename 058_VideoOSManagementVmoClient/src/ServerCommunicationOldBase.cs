@@ -1370,9 +1370,13 @@ namespace VideoOS.Management.VmoClient
         {
             string windowsUserName = GetUserName();
             ServerGroupInfo[] trees = this._vmoClient.ServerConnection.GetClientProxy<ManagementServerProxy>().QueryPrivateServerGroups();
-            // Unlike CreatePrivateUserViewGroupIfNeeded, this loop does not check for a null array
-            // from the query. It returns the first name match ignoring case, or null if there is
+            // As in CreatePrivateUserViewGroupIfNeeded, a null array from the query means there
+            // are no groups. It returns the first name match ignoring case, or null if there is
             // none.
+            if (trees == null)
+            {
+                return null;
+            }
             foreach (ServerGroupInfo tree in trees)
             {
                 if (string.Equals(tree.Name, windowsUserName, StringComparison.OrdinalIgnoreCase))
