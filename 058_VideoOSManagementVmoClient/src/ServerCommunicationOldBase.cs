@@ -944,6 +944,9 @@ namespace VideoOS.Management.VmoClient
                 default:
                     return base.GetObjectRelations(parentType, parentId, type);
             }
+            if (returnList == null)
+                return new string[0];
+
             // For the entity kinds listed here, the returned objects are cached without having the
             // parent and the parent's own relations appended to their Relations.
             bool skipAirspaceLocation = false;
