@@ -39,9 +39,15 @@ namespace VideoOS.Management.VmoClient
         /// <summary>
         /// Counts the workers that have finished, whether they succeeded or failed. The waiting
         /// caller compares it with the number of tasks started, and it is reset at the start of
-        /// each connection attempt.
+        /// each connection attempt. Only workers of the current attempt count.
         /// </summary>
         private volatile int _threadsDoneCount;
+
+        /// <summary>
+        /// Numbers each connection attempt. A worker keeps its client only while its attempt is
+        /// still the current one.
+        /// </summary>
+        private int _connectionAttempt;
 
         /// <summary>
         /// Holds the first error seen while building or opening a server connection. It is reported
@@ -417,7 +423,7 @@ namespace VideoOS.Management.VmoClient
                             resultAddress = serverInformation.UriValidated;
                         }
 
-                        if (resultAddress.Scheme.Equals(Uri.UriSchemeHttps))
+                        if (resultAddress != null && resultAddress.Scheme.Equals(Uri.UriSchemeHttps))
                         {
                             return true;
                         }
@@ -427,7 +433,7 @@ namespace VideoOS.Management.VmoClient
                             resultAddress = serverInformation.ValidatedServerUri;
                         }
 
-                        if (resultAddress.Scheme.Equals(Uri.UriSchemeHttps))
+                        if (resultAddress != null && resultAddress.Scheme.Equals(Uri.UriSchemeHttps))
                         {
                             return true;
                         }
@@ -471,9 +477,10 @@ namespace VideoOS.Management.VmoClient
             VmoClient returnValue = null;
 
             int threadCount = 0;
-            // The count is reset per call. This relies on workers from an earlier call having
-            // finished, because late finishers would still increment it.
+            // The count is reset per call. Late finishers of an earlier call no longer match the
+            // attempt and do not increment it.
             this._threadsDoneCount = 0;
+            var connectionAttempt = Interlocked.Increment(ref this._connectionAttempt);
             this._returnValue = null;
 
             if (site == null)
@@ -529,6 +536,7 @@ namespace VideoOS.Management.VmoClient
 
                 if (internalSiteConnectionInfo != null)
                 {
+                    internalSiteConnectionInfo.ConnectionAttempt = connectionAttempt;
                     threadCount++;
                     // The first candidate is tried alone. The caller waits until it either
                     // succeeds or finishes failing before starting the rest.
@@ -536,8 +544,8 @@ namespace VideoOS.Management.VmoClient
                     lock (this._locker)
                     {
                         // Waiting stops at the first success or when every started task has
-                        // finished. Tasks still running keep going afterwards and may overwrite
-                        // the result.
+                        // finished. Tasks still running keep going afterwards and may replace an
+                        // http result until it is taken.
                         while (this._threadsDoneCount < threadCount && this._returnValue == null)
                         {
                             System.Threading.Monitor.Wait(this._locker);
@@ -573,6 +581,7 @@ namespace VideoOS.Management.VmoClient
 
                     if (internalSiteConnectionInfo != null)
                     {
+                        internalSiteConnectionInfo.ConnectionAttempt = connectionAttempt;
                         threadCount++;
                         // Every remaining address is started before the wait, so all are tried at
                         // once.
@@ -591,14 +600,20 @@ namespace VideoOS.Management.VmoClient
                 }
             }
 
-            if (this._returnValue != null)
+            lock (this._locker)
             {
-                returnValue = this._returnValue.VmoClient;
-                returnUri = this._returnValue.VmoClientUrl;
-                // The address that worked is remembered per site and tried first next time.
-                this._siteAddressCache.SetSiteAddress(site.Id, this._returnValue.VmoClientUrl);
-                // The result is cleared so that the next call on this instance starts empty.
-                this._returnValue = null;
+                if (this._returnValue != null)
+                {
+                    returnValue = this._returnValue.VmoClient;
+                    returnUri = this._returnValue.VmoClientUrl;
+                    // The address that worked is remembered per site and tried first next time.
+                    this._siteAddressCache.SetSiteAddress(site.Id, this._returnValue.VmoClientUrl);
+                    // The result is cleared so that the next call on this instance starts empty.
+                    this._returnValue = null;
+                }
+
+                // Workers of this call that finish later no longer match the attempt and close their client.
+                this._connectionAttempt++;
             }
             
             return returnValue;
@@ -674,7 +689,7 @@ namespace VideoOS.Management.VmoClient
                     // this, the caller would wait forever for a task that failed.
                     lock (this._locker)
                     {
-                        this._threadsDoneCount++;
+                        this._threadsDoneCount += siteConnectionInfo.ConnectionAttempt == this._connectionAttempt ? 1 : 0;
                         System.Threading.Monitor.Pulse(this._locker);
                     }
 
@@ -706,7 +721,7 @@ namespace VideoOS.Management.VmoClient
 
                     lock (this._locker)
                     {
-                        this._threadsDoneCount++;
+                        this._threadsDoneCount += siteConnectionInfo.ConnectionAttempt == this._connectionAttempt ? 1 : 0;
                         System.Threading.Monitor.Pulse(this._locker);
                     }
 
@@ -740,7 +755,7 @@ namespace VideoOS.Management.VmoClient
 
                     lock (this._locker)
                     {
-                        this._threadsDoneCount++;
+                        this._threadsDoneCount += siteConnectionInfo.ConnectionAttempt == this._connectionAttempt ? 1 : 0;
                         System.Threading.Monitor.Pulse(this._locker);
                     }
 
@@ -774,7 +789,7 @@ namespace VideoOS.Management.VmoClient
 
                         lock (this._locker)
                         {
-                            this._threadsDoneCount++;
+                            this._threadsDoneCount += siteConnectionInfo.ConnectionAttempt == this._connectionAttempt ? 1 : 0;
                             System.Threading.Monitor.Pulse(this._locker);
                         }
 
@@ -809,7 +824,7 @@ namespace VideoOS.Management.VmoClient
 
                     lock (this._locker)
                     {
-                        this._threadsDoneCount++;
+                        this._threadsDoneCount += siteConnectionInfo.ConnectionAttempt == this._connectionAttempt ? 1 : 0;
                         System.Threading.Monitor.Pulse(this._locker);
                     }
 
@@ -821,12 +836,23 @@ namespace VideoOS.Management.VmoClient
                     // Https is preferred. The first https client wins and is never replaced, while
                     // an http result is replaced by any later success. For example, if an http
                     // server answers first and an https one second, the https client is returned.
-                    if (this._returnValue == null || this._returnValue.VmoClientUrl.Scheme == Uri.UriSchemeHttp)
+                    // A client that is not kept is closed.
+                    if (siteConnectionInfo.ConnectionAttempt == this._connectionAttempt
+                        && (this._returnValue == null || this._returnValue.VmoClientUrl.Scheme == Uri.UriSchemeHttp))
                     {
-                        this._returnValue = new SiteConnectionReturn(vmoClient, siteConnectionInfo.ServerUrl);
+                        var replacedReturnValue = this._returnValue;
+                        this._returnValue = new SiteConnectionReturn(vmoClient, siteConnectionInfo.ServerUrl) { Connection = serverConnection };
+                        if (replacedReturnValue != null)
+                        {
+                            CloseClient(replacedReturnValue.Connection, replacedReturnValue.VmoClient);
+                        }
+                    }
+                    else
+                    {
+                        CloseClient(serverConnection, vmoClient);
                     }
 
-                    this._threadsDoneCount++;
+                    this._threadsDoneCount += siteConnectionInfo.ConnectionAttempt == this._connectionAttempt ? 1 : 0;
                     System.Threading.Monitor.Pulse(this._locker);
                 }
             }
@@ -837,7 +863,20 @@ namespace VideoOS.Management.VmoClient
                 {
                     this._exceptionsFound.TryAdd(siteConnectionInfo.ServerUrl, e);
                 }
+
+                lock (this._locker)
+                {
+                    this._threadsDoneCount += siteConnectionInfo.ConnectionAttempt == this._connectionAttempt ? 1 : 0;
+                    System.Threading.Monitor.Pulse(this._locker);
+                }
             }
+        }
+
+        private static void CloseClient(ServerConnection serverConnection, VmoClient vmoClient)
+        {
+            serverConnection.Disconnect();
+            serverConnection.Dispose();
+            vmoClient.Dispose();
         }
 
         // returns null if no valid is found, else it returns the valid address.
@@ -926,6 +965,8 @@ namespace VideoOS.Management.VmoClient
             public string ConnectAsUserPassword { get; private set; }
 
             public ITokenCache TokenCache { get; private set; }
+
+            public int ConnectionAttempt { get; set; }
         }
 
         /// <summary>
@@ -943,6 +984,8 @@ namespace VideoOS.Management.VmoClient
             public VmoClient VmoClient { get; private set; }
 
             public Uri VmoClientUrl { get; private set; }
+
+            public ServerConnection Connection { get; set; }
         }
 
         #endregion Private methods

@@ -20,6 +20,11 @@ namespace VideoOS.Management.Client
         private volatile SiteConnectionReturn _returnValue = null;
         private volatile int _threadsDoneCount = 0;
         /// <summary>
+        /// Numbers each call; a worker keeps its result and counts as done only while its call
+        /// is still the current one.
+        /// </summary>
+        private int _connectionAttempt = 0;
+        /// <summary>
         /// Step 1 records address and connect failures; step 2 records management server and id
         /// check failures, and is preferred when reporting.
         /// </summary>
@@ -110,10 +115,11 @@ namespace VideoOS.Management.Client
             exception = null;
             ManagementServer returnManagementServer = null;
             int threadCount = 0;
-            // Reset per call. Workers from an earlier call that are still running can still
-            // increment the count.
+            // Reset per call. Workers from an earlier call that are still running no longer
+            // match the attempt and do not increment the count.
             _threadsDoneCount = 0;
             _returnValue = null;
+            int connectionAttempt = Interlocked.Increment(ref _connectionAttempt);
             _exceptionStep1 = null;
             _exceptionStep2 = null;
 
@@ -148,6 +154,7 @@ namespace VideoOS.Management.Client
             if (registryCacheValue != null)
             {   // we consider registry cache to be the freshest. Use this first server address if valid (could have failed due to temporary network errors etc.)
                 SiteConnectionInfo sci = new SiteConnectionInfo(registryCacheValue, site.Id, connectAsUser, userName, password);
+                sci.ConnectionAttempt = connectionAttempt;
                 threadCount++;
                 // The cached address is tried alone first. The wait ends when it succeeds or its
                 // worker reports done.
@@ -171,6 +178,7 @@ namespace VideoOS.Management.Client
                 foreach (Address address in site.ServerAddresses)
                 {
                     SiteConnectionInfo sci = new SiteConnectionInfo(address.ServerUrl, site.Id, connectAsUser, userName, password);
+                    sci.ConnectionAttempt = connectionAttempt;
                     // The cached address was already tried, so it is skipped here.
                     if (!(registryCacheValue != null && sci.ServerUrl.Equals(registryCacheValue)))
                     {
@@ -188,6 +196,12 @@ namespace VideoOS.Management.Client
                         Monitor.Wait(_locker);
                     }
                 }
+            }
+
+            // Workers of this call that finish later no longer match the attempt and disconnect.
+            lock (_locker)
+            {
+                _connectionAttempt++;
             }
 
             // set the exception we want to return
@@ -225,6 +239,7 @@ namespace VideoOS.Management.Client
             public bool ConnectAsUser{ get; private set; }
             public string ConnectAsUserName { get; private set; }
             public string ConnectAsUserPassword { get; private set; }
+            public int ConnectionAttempt { get; set; }
         }
         private class SiteConnectionReturn
         {
@@ -238,10 +253,29 @@ namespace VideoOS.Management.Client
         }
 
         /// <summary>
-        /// Each worker increments _threadsDoneCount and pulses exactly once, whatever happens,
-        /// except on OutOfMemoryException. Without that, the waiting caller would block forever.
+        /// Each worker increments _threadsDoneCount and pulses exactly once, whatever happens.
+        /// Without that, the waiting caller would block forever.
         /// </summary>
         private void SiteConnectionThread(object state)
+        {
+            try
+            {
+                TryConnectSite(state);
+            }
+            catch (Exception ex)
+            {
+                // Something failed outside the handlers below, or OutOfMemoryException was rethrown.
+                if (_exceptionStep1 == null)
+                    _exceptionStep1 = ex;
+                lock (_locker)
+                {
+                    _threadsDoneCount += ((SiteConnectionInfo)state).ConnectionAttempt == _connectionAttempt ? 1 : 0;
+                    Monitor.Pulse(_locker);
+                }
+            }
+        }
+
+        private void TryConnectSite(object state)
         {
             SiteConnectionInfo sci = state as SiteConnectionInfo;
             string hostNameForThreadTitle = "";
@@ -284,7 +318,7 @@ namespace VideoOS.Management.Client
                 serverConnection = null;
                 lock (_locker)
                 {
-                    _threadsDoneCount++;
+                    _threadsDoneCount += sci.ConnectionAttempt == _connectionAttempt ? 1 : 0;
                     Monitor.Pulse(_locker);
                     return;
                 }
@@ -305,7 +339,7 @@ namespace VideoOS.Management.Client
                 serverConnection = null;
                 lock (_locker)
                 {
-                    _threadsDoneCount++;
+                    _threadsDoneCount += sci.ConnectionAttempt == _connectionAttempt ? 1 : 0;
                     Monitor.Pulse(_locker);
                     return;
                 }
@@ -330,7 +364,7 @@ namespace VideoOS.Management.Client
                 serverConnection = null;
                 lock (_locker)
                 {
-                    _threadsDoneCount++;
+                    _threadsDoneCount += sci.ConnectionAttempt == _connectionAttempt ? 1 : 0;
                     Monitor.Pulse(_locker);
                     return;
                 }
@@ -348,7 +382,7 @@ namespace VideoOS.Management.Client
                     serverConnection = null;
                     lock (_locker)
                     {
-                        _threadsDoneCount++;
+                        _threadsDoneCount += sci.ConnectionAttempt == _connectionAttempt ? 1 : 0;
                         Monitor.Pulse(_locker);
                         return;
                     }
@@ -365,7 +399,7 @@ namespace VideoOS.Management.Client
                 serverConnection = null;
                 lock (_locker)
                 {
-                    _threadsDoneCount++;
+                    _threadsDoneCount += sci.ConnectionAttempt == _connectionAttempt ? 1 : 0;
                     Monitor.Pulse(_locker);
                     return;
                 }
@@ -373,11 +407,13 @@ namespace VideoOS.Management.Client
 
             lock (_locker)
             {
-                // Only the first successful worker is kept. The connections of later successes are
-                // never disconnected here.
-                if (_returnValue == null) // just in case by some crazy happening more than one thread sneaks through
+                // Only the first successful worker of the current call is kept. The connections of
+                // the others are disconnected.
+                if (_returnValue == null && sci.ConnectionAttempt == _connectionAttempt) // just in case by some crazy happening more than one thread sneaks through
                     _returnValue = new SiteConnectionReturn(parentManagementServer, sci.ServerUrl);
-                _threadsDoneCount++;
+                else
+                    serverConnection.Disconnect();
+                _threadsDoneCount += sci.ConnectionAttempt == _connectionAttempt ? 1 : 0;
                 Monitor.Pulse(_locker);
             }
         }
