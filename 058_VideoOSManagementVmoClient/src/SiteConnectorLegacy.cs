@@ -57,9 +57,9 @@ namespace VideoOS.Management.VmoClient
                 return resultBuilder.Build();
             }
 
-            // The remembered address is left out so it is not tried twice. Addresses are compared
-            // with Uri.Equals.
-            var remainingHttpAddress = httpAddresses.Where(x => !x.Equals(addressStoredInRegistry)).ToList();
+            // The remembered address is left out when it was already tried above, so it is not
+            // tried twice. Addresses are compared with Uri.Equals.
+            var remainingHttpAddress = httpAddresses.Where(x => !x.Equals(addressStoredInRegistry) || !(siteConnectionInfoWindows.ForceLegacy || legacyMode)).ToList();
             if (await TryConnect(remainingHttpAddress, siteConnectionInfoWindows, resultBuilder, cancellationToken).ConfigureAwait(false))
             {
                 var result = resultBuilder.Build();
@@ -121,10 +121,11 @@ namespace VideoOS.Management.VmoClient
                 {
                     try
                     {
-                        // Wait with the token lets this wrapper stop waiting once another address
-                        // has succeeded. It throws OperationCanceledException, which the filter
-                        // below turns into false.
-                        tryConnectTask.Wait(cts.Token);
+                        // Waiting together with the token lets this wrapper stop waiting once another
+                        // address has succeeded. It then throws OperationCanceledException, which the
+                        // filter below turns into false.
+                        await Task.WhenAny(tryConnectTask, Task.Delay(Timeout.Infinite, cts.Token)).ConfigureAwait(false);
+                        cts.Token.ThrowIfCancellationRequested();
                         if (await tryConnectTask)
                         {
                             cts.Cancel();
