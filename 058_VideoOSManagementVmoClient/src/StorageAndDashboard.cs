@@ -149,6 +149,8 @@ namespace VideoOS.Management.VmoClient
         {
             // A reload makes any cached schedule stale. Clearing it also drops the handler from
             // the old instance.
+            if (_archiveSchedule != null)
+                _archiveSchedule.ScheduleChanged -= ScheduleChanged;
             _archiveSchedule = null;
         }
 
