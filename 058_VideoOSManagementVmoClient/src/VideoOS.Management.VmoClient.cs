@@ -96,15 +96,11 @@ namespace VideoOS.Management.VmoClient
             CancellationToken cancellationToken)
         {
             // Connection attempts run in this order: the cached client for the site, then the
-            // address remembered from the last good connection, then discovery across all site
-            // addresses. Failures are added to the result instead of being thrown.
+            // address remembered from the last good connection, then discovery across the site
+            // addresses with a valid scheme. Failures are added to the result instead of being thrown.
             var site = siteConnectionInfo.Site;
             var resultBuilder = new SiteConnectionResultBuilder();
             var addressValidator = new SiteAddressValidator();
-
-            // This list is not filtered by scheme. The discovery step below probes every site
-            // address, and only its allowUnsecure rule keeps plain http out.
-            var addresses = siteConnectionInfo.Site.Addresses.Select(f => f.ServerUrl);
 
             resultBuilder.AddSiteVersion(siteConnectionInfo.Site.SiteVersion);
             var (addressesWithValidScheme, addressesWithInvalidScheme) =
@@ -183,7 +179,7 @@ namespace VideoOS.Management.VmoClient
 
             // Discovery uses the long timeout. At most one address wins, and every other address
             // is reported with its error, a timeout if the winner cut it off.
-            var idpInfo1 = await GetFastestIdpInfo(addresses, resultBuilder,
+            var idpInfo1 = await GetFastestIdpInfo(addressesWithValidScheme, resultBuilder,
                     allowUnsecure: siteConnectionInfo.AllowUnsecure, cancellationToken)
                 .ConfigureAwait(false);
             if (idpInfo1 == null)
