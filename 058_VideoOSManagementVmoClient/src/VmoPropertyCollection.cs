@@ -70,10 +70,9 @@ namespace VideoOS.Management.VmoClient
                 }
                 else if (type.Equals(typeof(Guid)))
                 {
-                    // Convert.ChangeType cannot produce a Guid, so Guids go through the type
-                    // converter; the cast requires the stored value to be a string and throws
-                    // otherwise.
-                    value = (T)TypeDescriptor.GetConverter(type).ConvertFromInvariantString((string)oValue);
+                    // Convert.ChangeType cannot produce a Guid, so a stored Guid is returned as is
+                    // and other values go through the type converter, which requires a string.
+                    value = oValue is Guid ? (T)oValue : (T)TypeDescriptor.GetConverter(type).ConvertFromInvariantString((string)oValue);
                     return true;
                 }
 
