@@ -109,6 +109,11 @@ namespace VideoOS.Server.AutoDiscovery
             {
                 _stopDiscovery = false;
 
+                if (_cancellationTokenSource.IsCancellationRequested)
+                {
+                    _cancellationTokenSource = new CancellationTokenSource();
+                }
+
                 // NOTE: Fires again two minutes after the server is done trying to connect to the recorders.
                 _sendCommandsTimer.Change(TimeSpan.FromMinutes(2), Timeout.InfiniteTimeSpan);
             }
@@ -126,8 +131,7 @@ namespace VideoOS.Server.AutoDiscovery
                 // _stopDiscovery and returns, and the finally block does not re-arm.
                 _sendCommandsTimer.Change(0, 0);
                 // Unblocks any GetNextResponse wait so Stop does not have to wait up to the 60
-                // second command timeout. The source is never recreated, so after Stop a later
-                // Start would cancel every wait at once.
+                // second command timeout. A later Start replaces the cancelled source.
                 _cancellationTokenSource.Cancel();
             }
         }
@@ -303,10 +307,10 @@ namespace VideoOS.Server.AutoDiscovery
             using (ISystemSettingsComponent sys = DataComponentFactory.CreateSystemSettingsComponent())
             {
                 string setting = sys.QuerySystemSettingByName(VideoOS.Vms.Utilities.SystemSettings.SettingList.AutomaticDeviceDetectionActive);
-                // bool.Parse throws on null or any text other than true/false, so a missing or
-                // malformed setting stops this recorder's processing and the remaining recorders
-                // in the run.
-                return bool.Parse(setting);
+                // A missing or malformed setting is treated as false.
+                bool active;
+                bool.TryParse(setting, out active);
+                return active;
             }
         }
 
@@ -326,6 +330,11 @@ namespace VideoOS.Server.AutoDiscovery
                         // Dispose(WaitHandle) signals once any running callback has finished;
                         // waiting keeps a discovery run from using disposed fields. After one
                         // minute it gives up and goes on disposing.
+                        lock (_sync)
+                        {
+                            _stopDiscovery = true;
+                            _cancellationTokenSource.Cancel();
+                        }
                         using (var handle = new ManualResetEvent(false))
                         {
                             _sendCommandsTimer.Dispose(handle);
