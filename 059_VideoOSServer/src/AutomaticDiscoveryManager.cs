@@ -105,6 +105,10 @@ namespace VideoOS.Server
             lock (_sync)
             {
                 _stopDiscovery = false;
+                if (_cancellationTokenSource.IsCancellationRequested)
+                {
+                    _cancellationTokenSource = new CancellationTokenSource();
+                }
                 // First run comes two minutes after Start, and only once; OnTimer schedules every
                 // later run.
                 _sendCommandsTimer.Change(TimeSpan.FromMinutes(2), Timeout.InfiniteTimeSpan);
@@ -119,8 +123,8 @@ namespace VideoOS.Server
                 // A due time of zero fires the callback once more at once; the flag set above
                 // makes that run return without work and without re-arming.
                 _sendCommandsTimer.Change(0, 0);
-                // Once cancelled the source stays cancelled, so after a Stop every later response
-                // wait ends at once with OperationCanceledException.
+                // Once cancelled the source stays cancelled until the next Start replaces it, so
+                // until then every later response wait ends at once with OperationCanceledException.
                 _cancellationTokenSource.Cancel();
             }
         }
@@ -303,9 +307,10 @@ namespace VideoOS.Server
             {
                 string automaticDeviceDetectionIsActiveResult;
                 automaticDeviceDetectionIsActiveResult = configDb.QuerySystemSettingByName(VideoOS.Vms.Utilities.SystemSettings.SettingList.AutomaticDeviceDetectionActive);
-                // Boolean.Parse throws on null or any text other than True or False (any case), so
-                // a missing or malformed setting makes this throw instead of returning false.
-                Boolean b = Boolean.Parse(automaticDeviceDetectionIsActiveResult);
+                // Boolean.TryParse yields false on null or any text other than True or False (any case), so
+                // a missing or malformed setting reads as inactive instead of throwing.
+                Boolean b;
+                Boolean.TryParse(automaticDeviceDetectionIsActiveResult, out b);
                 return b;
             }
         }
