@@ -73,6 +73,11 @@ namespace VideoOS.Server.CommandHandler
             // Only added, deleted and modified rows are kept, so recorders receive a diffgram
             // rather than the full security set.
             var allChanges = cmd.SecurityManagerDto.DataSet.GetChanges(DataRowState.Added | DataRowState.Deleted | DataRowState.Modified);
+            if (allChanges == null)
+            {
+                responseSink.AddResponse(new SuccessResponse());
+                return;
+            }
 
             // Separate changes by destination recorders
 
