@@ -59,9 +59,9 @@ namespace VideoOS.Server.CommandHandler
 
             if (allChanges.SecurityPermissionsDevice.Count > 0)
             {
-                // GetChanges returns only the Added, Modified and Deleted rows. The Count check
-                // above keeps it from being called on an empty table.
-                var changes = allChanges.SecurityPermissionsDevice.GetChanges();
+                // GetChanges returns only the Added, Modified and Deleted rows, or null when there
+                // are none, in which case an empty copy of the table is used instead.
+                var changes = allChanges.SecurityPermissionsDevice.GetChanges() ?? allChanges.SecurityPermissionsDevice.Clone();
                 // Declared outside the loop, so a priority row keeps whatever the previous
                 // permission row left here. The priority handlers never receive these two values.
                 string namespaceName = string.Empty;
@@ -213,6 +213,10 @@ namespace VideoOS.Server.CommandHandler
         private void CreateAllowLoginWithinTimeProfileLogs(SecurityDataSet allChanges, string managementServerName, string userCredentials, string locationIPAddress, Dictionary<string, string> nameCache, List<(DateTime, LogEntryAudit)> auditLogEntries, DateTime now)
         {
             var changes = allChanges.SecurityPermissions.GetChanges();
+            if (changes == null)
+            {
+                return;
+            }
 
             foreach (SecurityDataSet.SecurityPermissionsRow row in changes.Rows)
             {
@@ -261,6 +265,10 @@ namespace VideoOS.Server.CommandHandler
         private void CreateDefaultTimeProfileLogs(SecurityDataSet allChanges, string managementServerName, string userCredentials, string locationIPAddress, Dictionary<string, string> nameCache, List<(DateTime, LogEntryAudit)> auditLogEntries, DateTime now)
         {
             var changes = allChanges.TimeProfileDefaultRoleRelation.GetChanges();
+            if (changes == null)
+            {
+                return;
+            }
 
             foreach (SecurityDataSet.TimeProfileDefaultRoleRelationRow row in changes.Rows)
             {
@@ -301,6 +309,10 @@ namespace VideoOS.Server.CommandHandler
         private void CreatePermissionMatrixLogs(SecurityDataSet allChanges, string managementServerName, string userCredentials, string locationIPAddress, Dictionary<string, string> nameCache, List<(DateTime, LogEntryAudit)> auditLogEntries, DateTime now)
         {
             var changes = allChanges.SecurityPermissionsMatrix.GetChanges();
+            if (changes == null)
+            {
+                return;
+            }
 
             foreach (SecurityDataSet.SecurityPermissionsMatrixRow row in changes.Rows)
             {
