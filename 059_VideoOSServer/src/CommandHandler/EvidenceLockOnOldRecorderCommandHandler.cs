@@ -241,6 +241,8 @@ namespace VideoOS.Server.CommandHandler
                     // task leaves TaskNo where it was and is fetched and resent on the next pass.
                     _recorderServices[serviceId].TaskNo = item.SequenceNumber;
                 }
+                else if (item.TaskType == ServerTaskTypeDto.ConfigurationTasks)
+                    break;
             }
         }
 
