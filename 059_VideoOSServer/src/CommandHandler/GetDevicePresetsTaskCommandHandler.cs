@@ -195,9 +195,9 @@ namespace VideoOS.Server.CommandHandler
 
             TaskError unknownError = new TaskError();
             unknownError.ErrorCode = 60000;
-            // Dereferences response, so a null response (from a timeout in CallRecordingServer)
-            // throws NullReferenceException here rather than producing a task error.
-            unknownError.ErrorText = string.Format(CultureInfo.InvariantCulture, "GetDevicePresetsCommandHandler: Unknown Response type: {0}", response.GetType());
+            // A null response (from a timeout in CallRecordingServer) also produces this task
+            // error, with an empty type name.
+            unknownError.ErrorText = string.Format(CultureInfo.InvariantCulture, "GetDevicePresetsCommandHandler: Unknown Response type: {0}", response?.GetType());
             return new TaskFailedResponse(true, unknownError.ErrorText, unknownError);
         }
 
