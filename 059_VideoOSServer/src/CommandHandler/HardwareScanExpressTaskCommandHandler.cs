@@ -310,7 +310,7 @@ namespace VideoOS.Server.CommandHandler
             if (response is RecorderUnavailableResponse)
             {
                 taskError.ErrorCode = 60635;
-                taskError.ErrorText = VmoResources.VMO60633;
+                taskError.ErrorText = VmoResources.VMO60635;
                 return new TaskFailedResponse(true, taskError.ErrorText, taskError);
             }
 

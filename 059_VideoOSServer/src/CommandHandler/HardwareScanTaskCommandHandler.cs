@@ -336,11 +336,10 @@ namespace VideoOS.Server.CommandHandler
             }
             else if (response is RecorderUnavailableResponse)
             {
-                // Error code and resource text differ here (60635 with VMO60633).
                 TaskError taskError = new TaskError()
                 {
                     ErrorCode = 60635,
-                    ErrorText = VmoResources.VMO60633
+                    ErrorText = VmoResources.VMO60635
                 };
                 return new TaskFailedResponse(true, taskError.ErrorText, taskError);
             }
