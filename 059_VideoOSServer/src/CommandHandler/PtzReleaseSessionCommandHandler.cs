@@ -11,7 +11,7 @@ namespace VideoOS.Server.CommandHandler
 {
     /// <summary>
     /// Releases a PTZ session by sending the command to the recorder that owns the device and
-    /// blocking until the release reply or a timeout arrives.
+    /// blocking until the release reply, an error or failure reply or a timeout arrives.
     /// </summary>
     internal sealed class PtzReleaseSessionCommandHandler : ICommandHandler
     {
@@ -102,7 +102,7 @@ namespace VideoOS.Server.CommandHandler
                 try
                 {
                     // The two minute limit is what ends the wait below if the recorder never sends
-                    // the release reply.
+                    // the release reply or an error or failure reply.
                     server.MessageManager.SendCommand(recordingServer.ServiceId, releaseCommand,
                         messageManagerCallback, TimeSpan.FromMinutes(2), callContext);
                 }
@@ -161,9 +161,8 @@ namespace VideoOS.Server.CommandHandler
 
             bool IMessageManagerCallback.IsLastExpectedResponse(CommandBase command, ResponseBase response)
             {
-                // Only ReleasePtzSessionResponse ends the exchange; other replies keep the caller
-                // waiting until the timeout.
-                if (response is ReleasePtzSessionResponse)
+                // A ReleasePtzSessionResponse, ErrorResponse or FailResponse ends the exchange.
+                if (response is ReleasePtzSessionResponse || response is ErrorResponse || response is FailResponse)
                 {
                     completeEvent.Set();
                     return true;

@@ -11,7 +11,7 @@ namespace VideoOS.Server.CommandHandler
 {
     /// <summary>
     /// Stops a PTZ session by sending the command to the recorder that owns the device and blocking
-    /// until a success reply or a timeout arrives.
+    /// until a success, error or failure reply or a timeout arrives.
     /// </summary>
     internal sealed class PtzStopSessionCommandHandler : ICommandHandler
     {
@@ -102,7 +102,7 @@ namespace VideoOS.Server.CommandHandler
                 try
                 {
                     // The two minute limit is what ends the wait below if the recorder never sends
-                    // a success reply.
+                    // a success, error or failure reply.
                     server.MessageManager.SendCommand(recordingServer.ServiceId, ptzStopSessionCommand,
                         messageManagerCallback, TimeSpan.FromMinutes(2), callContextInfo);
                 }
@@ -117,7 +117,7 @@ namespace VideoOS.Server.CommandHandler
                     return;
                 }
 
-                // Blocks until HandleTimeout or a SuccessResponse sets the event; the using block
+                // Blocks until HandleTimeout or a final reply sets the event; the using block
                 // closes the event only after this returns.
                 messageManagerCallback.WaitForCompletion();
             }
@@ -161,9 +161,8 @@ namespace VideoOS.Server.CommandHandler
 
             bool IMessageManagerCallback.IsLastExpectedResponse(CommandBase command, ResponseBase response)
             {
-                // Only a SuccessResponse ends the exchange; an error reply is forwarded but the
-                // caller keeps waiting until the timeout.
-                if (response is SuccessResponse)
+                // A SuccessResponse, ErrorResponse or FailResponse ends the exchange.
+                if (response is SuccessResponse || response is ErrorResponse || response is FailResponse)
                 {
                     completeEvent.Set();
                     return true;
