@@ -236,8 +236,8 @@ namespace VideoOS.Server.CommandHandler
             MainDefinition newMainDefinition = MainDefinition.LoadXml(cmd.NewDefinitionXml, settings);
 
             // Each new device definition is matched to its inherited-device entry by hardware id.
-            // Duplicate NewDeviceHwidText values make ToDictionary throw, and a definition without
-            // an entry makes the indexer below throw, failing the whole replace.
+            // Duplicate NewDeviceHwidText values make ToDictionary throw, failing the whole replace;
+            // a definition without an entry becomes a new device below.
             inheritedDevicesByNewDeviceHwidText = newMainDefinition.HardwareDefinition.DeviceDefinitions
                 .Join(cmd.InheritedDevices, d => d.Hwid, i => new DeviceHwid(i.NewDeviceHwidText), (d, i) => i)
                 .ToDictionary(i => i.NewDeviceHwidText, i => i);
@@ -261,9 +261,9 @@ namespace VideoOS.Server.CommandHandler
             foreach (DeviceDefinition newDeviceDefinition in newMainDefinition.HardwareDefinition.DeviceDefinitions)
             // first restore original devices
             {
-                RHInheritedDevice inheritedDevice = inheritedDevicesByNewDeviceHwidText[newDeviceDefinition.Hwid.Text];
+                inheritedDevicesByNewDeviceHwidText.TryGetValue(newDeviceDefinition.Hwid.Text, out RHInheritedDevice inheritedDevice);
                 // update device
-                if (hardware.Devices.TryGet(inheritedDevice.OldDeviceID, out Device device))
+                if (inheritedDevice != null && hardware.Devices.TryGet(inheritedDevice.OldDeviceID, out Device device))
                     TransferDeviceSetting(
                         cmd, device, newDeviceDefinition, inheritedDevice, callContextInfo, auditSessionLogger, eventCollector,
                         isTheSameHardwareDriver, ucs,
