@@ -42,7 +42,7 @@ namespace VideoOS.Management.VmoClient
             }
 
             Major = version.Major;
-            Revision = version.Revision;
+            Revision = version.Revision >= 0 ? version.Revision : Math.Max(version.Build, 0);
             Minor = version.Minor;
         }
 
