@@ -69,5 +69,13 @@ namespace VideoOS.Tests.Management
                 Assert.True(list.Remove(new Uri("http://site1/")));
             }
         }
+
+        [Fact]
+        public void AServerVersionFromAThreeOrTwoPartVersionReadsBack()
+        {
+            // The third part is the revision, as Parse reads "23.2.1".
+            Assert.Equal(new Version(23, 2, 0, 1), new ServerVersion(new Version(23, 2, 1)).Version);
+            Assert.Equal(new Version(23, 2, 0, 0), new ServerVersion(new Version(23, 2)).Version);
+        }
     }
 }
