@@ -59,16 +59,8 @@ namespace VideoOS.Mobile.Server.Service.AccessControl
 
 		private static bool HasServerSupport(LoginSettings loginSettings)
 		{
-			// The major and minor parts are compared numerically against 25.3; missing or
-			// unreadable parts count as 0.
-			string[] parts = (loginSettings.ServerProductInfo.ProductVersion ?? string.Empty).Split('.');
-			int[] numbers = new int[2];
-			for (int i = 0; i < 2 && i < parts.Length; i++)
-			{
-				string digits = new string(parts[i].Trim().TakeWhile(char.IsDigit).ToArray());
-				int.TryParse(digits, NumberStyles.None, CultureInfo.InvariantCulture, out numbers[i]);
-			}
-			return numbers[0] > 25 || (numbers[0] == 25 && numbers[1] >= 3);
+			// The major and minor parts are compared numerically against 25.3.
+			return !VideoOS.Platform.Proxy.RestApi.RestApiBase.IsVersionBelow(loginSettings.ServerProductInfo.ProductVersion, 25, 3);
 		}
 
 		private static bool IsAvailable(ObjectPermissionsModel[]? objectsAvailable, AccessControlElement? element)
