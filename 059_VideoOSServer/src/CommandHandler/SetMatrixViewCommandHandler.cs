@@ -74,12 +74,21 @@ namespace VideoOS.Server.CommandHandler
         private static void SetMatrixSmartClient(Guid[] deviceIds, string matrixName, string address, int port, string password)
         {
             // If the multi-camera request is not acknowledged, each camera is sent alone as a
-            // fallback. The results of the single-camera sends are ignored.
+            // fallback. If none of the single-camera sends is acknowledged, the command fails.
             if (!SetMatrixSmartClientMultipleCameras(deviceIds, matrixName, address, port, password))
             {
+                bool anySucceeded = false;
                 foreach (Guid deviceId in deviceIds)
                 {
-                    SetMatrixSmartClientSingleCamera(deviceId, matrixName, address, port, password);
+                    if (SetMatrixSmartClientSingleCamera(deviceId, matrixName, address, port, password))
+                    {
+                        anySucceeded = true;
+                    }
+                }
+
+                if (!anySucceeded)
+                {
+                    throw new InvalidOperationException("The matrix did not acknowledge the view change.");
                 }
             }
         }
