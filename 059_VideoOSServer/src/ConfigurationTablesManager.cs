@@ -349,6 +349,12 @@ namespace VideoOS.Server
                 result.tableAdapters.Add(result.TableAdapterManager.PatrollingProfilesTableAdapter);
                 result.TableAdapterManager.RecordersTableAdapter = new RecordersTableAdapterForce();
                 result.tableAdapters.Add(result.TableAdapterManager.RecordersTableAdapter);
+                result.TableAdapterManager.RecordingServerServiceRecorderTableAdapter = new RecordingServerServiceRecorderTableAdapter();
+                result.tableAdapters.Add(result.TableAdapterManager.RecordingServerServiceRecorderTableAdapter);
+                result.TableAdapterManager.RecordingServerServiceTableAdapter = new RecordingServerServiceTableAdapter();
+                result.tableAdapters.Add(result.TableAdapterManager.RecordingServerServiceTableAdapter);
+                result.TableAdapterManager.RecordingServerServiceConfigurableTableAdapter = new RecordingServerServiceConfigurableTableAdapter();
+                result.tableAdapters.Add(result.TableAdapterManager.RecordingServerServiceConfigurableTableAdapter);
                 result.TableAdapterManager.RecorderPluginDeviceTableAdapter = new RecorderPluginDeviceTableAdapterForce();
                 result.tableAdapters.Add(result.TableAdapterManager.RecorderPluginDeviceTableAdapter);
                 result.TableAdapterManager.RecorderPluginsTableAdapter = new RecorderPluginsTableAdapterForce();
