@@ -240,7 +240,7 @@ namespace VideoOS.Server.DRARIVEL
                                       new AnalyticsObject { Id = Guid.NewGuid(), Name = keyValuePair.Key, Value = keyValuePair.Value });
                 var references = mdParsed.ReferenceIds.Select(x => x.ToString());
                 // Objects is null when OtherMetadata is null.
-                var data = new AnalyticsData { References = references.ToHashSet(), Objects = objects.ToHashSet() };
+                var data = new AnalyticsData { References = references.ToHashSet(), Objects = objects?.ToHashSet() };
                 return new PostAnalyticsEventBody
                 {
                     Type = e.EventTypeId,
