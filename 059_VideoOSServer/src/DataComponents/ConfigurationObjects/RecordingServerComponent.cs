@@ -212,7 +212,9 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
 
                 // discarding the build number here
                 Version parsedVersion = System.Version.Parse(Version.GetString(reader));
-                serviceVersion.Version = new Version(parsedVersion.Major, parsedVersion.Minor, 0, parsedVersion.Revision);
+                serviceVersion.Version = parsedVersion.Revision < 0
+                    ? new Version(parsedVersion.Major, parsedVersion.Minor, 0)
+                    : new Version(parsedVersion.Major, parsedVersion.Minor, 0, parsedVersion.Revision);
                 return serviceVersion;
             }
 
