@@ -94,7 +94,7 @@ namespace VideoOS.Server
                 lock (sync)
                 {
                     // After Stop, the pass that is finishing does not re-arm the timer.
-                    if (!stop)
+                    if (!stop && cleanupTimer != null)
                     {
                         cleanupTimer.Change(TimeSpan.FromSeconds(SecondsBetweenCleanup), Timeout.InfiniteTimeSpan);
                     }
@@ -150,10 +150,9 @@ namespace VideoOS.Server
 
             foreach (var trackIdToDelete in tracksToDelete)
             {
-                // Requires exactly one entry with this track id in the list. Single throws
-                // InvalidOperationException on zero or several, and the catches below do not
-                // handle that exception type.
-                var entry = distributionEntries.Single(e => e.TrackId == trackIdToDelete);
+                // Takes the first entry with this track id in the list. Several entries may share
+                // it, and the delete below removes them all by recorder and track id.
+                var entry = distributionEntries.First(e => e.TrackId == trackIdToDelete);
 
                 try
                 {
@@ -219,7 +218,7 @@ namespace VideoOS.Server
 
             var cmd = new DatabaseOperationCommand();
             // Materializes the track ids once for the command. The caller's lazy sequence is
-            // enumerated again later by Single.
+            // enumerated again later by First.
             cmd.FilterTrackIdsToThoseWithoutMediaOnRecorder(recorderId, trackIds.ToArray());
 
             var callContext = environment.Server.CreateServerServiceCallContextUserInfo();
@@ -290,10 +289,14 @@ namespace VideoOS.Server
             {
                 using (var done = new ManualResetEvent(false))
                 {
-                    Timer timer = this.cleanupTimer;
+                    Timer timer;
                     // The field is cleared before disposing, so a second Dispose call skips this
                     // block.
-                    this.cleanupTimer = null;
+                    lock (sync)
+                    {
+                        timer = this.cleanupTimer;
+                        this.cleanupTimer = null;
+                    }
 
                     timer.Dispose(done);
                     doneDisposingListeners = done.WaitOne(TimeSpan.FromMinutes(1));
