@@ -97,15 +97,15 @@ namespace VideoOS.Server
         /// </summary>
         /// <param name="methodName">Name of method to trace</param>
         /// <param name="additionalParameters">Any additional information that may be interesting.</param>
-        [Event((int)EventId.MethodStart, Level = EventLevel.Informational)]
+        [NonEvent]
         [Localizable(isLocalizable: false)]
         public void TraceMethodStart(string methodName, object additionalParameters)
         {
             if (IsEnabled())
             {
-                // The object argument is passed through WriteEvent's object-array overload, so it
-                // is serialized with the event's payload rather than formatted here.
-                WriteEvent((int)EventId.MethodStart, methodName, additionalParameters);
+                // This overload forwards to the MethodStart event, which carries only the
+                // method name in its payload.
+                this.TraceMethodStart(methodName);
             }
         }
 
