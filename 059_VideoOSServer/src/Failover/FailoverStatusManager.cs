@@ -447,9 +447,15 @@ namespace VideoOS.Server.Failover
             {
                 this._tokenSource.Cancel();
                 // Blocks until the loop ends. The loop ends by throwing from the cancelled delay,
-                // so Wait rethrows as an AggregateException. Dispose must not be called before
-                // Start, since the task is then null.
-                this._loopTask.Wait();
+                // so Wait rethrows as an AggregateException, which is caught here. Dispose must not
+                // be called before Start, since the task is then null.
+                try
+                {
+                    this._loopTask.Wait();
+                }
+                catch (AggregateException e) when (e.InnerExceptions.All(inner => inner is OperationCanceledException))
+                {
+                }
                 this._tokenSource.Dispose();
 
                 this._statusClient?.Dispose();
