@@ -312,7 +312,7 @@ namespace VideoOS.Server.Log
             {
                 // The local time is taken from the provider's offset timestamp and UTC is derived
                 // from it, so both stamps describe the same instant.
-                logEntry.TimeStampLocal = idpLog.TimeStamp.DateTime.ToLocalTime();
+                logEntry.TimeStampLocal = idpLog.TimeStamp.LocalDateTime;
                 logEntry.TimeStampUtc = logEntry.TimeStampLocal.ToUniversalTime();
             }
 
