@@ -37,37 +37,42 @@ namespace VideoOS.Server.Log
                 _serverEnvironment.Server.HomeSiteId,
                 _serverEnvironment.Server.EVSEventConsumer);
 
-            foreach (var idpEvent in idpEvents)
+            try
             {
-                switch (idpEvent.Event)
+                foreach (var idpEvent in idpEvents)
                 {
-                    case "UserCreated":
-                        // Displayed as "[BASIC]\name" without upper-casing, unlike the audit
-                        // entries built by the converter.
-                        var addedName = string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", "[BASIC]", idpEvent.ObjectName);
-                        collector.AddEvent(
-                            idpEvent.ObjectId,
-                            addedName,
-                            ChangeAction.Added,
-                            "BasicUser");
-                        break;
-                    case "UserDeleted":
-                        var removedName = string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", "[BASIC]", idpEvent.ObjectName);
-                        collector.AddEvent(
-                            idpEvent.ObjectId,
-                            removedName,
-                            ChangeAction.Removed,
-                            "BasicUser");
-                        // A deleted basic user is also removed from the management server's
-                        // security configuration, in the same pass that queues its change event.
-                        _vmoClient.ManagementServer.SecuritySection.RemoveIdentity(idpEvent.ObjectId);
-                        break;
-                    default:
-                        continue;
+                    switch (idpEvent.Event)
+                    {
+                        case "UserCreated":
+                            // Displayed as "[BASIC]\name" without upper-casing, unlike the audit
+                            // entries built by the converter.
+                            var addedName = string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", "[BASIC]", idpEvent.ObjectName);
+                            collector.AddEvent(
+                                idpEvent.ObjectId,
+                                addedName,
+                                ChangeAction.Added,
+                                "BasicUser");
+                            break;
+                        case "UserDeleted":
+                            var removedName = string.Format(CultureInfo.InvariantCulture, "{0}\\{1}", "[BASIC]", idpEvent.ObjectName);
+                            collector.AddEvent(
+                                idpEvent.ObjectId,
+                                removedName,
+                                ChangeAction.Removed,
+                                "BasicUser");
+                            // A deleted basic user is also removed from the management server's
+                            // security configuration, in the same pass that queues its change event.
+                            _vmoClient.ManagementServer.SecuritySection.RemoveIdentity(idpEvent.ObjectId);
+                            break;
+                        default:
+                            continue;
+                    }
                 }
             }
-
-            collector.FireConfigChangedEvent();
+            finally
+            {
+                collector.FireConfigChangedEvent();
+            }
         }
     }
 }
