@@ -700,6 +700,7 @@ namespace VideoOS.Server
                 LogEntryId logEntryId = GetLogEntryId(result.Name);
                 logEntryAudit = new LogEntryAudit(logEntryId, new string[] { });
                 DateTime logTimeLocal = DateTime.Parse(result.LogTime, CultureInfo.InvariantCulture);
+                logTimeLocal = DateTime.SpecifyKind(logTimeLocal, DateTimeKind.Utc);
                 logEntryAudit.TimeStampLocal = logTimeLocal.ToLocalTime();
                 logEntryAudit.TimeStampUtc = logTimeLocal;
                 logEntryAudit.LogLevel = GetLogLevelBySeverity(result.Severity);
@@ -735,6 +736,7 @@ namespace VideoOS.Server
                 LogEntryId logEntryId = GetLogEntryId(result.Name);
                 logEntryRule = new LogEntryRule(logEntryId, new string[] { });
                 DateTime logTimeLocal = DateTime.Parse(result.LogTime, CultureInfo.InvariantCulture);
+                logTimeLocal = DateTime.SpecifyKind(logTimeLocal, DateTimeKind.Utc);
                 logEntryRule.TimeStampLocal = logTimeLocal.ToLocalTime();
                 logEntryRule.TimeStampUtc = logTimeLocal;
                 logEntryRule.LogLevel = GetLogLevelBySeverity(result.Severity);
