@@ -36,7 +36,7 @@ namespace VideoOS.Server
             _fileWatcher = new FileSystemWatcher(_logServiceConfigPath);
             _fileWatcher.Filter = "*.xml";
             // LastAccess is included, so merely reading a file can also trigger a full reload.
-            _fileWatcher.NotifyFilter = NotifyFilters.LastAccess | NotifyFilters.LastWrite;
+            _fileWatcher.NotifyFilter = NotifyFilters.LastAccess | NotifyFilters.LastWrite | NotifyFilters.FileName;
             _fileWatcher.Changed += new FileSystemEventHandler(OnChanged);
             _fileWatcher.Created += new FileSystemEventHandler(OnChanged);
             _fileWatcher.Deleted += new FileSystemEventHandler(OnChanged);
