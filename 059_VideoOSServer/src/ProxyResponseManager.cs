@@ -83,7 +83,11 @@ namespace VideoOS.Server
                     // locks are reentrant; if the entry is already gone it creates a fresh one
                     // with its own timer.
                     QueueEntry entry = GetQueueEntry(proxyId);
-                    ResponseBase[] responses = entry.ResponseQueue.ToArray();
+                    ResponseBase[] responses;
+                    lock (entry)
+                    {
+                        responses = entry.ResponseQueue.ToArray();
+                    }
                     // The entry is removed after its contents are copied, so a later call for this
                     // proxy starts a new queue and timer.
                     _responseQueues.Remove(proxyId);
@@ -184,12 +188,15 @@ namespace VideoOS.Server
 
             Trace.WriteLine("ProxyResponseManager: Queuing response, proxyId=" + proxyId.ToString() +
                 " type=" + response.GetType() + " token=" + response.Token);
-            QueueEntry entry = GetQueueEntry(proxyId);
-            lock (entry)
+            lock (_responseQueues)
             {
-                entry.ResponseQueue.Enqueue(response);
-                // Wakes a single caller blocked in GetResponses for this proxy.
-                Monitor.Pulse(entry);
+                QueueEntry entry = GetQueueEntry(proxyId);
+                lock (entry)
+                {
+                    entry.ResponseQueue.Enqueue(response);
+                    // Wakes a single caller blocked in GetResponses for this proxy.
+                    Monitor.Pulse(entry);
+                }
             }
         }
 
