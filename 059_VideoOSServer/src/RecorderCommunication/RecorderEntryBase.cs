@@ -139,7 +139,7 @@ namespace VideoOS.Server.RecorderCommunication
         {
             if (!isDisposed)
             {
-                Dispose();
+                Dispose(false);
             }
         }
 
@@ -156,7 +156,7 @@ namespace VideoOS.Server.RecorderCommunication
         /// <summary>
         /// The flag is set before the processors are stopped, so the finalizer will not run Dispose
         /// again on this object. Only an explicit Dispose stops the two processors; a call from the
-        /// finalizer path goes through Dispose() and therefore also passes true.
+        /// finalizer passes false and leaves them alone.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -458,7 +458,7 @@ namespace VideoOS.Server.RecorderCommunication
 
         public virtual CompleteConfigurationDto GetCompleteConfigurationDto(bool configDto, bool securityDto, bool tokensDto)
         {
-            return _server.GetCompleteConfigurationDto(this.ServiceId, configDto, securityDto, false);
+            return _server.GetCompleteConfigurationDto(this.ServiceId, configDto, securityDto, tokensDto);
         }
 
         public ServerResponseStatusDto SetRecorderSpecificConfiguration(Guid targetRecorderId, RecorderSpecificConfigurationDto recorderSpecificConfiguration, bool forceUpdate)
