@@ -50,9 +50,9 @@ namespace VideoOS.Server.RecorderCommunication
             }
 
             var dto = new VideoOS.Common.Integration.WebApi.ResponseModel { Token = response.Token };
-            // This is the only Send here that is not waited on. The call returns before the
-            // request finishes, and a failure is not observed here.
-            _communicator.Send("api/response/success", dto);
+            // The Send is waited on like the others. The call returns after the
+            // request finishes, and a failure reaches the caller.
+            _communicator.Send("api/response/success", dto).Wait();
         }
         public override void Visit(VideoOS.Common.Integration.Command.FailResponse response)
         {
