@@ -191,9 +191,9 @@ namespace VideoOS.Server.RuleActions
                 catch (Exception e)
                 {
                     System.Diagnostics.Trace.WriteLine(e.ToString());
-                    // The exception is rethrown on a background thread, which ends the process
-                    // under .NET rules. The finally block still clears _isWorking first.
-                    throw;
+                    // The exception is not rethrown, so only this worker ends. The finally block
+                    // clears _isWorking, and the next EnqueueChange starts a new worker.
+                    Server.Instance.Logger.LogError(e, "SmartWallCmdCommandManager: SmartWallAction pass failed.");
                 }
                 finally
                 {
