@@ -104,8 +104,8 @@ namespace VideoOS.Server
 
         private static object _serverLogManagerLock = new object();
         /// <summary>
-        /// Holds the LogIds that ShouldEntryBeLogged accepts. Readers take no lock, so a check made
-        /// during a rebuild can see a partly filled set.
+        /// Holds the LogIds that ShouldEntryBeLogged accepts. Readers take the same lock as the
+        /// rebuild, so a check never sees a partly filled set.
         /// </summary>
         private static HashSet<int> _allowedLogsWithCurrentLogLevel = new HashSet<int>();
         /// <summary>
@@ -641,7 +641,10 @@ namespace VideoOS.Server
 
             // Entries whose LogId is not in the allowed set, including ids with no definition, are
             // silently dropped.
-            return _allowedLogsWithCurrentLogLevel.Contains(logEntry.LogId);
+            lock (_serverLogManagerLock)
+            {
+                return _allowedLogsWithCurrentLogLevel.Contains(logEntry.LogId);
+            }
         }
 
         public override void AddLogEntry(LogEntryId logEntryId, bool skipQueue, params string[] arguments)
