@@ -34,7 +34,7 @@ namespace VideoOS.Server.ServiceChannel
     [XmlRoot(Namespace = "urn:videoos:contracts:servicechannel:main:messagecreator:1", IsNullable = false)]
     public partial class OperationStatus
     {
-        [XmlElement(Order = 0, IsNullable = true, DataType = "normalizedString")]
+        [XmlElement(Order = 0)]
         public OperationStatusEnum Result { get; set; }
 
         [XmlElement(Order = 1, IsNullable = true, DataType = "normalizedString")]
