@@ -40,8 +40,8 @@ namespace VideoOS.Server
 
             // Load call context 
             callContextNode = taskNode.SelectSingleNode("callcontext");
-            // All three values are required; the TaskCallContextInfo constructor throws
-            // ArgumentNullException if any reads as null.
+            // The address and account name are required; the TaskCallContextInfo constructor throws
+            // ArgumentNullException if either reads as null. The SID may be null.
             source = ReadTaskStringNodeValue(callContextNode, "locationipaddress");
             userDomainName = ReadTaskStringNodeValue(callContextNode, "userdomainaccountname");
             userSid = ReadTaskStringNodeValue(callContextNode, "usersid");
@@ -80,10 +80,10 @@ namespace VideoOS.Server
         /// <param name="userSid">Contains the SID of the uset.</param>
         public TaskCallContextInfo(string locationIpAddress, string userDomainAccountName, string userSid)
         {
-            // Each value must be non-null; an empty string is accepted.
+            // The address and account name must be non-null; an empty string is accepted. The SID may be null.
             this.LocationIPAddress = locationIpAddress ?? throw new ArgumentNullException(nameof(locationIpAddress));
             this.UserDomainAccountName = userDomainAccountName ?? throw new ArgumentNullException(nameof(userDomainAccountName));
-            this.UserSid = userSid ?? throw new ArgumentNullException(nameof(userSid));
+            this.UserSid = userSid;
         }
     }
 }
