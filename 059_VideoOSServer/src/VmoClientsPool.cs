@@ -65,7 +65,19 @@ namespace VideoOS.Server
 
 			// Reused clients reconnect if their connection closed, and their age restarts from
 			// this checkout.
-			client.Initialize();
+			try
+			{
+				client.Initialize();
+			}
+			catch
+			{
+				lock (_lock)
+				{
+					_poolBusy.Remove(client);
+				}
+				client.Dispose();
+				throw;
+			}
 			return client;
 		}
 
