@@ -164,7 +164,7 @@ namespace VideoOS.Server
         /// Filled during type initialization, before any instance exists. It is read-only
         /// afterwards, so lookups need no locking.
         /// </summary>
-        private static readonly Dictionary<int, ConstructorInfo> _exceptionConstructors = RegisterExceptions(Assembly.GetCallingAssembly());
+        private static readonly Dictionary<int, ConstructorInfo> _exceptionConstructors = RegisterExceptions(typeof(VmoResourceComponent).Assembly);
         #endregion internals
     }
 }
