@@ -44,7 +44,18 @@ namespace VideoOS.Server.WebApi
 
             // An incompatible recorder is refused before the work slot is taken, so no release is
             // needed on this path.
-            if (!this._communicationManager.IsConfigurationCompatible(serviceId))
+            bool isConfigurationCompatible;
+
+            try
+            {
+                isConfigurationCompatible = this._communicationManager.IsConfigurationCompatible(serviceId);
+            }
+            catch (RecorderNotFoundException)
+            {
+                return NotFound();
+            }
+
+            if (!isConfigurationCompatible)
             {
                 return BadRequest();
             }
