@@ -91,11 +91,11 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             {
                 // The angle is truncated to whole degrees, and a new rotated bitmap is built on
                 // every paint.
-                e.Graphics.DrawImage(RotateImageByAngle(_staticCameraCenterImage, (int)_angle), 1, 1);
+                using (Bitmap rotated = RotateImageByAngle(_staticCameraCenterImage, (int)_angle)) e.Graphics.DrawImage(rotated, 1, 1);
             }
             else
             {
-                e.Graphics.DrawImage(RotateImageByAngle(_staticCameraNormalImage, (int)_angle), 1, 1);
+                using (Bitmap rotated = RotateImageByAngle(_staticCameraNormalImage, (int)_angle)) e.Graphics.DrawImage(rotated, 1, 1);
             }
 
             if (Highlight)
