@@ -566,10 +566,12 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             }
             else
             {
-                // Panel1MinSize is reset to 0 before SplitterDistance is set to 0, because a
-                // distance below Panel1MinSize is outside the range the container accepts.
+                // Both minimum sizes are reset to 0 before SplitterDistance is set to the full
+                // width, because a distance outside the minimums is outside the range the
+                // container accepts.
                 _mainPanel.Panel1MinSize = 0;
-                _mainPanel.SplitterDistance = 0;
+                _mainPanel.Panel2MinSize = 0;
+                _mainPanel.SplitterDistance = _mainPanel.Width - _mainPanel.SplitterWidth;
                 _mainPanel.IsSplitterFixed = true;
                 // A width of 1 is used instead of 0 when the splitter is hidden.
                 _mainPanel.SplitterWidth = 1;
@@ -584,15 +586,17 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             _rightPanePanel.Panel1MinSize = Math.Max(_previewControlMinHeight, _rightPanePanel.Size.Height - _mapsListMaxHeight - _splitterHeight);
             _rightPanePanel.Panel2MinSize = _mapsListMinHeight;
 
-            // The stored maps-list height is used directly as the splitter distance from the top,
-            // with only Panel1MinSize as the lower bound.
-            int splitterDistance = Math.Max(_rightPanePanel.Panel1MinSize, _userMapsListPanelHeight);
+            // The stored maps-list height is converted into a splitter distance from the top,
+            // then clamped between Panel1MinSize and height - 50 - 5.
+            int maxSplitterDistance = _rightPanePanel.Size.Height - _mapsListMinHeight - _splitterHeight;
+            int splitterDistance = _rightPanePanel.Size.Height - _splitterHeight - _userMapsListPanelHeight;
+            splitterDistance = Math.Max(_rightPanePanel.Panel1MinSize, Math.Min(maxSplitterDistance, splitterDistance));
             // This uses the same fit check as the right panel. The stored height is left unchanged
             // when the pane is too short to hold 100 + 50 + 5.
             if ((_rightPanePanel.Panel1MinSize + _rightPanePanel.Panel2MinSize + _splitterHeight) < _rightPanePanel.Height)
             {
                 _rightPanePanel.SplitterDistance = splitterDistance;
-                _userMapsListPanelHeight = splitterDistance;
+                _userMapsListPanelHeight = _rightPanePanel.Size.Height - _rightPanePanel.SplitterDistance - _splitterHeight;
             }
         }
 
