@@ -45,6 +45,11 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         /// action, but CheckBox.CheckedChanged also fires when Checked is set from code.
         /// </summary>
         private bool _controlValueChangedFromCode;
+        /// <summary>
+        /// Requested visible state of the buffering controls, kept separately because Visible reads
+        /// false while the control has no visible parent.
+        /// </summary>
+        private bool _liveVideoBufferingVisible;
         private GroupBox groupBox1;
         private ComboBox _pointAndClickModeComboBox;
         private Label _pointAndClickModeLabel;
@@ -59,6 +64,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                                          Assembly.GetExecutingAssembly()))
         {
             InitializeComponent();
+            _liveVideoBufferingVisible = _liveVideoBufferingPanel.Visible;
             // ShowAlways lets the tooltip appear even when the containing form is not active, so
             // the full home map and camera name stays readable in the read-only box.
             _mapCameraTooltip.ShowAlways = true;
@@ -788,17 +794,17 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         public void SetLiveVideoBufferingVisibleState(bool visible)
         {
             // Only change the visible state if it is changed
-            if(_liveVideoBufferingPanel.Visible != visible)
+            if(_liveVideoBufferingVisible != visible)
             {
+                _liveVideoBufferingVisible = visible;
                 _liveVideoBufferingPanel.Visible = visible;
                 _activateLiveVideoBufferingCheckBox.Visible = visible;
                 _liveVideoBufferingLabel.Visible = visible;
                 _liveVideoBufferingComboBox.Visible = visible;
 
-                // Visible is read after assignment. It reports false while the control has no
-                // visible parent, so the resize direction follows that result rather than the
-                // argument.
-                if(_liveVideoBufferingPanel.Visible)
+                // The resize direction follows the argument, since Visible reports false while
+                // the control has no visible parent.
+                if(visible)
                 {
                     _mainCameraGroupBox.Height += _liveVideoBufferingPanel.Height;
                     Height += _liveVideoBufferingPanel.Height;
