@@ -439,6 +439,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
             // this setter skips the events. It still shows the warning dialog when the value turns
             // false during loading.
             UseDefaultVideoBuffering = !VideoQualityManager.GetLiveVideoBufferingEnabled(_viewItem);
+            // The setter skips ActivateLiveVideoBuffering when the value is unchanged, so the
+            // enabled state is set here as well.
+            LiveVideoBufferingEnabled = !UseDefaultVideoBuffering;
             SelectedVideoBufferOption = VideoQualityManager.GetLiveVideoBufferingPriorityOption(_viewItem);
 
             SelectedPreviewMaximumCamerasOption = PreviewMaximumCamerasOptions.FirstOrDefault(opt => ((int)opt.Tag) == _viewItem.MaxPreviewCameras);
