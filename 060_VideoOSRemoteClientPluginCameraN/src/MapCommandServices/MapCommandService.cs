@@ -75,13 +75,38 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandServices
                     new EndpointAddress(serverUri));
         }
 
+        private static void CloseEndpoint(MapCommandCredentials.IMapCommandCredentials endpoint)
+        {
+            var channel = endpoint as ICommunicationObject;
+            if (channel == null)
+                return;
+            try
+            {
+                if (channel.State == CommunicationState.Faulted)
+                    channel.Abort();
+                else
+                    channel.Close();
+            }
+            catch (Exception)
+            {
+                channel.Abort();
+            }
+        }
+
         private TypeForTreeStructureWrapper[] GetAllObjectsOfType(Guid type, Guid relationType, string mapId, int levels, bool root = true)
         {
             try
             {
-                // A new client is created for every call and never closed or disposed here.
+                // A new client is created for every call and closed when the call ends.
                 var mapCommandCredentialsEndPoint = CreateMapCommandEndpoint();
-                return ConvertTypeForTreeToTreeStructureWrapper(mapCommandCredentialsEndPoint.GetAllObjectsOfType(type, relationType, mapId, levels, root));
+                try
+                {
+                    return ConvertTypeForTreeToTreeStructureWrapper(mapCommandCredentialsEndPoint.GetAllObjectsOfType(type, relationType, mapId, levels, root));
+                }
+                finally
+                {
+                    CloseEndpoint(mapCommandCredentialsEndPoint);
+                }
             }
             catch (FaultException<MapCommandCredentials.MapServiceFault> ex)
             {
@@ -132,7 +157,14 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommandServices
                 var mapCommandCredentialsEndPoint = CreateMapCommandEndpoint();
                 // Any reply counts as reachable: the result is discarded, and only a thrown
                 // exception shows the connection failed.
-                mapCommandCredentialsEndPoint.GetAllObjectsOfType(Guid.Parse(MapCommandLibrary.FolderType), Guid.Parse(CameraNavigationDefinition.BelongsToMap), "6cc8c8ba-b33a-4ce2-9aac-ec57d3472cf7", 2, true);
+                try
+                {
+                    mapCommandCredentialsEndPoint.GetAllObjectsOfType(Guid.Parse(MapCommandLibrary.FolderType), Guid.Parse(CameraNavigationDefinition.BelongsToMap), "6cc8c8ba-b33a-4ce2-9aac-ec57d3472cf7", 2, true);
+                }
+                finally
+                {
+                    CloseEndpoint(mapCommandCredentialsEndPoint);
+                }
             }
             catch (FaultException<MapCommandCredentials.MapServiceFault> ex)
             {
