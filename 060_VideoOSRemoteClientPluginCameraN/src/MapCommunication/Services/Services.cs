@@ -318,8 +318,15 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Services
                     }
                 default:
                     {
-                        _mapCommandClient.Close();
-                        _mapCommandClient.Dispose();
+                        if (_mapCommandClient.State != CommunicationState.Faulted)
+                        {
+                            _mapCommandClient.Close();
+                            _mapCommandClient.Dispose();
+                        }
+                        else
+                        {
+                            _mapCommandClient.Abort();
+                        }
                     }
                     _mapCommandClient = null;
                     break;
@@ -489,8 +496,15 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.Services
                     }
                 default:
                     {
-                        _mapCommandTokenClient.Close();
-                        _mapCommandTokenClient.Dispose();
+                        if (_mapCommandTokenClient.State != CommunicationState.Faulted)
+                        {
+                            _mapCommandTokenClient.Close();
+                            _mapCommandTokenClient.Dispose();
+                        }
+                        else
+                        {
+                            _mapCommandTokenClient.Abort();
+                        }
                     }
                     _mapCommandTokenClient = null;
                     break;
