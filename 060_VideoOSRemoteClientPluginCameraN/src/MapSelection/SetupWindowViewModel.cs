@@ -326,9 +326,13 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
                 // replaces it. Its Guid.Empty id marks it as a row that is not a camera.
                 CamerasListViewItems = new List<CameraOnList> { new CameraOnList(Strings.CameraSelection_LoadingCameras, Guid.Empty.ToString()) };
 
-                // A new loader is made for each selection, but earlier loaders are not
-                // unsubscribed. A late reply from a previous map can therefore still overwrite the
-                // list.
+                // A new loader is made for each selection. The earlier loader is unsubscribed and
+                // closed first, so a late reply from a previous map cannot overwrite the list.
+                if (_cameraLoader != null)
+                {
+                    _cameraLoader.CamerasLoadedEvent -= CameraLoader_CamerasLoadedEvent;
+                    _cameraLoader.Close();
+                }
                 _cameraLoader = new CameraLoader();
                 _cameraLoader.CamerasLoadedEvent += CameraLoader_CamerasLoadedEvent;
                 _cameraLoader.StartLoading(SelectedExistingMap.ID.ID, SelectedExistingMap.Name, SelectedServerId, Guid.Empty);
@@ -495,7 +499,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
                                     // other.
                                     if (!tft.IsCyclic)
                                     {
-                                        var treeItem = new TreeViewItemData(new MapId(tft, Guid.Empty), tft.Name, true);
+                                        var treeItem = new TreeViewItemData(new MapId(tft, _commThread?.ServerID ?? Guid.Empty), tft.Name, true);
                                         SetNodeImage(treeItem, _mapImage);
                                         treeItems.Add(treeItem);
                                     }
@@ -1050,9 +1054,9 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
                 }
 
                 _alternateCommThreads.Clear();
-                // Set to null afterwards, so any comm event that still arrives for a foreign or
-                // server request finds no dictionary and throws, instead of finding no match.
-                _alternateCommThreads = null;
+                // Replaced with an empty dictionary afterwards, so any comm event that still
+                // arrives for a foreign or server request finds no match and is ignored.
+                _alternateCommThreads = new Dictionary<int, CommThread>();
             }
 
             if (_commThread != null)
