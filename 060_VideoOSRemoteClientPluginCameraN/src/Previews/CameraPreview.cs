@@ -312,7 +312,7 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.Previews
         /// </summary>
         private void UpdateImageViewerInfoText()
         {
-            if (_camera != null)
+            if (_camera != null && _previewImageViewerControl != null)
             {
                 // Only Live and Operational modes show text, and only when access is denied; text
                 // that is already shown is never cleared here.
