@@ -137,6 +137,11 @@ namespace VideoOS.Transact.Server.Connectors
                             // WithCancellation lets the token end the await even if ReadAsync
                             // ignores it.
                             int bytesRead = await stream.ReadAsync(buffer, 0, buffer.Length, token).WithCancellation(token);
+                            if (bytesRead == 0)
+                            {
+                                throw new EndOfStreamException();
+                            }
+
                             var data = new byte[bytesRead];
                             Array.Copy(buffer, data, bytesRead);
                             // Data that arrives after cancellation is dropped rather than
