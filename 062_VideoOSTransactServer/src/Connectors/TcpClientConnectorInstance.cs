@@ -198,6 +198,11 @@ namespace VideoOS.Transact.Server.Connectors
                                 if (!token.IsCancellationRequested)
                                     dataReceiver.WriteRawData(copy);
                             }
+                            else
+                            {
+                                // Zero bytes means the remote end closed the connection.
+                                throw new System.IO.IOException("Connection closed by remote host.");
+                            }
                         }
                         catch (OperationCanceledException)
                         {
