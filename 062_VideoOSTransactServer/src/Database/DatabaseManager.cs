@@ -77,6 +77,10 @@ namespace VideoOS.Transact.Server.Database
                         return;
                     }
                 }
+                catch (SqlException sqlEx)
+                {
+                    _log.Error(this, string.Format(CultureInfo.InvariantCulture, "Failed to connect to database with message: {0}\r\nRetrying in 15 seconds.", sqlEx.Message));
+                }
                 await Task.Delay(15000, cancellationToken);
             }
 
@@ -1274,7 +1278,7 @@ namespace VideoOS.Transact.Server.Database
         public void ReleaseReadLockFor(Guid sourceId)
         {
             _liveSessionStarts.TryGetValue(sourceId, out ReaderWriterLockSlim readerWriterLockSlim);
-            readerWriterLockSlim.ExitReadLock();
+            readerWriterLockSlim?.ExitReadLock();
         }
 
         public void SetSourceExpired(Guid sourceId, bool isExpired)
