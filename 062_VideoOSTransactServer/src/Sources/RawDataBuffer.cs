@@ -23,6 +23,9 @@ namespace VideoOS.Transact.Server.Sources
 
         private Tuple<byte[], DateTime> _latestUnhandledEntryFromQueue;
 
+        private Decoder _decoder;
+        private Encoding _decoderEncoding;
+
         /// <summary>
         /// Null data is ignored rather than queued.
         /// </summary>
@@ -39,6 +42,11 @@ namespace VideoOS.Transact.Server.Sources
         public async Task<Tuple<StringBuilder, DateTime>> TakeAvailableAsText(Encoding encoding, CancellationToken token)
         {
             var builder = new StringBuilder();
+            if (_decoder == null || !encoding.Equals(_decoderEncoding))
+            {
+                _decoder = encoding.GetDecoder();
+                _decoderEncoding = encoding;
+            }
             // if we have just started, pull the first value off
             if (_latestUnhandledEntryFromQueue == null)
             {                
@@ -62,7 +70,9 @@ namespace VideoOS.Transact.Server.Sources
                 if (timestamp.Subtract(firstTimestamp) >= MaxTimeGap)
                     break;
 
-                builder.Append(encoding.GetString(data));
+                var chars = new char[_decoder.GetCharCount(data, 0, data.Length)];
+                _decoder.GetChars(data, 0, data.Length, chars, 0);
+                builder.Append(chars);
                 latestTimestamp = timestamp;
                 iterations++;
 
