@@ -241,6 +241,19 @@ namespace VideoOS.Transact.Server.Sources
                 {
                     StopProducerAndConsumer();
                 }
+                else if (isChangedToDisabled)
+                {
+                    // The preview keeps the connector open; only the consumer stops, and the data
+                    // then goes to the preview alone.
+                    _consumer.Close();
+                    _rawDataBuffer = null;
+                }
+                else if (isChangedToEnabled && !shouldStartProducerAndConsumer)
+                {
+                    // The preview has the connector open already; only the consumer starts again.
+                    _rawDataBuffer = new RawDataBuffer();
+                    _consumer.Init(_rawDataBuffer, _definitionItemManager.GetTransactDefinitionItem(_sourceItem.TransactDefinitionId));
+                }
             }
             // Retention is pushed on every configuration change, whether or not it changed.
             _databaseManager.SetSourceRetention(_sourceItem.FQID.ObjectId, TimeSpan.FromDays(_sourceItem.RetentionDays));
