@@ -94,9 +94,12 @@ namespace VideoOS.Common.Integration
                                 continue;
                             }
                         }
-                        // Any other element is stepped over one node at a time until the next
-                        // element.
-                        reader.Read();
+                        // The enclosing element is entered; any other element is skipped
+                        // together with its content.
+                        if (reader.Depth == 0)
+                            reader.Read();
+                        else
+                            reader.Skip();
                     }
                     // Expects an end element here; other content makes the reader throw.
                     reader.ReadEndElement(); // End layer element

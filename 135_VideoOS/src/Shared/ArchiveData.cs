@@ -96,9 +96,12 @@ namespace VideoOS.Shared
                             _cleanup = CleanupData.FromXml(reader);
                             continue;
                         }
-                        // Unknown elements are skipped one node at a time, so nested unknown
-                        // content must also be element nodes, or the loop ends early.
-                        reader.Read();//skip a node and stay on the same level
+                        // The enclosing element is entered; any other element is skipped
+                        // together with its content.
+                        if (reader.Depth == 0)
+                            reader.Read();
+                        else
+                            reader.Skip();
                     }
                     reader.ReadEndElement();//skip archive node
                 }
