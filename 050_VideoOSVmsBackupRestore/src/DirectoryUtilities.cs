@@ -185,7 +185,7 @@ namespace VideoOS.Vms.BackupRestore
 				string domain, accountName;
 				ParseIdentityName(userAccount, out domain, out accountName);
 				NTAccount account;
-				if (String.Compare(userMachineName, domain, StringComparison.OrdinalIgnoreCase) == 0)
+				if (String.IsNullOrEmpty(domain) || String.Compare(userMachineName, domain, StringComparison.OrdinalIgnoreCase) == 0)
 				{
 					// This is a local account and no domain name is to be used. That is just the account name.
 					account = new NTAccount(accountName);

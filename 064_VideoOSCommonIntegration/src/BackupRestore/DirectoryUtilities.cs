@@ -229,7 +229,7 @@ namespace VideoOS.Common.Integration.BackupRestore
 
 				ParseIdentityName(userAccount, out domain, out accountName);
 				NTAccount ntAccount;
-				if (String.Compare(userMachineName, domain, StringComparison.OrdinalIgnoreCase) == 0)
+				if (String.IsNullOrEmpty(domain) || String.Compare(userMachineName, domain, StringComparison.OrdinalIgnoreCase) == 0)
 				{
 					ntAccount = new NTAccount(accountName);
 				}
