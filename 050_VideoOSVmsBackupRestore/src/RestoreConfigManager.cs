@@ -87,18 +87,20 @@ namespace VideoOS.Vms.BackupRestore
         public void BeginPrepareForRestore(string backupFileName, string localTargetFolderName, string shareName)
         {
             PrepareForRestoreWorkerDel prepareForRestoreWorkerDel = PrepareForRestoreWorker;
+            IncreaseNoofActiveActions();
             prepareForRestoreWorkerDel.BeginInvoke(backupFileName, localTargetFolderName, shareName, ActionCompleted, RestoreConfigActionStatus.PreparingForRestore);
         }
 
         public EventArgs PrepareForRestore(string backupFileName, string localTargetFolderName, string shareName)
         {
+            IncreaseNoofActiveActions();
             try
             {
                 return PrepareForRestoreWorker(backupFileName, localTargetFolderName, shareName);
             }
             finally
             {
-               // Pairs with the increment at the start of the worker, so early returns and
+               // Pairs with the increment before the worker, so early returns and
                // exceptions still leave the count balanced.
                DecreaseNoofActiveActions();   
             }
@@ -107,10 +109,6 @@ namespace VideoOS.Vms.BackupRestore
         private EventArgs PrepareForRestoreWorker(string backupFileName, string localTargetFolderName, string shareName)
         {
             EventArgs retVal;
-
-            // Incremented before argument checks so every return path is matched by the caller's
-            // decrement.
-            IncreaseNoofActiveActions();
 
             if (string.IsNullOrEmpty(backupFileName) || string.IsNullOrEmpty(localTargetFolderName))
             {
@@ -218,11 +216,13 @@ namespace VideoOS.Vms.BackupRestore
         public void BeginValidateForRestore(string backupFolderName, IList<RegisteredService> registeredServices)
         {
             ValidateForRestoreWorkerDel validateForRestoreWorkerDel = ValidateForRestoreWorker;
+            IncreaseNoofActiveActions();
             validateForRestoreWorkerDel.BeginInvoke(backupFolderName, registeredServices, ActionCompleted, RestoreConfigActionStatus.Validating);
         }
 
         public EventArgs ValidateForRestore(string backupFolderName, IList<RegisteredService> registeredServices)
         {
+            IncreaseNoofActiveActions();
             try
             {
                 return ValidateForRestoreWorker(backupFolderName, registeredServices);
@@ -235,8 +235,6 @@ namespace VideoOS.Vms.BackupRestore
 
         private EventArgs ValidateForRestoreWorker(string fullBackupFolderPath, IList<RegisteredService> registeredServices)
         {
-            IncreaseNoofActiveActions();
-
             if (string.IsNullOrEmpty(fullBackupFolderPath))
             {
                 return new RestoreActionFailedEventArgs(RestoreConfigActionStatus.Validating, RestoreConfigError.InvalidStartParameters, "Invalid start parameters to ValidateForRestore()", null, null);
@@ -322,11 +320,13 @@ namespace VideoOS.Vms.BackupRestore
         public void BeginRestore(string backupFolderName)
         {
             RestoreWorkerDel restoreWorkerDel = RestoreWorker;
+            IncreaseNoofActiveActions();
             restoreWorkerDel.BeginInvoke(backupFolderName, ActionCompleted, RestoreConfigActionStatus.Restoring);
         }
 
         public EventArgs Restore(string backupFolderName)
         {
+            IncreaseNoofActiveActions();
             try
             {
                return RestoreWorker(backupFolderName);
@@ -343,7 +343,6 @@ namespace VideoOS.Vms.BackupRestore
         /// </summary>
         private EventArgs RestoreWorker(string backupFolderName)
         {
-            IncreaseNoofActiveActions();
             if (string.IsNullOrEmpty(backupFolderName))
             {
                 return new RestoreActionFailedEventArgs(RestoreConfigActionStatus.Restoring, RestoreConfigError.InvalidStartParameters, "Invalid start parameters to Restore()", null, null);

@@ -64,6 +64,7 @@ namespace VideoOS.Common.Integration.BackupRestore
 			PrepareForRestoreWorkerDel prepareForRestoreWorkerDel = new PrepareForRestoreWorkerDel(PrepareForRestoreWorker);
 			// Runs the worker on a thread-pool thread. The status passed as AsyncState tells
 			// ActionCompleted which delegate to end, and the result arrives only as an event.
+			IncreaseNoofActiveActions();
 			prepareForRestoreWorkerDel.BeginInvoke(backupFileName, localTargetFolderName, shareName, ActionCompleted, RestoreConfigActionStatus.PreparingForRestore);
 			prepareForRestoreWorkerDel = null;
 		}
@@ -77,8 +78,9 @@ namespace VideoOS.Common.Integration.BackupRestore
 		/// <returns>RestoreActionSucceededEventArgs, RestoreActionFailedEventArgs or RestoreActionAbortedEventArgs.</returns>
 		public EventArgs PrepareForRestore(string backupFileName, string localTargetFolderName, string shareName)
 		{ 
-			// Pairs with the increment at the start of the worker. The finally keeps the count
+			// Pairs with the increment made here before the worker runs. The finally keeps the count
 			// right on early returns and exceptions.
+			IncreaseNoofActiveActions();
 			try
 			{
 				return PrepareForRestoreWorker(backupFileName, localTargetFolderName, shareName);
@@ -91,10 +93,9 @@ namespace VideoOS.Common.Integration.BackupRestore
 
 		private EventArgs PrepareForRestoreWorker(string backupFileName, string localTargetFolderName, string shareName)
 		{
-			// Counted when the worker starts, not when BeginPrepareForRestore returns, so a wait
-			// started right after the Begin call can still see zero. Every early return below is
-			// balanced by the decrement in PrepareForRestore's finally or in ActionCompleted.
-			IncreaseNoofActiveActions();
+			// Counted by the caller before the worker starts, so a wait started right after the
+			// Begin call sees the action. Every early return below is balanced by the decrement
+			// in PrepareForRestore's finally or in ActionCompleted.
 
 			if (string.IsNullOrEmpty(backupFileName) ||
 				string.IsNullOrEmpty(localTargetFolderName))
@@ -201,6 +202,7 @@ namespace VideoOS.Common.Integration.BackupRestore
 		public void BeginValidateForRestore(string backupFolderName, IList<RegisteredService> registeredServices)
 		{ 
 			ValidateForRestoreWorkerDel validateForRestoreWorkerDel = new ValidateForRestoreWorkerDel(ValidateForRestoreWorker);
+			IncreaseNoofActiveActions();
 			validateForRestoreWorkerDel.BeginInvoke(backupFolderName, registeredServices, ActionCompleted, RestoreConfigActionStatus.Validating);
 			validateForRestoreWorkerDel = null;
 		}
@@ -213,6 +215,7 @@ namespace VideoOS.Common.Integration.BackupRestore
 		/// <returns>ValidateSucceededEventArgs, RestoreActionFailedEventArgs or RestoreActionAbortedEventArgs.</returns>
 		public EventArgs ValidateForRestore(string backupFolderName, IList<RegisteredService> registeredServices)
 		{ 
+			IncreaseNoofActiveActions();
 			try
 			{
 				return ValidateForRestoreWorker(backupFolderName, registeredServices);
@@ -225,8 +228,6 @@ namespace VideoOS.Common.Integration.BackupRestore
 
 		private EventArgs ValidateForRestoreWorker(string fullBackupFolderPath, IList<RegisteredService> registeredServices)
 		{
-			IncreaseNoofActiveActions();
-
 			if (string.IsNullOrEmpty(fullBackupFolderPath))
 			{
 				return new RestoreActionFailedEventArgs(RestoreConfigActionStatus.Validating, RestoreConfigError.InvalidStartParameters, "Invalid start parameters to ValidateForRestore()", null, null);
@@ -314,6 +315,7 @@ namespace VideoOS.Common.Integration.BackupRestore
 		public void BeginRestore(string backupFolderName)
 		{ 
 			RestoreWorkerDel validateForRestoreWorkerDel = new RestoreWorkerDel(RestoreWorker);
+			IncreaseNoofActiveActions();
 			validateForRestoreWorkerDel.BeginInvoke(backupFolderName, ActionCompleted, RestoreConfigActionStatus.Restoring);
 			validateForRestoreWorkerDel = null;
 		}
@@ -325,6 +327,7 @@ namespace VideoOS.Common.Integration.BackupRestore
 		/// <returns>RestoreActionSucceededEventArgs, RestoreActionFailedEventArgs or RestoreActionAbortedEventArgs.</returns>
 		public EventArgs Restore(string backupFolderName)
 		{ 
+			IncreaseNoofActiveActions();
 			try
 			{
 				return RestoreWorker(backupFolderName);
@@ -337,8 +340,6 @@ namespace VideoOS.Common.Integration.BackupRestore
 
 		private EventArgs RestoreWorker(string backupFolderName)
 		{
-			IncreaseNoofActiveActions();
-
 			if (string.IsNullOrEmpty(backupFolderName))
 			{
 				return new RestoreActionFailedEventArgs(RestoreConfigActionStatus.Restoring, RestoreConfigError.InvalidStartParameters, "Invalid start parameters to Restore()", null, null);
@@ -688,7 +689,7 @@ namespace VideoOS.Common.Integration.BackupRestore
 				{
 					case RestoreConfigActionStatus.PreparingForRestore:
 						{
-							// Balances the IncreaseNoofActiveActions inside the worker. It runs
+							// Balances the IncreaseNoofActiveActions in the Begin method. It runs
 							// before EndInvoke, so the count drops even when the worker threw.
 							// Only prepare, validate and restore are counted, matching the three
 							// cases that decrement here.
