@@ -145,7 +145,24 @@ namespace VideoOS.Common.Integration
             _processingThread = null;
 
             if (_messagePersister != null)
+            {
+                try
+                {
+                    lock (_messageQueue)
+                    {
+                        if (_messageQueue.Count > 0)
+                            _messagePersister.PersistMessages(_messageQueue.ToArray());
+                        _messageQueue.Clear();
+                    }
+                }
+                catch (OutOfMemoryException)
+                {
+                    throw;
+                }
+                catch (Exception)
+                { }
                 _messagePersister.Close();
+            }
         }
 
         /// <summary>
@@ -305,7 +322,18 @@ namespace VideoOS.Common.Integration
 
                     // On failure the whole combined batch, including messages just read back from
                     // storage, is stored again.
-                    if (!_processDelegate(messages))
+                    bool processed = false;
+                    try
+                    {
+                        processed = _processDelegate(messages);
+                    }
+                    catch (OutOfMemoryException)
+                    {
+                        throw;
+                    }
+                    catch (Exception)
+                    { }
+                    if (!processed)
                     {
                         try
                         {
