@@ -76,6 +76,7 @@ namespace VideoOS.Common.Integration
 
         public CertificateSelection2()
         {
+            CertificateHash = new byte[0];
         }
 
 
