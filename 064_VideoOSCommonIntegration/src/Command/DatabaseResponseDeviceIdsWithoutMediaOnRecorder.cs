@@ -23,6 +23,7 @@ namespace VideoOS.Common.Integration.Command
         /// <summary>
         /// Left null by the status and message constructor.
         /// </summary>
+        [DataMember]
         public Guid[] DeviceIds { get; private set; }
 
         /// <summary>
