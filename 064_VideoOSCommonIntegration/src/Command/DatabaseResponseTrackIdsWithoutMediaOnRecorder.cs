@@ -8,6 +8,7 @@ namespace VideoOS.Common.Integration.Command
     [DataContract]
     public class DatabaseResponseTrackIdsWithoutMediaOnRecorder : DatabaseResponse
     {
+        [DataMember]
         public Guid[] TrackIds { get; private set; }
 
         public DatabaseResponseTrackIdsWithoutMediaOnRecorder(Guid[] trackIds) : base(DatabaseOperation.FilterTrackIdsToThoseWithoutMediaOnRecorder)
