@@ -87,7 +87,7 @@ namespace VideoOS.Common.Integration.Command
                 ResponseBase response = null;
                 // The wait runs on a pool thread so the caller can stop waiting on cancellation
                 // while the queue wait continues.
-                var task = Task.Run(() => { response = GetResponseFromQueue(timeout); });
+                var task = Task.Run(() => { response = GetResponseFromQueue(timeout, cancellationToken); });
                 try
                 {
                     task.Wait(cancellationToken);
@@ -95,8 +95,8 @@ namespace VideoOS.Common.Integration.Command
                 catch (OperationCanceledException)
                 {
                     // On cancellation, wakes the pool thread blocked in Monitor.Wait so it stops
-                    // waiting early; that thread then returns null or a queued response, and any
-                    // response it dequeues is dropped.
+                    // waiting early; that thread then returns null and leaves any queued response
+                    // for the next reader.
                     lock (responseQueue)
                     {
                         System.Threading.Monitor.Pulse(responseQueue);
@@ -110,23 +110,23 @@ namespace VideoOS.Common.Integration.Command
                 return response;
             }
 
-            private ResponseBase GetResponseFromQueue(TimeSpan timeout)
+            private ResponseBase GetResponseFromQueue(TimeSpan timeout, CancellationToken cancellationToken)
             {
                 lock (responseQueue)
                 {
-                    // Responses already queued are returned at once without waiting.
-                    if (responseQueue.Count > 0)
-                    {
+                    if (!cancellationToken.IsCancellationRequested && responseQueue.Count > 0)
                         return responseQueue.Dequeue();
-                    }
-                    // Monitor.Wait releases the lock while waiting; it returns true when pulsed,
-                    // and the queue can still be empty if the pulse came from cancellation.
-                    if (System.Threading.Monitor.Wait(responseQueue, timeout))
+                    bool pulsed = !cancellationToken.IsCancellationRequested
+                        && System.Threading.Monitor.Wait(responseQueue, timeout);
+                    if (cancellationToken.IsCancellationRequested)
                     {
-                        if (responseQueue.Count == 0)
-                            return null;
-                        return responseQueue.Dequeue();
+                        // Hands the wake-up on so a queued response reaches another reader.
+                        if (responseQueue.Count > 0)
+                            System.Threading.Monitor.Pulse(responseQueue);
+                        return null;
                     }
+                    if (pulsed && responseQueue.Count > 0)
+                        return responseQueue.Dequeue();
                     return null;
                 }
             }
