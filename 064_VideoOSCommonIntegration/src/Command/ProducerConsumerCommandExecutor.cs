@@ -103,14 +103,14 @@ namespace VideoOS.Common.Integration.Command
                         RemoveThreads(1);
                     }
                     // Once idle, the monitor Sets then Resets OnHold to release waiting consumers
-                    // once. It then blocks on OnHold itself until a producer enqueues or Stop is
-                    // called, so no ticks run while idle.
+                    // once. It then blocks on OnHold itself until a producer enqueues, Stop is
+                    // called or MonitorInterval elapses, so an item queued meanwhile is still seen.
                     if (Queue.Count == 0 && consumerCount <= MinThreads)
                     {
                         OnHold.Set(); //this will toggle for all threads
                         OnHold.Reset(); //the threads should process everything and sit idle now
                         // go into a deep sleep until needed
-                        OnHold.WaitOne();
+                        OnHold.WaitOne(MonitorInterval);
                     }
                 }
             }
@@ -193,9 +193,9 @@ namespace VideoOS.Common.Integration.Command
                             continue;
                         }
                         // OnHold is manual reset and producers Reset it right after enqueueing, so
-                        // a waiting thread is released only during that short Set window or by
-                        // Stop.
-                        OnHold.WaitOne(); // dormant wait until awakened that queue has new items
+                        // a waiting thread is released during that short Set window, by Stop, or
+                        // when MonitorInterval elapses so it checks the queue again.
+                        OnHold.WaitOne(MonitorInterval); // dormant wait until awakened that queue has new items
                     }
                 }
                 catch (Exception ex)
@@ -245,6 +245,9 @@ namespace VideoOS.Common.Integration.Command
             //starts the monitor thread
             public void Start()
             {
+                _monitorExitRequested = false;
+                _allExitRequested = false;
+                OnHold.Reset();
                 //the monitor thread is meant to sleep forever unless there are issues
                 var monitor = new Thread(MonitorWorker) { Name = "Consumer Thread Monitor", IsBackground = true };
                 // Only the monitor starts here; consumers are created later by the monitor as the
@@ -348,7 +351,22 @@ namespace VideoOS.Common.Integration.Command
             }
             // Process returns as soon as the item is queued. Items leave the queue in FIFO order,
             // but with several consumers they may finish in any order.
-            Producer.AddToQueue(() => commandHandler.Execute(command, state, responseSink));
+            Producer.AddToQueue(() =>
+            {
+                try
+                {
+                    commandHandler.Execute(command, state, responseSink);
+                }
+                catch (OutOfMemoryException)
+                {
+                    throw;
+                }
+                catch (Exception exception)
+                {
+                    CommandProcessor.LogUnhandledCommandHandlerException(command, exception);
+                    responseSink.AddResponse(new ExceptionResponse(exception));
+                }
+            });
         }
         #endregion
     }
