@@ -66,36 +66,42 @@ namespace VideoOS.Common.Integration.Command
         /// Gets the retention id.
         /// </summary>
         /// <value>Represents a reference id in the database.</value>
+        [DataMember]
         public string RetentionId { get; private set; }
 
         /// <summary>
         /// Gets the header.
         /// </summary>
         /// <value>The header.</value>
+        [DataMember]
         public string Header { get; private set; }
 
         /// <summary>
         /// Gets the name of the user.
         /// </summary>
         /// <value>The name of the user.</value>
+        [DataMember]
         public string UserName { get; private set; }
 
         /// <summary>
         /// Gets the start date.
         /// </summary>
         /// <value>The start date.</value>
+        [DataMember]
         public DateTime StartDate { get; private set; }
 
         /// <summary>
         /// Gets the end date.
         /// </summary>
         /// <value>The end date.</value>
+        [DataMember]
         public DateTime EndDate { get; private set; }
 
         /// <summary>
         /// Gets the expiry date.
         /// </summary>
         /// <value>The expiry date.</value>
+        [DataMember]
         public DateTime ExpiryDate { get; private set; }
 
         /// <summary>
@@ -114,8 +120,10 @@ namespace VideoOS.Common.Integration.Command
         /// Gets the restore data.
         /// </summary>
         /// <value>The restore data.</value>
+        [DataMember]
         public ICollection<string> Devices { get; private set; }
 
+        [DataMember]
         public StickerSizeCollection StickerSizes { get; private set; }
 
         /// <summary>
