@@ -82,7 +82,7 @@ namespace VideoOS.Common.Integration.Communication
                 throw new ArgumentNullException(nameof(identity));
             }
             // The arrays are cloned, so later changes to the source arrays do not reach the DTO; a
-            // null MemberOf or Members throws NullReferenceException.
+            // null MemberOf or Members stays null.
             return new IdentityDto
             {
                 Sid = identity.Sid,
@@ -93,8 +93,8 @@ namespace VideoOS.Common.Integration.Communication
                 DistinguishedName = identity.DistinguishedName,
                 Deleted = identity.Deleted,
                 Description = identity.Description,
-                MemberOf = (string[])identity.MemberOf.Clone(),
-                Members = (string[])identity.Members.Clone()
+                MemberOf = (string[])identity.MemberOf?.Clone(),
+                Members = (string[])identity.Members?.Clone()
             };
         }
 
@@ -109,8 +109,8 @@ namespace VideoOS.Common.Integration.Communication
             {
                 throw new ArgumentNullException(nameof(identityDto));
             }
-            // The cloning mirrors Create, and a DTO deserialized without MemberOf or Members
-            // throws here as well.
+            // The cloning mirrors Create; a DTO deserialized without MemberOf or Members gets
+            // empty arrays, as a new Identity has.
             return new Identity
             {
                 Sid = identityDto.Sid,
@@ -121,8 +121,8 @@ namespace VideoOS.Common.Integration.Communication
                 DistinguishedName = identityDto.DistinguishedName,
                 Deleted = identityDto.Deleted,
                 Description = identityDto.Description,
-                MemberOf = (string[])identityDto.MemberOf.Clone(),
-                Members = (string[])identityDto.Members.Clone()
+                MemberOf = (string[])identityDto.MemberOf?.Clone() ?? new string[0],
+                Members = (string[])identityDto.Members?.Clone() ?? new string[0]
             };
         }
     }
