@@ -16,6 +16,7 @@ namespace VideoOS.Common.Integration.Communication
         /// Never null after Create, since an empty list becomes an empty array; a collection built
         /// any other way leaves it null, and GetSecurityTokens would throw on it.
         /// </summary>
+        [DataMember]
         private SecurityTokenDto[] securityTokenDtos;
 
 		/// <summary>
