@@ -17,6 +17,7 @@ namespace VideoOS.Common.Integration.Communication
         /// ServerTime records the sender's clock when the DTO is created and is used on the
         /// receiving side to shift RegistrationTime.
         /// </summary>
+        [DataMember]
         private DateTime ServerTime;
 
 		/// <summary>
