@@ -24,9 +24,10 @@ namespace VideoOS.Common.Integration.Communication
         public SecurityTokenDto2? SecurityToken { get; set; }
 
         /// <summary>
-        /// This field has no DataMember attribute, so the data contract serializer and Json.NET
-        /// (opt-in) do not send it; only binary serialization carries it.
+        /// The server time at creation, sent by the data contract serializer, Json.NET (opt-in)
+        /// and binary serialization.
         /// </summary>
+        [DataMember]
         private DateTime ServerTime;
 
         /// <summary>
@@ -56,8 +57,6 @@ namespace VideoOS.Common.Integration.Communication
 
             if (securityTokenWithServerTimeDto2.SecurityToken != null)
             {
-                // When ServerTime was not received it stays at its default, so the offset equals
-                // the full current time and the registration time moves far into the future.
                 var offset = (DateTime.UtcNow - securityTokenWithServerTimeDto2.ServerTime);
                 // Shifts the registration time by the clock difference, for example a receiver
                 // clock 5 seconds ahead moves it forward by 5 seconds; this changes the DTO passed
