@@ -601,6 +601,12 @@ namespace VideoOS.Common.Integration.Communication
 
         private static Uri CreateUriWithSchemeAndPort(string url, string scheme, int port)
         {
+            var doesUrlNeedModification = DoesUrlNeedModification(url);
+            if (doesUrlNeedModification != null && (bool)doesUrlNeedModification)
+            {
+                url = ModifyUrlToIPv6(url)
+                    .ToString();
+            }
             Uri uri = new UriBuilder(url).Uri;
 
             if (uri.HasValidScheme())

@@ -295,10 +295,15 @@ namespace VideoOS.Common.Integration.Communication
         }
 
         /// <summary>
-        /// This path does not bracket IPv6 literals the way CreateUriWithScheme does.
+        /// This path brackets IPv6 literals the same way CreateUriWithScheme does.
         /// </summary>
         private static Uri CreateUriWithSchemeAndPort(string url, string scheme, int port)
         {
+            var ipv6modify = DoesUrlNeedModification(url);
+            if (ipv6modify.HasValue && true == ipv6modify.Value)
+            {
+                url = ModifyUrlToIPv6(url).ToString();
+            }
             // Try and create uri from url string supplied
             var uri = new UriBuilder(url).Uri;
 
