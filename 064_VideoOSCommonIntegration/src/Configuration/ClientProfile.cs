@@ -189,10 +189,12 @@ namespace VideoOS.Common.Integration.Configuration
             _table = _configurationManager.Dataset.ClientProfile;
             _configurationManager.EnsureTableDataLoaded(_table);
 
-            // Rows the DataTable already marks as deleted are still enumerated, and the cast to
-            // the typed row would then read a deleted row.
+            // Rows the DataTable already marks as deleted are still enumerated, so they are
+            // skipped here.
             foreach (DataRow row in _table)
             {
+                if (row.RowState == DataRowState.Deleted)
+                    continue;
                 Add((ConfigurationDataSet.ClientProfileRow)row);
             }
         }

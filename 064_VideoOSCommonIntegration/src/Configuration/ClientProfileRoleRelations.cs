@@ -97,6 +97,9 @@ namespace VideoOS.Common.Integration.Configuration
 
 			foreach (System.Data.DataRow row in _table)
 			{
+				// Rows already marked as deleted are still enumerated, so they are skipped here.
+				if (row.RowState == System.Data.DataRowState.Deleted)
+					continue;
 				// A second row with the same IDRole makes Dictionary.Add throw ArgumentException
 				// and stops construction.
 				Add((ConfigurationDataSet.ClientProfileRoleRelationRow)row);
