@@ -165,8 +165,10 @@ namespace VideoOS.Common.Integration.Configuration
         /// <returns>The client profile relation.</returns>
 		public ClientProfileRoleRelation Add(System.Guid IDClientProfile, System.Guid IDRole)
 		{
-			// The row is added to the table before the dictionary; if IDRole is already present,
-			// the new row stays in the table although Dictionary.Add throws.
+			// The row is added to the table only when IDRole is not yet present, so a rejected
+			// add leaves no row behind.
+			if (Dictionary.Contains(IDRole))
+				throw new ArgumentException("A relation for this role already exists.", "IDRole");
 			ClientProfileRoleRelation clientProfileRoleRelation = new ClientProfileRoleRelation(_configurationManager, _table.AddClientProfileRoleRelationRow(IDClientProfile.ToString(), IDRole.ToString()));
 			Dictionary.Add(IDRole, clientProfileRoleRelation);
 			return clientProfileRoleRelation;
