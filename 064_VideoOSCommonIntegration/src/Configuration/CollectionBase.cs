@@ -197,7 +197,7 @@ namespace VideoOS.Common.Integration.Configuration
                 removeList.ForEach(i => Dictionary.Remove(i));
 
                 // move deleted items back to the collection dict (in case they were rejected)
-                _deletedItems.ForEach(di => Dictionary.Add(di.ID, di)); // re-add
+                _deletedItems.FindAll(di => di.DataRow.RowState != DataRowState.Detached).ForEach(di => Dictionary.Add(di.ID, di)); // re-add
                 _deletedItems.Clear();
                 
                 _modified = false;
