@@ -163,7 +163,7 @@ namespace VideoOS.Common.Integration.Configuration
                 deletedIds.ForEach(delegate(string i) { Dictionary.Remove(i); });
 
                 // Undelete removed objects
-                _deletedItems.ForEach(delegate(IConfigurationItemString di) { Dictionary.Add(di.ID, di); });
+                _deletedItems.ForEach(delegate(IConfigurationItemString di) { if (di.DataRow.RowState != DataRowState.Detached) Dictionary.Add(di.ID, di); });
 
                 // The new items are dropped before the deleted ones are put back. This avoids a
                 // duplicate-key exception when a new item reused the ID of a removed item.
