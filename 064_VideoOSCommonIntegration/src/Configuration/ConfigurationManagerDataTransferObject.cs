@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Runtime.Serialization;
 using System.Data;
 using System.Data.SqlTypes;
@@ -115,10 +116,48 @@ namespace VideoOS.Common.Integration.Configuration
 		{
 			MemoryStream ms = new MemoryStream(data);
 			BinaryFormatter formatter = new BinaryFormatter();
+			formatter.Binder = new DataSetBinder(typeof(ConfigurationDataSet));
 			Stream s = new InflaterInputStream(ms);
 			object ds = formatter.Deserialize(s);
 			s.Close();
 			return ds;
+		}
+
+		/// <summary>
+		/// Lets a BinaryFormatter read only the given typed DataSet and the types that a DataSet
+		/// serializes (its remoting version is a System.Version); the security data transfer object
+		/// uses it as well.
+		/// </summary>
+		internal sealed class DataSetBinder : SerializationBinder
+		{
+			private readonly Type _dataSetType;
+
+			internal DataSetBinder(Type dataSetType)
+			{
+				_dataSetType = dataSetType;
+			}
+
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName, false);
+				Type element = type;
+				while (element != null && element.IsArray)
+					element = element.GetElementType();
+				if (element == null || !IsAllowed(element))
+					throw new SerializationException("Unexpected type in serialized dataset: " + typeName);
+				return type;
+			}
+
+			private bool IsAllowed(Type t)
+			{
+				return t == _dataSetType
+					|| t.Assembly == typeof(DataSet).Assembly
+					|| t.IsPrimitive
+					|| t == typeof(object) || t == typeof(string) || t == typeof(decimal)
+					|| t == typeof(DateTime) || t == typeof(DateTimeOffset) || t == typeof(TimeSpan)
+					|| t == typeof(Guid) || t == typeof(DBNull) || t == typeof(Version)
+					|| t == typeof(ArrayList) || t == typeof(Hashtable) || t == typeof(BitArray);
+			}
 		}
 		#endregion
 	}

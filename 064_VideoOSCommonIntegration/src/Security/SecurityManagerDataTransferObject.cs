@@ -109,6 +109,7 @@ namespace VideoOS.Common.Integration.Security
         {
             var s = new MemoryStream(data);
             var f = new BinaryFormatter();
+            f.Binder = new Configuration.ConfigurationManagerDataTransferObject.DataSetBinder(typeof(SecurityDataSet));
             Stream s_unzip = new InflaterInputStream(s);
             var result = f.Deserialize(s_unzip);
             s_unzip.Close();
