@@ -181,7 +181,7 @@ namespace VideoOS.Common.Integration.Configuration
 					}
 				}
 				removed.ForEach(i => { items.Remove(i); });
-				deletedItems.ForEach(i => { items.Add(i); });
+				deletedItems.ForEach(i => { if (i.DataRow.RowState != DataRowState.Detached) items.Add(i); });
 				deletedItems.Clear();
 				modified = false;
 			}
