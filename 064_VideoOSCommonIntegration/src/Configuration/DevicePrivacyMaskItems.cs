@@ -110,12 +110,12 @@ namespace VideoOS.Common.Integration.Configuration
         }
 
         /// <summary>
-        /// Loads every listed device that is not yet cached; an empty array does nothing, but any
-        /// ids with dynamic loading off throws ConfigurationItemNotFoundException.
+        /// Loads every listed device that is not yet cached; if none are missing it does nothing, but any
+        /// uncached ids with dynamic loading off throw ConfigurationItemNotFoundException.
         /// </summary>
         public void EnsureDevicePrivacyMaskItemsLoaded(Guid[] deviceIds)
         {
-            List<Guid> toLookupIds = new List<Guid>(deviceIds);
+            List<Guid> toLookupIds = new List<Guid>(deviceIds.Where(id => !dictionary.Any(kvp => kvp.Key.DeviceId == id)));
             if (toLookupIds.Count > 0)
             {
                 if (!configurationManager.UseDynamicLoad)
