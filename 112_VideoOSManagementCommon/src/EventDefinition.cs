@@ -365,14 +365,13 @@ namespace VideoOS.Management.Common
             writer.WriteElementString("Id", ID.ToString());
             writer.WriteElementString("Name", Name);
             writer.WriteStartElement("DisplayName");
-            // ToString() on a null reference id throws NullReferenceException. The string
-            // constructor leaves the id null when the attribute is missing, so such a definition
-            // cannot be saved back.
-            writer.WriteAttributeString("referenceid", DisplayNameReferenceId.ToString());
+            if (DisplayNameReferenceId != null)
+                writer.WriteAttributeString("referenceid", DisplayNameReferenceId.ToString());
             writer.WriteValue(DisplayName);
             writer.WriteEndElement();
             writer.WriteStartElement("Description");
-            writer.WriteAttributeString("referenceid", DescriptionReferenceId.ToString());
+            if (DescriptionReferenceId != null)
+                writer.WriteAttributeString("referenceid", DescriptionReferenceId.ToString());
             writer.WriteValue(Description); 
             writer.WriteEndElement();
             // An empty Parameters element is always written; the reader ignores it.

@@ -147,12 +147,14 @@ namespace VideoOS.Common.Integration.Configuration
             writer.WriteElementString("Name", Name);
 
             writer.WriteStartElement("DisplayName");
-            writer.WriteAttributeString("referenceid", DisplayNameReferenceId.ToString());
+            if (DisplayNameReferenceId != null)
+                writer.WriteAttributeString("referenceid", DisplayNameReferenceId.ToString());
             writer.WriteValue(DisplayName);
             writer.WriteEndElement();
 
             writer.WriteStartElement("Description");
-            writer.WriteAttributeString("referenceid", DescriptionReferenceId.ToString());
+            if (DescriptionReferenceId != null)
+                writer.WriteAttributeString("referenceid", DescriptionReferenceId.ToString());
             writer.WriteValue(Description);
             writer.WriteEndElement();
 
