@@ -29,9 +29,9 @@ namespace VideoOS.Common.Integration.Configuration
 		/// <returns></returns>
 		protected override IConfigurationItem GetInstance(ConfigurationManager manager, DataRow row)
 		{
-			// The row is cast to RecorderGroupsRow, not an event type row; if the cast fails, a
+			// The row is cast to EventTypeGroupsRow; if the cast fails, a
 			// null row is passed on to the group.
-			return new EventTypeGroup(manager, row as ConfigurationDataSet.RecorderGroupsRow);
+			return new EventTypeGroup(manager, row as ConfigurationDataSet.EventTypeGroupsRow);
 		}
 
 		/// <summary>

@@ -17,7 +17,7 @@ namespace VideoOS.Shared.Configuration
         {
             // The cast yields null for any other row type, which the EventTypeGroup constructor
             // then receives.
-            return new EventTypeGroup(manager, row as RecorderGroupsRow);
+            return new EventTypeGroup(manager, row as EventTypeGroupsRow);
         }
 
         /// <summary>

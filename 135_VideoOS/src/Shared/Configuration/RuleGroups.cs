@@ -12,9 +12,9 @@ namespace VideoOS.Shared.Configuration
 
 		protected override IConfigurationItem GetInstance(ConfigurationManager manager, DataRow row)
 		{
-			// The row is cast with "as" to RecorderGroupsRow, so a row of any other type reaches
+			// The row is cast with "as" to RuleGroupsRow, so a row of any other type reaches
 			// the RuleGroup constructor as null.
-			return new RuleGroup(manager, row as DataSet.ConfigurationDataSet.RecorderGroupsRow);
+			return new RuleGroup(manager, row as DataSet.ConfigurationDataSet.RuleGroupsRow);
 		}
 
 		public RuleGroup Add(Guid ID, string name, RuleGroup parent, string description, bool builtIn, bool autoInsertNew, bool isUserControlled)

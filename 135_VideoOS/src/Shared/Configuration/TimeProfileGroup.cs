@@ -26,9 +26,9 @@ namespace VideoOS.Shared.Configuration
         /// <returns>IConfigurationItem instance</returns>
         protected override IConfigurationItem GetInstance(ConfigurationManager manager, DataRow row)
         {
-            // The row is cast to RecorderGroupsRow; the as cast yields null when the row is of
+            // The row is cast to TimeProfileGroupsRow; the as cast yields null when the row is of
             // another type.
-            return new TimeProfileGroup(manager, row as ConfigurationDataSet.RecorderGroupsRow);
+            return new TimeProfileGroup(manager, row as ConfigurationDataSet.TimeProfileGroupsRow);
         }
 
         /// <summary>
