@@ -203,7 +203,7 @@ namespace VideoOS.Common.Integration.Configuration
 				DeviceRecorderPlugin item;
 
 				DeviceRecorderPluginKey key = new DeviceRecorderPluginKey(recorderPluginId, deviceId);
-				if (!dictionary.TryGetValue(key, out item))
+				if (!dictionary.TryGetValue(key, out item) && !notCachedIds.Contains(deviceId))
 				{
 					notCachedIds.Add(deviceId);
 				}

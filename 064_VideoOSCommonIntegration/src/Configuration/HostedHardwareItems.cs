@@ -66,7 +66,7 @@ namespace VideoOS.Common.Integration.Configuration
             foreach (int id in ids)
             {
                 HostedHardware value;
-                if (!this.dictionary.TryGetValue(id, out value))
+                if (!this.dictionary.TryGetValue(id, out value) && !idsNotFound.Contains(id))
                 {
                     idsNotFound.Add(id);
                 }

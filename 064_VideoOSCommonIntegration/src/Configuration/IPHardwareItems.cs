@@ -117,13 +117,12 @@ namespace VideoOS.Common.Integration.Configuration
         public void EnsureHardwareItemsLoaded(Guid[] hardwareIds)
         {
             List<Guid> list = new List<Guid>();
-            // Only ids not yet held are collected. A missing id listed twice is kept twice and
-            // counts twice toward a round's size. An empty array loads nothing and never checks
-            // UseDynamicLoad.
+            // Only ids not yet held are collected, each once. An empty array loads nothing and
+            // never checks UseDynamicLoad.
             foreach (Guid id in hardwareIds)
             {
                 IPHardware dummy;
-                if (!dictionary.TryGetValue(id, out dummy))
+                if (!dictionary.TryGetValue(id, out dummy) && !list.Contains(id))
                     list.Add(id);
             }
             if (list.Count > 0)
