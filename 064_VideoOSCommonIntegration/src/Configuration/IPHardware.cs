@@ -1042,7 +1042,7 @@ namespace VideoOS.Common.Integration.Configuration
                             string icpDeviceId = linkedDevice.Settings.GetValueByTypeId(linkedDevice.Hwid.Text, VideoOS.Common.Integration.Definition.TypeReferenceIds.DeviceId.ToString());
                             // A target is linked when its DeviceId matches any related id,
                             // ignoring case. Targets without a DeviceId are never linked.
-                            if (!string.IsNullOrEmpty(icpDeviceId) && relatedMetadata.Any(x => x.Equals(icpDeviceId, StringComparison.OrdinalIgnoreCase)))
+                            if (!string.IsNullOrEmpty(icpDeviceId) && relatedMetadata.Any(x => string.Equals(x, icpDeviceId, StringComparison.OrdinalIgnoreCase)))
                             {
                                 _configurationManager.DeviceLinks.Add(device.ID, linkedDevice.ID);
                             }
