@@ -27,7 +27,7 @@ namespace VideoOS.Common.Integration.Configuration
         /// <returns></returns>
         protected override IConfigurationItem GetInstance(ConfigurationManager manager, DataRow row)
         {
-            return new IPHardwareGroup(manager, row as ConfigurationDataSet.RecorderGroupsRow);
+            return new IPHardwareGroup(manager, row as ConfigurationDataSet.HardwareGroupsRow);
         }
 
         /// <summary>

@@ -257,7 +257,7 @@ namespace VideoOS.Shared.Configuration
 
 		protected override IConfigurationItem GetInstance(ConfigurationManager manager, DataRow row)
 		{
-			return new IPHardwareGroup(manager, row as ConfigurationDataSet.RecorderGroupsRow);
+			return new IPHardwareGroup(manager, row as ConfigurationDataSet.HardwareGroupsRow);
 		}
 
 		public IPHardwareGroup Add(Guid ID, string name, IPHardwareGroup parent, string description, bool builtIn, bool autoInsertNew, bool isUserControlled)
