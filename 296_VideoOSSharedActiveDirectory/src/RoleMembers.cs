@@ -36,7 +36,7 @@ namespace VideoOS.Shared.ActiveDirectory
 		/// <param name="arrayIndex">The index in array at which copying begins.</param>
 		public void CopyTo(Array array,int arrayIndex)
 		{
-			BuildDictionary().CopyTo(array,arrayIndex);
+			BuildDictionary().Values.CopyTo(array,arrayIndex);
 		}
 
 		/// <summary>
@@ -465,7 +465,7 @@ namespace VideoOS.Shared.ActiveDirectory
 		/// <param name="arrayIndex">The index:if &gt;0 we start copying in the target at this offset.</param>
 		public virtual void CopyTo(Array array,int arrayIndex)
 		{
-			BuildDictionary().CopyTo(array,arrayIndex);
+			BuildDictionary().Values.CopyTo(array,arrayIndex);
 		}
 
 		/// <summary>

@@ -18,9 +18,8 @@ namespace VideoOS.Common.Integration.Configuration
 
         public virtual void CopyTo(Array array, int arrayIndex)
         {
-            // Copies Hashtable entries, which are DictionaryEntry pairs, not the member values
-            // that GetEnumerator yields.
-            BuildDictionary().CopyTo(array, arrayIndex);
+            // Copies the member values, matching what GetEnumerator yields.
+            BuildDictionary().Values.CopyTo(array, arrayIndex);
         }
 
         public virtual bool IsSynchronized

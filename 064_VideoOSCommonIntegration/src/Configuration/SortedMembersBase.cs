@@ -18,7 +18,7 @@ namespace VideoOS.Common.Integration.Configuration
         {
             // Every member access builds a new SortedList; in this base class it is always empty
             // until a subclass overrides BuildDictionary.
-            BuildDictionary().CopyTo(array, arrayIndex);
+            BuildDictionary().Values.CopyTo(array, arrayIndex);
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace VideoOS.Shared.Configuration
         // Query
         public virtual void CopyTo(System.Array array, int arrayIndex)
         {
-            BuildDictionary().CopyTo(array, arrayIndex);
+            BuildDictionary().Values.CopyTo(array, arrayIndex);
         }
         public virtual bool IsSynchronized
         {

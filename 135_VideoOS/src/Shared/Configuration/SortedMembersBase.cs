@@ -12,7 +12,7 @@ namespace VideoOS.Shared.Configuration
 		{
 			// Every member builds a new sorted list, so results reflect the data when called and
 			// repeated calls repeat the work.
-			BuildDictionary().CopyTo(array,arrayIndex);
+			BuildDictionary().Values.CopyTo(array,arrayIndex);
 		}
 
 		public virtual bool IsSynchronized

@@ -40,7 +40,7 @@ namespace VideoOS.Shared.Security
         #region ICollection Members
         public void CopyTo(System.Array array, int arrayIndex)
         {
-            BuildDictionary().CopyTo(array, arrayIndex);
+            BuildDictionary().Values.CopyTo(array, arrayIndex);
         }
 
         public bool IsSynchronized
