@@ -24,7 +24,7 @@ namespace VideoOS.Common.Integration.Configuration
 		/// <param name="row"></param>
 		/// <returns></returns>
 		protected override IConfigurationItem GetInstance(ConfigurationManager manager, DataRow row)
-		{ return new NotificationProfileGroup(manager, row as ConfigurationDataSet.RecorderGroupsRow); }
+		{ return new NotificationProfileGroup(manager, row as ConfigurationDataSet.NotificationProfileGroupsRow); }
 
 		/// <summary>
 		/// Registers a new group with the configuration manager, but only locally until a Save is executed.

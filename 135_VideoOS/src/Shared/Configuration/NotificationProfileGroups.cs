@@ -12,9 +12,8 @@ namespace VideoOS.Shared.Configuration
 
 		protected override IConfigurationItem GetInstance(ConfigurationManager manager, DataRow row)
 		{
-			// This casts to RecorderGroupsRow, as RuleGroups does; a row of another type arrives
-			// as null.
-			return new NotificationProfileGroup(manager, row as DataSet.ConfigurationDataSet.RecorderGroupsRow);
+			// This casts to NotificationProfileGroupsRow; a row of another type arrives as null.
+			return new NotificationProfileGroup(manager, row as DataSet.ConfigurationDataSet.NotificationProfileGroupsRow);
 		}
 
 		public NotificationProfileGroup Add(Guid ID, string name, NotificationProfileGroup parent, string description, bool builtIn, bool autoInsertNew, bool isUserControlled)
