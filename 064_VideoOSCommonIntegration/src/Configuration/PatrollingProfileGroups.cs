@@ -23,7 +23,7 @@ namespace VideoOS.Common.Integration.Configuration
 		/// <param name="row">The row.</param>
 		/// <returns></returns>
 		protected override IConfigurationItem GetInstance(ConfigurationManager manager, DataRow row)
-		{ return new PatrollingProfileGroup(manager, row as ConfigurationDataSet.RecorderGroupsRow); }
+		{ return new PatrollingProfileGroup(manager, row as ConfigurationDataSet.PatrollingProfileGroupsRow); }
 
 		/// <summary>
 		/// Registers a new group with the configuration manager, but only locally until a Save is executed.

@@ -709,7 +709,7 @@ namespace VideoOS.Shared.Configuration
 		/// <returns></returns>
 		protected override IConfigurationItem GetInstance(ConfigurationManager manager, DataRow row)
 		{
-			return new PatrollingProfileGroup(manager, row as VideoOS.Shared.Configuration.DataSet.ConfigurationDataSet.RecorderGroupsRow);
+			return new PatrollingProfileGroup(manager, row as VideoOS.Shared.Configuration.DataSet.ConfigurationDataSet.PatrollingProfileGroupsRow);
 		}
 
 		/// <summary>
