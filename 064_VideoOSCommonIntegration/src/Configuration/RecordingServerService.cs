@@ -168,7 +168,7 @@ namespace VideoOS.Common.Integration.Configuration
             get
             {
                 var configurable = ServiceConfiguration;
-                if (!configurable.PublicAccessEnabled || string.IsNullOrEmpty(configurable.PublicWebserverHostName) || configurable.PublicWebserverPort == 0)
+                if (configurable == null || !configurable.PublicAccessEnabled || string.IsNullOrEmpty(configurable.PublicWebserverHostName) || configurable.PublicWebserverPort == 0)
                 {
                     return null;
                 }
