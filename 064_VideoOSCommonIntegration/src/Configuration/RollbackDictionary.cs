@@ -46,9 +46,12 @@ namespace VideoOS.Common.Integration.Configuration
             if (value != null)
             {
                 _modified = true;
-                // Removing the same key twice before an accept or reject throws, because the
-                // saved-deletions dictionary already holds that key.
-                _deletedItems.Add(key, value);
+                // Only the first removal of a key before an accept or reject is kept, so the
+                // original entry is the one restored.
+                if (!_deletedItems.ContainsKey(key))
+                {
+                    _deletedItems.Add(key, value);
+                }
                 return base.Remove(key);
             }
             return false;
@@ -82,8 +85,10 @@ namespace VideoOS.Common.Integration.Configuration
 
                 foreach (KeyValuePair<TKey, TValue> kvp in this._deletedItems)
                 {
-                    // Throws if a key removed earlier was added again and is still present.
-                    base.Add(kvp.Key, kvp.Value);
+                    // Replaces any entry added again under a key removed earlier; an entry whose
+                    // row was detached (added and removed since the last accept) is not restored.
+                    if (kvp.Value.DataRow.RowState != DataRowState.Detached)
+                        base[kvp.Key] = kvp.Value;
                 }
                 _deletedItems.Clear();
                 _modified = false;
