@@ -101,9 +101,9 @@ namespace VideoOS.Common.Integration.Configuration
             // the current line. With every newline removed the whole document is one line, so a
             // column doubles as a string offset. As a side effect, the returned XML has no line
             // breaks.
-            if (source.Contains(System.Environment.NewLine))
+            if (source.IndexOf('\r') >= 0 || source.IndexOf('\n') >= 0)
             {
-                source = source.Replace(System.Environment.NewLine, "");
+                source = source.Replace("\r", "").Replace("\n", "");
             }
 
             List<(int position, string newValue, string oldvalue)> substitutions = FindSubstitutions(source, valueTransformFunc, kind);
@@ -156,6 +156,7 @@ namespace VideoOS.Common.Integration.Configuration
 
                         //  Get the position of the value node. No more reader activity from here on, please...
                         int startPosition = lineInfo.LinePosition;
+                        bool isText = reader.NodeType == XmlNodeType.Text;
 
                         //  Read the settings value
                         var settingsValue = (string)reader.ReadContentAs(typeof(string), null);
@@ -192,6 +193,12 @@ namespace VideoOS.Common.Integration.Configuration
                         // The tuple stores the 0-based offset, the replacement text and the
                         // original text. The original text's length decides how many source
                         // characters get skipped.
+                        if (isText)
+                        {
+                            newValue = newValue.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
+                            settingsValue = source.Substring(startPosition - 1, source.IndexOf('<', startPosition - 1) - (startPosition - 1));
+                        }
+
                         substitutions.Add((startPosition - 1, newValue, settingsValue));
 
                         // This stops early once there are as many substitutions as configured ids.
