@@ -133,7 +133,7 @@ namespace VideoOS.Common.Integration
             // Reuses the buffers received from deserialization when the dataset was never
             // accessed, avoiding a decompress and recompress. If both _dataset and the buffers are
             // null, GetSchemaAndDiffGram is called with null.
-            if (_zippedDiffGram == null)
+            if (_dataset != null || _zippedDiffGram == null)
             {
                 (_zippedSchema, _zippedDiffGram) = GetSchemaAndDiffGram(_dataset);
             }
