@@ -58,7 +58,7 @@ namespace VideoOS.Common.Integration.Definition
             string hwidText = eventHwid.Text;
             foreach (EventDefinition eventDefinition in Items)
             {
-                if (eventDefinition.Hwid.Text == hwidText)
+                if (eventDefinition.Base.capabilities != null && eventDefinition.Hwid.Text == hwidText)
                 {
                     return eventDefinition;
                 }
