@@ -185,8 +185,15 @@ namespace VideoOS.Common.Integration.Definition.Plugin
             if (data is System.Array && data != null &&
                 ((System.Xml.XmlNode[])data)[0].Value != null)
             {
-                data = System.Convert.ChangeType(((System.Xml.XmlNode[])data)[0].Value.ToString(),
-                    t, System.Globalization.CultureInfo.InvariantCulture);
+                if (dt == dataTypeDatatype.base64binary)
+                {
+                    data = System.Convert.FromBase64String(((System.Xml.XmlNode[])data)[0].Value.ToString());
+                }
+                else
+                {
+                    data = System.Convert.ChangeType(((System.Xml.XmlNode[])data)[0].Value.ToString(),
+                        t, System.Globalization.CultureInfo.InvariantCulture);
+                }
             }
             return data;
         }
