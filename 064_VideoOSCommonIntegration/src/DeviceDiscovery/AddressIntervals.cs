@@ -95,7 +95,7 @@ namespace VideoOS.Common.Integration.DeviceDiscovery
                             string ipAddressText = ipAddresses[index];
                             string ipSubnetText = subnets[index];
                             // Only IPv4 addresses are used, and a zero address or mask is skipped.
-                            if (IPAddress.TryParse(ipAddressText, out IPAddress ipAddress) && ipAddress.AddressFamily == AddressFamily.InterNetwork && IPAddress.TryParse(ipSubnetText, out IPAddress ipSubnet) && ipAddress != IPAddress.Any && ipSubnet != IPAddress.Any)
+                            if (IPAddress.TryParse(ipAddressText, out IPAddress ipAddress) && ipAddress.AddressFamily == AddressFamily.InterNetwork && IPAddress.TryParse(ipSubnetText, out IPAddress ipSubnet) && !ipAddress.Equals(IPAddress.Any) && !ipSubnet.Equals(IPAddress.Any))
                             {
                                 IPAddress startIPAddress = new IPAddress((uint)ipAddress.Address & (uint)ipSubnet.Address);
                                 firstAddress = IPHelper.IncrementIPAddress(startIPAddress);
