@@ -316,7 +316,7 @@ namespace VideoOS.Common.Integration.Drivers
         /// <param name="value">if set to <c>true</c> [value].</param>
         public void SetAuto(Guid id, bool value)
         {
-            SetValue(automaticList, id.ToString(), value);
+            SetValue(automaticList, id.ToString().ToUpperInvariant(), value);
         }
 
         /* ////////////// lists ////////////// */
