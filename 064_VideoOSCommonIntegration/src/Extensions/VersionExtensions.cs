@@ -20,7 +20,7 @@ namespace VideoOS.Common.Integration.Extensions
 
 			// Build is forced to 0 rather than dropped, and Revision is kept. For example,
 			// 5.2.1234.3 becomes 5.2.0.3.
-			return new Version(version.Major, version.Minor, 0, version.Revision);
+			return version.Revision < 0 ? new Version(version.Major, version.Minor, 0) : new Version(version.Major, version.Minor, 0, version.Revision);
 		}
 
 		/// <summary>
