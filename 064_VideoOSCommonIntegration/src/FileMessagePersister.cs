@@ -43,6 +43,7 @@ namespace VideoOS.Common.Integration
                 {
                     if (_file != null)
                         _file.Close();
+                    _file = null;
                 }
                 catch (OutOfMemoryException)
                 {
@@ -117,7 +118,7 @@ namespace VideoOS.Common.Integration
                             {
                                 messages.Add(retrieved);
                             }
-                            if (!SeekPreviousObject())
+                            if (i + 1 >= maxCount || !SeekPreviousObject())
                                 break;
                         }
                     }

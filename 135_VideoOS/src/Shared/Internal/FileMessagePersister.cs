@@ -79,6 +79,7 @@ namespace VideoOS.Shared.Internal
 				try
 				{
 					if (_file != null) _file.Close();
+					_file = null;
 				}
 				catch
 				{}
@@ -139,7 +140,7 @@ namespace VideoOS.Shared.Internal
 							{
 								retrievedObjects.Add(serializableObject);
 							}
-							if (!SeekPreviousObject())
+							if (i + 1 >= maxCount || !SeekPreviousObject())
 							{
 								break;
 							}
