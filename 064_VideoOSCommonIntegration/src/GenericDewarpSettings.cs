@@ -57,9 +57,9 @@ namespace VideoOS.Common.Integration
 
             // Get field of view angle
             double fieldOfViewAngle;
-            // The current culture is used here, while ToXml writes the invariant culture; a
-            // round-trip relies on both agreeing.
-            if (double.TryParse(settings.Get(PropertyName.FieldOfViewAngle), out fieldOfViewAngle))
+            // The invariant culture is used here, matching what ToXml writes, so a round-trip
+            // does not depend on the current culture.
+            if (double.TryParse(settings.Get(PropertyName.FieldOfViewAngle), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fieldOfViewAngle))
             {
                 genericDewarpSettings.FieldOfViewAngle = fieldOfViewAngle;
             }
