@@ -40,6 +40,12 @@ namespace VideoOS.Common.Integration
         /// <returns></returns>
         public static string EncryptStringDataToBase64String(string inputData)
         {
+            if (string.IsNullOrEmpty(inputData))
+            {
+                //null and string.empty are returned as is
+                return inputData;
+            }
+
             EncryptionHelper helper = CreateEncryptionHelper();
             byte[] encryptedData = helper.EncryptStringData(inputData);            
             return Convert.ToBase64String(encryptedData);
