@@ -58,9 +58,8 @@ namespace VideoOS.Common.Integration
 
             // Get field of view
             double fieldOfView;
-            // This parse uses the current culture, while ToXml writes the invariant culture. With
-            // a comma decimal separator, "180.5" parses as a different number or falls back to -1.
-            if (double.TryParse(settings.Get("fovangle"), out fieldOfView))
+            // This parse uses the invariant culture, matching what ToXml writes.
+            if (double.TryParse(settings.Get("fovangle"), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fieldOfView))
             {
                 ivSettings.FieldOfView = fieldOfView;
             }
