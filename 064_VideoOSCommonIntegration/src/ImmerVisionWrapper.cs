@@ -6,6 +6,7 @@ using VideoOS.Common.Integration.Drivers;
 using System.IO;
 using System.Collections.ObjectModel;
 using System.Xml.XPath;
+using System.Globalization;
 
 namespace VideoOS.Common.Integration
 {
@@ -107,12 +108,12 @@ namespace VideoOS.Common.Integration
                         }
 
                         // A missing fovangle stays -1, but a present and unparsable one becomes
-                        // 180. TryParse uses the current culture.
+                        // 180. TryParse uses the invariant culture.
                         var fovAngle = -1d;
                         var fovElement = ((XPathNavigator)eachElement).SelectSingleNode("fovangle");
                         if (fovElement != null)
                         {
-                            if (!double.TryParse(fovElement.Value, out fovAngle))
+                            if (!double.TryParse(fovElement.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out fovAngle))
                             {
                                 fovAngle = 180;
                             }
