@@ -255,7 +255,15 @@ namespace VideoOS.Common.Integration
             var node = this.items.AddLast(item);
             var entry = new IndexEntry(item);
             ((IIndexEntry)entry).Node = node;
-            this.AddEntryToIndexes(entry);
+            try
+            {
+                this.AddEntryToIndexes(entry);
+            }
+            catch
+            {
+                this.items.Remove(node);
+                throw;
+            }
         }
 
         public bool Remove(TValue item)

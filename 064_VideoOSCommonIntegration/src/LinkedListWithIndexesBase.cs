@@ -25,7 +25,16 @@ namespace VideoOS.Common.Integration
 
         public void Add(T item)
         {
-            AddEntryToIndexes(_list.AddLast(item));
+            LinkedListNode<T> entry = _list.AddLast(item);
+            try
+            {
+                AddEntryToIndexes(entry);
+            }
+            catch
+            {
+                _list.Remove(entry);
+                throw;
+            }
         }
 
         /// <summary>
