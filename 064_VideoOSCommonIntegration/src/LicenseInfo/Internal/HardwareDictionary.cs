@@ -45,6 +45,9 @@ namespace VideoOS.Common.Integration.LicenseInfo.Internal
                                    System.Runtime.Serialization.StreamingContext context)
             : base(info, context)
         {
+            _hardwareAggregates = new Dictionary<string, IAggregateFeedDictionary>();
+            _icpHardwareAggregates = new Dictionary<string, IAggregateFeedDictionary>();
+            _hardwareAggregatesUpdated = false;
         }
 
         public int InterconnectedCount { get; private set; }
