@@ -70,15 +70,18 @@ namespace VideoOS.Common.Integration
                 throw new ArgumentNullException(nameof(key));
             }
 
-            if (this._items.TryGetValue(key, out List<LinkedListNode<TValue>> list))
+            lock (_lockObject)
             {
-                // Returns the stored list itself, not a copy; later adds and removes under this
-                // key show through it.
-                return list;
-            }
-            else
-            {
-                return Enumerable.Empty<LinkedListNode<TValue>>();
+                if (this._items.TryGetValue(key, out List<LinkedListNode<TValue>> list))
+                {
+                    // Returns the stored list itself, not a copy; later adds and removes under this
+                    // key show through it.
+                    return list;
+                }
+                else
+                {
+                    return Enumerable.Empty<LinkedListNode<TValue>>();
+                }
             }
         }
 
