@@ -6,8 +6,8 @@ namespace VideoOS.Common.Integration
     public class LogDefinition
     {
         /// <summary>
-        /// Only LogType and the settings with setters can change after construction; name, table,
-        /// column and write interval are fixed by the constructor.
+        /// Only LogType and the settings with setters can change after construction; name, table
+        /// and column are fixed by the constructor.
         /// </summary>
         private LogType _logType;
         private string _name;
@@ -16,7 +16,6 @@ namespace VideoOS.Common.Integration
         private int _millisecondsBetweenDatabaseWrites;
         private System.TimeSpan _timeToKeepLogEntries;
         private long _maxLogEntries;
-        private System.TimeSpan _timeBetweenDatabaseWrites;
         private bool _enabled;
         private int _auditLogPlaybackFramesBeforeLogging;
         private int _auditLogPlaybackWindowSizeInSec;
@@ -78,12 +77,12 @@ namespace VideoOS.Common.Integration
         /// <remarks>After updating this property, call the EMSLog.UpdateLogSettings method in order for the changes to take effect.</remarks>
         public System.TimeSpan TimeBetweenDatabaseWrites
         {
-            // The getter builds the span from the milliseconds given at construction, not from the
-            // value last assigned through the setter; 1500 becomes a span of 1.5 seconds.
+            // The getter builds the span from the stored milliseconds, given at construction or
+            // last assigned through the setter; 1500 becomes a span of 1.5 seconds.
             get => new System.TimeSpan(0, 0, 0, 0, _millisecondsBetweenDatabaseWrites);
-            // The assigned span is stored in its own field and does not change
-            // MillisecondsBetweenDatabaseWrites or what the getter returns.
-            set => _timeBetweenDatabaseWrites = value;
+            // The assigned span is stored as milliseconds and also changes
+            // MillisecondsBetweenDatabaseWrites.
+            set => _millisecondsBetweenDatabaseWrites = (int)value.TotalMilliseconds;
         }
 
         /// <summary>

@@ -15,12 +15,11 @@ namespace VideoOS.Shared.Log
         private string _tableName;
         private string _dateTimeColumn;
         /// <summary>
-        /// Only this value feeds TimeBetweenDatabaseWrites; it is fixed at construction.
+        /// Only this value feeds TimeBetweenDatabaseWrites; the constructor and its setter set it.
         /// </summary>
         private int _millisecondsBetweenDatabaseWrites;
         private TimeSpan _timeToKeepLogEntries;
         private long _maxLogEntries;
-        private TimeSpan _timeBetweenDatabaseWrites;
         private bool _enabled;
         #endregion
 
@@ -89,14 +88,12 @@ namespace VideoOS.Shared.Log
         /// </summary>
         public TimeSpan TimeBetweenDatabaseWrites
         {
-            // Built from the constructor's millisecond count, e.g. 1500 gives 1.5 seconds; a value
-            // assigned through the setter is never read back here.
+            // Built from the stored millisecond count, e.g. 1500 gives 1.5 seconds.
             get { return new TimeSpan(0, 0, 0, 0, _millisecondsBetweenDatabaseWrites); }
             set
             {
-                // Stored only; neither the getter nor MillisecondsBetweenDatabaseWrites sees this
-                // value.
-                _timeBetweenDatabaseWrites = value;
+                // Stored as milliseconds, so the getter and MillisecondsBetweenDatabaseWrites see it.
+                _millisecondsBetweenDatabaseWrites = (int)value.TotalMilliseconds;
             }
         }
 
