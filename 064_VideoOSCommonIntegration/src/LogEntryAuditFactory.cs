@@ -87,7 +87,7 @@ namespace VideoOS.Common.Integration
                                            managementServerName,
                                            applicationName,
                                            AuditType.Security,
-                                           AccessGranted.Granted,
+                                           AccessGranted.Denied,
                                            new string[] { })
             {
                 Description = string.Format(System.Globalization.CultureInfo.CurrentCulture,"User not allowed logging on from '{0}'. Access denied.", applicationName),
