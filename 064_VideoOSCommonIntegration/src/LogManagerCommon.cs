@@ -136,7 +136,7 @@ namespace VideoOS.Common.Integration
 		/// <param name="logEntryId">Id from which the log type and the description is taken</param>
 		/// <param name="arguments">The arguments for the description</param>
 		public LogEntryAudit(LogEntryId logEntryId, params string[] arguments) :
-			base((int)logEntryId)
+			base((int)logEntryId, arguments)
 		{
 		}
 

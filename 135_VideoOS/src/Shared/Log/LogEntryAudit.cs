@@ -61,7 +61,7 @@ namespace VideoOS.Shared.Log
         /// Create a new audit-trail log entry with specified information.</para>
         /// </summary>
         public LogEntryAudit(LogEntryId logEntryId, params string[] arguments)
-            : base((int)logEntryId, new string[0])
+            : base((int)logEntryId, arguments)
         {
         }
 
