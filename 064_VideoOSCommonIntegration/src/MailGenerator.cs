@@ -173,7 +173,7 @@ namespace VideoOS.Common.Integration
         /// Gets the sender.
         /// </summary>
         /// <value>The sender.</value>
-        public string Sender => _emailMessage.Sender.Address;
+        public string Sender => _emailMessage.From.Address;
 
         /// <summary>
         /// Gets or sets the subject.
