@@ -275,6 +275,7 @@ namespace VideoOS.Common.Integration.Media
                                                                                                                   select e);
                     break;
                 case RequestMediaSearchCriteria.Nearest:
+                    driverSequenceEntrySubList = new List<VideoOS.Common.Integration.Drivers.DriverSequenceEntry>(driverSequenceEntries);
                     break;
             }
             driverSequenceEntrySubList.Sort(new VideoOS.Common.Integration.Drivers.DriverSequenceEntryComparer());
