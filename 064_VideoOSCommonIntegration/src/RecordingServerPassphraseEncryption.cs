@@ -32,7 +32,7 @@ namespace VideoOS.Common.Integration
             }
             catch (CryptographicException)
             {
-                return "PassphraseToUseWhenDecrytpionFails";
+                throw;
             }
         }
     }
