@@ -317,6 +317,15 @@ namespace VideoOS.Common.Integration.Rule
                         // keys are taken that way below.
                         if (row.RowState != DataRowState.Deleted)
                         {
+                            if (row.RowState == DataRowState.Modified)
+                            {
+                                VideoOS.Common.Integration.Configuration.ConfigurationDataSet.DeviceGroupMembersRow originalRow =
+                                    deviceGroupMembers.FindByIDDeviceGroupIDDevice(
+                                        (string)row[ConfigurationDataSetNames.DeviceGroupMembers.IDDeviceGroup, DataRowVersion.Original],
+                                        (string)row[ConfigurationDataSetNames.DeviceGroupMembers.IDDevice, DataRowVersion.Original]);
+                                if (originalRow != null)
+                                    deviceGroupMembers.RemoveDeviceGroupMembersRow(originalRow);
+                            }
                             VideoOS.Common.Integration.Configuration.ConfigurationDataSet.DeviceGroupMembersRow oldRow =
                                 deviceGroupMembers.FindByIDDeviceGroupIDDevice(row.IDDeviceGroup, row.IDDevice);
                             if (oldRow != null) // already exists
