@@ -100,6 +100,8 @@ namespace VideoOS.Common.Integration.Rule
 
             lock (waitHandleSync)
             {
+                if (!first && waitHandle == null)
+                    return;
                 waitHandle = ThreadPool.RegisterWaitForSingleObject(
                     waitObject,                                     // Wait-object
                     new WaitOrTimerCallback(WaitCallBack),          // Callback

@@ -86,6 +86,8 @@ namespace VideoOS.Shared.Rule
 
 			lock(waitHandleSync)
 			{
+				if(!first && waitHandle == null)
+					return;
 				// executeOnlyOnce is true, so each registration fires once and WaitCallBack
 				// re-arms the timer for the next boundary.
 				waitHandle = ThreadPool.RegisterWaitForSingleObject(waitObject, new WaitOrTimerCallback(WaitCallBack), null, nextWait, true);
