@@ -32,8 +32,7 @@ namespace VideoOS.Common.Integration.Rule
 
         /// <summary>
         /// A null conditions node leaves both ordinary conditions empty, so they evaluate to true.
-        /// The rule-type condition is only reset there when the rule type node is also null;
-        /// otherwise it keeps whatever it held before.
+        /// The rule-type condition is still initialized there from the rule type node.
         /// </summary>
         public void Initialize(IXPathNavigable conditionsNode, IXPathNavigable ruleTypeNode, RuleEngine ruleEngine)
         {
@@ -41,10 +40,7 @@ namespace VideoOS.Common.Integration.Rule
             {
                 timeCondition.Initialize(null, null);
                 condition.Initialize(null, null);
-                if (ruleTypeNode == null)
-                {
-                    recurrenceTimeCondition.InitializeRuleTypeCondition(null);
-                }
+                recurrenceTimeCondition.InitializeRuleTypeCondition(ruleTypeNode);
                 return;
             }
 
