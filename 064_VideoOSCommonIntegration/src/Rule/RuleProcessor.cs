@@ -351,10 +351,11 @@ namespace VideoOS.Common.Integration.Rule
                         subRules = new ArrayList();
                         ruleTriggerGroups[groupId] = subRules;
                     }
-                    // This list is not checked for duplicates. A rule whose start and stop
-                    // triggers both name a group is added twice, while removal in
-                    // UnregisterRuleBySubRuleSources takes out one entry per call.
-                    subRules.Add(subRule.ParentRule);
+                    // A rule whose start and stop triggers both name a group is listed once.
+                    if (!subRules.Contains(subRule.ParentRule))
+                    {
+                        subRules.Add(subRule.ParentRule);
+                    }
                 }
 
                 // An AnySource trigger is registered only under anySources and returns before any
@@ -997,8 +998,8 @@ namespace VideoOS.Common.Integration.Rule
                             if (globalizedTriggerEvents.TryGetValue(triggerEventBase.EventTypeId, out globalizedEventInfos))
                             {
                                 // Only sources stored for the rule are matched. A rule listening
-                                // on AnySource stores the AnySource guid, not the device id.
-                                globalize = globalizedEventInfos.Any(info => info.Sources.Contains(source));
+                                // on AnySource stores the AnySource guid, which matches any source.
+                                globalize = globalizedEventInfos.Any(info => info.Sources.Contains(source) || info.Sources.Contains(SourceGuid.AnySource));
                             }
                         }
                         if (globalize)

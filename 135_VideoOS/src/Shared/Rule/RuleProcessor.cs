@@ -208,10 +208,11 @@ namespace VideoOS.Shared.Rule
 						ruleGroup = new ArrayList();
 						ruleTriggerGroups[groupId] = ruleGroup;
 					}
-					// No Contains check is made here, unlike the source lists. The same rule can
-					// be added several times, and UnregisterRuleBySubRuleSources removes only one
-					// occurrence per call.
-					ruleGroup.Add(subRule.ParentRule);
+					// A rule whose start and stop triggers both name a group is listed once.
+					if(ruleGroup.Contains(subRule.ParentRule) == false)
+					{
+						ruleGroup.Add(subRule.ParentRule);
+					}
 				}
 
 				Guid[] sources = subRule.Trigger.GetSources();
