@@ -168,14 +168,18 @@ namespace VideoOS.Common.Integration.Rule
                             userVariablesValues.Add(id, new Dictionary<Guid, UserVariable>());
                         }
                         Dictionary<Guid, UserVariable> variableValue = userVariablesValues[id];
-                        // A value that already exists for the object is kept, not overwritten, so
-                        // only the first call for each object and variable takes effect.
+                        // A value that already exists for the object is overwritten with the
+                        // new value.
                         if (!variableValue.ContainsKey(variableId))
                         {
                             // a new variable, first add to dictionary
                             UserVariable variable = new UserVariable(userVariablesDefined[variableId]);
                             variable.Value = value;
                             variableValue.Add(variable.ID, variable);
+                        }
+                        else
+                        {
+                            variableValue[variableId].Value = value;
                         }
                     }
                 }
@@ -223,13 +227,14 @@ namespace VideoOS.Common.Integration.Rule
         /// <param name="variableId">The variable Id to match</param>        
         public string GetVariableValue(Guid id, Guid variableId)
         {
-            // Returns string.Empty when the variable is not defined. The fallback to the defined
-            // value runs only if a stored value is null, not when there is no stored value at all.
+            // Returns string.Empty when the variable is not defined. The defined value is used
+            // when there is no stored value or the stored value is null.
             string value = string.Empty;
             lock (lockObj)
             {
                 if (userVariablesDefined.ContainsKey(variableId))
                 {
+                    value = null;
                     if (userVariablesValues.ContainsKey(id))
                     {
                         Dictionary<Guid, UserVariable> variableValue = userVariablesValues[id];
