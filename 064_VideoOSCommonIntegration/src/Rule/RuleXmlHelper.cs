@@ -93,7 +93,8 @@ namespace VideoOS.Common.Integration.Rule
             using (StringReader strReader = new StringReader(xml))
             {
                 XmlTextReader xmlReader = new XmlTextReader(strReader);
-                while (xmlReader.Read())
+                xmlReader.Read();
+                while (!xmlReader.EOF)
                 {
                     if (xmlReader.NodeType == XmlNodeType.Element)
                     {
@@ -106,20 +107,21 @@ namespace VideoOS.Common.Integration.Rule
                                 eventType = xmlReader.ReadString();
                                 break;
                             case "Sources":
-                                // ReadOuterXml moves the reader past the element, so the following
-                                // Read skips nothing that belongs to Sources.
+                                // ReadOuterXml moves the reader past the element onto the next node,
+                                // so the loop continues without another Read.
                                 sources = xmlReader.ReadOuterXml();
-                                break;
+                                continue;
                             case "TimerValue":
                                 timerValue = xmlReader.ReadString();
                                 break;
                             case "Schedule":
                                 schedule = xmlReader.ReadOuterXml();
-                                break;
+                                continue;
                             default:
                                 break;
                         }
                     }
+                    xmlReader.Read();
                 }
             }
             return new TypeHelper(ruleType, eventType,

@@ -80,7 +80,8 @@ namespace VideoOS.Shared.Rule
             // while parsing.
             xtr.DtdProcessing = DtdProcessing.Ignore;
             xtr.XmlResolver = null;
-            while (xtr.Read())
+            xtr.Read();
+            while (!xtr.EOF)
             {
                 if (xtr.NodeType == XmlNodeType.Element)
                 {
@@ -96,14 +97,16 @@ namespace VideoOS.Shared.Rule
                             break;
                         case "Sources":
                             // ReadOuterXml keeps the whole Sources element, so the result can be
-                            // passed back to MakeTypeXml or SourceXmlToLists unchanged.
+                            // passed back to MakeTypeXml or SourceXmlToLists unchanged. It leaves
+                            // the reader on the next node, so the loop continues without a Read.
                             sourceXml = xtr.ReadOuterXml();
-                            break;
+                            continue;
                         case "TimerValue":
                             timerValue = xtr.ReadString();
                             break;
                     }
                 }
+                xtr.Read();
             }
             return new TypeHelper(ruleType, eventType, sourceXml, timerValue);
         }
