@@ -221,6 +221,7 @@ namespace VideoOS.Rules.Interfaces
             }
             // The definition is shared by reference, not cloned.
             newEvent._definition = _definition;
+            newEvent._isGlobal = _isGlobal;
             return newEvent;
         }
 

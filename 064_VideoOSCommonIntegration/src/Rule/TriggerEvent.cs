@@ -125,6 +125,7 @@ namespace VideoOS.Common.Integration.Rule
             }
             // The definition is shared, not copied.
             result._definition = this._definition;
+            result._isGlobal = this._isGlobal;
 
             return result;
         }
