@@ -42,9 +42,11 @@ namespace VideoOS.Rules.Interfaces
         /// <param name="eventTimeUtc">The time this event occurred.</param>
         protected TriggerEventBase(Guid sourceId, Guid eventTypeId, DateTime eventTimeUtc)
         {
-            // ToUniversalTime treats an Unspecified kind as local time, so a caller passing a UTC
-            // value must mark it as Utc or the stored time is shifted by the local offset.
-            timeUtc = eventTimeUtc.ToUniversalTime();
+            // ToUniversalTime treats an Unspecified kind as local time, so an Unspecified value
+            // is taken as UTC and only its kind is set.
+            timeUtc = eventTimeUtc.Kind == DateTimeKind.Unspecified
+                ? DateTime.SpecifyKind(eventTimeUtc, DateTimeKind.Utc)
+                : eventTimeUtc.ToUniversalTime();
             this.eventTypeId = eventTypeId;
             this.sourceId = sourceId;
             // Events start as local; the flag is only changed through the IsRemoteEvent setter.
@@ -146,10 +148,8 @@ namespace VideoOS.Rules.Interfaces
         /// <returns>A deep clone of this instance.</returns>
         public UnregisterTriggerEvent Clone()
         {
-            // Passing Time through the three-argument constructor converts it again; an already
-            // UTC value is unchanged, but IsRemoteEvent is not copied and the clone is always
-            // local.
-            return new UnregisterTriggerEvent(SourceId, EventTypeId, Time);
+            // Time and IsRemoteEvent are copied as stored.
+            return new UnregisterTriggerEvent(SourceId, EventTypeId, Time) { Time = this.Time, IsRemoteEvent = this.IsRemoteEvent };
         }
     }
 }

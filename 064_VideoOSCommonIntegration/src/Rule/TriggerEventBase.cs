@@ -33,9 +33,11 @@ namespace VideoOS.Common.Integration.Rule
         /// </param>
         protected TriggerEventBase(Guid sourceId, Guid eventTypeId, DateTime eventTimeUtc)
         {
-            // ToUniversalTime treats an Unspecified kind as local time, so a UTC value without
-            // Kind = Utc would be shifted by the local offset.
-            timeUtc = eventTimeUtc.ToUniversalTime();
+            // ToUniversalTime treats an Unspecified kind as local time, so an Unspecified value
+            // is taken as UTC as documented and only its kind is set.
+            timeUtc = eventTimeUtc.Kind == DateTimeKind.Unspecified
+                ? DateTime.SpecifyKind(eventTimeUtc, DateTimeKind.Utc)
+                : eventTimeUtc.ToUniversalTime();
             this.eventTypeId = eventTypeId;
             this.sourceId = sourceId;
             // Both constructors mark events as local; receivers of remote events must set
@@ -145,9 +147,11 @@ namespace VideoOS.Common.Integration.Rule
         /// <returns>An exact copy of this instance</returns>
         public UnregisterTriggerEvent Clone()
         {
-            // Passing Time through the UTC constructor keeps a UTC value unchanged, and
-            // IsRemoteEvent is reset to false in the copy.
-            return new UnregisterTriggerEvent(this.SourceId, this.EventTypeId, this.Time);
+            // Time and IsRemoteEvent are copied as stored.
+            UnregisterTriggerEvent copy = new UnregisterTriggerEvent(this.SourceId, this.EventTypeId, this.Time);
+            copy.Time = this.Time;
+            copy.IsRemoteEvent = this.IsRemoteEvent;
+            return copy;
         }
     }
 }

@@ -35,9 +35,9 @@ namespace VideoOS.Shared.Rule
         /// <returns></returns>
         public UnregisterTriggerEvent Clone()
         {
-            // The remote flag is not copied, so a clone is always local, unlike
-            // TriggerEvent.Clone.
-            return new UnregisterTriggerEvent(SourceId, EventTypeId, Time);
+            UnregisterTriggerEvent newEvent = new UnregisterTriggerEvent(SourceId, EventTypeId, Time);
+            newEvent.IsRemoteEvent = IsRemoteEvent;
+            return newEvent;
         }
     }
 }
