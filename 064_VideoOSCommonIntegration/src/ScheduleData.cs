@@ -537,6 +537,14 @@ namespace VideoOS.Common.Integration
                 }
             }
 
+            // An empty frequency element has no child to read.
+            reader.MoveToElement();
+            if (reader.IsEmptyElement)
+            {
+                reader.Read();
+                return;
+            }
+
             // Enters the frequency element's first child, the daily, weekly or monthly element.
             reader.Read();
 
@@ -731,6 +739,14 @@ namespace VideoOS.Common.Integration
                             schedule.FrequencySubDayType = FrequencySubDayType.Unknown;
                     }
                 }
+            }
+
+            // An empty subday element has no child to read.
+            reader.MoveToElement();
+            if (reader.IsEmptyElement)
+            {
+                reader.Read();
+                return;
             }
 
             // Goes to the subday child element.

@@ -323,12 +323,17 @@ namespace VideoOS.Shared
 					}
 				}
 			}
+			// An empty frequency element (an unknown type) has no child to read.
+			reader.MoveToElement();
+			if (reader.IsEmptyElement)
+			{
+				reader.Read();
+				return;
+			}
 			// The reader moves onto the child element, so the Read* helpers below expect to start
 			// on their own element.
 			reader.Read();
 
-			// An unknown type reads no child, so ReadEndElement needs the frequency element to be
-			// empty or to end right here.
 			if (schedule.FrequencyType == FrequencyType.Daily)
 			{
 				ReadDailyElement(schedule, reader);
@@ -463,12 +468,18 @@ namespace VideoOS.Shared
 						if (val.Equals("recurring", StringComparison.CurrentCultureIgnoreCase))
 						{
 							// "recurring" is held as Unknown until the frequency attribute sets
-							// Hour or Minute. An empty subday element also leaves the type
-							// Unknown, so the recurring reader then runs on the next node.
+							// Hour or Minute.
 							schedule.FrequencySubDayType = FrequencySubDayType.Unknown;
 						}
 					}
 				}
+			}
+			// An empty subday element has no child to read.
+			reader.MoveToElement();
+			if (reader.IsEmptyElement)
+			{
+				reader.Read();
+				return;
 			}
 			reader.Read();//skip the subday node
 
