@@ -7,6 +7,7 @@ namespace VideoOS.Common.Integration.Security
     public class SecurityAttributeDefinition
     {
         private XmlDocument _definitionXml;
+        private Exception _loadError;
 
         public XmlDocument DefinitionXml => _definitionXml;
 
@@ -21,13 +22,21 @@ namespace VideoOS.Common.Integration.Security
             {
                 throw;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _loadError = ex;
             }
+        }
+
+        private void ThrowIfNotLoaded()
+        {
+            if (_loadError != null)
+                throw new InvalidOperationException("The security attribute definition XML could not be parsed.", _loadError);
         }
 
         public object GetDefaultAttributeValue()
         {
+            ThrowIfNotLoaded();
             XmlNode n = _definitionXml.DocumentElement.SelectSingleNode("enumeration/defaultvalue");
             if (n == null)
             {
@@ -46,6 +55,7 @@ namespace VideoOS.Common.Integration.Security
 
         public object GetAdministratorAttributeValue()
         {
+            ThrowIfNotLoaded();
             XmlNode n = _definitionXml.DocumentElement.SelectSingleNode("enumeration/administratorvalue");
             if (n != null)
             {

@@ -9,6 +9,7 @@ namespace VideoOS.Shared.Security
 	public class SecurityAttributeDefinition
 	{
 		private XmlDocument _definitionXml;
+		private Exception _loadError;
 		/// <summary>
 		/// The definition xml document.
 		/// </summary>
@@ -23,16 +24,23 @@ namespace VideoOS.Shared.Security
 		/// <param name="definitionXml">The definition xml.</param>
 		public SecurityAttributeDefinition(string definitionXml)
 		{
-			// On malformed XML the document stays empty, so DocumentElement is null and the
-			// getters below then throw instead of returning null.
+			// On malformed XML the document stays empty and the error is kept, so the getters
+			// below throw it instead of returning null.
 			_definitionXml = new XmlDocument();
 			try
 			{
 				_definitionXml.LoadXml(definitionXml);
 			}
-			catch(Exception)
+			catch(Exception ex)
 			{
+				_loadError = ex;
 			}
+		}
+
+		private void ThrowIfNotLoaded()
+		{
+			if (_loadError != null)
+				throw new InvalidOperationException("The security attribute definition XML could not be parsed.", _loadError);
 		}
 
 		/// <summary>
@@ -41,6 +49,7 @@ namespace VideoOS.Shared.Security
 		/// <returns>The default attribute value</returns>
 		public object GetDefaultAttributeValue()
 		{
+			ThrowIfNotLoaded();
 			// The enumeration value takes precedence over data; both are parsed as
 			// invariant-culture integers, so non-numeric text throws FormatException.
 			XmlNode node = _definitionXml.DocumentElement.SelectSingleNode("enumeration/defaultvalue");
@@ -60,6 +69,7 @@ namespace VideoOS.Shared.Security
 		/// <returns>The administrator attribute value</returns>
 		public object GetAdministratorAttributeValue()
 		{
+			ThrowIfNotLoaded();
 			// Same lookup order as the default value: enumeration first, then data, else null.
 			XmlNode node = _definitionXml.DocumentElement.SelectSingleNode("enumeration/administratorvalue");
 			if (node != null)
