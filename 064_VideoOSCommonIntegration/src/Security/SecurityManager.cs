@@ -378,7 +378,7 @@ namespace VideoOS.Common.Integration.Security
                     // Keys are looked up with Guid.ToString(), which is lowercase with hyphens.
                     // The cache is built with OrdinalIgnoreCase, so SIDs stored in upper case
                     // still match.
-                    if (_roleGroupAccessEntries.TryGetValue(itemValue.ToString(), out accessEntryList))
+                    if (TryGetGroupAccessEntries(itemValue.ToString(), out accessEntryList))
                     {
                         var deny = accessEntryList.FirstOrDefault(
                                                              a => a.Deny
@@ -397,7 +397,7 @@ namespace VideoOS.Common.Integration.Security
                 foreach (Guid itemValue in memberOfRoles)
                 {
                     List<SecurityGroupAccessEntry> accessEntryList;
-                    if (_roleGroupAccessEntries.TryGetValue(itemValue.ToString(), out accessEntryList))
+                    if (TryGetGroupAccessEntries(itemValue.ToString(), out accessEntryList))
                     {
                         var allow = accessEntryList.FirstOrDefault(
                                                              a => !a.Deny
@@ -471,7 +471,11 @@ namespace VideoOS.Common.Integration.Security
             {
                 SecurityPermission securityPermission = null;
                 Dictionary<string, SecurityPermission> applicationPermissionForRole;
-                if (_roleApplicationPermissions.TryGetValue(role, out applicationPermissionForRole))
+                if (_roleApplicationPermissions == null)
+                {
+                    securityPermission = FindSecurityPermission(role, attributeName);
+                }
+                else if (_roleApplicationPermissions.TryGetValue(role, out applicationPermissionForRole))
                 {
                     applicationPermissionForRole.TryGetValue(attributeName, out securityPermission);
                 }
@@ -482,7 +486,7 @@ namespace VideoOS.Common.Integration.Security
                     // default leaves timeProfileId null, which counts as always allowed below.
                     if (securityPermission.IsDefaultTimeProfile)
                     {
-                        _roleDefaultTimeProfile.TryGetValue(role, out timeProfileId);
+                        timeProfileId = FindDefaultTimeProfile(role);
                     }
                     else
                     {
@@ -596,7 +600,7 @@ namespace VideoOS.Common.Integration.Security
                         string timeProfileId = null;
                         if (itemDevice.IsDefaultTimeProfile)
                         {
-                            _roleDefaultTimeProfile.TryGetValue(role, out timeProfileId);
+                            timeProfileId = FindDefaultTimeProfile(role);
                         }
                         else
                         {
@@ -756,6 +760,22 @@ namespace VideoOS.Common.Integration.Security
             Dictionary<Guid, Dictionary<string, SecurityPermissionDevice>> rolePermissionDevices;
             Dictionary<string, SecurityPermissionDevice> permissionDevices;
             // Returns null when the role, the device or the attribute has no entry.
+            if (_roleDevicePermissions == null)
+            {
+                foreach (SecurityDataSet.SecurityPermissionsDeviceRow row in SecurityDataSet.SecurityPermissionsDevice)
+                {
+                    if (row.RowState == DataRowState.Deleted)
+                    {
+                        continue;
+                    }
+                    SecurityPermissionDevice sp = new SecurityPermissionDevice(row);
+                    if (sp.RoleId == roleId && sp.DeviceId == deviceId && sp.SecurityAttributeId == attributeName)
+                    {
+                        return sp;
+                    }
+                }
+                return null;
+            }
             if (!_roleDevicePermissions.TryGetValue(roleId, out rolePermissionDevices)
                 || !rolePermissionDevices.TryGetValue(deviceId, out permissionDevices))
             {
@@ -764,6 +784,63 @@ namespace VideoOS.Common.Integration.Security
             permissionDevices.TryGetValue(attributeName, out itemDevice);
 
             return itemDevice;
+        }
+
+        private SecurityPermission FindSecurityPermission(Guid roleId, string attributeName)
+        {
+            foreach (SecurityDataSet.SecurityPermissionsRow row in SecurityDataSet.SecurityPermissions)
+            {
+                if (row.RowState == DataRowState.Deleted)
+                {
+                    continue;
+                }
+                SecurityPermission sp = new SecurityPermission(row);
+                if (sp.RoleId == roleId && sp.SecurityAttributeId == attributeName)
+                {
+                    return sp;
+                }
+            }
+            return null;
+        }
+
+        private string FindDefaultTimeProfile(Guid roleId)
+        {
+            string timeProfileId = null;
+            if (_roleDefaultTimeProfile != null)
+            {
+                _roleDefaultTimeProfile.TryGetValue(roleId, out timeProfileId);
+                return timeProfileId;
+            }
+            foreach (SecurityDataSet.TimeProfileDefaultRoleRelationRow row in SecurityDataSet.TimeProfileDefaultRoleRelation)
+            {
+                if (row.RowState != DataRowState.Deleted && new Guid(row.IDRole) == roleId)
+                {
+                    return row.IDTimeProfile;
+                }
+            }
+            return null;
+        }
+
+        private bool TryGetGroupAccessEntries(string userSid, out List<SecurityGroupAccessEntry> accessEntryList)
+        {
+            if (_roleGroupAccessEntries != null)
+            {
+                return _roleGroupAccessEntries.TryGetValue(userSid, out accessEntryList);
+            }
+            accessEntryList = new List<SecurityGroupAccessEntry>();
+            foreach (SecurityDataSet.SecurityGroupAccessEntryRow row in SecurityDataSet.SecurityGroupAccessEntry)
+            {
+                if (row.RowState == DataRowState.Deleted)
+                {
+                    continue;
+                }
+                var ae = new SecurityGroupAccessEntry(row);
+                if (string.Equals(ae.UserSid, userSid, StringComparison.OrdinalIgnoreCase))
+                {
+                    accessEntryList.Add(ae);
+                }
+            }
+            return accessEntryList.Count > 0;
         }
 
         /// <summary>
@@ -792,6 +869,17 @@ namespace VideoOS.Common.Integration.Security
             {
                 // A role missing from the cache counts as not anonymous. One flagged role among
                 // several is enough.
+                if (_roleShowAsAnonymousPtzUser == null)
+                {
+                    foreach (SecurityDataSet.SecurityRolesRow row in SecurityDataSet.SecurityRoles)
+                    {
+                        if (row.RowState != DataRowState.Deleted && new Guid(row.IDRole) == item && row.PtzReservedAsAnonymous)
+                        {
+                            return true;
+                        }
+                    }
+                    continue;
+                }
                 if (_roleShowAsAnonymousPtzUser.ContainsKey(item) && _roleShowAsAnonymousPtzUser[item])
                 {
                     return true;
