@@ -226,6 +226,7 @@ namespace VideoOS.Common.Integration.Security
         private class TokenWaitObject
         {
             public string Token;
+            public bool Done;
             public TokenWaitObject(string token)
             {
                 Token = token;
@@ -270,6 +271,7 @@ namespace VideoOS.Common.Integration.Security
                 pendingRequests.Remove(two.Token);
                 lock (two)
                 {
+                    two.Done = true;
                     Monitor.PulseAll(two);
                 }
             }
@@ -306,7 +308,10 @@ namespace VideoOS.Common.Integration.Security
             {
                 lock (two)
                 {
-                    Monitor.Wait(two, RequestTimeoutMs);
+                    if (!two.Done)
+                    {
+                        Monitor.Wait(two, RequestTimeoutMs);
+                    }
                 }
                 // The dictionary is read again after waking because the wait object carries no
                 // result. A timeout and a failed request both leave st null here.
