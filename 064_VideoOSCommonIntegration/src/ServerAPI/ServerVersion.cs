@@ -71,7 +71,7 @@ namespace VideoOS.Common.Integration.ServerAPI
         {
             if (version == null) throw new ArgumentNullException(nameof(version));
 
-            return int.Parse(version.Major.ToString(CultureInfo.CurrentCulture) + version.Minor.ToString(CultureInfo.CurrentCulture) + version.Revision.ToString(CultureInfo.CurrentCulture),
+            return int.Parse(version.Major.ToString(CultureInfo.CurrentCulture) + version.Minor.ToString(CultureInfo.CurrentCulture) + Math.Max(version.Revision, 0).ToString(CultureInfo.CurrentCulture),
                 System.Globalization.NumberStyles.Integer,
                 CultureInfo.CurrentCulture);
         }
