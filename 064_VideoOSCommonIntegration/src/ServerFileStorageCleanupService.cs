@@ -46,7 +46,8 @@ namespace VideoOS.Common.Integration
 			var period = Timeout.InfiniteTimeSpan;
 			// The timer fires once immediately and never repeats on its own; each run re-arms it
 			// after finishing, so runs can never overlap however long a cleanup takes.
-			_cleanupTimer = new Timer(CleanupFunction, null, timeSpan, period);
+			_cleanupTimer = new Timer(CleanupFunction, null, Timeout.InfiniteTimeSpan, period);
+			_cleanupTimer.Change(timeSpan, period);
 		}
 
 		private void CleanupFunction(object state)
@@ -71,6 +72,10 @@ namespace VideoOS.Common.Integration
 			catch (System.IO.IOException ex)
 			{
 				_log.LogError("(ServerFileStorageCleanupService) An IO exception occurred during cleanup: {0}", ex.ToString());
+			}
+			catch (Exception ex)
+			{
+				_log.LogError("(ServerFileStorageCleanupService) An exception occurred during cleanup: {0}", ex.ToString());
 			}
 			finally
 			{
