@@ -158,9 +158,9 @@ namespace VideoOS.Common.Integration
             base(name)
         {
             authenticationList = new List<AuthenticationInfo>();
-            // XP offers only Windows default and Basic, with no Windows account entry and no
-            // External entry.
+            // XP offers Windows default, Windows account and Basic, with no External entry.
             authenticationList.Add(new AuthenticationWindowsDefault(LoginResources.UserLabelWindows, LoginResources.PasswordLabelWindows));
+            authenticationList.Add(new AuthenticationWindows(LoginResources.UserLabelWindows, LoginResources.PasswordLabelWindows));
             authenticationList.Add(new AuthenticationBasic(LoginResources.UserLabelBasic, LoginResources.PasswordLabelBasic));
         }
 
@@ -180,8 +180,7 @@ namespace VideoOS.Common.Integration
         /// </summary>
         public override ConnectionAuthenticationType DefaultAuthenticationType
         {
-            // The default is Windows, which is not among the entries added in the constructor, so
-            // a lookup of the default type in AuthenticationTypes finds no match.
+            // The default is Windows, which is among the entries added in the constructor.
             get { return Interfaces.ConnectionAuthenticationType.Windows; }
         }
 
