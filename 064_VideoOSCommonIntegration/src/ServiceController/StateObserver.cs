@@ -95,7 +95,15 @@ namespace VideoOS.Common.Integration.ServiceController
 					Interlocked.Decrement(ref _onTimerCalls);
 					return;
 				}
-				OnTimerTick();
+				try
+				{
+					OnTimerTick();
+				}
+				catch
+				{
+					Interlocked.Decrement(ref _onTimerCalls);
+					throw;
+				}
 				Hashtable sequenceNumbers;
 				try
 				{
