@@ -177,7 +177,21 @@ namespace VideoOS.Common.Integration
                     {
                         // When errors are not ignored, a failing message is retried once a second,
                         // and the messages behind it wait.
-                        if (_processDelegate(message) || _ignoreSendErrors)
+                        bool processed;
+                        try
+                        {
+                            processed = _processDelegate(message);
+                        }
+                        catch (OutOfMemoryException)
+                        {
+                            throw;
+                        }
+                        catch (Exception ex)
+                        {
+                            System.Diagnostics.Trace.TraceError("{0}: message processing failed: {1}", Thread.CurrentThread.Name, ex);
+                            processed = false;
+                        }
+                        if (processed || _ignoreSendErrors)
                         {
                             lock (_messageQueue)
                             {
