@@ -757,7 +757,7 @@ namespace VideoOS.Common.Integration
                         break;
                     case LogEntryId.AuditVideoWallMonitorLayoutViewApplied:
                         GetResourceInfoFromParameters(log.Parameters, out deviceId, out deviceName, out deviceHostId, out deviceHostName, out name31);
-                        LogEntryAuditLogger.AuditVideoWallMonitorLayoutMonitorApplied(deviceId, deviceName, deviceHostId, deviceHostName, name31, userCredentials, remoteIPAddress);
+                        LogEntryAuditLogger.AuditVideoWallMonitorLayoutViewApplied(deviceId, deviceName, deviceHostId, deviceHostName, name31, userCredentials, remoteIPAddress);
                         break;
                     case LogEntryId.AuditVideoWallMonitorCameraRemoved:
                         GetResourceInfoFromParameters(log.Parameters, out deviceId, out deviceName, out deviceHostId, out deviceHostName, out name2, out name);
