@@ -190,6 +190,7 @@ namespace VideoOS.Common.Integration
                         IsBackground = true,
                         Priority = ThreadPriority.Lowest
                     };
+                    _monitorExpiredTokens = true;
                     _tokenCacheExpireThread.Start();
                 }
 
