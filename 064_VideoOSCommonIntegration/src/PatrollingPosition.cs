@@ -53,9 +53,8 @@ namespace VideoOS.Common.Integration
             // parent node name works there.
             writer.WriteStartElement("StartPosition");
             writer.WriteElementString("PresetKey", Preset.Key);
-            // Fractions of a millisecond give text like "1500.5", which Convert.ToInt32 in LoadXml
-            // rejects.
-            writer.WriteElementString("WaitTime", _waitTime.TotalMilliseconds.ToString(CultureInfo.InvariantCulture));
+            // Truncated to whole milliseconds, so Convert.ToInt32 in LoadXml can read it back.
+            writer.WriteElementString("WaitTime", ((long)_waitTime.TotalMilliseconds).ToString(CultureInfo.InvariantCulture));
             writer.WriteEndElement();
             writer.Close();
 

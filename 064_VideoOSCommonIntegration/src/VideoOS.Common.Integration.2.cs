@@ -189,10 +189,10 @@ namespace VideoOS.Common.Integration
 			else
 				writer.WriteStartElement("Transition");
 
-			// TotalMilliseconds is a double, so a fractional value such as 1500.5 would be written
-			// and then rejected by Convert.ToInt32 on load.
+			// TotalMilliseconds is a double, so it is truncated to whole milliseconds to match
+			// Convert.ToInt32 on load.
 			writer.WriteElementString("ExpectedTransitionTime", 
-				this._expectedTransitionTime.TotalMilliseconds.ToString(CultureInfo.InvariantCulture));
+				((long)this._expectedTransitionTime.TotalMilliseconds).ToString(CultureInfo.InvariantCulture));
 			if (this._isPanSpeedAvailable)
 				writer.WriteElementString("PanSpeed", 
 					this._panSpeed.ToString(CultureInfo.InvariantCulture));

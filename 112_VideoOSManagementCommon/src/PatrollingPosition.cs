@@ -46,9 +46,9 @@ namespace VideoOS.Management.Common
             XmlTextWriter writer = new XmlTextWriter((TextWriter)new StringWriter(outString, (IFormatProvider)CultureInfo.InvariantCulture));
             writer.WriteStartElement("StartPosition");
             writer.WriteElementString("PresetKey", _preset.Key);
-            // TotalMilliseconds is a double, so a sub-millisecond wait writes a fraction that
-            // LoadXml's Convert.ToInt32 cannot read back.
-            writer.WriteElementString("WaitTime", _waitTime.TotalMilliseconds.ToString((IFormatProvider)CultureInfo.InvariantCulture));
+            // TotalMilliseconds is a double, so it is truncated to whole milliseconds that
+            // LoadXml's Convert.ToInt32 can read back.
+            writer.WriteElementString("WaitTime", ((long)_waitTime.TotalMilliseconds).ToString((IFormatProvider)CultureInfo.InvariantCulture));
             writer.WriteEndElement();
             // Close flushes the writer into outString; reading the builder before this could
             // return incomplete text.

@@ -190,7 +190,7 @@ namespace VideoOS.Management.Common
 
             // The value is written in milliseconds so it matches what LoadXml reads; 1.5 seconds
             // is written as 1500.
-            xmlTextWriter.WriteElementString("ExpectedTransitionTime", _expectedTransitionTime.TotalMilliseconds.ToString(CultureInfo.InvariantCulture));
+            xmlTextWriter.WriteElementString("ExpectedTransitionTime", ((long)_expectedTransitionTime.TotalMilliseconds).ToString(CultureInfo.InvariantCulture));
             // Unavailable speeds are left out, so LoadXml reads the missing element back as not
             // available and the flag survives a save and reload.
             if (_isPanSpeedAvailable)

@@ -70,10 +70,9 @@ namespace VideoOS.Shared.Patrolling
 			// looks up when it reads an edge or end position back.
 			xmlWriter.WriteStartElement("StartPosition");
 			xmlWriter.WriteElementString("PresetName", _preset.Name);
-			// TotalMilliseconds is a double, so a wait of 1.5 seconds is written as "1500" and a
-			// wait holding sub-millisecond ticks would write a fraction that LoadXml cannot parse
-			// back.
-			xmlWriter.WriteElementString("WaitTime", _waitTime.TotalMilliseconds.ToString(CultureInfo.InvariantCulture));
+			// Written in whole milliseconds, so a wait of 1.5 seconds is written as "1500" and
+			// sub-millisecond ticks are dropped, as LoadXml reads an integer back.
+			xmlWriter.WriteElementString("WaitTime", ((long)_waitTime.TotalMilliseconds).ToString(CultureInfo.InvariantCulture));
 			xmlWriter.WriteEndElement();
 
 			xmlWriter.Close();
@@ -255,7 +254,7 @@ namespace VideoOS.Shared.Patrolling
 				xmlWriter.WriteStartElement("InitialTransition");
 			else
 				xmlWriter.WriteStartElement("Transition");
-			xmlWriter.WriteElementString("ExpectedTransitionTime", _expectedTransitionTime.TotalMilliseconds.ToString(CultureInfo.InvariantCulture));
+			xmlWriter.WriteElementString("ExpectedTransitionTime", ((long)_expectedTransitionTime.TotalMilliseconds).ToString(CultureInfo.InvariantCulture));
 			// Each speed element is written only when its flag is set, matching LoadXml, which
 			// treats a missing element as "not available".
 			if (_isPanSpeedAvailable)
