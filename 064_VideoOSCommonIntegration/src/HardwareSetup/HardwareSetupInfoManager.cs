@@ -312,10 +312,10 @@ namespace VideoOS.Common.Integration.HardwareSetup
 			        // and get result
 			        do
 			        {
-			            // Null replies and heartbeats are skipped, so this loop waits until a real
-			            // response arrives. If the collector keeps returning null it never ends.
+			            // Heartbeats are skipped; a real response, or null after three minutes with no
+			            // answer, ends this loop.
 			            response = responseCollector.GetNextResponse(TimeSpan.FromMinutes(3));
-			        } while (response == null || response is HeartBeatResponse);
+			        } while (response is HeartBeatResponse);
 
 			        if (response is HardwareSetupInformationResponse)
 			            break;

@@ -307,13 +307,13 @@ namespace VideoOS.Administration.Client
                         return;
                     }
 
-                    // Only a non-null response that is not a heartbeat ends this loop. Null after
-                    // each three-minute wait, or a heartbeat, means it waits again.
+                    // A heartbeat means it waits again. Any other response, or null after a
+                    // three-minute wait with no answer, ends this loop.
                     do
                     {
                         //Wait for three minutes before timing out
                         response = localResponseCollector.GetNextResponse(TimeSpan.FromMinutes(3));
-                    } while (response == null || (response is HeartBeatResponse));
+                    } while (response is HeartBeatResponse);
 
                     // Any response other than SuccessResponse moves on to the next credential.
                     // After the last credential, response holds that credential's answer.
@@ -603,6 +603,12 @@ namespace VideoOS.Administration.Client
                 runningTasks.Add(hardwareSetupInfoTask.Id, CreateTask(hardwareSetupInfoTask, startTaskAction));
                 // GetOrAdd keeps the first task registered under an Id.
                 _runningTasks.GetOrAdd(hardwareSetupInfoTask.Id, hardwareSetupInfoTask);
+            }
+            if (runningTasks.Count == 0)
+            {
+                tasksCompleted(true);
+                Interlocked.Exchange(ref _started, 0);
+                return;
             }
             while (true)
             {
