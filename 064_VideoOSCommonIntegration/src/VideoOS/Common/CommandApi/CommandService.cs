@@ -1268,13 +1268,14 @@ namespace VideoOS.Common.CommandApi
         /// <summary>
         /// Completion handlers report null as the success result. An exception raised by a
         /// subscriber is converted and reported through a second AsyncResult call with the same
-        /// caller state. e.Error is not examined here.
+        /// caller state. A failed call is reported as a converted exception.
         /// </summary>
         void recorderService_OutputActivateCompleted(object sender, AsyncCompletedEventArgs e)
         {
             AsyncStateRecorder asyncState = e.UserState as AsyncStateRecorder;
             try
             {
+                if (e.Error != null) throw e.Error;
                 OnAsyncResult(null, asyncState.AsyncStateCaller);
             }
             catch (Exception ex)
@@ -1328,6 +1329,7 @@ namespace VideoOS.Common.CommandApi
             AsyncStateRecorder asyncState = e.UserState as AsyncStateRecorder;
             try
             {
+                if (e.Error != null) throw e.Error;
                 OnAsyncResult(null, asyncState.AsyncStateCaller);
             }
             catch (Exception ex)
@@ -1442,6 +1444,7 @@ namespace VideoOS.Common.CommandApi
             AsyncStateRecorder asyncState = e.UserState as AsyncStateRecorder;
             try
             {
+                if (e.Error != null) throw e.Error;
                 OnAsyncResult(null, asyncState.AsyncStateCaller);
             }
             catch (Exception ex)
@@ -1557,6 +1560,7 @@ namespace VideoOS.Common.CommandApi
             AsyncStateRecorder asyncState = e.UserState as AsyncStateRecorder;
             try
             {
+                if (e.Error != null) throw e.Error;
                 OnAsyncResult(null, asyncState.AsyncStateCaller);
             }
             catch (Exception ex)
@@ -1615,6 +1619,7 @@ namespace VideoOS.Common.CommandApi
             AsyncStateRecorder asyncState = e.UserState as AsyncStateRecorder;
             try
             {
+                if (e.Error != null) throw e.Error;
                 OnAsyncResult(null, asyncState.AsyncStateCaller);
             }
             catch (Exception ex)
@@ -1697,6 +1702,7 @@ namespace VideoOS.Common.CommandApi
             AsyncStateRecorder asyncState = e.UserState as AsyncStateRecorder;
             try
             {
+                if (e.Error != null) throw e.Error;
                 OnAsyncResult(null, asyncState.AsyncStateCaller);
             }
             catch (Exception ex)
@@ -1751,6 +1757,7 @@ namespace VideoOS.Common.CommandApi
             AsyncStateRecorder asyncState = e.UserState as AsyncStateRecorder;
             try
             {
+                if (e.Error != null) throw e.Error;
                 OnAsyncResult(null, asyncState.AsyncStateCaller);
             }
             catch (Exception ex)
@@ -1805,6 +1812,7 @@ namespace VideoOS.Common.CommandApi
             AsyncStateRecorder asyncState = e.UserState as AsyncStateRecorder;
             try
             {
+                if (e.Error != null) throw e.Error;
                 OnAsyncResult(null, asyncState.AsyncStateCaller);
             }
             catch (Exception ex)
@@ -1873,6 +1881,7 @@ namespace VideoOS.Common.CommandApi
             AsyncStateRecorder asyncState = e.UserState as AsyncStateRecorder;
             try
             {
+                if (e.Error != null) throw e.Error;
                 OnAsyncResult(null, asyncState.AsyncStateCaller);
             }
             catch (Exception ex)
@@ -1939,6 +1948,7 @@ namespace VideoOS.Common.CommandApi
             AsyncStateRecorder asyncState = e.UserState as AsyncStateRecorder;
             try
             {
+                if (e.Error != null) throw e.Error;
                 OnAsyncResult(null, asyncState.AsyncStateCaller);
             }
             catch (Exception ex)
@@ -2106,6 +2116,7 @@ namespace VideoOS.Common.CommandApi
             AsyncStateRecorder asyncState = e.UserState as AsyncStateRecorder;
             try
             {
+                if (e.Error != null) throw e.Error;
                 OnAsyncResult(null, asyncState.AsyncStateCaller);
             }
             catch (Exception ex)
@@ -2161,6 +2172,7 @@ namespace VideoOS.Common.CommandApi
             AsyncStateRecorder asyncState = e.UserState as AsyncStateRecorder;
             try
             {
+                if (e.Error != null) throw e.Error;
                 OnAsyncResult(null, asyncState.AsyncStateCaller);
             }
             catch (Exception ex)
@@ -2789,6 +2801,7 @@ namespace VideoOS.Common.CommandApi
             AsyncStateRecorder asyncState = e.UserState as AsyncStateRecorder;
             try
             {
+                if (e.Error != null) throw e.Error;
                 OnAsyncResult(null, asyncState.AsyncStateCaller);
             }
             catch (Exception ex)
