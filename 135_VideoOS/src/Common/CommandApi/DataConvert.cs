@@ -33,7 +33,7 @@ namespace VideoOS.Common.CommandApi
         /// <returns>XmlDocument with the configuration or null if it couldn't be obtainded</returns>
         public static XmlDocument GetImageServerDocument(Uri serverAddress, ICredentials credentials)
         {
-            Uri uri = new UriBuilder("http", serverAddress.Host, serverAddress.Port, "/systeminfo.xml").Uri;
+            Uri uri = new UriBuilder(serverAddress.Scheme, serverAddress.Host, serverAddress.Port, "/systeminfo.xml").Uri;
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(uri);
             httpWebRequest.Credentials = credentials;
             XmlDocument xmlDocument = DataConvert.DoGetImageServerDocument(httpWebRequest);
@@ -393,7 +393,7 @@ namespace VideoOS.Common.CommandApi
                 List<Guid> guidList1 = new List<Guid>();
                 foreach (XmlNode xmlNode1 in xmlNode.SelectNodes("globalevents/event"))
                 {
-                    if (xmlNode1.Attributes["type"].Value.Equals("manual", StringComparison.InvariantCultureIgnoreCase))
+                    if (xmlNode1.Attributes["type"].Value.Equals("manual", StringComparison.InvariantCultureIgnoreCase) && !(xmlNode1.Attributes["guid"].Value.ToString() == string.Empty))
                     {
                         guidList1.Add(new Guid(xmlNode1.Attributes["guid"].Value.ToString()));
                     }
@@ -614,7 +614,7 @@ namespace VideoOS.Common.CommandApi
                 }
                 foreach (XmlNode xmlNode1 in xmlNode.SelectNodes("globalevents/event"))
                 {
-                    if (xmlNode1.Attributes["type"].Value.Equals("manual", StringComparison.InvariantCultureIgnoreCase))
+                    if (xmlNode1.Attributes["type"].Value.Equals("manual", StringComparison.InvariantCultureIgnoreCase) && !(xmlNode1.Attributes["guid"].Value.ToString() == string.Empty))
                     {
                         EventTypeInfo eventTypeInfo = new EventTypeInfo();
                         eventTypeInfo.EventTypeId = new Guid(xmlNode1.Attributes["guid"].Value.ToString());
@@ -660,6 +660,8 @@ namespace VideoOS.Common.CommandApi
                 }
                 foreach (XmlNode xmlNode1 in xmlNode.SelectNodes("globalevents/event"))
                 {
+                    if (xmlNode1.Attributes["guid"].Value.ToString() == string.Empty)
+                        continue;
                     AlertTypeInfo alertTypeInfo = new AlertTypeInfo();
                     alertTypeInfo.AlertTypeId = new Guid(xmlNode1.Attributes["guid"].Value.ToString());
                     alertTypeInfo.Name = xmlNode1.InnerText;
@@ -1003,6 +1005,9 @@ namespace VideoOS.Common.CommandApi
                     case "ipix":
                         break;
                     case "absolute":
+                    case "absolute+speed":
+                    case "relative+absolute":
+                    case "relative+absolute+speed":
                         capabilityInfo.Absolute = true;
                         capabilityInfo.Relative = true;
                         flag = false;

@@ -64,9 +64,9 @@ namespace VideoOS.Common.CommandApi
                     return null; // No Security
             }
 
-            Uri uri = new UriBuilder(Uri.UriSchemeHttp, serverAddress.DnsSafeHost, serverAddress.Port, "/singlesysteminfo.xml").Uri;
+            Uri uri = new UriBuilder(serverAddress.Scheme, serverAddress.DnsSafeHost, serverAddress.Port, "/singlesysteminfo.xml").Uri;
             if (isPublicRequest)
-                uri = new UriBuilder(Uri.UriSchemeHttp, serverAddress.DnsSafeHost, serverAddress.Port, "/singlesysteminfo.xml", "?forceoutside=yes").Uri;
+                uri = new UriBuilder(serverAddress.Scheme, serverAddress.DnsSafeHost, serverAddress.Port, "/singlesysteminfo.xml", "?forceoutside=yes").Uri;
 
             HttpWebRequest httpWebRequest = HttpWebRequest.Create(uri) as HttpWebRequest;
 
@@ -463,7 +463,8 @@ namespace VideoOS.Common.CommandApi
                 List<Guid> globalTypeId = new List<Guid>();
                 foreach (XmlNode eventNode in engineNode.SelectNodes("globalevents/event"))
                 {
-                    if (eventNode.Attributes["type"].Value.Equals("manual", StringComparison.OrdinalIgnoreCase))
+                    if (eventNode.Attributes["type"].Value.Equals("manual", StringComparison.OrdinalIgnoreCase)
+                        && eventNode.Attributes["guid"].Value.ToString() != string.Empty)
                     {
                         globalTypeId.Add(new Guid(eventNode.Attributes["guid"].Value.ToString()));
                     }
@@ -673,7 +674,8 @@ namespace VideoOS.Common.CommandApi
                 }
                 foreach (XmlNode eventNode in engineNode.SelectNodes("globalevents/event"))
                 {
-                    if (eventNode.Attributes["type"].Value.Equals("manual", StringComparison.OrdinalIgnoreCase))
+                    if (eventNode.Attributes["type"].Value.Equals("manual", StringComparison.OrdinalIgnoreCase)
+                        && eventNode.Attributes["guid"].Value.ToString() != string.Empty)
                     {
                         EventTypeInfo eventType = new EventTypeInfo();
                         eventType.EventTypeId = new Guid(eventNode.Attributes["guid"].Value.ToString());
@@ -713,6 +715,9 @@ namespace VideoOS.Common.CommandApi
                 }
                 foreach (XmlNode eventNode in engineNode.SelectNodes("globalevents/event"))
                 {
+                    if (eventNode.Attributes["guid"].Value.ToString() == string.Empty)
+                        continue; // No Guid, skip this one
+
                     AlertTypeInfo alertType = new AlertTypeInfo();
                     alertType.AlertTypeId = new Guid(eventNode.Attributes["guid"].Value.ToString());
                     alertType.Name = eventNode.InnerText;
@@ -1019,6 +1024,9 @@ namespace VideoOS.Common.CommandApi
             {
                 //accepted Values( absolute | relative | absolute+speed | relative+absolute | relative+absolute+speed )
                 case "absolute":
+                case "absolute+speed":
+                case "relative+absolute":
+                case "relative+absolute+speed":
                     {
                         capabilityInfo.Absolute = true;
                         capabilityInfo.Relative = true;
