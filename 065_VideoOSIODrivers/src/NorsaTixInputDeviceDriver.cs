@@ -113,7 +113,7 @@ namespace VideoOS.IO.Drivers
             {   // Report several events
                 OnDeviceDriverEvent (this,
                     new DriverEventArgs(Id, BuiltInEventTypes.EventIDs.InputDeactivated, false, null, e.Metadata));
-                    _state = IOState.Disabled;
+                    _state = IOState.Inactive;
                 OnDeviceDriverEvent(this,
                     new DriverEventArgs(Id, BuiltInEventTypes.EventIDs.InputChanged, false, _state, e.Metadata));
             }
