@@ -352,7 +352,8 @@ namespace VideoOS.IO.Drivers
                     {
                         foreach (var frame in frameResponses)
                         {
-                            frame.Data.Dispose();
+                            if (frame != null)
+                                frame.Data.Dispose();
                         }
                     }
 
