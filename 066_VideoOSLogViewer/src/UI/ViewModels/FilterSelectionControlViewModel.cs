@@ -351,7 +351,7 @@ namespace VideoOS.LogViewer.UI.ViewModels
             FilterItems.ForEach(fi =>
             {
                 fi.Visibility =
-                    fi.DisplayValue.IndexOf(_searchText, StringComparison.CurrentCultureIgnoreCase) >= 0
+                    fi.DisplayValue.IndexOf(_searchText ?? string.Empty, StringComparison.CurrentCultureIgnoreCase) >= 0
                     && (IsDisplayingAppliedFiltersOnly || fi.IsSelected)
                     ? Visibility.Visible
                     : Visibility.Collapsed;
