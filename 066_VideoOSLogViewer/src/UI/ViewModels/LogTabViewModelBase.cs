@@ -212,6 +212,16 @@ namespace VideoOS.LogViewer.UI.ViewModels
             try
             {
                 var cancellationToken = CreateCancellationToken();
+                // A fetch from the previous query must finish first, or the fetch below would return early.
+                Task<IEnumerable<T>> previousFetch;
+                lock (_fetchLoglinesTaskLock)
+                {
+                    previousFetch = _fetchLoglinesTask;
+                }
+                if (previousFetch != null)
+                {
+                    await Task.WhenAny(previousFetch);
+                }
                 // Time bounds are sent as UTC; an empty filter list is sent as null rather than an
                 // empty array.
                 await _logReader.StartQuerySessionAsync(new QueryFilters()
