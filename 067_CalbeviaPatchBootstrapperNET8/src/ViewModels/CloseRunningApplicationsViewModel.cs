@@ -66,8 +66,23 @@ namespace Calbevia.Patch.Bootstrapper.NET8.ViewModels
             // Moves on even while applications are still listed.
             IgnoreCommand = new MyCommand(() =>
             {
-                ButtonsEnabled = false;
-                ViewNavigationService.Instance.Map.MoveToNext();
+                lock (Locker)
+                {
+                    if (_finished)
+                    {
+                        return;
+                    }
+
+                    _finished = true;
+                    _timer.Change(
+                        Timeout.InfiniteTimeSpan,
+                        Timeout.InfiniteTimeSpan
+                    );
+                    _timer.Dispose();
+
+                    ButtonsEnabled = false;
+                    ViewNavigationService.Instance.Map.MoveToNext();
+                }
             });
             
             CancelCommand = new MyCommand(() => ApplicationService.Exit(true));
