@@ -18,7 +18,7 @@ namespace Calbevia.Patch.Bootstrapper.NET8.Views
         private Storyboard _hideNewPageFromRight;
 
         /// <summary>
-        /// Views waiting to be shown; the most recent push is taken first.
+        /// Views waiting to be shown; the earliest push is taken first.
         /// </summary>
         private Stack<UserControl> _pagesInStack = new Stack<UserControl>();
 
@@ -82,7 +82,8 @@ namespace Calbevia.Patch.Bootstrapper.NET8.Views
         {
             // Throws if the stack is empty, for example when more completions arrive than pushed
             // views.
-            var page = _pagesInStack.Pop();
+            var page = _pagesInStack.Last();
+            _pagesInStack = new Stack<UserControl>(_pagesInStack.Reverse().Skip(1));
             if (page != null)
             {
                 UserControl newPage = page as UserControl;
