@@ -245,7 +245,7 @@ namespace VideoOS.Platform.MediaProcessing
       [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
       get
       {
-        bool tempSyncPoint = Module1.IsRawVideoInterlaced(this.GetAccess());
+        bool tempSyncPoint = Module1.IsRawVideoKeyFrame(this.GetAccess());
         System.GC.KeepAlive((object) this);
         return tempSyncPoint;
       }
@@ -257,7 +257,7 @@ namespace VideoOS.Platform.MediaProcessing
       [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
       get
       {
-        bool ret = Module1.HasRawVideoData(this.GetAccess());
+        bool ret = Module1.IsRawVideoInterlaced(this.GetAccess());
         System.GC.KeepAlive((object) this);
         return ret;
       }
@@ -897,6 +897,7 @@ namespace VideoOS.Platform.MediaProcessing
 
     private void Release()
     {
+      ReleaseNative();
     }
 
     public unsafe NmMediaProcessing.CmMlgMotionBoundingBoxes* GetNative()
