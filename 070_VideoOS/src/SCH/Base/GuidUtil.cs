@@ -45,7 +45,20 @@ namespace VideoOS.SCH.Base
                 return false;
 
             // The constructor can still throw on input the pattern lets through.
-            result = new Guid(s);
+            try
+            {
+                result = new Guid(s);
+            }
+            catch (FormatException)
+            {
+                result = Guid.Empty;
+                return false;
+            }
+            catch (OverflowException)
+            {
+                result = Guid.Empty;
+                return false;
+            }
 
             return true;
         }
