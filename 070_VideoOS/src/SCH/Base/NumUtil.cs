@@ -28,10 +28,9 @@ namespace VideoOS.SCH.Base
             {
                 var doubleNumber = Double.Parse(Convert.ToString(expression), NumberStyles.Any, NumberFormatInfo.InvariantInfo);
                 string text = doubleNumber.ToString(NumberFormatInfo.InvariantInfo);
-                // A decimal point in the invariant text means a fraction. Very large values are
-                // written in exponent form, are longer than 10 characters, and fall through to
-                // false.
-                if (text.IndexOf(".",StringComparison.InvariantCulture) < 0)
+                // A decimal point in the invariant text means a fraction. Very large values and
+                // tiny fractions are written in exponent form and fall through to false.
+                if (text.IndexOf(".",StringComparison.InvariantCulture) < 0 && text.IndexOf("E",StringComparison.InvariantCulture) < 0)
                 {  // It is round number
                     var separator = Char.Parse("-");
                     bool negative = false;
