@@ -117,6 +117,7 @@ namespace VideoOS.SCH.Base
                 return true;
             }
             bool success = false;
+            bool written = false;
 
             StringBuilder outputLines = new StringBuilder();
             StreamWriter streamWriter = null;
@@ -133,6 +134,7 @@ namespace VideoOS.SCH.Base
                 }
                 streamWriter.Write(outputLines.ToString());
                 streamWriter.Flush();
+                written = true;
             }
             catch
             {
@@ -144,7 +146,7 @@ namespace VideoOS.SCH.Base
                     if (streamWriter != null)
                     {
                         streamWriter.Close();
-                        success = true;
+                        success = written;
                     }
                     
                 }
