@@ -264,13 +264,13 @@ namespace VideoOS.EventServer.Events.RestApi.Controllers
                 case EventTargetOperatorCriteria.Timestamp:
                     if (operatorCriteria != ComparisonOperatorCriteria.Includes && operatorCriteria != ComparisonOperatorCriteria.Excludes)
                     {
-                        // A value that is already a DateTime keeps its ticks but is relabelled as
-                        // UTC with no time conversion, and parsed strings are handled the same
-                        // way; "2024-01-01T10:00" becomes 10:00 UTC.
+                        // A value without an offset keeps its ticks and is relabelled as UTC,
+                        // while a local or offset value is converted to UTC; parsed strings are
+                        // handled the same way, so "2024-01-01T10:00" becomes 10:00 UTC.
                         if(value is DateTime timeStamp)
-                            return DateTime.SpecifyKind(timeStamp, DateTimeKind.Utc);
+                            return timeStamp.Kind == DateTimeKind.Local ? timeStamp.ToUniversalTime() : DateTime.SpecifyKind(timeStamp, DateTimeKind.Utc);
                         if (DateTime.TryParse(value.ToString(), out var dateTimeValue))
-                            return DateTime.SpecifyKind(dateTimeValue, DateTimeKind.Utc);
+                            return dateTimeValue.Kind == DateTimeKind.Local ? dateTimeValue.ToUniversalTime() : DateTime.SpecifyKind(dateTimeValue, DateTimeKind.Utc);
                     }
                     if (operatorCriteria == ComparisonOperatorCriteria.Includes || operatorCriteria == ComparisonOperatorCriteria.Excludes)
                     {

@@ -211,7 +211,7 @@ namespace VideoOS.EventServer.Alarms.RestApi.Controllers
                 case AlarmTargetOperatorCriteria.Modified:
                     if (operatorCriteria != ComparisonOperatorCriteria.OneOfs && DateTime.TryParse(value.ToString(), out var dateSpecifiedUtc))
                     {
-                        return DateTime.SpecifyKind(dateSpecifiedUtc, DateTimeKind.Utc);
+                        return dateSpecifiedUtc.Kind == DateTimeKind.Local ? dateSpecifiedUtc.ToUniversalTime() : DateTime.SpecifyKind(dateSpecifiedUtc, DateTimeKind.Utc);
                     }
                     if (operatorCriteria == ComparisonOperatorCriteria.OneOfs && IsArray(value, typeof(DateTime), out var values3))
                     {
