@@ -78,7 +78,7 @@ namespace VideoOS.EventServer.Events.RestApi.Controllers.Helpers
 
             // For user-defined events with no source, the event type id itself is resolved as the
             // source.
-            var fqid = sourceConverter.GetFQID(body.Source ?? body.EventType.ToString()); // ?? fqid for user defined event
+            var fqid = sourceConverter.GetFQID(isUserDefinedEvent && String.IsNullOrEmpty(body.Source) ? body.EventType.ToString() : body.Source); // event type is fqid for user defined event
             if (fqid == null)
             {
                 response.Status = 400;
@@ -189,7 +189,7 @@ namespace VideoOS.EventServer.Events.RestApi.Controllers.Helpers
                 return udeData;
             }
             if (body is PostFreeFormEventBody freeFormEventBod)
-                return new UserDefinedEventData(freeFormEventBod.Data.ToString());
+                return freeFormEventBod.Data == null ? new UserDefinedEventData() : new UserDefinedEventData(freeFormEventBod.Data.ToString());
             return null;
         }
 
