@@ -28,7 +28,7 @@ namespace VideoOS.EventServer.Events.RestApi.Dto
     [JsonConverter(typeof(CustomizableJsonInheritanceConverter), "datatype")]
     [JsonInheritance("analytics", typeof(AnalyticsEventDto))]
     [JsonInheritance("none", typeof(NoDataEventDto))]
-    [JsonInheritance("none", typeof(AccessControlEventDto))]
+    [JsonInheritance("access", typeof(AccessControlEventDto))]
     [JsonInheritance("free-form", typeof(FreeFormEventDto))]
     public class EventDto
     {
