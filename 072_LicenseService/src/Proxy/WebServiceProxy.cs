@@ -56,6 +56,7 @@ namespace LicenseService.Proxy
             }
             catch (AddressAccessDeniedException)
             {
+                throw;
             }
         }
 
