@@ -171,7 +171,7 @@ namespace VideoOS.SearchAgents.RecordingsAgent.SearchHelpers
                     // boundary can come again; the id set drops them. For descending order the
                     // last entry is the earliest after Reverse.
                     _nextRequestCenterTime = sequenceData.Last().TimeEndField;
-                    _itemRequestQueue.Enqueue(_item, ProcessRequest, _cancellationToken);
+                    _itemRequestQueue.Enqueue(_item, ProcessRequest, CancellationToken.None);
                 }
             }
 
