@@ -1193,12 +1193,13 @@ namespace VideoOS.ICPSyvenexDriver.Configuration
 
         /// <summary>
         /// Every child node of "presets" becomes a preset named by its text, in document order. A
-        /// camera node without a presets element makes presetsNode null, and the loop throws.
+        /// camera node without a presets element gets an empty preset list.
         /// </summary>
         private static void FillPresetInfo(CameraInfo cameraInfo, XmlNode cameraNode)
         {
             var presets = new List<PresetInfo>();
             XmlNode presetsNode = cameraNode["presets"];
+            if (presetsNode != null)
             foreach (XmlNode presetNode in presetsNode.ChildNodes)
             {
                 PresetInfo preset = new PresetInfo();
