@@ -29,7 +29,7 @@ namespace VideoOS.ICPSyvenexDriver.Configuration
         public static SystemInfoResult GetSystemInfoResult(Uri serverAddress, ICredentials credentials)
         {
             // Request 'systeminfo.xml' from the server using Basic Authentication.
-            Uri httpUri = new UriBuilder(Uri.UriSchemeHttp, serverAddress.Host, serverAddress.Port, "/systeminfo.xml", "?suppress-slave-info=yes").Uri;
+            Uri httpUri = new UriBuilder(serverAddress.Scheme, serverAddress.Host, serverAddress.Port, "/systeminfo.xml", "?suppress-slave-info=yes").Uri;
 
             // ***** Send the 'systeminfo.xml' request to the server...
             System.Net.Cache.HttpRequestCachePolicy policy = new System.Net.Cache.HttpRequestCachePolicy(System.Net.Cache.HttpRequestCacheLevel.NoCacheNoStore);
@@ -147,7 +147,7 @@ namespace VideoOS.ICPSyvenexDriver.Configuration
         {
             Guid result = Guid.Empty;
             // Request 'SiteInfo.xml' from the server using Basic Authentication.
-            Uri httpUri = new UriBuilder(Uri.UriSchemeHttp, serverAddress.Host, serverAddress.Port, "/SiteInfo.xml").Uri;
+            Uri httpUri = new UriBuilder(serverAddress.Scheme, serverAddress.Host, serverAddress.Port, "/SiteInfo.xml").Uri;
 
             // ***** Send the 'SiteInfo.xml' request to the server...
             System.Net.Cache.HttpRequestCachePolicy policy = new System.Net.Cache.HttpRequestCachePolicy(System.Net.Cache.HttpRequestCacheLevel.NoCacheNoStore);
