@@ -70,6 +70,11 @@ namespace VideoOS.ICPSyvenexDriver.Proxies.RecorderStatus
 			}
 		}
 
+		private bool IsStopRequested()
+		{
+			return _shuttingDown || Volatile.Read(ref _listenerThread) != Thread.CurrentThread;
+		}
+
 		#endregion Constructor
 
 		#region Public methods
@@ -79,8 +84,8 @@ namespace VideoOS.ICPSyvenexDriver.Proxies.RecorderStatus
 		/// </summary>
 		public void Start()
 		{
-			// Start does not check for a running thread. Calling it twice without Stop leaves two
-			// loops running.
+			// Start does not check for a running thread. Calling it twice without Stop replaces the
+			// running loop, which ends at its next check.
 			_shuttingDown = false;
 			_listenerThread = new Thread(CommunicationThreadMainLoop);
 			_listenerThread.Name =
@@ -136,7 +141,7 @@ namespace VideoOS.ICPSyvenexDriver.Proxies.RecorderStatus
 		private void CommunicationThreadMainLoop()
         {
             string token = string.Empty;
-            while (!_shuttingDown)
+            while (!IsStopRequested())
             {
                 var sessionId = Guid.Empty;
                 // A new proxy is created for each session attempt, so a broken connection is never
@@ -154,7 +159,7 @@ namespace VideoOS.ICPSyvenexDriver.Proxies.RecorderStatus
                             this.SetConnectionState(ConnectState.Connected, sessionId);
 
                             // Now entering the event listening loop.
-                            while (!_shuttingDown)
+                            while (!IsStopRequested())
                             {
                                 // We update the token so we will be able to continue the session and not have to recreate if our token expires.
                                 token = QueryTokenPart();
@@ -164,7 +169,7 @@ namespace VideoOS.ICPSyvenexDriver.Proxies.RecorderStatus
                                 var status = proxy.GetStatus(token, sessionId, ServerTimeoutInMilliseconds);
                                 // Events that arrive after shutdown was requested are dropped, so
                                 // handlers are not called during teardown.
-                                if (!_shuttingDown && status.EventStatusArray != null)
+                                if (!IsStopRequested() && status.EventStatusArray != null)
                                 {
                                     foreach (var eventStatus in status.EventStatusArray)
                                     {
@@ -220,7 +225,7 @@ namespace VideoOS.ICPSyvenexDriver.Proxies.RecorderStatus
                     // first contact it waits 30, checking for shutdown once per second.
                     for (var t = 0; t < delay; t++)
                     {
-                        if (_shuttingDown)
+                        if (IsStopRequested())
                         {
                             break;
                         }
