@@ -763,16 +763,23 @@ namespace VideoOS.IO.Drivers
         {
             LoginInfo loginInfo = null;
 
-            using (ServerCommandServiceWrapper serverCmd = CreateServerCommandServiceWrapper())
+            try
             {
-                // Passes the current token so the server can renew that session; an empty _token
-                // is passed when the first login failed.
-                loginInfo = serverCmd.Login(_token);
+                using (ServerCommandServiceWrapper serverCmd = CreateServerCommandServiceWrapper())
+                {
+                    // Passes the current token so the server can renew that session; an empty _token
+                    // is passed when the first login failed.
+                    loginInfo = serverCmd.Login(_token);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogException("ICPSyvenexHardwareDriver.TokenTimerCallback()", ex);
             }
 
 
-            // Runs on a thread-pool thread; an exception thrown by Login here is not caught in
-            // this method.
+            // Runs on a thread-pool thread; an exception thrown by Login here is logged and
+            // treated as a failed login, so the timer is re-armed for a retry.
             TokenChangedOrNull(loginInfo);
         }
 

@@ -933,12 +933,19 @@ namespace VideoOS.IO.Drivers
 		{
 			// Refresh log-in token
 			LoginInfo loginInfo = null;
-			using (var client = CreateServerCommandServiceWrapper())
+			try
 			{
-				// The login is refreshed with the current token rather than starting a fresh
-				// session. The result, success or null, goes through TokenChangedOrNull, which
-				// also sets the next due time.
-				loginInfo = client.Login(_token);
+				using (var client = CreateServerCommandServiceWrapper())
+				{
+					// The login is refreshed with the current token rather than starting a fresh
+					// session. The result, success or null, goes through TokenChangedOrNull, which
+					// also sets the next due time.
+					loginInfo = client.Login(_token);
+				}
+			}
+			catch (Exception ex)
+			{
+				LogException("ICPHardwareDriver.TokenTimerCallback()", ex);
 			}
 
 			TokenChangedOrNull(loginInfo);
