@@ -143,7 +143,14 @@ namespace VideoOS.IO.Drivers
 			{
 				try
 				{
-					toolkit.Disconnect();
+					try
+					{
+						toolkit.Disconnect();
+					}
+					catch (ToolkitException disconnectEx)
+					{
+						parentDevice.Log.LogDebug("ICPSyvenexMediaBrowser.DisconnectToolkit, ex=" + disconnectEx.ToString());
+					}
 
 					IToolkitFactory factory = parentDevice.ParentHardware.ToolkitFactory;
 					// The factory is shared by all devices of the parent hardware, so create and
@@ -398,7 +405,10 @@ namespace VideoOS.IO.Drivers
 					{
 						foreach (DriverBrowseFrameResponse frameResponse in frameResponses)
 						{
-							frameResponse.Data.Dispose();
+							if (frameResponse != null)
+							{
+								frameResponse.Data.Dispose();
+							}
 						}
 					}
 					if (sequenceNaviData != null)

@@ -108,7 +108,14 @@ namespace VideoOS.IO.Drivers
             {
                 try
                 {
-                    toolkit.Disconnect();
+                    try
+                    {
+                        toolkit.Disconnect();
+                    }
+                    catch (ToolkitException disconnectEx)
+                    {
+                        this.parentDevice.Log.LogDebug("ICPMediaBrowser.DisconnectToolkit, ex=" + disconnectEx.ToString());
+                    }
                     // The factory is shared through the parent hardware, so deletion is serialised
                     // on it.
                     var toolkitFactory = this.parentDevice.ParentHardware.ToolkitFactory;
@@ -332,7 +339,8 @@ namespace VideoOS.IO.Drivers
                 {
                     if (dbframes != null)
                         foreach (var fd in dbframes)
-                            fd.Data.Dispose();
+                            if (fd != null)
+                                fd.Data.Dispose();
                     if (rosb_signaturesBuffer != null)
                         rosb_signaturesBuffer.Dispose();
                 }

@@ -272,7 +272,17 @@ namespace VideoOS.IO.Drivers
             {
                 try
                 {
-                    liveToolkit.Disconnect();
+                    try
+                    {
+                        liveToolkit.Disconnect();
+                    }
+                    catch (ToolkitException disconnectEx)
+                    {
+                        if (exToLog == null)
+                        {
+                            exToLog = new ICPUnableToDisconnectException("Unable to disconnect", disconnectEx);
+                        }
+                    }
 
                     IToolkitFactory toolkitFactory = this.parentDevice.ParentHardware.ToolkitFactory;
                     // The factory is shared through the parent hardware, so instance deletion is
