@@ -161,6 +161,8 @@ namespace VideoOS.IO.Drivers
 
         public override void StartFeed()
         {
+            stopFeedEvent.Reset();
+            isStopping = false;
             base.StartFeed();
         }
 
