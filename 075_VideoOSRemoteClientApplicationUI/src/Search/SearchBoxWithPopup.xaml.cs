@@ -35,7 +35,7 @@ namespace VideoOS.RemoteClient.Application.UI.Search
         {
             // The tick runs at Background priority on this control's dispatcher, behind pending
             // input and layout work. It is only started when a view model is present.
-            _makeTagSelectorAvailableTimer = new DispatcherTimer(TimeSpan.FromMilliseconds(300), DispatcherPriority.Background, (s, e) => { _viewModel.IsTagSelectorAvailable = true; }, Dispatcher);
+            _makeTagSelectorAvailableTimer = new DispatcherTimer(TimeSpan.FromMilliseconds(300), DispatcherPriority.Background, (s, e) => { if (_viewModel != null) _viewModel.IsTagSelectorAvailable = true; }, Dispatcher);
 
             InitializeComponent();
             Loaded += SearchBoxWithPopup_Loaded;
