@@ -41,7 +41,7 @@ namespace VideoOS.Platform.DriverFramework.Managers
             _commands.Clear();
         }
 
-        string ICommandExecutor.ExecuteCommand(string deviceId, string commandId, string parameter)
+        string ICommandExecutor.ExecuteCommand(string commandId, string deviceId, string parameter)
         {
             commandId.NullOrEmptyCheck(nameof(commandId));
             deviceId.NullOrEmptyCheck(nameof(deviceId));
