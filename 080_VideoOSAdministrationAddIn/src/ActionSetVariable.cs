@@ -12,8 +12,8 @@ namespace VideoOS.Administration.AddIn
     public class ActionSetVariable : WizDefinitionTxtBase
     {
         private const int InstanceId = 0;
-        private const int VariableId = 1;
-        private const int VariableValue = 2;
+        private const int VariableId = 0;
+        private const int VariableValue = 1;
         private const int Delay = 3;
 
         public ActionSetVariable()
@@ -52,7 +52,7 @@ namespace VideoOS.Administration.AddIn
     public class ActionResetVariable : WizDefinitionTxtBase
     {
         private const int INSTANCEID = 0;
-        private const int VARIABLEID = 1;
+        private const int VARIABLEID = 0;
         private const int Delay = 2;
 
         public ActionResetVariable()
