@@ -339,6 +339,8 @@ public abstract class BaseEventController
                         var message1 = "Elevated permissions are required to remove previous patch!";
                         Trace.WriteLine(message1);
                         OnCommonErrorMessage?.Invoke(this, message1);
+                        ApplicationService.SetExitCode(0x00000643);
+                        GetErrorAction().Invoke(new ErrorEventArgs(ErrorType.WindowsInstaller, null, ApplicationService.ExitCode, message1, 0, null, Result.None, Result.None));
                     }
                 }
             }

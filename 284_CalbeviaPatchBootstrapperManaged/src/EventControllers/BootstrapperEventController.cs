@@ -159,14 +159,15 @@ namespace Calbevia.Patch.Bootstrapper.ManagedApplication.EventControllers
                     var (IisResult, MsiResult) = ApplicationService.UninstallUpdates(false);
 
                     // Both results must be 0 or 1626 to count as success. Any other value in
-                    // either one stops here without planning or applying, and only the message
-                    // event reports it.
+                    // either one stops here without planning or applying, with exit code 1603.
                     if (!((IisResult is 0 or 1626) && (MsiResult is 0 or 1626)))
                     {
                         _hasPendingPlan = false;
                         const string message = "Elevated permissions are required to remove previous patch!";
                         System.Diagnostics.Trace.WriteLine(message);
                         OnCommonErrorMessage?.Invoke(this, message);
+                        ApplicationService.SetExitCode(1603);
+                        this.GetErrorAction().Invoke(new ErrorEventArgs(ErrorType.WindowsInstaller, null, ApplicationService.ExitCode, message, 0, null, 0));
                         return;
                     }
                 }
