@@ -3,9 +3,11 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
+using Newtonsoft.Json;
 using VideoOS.EventServer.Common.Domain;
 using VideoOS.EventServer.Common.RestApi.Helpers;
 using VideoOS.EventServer.Events.RestApi.Dto;
+using VideoOS.EventServer.Events.RestApi.Dto.WellKnown;
 using VideoOS.EventServer.Events.RestApi.Middleware;
 using Xunit;
 
@@ -40,6 +42,14 @@ namespace VideoOS.Tests.EventServer
             await new EventServiceFaultExceptionToStatusMiddleware().InvokeAsync(context, c => throw new AlarmServiceFaultException("filter", AlarmFaultType.InvalidFilter));
 
             Assert.Equal(400, context.Response.StatusCode);
+        }
+
+        [Fact]
+        public void AnAccessControlEventKeepsItsTypeThroughJson()
+        {
+            string json = JsonConvert.SerializeObject(new AccessControlEventDto { Message = "Door opened" }, typeof(EventDto), null);
+
+            Assert.IsType<AccessControlEventDto>(JsonConvert.DeserializeObject<EventDto>(json));
         }
     }
 }

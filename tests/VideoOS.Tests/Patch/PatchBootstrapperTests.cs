@@ -72,6 +72,7 @@ namespace VideoOS.Tests.Patch
             _application.Raise(new PlanCompleteEventArgs(0));
 
             Assert.Equal("Elevated permissions are required to remove previous patch!", Assert.Single(_messages));
+            Assert.Equal(1603, ApplicationService.ExitCode);
             Assert.Empty(_engine.Calls);
         }
 
