@@ -571,10 +571,11 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
                 // container accepts.
                 _mainPanel.Panel1MinSize = 0;
                 _mainPanel.Panel2MinSize = 0;
-                _mainPanel.SplitterDistance = _mainPanel.Width - _mainPanel.SplitterWidth;
                 _mainPanel.IsSplitterFixed = true;
-                // A width of 1 is used instead of 0 when the splitter is hidden.
+                // A width of 1 is used instead of 0 when the splitter is hidden. It is set before
+                // the distance, so no strip of the right pane is left beside the splitter.
                 _mainPanel.SplitterWidth = 1;
+                _mainPanel.SplitterDistance = _mainPanel.Width - _mainPanel.SplitterWidth;
                 _mainPanel.IsSplitterVisible = false;
             }
         }

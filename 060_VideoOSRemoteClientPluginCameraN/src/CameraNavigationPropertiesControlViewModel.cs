@@ -344,7 +344,8 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
         }
 
         /// <summary>
-        /// Only ActivateLiveVideoBuffering sets this, and the setter raises no settings event.
+        /// Set by ActivateLiveVideoBuffering and when the settings load; the setter raises no
+        /// settings event.
         /// </summary>
         private bool _liveVideoBufferingEnabled;
         public bool LiveVideoBufferingEnabled

@@ -294,9 +294,9 @@ namespace VideoOS.SearchAgents.BookmarksAgent
                 {
                     // There could be more results than MaxResultsPerRequestCount, so put a new request on the request queue
                     _nextRequestFromBookmark = bookmarks.Last();
-                    // Follow-up requests carry the search token. If the queue skips a cancelled
-                    // request, this handler is never completed.
-                    _itemRequestQueue.Enqueue(_item, ProcessRequest, _cancellationToken);
+                    // Follow-up requests are enqueued without the token, as the first one is, so
+                    // ProcessRequest always runs and completes the handler when cancelled.
+                    _itemRequestQueue.Enqueue(_item, ProcessRequest, CancellationToken.None);
                 }
             }
             

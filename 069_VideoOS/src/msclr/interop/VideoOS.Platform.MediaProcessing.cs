@@ -897,7 +897,6 @@ namespace VideoOS.Platform.MediaProcessing
 
     private void Release()
     {
-      ReleaseNative();
     }
 
     public unsafe NmMediaProcessing.CmMlgMotionBoundingBoxes* GetNative()

@@ -380,10 +380,10 @@ namespace VideoOS.ICPSyvenexDriver.Configuration
                 XmlNodeList globalEvents = engine.SelectNodes("globalevents/event");
                 foreach (XmlNode eventNode in globalEvents)
                 {
-                    // The global list has no empty-GUID check, unlike the per-camera list above.
-                    // An empty guid attribute on a manual global event makes the Guid constructor
-                    // throw.
-                    if (string.Compare(eventNode.Attributes["type"].Value, "manual", StringComparison.OrdinalIgnoreCase) == 0)
+                    // A manual global event with an empty guid attribute is skipped, as in the
+                    // per-camera list above.
+                    if (string.Compare(eventNode.Attributes["type"].Value, "manual", StringComparison.OrdinalIgnoreCase) == 0
+                        && !string.IsNullOrEmpty(eventNode.Attributes["guid"].Value))
                     {
                         globalEventTypes.Add(new Guid(eventNode.Attributes["guid"].Value));
                     }
@@ -610,8 +610,9 @@ namespace VideoOS.ICPSyvenexDriver.Configuration
                 {
                     // Global events of any other type are not turned into event types, though
                     // ReadAlertTypes still picks them up.
-                    if (string.Compare(eventNode.Attributes["type"].Value, "manual", StringComparison.OrdinalIgnoreCase) == 0 ||
+                    if ((string.Compare(eventNode.Attributes["type"].Value, "manual", StringComparison.OrdinalIgnoreCase) == 0 ||
                         string.Compare(eventNode.Attributes["type"].Value, "generic", StringComparison.OrdinalIgnoreCase) == 0)
+                        && !string.IsNullOrEmpty(eventNode.Attributes["guid"].Value))
                     {
                         EventTypeInfo eventType = new EventTypeInfo();
                         eventType.EventTypeId = new Guid(eventNode.Attributes["guid"].Value);

@@ -24,9 +24,8 @@ namespace VideoOS.Shared.Rule
 		/// </summary>
 		private Hashtable rulesByStopActionTarget = new Hashtable();
 		/// <summary>
-		/// Maps a source device group id to the rules whose triggers use that group. A rule is
-		/// added once per registering sub rule, so a rule whose start and stop triggers share a
-		/// group appears twice.
+		/// Maps a source device group id to the rules whose triggers use that group. A rule whose
+		/// start and stop triggers share a group is listed once.
 		/// </summary>
 		private Hashtable ruleTriggerGroups = new Hashtable();
 		/// <summary>
