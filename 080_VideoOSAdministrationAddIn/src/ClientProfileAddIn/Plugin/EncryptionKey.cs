@@ -49,8 +49,8 @@ namespace VideoOS.Administration.AddIn.ClientProfileAddIn.Plugin
         /// <returns>the displayValue which will be displayed at the ClientProfileSettingsReport.</returns>
         public string GetReportDisplayValue(string settingValue)
         {
-            // The report gets the stored value unchanged.
-            return settingValue;
+            // The report only shows whether a key is set, never the key itself.
+            return string.IsNullOrEmpty(settingValue) ? string.Empty : "********";
         }
 
         /// <summary>
