@@ -55,13 +55,13 @@ namespace VideoOS.Administration.AddIn
         }
 
         /// <summary>
-        /// Returns the raw setting stored in Tag, not the button caption.
+        /// Returns the plug-in's report value for the setting stored in Tag, not the button caption.
         /// </summary>
         public string SettingDisplayText
         {
             get
             {
-                return (string)Tag;
+                return _pluginObject.GetReportDisplayValue((string)Tag);
             }
         }
 

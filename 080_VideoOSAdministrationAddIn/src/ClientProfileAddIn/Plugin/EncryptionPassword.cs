@@ -72,8 +72,8 @@ namespace VideoOS.Administration.AddIn.ClientProfileAddIn.Plugin
         /// <returns>the displayValue which will be displayed at the ClientProfileSettingsReport.</returns>
         public string GetReportDisplayValue(string settingValue)
         {
-            // The report gets the stored value unchanged.
-            return settingValue;
+            // The report gets a masked value when a password is set.
+            return string.IsNullOrEmpty(settingValue) ? string.Empty : "********";
         }
 
         /// <summary>
