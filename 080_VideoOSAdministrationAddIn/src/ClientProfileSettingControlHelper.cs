@@ -51,7 +51,7 @@ namespace VideoOS.Administration.AddIn
             var cell = DataGridCellHelper.CreateSettingComboBox(comboBoxItemList);
             cell.Value = comboBoxItemValue;
             // The cell's Tag mirrors the Tag of the selected item.
-            cell.Tag = ((ComboBoxItem)cell.Value).Tag;
+            cell.Tag = comboBoxItemValue != null ? comboBoxItemValue.Tag : null;
             return cell;
         }
 

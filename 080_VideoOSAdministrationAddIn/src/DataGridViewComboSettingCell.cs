@@ -9,9 +9,9 @@ namespace VideoOS.Administration.AddIn
         {
             get
             {
-                // Value must hold a ComboBoxItem; a null Value throws here and in
+                // A null Value, when the setting matched no item, gives null here and in
                 // SettingDisplayText.
-                return (string)((ComboBoxItem)Value).Tag;
+                return (string)((ComboBoxItem)Value)?.Tag;
             }
             set
             {
@@ -35,7 +35,7 @@ namespace VideoOS.Administration.AddIn
         {
             get
             {
-                return ((ComboBoxItem)Value).Name;
+                return ((ComboBoxItem)Value)?.Name;
             }
         }
 
