@@ -142,6 +142,7 @@ namespace VideoOS.Administration.AddIn
 				}
 
 				// add these to the result
+				if (tmpSources == null) continue;
 				tmpSources.NullCheck();
 				sources.AddRange(tmpSources);
 			}
@@ -583,13 +584,15 @@ namespace VideoOS.Administration.AddIn
 			}
 			set
 			{
-				// A null value is ignored. The cached fields are not updated, so the getter keeps
-				// returning the values it read before this write.
+				// A null value is ignored. The cached fields are cleared, so the getter reads the
+				// stored values again after this write.
 				if (value != null)
 				{
 					// Boolean.ToString writes "True" or "False", which Boolean.Parse reads back.
 					_wrapper.SetSystemSetting("DashboardHistoryEnabled", value.HistoryEnabled.ToString());
 					_wrapper.SetSystemSetting("DashboardHistorySamplingIntervalSeconds", value.SampleIntervalSec.ToString(CultureInfo.InvariantCulture));
+					_dashboardHistoryEnabled = null;
+					_dashboardHistorySamplingIntervalSeconds = null;
 				}
 			}
 		}
