@@ -55,7 +55,7 @@ namespace VideoOS.Administration.AddIn
 
             // When failover is unlicensed, configurations whose state source is the failover
             // service are dropped. When it is licensed, every configuration is kept.
-            _dashboardCollection = new PermissionCheckedCollection<SystemDashboardConfiguration>(dashboardCollection.Where(i => (!failoverSupported && !i.StateSourceType.Equals(ServiceTypes.ServiceType_FailoverService.ToString(), StringComparison.OrdinalIgnoreCase) || failoverSupported)));
+            _dashboardCollection = new PermissionCheckedCollection<SystemDashboardConfiguration>(dashboardCollection.Where(i => (!failoverSupported && !string.Equals(i.StateSourceType, ServiceTypes.ServiceType_FailoverService.ToString(), StringComparison.OrdinalIgnoreCase) || failoverSupported)));
         }
 
 
