@@ -12,9 +12,8 @@ namespace VideoOS.Administration.AddIn
             if (itemList == null)
                 throw new ArgumentNullException("itemList");
 
-            // The using block disposes the cell when it is returned, so callers get an already
-            // disposed cell.
-            using (DataGridViewComboBoxCell cell = new DataGridViewComboBoxCell())
+            // The returned cell is owned by the caller, which is responsible for disposing it.
+            DataGridViewComboBoxCell cell = new DataGridViewComboBoxCell();
             {
                 cell.DisplayMember = "Name";
                 // Binding ValueMember to This makes the cell's value the ComboBoxItem itself, not
@@ -34,7 +33,7 @@ namespace VideoOS.Administration.AddIn
             if (itemList == null)
                 throw new ArgumentNullException("itemList");
 
-            using (DataGridViewComboSettingCell cell = new DataGridViewComboSettingCell())
+            DataGridViewComboSettingCell cell = new DataGridViewComboSettingCell();
             {
                 cell.DisplayMember = "Name";
                 cell.ValueMember = "This";
