@@ -35,6 +35,8 @@ namespace VideoOS.Administration.AddIn
         private Boolean _running;
         private IScheduler _dispatcher;
         private Boolean _disposed;
+        private readonly object _pollLock = new object();
+        private volatile int _loopGeneration;
         private DetectedDeviceInformationConcurrentObjects _detectedDeviceInformationConcurrentObjects;
 
         public DetectedDevicesManager(ServerConnection serverConnection, IScheduler dispatcher)
@@ -87,8 +89,8 @@ namespace VideoOS.Administration.AddIn
 
         public void Unsubscribe()
         {
-            // Stopping only clears the flag. A poll already in progress finishes, and its Add may
-            // arrive after the subscription is gone.
+            // Stopping ends the loop and clears the counts; a poll already in progress adds
+            // nothing after this.
             Stop();
 
             if (_subscribtion != null)
@@ -117,21 +119,37 @@ namespace VideoOS.Administration.AddIn
                 return;
             }
             _running = true;
-            while (_running)
+            var generation = _loopGeneration;
+            while (_running && generation == _loopGeneration)
             {
-                // The refresh is done with no error callback, so conversion errors are not
-                // reported from here.
-                var detectedDevices = _detectedDeviceInformationConcurrentObjects.GetDetectedDeviceInfoAndRefresh(null, true);
-
-                if (_watchedRecordingServerId.Equals(Guid.Empty))
+                try
                 {
-                    UpdateObservableCollection(detectedDevices.Count);
+                    // The refresh is done with no error callback, so conversion errors are not
+                    // reported from here.
+                    var detectedDevices = _detectedDeviceInformationConcurrentObjects.GetDetectedDeviceInfoAndRefresh(null, true);
+
+                    lock (_pollLock)
+                    {
+                        if (generation != _loopGeneration)
+                        {
+                            break;
+                        }
+
+                        if (_watchedRecordingServerId.Equals(Guid.Empty))
+                        {
+                            UpdateObservableCollection(detectedDevices.Count);
+                        }
+                        else
+                        {
+                            var count = detectedDevices.Count(d => d.RecordingServerId.Equals(_watchedRecordingServerId));
+
+                            UpdateObservableCollection(count);
+                        }
+                    }
                 }
-                else
+                catch (Exception)
                 {
-                    var count = detectedDevices.Count(d => d.RecordingServerId.Equals(_watchedRecordingServerId));
-
-                    UpdateObservableCollection(count);
+                    // A failed refresh is retried on the next poll.
                 }
                 // The 5000 ms delay sets the polling interval. Stop takes effect only after this
                 // wait.
@@ -141,7 +159,12 @@ namespace VideoOS.Administration.AddIn
 
         private void Stop()
         {
-            _running = false;
+            lock (_pollLock)
+            {
+                _running = false;
+                _loopGeneration++;
+                _observableDevicesCollection.Clear();
+            }
         }
 
         /// <summary>
@@ -181,6 +204,7 @@ namespace VideoOS.Administration.AddIn
 
             if (disposing)
             {
+                Unsubscribe();
                 if (_detectedDeviceInformationConcurrentObjects != null)
                 {
                     _detectedDeviceInformationConcurrentObjects.Dispose();
