@@ -53,6 +53,12 @@ namespace VideoOS.Administration.AddIn
                 if (x.MergeEdge != y.MergeEdge)
                     return false;
 
+                if (x.Record != y.Record)
+                    return false;
+
+                if (x.DefaultPlayback != y.DefaultPlayback)
+                    return false;
+
                 return true;
             }
 
