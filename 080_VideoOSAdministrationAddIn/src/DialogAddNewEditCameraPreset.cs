@@ -372,7 +372,13 @@ namespace VideoOS.Administration.AddIn
             if (Parameters.DialogMode == DialogMode.Edit)
             {
                 // if user has press ok button without pressing add button, take the input and as new preset and edit it to preset list
+                int presetCount = Presets.Count;
                 cmdAdd_Click(sender, e);
+                if (Presets.Count == presetCount)
+                {
+                    DialogResult = DialogResult.None;
+                    return;
+                }
             }
 
             DialogResult = DialogResult.OK;
@@ -500,6 +506,7 @@ namespace VideoOS.Administration.AddIn
             else if (this.DialogResult == DialogResult.Cancel)
             {
                 this.DialogResult = DialogResult.None;
+                return;
             }
 
 
