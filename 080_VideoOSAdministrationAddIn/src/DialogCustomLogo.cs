@@ -80,8 +80,9 @@ namespace VideoOS.Administration.AddIn
                 try
                 {
                     using (MemoryStream ms = new MemoryStream(Convert.FromBase64String(_selectedBase64EncodedImage)))
+                    using (Image img = Image.FromStream(ms))
                     {
-                        picBoxLogo.Image = Image.FromStream(ms);
+                        picBoxLogo.Image = new Bitmap(img);
                     }
 
                     // The unscaled image is kept so every resize scales from it rather than from
@@ -182,11 +183,14 @@ namespace VideoOS.Administration.AddIn
                                     // A file of exactly MaxLogoSize bytes is still accepted.
                                     if (fileContents.Length <= MaxLogoSize) // If the image is smaller than allowed then accept it.
                                     {
-                                        _selectedBase64EncodedImage = Convert.ToBase64String(fileContents);
                                         // CopyTo left the position at the end, and
                                         // Image.FromStream reads from the current position.
                                         ms.Position = 0;
-                                        picBoxLogo.Image = Image.FromStream(ms);
+                                        using (Image img = Image.FromStream(ms))
+                                        {
+                                            picBoxLogo.Image = new Bitmap(img);
+                                        }
+                                        _selectedBase64EncodedImage = Convert.ToBase64String(fileContents);
                                         _originalImage = picBoxLogo.Image;
 
                                         // Just kick off the event again...
