@@ -574,7 +574,8 @@ namespace VideoOS.Administration.AddIn
 
                     if (keyData == (Keys.Control | Keys.V)) //paste
                     {
-                        if (Clipboard.ContainsText())
+                        // Text is pasted only into text cells; the check box cells hold bools.
+                        if (Clipboard.ContainsText() && dataGridScanRanges.CurrentCell is DataGridViewTextBoxCell)
                         {
                             var pastedText = Clipboard.GetText();
 
@@ -626,7 +627,14 @@ namespace VideoOS.Administration.AddIn
                         else if (_copiedCell != null && !_copiedCell.OwningRow.Selected)
                         {
                             _isRowCopy = false;
-                            Clipboard.SetDataObject(_copiedCell.Value);
+                            if (_copiedCell.Value != null)
+                            {
+                                Clipboard.SetDataObject(_copiedCell.Value);
+                            }
+                            else
+                            {
+                                Clipboard.Clear();
+                            }
                         }
                         return true;
                     }
