@@ -618,6 +618,12 @@ namespace VideoOS.Administration.AddIn
                     if (!ScanRangeValidatePort(dataRow.Cells[4]))
                         return false;
                 }
+                else if (!string.IsNullOrWhiteSpace((string)dataGridScanRanges.Rows[i].Cells[1].Value) &&
+                         !string.IsNullOrWhiteSpace((string)dataGridScanRanges.Rows[i].Cells[2].Value) &&
+                         !ScanRangeValidatePort(dataGridScanRanges.Rows[i].Cells[4]))
+                {
+                    return false;
+                }
             }
             
             // The limit is not aware of network masking, and there can be multiple masks inside a range...
@@ -651,9 +657,8 @@ namespace VideoOS.Administration.AddIn
                 if (!string.IsNullOrEmpty(fromIP) && !string.IsNullOrEmpty(toIP))
                 {
                     bool useSecurePort = (bool)dataRow.Cells[3].Value;
-                    // Port text was already checked by ScanRangeValidatePort for selected rows
-                    // only; an unselected row with a bad port would throw in Convert.ToUInt16
-                    // here.
+                    // Port text was already checked by ScanRangeValidatePort for every row that
+                    // has both addresses filled in.
                     string[] ports = ((string)dataRow.Cells[4].Value).Trim().Split('-');
                     if (ports.Length == 1)
                     {
@@ -744,8 +749,8 @@ namespace VideoOS.Administration.AddIn
         {
             ipAddress = null;
             IPAddress validIpAddress;
-            string formattedIpAddress = ((string)cell.Value).Trim();
-            if (formattedIpAddress == null || !IPAddress.TryParse(formattedIpAddress, out validIpAddress))
+            string formattedIpAddress = (string)cell.Value;
+            if (formattedIpAddress == null || !IPAddress.TryParse(formattedIpAddress.Trim(), out validIpAddress))
                 return false;
 
             // Only IPv4 and IPv6 are accepted; any other family makes the row invalid.
