@@ -338,6 +338,7 @@ namespace VideoOS.Administration.AddIn
 			treeSelected.EndUpdate();
 			treeSelected.RefreshSort();
 			treeSelected.Update();
+			UpdateButtons();
 		}
 
 
@@ -547,9 +548,9 @@ namespace VideoOS.Administration.AddIn
 		{
 			//Update add button
 			bool okToAddSelected = OkToAddSelected(treeGenericServer.SelectedNodes);
-			// In single-device mode Add is only possible while treeSelected is empty, so at most
-			// one server can be picked through the guarded add path.
-			cmdAdd.Enabled = okToAddSelected && (!_singleDeviceOnly || (_singleDeviceOnly && treeSelected.Nodes.Count == 0));
+			// In single-device mode Add is only possible while treeSelected is empty and a single
+			// source node is selected, so at most one server can be picked through the guarded add path.
+			cmdAdd.Enabled = okToAddSelected && (!_singleDeviceOnly || (_singleDeviceOnly && treeSelected.Nodes.Count == 0 && treeGenericServer.SelectedNodes.Count == 1));
 
 			//Update remove button
 			cmdRemove.Enabled = treeSelected.SelectedNodes.Count > 0;
