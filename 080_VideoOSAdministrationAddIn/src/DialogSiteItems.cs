@@ -114,6 +114,7 @@ namespace VideoOS.Administration.AddIn
             resources.ApplyResources(this.btnOk, "btnOk");
             this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOk.Name = "btnOk";
+            this.btnOk.Enabled = false;
             // 
             // siteTree
             // 
