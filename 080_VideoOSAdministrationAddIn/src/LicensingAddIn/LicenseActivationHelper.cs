@@ -98,6 +98,12 @@ namespace VideoOS.Administration.AddIn.LicensingAddIn
                     _onlineActivationDialogViewModel = new OnlineActivationDialogViewModel(_parent, this, mode.ToString(), false);
                 }
                 
+                if (_backgroundWorker != null)
+                {
+                    _backgroundWorker.Dispose();
+                    _backgroundWorker = null;
+                }
+
                 _onlineActivationDialogViewModel.Start();
                 return result;
             }
@@ -388,8 +394,8 @@ namespace VideoOS.Administration.AddIn.LicensingAddIn
         {
             _activationCredentials = new ActivationCredentials(userName, password);
 
-            // The worker is created once and reused, so its completion callback stays bound to the
-            // dialog model that existed on the first call. It needs that model to have been
+            // The worker is created once per dialog model and reused, so its completion callback
+            // stays bound to the current dialog model. It needs that model to have been
             // created by PerformOnlineActivation first.
             if (_backgroundWorker == null)
             {
