@@ -354,9 +354,8 @@ namespace VideoOS.Administration.AddIn
 
                         break;
                     case ManagementServerPermissionSetValue.AdministrateFederatedSiteHierarchy:
-                        // This case tests the StatusApi flag, so it returns the state of the first
-                        // grant with StatusApi set.
-                        if (permissions.PermissionType.StatusApi)
+                        // This case tests the AdministrateFederatedSiteHierarchy flag of the grant type.
+                        if (permissions.PermissionType.AdministrateFederatedSiteHierarchy)
                         {
                             permState = permissions.PermissionState;
                             return true;
@@ -364,9 +363,8 @@ namespace VideoOS.Administration.AddIn
 
                         break;
                     case ManagementServerPermissionSetValue.BackupConfiguration:
-                        // This case also tests the StatusApi flag, giving the same result as the
-                        // StatusApi case.
-                        if (permissions.PermissionType.StatusApi)
+                        // This case tests the BackupConfiguration flag of the grant type.
+                        if (permissions.PermissionType.BackupConfiguration)
                         {
                             permState = permissions.PermissionState;
                             return true;
