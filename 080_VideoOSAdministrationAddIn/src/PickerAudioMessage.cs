@@ -124,7 +124,7 @@ namespace VideoOS.Administration.AddIn
             {
                 displayNameResult = Properties.Pickers.FileFromMetadata;
             }
-            else
+            else if (!String.IsNullOrEmpty(selection))
             {
                 try
                 {
