@@ -97,6 +97,7 @@ namespace VideoOS.Administration.AddIn
             Collection<DeviceGroup> deviceGroups = new Collection<DeviceGroup>();
             Collection<SiteTreeNodeData> siteDevices = new Collection<SiteTreeNodeData>();
             DialogResult dialogResult;
+            var vmoClientCache = new Dictionary<string, VmoClient>();
 
             // Loads the current selection so the dialog opens with it. Items that can no longer be
             // found are dropped here, so saving with OK also removes them from the stored value.
@@ -151,20 +152,21 @@ namespace VideoOS.Administration.AddIn
                         // before the first colon, so a server name that contains a colon would
                         // split wrongly.
                         string[] data = sources.SiteSourceList[i].Split(':');
-                        // A separate connection is opened and disposed for each site entry, so N
-                        // entries on one server connect N times. GetDisplayString and
-                        // ValidateSelectionExists reuse connections instead.
-                        using (var serverConnection = new ServerConnection(data[0]))
-                        using (var vmoClient = new VmoClient(serverConnection))
+                        // One client per server name is reused within this call, and all of them
+                        // are disposed at the end by CleanupClients.
+                        if (!vmoClientCache.TryGetValue(data[0], out VmoClient vmoClient))
                         {
-                            Guid deviceId = new Guid(data[1]);
-                            CameraDevice cameraDevice = vmoClient.Repositories.GetObjectById<CameraDevice>(deviceId, false);
-                            if (cameraDevice != null)
-                            {
-                                // SiteTreeNodeData keeps a reference to vmoClient, which is
-                                // disposed when this using block ends.
-                                localSiteDevices.Add(new SiteTreeNodeData(vmoClient, cameraDevice));
-                            }
+                            vmoClient = new VmoClient(new ServerConnection(data[0]));
+                            vmoClientCache.Add(data[0], vmoClient);
+                        }
+
+                        Guid deviceId = new Guid(data[1]);
+                        CameraDevice cameraDevice = vmoClient.Repositories.GetObjectById<CameraDevice>(deviceId, false);
+                        if (cameraDevice != null)
+                        {
+                            // SiteTreeNodeData keeps a reference to vmoClient, which stays
+                            // open until the selection has been written.
+                            localSiteDevices.Add(new SiteTreeNodeData(vmoClient, cameraDevice));
                         }
                     }
                     catch (VideoOS.Management.VmoClient.VmoException)
@@ -241,6 +243,8 @@ namespace VideoOS.Administration.AddIn
                     selection = ConvertToXml(devices.ToArray(), deviceGroups.ToArray(), siteDevices.ToArray());
                 }
             }
+
+            CleanupClients(vmoClientCache);
 
             return selection;
         }
