@@ -63,10 +63,11 @@ namespace VideoOS.Administration.AddIn
                     {
                         foreach (Guid id in helper.SourceListAsGuids)
                         {
-                            // A recorder deleted since yields null from this lookup and is still
-                            // passed on.
+                            // A recorder deleted since yields null from this lookup and is
+                            // skipped.
                             Recorder r = configurationManager.Recorders[id];
-                            RO.CheckRecorderNode(r);
+                            if (r != null)
+                                RO.CheckRecorderNode(r);
                         }
                     }
                 }
