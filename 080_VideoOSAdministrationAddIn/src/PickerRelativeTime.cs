@@ -68,7 +68,7 @@ namespace VideoOS.Administration.AddIn
         public string GetDisplayString(string selection) {
             // Parses with the invariant culture to match GetChoice. A null string converts to 0
             // and shows the "now" text.
-            int seconds = Convert.ToInt32(selection, CultureInfo.InvariantCulture);
+            int seconds = string.IsNullOrEmpty(selection) ? 0 : Convert.ToInt32(selection, CultureInfo.InvariantCulture);
             string result = Pickers.TimeNow;
 
             int unitValue;
