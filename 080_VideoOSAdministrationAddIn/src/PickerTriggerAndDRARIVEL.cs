@@ -67,7 +67,7 @@ namespace VideoOS.Administration.AddIn
                         // choice. Trigger is preferred over metadata, then source selection.
                         if (wasTriggeringSource || wasSourcesFromMetadata)
                         {
-                            if (useTriggerSource)
+                            if (useTriggerSource && !(wasSourcesFromMetadata && useSourcesFromMetadata))
                                 dlg.Choice = DialogTriggerAndDRARIVEL.SourceChoice.TriggeringSource;
                             else if (useSourcesFromMetadata)
                             {
