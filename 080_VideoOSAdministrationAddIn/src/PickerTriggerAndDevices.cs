@@ -81,7 +81,7 @@ namespace VideoOS.Administration.AddIn
                         // choice. Trigger is preferred over metadata, then device selection.
                         if (wasTriggeringDevice || wasDevicesFromMetadata)
                         {
-                            if (useTriggerDevice)
+                            if (useTriggerDevice && (wasTriggeringDevice || !useDevicesFromMetadata))
                                 dlg.Selection = DialogTriggerAndDevices.Choice.TriggeringDevice;
                             else if (useDevicesFromMetadata)
                             {
