@@ -477,7 +477,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
                         List<Item> items = itemNode.ItemManager.GetItems();
                         // A Single node reports its first item, or null when none exist; with any
                         // other ItemsAllowed value the manager is asked with a null item.
-                        item = (items.Count > 0 ? items[0] : null);
+                        item = (items != null && items.Count > 0 ? items[0] : null);
                     }
 
                     Dictionary<string, string> itemProps = itemNode.ItemManager.GetConfigurationReportProperties(item);
