@@ -296,6 +296,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
             this.Name = "UserControlPlatformHelp";
             this.Size = new System.Drawing.Size(758, 431);
             this.panelTop.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.ToolbarsManager)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxMiddle)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxRight)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxLeft)).EndInit();
