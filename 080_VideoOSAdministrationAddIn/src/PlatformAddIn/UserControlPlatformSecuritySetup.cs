@@ -228,7 +228,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
 
                             if (pluginTree == null)
                             {
-                                pluginTree = new EnableDisableTreeNode(pluginDefinition.SharedNodeName);
+                                pluginTree = new EnableDisableTreeNode(string.IsNullOrEmpty(pluginDefinition.SharedNodeName) ? pluginDefinition.Name : pluginDefinition.SharedNodeName);
 
                                 // Each image added here takes the next index, so nextIx must stay
                                 // in step with imageList.Images; every Images.Add has to be paired
