@@ -79,7 +79,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
                                 values[0] = new GridCell(name, true, false);
                                 values[1] = new GridCell(pluginDefinition.VersionString, true, false);
                                 values[2] = new GridCell(pluginDefinition.Manufacturer, true, false);
-                                PlatformGrid.AddRow(values);
+                                PlatformGrid.AddRow(values, pluginDefinition);
                             }
                         }
                     }
@@ -99,7 +99,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
             // Any exception from the lookup or the help display is only logged.
             try
             {
-                PluginDefinition pluginDefinition = EnvironmentManager.Instance.AllPluginDefinitions[rowColEventArgs.Row];
+                PluginDefinition pluginDefinition = ((UserControlSourceGrid)sender).GetTag(rowColEventArgs.Row) as PluginDefinition;
                 pluginDefinition?.ShowHelp();
             }
             catch (Exception ex)
