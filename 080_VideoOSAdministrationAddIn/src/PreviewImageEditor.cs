@@ -85,6 +85,10 @@ namespace VideoOS.Administration.AddIn
             else
                 scale = availableSpace.Height / image.Height;
 
+            // With no usable space (for example a minimized window) the image is kept at its own size.
+            if (!(availableSpace.Width > 0 && availableSpace.Height > 0))
+                scale = 1;
+
             _previewImage?.Dispose();
             _previewImage = new Bitmap(image, Convert.ToInt32(image.Width * scale), Convert.ToInt32(image.Height * scale));
         }
