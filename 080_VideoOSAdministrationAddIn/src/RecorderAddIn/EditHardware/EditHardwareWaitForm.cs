@@ -26,12 +26,13 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.EditHardware {
         private void EditHardwareWaitForm_Load(object sender, EventArgs e)
         {
             // OnCompleted resumes on the captured WinForms context, so Close runs on the UI
-            // thread. The dialog reports OK whenever the job ends, even if it threw.
-            Task.Run(_actionToExecute)
+            // thread. The dialog reports OK when the job ends, or Abort if it threw.
+            var task = Task.Run(_actionToExecute);
+            task
                 .GetAwaiter()
                 .OnCompleted(() =>
                 {
-                    DialogResult = DialogResult.OK;
+                    DialogResult = task.Exception != null ? DialogResult.Abort : DialogResult.OK;
                     Close();
                 });
 
