@@ -301,6 +301,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn
             }
 
             ResetErrorStates();
+            _responseErrorMessage = "";
 
             using (var dialog = new DialogUserOperationConfirm())
             {
