@@ -56,6 +56,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn
         {
             _passwordBoxUntouched = true;
             _firstTouchOfPasswordBox = true;
+            _keyPressFirst = true;
             Password = password;
         }
 
@@ -146,9 +147,9 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn
 
         private void txtPassword_KeyDown(object sender, KeyEventArgs e)
         {
-            // _keyPressFirst is set only in the constructor. So only the first key press in this
-            // control's lifetime clears the box, and that keystroke replaces the prefilled text
-            // instead of appending to it.
+            // _keyPressFirst is set in the constructor and in InitializePasswordAndBooleans. So only
+            // the first key press after each fill clears the box, and that keystroke replaces the
+            // prefilled text instead of appending to it.
             if (_keyPressFirst)
             {
                 (sender as TextBox).Text = string.Empty;
