@@ -218,7 +218,7 @@ namespace VideoOS.Administration.AddIn
             // cboPresets
             // 
             this.cboPresets.AccessibleRole = System.Windows.Forms.AccessibleRole.None;
-            this.cboPresets.DropDownStyle = Infragistics.Win.DropDownStyle.DropDown;
+            this.cboPresets.DropDownStyle = Infragistics.Win.DropDownStyle.DropDownList;
             resources.ApplyResources(this.cboPresets, "cboPresets");
             this.cboPresets.Name = "cboPresets";
             this.cboPresets.SortStyle = Infragistics.Win.ValueListSortStyle.Ascending;
