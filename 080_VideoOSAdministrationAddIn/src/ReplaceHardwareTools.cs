@@ -133,7 +133,17 @@ namespace VideoOS.Administration.AddIn
             // minutes; the outcome is passed back through ExecuteGetNewReplaceHardwareAsyncResult.
             Task.Factory.StartNew(new Action(() =>
             {
-                (ExecuteGetNewReplaceHardwareResult result, string errorText) = GetNewReplaceHardware(parameters, locals, cancellationToken);
+                ExecuteGetNewReplaceHardwareResult result;
+                string errorText;
+                try
+                {
+                    (result, errorText) = GetNewReplaceHardware(parameters, locals, cancellationToken);
+                }
+                catch (Exception exception)
+                {
+                    result = ExecuteGetNewReplaceHardwareResult.Failed;
+                    errorText = exception.Message;
+                }
                 ExecuteGetNewReplaceHardwareAsyncResult(this, new ExecuteGetNewReplaceHardwareEventArgs(result, errorText, owner));
             }), TaskCreationOptions.LongRunning);
         }
