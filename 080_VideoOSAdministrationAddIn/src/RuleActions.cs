@@ -425,19 +425,20 @@ namespace VideoOS.Administration.AddIn
             w.WriteAttributeString("name", FunctionName);
             w.WriteRaw(RuleXmlHelper.GetParenthesisLeftToken());
 
-            // The argument order given to GetVariable is the "RuleEngine" object, then link 1,
-            // then link 0. SetXml relies on this positional order when reading back.
-            w.WriteRaw(RuleXmlHelper.MakeConditionXml("VideoOS.GetVariable", new[] { "RuleEngine", DescriptionLink[1].Selection, DescriptionLink[0].Selection }, new[] { "Object", "String", "String" }));
+            // GetVariable is given the "RuleEngine" object, then link 0 as both the instance id and
+            // the variable id, as ActionSetVariable stores them. SetXml relies on this positional
+            // order when reading back.
+            w.WriteRaw(RuleXmlHelper.MakeConditionXml("VideoOS.GetVariable", new[] { "RuleEngine", DescriptionLink[0].Selection, DescriptionLink[0].Selection }, new[] { "Object", "String", "String" }));
             w.WriteRaw(RuleXmlHelper.GetOperatorToken("Equals"));
 
             w.WriteStartElement("Token");
             w.WriteAttributeString("type", "Value");
             int testInt;
-            if (int.TryParse(DescriptionLink[2].Selection, out testInt))
+            if (int.TryParse(DescriptionLink[1].Selection, out testInt))
                 w.WriteAttributeString("datatype", "Integer");
             else
                 w.WriteAttributeString("datatype", "String");
-            w.WriteString(DescriptionLink[2].Selection);
+            w.WriteString(DescriptionLink[1].Selection);
             w.WriteEndElement(); //Token
 
             w.WriteRaw(RuleXmlHelper.GetParenthesisRightToken());
@@ -453,11 +454,10 @@ namespace VideoOS.Administration.AddIn
         public override bool SetXml(string xml)
         {
             // The indices follow the token order written by GetXml: element 0 is the fixed
-            // "RuleEngine" object and is skipped.
+            // "RuleEngine" object and element 1 the instance id, and both are skipped.
             string[] values = RuleXmlHelper.ConditionXmlToTokenValueArray(xml);
-            DescriptionLink[1].Selection = values[1];
             DescriptionLink[0].Selection = values[2];
-            DescriptionLink[2].Selection = values[3];
+            DescriptionLink[1].Selection = values[3];
             return true;
         }
     }
