@@ -52,11 +52,12 @@ namespace VideoOS.Administration.AddIn
         }
 
         /// <summary>
-        /// Runs on every Layout event, so the rows are cleared and rebuilt from the offline
-        /// configuration each time, which discards any edits not yet saved.
+        /// Runs on the first Layout event only, so the rows are cleared and built from the offline
+        /// configuration once, and later layout passes keep any edits not yet saved.
         /// </summary>
         void RuleVariablesDialog_Layout(object sender, LayoutEventArgs e)
         {
+            this.Layout -= this.RuleVariablesDialog_Layout;
             gridVariables.BeginUpdate();
             dataSourceVariables.Rows.Clear();
 
@@ -121,10 +122,9 @@ namespace VideoOS.Administration.AddIn
             foreach (UltraDataRow row in dataSourceVariables.Rows)
             {
                 Guid id = (Guid)row[ColumnNames.Id];
-                // The casts assume Name and Value hold strings; an empty cell left as DBNull would
-                // throw here.
-                string name = ((string)row[ColumnNames.Name]).Trim();
-                string value = ((string)row[ColumnNames.Value]).Trim();
+                // An empty Name or Value cell left as DBNull is read as an empty string.
+                string name = Convert.ToString(row[ColumnNames.Name]).Trim();
+                string value = Convert.ToString(row[ColumnNames.Value]).Trim();
                 bool reset = false;
                 if (row[ColumnNames.Reset] != DBNull.Value)
                 {
