@@ -66,13 +66,13 @@ namespace VideoOS.Administration.AddIn
                 if (column.Hidden || string.Equals(column.Key, logLevelColumnKey, StringComparison.OrdinalIgnoreCase))
                     continue;
 
-                logPanel.Controls.Add(GenerateNewKeyLabel(column, startY));
                 if (string.Equals(column.Key, descriptionColumnKey, StringComparison.OrdinalIgnoreCase))
                 {
                     descriptionColumn = column;  // Needs to go last.
                 }
                 else
                 {
+                    logPanel.Controls.Add(GenerateNewKeyLabel(column, startY));
                     logPanel.Controls.Add(GenerateNewTextBox(column, startY, false));
                     startY += 30;
                 }
@@ -82,6 +82,7 @@ namespace VideoOS.Administration.AddIn
             if (descriptionColumn != null)
             {
                 // Show the Description large textbox
+                logPanel.Controls.Add(GenerateNewKeyLabel(descriptionColumn, startY));
                 logPanel.Controls.Add(GenerateNewTextBox(descriptionColumn, startY, true));
             }
         }
