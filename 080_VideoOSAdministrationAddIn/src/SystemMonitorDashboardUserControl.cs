@@ -277,9 +277,10 @@ namespace VideoOS.Administration.AddIn
                 _viewModel?.Dispose();
             }
             base.Dispose(disposing);
-            // The handler is removed after base disposal, so DockManager must still be a valid
-            // reference here even when disposing is false.
-            DockManager.InitializePane -= DockManager_InitializePane;
+            // The handler is removed after base disposal; DockManager is null when the
+            // constructor threw before InitializeComponent, so it is checked first.
+            if (DockManager != null)
+                DockManager.InitializePane -= DockManager_InitializePane;
         }
 
         private void DockManager_InitializePane(object sender, Infragistics.Win.UltraWinDock.InitializePaneEventArgs e)
