@@ -524,7 +524,10 @@ namespace VideoOS.Administration.AddIn
 
 		private void btnTimeSearch_Click(object sender, EventArgs e)
         {
-            // The flag is cleared after the load returns. If the load throws, it stays set.
+            // An empty date editor gives no time to search back from. The flag keeps the searched
+            // time in the editor while the load runs.
+            if (LogDateTime.Value == null)
+                return;
             SkipUpdateLogDateTime = true;
 		    LoadFromServer((DateTime) LogDateTime.Value);
             SkipUpdateLogDateTime = false;

@@ -438,6 +438,8 @@ namespace VideoOS.Administration.AddIn
         {
             // The flag keeps the time the user searched for in the editor. Without it, the load
             // would overwrite that time with the first row's timestamp.
+            if (LogDateTime.Value == null)
+                return;
             SkipUpdateLogDateTime = true;
             LoadFromServer((DateTime)LogDateTime.Value);
             SkipUpdateLogDateTime = false;
