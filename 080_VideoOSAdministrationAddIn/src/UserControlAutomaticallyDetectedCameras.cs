@@ -93,6 +93,16 @@ namespace VideoOS.Administration.AddIn
             await System.Threading.Tasks.Task.Factory.StartNew(WatchRunningTasks);
         }
 
+        private void UpdateStateOnUiThread(AddDetectedDeviceResult result)
+        {
+            if (InvokeRequired)
+            {
+                Invoke(new Action<AddDetectedDeviceResult>(UpdateStateOnUiThread), result);
+                return;
+            }
+            _viewModel.UpdateState(result);
+        }
+
         private void WatchRunningTasks()
         {
             // Reopening the tab while an earlier background add is still in progress first marks
@@ -102,7 +112,7 @@ namespace VideoOS.Administration.AddIn
             {
                 foreach (var runningTask in Administration.Client.StaticApp.App.HardwareSetupInfoManager.RunningTasks)
                 {
-                    _viewModel.UpdateState(new AddDetectedDeviceResult(runningTask.Value.Address, runningTask.Value.Port,
+                    UpdateStateOnUiThread(new AddDetectedDeviceResult(runningTask.Value.Address, runningTask.Value.Port,
                         runningTask.Value.RecorderId, DiscoveredDevicesState.Adding));
                 }
             }
@@ -111,7 +121,7 @@ namespace VideoOS.Administration.AddIn
             // earlier session stay visible after the tab is recreated.
             foreach (var failedTask in Administration.Client.StaticApp.App.HardwareSetupInfoManager.FailedTasks)
             {
-                _viewModel.UpdateState(new AddDetectedDeviceResult(failedTask.Address, failedTask.Port,
+                UpdateStateOnUiThread(new AddDetectedDeviceResult(failedTask.Address, failedTask.Port,
                     failedTask.RecorderId, DiscoveredDevicesState.Failed));
             }
 
