@@ -112,6 +112,11 @@ namespace VideoOS.Administration.AddIn
 
             HostedHardwareStatusUpdate += new EventHandler<HostedHardwareStatusUpdateArgs>(UserControlAvhs_HostedHardwareStatusUpdate);
 
+            ToolbarsManager.BeforeShortcutKeyProcessed -= new BeforeShortcutKeyProcessedEventHandler(ToolbarsManager_BeforeShortcutKeyProcessed);
+            ToolbarsManager.BeforeShortcutKeyProcessed += new BeforeShortcutKeyProcessedEventHandler(ToolbarsManager_BeforeShortcutKeyProcessed);
+            ToolbarsManager.ToolClick -= new ToolClickEventHandler(ToolbarsManager_ToolClick);
+            ToolbarsManager.ToolClick += new ToolClickEventHandler(ToolbarsManager_ToolClick);
+
             //Init
             TabControl.Tabs[0].Visible = true;
             TabControl.SelectedTab = TabControl.Tabs[0];
