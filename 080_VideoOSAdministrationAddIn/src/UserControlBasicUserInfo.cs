@@ -75,6 +75,7 @@ namespace VideoOS.Administration.AddIn
             // Events are held back while the controls are filled, so loading a user does not
             // report a data change.
             _suppressUpdateEvent = true;
+            _statusChanged = false;
             if (basicUser != null)
             {
                 txtName.Text = basicUser.Name;
