@@ -168,6 +168,9 @@ namespace VideoOS.Administration.AddIn
                             continue;
 
                         var linkedDevice = ConfigurationManager.FindDeviceByDeviceId(dl.IDDeviceLink);
+                        // A linked device that is not found (logged in to two servers) is skipped.
+                        if (linkedDevice == null)
+                            continue;
                         // The (Guid) unbox relies on the Tag always holding a Guid. Activate,
                         // RefreshData and the buttons only ever store Guid values in it.
                         if (_audioInSelectionChanged && RegisteredDeviceType.IsAudioInput(linkedDevice.DeviceType) && (Guid)txtAudioInLink.Tag != dl.IDDeviceLink)
@@ -348,6 +351,8 @@ namespace VideoOS.Administration.AddIn
                     try
                     {
                         var linkedToDevice = ConfigurationManager.FindDeviceByDeviceId(ll.IDDeviceLink);
+                        if (linkedToDevice == null)
+                            continue;
                         if (RegisteredDeviceType.IsAudioInput(linkedToDevice.DeviceType))
                         {
                             if (AudioInSame == false)
