@@ -155,6 +155,10 @@ namespace VideoOS.Administration.AddIn
 		private static string GetDeviceName(string counterPath)
 		{
 			string id = ExtractDeviceIdFromPath(counterPath);
+			if (string.IsNullOrEmpty(id))
+			{
+				return null;
+			}
 			try
 			{
 				// Only ConfigurationItemNotFoundException is turned into null here; when the
