@@ -85,6 +85,10 @@ namespace VideoOS.Administration.AddIn
             // teardown.
             ToolbarsManager.BeforeShortcutKeyProcessed -= ToolbarsManager_BeforeShortcutKeyProcessed;
             ToolbarsManager.ToolClick -= ToolbarsManager_ToolClick;
+            if (_liveStream != null)
+            {
+                _liveStream.RecorderStatusReceivedUI -= LiveStream_RecorderStatusReceivedUI;
+            }
 
             base.Deinitialize();
         }
@@ -283,18 +287,29 @@ namespace VideoOS.Administration.AddIn
                     {
                         // A node whose tag is neither a recorder nor a management server leaves
                         // the content area empty and builds no task view.
-                        panelContent.Controls.Clear();
+                        ClearPanelContent();
                         return;
                     }
                     // The panel is hidden while its old child is removed and the new one is docked
                     // and added, then shown once the swap is complete.
                     panelContent.Visible = false;
-                    panelContent.Controls.Clear();
+                    ClearPanelContent();
                     uc.Dock = DockStyle.Fill;
                     panelContent.Controls.Add(uc);
                     panelContent.Visible = true;
                 }
 
+            }
+        }
+
+        private void ClearPanelContent()
+        {
+            Control[] oldControls = new Control[panelContent.Controls.Count];
+            panelContent.Controls.CopyTo(oldControls, 0);
+            panelContent.Controls.Clear();
+            foreach (Control oldControl in oldControls)
+            {
+                oldControl.Dispose();
             }
         }
 
