@@ -265,9 +265,10 @@ namespace VideoOS.Administration.AddIn
 				if (StaticApp.App.ShowExceptionCheck4Rethrow(ex))
 					throw;
 
-				// After a VmoException that is not rethrown, pending changes are rolled back, yet
-				// true is still returned.
+				// After a VmoException that is not rethrown, pending changes are rolled back and
+				// false is returned.
 				_privacyMask.Undo();
+				return false;
 			}
 
 			return true;
