@@ -220,7 +220,7 @@ namespace VideoOS.Administration.AddIn
             public IGridRowView AddNewRow()
             {
                 var row = new GridRowView(_grid.Rows.Band.AddNew());
-                _rows.Add(row);
+                _rows = _grid.Rows.Select(r => new GridRowView(r)).ToList();
                 return row;
             }
 
