@@ -134,10 +134,10 @@ namespace VideoOS.Administration.AddIn
             // save the new failover group settings
             if (!SaveHotStandbyServer())
             {
-                // A failed hot standby save puts the controls back to the stored state. It still
-                // returns true, so the group and port steps are skipped without blocking the save.
+                // A failed hot standby save puts the controls back to the stored state. It returns
+                // false, so the group and port steps are skipped and the save is reported as failed.
                 RefreshData();
-                return true;
+                return false;
             }
 
             // A group mode with no primary falls through and clears both groups, the same as None.
