@@ -15,9 +15,8 @@ namespace VideoOS.Administration.AddIn
 
         private void monitorRectangle_RectangleSelected(object sender, EventArgs e)
         {
-            // A subscriber is required; with none attached this call throws a
-            // NullReferenceException.
-            RectangleSelected.Invoke(sender, e);
+            // With no subscriber attached, the selection is not passed on.
+            RectangleSelected?.Invoke(sender, e);
         }
 
         public UserControlMonitorLayoutSetup()
@@ -434,7 +433,7 @@ namespace VideoOS.Administration.AddIn
 
         private void monitorRectangle_RectangleSelected(object sender, EventArgs e)
         {
-            // Same requirement as the control's handler: with no subscriber, this call throws.
+            // With no subscriber, this call throws.
             RectangleSelected.Invoke(sender, e);
         }
 
