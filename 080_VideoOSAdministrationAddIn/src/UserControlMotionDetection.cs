@@ -952,8 +952,14 @@ namespace VideoOS.Administration.AddIn
             {
                 g.DrawImage(penBmp, 0, 0);
             }
+            g.Dispose();
 
+            Image previousImage = picStreamImage.Image;
             picStreamImage.Image = tempSizedBmp;
+            if (previousImage != null)
+            {
+                previousImage.Dispose();
+            }
             picStreamImage.Location = CalculatePreviewLocation(picStreamImage);
             picStreamImage.Refresh();
 
@@ -963,7 +969,12 @@ namespace VideoOS.Administration.AddIn
 
         private void HandleMotionImage(Bitmap sizedBitmap)
         {
+            Bitmap previousBmp = sizedBmp;
             sizedBmp = sizedBitmap;
+            if (previousBmp != null && previousBmp != sizedBitmap)
+            {
+                previousBmp.Dispose();
+            }
             UpdateVisualImage();
         }
 
@@ -1024,6 +1035,7 @@ namespace VideoOS.Administration.AddIn
             {
                 g.DrawLine(p, penX, 0, penX, height);
             }
+            g.Dispose();
 
             // The last values are kept so that Paint events and threshold changes can redraw the
             // bar without a new frame.
@@ -1559,8 +1571,8 @@ namespace VideoOS.Administration.AddIn
                 return;
             }
 
-            // The unchecked state of Automatic maps to Off, so this one handler covers both
-            // choices.
+            // The unchecked state of Automatic maps to Off. A click on Off while neither button
+            // was checked reaches only the Off handler, which sets Off itself.
             motionDetectionPreviewSettings.HardwareAcceleration = (HARadioButtonAutomatic.Checked
                 ? HardwareAccelerationMode.HardwareAccelerationModeType.Automatic
                 : HardwareAccelerationMode.HardwareAccelerationModeType.Off);
@@ -1578,6 +1590,11 @@ namespace VideoOS.Administration.AddIn
             if (loadingSettings)
             {
                 return;
+            }
+
+            if (HARadioButtonOff.Checked)
+            {
+                motionDetectionPreviewSettings.HardwareAcceleration = HardwareAccelerationMode.HardwareAccelerationModeType.Off;
             }
 
             SetDirty();
