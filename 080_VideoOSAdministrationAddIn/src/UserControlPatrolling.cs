@@ -184,8 +184,11 @@ namespace VideoOS.Administration.AddIn
                     cboProfile.Items.Add(profile, profile.Name);
                 }
             }
-            // This throws when the camera has no profiles, because index 0 does not exist.
-            cboProfile.SelectedIndex = 0;
+            // A camera without profiles has no index 0, so nothing is selected then.
+            if (cboProfile.Items.Count > 0)
+            {
+                cboProfile.SelectedIndex = 0;
+            }
 
             UpdateButtons();
 
@@ -323,8 +326,11 @@ namespace VideoOS.Administration.AddIn
 
             try
             {
-                // The editor allows null, and an empty field throws here. The cast throws
-                // InvalidCastException, which this catch does not handle.
+                // The editor allows null, so an empty field is reported as an invalid wait time.
+                if (txtWaitTime.Value == null)
+                {
+                    throw new ArgumentException("Wait time must be specified", "edge");
+                }
                 edge.StartPosition.WaitTime = TimeSpan.FromSeconds((int)txtWaitTime.Value);
                 // The editor minimum is 0, so this check only guards values set from code.
                 if (edge.StartPosition.WaitTime.Ticks < 0)
@@ -357,6 +363,10 @@ namespace VideoOS.Administration.AddIn
             {
                 // Whole seconds only; fractions of a second in the editor are discarded by the int
                 // cast.
+                if (txtTransitionTime.Value == null)
+                {
+                    throw new ArgumentException("Expected transition time must be specified.", "transition");
+                }
                 transition.ExpectedTransitionTime = TimeSpan.FromSeconds((int)txtTransitionTime.Value);
                 if (transition.ExpectedTransitionTime.Ticks < 0)
                 {
@@ -1576,7 +1586,10 @@ namespace VideoOS.Administration.AddIn
                     SetSpeedValueLabel();
                     // Runs while changeEnabled is false, so the selection handler skips the save
                     // prompt.
-                    cboProfile.SelectedIndex = 0;
+                    if (cboProfile.Items.Count > 0)
+                    {
+                        cboProfile.SelectedIndex = 0;
+                    }
                     
                     SaveChanges();
                 }
