@@ -254,9 +254,8 @@ namespace VideoOS.Administration.AddIn
             }
             catch (Exception exception)
             {
-                // If the failure happens before _itemNode is set, this line itself throws
-                // NullReferenceException.
-                EnvironmentManager.Instance.ExceptionHandler(_itemNode.Name, "Activate", exception);
+                // The failure may happen before _itemNode is set, so its name may be missing.
+                EnvironmentManager.Instance.ExceptionHandler(_itemNode?.Name ?? string.Empty, "Activate", exception);
             }
         }
 
@@ -283,7 +282,7 @@ namespace VideoOS.Administration.AddIn
                     {
                         if (cmi.IsContextMenuValid())
                         {
-                            if (index > 10)
+                            if (index > 9)
                             {
                                 EnvironmentManager.Instance.Log(false, "ContextMenu Construction", "Too many context menu entries (rest ignored)");
                                 break;
@@ -328,7 +327,7 @@ namespace VideoOS.Administration.AddIn
                                 AddNewInstance = dic["Add"];
                             if (dic != null && dic.ContainsKey("ADD"))
                                 AddNewInstance = dic["ADD"];
-                            if (index > 10)
+                            if (index > 9)
                             {
                                 EnvironmentManager.Instance.Log(false, "ContextMenu Construction", "Too many context menu entries (rest ignored)");
                                 break;
