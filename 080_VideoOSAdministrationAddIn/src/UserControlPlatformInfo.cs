@@ -99,6 +99,8 @@ namespace VideoOS.Administration.AddIn
                         uc.Dock = DockStyle.Fill;
                         Controls.Clear();
                         Controls.Add(uc);
+                        _tabControl = null;
+                        _selectedDetailedUserControl = null;
                     }
                     else
                     {
