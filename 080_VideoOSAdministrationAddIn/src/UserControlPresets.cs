@@ -260,7 +260,7 @@ namespace VideoOS.Administration.AddIn
                                     if (!affectedProfileNames.Contains(profile))
                                         affectedProfileNames.Add(profile);
                                 this.ConfigurationManager.PatrollingProfiles.RemovePreset(_device.ID, existingPreset.Id.ToString());
-                                _device.Presets.Remove(existingPreset.Key);
+                                _device.Presets.Remove(existingPreset.Id.ToString());
                             }
                         }
 
