@@ -595,10 +595,11 @@ namespace VideoOS.Administration.AddIn
                 var tb = p.GetValue(form) as TextBox;
 
                 VideoOS.Common.Controls.Utils.ShowMessageAsWarning(VideoOS.Common.Integration.OemResources.Instance.Manager.ApplicationName, tb.Text, propertyGrid); 
+                // The error dialog is replaced by the warning above and reported as dismissed.
+                return DialogResult.Cancel;
             }
-            // Cancel is returned for every form, including ones never shown, so callers always see
-            // the dialog as dismissed.
-            return DialogResult.Cancel;
+            // Other forms are shown modally, owned by the grid.
+            return form.ShowDialog(propertyGrid);
         }
 
         public void ShowError(Exception ex, string message)
