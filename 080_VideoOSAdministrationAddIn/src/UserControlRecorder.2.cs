@@ -42,6 +42,8 @@ namespace VideoOS.Administration.AddIn
                     App.Logger.LogError(AddInResources.MsgBoxAccountMissingPermissions);
                     return;
                 }
+            if (recorder == null)
+                return;
             if (!SaveChangesOk())
                 return;
 
