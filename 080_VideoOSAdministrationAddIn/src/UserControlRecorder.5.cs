@@ -215,8 +215,10 @@ namespace VideoOS.Administration.AddIn
         {
             get
             {
-                // The active tab must exist and its page must hold a TabPluginUserControlRecorder
-                // as its first control, or this cast throws.
+                // With no active tab the topic is empty; otherwise its page must hold a
+                // TabPluginUserControlRecorder as its first control, or this cast throws.
+                if (this.TabControl.ActiveTab == null)
+                    return string.Empty;
                 TabPluginUserControlRecorder activeControl =
                     (TabPluginUserControlRecorder) this.TabControl.ActiveTab.TabPage.Controls[0];
                 // A null topic is returned as an empty string.
@@ -231,6 +233,12 @@ namespace VideoOS.Administration.AddIn
         /// <param name="hlpevent"></param>
         private void TabControl_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
+            // With no active tab help opens with an empty topic, matching HelpTopic.
+            if (this.TabControl.ActiveTab == null)
+            {
+                CorporateHelp.Instance.ShowHelpTopic("");
+                return;
+            }
             TabPluginUserControlRecorder activeControl =
                 (TabPluginUserControlRecorder) this.TabControl.ActiveTab.TabPage.Controls[0];
 
