@@ -550,8 +550,9 @@ namespace VideoOS.Administration.AddIn
         {
             int i = 0;
             StaticApp.App.VmoClient.ManagementServer.SecuritySection.Roles.Refresh(true);
-            // The row count includes deleted roles. Only non-deleted roles are written, and i
-            // advances only for those, so the filled rows stay contiguous from index 0.
+            // The row count first includes deleted roles and is trimmed to i after the loop. Only
+            // non-deleted roles are written, and i advances only for those, so the filled rows
+            // stay contiguous from index 0.
             DataSourceRoles.Rows.SetCount(StaticApp.App.VmoClient.ManagementServer.SecuritySection.Roles.Count);
             foreach (Role role in StaticApp.App.VmoClient.ManagementServer.SecuritySection.Roles)
             {
@@ -569,6 +570,7 @@ namespace VideoOS.Administration.AddIn
                     i++;
                 }
             }
+            DataSourceRoles.Rows.SetCount(i);
             // Selection is skipped when the grid is empty or no tab is selected, because
             // NewRoleSelected reads the selected tab's key.
             if (GridRoles.Rows.Count > 0 && TabControl.SelectedTab != null)
