@@ -281,6 +281,13 @@ namespace VideoOS.Administration.AddIn
                     StaticApp.App.CheckServerGenericReadPermission(this);
                     Rule deleteRule = (Rule)this.treeRules.SelectedNodes[0].Tag;
 
+                    if (!StaticApp.App.HasPermission(SecurityNamespaceIdentifier.Rule.ToString(), "DELETE", deleteRule.ID.ToString()))
+                    {
+                        Utils.ShowMessageAsError(OemResources.Instance.Manager.ApplicationName, AddInResources.MsgBoxAccountMissingPermissions, this);
+                        App.Logger.LogError(AddInResources.MsgBoxAccountMissingPermissions);
+                        break;
+                    }
+
                     string msg = string.Format(System.Globalization.CultureInfo.CurrentCulture, AddInResources.MsgBoxDeleteRule, deleteRule.Name);
                     if (Utils.ShowMessageYesNoButtons(OemResources.Instance.Manager.ApplicationName, msg, this) == DialogResult.Yes)
                     {
