@@ -901,6 +901,12 @@ namespace VideoOS.Administration.AddIn
             catch (ArgumentException)
             {
             }
+            catch (FormatException)
+            {
+            }
+            catch (InvalidCastException)
+            {
+            }
         }
 
         #endregion private event handlers
