@@ -531,6 +531,8 @@ namespace VideoOS.Administration.AddIn
 
         private void btnTimeSearch_Click(object sender, EventArgs e)
         {
+            if (LogDateTime.Value == null)
+                return;
             // Suppresses the picker update during this load, so the time the user entered stays in
             // the box. The flag is cleared again right after the call.
             SkipUpdateLogDateTime = true;
