@@ -435,6 +435,7 @@ namespace VideoOS.Administration.AddIn
             // Fill data
             foreach (Device theDevice in _hardware.Devices)
             {
+                UltraDataRow row = null;
                 try
                 {
                     if (theDevice.Definition.PtzSettings == null)
@@ -460,7 +461,7 @@ namespace VideoOS.Administration.AddIn
                     if (ptzProtocolCapabilityDefinition == null || ptzProtocolCapabilityDefinition.TypeDefinition.ActiveDataType != Schema.datatype.@int)
                         continue;
                     
-                    UltraDataRow row = deviceGridDataSource.Rows.Add();
+                    row = deviceGridDataSource.Rows.Add();
                     row[ColumnKeys.DeviceId] = theDevice.ID;
                     row[ColumnKeys.DeviceName] = theDevice.Name;
                     row[ColumnKeys.PtzEnabled] = Convert.ToBoolean(theDevice.Settings.Get(theDevice.Definition.PtzSettings.Hwid.Text, ptzEnabledCapability.Name), CultureInfo.InvariantCulture);
@@ -474,8 +475,11 @@ namespace VideoOS.Administration.AddIn
                     row[ColumnKeys.DeviceType] = theDevice.DeviceType;
                     row[ColumnKeys.DeviceIndex] = theDevice.Index;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Trace.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0:HH:mm:ss.fff} - RefreshDeviceRows. Device: {1} skipped: {2}", DateTime.Now, theDevice.Name, ex.Message));
+                    if (row != null)
+                        deviceGridDataSource.Rows.RemoveAt(row.Index);
                 }
             }
 
