@@ -203,8 +203,8 @@ namespace VideoOS.Administration.AddIn
                 // Any user edit, including the status text and title bar options, marks the panel
                 // dirty before the wall is updated.
                 SetDirty();
-                // Only name and description are pushed to the wall right away. The view item
-                // settings are written in ValidateAndSave.
+                // Every edit is pushed to the wall right away, so reloading the controls in
+                // Activate keeps it. Only name and description raise NameChanged.
                 if (sender == txtName || sender == txtDescription)
                 {
                     // Ensure that name and description is updated in the pluginWorkspace
@@ -213,6 +213,14 @@ namespace VideoOS.Administration.AddIn
                     // Raised for description edits as well as name edits, so the workspace always
                     // sees the current text of both.
                     OnTabPluginEvent(this, new TabPluginInEventArgs(BuiltInTabPluginEventTypes.NameChanged, VideoWall));
+                }
+                else
+                {
+                    VideoWall.StatusText = cbViewItemStatusText.Checked;
+                    if (oSetTitleBar.CheckedIndex == 0)
+                        VideoWall.TitleBar = TitleBar.None;
+                    else if (oSetTitleBar.CheckedIndex == 1)
+                        VideoWall.TitleBar = TitleBar.Caption;
                 }
             }
         }
