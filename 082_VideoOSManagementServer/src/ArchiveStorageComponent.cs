@@ -76,9 +76,9 @@ namespace VideoOS.Management.Server
 		{
 			return Connection.ExecuteRetryable(delegate
 			{
-				// The procedure is named for recording storage ids, but the values are collected
-				// as archive storage ids from the pkid column.
-				PrepareStoredProcedure("query_recording_storage_ids_by_device_id");
+				// The procedure returns archive storage ids, which are collected
+				// from the pkid column.
+				PrepareStoredProcedure("query_archive_storage_ids_by_device_id");
 				BindGuidType("@device_id", deviceId);
 
 				DatabaseDataReader reader = ExecuteReader();
