@@ -85,8 +85,13 @@ namespace VideoOS.Management.Server.BusinessObjects.ManagementServer.SearchTempl
         {
             requestContext.NullCheck();
 
-            // The check uses the availability being written, not the stored one.
-            if (availability != SearchTemplateAvailability.Private)
+            // The check uses both the availability being written and the stored one.
+            SearchTemplateAvailability storedAvailability;
+            using (var component = requestContext.CreateSearchTemplateDataComponent())
+            {
+                storedAvailability = component.QuerySearchTemplate(requestContext.AuthenticatedUserSid, id).Availability;
+            }
+            if (availability != SearchTemplateAvailability.Private || storedAvailability != SearchTemplateAvailability.Private)
             {
                 requestContext.GetSecurityManagerService()
                     .CheckObjectPermission(requestContext, SecurityNamespaceIdentifier.SaveSearch, "EDIT_PUBLIC_SEARCH", "/");
