@@ -253,10 +253,10 @@ namespace VideoOS.Management.Server
             {
                 using (IRegisteredClaimComponent registeredClaimComponent = requestContext.CreateRegisteredClaimComponent())
                 {
-                    // Without registered claims no claim can map to a role, so nothing is checked.
+                    // Without registered claims no claim can map to a role, but existing dynamic memberships must still be removed.
                     registeredClaims = registeredClaimComponent.QueryAll();
-                    // Return here if there is no registered claims in database...
-                    if (!registeredClaims.Any())
+                    // Return here if there is no registered claims in database and no users to check...
+                    if (!registeredClaims.Any() && !extUserIds.Any())
                         return false;
                 }
             }
