@@ -152,7 +152,7 @@ namespace VideoOS.Management.Server
                     clientVersion.SmartClientVersion.ForceUpgrade = true;
             }
 
-            if (clientVersion.SmartClientVersion.ForceUpgrade)
+            if (!clientVersion.SmartClientVersion.ForceUpgrade)
             {
                 // The version being sent to the client is higher than the client's version
                 // get the window setting and see if the client should be forced to be upgraded
