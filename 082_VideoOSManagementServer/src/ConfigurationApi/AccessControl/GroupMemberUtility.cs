@@ -35,7 +35,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.AccessControl
                 AccessControlMember.AddAccessControlMember(requestContext, groupId, it.ToString());
             }
             // A single failure stops registering the remaining members, since the try wraps the
-            // whole loop. The ids are upper-cased, but parentId is passed as given.
+            // whole loop. The ids and parentId are upper-cased.
             AddSecurityObjects(requestContext, groupId, memberIds);
         }
         
@@ -125,7 +125,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.AccessControl
                 var securityService = requestContext.GetSecurityManagerService();
                 foreach (var memberId in memberIds)
                 {
-                    securityService.RegisterSecurityObject(requestContext, Constants.AccessControlSecurityNamespace, memberId.ToString().ToUpperInvariant(), parentId);
+                    securityService.RegisterSecurityObject(requestContext, Constants.AccessControlSecurityNamespace, memberId.ToString().ToUpperInvariant(), parentId.ToUpperInvariant());
                 }
             }
             catch (Exception e)
@@ -141,9 +141,9 @@ namespace VideoOS.Management.Server.ConfigurationApi.AccessControl
                 var securityService = requestContext.GetSecurityManagerService();
                 foreach (var memberId in memberIds)
                 {
-                    // The "D" format gives lower-case hex, unlike the upper-cased ids used when
-                    // registering and when checking permission.
-                    securityService.UnregisterSecurityObject(requestContext, Constants.AccessControlSecurityNamespace, memberId.ToString("D", CultureInfo.InvariantCulture));
+                    // Upper-cased to match the ids used when registering and when checking
+                    // permission.
+                    securityService.UnregisterSecurityObject(requestContext, Constants.AccessControlSecurityNamespace, memberId.ToString("D", CultureInfo.InvariantCulture).ToUpperInvariant());
                 }
             }
             catch (Exception e)
