@@ -53,9 +53,11 @@ namespace VideoOS.Management.Server.ConfigurationApi
             if (path.IsFolder)
                 throw new NotSupportedException();
 
-            // The item is not null-checked here, unlike ValidateItem, so an unknown id reaches the
-            // property assignments below.
+            // The item is null-checked here, as in ValidateItem, so an unknown id yields a
+            // path-not-found fault.
             var analyticsItem = DRARIVELItem.GetItem(requestContext, new Guid(path.Id));
+            if (analyticsItem == null)
+                throw new ConfigurationFaultException.PathNotFoundException(path.Text);
             string name, description;
 
             var validateResult = ValidateItemInternal(requestContext, item, path, out name, out description);
