@@ -396,9 +396,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
             /// <returns></returns>
             ConfigurationItem CreateInvokeInfoSetFramerateReductionArchiveStorage()
             {
-                // Value is read with no check for null. The client must send
-                // FramerateReductionEnabled when it asks for this form, or .Value throws
-                // InvalidOperationException.
+                // When the client does not send FramerateReductionEnabled with this request, the
+                // form is shown with the value false.
                 bool? framerateReductionEnabled = null;
                 item.Properties?.TryGetPropertyValue("FramerateReductionEnabled", out framerateReductionEnabled);
 
@@ -413,7 +412,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     MethodIds = new[] { "SetFramerateReductionArchiveStorage" },
                     Properties = new[]
                     {
-                        ArchiveStoragePropertyDefinition.FramerateReductionEnabledProperty(framerateReductionEnabled.Value)
+                        ArchiveStoragePropertyDefinition.FramerateReductionEnabledProperty(framerateReductionEnabled.GetValueOrDefault())
                     }
                 };
             }
