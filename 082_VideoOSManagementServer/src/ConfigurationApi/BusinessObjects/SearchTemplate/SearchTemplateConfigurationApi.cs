@@ -641,6 +641,11 @@ namespace VideoOS.Management.Server.ConfigurationApi.BusinessObjects.SearchTempl
                     availability = SearchTemplateAvailability.Public;
                 }
 
+                if (!availability.HasValue)
+                {
+                    throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Invalid availability, Path: {0}", path.Text));
+                }
+
                 if (!bool.TryParse(includesScopeItemsValue, out includesScopeItems))
                 {
                     throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Invalid includesScopeItems, Path: {0}", path.Text));
