@@ -95,9 +95,10 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 // The view layout setting is stored under the enum member's name, the same key
                 // GenerateChildItems reads it from.
                 var clientProfileViewLayoutProfileSettingName = Enum.GetName(typeof(OptionId), OptionId.ClientProfileViewLayoutProfile);
-                // This is always written, so a request without a PathList property clears every
-                // disabled layout ("" from validation).
-                settings[clientProfileViewLayoutProfileSettingName].Value = disabledLayoutGuids;
+                // This is only written when the request carried a PathList property; otherwise the
+                // stored disabled layouts are kept.
+                if (disabledLayoutGuids != null)
+                    settings[clientProfileViewLayoutProfileSettingName].Value = disabledLayoutGuids;
 
                 var dbClientProfile = ClientProfile.UpdateClientProfile(requestContext, path.Id, name, description,
                                                                       ClientProfileSettings.GetAsXml(settings),
@@ -152,7 +153,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             name = null;
             description = null;
             changedSettings = new Dictionary<string, string>();
-            disabledLayoutGuids = "";
+            disabledLayoutGuids = null;
 
             // This item does not allow validation of folders
             if (path.IsFolder)
