@@ -296,11 +296,11 @@ namespace VideoOS.Management.Server.ConfigurationApi.Converters
                 }
 
                 var recordingServer = RecordingServer.QueryRecordingServer(requestContext, recordingServerId);
-                // The recording server's web URI supplies the path and port placed in the
+                // The recording server's web URI supplies the host and port placed in the
                 // ServerId.
                 var uri = new UriBuilder(recordingServer.WebServerUri).Uri;
 
-                return new FQID(new ServerId("XPCORS", uri.AbsolutePath, uri.Port,
+                return new FQID(new ServerId("XPCORS", uri.Host, uri.Port,
                     new Guid(recordingServer.Id)),
                     EnvironmentManager.Instance.MasterSite.ServerId.Id, id, FolderType.No, kind);
             }
