@@ -244,7 +244,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             drarivelKind.Name = drarivelKindName;
             drarivelKind.KindType = kindType;
             drarivelKind.SecurityAction = string.Join(",", securityActionNames);
-            drarivelKind.SecurityActionNames = string.Join(",", new[] { securityActionNamesString });
+            drarivelKind.SecurityActionNames = string.Join(",", securityActionNamesNames);
             drarivelKind.DisplayOnGisMap = displayOnGisMap ?? true;
             drarivelKind.ParentKindId = parentKindId;
             drarivelKind.ModifiedUser = requestContext.UserDomainAccountName;
@@ -829,10 +829,10 @@ namespace VideoOS.Management.Server.ConfigurationApi
                         {
                             queryItems.Add(convertedDrarivelItem);
                         }
-                        if (queryItems.Count >= maxResults)
+                        if (queryItems.Count >= startIndex + maxResults)
                             break;
                     }
-                    if (queryItems.Count >= maxResults)
+                    if (queryItems.Count >= startIndex + maxResults)
                         break;
                 }
             }
@@ -850,7 +850,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     var convertedDrarivelKind = ConvertToDRARIVELKindConfigurationItem(parentPath, drarivelKind, false);
                     if (Match(convertedDrarivelKind, itemFilter))
                         queryItems.Add(convertedDrarivelKind);
-                    if (queryItems.Count >= maxResults)
+                    if (queryItems.Count >= startIndex + maxResults)
                         break;
                 }
             }
