@@ -256,6 +256,17 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 throw new PropertyInvalidException("Property not found", "Password");
             }
 
+            if (string.IsNullOrEmpty(password))
+            {
+                DetectedDeviceCredential existingConfig =
+                    DetectedDeviceCredential.QueryDetectedDeviceCredentialByIds(requestContext, new[] { path.Id })
+                        .SingleOrDefault();
+                if (existingConfig != null)
+                {
+                    password = existingConfig.Password;
+                }
+            }
+
             DetectedDeviceCredential updatedConfig;
             try
             {
@@ -350,7 +361,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             properties.Add(GeneralPropertyDefinitions.IdPropertyGuid(device.Id));
             properties.Add(DetectedDeviceCredentialsPropertyDefinition.UserNameProperty(device.UserName));
-            properties.Add(DetectedDeviceCredentialsPropertyDefinition.PasswordProperty(device.Password));
+            properties.Add(DetectedDeviceCredentialsPropertyDefinition.PasswordProperty(string.Empty));
             configurationItem.Properties = properties.ToArray();
 
             return configurationItem;
