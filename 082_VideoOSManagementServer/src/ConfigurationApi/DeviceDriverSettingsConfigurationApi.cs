@@ -184,9 +184,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     DriverSettingsBusiness.QueryDeviceSettings(requestContext, path.Id, out mainDefinition, out deviceHwid, out completeTree);
 
                     var errors = SettingsUtil.ConvertToDriverSettings(item, mainDefinition, out driverSettings);
-                    // These conversion errors are set on the result here, but errors is then
-                    // reassigned, so they survive only if no later error list replaces
-                    // ErrorResults.
+                    // These conversion errors are set on the result here; later errors are
+                    // appended to the same list, which then replaces ErrorResults.
                     if (errors.Count > 0)
                     {
                         result.ErrorResults = errors.ToArray();
@@ -200,7 +199,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
                     // Out-of-range timeouts come back as null, and UpdateDevice still runs with
                     // the remaining valid values.
-                    errors = ValidatePTZSessionTimeouts(item, out ptzManualSessionTimeout, out ptzReservedSessionTimeout, out ptzExtendedManualSessionTimeout);
+                    errors.AddRange(ValidatePTZSessionTimeouts(item, out ptzManualSessionTimeout, out ptzReservedSessionTimeout, out ptzExtendedManualSessionTimeout));
 
                     // Runs whether or not the conversion or timeout checks failed.
                     Device.UpdateDevice(requestContext, path.Id,
