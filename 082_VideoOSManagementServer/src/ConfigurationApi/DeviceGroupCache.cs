@@ -103,7 +103,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     {
                         ItemType = itemType,
                         GroupGroups = groupGroups,
-                        GroupMembers = groupMembers,
+                        GroupMembers = groupMembers ?? new Dictionary<Guid, HashSet<Guid>>(),
                         DeviceGroups = deviceGroups,
                         GroupsLoaded = deviceGroupsLoaded,
                     };
@@ -141,9 +141,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
         {
             if (_cache.TryGetValue(groupItemType, out ItemTypeCache cache))
             {
-                // GroupMembers holds null when Prepare ran with includeMembers false, because the
-                // initializer replaces the field's default. So only call this after preparing with
-                // includeMembers true.
+                // GroupMembers is empty when Prepare ran with includeMembers false, so every group
+                // then gives an empty set.
                 if (cache.GroupMembers.TryGetValue(groupId, out HashSet<Guid> retVal))
                 {
                     // This is the cached set itself, not a copy. Changing it on the caller's side
