@@ -1027,6 +1027,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     sources.Add("DRARIVELItem");
                     filters.Add(
                     string.Format(CultureInfo.InvariantCulture, "{0}", source.Type));
+                    continue;
                 }
                 else
                 {
