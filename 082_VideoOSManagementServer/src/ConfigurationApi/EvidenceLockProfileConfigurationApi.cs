@@ -66,8 +66,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 RetentionTimeOption retentionTimeOption = retentionOptions.RetentionOptions.FirstOrDefault(x => x.Id == id);
                 if (retentionTimeOption != null)
                 {
-                    // Only the options and default flag are updated. The name is validated but not
-                    // written, so a rename through SetItem has no effect on the stored profile.
+                    // The name, options and default flag are updated.
+                    retentionTimeOption.Name = name;
                     retentionTimeOption.RetentionTimes = options;
                     retentionTimeOption.Default = isDefault;
                     string newRetentionOptions = RetentionOptionsXmlManager.Serialize(retentionOptions);
