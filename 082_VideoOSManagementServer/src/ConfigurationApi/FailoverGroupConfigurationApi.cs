@@ -172,9 +172,10 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             try
             {
-                // A null group is not checked here; only ServerGroupNotFoundException maps to
-                // PathNotFound.
+                // A null group and ServerGroupNotFoundException both map to PathNotFound.
                 var failoverGroup = ServerGroup.QueryServerGroupById(requestContext, path.Id);
+                if (failoverGroup == null)
+                    throw new ConfigurationFaultException.PathNotFoundException(path.Text);
                 var parentPathBuilder = new ConfigurationItemPathBuilder(ConfigurationItemPath.CreateSystemPath(), "FailoverGroupFolder");
                 return ConvertToFailoverGroupConfigurationItem(parentPathBuilder.CreatePath(), failoverGroup);
             }
