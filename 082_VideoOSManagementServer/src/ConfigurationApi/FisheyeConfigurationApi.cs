@@ -173,7 +173,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 // Lens numbers are compared with ordinal string equality, so case differences
                 // count as a mismatch.
                 var found = lensProfiles.FirstOrDefault(p => p.RegisteredPanomorphLensNumber == registeredPanomorphLensNumber);
-                if (found == null && registeredPanomorphLensNumber != "TESTVALUE")
+                if (found == null)
                 {
                     throw new PropertyInvalidException("Invalid lens number", "RegisteredPanomorphLensNumber");
                 }
