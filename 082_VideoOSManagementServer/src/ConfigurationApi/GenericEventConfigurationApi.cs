@@ -77,14 +77,14 @@ namespace VideoOS.Management.Server.ConfigurationApi
             if (!result.ValidatedOk)
                 return result;
 
-            // RegularExpression is written only when an event is added. This method does not write
-            // it.
+            // RegularExpression is rewritten together with the expression it is computed from.
             Item genericItem = DRARIVELItem.GetItem(requestContext, new Guid(path.Id));
             genericItem.Enabled = enabled;
             genericItem.Name = name;
             genericItem.Properties[DataSourceKey] = dataSourceId.ToString();
             genericItem.Properties[ExpressionTypeKey] = expressionType.ToString(CultureInfo.InvariantCulture);
             genericItem.Properties[ExpressionKey] = expression;
+            genericItem.Properties[RegularExpressionKey] = regularExpression;
             genericItem.Properties[PriorityKey] = priority.ToString(CultureInfo.InvariantCulture);
 
             // The stored item must carry a ShadowId holding a Guid, because new Guid throws on any
