@@ -222,18 +222,34 @@ namespace VideoOS.Generic.Events
                             }
                             cur.Length = 0;
                         }
+                        else
+                        {
+                            // A word touching the opening quote ends here, as it would at a space.
+                            if (cur.ToString().ToUpper() == "AND")
+                                curOp = CombinedExpression.LogicalOperator.AND;
+                            if (cur.ToString().ToUpper() == "OR")
+                                curOp = CombinedExpression.LogicalOperator.OR;
+                            cur.Length = 0;
+                        }
                         inString = !inString;
                         continue;
 
                     case '(':
                         if (inString)
                             break;
+                        // A word touching the bracket ends here, as it would at a space. An
+                        // operand before the bracket needs an AND or OR word between them.
+                        if (cur.ToString().ToUpper() == "AND")
+                            curOp = CombinedExpression.LogicalOperator.AND;
+                        if (cur.ToString().ToUpper() == "OR")
+                            curOp = CombinedExpression.LogicalOperator.OR;
+                        cur.Length = 0;
+                        if (curPart != null && curOp == null)
+                            throw new ValueInvalidFormatException("FormatError5", pos);
                         // Saves the left operand and its operator for when the bracket closes. A
                         // null entry marks a bracket with nothing before it, so no operator is
                         // pushed for it.
                         pS.Push(curPart);
-                        // curOp is set here because validation requires an operator word between
-                        // an operand and an opening bracket.
                         if (curPart != null)
                             oS.Push(curOp.Value);
                         curPart = null;

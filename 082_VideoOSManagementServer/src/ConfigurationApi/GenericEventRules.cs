@@ -41,8 +41,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
         public static ILogicalExpression BuildGenericEventRuleTree(string rule)
         {
             // Validation runs first, so the parser below can assume balanced parentheses, closed
-            // strings and proper escapes; because of that the stack pops and the
-            // logicalOperator.Value reads do not guard against empty values.
+            // strings and proper escapes; because of that the stack pops do not guard against
+            // empty stacks.
             ValidateGenericEventRule(rule);
 
             Stack<ILogicalExpression> expStack = new Stack<ILogicalExpression>(); // previous parsed expression of ()
@@ -99,11 +99,30 @@ namespace VideoOS.Management.Server.ConfigurationApi
                                 // an operator word later.
                                 sb.Length = 0;
                             }
+                            else
+                            {
+                                // A word touching the opening quote ends here, as it would at a space.
+                                string op = sb.ToString().ToUpper(CultureInfo.InvariantCulture);
+                                if (op == "AND")
+                                    logicalOperator = CombinedExpression.LogicalOperator.AND;
+                                if (op == "OR")
+                                    logicalOperator = CombinedExpression.LogicalOperator.OR;
+                                sb.Length = 0;
+                            }
                             inString = !inString;
                             break;
                         case '(':
                             if (!inString)
                             {
+                                // A word touching the parenthesis ends here, as it would at a space.
+                                string op = sb.ToString().ToUpper(CultureInfo.InvariantCulture);
+                                if (op == "AND")
+                                    logicalOperator = CombinedExpression.LogicalOperator.AND;
+                                if (op == "OR")
+                                    logicalOperator = CombinedExpression.LogicalOperator.OR;
+                                sb.Length = 0;
+                                if (litExpression != null && logicalOperator == null)
+                                    throw new ValueInvalidFormatException("FormatError5", position);
                                 // A null is also pushed for a group at the start of a level, so
                                 // each ')' pops exactly one entry; an operator is pushed only when
                                 // there is something for it to join.
