@@ -187,6 +187,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 {
                     result.ErrorResults = errors.ToArray();
                     result.ValidatedOk = false;
+                    return result;
                 }
 
                 // UpdateHardwareSettings is the call that persists the new driver settings for
