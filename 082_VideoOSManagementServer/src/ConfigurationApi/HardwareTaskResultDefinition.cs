@@ -229,7 +229,10 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 // The lookup uses the invariant culture, so the returned text is the neutral
                 // resource, not the caller's language.
                 string warningTemplate = Properties.ConfigurationApiResources.ResourceManager.GetString("PropertyHardwareWarning" + warning.Code.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
-                return string.Format(CultureInfo.InvariantCulture, warningTemplate, warning.Arguments);
+                if (warningTemplate != null)
+                {
+                    return string.Format(CultureInfo.InvariantCulture, warningTemplate, warning.Arguments);
+                }
             }
             catch (System.Resources.MissingManifestResourceException)
             {
@@ -237,9 +240,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
             catch (System.Resources.MissingSatelliteAssemblyException)
             {
             }
-            // Reached only when resource loading threw one of the two caught exceptions. A missing
-            // resource key instead returns null from GetString, so the template path still
-            // returns, without using this fallback.
+            // Reached when resource loading threw one of the two caught exceptions, or when a
+            // missing resource key made GetString return null.
             return string.Format(CultureInfo.InvariantCulture, warning.Message, warning.Arguments);
         }
 
