@@ -152,30 +152,30 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 ix++;
                 return Symbol.NOT;
             }
-            // Substring throws ArgumentOutOfRangeException when fewer characters remain than the
-            // token length, for example a trailing "t".
-            if (Statement.Substring(ix, 2) == "||")
+            // Each check compares only the characters that remain, so a short trailing token such
+            // as "t" gives INVALID.
+            if (string.CompareOrdinal(Statement, ix, "||", 0, 2) == 0)
             {
                 ix = ix + 2;
                 return Symbol.OR;
             }
-            if (Statement.Substring(ix, 2) == "&&")
+            if (string.CompareOrdinal(Statement, ix, "&&", 0, 2) == 0)
             {
                 ix = ix + 2;
                 return Symbol.AND;
             }
-            if (Statement.Substring(ix, 4) == "true")
+            if (string.CompareOrdinal(Statement, ix, "true", 0, 4) == 0)
             {
                 ix = ix + 4;
                 return Symbol.TRUE;
             }
-            if (Statement.Substring(ix, 5) == "false")
+            if (string.CompareOrdinal(Statement, ix, "false", 0, 5) == 0)
             {
                 ix = ix + 5;
                 return Symbol.FALSE;
             }
             // Accepts the HTML-escaped form of && as well. Its length is 10 characters.
-            if (Statement.Substring(ix, 10) == "&amp;&amp;")
+            if (string.CompareOrdinal(Statement, ix, "&amp;&amp;", 0, 10) == 0)
             {
                 ix = ix + 10;
                 return Symbol.AND;
