@@ -68,9 +68,13 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             try
             {
-                // A missing monitor here surfaces as DeviceUpdateException from the update below,
-                // which is mapped to PathNotFound. This call is not checked for null.
+                // A missing monitor is reported as PathNotFound, as is a DeviceUpdateException
+                // from the update below.
                 Monitor monitor = Monitor.QueryMonitor(requestContext, path.Id);
+                if (monitor == null)
+                {
+                    throw new ConfigurationFaultException.PathNotFoundException(path.Text);
+                }
 
                 if (name != null)
                 {
