@@ -225,8 +225,11 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var result = new AccessControlEntry();
             // For a None value the AccessDeny flag is false, so the opposite entry built later is
             // a deny. A None request therefore clears both the allow and the deny entry for that
-            // action. Any value other than None or Deny, including an unrecognised string, is
-            // treated as Allow.
+            // action. A value other than None, Deny or Allow raises a FormatException.
+            if (property.Value != OverallSecurityValue.None.ToString() &&
+                property.Value != OverallSecurityValue.Deny.ToString() &&
+                property.Value != OverallSecurityValue.Allow.ToString())
+                throw new FormatException("Invalid overall security value.");
             removed = property.Value == OverallSecurityValue.None.ToString();
             result.AccessDeny = property.Value == OverallSecurityValue.Deny.ToString();
             result.ActionId = property.Key;
