@@ -171,8 +171,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
             }
             else
             {
-                // Values of other unquoted types are limited to letters, digits, space and : + - .
-                // characters, and the empty string passes.
+                // Values of other unquoted types are limited to letters, digits and : + - .
+                // characters without two dashes in a row, and the empty string passes.
                 ValidateValue(propertyFilter.Value);
             }
 
@@ -180,7 +180,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
         }
 
         /// <summary>
-        /// Cuts fractional seconds to three digits, leaving any '+' offset in place. For example,
+        /// Cuts fractional seconds to three digits, leaving any offset or Z suffix in place. For example,
         /// 12:00:00.1234567+01:00 becomes 12:00:00.123+01:00.
         /// </summary>
         private static string FixMillisecondsToMatchSql(string datetimeValue)
@@ -191,10 +191,10 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 return datetimeValue; // No milliseconds found, return as it is
             }
 
-            int indexOfTimezone = datetimeValue.LastIndexOf('+');
+            int indexOfTimezone = datetimeValue.IndexOfAny(new[] { '+', '-', 'Z', 'z' }, indexOfMilisecondsSeparator);
             if (indexOfTimezone == -1)
             {
-                // Without a '+', everything after the third fractional digit up to the end of the
+                // Without an offset, everything after the third fractional digit up to the end of the
                 // string is removed.
                 indexOfTimezone = datetimeValue.Length;
             }
@@ -242,7 +242,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
         private static void ValidateValue(string value)
         {
-            Regex regex = new Regex(@"^[ :+\-.a-zA-Z0-9]*$"); // only valid text
+            Regex regex = new Regex(@"^(?!.*--)[:+\-.a-zA-Z0-9]*$"); // only valid text
             if (!regex.IsMatch(value))
             {
                 throw new ArgumentException("Invalid text value");
@@ -251,7 +251,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
         private static void ValidateIntDouble(string value)
         {
-            Regex regex = new Regex(@"^[+\-.0-9]*$");
+            Regex regex = new Regex(@"^(?!.*--)[+\-.0-9]*$");
             if (!regex.IsMatch(value))
             {
                 throw new ArgumentException("Invalid number value");
