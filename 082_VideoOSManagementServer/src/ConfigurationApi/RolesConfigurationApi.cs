@@ -729,6 +729,10 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 var modelItem = DRARIVELItem.GetItem(requestContext, new Guid(testPath.Id));
                 namespaceHandler = securityManagerService.GetSecurityNamespace(requestContext, modelItem.FQID.Kind);
                 namespaceId = new Guid(namespaceHandler.NamespaceInfo.NamespaceId);
+                if (!requestContext.GetSecurityManagerService().HasObjectPermission(requestContext, namespaceId, "GENERIC_READ", testPath.Id))
+                {
+                    throw new UnauthorizedAccessException();
+                }
             }
             else
             {
