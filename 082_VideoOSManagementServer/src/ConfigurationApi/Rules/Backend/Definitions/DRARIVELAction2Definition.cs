@@ -42,10 +42,10 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Definitions
 
         /// <summary>
         /// The action type combines the enum name with the plugin id, so "DRARIVELAction2:abc" tells
-        /// each plugin action apart; the interpolated string is complete before string.Format sees
-        /// it, so any braces in the id are read by Format as placeholders.
+        /// each plugin action apart; both parts are passed to string.Format as arguments, so any
+        /// braces in the id are kept as they are.
         /// </summary>
-        public string ActionType => string.Format(CultureInfo.InvariantCulture, $"{nameof(global::VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain.ActionType.DRARIVELAction2)}:{_id}");
+        public string ActionType => string.Format(CultureInfo.InvariantCulture, "{0}:{1}", nameof(global::VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain.ActionType.DRARIVELAction2), _id);
         public IDictionary<string, RuleParameterDefinition> Parameters => CreateParameters();
         public string CounteractionActionType => global::VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain.ActionType.None.ToString();
         public string DisplayName { get; }
