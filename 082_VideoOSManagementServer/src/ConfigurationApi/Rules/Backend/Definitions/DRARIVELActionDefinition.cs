@@ -38,10 +38,10 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Definitions
 
         /// <summary>
         /// The action type takes the form "DRARIVELAction:&lt;id&gt;", which keeps each plugin action
-        /// unique; the id goes through string.Format, so braces in it would be read as format
-        /// items.
+        /// unique; the id is passed to string.Format as an argument, so braces in it are kept
+        /// as they are.
         /// </summary>
-        public string ActionType => string.Format(CultureInfo.InvariantCulture, $"{nameof(global::VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain.ActionType.DRARIVELAction)}:{_id}");
+        public string ActionType => string.Format(CultureInfo.InvariantCulture, "{0}:{1}", nameof(global::VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain.ActionType.DRARIVELAction), _id);
         public IDictionary<string, RuleParameterDefinition> Parameters => CreateParameters();
         public string CounteractionActionType => global::VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain.ActionType.None.ToString();
         public string DisplayName { get; }
