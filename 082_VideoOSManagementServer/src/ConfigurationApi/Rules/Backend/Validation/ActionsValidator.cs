@@ -153,7 +153,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Validation
             // is empty. It is not added in the reverse direction.
             var versusModelEmptyMessage = fromStart && (versusModel == null || versusModel.TriggerType == TriggerType.None) ? string.Format(CultureInfo.InvariantCulture, " and it to be non-empty (set the {0} property)", "StopRuleType") : "";
 
-            return fromModel.Actions
+            return (fromModel.Actions ?? new ActionModel[] { })
                 .Select(action => new
                 {
                     action,
@@ -172,6 +172,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Validation
             return validationModel.CounteractionActionType == ActionType.None.ToString() ||
                    (versusModel != null
                     && versusModel.TriggerType != TriggerType.None
+                    && versusModel.Actions != null
                     && versusModel.Actions.Any(a => a.ActionType == validationModel.CounteractionActionType));
         }
 
@@ -278,7 +279,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Validation
         {
             // The definition's PropertyName, when set, takes precedence over the name reported by
             // the validator.
-            parameterName = !string.IsNullOrEmpty(definition.PropertyName) ? definition.PropertyName : parameterName;
+            parameterName = !string.IsNullOrEmpty(definition?.PropertyName) ? definition.PropertyName : parameterName;
             return string.Format(CultureInfo.InvariantCulture, "{0}.{1}.{2}", actionPrefix, actionType, parameterName);
         }
     }
