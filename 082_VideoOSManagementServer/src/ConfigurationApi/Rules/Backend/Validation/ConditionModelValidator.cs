@@ -117,18 +117,28 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Validation
             // The name is resolved before the parameter values are cleared.
             string name = GetPropertyName(model.ConditionType, error.PropertyName);
             var clones = new Dictionary<ConditionType, ConditionModel>();
+            var originalValues = new List<KeyValuePair<RuleParameter, string[]>>();
             foreach (var parameter in model.Parameters.Values)
             {
                 if (parameter == null)
                     continue;
 
-                // This blanks the values on the caller's model itself, not on a copy, so the
-                // parameters are empty after validation reports errors.
+                // This blanks the values on the caller's model itself, not on a copy; they are
+                // restored once the property has been built.
+                originalValues.Add(new KeyValuePair<RuleParameter, string[]>(parameter, parameter.Values));
                 parameter.Value = "";
             }
             clones.Add(model.ConditionType, model);
-            // Builds the suggested property from the condition with every parameter value blanked.
-            return ConfigurationItemConditionsBuilder.BuildSingle(name, clones);
+            try
+            {
+                // Builds the suggested property from the condition with every parameter value blanked.
+                return ConfigurationItemConditionsBuilder.BuildSingle(name, clones);
+            }
+            finally
+            {
+                foreach (var original in originalValues)
+                    original.Key.Values = original.Value;
+            }
         }
     }
 }
