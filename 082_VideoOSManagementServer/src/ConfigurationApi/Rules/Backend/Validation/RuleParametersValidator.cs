@@ -131,9 +131,9 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Validation
             }
             // An empty parameter that is allowed to be empty still fails when its paired parameter
             // is also empty. Only one side of the pair reports this, so the error is not
-            // duplicated. The pair is looked up by the PairedParameter key directly, so that
-            // parameter must be present.
-            if (ShouldValidatePairedParameter(paramDef) && parameters[paramDef.PairedParameter].IsEmpty)
+            // duplicated. The pair is looked up by the PairedParameter key directly; if it is not
+            // found under that key, no pair error is reported.
+            if (ShouldValidatePairedParameter(paramDef) && parameters.TryGetValue(paramDef.PairedParameter, out RuleParameter pairedParameter) && pairedParameter.IsEmpty)
             {
                 errors.Add(new ValidationError("At least one of parameters {0} and {1} must have at least one value", paramDef.Name, paramDef.PairedParameter)
                 {
