@@ -166,7 +166,8 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Methods
         {
             // Null and empty both map to the string.Empty entry, so an item with no rule type yet
             // gets the rule type offered.
-            if (_lastPropertyToMethodMapper.TryGetValue(string.IsNullOrEmpty(lastPropertyKey) ? string.Empty : lastPropertyKey, out var method))
+            if (_lastPropertyToMethodMapper.TryGetValue(string.IsNullOrEmpty(lastPropertyKey) ? string.Empty : lastPropertyKey, out var method)
+                && (lastPropertyKey != RuleTypePropertyKey || IsEventRuleType(item)))
             {
                 // The next property is always offered without a preset value.
                 return new List<Property> { method.Invoke(requestContext, item, string.Empty) };
