@@ -19,6 +19,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Methods
 
         public bool IsComplete(IGeminiRequestContext requestContext, ConfigurationItem item)
         {
+            _currentStep = null;
             foreach (var step in _steps)
             {
                 // Remembers the first incomplete step; GetProperties relies on IsComplete having
