@@ -196,7 +196,7 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Proxies
         public IEnumerable<EventTypeInfo> GetEventTypes(IGeminiRequestContext requestContext, string[] generatorTypes, string idGenerator, Guid eventGroupId)
         {
             // The filter is lazy, and it parses each definition's GroupId as a Guid whenever
-            // eventGroupId is not empty. A definition with no GroupId throws during enumeration.
+            // eventGroupId is not empty; a definition with an empty GroupId does not match.
             return EventType.GetEventTypes(requestContext, generatorTypes, idGenerator).Where(
                     et => eventGroupId == Guid.Empty || GetDrarivelEventGroupIdFromDefinition(et.Definition) == eventGroupId);
         }
@@ -377,9 +377,9 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules.Proxies
             var doc = new XmlDocument();
             doc.LoadXml(xmlDefinition);
             string groupIdNode = doc.SelectSingleNode(".//Generator").SelectSingleNode(".//GroupId").InnerText;
-            // An empty GroupId throws FormatException, unlike the callers above that check for
+            // An empty GroupId yields Guid.Empty, like the callers above that check for
             // empty before parsing.
-            return new Guid(groupIdNode);
+            return string.IsNullOrEmpty(groupIdNode) ? Guid.Empty : new Guid(groupIdNode);
         }
 
         #endregion
