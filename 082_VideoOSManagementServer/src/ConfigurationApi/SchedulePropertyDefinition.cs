@@ -48,7 +48,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
         public static Property FrequencyIntervalProperty(int frequencyInterval)
         {
-            // Accepted range is 0 to 9, much narrower than the other integer schedule fields.
+            // Accepted range matches the other integer schedule fields.
             return new Property("FrequencyInterval", PropertyTypesHelper.GetValue(frequencyInterval))
             {
                 ValueType = "Int",
@@ -60,7 +60,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 ToolTipTranslationId = "PropertyScheduleFrequencyIntervalToolTip",
                 UIImportance = UIImportance.Default,
                 SortKey = 100,
-                ValueTypeInfos = PropertyTypesHelper.GetIntegerRange(0, 9)
+                ValueTypeInfos = PropertyTypesHelper.GetIntegerRange(0, int.MaxValue)
             };
         }
 
