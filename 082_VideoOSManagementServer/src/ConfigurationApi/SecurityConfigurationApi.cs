@@ -175,7 +175,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     accessControlTimeProfilesToChange.Add(PtzPriority_PriorityValueKey, ptzPriorityValue.ToString(CultureInfo.InvariantCulture));
                 }
             }
-            else
+            else if (ptzFound.HasValue)
             {
                 // Disabling priority forces the value to "0" even if a number was sent with it.
                 // Without PTZ_CONTROL support nothing is written.
@@ -414,11 +414,12 @@ namespace VideoOS.Management.Server.ConfigurationApi
                             ? "Default"
                             : string.IsNullOrEmpty(ace.TimeProfileId) ? "Always" : ConfigurationItemPath.CreateItemPath("TimeProfile", ace.TimeProfileId.ToLower(CultureInfo.InvariantCulture)).Text;
 
-                        // PTZ priority is reported as Allow plus an Int priority property instead
-                        // of a time profile choice.
+                        // PTZ priority is reported as Allow (None when the value is 0) plus an Int
+                        // priority property instead of a time profile choice.
                         if (ace.ActionId == PtzPriority_PropertyKey)
                         {
-                            properties.Add(SecurityActionProperty(SecurityValue.Allow, securityNamespace.NamespaceInfo.Name, PtzPriority_PropertyKey, isSettable, ""));
+                            SecurityValue ptzValue = int.TryParse(ace.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int ptzPriority) && ptzPriority != 0 ? SecurityValue.Allow : SecurityValue.None;
+                            properties.Add(SecurityActionProperty(ptzValue, securityNamespace.NamespaceInfo.Name, PtzPriority_PropertyKey, isSettable, ""));
 
                             properties.Add(SecurityActionIntProperty(ace.Value, securityNamespace.NamespaceInfo.Name, ace.ActionId + Priority_PostFix, true));
 
