@@ -49,6 +49,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
 
             // Update object information
             StateGroupInfo stateGroupInfo = StateGroup.GetStateGroupInfo(requestContext, new Guid(path.Id));
+            if (stateGroupInfo == null)
+                throw new ConfigurationFaultException.PathNotFoundException();
             {
                 // Null name or states means the property was absent, and the stored value is kept
                 // rather than cleared.
@@ -203,8 +205,8 @@ namespace VideoOS.Management.Server.ConfigurationApi
                         item.Properties.TryGetPropertyValue("Name", out name);
                         string[] statesArray;
                         item.Properties.TryGetPropertyValue(StatesPropertyKey, out statesArray);
-                        states = new Collection<string>();
-                        foreach (string state in statesArray)
+                        states = statesArray != null ? new Collection<string>() : null;
+                        foreach (string state in statesArray ?? new string[0])
                         {
                             // Commas are rejected, which suggests states are joined with commas
                             // somewhere in storage.
@@ -225,7 +227,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                     var stateUsed = BuildEventTypeUsage(requestContext);
                     // Every state still used by an event definition must survive the edit;
                     // dropping or renaming one fails validation.
-                    if (stateUsed.ContainsKey(id))
+                    if (states != null && stateUsed.ContainsKey(id))
                     {
                         foreach (string state in stateUsed[id])
                         {
