@@ -79,7 +79,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
             var timeProfile = GetTimeProfile(requestContext, path);
 
             ConfigurationApiService.ConfigurationItem result;
-            if (profileType == TimeProfileType.Calendar)
+            if (timeProfile.Type == TimeProfileType.Calendar)
             {
                 // Appointments are loaded from the stored XML and changed in memory. They are
                 // written back once, after all children are applied, so a child that throws leaves
@@ -136,7 +136,7 @@ namespace VideoOS.Management.Server.ConfigurationApi
                 timeProfile.DefinitionXml = definition.ToXml();
             }
 
-            // The chosen type is used to decide how to read the item. The profile's stored Type is
+            // The stored type is used to decide how to read the item. The profile's stored Type is
             // not changed here.
             TimeProfile.UpdateTimeProfile(requestContext, timeProfile);
 
