@@ -88,9 +88,8 @@ namespace VideoOS.Management.Server
             return Connection.ExecuteRetryable(delegate
             {
                 PrepareStoredProcedure("get_custom_properties_by_name");
-                // The name is bound through the GUID binder rather than the name binder used by
-                // GetCustomProperty, so it must satisfy whatever that binder accepts.
-                BindGuidType("@name", name);
+                // The name is bound through the same name binder used by GetCustomProperty.
+                BindNameType("@name", name);
                 DatabaseDataReader reader = ExecuteReader();
                 List<CustomProperty> output = new List<CustomProperty>();
             
