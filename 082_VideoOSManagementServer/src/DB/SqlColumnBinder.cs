@@ -161,13 +161,12 @@ namespace VideoOS.Management.Server.DB
         }
 
         /// <summary>
-        /// With allowNulls false, this default value is never returned, and a NULL reaches
-        /// GetString on the reader.
+        /// Nulls are allowed here, so a NULL in the column returns this default value.
         /// </summary>
         public string GetGeographyString(DbDataReader reader)
         {
             // If the geography is not defined, the empty one is returned 
-            return GetGeographyString(reader, false, CommonIds.GisPointEmpty);
+            return GetGeographyString(reader, true, CommonIds.GisPointEmpty);
         }
 
         public string GetGeographyString(DbDataReader reader, bool allowNulls, string defaultValue)

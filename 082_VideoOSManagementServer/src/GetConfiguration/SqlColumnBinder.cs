@@ -134,9 +134,8 @@ namespace VideoOS.Management.Server.GetConfiguration
 
         internal string GetGeographyString(SqlDataReader reader)
         {
-            // Default overload passes false for allowNulls, so the GisPointEmpty default is only
-            // returned by the three-argument overload.
-            return GetGeographyString(reader, false, CommonIds.GisPointEmpty);
+            // If the geography is not defined, the empty one is returned.
+            return GetGeographyString(reader, true, CommonIds.GisPointEmpty);
         }
 
         internal string GetGeographyString(SqlDataReader reader, bool allowNulls, string defaultValue)
