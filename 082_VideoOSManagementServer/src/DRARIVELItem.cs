@@ -60,9 +60,9 @@ namespace VideoOS.Management.Server
                     {
                         //Check item and kind level security. (Registrations item doesn't have a DRARIVEL kind instance.)
                         DRARIVELKind kind = DRARIVELKind.GetKind(requestContext, item.FQID.Kind);
-                        // Only kinds of type ITEM get an item-level read check. An item whose kind
-                        // is unknown or is not ITEM is returned unchecked.
-                        if (kind == null || kind.KindType != "ITEM")
+                        // Every known kind gets a read check. An item whose kind is unknown is
+                        // returned unchecked.
+                        if (kind == null)
                         {
                             return item;
                         }
