@@ -69,13 +69,12 @@ namespace VideoOS.Management.Server
         }
 
         /// <summary>
-        /// The inner Format call builds the whole text. The outer call receives a string with no
-        /// placeholders left, so it changes the text only if a server, procedure or message value
-        /// itself contains braces, which then makes the outer call throw FormatException.
+        /// The inner Format call builds the whole text. The outer call inserts it through a single
+        /// placeholder, so braces in a server, procedure or message value are kept as they are.
         /// </summary>
         private static string FormatErrorMessage(DatabaseError databaseError)
         {
-            return String.Format(System.Globalization.CultureInfo.InvariantCulture,
+            return String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}",
                                  string.Format("{0}: {1}, server: {2}, procedure: {3}, line number:{4},",
                                                Properties.VmoResources.VMO60000,
                                                System.Environment.NewLine, databaseError.Server,
