@@ -15,6 +15,7 @@ namespace VideoOS.Management.Server
 
         internal static DetectedDeviceCredential[] QueryDetectedDeviceCredentialByIds(IGeminiRequestContext requestContext, string[] ids)
         {
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, "GENERIC_READ");
             DetectedDeviceCredential[] infos;
             using (var component = requestContext.CreateDetectedDeviceCredentialsComponent())
             {
