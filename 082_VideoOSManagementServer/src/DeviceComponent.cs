@@ -918,6 +918,7 @@ namespace VideoOS.Management.Server
                     if (!reader.Read())
                     {
                         // This usually means that the device does not have a streams, which is OK for many devices
+                        CommitTransaction();
                         return null;
                     }
 
