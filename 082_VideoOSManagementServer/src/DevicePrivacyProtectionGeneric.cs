@@ -47,10 +47,11 @@ namespace VideoOS.Management.Server
             // Only Id, Enabled and MaskXml are read back; LastModified, HardwareId and
             // RecordingServerId sent by the client are ignored.
             DevicePrivacyProtection privacyProtection = ConvertToPrivacyProtection(genericObject.Properties);
+            bool? enabled = GenericObjectHelper2.Contains(genericObject.Properties, "Enabled") ? privacyProtection.Enabled : (bool?)null;
 
             // The update returns the stored state, so the reply reflects what the server holds
             // rather than echoing the request.
-            DevicePrivacyProtection updated = DevicePrivacyProtection.UpdatePrivacyProtection(requestContext, privacyProtection.Id, privacyProtection.Enabled, privacyProtection.PrivacyMaskXml);
+            DevicePrivacyProtection updated = DevicePrivacyProtection.UpdatePrivacyProtection(requestContext, privacyProtection.Id, enabled, privacyProtection.PrivacyMaskXml);
 
             return ConvertToGenericObject2(updated);
         }
@@ -91,7 +92,7 @@ namespace VideoOS.Management.Server
         {
             DevicePrivacyProtection privacyProtection = new DevicePrivacyProtection();
             // Properties absent from the request keep the defaults of a new instance (null Id,
-            // false Enabled, null mask), and those defaults are what gets passed to the update.
+            // false Enabled, null mask); an absent Enabled is passed to the update as null (unchanged).
             if (GenericObjectHelper2.Contains(properties, "Id"))
             {
                 privacyProtection.Id = GenericObjectHelper2.GetProperty<string>(properties, "Id");
