@@ -196,8 +196,12 @@ namespace VideoOS.Management.Server
                 });
             }
 
-            // A null response leaves pan, tilt and zoom at zero, so the preset is stored at the
-            // origin. UpdatePresetPosition instead throws in this case.
+            // A null response means the position is unknown, so this fails as
+            // UpdatePresetPosition does.
+            if (response == null)
+            {
+                throw new RecordingServerCommunicationException();
+            }
             if (response != null)
             {
                 pan = response.Pan;
