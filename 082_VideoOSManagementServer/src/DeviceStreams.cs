@@ -224,7 +224,7 @@ namespace VideoOS.Management.Server
                 // its own event once the write has succeeded.
                 Integration.FireConfigurationChanged(requestContext, "Camera", deviceId, EventAction.Updated, string.Empty);
 
-                // The new tracks are materialised first because the loop adds to DeviceTracks.
+                // The new tracks are already in DeviceTracks; they only get an id and a row here.
                 var tracksToInsert = deviceStreamsContract.DeviceTracks.Where(t => t.TrackId == Guid.Empty).ToArray();
                 if (tracksToInsert.Any())
                 {
@@ -234,7 +234,6 @@ namespace VideoOS.Management.Server
                         {
                             trackToInsert.TrackId = Guid.NewGuid();
                             deviceComponent.CreateDeviceTrack(trackToInsert);
-                            deviceStreamsContract.DeviceTracks.Add(trackToInsert);
                         }
                     }
                 }
