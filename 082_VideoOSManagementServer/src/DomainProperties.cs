@@ -405,7 +405,7 @@ namespace VideoOS.Management.Server
         /// <summary>
         /// Cache collection of trusted domains for the local domain - this could be the local machine, domain, or maybe a forest
         /// </summary>
-        private static Dictionary<string, DomainProperties> _domainSids = new Dictionary<string, DomainProperties>();
+        private static volatile Dictionary<string, DomainProperties> _domainSids = new Dictionary<string, DomainProperties>();
 
         // lock object to synchronize object instantiation
         private static object _domainPropertiesLock = new object();
@@ -417,7 +417,7 @@ namespace VideoOS.Management.Server
         {
             DomainProperties domainProp;
 
-            //Fast unsafe pass to see if the domain exists
+            //Fast lock-free pass to see if the domain exists; writers replace the dictionary instead of changing it
             if (!forceReconnect && _domainSids.TryGetValue(domainSid, out domainProp))
             {
                 return domainProp;
@@ -432,7 +432,9 @@ namespace VideoOS.Management.Server
                     domainProp = new DomainProperties(domainSid);
                     // The key is the SID as passed in, so a lookup whose case differs from an
                     // earlier one gets its own cache entry.
-                    _domainSids[domainProp.DomainSid] = domainProp;
+                    Dictionary<string, DomainProperties> updated = new Dictionary<string, DomainProperties>(_domainSids);
+                    updated[domainProp.DomainSid] = domainProp;
+                    _domainSids = updated;
                 }
                 return domainProp;
             }
@@ -488,7 +490,9 @@ namespace VideoOS.Management.Server
                     // lookup can get this instance once removal starts.
                     using (domainProp)
                     {
-                        _domainSids.Remove(domainProp.DomainSid);
+                        Dictionary<string, DomainProperties> updated = new Dictionary<string, DomainProperties>(_domainSids);
+                        updated.Remove(domainProp.DomainSid);
+                        _domainSids = updated;
                     }
                 }
             }
