@@ -100,14 +100,16 @@ namespace VideoOS.Management.Server
                         accessControlList.SetAccessControlEntry(accessControlEntry2, false);
                     }
 
-                    // The store is cleared and refilled inside the writer lock, so concurrent
-                    // loaders do not interleave; readers of the store itself rely on the store's
-                    // own lock.
-                    _tokenStore.Clear();
+                    // A new store is filled inside the writer lock and then published, so
+                    // concurrent loaders do not interleave and readers keep the store they hold.
+                    var newTokenStore = IsHierachical
+                        ? (ITokenStore<AccessControlList>)new HierarchicalStore<AccessControlList>(NamespaceInfo.Separator, _maxCachedItems, StringComparison.OrdinalIgnoreCase)
+                        : new FlatStore<AccessControlList>(StringComparison.OrdinalIgnoreCase);
                     foreach (var tokenStoreToken in tokenStoreEntries.Keys)
                     {
-                        _tokenStore[tokenStoreToken] = tokenStoreEntries[tokenStoreToken];
+                        newTokenStore[tokenStoreToken] = tokenStoreEntries[tokenStoreToken];
                     }
+                    _tokenStore = newTokenStore;
 
                     _tokenStoreLoaded = true;
                 }
@@ -400,7 +402,7 @@ namespace VideoOS.Management.Server
         #region Private variables
 
         private volatile bool _tokenStoreLoaded = false;
-        private ITokenStore<AccessControlList> _tokenStore;
+        private volatile ITokenStore<AccessControlList> _tokenStore;
         private readonly ReaderWriterLock _accessLock = new ReaderWriterLock();
 
         private string _securityEvaluatorKey;
