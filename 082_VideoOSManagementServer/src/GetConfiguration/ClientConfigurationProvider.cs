@@ -518,7 +518,7 @@ namespace VideoOS.Management.Server.GetConfiguration
             {
                 // IdRole and IdRetention are stored as strings and parsed here. A malformed value
                 // throws FormatException and aborts the whole configuration request.
-                if (roleIds.Contains(new Guid(retentionOptionRoleRelationData.IdRole)))
+                if (roleIds != null && roleIds.Contains(new Guid(retentionOptionRoleRelationData.IdRole)))
                 {
                     ids.Add(new Guid(retentionOptionRoleRelationData.IdRetention));
                 }
