@@ -129,7 +129,7 @@ namespace VideoOS.Management.Server
                 var reader = ExecuteReader();
                 if (!reader.Read())
                     return null;
-                var encryptedPassword = new DatabaseColumnBinder("EncryptedPassword").GetString(reader);
+                var encryptedPassword = new DatabaseColumnBinder("EncryptedPassword").GetString(reader, true);
                 if (reader.NextResult())
                     throw new DatabaseConfigExtraRowsException();
                 // A NULL column means no credentials are stored and is returned as null without
