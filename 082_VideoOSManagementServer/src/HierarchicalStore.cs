@@ -115,6 +115,8 @@ namespace VideoOS.Management.Server {
 				throw new ArgumentNullException(nameof(token));
 			}
 
+			token = this.FormatToken(token);
+
 			HierarchicalTreeNode<T> treeNode;
 
 			if (!this.FindClosestNode(token, out treeNode))
@@ -122,7 +124,7 @@ namespace VideoOS.Management.Server {
 				// With exactMatch false, the nearest stored ancestor's object is returned. For
 				// example, with only "a" stored, looking up "a/b" yields the object for "a". A
 				// null or root result still counts as not found.
-				if (exactMatch || treeNode == _rootNode)
+				if (exactMatch || treeNode == null || treeNode == _rootNode)
 				{
 					referencedObject = default(T);
 					return false;
