@@ -397,7 +397,7 @@ namespace VideoOS.Management.Server
 
         private static string FormatMessage(string pkid)
         {
-            return string.Format(CultureInfo.InvariantCulture, Properties.VmoResources.VMO60613, pkid);
+            return string.Format(CultureInfo.InvariantCulture, Properties.VmoResources.VMO60614, pkid);
         }
     }
     /// <summary>
@@ -410,7 +410,7 @@ namespace VideoOS.Management.Server
         public new const int SqlErrorCode = 60616;
 
         protected override int ErrorCodeDefault => SqlErrorCode;
-        public HostedHardwareAlreadyAddedException() : base(Properties.VmoResources.VMO60613)
+        public HostedHardwareAlreadyAddedException() : base(Properties.VmoResources.VMO60616)
         {
         }
 
