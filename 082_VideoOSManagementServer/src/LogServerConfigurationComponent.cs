@@ -61,9 +61,9 @@ namespace VideoOS.Management.Server
                     // an unchanged save causes no call to the log service.
                     if (logRetentionsFromServer.SystemLogRetention != logRetentions.SystemLogRetention || logRetentionsFromServer.AuditLogRetention != logRetentions.AuditLogRetention || logRetentionsFromServer.RuleLogRetention != logRetentions.RuleLogRetention)
                     {
-                        // The returned task is not awaited, so a failure of the update itself does
-                        // not reach the catch below.
-                        handler.UpdateLogRetentionsAsync(logRetentions);
+                        // The returned task is waited on, so a failure of the update itself
+                        // reaches the catch below.
+                        handler.UpdateLogRetentionsAsync(logRetentions).Wait();
                     }
                 }
                 catch (AggregateException ex)
