@@ -93,8 +93,18 @@ namespace VideoOS.Management.Server
                 finally
                 {
                     // The 15-minute rearm runs even after a failure, so cleanup keeps going. If
-                    // Stop has already disposed the timer and set it to null, this line throws.
-                    syncTimer.Change((int)TimeSpan.FromMinutes(15).TotalMilliseconds, System.Threading.Timeout.Infinite);
+                    // Stop has already disposed the timer or set it to null, the rearm is skipped.
+                    System.Threading.Timer timer = syncTimer;
+                    if (timer != null)
+                    {
+                        try
+                        {
+                            timer.Change((int)TimeSpan.FromMinutes(15).TotalMilliseconds, System.Threading.Timeout.Infinite);
+                        }
+                        catch (ObjectDisposedException)
+                        {
+                        }
+                    }
                 }
             }
         }
