@@ -1041,7 +1041,9 @@ namespace VideoOS.Management.Server
             {
                 // Guid.Parse throws FormatException on any id that is not a GUID, so one bad id
                 // fails the whole query instead of being skipped.
-                return component.QueryMonitorsByVideoWallIds(Array.ConvertAll(videoWallIds, id => Guid.Parse(id)));
+                return FilterMonitorsBasedOnPermissions(
+                    requestContext,
+                    new List<Monitor>(component.QueryMonitorsByVideoWallIds(Array.ConvertAll(videoWallIds, id => Guid.Parse(id)))).ToArray());
             }
         }
     }
