@@ -136,9 +136,13 @@ namespace VideoOS.Management.Server
         {
             try
             {
-                // The finally block re-arms even if OnTimer throws, but the exception still leaves
-                // the callback.
+                // The finally block re-arms even if OnTimer throws; the exception is traced and does
+                // not leave the callback.
                 OnTimer(state);
+            }
+            catch (Exception ex)
+            {
+                GeminiTrace.Error("OnTimer failed: {0}", ex.ToString());
             }
             finally
             {
