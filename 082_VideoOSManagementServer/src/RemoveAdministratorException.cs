@@ -48,6 +48,7 @@ namespace VideoOS.Management.Server
 		/// </param>
 	    [SqlError(SqlErrorCode)]
 	    public RemoveAdministratorException(DatabaseException ex, DatabaseError databaseError)
+			: this()
 		{
 		}
 	}
