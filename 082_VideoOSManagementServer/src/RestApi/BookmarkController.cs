@@ -321,8 +321,13 @@ namespace VideoOS.Management.Server.RestApi
             if (endTime != DateTime.MinValue)
             {
                 // One tick is 100 ns, so Ticks / 10 gives microseconds. For example, a span of 1 s
-                // is 10,000,000 ticks, which is 1,000,000 µs. The end time is not converted to
-                // UTC, so an end time with a different Kind from the start shifts the span.
+                // is 10,000,000 ticks, which is 1,000,000 µs. The end time is converted to UTC
+                // in the same way as the start, so both ends of the span share one Kind.
+                if (endTime.Kind != DateTimeKind.Utc)
+                {
+                    endTime = endTime.ToUniversalTime();
+                }
+
                 timeLimit = new TimeDuration { MicroSeconds = (endTime - time).Ticks / 10 };
             }
             else
@@ -434,6 +439,11 @@ namespace VideoOS.Management.Server.RestApi
                 if (fromBookmark == null)
                 {
                     throw new ArgumentException($"{fromBookmarkId} is not a valid bookmark id");
+                }
+
+                if (endTime.Kind != DateTimeKind.Utc)
+                {
+                    endTime = endTime.ToUniversalTime();
                 }
 
                 // The span is cut to whole milliseconds before it is scaled to microseconds. For
