@@ -291,7 +291,7 @@ namespace VideoOS.Management.Server.RestApi
         {
             if (string.IsNullOrEmpty(name))
                 return string.Empty;
-            var parts = name.Split(' ');
+            var parts = name.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             var words = parts.Select((w, i) => (i == 0 ? w[0].ToString().ToLower(CultureInfo.InvariantCulture) : w[0].ToString().ToUpper(CultureInfo.InvariantCulture)) + w.Substring(1)).ToArray();
             return string.Join("", words);
         }
