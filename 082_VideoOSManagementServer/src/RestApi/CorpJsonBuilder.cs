@@ -368,8 +368,8 @@ namespace VideoOS.Management.Server.RestApi
                     }
 
                     var dict = new CorpJsonBuilder(false);
-                    dict.AppendKeyString("key", keyValue[0]);
-                    dict.AppendKeyString("value", keyValue[1]);
+                    dict.AppendKeyString("key", FastJsonEscape(keyValue[0]));
+                    dict.AppendKeyString("value", FastJsonEscape(keyValue[1]));
                     elements.AppendElement(dict.ToJson());
                 }
             }
@@ -389,7 +389,7 @@ namespace VideoOS.Management.Server.RestApi
                     }
 
                     var dict = new CorpJsonBuilder(false);
-                    dict.AppendKeyString("key", keyValue[0]);
+                    dict.AppendKeyString("key", FastJsonEscape(keyValue[0]));
                     // The value is written without quotes, as the original text and not as the
                     // parsed integer.
                     dict.AppendKeyValue("value", keyValue[1]);
