@@ -172,10 +172,10 @@ namespace VideoOS.Management.Server.RestApi
             }
 
             var serverGroupId = Guid.Empty;
-            if (securityNamespaceId == SecurityNamespaceIdentifier.ViewGroup)
+            if (securityNamespaceId == SecurityNamespaceIdentifier.ViewGroup && userSid == null)
             {
-                // The private view group is evaluated for the authenticated user even when another
-                // user's permissions are requested.
+                // The private view group is evaluated for the authenticated user only when their
+                // own permissions are requested.
                 var privateViewGroupPermissions = ConstructPrivateViewGroupMask(requestContext, securityNamespace);
                 AddOrMergePermissions(privateViewGroupPermissions.id, privateViewGroupPermissions.mask);
                 serverGroupId = privateViewGroupPermissions.id;
