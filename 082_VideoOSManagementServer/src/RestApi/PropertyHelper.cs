@@ -251,7 +251,7 @@ namespace VideoOS.Management.Server.RestApi
                             {
                                 // Children beyond the length of the array are left untouched;
                                 // extra array entries beyond the children are ignored.
-                                if (arrayIndex >= listEl.Elements.Count)
+                                if (listEl.TokenType == TokenType.ArrayStart && arrayIndex >= listEl.Elements.Count)
                                 {
                                     break;
                                 }
