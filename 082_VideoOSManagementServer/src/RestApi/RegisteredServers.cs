@@ -216,7 +216,7 @@ namespace VideoOS.Management.Server.RestApi
                         postContent.uris,
                         regServiceData.name,
                         regServiceData.description,
-                        regServiceData.customData,
+                        postContent.customData ?? regServiceData.customData,
                         regServiceData.endpointdefinition);
                 }
 
