@@ -54,12 +54,14 @@ namespace VideoOS.Management.Server.RestApi
                 MethodInfo[] methodInfos = ConfigurationApiManager.GetMethodDefinitions();
                 // A duplicate MethodId overwrites the earlier entry, so the last definition
                 // returned by the Configuration API wins.
-                _methods = new ConcurrentDictionary<string, MethodInfo>();
+                var methods = new ConcurrentDictionary<string, MethodInfo>();
                 foreach (MethodInfo methodInfo in methodInfos)
                 {
                     // Specifically allow overwriting in case of multiple method with the same id, e.g. metadataGroup with the same method Id for multiple types
-                    _methods[methodInfo.MethodId] = methodInfo;
+                    methods[methodInfo.MethodId] = methodInfo;
                 }
+
+                _methods = methods;
             }
 
             // An unknown method id yields null rather than an exception, so callers must check the
