@@ -208,7 +208,7 @@ namespace VideoOS.Management.Server.RestApi
                     DisplayName = actionDisplayName,
                     Visible = actionVisible,
                     PermissionBit = 0uL, // user-defined action added to end
-                    NamespaceId = id
+                    NamespaceId = id.ToUpper()
                 });
 
                 // Check for required GENERIC_READ and ADMIN_SECURITY
