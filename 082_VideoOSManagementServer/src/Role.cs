@@ -949,7 +949,7 @@ namespace VideoOS.Management.Server
             Validation.CheckObjectId(roleId, "roleId");
 
             // Check permissions
-            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, "GENERIC_WRITE");
+            requestContext.GetSecurityManagerService().CheckApplicationPermission(requestContext, "ADMIN_SECURITY");
 
             Guid transactionStartedUniqueId = Guid.NewGuid();
 
