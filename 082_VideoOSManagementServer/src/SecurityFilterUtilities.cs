@@ -34,7 +34,7 @@ namespace VideoOS.Management.Server
             var invalidIds = new HashSet<string>(itemsArray.Length, System.StringComparer.Ordinal);
 
             var securityManagerService = requestContext.GetSecurityManagerService();
-            Parallel.ForEach(items, item =>
+            Parallel.ForEach(itemsArray, item =>
             {
                 try
                 {
@@ -89,7 +89,7 @@ namespace VideoOS.Management.Server
             var invalidIds = new HashSet<string>(itemsArray.Length, System.StringComparer.Ordinal);
 
             var securityManagerService = requestContext.GetSecurityManagerService();
-            Parallel.ForEach(items, item =>
+            Parallel.ForEach(itemsArray, item =>
             {
                 try
                 {
