@@ -292,9 +292,9 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
             // holds the writer lock. A reload already running finishes first, and the next
             // EnsureNamespacesLoaded then reloads the objects again.
             _namespaceLock.AcquireReaderLock(Timeout.Infinite);
-			// SecurityNotReloaded makes the next EnsureNamespacesLoaded call ForceNamespaceReload
-			// on every cached namespace rather than rebuild the dictionary.
-			Interlocked.Exchange(ref _cacheStatus, (int)CacheStatus.SecurityNotReloaded);
+			// When the cache is up to date, SecurityNotReloaded makes the next EnsureNamespacesLoaded
+			// call ForceNamespaceReload on every cached namespace rather than rebuild the dictionary.
+			Interlocked.CompareExchange(ref _cacheStatus, (int)CacheStatus.SecurityNotReloaded, (int)CacheStatus.UpToDate);
         }
         finally
         {
@@ -739,13 +739,20 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
             IGeminiSecurityNamespace namespaceToUpdate = requestContext.GetSecurityManagerService().GetSecurityNamespace(requestContext, namespaceId);
             using (ISecurityComponent component = requestContext.CreateSecurityComponent())
             {
-                // The removal always goes to the general store, even for Matrix objects, unlike
-                // RemovePermissions.
-                success = component.RemovePermissions(namespaceId, securityToken, objectName, removeEntries, sessionId);
+                // As in RemovePermissions, Matrix objects other than the root "/" use the matrix
+                // permission store.
+                if (namespaceId == SecurityNamespaceIdentifier.Matrix && securityToken != "/")
+                {
+                    success = component.RemoveMatrixPermissions(securityToken, objectName, removeEntries, sessionId);
+                }
+                else
+                {
+                    success = component.RemovePermissions(namespaceId, securityToken, objectName, removeEntries, sessionId);
+                }
             }
             if (success)
             {
-                // Entries are added only when the removal succeeded. The finally block still
+                // When the removal changed something, entries are added here. The finally block still
                 // reloads, logs and notifies even if adding throws, so the cache shows whatever
                 // was written.
                 try
@@ -782,6 +789,10 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
                         }
                     }
                 }
+            }
+            else
+            {
+                success = UpdatePermissions(requestContext, namespaceId, securityToken, objectName, addEntries, false);
             }
             return success;
         }
@@ -1136,14 +1147,13 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
             {
                 securityToken = objectId;
             }
-            // The lookup is given gimContext, which is null when requestContext is not a
-            // GeminiRequestContext.
-            IGeminiSecurityNamespace namespaceObject = GetSecurityNamespace(gimContext, namespaceId);
+            // The lookup is given the original request context.
+            IGeminiSecurityNamespace namespaceObject = GetSecurityNamespace(requestContext, namespaceId);
             // A namespace missing from the loaded cache is reported as a server error, not as a
             // denied permission.
             if (namespaceObject == null)
                 throw VmoExceptionFactory.VMO60325_VmoServerServiceException();
-            return namespaceObject.HasPermission(gimContext, userSid, actionId, securityToken, checkAdministrator);
+            return namespaceObject.HasPermission(requestContext, userSid, actionId, securityToken, checkAdministrator);
         }
         catch (Exception exception)
         {
@@ -1778,14 +1788,20 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
 
             IGeminiSecurityNamespace geminiSecurityNamespace = null;
             _namespaceLock.AcquireReaderLock(Timeout.Infinite);
-            // The match here is case-sensitive, unlike the lookup in QueryObjectClassActions. The
-            // cache entry is not removed; it stays until the namespaces are reloaded.
-            geminiSecurityNamespace = _securityNamespaces.Values.FirstOrDefault(e => e.NamespaceInfo.Name == objectClassId);
+            // The match ignores case, as the lookup in QueryObjectClassActions does. The cache
+            // entry is removed after the database delete.
+            geminiSecurityNamespace = _securityNamespaces.Values.FirstOrDefault(e => e.NamespaceInfo.Name.Equals(objectClassId, StringComparison.OrdinalIgnoreCase));
+            _namespaceLock.ReleaseReaderLock();
+            if (geminiSecurityNamespace == null)
+                throw new SecurityObjectDoesNotExistException(objectClassId);
 
             using (ISecurityComponent component = requestContext.CreateSecurityComponent())
             {
                 component.DeleteSecurityNamespace(geminiSecurityNamespace.NamespaceInfo.NamespaceGuid);
             }
+
+            _namespaceLock.AcquireWriterLock(Timeout.Infinite);
+            _securityNamespaces.Remove(geminiSecurityNamespace.NamespaceInfo.NamespaceGuid);
         }
         catch (Exception exception)
         {
@@ -1796,6 +1812,8 @@ internal class SecurityManagerService : ISecurityManagerService, IGeminiServerSe
         {
             if (_namespaceLock.IsReaderLockHeld)
                 _namespaceLock.ReleaseReaderLock();
+            if (_namespaceLock.IsWriterLockHeld)
+                _namespaceLock.ReleaseWriterLock();
             requestContext.RequestTracer.TraceLeave(0, _area, _layer, "DeleteObjectClass");
         }
     }
