@@ -53,14 +53,14 @@ namespace VideoOS.Management.Server
                     deviceIdsToAdd.Select(d => d.ToString()).ToArray(), deviceIdsToRemove.Select(d => d.ToString()).ToArray(), 
                     header, description, startTime, endTime, faultDevices);
 
-                // The status is always Success here, even when faultDevices is not empty.
-                // CalculateResultStatus is not used on this path.
+                // The status is PartialSuccess when faultDevices is not empty, otherwise Success.
+                // CalculateResultStatus is used without a device list on this path.
                 return new RestrictedMediaResult
                 {
                     FaultDevices = FaultOrWarningDeviceConverter.ToScsFaultDevice(faultDevices),
                     WarningDevices = FaultOrWarningDeviceConverter.ToScsWarningDevice(warningDevices),
                     RestrictedMedia = ConvertVmo2ScsRestrictedMedia(r),
-                    Status = RestrictedMediaResultStatus.Success
+                    Status = CalculateResultStatus(faultDevices, null)
                 };
             });
         }
