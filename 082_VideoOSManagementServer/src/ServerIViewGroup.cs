@@ -55,6 +55,7 @@ namespace VideoOS.Management.Server
                 {
                     _serverGroup.Id = id;
                 }
+                throw;
             }
         }
 
@@ -168,6 +169,7 @@ namespace VideoOS.Management.Server
             }
             catch
             {
+                throw;
             }
         }
 
