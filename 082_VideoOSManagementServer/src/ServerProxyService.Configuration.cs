@@ -39,13 +39,7 @@ namespace VideoOS.Management.Server
                 MethodInformation mi = new MethodInformation("GetDevicePrivacyMaskByDeviceIds");
                 mi.AddArrayParameter("deviceIds", deviceIds);
                 EnterWebMethod(mi);
-                // Privacy masks are filtered by camera read permission, which FilterTables leaves to this call.
-                return CallWithRetryExceptionHandling(client =>
-                    {
-                        ConfigurationManagerDataTransferObject configDto = ReadFilteredConfiguration(callContextInfo => client.GetDevicePrivacyMaskByDeviceIds(deviceIds, callContextInfo));
-                        FilterPrivacyMask(RequestContext, configDto);
-                        return configDto;
-                    },
+                return CallWithRetryExceptionHandling(client => ReadFilteredConfiguration(callContextInfo => client.GetDevicePrivacyMaskByDeviceIds(deviceIds, callContextInfo)),
                     () => GeminiTrace.Error(TraceType.Configuration, "Recording Server communication failed: GetDevicePrivacyMaskByDeviceIds('{0}')", string.Join(",", deviceIds)));
             }
             finally

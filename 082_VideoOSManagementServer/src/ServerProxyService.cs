@@ -56,6 +56,7 @@ namespace VideoOS.Management.Server
             FilterRecorders(requestContext, dto);
             FilterHardware(requestContext, dto);
             FilterDevices(requestContext, dto);
+            FilterPrivacyMask(requestContext, dto);
             FilterRecordingStorageDevice(requestContext, dto);
             FilterDeviceGroupMembers(requestContext, dto);
             FilterDevicePlugins(requestContext, dto);
