@@ -60,8 +60,9 @@ namespace VideoOS.Management.Server.Service
                     result = securityComponent.QuerySecurityObjects(securityNamespaceId, userDefined);
                     lock (_lockObject)
                     {
-                        // A cached entry is never removed. Expiry only marks it for the background
-                        // thread to reload, and readers keep getting the old array until then.
+                        // A cached entry is only removed once its namespace no longer exists. Expiry
+                        // only marks it for the background thread to reload, and readers keep getting
+                        // the old array until then.
                         ObjectsInSecurityNamespaces[securityNamespaceId] = new ObjectList
                         {
                             ValidUntil = DateTime.UtcNow + TimeToLiveForNamespace(securityNamespaceId),
@@ -218,9 +219,12 @@ namespace VideoOS.Management.Server.Service
                             IGeminiSecurityNamespace securityNamespace = requestContext.GetService<SecurityManagerService>().GetSecurityNamespace(requestContext, idToUpdate);
                             if (securityNamespace == null)
                             {
-                                // The exception is caught and traced below, the entry keeps its
-                                // past ValidUntil, and the same id is picked again on the next
-                                // pass.
+                                // The entry is dropped so later passes move on to other expired
+                                // ids; the exception is caught and traced below.
+                                lock (_lockObject)
+                                {
+                                    ObjectsInSecurityNamespaces.Remove(idToUpdate);
+                                }
                                 throw new ArgumentException("Invalid security namespace id");
                             }
 
