@@ -33,6 +33,7 @@ namespace VideoOS.Tests.GenericEvents
             Assert.Equal(@"1\.5 \(x\)|say ""hi""", search);
             Assert.Matches(search, "1.5 (x)");
             Assert.DoesNotMatch(search, "125 (x)");
+            Assert.Equal("a|b", Expression("\"a\" OR\"b\"", false)); // an operator touching a quote
         }
 
         [Fact]
@@ -55,6 +56,8 @@ namespace VideoOS.Tests.GenericEvents
             Refused("\"a\" AND", "FormatError8", 6);      // an operator last
             Refused("", "FormatError9", -1);              // no operand
             GenericEventRules.ValidateGenericEventRule("(\"a\" and \"b\") OR \"c\"");
+            // A word that is no operator before a bracket passes the check but not the tree's build.
+            Assert.Equal("FormatError5", Assert.Throws<ValueInvalidFormatException>(() => GenericEventRules.BuildGenericEventRuleTree("\"a\" x (\"b\")")).Message);
         }
     }
 }

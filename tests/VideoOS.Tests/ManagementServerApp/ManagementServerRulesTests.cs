@@ -8,6 +8,8 @@ using VideoOS.ConfigurationAPI;
 using VideoOS.Management.Common;
 using VideoOS.Management.Server;
 using VideoOS.Management.Server.ConfigurationApi;
+using VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Domain;
+using VideoOS.Management.Server.ConfigurationApi.Rules.Backend.Validation;
 using Xunit;
 using Task = System.Threading.Tasks.Task;
 using CounterState = VideoOS.WebService.Common.DataCollectorService.CounterState;
@@ -143,6 +145,17 @@ namespace VideoOS.Tests.ManagementServerApp
             Assert.Equal(CounterState.Critical, RetentionTimeRule.GetState(3, 14, 7));
             Assert.Equal(CounterState.Warning, RetentionTimeRule.GetState(10, 14, 7));
             Assert.Equal(CounterState.Normal, RetentionTimeRule.GetState(20, 14, 7));
+        }
+
+        [Fact]
+        public void AConditionRefusedForItsValuesKeepsThemAll()
+        {
+            var days = new RuleParameter { Name = "DayOfWeekIsOneOf", Values = new[] { "Monday", "Funday" } };
+            var model = new ConditionModel { ConditionType = ConditionType.DaysOfWeek, Parameters = new Dictionary<string, RuleParameter> { { days.Name, days } } };
+
+            Assert.NotEmpty(new ConditionModelValidator(new RuleParametersValidator(null)).Validate(null, model));
+
+            Assert.Equal(new[] { "Monday", "Funday" }, days.Values);
         }
 
         [Fact]
