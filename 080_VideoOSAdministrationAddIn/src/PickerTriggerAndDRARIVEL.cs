@@ -63,8 +63,8 @@ namespace VideoOS.Administration.AddIn
                     {
                         wasSourcesFromMetadata = RuleXmlHelper.SourceIsDevicesFromMetadata(selection);
                         wasTriggeringSource = RuleXmlHelper.SourceIsTriggeringDevice(selection);
-                        // A marker whose option is no longer enabled falls back to another enabled
-                        // choice. Trigger is preferred over metadata, then source selection.
+                        // A marker keeps its own choice while that option is enabled; otherwise it
+                        // falls back to trigger, then metadata, then source selection.
                         if (wasTriggeringSource || wasSourcesFromMetadata)
                         {
                             if (useTriggerSource && !(wasSourcesFromMetadata && useSourcesFromMetadata))

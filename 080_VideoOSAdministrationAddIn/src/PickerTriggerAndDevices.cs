@@ -77,8 +77,8 @@ namespace VideoOS.Administration.AddIn
                     {
                         wasDevicesFromMetadata = RuleXmlHelper.SourceIsDevicesFromMetadata(selection);
                         wasTriggeringDevice = RuleXmlHelper.SourceIsTriggeringDevice(selection);
-                        // A marker whose option is no longer enabled falls back to another enabled
-                        // choice. Trigger is preferred over metadata, then device selection.
+                        // A marker keeps its own choice while that option is enabled; otherwise it
+                        // falls back to trigger, then metadata, then device selection.
                         if (wasTriggeringDevice || wasDevicesFromMetadata)
                         {
                             if (useTriggerDevice && (wasTriggeringDevice || !useDevicesFromMetadata))

@@ -280,7 +280,9 @@ namespace VideoOS.Administration.AddIn
             // The handler is removed after base disposal; DockManager is null when the
             // constructor threw before InitializeComponent, so it is checked first.
             if (DockManager != null)
+            {
                 DockManager.InitializePane -= DockManager_InitializePane;
+            }
         }
 
         private void DockManager_InitializePane(object sender, Infragistics.Win.UltraWinDock.InitializePaneEventArgs e)

@@ -361,12 +361,12 @@ namespace VideoOS.Administration.AddIn
         {
             try
             {
-                // Whole seconds only; fractions of a second in the editor are discarded by the int
-                // cast.
                 if (txtTransitionTime.Value == null)
                 {
                     throw new ArgumentException("Expected transition time must be specified.", "transition");
                 }
+                // Whole seconds only; fractions of a second in the editor are discarded by the int
+                // cast.
                 transition.ExpectedTransitionTime = TimeSpan.FromSeconds((int)txtTransitionTime.Value);
                 if (transition.ExpectedTransitionTime.Ticks < 0)
                 {

@@ -436,10 +436,10 @@ namespace VideoOS.Administration.AddIn
 
         private void btnTimeSearch_Click(object sender, EventArgs e)
         {
-            // The flag keeps the time the user searched for in the editor. Without it, the load
-            // would overwrite that time with the first row's timestamp.
             if (LogDateTime.Value == null)
                 return;
+            // The flag keeps the time the user searched for in the editor. Without it, the load
+            // would overwrite that time with the first row's timestamp.
             SkipUpdateLogDateTime = true;
             LoadFromServer((DateTime)LogDateTime.Value);
             SkipUpdateLogDateTime = false;

@@ -178,7 +178,7 @@ namespace VideoOS.Generic.Events
 
         /// <summary>
         /// Builds the expression tree from a rule. It validates first, so the parser below can
-        /// assume balanced quotes and brackets and operands that alternate with operators. It
+        /// assume balanced quotes and brackets and a word between operands. It
         /// returns null only when the rule has no quoted text.
         /// </summary>
         public static ILogicalExpression BuildGenericEventRuleTree(string Rule)

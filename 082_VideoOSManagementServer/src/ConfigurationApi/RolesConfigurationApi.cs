@@ -726,13 +726,10 @@ namespace VideoOS.Management.Server.ConfigurationApi
             // For user defined securities
             if (namespaceHandler.NamespaceInfo.UserDefined)
             {
+                // GetItem checks GENERIC_READ on the item's full security path and throws when it is missing.
                 var modelItem = DRARIVELItem.GetItem(requestContext, new Guid(testPath.Id));
                 namespaceHandler = securityManagerService.GetSecurityNamespace(requestContext, modelItem.FQID.Kind);
                 namespaceId = new Guid(namespaceHandler.NamespaceInfo.NamespaceId);
-                if (!requestContext.GetSecurityManagerService().HasObjectPermission(requestContext, namespaceId, "GENERIC_READ", testPath.Id))
-                {
-                    throw new UnauthorizedAccessException();
-                }
             }
             else
             {

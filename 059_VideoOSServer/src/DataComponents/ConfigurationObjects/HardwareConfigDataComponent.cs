@@ -295,7 +295,8 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
         }
 
         /// <summary>
-        /// Returns the decrypted password, or null when no hardware row matches.
+        /// Returns the decrypted password, or null when no hardware row matches or no password
+        /// is stored (a NULL column).
         /// </summary>
         public string QueryPasswordById(Guid hardwareId)
         {
@@ -310,11 +311,14 @@ namespace VideoOS.Server.DataComponents.ConfigurationObjects
                         return null;
 
                     var passwordIndex = new DatabaseColumnBinder("EncryptedPassword");
-                    var encryptedPassword = passwordIndex.GetString(reader);
+                    var encryptedPassword = passwordIndex.GetString(reader, true);
 
                     // A second result set is treated as a configuration error, not ignored.
                     if (reader.NextResult())
                         throw new DatabaseConfigExtraRowsException();
+
+                    if (encryptedPassword == null)
+                        return null;
 
                     var password = _symmetricEncryption.DecryptFromBase64String(encryptedPassword);
                     return password;

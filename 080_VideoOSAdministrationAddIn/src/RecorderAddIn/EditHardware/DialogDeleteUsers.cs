@@ -113,7 +113,7 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.EditHardware
                     EditHardwareResources.DeleteConfirmationHeader,
                     selectedUser);
 
-                if (confirm.ShowDialog(this) == DialogResult.Cancel)
+                if (confirm.ShowDialog(this) != DialogResult.OK)
                 {
                     return;
                 }

@@ -45,16 +45,15 @@ namespace VideoOS.Administration.AddIn.RecorderAddIn.EditHardware
         }
 
         /// <summary>
-        /// The wait form is shown modally, so this dialog closes with OK only after the wait form
-        /// has closed.
+        /// The wait form is shown modally, so this dialog closes only after the wait form has
+        /// closed: with Abort when the action threw, otherwise with OK.
         /// </summary>
         private void btnConfirm_Click(object sender, EventArgs e)
         {
             using (EditHardwareWaitForm edtWaitForm = new EditHardwareWaitForm(ActionOnConfirm))
             {
                 edtWaitForm.HeaderText = EditHardwareResources.WaitDialogHeaderProcessing;
-                edtWaitForm.ShowDialog(this);
-                DialogResult = DialogResult.OK;
+                DialogResult = edtWaitForm.ShowDialog(this) == DialogResult.Abort ? DialogResult.Abort : DialogResult.OK;
                 Close();
             }
         }
