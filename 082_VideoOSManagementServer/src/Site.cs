@@ -688,8 +688,10 @@ namespace VideoOS.Management.Server
             UpdateHomeSiteValidation(requestContext, name, description, addresses);
 
             Site homeSite = null;
+            string oldName = null;
             using (ISiteComponent siteComponent = requestContext.CreateSiteComponent())
             {
+                oldName = FindHomeSite(requestContext, siteComponent).Name;
                 siteComponent.UpdateHomeSite(name, description, addresses, null, null, null, customProperties);
                 homeSite = FindHomeSite(requestContext, siteComponent);
 
@@ -699,11 +701,11 @@ namespace VideoOS.Management.Server
             }
 
             // Check if name changed and log an entry in the audit log
-            if (string.Compare(name, homeSite.Name, StringComparison.Ordinal) != 0)
+            if (string.Compare(name, oldName, StringComparison.Ordinal) != 0)
             {
                 using (VmoLogManager vmoLogManager = new VmoLogManager(requestContext))
                 {
-                    vmoLogManager.LogEntryAuditLogger.AuditSitesRenamed(new Guid(homeSite.Id), name, homeSite.Name, requestContext.UserDomainAccountName, requestContext.RemoteIPAddress);
+                    vmoLogManager.LogEntryAuditLogger.AuditSitesRenamed(new Guid(homeSite.Id), name, oldName, requestContext.UserDomainAccountName, requestContext.RemoteIPAddress);
                 }
             }
             // DRARIVEL event "Management.System redefined"
