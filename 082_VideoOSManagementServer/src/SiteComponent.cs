@@ -391,6 +391,7 @@ namespace VideoOS.Management.Server
                 do
                 {
                     forceResync = false;
+                    sitesXmlDoc.LoadXml("<Sites></Sites>");
                     // Each pass re-reads the child tree from the remote server, because the tree
                     // can change while it is being walked.
                     slaveServer.ManagementServer.ChildSites.Refresh(false);
@@ -400,8 +401,8 @@ namespace VideoOS.Management.Server
                     Site slaveSiteInformation = SiteComponent.SerializeVmoClientSite(slaveServer.ManagementServer, (int)SiteState.Attached, slaveSite.MasterSiteId, slaveSite.LastStatusHandshake, (int)SiteType.Slave, slaveSite.Version, slaveSite.ServiceAccount, slaveSite.SynchronizationStatus);
                     CreateSiteXmlNode(sitesXmlDoc, slaveSiteInformation);
                     processedSites.Add(slaveSiteInformation.Id);
-                    // The document is not cleared between passes, so a retried pass appends
-                    // another full set of Site nodes after the earlier ones.
+                    // The document is cleared at the start of each pass, so a retried pass
+                    // rebuilds the full set of Site nodes from scratch.
                     forceResync = CreateSlaveChildren(slaveServer.ManagementServer.ChildSites, sitesXmlDoc, processedSites);
                 } while (forceResync);
                     
