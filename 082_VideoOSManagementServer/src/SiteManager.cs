@@ -138,11 +138,18 @@ namespace VideoOS.Management.Server
 
         private void OnTimer(object state)
         {
-            using (var requestContext = GeminiApplicationCore.RuntimeServiceHost.CreateSystemContext())
+            try
             {
-                // Passes true so the timer thread blocks until every queued full-sync item has
-                // finished. The next tick's IsIdle check then sees a quiet pool.
-                SynchronizeAllSites(requestContext, true);
+                using (var requestContext = GeminiApplicationCore.RuntimeServiceHost.CreateSystemContext())
+                {
+                    // Passes true so the timer thread blocks until every queued full-sync item has
+                    // finished. The next tick's IsIdle check then sees a quiet pool.
+                    SynchronizeAllSites(requestContext, true);
+                }
+            }
+            catch (Exception ex)
+            {
+                GeminiTrace.Error(TraceType.Security, "Timer synchronization in SiteManager failed: {0}", ex.ToString());
             }
         }
 
