@@ -28,7 +28,7 @@ namespace VideoOS.Management.Server
             _requestsQueue = new List<SystemConfigurationChangedEventData>();
 
             // Background loop that flushes the queue once a second until disposed; the result is
-            // discarded, so exceptions from DequeueAndSend stop the loop without being seen.
+            // discarded, and a failed pass in DequeueAndSend puts its events back for the next pass.
             _ = System.Threading.Tasks.Task.Run(async () =>
             {
                 while (!cancellationToken.IsCancellationRequested)
@@ -57,15 +57,25 @@ namespace VideoOS.Management.Server
                 return;
             }
 
-            using (GeminiRequestContext requestContext = GeminiApplicationCore.RuntimeServiceHost.CreateSystemContext())
+            try
             {
-                // Builds all bodies while the system context is still alive; they must be finished
-                // before the using block disposes it.
-                List<Task<PostEventBody>> requestsInternalQueue = requestsQueue.Select(async x => await CreatePostFreeFormEventBodyAsync(requestContext, x)).ToList();
+                using (GeminiRequestContext requestContext = GeminiApplicationCore.RuntimeServiceHost.CreateSystemContext())
+                {
+                    // Builds all bodies while the system context is still alive; they must be finished
+                    // before the using block disposes it.
+                    List<Task<PostEventBody>> requestsInternalQueue = requestsQueue.Select(async x => await CreatePostFreeFormEventBodyAsync(requestContext, x)).ToList();
 
-                // Result blocks until each body is built, so everything is ready before sending
-                // and before the context is disposed.
-                _eventsRestApiCommunicationManager.SentEventsToConsumer(requestsInternalQueue.Select(x => x.Result));
+                    // Result blocks until each body is built, so everything is ready before sending
+                    // and before the context is disposed.
+                    _eventsRestApiCommunicationManager.SentEventsToConsumer(requestsInternalQueue.Select(x => x.Result));
+                }
+            }
+            catch (Exception)
+            {
+                lock (_lockObject)
+                {
+                    _requestsQueue.InsertRange(0, requestsQueue);
+                }
             }
         }
 
