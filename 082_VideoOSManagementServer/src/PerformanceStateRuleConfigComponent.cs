@@ -114,9 +114,8 @@ namespace VideoOS.Management.Server
                 BindFloat("@CriticalThreshold", config.CriticalThreshold);
                 BindFloat("@WarningThreshold", config.WarningThreshold);
                 BindInt("@TimeWindow", config.TimeWindow);
-                // The name is bound as Text with a size of 50; the size limit applies to the
-                // parameter, not the Text column type.
-                BindString("@Name", config.RuleName, 50, true, SqlDbType.Text);
+                // The name is cut to 50 characters and bound as NVarChar.
+                BindString("@Name", config.RuleName, 50, true, SqlDbType.NVarChar);
                 BindInt("@RuleType", config.RuleType);
                 // The session id is passed as its string form for the GUID parameter.
                 BindGuidType("@session_id", sessionId.ToString());
@@ -133,7 +132,7 @@ namespace VideoOS.Management.Server
                 BindFloat("@CriticalThreshold", config.CriticalThreshold);
                 BindFloat("@WarningThreshold", config.WarningThreshold);
                 BindInt("@TimeWindow", config.TimeWindow);
-                BindString("@Name", config.RuleName, 50, true, SqlDbType.Text);
+                BindString("@Name", config.RuleName, 50, true, SqlDbType.NVarChar);
                 // Disabled is only set on update; create takes RuleType, while update cannot
                 // change it.
                 BindBoolean("@Disabled", config.Disabled);

@@ -160,7 +160,7 @@ namespace VideoOS.Management.Server
                 BindInt("@Id", config.DashboardTileId);
                 // Name and state source type are limited to 100 characters and may not be null;
                 // the source id allows null and up to 50.
-                BindString("@Name", config.DashboardTileName, 100, false, SqlDbType.Text);
+                BindString("@Name", config.DashboardTileName, 100, false, SqlDbType.NVarChar);
                 BindString("@StateSourceType", config.StateSourceType, 100, false, SqlDbType.Text);
                 BindString("@SingleStateSourceId", config.SingleStateSourceId, 50, true, SqlDbType.Text);
                 // Event type ids are serialized invariantly and sent as an XML array, the same
@@ -185,7 +185,7 @@ namespace VideoOS.Management.Server
             {
                 PrepareStoredProcedure("update_system_dashboard_config");
                 BindInt("@Id", config.DashboardTileId);
-                BindString("@Name", config.DashboardTileName, 100, false, SqlDbType.Text);
+                BindString("@Name", config.DashboardTileName, 100, false, SqlDbType.NVarChar);
                 BindString("@StateSourceType", config.StateSourceType, 100, false, SqlDbType.Text);
                 BindString("@SingleStateSourceId", config.SingleStateSourceId, 50, true, SqlDbType.Text);
                 BindArrayAsXml("@EventTypes", config.EventTypes.Select(i => i.ToString(CultureInfo.InvariantCulture)).ToArray());
