@@ -88,10 +88,12 @@ namespace VideoOS.Management.Server
         private static PerformanceCounterUpdatesManager _performanceCounterUpdatesManager = new PerformanceCounterUpdatesManager(new PerformanceCounterSenderFactory());
 
         /// <summary>
-        /// A lazily filled, process-wide lookup table. GetRuleEventType mutates it without
-        /// synchronization.
+        /// A lazily filled, process-wide lookup table. GetRuleEventType fills it under
+        /// _ruleEventTypesLock.
         /// </summary>
         private static List<RuleEventType> _ruleEventTypes = new List<RuleEventType>();
+
+        private static readonly object _ruleEventTypesLock = new object();
 
         /// <summary>
         /// The device types cache never evicts entries and is shared across all requests.
@@ -459,7 +461,7 @@ namespace VideoOS.Management.Server
                     if (GetServiceIdFromCounterPath(data.CounterPath, out string serviceId))
                     {
                         // this is a service id; find collector, which belongs to services
-                        result = GetSourceByDataCollector(geminiRequestContext, data.DataCollectorId).Where(i => i.ServerType.Equals(serviceId, StringComparison.OrdinalIgnoreCase)) // single source expected
+                        result = (GetSourceByDataCollector(geminiRequestContext, data.DataCollectorId) ?? new List<EventSource>()).Where(i => i.ServerType.Equals(serviceId, StringComparison.OrdinalIgnoreCase)) // single source expected
                                                                                                               .ToList();
                         if (result.Count != 1)
                         {
@@ -504,13 +506,14 @@ namespace VideoOS.Management.Server
 
         internal static RuleEventType GetRuleEventType(CounterStateChangeData data)
         {
-            // The table is filled lazily on first use. The check and the fill are not
-            // synchronized, so two first callers at once could both fill the shared static list
-            // and add every entry twice. FirstOrDefault still returns an equivalent entry when
-            // that happens.
-            if (_ruleEventTypes.Count == 0)
+            // The table is filled lazily on first use. The check and the fill are done under a
+            // lock, so the table is complete before any caller reads it.
+            lock (_ruleEventTypesLock)
             {
-                GenerateEventRuleSources();
+                if (_ruleEventTypes.Count == 0)
+                {
+                    GenerateEventRuleSources();
+                }
             }
             // Several entries share a rule id, one per CounterState. The state comparison is what
             // picks the single entry for a change.
