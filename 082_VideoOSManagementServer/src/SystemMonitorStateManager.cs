@@ -62,7 +62,7 @@ namespace VideoOS.Management.Server
                 // The session's subscribed item ids are dropped from the shared cache before the
                 // session itself goes, so collectors that no session watches any more stop being
                 // pinged.
-                RemoveFromStatesCache(session.Value.Subscribtions.SelectMany(i => i.Value).ToList());
+                RemoveFromStatesCache(session.Value.Subscribtions.SelectMany(i => i.Value).Where(g => !_sessions.Any(s => s.Key != session.Key && s.Value.Subscribtions.Any(i => i.Value.Contains(g)))).ToList());
                 _sessions.TryRemove(session.Key, out StateSession removedSession);
                 removedSession.Dispose();
             }
@@ -96,7 +96,7 @@ namespace VideoOS.Management.Server
             // Calls from a different user are ignored quietly and nothing is thrown.
             if (session.User != requestContext.AuthenticatedUserSid) return;
 
-            RemoveFromStatesCache(_sessions[sessionId].Subscribtions.SelectMany(i => i.Value).ToList());
+            RemoveFromStatesCache(_sessions[sessionId].Subscribtions.SelectMany(i => i.Value).Where(g => !_sessions.Any(s => s.Key != sessionId && s.Value.Subscribtions.Any(i => i.Value.Contains(g)))).ToList());
 
             _sessions.TryRemove(sessionId, out session);
             session.Dispose();
@@ -124,9 +124,8 @@ namespace VideoOS.Management.Server
         {
             if (!_sessions.TryGetValue(sessionId, out StateSession session)) return;
             if (session.User != requestContext.AuthenticatedUserSid) return;
-            // The cache entries are removed by item id alone, so other sessions watching the same
-            // items also lose them from the ping cache.
-            RemoveFromStatesCache(itemGuids.ToList());
+            // The cache entries are removed only for items that no other session still watches.
+            RemoveFromStatesCache(itemGuids.Where(g => !_sessions.Any(s => s.Key != sessionId && s.Value.Subscribtions.Any(i => i.Value.Contains(g)))).ToList());
             session.UnsubscribeStates(eventTypes, itemGuids);
         }
 
@@ -270,9 +269,12 @@ namespace VideoOS.Management.Server
         private int GetNewSessionId()
         {
             // Wraps before overflow, so after about 2^31 sessions an id may be reused. The counter
-            // is not synchronised.
-            if (_nextSessionId == Int32.MaxValue) _nextSessionId = 1;
-            return _nextSessionId++;
+            // is synchronised on the sessions dictionary.
+            lock (_sessions)
+            {
+                if (_nextSessionId == Int32.MaxValue) _nextSessionId = 1;
+                return _nextSessionId++;
+            }
         }
 
         private static IEnumerable<CurrentState> CurrentStateFromCounterStateChangeData(CounterStateChangeData data, List<SystemMonitorManager.EventSource> sources, SystemMonitorManager.RuleEventType type)
@@ -465,8 +467,8 @@ namespace VideoOS.Management.Server
                     var hostName = tasks.FirstOrDefault(i => i.Value.Id == task.Id).Key;
                     tasks.Remove(hostName);
 
-                    // SingleOrDefault throws if two cached collectors have the same host name.
-                    var foundState = _statesCacheHelper.SingleOrDefault(h => h.Value.HostName != null && h.Value.HostName.Equals(hostName, StringComparison.OrdinalIgnoreCase));
+                    // Every cached collector with this host name is updated from the shared result.
+                    foreach (var foundState in _statesCacheHelper.Where(h => h.Value.HostName != null && h.Value.HostName.Equals(hostName, StringComparison.OrdinalIgnoreCase)).ToList())
                     // States are pushed when the reachability changed or when some session has not
                     // yet received it, so new sessions still get the current value.
                     if (foundState.Value != null &&
