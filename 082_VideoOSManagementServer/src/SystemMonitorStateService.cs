@@ -137,9 +137,10 @@ namespace VideoOS.Management.Server
             if (session.User != requestContext.AuthenticatedUserSid)
                 return;
 
-            // Unsubscribed items leave the shared ping cache even if another session still
+            // Unsubscribed items leave the shared ping cache only when no other session still
             // subscribes to them.
-            RemoveFromStatesCache(itemGuids.ToList());
+            var otherSubscriptions = _sessions.Where(s => s.Key != sessionId).SelectMany(s => s.Value.Subscribtions.SelectMany(i => i.Value)).ToList();
+            RemoveFromStatesCache(itemGuids.Where(g => !otherSubscriptions.Contains(g)).ToList());
             session.UnsubscribeStates(eventTypes, itemGuids);
         }
 
@@ -244,13 +245,17 @@ namespace VideoOS.Management.Server
         }
         /// <summary>
         /// Ids start at 1 and wrap back to 1 at int.MaxValue, so 0 and negative ids are never
-        /// handed out. The increment is not atomic, so concurrent starts could receive the same id.
+        /// handed out. The increment is atomic, so concurrent starts receive different ids.
         /// </summary>
         private int GetNewSessionId()
         {
-            if (_nextSessionId == int.MaxValue)
-                _nextSessionId = 1;
-            return _nextSessionId++;
+            int current, id;
+            do
+            {
+                current = _nextSessionId;
+                id = current == int.MaxValue ? 1 : current;
+            } while (Interlocked.CompareExchange(ref _nextSessionId, id + 1, current) != current);
+            return id;
         }
 
         private static IEnumerable<CurrentState> CurrentStateFromCounterStateChangeData(CounterStateChangeData data, List<SystemMonitorManager.EventSource> sources, SystemMonitorManager.RuleEventType type)
@@ -431,20 +436,21 @@ namespace VideoOS.Management.Server
                     var hostName = hostNamesAreAlive.Where(i => i.Value.Id == firstFinished.Id).FirstOrDefault().Key;
                     hostNamesAreAlive.Remove(hostName);
 
-                    // SingleOrDefault throws if two cache entries share a host name, ignoring
-                    // case. Host names stored in the cache must stay unique per data collector.
-                    var stateCacheHelper = _statesCacheHelper.SingleOrDefault(h => h.Value.HostName != null && h.Value.HostName.Equals(hostName, StringComparison.OrdinalIgnoreCase));
-
-                    if (stateCacheHelper.Value != null)
+                    // Every cache entry that shares the host name, ignoring case, receives the
+                    // probe result.
+                    foreach (var stateCacheHelper in _statesCacheHelper.Where(h => h.Value.HostName != null && h.Value.HostName.Equals(hostName, StringComparison.OrdinalIgnoreCase)).ToList())
                     {
-                        // Resetting PingDate here keeps the host out of the next pass for at least
-                        // one PingInterval, whatever the probe result.
-                        _statesCacheHelper[stateCacheHelper.Key].PingDate = DateTime.UtcNow;
-                        // States are only pushed on a transition: alive while cached not OK, or
-                        // dead while cached not Error. Repeated results for an unchanged host send
-                        // nothing to sessions.
-                        if ((firstFinished.Result && stateCacheHelper.Value.State != CounterState.OK) || (!firstFinished.Result && stateCacheHelper.Value.State != CounterState.Error))
-                            AddServerOnlineSessionStates(systemRequestContext, firstFinished.Result, stateCacheHelper.Value.Sources);
+                        if (stateCacheHelper.Value != null)
+                        {
+                            // Resetting PingDate here keeps the host out of the next pass for at least
+                            // one PingInterval, whatever the probe result.
+                            stateCacheHelper.Value.PingDate = DateTime.UtcNow;
+                            // States are only pushed on a transition: alive while cached not OK, or
+                            // dead while cached not Error. Repeated results for an unchanged host send
+                            // nothing to sessions.
+                            if ((firstFinished.Result && stateCacheHelper.Value.State != CounterState.OK) || (!firstFinished.Result && stateCacheHelper.Value.State != CounterState.Error))
+                                AddServerOnlineSessionStates(systemRequestContext, firstFinished.Result, stateCacheHelper.Value.Sources);
+                        }
                     }
                 }
             }
