@@ -813,7 +813,7 @@ namespace VideoOS.Management.Server
             Validation.CheckRequestContext(requestContext);
             Validation.CheckObjectId(ref hardwareId, "hardwareId", false);
             Validation.CheckObjectId(ref destinationRecorderId, "destinationRecorderId", false);
-            Validation.CheckObjectId(ref destinationStorageId, "destinationStorageId", false);
+            Validation.CheckObjectId(ref destinationStorageId, "destinationStorageId", true);
 
             // Check destination
             ISecurityManagerService securityManager = requestContext.GetSecurityManagerService();

@@ -580,7 +580,7 @@ namespace VideoOS.Management.Server
 
         this.BindGuidType("@hardware_id", hardwareId);
         this.BindGuidType("@destination_recording_server_id", destinationRecorderId);
-        this.BindGuidType("@destination_storage_id", destinationStorageId);
+        this.BindGuidType("@destination_storage_id", destinationStorageId, true);
         this.BindBoolean("@ignore_source_recording_server", ignoreSourceRecordingServer);
         this.BindGuidType("@session_id", sessionId.ToString());
 
