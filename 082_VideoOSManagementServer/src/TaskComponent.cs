@@ -388,12 +388,9 @@ namespace VideoOS.Management.Server
 
         this.BindGuidType("@pkid", recordingStorageId);
         this.BindEnumType("@encryption_method", typeof(EncryptionMethod), encryptionMethod);
-        // The parameter is overwritten with its encrypted form. If a retry runs the delegate
-        // again, the value that gets encrypted is the ciphertext from the previous attempt, so the
-        // stored password ends up encrypted twice. The same applies to every method below that
-        // reassigns password, customDriverData or credentialsXml inside the delegate.
-        password = RequestContext.GetEncryptionService().Encrypt(password);
-        this.BindPasswordType("@password", password);
+        // The password is encrypted into a temporary value, so a retry that runs the delegate
+        // again always starts from the plain text.
+        this.BindPasswordType("@password", RequestContext.GetEncryptionService().Encrypt(password));
         this.BindGuidType("@session_id", sessionId.ToString());
 
         // Enabling encryption can create more than one task, so the reader returns every task id
@@ -465,8 +462,7 @@ namespace VideoOS.Management.Server
         this.PrepareStoredProcedure("update_recording_storage_change_encryption_password");
 
         this.BindGuidType("@pkid", recordingStorageId);
-        // Unlike the other password methods, this encrypts into a temporary value, so retries
-        // always start from the plain text again.
+        // This encrypts into a temporary value, so retries always start from the plain text again.
         this.BindPasswordType("@new_password", RequestContext.GetEncryptionService().Encrypt(newPassword));
         this.BindGuidType("@session_id", sessionId.ToString());
 
@@ -517,8 +513,7 @@ namespace VideoOS.Management.Server
         this.BindGuidType("@recording_server_id", recordingServerId);
         this.BindUriTypeShort("@address", address);
         this.BindUserIdType("@user_name", userName);
-        password = RequestContext.GetEncryptionService().Encrypt(password);
-        this.BindPasswordType("@password", password);
+        this.BindPasswordType("@password", RequestContext.GetEncryptionService().Encrypt(password));
         this.BindInt("@driver_number", driverNumber);
         // A size of -1 binds an nvarchar(max) parameter, so there is no length limit.
         this.BindString("@definition_xml", definitionXml, -1);
@@ -553,8 +548,7 @@ namespace VideoOS.Management.Server
         this.BindGuidType("@recording_server_id", recordingServerId);
         this.BindUriTypeShort("@address", address);
         this.BindUserIdType("@user_name", userName);
-        password = RequestContext.GetEncryptionService().Encrypt(password);
-        this.BindPasswordType("@password", password);
+        this.BindPasswordType("@password", RequestContext.GetEncryptionService().Encrypt(password));
         this.BindBoolean("@use_default_credentials", useDefaultCredentials);
         this.BindStringMax("@selected_drivers_xml", selectedDriversXml);
         this.BindStringMax("@prioritized_drivers_xml", prioritizedDriversXml);
@@ -686,14 +680,12 @@ namespace VideoOS.Management.Server
         this.BindBoolean("@use_https", useHttps);
         this.BindInt("@https_port", httpsPort);
         this.BindUserIdType("@user_name", userName);
-        password = RequestContext.GetEncryptionService().Encrypt(password);
-        this.BindPasswordType("@password", password);
+        this.BindPasswordType("@password", RequestContext.GetEncryptionService().Encrypt(password));
         this.BindInt("@driver_number", driverNumber);
         // Custom driver data is encrypted as well, because it may hold connection secrets. After
         // encryption and Base64 encoding it still has to fit the 1024-character limit, which
         // leaves noticeably less room for the plain text.
-        customDriverData = RequestContext.GetEncryptionService().Encrypt(customDriverData);
-        this.BindString("@custom_driver_data", customDriverData, 1024);
+        this.BindString("@custom_driver_data", RequestContext.GetEncryptionService().Encrypt(customDriverData), 1024);
         this.BindBoolean("@allow_deleting_disabled_devices", allowDeletingDisabledDevices);
         // Here the acting user's identity comes from the caller's parameters rather than from
         // RequestContext, so a service can record the user it is acting for.
@@ -720,8 +712,7 @@ namespace VideoOS.Management.Server
 
         this.BindGuidType("@hardware_id", hardwareId);
         this.BindUserIdType("@user_name", userName);
-        password = RequestContext.GetEncryptionService().Encrypt(password);
-        this.BindPasswordType("@password", password);
+        this.BindPasswordType("@password", RequestContext.GetEncryptionService().Encrypt(password));
         this.BindGuidType("@session_id", sessionId.ToString());
 
         return (long)ExecuteScalar();
@@ -740,8 +731,7 @@ namespace VideoOS.Management.Server
         this.PrepareStoredProcedure("create_task_activate_license");
 
         this.BindString("@userName", userName, -1);
-        password = RequestContext.GetEncryptionService().Encrypt(password);
-        this.BindPasswordType("@password", password);
+        this.BindPasswordType("@password", RequestContext.GetEncryptionService().Encrypt(password));
 
         return (long)ExecuteScalar();
       });
@@ -801,8 +791,7 @@ namespace VideoOS.Management.Server
         this.BindBoolean("@use_secure_port", useSecurePort);
         // The credentials XML holds plain-text user names and passwords, so the whole document is
         // encrypted before it is stored.
-        credentialsXml = RequestContext.GetEncryptionService().Encrypt(credentialsXml);
-        this.BindStringMax("@credentials_list_xml", credentialsXml);
+        this.BindStringMax("@credentials_list_xml", RequestContext.GetEncryptionService().Encrypt(credentialsXml));
         this.BindStringMax("@prioritized_drivers_xml", prioritizedDriversXml);
 
         return (long)ExecuteScalar();
