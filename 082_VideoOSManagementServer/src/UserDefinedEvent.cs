@@ -115,7 +115,7 @@ namespace VideoOS.Management.Server
         /// </summary>
         /// <param name="requestContext">The request context.</param>
         /// <param name="userDefinedEventIds">The user defined event ids to find</param>
-        /// <returns>The user defined events found, also including a null element for each event id that has no matching event (returned in the same order as the ids were specified)</returns>
+        /// <returns>The user defined events found, leaving out each event id that has no matching event (returned in the same order as the ids were specified)</returns>
         public static UserDefinedEvent[] QueryUserDefinedEvents(IGeminiRequestContext requestContext, string[] userDefinedEventIds)
         {
             // Validation runs before any component is created, so a bad id array fails without
