@@ -36,7 +36,14 @@ namespace VideoOS.Management.Server
                     {
                         while (!cancellationToken.IsCancellationRequested)
                         {
-                            DequeueAndSend();
+                            try
+                            {
+                                DequeueAndSend();
+                            }
+                            catch (Exception)
+                            {
+                                // A failed cycle must not stop later cycles.
+                            }
                             await System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(1), cancellationToken);
                         }
                     }, cancellationToken);
