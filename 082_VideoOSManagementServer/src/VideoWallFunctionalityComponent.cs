@@ -128,9 +128,11 @@ namespace VideoOS.Management.Server
             // items.
             foreach (var item in items)
             {
-                // The indexer throws KeyNotFoundException for a view item whose view is missing
-                // from the first result.
-                retVal[item.MonitorViewId].ViewItems.Add(item);
+                // A view item whose view is missing from the first result belongs to a monitor
+                // without a row for this preset and is skipped.
+                ActivatePresetItem presetItem;
+                if (retVal.TryGetValue(item.MonitorViewId, out presetItem))
+                    presetItem.ViewItems.Add(item);
             }
             return retVal;
         }
