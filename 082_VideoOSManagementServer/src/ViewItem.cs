@@ -223,13 +223,13 @@ namespace VideoOS.Management.Server
             using (ViewComponent componet = requestContext.CreateComponent<ViewComponent>())
             {
                 componet.ChangeViewItemId(existingId, newId);
-                // The events carry the new id, because the old id is no longer valid once the
+                // The view item event carries the new id, because the old id is no longer valid once the
                 // change is made. The other values come from the item as it was before the change.
                 if (fireChangeEvent)
                 {
                     if (!string.IsNullOrEmpty(oldViewItem.VideoWallId))
                     {
-                        Integration.FireMonitorViewChanged(requestContext, newId, oldViewItem.MonitorId, oldViewItem.VideoWallId, EventAction.Updated);
+                        Integration.FireMonitorViewChanged(requestContext, oldViewItem.ViewId, oldViewItem.MonitorId, oldViewItem.VideoWallId, EventAction.Updated);
                     }
                     else
                     {
