@@ -69,7 +69,9 @@ namespace VideoOS.Management.Server
 
             if (viewItems != null)
             {
-                var viewItemsRectangles = GetLayoutRectangles(rectanglesDefinitionXml);
+                var viewItemsRectangles = rectanglesAvailable
+                    ? GetLayoutRectangles(rectanglesDefinitionXml)
+                    : Array.Empty<Rectangle>();
 
                 foreach (ViewItem viewItem in viewItems)
                 {
