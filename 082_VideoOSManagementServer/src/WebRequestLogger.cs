@@ -27,7 +27,7 @@ namespace VideoOS.Management.Server
         private void LoadSettings()
         {
             // load configuration settings from the registry
-            if (!Enum.TryParse<GeminiWebRequestLoggingLevel>((string)Registry.GetValue(LoggingOptionsRegKey, "WebRequestLoggingOptions", GeminiWebRequestLoggingLevel.None.ToString()), out _loggingLevel))
+            if (!Enum.TryParse<GeminiWebRequestLoggingLevel>(Registry.GetValue(LoggingOptionsRegKey, "WebRequestLoggingOptions", GeminiWebRequestLoggingLevel.None.ToString()) as string, out _loggingLevel))
             {
                 _loggingLevel = GeminiWebRequestLoggingLevel.None;
             }
