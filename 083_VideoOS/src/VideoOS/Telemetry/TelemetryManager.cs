@@ -73,6 +73,7 @@ namespace VideoOS.Telemetry
           {
             telemetryConfiguration.DefaultTelemetrySink.TelemetryProcessorChainBuilder.Use(telemetryProcessorFactory);
           }
+          telemetryConfiguration.DefaultTelemetrySink.TelemetryProcessorChainBuilder.Build();
         }
 
         // The client is created only after the processor chain is configured.
