@@ -301,7 +301,11 @@ namespace VideoOS.Log.LPRService_en_US
 
 			// Throws NullReferenceException if vars is null. ValidateMessage would already have
 			// failed on vars.Count in that case.
-			string hints = "Unknown message - legacy id = '" + Id + "' values are : " + vars.ToString();
+			string hints = "Unknown message - legacy id = '" + Id + "' values are : ";
+			foreach (DictionaryEntry entry in vars)
+			{
+				hints += "<" + entry.Key + " = " + entry.Value + ">";
+			}
 
 			extras.Add("legacy", hints);
 
