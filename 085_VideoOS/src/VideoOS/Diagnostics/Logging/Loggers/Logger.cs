@@ -120,9 +120,9 @@ namespace VideoOS.Diagnostics.Logging.Loggers
             var dt = DateTime.Now;
 
             _newStream.Position = 0;
+            System.IO.FileStream fs = null;
             try
             {
-                System.IO.FileStream fs = null;
                 // A single static lock serializes all trace writes in the process, including the
                 // shared suffix and counter.
                 lock (_fileAccessLock)
@@ -221,6 +221,8 @@ namespace VideoOS.Diagnostics.Logging.Loggers
             {
                 // Runs even when tracing fails, so the serialized message always reaches the real
                 // stream and the call is never broken by logging.
+                if (fs != null)
+                    fs.Close();
                 _newStream.Position = 0;
                 Copy(_newStream, _oldStream);
             }
@@ -233,9 +235,9 @@ namespace VideoOS.Diagnostics.Logging.Loggers
             // The incoming data must be copied into the buffer before anything else, because the
             // framework deserializes from the stream returned by ChainStream.
             Copy(_oldStream, _newStream);
+            System.IO.FileStream fs = null;
             try
             {
-                System.IO.FileStream fs = null;
                 lock (_fileAccessLock)
                 {
                     do
@@ -309,6 +311,8 @@ namespace VideoOS.Diagnostics.Logging.Loggers
             }
             finally
             {
+                if (fs != null)
+                    fs.Close();
                 // Leaves the buffer at the start so deserialization reads the full message.
                 _newStream.Position = 0;
             }
