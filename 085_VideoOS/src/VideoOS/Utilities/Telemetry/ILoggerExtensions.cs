@@ -17,10 +17,10 @@ public static class ILoggerExtensions
     {
         LogLevel lowestLogLevel = LogLevel.None;
         // the Log Levels are 0 to 5
-        for (int level = (int)LogLevel.Critical; level > (int)LogLevel.Trace; level--)
+        for (int level = (int)LogLevel.Critical; level >= (int)LogLevel.Trace; level--)
         {
             // The loop counts down, so the last enabled level found is the lowest one. The loop
-            // stops before Trace, so Trace is never reported and a Trace-only logger gives None.
+            // includes Trace, so every level from Critical down to Trace is checked.
             if (logger.IsEnabled((LogLevel)level))
             {
                 lowestLogLevel = (LogLevel)level;
