@@ -59,7 +59,7 @@ namespace VideoOS.EventServer.Events.Domain.Authorization
 
             // We have to check Create permissions for userdefined events, because the Trigger permission
             // check don't apply to it
-            if (IsUserDefinedEvent(eventToCheck) && _permissionManager.CheckTriggerPermission(users, eventToCheck.EventSource.ObjectId) != AuthorizationType.Permit)
+            if (IsUserDefinedEvent(eventToCheck) && (eventToCheck.EventSource == null || _permissionManager.CheckTriggerPermission(users, eventToCheck.EventSource.ObjectId) != AuthorizationType.Permit))
             {
                 return false;
             }
@@ -81,7 +81,7 @@ namespace VideoOS.EventServer.Events.Domain.Authorization
 
             // We have to check Create permissions for userdefined events, because the Trigger permission
             // check don't apply to it
-            if (IsUserDefinedEvent(eventToCheck) && _permissionManager.CheckTriggerPermission(users, eventToCheck.EventHeader.Source.FQID.ObjectId) != AuthorizationType.Permit)
+            if (IsUserDefinedEvent(eventToCheck) && (eventToCheck.EventHeader.Source?.FQID == null || _permissionManager.CheckTriggerPermission(users, eventToCheck.EventHeader.Source.FQID.ObjectId) != AuthorizationType.Permit))
             {
                 return false;
             }
