@@ -77,6 +77,11 @@ namespace VideoOS.EventServer.Events.Domain.Configuration.EventTypes
             }
 
             _eventTypes = newData;
+
+            lock (_eventTypesInStateGroup)
+            {
+                _eventTypesInStateGroup.Clear();
+            }
         }
 
         public IEnumerable<Guid> GetEventTypesInStateGroup(Guid stateGroupId)
