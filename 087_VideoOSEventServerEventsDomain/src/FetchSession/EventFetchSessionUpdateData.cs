@@ -51,11 +51,13 @@ namespace VideoOS.EventServer.Events.Domain.FetchSession
             foreach (var outsideId in newData.Outside)
             {
                 Outside.Add(outsideId);
+                Inserted.Remove(outsideId);
             }
 
             foreach (var deletedId in newData.Deleted)
             {
                 Deleted.Add(deletedId);
+                Inserted.Remove(deletedId);
             }
 
             foreach (var insertedLine in newData.Inserted.Values)

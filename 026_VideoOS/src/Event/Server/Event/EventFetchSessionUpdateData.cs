@@ -57,10 +57,12 @@ namespace VideoOS.Event.Server.Event
             foreach (Guid entry in newData.Outside)
             {
                 Outside.Add(entry);
+                Inserted.Remove(entry);
             }
             foreach (Guid entry in newData.Deleted)
             {
                 Deleted.Add(entry);
+                Inserted.Remove(entry);
             }
             foreach (var entry in newData.Inserted.Values)
             {
