@@ -29,7 +29,7 @@ namespace VideoOS.EventServer.Events.Domain.Parser
                 var parsedData = data.ToObject<SystemConfigurationChangedEventData>();
                 return parsedData;
             }
-            catch (System.ArgumentException)
+            catch (System.Exception e) when (e is System.ArgumentException || e is Newtonsoft.Json.JsonException)
             {
                 logger.LogInformation("Could not parse data of event with type: SystemConfigurationChanged");
                 return null;
