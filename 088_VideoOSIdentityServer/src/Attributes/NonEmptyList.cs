@@ -10,12 +10,12 @@ public class NonEmptyList : ValidationAttribute
 {
     protected override ValidationResult IsValid(object value, ValidationContext validationContext)
     {
-        var valueAsCollection = value as IEnumerable<object>;
+        var valueAsCollection = value as System.Collections.IEnumerable;
         if (value == null)
         {
             return new ValidationResult("List must not be null.");
         }
-        else if (valueAsCollection.Count() == 0)
+        else if (valueAsCollection.Cast<object>().Count() == 0)
         {
             return new ValidationResult("List must not be empty.");
         }
