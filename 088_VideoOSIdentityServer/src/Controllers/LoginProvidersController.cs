@@ -109,13 +109,15 @@ namespace VideoOS.IdentityServer.Controllers
             }
 
             // Runs after the lock is released and the entity is saved. An invalid scopes format
-            // here returns 400, but the provider stays stored.
+            // here returns 400, and the stored provider is removed again.
             try
             {
                 _externalProvidersManager.AddProvider(loginProviderEntity);
             }
             catch (ScopesFormatInvalidException)
             {
+                _repository.DeleteLoginProvider(loginProviderEntity);
+                await _repository.SaveChangesAsync();
                 return BadRequest(new ApiCodes().InvalidScopes());
 
             }
