@@ -133,11 +133,11 @@ namespace VideoOS.IdentityServer.Controllers
 
             if (logins > 0)
             {
-                // These path checks are case-sensitive, while the lockout and password lookups
-                // below ignore case, so "/password" gets past this check.
-                if (userPatchDocument.Operations.Any(s => s.path.Equals("/Password")) ||
-                    userPatchDocument.Operations.Any(s => s.path.Equals("/CanChangePassword")) ||
-                    userPatchDocument.Operations.Any(s => s.path.Equals("/ForcePasswordChange")))
+                // These path checks ignore case, as do the lockout and password lookups
+                // below.
+                if (userPatchDocument.Operations.Any(s => s.path.Equals("/Password", StringComparison.OrdinalIgnoreCase)) ||
+                    userPatchDocument.Operations.Any(s => s.path.Equals("/CanChangePassword", StringComparison.OrdinalIgnoreCase)) ||
+                    userPatchDocument.Operations.Any(s => s.path.Equals("/ForcePasswordChange", StringComparison.OrdinalIgnoreCase)))
                 {
                     return BadRequest(new ApiCodes().NotAllowed("Not allowed to modify password fields for a user with external provider"));
                 }     
