@@ -122,7 +122,7 @@ namespace VideoOS.IdentityServer.Data
                 Id = reader.GetString("Id"),
                 Sid = reader.GetString("Sid"),
                 UserName = reader.GetString("Username"),
-                PasswordHash = (byte[])reader["PasswordHash"],
+                PasswordHash = ParseValue<byte[]>(reader, "PasswordHash"),
                 Salt = reader.GetString("SaltValue"),
                 EncryptionMethod = reader.GetString("EncryptionMethod"),
                 Description = reader.GetString("Description"),
