@@ -66,7 +66,15 @@ namespace VideoOS.IdentityServer.Middleware
                     // copy at the end.
                     context.Response.Body = responseBody;
 
-                    await _next(context);
+                    try
+                    {
+                        await _next(context);
+                    }
+                    catch
+                    {
+                        context.Response.Body = originalBody;
+                        throw;
+                    }
 
                     // The buffer is rewound before reading and again afterwards, so the final copy
                     // sends the whole body.
