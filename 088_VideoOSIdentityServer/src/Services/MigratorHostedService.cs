@@ -240,10 +240,9 @@ public class MigratorHostedService : IHostedService
             using var serviceScope = _serviceProvider.CreateScope();
             var userManager = serviceScope.ServiceProvider.GetRequiredService<UserManager<VmsUser>>();
 
-            // ForEach with an async lambda does not await each item. Only the part before the
-            // first real await is sure to have run when AddRangeAsync below executes, so claims
-            // and password hashes may still be filling in while the users are saved.
-            missingBasicUsers.ForEach(async n =>
+            // Each item is awaited in turn, so claims and password hashes are complete before
+            // AddRangeAsync below executes and the users are saved.
+            foreach (var n in missingBasicUsers)
             {
                 // The match is by UserName with exact, case-sensitive equality. A duplicate user
                 // name would attach claims to the first match.
@@ -285,7 +284,7 @@ public class MigratorHostedService : IHostedService
                 }
 
                 newClaims.AddRange(claims.ToArray());
-            });
+            }
 
             await identityDbContext.Users.AddRangeAsync(newUsers);
             await identityDbContext.UserClaims.AddRangeAsync(newClaims.ToArray());
