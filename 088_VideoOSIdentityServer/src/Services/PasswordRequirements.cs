@@ -83,11 +83,11 @@ namespace VideoOS.IdentityServer.Services
                 regex.Append(RegexUniqueCharactersEnd);
             }
 
-            // For RequiredLength 8 and MaxLength 0 the pattern is ^.{8,0}, and .NET rejects that
-            // quantifier when the pattern is compiled. Both values have to be consistent.
+            // A MaxLength of 0 leaves the upper bound open, so for RequiredLength 8 and MaxLength 0
+            // the pattern is ^.{8,}.
             if (Settings.RequiredLength > 0 || Settings.MaxLength > 0)
             {
-                regex.AppendFormat(RegexMinLength, Settings.RequiredLength, Settings.MaxLength);
+                regex.AppendFormat(RegexMinLength, Settings.RequiredLength, Settings.MaxLength > 0 ? Settings.MaxLength.ToString() : string.Empty);
             }
             else
             {
