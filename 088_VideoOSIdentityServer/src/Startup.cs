@@ -457,10 +457,13 @@ namespace VideoOS.IdentityServer
             // With no proxy settings, only the nearest proxy hop is honoured.
             forwardOptions.ForwardLimit = proxySettings?.ForwardLimit ?? 1;
 
-            // The default loopback entries are removed, so forwarded headers are trusted only from
-            // the configured networks and proxies. With neither configured, no source is trusted.
-            forwardOptions.KnownNetworks.Clear();
-            forwardOptions.KnownProxies.Clear();
+            // When networks or proxies are configured, the default loopback entries are removed, so
+            // forwarded headers are trusted only from those. With neither configured, only loopback is trusted.
+            if ((proxySettings?.KnownNetworks?.Any() ?? false) || (proxySettings?.KnownProxies?.Any() ?? false))
+            {
+                forwardOptions.KnownNetworks.Clear();
+                forwardOptions.KnownProxies.Clear();
+            }
 
             if (proxySettings?.KnownNetworks != null)
             {
