@@ -52,9 +52,10 @@ public sealed class PasswordValidator : IPasswordValidator<VmsUser>
         // Rejects reuse of the current password only; older passwords are not checked.
         var verificationResult = _passwordHasher.VerifyHashedPassword(user, user.PasswordHash, password);
 
-        // SuccessRehashNeeded is not equal to Success, so a match against a hash in an outdated
-        // format passes as a new password.
-        if (verificationResult == PasswordVerificationResult.Success)
+        // SuccessRehashNeeded is also a match, against a hash stored in an outdated format, so it
+        // counts as reuse too.
+        if (verificationResult == PasswordVerificationResult.Success
+            || verificationResult == PasswordVerificationResult.SuccessRehashNeeded)
         {
             var result = IdentityResult.Failed(new IdentityError { Code = "ErrorTheSamePasswords", Description = IdentityResource.ErrorTheSamePasswords });
 
