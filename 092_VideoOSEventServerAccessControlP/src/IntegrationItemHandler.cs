@@ -42,6 +42,8 @@ namespace VideoOS.EventServer.AccessControl.Plugin
         private readonly IAccessControlManager _accessControlManager;
         private bool disposedValue;
         private readonly Thread _workerThread;
+        private object _statesChangedReceiverObject;
+        private object _statesInvalidatedReceiverObject;
 
         /// <summary>
         /// Gets or sets the permission manager.
@@ -85,10 +87,10 @@ namespace VideoOS.EventServer.AccessControl.Plugin
             _accessControlManager.AccessControlSystemsChanged += Instance_AccessControlSystemsChanged;
 
             //Receiving states changed messages, which updates the operational state of the integration items
-            EnvironmentManager.Instance.RegisterReceiver(StatesChangedReceiver,
+            _statesChangedReceiverObject = EnvironmentManager.Instance.RegisterReceiver(StatesChangedReceiver,
                 new MessageIdFilter("AccessControl.StatesChangedIndication"));
 
-            EnvironmentManager.Instance.RegisterReceiver(StatesInvalidatedIndicationReceiver,
+            _statesInvalidatedReceiverObject = EnvironmentManager.Instance.RegisterReceiver(StatesInvalidatedIndicationReceiver,
                 new MessageIdFilter("AccessControl.StatesInvalidatedIndication"));
 
             //Start worker thread for heavier methods that are requiring updating the state or producing images/icons
@@ -756,6 +758,10 @@ namespace VideoOS.EventServer.AccessControl.Plugin
             {
                 if (disposing)
                 {
+                    _accessControlManager.AccessControlSystemsChanged -= Instance_AccessControlSystemsChanged;
+                    EnvironmentManager.Instance.UnRegisterReceiver(_statesChangedReceiverObject);
+                    EnvironmentManager.Instance.UnRegisterReceiver(_statesInvalidatedReceiverObject);
+
                     // Completing the queue ends the worker's consuming loop once queued tasks are
                     // done, so Join returns and the queue can be disposed.
                     _taskQueue.CompleteAdding();
