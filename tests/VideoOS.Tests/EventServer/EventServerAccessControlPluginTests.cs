@@ -139,10 +139,10 @@ namespace VideoOS.Tests.EventServer
             await Assert.ThrowsAsync<InvalidOperationException>(() => StatusOf(new InvalidOperationException()));
         }
 
-        // A REST call with an all-zero client session id is refused; a real one adds the users the
-        // session cache holds for it after the caller.
+        // A REST call with an all-zero client session id runs for the caller alone; a real one adds
+        // the users the session cache holds for it after the caller.
         [Fact]
-        public async Task AnEmptyClientSessionIsRefusedAndARealOneAddsItsUsers()
+        public async Task AnEmptyClientSessionRunsForTheCallerAndARealOneAddsItsUsers()
         {
             var caller = User("operator", UserType.BasicUser);
             var card = User("card", UserType.AccessControlUser);
@@ -153,9 +153,9 @@ namespace VideoOS.Tests.EventServer
             controller.ControllerContext = new ControllerContext { HttpContext = new DefaultHttpContext() };
             controller.Request.Headers["client-session-id"] = Guid.Empty.ToString();
 
-            var refused = await controller.GetAccessControlGlobalIcons();
+            var answered = await controller.GetAccessControlGlobalIcons();
 
-            Assert.IsType<UnauthorizedResult>(refused.Result);
+            Assert.NotNull(answered.Value);
             Assert.Equal(new[] { caller, card }, controller.GetResultingUserIds(caller, sessionId));
         }
     }

@@ -50,14 +50,9 @@ namespace VideoOS.EventServer.AccessControl.Plugin.RestService.Controllers
             // alone; only a well-formed header is checked further.
             if (clientSessionIdStr != null && Guid.TryParse(clientSessionIdStr, out var clientSessionId))
             {
-                if (clientSessionId != Guid.Empty)
-                {
-                    return func(GetResultingUserIds(user, clientSessionId), parameters);
-                }
-
-                // An all-zero client session id is refused outright here, even though
-                // GetResultingUserIds would accept it.
-                return Unauthorized();
+                // An all-zero client session id runs for the signed-in user alone, as
+                // GetResultingUserIds does.
+                return func(GetResultingUserIds(user, clientSessionId), parameters);
             }
 
             return func(new[] { user }, parameters);
