@@ -505,13 +505,13 @@ namespace VideoOS.EventServer.AccessControl.Plugin.SoapService
         }
 
         /// <summary>
-        /// Walks up the parent chain until it reaches a kept id or null. An empty parent id is not
-        /// treated as null, so it is looked up as a key. A cycle in the parent ids would recurse
+        /// Walks up the parent chain until it reaches a kept id or null. An empty parent id ends
+        /// the walk the same way as null. A cycle in the parent ids would recurse
         /// without end.
         /// </summary>
         private static string? GetFirstParentUnitId(string? id, Dictionary<string, string> idToParentUnitId, HashSet<string> filteredACElementIds)
         {
-            if (id == null || filteredACElementIds.Contains(id)) return id;
+            if (string.IsNullOrEmpty(id) || filteredACElementIds.Contains(id)) return id;
             return GetFirstParentUnitId(idToParentUnitId[id], idToParentUnitId, filteredACElementIds);
         }
 
