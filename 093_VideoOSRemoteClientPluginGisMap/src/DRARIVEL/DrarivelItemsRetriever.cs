@@ -142,23 +142,32 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.DRARIVEL
                 _drarivelItemsMapLayer.Model.Logger.LogError("GetDrarivelItemsByKindAndArea call failed with exception message: {Message}", (ex.InnerException ?? ex).Message);
             }
 
-            if (response != null)
+            try
             {
-                // Items without a position cannot be placed on the map and are dropped.
-                var data = response.Items
-                                    .Where(item => item.Position != null)
-                                    .Select(item =>
-                                    {
-                                        var mapItem = new DrarivelMapItem(_drarivelItemsMapLayer, item.Id, item.ClusterCount);
-                                        mapItem.Load(item, _drarivelItemsMapLayer.Model.UiContext);
+                if (response != null)
+                {
+                    // Items without a position cannot be placed on the map and are dropped.
+                    var data = response.Items
+                                        .Where(item => item.Position != null)
+                                        .Select(item =>
+                                        {
+                                            var mapItem = new DrarivelMapItem(_drarivelItemsMapLayer, item.Id, item.ClusterCount);
+                                            mapItem.Load(item, _drarivelItemsMapLayer.Model.UiContext);
 
-                                        return mapItem;
-                                    }).ToArray();
+                                            return mapItem;
+                                        }).ToArray();
 
-                // Subscribers are notified before the layer's loaded items are replaced.
-                OnNewDrarivelOverlayItemsReady(data);
+                    // Subscribers are notified before the layer's loaded items are replaced.
+                    OnNewDrarivelOverlayItemsReady(data);
 
-                await _drarivelItemsMapLayer.LoadedItemsChangedAsync(data);
+                    await _drarivelItemsMapLayer.LoadedItemsChangedAsync(data);
+                }
+            }
+            catch (Exception ex)
+            {
+                // A failure while loading the items is logged; the ongoing flag is still cleared
+                // below so the queue keeps draining.
+                _drarivelItemsMapLayer.Model.Logger.LogError("Loading DRARIVEL items failed with exception message: {Message}", (ex.InnerException ?? ex).Message);
             }
 
             lock (_queuedRequestLock)
