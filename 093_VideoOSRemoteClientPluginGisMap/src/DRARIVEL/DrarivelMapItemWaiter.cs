@@ -28,7 +28,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.DRARIVEL
 
             _itemId = itemId;
             _items = items;
-            // Maximum count of 1: released once when the item arrives and once more on dispose.
+            // Maximum count of 1: released when the item arrives, and on dispose only if it was not.
             _semaphore = new SemaphoreSlim(0, 1);
 
             _items.CollectionChanged += HandleItemsCollectionChanged;
@@ -70,14 +70,16 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.DRARIVEL
 
             _disposed = true;
 
-            // The waiter disposes the found item it still holds when it is disposed.
-            _awaitedItem?.Dispose();
+            // The waiter drops its reference to the found item; the collection still owns it.
             _awaitedItem = null;
 
             _items.CollectionChanged -= HandleItemsCollectionChanged;
 
             // Releases to wake a pending WaitForItemAsync before the semaphore is disposed.
-            _semaphore.Release();
+            if (_semaphore.CurrentCount == 0)
+            {
+                _semaphore.Release();
+            }
             _semaphore.Dispose();
         }
         
