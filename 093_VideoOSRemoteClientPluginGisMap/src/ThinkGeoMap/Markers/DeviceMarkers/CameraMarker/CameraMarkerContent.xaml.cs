@@ -226,6 +226,12 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DeviceMarkers.C
                 return;
             _disposed = true;
             _viewZoneEditor?.Dispose();
+            if (_editMarkerPopup is not null) {
+                _editMarkerPopup.Closed -= _editMarkerPopup_Closed;
+                _editMarkerPopup.IsOpen = false;
+                MainGrid.Children.Remove(_editMarkerPopup);
+                _editMarkerPopup = null;
+            }
             _cameraMapItem.PropertyChanged -= CameraMapItemOnPropertyChanged;
             _cameraMapItem = null!;
             _mapExtentManager = null!;

@@ -217,6 +217,13 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DeviceMarkers.I
             // item is null, so the property setters and handlers must not run.
             if (_disposed || !disposing) return;
             _disposed = true;
+            if (_editMarkerPopup != null)
+            {
+                _editMarkerPopup.Closed -= _editMarkerPopup_Closed;
+                _editMarkerPopup.IsOpen = false;
+                MainGrid.Children.Remove(_editMarkerPopup);
+                _editMarkerPopup = null;
+            }
             //unsubscribe events
             _inputMapItem.PropertyChanged -= InputMapItemOnPropertyChanged;
             //set all fields to null

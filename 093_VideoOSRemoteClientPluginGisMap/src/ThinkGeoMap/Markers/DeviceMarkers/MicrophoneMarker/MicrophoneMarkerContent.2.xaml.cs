@@ -319,6 +319,13 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DeviceMarkers.M
             }
 
             _disposed = true;
+            if (_editMarkerPopup != null)
+            {
+                _editMarkerPopup.Closed -= _editMarkerPopup_Closed;
+                _editMarkerPopup.IsOpen = false;
+                MainGrid.Children.Remove(_editMarkerPopup);
+                _editMarkerPopup = null;
+            }
             _microphoneMapItem.PropertyChanged -= MicrophoneMapItemOnPropertyChanged;
             _microphoneMapItem.Model.Workroom.WorkSpaceController.WorkSpaceStateChangedEvent -= WorkSpaceController_WorkSpaceStateChangedEvent;
             _microphoneMapItem = null;

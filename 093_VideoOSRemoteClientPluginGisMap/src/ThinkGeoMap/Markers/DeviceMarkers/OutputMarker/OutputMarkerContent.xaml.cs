@@ -315,6 +315,14 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Markers.DeviceMarkers.O
 
             _disposed = true;
 
+            if (_editMarkerPopup != null)
+            {
+                _editMarkerPopup.Closed -= _editMarkerPopup_Closed;
+                _editMarkerPopup.IsOpen = false;
+                MainGrid.Children.Remove(_editMarkerPopup);
+                _editMarkerPopup = null;
+            }
+
             _outputMapItem.PropertyChanged -= OutputMapItemOnPropertyChanged;
             _outputMapItem.Model.Workroom.WorkSpaceController.WorkSpaceStateChangedEvent -= WorkSpaceController_WorkSpaceStateChangedEvent;
 
