@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
@@ -20,6 +21,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Com
     {
         [NotNull] private IMapLayer _mapLayer;
         [NotNull] private IItemsMapLayerOverlay _overlay;
+        private readonly List<MapItem> _knownItems = new List<MapItem>();
         private bool _disposed;
 
         internal MapItemsHandler([NotNull] IMapLayer mapLayer, [NotNull] IItemsMapLayerOverlay overlay)
@@ -39,6 +41,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Com
         {
             _mapLayer.NavigateToPosition += MapLayer_NavigateToPosition;
             _mapLayer.ZoomToMapRectangleRequested += MapLayer_ZoomToMapRectangleRequested;
+            _knownItems.AddRange(_mapLayer.Items.Cast<MapItem>());
             _mapLayer.Items.CollectionChanged += MapItems_CollectionChanged;
 
             // Per-item PropertyChanged is wired only for overlays that can take updates, because
@@ -111,39 +114,48 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Com
                 return;
             }
 
-            if (e.Action == NotifyCollectionChangedAction.Add)
+            if (e.Action == NotifyCollectionChangedAction.Remove || e.Action == NotifyCollectionChangedAction.Replace
+                || e.Action == NotifyCollectionChangedAction.Reset)
             {
-                var newItems = e.NewItems?.Cast<MapItem>();
+                // A Reset carries no old items, so the items known before it are removed instead.
+                var oldItems = e.Action == NotifyCollectionChangedAction.Reset
+                    ? _knownItems.ToList()
+                    : e.OldItems?.Cast<MapItem>();
+                if (oldItems != null)
+                {
+                    foreach (var oldItem in oldItems)
+                    {
+                        // Unsubscribing happens before the overlay drops the item, so no update
+                        // for it arrives after removal.
+                        if (_overlay is IHandleItemUpdate)
+                        {
+                            oldItem.PropertyChanged -= MapItem_PropertyChanged;
+                        }
+
+                        _knownItems.Remove(oldItem);
+                        _overlay.HandleRemoveItem(oldItem);
+                    }
+                }
+            }
+
+            if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace
+                || e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                var newItems = e.Action == NotifyCollectionChangedAction.Reset
+                    ? _mapLayer.Items.Cast<MapItem>().ToList()
+                    : e.NewItems?.Cast<MapItem>();
                 if (newItems != null)
                 {
                     foreach (var newItem in newItems)
                     {
                         // An item is subscribed only when the overlay accepted it, so no updates
                         // are sent for items the overlay refused.
+                        _knownItems.Add(newItem);
                         var success = _overlay.TryAddItem(newItem);
                         if (success && _overlay is IHandleItemUpdate)
                         {
                             newItem.PropertyChanged += MapItem_PropertyChanged;
                         }
-                    }
-                }
-            }
-            else if (e.Action == NotifyCollectionChangedAction.Remove)
-            {
-                var oldItems = e.OldItems?.Cast<MapItem>();
-                if (oldItems != null)
-                {
-                    foreach (var oldItem in oldItems)
-                    {
-                        // Unsubscribing happens before the overlay drops the item, so no update
-                        // for it arrives after removal. Replace and Reset actions fall through to
-                        // the refresh without adding or removing anything.
-                        if (_overlay is IHandleItemUpdate)
-                        {
-                            oldItem.PropertyChanged -= MapItem_PropertyChanged;
-                        }
-
-                        _overlay.HandleRemoveItem(oldItem);
                     }
                 }
             }
