@@ -139,7 +139,7 @@ public class CadOverlay: LayerOverlay, IDelayLoadOverlay
                 Layers.Remove(_cadFeatureLayer);
             }
 
-            if (ClientApplicationConfiguration.SmartMap_ShapeFileTileCacheEnabled)
+            if (ClientApplicationConfiguration.SmartMap_CadTileCacheEnabled)
             {
                 TileCacheHelper.ClearTileCache(_cadMapLayer!, TileCache);
             }
