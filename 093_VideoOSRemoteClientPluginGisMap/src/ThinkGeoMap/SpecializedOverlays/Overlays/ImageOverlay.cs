@@ -135,6 +135,7 @@ public class ImageOverlay : Overlay, IDelayLoadOverlay
     {
         if (changedProperty == nameof(ImageMapLayer.FileName))
         {
+            _bitmapCache.Clear();
             InitCornerPointsFromMapLayer(MapExtentManager.CurrentExtentInMeters);
             await LoadImage(MapExtentManager.CurrentExtentInMeters, FindDesiredResolutionMode(MapExtentManager.CurrentExtentInMeters));
         }
