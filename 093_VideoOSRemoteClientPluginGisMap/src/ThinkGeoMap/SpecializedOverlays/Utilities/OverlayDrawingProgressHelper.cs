@@ -60,16 +60,12 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Uti
         {
             if(_drawingTimer == null)
             {
-                var drawingTimer = new Timer(DrawingInProgressTimerProc);
+                Interlocked.CompareExchange(ref _drawinState, (int)DrawingState.DrawingStarted, (int)DrawingState.Drawn);
+                // A one-shot timer; a period of -1 disables repeats.
+                var drawingTimer = new Timer(DrawingInProgressTimerProc, null, DEFAULT_DRAWING_IN_PROGRESS_TIMEOUT, -1);
                 // Only one timer may be installed. A caller that loses the race disposes its own
                 // timer, so a burst of OnDrawing calls starts one timeout.
-                if(Interlocked.CompareExchange(ref _drawingTimer, drawingTimer, null) == null)
-                {
-                    _drawinState = (int)DrawingState.DrawingStarted;
-                    // A one-shot timer; a period of -1 disables repeats.
-                    drawingTimer.Change(DEFAULT_DRAWING_IN_PROGRESS_TIMEOUT, -1);
-                }
-                else
+                if(Interlocked.CompareExchange(ref _drawingTimer, drawingTimer, null) != null)
                 {
                     drawingTimer.Dispose();
                     drawingTimer = null;
