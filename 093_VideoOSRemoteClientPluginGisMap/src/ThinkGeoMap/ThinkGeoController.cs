@@ -192,10 +192,9 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap
             if (_mapControl.IsLoaded)
             {
                 // The UI Thread must wait for the initialization task to complete before returning normal execution to the caller
-                Dispatcher.CurrentDispatcher.InvokeAsync(async () =>
-                {
-                    await InitializeAsync();
-                }).Wait();
+                var frame = new DispatcherFrame();
+                InitializeAsync().ContinueWith(t => frame.Continue = false, TaskScheduler.Default);
+                Dispatcher.PushFrame(frame);
             }
         }
 
@@ -209,10 +208,9 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap
             if (_isModelDoneLoading)
             {
                 // The UI Thread must wait for the initialization task to complete before returning normal execution to the caller
-                Dispatcher.CurrentDispatcher.InvokeAsync(async () =>
-                {
-                    await InitializeAsync();
-                }).Wait();
+                var frame = new DispatcherFrame();
+                InitializeAsync().ContinueWith(t => frame.Continue = false, TaskScheduler.Default);
+                Dispatcher.PushFrame(frame);
             }
         }
 
