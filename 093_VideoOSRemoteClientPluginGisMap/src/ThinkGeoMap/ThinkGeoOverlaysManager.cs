@@ -228,9 +228,9 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap
                 {
                     if (value.MapLayerOverlay != null && value.MapLayer.IsVisible)
                     {
-                        // Overlays that support a drawn event are left out of this check, so only
-                        // overlays without that event can hold back the all-rendered notification.
-                        if (!value.MapLayerOverlay.IsRendered && !value.MapLayerOverlay.IsSupported_DrawnEvent)
+                        // Overlays without a drawn event are left out of this check, so only
+                        // overlays that report drawing can hold back the all-rendered notification.
+                        if (!value.MapLayerOverlay.IsRendered && value.MapLayerOverlay.IsSupported_DrawnEvent)
                         {
                             return true;
                         }
@@ -585,7 +585,12 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap
             if (mapLayerInfo.MapLayerOverlay != null)
             {
                 // The ReCreate handler is removed before the overlay is disposed, so a disposed
-                // overlay cannot ask to be rebuilt.
+                // overlay cannot ask to be rebuilt. An overlay still used by another layer is kept.
+                if (_mapLayersDictionary.Values.Any(x => x != mapLayerInfo && x.MapLayerOverlay == mapLayerInfo.MapLayerOverlay))
+                {
+                    mapLayerInfo.MapLayerOverlay = null;
+                    return;
+                }
                 _overlays.Remove((Overlay)mapLayerInfo.MapLayerOverlay);
                 if (mapLayerInfo.IsReCreatableLayer)
                 {
