@@ -110,8 +110,8 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.Utils
         {
             var basePath = Path.Combine(Constants.CachePath, repositoryId.IdString());
 
-            // Throws if the repository cache folder does not exist; callers treat that as needing
-            // a clear.
+            // Creates the repository cache folder if it does not exist yet.
+            Directory.CreateDirectory(basePath);
             var tileCacheDirectories = Directory.EnumerateDirectories(basePath,
                 Constants.TileCacheFolderName + "*"); // pick a format that can fit our need
 
