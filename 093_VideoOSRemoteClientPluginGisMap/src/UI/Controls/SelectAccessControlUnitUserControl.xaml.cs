@@ -41,6 +41,12 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.UI.Controls
         /// </summary>
         private void _selectDoorControl_OnLoaded(object sender, RoutedEventArgs e)
         {
+            _accessControlTreeView.ItemHasBeenExpandedSynchronousEvent -= _accessControlTreeView_OnItemHasBeenExpandedSynchronousEvent;
+            _accessControlTreeView.ItemHasBeenExpandedSynchronousEvent += _accessControlTreeView_OnItemHasBeenExpandedSynchronousEvent;
+            _accessControlTreeView.SelectedItemsDraggedEvent -= _accessControlTreeView_SelectedItemsDraggedEvent;
+            _accessControlTreeView.SelectedItemsDraggedEvent += _accessControlTreeView_SelectedItemsDraggedEvent;
+            GiveFeedback -= SelectDoorUserControl_GiveFeedback;
+            GiveFeedback += SelectDoorUserControl_GiveFeedback;
             List<TreeViewItemData> systemUnits = new List<TreeViewItemData>();
             
             foreach (AccessControlSystemManager accessControlSystemManager in _systemManagers)
@@ -90,7 +96,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.UI.Controls
 
         /// <summary>
         /// All handlers attached in the constructor are detached here. A later Loaded fills the
-        /// tree again but does not attach these handlers a second time.
+        /// tree again and attaches these handlers once more.
         /// </summary>
         private void _accessControlTreeView_Unloaded(object sender, RoutedEventArgs e)
         {
