@@ -82,8 +82,8 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Utils
                 deviceIds.ForEach(id => DevicesCreatedByUser.Add(id));
             }
             
-            // ConfigureAwait(false) means the code below can run off the UI thread, including the
-            // message box call.
+            // ConfigureAwait(false) means the code below can run off the UI thread, so the
+            // message box call is dispatched to the UI thread.
             var result = await strategy.AddMapItemsAsync(model, overlay, deviceIds, gisPoint, toLevel,
                                                          model.LoadTokenFactory(null), constructorAction).ConfigureAwait(false);
 
@@ -124,8 +124,9 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Utils
                                                                       deviceIds.Count, builder.ToString());
                 }
 
-                WpfMessageBox.Show(System.Windows.Application.Current.MainWindow, text, caption, WpfMessageBoxButton.OK,
-                                   WpfMessageBoxImage.Information);
+                System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                    WpfMessageBox.Show(System.Windows.Application.Current.MainWindow, text, caption, WpfMessageBoxButton.OK,
+                                       WpfMessageBoxImage.Information));
             }
 
 
