@@ -29,7 +29,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Utils
                     try
                     {
                         var result = self.ShowDialog();
-                        tcs.SetResult(result);
+                        tcs.TrySetResult(result);
                     }
                     catch (Exception ex)
                     {
@@ -40,7 +40,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Utils
                             self.Close();
                         }
 
-                        tcs.SetException(ex);
+                        tcs.TrySetException(ex);
                     }
                 })
             );
