@@ -35,7 +35,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Utils
 
             foreach (var fileName in files)
             {
-                using (var SourceStream = System.IO.File.Open(fileName, System.IO.FileMode.Open))
+                using (var SourceStream = System.IO.File.Open(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 using (var DestinationStream =
                     System.IO.File.Create(Path.Combine(destinationDirectory, Path.GetFileName(fileName))))
                 {
@@ -55,7 +55,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Utils
 
             // Copying a file onto itself, where the source folder equals the destination, would
             // truncate it through File.Create.
-            using (var SourceStream = System.IO.File.Open(sourceFileName, System.IO.FileMode.Open))
+            using (var SourceStream = System.IO.File.Open(sourceFileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
             using (var DestinationStream = System.IO.File.Create(destinationFileName))
             {
                 await SourceStream.CopyToAsync(DestinationStream);
