@@ -263,7 +263,11 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.View.Drarivel
 
                 foreach (var item in items)
                 {
-                    DrarivelKindData itemKind = GetItemKind(item, kinds, treeItemDataToExpand.Id);
+                    DrarivelKindData itemKind = GetItemKind(item, kinds, treeItemDataToExpand.Parent == null ? Guid.Empty : treeItemDataToExpand.Kind);
+                    if (itemKind == null)
+                    {
+                        continue;
+                    }
 
                     bool isPlottable = _plottableDrarivelItemsMapLayers.Contains(itemKind.Id);
 
