@@ -42,7 +42,12 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels
         private bool _disposed;
 
         internal MapLayer Layer { get; }
-        public string Headline { get; protected set; }
+        private string _headline;
+        public string Headline
+        {
+            get { return _headline; }
+            protected set { SetProperty(ref _headline, value, nameof(Headline)); }
+        }
         public virtual bool Visible
         {
             get { return _visible; }
