@@ -119,7 +119,14 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.FixedLa
         public IList<LayerVisibilityItemData> LayerVisibilityItemsData {
             get {
                 // Every read rebuilds the list from scratch and hands back the same list instance,
-                // so a caller holding an earlier result sees it cleared and refilled.
+                // so a caller holding an earlier result sees it cleared and refilled. The rows of
+                // the last build are disposed first, except the cached group nodes, which are
+                // inserted again below.
+                foreach (var layerVisibilityItemData in _layerVisibilityItemsData) {
+                    if (layerVisibilityItemData != LayerDeviceVisibilityItemDataCached && layerVisibilityItemData != LayerAccessUnitVisibilityItemDataCached) {
+                        layerVisibilityItemData.Dispose();
+                    }
+                }
                 _layerVisibilityItemsData.Clear();
                 
                 // The order matters. Both grouped nodes are inserted relative to items already in

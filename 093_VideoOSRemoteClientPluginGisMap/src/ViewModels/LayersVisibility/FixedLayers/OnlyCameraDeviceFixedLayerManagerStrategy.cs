@@ -89,7 +89,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ViewModels.LayersVisibility.FixedLa
         {
             get
             {
-                _layerVisibilityItemsData.Clear();
+                DisposeLayerCollection();
                 // Other layers are added first, because the camera entry's position depends on
                 // where the link entry ended up.
                 AddNonRelatedVisibilityItemsData();
