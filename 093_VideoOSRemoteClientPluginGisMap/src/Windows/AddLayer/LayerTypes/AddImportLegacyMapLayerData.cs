@@ -129,6 +129,7 @@ public class AddImportLegacyMapLayerData : AddLayerDataBase
             _exportInProgress = true;
             _mapImageExported = false;
             _devicesExported = false;
+            _exportFailed = false;
             // Each import gets its own temp folder, named from the file name and the current time,
             // so repeated imports of the same name do not collide.
             _exportDirectory = Path.Combine(Path.GetTempPath(), $"{FileName} {DateTime.Now.ToString("dd-MM-yyyy HH.mm.ss", CultureInfo.InvariantCulture)}");
@@ -148,10 +149,18 @@ public class AddImportLegacyMapLayerData : AddLayerDataBase
                 _mapImportCommThread.BeginGetObject(requestId, MapId, VideoOS.RemoteClient.Plugin.Map.Constants.objectTypeMap, null, null, Guid.Empty);
                 _mapImportCommThread.BeginGetAllObjectsOnVisualElement(requestId, MapId);
             }
+            else
+            {
+                throw new InvalidOperationException($"{NameOfMapType} data cannot be saved because the map connection is not running.");
+            }
 
             // Blocks this worker until UpdateExportProgress signals that both the image and the
-            // devices have been written.
+            // devices have been handled.
             _saveWaitHandle.WaitOne();
+            if (_exportFailed)
+            {
+                throw new InvalidOperationException($"{NameOfMapType} data cannot be saved because the map export failed.");
+            }
 
             result = await CreateImageLayerAndRepository();
         }, TimeSpan.FromSeconds(1));
@@ -299,6 +308,7 @@ public class AddImportLegacyMapLayerData : AddLayerDataBase
     private string _exportDirectory;
     private bool _mapImageExported;
     private bool _devicesExported;
+    private volatile bool _exportFailed;
     private Size _mapSize;
     private readonly List<string> _ignoredMapObjectIds = new List<string>
     {
@@ -319,13 +329,24 @@ public class AddImportLegacyMapLayerData : AddLayerDataBase
     /// </summary>
     private void MapImportCommThread_GetObjectEvent(MapCommandToken.VisualElement visualElement, int requestID)
     {
-        //Save map image to file
-        string imageString = XMLHandling.ReadSingleXMLElement(visualElement.DisplayXML, Constants.MapImageXMLElementName);
-        SaveImage(imageString);
-        lock (_lockObject)
+        try
         {
-            _mapImageExported = true;
-            UpdateExportProgress();
+            //Save map image to file
+            string imageString = XMLHandling.ReadSingleXMLElement(visualElement.DisplayXML, Constants.MapImageXMLElementName);
+            SaveImage(imageString);
+        }
+        catch
+        {
+            _exportFailed = true;
+            throw;
+        }
+        finally
+        {
+            lock (_lockObject)
+            {
+                _mapImageExported = true;
+                UpdateExportProgress();
+            }
         }
     }
 
@@ -358,58 +379,69 @@ public class AddImportLegacyMapLayerData : AddLayerDataBase
     /// </summary>
     private void MapImportCommThread_GetAllObjectsOnVisualElementEvent(MapCommandToken.VisualElement[] response, int requestID)
     {
-        //Convert map devices into PackagedDevices
-        List<ExportableDevice> devices = new List<ExportableDevice>();
-        foreach (MapCommandToken.VisualElement visualElement in response)
+        try
         {
-            if (visualElement.ID == null)
+            //Convert map devices into PackagedDevices
+            List<ExportableDevice> devices = new List<ExportableDevice>();
+            foreach (MapCommandToken.VisualElement visualElement in response)
             {
-                continue;
+                if (visualElement.ID == null)
+                {
+                    continue;
+                }
+
+                string visualElementId = visualElement.ID.Type.ToString();
+                if (visualElementId.Equals(Constants.objectTypeCamera))
+                {
+                    ActiveViewZone activeViewZone = GetViewZoneFromVisualElement(visualElement);
+                    PositionMapRemote position = CalculatePositionForExport(visualElement);
+
+                    devices.Add(new ExportableCamera(visualElement.ID.ID, ServerId.ToString(), visualElement.Name, position, activeViewZone));
+                }
+                else if (visualElementId.Equals(Constants.objectTypeMicrophone))
+                {
+                    PositionMapRemote position = CalculatePositionForExport(visualElement);
+
+                    devices.Add(new ExportableMicrophone(visualElement.ID.ID, ServerId.ToString(), visualElement.Name, position));
+                }
+                else if (visualElementId.Equals(Constants.objectTypeOutput))
+                {
+                    PositionMapRemote position = CalculatePositionForExport(visualElement);
+
+                    devices.Add(new ExportableOutput(visualElement.ID.ID, ServerId.ToString(), visualElement.Name, position));
+                }
+                else if (visualElementId.Equals(Constants.objectTypeAccessControlUnit))
+                {
+                    PositionMapRemote position = CalculatePositionForExport(visualElement);
+
+                    devices.Add(new ExportableAccessControlUnit(visualElement.ID.ID, ServerId.ToString(), visualElement.Name, position));
+                }
+                else if (!_ignoredMapObjectIds.Contains(visualElementId))
+                {
+                    PositionMapRemote position = CalculatePositionForExport(visualElement);
+
+                    devices.Add(new ExportablePlugin(visualElement.ID.ID, visualElementId, ServerId.ToString(), visualElement.Name, position));
+                }
             }
 
-            string visualElementId = visualElement.ID.Type.ToString();
-            if (visualElementId.Equals(Constants.objectTypeCamera))
-            {
-                ActiveViewZone activeViewZone = GetViewZoneFromVisualElement(visualElement);
-                PositionMapRemote position = CalculatePositionForExport(visualElement);
-
-                devices.Add(new ExportableCamera(visualElement.ID.ID, ServerId.ToString(), visualElement.Name, position, activeViewZone));
-            }
-            else if (visualElementId.Equals(Constants.objectTypeMicrophone))
-            {
-                PositionMapRemote position = CalculatePositionForExport(visualElement);
-
-                devices.Add(new ExportableMicrophone(visualElement.ID.ID, ServerId.ToString(), visualElement.Name, position));
-            }
-            else if (visualElementId.Equals(Constants.objectTypeOutput))
-            {
-                PositionMapRemote position = CalculatePositionForExport(visualElement);
-
-                devices.Add(new ExportableOutput(visualElement.ID.ID, ServerId.ToString(), visualElement.Name, position));
-            }
-            else if (visualElementId.Equals(Constants.objectTypeAccessControlUnit))
-            {
-                PositionMapRemote position = CalculatePositionForExport(visualElement);
-
-                devices.Add(new ExportableAccessControlUnit(visualElement.ID.ID, ServerId.ToString(), visualElement.Name, position));
-            }
-            else if (!_ignoredMapObjectIds.Contains(visualElementId))
-            {
-                PositionMapRemote position = CalculatePositionForExport(visualElement);
-
-                devices.Add(new ExportablePlugin(visualElement.ID.ID, visualElementId, ServerId.ToString(), visualElement.Name, position));
-            }
+            // The devices XML is built before the flag is raised, so DevicesXML is filled by the time
+            // the save continues.
+            GenerateXML(devices);
         }
-
-        // The devices XML is built before the flag is raised, so DevicesXML is filled by the time
-        // the save continues.
-        GenerateXML(devices);
-        // The two replies can arrive from the comm thread, so the flags are read and written only
-        // under the lock.
-        lock (_lockObject)
+        catch
         {
-            _devicesExported = true;
-            UpdateExportProgress();
+            _exportFailed = true;
+            throw;
+        }
+        finally
+        {
+            // The two replies can arrive from the comm thread, so the flags are read and written only
+            // under the lock.
+            lock (_lockObject)
+            {
+                _devicesExported = true;
+                UpdateExportProgress();
+            }
         }
     }
 
