@@ -237,7 +237,7 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.Windows.GisMapSetup
                 result = await DoDeleteCustomLayers(reversedLayers.Where(i => i.IsDeleted));
                 
                 //then update
-                result |= DoUpdateCustomLayers(reversedLayers.Where(i => !i.IsDeleted || i.IsDirty));
+                result |= DoUpdateCustomLayers(reversedLayers.Where(i => !i.IsDeleted));
 
                 //and only after that we can process re-ordering
                 result |= DoReorderCustomLayers(reversedLayers.Where(i => !i.IsDeleted).Select(i => new Tuple<Guid, string>(i.ItemId, i.Name)));
