@@ -334,11 +334,17 @@ namespace VideoOS.Common.Utilities.AviManager
         /// </summary>
         public void Close()
         {
+            if (m_AviFile == 0)
+                return;
+
             foreach (AviStream stream in m_Streams)
                 stream.Close();
+            m_Streams.Clear();
 
             NativeMethods.ICClose(m_hCompressor);
+            m_hCompressor = IntPtr.Zero;
             NativeMethods.AVIFileRelease(m_AviFile);
+            m_AviFile = 0;
             NativeMethods.AVIFileExit();
         }
 
