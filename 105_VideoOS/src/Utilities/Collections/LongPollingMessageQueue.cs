@@ -160,8 +160,16 @@ namespace VideoOS.Utilities.Collections
                 {
                     // Nothing available: park the request so Enqueue or the timeout timer
                     // completes it; on timeout the result may be empty.
-                    _tcs = tcs;
-                    StartTimeoutTimer(timeout, dequeueTask);
+                    Interlocked.Exchange(ref _tcs, tcs);
+                    // A message enqueued while the request was being parked is taken back here.
+                    if (!_eventQueue.IsEmpty && Interlocked.CompareExchange(ref _tcs, null, tcs) == tcs)
+                    {
+                        tcs.SetResult(DequeueAllAvailable());
+                    }
+                    else
+                    {
+                        StartTimeoutTimer(timeout, dequeueTask);
+                    }
                 }
             }
             return dequeueTask;

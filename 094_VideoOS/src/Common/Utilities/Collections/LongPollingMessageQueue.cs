@@ -146,8 +146,16 @@ namespace VideoOS.Common.Utilities.Collections
                 }
                 else
                 {
-                    _tcs = tcs;
-                    StartTimeoutTimer(timeout, task);
+                    Interlocked.Exchange(ref _tcs, tcs);
+                    // A message enqueued while the waiter was being stored is taken back here.
+                    if (!_eventQueue.IsEmpty && Interlocked.CompareExchange(ref _tcs, null, tcs) == tcs)
+                    {
+                        tcs.SetResult(DequeueAllAvailable());
+                    }
+                    else
+                    {
+                        StartTimeoutTimer(timeout, task);
+                    }
                 }
             }
             return task;
