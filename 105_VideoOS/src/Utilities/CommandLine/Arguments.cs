@@ -62,6 +62,12 @@ namespace VideoOS.Utilities.CommandLine
                     // Found just a parameter ==> set its value to "true"
                     case 2:
                         {
+                            // "name=value" without a leading dash or slash is read as "-name=value".
+                            if (aParts[0].Length > 0)
+                            {
+                                aParts = new[] { "", aParts[0], aParts[1] };
+                                goto case 3;
+                            }
                             // A new name closes the previous one, which had no value, as a switch
                             // set to "true".
                             if (aParamName != null)
@@ -163,9 +169,13 @@ namespace VideoOS.Utilities.CommandLine
 
                 if (notIncluded != null && notIncluded.Contains(lowerKey))
                     continue;
-                // Every key is written with one dash and a space, and values are not quoted, so a
-                // value containing spaces will split when parsed again.
-                sb.Append("-" + key + " " + Parameters[key] + " ");
+                // Every key is written with one dash and a space. A value containing spaces is
+                // quoted, unless a caller already quoted it, so it stays one argument when parsed
+                // again.
+                string value = Parameters[key];
+                if (value != null && value.Contains(" ") && !value.StartsWith("\""))
+                    value = "\"" + value + "\"";
+                sb.Append("-" + key + " " + value + " ");
             }
             return sb.ToString();
         }

@@ -43,6 +43,11 @@ namespace VideoOS.Common.Utilities.CommandLine
                         }
                         continue;
                     case 2:
+                        if (Parts[0].Length > 0)
+                        {
+                            Parts = new string[] { "", Parts[0], Parts[1] };
+                            break;
+                        }
                         if (CurrentParameter != null)
                         {
                             if (!Parameters.ContainsKey(CurrentParameter))
@@ -117,7 +122,10 @@ namespace VideoOS.Common.Utilities.CommandLine
                 if (exclude != null && exclude.Contains(keyLower))
                     continue;
 
-                s.Append("-" + key + " " + Parameters[key] + " ");
+                string value = Parameters[key];
+                if (value != null && value.Contains(" "))
+                    value = "\"" + value + "\"";
+                s.Append("-" + key + " " + value + " ");
             }
 
             return s.ToString();
