@@ -121,7 +121,8 @@ namespace VideoOS.Utilities.Network
                     try
                     {
                         // Using Internet Stream/TCP socket
-                        Socket sock = new Socket(remoteAddress.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+                        using (Socket sock = new Socket(remoteAddress.AddressFamily, SocketType.Stream, ProtocolType.Tcp))
+                        {
                         // Binding before Connect forces the connection to leave from this
                         // particular local address, which is what makes a successful connect
                         // identify the route.
@@ -130,6 +131,7 @@ namespace VideoOS.Utilities.Network
                         // if it goes through to here, this means it's successful
                         retVal = addressInformation.Address;
                         return retVal;
+                        }
                     }
                     catch(OutOfMemoryException)
                     {
@@ -240,20 +242,24 @@ namespace VideoOS.Utilities.Network
 
         private static bool IsNatRequestIPv6(IPAddress remoteIPAddress, UnicastIPAddressInformation localAddress)
         {
-            // with IPv6 to determine if it is NAT situation we need to know first 4 bytes of the IP address (i.e. network portion)
+            // with IPv6 to determine if it is NAT situation we need to know first 4 groups (8 bytes) of the IP address (i.e. network portion)
             // and compare it to the client address supplied
             // Video Recieving server is in the same LAN environment, and all computers/ip cameras etc should be in the same LAN
 
-            string[] remoteArray = remoteIPAddress.ToString().Split(':');
-            // The fourth colon-separated group of the textual form is compared case-insensitively.
-            // Compressed forms such as "fe80::1" split into fewer or shifted groups, so the
-            // compared group is only positional in the text.
-            string[] localArray = localAddress.Address.ToString().Split(':');
+            byte[] remoteArray = remoteIPAddress.GetAddressBytes();
+            // The first four 16-bit groups (the first 8 bytes) of the binary address form the
+            // compared network portion, independent of how the address is written as text.
+            byte[] localArray = localAddress.Address.GetAddressBytes();
 
-            if (remoteArray.Length < 4 || localArray.Length < 4)
+            if (remoteArray.Length < 8 || localArray.Length < 8)
                 return false;
-            // Different fourth groups mean different networks and the request is reported as NAT.
-            return (!(String.Compare(remoteArray[3], localArray[3], true, System.Globalization.CultureInfo.InvariantCulture) == 0));
+            // Different network portions mean different networks and the request is reported as NAT.
+            for (int index = 0; index < 8; index++)
+            {
+                if (remoteArray[index] != localArray[index])
+                    return true;
+            }
+            return false;
         }
 
         private static bool IsNatRequestIPv4(IPAddress remoteIPAddress, UnicastIPAddressInformation localAddress)
@@ -300,7 +306,7 @@ namespace VideoOS.Utilities.Network
                 // An unparseable serverHostAddress, or one of another family, skips this filter
                 // and accepts the first IPv4 entry; the compare would throw on a family mismatch,
                 // so only same-family addresses reach it.
-                if (IPAddress.TryParse(serverHostAddress, out localAddress))
+                if (IPAddress.TryParse(serverHostAddress, out localAddress) && localAddress.AddressFamily == unicastIPAddressInformation.Address.AddressFamily)
                 {
                     if (IPAddressCompare(localAddress, unicastIPAddressInformation.Address) != 0)
                         continue;
@@ -319,7 +325,7 @@ namespace VideoOS.Utilities.Network
                     continue;
                 }
                 IPAddress localAddress;
-                if (IPAddress.TryParse(serverHostAddress, out localAddress))
+                if (IPAddress.TryParse(serverHostAddress, out localAddress) && localAddress.AddressFamily == unicastIPAddressInformation.Address.AddressFamily)
                 {
                     if (IPAddressCompare(localAddress, unicastIPAddressInformation.Address) != 0)
                         continue;
