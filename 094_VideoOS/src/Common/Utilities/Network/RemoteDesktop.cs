@@ -78,7 +78,7 @@ namespace VideoOS.Common.Utilities.Network
             rdpFileContent.AppendLine("connect to console:i:1");
 
             // Save RDP file
-            string rdpFile = Path.Combine(Path.GetTempPath(), server.Host);
+            string rdpFile = Path.Combine(Path.GetTempPath(), server.Host + ".rdp");
             using (StreamWriter sw = new StreamWriter(rdpFile, false))
             {
                 sw.Write(rdpFileContent.ToString());
