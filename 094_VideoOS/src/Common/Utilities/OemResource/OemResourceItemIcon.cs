@@ -72,8 +72,8 @@ namespace VideoOS.Common.Utilities.OemResource
                     return "Icon";
                 else
                 {
-                    ImageConverter converter = new ImageConverter();
-                    MemoryStream s = (MemoryStream) converter.ConvertTo(ResourceValue, typeof (MemoryStream));
+                    MemoryStream s = new MemoryStream();
+                    ResourceValue.Save(s);
                     return s.ToArray().Length + " bytes";
                 }
             }
