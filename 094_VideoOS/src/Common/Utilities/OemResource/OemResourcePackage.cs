@@ -106,7 +106,7 @@ namespace VideoOS.Common.Utilities.OemResource
         {
             get
             {
-                return _oemResourceItemsDictionary;
+                return _oemResourceItemsDictionary.Values;
             }
         }
 
