@@ -24,7 +24,7 @@ namespace VideoOS.Diagnostics.Logging.Loggers
 		{
 			// The cast to the NSpring CompositeLogger relies on the constructor, which only
 			// accepts that type.
-			this._logger.AddChild(childLogger);
+			((NSpring.Logging.Loggers.CompositeLogger)this._logger).AddChild(childLogger);
 		}
 	}
 }
