@@ -308,6 +308,10 @@ namespace VideoOS.Diagnostics.Logging.Loggers
             }
             finally
             {
+                if (trcFile != null)
+                {
+                    trcFile.Close();
+                }
                 if (lockTaken)
                 {
                     Monitor.Exit(_fileAccessLock);
@@ -412,6 +416,10 @@ namespace VideoOS.Diagnostics.Logging.Loggers
             }
             finally
             {
+                if (trcFile != null)
+                {
+                    trcFile.Close();
+                }
                 if (lockTaken)
                 {
                     Monitor.Exit(_fileAccessLock);
