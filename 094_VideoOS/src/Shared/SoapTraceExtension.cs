@@ -90,6 +90,8 @@ namespace VideoOS.Shared
                 FileStream fs=null;
                 lock(_fileAccessLock)
                 {
+                    try
+                    {
                     // Try to find a file that is not in use by someone else!
                     do
                     {
@@ -145,6 +147,11 @@ namespace VideoOS.Shared
                     w.WriteLine(rootNodeEnd);
                     w.Flush();
                     w.Close();
+                    }
+                    finally
+                    {
+                        if (fs != null) fs.Close();
+                    }
                 }
             }
             catch(Exception)
@@ -171,6 +178,8 @@ namespace VideoOS.Shared
                 FileStream fs=null;
                 lock(_fileAccessLock)
                 {
+                    try
+                    {
                     // Try to find a file that is not in use by someone else!
                     do
                     {
@@ -216,6 +225,11 @@ namespace VideoOS.Shared
                     w.WriteLine(rootNodeEnd);
                     w.Flush();
                     w.Close();
+                    }
+                    finally
+                    {
+                        if (fs != null) fs.Close();
+                    }
                 }
             }
             catch(Exception)

@@ -89,6 +89,8 @@ namespace VideoOS.Shared
                 FileStream fs = null;
                 lock (_fileAccessLock)
                 {
+                    try
+                    {
                     // Opening fails with IOException while another process holds the file; each
                     // failure moves to the next suffix and tries again.
                     do
@@ -155,6 +157,14 @@ namespace VideoOS.Shared
 
                     // Clean up
                     sw.Close();
+                    }
+                    finally
+                    {
+                        if (fs != null)
+                        {
+                            fs.Close();
+                        }
+                    }
                 }
             }
             catch (Exception)
@@ -182,6 +192,8 @@ namespace VideoOS.Shared
                 FileStream fs = null;
                 lock (_fileAccessLock)
                 {
+                    try
+                    {
                     do
                     {
                         try
@@ -244,6 +256,14 @@ namespace VideoOS.Shared
 
                     // Clean up
                     sw.Close();
+                    }
+                    finally
+                    {
+                        if (fs != null)
+                        {
+                            fs.Close();
+                        }
+                    }
                 }
             }
             catch (Exception)
