@@ -37,9 +37,8 @@ namespace VideoOS.Mobile.Portable.Http.HttpMessage
             get { return string.Format(HttpConstants.StartLineFormat, HttpVersion, (int)StatusCode, StatusDescription); }
             set
             {
-                // A reason phrase with spaces keeps only its first word; a non-numeric code
-                // throws.
-                string[] splitted = value.Split(" ".ToCharArray());
+                // A non-numeric code throws.
+                string[] splitted = value.Split(" ".ToCharArray(), 3);
                 HttpVersion = splitted[0];
                 StatusCode = (HttpStatuses)int.Parse(splitted[1]);
                 StatusDescription = splitted[2];
@@ -80,7 +79,7 @@ namespace VideoOS.Mobile.Portable.Http.HttpMessage
                     using (var messageReader = new StringReader(message))
                     {
                         string packageStartLine = messageReader.ReadLine();
-                        string[] packageStartLineSplit = packageStartLine.Split(" ".ToCharArray());
+                        string[] packageStartLineSplit = packageStartLine.Split(" ".ToCharArray(), 3);
                         // Version match here is case-sensitive, unlike the request parser.
                         if (packageStartLineSplit.Length == 3 && packageStartLineSplit[0].Equals(HttpConstants.HttpVersion11))
                         {
