@@ -64,10 +64,11 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
                 var hashCode = EventId.GetHashCode();
                 hashCode = (hashCode*397) ^ DeviceId.GetHashCode();
                 hashCode = (hashCode*397) ^ (Message != null ? Message.GetHashCode() : 0);
-                // Uses the list's reference hash, while Equals compares list contents. Two equal
-                // instances can therefore hash differently, which matters when these are used as
-                // dictionary or set keys.
-                hashCode = (hashCode*397) ^ (MessageArgsList != null ? MessageArgsList.GetHashCode() : 0);
+                // Hashes the list's contents in order, matching the comparison done in Equals.
+                foreach (var arg in MessageArgsList)
+                {
+                    hashCode = (hashCode*397) ^ (arg != null ? arg.GetHashCode() : 0);
+                }
                 hashCode = (hashCode*397) ^ SourceTypes.GetHashCode();
                 return hashCode;
             }
@@ -86,9 +87,14 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
             {
                 return 0;
             }
-            // Returns the dictionary's reference hash, which does not reflect the content
+            // Hashes only the states present, which stays consistent with the content
             // comparison done in Equals.
-            return Devices.GetHashCode();
+            var hashCode = 0;
+            foreach (var state in Devices.Keys)
+            {
+                hashCode ^= state.GetHashCode();
+            }
+            return hashCode;
         }
 
         public NotifiedDevicesConfiguration()
@@ -187,8 +193,11 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
             unchecked
             {
                 var hashCode = _configuration != null ? _configuration.GetHashCode() : 0;
-                // Uses the list's reference hash, while Equals compares its contents.
-                hashCode = (hashCode*397) ^ (_notifications != null ? _notifications.GetHashCode() : 0);
+                // Hashes the list's contents in order, matching the comparison done in Equals.
+                foreach (var notification in _notifications)
+                {
+                    hashCode = (hashCode*397) ^ (notification != null ? notification.GetHashCode() : 0);
+                }
                 hashCode = (hashCode*397) ^ ServerId.GetHashCode();
                 hashCode = (hashCode*397) ^ (ValidationSLC != null ? ValidationSLC.GetHashCode() : 0);
                 hashCode = (hashCode*397) ^ Timestamp.GetHashCode();
