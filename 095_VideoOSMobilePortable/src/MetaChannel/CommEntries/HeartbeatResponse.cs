@@ -50,10 +50,9 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
         {
             unchecked
             {
-                // Uses the lists' reference hashes, while Equals compares their contents. Equal
-                // responses can therefore hash differently.
-                var hashCode = _unregisteredDevices != null ? _unregisteredDevices.GetHashCode() : 0;
-                hashCode = (hashCode*397) ^ (_unrecognizedDevices != null ? _unrecognizedDevices.GetHashCode() : 0);
+                // Hashes the lists' contents in order, matching how Equals compares them.
+                var hashCode = _unregisteredDevices != null ? _unregisteredDevices.Aggregate(0, (h, g) => unchecked((h*397) ^ g.GetHashCode())) : 0;
+                hashCode = (hashCode*397) ^ (_unrecognizedDevices != null ? _unrecognizedDevices.Aggregate(0, (h, g) => unchecked((h*397) ^ g.GetHashCode())) : 0);
                 hashCode = (hashCode*397) ^ AcknowledgedTimestamp.GetHashCode();
                 hashCode = (hashCode*397) ^ (int) HeartbeatResult;
                 hashCode = (hashCode*397) ^ (HeartbeatOnly ? 1 : 0);
