@@ -114,7 +114,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
 
         /// <summary>
         /// A shallow copy: the collections and the nested entry are shared with the source, not
-        /// cloned. ExpirationTime and ExportEntries are not copied and keep their current values.
+        /// cloned.
         /// entry must not be null.
         /// </summary>
         public void InitFromEntry(IInvestigationEntry entry)
@@ -130,7 +130,9 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
             PreviousParams = entry.PreviousParams;
             CreatedAt = entry.CreatedAt;
             ModifiedAt = entry.ModifiedAt;
+            ExpirationTime = entry.ExpirationTime;
             Exports = entry.Exports;
+            ExportEntries = entry.ExportEntries;
             CreatedBy = entry.CreatedBy;
             ContainsAudio = entry.ContainsAudio;
         }
@@ -140,8 +142,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
         }
 
         /// <summary>
-        /// Builds a copy through InitFromEntry, so it takes the same shallow-copy rules and skips
-        /// the same fields.
+        /// Builds a copy through InitFromEntry, so it takes the same shallow-copy rules.
         /// </summary>
         public InvestigationEntryImplementer(IInvestigationEntry entry)
         {
