@@ -185,6 +185,11 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
                 {
                     export.FileName = properties["FileName"];
                 }
+                //CameraName
+                if (properties.ContainsKey("CameraName"))
+                {
+                    export.CameraName = properties["CameraName"];
+                }
                 //State
                 if (properties.ContainsKey("State"))
                 {
