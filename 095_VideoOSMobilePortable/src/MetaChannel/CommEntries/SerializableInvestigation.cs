@@ -303,13 +303,16 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
                 camera.CameraName = cameraItem.Name;
                 try
                 {
-                    // The audio links are read only when both keys are present. A camera written
-                    // with only one of them gets neither.
-                    if (cameraItem.Properties.ContainsKey("RelatedMicrophone") && cameraItem.Properties.ContainsKey("RelatedSpeaker"))
+                    // Each audio link is read when its own key is present, so a camera written
+                    // with only one of them keeps that one.
+                    if (cameraItem.Properties.ContainsKey("RelatedMicrophone"))
                     {
                         // Parse errors on either Guid are swallowed. A microphone may already be
                         // set when the speaker fails to parse.
                         camera.RelatedMicrophone = Guid.Parse(cameraItem.Properties["RelatedMicrophone"]);
+                    }
+                    if (cameraItem.Properties.ContainsKey("RelatedSpeaker"))
+                    {
                         camera.RelatedSpeaker = Guid.Parse(cameraItem.Properties["RelatedSpeaker"]);
                     }
                 }
