@@ -43,8 +43,9 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
                 var value = Factory.CreateValue(reader.Value);
                 Add(key, value);
             }
-            // Returns the reader to the element so the caller can continue after the attributes.
+            // Returns the reader to the element and moves past it so the caller continues with the next node.
             reader.MoveToElement();
+            reader.Skip();
         }
 
         public void WriteXml(XmlWriter writer)
