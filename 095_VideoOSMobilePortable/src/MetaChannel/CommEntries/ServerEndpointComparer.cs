@@ -24,9 +24,9 @@ namespace VideoOS.Mobile.Portable.MetaChannel.CommEntries
 
         public int GetHashCode(ServerEndpoint obj)
         {
-            // The hash uses the case-sensitive string hash, so two connection strings that differ
-            // only in case are equal here but may hash differently.
-            return obj.ConnectionString.GetHashCode() ^ obj.Type.GetHashCode();
+            // The hash ignores case under the current culture, so two connection strings that differ
+            // only in case are equal here and hash the same.
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(obj.ConnectionString) ^ obj.Type.GetHashCode();
         
         }
     }
