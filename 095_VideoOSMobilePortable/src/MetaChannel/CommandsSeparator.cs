@@ -59,8 +59,8 @@ namespace VideoOS.Mobile.Portable.MetaChannel
     {
       // Input and output parameters are both turned into dictionaries so that handlers can read
       // them by key.
-      tCommEntry.Command.ConvertToDictionary(Command.ParamsType.Input);
-      tCommEntry.Command.ConvertToDictionary(Command.ParamsType.Output);
+      tCommEntry.Command?.ConvertToDictionary(Command.ParamsType.Input);
+      tCommEntry.Command?.ConvertToDictionary(Command.ParamsType.Output);
     }
 
     static System.Xml.XmlReaderSettings XmlReaderSettings => SecurityXmlReaderSettings.Settings;
