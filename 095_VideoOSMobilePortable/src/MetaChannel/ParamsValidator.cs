@@ -70,7 +70,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel
       // Command-specific limits are merged with the common ones; the true argument is passed to
       // AddRange, presumably so command values win where keys clash.
       var maxLengths =
-        ParamsValidatorHelper.CommandIndependentMaxParameterLengths.AddRange(
+        new Dictionary<string, int>(ParamsValidatorHelper.CommandIndependentMaxParameterLengths).AddRange(
           CommandsHelper.GetCommandMetaData(_commandKind).MaxParameterLengths, true);
 
       // A null value never counts as too long here, because null > n is false. It only fails when
