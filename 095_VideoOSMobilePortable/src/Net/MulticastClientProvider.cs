@@ -25,7 +25,7 @@ namespace VideoOS.Mobile.Portable.Net
 
         /// <summary>
         /// New adapters are added on every call, but adapters that have gone away are never removed
-        /// here. The returned view is live, so it changes if clients are added or removed later.
+        /// here. The returned list is a snapshot, so it does not change if clients are added or removed later.
         /// </summary>
         public IEnumerable<IMulticastClient> GetClients()
         {
@@ -39,7 +39,10 @@ namespace VideoOS.Mobile.Portable.Net
                 AddNetworkInterface(item);
             }
 
-            return _clients.Values;
+            lock (_lockObject)
+            {
+                return new List<IMulticastClient>(_clients.Values);
+            }
         }
 
         /// <summary>
