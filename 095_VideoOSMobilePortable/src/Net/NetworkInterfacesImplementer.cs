@@ -33,7 +33,10 @@ namespace VideoOS.Mobile.Portable.Net
 
                             var properties = new NetworkInterfaceProperties()
                             {
-                                Index = @interface.GetIPProperties().GetIPv4Properties().Index,
+                                // An adapter without IPv4 configuration has no IPv4 properties; its index then
+                                // comes from the IPv6 properties (both give the interface's one index).
+                                Index = @interface.GetIPProperties().GetIPv4Properties()?.Index
+                                    ?? @interface.GetIPProperties().GetIPv6Properties().Index,
                                 Address =
                                     new global::VideoOS.Mobile.Portable.Net.IPAddress()
                                     {AddressFamily = af, Address = addressString}

@@ -29,9 +29,9 @@ namespace VideoOS.Mobile.Windows.Net
 
                             string ipAddress = ip.Address.ToString();
 
-                            // Index comes from the IPv4 properties even for IPv6 entries, so every
-                            // address of one interface shares the same index.
-                            networkInterfacesProperties.Add(new NetworkInterfaceProperties() { Index = networkInterface.GetIPProperties().GetIPv4Properties().Index, Address = new Portable.Net.IPAddress() { Address = ipAddress, AddressFamily = addressFamily } }); 
+                            // Index comes from the IPv4 properties, or from the IPv6 properties on an
+                            // adapter without IPv4 configuration (both give the interface's one index).
+                            networkInterfacesProperties.Add(new NetworkInterfaceProperties() { Index = networkInterface.GetIPProperties().GetIPv4Properties()?.Index ?? networkInterface.GetIPProperties().GetIPv6Properties().Index, Address = new Portable.Net.IPAddress() { Address = ipAddress, AddressFamily = addressFamily } }); 
                         }
                     }
                 }
