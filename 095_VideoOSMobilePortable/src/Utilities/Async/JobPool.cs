@@ -75,6 +75,7 @@ namespace VideoOS.Mobile.Portable.Utilities.Async
             // running gives -1.
             if (performedAsync || strategy==DoJobStrategy.AlwaysAsync)
             {
+                performedAsync = true;
                 lock (_locker)
                 {
                     // The slot is taken before the task starts, so AsyncJobCompleted cannot run
