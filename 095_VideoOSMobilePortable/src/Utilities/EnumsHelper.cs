@@ -41,7 +41,7 @@ namespace VideoOS.Mobile.Portable.Utilities
                     if (string.Compare(szInput, attr.Description, StringComparison.OrdinalIgnoreCase) == 0)
                         return (T) fieldInfo.GetValue(null);
                 }
-                if (!attrs.Any() && string.Compare(szInput, fieldInfo.GetValue(null).ToString(),
+                if (!attrs.Any() && string.Compare(szInput, fieldInfo.Name,
                         StringComparison.OrdinalIgnoreCase) == 0)
                 {
                     return (T) fieldInfo.GetValue(null);
