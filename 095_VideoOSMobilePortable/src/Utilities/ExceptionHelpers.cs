@@ -39,9 +39,9 @@ namespace VideoOS.Mobile.Portable.Utilities
                 try
                 {
                     PropertyInfo propertyInfo = typeof(Exception).GetRuntimeProperty("HResult");
-                    // The value is read only when the getter is static and private, so an ordinary
-                    // instance property getter leaves the result at 0.
-                    if (propertyInfo.GetMethod.IsStatic && propertyInfo.GetMethod.IsPrivate)
+                    // The value is read only when the getter is an instance getter, whatever its
+                    // visibility; a static getter leaves the result at 0.
+                    if (!propertyInfo.GetMethod.IsStatic)
                     {
                         result = (int)propertyInfo.GetValue(_base);
                     }

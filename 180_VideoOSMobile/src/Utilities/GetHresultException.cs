@@ -26,7 +26,7 @@ namespace VideoOS.Mobile.Utilities
         }
 
         /// <summary>
-        /// Reads Exception.HResult through reflection as a non-public instance property; any
+        /// Reads Exception.HResult through reflection as an instance property, public or not; any
         /// failure, including a null exception, yields 0.
         /// </summary>
         public int GetHresult
@@ -38,7 +38,7 @@ namespace VideoOS.Mobile.Utilities
                 try
                 {
                     var pi = typeof(Exception).GetProperty("HResult",
-                                                           BindingFlags.Instance | BindingFlags.NonPublic |
+                                                           BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic |
                                                            BindingFlags.GetProperty);
 
                     hResult = (int) pi.GetValue(_base, null);
