@@ -25,9 +25,9 @@ namespace VideoOS.Mobile.Portable.Utilities
         public TimeSpan MinMeasure => new TimeSpan(_minMeasure.Ticks);
 
         /// <summary>
-        /// With no measures this divides by zero, giving NaN and making FromMilliseconds throw.
+        /// With no measures this returns zero.
         /// </summary>
-        public TimeSpan AverageMeasure => TimeSpan.FromMilliseconds(_totalTime.TotalMilliseconds/_totalMeasures);
+        public TimeSpan AverageMeasure => _totalMeasures == 0 ? TimeSpan.Zero : TimeSpan.FromMilliseconds(_totalTime.TotalMilliseconds/_totalMeasures);
 
         public ExecutionTimeMeter()
         {
