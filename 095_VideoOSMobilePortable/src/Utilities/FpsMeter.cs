@@ -38,8 +38,8 @@ namespace VideoOS.Mobile.Portable.Utilities
                         currTimespan = _timeSpan;
                     if (_dateTimes.Count == 0)
                         return 0;
-                    // Reset only moves the start time and keeps queued frames, so right after a
-                    // reset the rate can read high.
+                    // Reset clears queued frames and moves the start time, so the rate starts
+                    // again from zero.
                     return _dateTimes.Count/(double) (currTimespan.TotalMilliseconds)*1000;
                 }
             }
@@ -63,7 +63,11 @@ namespace VideoOS.Mobile.Portable.Utilities
 
         public void Reset()
         {
-            InitStartTime();
+            lock (_dequeueLock)
+            {
+                _dateTimes.Clear();
+                InitStartTime();
+            }
         }
 
         public void OnFrame()
