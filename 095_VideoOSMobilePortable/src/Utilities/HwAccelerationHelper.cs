@@ -86,15 +86,14 @@ namespace VideoOS.Mobile.Portable.Utilities
 
         public static bool HasAcceleration(ServerStatus status, string accelerationType)
         {
-            // Unlike the counting method this does not guard against a null status, user list or
-            // decoding status.
+            // Unlike the counting method this does not guard against a null status or user list.
             return status.MobileUsers.Exists(user => user.UserConnections.Exists(stream => HasAcceleration(stream, accelerationType)));
         }
 
         public static bool HasAcceleration(UserConnection stream, string accelerationType)
         {
             // Ordinal, case-sensitive exact match, so a prefix match does not count.
-            return stream.HardwareDecodingStatus.Equals(accelerationType);
+            return string.Equals(stream.HardwareDecodingStatus, accelerationType);
         }
     }
 }
