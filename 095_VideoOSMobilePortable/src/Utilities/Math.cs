@@ -238,11 +238,11 @@ namespace VideoOS.Mobile.Portable.Utilities
         public static double PutInRange(double start, double end, double value)
         {
             double length = end - start;
-            // The cast truncates toward zero, so values below start need one extra decrement to
+            // The cast truncates toward zero, so a result still below start needs one extra decrement to
             // wrap forward. With range [0, 360): 750 gives n = 2 and returns 30; -30 gives n = -1
             // and returns 330. Requires end > start.
             long n = (long)((value - start) / length);
-            if (value < start) n--;
+            if (value - n * length < start) n--;
             return value - n * length;
         }
         /// <summary>
