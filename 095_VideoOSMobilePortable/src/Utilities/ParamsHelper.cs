@@ -239,7 +239,7 @@ namespace VideoOS.Mobile.Portable.Utilities
         public static string TimeSpanConvertionTo(TimeSpan value)
         {
             // Writes milliseconds, the unit TimeSpanConvertion reads.
-            return value.TotalMilliseconds.ToString();
+            return value.TotalMilliseconds.ToString(CultureInfo.InvariantCulture);
         }
 
         public static string LongConvertionTo(long value)
