@@ -132,7 +132,13 @@ namespace VideoOS.Mobile.Portable.Utilities.ProxyPattern
             // Disposes every proxy handed out; the underlying items are not touched directly here.
             foreach (var itemHolder in itemHolders)
             {
-                foreach (var proxyHolder in itemHolder.Proxies)
+                ProxyItemHolder<TI, TKey>[] proxyHolders;
+                lock (_proxiesLocker)
+                {
+                    proxyHolders = itemHolder.Proxies.ToArray();
+                }
+
+                foreach (var proxyHolder in proxyHolders)
                 {
                     proxyHolder.Item.Dispose();
                 }
