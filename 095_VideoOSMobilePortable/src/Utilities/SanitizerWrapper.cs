@@ -94,9 +94,9 @@ namespace VideoOS.Mobile.Portable.Utilities
         /// <param name="replacingCharacter">Overrides <see cref="ReplacingCharacter"/> value for this execution.</param>
         public string SanitizeString(string input, string invalidCharacters = null, char replacingCharacter = default)
         {
-            // Null falls back to the instance characters. The replacement char '\0' cannot be
+            // Null or "" falls back to the instance characters. The replacement char '\0' cannot be
             // chosen, because default means "use the instance value".
-            return CharactersSanitizer.SanitizedCustom(input, (invalidCharacters ?? _invalidCharacters), (replacingCharacter != default ? replacingCharacter : _replacingCharacter));
+            return CharactersSanitizer.SanitizedCustom(input, (string.IsNullOrEmpty(invalidCharacters) ? _invalidCharacters : invalidCharacters), (replacingCharacter != default ? replacingCharacter : _replacingCharacter));
         }
 
         /// <inheritdoc cref="SanitizeString"/>
