@@ -40,9 +40,9 @@ namespace VideoOS.Mobile.Portable.Utilities.Transaction
                 }
                 catch (Exception ex)
                 {
-                    // A throw from a StopActionOnFail step counts as Error, which does not stop
+                    // A throw from a step without StopActionOnFail counts as Error, which does not stop
                     // the loop or trigger rollback. Only Failed does that.
-                    executionResult.Add(step.StopActionOnFail ? TransactionResult.Error : TransactionResult.Failed);
+                    executionResult.Add(step.StopActionOnFail ? TransactionResult.Failed : TransactionResult.Error);
                     Log.Logger.Instance.Log(Log.LogContent.Error, $"{nameof(Transaction)}.{nameof(Execute)}()", ex.Message);
                     exceptions.Add(ex);
                 }
