@@ -9,7 +9,7 @@ namespace VideoOS.Mobile.Portable.Utilities
     {
         /// <summary>
         /// Each entry is a host prefix plus an optional check on the rest of the host after that
-        /// prefix. Only 172. needs the extra check.
+        /// prefix. Only 172. and fd need the extra check.
         /// </summary>
         public static readonly IEnumerable<Tuple<string, Func<string, bool>>> LocalAddressElements = new List<Tuple<string, Func<string, bool>>>
         {
@@ -17,6 +17,7 @@ namespace VideoOS.Mobile.Portable.Utilities
             new Tuple<string, Func<string, bool>>("172.", IsInRange16To31),
             new Tuple<string, Func<string, bool>>("192.168.", null),
             new Tuple<string, Func<string, bool>>("fc00", null),
+            new Tuple<string, Func<string, bool>>("fd", IsFourDigitIPv6Group),
             new Tuple<string, Func<string, bool>>("fe80", null),
             new Tuple<string, Func<string, bool>>("fec0", null)
         };
@@ -50,6 +51,14 @@ namespace VideoOS.Mobile.Portable.Utilities
         public static bool IsInRange16To31(string address)
         {
             return IsInRange(address, 16, 31);
+        }
+
+        /// <summary>
+        /// True when the first IPv6 group is four hex digits, i.e. two more after the prefix.
+        /// </summary>
+        private static bool IsFourDigitIPv6Group(string rest)
+        {
+            return rest.IndexOf(':') == 2;
         }
 
         public static bool IsLocalAddress(Uri address)
