@@ -42,17 +42,17 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Binary
             // The decoded degrees are clamped, so Longitude stays within -180 to 180 and Latitude
             // within -90 to 90.
             if (locationInfoExtension.CheckForMask(BinaryFrameHeaderHelper.LocationMembersFlags.Longitude))
-                Longitude = VideoOS.Mobile.Portable.Utilities.Math.PutInRange(-180d, 180d, locationInfoExtension.Longitude / (Double)HorizontalDimentionFactor);
+                Longitude = VideoOS.Mobile.Portable.Utilities.Math.PutInRange(-180d, 180d, unchecked((Int32)locationInfoExtension.Longitude) / (Double)HorizontalDimentionFactor);
             if (locationInfoExtension.CheckForMask(BinaryFrameHeaderHelper.LocationMembersFlags.Latitude))
-                Latitude = VideoOS.Mobile.Portable.Utilities.Math.PutInRange(-90d, 90d, locationInfoExtension.Latitude / (Double)HorizontalDimentionFactor);
+                Latitude = VideoOS.Mobile.Portable.Utilities.Math.PutInRange(-90d, 90d, unchecked((Int32)locationInfoExtension.Latitude) / (Double)HorizontalDimentionFactor);
             if (locationInfoExtension.CheckForMask(BinaryFrameHeaderHelper.LocationMembersFlags.Altitude))
-                Altitude = locationInfoExtension.Altitude / (Double)MtoCmFactor;
+                Altitude = unchecked((Int32)locationInfoExtension.Altitude) / (Double)MtoCmFactor;
             if (locationInfoExtension.CheckForMask(BinaryFrameHeaderHelper.LocationMembersFlags.HorizontalAccuracy))
                 HorizontalAccuracy = locationInfoExtension.HorizontalAccuracy / (Double)MtoCmFactor;
             if (locationInfoExtension.CheckForMask(BinaryFrameHeaderHelper.LocationMembersFlags.VerticalAccuracy))
                 VerticalAccuracy = locationInfoExtension.VerticalAccuracy / (Double)MtoCmFactor;
             if(locationInfoExtension.CheckForMask(BinaryFrameHeaderHelper.LocationMembersFlags.Azimuth))
-                Azimuth = VideoOS.Mobile.Portable.Utilities.Math.PutInRange(-180d, 180d, locationInfoExtension.Azimuth / (Double)HorizontalDimentionFactor);
+                Azimuth = VideoOS.Mobile.Portable.Utilities.Math.PutInRange(0d, 360d, locationInfoExtension.Azimuth / (Double)HorizontalDimentionFactor);
             if (locationInfoExtension.CheckForMask(BinaryFrameHeaderHelper.LocationMembersFlags.Speed))
                 Speed = locationInfoExtension.Speed / (Double)MtoCmFactor;
         }
@@ -84,14 +84,14 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Binary
 
             var setMask = new SetMask((BinaryFrameHeaderHelper.LocationMembersFlags flags) => headerLocationInfo.SetMask(flags));
 
-            // Values are clamped to a non-negative range before scaling, because a negative double
-            // cast to UInt32 does not produce a valid value. The clamp ranges here are 0 to 360
-            // and 0 to 180, not the -180 to 180 and -90 to 90 used in InitFrom.
-            CheckSet(ref headerLocationInfo.Longitude, Longitude, BinaryFrameHeaderHelper.LocationMembersFlags.Longitude, (double value) => (UInt32) (VideoOS.Mobile.Portable.Utilities.Math.PutInRange(0d, 360d, value) * HorizontalDimentionFactor), setMask);
-            CheckSet(ref headerLocationInfo.Latitude, Latitude, BinaryFrameHeaderHelper.LocationMembersFlags.Latitude, (double value) => (UInt32) (VideoOS.Mobile.Portable.Utilities.Math.PutInRange(0d, 180d, value) * HorizontalDimentionFactor), setMask);
+            // Longitude and Latitude are clamped to the -180 to 180 and -90 to 90 ranges used in
+            // InitFrom and stored as signed 32-bit values, because a negative double cast to
+            // UInt32 does not produce a valid value.
+            CheckSet(ref headerLocationInfo.Longitude, Longitude, BinaryFrameHeaderHelper.LocationMembersFlags.Longitude, (double value) => unchecked((UInt32)(Int32) (VideoOS.Mobile.Portable.Utilities.Math.PutInRange(-180d, 180d, value) * HorizontalDimentionFactor)), setMask);
+            CheckSet(ref headerLocationInfo.Latitude, Latitude, BinaryFrameHeaderHelper.LocationMembersFlags.Latitude, (double value) => unchecked((UInt32)(Int32) (VideoOS.Mobile.Portable.Utilities.Math.PutInRange(-90d, 90d, value) * HorizontalDimentionFactor)), setMask);
             // Rounded to the nearest centimeter, so 1.005 m becomes 100 or 101 depending on double
-            // rounding. Negative values are not clamped before the cast to UInt32.
-            CheckSet(ref headerLocationInfo.Altitude, Altitude, BinaryFrameHeaderHelper.LocationMembersFlags.Altitude, (double value) => (UInt32) (System.Math.Round(value * MtoCmFactor)), setMask);
+            // rounding. Negative values are stored as signed 32-bit values.
+            CheckSet(ref headerLocationInfo.Altitude, Altitude, BinaryFrameHeaderHelper.LocationMembersFlags.Altitude, (double value) => unchecked((UInt32)(Int32) (System.Math.Round(value * MtoCmFactor))), setMask);
             CheckSet(ref headerLocationInfo.HorizontalAccuracy, HorizontalAccuracy, BinaryFrameHeaderHelper.LocationMembersFlags.HorizontalAccuracy, (double value) => (UInt32) (System.Math.Round(value * MtoCmFactor)), setMask);
             CheckSet(ref headerLocationInfo.VerticalAccuracy, VerticalAccuracy, BinaryFrameHeaderHelper.LocationMembersFlags.VerticalAccuracy, (double value) => (UInt32) (System.Math.Round(value * MtoCmFactor)), setMask);
             CheckSet(ref headerLocationInfo.Azimuth, Azimuth, BinaryFrameHeaderHelper.LocationMembersFlags.Azimuth, (double value) => (UInt32) (VideoOS.Mobile.Portable.Utilities.Math.PutInRange(0d, 360d, value) * HorizontalDimentionFactor), setMask);
