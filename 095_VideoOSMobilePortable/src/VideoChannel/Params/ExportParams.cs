@@ -590,7 +590,8 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 ConvertParameterTo(dict, "KeepOriginals", _keepOriginals, ExportParamsHelper.ParamMask.KeepOriginals, ParamsHelper.BoolConvertionTo);
                 ConvertParameterTo(dict, "InvestigationId", _investigationId, ExportParamsHelper.ParamMask.InvestigationId);
                 ConvertParameterTo(dict, "ReExportFromId", _reExportFromId, ExportParamsHelper.ParamMask.ReExportFromId);
-                // Password, cameras and sub-export ids are not written through the dictionary.
+                ConvertParameterTo(dict, "Password", _password, ExportParamsHelper.ParamMask.Password);
+                // Cameras and sub-export ids are not written through the dictionary.
                 ConvertParameterTo(dict, "IncludeAudio", _includeAudio, ExportParamsHelper.ParamMask.IncludeAudio, ParamsHelper.BoolConvertionTo);
 
                 // The dictionary is written back before the loops below, because those loops
