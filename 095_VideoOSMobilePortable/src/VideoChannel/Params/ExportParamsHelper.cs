@@ -79,7 +79,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             /// Whether to include audio (IncludeAudio).
             /// </summary>
             [Description("IncludeAudio")]
-            IncludeAudio = 0x0090,
+            IncludeAudio = 0x1000,
 
             /// <summary>
             /// Id of an existing investigation where the export is included. If set, a new investigation will not be created.
@@ -166,10 +166,10 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
             DeleteInvestigationExportMandatory = ExportType | InvestigationId,
 
             /// <summary>
-            /// 0x0BFF covers every bit from 0x0001 to 0x0200 plus Password 0x0800; SubExportIds
-            /// 0x0400 is not included.
+            /// 0x1BFF covers every bit from 0x0001 to 0x0200 plus Password 0x0800 and IncludeAudio
+            /// 0x1000; SubExportIds 0x0400 is not included.
             /// </summary>
-            All = 0x0BFF
+            All = 0x1BFF
         }
     }
 }
