@@ -141,9 +141,8 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 ConvToString<PtzParamsHelper.PtzMoveTypes> convToMoveType = (x) => { return EnumsHelper.GetDescription(x); };
                 tCommand.ConvertToDictionary(Command.ParamsType.Input);
                 System.Collections.Generic.Dictionary<string, string> dictInputParams = tCommand.GetDictionary(Command.ParamsType.Input);
-                // The move type is written only when it holds the enum's default value; any other
-                // move type is not written here.
-                if (_ptzMoveType == default(PtzParamsHelper.PtzMoveTypes))
+                // The move type is written whenever its field is marked as set in the mask.
+                if (CheckForMask(PtzParamsHelper.ParamMask.PtzMoveType))
                     ConvertParameterTo(dictInputParams, "Type", _ptzMoveType, PtzParamsHelper.ParamMask.PtzMoveType, convToMoveType);
                 ConvertParameterTo(dictInputParams, "PtzMove", _ptzMove, PtzParamsHelper.ParamMask.PtzMove, convToMove);
                 // The gesture writes "Type" as well, so when both are set, whichever of the two
