@@ -109,7 +109,7 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
 				_paramMask |= (uint)SequenceParamsHelper.ParamMask.AfterCount;
 			}
 		}
-		readonly private System.Collections.Generic.List<Guid> _itemIds = new System.Collections.Generic.List<System.Guid>();
+		private System.Collections.Generic.List<Guid> _itemIds = new System.Collections.Generic.List<System.Guid>();
 		public System.Collections.Generic.IEnumerable<Guid> ItemIds
 		{
 			get { return _itemIds; }
@@ -431,12 +431,14 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
 		}
 
 		/// <summary>
-		/// This is a shallow copy: the clone shares the same _itemIds list, so SetItemIds on either
-		/// copy changes both.
+		/// The clone gets its own copy of the _itemIds list, so SetItemIds on either copy does not
+		/// change the other.
 		/// </summary>
 		public object Clone ()
 		{
-			return MemberwiseClone ();
+			var clone = (SequenceParams) MemberwiseClone ();
+			clone._itemIds = new System.Collections.Generic.List<Guid>(_itemIds);
+			return clone;
 		}
 
 		#endregion Public methods
