@@ -441,10 +441,9 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
         public object Clone()
         {
             // MemberwiseClone copies the mask, which may include the Endpoints bit. The clone
-            // still gets a new empty list, so its endpoints are not carried over even when that
-            // bit is set.
+            // gets its own list holding the same endpoints, so the two lists are not shared.
             var cloned = (ServerConfigurationParams)MemberwiseClone();
-            cloned._endpointList = new List<ServerEndpoint>();
+            cloned._endpointList = _endpointList == null ? null : new List<ServerEndpoint>(_endpointList);
             return cloned;
         }
 
