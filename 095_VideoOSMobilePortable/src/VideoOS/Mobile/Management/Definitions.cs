@@ -435,7 +435,7 @@ namespace VideoOS.Mobile.Management
         /// <summary>
         /// Registered deviceName
         /// </summary>
-        public const string RegisteredDeviceDeviceName = "RegisteredDeviceDeviceId";
+        public const string RegisteredDeviceDeviceName = "RegisteredDeviceDeviceName";
 
         /// <summary>
         /// Registered last logged in user
