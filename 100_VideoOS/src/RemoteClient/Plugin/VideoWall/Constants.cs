@@ -436,9 +436,9 @@ namespace VideoOS.RemoteClient.Plugin.VideoWall
 
                     using (Stream strem = System.Windows.Application.GetResourceStream(uri).Stream)
                     {
-                        // With BitmapCacheOption.Default the decoder may still read from the
-                        // stream later; the stream is disposed when the using block ends.
-                        icon = new IconBitmapDecoder(strem, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
+                        // With BitmapCacheOption.OnLoad the decoder reads all frames now, so the
+                        // stream can be disposed when the using block ends.
+                        icon = new IconBitmapDecoder(strem, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
                         BitmapFrame frame = icon.Frames[iconIndex];
 
                         // The decoder is cached only after the requested frame was read
