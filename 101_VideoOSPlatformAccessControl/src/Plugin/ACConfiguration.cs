@@ -224,11 +224,17 @@ namespace VideoOS.Platform.AccessControl.Plugin
                 }
 
                 var parentId = doorUnit.ParentUnitId;
+                var visitedParentIds = new HashSet<string>();
                 // The walk follows parents all the way up to the root. A parent cycle that skips
-                // the door check would loop forever, because only direct self-reference is
-                // rejected.
+                // the door check is rejected when a parent is reached a second time.
                 while (!string.IsNullOrWhiteSpace(parentId))
                 {
+                    if (!visitedParentIds.Add(parentId))
+                    {
+                        throw new ACConfigurationException("The parent chain of the door ACUnit '" + doorUnit.Name +
+                                                           "' contains a cycle.");
+                    }
+
                     var parent = (ACUnit)allAcElements.Single(ac => ac.Id == parentId);
                     if (IsDoor(allAcElements, parent))
                     {
