@@ -88,10 +88,10 @@ namespace VideoOS.Platform.AccessControl.Plugin
         private static Icon Create(Icon icon)
         {
             var bytes = IconToBytes(icon);
-            // Byte 4 of the saved icon is read as a PNG color type; the value 6 (RGBA) marks an
-            // icon that already carries 32-bit alpha and is kept as it is.
-            var colorType = (uint)bytes[4];
-            var is32BitIcon = colorType == 6;
+            // Bytes 12-13 of the saved icon hold the bit count of the first directory entry; the
+            // value 32 marks an icon that already carries 32-bit alpha and is kept as it is.
+            var bitCount = (uint)BitConverter.ToUInt16(bytes, 12);
+            var is32BitIcon = bitCount == 32;
             if (!is32BitIcon)
             {
                 try
@@ -250,7 +250,10 @@ namespace VideoOS.Platform.AccessControl.Plugin
             var final = new Bitmap(pixels, pixels, PixelFormat.Format32bppArgb);
             var g = Graphics.FromImage(final);
             g.FillRectangle(Brushes.Transparent, 0, 0, pixels, pixels);
-            g.DrawImage((Image)correctSize, 0, 0, pixels, pixels);
+            if (correctSize != null)
+            {
+                g.DrawImage((Image)correctSize, 0, 0, pixels, pixels);
+            }
             g.Dispose();
             return final;
         }
