@@ -185,7 +185,7 @@ namespace VideoOS.EventServer.Common.Domain
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GuidHost.GetHashCode() ^ Type.GetHashCode() ^ (EngineName != null ? EngineName.GetHashCode() : 0);
         }
 
         /// <summary>
