@@ -11,8 +11,9 @@ namespace VideoOS.EventServer.Common.Domain
     public class ConfigHostAddressCollection : KeyedCollection<Uri, ConfigHostAddress>, IEquatable<ConfigHostAddressCollection>, IDisposable
     {
         /// <summary>
-        /// Always one of the items; set to the first item on construction and moved only by
-        /// NextDefault.
+        /// Always one of the items; set to the first item on construction and moved by
+        /// NextDefault. Removing the default moves it to the next item, or to the first item when
+        /// the last one was removed.
         /// </summary>
         private ConfigHostAddress _defaultAddress;
 
@@ -296,7 +297,12 @@ namespace VideoOS.EventServer.Common.Domain
                 // index 0 throws.
                 if (this.Items.Count > 1)
                 {
+                    ConfigHostAddress removed = this.Items[index];
                     base.RemoveItem(index);
+                    if (ReferenceEquals(removed, _defaultAddress))
+                    {
+                        _defaultAddress = this.Items[index < this.Items.Count ? index : 0];
+                    }
                 }
                 else if (this.Items.Count == 1 && index > 0)
                 {
