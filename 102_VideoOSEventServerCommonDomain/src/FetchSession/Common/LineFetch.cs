@@ -128,7 +128,7 @@ namespace VideoOS.EventServer.Common.Domain.FetchSession.Common
             {
                 if (!_accessControlSecurityHandler.HasAccessControlReadAccess(userIds))
                 {
-                    filter.Conditions = filter.Conditions.Concat(CreateDefaultConditions()).ToArray();
+                    filter.Conditions = (filter.Conditions ?? Enumerable.Empty<Condition>()).Concat(CreateDefaultConditions()).ToArray();
                 }
                 lineFetchSession = CreateLineFetchSession(filter, userIds);
                 _sessions.TryAdd(lineFetchSession.Id, lineFetchSession);
