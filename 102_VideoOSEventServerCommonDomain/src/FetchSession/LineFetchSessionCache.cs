@@ -40,9 +40,16 @@ namespace VideoOS.EventServer.Common.Domain.FetchSession
                     }
                 }
 
-                // Items are applied newest first. Duplicate ids in one batch make Add throw.
+                // Items are applied newest first. For a duplicate id in one batch, only the newest
+                // item is applied.
+                var seen = new HashSet<Guid>();
                 foreach (var item in data.OrderByDescending(t => t.Time))
                 {
+                    if (!seen.Add(item.Id))
+                    {
+                        continue;
+                    }
+
                     switch (item.UpdateType)
                     {
                         case LineFetchUpdateType.Updated:
