@@ -165,6 +165,11 @@ namespace VideoOS.EventServer.Common.Domain.Items
 			builder.Append("Time out: ");
 
 			TimeSpan timeOut = Time - DateTime.UtcNow;
+			if (timeOut < TimeSpan.Zero)
+			{
+				builder.Append('-');
+				timeOut = timeOut.Negate();
+			}
 			if (timeOut.TotalDays >= 1)
 			{
 				builder.Append(timeOut.ToString("d\\.hh\\:mm\\:ss", CultureInfo.CurrentCulture));

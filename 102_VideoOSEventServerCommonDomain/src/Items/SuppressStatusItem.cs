@@ -97,6 +97,11 @@ namespace VideoOS.EventServer.Common.Domain.Items
             var sb = new StringBuilder();
             sb.Append("Time out: ");
             var timeOut = Time - DateTime.UtcNow;
+            if (timeOut < TimeSpan.Zero)
+            {
+                sb.Append('-');
+                timeOut = timeOut.Negate();
+            }
             // The day part appears only for spans of one day or more. For example, 1 day 2 hours
             // prints "1.02:00:00", while 2 hours prints "02:00:00".
             if (timeOut.TotalDays >= 1)

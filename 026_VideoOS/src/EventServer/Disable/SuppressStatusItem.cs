@@ -102,6 +102,11 @@ namespace VideoOS.EventServer.Disable
             sb.Append("Time out: ");
 
             TimeSpan timeout = Time - DateTime.UtcNow;
+            if (timeout < TimeSpan.Zero)
+            {
+                sb.Append('-');
+                timeout = timeout.Negate();
+            }
             if (timeout.TotalDays >= 1)
             {
                 // Prepend number of days
