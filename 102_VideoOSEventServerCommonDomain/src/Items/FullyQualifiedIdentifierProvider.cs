@@ -149,8 +149,7 @@ namespace VideoOS.EventServer.Common.Domain.Items
 						// This is always a request to the door owning server, ie. same fqid, except the kind
 						if (doorFqid != null)
 						{
-							doorFqid.Kind = kind;
-							return doorFqid;
+							return new FQID(doorFqid.ServerId, doorFqid.ParentId, doorFqid.ObjectId, doorFqid.FolderType, kind);
 						}
 
 						serverId = GetServerId(kind, id);
