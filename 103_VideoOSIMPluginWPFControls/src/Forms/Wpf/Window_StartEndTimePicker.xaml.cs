@@ -211,9 +211,10 @@ namespace VideoOS.IM.Plugin.WPFControls.Forms.Wpf
                     }
                     else
                     {
-                        // Unlike LoadNowFrom5MinBefore, this path does not record inCameraGuide on
+                        // Like LoadNowFrom5MinBefore, this path records inCameraGuide on
                         // the new sequence.
                         this.PlaybackInfoHolder.PlaybackInformationHolder = new DtoIncidentSequence();
+                        this.PlaybackInfoHolder.PlaybackInformationHolder.Tmp_CameraGuid = inCameraGuide;
                         this.StartTime = DateTime.Now.AddMinutes(-5);
                         this.EndTime = DateTime.Now;
                     }
