@@ -147,10 +147,15 @@ namespace VideoOS.IM.Plugin.WPFControls.ManagementClient.DynamicalDataTypesAndOp
             DataContext = this;
 
             // This runs on every Loaded event, after UpdateUI. The button visibility it sets
-            // replaces what the dialog purpose set.
+            // replaces what the dialog purpose set, except that the select purposes keep the
+            // buttons collapsed.
             Loaded += (sender, args) =>
             {
                 CheckPermissions();
+                if (DialogPurpose == EListDialogPurpose.SelectFromList || DialogPurpose == EListDialogPurpose.SelectMultipleFromList)
+                {
+                    UpdateUI();
+                }
             };
         }
 

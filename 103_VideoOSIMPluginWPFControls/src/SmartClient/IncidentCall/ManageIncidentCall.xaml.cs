@@ -139,8 +139,13 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient.IncidentCall
             this.Loaded += (sender, args) =>
             {
                 // Runs on every Loaded, after the purpose-based visibility. It sets the add,
-                // change and delete buttons by permission regardless of purpose.
+                // change and delete buttons by permission, except that the select purposes keep
+                // them collapsed.
                 CheckPermissions();
+                if (DialogPurpose == EListDialogPurpose.Select || DialogPurpose == EListDialogPurpose.SelectMultiple)
+                {
+                    UpdateUI();
+                }
             };
         }
 
