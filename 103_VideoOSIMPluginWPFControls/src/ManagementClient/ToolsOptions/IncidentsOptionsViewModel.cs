@@ -106,9 +106,11 @@ namespace VideoOS.IM.Plugin.WPFControls.ManagementClient.ToolsOptions
         public bool SaveChanges()
         {
             // The edited values are copied into the shared options object before the database
-            // call. They stay there even when that call returns false, after which HasChanges
-            // reports false.
+            // call. They are put back when that call returns false, so HasChanges still reports
+            // the unsaved edits.
             var hasOptionsChanged = false;
+            var previousCustomTextLogo = _originalManagerOptions.IncidentExtendedPropsConfig.CustomTextLogo;
+            var previousDaysToKeepIncidents = _originalManagerOptions.IncidentExtendedPropsConfig.DaysToKeepIncidents;
             if (HasCustomTextLogoChanged)
             {
                 _originalManagerOptions.IncidentExtendedPropsConfig.CustomTextLogo = this.CustomTextLogo;
@@ -124,6 +126,8 @@ namespace VideoOS.IM.Plugin.WPFControls.ManagementClient.ToolsOptions
             // Nothing is sent to the database when no value changed, and the result is then true.
             if (hasOptionsChanged && !_dtoDAL.SaveChangedGlobalSettingsToDb(_originalManagerOptions))
             {
+                _originalManagerOptions.IncidentExtendedPropsConfig.CustomTextLogo = previousCustomTextLogo;
+                _originalManagerOptions.IncidentExtendedPropsConfig.DaysToKeepIncidents = previousDaysToKeepIncidents;
                 return false;
             }
 
