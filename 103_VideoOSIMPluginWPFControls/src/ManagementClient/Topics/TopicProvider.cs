@@ -84,6 +84,11 @@ namespace VideoOS.IM.Plugin.WPFControls.ManagementClient.Topics
 
             var topicsXml = ReadTopicsXml();
 
+            if (string.IsNullOrEmpty(topicsXml))
+            {
+                return IncidentManagerIndexPageTopicId;
+            }
+
             var xdoc = new XmlDocument();
             xdoc.LoadXml(topicsXml);
 
