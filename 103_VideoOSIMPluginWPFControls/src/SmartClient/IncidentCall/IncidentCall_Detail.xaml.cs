@@ -36,6 +36,10 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient.IncidentCall
                 if (_currentSelectedIncidentCall != value)
                 {
                     _currentSelectedIncidentCall = value;
+                    if (_myCollectionViewSource != null)
+                    {
+                        _myCollectionViewSource.Source = new List<DtoIncidentCall> { _currentSelectedIncidentCall };
+                    }
                     UpdateUI();
                     NotifyPropertyChanged();
                 }
@@ -98,8 +102,8 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient.IncidentCall
             {
                 // Needed for the WPF expressions to access the CollectionViewSource instances in the XAML.
                 _myCollectionViewSource = (CollectionViewSource)Resources[@"dtoIncidentCallViewSource"];
-                // Notes binds through this one-item list, which is built once per Loaded. The
-                // field shows the call that was current when the control was loaded.
+                // Notes binds through this one-item list, which is built on Loaded and rebuilt
+                // whenever the current call changes.
                 _myCollectionViewSource.Source = new List<DtoIncidentCall> { CurrentSelectedIncidentCall };
             }
         }
