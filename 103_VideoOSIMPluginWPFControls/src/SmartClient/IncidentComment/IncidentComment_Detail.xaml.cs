@@ -30,6 +30,10 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient.IncidentComment
                 if (_currentSelectedIncidentComment != value)
                 {
                     _currentSelectedIncidentComment = value;
+                    if (myCollectionViewSource != null)
+                    {
+                        myCollectionViewSource.Source = new List<DtoIncidentComment> { value };
+                    }
                     UpdateUI();
                     NotifyPropertyChanged();
                 }
@@ -89,8 +93,8 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient.IncidentComment
             }
 
             // The grid's DataContext is this CollectionViewSource, so the bindings read the
-            // current item of a one-element list. That list is built from whatever comment is set
-            // when Loaded fires.
+            // current item of a one-element list. That list is built on Loaded and rebuilt
+            // whenever the current comment changes.
             myCollectionViewSource = (System.Windows.Data.CollectionViewSource)this.Resources["dtoIncidentCommentViewSource"];
             myCollectionViewSource.Source = new List<DtoIncidentComment> { CurrentSelectedIncidentComment };
         }
