@@ -153,8 +153,8 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient.IncidentComment
             //Check permissions
             this.Loaded += (sender, args) =>
             {
-                // Runs on each Loaded, after the constructor's UpdateUI, so the permission result
-                // decides the final visibility of Add, Change and Delete.
+                // Runs on each Loaded, after the constructor's UpdateUI, so in Browse mode the
+                // permission result decides the final visibility of Add, Change and Delete.
                 CheckPermissions();
             };
 
@@ -443,6 +443,12 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient.IncidentComment
                     button_delete.Visibility = Visibility.Hidden;
                 }
 
+                if (DialogPurpose == EListDialogPurpose.SingleSelect || DialogPurpose == EListDialogPurpose.MultiSelect)
+                {
+                    button_change.Visibility = Visibility.Hidden;
+                    button_add.Visibility = Visibility.Hidden;
+                    button_delete.Visibility = Visibility.Hidden;
+                }
 
             }
             else
