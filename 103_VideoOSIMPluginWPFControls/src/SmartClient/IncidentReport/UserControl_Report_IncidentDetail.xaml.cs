@@ -136,7 +136,7 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient.IncidentReport
                 var useCustomDynamicImageLogo = false;
                 var customStaticTextLogo = string.Empty;
 
-                if (ManagerOptions?.IncidentExtendedPropsConfig != null)
+                if (!string.IsNullOrEmpty(ManagerOptions?.IncidentExtendedPropsConfig?.CustomTextLogo))
                 {
                     useCustomStaticTextLogo = true;
                     useCustomStaticImageLogo = false;
@@ -828,12 +828,12 @@ namespace VideoOS.IM.Plugin.WPFControls.SmartClient.IncidentReport
 
         private void LogActivityReportCreated()
         {
-            dtoDAL.IncidentActivityLogDALService.Create(CreateActivityLog(Constants.Translations.TranslationPrefix + "ActivityLog_Incident_ReportCreated"));
+            dtoDAL?.IncidentActivityLogDALService.Create(CreateActivityLog(Constants.Translations.TranslationPrefix + "ActivityLog_Incident_ReportCreated"));
         }
 
         private void LogActivityReportPrinted()
         {
-            dtoDAL.IncidentActivityLogDALService.Create(CreateActivityLog(Constants.Translations.TranslationPrefix + "ActivityLog_Incident_ReportPrinted"));
+            dtoDAL?.IncidentActivityLogDALService.Create(CreateActivityLog(Constants.Translations.TranslationPrefix + "ActivityLog_Incident_ReportPrinted"));
         }
 
         /// <summary>
