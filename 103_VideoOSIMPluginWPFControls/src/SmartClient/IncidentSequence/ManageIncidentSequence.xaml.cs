@@ -50,6 +50,7 @@ public partial class ManageIncidentSequence : UserControl, INotifyPropertyChange
             _currentSelectedIncidentSequence = value;
 
             UpdateUI();
+            CheckPermissions();
             NotifyPropertyChanged();
         }
     }
