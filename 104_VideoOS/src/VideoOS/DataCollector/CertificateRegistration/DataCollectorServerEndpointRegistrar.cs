@@ -3,6 +3,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using VideoOS.CertificateRegistration.Common;
@@ -68,7 +69,7 @@ namespace VideoOS.DataCollector.CertificateRegistration
                 //     }
                 //   }
                 // }
-                var urlValue = jAppSettings.SelectToken("$.Kestrel.Endpoints.*.Url")?.ToString();
+                var urlValue = jAppSettings.SelectTokens("$.Kestrel.Endpoints.*.Url").FirstOrDefault()?.ToString();
                 var endpoints = jAppSettings.SelectToken("$.Kestrel");
 
                 if (urlValue == null || endpoints == null)
