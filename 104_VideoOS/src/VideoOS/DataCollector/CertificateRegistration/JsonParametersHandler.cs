@@ -61,7 +61,7 @@ namespace VideoOS.DataCollector.CertificateRegistration
             var jAppSettings = JObject.Parse(FileReadAllText(_configFileName));
 
             // If Key = ClientRegistrationId does not exist, add it with en empty value to the JSON Object
-            if (jAppSettings[ClientRegistrationKeyName]?.Value<string>() == null)
+            if (jAppSettings[ClientRegistrationKeyName] == null)
             {
                 jAppSettings.Add(new JProperty(ClientRegistrationKeyName, string.Empty));
             }
