@@ -102,6 +102,8 @@ namespace VideoOS.Utilities.AviManager
             NativeMethods.ICINFO info = new NativeMethods.ICINFO();
             // handler selects the video compressor by its four-character code.
             hCompressor = NativeMethods.ICOpen(NativeMethods.ICTYPE_VIDEO, handler, NativeMethods.ICMODE_COMPRESS);
+            if (hCompressor == IntPtr.Zero)
+                throw new AviException("Error intializing compressor");
             NativeMethods.ICGetInfo(hCompressor, ref info, Marshal.SizeOf(info));
             AviCodec codec = new AviCodec(info.fccType, info.fccHandler, (uint)info.dwFlags, info.szName, info.szDescription, info.szDriver, info.dwVersion);
             NativeMethods.ICClose(hCompressor);
@@ -413,6 +415,8 @@ namespace VideoOS.Utilities.AviManager
         {
             // Streams are released before the file, and AVIFileExit comes last. The file is
             // finished only when the file and all its streams have been released.
+            if (m_AviFile == 0)
+                return;
             foreach (AviStream aviStream in m_Streams)
             {
                 aviStream.Close();
@@ -420,6 +424,9 @@ namespace VideoOS.Utilities.AviManager
             NativeMethods.ICClose(m_hCompressor);
             NativeMethods.AVIFileRelease(m_AviFile);
             NativeMethods.AVIFileExit();
+            m_Streams.Clear();
+            m_hCompressor = IntPtr.Zero;
+            m_AviFile = 0;
         }
         #region IDisposable Members
         /// <summary>
