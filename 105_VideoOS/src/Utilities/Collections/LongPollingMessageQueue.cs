@@ -64,12 +64,12 @@ namespace VideoOS.Utilities.Collections
             {
                 // If the minimum delay has passed since last dequeue and there is a pending request we can directly deliver this message.
                 TaskCompletionSource<TMessage[]> tcs = Interlocked.Exchange(ref _tcs, null);
-                if (tcs != null)
+                if (tcs != null && !tcs.Task.IsCompleted)
                 {
                     // Queued before draining so the result array always contains this message plus
                     // any earlier ones still waiting.
                     _eventQueue.Enqueue(newMessage);
-                    tcs.SetResult(DequeueAllAvailable());
+                    tcs.TrySetResult(DequeueAllAvailable());
                     wasHandled = true;
                 }
             }
@@ -122,7 +122,11 @@ namespace VideoOS.Utilities.Collections
             {
                 // Cancellation completes the task with an empty array rather than a cancelled
                 // state, so awaiting callers never see an exception.
-                CancellationTokenRegistration cancellationRegistration = token.Register(() => tcs.TrySetResult(new TMessage[0]));
+                CancellationTokenRegistration cancellationRegistration = token.Register(() =>
+                {
+                    Interlocked.CompareExchange(ref _tcs, null, tcs);
+                    tcs.TrySetResult(new TMessage[0]);
+                });
                 Action<Task<TMessage[]>> disposeCancellationRegistration = (t) => { cancellationRegistration.Dispose(); };
                 dequeueTask.ContinueWith(disposeCancellationRegistration);
             }
