@@ -38,7 +38,9 @@ namespace VideoOS.Utilities.CommandLine
             foreach (string anArg in args)
             {
                 // The limit of 3 keeps any later "=" inside the value.
-                string[] aParts = aSplitRegEx.Split(anArg, 3);
+                string[] aParts = aParamName != null && !anArg.StartsWith("-") && !anArg.StartsWith("/")
+                    ? new[] { anArg }
+                    : aSplitRegEx.Split(anArg, 3);
                 switch (aParts.Length)
                 {
                     // Found a value (for the last parameter found (space seperator))
