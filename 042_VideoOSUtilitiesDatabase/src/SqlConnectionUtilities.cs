@@ -49,7 +49,7 @@ namespace VideoOS.Utilities.Database
             var sqlConnectionBuilder = new SqlConnectionStringBuilder
             {
                 DataSource = dataSource,
-                IntegratedSecurity = true,
+                IntegratedSecurity = string.IsNullOrEmpty(userName),
                 MaxPoolSize = 1000,
                 // Encryption of the data passed to/from the SQL Server.
                 // There are multiple reason why this should be true (default when missing), even on a local server:
