@@ -23,13 +23,16 @@ namespace VideoOS.Utilities.DateTimeHelper
             // The key covers the pattern and both flags, because the same pattern expands
             // differently with and without injected parts.
             var cacheKey = string.Format(CultureInfo.InvariantCulture, "[{0}][{1}][{2}]", inputPattern, withMilliseconds, withOffset);
-            if (!_formatPatternsMap.ContainsKey(cacheKey))
+            lock (_formatPatternsMap)
             {
-                // The static dictionary is changed here with no lock, so callers on several
-                // threads share it unguarded.
-                _formatPatternsMap[cacheKey] = Inject(inputPattern, withMilliseconds, withOffset);
+                if (!_formatPatternsMap.ContainsKey(cacheKey))
+                {
+                    // The static dictionary is changed here under a lock, so callers on several
+                    // threads share it safely.
+                    _formatPatternsMap[cacheKey] = Inject(inputPattern, withMilliseconds, withOffset);
+                }
+                return _formatPatternsMap[cacheKey];
             }
-            return _formatPatternsMap[cacheKey];
         }
 
         /// <summary>
@@ -63,7 +66,7 @@ namespace VideoOS.Utilities.DateTimeHelper
         {
             // MinValue and MaxValue are treated as "no time" and give an empty string rather than
             // a converted date.
-            if (input.ToUniversalTime() == System.DateTime.MinValue || input.ToUniversalTime() == System.DateTime.MaxValue)
+            if (input == System.DateTime.MinValue || input == System.DateTime.MaxValue || input.ToUniversalTime() == System.DateTime.MinValue || input.ToUniversalTime() == System.DateTime.MaxValue)
                 return string.Empty;
 
             var pattern = GetFormatPattern(formatPattern, injectMilliseconds, injectOffset);
