@@ -123,6 +123,8 @@ namespace VideoOS.Utilities.Threading
                             _runRequested = _runRequested || OnHandleException(err);
                             if (!_runRequested)
                             {
+                                _running = false;
+                                _nextRun = DateTime.MinValue;
                                 break;
                             }
                         }
