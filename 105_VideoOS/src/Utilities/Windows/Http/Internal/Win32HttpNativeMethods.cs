@@ -326,6 +326,7 @@ namespace VideoOS.Utilities.Windows.Http.Internal
                 setInformation.ParamDesc.pSslCtlIdentifier = configuration.SslCtlIdentifier;
                 setInformation.ParamDesc.pSslCtlStoreName = configuration.SslCtlStoreName;
                 setInformation.ParamDesc.CertCheckMode = configuration.CertCheckMode;
+                setInformation.ParamDesc.Flags = configuration.Flags;
 
                 pInput = Marshal.AllocHGlobal(Marshal.SizeOf(setInformation));
                 Marshal.StructureToPtr(setInformation, pInput, false);
@@ -712,7 +713,7 @@ namespace VideoOS.Utilities.Windows.Http.Internal
                         Family = (ushort)AddressFamily.InterNetworkV6,
                         Port = (ushort)IPAddress.HostToNetworkOrder((short)port),
                         Addr = inputAddress.GetAddressBytes(),
-                        ScopeId = (uint)IPAddress.HostToNetworkOrder(inputAddress.ScopeId)
+                        ScopeId = (uint)inputAddress.ScopeId
                     };
 
                     rawAddress = Marshal.AllocHGlobal(Marshal.SizeOf(addr6));
@@ -747,7 +748,7 @@ namespace VideoOS.Utilities.Windows.Http.Internal
                     return new IpAddressWithPort((ushort)IPAddress.NetworkToHostOrder((short)addr4.Port), new IPAddress(addr4.Addr));
                 case AddressFamily.InterNetworkV6:
                     var addr6 = (sockaddr_in6)Marshal.PtrToStructure(sockaddr, typeof(sockaddr_in6));
-                    return new IpAddressWithPort((ushort)IPAddress.NetworkToHostOrder((short)addr6.Port), new IPAddress(addr6.Addr, IPAddress.NetworkToHostOrder((long)addr6.ScopeId)));
+                    return new IpAddressWithPort((ushort)IPAddress.NetworkToHostOrder((short)addr6.Port), new IPAddress(addr6.Addr, addr6.ScopeId));
             }
 
             return IpAddressWithPort.Invalid;
