@@ -78,9 +78,16 @@ namespace VideoOS.Mobile.InstallerWizard
             }
             finally
             {
-                // Runs even when Open or Login throws, so the connection is closed and the
-                // exception still reaches LoginCheck for classification.
-                wprClient.Close();
+                // Runs even when Open or Login throws, so the connection is closed (aborted when
+                // faulted) and the exception still reaches LoginCheck for classification.
+                if (wprClient.State == CommunicationState.Faulted)
+                {
+                    wprClient.Abort();
+                }
+                else
+                {
+                    wprClient.Close();
+                }
             }
         }
 

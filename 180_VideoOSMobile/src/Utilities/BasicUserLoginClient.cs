@@ -78,9 +78,16 @@ namespace VideoOS.Mobile.Utilities
 			}
 			finally
 			{
-				// Close runs even when Open or Login fails; if the channel is faulted Close can
-				// throw and hide the first exception.
-				client.Close();
+				// Runs even when Open or Login fails; a faulted channel is aborted, so the first
+				// exception still reaches CheckLogin.
+				if (client.State == CommunicationState.Faulted)
+				{
+					client.Abort();
+				}
+				else
+				{
+					client.Close();
+				}
 			}
 		}
 
