@@ -111,13 +111,19 @@ namespace VideoOS.Event.Server.TrayController.Logs
             // Called with false, nothing is released and the object is not marked disposed.
             if (disposing)
             {
-                StopObserving();
+                if (_fileSystemWatcher != null)
+                {
+                    StopObserving();
+                }
 
                 _logHelper.Dispose();
                 _logHelper = null;
 
-                _fileSystemWatcher.Dispose();
-                _fileSystemWatcher = null;
+                if (_fileSystemWatcher != null)
+                {
+                    _fileSystemWatcher.Dispose();
+                    _fileSystemWatcher = null;
+                }
 
                 _disposed = true;
             }
