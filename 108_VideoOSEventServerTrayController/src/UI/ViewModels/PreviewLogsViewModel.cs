@@ -66,8 +66,8 @@ namespace VideoOS.Event.Server.TrayController.UI.ViewModels
         #region Public methods
 
         /// <summary>
-        /// Must run before the window needs a title; it throws if the directory has no log file,
-        /// since the null result from GetLastModifiedLogFile is dereferenced here.
+        /// Must run before the window needs a title; if the directory has no log file, the preview
+        /// closes once it is shown, as UpdateData closes it.
         /// </summary>
         public void StartLogFetching()
         {
@@ -76,7 +76,16 @@ namespace VideoOS.Event.Server.TrayController.UI.ViewModels
             _timer = new DispatcherTimer();
             _timer.Interval = TimeSpan.FromSeconds(1);
             _timer.Tick += TimerCallback;
-            _filePath = _logHelper.GetLastModifiedLogFile().FullName;
+            var lastModifiedLogFile = _logHelper.GetLastModifiedLogFile();
+            if (lastModifiedLogFile == null)
+            {
+                // This runs in the window's constructor, before its caller shows it; a window
+                // closed here could not be shown, so the close waits for the dispatcher.
+                _previewLogsWindow.Dispatcher.BeginInvoke(new Action(Close));
+                return;
+            }
+
+            _filePath = lastModifiedLogFile.FullName;
             OnPropertyChanged("PreviewLogsWindowTitle");
             // One immediate read so the window is filled before the first one-second tick.
             TargetFileChanged();
