@@ -35,6 +35,7 @@ namespace VideoOS.Event.Server.TrayController.UI.Views
 				using (MemoryStream memoryStream = new MemoryStream())
 				{
 					OemResources.EventServerTrayIcon.Save(memoryStream);
+					memoryStream.Position = 0;
 					// OnLoad reads the pixels now, so the bitmap stays valid after the stream is
 					// disposed.
 					_icon = BitmapFrame.Create(memoryStream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
