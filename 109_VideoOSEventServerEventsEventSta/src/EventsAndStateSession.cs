@@ -208,19 +208,19 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
                                             await _client.ResumeSession(sessionId, cancellationToken).ConfigureAwait(false);
 
                                     // The server may hand back a different session id even when
-                                    // success is false. It is stored either way so the next
-                                    // reconnect resumes that session.
-                                    sessionId = newSessionId;
+                                    // success is false. It is stored once the session is usable,
+                                    // so the next reconnect resumes that session.
                                     _inactiveTimeoutSeconds = timeoutSeconds;
 
                                     if (success)
                                     {
+                                        sessionId = newSessionId;
                                         _logger?.LogInformation("EventsAndState: Successfully resumed session ({SessionId}).", sessionId);
                                         ConnectionState = ConnectionState.Connected;
                                     }
                                     else
                                     {
-                                        _logger?.LogWarning("EventsAndState: Session could not be resumed. New session created ({SessionId}).", sessionId);
+                                        _logger?.LogWarning("EventsAndState: Session could not be resumed. New session created ({SessionId}).", newSessionId);
                                         ConnectionState = ConnectionState.Closed;
                                         // Reporting Deleted and then Active means the receiver
                                         // sees a fresh-session transition even though the state
@@ -253,6 +253,7 @@ namespace VideoOS.EventServer.Events.EventStatusSubscriptionWsApi.Client
                                         // re-added and the stateful events were requested. A
                                         // partial rebuild is never stored.
                                         _subscriptions = dict;
+                                        sessionId = newSessionId;
                                     }
                                 }
                             }
