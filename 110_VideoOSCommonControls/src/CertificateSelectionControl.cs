@@ -244,11 +244,11 @@ namespace VideoOS.Common.Controls
                 this.Handle
             );
 
-            // If the user cancels the dialog, the collection is empty and any earlier selection is
-            // cleared.
+            // If the user cancels the dialog, the collection is empty and the earlier selection is
+            // kept.
             if (selectedCertificates.Count == 0)
             {
-                _viewModel.CertificateSelection = CertificateSelection2.NoSelection;
+                return;
             }
             else
             {
