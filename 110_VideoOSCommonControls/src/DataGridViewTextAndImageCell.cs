@@ -130,7 +130,7 @@ namespace VideoOS.Common.Controls
         private void CalculatePadding()
         {
             Padding inheritedPadding = this.InheritedStyle.Padding;
-            this.Style.Padding = new Padding(Image.Size.Width + ImageOffset,
+            this.Style.Padding = new Padding((Image != null ? Image.Size.Width : 0) + ImageOffset,
                 inheritedPadding.Top, inheritedPadding.Right,
                 inheritedPadding.Bottom);
         }
