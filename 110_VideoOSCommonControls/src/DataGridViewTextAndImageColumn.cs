@@ -72,7 +72,7 @@ namespace VideoOS.Common.Controls
                     inheritedPadding.Top, inheritedPadding.Right,
                     inheritedPadding.Bottom);
             }
-            else
+            else if (InheritedStyle != null)
             {
                 DefaultCellStyle.Padding = InheritedStyle.Padding;
             }
