@@ -385,9 +385,9 @@ namespace VideoOS.Common.Controls
                 {
                     // This branch runs only when finished is true, so IsRunning is always false
                     // and the handler is told the job has already ended. The event is raised
-                    // directly, so a derived dialog must subscribe to Abort before this button can
-                    // be clicked.
-                    Abort(null, new AbortingEventArgs(!finished));
+                    // only when a derived dialog has subscribed to Abort.
+                    if (Abort != null)
+                        Abort(null, new AbortingEventArgs(!finished));
                 }
 
                 DialogResult = DialogResult.OK;
@@ -406,7 +406,8 @@ namespace VideoOS.Common.Controls
                 {
                     // Here finished is false, so IsRunning is true. As in the branch above, Abort
                     // is not raised once a permission fault has been reported.
-                    Abort(null, new AbortingEventArgs(!finished));
+                    if (Abort != null)
+                        Abort(null, new AbortingEventArgs(!finished));
                 }
                 DialogResult = DialogResult.Cancel;
                 return;
