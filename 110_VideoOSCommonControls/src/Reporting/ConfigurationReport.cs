@@ -138,6 +138,7 @@ namespace VideoOS.Common.Controls.Reporting
 			_tableGridPen = new PdfPen(Color.FromArgb(160, 160, 160));
 			_tableHeaderFontBrush = PdfBrushes.White;
 			_tableHeaderBackgroundBrush = new PdfSolidBrush(Color.FromArgb(22, 140, 210));
+			_tableBackgroundBrush = PdfBrushes.White;
 			_tableAltBackgroundBrush = new PdfSolidBrush(Color.FromArgb(224, 224, 224));
 
 			// Set page settings
