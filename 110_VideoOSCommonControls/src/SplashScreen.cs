@@ -112,11 +112,14 @@ namespace VideoOS.Common.Controls
 			ComponentResourceManager resources = new ComponentResourceManager(typeof(SplashScreen));
 			_autoCloseTimer = new System.Windows.Forms.Timer(components);
 			SuspendLayout();
+			_autoCloseTimer.Tick += new EventHandler(_autoCloseTimer_Tick);
 			resources.ApplyResources(this, "$this");
 			BackColor = SystemColors.WindowFrame;
 			FormBorderStyle = FormBorderStyle.None;
 			Name = "SplashScreen";
 			TransparencyKey = SystemColors.WindowFrame;
+			Load += new EventHandler(SplashScreen_Load);
+			Click += new EventHandler(SplashScreen_Click);
 			ResumeLayout(false);
 		}
 	}
