@@ -22,6 +22,7 @@ namespace VideoOS.Common.Controls
         private StatusDialogForm statusForm;
         private string statusMessage;
         private Screen parentScreen;
+        private volatile bool stopRequested;
 
         public StatusDialogThread()
         {
@@ -41,6 +42,7 @@ namespace VideoOS.Common.Controls
             {
                 statusMessage = message;
                 parentScreen = screen;
+                stopRequested = false;
                 // As a background thread, the dialog does not keep the process alive.
                 statusThread = new Thread(StatusThreadFunc)
                                               {
@@ -48,7 +50,7 @@ namespace VideoOS.Common.Controls
                                                   IsBackground = true
                                               };
                 statusThread.Start();
-                // This gives the thread time to create statusForm. Update and stop calls made
+                // This gives the thread time to create statusForm. Update calls made
                 // before then find it null and skip the form.
                 Thread.Sleep(200);
             }
@@ -65,11 +67,13 @@ namespace VideoOS.Common.Controls
         {
             try
             {
-                if (statusForm != null)
+                stopRequested = true;
+                var form = statusForm;
+                if (form != null && form.IsHandleCreated)
                 {
                     // CloseForm is marshalled to the status thread. ShowDialog then returns, and
                     // the thread clears statusForm.
-                    statusForm.CloseForm();
+                    form.CloseForm();
                 }
 
                 if (statusThread != null)
@@ -111,7 +115,9 @@ namespace VideoOS.Common.Controls
                 var selectedScreen = Screen.AllScreens
                     .FirstOrDefault(f => f.DeviceName == parentScreen.DeviceName) ?? Screen.AllScreens.ElementAtOrDefault(0);
 
-                statusForm = new StatusDialogForm();
+                var form = new StatusDialogForm();
+                form.Shown += (s, e) => { if (stopRequested) form.Close(); };
+                statusForm = form;
                 // The working-area origin is combined with the full screen size. For example, left
                 // 0, width 1920 and form width 400 give 0 + 960 - 200 = 760.
                 statusForm.Left = selectedScreen.WorkingArea.Left + (selectedScreen.Bounds.Size.Width / 2) - (statusForm.Size.Width / 2);
