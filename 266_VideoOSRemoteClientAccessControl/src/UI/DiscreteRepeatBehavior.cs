@@ -47,6 +47,7 @@ namespace VideoOS.RemoteClient.AccessControl.UI
         {
             base.OnAttached();
             AssociatedObject.Unloaded += AssociatedObject_Unloaded;
+            Update();
         }
 
         private void AssociatedObject_Unloaded(object sender, RoutedEventArgs e)
@@ -87,7 +88,7 @@ namespace VideoOS.RemoteClient.AccessControl.UI
 
         private void Update()
         {
-            if (IsActive && !_isStoryboardActive && Storyboard != null)
+            if (IsActive && !_isStoryboardActive && Storyboard != null && AssociatedObject != null)
             {
                 // The run is begun as controllable so Stop(AssociatedObject) can halt it on
                 // unload.
