@@ -29,6 +29,16 @@ namespace VideoOS.Tests.Database
             Assert.Contains("DatabaseVersionProvider.GetVersion", error.StackTrace);
         }
 
+        [Fact]
+        public void AGivenSqlLoginIsUsedInsteadOfTheWindowsLogin()
+        {
+            var sqlLogin = SqlConnectionUtilities.GenerateConnectionString("localhost", "Surveillance", "sa", "x");
+
+            Assert.False(sqlLogin.IntegratedSecurity);
+            Assert.Equal("sa", sqlLogin.UserID);
+            Assert.True(SqlConnectionUtilities.GenerateConnectionString("localhost").IntegratedSecurity);
+        }
+
         private static readonly string Server = SourceGuid.Server.ToString();
         private static readonly string FailoverStarted = VideoOS.Common.Integration.Definition.BuiltInEventTypes.EventIDs.ManagementServerFailoverNodeStarted.ToString().ToUpperInvariant();
 

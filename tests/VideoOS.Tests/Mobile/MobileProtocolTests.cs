@@ -48,6 +48,20 @@ namespace VideoOS.Tests.Mobile
         }
 
         [Fact]
+        public void ExportCommand_ReadBack_KeepsItsPasswordAndAudioChoice()
+        {
+            var export = new ExportParams { ExportId = Guid.NewGuid(), Password = "secret", IncludeAudio = true };
+            var command = new Command();
+            export.ConvertToCommand(ref command);
+
+            var parsed = new ExportParams(command);
+            Assert.Equal("secret", parsed.Password);
+            Assert.True(parsed.IncludeAudio);
+            // The audio flag is its own bit: an export id and keep-originals do not set it.
+            Assert.False(new ExportParams { ExportId = Guid.NewGuid(), KeepOriginals = true }.CheckForMask(ExportParamsHelper.ParamMask.IncludeAudio));
+        }
+
+        [Fact]
         public void FrameHeader_WrittenInNetworkOrderAndReadBack_KeepsItsFields()
         {
             var header = new MainHeaderExt

@@ -23,5 +23,15 @@ namespace VideoOS.Tests.Utilities
 			Assert.Null(arguments["Password"]);
 			Assert.Equal(5, arguments.Count());
 		}
+
+		[Fact]
+		public void AValueWithEqualsABareNameValueAndAValueWithSpacesKeepTheirMeaningAndAreWrittenBackWhole()
+		{
+			var arguments = new Arguments(new[] { "-Password", "abc=def", "ServerAddress=http://localhost/", "/UserName", "\"basic user\"" });
+
+			Assert.Equal("abc=def", arguments["Password"]);
+			Assert.Equal("http://localhost/", arguments["ServerAddress"]);
+			Assert.Contains("-username \"basic user\" ", arguments.BuildCommandLineArgs());
+		}
 	}
 }
