@@ -386,8 +386,7 @@ namespace VideoOS.Common.Controls
                     // This branch runs only when finished is true, so IsRunning is always false
                     // and the handler is told the job has already ended. The event is raised
                     // only when a derived dialog has subscribed to Abort.
-                    if (Abort != null)
-                        Abort(null, new AbortingEventArgs(!finished));
+                    Abort?.Invoke(null, new AbortingEventArgs(!finished));
                 }
 
                 DialogResult = DialogResult.OK;
@@ -406,8 +405,7 @@ namespace VideoOS.Common.Controls
                 {
                     // Here finished is false, so IsRunning is true. As in the branch above, Abort
                     // is not raised once a permission fault has been reported.
-                    if (Abort != null)
-                        Abort(null, new AbortingEventArgs(!finished));
+                    Abort?.Invoke(null, new AbortingEventArgs(!finished));
                 }
                 DialogResult = DialogResult.Cancel;
                 return;

@@ -31,12 +31,22 @@ namespace VideoOS.Mobile.Portable.Net
 
                             var addressString = ifap.Address.ToString();
 
+                            // An adapter without IPv4 configuration has no IPv4 properties: the lookup gives
+                            // null, or throws on .NET Framework. Its index then comes from the IPv6 properties
+                            // (both give the interface's one index).
+                            int? ipv4Index;
+                            try
+                            {
+                                ipv4Index = @interface.GetIPProperties().GetIPv4Properties()?.Index;
+                            }
+                            catch (NetworkInformationException)
+                            {
+                                ipv4Index = null;
+                            }
+
                             var properties = new NetworkInterfaceProperties()
                             {
-                                // An adapter without IPv4 configuration has no IPv4 properties; its index then
-                                // comes from the IPv6 properties (both give the interface's one index).
-                                Index = @interface.GetIPProperties().GetIPv4Properties()?.Index
-                                    ?? @interface.GetIPProperties().GetIPv6Properties().Index,
+                                Index = ipv4Index ?? @interface.GetIPProperties().GetIPv6Properties().Index,
                                 Address =
                                     new global::VideoOS.Mobile.Portable.Net.IPAddress()
                                     {AddressFamily = af, Address = addressString}

@@ -30,8 +30,18 @@ namespace VideoOS.Mobile.Windows.Net
                             string ipAddress = ip.Address.ToString();
 
                             // Index comes from the IPv4 properties, or from the IPv6 properties on an
-                            // adapter without IPv4 configuration (both give the interface's one index).
-                            networkInterfacesProperties.Add(new NetworkInterfaceProperties() { Index = networkInterface.GetIPProperties().GetIPv4Properties()?.Index ?? networkInterface.GetIPProperties().GetIPv6Properties().Index, Address = new Portable.Net.IPAddress() { Address = ipAddress, AddressFamily = addressFamily } }); 
+                            // adapter without IPv4 configuration, where the IPv4 lookup gives null or throws
+                            // (both give the interface's one index).
+                            int? ipv4Index;
+                            try
+                            {
+                                ipv4Index = networkInterface.GetIPProperties().GetIPv4Properties()?.Index;
+                            }
+                            catch (NetworkInformationException)
+                            {
+                                ipv4Index = null;
+                            }
+                            networkInterfacesProperties.Add(new NetworkInterfaceProperties() { Index = ipv4Index ?? networkInterface.GetIPProperties().GetIPv6Properties().Index, Address = new Portable.Net.IPAddress() { Address = ipAddress, AddressFamily = addressFamily } }); 
                         }
                     }
                 }

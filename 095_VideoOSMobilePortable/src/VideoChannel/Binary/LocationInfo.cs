@@ -42,9 +42,9 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Binary
             // The decoded degrees are clamped, so Longitude stays within -180 to 180 and Latitude
             // within -90 to 90.
             if (locationInfoExtension.CheckForMask(BinaryFrameHeaderHelper.LocationMembersFlags.Longitude))
-                Longitude = VideoOS.Mobile.Portable.Utilities.Math.PutInRange(-180d, 180d, unchecked((Int32)locationInfoExtension.Longitude) / (Double)HorizontalDimentionFactor);
+                Longitude = VideoOS.Mobile.Portable.Utilities.Math.PutInRange(-180d, 180d, locationInfoExtension.Longitude / (Double)HorizontalDimentionFactor);
             if (locationInfoExtension.CheckForMask(BinaryFrameHeaderHelper.LocationMembersFlags.Latitude))
-                Latitude = VideoOS.Mobile.Portable.Utilities.Math.PutInRange(-90d, 90d, unchecked((Int32)locationInfoExtension.Latitude) / (Double)HorizontalDimentionFactor);
+                Latitude = VideoOS.Mobile.Portable.Utilities.Math.PutInRange(-90d, 90d, locationInfoExtension.Latitude / (Double)HorizontalDimentionFactor);
             if (locationInfoExtension.CheckForMask(BinaryFrameHeaderHelper.LocationMembersFlags.Altitude))
                 Altitude = unchecked((Int32)locationInfoExtension.Altitude) / (Double)MtoCmFactor;
             if (locationInfoExtension.CheckForMask(BinaryFrameHeaderHelper.LocationMembersFlags.HorizontalAccuracy))
@@ -84,11 +84,11 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Binary
 
             var setMask = new SetMask((BinaryFrameHeaderHelper.LocationMembersFlags flags) => headerLocationInfo.SetMask(flags));
 
-            // Longitude and Latitude are clamped to the -180 to 180 and -90 to 90 ranges used in
-            // InitFrom and stored as signed 32-bit values, because a negative double cast to
-            // UInt32 does not produce a valid value.
-            CheckSet(ref headerLocationInfo.Longitude, Longitude, BinaryFrameHeaderHelper.LocationMembersFlags.Longitude, (double value) => unchecked((UInt32)(Int32) (VideoOS.Mobile.Portable.Utilities.Math.PutInRange(-180d, 180d, value) * HorizontalDimentionFactor)), setMask);
-            CheckSet(ref headerLocationInfo.Latitude, Latitude, BinaryFrameHeaderHelper.LocationMembersFlags.Latitude, (double value) => unchecked((UInt32)(Int32) (VideoOS.Mobile.Portable.Utilities.Math.PutInRange(-90d, 90d, value) * HorizontalDimentionFactor)), setMask);
+            // Values are clamped to a non-negative range before scaling, because a negative double
+            // cast to UInt32 does not produce a valid value. The clamp ranges here are 0 to 360
+            // and 0 to 180, not the -180 to 180 and -90 to 90 used in InitFrom.
+            CheckSet(ref headerLocationInfo.Longitude, Longitude, BinaryFrameHeaderHelper.LocationMembersFlags.Longitude, (double value) => (UInt32) (VideoOS.Mobile.Portable.Utilities.Math.PutInRange(0d, 360d, value) * HorizontalDimentionFactor), setMask);
+            CheckSet(ref headerLocationInfo.Latitude, Latitude, BinaryFrameHeaderHelper.LocationMembersFlags.Latitude, (double value) => (UInt32) (VideoOS.Mobile.Portable.Utilities.Math.PutInRange(0d, 180d, value) * HorizontalDimentionFactor), setMask);
             // Rounded to the nearest centimeter, so 1.005 m becomes 100 or 101 depending on double
             // rounding. Negative values are stored as signed 32-bit values.
             CheckSet(ref headerLocationInfo.Altitude, Altitude, BinaryFrameHeaderHelper.LocationMembersFlags.Altitude, (double value) => unchecked((UInt32)(Int32) (System.Math.Round(value * MtoCmFactor))), setMask);

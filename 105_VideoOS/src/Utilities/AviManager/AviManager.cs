@@ -413,10 +413,10 @@ namespace VideoOS.Utilities.AviManager
         /// </summary>
         public void Close()
         {
-            // Streams are released before the file, and AVIFileExit comes last. The file is
-            // finished only when the file and all its streams have been released.
             if (m_AviFile == 0)
                 return;
+            // Streams are released before the file, and AVIFileExit comes last. The file is
+            // finished only when the file and all its streams have been released.
             foreach (AviStream aviStream in m_Streams)
             {
                 aviStream.Close();

@@ -148,9 +148,9 @@ namespace VideoOS.RemoteClient.Plugin.GisMap.ThinkGeoMap.SpecializedOverlays.Com
                 {
                     foreach (var newItem in newItems)
                     {
+                        _knownItems.Add(newItem);
                         // An item is subscribed only when the overlay accepted it, so no updates
                         // are sent for items the overlay refused.
-                        _knownItems.Add(newItem);
                         var success = _overlay.TryAddItem(newItem);
                         if (success && _overlay is IHandleItemUpdate)
                         {
