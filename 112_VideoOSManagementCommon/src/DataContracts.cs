@@ -203,7 +203,7 @@ namespace VideoOS.Management.Common
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (CategoryName ?? string.Empty).GetHashCode() ^ (CounterName ?? string.Empty).GetHashCode() ^ (InstanceName ?? string.Empty).GetHashCode();
         }
 
         /// <summary>

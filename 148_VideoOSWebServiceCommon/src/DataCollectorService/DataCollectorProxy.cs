@@ -286,13 +286,12 @@ namespace VideoOS.WebService.Common.DataCollectorService
         public string Path { get => _path; }
 
         /// <summary>
-        /// The hash comes from the object's identity, while Equals compares names, so two equal
-        /// instances usually hash differently; using them as keys in a hash-based collection will
-        /// not find the match.
+        /// The hash comes from the same three names that Equals compares, so equal instances
+        /// hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (CategoryName ?? string.Empty).GetHashCode() ^ (CounterName ?? string.Empty).GetHashCode() ^ (InstanceName ?? string.Empty).GetHashCode();
         }
 
         public static bool operator ==(PerformanceCounterInstance p1, PerformanceCounterInstance p2)
