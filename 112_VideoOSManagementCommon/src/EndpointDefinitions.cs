@@ -61,7 +61,7 @@ namespace VideoOS.Management.Common
                     endpointNode.AppendChild(servicePathNode);
 
                     XmlNode schemeNode = xDoc.CreateElement("scheme");
-                    schemeNode.InnerText = address.Scheme.ToString();
+                    schemeNode.InnerText = Convert.ToString(address.Scheme);
                     endpointNode.AppendChild(schemeNode);
 
                     // Every element is appended even when its text is null, so each endpoint
