@@ -178,6 +178,13 @@ namespace VideoOS.Management.Common
             if (m.Count < 2)
                 throw new FormatException("Invalid GPS syntax or invalid number of GPS coordinate values");
 
+            // The values must cover the whole string, so no text is skipped between them.
+            int matchedLength = 0;
+            foreach (Match match in m)
+                matchedLength += match.Length;
+            if (matchedLength != GpsCoordinate.Length)
+                throw new FormatException("Invalid GPS syntax");
+
             // Parse into separate GPS coordinate values also containing + - NSEW, no spaces in the value strings
             var GpsName = new List<String>();
 

@@ -288,7 +288,7 @@ namespace VideoOS.Common.SharedTimeProfile
                 exp += @"[',\s]+";
                 // Each match is one numeric part: an optional prefix, digits with an optional
                 // fraction, then at least one apostrophe, comma or whitespace. Text that fits no
-                // match is silently skipped, not rejected.
+                // match is rejected below.
                 Regex r = new Regex(exp);
                 matches = r.Matches(GpsCoordinate);
                 // At least two parts are needed, one per axis.
@@ -296,6 +296,12 @@ namespace VideoOS.Common.SharedTimeProfile
                 {
                     throw new FormatException("Invalid GPS syntax or invalid number of GPS coordinate values");
                 }
+                // The values must cover the whole string, so no text is skipped between them.
+                int matchedLength = 0;
+                foreach (Match match in matches)
+                    matchedLength += match.Length;
+                if (matchedLength != GpsCoordinate.Length)
+                    throw new FormatException("Invalid GPS syntax");
                 gpsValues = new List<string>();
                 for (int i = 0; i < matches.Count; i++)
                 {
