@@ -504,7 +504,7 @@ namespace VideoOS.Management.Common
 
                 // Each cell's method must already be loaded; otherwise Add throws. A repeated x,y
                 // pair throws from the dictionary.
-                if (string.Equals(reader.Name, "cell", StringComparison.Ordinal))
+                if (reader.NodeType == XmlNodeType.Element && string.Equals(reader.Name, "cell", StringComparison.Ordinal))
                 {
                     var x = 0;
                     var y = 0;
