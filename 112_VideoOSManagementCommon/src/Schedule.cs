@@ -527,6 +527,11 @@ namespace VideoOS.Management.Common
 
         private static void ReadSubdayElement(Schedule schedule, XmlReader reader)
         {
+            if (reader.IsEmptyElement)
+            {
+                reader.Read();
+                return;
+            }
             if (reader.HasAttributes)
             {
                 while (reader.MoveToNextAttribute())

@@ -468,6 +468,11 @@ namespace VideoOS.Management.Client
         // Reads schedule subday element
         private static void ReadSubdayElement(Schedule schedule, XmlReader reader)
         {
+            if (reader.IsEmptyElement)
+            {
+                reader.Read();
+                return;
+            }
             if (reader.HasAttributes)
             {
                 while (reader.MoveToNextAttribute())
