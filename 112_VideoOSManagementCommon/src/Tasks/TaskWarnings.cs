@@ -43,6 +43,7 @@ namespace VideoOS.Management.Common.Tasks
 
             this.Code = code;
             this.Message = message;
+            Arguments = new ArgumentCollection();
         }
         #endregion
         #region Properties
