@@ -62,10 +62,9 @@ namespace VideoOS
             {
                 return false;
             }
-            // The Guid constructor can still reject text the regex accepted, and that exception is
-            // not caught here.
-            result = new Guid(input);
-            return true;
+            // The Guid parser can still reject text the regex accepted; that case returns false
+            // and leaves result as Guid.Empty.
+            return Guid.TryParse(input, out result);
         }
 
         /// <summary>
