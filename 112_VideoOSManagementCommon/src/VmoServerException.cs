@@ -89,13 +89,13 @@ namespace VideoOS.Management.Common
                     FaultException<ExceptionDetail> fex = this.InnerException as FaultException<ExceptionDetail>;
                     if (fex != null)
                     {
-                        if (fex.Code != null)
+                        if (fex.Code != null && fex.Code.SubCode != null)
                         {
-                            if (fex.Code.Name != null)
+                            if (fex.Code.SubCode.Name != null)
                             {
-                                // This reads the top-level Code.Name, not the SubCode the summary
+                                // This reads the SubCode name the summary
                                 // refers to.
-                                return fex.Code.Name;
+                                return fex.Code.SubCode.Name;
                             }
                         }
                     }
