@@ -138,7 +138,12 @@ namespace VideoOS.Management.Server
         /// <param name="context">Describes the source and destination of a given serialized stream</param>
         protected GeminiServiceException(SerializationInfo info, StreamingContext context)
             : base(info, context)
-        { }
+        {
+            _errorCode = info.GetInt32("GeminiErrorCode");
+            _eventId = info.GetInt32("GeminiEventId");
+            _logLevel = (EventLogEntryType)info.GetValue("GeminiLogLevel", typeof(EventLogEntryType));
+            _messageParameters = (System.Collections.Generic.Dictionary<int, Common.MessageParameter>)info.GetValue("GeminiMessageParameters", typeof(System.Collections.Generic.Dictionary<int, Common.MessageParameter>));
+        }
 
         /// <summary>
         /// Populates the serialization data.
@@ -147,9 +152,13 @@ namespace VideoOS.Management.Server
         /// <param name="context">Describes the source and destination of a given serialized stream</param>
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            // ErrorCode, EventId, LogLevel and MessageParameters are not written to the stream, so
-            // a deserialized exception returns the class default code and default values.
+            // ErrorCode, EventId, LogLevel and MessageParameters are written along with the base
+            // Exception data.
             base.GetObjectData(info, context);
+            info.AddValue("GeminiErrorCode", _errorCode);
+            info.AddValue("GeminiEventId", _eventId);
+            info.AddValue("GeminiLogLevel", _logLevel, typeof(EventLogEntryType));
+            info.AddValue("GeminiMessageParameters", _messageParameters, typeof(System.Collections.Generic.Dictionary<int, Common.MessageParameter>));
         }
 
         /// <returns>The Vmo ErrorId e.g. "VMO18005".</returns>

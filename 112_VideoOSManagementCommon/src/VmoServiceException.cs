@@ -19,10 +19,10 @@ namespace VideoOS.Management.Common
             if (start == -1)
                 return string.Empty;
             // The search starts at start+1, past the leading '%', so it finds the terminator. A
-            // value with no closing '%' gives an empty string.
+            // value with no closing '%' runs to the end of the message.
             int end = sqlError.Message.IndexOf("%", start + 1, System.StringComparison.CurrentCultureIgnoreCase);
             if (end == -1)
-                return string.Empty;
+                end = sqlError.Message.Length;
             return sqlError.Message.Substring(start + startCondition.Length, end - (start + startCondition.Length));
         }
     }
@@ -97,6 +97,10 @@ namespace VideoOS.Management.Common
            StreamingContext context)
             : base(info, context)
         {
+            _errorCode = info.GetInt32("VmoErrorCode");
+            _eventId = info.GetInt32("VmoEventId");
+            _logLevel = (EventLogEntryType)info.GetValue("VmoLogLevel", typeof(EventLogEntryType));
+            _messageParameters = (Dictionary<int, MessageParameter>)info.GetValue("VmoMessageParameters", typeof(Dictionary<int, MessageParameter>));
         }
         #endregion
 
@@ -107,9 +111,13 @@ namespace VideoOS.Management.Common
         /// <param name="context">Serialization context.</param>
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            // Only base Exception data is serialized, so the error code, event id, log level and
-            // message parameters are lost across a serialization round trip.
+            // Base Exception data is serialized along with the error code, event id, log level and
+            // message parameters.
             base.GetObjectData(info, context);
+            info.AddValue("VmoErrorCode", _errorCode);
+            info.AddValue("VmoEventId", _eventId);
+            info.AddValue("VmoLogLevel", _logLevel, typeof(EventLogEntryType));
+            info.AddValue("VmoMessageParameters", _messageParameters, typeof(Dictionary<int, MessageParameter>));
         }
 
         #region Public methods
