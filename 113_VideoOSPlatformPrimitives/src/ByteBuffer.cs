@@ -22,7 +22,8 @@ namespace VideoOS.Platform.Primitives
 			AllocateInternalBuffer (length);
 
 			IntPtr destinationPtr = new IntPtr(_dataPtr);
-			Marshal.Copy(data, 0, destinationPtr, _length);
+			if (_length > 0)
+				Marshal.Copy(data, 0, destinationPtr, _length);
 		}
 
 		/// <summary>
@@ -36,7 +37,8 @@ namespace VideoOS.Platform.Primitives
 			AllocateInternalBuffer (data.Length);
 
 			IntPtr destinationPtr = new IntPtr(_dataPtr);
-			Marshal.Copy(data, 0, destinationPtr, _length);
+			if (_length > 0)
+				Marshal.Copy(data, 0, destinationPtr, _length);
 		}
 
 		/// <summary>
