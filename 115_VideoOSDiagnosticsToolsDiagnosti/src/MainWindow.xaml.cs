@@ -84,11 +84,12 @@ namespace VideoOS.Diagnostics.Tools.DiagnosticsTool
                     GlobalSystemData.Reset();
                     break;
                 }
-                // Ignorable covers both nothing to save and Cancel. Navigation happens only when
-                // the current page is not the result page, so choosing Cancel there stays put.
+                // Ignorable covers both nothing to save and Cancel. Navigation happens unless the
+                // result page still holds unsaved results, so choosing Cancel there stays put.
                 case MessageResponce.Ignorable:
                 {
-                    if (NavigationService.Instance.Page.GetType() != typeof(DiagnosticsResultPage))
+                    DiagnosticsResultPage resultPage = NavigationService.Instance.Page as DiagnosticsResultPage;
+                    if (resultPage == null || !resultPage.IsDirty)
                     {
                         NavigationService.Instance.NavigateTo(new MainPage());
                         GlobalSystemData.Reset();
