@@ -184,11 +184,13 @@ namespace VideoOS.Diagnostics.Tools.DiagnosticsTool.Pages
         /// <summary>
         /// Order matters. DisplayInstalledVideoOSProducts sets _isProductsTabEnabled before
         /// DisplayInstalledPatches reads it. DisplayInstalledSecurityProducts sets
-        /// _isSecurityTabEnabled before DisplayFirewallPorts reads it. Both flags are never reset,
-        /// so after one site enables a tab, later sites skip that tab's disable check.
+        /// _isSecurityTabEnabled before DisplayFirewallPorts reads it. Both flags are reset here
+        /// first, so each site makes its own tab checks.
         /// </summary>
         public void DisplayInformation(SystemConfiguration systemData)
         {
+            _isProductsTabEnabled = false;
+            _isSecurityTabEnabled = false;
             DisplaySystemInformation(systemData);
             DisplayHardwareInformation(systemData);
             DisplayInstalledVideoOSProducts(systemData);
@@ -204,19 +206,26 @@ namespace VideoOS.Diagnostics.Tools.DiagnosticsTool.Pages
 
         private void DisplayHardwareInformation(SystemConfiguration systemData)
         {
-            hardwareTab.DataContext = systemData.HardwareInformation;
-            // DisplayTab is only ever set to true here, never back to false, for a configuration
-            // with no disks.
-            if (systemData.HardwareInformation.Disks.Count != 0)
+            try
             {
-                systemData.HardwareInformation.DisplayTab = true;
-            }
+                hardwareTab.DataContext = systemData.HardwareInformation;
+                // DisplayTab is only ever set to true here, never back to false, for a configuration
+                // with no disks.
+                if (systemData.HardwareInformation.Disks.Count != 0)
+                {
+                    systemData.HardwareInformation.DisplayTab = true;
+                }
 
-            diskCollection.DataContext = systemData.HardwareInformation;
-            computerSystemProduct.DataContext = systemData.HardwareInformation.ComputerSystemProduct;
-            computerSystem.DataContext = systemData.HardwareInformation.ComputerSystem;
-            computerBios.DataContext = systemData.HardwareInformation.Bios;
-            baseboard.DataContext = systemData.HardwareInformation.Baseboard;
+                diskCollection.DataContext = systemData.HardwareInformation;
+                computerSystemProduct.DataContext = systemData.HardwareInformation.ComputerSystemProduct;
+                computerSystem.DataContext = systemData.HardwareInformation.ComputerSystem;
+                computerBios.DataContext = systemData.HardwareInformation.Bios;
+                baseboard.DataContext = systemData.HardwareInformation.Baseboard;
+            }
+            catch (Exception e)
+            {
+                VideoOS.Diagnostics.Tools.Core.Logger.Logger.LogError("Unable to run DisplayHardwareInformation. Error {0}", e);
+            }
         }
 
         /// <summary>
