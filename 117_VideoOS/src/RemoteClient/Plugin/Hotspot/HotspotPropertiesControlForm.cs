@@ -40,11 +40,17 @@ namespace VideoOS.RemoteClient.Plugin.Hotspot
         /// user edits.
         /// </summary>
         private bool _controlValueChangedFromCode = false;
+        /// <summary>
+        /// Requested visibility of the buffering group, kept apart from Visible, which also
+        /// depends on whether the parent is shown.
+        /// </summary>
+        private bool _liveVideoBufferingVisible;
 
         public HotspotPropertiesControlForm()
             : base(new ResourceManager(Assembly.GetExecutingAssembly().GetName().Name + ".resources.Strings", Assembly.GetExecutingAssembly()))
             {
                 InitializeComponent();
+                _liveVideoBufferingVisible = _liveVideoBufferingGroupBox.Visible;
             }
 
         #region Dispose
@@ -744,10 +750,11 @@ namespace VideoOS.RemoteClient.Plugin.Hotspot
             // The height is adjusted only when visibility actually changes, so repeated calls with
             // the same value do not grow or shrink the panel twice. For example, with a panel 300
             // high and a group box 80 high, showing it gives 380 and hiding it returns to 300.
-            if (_liveVideoBufferingGroupBox.Visible != visible)
+            if (_liveVideoBufferingVisible != visible)
             {
+                _liveVideoBufferingVisible = visible;
                 _liveVideoBufferingGroupBox.Visible = visible;
-                if (_liveVideoBufferingGroupBox.Visible)
+                if (visible)
                 {
                     Height = Height + _liveVideoBufferingGroupBox.Height;
                 }
