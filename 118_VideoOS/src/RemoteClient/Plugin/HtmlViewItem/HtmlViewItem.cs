@@ -177,14 +177,14 @@ namespace VideoOS.RemoteClient.Plugin.HtmlViewItem
             // Scaling is an index into the properties panel's option list, where 0 means no
             // scaling.
             _scaling = 0;
-            var scaleAttr = itemInfo.Attributes["scaling"].InnerText;
+            var scaleAttr = itemInfo.Attributes["scaling"]?.InnerText;
             if (scaleAttr != null && scaleAttr.Length > 0)
             {
                 _scaling = int.Parse(scaleAttr);
             }
 
             _addScript = false;
-            var addScriptAttr = itemInfo.Attributes["addscript"].InnerText;
+            var addScriptAttr = itemInfo.Attributes["addscript"]?.InnerText;
             if (addScriptAttr != null && addScriptAttr.Length > 0)
             {
                 _addScript = bool.Parse(addScriptAttr);
