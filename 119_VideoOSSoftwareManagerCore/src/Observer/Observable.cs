@@ -45,7 +45,7 @@ namespace VideoOS.SoftwareManager.Core.Observer
             // from another thread during Update blocks until notification ends.
             lock (_observers)
             {
-                foreach (Observer observer in _observers)
+                foreach (Observer observer in _observers.ToArray())
                 {
                     // A failing observer is caught per observer so the rest are still notified;
                     // the exception is logged only when audit logging is enabled, otherwise

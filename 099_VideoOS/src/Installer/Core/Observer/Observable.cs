@@ -56,7 +56,7 @@ namespace VideoOS.Installer.Core.Observer
             // attaches or detaches from another thread waits until notification ends.
             lock (_observers)
             {
-                foreach (Observer observer in _observers)
+                foreach (Observer observer in _observers.ToArray())
                 {
                     // An exception from one observer is swallowed, so the rest are still notified
                     // and the caller never sees the failure.
