@@ -129,9 +129,16 @@ namespace VideoOS.SoftwareManager.Core.Package
             int bootstrapperIndex = registryString.ToUpperInvariant().IndexOf(BOOTSTRAPPER_EXE_NAME.ToUpperInvariant());
             if (bootstrapperIndex >= 0)
             {
-                // Removes the 12 characters right after the exe name, assuming they are exactly "
-                // --uninstall", because the template already adds that switch.
-                registryString = registryString.Remove(bootstrapperIndex + BOOTSTRAPPER_EXE_NAME.Length, " --uninstall".Length);
+                // Removes the " --uninstall" switch found after the exe name, because the template
+                // already adds that switch.
+                int switchIndex = registryString.IndexOf(" --uninstall", bootstrapperIndex + BOOTSTRAPPER_EXE_NAME.Length, StringComparison.OrdinalIgnoreCase);
+                if (switchIndex >= 0)
+                {
+                    registryString = registryString.Remove(switchIndex, " --uninstall".Length);
+                }
+                // The template puts its own quotes around the command, so quotes around the exe
+                // path are taken off.
+                registryString = registryString.Trim().Trim('"');
             }
 
             // The registry command is substituted first, so the placeholders still left over are
