@@ -112,7 +112,7 @@ namespace VideoOS.SoftwareManager.Core.Package
             _framework = PackageType.InnoSetup;
             // /RESTARTEXITCODE=3010 makes the installer exit with 3010 when a reboot is needed
             // instead of restarting the host.
-            _installString = "\"" + Path.Combine(PACKAGELOCATION, _primaryFile) + "\" /SP- /VERYSILENT /NORESTART /RESTARTEXITCODE=3010 /NOCANCEL /SUPRESSMSGBOXES /LOG=\"" + LOGFILENAME + "\" /LOADINF=\"" + Path.Combine(PACKAGELOCATION, INSTALLANSWERFILENAME) + "\"";
+            _installString = "\"" + Path.Combine(PACKAGELOCATION, _primaryFile) + "\" /SP- /VERYSILENT /NORESTART /RESTARTEXITCODE=3010 /NOCANCEL /SUPPRESSMSGBOXES /LOG=\"" + LOGFILENAME + "\" /LOADINF=\"" + Path.Combine(PACKAGELOCATION, INSTALLANSWERFILENAME) + "\"";
             // No /LOADINF is added for uninstall, even when an uninstall answer file exists.
             _uninstallString = UNINSTALLCOMMAND + " /VERYSILENT /SUPPRESSMSGBOXES /NORESTART /LOG=\"" + LOGFILENAME + "\" ";
         }
