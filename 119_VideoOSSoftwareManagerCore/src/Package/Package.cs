@@ -516,10 +516,10 @@ namespace VideoOS.SoftwareManager.Core.Package
         /// <returns>HashCode</returns>
         public override int GetHashCode()
         {
-            // This hash code is the per-instance object hash, not one built from the identifiers
-            // that Equals compares, so two packages that are equal will usually hash differently
-            // in a Dictionary or HashSet.
-            return base.GetHashCode();
+            // This hash code is built from the two identifiers that Equals compares, so packages
+            // that are equal hash the same in a Dictionary or HashSet.
+            int hash = _locationIdentifier == null ? 0 : _locationIdentifier.GetHashCode();
+            return unchecked(hash * 31 + (_repositoryLocationIdentifier == null ? 0 : _repositoryLocationIdentifier.GetHashCode()));
         }
 
      }
