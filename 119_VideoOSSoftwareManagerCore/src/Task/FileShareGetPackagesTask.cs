@@ -72,8 +72,8 @@ namespace VideoOS.SoftwareManager.Core.Task
 
                     //Load package.xml into XmlDom
                     XPathDocument packageDoc = null;
-                    // The document is loaded only when a translation for the current culture
-                    // exists; otherwise packageDoc stays null for the parser.
+                    // The document is always loaded; a translation for the current culture is
+                    // opened first when it exists.
                     using (XmlReader reader = XmlReader.Create(filename, validationSettings))
                     {
                         //Validate against Schema "packagetranslation.xsd" if "package_" + languange is present in folder
@@ -93,6 +93,8 @@ namespace VideoOS.SoftwareManager.Core.Task
                                 packageDoc = new XPathDocument(reader);
                             }
                         }
+                        if (packageDoc == null)
+                            packageDoc = new XPathDocument(reader);
                     }
 
                     //Parsing the xmldoc into a package object
@@ -102,7 +104,7 @@ namespace VideoOS.SoftwareManager.Core.Task
 
                     //Setting details using hack (should be contructed when package is constructed ...)
                     string packageLocation = filename.Replace(_location, "");
-                    packageLocation = packageLocation.Replace("package.xml", "");
+                    packageLocation = packageLocation.Replace(Path.GetFileName(filename), "");
                     packageLocation = packageLocation.Trim(new char[] { '\\' });
                     string repositoryIdentifier = _repositoryLocationIdentifier;
                     // With no identifier given, the first folder under the share is taken as the
