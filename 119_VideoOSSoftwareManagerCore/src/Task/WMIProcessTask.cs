@@ -352,7 +352,7 @@ namespace VideoOS.SoftwareManager.Core.Task
 							{
 							}
 
-							var processData = new WMIProcessData((string)stopEvent["Name"], (uint)stopEvent["ProcessId"], processExitStatus, exitSet);
+							var processData = new WMIProcessData((string)stopEvent["ProcessName"], (uint)stopEvent["ProcessID"], processExitStatus, exitSet);
 							// if watchedProcesses have been terminated but ProcessID has not been assigned put in queue for later assignment in Dorun()
 							if (_processID == 0)
 							{
