@@ -195,7 +195,7 @@ namespace VideoOS.SoftwareManager.Core.Task
 							return;
 						}
 
-						if ((string)service["Name"] == _serviceName)
+						if (string.Equals((string)service["Name"], _serviceName, StringComparison.OrdinalIgnoreCase))
 						{
 							switch ((string)service["State"])
 							{

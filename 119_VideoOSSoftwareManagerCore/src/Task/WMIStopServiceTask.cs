@@ -179,9 +179,9 @@ namespace VideoOS.SoftwareManager.Core.Task
                             Thread.Sleep(100);
                         if (Terminate)
                             return;
-                        // Compared exactly and case sensitively; a row whose Name differs only in
-                        // case is skipped, and the loop queries again.
-                        if ((string)managementObject["Name"] == _serviceName)
+                        // Compared without regard to case, as the WQL query that found the row
+                        // also ignores case.
+                        if (string.Equals((string)managementObject["Name"], _serviceName, StringComparison.OrdinalIgnoreCase))
                         {
                             if ((string)managementObject["State"] == "Running" || (string)managementObject["State"] == "Paused")
                             {
