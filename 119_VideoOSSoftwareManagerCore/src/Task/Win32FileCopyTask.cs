@@ -192,9 +192,9 @@ namespace VideoOS.SoftwareManager.Core.Task
             // The delegate is only needed for the duration of this synchronous call.
             if (!CopyFileExW(_sourceFileName, _destFileName, new CopyProgressCallbackDelegate(CopyProgressCallback), IntPtr.Zero, ref pbCancel, copyFlags))
             {
-                // GetLastError is read straight after the call; SetLastError on the import keeps
-                // the value usable.
-                int errorCode = (int)GetLastError();
+                // The error is read through Marshal.GetLastWin32Error; SetLastError on the import
+                // keeps the value usable.
+                int errorCode = Marshal.GetLastWin32Error();
                 if (errorCode != ERROR_CODE_REQUEST_ABORTED)
                 {
                     throw new Win32Exception(errorCode);
