@@ -629,9 +629,8 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
                 // with the combined range.
                 _preventExportLineViewModelUpdate = true;
 
-                // Assumes every selected line has non-null ExportSettings. A null there throws
-                // when Cameras is evaluated.
-                Cameras = _selectedLines.Where(setting => setting.ExportSettings.DeviceExportSettings != null)
+                // Lines without ExportSettings or device export settings are skipped.
+                Cameras = _selectedLines.Where(setting => setting.ExportSettings?.DeviceExportSettings != null)
                     .Select(setting => setting.ExportSettings.DeviceExportSettings.DeviceId);
 
                 // The shared range goes from the earliest start to the latest end of the selected
