@@ -219,7 +219,21 @@ namespace VideoOS.RemoteClient.Plugin.Export.ViewModels
         public Guid ViewItemId { get => _model.ViewItemId; set => SetProperty(() => _model.ViewItemId, x => _model.ViewItemId = x, value); }
 
         /// <summary> ViewItemType FullName </summary>
-        public string ViewItemType { get => _model.ViewItemType.FullName; set => SetProperty(() => _model.ViewItemType.FullName, x => _model.ViewItemType = Type.GetType(x, false), value); }
+        public string ViewItemType { get => _model.ViewItemType.FullName; set => SetProperty(() => _model.ViewItemType.FullName, x => _model.ViewItemType = ResolveType(x), value); }
+
+        private static Type ResolveType(string fullName)
+        {
+            Type type = Type.GetType(fullName, false);
+            if (type != null)
+                return type;
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                type = assembly.GetType(fullName, false);
+                if (type != null)
+                    return type;
+            }
+            return null;
+        }
 
         /// <summary> ViewItemXml </summary>
         public string ViewItemXml { get => _model.ViewItemXml; set => SetProperty(() => _model.ViewItemXml, x => _model.ViewItemXml = x, value); }
