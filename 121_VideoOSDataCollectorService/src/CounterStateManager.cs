@@ -109,7 +109,7 @@ namespace VideoOS.DataCollector.Service
                 {
                     // A rule without a counter path is a default rule: it applies to every
                     // matching counter instance found on this machine, not to one path.
-                    _defaultStateRules = ruleConfigs.CounterStateRules.Where(r => string.IsNullOrEmpty(r.CounterPath)).ToArray();
+                    _defaultStateRules = ruleConfigs.CounterStateRules.Where(r => r != null && string.IsNullOrEmpty(r.CounterPath)).ToArray();
 
                     foreach (CounterStateRuleConfiguration ruleConfig in ruleConfigs.CounterStateRules)
                     {
@@ -236,8 +236,8 @@ namespace VideoOS.DataCollector.Service
             //Create new services rules
             foreach (KeyValuePair<string, string> installedService in Engine.InstallerServices)
             {
-                // Service rules are keyed and matched by "DisplayValue(Key)"; for a service with
-                // key "svc" and value "Name" the key is "Name(svc)".
+                // Service rules are matched by the path "DisplayValue(Key)" and keyed by rule id plus
+                // that path; for a service with key "svc" and value "Name" the path is "Name(svc)".
                 string newKey = string.Format(CultureInfo.CurrentCulture, "{0}({1})", installedService.Value, installedService.Key);
                 // A service gets a new rule only when no existing rule of any kind has this path,
                 // compared ignoring case.
@@ -245,7 +245,7 @@ namespace VideoOS.DataCollector.Service
                 {
                     //create new rule
                     ServiceAvailableRule newRule = ServiceAvailableRuleFactory.CreateServiceAvailableRule(installedService.Value, installedService.Value, installedService.Key, "063EC923-9E6B-4A95-B949-AE5A76DB8B5C", this, this);
-                    _counterRules.AddOrUpdate(newKey, newRule, (x, y) => null);
+                    _counterRules.AddOrUpdate(newRule.RuleId + newRule.CounterPath, newRule, (x, y) => null);
                     RegisterRecordingServerEvents(newRule);
                 }
             }
@@ -299,6 +299,13 @@ namespace VideoOS.DataCollector.Service
                 if (_counterRules.TryRemove(rule.RuleId + rule.CounterPath, out outputRule))
                 {
                     DataCollectorEngine.Logger.LogInfo("Deleting state: " + outputRule.CounterPath + " ");
+                    RecordingServerDown -= outputRule.OnRecordingServerDown;
+                    RecordingServerUp -= outputRule.OnRecordingServerUp;
+                    MultiCounterRule multiRule;
+                    if (_multiRules.TryGetValue(outputRule.RuleId, out multiRule))
+                    {
+                        multiRule.UnRegisterPerformanceCounterInstance(outputRule.CounterPath);
+                    }
                     AddDeleteState(outputRule, new StateChange(Management.Common.CounterState.NotAvailable, -1));
                 }
             }
@@ -513,10 +520,9 @@ namespace VideoOS.DataCollector.Service
             //Update all service up rules
             foreach (KeyValuePair<string, string> installedService in Engine.InstallerServices)
             {
-                // The key is the rule id followed by the pair's string form, so it matches only
-                // keys built the same way; keys from CreateMissingServiceAvailableRules use
-                // "Value(Key)" and are never reused here.
-                string key = ruleConfiguration.CounterRuleId + installedService;
+                // The key is the rule id followed by "Value(Key)", the same form used for every
+                // service rule key, so earlier state handlers are reused here.
+                string key = ruleConfiguration.CounterRuleId + string.Format(CultureInfo.CurrentCulture, "{0}({1})", installedService.Value, installedService.Key);
                 IStateHandler sateHandler;
                 ServiceAvailableRule newRule;
                 if (sateHandlers.TryGetValue(key, out sateHandler))
