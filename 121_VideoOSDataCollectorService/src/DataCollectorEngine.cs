@@ -631,6 +631,7 @@ namespace VideoOS.DataCollector.Service
                 }
 
                 //Add counter with value 0 to represent the services
+                int firstServiceIndex = addedCollectors.Count;
                 var newInstalledServicesList = GetInstalledServicesList();
                 foreach (var service in newInstalledServicesList)
                 {
@@ -654,10 +655,12 @@ namespace VideoOS.DataCollector.Service
                 }
                 this.InstallerServices = newInstalledServicesList;
 
-                // When there were no active counters before this update, nothing is sent here. On
-                // the first configuration every counter is new and is left for the normal sampling
-                // cycle, which sends initial values with InitValuesSent.
-                if (addedCollectors.Count > 0 && originalCounterCount != 0)
+                // When there were no active counters before this update, only the service values
+                // are sent here. On the first configuration every counter is new and is left for
+                // the normal sampling cycle, which sends initial values with InitValuesSent.
+                if (originalCounterCount == 0)
+                    addedCollectors.RemoveRange(0, firstServiceIndex);
+                if (addedCollectors.Count > 0)
                 {
                     //first configuration should be handled as one bunch
                     addedCounters = new PerformanceCounterData
@@ -881,11 +884,12 @@ namespace VideoOS.DataCollector.Service
                     {
                         Dictionary<string, PerformanceCounterInstance> counterInstances = GetPerformanceCounterInstances(perfCounterCategory, configuration.ConfiguredCounters[i]);
 
-                        // Union keeps the first value for each pair but throws in ToDictionary
-                        // when the same path appears with a different instance object. The rebuilt
-                        // dictionary also uses default, case-sensitive key comparison, not the
-                        // OrdinalIgnoreCase set on allInstances above.
-                        allInstances = allInstances.Union(counterInstances).ToDictionary(pair => pair.Key, pair => pair.Value);
+                        // The first value for each path is kept; later duplicates are skipped.
+                        foreach (var pair in counterInstances)
+                        {
+                            if (!allInstances.ContainsKey(pair.Key))
+                                allInstances.Add(pair.Key, pair.Value);
+                        }
 
                         // Clears the once-only warning flag for a category that works again, so a
                         // later failure in that category is logged again.
