@@ -124,9 +124,16 @@ namespace VideoOS.DataCollector.Service.Entities.DataCollection
         /// <returns>The hash code.</returns>
         public override int GetHashCode()
         {
-            // This hash is per object reference while Equals compares names, so equal instances
-            // can hash differently and may not be found as the same key in a dictionary or set.
-            return base.GetHashCode();
+            // This hash combines the same three names that Equals compares, so equal instances
+            // hash alike and are found as the same key in a dictionary or set.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (CategoryName?.GetHashCode() ?? 0);
+                hash = hash * 31 + (CounterName?.GetHashCode() ?? 0);
+                hash = hash * 31 + (InstanceName?.GetHashCode() ?? 0);
+                return hash;
+            }
         }
 
         /// <summary>
