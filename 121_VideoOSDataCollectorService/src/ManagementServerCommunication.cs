@@ -59,13 +59,13 @@ namespace VideoOS.DataCollector.Service
         {
             var logMessage = string.Empty;
             
-            while (_running)
+            while (true)
             {
                 try
                 {
                     // Wait one BatchSenderTime interval before sending any counter values.
                     // Exit the wait okay if queue size exceeds a certain value
-                    var batchSizeExceeded = _waitHandle.WaitOne(TimeSpan.FromSeconds(Config.BatchSenderTimeInSeconds));
+                    var batchSizeExceeded = !_running || _waitHandle.WaitOne(TimeSpan.FromSeconds(Config.BatchSenderTimeInSeconds));
                     // Dequeue even on a timeout so values trickle out every interval, not only
                     // when a full batch has built up.
                     var dequeuedBatchResult = DequeueBatch();
@@ -113,6 +113,11 @@ namespace VideoOS.DataCollector.Service
                             logMessage = string.Format(CultureInfo.InvariantCulture,"Could not send remaining {0} items from queue - these will be discarded", dequeuedBatchResult.Item2.Length);
                             DataCollectorEngine.Logger.LogError(logMessage);
                         }
+                    }
+                    // Once shut down, stop after the batch that emptied the queue.
+                    if (!_running && dequeuedBatchResult.Item2.Length < Config.BatchSize)
+                    {
+                        break;
                     }
                 }
                 catch (ThreadInterruptedException)
@@ -342,7 +347,7 @@ namespace VideoOS.DataCollector.Service
         {
             var logMessage = string.Format(CultureInfo.InvariantCulture,"Shutting down server communication thread...Sending remaining {0} items to server", CurrentQueueSize);
             DataCollectorEngine.Logger.LogInfo(logMessage);
-            // The sender loop checks this flag, so it makes at most one more pass and drops the
+            // The sender loop checks this flag, so it drains the queue without waiting and drops a
             // batch instead of requeuing it if sending fails.
             _running = false;
 
