@@ -210,10 +210,14 @@ namespace VideoOS.DataCollector.Service.PerfCounterConfiguration.Refresh.EventHa
                     {
                         var counters =
                             performanceCounterInstancesService.GetConfiguredPerformanceCounterInstances(performanceCounterCategory, configuration.ConfiguredCounters[index]);
-                        // Union with ToDictionary throws on a duplicate path with a different
-                        // instance, since the pairs then differ.
-                        allCounterInstances =
-                            allCounterInstances.Union(counters).ToDictionary(pair => pair.Key, pair => pair.Value);
+                        // The first instance seen for a path is kept; later duplicates are ignored.
+                        foreach (var pair in counters)
+                        {
+                            if (!allCounterInstances.ContainsKey(pair.Key))
+                            {
+                                allCounterInstances[pair.Key] = pair.Value;
+                            }
+                        }
                         // A successful read resets the "warning logged" flag, so a later failure
                         // is logged again.
                         if (warningLogged.IsLogged(performanceCounterCategoryName, false))
