@@ -21,6 +21,8 @@ using CounterRuleConfiguration = CounterStateRuleConfiguration;
 /// </summary>
 public class RefreshRuleConfigurationEventHandler(IConfigurationCache configurationCache, IActivePerformanceCounterRepository activePerformanceCounterRepository, IRuleRepository repository, IMediator mediator, IStateHandlerFactory stateHandlerFactory, IInstallerServicesRepository servicesRepository, ILogger<RefreshRuleConfigurationEventHandler> logger, ICounterRuleFactory counterRuleFactory, INvidiaGPURuleFactory nvidiaGPURuleFactory) : INotificationHandler<RefreshRuleConfigurationEvent>
 {
+    private HashSet<string> activeCounterRuleKeys = [];
+
     public async Task Handle(RefreshRuleConfigurationEvent notification, CancellationToken cancellationToken)
     {
         // A missing event or item leaves every rule and repository value untouched.
@@ -78,6 +80,7 @@ public class RefreshRuleConfigurationEventHandler(IConfigurationCache configurat
         await UpdateNonCounterRules(ruleConfiguration, cancellationToken);
         activeCounterRules = await UpdateNonDefaultCounterRules(nonDefaultCounterRules, activePerformanceCounters, activeCounterRules, cancellationToken);
         activeCounterRules = await UpdateDefaultCounterRules(nonDefaultCounterRules, ruleConfiguration, activeCounterRules, activePerformanceCounters, cancellationToken);
+        activeCounterRuleKeys = activeCounterRules;
 
         // Counter rules whose key was not reached in this pass are removed, together with their
         // states.
@@ -212,7 +215,7 @@ public class RefreshRuleConfigurationEventHandler(IConfigurationCache configurat
         {
             foreach (IRule rule in rules.Values)
             {
-                if (rule.CounterPath == path)
+                if (rule.CounterPath == path && !activeCounterRuleKeys.Contains(rule.RuleId + rule.CounterPath))
                 {
                     deleteStates.Add(rule);
                 }
