@@ -105,8 +105,8 @@ namespace VideoOS.DataCollector.Service
                 // Load counter rule configuration when role is started
                 try
                 {
-                    // A thread interrupt or communication failure is logged and execution falls
-                    // through to UpdateRules with whatever _ruleConfiguration already holds.
+                    // A thread interrupt or communication failure is logged and the call returns,
+                    // so the next call tries the fetch again.
                     var counterStateRulesConfiguration = _configurationService.GetCounterStateRulesConfiguration(DataCollectorEngine.DataCollectorId);
                     if (counterStateRulesConfiguration?.CounterStateRules == null)
                     {
@@ -121,10 +121,12 @@ namespace VideoOS.DataCollector.Service
                 catch (System.Threading.ThreadInterruptedException e)
                 {
                     DataCollectorEngine.Logger.LogError("Failed to get counter state configuration. Exception: " + e);
+                    return;
                 }
                 catch (CommunicationException ex)
                 {
                     DataCollectorEngine.Logger.LogError("Failed to get counter state configuration. Exception: " + ex);
+                    return;
                 }
             }
 
@@ -244,8 +246,8 @@ namespace VideoOS.DataCollector.Service
             lock (_configurationLock)
             {
                 HashSet<string> activeCounterRules = new HashSet<string>();
-                // Throws on two specific rules with the same path even if their rule ids differ.
-                var specificCounterRules = ruleConfiguration.Where(r => !r.IsDefault).ToDictionary(r => r.Rule.CounterPath, r => r);
+                // Keyed by rule id and path, like the counter rule keys.
+                var specificCounterRules = ruleConfiguration.Where(r => !r.IsDefault).ToDictionary(r => r.Rule.CounterRuleId + r.Rule.CounterPath, r => r);
                 activeCounterRules = UpdateNonDefaultRules(specificCounterRules, configuration, activeCounterRules);
                 foreach (var ruleConfig in ruleConfiguration.Where(r => _nonCounterAddActions.ContainsKey(r.Rule.CounterRuleId)))
                 {
@@ -257,7 +259,24 @@ namespace VideoOS.DataCollector.Service
                 activeCounterRules = UpdateDefaultRules(specificCounterRules, ruleConfiguration, activeCounterRules);
 
                 // Process existing rules
-                RemoveObsoleteRules(_counterRules.Where(r => !activeCounterRules.Contains(r.Key)).Select(r => r.Value.CounterPath).ToArray());
+                RemoveInactiveCounterRules(activeCounterRules);
+            }
+        }
+
+        private void RemoveInactiveCounterRules(HashSet<string> activeCounterRules)
+        {
+            foreach (var ruleKey in _counterRules.Keys.Where(k => !activeCounterRules.Contains(k)).ToList())
+            {
+                if (_counterRules.TryRemove(ruleKey, out IRule removedRule))
+                {
+                    if (_multiRules.TryGetValue(removedRule.RuleId, out MultiCounterRule multiRule))
+                    {
+                        multiRule.UnRegisterPerformanceCounterInstance(removedRule.CounterPath);
+                        multiRule.ResetState();
+                    }
+                    DataCollectorEngine.Logger.LogInfo($"Deleting state: {removedRule.CounterPath} ");
+                    AddDeleteState(removedRule, new StateChange(CounterState.Normal, -1));
+                }
             }
         }
 
@@ -299,7 +318,7 @@ namespace VideoOS.DataCollector.Service
                 foreach (var counterInstance in counterPathInstances)
                 {
                     // Only update if we don't have a more specific rule added for this counter path
-                    if (!specificCounterRules.ContainsKey(counterInstance.Path))
+                    if (!specificCounterRules.Values.Any(s => s.Rule.CounterPath == counterInstance.Path))
                     {
                         var key = AddOrUpdateConterRule(ruleConfig.Rule, counterInstance.Path, isDefault: true, counterInstance.TriggerStatePerValue, counterInstance.CounterDirection);
                         if (key != null)
