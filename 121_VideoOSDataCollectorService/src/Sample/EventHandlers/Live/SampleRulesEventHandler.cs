@@ -22,23 +22,16 @@ class SampleRulesEventHandler : INotificationHandler<SampleRulesEvent>
         _samplerFactory = samplerFactory;
     }
 
-    public Task Handle(SampleRulesEvent notification, CancellationToken cancellationToken)
+    public async Task Handle(SampleRulesEvent notification, CancellationToken cancellationToken)
     {
         //Do counter rules first - many non-counter rules dependent on counter rule state
-        _repository.CounterRules.AsParallel().Select(x => x.Value)
-            .ForAll(async (rule) =>
-            {
-                await SampleRuleAndSendIfChanged(rule, cancellationToken);
-            });
+        await Task.WhenAll(_repository.CounterRules.AsParallel().Select(x => x.Value)
+            .Select(rule => SampleRuleAndSendIfChanged(rule, cancellationToken)).ToList());
 
-        _repository.NonCounterRules.AsParallel().Select(x => x.Value)
-            .ForAll(async (rule) =>
-            {
-                await SampleRuleAndSendIfChanged(rule, cancellationToken);
-            });
+        await Task.WhenAll(_repository.NonCounterRules.AsParallel().Select(x => x.Value)
+            .Select(rule => SampleRuleAndSendIfChanged(rule, cancellationToken)).ToList());
 
-        // Returns before asynchronous rule sampling may have finished.
-        return Task.CompletedTask;
+        // Returns once all rule sampling has finished.
     }
 
     private async Task SampleRuleAndSendIfChanged(IRule rule, CancellationToken cancellationToken)
