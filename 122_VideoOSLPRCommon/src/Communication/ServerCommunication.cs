@@ -40,6 +40,7 @@ namespace VideoOS.LPR.Common.Communication
         private readonly ConcurrentDictionary<Guid, LoadingState> _listStates = new ConcurrentDictionary<Guid, LoadingState>();
         private readonly ConcurrentDictionary<Guid, LoadingState> _countryCodeStates = new ConcurrentDictionary<Guid, LoadingState>();
         private readonly ConcurrentDictionary<Guid, LoadingState> _videoSourceStates = new ConcurrentDictionary<Guid, LoadingState>();
+        private readonly ConcurrentDictionary<Guid, LoadingState> _countryModuleStates = new ConcurrentDictionary<Guid, LoadingState>();
         private readonly Dictionary<Guid, string> _serverNames = new Dictionary<Guid, string>();
 
         public int ServerCount { get { return _serverControllers.Count; } }
@@ -426,7 +427,7 @@ namespace VideoOS.LPR.Common.Communication
             }
             else if (args is SearchListsResultEventArgs<GetCountryModulesWithLicensePlateStylesResp> contryModuleResult)
             {
-                _videoSourceStates[contryModuleResult.SiteId] = contryModuleResult.IsFaulted ? LoadingState.Faulted : LoadingState.Success;
+                _countryModuleStates[contryModuleResult.SiteId] = contryModuleResult.IsFaulted ? LoadingState.Faulted : LoadingState.Success;
                 ConfigurationSettingsCache.Instance.UpdateLicensePlateStyles(contryModuleResult.Result?.CountryModuleWithLicensePlateStyles.ToList());
             }
         }
