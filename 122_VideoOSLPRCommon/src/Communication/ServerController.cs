@@ -360,6 +360,7 @@ namespace VideoOS.LPR.Common.Communication
             }
             catch (Exception)
             {
+                throw;
             }
 
             // A missing response, or one without sources, yields an empty list.
