@@ -217,11 +217,12 @@ namespace VideoOS.LPR.Common.Communication
         {
             if (server != null)
             {
-                // Children are visited before their parent, so the shared flag is already set by
+                // Children are visited before their parent, so the subtree flag is already set by
                 // any LPR descendant when the parent is checked.
+                var subtreeLPR = false;
                 foreach (var item in server.GetChildren())
                 {
-                    GetServersRecursiveWithLPRServers(item, servers, ref lprServer);
+                    GetServersRecursiveWithLPRServers(item, servers, ref subtreeLPR);
                 }
                 // Only server items with a typed ServerId count; other kinds in the tree are only
                 // walked through.
@@ -231,15 +232,18 @@ namespace VideoOS.LPR.Common.Communication
                     if (!servers.ContainsKey(server.FQID.ServerId.Id))
                     {
                         var checkLPR = HasLPRServer(server);
-                        // Once any visited server had an LPR service, every server checked
-                        // afterwards is added as well, with its own bool showing whether it hosts
-                        // one itself. Sibling order therefore affects which servers are included.
-                        if (checkLPR || lprServer)
+                        // A server is added when it or any server below it has an LPR service,
+                        // with its own bool showing whether it hosts one itself.
+                        if (checkLPR || subtreeLPR)
                         {
-                            lprServer = true;
+                            subtreeLPR = true;
                             servers.Add(server.FQID.ServerId.Id, new Tuple<Item, bool>(server, checkLPR));
                         }
                     }
+                }
+                if (subtreeLPR)
+                {
+                    lprServer = true;
                 }
             }
         }

@@ -230,18 +230,19 @@ namespace VideoOS.LPR.Plugin.Client.Communication
         }
 
         /// <summary>
-        /// Children are visited before their parent, so lprServer is already set if any descendant
-        /// qualified. Once set it stays true for every server visited afterwards, including later
-        /// siblings and their subtrees, so they are added too with their own hasLPRServer flag.
+        /// Children are visited before their parent, so a server is added when it or any server
+        /// below it has an LPR service, with its own hasLPRServer flag; lprServer is then set for
+        /// the caller.
         /// </summary>
         private void GetServersRecursiveWithLPRServers(Item server, Dictionary<Guid, Tuple<Item, bool>> servers, ref bool lprServer)
         {
             if (server != null)
             {
                 List<Item> children = server.GetChildren();
+                bool subtreeLPR = false;
                 foreach (Item child in children)
                 {
-                    GetServersRecursiveWithLPRServers(child, servers, ref lprServer);
+                    GetServersRecursiveWithLPRServers(child, servers, ref subtreeLPR);
                 }
 
                 // Only Server-kind items with a server type are taken, each server id at most
@@ -249,11 +250,15 @@ namespace VideoOS.LPR.Plugin.Client.Communication
                 if (server.FQID != null && server.FQID.ServerId != null && server.FQID.Kind == Kind.Server && server.FQID.ServerId.ServerType != null && !servers.ContainsKey(server.FQID.ServerId.Id))
                 {
                     bool hasLPRServer = HasLPRServer(server);
-                    if (hasLPRServer || lprServer)
+                    if (hasLPRServer || subtreeLPR)
                     {
-                        lprServer = true;
+                        subtreeLPR = true;
                         servers.Add(server.FQID.ServerId.Id, new Tuple<Item, bool>(server, hasLPRServer));
                     }
+                }
+                if (subtreeLPR)
+                {
+                    lprServer = true;
                 }
             }
         }
