@@ -188,9 +188,11 @@ namespace VideoOS.LPR.Common.Config
             if (Properties.TryGetValue(_keyPrefix + key, out propStr))
             {
                 Guid guid;
-                // Entries that fail to parse become Guid.Empty instead of being dropped, so the
-                // array length always equals the number of comma-separated parts.
-                propVal = new List<string>(propStr.Split(',')).ConvertAll(x => Guid.TryParse(x, out guid) ? guid : Guid.Empty).ToArray();
+                // Entries that fail to parse become Guid.Empty instead of being dropped, so for a
+                // non-empty value the array length always equals the number of comma-separated parts.
+                propVal = string.IsNullOrEmpty(propStr)
+                    ? new Guid[0]
+                    : new List<string>(propStr.Split(',')).ConvertAll(x => Guid.TryParse(x, out guid) ? guid : Guid.Empty).ToArray();
             }
             return propVal;
         }

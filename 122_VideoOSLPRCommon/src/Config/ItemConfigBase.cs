@@ -198,8 +198,10 @@ namespace VideoOS.LPR.Common.Config
             if (Properties.TryGetValue(_keyPrefix + key, out valueString))
             {
                 // Unlike the string[] reader, entries are not dropped: bad or empty ones become
-                // Guid.Empty, so an empty string gives one Guid.Empty.
-                result = valueString.Split(',')
+                // Guid.Empty. A wholly empty string gives an empty array.
+                result = string.IsNullOrEmpty(valueString)
+                    ? new Guid[0]
+                    : valueString.Split(',')
                     .ToList()
                     .ConvertAll(x => { return Guid.TryParse(x, out Guid guid) ? guid : Guid.Empty; })
                     .ToArray();
