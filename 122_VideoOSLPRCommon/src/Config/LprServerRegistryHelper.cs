@@ -183,9 +183,8 @@ namespace VideoOS.LPR.Common.Config
 
                 _lprServerId = value;
 
-                // Always writes to the 64-bit view, unlike the reads, which follow
-                // CurrentRegistryView.
-                using (RegistryKey localKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+                // Writes to the same view as the reads, which follow CurrentRegistryView.
+                using (RegistryKey localKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, CurrentRegistryView))
                 using (RegistryKey key = localKey.CreateSubKey(DefaultRegistryRelativePath))
                 {
                     if (key == null)
@@ -231,9 +230,18 @@ namespace VideoOS.LPR.Common.Config
 
             try
             {
-                // Stored through the Uri's string form, and written via the full HKLM path, i.e.
-                // the process's default registry view.
-                Microsoft.Win32.Registry.SetValue(RegistryPath, ServerAddressRegistryKeyName, _serverUri);
+                // Stored through the Uri's string form, and written under the key in
+                // CurrentRegistryView, the same view the reads use.
+                using (RegistryKey localKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, CurrentRegistryView))
+                using (RegistryKey key = localKey.CreateSubKey(DefaultRegistryRelativePath))
+                {
+                    if (key == null)
+                    {
+                        return false;
+                    }
+
+                    key.SetValue(ServerAddressRegistryKeyName, _serverUri);
+                }
                 return true;
             }
             catch (Exception e) when (e is UnauthorizedAccessException || e is System.Security.SecurityException || e is System.IO.IOException)
