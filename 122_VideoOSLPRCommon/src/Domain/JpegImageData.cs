@@ -48,24 +48,26 @@ namespace VideoOS.LPR.Common.Domain
         {
             get
             {
-                if (_bitmapImage == null)
+                BitmapImage? bitmapImage = _bitmapImage;
+                if (bitmapImage == null)
                 {
                     using (MemoryStream jpegStream = new MemoryStream(_jpegBytes))
                     {
-                        _bitmapImage = new BitmapImage();
-                        _bitmapImage.BeginInit();
+                        bitmapImage = new BitmapImage();
+                        bitmapImage.BeginInit();
                         // OnLoad reads the whole stream during EndInit, which allows the stream to
                         // be disposed right after.
-                        _bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
-                        _bitmapImage.StreamSource = jpegStream;
-                        _bitmapImage.EndInit();
+                        bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+                        bitmapImage.StreamSource = jpegStream;
+                        bitmapImage.EndInit();
                         // Freezing makes the image usable from other threads. Two threads hitting
                         // the first access may each decode once.
-                        _bitmapImage.Freeze();
+                        bitmapImage.Freeze();
+                        _bitmapImage = bitmapImage;
                     }
                 }
 
-                return _bitmapImage;
+                return bitmapImage;
             }
         }
     }
