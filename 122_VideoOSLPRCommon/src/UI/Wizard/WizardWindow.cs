@@ -10,6 +10,7 @@ namespace VideoOS.LPR.Common.UI.Wizard
     internal partial class WizardWindow
     {
         private WizardHandler _wizardHandler;
+        private bool _cancellationApproved;
 
         #region Constructors and Public Methods
 
@@ -56,7 +57,7 @@ namespace VideoOS.LPR.Common.UI.Wizard
                     // Closing is refused when the page disables cancellation, even if the Cancel
                     // button is hidden.
                     if (!wizardPage.EnableWizardCancellation ||
-                        !wizardPage.ApproveNavigation(NavigationType.WizardCancellation))
+                        (!_cancellationApproved && !wizardPage.ApproveNavigation(NavigationType.WizardCancellation)))
                     {
                         e.Cancel = true;
                     }
@@ -106,9 +107,16 @@ namespace VideoOS.LPR.Common.UI.Wizard
                     return;
                 }
             }
-            // Cancel asks the page once here and, because the result is not Completed, the closing
-            // handler asks again.
-            Close();
+            // Cancel asks the page once here, so the closing handler does not ask it again.
+            _cancellationApproved = true;
+            try
+            {
+                Close();
+            }
+            finally
+            {
+                _cancellationApproved = false;
+            }
         }
 
         private void _nextButton_OnClick(object sender, RoutedEventArgs e)
