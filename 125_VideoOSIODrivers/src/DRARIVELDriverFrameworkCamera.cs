@@ -386,6 +386,7 @@ namespace VideoOS.IO.Drivers
             {
                 _ptzHelper.Reset();
                 DriverFrameworkProxy.Move(SessionId, ICPDeviceId, command);
+                return;
             }
             else if (ptzArguments.Available("iris"))
             {
