@@ -14,6 +14,11 @@ namespace VideoOS.IO.Drivers
     {
         private Lazy<Thread> _listenerThread;
         private volatile bool _shuttingDown = false;
+        private volatile Thread _activeThread;
+        private readonly object _threadLock = new object();
+
+        // True when this loop should end: a stop was asked, or a later Start made another thread current.
+        private bool IsStopping => _shuttingDown || !ReferenceEquals(_activeThread, Thread.CurrentThread);
 
         private DRARIVELDriverFrameworkHardwareDriver _parent;
         private DriverFrameworkProxy driverFrameworkProxy => _parent.DriverFrameworkProxy;
@@ -27,14 +32,18 @@ namespace VideoOS.IO.Drivers
         {
             // A new Lazy is made on each Start, so a restart after Stop gets a fresh thread
             // instead of trying to restart one that has finished.
-            _listenerThread = new Lazy<Thread>(() =>
-                       new Thread(CommunicationThreadMainLoop)
-                       {
-                           Name = string.Format(CultureInfo.InvariantCulture, "ICPDriver listener thread for endpoint {0}", _parent.DriverProxyName)
-                       });
+            lock (_threadLock)
+            {
+                _listenerThread = new Lazy<Thread>(() =>
+                           new Thread(CommunicationThreadMainLoop)
+                           {
+                               Name = string.Format(CultureInfo.InvariantCulture, "ICPDriver listener thread for endpoint {0}", _parent.DriverProxyName)
+                           });
 
-            _shuttingDown = false;
-            _listenerThread.Value.Start();
+                _activeThread = _listenerThread.Value;
+                _shuttingDown = false;
+                _activeThread.Start();
+            }
         }
 
         internal void Stop()
@@ -47,7 +56,7 @@ namespace VideoOS.IO.Drivers
 
         private void CommunicationThreadMainLoop()
         {
-            while (!_shuttingDown)
+            while (!IsStopping)
             {
                 try
                 {
@@ -56,12 +65,12 @@ namespace VideoOS.IO.Drivers
                     var driverEvents = driverFrameworkProxy.FetchDriverEvents(_parent.SessionId);
 
                     // Do not emit events if we are shutting it down or nothing was read
-                    if (_shuttingDown || driverEvents == null || !driverEvents.Any())
+                    if (IsStopping || driverEvents == null || !driverEvents.Any())
                         continue;
 
                     foreach (DriverEvent driverEvent in driverEvents)
                     {
-                        if (_shuttingDown) // Do not emit events if we are shutting it down
+                        if (IsStopping) // Do not emit events if we are shutting it down
                             break;
 
                         _parent.OnICPEvent(driverEvent);
@@ -71,11 +80,15 @@ namespace VideoOS.IO.Drivers
                 {
                     // On any error, the loop waits 3000 ms before retrying so a dead proxy is not
                     // hammered in a tight loop. During shutdown it exits right away instead.
-                    if (!_shuttingDown)
+                    if (!IsStopping)
                         Thread.Sleep(3000);// wait a bit before trying again.
                 }
             }
-            _listenerThread = null;
+            lock (_threadLock)
+            {
+                if (ReferenceEquals(_activeThread, Thread.CurrentThread))
+                    _listenerThread = null;
+            }
         }
     }
 }
