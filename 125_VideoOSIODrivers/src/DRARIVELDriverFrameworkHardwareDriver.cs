@@ -475,6 +475,9 @@ namespace VideoOS.IO.Drivers
                         throw new ICPLogOnException(e.Message);
                     case 1002:
                         throw new ICPDriverException(e.Message);
+                    default:
+                        LogError($"{nameof(DRARIVELDriverFrameworkHardwareDriver)}.{nameof(SetupNewDriver)}(), ex="+e);
+                        throw;
                 }
             }
             catch (Exception e)
@@ -774,7 +777,7 @@ namespace VideoOS.IO.Drivers
                                     var validTimeSetting = new settingType
                                     {
                                         name = "ValidTime",
-                                        value = metadataNode.ValidTime.Seconds.ToString(CultureInfo.InvariantCulture),
+                                        value = ((int)metadataNode.ValidTime.TotalSeconds).ToString(CultureInfo.InvariantCulture),
                                     };
                                     metadataSettingTypes.Add(validTimeSetting);
 
