@@ -139,15 +139,15 @@ namespace VideoOS.IO.Drivers
                 if (mediaData != null)
                 {
                     // The time of the batch's last frame is compared with endTime. For example,
-                    // with endTime 10:00:05 and a last frame at 10:00:05, the status becomes All
-                    // and the batch is discarded, because the end is exclusive.
+                    // with endTime 10:00:05 and a last frame at 10:00:05, that frame is discarded,
+                    // because the end is exclusive; the status becomes All if no frame is earlier.
                     lastReadFrameTime = mediaData.FrameResponses.Last().Time;
 
                     if (recordingSeqNo == long.MinValue)
                         recordingSeqNo = mediaData.RecordSeqNo;
 
                     // The begin-time is inclusive. The end-time is exclusive!
-                    if (endTime <= lastReadFrameTime)
+                    if (endTime <= lastReadFrameTime && endTime <= mediaData.FrameResponses.First().Time)
                     {
                         retrieveStatus = DRARIVELPlatform.RetrieveStatus.All;
                         parentDevice.Log.LogDebug(string.Format(CultureInfo.InvariantCulture, "DRARIVELDriverFrameworkMediaEdgeStream.GetNextFrame(): RetrieveStatus set to 'All'. EndTime: '{0:o}'; NextMedia: '{1:o}'", endTime, lastReadFrameTime));
@@ -160,11 +160,13 @@ namespace VideoOS.IO.Drivers
                     }
                     else
                     {
-                        // The first frame is returned now and the rest are queued for the next
-                        // calls.
+                        // The first frame before endTime is returned now and the rest before
+                        // endTime are queued for the next calls.
                         foreach (var resp in mediaData.FrameResponses)
                         {
-                            if (retFrame == null)
+                            if (endTime <= resp.Time)
+                                resp.Data.Dispose();
+                            else if (retFrame == null)
                                 retFrame = resp.Data;
                             else
                                 cachedFrames.Enqueue(resp.Data);

@@ -133,9 +133,9 @@ namespace VideoOS.IO.Drivers
 						recordingSeqNo = driverBrowseMediaResponse.RecordSeqNo;
 					}
 
-					// The end is exclusive, so a vector whose last frame is at or past endTime
-					// ends the retrieval, and the whole vector is discarded.
-					if (endTime <= lastReadFrameTime) // media data returned exceed endTime time range
+					// The end is exclusive, so frames at or past endTime are discarded, and a
+					// vector whose first frame is at or past endTime ends the retrieval.
+					if (endTime <= lastReadFrameTime && endTime <= driverBrowseMediaResponse.FrameResponses.First().Time) // media data returned exceed endTime time range
 					{
 						retrieveStatus = VideoOS.Common.Integration.Drivers.RetrieveStatus.NoMoreData; // we are done
 						parentDevice.Log.LogDebug(string.Format(CultureInfo.InvariantCulture, "ICPSyvenexMediaEdgeStream.GetNextFrame(): RetrieveStatus set to 'All'. EndTime: '{0:o}'; NextMedia: '{1:o}'", endTime, lastReadFrameTime));
@@ -149,7 +149,11 @@ namespace VideoOS.IO.Drivers
 					{
 						foreach (DriverBrowseFrameResponse frames in driverBrowseMediaResponse.FrameResponses)
 						{
-							if (nextFrame == null)
+							if (endTime <= frames.Time)
+							{
+								frames.Data.Dispose();
+							}
+							else if (nextFrame == null)
 							{
 								nextFrame = frames.Data;
 							}

@@ -126,9 +126,9 @@ namespace VideoOS.IO.Drivers
                     if (recordingSeqNo == long.MinValue)
                         recordingSeqNo = driverBrowseMediaResponse.RecordSeqNo;
 
-                    // Once the last frame read reaches endTime, the range is complete and this
-                    // read's frames are released, not returned.
-                    if (endTime <= lastReadFrameTime)
+                    // Frames at or past endTime are released, not returned; once the first frame
+                    // read reaches endTime, the range is complete.
+                    if (endTime <= lastReadFrameTime && endTime <= driverBrowseMediaResponse.FrameResponses.First().Time)
                     {
                         retrieveStatus = VideoOS.Common.Integration.Drivers.RetrieveStatus.All;
                         this.parentDevice.Log.LogDebug(string.Format(CultureInfo.InvariantCulture, $"ICPMediaEdgeStream.GetNextFrame(): RetrieveStatus set to 'All'. EndTime: '{endTime:o}'; NextMedia: '{lastReadFrameTime:o}'"));
@@ -140,9 +140,12 @@ namespace VideoOS.IO.Drivers
                     }
                     else
                     {
-                        // The first frame is returned now and the rest are queued in order.
+                        // The first frame before endTime is returned now and the rest before
+                        // endTime are queued in order.
                         foreach (var driverBrowseFrameResponse in driverBrowseMediaResponse.FrameResponses)
-                            if (rosb_signaturesBuffer == null)
+                            if (endTime <= driverBrowseFrameResponse.Time)
+                                driverBrowseFrameResponse.Data.Dispose();
+                            else if (rosb_signaturesBuffer == null)
                                 rosb_signaturesBuffer = driverBrowseFrameResponse.Data;
                             else
                                 cachedFrames.Enqueue(driverBrowseFrameResponse.Data);
