@@ -345,7 +345,7 @@ namespace VideoOS.IO.Drivers
             {
                 SetState(VideoOS.Common.Integration.Drivers.StreamState.Stopped);
             }
-            else
+            else if (exToLog != null || parent.DeviceType != "Metadata")
             {
                 // Failure is reported each time no frame comes back, including a timeout with no
                 // data, but not for metadata streams as noted above.
