@@ -99,7 +99,7 @@ namespace VideoOS.Failover.Service
 
         /// <summary>
         /// Runs on a thread-pool thread. Only InvalidServiceSetupException is forwarded to
-        /// subscribers. Any other exception escapes the timer callback.
+        /// subscribers. Any other exception is logged and does not escape the timer callback.
         /// </summary>
         private void TimerProc(object state)
         {
@@ -111,6 +111,10 @@ namespace VideoOS.Failover.Service
             catch (InvalidServiceSetupException exception)
             {
                 this.OnInvalidSetupError(new InvalidSetupErrorEventArgs(exception));
+            }
+            catch (Exception exception)
+            {
+                this.Logger.LogError("Device pack monitor failed to scan for installed drivers.\nException:\n{0}", exception);
             }
         }
 
