@@ -1203,7 +1203,7 @@ namespace VideoOS.Failover.Service
                     _failoverThread.Abort();
                     // Waits again using the remaining time measured before the abort, so an
                     // overrun of the limit is not waited on twice.
-                    _failoverThread.Join(remaining);
+                    _failoverThread.Join(remaining > TimeSpan.Zero ? remaining : TimeSpan.Zero);
                 }
             }
             if (_webService != null)
