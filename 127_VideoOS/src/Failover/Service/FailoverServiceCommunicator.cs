@@ -189,7 +189,8 @@ namespace VideoOS.Failover.Service
 
                 try
                 {
-                    byteData = udpClient.Receive(ref client);
+                    IPEndPoint remote = null;
+                    byteData = udpClient.Receive(ref remote);
                 }
                 catch (ObjectDisposedException ex) //for the case when closing the socket before data is recieved. 
                 {                                  //Yes there was a race condition and had to be fixed.
