@@ -74,7 +74,8 @@ namespace VideoOS.Failover.Service
         private static void Session_Expired(object sender, EventArgs e)
         {
             var session = sender as StatusMonitorSession;
-            _statusSessions.TryRemove(session.Id, out session);
+            StatusMonitorSession removed;
+            _statusSessions.TryRemove(session.Id, out removed);
             session.Dispose();
         }
 
