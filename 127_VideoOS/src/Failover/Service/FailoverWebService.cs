@@ -64,7 +64,7 @@ namespace VideoOS.Failover.Service
         {
             var monitor = sender as StatusMonitorSession;
             _statusSessions.TryRemove(monitor.Id, out var oldMonitor);
-            oldMonitor.Dispose();
+            oldMonitor?.Dispose();
         }
 
         private sealed class StatusMonitorSession : IDisposable
