@@ -248,10 +248,13 @@ namespace VideoOS.Failover.Service
 		{
 			lock (_databaseSync)
 			{
-				// Replaces any existing client without closing it. Failure to connect here is
+				// Reuses an existing client, if any. Failure to connect here is
 				// ignored, and the recorder is still registered.
-				_mediaDatabaseClient = _mediaDbFactory.CreateClient();
-				_mediaDatabaseClient.Open();
+				if (_mediaDatabaseClient == null)
+				{
+					_mediaDatabaseClient = _mediaDbFactory.CreateClient();
+					_mediaDatabaseClient.Open();
+				}
 				EnsureConnection();
 				if (!_databaseBankInfos.ContainsKey(recorderId))
 				{
@@ -404,8 +407,8 @@ namespace VideoOS.Failover.Service
 				finally
 				{
 					_mediaDatabaseServer = null;
-					// The join happens while _databaseSync is still held. The thread never takes
-					// that lock, so this can't deadlock. It may, however, still be running one
+					// The join happens while _databaseSync is still held. The thread only tries for
+					// that lock and gives up once _isClosing is set, so this can't deadlock. It may, however, still be running one
 					// pass with a connection that was just closed.
 					WaitforDatabaseThreadToFinish();
 				}
@@ -556,7 +559,23 @@ namespace VideoOS.Failover.Service
 							StatusMessage.Instance.Log(Resource.BankDirectoryOffline, item.Id);
 						}
 					}
-					foreach (DatabaseBankInfo dbaBankInfo in _databaseBankInfos.Values)
+					List<DatabaseBankInfo> bankInfos;
+					while (!Monitor.TryEnter(_databaseSync, 100))
+					{
+						if (_isClosing)
+						{
+							return;
+						}
+					}
+					try
+					{
+						bankInfos = _databaseBankInfos.Values.ToList();
+					}
+					finally
+					{
+						Monitor.Exit(_databaseSync);
+					}
+					foreach (DatabaseBankInfo dbaBankInfo in bankInfos)
 					{
 						if (_isClosing)
 						{
