@@ -57,7 +57,11 @@ namespace VideoOS.Failover.Service
 				ChannelServices.RegisterChannel(_tc, false);
 				RemotingServices.Marshal(_serviceObject, "FailoverService.rem");
 			}
-			catch { }
+			catch (System.Exception ex)
+			{
+				System.Diagnostics.Trace.TraceError("StateProvider failed to start on port {0}: {1}", Port, ex);
+				throw;
+			}
 		}
 
 		public void Stop()
