@@ -172,8 +172,8 @@ namespace VideoOS.Failover.Service
                 }
 
                 // Canceled by Connect after the timeout, so the socket is closed even if it has
-                // just connected.
-                if (_cancelConnect4)
+                // just connected; a socket that failed to connect is closed as well.
+                if (_cancelConnect4 || !_isConnected4)
                 {
                     _socket4.Close();
                     _isConnected4 = false;
@@ -205,8 +205,9 @@ namespace VideoOS.Failover.Service
                 {
                 }
 
-                // Canceled by Connect, so the socket is closed even if it has just connected.
-                if (_cancelConnect6)
+                // Canceled by Connect, so the socket is closed even if it has just connected;
+                // a socket that failed to connect is closed as well.
+                if (_cancelConnect6 || !_isConnected6)
                 {
                     _socket6.Close();
                     _isConnected6 = false;
