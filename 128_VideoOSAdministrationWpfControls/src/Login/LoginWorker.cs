@@ -313,6 +313,7 @@ namespace VideoOS.Administration.WpfControls.Login
                 finally
                 {
                     ClearTokenCacheIfSet();
+                    IsConnecting = false;
                 }
             });
         }
