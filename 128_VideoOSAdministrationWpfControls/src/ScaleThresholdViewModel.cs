@@ -169,7 +169,10 @@ namespace VideoOS.Administration.WpfControls
                         }
 
                         // this call updates the sliders.  It needs a reload if they are used for the first time.
-                        ScaleThresholdSliderViewModel.ThresholdSliderViewModel.ReloadConfiguration();
+                        if (_scaleThresholdSliderViewModel != null)
+                        {
+                            ScaleThresholdSliderViewModel.ThresholdSliderViewModel.ReloadConfiguration();
+                        }
 
                     }
                 }
