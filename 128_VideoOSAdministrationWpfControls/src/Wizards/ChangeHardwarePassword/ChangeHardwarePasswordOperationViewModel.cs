@@ -78,7 +78,8 @@ namespace VideoOS.Administration.WpfControls.Wizards.ChangeHardwarePassword
             new PropertyAndName(Properties.Progress, PropertyProgress),
             new PropertyAndName(Properties.IsProgressIndeterminate, PropertyIsProgressIndeterminate),
             new PropertyAndName(Properties.ErrorCode, PropertyErrorCode),
-            new PropertyAndName(Properties.ErrorMessage, PropertyErrorMessage)
+            new PropertyAndName(Properties.ErrorMessage, PropertyErrorMessage),
+            new PropertyAndName(Properties.WarningMessage, nameof(Warnings))
         };
 
         internal ChangeHardwarePasswordOperationViewModel(ChangeHardwarePasswordOperation operation, string hardwareName)

@@ -92,8 +92,7 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.ViewModel
         public string ErrorMessage { get; private set; } = string.Empty;
 
         /// <summary>
-        /// Only flags listed here raise PropertyChanged; WarningMessage is absent, so a change to
-        /// Warnings raises no notification.
+        /// Only flags listed here raise PropertyChanged.
         /// </summary>
         private static readonly PropertyAndName[] PropertiesMap =
         {
@@ -103,6 +102,7 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.ViewModel
             new PropertyAndName(Properties.NewFirmwareVersion, PropertyNewFirmwareVersion),
             new PropertyAndName(Properties.ErrorCode, PropertyErrorCode),
             new PropertyAndName(Properties.ErrorMessage, PropertyErrorMessage),
+            new PropertyAndName(Properties.WarningMessage, nameof(Warnings)),
         };
 
         /// <summary>
