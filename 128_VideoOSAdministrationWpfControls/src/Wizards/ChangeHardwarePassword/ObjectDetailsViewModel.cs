@@ -128,7 +128,7 @@ namespace VideoOS.Administration.WpfControls.Wizards.ChangeHardwarePassword
 
         public override int GetHashCode()
         {
-            return (Details.GetHashCode() * 397) ^ (int)m_type;
+            return (Id.GetHashCode() * 397) ^ (int)m_type;
         }
     }
 }

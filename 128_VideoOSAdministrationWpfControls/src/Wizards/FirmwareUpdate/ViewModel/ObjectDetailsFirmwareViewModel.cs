@@ -123,9 +123,7 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.ViewModel
         public override int GetHashCode()
         {
             {
-                // The hash uses Details rather than Id, so items that are equal by Id hash the
-                // same only if their Details hash the same.
-                return (Details.GetHashCode() * 397) ^ (int)_type;
+                return (Id.GetHashCode() * 397) ^ (int)_type;
             }
         }
     }
