@@ -185,9 +185,9 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.ViewModel
             // the lock but notifications are raised outside it.
             lock (_synchronizationLock)
             {
-                if (Result != null)
+                if (Result != null || Status == FirmwareUpdateTaskStatus.DoneFailed)
                 {
-                    // A result already exists, so the progress report is outdated.
+                    // A result already exists or the operation was terminated, so the progress report is outdated.
                     return false;
                 }
                 // Status is UpdatingFirmware only when the FirmwareUpgrade bit is set in
@@ -267,8 +267,9 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.ViewModel
                 if (Result != null)
                     return; // Operation actually reached an end and finished
 
-                // Status is not changed here, only the error code; without a message the code is
+                // Status becomes DoneFailed; without a message the code is
                 // ForceTerminated, otherwise ForceTerminatedWithMessage.
+                notification |= SetStatus(FirmwareUpdateTaskStatus.DoneFailed);
                 notification |= SetError(string.IsNullOrEmpty(message) ? ErrorCodeValue.ForceTerminated : ErrorCodeValue.ForceTerminatedWithMessage, message);
             }
 
