@@ -196,7 +196,7 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.ViewModel
 
                     // The placeholder manufacturer is offered only when nothing was selected
                     // before.
-                    var existingSelection = initialSelectionIds != null && initialSelectionIds.Any();
+                    var existingSelection = deviceList.Any(device => device.Value);
                     InitializeManufacturers(AllHardware, !existingSelection);
 
                     if (existingSelection)
