@@ -97,11 +97,11 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.ViewModel
         /// </returns>
         public override int GetHashCode()
         {
-            if (Details != null)
+            if (AllRecorders || Details != null)
             {
-                // A hash based on Details is consistent with Equals only if Details hashing agrees
-                // with comparing ids.
-                return Details.GetHashCode();
+                // A hash based on Id is consistent with Equals, which compares ids; all-recorders
+                // instances share the Guid.Empty id.
+                return Id.GetHashCode();
             }
 
             // Must be "AllRecorders" property, because AllRecorders is the part of Equals
