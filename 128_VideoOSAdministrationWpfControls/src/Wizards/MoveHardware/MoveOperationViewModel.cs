@@ -98,7 +98,8 @@ namespace VideoOS.Administration.WpfControls.Wizards.MoveHardware
             new PropertyAndName(Properties.Progress, PropertyProgress),
             new PropertyAndName(Properties.IsProgressIndeterminate, PropertyIsProgressIndeterminate),
             new PropertyAndName(Properties.ErrorCode, PropertyErrorCode),
-            new PropertyAndName(Properties.ErrorMessage, PropertyErrorMessage)
+            new PropertyAndName(Properties.ErrorMessage, PropertyErrorMessage),
+            new PropertyAndName(Properties.WarningMessage, "Warnings")
         };
 
         #endregion
