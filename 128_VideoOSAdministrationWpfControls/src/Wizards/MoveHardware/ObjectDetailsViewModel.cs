@@ -133,7 +133,7 @@ namespace VideoOS.Administration.WpfControls.Wizards.MoveHardware
 
         public override int GetHashCode()
         {
-            return (m_details.GetHashCode()*397) ^ (int) m_type;
+            return (Id.GetHashCode()*397) ^ (int) m_type;
         }
     }
 }
