@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.IO;
+using System.Security;
 using System.Xml;
 
 namespace VideoOS.Platform.SDK.RemoteRetrievalTasks
@@ -13,8 +14,7 @@ namespace VideoOS.Platform.SDK.RemoteRetrievalTasks
     internal static class Metadata
     {
         /// <summary>
-        /// The user name is inserted without XML escaping, so a quote or angle bracket in it yields
-        /// metadata that GetUser and CreationTime cannot parse.
+        /// The user name is XML-escaped before it is inserted into this format.
         /// </summary>
         private static string _metadataFormat = @"<RetrievalMetadata UserName=""{0}"" Created=""{1}"" Identifier=""{2}""><RelatedTasks /></RetrievalMetadata>";
 
@@ -48,7 +48,7 @@ namespace VideoOS.Platform.SDK.RemoteRetrievalTasks
         {
             return string.Format(CultureInfo.InvariantCulture,
                 _metadataFormat,
-                user,
+                SecurityElement.Escape(user),
                 XmlConvert.ToString(created, XmlDateTimeSerializationMode.Utc),
                 Guid.NewGuid());
         }
