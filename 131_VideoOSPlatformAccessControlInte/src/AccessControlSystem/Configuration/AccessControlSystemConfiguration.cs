@@ -363,9 +363,8 @@ namespace VideoOS.Platform.AccessControl.Internal.AccessControlSystem.Configurat
             lock (this)
             {
                 var result = LookupACElement(accessControlElement.Id);
-                // No null check here: when the id is unknown, null is passed to the ACElement
-                // overload, which reads acElement.IconKey.
-                return GetIconBitmap(result);
+                // When the id is unknown, null is returned.
+                return result != null ? GetIconBitmap(result) : null;
             }
         }
 
@@ -1006,8 +1005,8 @@ namespace VideoOS.Platform.AccessControl.Internal.AccessControlSystem.Configurat
                 unitItems.Add(integrationItem);
                 integrationItemService.SetChildren(unitItems);
 
-                // With more than one server, the units under the second server repeat the Guids
-                // already added, so Add throws on the duplicate key.
+                // With more than one server, the units under a later server repeat the Guids
+                // already added, and the later items replace the earlier entries.
                 _accessControlElementIdToIntegrationItemDictionary.Add(integrationItemService.FQID.ObjectId, integrationItemService);
             }
         }
@@ -1033,8 +1032,8 @@ namespace VideoOS.Platform.AccessControl.Internal.AccessControlSystem.Configurat
 
                 integrationItem.SetChildren(BuildUnitIntegrationItemsRecursively(serverId, integrationItem, unit, unitSubsToAdd, parentIdToChildrenMap));
                 // The item is registered after its children, so child entries exist first. A
-                // duplicate Guid throws here.
-                _accessControlElementIdToIntegrationItemDictionary.Add(integrationItem.FQID.ObjectId, integrationItem);
+                // duplicate Guid replaces the earlier entry.
+                _accessControlElementIdToIntegrationItemDictionary[integrationItem.FQID.ObjectId] = integrationItem;
                 itemList.Add(integrationItem);
             }
 
