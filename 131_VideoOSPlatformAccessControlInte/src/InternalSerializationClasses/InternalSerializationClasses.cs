@@ -172,10 +172,7 @@ namespace VideoOS.Platform.AccessControl.Internal.InternalSerializationClasses
 
             if (allowedType == null)
             {
-                if (assemblyName.Equals("mscorlib, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089", StringComparison.OrdinalIgnoreCase))
-                    return WrappedBinder?.BindToType(assemblyName, typeName);
-                else
-                    throw new Exception("Disallowed type deserialization attempt! Type: " + typeName);
+                throw new Exception("Disallowed type deserialization attempt! Type: " + typeName);
             }
 
             return WrappedBinder?.BindToType(assemblyName, typeName);
