@@ -18,8 +18,8 @@ namespace VideoOS.Platform.AccessControl.Internal.Providers.Strategies
         {
             if (names == null)
                 throw new ArgumentNullException(nameof(names));
-            // The shared MD5 instance is created lazily under the lock, but the hash is computed
-            // outside the lock.
+            // The shared MD5 instance is created lazily under the lock, and the hash is also computed
+            // under the lock.
             lock (LockObject)
             {
                 // ReSharper disable once ConvertIfStatementToNullCoalescingAssignment
@@ -32,7 +32,10 @@ namespace VideoOS.Platform.AccessControl.Internal.Providers.Strategies
             string readyToGet = (namespaceId != Guid.Empty
                     ? namespaceId.ToString()
                     : string.Empty) + string.Join(string.Empty, names);
-            return new Guid(_md5.ComputeHash((Encoding.Default.GetBytes(readyToGet))));
+            lock (LockObject)
+            {
+                return new Guid(_md5.ComputeHash((Encoding.Default.GetBytes(readyToGet))));
+            }
         }
 
         public string GetIconKey(string externalIconKey)
