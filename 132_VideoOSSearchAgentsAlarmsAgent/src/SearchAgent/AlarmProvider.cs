@@ -87,10 +87,13 @@ namespace VideoOS.SearchAgents.AlarmsAgent.SearchAgent
             // criteria.
             foreach (var criteria in searchCriteria.Where(s=> s.Key.Name != "Server"))
             {
-                // The factory returns null for filter types it has no creator for, and that null
-                // is added to the list.
+                // The factory returns null for filter types it has no creator for, and such
+                // filters add no criterion.
                 var criterion = searchCriteriaFactory.Get(criteria);
-                alarmSearchCriterias.Add(criterion);
+                if (criterion != null)
+                {
+                    alarmSearchCriterias.Add(criterion);
+                }
             }
 
             alarmSearchCriterias.Add(alarmCamerasFilter);
