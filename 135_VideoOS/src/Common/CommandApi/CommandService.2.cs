@@ -45,6 +45,7 @@ namespace VideoOS.Common.CommandApi
                 // if the recorders address has been changed, then the service must be updated with the new address
                 Recorder recorder = Configuration.GetRecorder(recorderId);
                 service.Url = GetRecorderCommandUri(recorder).ToString();
+                service.AuthorizationId = _serverService.DualAuthorizationId;
             }
             if (service == null)
             {
@@ -99,8 +100,8 @@ namespace VideoOS.Common.CommandApi
                     service.StartManualRecordingCompleted += new VideoOS.Common.Proxy.Recorder.StartManualRecordingCompletedEventHandler(recorderService_StartManualRecordingCompleted);
                     service.StopManualRecordingCompleted += new VideoOS.Common.Proxy.Recorder.StopManualRecordingCompletedEventHandler(recorderService_StopManualRecordingCompleted);
                     service.IsManualRecordingCompleted += new VideoOS.Common.Proxy.Recorder.IsManualRecordingCompletedEventHandler(recorderService_IsManualRecordingCompleted);
-                    // The dual authorization id is copied when the client is created. A later
-                    // SetDualAuthorizationId call does not reach clients that are already cached.
+                    // The dual authorization id is copied when the client is created. Cached
+                    // clients get the current id again on each later lookup.
                     service.AuthorizationId = _serverService.DualAuthorizationId;
                     service.SendDriverCommandWithResponseCompleted += RecorderService_SendDriverCommandWithResponseCompleted;
                 }
@@ -654,8 +655,8 @@ namespace VideoOS.Common.CommandApi
         /// <param name="authorizationId">the authorization ID or null if no dual authorization is used</param>
         public void SetDualAuthorizationId(string authorizationId)
         {
-            // This only affects recorder clients created after the call, because the id is copied
-            // into each client when it is first built.
+            // Recorder clients pick up the id the next time they are looked up, because it is
+            // copied into each client on every lookup.
             _serverService.DualAuthorizationId = authorizationId;
         }
 
