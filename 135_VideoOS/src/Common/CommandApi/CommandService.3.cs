@@ -722,9 +722,9 @@ namespace VideoOS.Common.CommandApi
             try
             {
                 ValidateAsyncResponse(e);
-                // Here the raw server result is passed on unconverted, unlike the user variant,
-                // which converts it first.
-                FireAsyncResult(e.Result, aState.AsyncStateCaller);
+                // The server result type is converted to SetCustomSettingResultType before it is
+                // handed to the caller, as in the user variant.
+                FireAsyncResult(ConvertSetCustomSettingResultType(e.Result), aState.AsyncStateCaller);
             }
             catch (Exception ex)
             {
