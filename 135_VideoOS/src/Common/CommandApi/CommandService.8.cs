@@ -108,11 +108,10 @@ namespace VideoOS.Common.CommandApi
                 var result = _serverService.RestrictedMediaUpdate(restrictedMediaId, devicesToAdd, devicesToRemove, header, description, timeStart, timeEnd);
                 var serverId = CreateManagementServerServerId(ServerId, ServerUrl);
                 // Failure results for an update report every device touched, added ones first and
-                // then removed ones. A null devicesToAdd or devicesToRemove throws here, after the
-                // server call has already gone out, so the update may have been applied even
-                // though the caller sees an exception.
-                var deviceUsed = devicesToAdd.ToList();
-                deviceUsed.AddRange(devicesToRemove);
+                // then removed ones. A null devicesToAdd or devicesToRemove is treated as an
+                // empty list here.
+                var deviceUsed = (devicesToAdd ?? new System.Guid[0]).ToList();
+                deviceUsed.AddRange(devicesToRemove ?? new System.Guid[0]);
                 return result != null ? new VideoOS.Shared.ServerAPI.RestrictedMediaResult(serverId, result) : CreateRestrictedMediaResultForFailure(serverId, restrictedMediaId, deviceUsed.ToArray());
             }
             catch (System.Exception e)

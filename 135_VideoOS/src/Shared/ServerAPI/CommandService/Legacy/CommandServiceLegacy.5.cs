@@ -324,10 +324,10 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
             var apiResMediaResult = _serverService.RestrictedMediaUpdate(restrictedMediaId, devicesToAdd, devicesToRemove, header, description, timeStart, timeEnd);
             var serverId = CreateManagementServerServerId(ServerId, ServerCommandServiceUrl);
             // The failure result lists the added devices followed by the removed ones. With 2 to
-            // add and 1 to remove, it holds 3 fault devices in that order. Both arrays must be
-            // non-null, because ToList and AddRange throw on null.
-            var devices = devicesToAdd.ToList();
-            devices.AddRange(devicesToRemove);
+            // add and 1 to remove, it holds 3 fault devices in that order. A null array is
+            // treated as an empty one.
+            var devices = (devicesToAdd ?? new Guid[0]).ToList();
+            devices.AddRange(devicesToRemove ?? new Guid[0]);
 
             return apiResMediaResult != null ? new RestrictedMediaResult(serverId, apiResMediaResult) 
                 : CreateRestrictedMediaResultForFailure(serverId, restrictedMediaId, devices.ToArray());
