@@ -183,10 +183,10 @@ namespace VideoOS.Utilities.AviManager
             streamHeader.wPriority = 0;
             streamHeader.wLanguage = 0;
 
-            streamHeader.dwScale = 1;
-            // dwRate / dwScale gives frames per second. The cast truncates, so 12.5 becomes 12 and
-            // 0.5 becomes 0.
-            streamHeader.dwRate = (int)(frameRate);
+            streamHeader.dwScale = 1000;
+            // dwRate / dwScale gives frames per second. The rate is kept in thousandths, so 12.5
+            // becomes 12500 / 1000 and 0.5 becomes 500 / 1000.
+            streamHeader.dwRate = (int)Math.Round(frameRate * 1000);
 
             streamHeader.dwStart = 0;
             streamHeader.dwLength = 0;
