@@ -96,8 +96,15 @@ namespace VideoOS.Shared.CommandHandling
                 {
                     // Exceptions are logged and returned to the sink as an ExceptionResponse
                     // rather than left to end the thread.
-                    CommandProcessor.LogUnhandledCommandHandlerException(_command,e);
-                    _responseSink.AddResponse(new ExceptionResponse(e),true);
+                    try
+                    {
+                        CommandProcessor.LogUnhandledCommandHandlerException(_command,e);
+                        _responseSink.AddResponse(new ExceptionResponse(e),true);
+                    }
+                    catch (System.Exception)
+                    {
+                        // Nothing more can be reported from this background thread.
+                    }
                 }
                 finally
                 {

@@ -59,6 +59,10 @@ namespace VideoOS.Shared.CommandHandling
                     workItemArgs.ResponseSink.AddResponse(new ExceptionResponse(ex), true);
                 }
             }
+            catch (System.Exception)
+            {
+                // Nothing more can be reported from this thread pool thread.
+            }
             finally
             {
                 // The decrement runs in finally, so the count reaches zero and Close can return
