@@ -346,7 +346,7 @@ namespace VideoOS.Shared.Configuration
 		{
 			// The given dataset is stored as is, not copied. Only DeviceGroups is created here;
 			// the other collections are created when first read.
-			_configurationDataSet = configurationDataSet;
+			_configurationDataSet = configurationDataSet ?? new ConfigurationDataSet();
 			ConfigurationManager_Init();
 		}
 		#endregion
