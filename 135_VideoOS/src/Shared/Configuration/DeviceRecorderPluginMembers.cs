@@ -92,8 +92,7 @@ namespace VideoOS.Shared.Configuration
         /// </summary>
         public void Add(Guid IDRecorderPlugin, string activeSettings, string activeUISettings, string definition, bool enabled)
         {
-            // Stays 0, so every existing row is shifted up by one and the new plugin is processed
-            // first.
+            // Becomes one past the highest existing order, so the new plugin is processed last.
             int maxProcessOrder = 0;
             DataView view = new DataView(_table);
             string expression = "IDDevice='" + _device.ID.ToString() + "'";
@@ -101,10 +100,10 @@ namespace VideoOS.Shared.Configuration
             foreach (DataRowView rowView in view)
             {
                 ConfigurationDataSet.RecorderPluginDeviceRow row = (ConfigurationDataSet.RecorderPluginDeviceRow)rowView.Row ;
-                // Existing order 0,1,2 becomes 1,2,3 and the new row takes 0.
+                // Existing order 0,1,2 stays and the new row takes 3.
                 if (row.ProcessOrder >= maxProcessOrder)
                 {
-                    row.ProcessOrder++;
+                    maxProcessOrder = row.ProcessOrder + 1;
                 }
             }
             // No duplicate check; adding the same plugin twice leaves two rows, and
