@@ -322,7 +322,7 @@ namespace VideoOS.Shared.Configuration
 					// it sorts by value.
 					for (int j = 1; j < allFilters.Length; j++)
 					{
-						if ((source.Filter | allFilters[j]) != 0)
+						if ((source.Filter & allFilters[j]) != 0)
 						{
 							writer.WriteElementString("Filter", allFiltersNames[j]);
 						}
