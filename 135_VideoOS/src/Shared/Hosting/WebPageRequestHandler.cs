@@ -74,7 +74,7 @@ namespace VideoOS.Shared.Hosting
 					zs.SetLevel(0); // 0 - store only to 9 - means best compression 
 
 					// We do not allow ASPX pages to break out outside the PhysicalDir.
-					if (System.Text.RegularExpressions.Regex.IsMatch(relativeUrl, "(\\.\\.)|[\\\\/]{2}"))
+					if (System.Text.RegularExpressions.Regex.IsMatch(relativeUrl, "(\\.\\.)|[\\\\/]{2}") || System.IO.Path.IsPathRooted(relativeUrl))
 					{
 						logger.LogError("Invalid url passed to RequestWebPage(). RelativeUrl: {0}", relativeUrl);
 						// Handle error. We dont want to break out the PhysicalDir
