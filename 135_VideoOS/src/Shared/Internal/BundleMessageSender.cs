@@ -134,14 +134,15 @@ namespace VideoOS.Shared.Internal
                 T[] messages = null;
                 lock (_messageQueue)
                 {
-                    if (_stopped)
+                    if (_stopped && _messageQueue.Count == 0)
                         break;
 
-                    // Every pass waits up to the interval even when messages are queued. With 100
+                    // Until Stop, every pass waits up to the interval even when messages are queued. With 100
                     // messages per batch and 5000 ms, a backlog of 1000 takes about 50 s to drain
                     // unless pulses arrive.
-                    Monitor.Wait(_messageQueue, _milliSecondsBetweenCalls);
-                    if (_stopped)
+                    if (!_stopped)
+                        Monitor.Wait(_messageQueue, _milliSecondsBetweenCalls);
+                    if (_stopped && _messageQueue.Count == 0)
                         break;
 
                     int count = Math.Min(_messageQueue.Count, _maxMessagesPerCall);
@@ -210,7 +211,14 @@ namespace VideoOS.Shared.Internal
                     }
 
                     Trace.WriteLine(string.Format("BundleMessageSender<{0}>: Sending {1} messages to the server", typeof(T).Name, messages.Length.ToString()));
-                    success = _sendDelegate(messages);
+                    try
+                    {
+                        success = _sendDelegate(messages);
+                    }
+                    catch (Exception e)
+                    {
+                        Trace.WriteLine(string.Format("BundleMessageSender<{0}>:  An error occured while sending {1} messages: {2}", typeof(T).Name, messages.Length.ToString(), e.ToString()));
+                    }
 
                     if (!success)
                     {
