@@ -106,10 +106,10 @@ namespace VideoOS.Shared.Internal
                         message = _messageQueue.Dequeue();
 
                     // Disabling drops the dequeued message. If the queue was empty, message is
-                    // default(T), so GetType here fails for reference types.
+                    // default(T), which may be null, so its type name is read only when present.
                     if (!_enabled)
                     {
-                        Trace.WriteLine(string.Format("SimpleMessageSender<{0}>: Sending is disabled, message is discarded ({1})", typeof(T).Name, message.GetType().Name));
+                        Trace.WriteLine(string.Format("SimpleMessageSender<{0}>: Sending is disabled, message is discarded ({1})", typeof(T).Name, message != null ? message.GetType().Name : "null"));
                         message = default(T);
                     }
                 }
