@@ -265,6 +265,11 @@ namespace VideoOS.Shared.Rule
                         {
                             // ImportRow keeps the row state and versions of the incoming row;
                             // AcceptChanges below commits them.
+                            ConfigurationDataSet.DeviceGroupsRow existingRow = deviceGroups.FindByIDDeviceGroup(row.IDDeviceGroup);
+                            if(existingRow != null)
+                            {
+                                deviceGroups.Rows.Remove(existingRow);
+                            }
                             deviceGroups.ImportRow(row);
                         }
 
@@ -280,6 +285,16 @@ namespace VideoOS.Shared.Rule
                         // original key and removed from the local table instead of imported.
                         if(!row.RowState.Equals(DataRowState.Deleted))
                         {
+                            if(row.RowState == DataRowState.Modified)
+                            {
+                                ConfigurationDataSet.DeviceGroupMembersRow oldRow = deviceGroupMembers.FindByIDDeviceGroupIDDevice(
+                                    (string)row[ConfigurationDataSetNames.DeviceGroupMembers.IDDeviceGroup, DataRowVersion.Original],
+                                    (string)row[ConfigurationDataSetNames.DeviceGroupMembers.IDDevice, DataRowVersion.Original]);
+                                if(oldRow != null)
+                                {
+                                    deviceGroupMembers.Rows.Remove(oldRow);
+                                }
+                            }
                             deviceGroupMembers.ImportRow(row);
                         }
                         else
