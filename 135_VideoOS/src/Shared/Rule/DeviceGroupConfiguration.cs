@@ -262,9 +262,9 @@ namespace VideoOS.Shared.Rule
 					{
 						foreach(ConfigurationDataSet.DeviceGroupsRow row in newRows.Rows)
 						{
-							// ImportRow keeps the row state and versions of the incoming row;
+							// LoadDataRow updates the local row with the same key or adds a new one;
 							// AcceptChanges below commits them.
-							deviceGroups.ImportRow(row);
+							deviceGroups.LoadDataRow(row.ItemArray, false);
 						}
 						
 						deviceGroups.AcceptChanges();
@@ -279,6 +279,16 @@ namespace VideoOS.Shared.Rule
 						// original key and removed from the local table instead of imported.
 						if(!row.RowState.Equals(DataRowState.Deleted))
 						{
+							if(row.RowState == DataRowState.Modified)
+							{
+								ConfigurationDataSet.DeviceGroupMembersRow oldRow = deviceGroupMembers.FindByIDDeviceGroupIDDevice(
+									(string)row[ConfigurationDataSetNames.DeviceGroupMembers.IDDeviceGroup, DataRowVersion.Original],
+									(string)row[ConfigurationDataSetNames.DeviceGroupMembers.IDDevice, DataRowVersion.Original]);
+								if(oldRow != null)
+								{
+									oldRow.Delete();
+								}
+							}
 							deviceGroupMembers.ImportRow(row);
 						}
 						else
