@@ -752,7 +752,7 @@ namespace VideoOS.Shared.Rule
 					return this.inputQueue.Dequeue();
 				}
 				// Input queue is empty
-				if(Monitor.Wait(this.inputQueue) == false)
+				if(this.isClosing || Monitor.Wait(this.inputQueue) == false)
 				{
 					return null;
 				}
@@ -1241,6 +1241,10 @@ namespace VideoOS.Shared.Rule
 				if(rules == null)
 				{
 					rules = new ArrayList();
+				}
+				else
+				{
+					rules = (ArrayList)rules.Clone();
 				}
 				Guid[] parents = this.deviceGroupConfiguration.FindAncestorGroupsByDevice(targetChangeEvent.TargetId);
 				foreach(Guid parent in parents)
