@@ -419,7 +419,7 @@ namespace VideoOS.Shared.Scheduling
 
                     // remove the current timeslot and all its tasks so that we do not have to lock while processing them
                     scheduledTasks.Remove(calledWaitFor);
-                    foreach (TaskInfo ti in tasksAtTimeStamp)
+                    foreach (TaskInfo ti in tasksAtTimeStamp ?? new ArrayList())
                     {
                         taskIdMap.Remove(ti.TaskId);
                     }
