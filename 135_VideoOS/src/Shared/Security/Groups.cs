@@ -72,6 +72,11 @@ namespace VideoOS.Shared.Security
                 row.Name = displayName;
                 row.ActiveDirectoryPath = activeDirectoryPath;
                 row.DomainUserName = domainUsername;
+                Group existing = (Group)Dictionary[sid];
+                if (existing != null)
+                {
+                    return existing;
+                }
                 return Add(row);
             }
             else
