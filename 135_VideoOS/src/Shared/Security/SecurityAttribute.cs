@@ -64,9 +64,8 @@ namespace VideoOS.Shared.Security
             // Trim is called on the stored value, so a row with no parent name must still hold a
             // string here for this getter to return.
             get { return _row.ParentSecurityAttributeName.Trim(); }
-            // value.ToString() is called on the argument, so passing null fails here before
-            // anything reaches the row.
-            set { _row.ParentSecurityAttributeName = value.ToString(); }
+            // The value is stored as given, so null reaches the row to mark the root level.
+            set { _row.ParentSecurityAttributeName = value; }
         }
 
         /// <summary>
