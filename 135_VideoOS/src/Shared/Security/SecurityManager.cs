@@ -56,9 +56,28 @@ namespace VideoOS.Shared.Security
             }
             set
             {
-                _securitydataset = value;
+                lock (_dataChangedEventLock)
+                {
+                    if (_dataChangedEvent != null && _securitydataset != null)
+                    {
+                        foreach (System.Data.DataTable t in _securitydataset.Tables)
+                        {
+                            t.RowChanged -= new System.Data.DataRowChangeEventHandler(this.DataChanged);
+                            t.RowDeleted -= new System.Data.DataRowChangeEventHandler(this.DataChanged);
+                        }
+                    }
+                    _securitydataset = value;
+                    if (_dataChangedEvent != null && _securitydataset != null)
+                    {
+                        foreach (System.Data.DataTable t in _securitydataset.Tables)
+                        {
+                            t.RowChanged += new System.Data.DataRowChangeEventHandler(this.DataChanged);
+                            t.RowDeleted += new System.Data.DataRowChangeEventHandler(this.DataChanged);
+                        }
+                    }
+                }
                 // Replacing the dataset rebuilds all collection wrappers so none keep pointing at
-                // the old tables. Row-change handlers attached to the old tables are not moved to
+                // the old tables. Row-change handlers attached to the old tables are moved to
                 // the new ones.
                 SecurityManager_Init();
             }
