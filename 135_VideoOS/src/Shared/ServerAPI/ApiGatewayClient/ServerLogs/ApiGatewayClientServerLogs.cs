@@ -73,12 +73,14 @@ namespace VideoOS.Shared.ServerAPI.ApiGatewayClient.ServerLogs
 
         private Task PrepareRequestAsync(HttpClient client, HttpRequestMessage request, StringBuilder urlBuilder, CancellationToken cancellationToken)
         {
-            return PrepareRequestAsync(client, cancellationToken);
+            return Task.CompletedTask;
         }
 
-        private Task PrepareRequestAsync(HttpClient httpClient, HttpRequestMessage request, string url, CancellationToken cancellationToken)
+        private async Task PrepareRequestAsync(HttpClient httpClient, HttpRequestMessage request, string url, CancellationToken cancellationToken)
         {
-            return PrepareRequestAsync(httpClient, cancellationToken);
+            if (_tokenCache == null) return;
+            var jwtToken = await _tokenCache.RefreshToken(cancellationToken).ConfigureAwait(false);
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", jwtToken.RawData);
         }
 
         private async Task PrepareRequestAsync(HttpClient httpClient, CancellationToken cancellationToken)
