@@ -435,6 +435,10 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
             catch (Exception exc)
             {
                 Logger.LogError(exc, "Re-login failed");
+                if (_tokenExpireTimer != null)
+                {
+                    _tokenExpireTimer.Change(_reloginIntervalNoServer, -1);
+                }
             }
         }
 
