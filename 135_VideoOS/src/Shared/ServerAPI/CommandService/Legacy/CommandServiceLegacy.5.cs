@@ -300,7 +300,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
 
             try
             {
-                _serverService.RestrictedMediaQueryAllAsync(new AsyncStateServer(_serverService, asyncState));
+                _serverService.RestrictedMediaUpdateAsync(restrictedMediaId, devicesToAdd, devicesToRemove, header, description, timeStart, timeEnd, new AsyncStateServer(_serverService, asyncState));
             }
             catch (Exception ex)
             {
