@@ -65,7 +65,12 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Selector
                 return _vmoCommandService;
             }
 
-            // A null serverVersion makes TryGetValue throw ArgumentNullException.
+            // An unknown (null) serverVersion gets VMO-only routing.
+            if (serverVersion == null)
+            {
+                return _vmoCommandService;
+            }
+
             if (!Mappings.TryGetValue(serverVersion, out var mapping))
             {
                 // An unlisted version uses the nearest lower registered version. For example, with
