@@ -226,7 +226,7 @@ internal class VMOViewerClientFacade : IDisposable
         catch (NullReferenceException)
         {
         }
-        _vmoClient?.Dispose();
+        conn?.VmoClient?.Dispose();
         return (ConnectSuccessful: true, ServersUri: _vmoClient.ServerConnection.ServerUri);
       }
       // The new client is adopted only when the result reports success and the connection is
