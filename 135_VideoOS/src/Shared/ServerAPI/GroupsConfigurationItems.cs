@@ -555,11 +555,13 @@ namespace VideoOS.Shared.ServerAPI
 						newInputGroups.Add(CreateInputGroup(server, ServerConfig));
 				}
 
-				// Unlike the other group types, this has no null check. A null InputGroups array
-				// throws here, although server groups always get a non-null array.
-				foreach (IInputGroupInfo inputGroupInfo in _inputGroupInfo.InputGroups)
+				// A null array is treated as no configured sub-groups, as in the other group types.
+				if (_inputGroupInfo.InputGroups != null)
 				{
-					newInputGroups.Add(new InputGroup(ServerConfig, inputGroupInfo));
+					foreach (IInputGroupInfo inputGroupInfo in _inputGroupInfo.InputGroups)
+					{
+						newInputGroups.Add(new InputGroup(ServerConfig, inputGroupInfo));
+					}
 				}
 
 				return new ReadOnlyCollection<InputGroup>(newInputGroups);
@@ -631,8 +633,7 @@ namespace VideoOS.Shared.ServerAPI
 			// The group takes the server's id and name.
 			inputGroupInfo.GroupId = serverInfo.Id;
 			inputGroupInfo.Name = serverInfo.Name;
-			// An empty array is used instead of null when the server has no configuration. This
-			// matters here because InputGroups does not check for null.
+			// An empty array is used instead of null when the server has no configuration.
 			if (serverInfo.ConfigurationInfo != null)
 				inputGroupInfo.InputGroups = serverInfo.ConfigurationInfo.InputGroups;
 			else
