@@ -57,8 +57,7 @@ public sealed class Ptz : ConfigurationItem
 	public ReadOnlyCollection<Preset> Presets => new ReadOnlyCollection<Preset>(PresetList);
 
 	/// <summary>
-	/// Built once on first read. A repeated name in configuration throws on Add, since presets skip
-	/// repeats but abilities do not.
+	/// Built once on first read. A repeated name keeps the first one seen, as presets do.
 	/// </summary>
 	private CapabilityCollection CapabilityList
 	{
@@ -68,15 +67,19 @@ public sealed class Ptz : ConfigurationItem
 			{
 				if (_capabilityList == null)
 				{
-					_capabilityList = new CapabilityCollection();
+					CapabilityCollection capabilityList = new CapabilityCollection();
 					if (_ptzInfo != null && _ptzInfo.Capabilities != null)
 					{
 						VideoOS.Shared.ServerAPI.Interface.ServerAPI.ICapabilityInfo[] capabilities = _ptzInfo.Capabilities;
 						foreach (VideoOS.Shared.ServerAPI.Interface.ServerAPI.ICapabilityInfo capabilityInfo in capabilities)
 						{
-							_capabilityList.Add(new Capability(ServerConfig, capabilityInfo));
+							if (!capabilityList.Contains(capabilityInfo.Name))
+							{
+								capabilityList.Add(new Capability(ServerConfig, capabilityInfo));
+							}
 						}
 					}
+					_capabilityList = capabilityList;
 				}
 			}
 			return _capabilityList;

@@ -85,9 +85,10 @@ namespace VideoOS.Shared.ServerAPI
                     {
                         foreach (VideoOS.WebService.Common.ServerCommandService.CapabilityInfo capabilityInfo in _ptzInfo.Capabilities)
                         {
-                            // Keyed by name with the default case-sensitive comparer, so duplicate
-                            // names throw here while names differing only in case both fit.
-                            _capabilityList.Add(new Capability(this.ServerConfig, capabilityInfo));
+                            // Keyed by name with the default case-sensitive comparer; a repeated
+                            // name keeps the first one seen, while names differing only in case both fit.
+                            if (!_capabilityList.Contains(capabilityInfo.Name))
+                                _capabilityList.Add(new Capability(this.ServerConfig, capabilityInfo));
                         }
                     }
                 }
