@@ -1400,6 +1400,9 @@ namespace VideoOS.Shared.ServerAPI
                     if (serverInfo.ConfigurationInfo.SpeakerGroups != null)
                         _speakerGroupsByServer.Remove(serverId);
 
+                    if (serverInfo.ConfigurationInfo.MetadataDeviceGroups != null)
+                        _metadataGroupsByServer.Remove(serverId);
+
                     if (serverInfo.ConfigurationInfo.EventTypes != null)
                     {
                         foreach (VideoOS.Shared.ServerAPI.Interface.ServerAPI.IEventTypeInfo et in serverInfo.ConfigurationInfo.EventTypes)
@@ -1429,7 +1432,12 @@ namespace VideoOS.Shared.ServerAPI
                             _outputListByRecorder.Remove(recorderId);
                             _microphoneListByRecorder.Remove(recorderId);
                             _speakerListByRecorder.Remove(recorderId);
-                            _hardwareList.Remove(recorderId);
+                            _metadataListByRecorder.Remove(recorderId);
+                            if (_hardwareListByRecorder.TryGetValue(recorderId, out var hardwareByRecorder))
+                            {
+                                foreach (Hardware hardware in hardwareByRecorder)
+                                    _hardwareList.Remove(hardware.HardwareId);
+                            }
                             _hardwareListByRecorder.Remove(recorderId);
 
                             if (recorderInfo.Cameras != null)
@@ -1463,6 +1471,12 @@ namespace VideoOS.Shared.ServerAPI
                             {
                                 foreach (VideoOS.Shared.ServerAPI.Interface.ServerAPI.ISpeakerInfo speakerInfo in recorderInfo.Speakers)
                                     _speakerList.Remove(speakerInfo.DeviceId);
+                            }
+
+                            if (recorderInfo.MetadataDevices != null)
+                            {
+                                foreach (VideoOS.Shared.ServerAPI.Interface.ServerAPI.IMetadataDeviceInfo metadataInfo in recorderInfo.MetadataDevices)
+                                    _metadataList.Remove(metadataInfo.DeviceId);
                             }
                         }
                         _recordersByServer.Remove(serverId);
@@ -1723,6 +1737,7 @@ namespace VideoOS.Shared.ServerAPI
             {
                 if (recorder.RawRecorder is OfflineRecorderInfo info1)
                 {
+                    if (info1.Cameras != null)
                     foreach (var camera in info1.Cameras)
                     {
                         if (camera is OfflineCameraInfo camerainfo)
@@ -1733,6 +1748,7 @@ namespace VideoOS.Shared.ServerAPI
                         }
                     }
 
+                    if (info1.Microphones != null)
                     foreach (var microphone in info1.Microphones)
                     {
                         if (microphone is OfflineMicrophoneInfo micInfo)
@@ -1743,6 +1759,7 @@ namespace VideoOS.Shared.ServerAPI
                         }
                     }
 
+                    if (info1.Speakers != null)
                     foreach (var speaker in info1.Speakers)
                     {
                         if (speaker is OfflineSpeakerInfo spkInfo)
@@ -1753,6 +1770,7 @@ namespace VideoOS.Shared.ServerAPI
                         }
                     }
 
+                    if (info1.MetadataDevices != null)
                     foreach (var metadata in info1.MetadataDevices)
                     {
                         if (metadata is OfflineMetadataDeviceInfo metaInfo)
@@ -2201,6 +2219,10 @@ namespace VideoOS.Shared.ServerAPI
 #endif
                         throw new IdenticalItemException(typeof(ServerInfo), GetServerInfo(serverId), serverInfo);
                     }
+                }
+                else if (!_serverInfos.ContainsKey(serverId))
+                {
+                    _serverInfos.Add(serverId, serverInfo);
                 }
 
                 if (serverInfo.ConfigurationInfo != null)
