@@ -783,12 +783,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">.</param>
         public async void EventTriggerAsync(string token, Guid eventId, object userState)
         {
-            // Invoke is called without a null check. A subscriber must be attached to
-            // EventTriggerCompleted before this call, or the completion throws
-            // NullReferenceException.
+            // EventTriggerCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.EventTrigger(token, eventId),
-                (exception, isCanceled) => EventTriggerCompleted.Invoke(
+                (exception, isCanceled) => EventTriggerCompleted?.Invoke(
                     this,
                     new AsyncCompletedEventArgs(exception, isCanceled, userState)));
         }
@@ -836,7 +834,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
             VideoOS.Common.Proxy.Server.WCF.KeyValue[] data = metadata as VideoOS.Common.Proxy.Server.WCF.KeyValue[];
             await CallWithRetryAsync(
                 client => client.EventTriggerWithMetadata(token, eventId, data),
-                (exception, isCanceled) => EventTriggerWithMetadataCompleted.Invoke(
+                (exception, isCanceled) => EventTriggerWithMetadataCompleted?.Invoke(
                     this,
                     new AsyncCompletedEventArgs(exception, isCanceled, userState)));
         }
@@ -1093,11 +1091,11 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">.</param>
         public async void GetServerVersionAsync(object userState)
         {
-            // Invoke has no null check, so GetServerVersionCompleted needs a subscriber before the
-            // call. The string result is wrapped as the single element of the results array.
+            // GetServerVersionCompleted is raised only when it has a subscriber. The string result is
+            // wrapped as the single element of the results array.
             await CallWithRetryAsync(
                 client => client.GetServerVersion(),
-                (result, exception, isCanceled) => GetServerVersionCompleted.Invoke(
+                (result, exception, isCanceled) => GetServerVersionCompleted?.Invoke(
                     this,
                     new GetServerVersionCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -1161,11 +1159,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">.</param>
         public async void GetUserInfoAsync(string token, object userState)
         {
-            // The completion invokes GetUserInfoCompleted directly, so a handler must be attached
-            // first.
+            // GetUserInfoCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.GetUserInfo(token),
-                (result, exception, isCanceled) => GetUserInfoCompleted.Invoke(
+                (result, exception, isCanceled) => GetUserInfoCompleted?.Invoke(
                     this,
                     new GetUserInfoCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -1306,10 +1303,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">.</param>
         public async void LogoutAsync(Guid instanceId, string currentToken, object userState)
         {
-            // LogoutCompleted is invoked directly and must have a subscriber before this call.
+            // LogoutCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.Logout(instanceId, currentToken),
-                (exception, isCanceled) => LogoutCompleted.Invoke(
+                (exception, isCanceled) => LogoutCompleted?.Invoke(
                     this,
                     new AsyncCompletedEventArgs(exception, isCanceled, userState)));
         }
@@ -1348,10 +1345,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">.</param>
         public async void MatrixMonitorActivateCameraAsync(string token, Guid matrixMonitorId, Guid deviceId, object userState)
         {
-            // MatrixMonitorActivateCameraCompleted is invoked directly and must have a subscriber.
+            // MatrixMonitorActivateCameraCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.MatrixMonitorActivateCamera(token, matrixMonitorId, deviceId),
-                (exception, isCanceled) => MatrixMonitorActivateCameraCompleted.Invoke(
+                (exception, isCanceled) => MatrixMonitorActivateCameraCompleted?.Invoke(
                     this,
                     new AsyncCompletedEventArgs(exception, isCanceled, userState)));
         }
@@ -1394,15 +1391,15 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">.</param>
         public async void QueryChangesAsync(string token, DateTime changesFrom, object userState)
         {
-            // QueryChangesCompleted is invoked directly. The result array sits at index 0 of the
-            // event's results.
+            // QueryChangesCompleted is raised only when it has a subscriber. The result array sits at
+            // index 0 of the event's results.
             await CallWithRetryAsync(
                 client =>
                     {
                         IChange[] result = client.QueryChanges(token, changesFrom);
                         return result;
                     },
-                (result, exception, isCanceled) => QueryChangesCompleted.Invoke(
+                (result, exception, isCanceled) => QueryChangesCompleted?.Invoke(
                     this,
                     new QueryChangesCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -1439,10 +1436,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">.</param>
         public async void QueryRecorderInfoAsync(string token, Guid recorderId, object userState)
         {
-            // QueryRecorderInfoCompleted is invoked directly and needs a subscriber.
+            // QueryRecorderInfoCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.QueryRecorderInfo(token, recorderId),
-                (result, exception, isCanceled) => QueryRecorderInfoCompleted.Invoke(
+                (result, exception, isCanceled) => QueryRecorderInfoCompleted?.Invoke(
                     this,
                     new QueryRecorderInfoCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -1495,8 +1492,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
             // The cast rule is the same as in the synchronous setter. A foreign ICustomSettingData
             // implementation becomes null before the call.
             CustomSettingInternalData data = customSettingData as CustomSettingInternalData;
-            // SetCustomSettingDataGlobalCompleted is invoked directly and must be subscribed
-            // before calling.
+            // SetCustomSettingDataGlobalCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.SetCustomSettingDataGlobal(token, customSettingId, data, forceOverride),
                 (result, exception, isCanceled) =>
@@ -1504,7 +1500,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
                         // The proxy result is converted before the event is raised. Subscribers
                         // get the interface enum, with unknown values mapped to UnspecifiedError.
                         SetCustomSettingResultType convertedResult = ConvertSetCustomSettingResult(result);
-                        SetCustomSettingDataGlobalCompleted.Invoke(
+                        SetCustomSettingDataGlobalCompleted?.Invoke(
                             this,
                             new VideoOS.Common.Proxy.Server.WCF.SetCustomSettingDataGlobalCompletedEventArgs(new object[] { convertedResult }, exception, isCanceled, userState));
                     });
@@ -1600,10 +1596,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">The user state.</param>
         public async void BookmarkCreateAsync(string token, Guid deviceId, DateTime timeBegin, DateTime timeTrigged, DateTime timeEnd, string reference, string header, string description, object userState)
         {
-            // BookmarkCreateCompleted is invoked directly and needs a subscriber.
+            // BookmarkCreateCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.BookmarkCreate(token, deviceId, timeBegin, timeTrigged, timeEnd, reference, header, description),
-                (result, exception, isCanceled) => BookmarkCreateCompleted.Invoke(
+                (result, exception, isCanceled) => BookmarkCreateCompleted?.Invoke(
                     this,
                     new BookmarkCreateCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -1652,10 +1648,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">The user state.</param>
         public async void RestrictedMediaCreateAsync(Guid restrictedMediaId, Guid[] deviceIds, string header, string description, DateTime timeStart, DateTime timeEnd, object userState)
         {
-            // RestrictedMediaCreateCompleted is invoked directly and needs a subscriber.
+            // RestrictedMediaCreateCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.RestrictedMediaCreate(restrictedMediaId, deviceIds, header, description, timeStart, timeEnd),
-                (result, exception, isCanceled) => RestrictedMediaCreateCompleted.Invoke(
+                (result, exception, isCanceled) => RestrictedMediaCreateCompleted?.Invoke(
                     this,
                     new RestrictedMediaCreateCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -1712,7 +1708,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
 
                         return rmService.ToList<IRestrictedMedia>().AsReadOnly();
                     },
-                (result, exception, isCanceled) => RestrictedMediaQueryAllCompleted.Invoke(
+                (result, exception, isCanceled) => RestrictedMediaQueryAllCompleted?.Invoke(
                     this,
                     new VideoOS.Common.Proxy.Server.WCF.RestrictedMediaQueryAllCompletedEventArgs(new object[] { result }, exception, isCanceled, asyncState)));
         }
@@ -1765,10 +1761,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="asyncState">The user state.</param>
         public async void RestrictedMediaUpdateAsync(Guid restrictedMediaId, Guid[] devicesToAdd, Guid[] devicesToRemove, string header, string description, DateTime timeStart, DateTime timeEnd, object asyncState)
         {
-            // RestrictedMediaUpdateCompleted is invoked directly and needs a subscriber.
+            // RestrictedMediaUpdateCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.RestrictedMediaUpdate(restrictedMediaId, devicesToAdd, devicesToRemove, header, description, timeStart, timeEnd),
-                (result, exception, isCanceled) => RestrictedMediaUpdateCompleted.Invoke(
+                (result, exception, isCanceled) => RestrictedMediaUpdateCompleted?.Invoke(
                     this,
                     new RestrictedMediaUpdateCompletedEventArgs(new object[] { result }, exception, isCanceled, asyncState)));
         }
@@ -1803,10 +1799,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <returns>Resulting restricted media item</returns>
         public async void RestrictedMediaDeleteAsync(Guid restrictedMediaId, object asyncState)
         {
-            // RestrictedMediaDeleteCompleted is invoked directly and needs a subscriber.
+            // RestrictedMediaDeleteCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.RestrictedMediaDelete(restrictedMediaId),
-                (result, exception, isCanceled) => RestrictedMediaDeleteCompleted.Invoke(
+                (result, exception, isCanceled) => RestrictedMediaDeleteCompleted?.Invoke(
                     this,
                     new RestrictedMediaDeleteCompletedEventArgs(new object[] { result }, exception, isCanceled, asyncState)));
         }
@@ -1851,10 +1847,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <returns>If successful a restricted media result with the item in live mode</returns>
         public async void RestrictedMediaLiveModeEnterAsync(Guid[] devices, DateTime timeStart, object asyncState)
         {
-            // RestrictedMediaLiveModeEnterCompleted is invoked directly and needs a subscriber.
+            // RestrictedMediaLiveModeEnterCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.RestrictedMediaLiveModeEnter(devices, timeStart),
-                (result, exception, isCanceled) => RestrictedMediaLiveModeEnterCompleted.Invoke(
+                (result, exception, isCanceled) => RestrictedMediaLiveModeEnterCompleted?.Invoke(
                     this,
                     new RestrictedMediaLiveModeEnterCompletedEventArgs(new object[] { result }, exception, isCanceled, asyncState)));
         }
@@ -1905,10 +1901,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <returns>If successful a restricted media result item</returns>
         public async void RestrictedMediaLiveModeExitAsync(Guid restrictedMediaId, Guid[] devices, string header, string description, DateTime timeStart, DateTime timeEnd, object asyncState)
         {
-            // RestrictedMediaLiveModeExitCompleted is invoked directly and needs a subscriber.
+            // RestrictedMediaLiveModeExitCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.RestrictedMediaLiveModeExit(restrictedMediaId, devices, header, description, timeStart, timeEnd),
-                (result, exception, isCanceled) => RestrictedMediaLiveModeExitCompleted.Invoke(
+                (result, exception, isCanceled) => RestrictedMediaLiveModeExitCompleted?.Invoke(
                     this,
                     new RestrictedMediaLiveModeExitCompletedEventArgs(new object[] { result }, exception, isCanceled, asyncState)));
         }
@@ -1963,7 +1959,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
 
                         return rmService.ToList<IRestrictedMediaLive>().AsReadOnly();
                     },
-                (result, exception, isCanceled) => RestrictedMediaLiveQueryAllCompleted.Invoke(
+                (result, exception, isCanceled) => RestrictedMediaLiveQueryAllCompleted?.Invoke(
                     this,
                     new VideoOS.Common.Proxy.Server.WCF.RestrictedMediaLiveQueryAllCompletedEventArgs(new object[] { result }, exception, isCanceled, asyncStateServer)));
         }
@@ -1987,10 +1983,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="asyncState">The user state.</param>
         public async void RestrictedMediaLiveUpdateAsync(Guid[] devices, DateTime timeStart, object asyncState)
         {
-            // RestrictedMediaLiveUpdateCompleted is invoked directly and needs a subscriber.
+            // RestrictedMediaLiveUpdateCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.RestrictedMediaLiveUpdate(devices, timeStart),
-                (result, exception, isCanceled) => RestrictedMediaLiveUpdateCompleted.Invoke(
+                (result, exception, isCanceled) => RestrictedMediaLiveUpdateCompleted?.Invoke(
                     this,
                     new RestrictedMediaLiveUpdateCompletedEventArgs(new object[] { result }, exception, isCanceled, asyncState)));
         }
@@ -2013,10 +2009,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="asyncState">The user state.</param>
         public async void RestrictedMediaLiveDeleteAsync(Guid[] devices, object asyncState)
         {
-            // RestrictedMediaLiveDeleteCompleted is invoked directly and needs a subscriber.
+            // RestrictedMediaLiveDeleteCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.RestrictedMediaLiveDelete(devices),
-                (result, exception, isCanceled) => RestrictedMediaLiveDeleteCompleted.Invoke(
+                (result, exception, isCanceled) => RestrictedMediaLiveDeleteCompleted?.Invoke(
                     this,
                     new RestrictedMediaLiveDeleteCompletedEventArgs(new object[] { result }, exception, isCanceled, asyncState)));
         }
@@ -2078,11 +2074,11 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <exception cref="T:System.ArgumentException">The ID of the bookmark was missing (id list in <seealso cref="M:VideoOS.Server.SDK.Server.ManagementServer.BookmarkSearchInstance.ExecuteSearchFromBookmark(System.DateTime,System.Int32,VideoOS.Server.SDK.Server.ManagementServer.MediaDeviceType[],System.Guid[],System.String,System.String)" />.</exception>
         public async void BookmarkDeleteAsync(string token, Guid bookmarkId, object userState)
         {
-            // BookmarkDeleteCompleted is invoked directly and needs a subscriber. Only the error
+            // BookmarkDeleteCompleted is raised only when it has a subscriber. Only the error
             // and cancel state are reported, since delete returns nothing.
             await CallWithRetryAsync(
                 client => client.BookmarkDelete(token, bookmarkId),
-                (exception, isCanceled) => BookmarkDeleteCompleted.Invoke(
+                (exception, isCanceled) => BookmarkDeleteCompleted?.Invoke(
                     this,
                     new AsyncCompletedEventArgs(exception, isCanceled, userState)));
         }
@@ -2123,10 +2119,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <exception cref="T:VideoOS.Server.SDK.RunTimeException">The processing of the command failed in the Server.</exception>
         public async void BookmarkGetAsync(string token, Guid bookmarkId, object userState)
         {
-            // BookmarkGetCompleted is invoked directly and needs a subscriber.
+            // BookmarkGetCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.BookmarkGet(token, bookmarkId),
-                (result, exception, isCanceled) => BookmarkGetCompleted.Invoke(
+                (result, exception, isCanceled) => BookmarkGetCompleted?.Invoke(
                     this,
                     new BookmarkGetCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -2166,10 +2162,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">The user state.</param>
         public async void BookmarkGetNewReferenceAsync(string token, Guid deviceId, bool live, object userState)
         {
-            // BookmarkGetNewReferenceCompleted is invoked directly and needs a subscriber.
+            // BookmarkGetNewReferenceCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.BookmarkGetNewReference(token, deviceId, live),
-                (result, exception, isCanceled) => BookmarkGetNewReferenceCompleted.Invoke(
+                (result, exception, isCanceled) => BookmarkGetNewReferenceCompleted?.Invoke(
                     this,
                     new BookmarkGetNewReferenceCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -2328,7 +2324,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
                         var result = client.BookmarkSearchFromBookmark(token, fromBookmarkId, wcfTimeDuration, countLimit, wcfMediaDeviceTypes, optDeviceIds, optUsers, optSearchStr);
                         return result;
                     },
-                (result, exception, isCanceled) => BookmarkSearchFromBookmarkCompleted.Invoke(
+                (result, exception, isCanceled) => BookmarkSearchFromBookmarkCompleted?.Invoke(
                     this,
                     new BookmarkSearchFromBookmarkCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -2376,7 +2372,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
                         var result = client.BookmarkSearchFromBookmark2(token, fromBookmarkId, wcfTimeDuration, countLimit, wcfMediaDeviceTypes, optDeviceIds, optUsers, optSearchStr, searchHeader, searchDescription, searchReference, searchUser, headerFilter, descriptionFilter);
                         return result;
                     },
-                (result, exception, isCanceled) => BookmarkSearchFromBookmarkCompleted.Invoke(
+                (result, exception, isCanceled) => BookmarkSearchFromBookmarkCompleted?.Invoke(
                     this,
                     new BookmarkSearchFromBookmarkCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -2529,7 +2525,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
                         var result = client.BookmarkSearchTime(token, time, wcfTimeDuration, countLimit, wcfMediaDeviceTypes, optDeviceIds, optUsers, optSearchStr);
                         return result;
                     },
-                (result, exception, isCanceled) => BookmarkSearchTimeCompleted.Invoke(
+                (result, exception, isCanceled) => BookmarkSearchTimeCompleted?.Invoke(
                     this,
                     new BookmarkSearchTimeCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -2576,7 +2572,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
                         var result = client.BookmarkSearchTime2(token, time, wcfTimeDuration, countLimit, wcfMediaDeviceTypes, optDeviceIds, optUsers, optSearchStr, searchHeader, searchDescription, searchReference, searchUser, headerFilter, descriptionFilter);
                         return result;
                     },
-                (result, exception, isCanceled) => BookmarkSearchTimeCompleted.Invoke(
+                (result, exception, isCanceled) => BookmarkSearchTimeCompleted?.Invoke(
                     this,
                     new BookmarkSearchTimeCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -2635,10 +2631,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <returns>The updated bookmark.</returns>
         public async void BookmarkUpdateAsync(string token, Guid bookmarkId, Guid deviceId, DateTime timeBegin, DateTime timeTrigged, DateTime timeEnd, string reference, string header, string description, object userState)
         {
-            // BookmarkUpdateCompleted is invoked directly and needs a subscriber.
+            // BookmarkUpdateCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.BookmarkUpdate(token, bookmarkId, deviceId, timeBegin, timeTrigged, timeEnd, reference, header, description),
-                (result, exception, isCanceled) => BookmarkUpdateCompleted.Invoke(
+                (result, exception, isCanceled) => BookmarkUpdateCompleted?.Invoke(
                     this,
                     new BookmarkUpdateCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -2679,14 +2675,14 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <returns>Set of PTZ preset info</returns>
         public async void GetPresetsAsync(string token, Guid deviceId, object userState)
         {
-            // GetPresetsCompleted is invoked directly and needs a subscriber.
+            // GetPresetsCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client =>
                     {
                         IPresetInfo[] presetInfoInternalArray = client.GetPresets(token, deviceId);
                         return presetInfoInternalArray;
                     },
-                (result, exception, isCanceled) => GetPresetsCompleted.Invoke(
+                (result, exception, isCanceled) => GetPresetsCompleted?.Invoke(
                     this,
                     new GetPresetsCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -2722,10 +2718,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">The user state.</param>
         public async void OrderPresetsAsync(string token, Guid deviceId, Guid[] ids, object userState)
         {
-            // OrderPresetsCompleted is invoked directly and needs a subscriber.
+            // OrderPresetsCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.OrderPresets(token, deviceId, ids),
-                (exception, isCanceled) => OrderPresetsCompleted.Invoke(
+                (exception, isCanceled) => OrderPresetsCompleted?.Invoke(
                     this,
                     new AsyncCompletedEventArgs(exception, isCanceled, userState)));
         }
@@ -2764,10 +2760,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">The user state.</param>
         public async void UpdatePresetNameAsync(string token, Guid id, Guid deviceId, string newName, object userState)
         {
-            // UpdatePresetNameCompleted is invoked directly and needs a subscriber.
+            // UpdatePresetNameCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.UpdatePresetName(token, id, deviceId, newName),
-                (exception, isCanceled) => UpdatePresetNameCompleted.Invoke(
+                (exception, isCanceled) => UpdatePresetNameCompleted?.Invoke(
                     this,
                     new AsyncCompletedEventArgs(exception, isCanceled, userState)));
         }
@@ -2803,10 +2799,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">The user state.</param>
         public async void UpdatePresetPositionAsync(string token, Guid id, Guid deviceId, object userState)
         {
-            // UpdatePresetPositionCompleted is invoked directly and needs a subscriber.
+            // UpdatePresetPositionCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.UpdatePresetPosition(token, id, deviceId),
-                (exception, isCanceled) => UpdatePresetPositionCompleted.Invoke(
+                (exception, isCanceled) => UpdatePresetPositionCompleted?.Invoke(
                     this,
                     new AsyncCompletedEventArgs(exception, isCanceled, userState)));
         }
@@ -2844,11 +2840,11 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <returns>Preset</returns>
         public async void CreatePresetAsync(string token, Guid deviceId, string name, object userState)
         {
-            // CreatePresetCompleted is invoked directly. The new preset Guid is the single element
-            // of the event's results.
+            // CreatePresetCompleted is raised only when it has a subscriber. The new preset Guid is the
+            // single element of the event's results.
             await CallWithRetryAsync(
                 client => client.CreatePreset(token, deviceId, name),
-                (result, exception, isCanceled) => CreatePresetCompleted.Invoke(
+                (result, exception, isCanceled) => CreatePresetCompleted?.Invoke(
                     this,
                     new VideoOS.Common.Proxy.Server.WCF.CreatePresetCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -2884,10 +2880,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">The user state.</param>
         public async void DeletePresetAsync(string token, Guid id, Guid deviceId, object userState)
         {
-            // DeletePresetCompleted is invoked directly and needs a subscriber.
+            // DeletePresetCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.DeletePreset(token, id, deviceId),
-                (exception, isCanceled) => DeletePresetCompleted.Invoke(
+                (exception, isCanceled) => DeletePresetCompleted?.Invoke(
                     this,
                     new AsyncCompletedEventArgs(exception, isCanceled, userState)));
         }
@@ -2928,10 +2924,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">User current status</param>
         public async void MarkedDataGetNewReferenceAsync(string token, Guid[] deviceId, bool live, object userState)
         {
-            // MarkedDataGetNewReferenceCompleted is invoked directly and needs a subscriber.
+            // MarkedDataGetNewReferenceCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.MarkedDataGetNewReference(token, deviceId, live),
-                (result, exception, isCanceled) => MarkedDataGetNewReferenceCompleted.Invoke(
+                (result, exception, isCanceled) => MarkedDataGetNewReferenceCompleted?.Invoke(
                     this,
                     new MarkedDataGetNewReferenceCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -3006,7 +3002,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
             // exception.
             await CallWithRetryAsync(
                 client => client.MarkedDataCreate(token, markedDataId, deviceIds, timeStart, timeTag, timeEnd, reference, header, description, markedDataType, useRetention, retentionExpire, (VideoOS.Common.Proxy.Server.WCF.RetentionOption)retentionOption),
-                (result, exception, isCanceled) => MarkedDataCreateCompleted.Invoke(
+                (result, exception, isCanceled) => MarkedDataCreateCompleted?.Invoke(
                     this,
                     new MarkedDataCreateCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -3079,7 +3075,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
             // through MarkedDataUpdateCompleted.
             await CallWithRetryAsync(
                 client => client.MarkedDataUpdate(token, markedDataId, deviceIds, timeStart, timeTag, timeEnd, reference, header, description, markedDataType, useRetention, retentionExpire, (VideoOS.Common.Proxy.Server.WCF.RetentionOption)retentionOption),
-                (result, exception, isCanceled) => MarkedDataUpdateCompleted.Invoke(
+                (result, exception, isCanceled) => MarkedDataUpdateCompleted?.Invoke(
                     this,
                     new MarkedDataUpdateCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -3119,15 +3115,15 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">User current status</param>
         public async void MarkedDataDeleteAsync(string token, Guid[] markedDataId, object userState)
         {
-            // MarkedDataDeleteCompleted is invoked directly. The result array is carried whole at
-            // index 0.
+            // MarkedDataDeleteCompleted is raised only when it has a subscriber. The result array is
+            // carried whole at index 0.
             await CallWithRetryAsync(
                 client =>
                     {
                         var result = client.MarkedDataDelete(token, markedDataId);
                         return result;
                     },
-                (result, exception, isCanceled) => MarkedDataDeleteCompleted.Invoke(
+                (result, exception, isCanceled) => MarkedDataDeleteCompleted?.Invoke(
                     this,
                     new MarkedDataDeleteCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -3161,10 +3157,10 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">User current status</param>
         public async void MarkedDataGetAsync(string token, Guid markedDataId, object userState)
         {
-            // MarkedDataGetCompleted is invoked directly and needs a subscriber.
+            // MarkedDataGetCompleted is raised only when it has a subscriber.
             await CallWithRetryAsync(
                 client => client.MarkedDataGet(token, markedDataId),
-                (result, exception, isCanceled) => MarkedDataGetCompleted.Invoke(
+                (result, exception, isCanceled) => MarkedDataGetCompleted?.Invoke(
                     this,
                     new MarkedDataGetCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
@@ -3254,7 +3250,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
                         var result = client.MarkedDataSearch(token, deviceIds, searchText, users, createdFromTime, createdToTime, markedDataFromTime, markedDataToTime, tagTimeFromTime, tagTimeToTime, retentionExpireFrom, retentionExpireTo, pageIndex, pageSize, ConvertSortOrderOption(sortOrder), sortAscending);
                         return result;
                     },
-                (result, exception, isCanceled) => MarkedDataSearchCompleted.Invoke(
+                (result, exception, isCanceled) => MarkedDataSearchCompleted?.Invoke(
                     this,
                     new MarkedDataSearchCompletedEventArgs(new object[] { result }, exception, isCanceled, userState)));
         }
