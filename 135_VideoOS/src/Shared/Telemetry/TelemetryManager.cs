@@ -53,6 +53,7 @@ namespace VideoOS.Shared.Telemetry
                     // item first.
                     config.DefaultTelemetrySink.TelemetryProcessorChainBuilder.Use(factory);
                 }
+                config.DefaultTelemetrySink.TelemetryProcessorChainBuilder.Build();
             }
 
             _telemetryClient = new TelemetryClient(config);
