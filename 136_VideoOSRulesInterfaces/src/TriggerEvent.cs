@@ -213,6 +213,7 @@ namespace VideoOS.Rules.Interfaces
         {
             var newEvent = new TriggerEvent(this.SourceId, this.EventTypeId, this.Time);
             newEvent.IsRemoteEvent = IsRemoteEvent;
+            newEvent.HasBeenProcessedByEventServer = HasBeenProcessedByEventServer;
             if (_metadata != null)
             {
                 // A new collection is made, but the metadata entries themselves are shared with
