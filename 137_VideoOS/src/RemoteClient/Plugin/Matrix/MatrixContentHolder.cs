@@ -514,7 +514,7 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
             else
             {
                 // An unknown id leaves the current connection untouched.
-                Camera camera = _controllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetCamera(_cameraId);
+                Camera camera = _controllerManager.ApplicationController.SystemInformation?.ServerConfiguration.GetCamera(_cameraId);
                 if (camera != null)
                 {
                     if (!_cameraId.Equals(_currentCameraId) || !_imageViewer.IsConnected)
