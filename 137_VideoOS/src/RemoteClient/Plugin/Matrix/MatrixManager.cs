@@ -125,12 +125,11 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
                 if (vi is MatrixViewItem)
                 {
                     MatrixViewItem mvi = vi as MatrixViewItem;
-                    // Unset (0) or repeated numbers get one past the largest number in the
-                    // workroom's selected view. Example, if both selectors hold the same view: 2,
-                    // 5, 5 become 2, 5, 6, then 1, 2, 3 after the gap pass.
+                    // Unset (0) or repeated numbers get one past the largest number in this
+                    // view. Example: 2, 5, 5 become 2, 5, 6, then 1, 2, 3 after the gap pass.
                     if (mvi.MatrixWindow == 0 || sorter.ContainsKey(mvi.MatrixWindow))
                     {
-                        mvi.MatrixWindow = NextUnusedWindow(workroom);
+                        mvi.MatrixWindow = NextUnusedWindowInView(view);
                     }
 
                     sorter.Add(mvi.MatrixWindow, mvi); // just in case of gap in window numbers
@@ -244,6 +243,18 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
             {
             }
             return true;
+        }
+
+        private static int NextUnusedWindowInView(View view)
+        {
+            int largest = 0;
+            foreach (ViewItemBase vi in view.ViewItems)
+            {
+                MatrixViewItem mvi = vi as MatrixViewItem;
+                if (mvi != null && mvi.MatrixWindow > largest)
+                    largest = mvi.MatrixWindow;
+            }
+            return largest + 1;
         }
 
         internal int NextUnusedWindow([NotNull] VideoOS.RemoteClient.Application.Controllers.Workroom.IWorkroom workroom)
