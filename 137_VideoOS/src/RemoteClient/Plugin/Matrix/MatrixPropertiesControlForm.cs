@@ -58,6 +58,11 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
         private ComboBox _matrixWindowComboBox;
         private System.ComponentModel.IContainer components;
         private bool _controlValueChangedFromCode;
+        /// <summary>
+        /// Requested visibility of the buffering group, kept apart from Visible, which also
+        /// depends on whether the parent is shown.
+        /// </summary>
+        private bool _liveVideoBufferingVisible;
 
         /// <summary>
         /// One dialog instance is kept for the panel's lifetime. Password and port are stored in it
@@ -96,6 +101,7 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
             : base(new System.Resources.ResourceManager(Assembly.GetExecutingAssembly().GetName().Name + ".resources.Strings", Assembly.GetExecutingAssembly()))
         {
             InitializeComponent();
+            _liveVideoBufferingVisible = _liveVideoBufferingGroupBox.Visible;
 
             global::VideoOS.RemoteClient.Application.Application.ControllerManager.ThemeController.AddWinFormControl(_connectionSettingsForm);
         }
@@ -446,14 +452,20 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
             set
             {
                 _controlValueChangedFromCode = true;
-                // Zero or negative values leave the current selection unchanged. Values above the
-                // option count make ComboBox throw ArgumentOutOfRangeException, so
-                // SetMatrixWindowOptions must be called first.
-                if (value > 0)
+                try
                 {
-                    _matrixWindowComboBox.SelectedIndex = value - 1;
+                    // Zero or negative values leave the current selection unchanged. Values above the
+                    // option count make ComboBox throw ArgumentOutOfRangeException, so
+                    // SetMatrixWindowOptions must be called first.
+                    if (value > 0)
+                    {
+                        _matrixWindowComboBox.SelectedIndex = value - 1;
+                    }
                 }
-                _controlValueChangedFromCode = false;
+                finally
+                {
+                    _controlValueChangedFromCode = false;
+                }
             }
 
             get
@@ -615,10 +627,11 @@ namespace VideoOS.RemoteClient.Plugin.Matrix
         public void SetLiveVideoBufferingVisibleState(bool visible)
         {
             // Only changes size of dialog if control is added/removed. 
-            if (_liveVideoBufferingGroupBox.Visible != visible) 
+            if (_liveVideoBufferingVisible != visible) 
             {
+                _liveVideoBufferingVisible = visible;
                 _liveVideoBufferingGroupBox.Visible = visible;
-                if (_liveVideoBufferingGroupBox.Visible)
+                if (visible)
                 {
                     this.Height = this.Height + _liveVideoBufferingGroupBox.Height;
                 }
