@@ -15,7 +15,7 @@ namespace VideoOS.RemoteClient.ServiceChannel.GenericClient.Contracts.schMain
         /// ProtectionLevel.None means the message body is neither signed nor encrypted at the
         /// message level.
         /// </summary>
-        [OperationContract(AsyncPattern = true, ProtectionLevel = ProtectionLevel.None)]
+        [OperationContract(ProtectionLevel = ProtectionLevel.None)]
         Task<CreateMessagesMsgOut> CreateMessagesAsync(SCHmessage[] messages, string identityToken);
     }
 
