@@ -128,6 +128,10 @@ namespace VideoOS.RemoteClient.ServiceChannel
             {
                 // Each read creates a new Watch from the client's current state, so two reads give
                 // two separate objects that both forward changes.
+                if (!_genClient.MessageWatchers.ContainsKey(messageName))
+                {
+                    return null;
+                }
                 Watch w = CreateWatch(_genClient.MessageWatchers[messageName]);
                 w.Data.ExpressionUpdated = HandleExpressionUpdated;
                 return w;
