@@ -46,7 +46,7 @@ namespace VideoOS.Installer.UI.Framework.Backup
         /// <value>
         /// The source identifier.
         /// </value>
-        public Guid SourceId => Guid.NewGuid();
+        public Guid SourceId { get; } = Guid.NewGuid();
 
         #endregion
 
