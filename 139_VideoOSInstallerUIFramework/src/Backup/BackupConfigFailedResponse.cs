@@ -54,6 +54,7 @@ namespace VideoOS.Installer.UI.Framework.Backup
                 else
                 {
                     var binFormatter = new BinaryFormatter();
+                    binFormatter.Binder = new ExceptionBinder();
                     var mStream = new MemoryStream(_exceptionBinary);
 
                     _exception = (Exception)binFormatter.Deserialize(mStream);
@@ -117,6 +118,33 @@ namespace VideoOS.Installer.UI.Framework.Backup
         [DataMember]
         private byte[] _exceptionBinary; //binary serialized exception from server
         private Exception _exception; //deserialized exception from server
+
+        #endregion
+
+        #region Private Types
+
+        /// <summary>
+        /// Limits the types read from the serialized exception to exception types and their plain data.
+        /// </summary>
+        private sealed class ExceptionBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type != null &&
+                    (typeof(Exception).IsAssignableFrom(type) ||
+                     type.IsPrimitive ||
+                     type.IsEnum ||
+                     type == typeof(string) ||
+                     type == typeof(Guid) ||
+                     type == typeof(byte[]) ||
+                     (type.FullName != null && type.FullName.StartsWith("System.Collections.ListDictionaryInternal", StringComparison.Ordinal))))
+                {
+                    return type;
+                }
+                throw new SerializationException("Type not allowed in serialized exception: " + typeName);
+            }
+        }
 
         #endregion
 
