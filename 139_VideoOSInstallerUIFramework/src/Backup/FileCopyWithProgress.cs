@@ -22,6 +22,8 @@ namespace VideoOS.Installer.UI.Framework.Backup
         private readonly IEnumerable<string> _sourceFiles;
         private readonly Thread _worker;
         private readonly ILog _logger;
+        private readonly List<string> _createdFiles = new List<string>();
+        private bool _copyFailed;
         #endregion
 
         #region Public members
@@ -137,6 +139,7 @@ namespace VideoOS.Installer.UI.Framework.Backup
 
         private void OnFileCopyFailed(string message, Exception error)
         {
+            _copyFailed = true;
             try
             {
                 FileCopyFailed?.Invoke(this, new FileCopyFailedEventArgs(message, error));
@@ -166,7 +169,10 @@ namespace VideoOS.Installer.UI.Framework.Backup
                 {
                     var destinationFile = Path.Combine(_destinationFolder, Path.GetFileName(sourceFile));
                     CopyFile(sourceFile, destinationFile);
+                    if (_copyFailed)
+                        return;
                 }
+                OnFileCopySuccess();
             }
         }
 
@@ -177,9 +183,8 @@ namespace VideoOS.Installer.UI.Framework.Backup
             try
             {
                 _worker.Interrupt();
-                foreach (var sourceFile in _sourceFiles)
+                foreach (var destinationFile in _createdFiles)
                 {
-                    var destinationFile = Path.Combine(_destinationFolder, Path.GetFileName(sourceFile));
                     if (File.Exists(destinationFile))
                     {
                         File.Delete(destinationFile);
@@ -215,37 +220,38 @@ namespace VideoOS.Installer.UI.Framework.Backup
                 GetFileResult fileData;
                 using (destStream = File.Open(destinationFile, FileMode.CreateNew))
                 {
+                    _createdFiles.Add(destinationFile);
                     do
                     {
                         fileData = ReadFile(sourceFile, index);
                         if (fileData == null)
-                            break;
+                            throw new IOException();
                         destStream.Write(fileData.Buffer, 0, fileData.Buffer.Length);
                         index += fileData.Buffer.Length;
                         if (previousPercent != fileData.RelativePosition)
                         {
                             if (fileData.RelativePosition < 100)
                                 OnFileCopyProgress(fileData.RelativePosition);
-                            else
-                                OnFileCopySuccess();
                             previousPercent = fileData.RelativePosition;
                         }
                     } while (!_abortRequested && fileData.Buffer.Length != 0);
+                }
 
-                    if (_abortRequested)
-                    {
-                        AbortThread();
-                        return;
-                    }
+                if (_abortRequested)
+                {
+                    AbortThread();
+                    return;
                 }
             }
             catch (IOException ex)
             {
                 _logger?.LogError("An I/O error (e.g.: file {2} already exists) has occurred during {0}: {1}", nameof(CopyFile), ex, destinationFile);
+                OnFileCopyFailed(ex.Message, ex);
             }
             catch (Exception ex)
             {
                 _logger?.LogError("An error has occurred on {0}: {1}", nameof(CopyFile), ex);
+                OnFileCopyFailed(ex.Message, ex);
             }
         }
 
