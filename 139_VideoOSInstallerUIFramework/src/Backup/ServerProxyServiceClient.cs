@@ -105,14 +105,42 @@ namespace VideoOS.Installer.UI.Framework.Backup
                 // The channel is closed before the factory that created it.
                 if (disposing)
                 {
-                    (_serverProxyService as IClientChannel)?.Close();
-                    _factory?.Close();
+                    CloseOrAbort(_serverProxyService as IClientChannel);
+                    CloseOrAbort(_factory);
                 }
 
                 // Both fields are cleared on every path, so a second Dispose does nothing.
                 _serverProxyService = null;
                 _factory = null;
                 _disposed = true;
+            }
+        }
+
+        private static void CloseOrAbort(ICommunicationObject communicationObject)
+        {
+            if (communicationObject == null)
+            {
+                return;
+            }
+
+            try
+            {
+                if (communicationObject.State == CommunicationState.Faulted)
+                {
+                    communicationObject.Abort();
+                }
+                else
+                {
+                    communicationObject.Close();
+                }
+            }
+            catch (CommunicationException)
+            {
+                communicationObject.Abort();
+            }
+            catch (TimeoutException)
+            {
+                communicationObject.Abort();
             }
         }
 
