@@ -153,7 +153,7 @@ namespace VideoOS.Installer.UI.Framework
 
             if (!GlobalData.HasParameter("USERACCOUNT") && parameters.ContainsKey("USERACCOUNT"))
             {
-                GlobalData.SetValue("USERACCOUNT", "false", "ServiceAccountPageActions.ValidateServParams()");
+                GlobalData.SetValue("USERACCOUNT", parameters["USERACCOUNT"], "ServiceAccountPageActions.ValidateServParams()");
                 parametersUpdated = true;
             }
 
