@@ -149,24 +149,45 @@ namespace VideoOS.Installer.UI.Framework
                 }
                 if (_defaultPredefAccount != null)
                 {
-                    // Indices 0, 1 and 2 follow the order in which the items are added above, so
-                    // the two must be kept in step.
+                    // The entry is looked up by account, following the order in which the items
+                    // are added above, so disabled accounts do not shift the others.
                     if (_defaultPredefAccount == ServiceAccount.NetworkService.ToString())
                     {
-                        comboBoxPredefAccounts.SelectedIndex = 0;
+                        SelectPredefAccount(ServiceAccount.NetworkService.ToString());
                     }
                     else if (_defaultPredefAccount == ServiceAccount.LocalService.ToString())
                     {
-                        comboBoxPredefAccounts.SelectedIndex = 1;
+                        SelectPredefAccount(ServiceAccount.LocalService.ToString());
                     }
                     else if (_defaultPredefAccount == ServiceAccount.LocalSystem.ToString())
                     {
-                        comboBoxPredefAccounts.SelectedIndex = 2;
+                        SelectPredefAccount(ServiceAccount.LocalSystem.ToString());
                     }
-                    else comboBoxPredefAccounts.SelectedIndex = 0;
+                    else SelectPredefAccount(null);
                 }
-                else comboBoxPredefAccounts.SelectedIndex = 0;
+                else SelectPredefAccount(null);
             }
+        }
+
+        private void SelectPredefAccount(string account)
+        {
+            List<string> disabled = new List<string>();
+            if (_disablePreferedAccounts != null)
+                disabled.AddRange(_disablePreferedAccounts.Split(';'));
+            int index = 0;
+            foreach (ServiceAccount candidate in new ServiceAccount[] { ServiceAccount.NetworkService, ServiceAccount.LocalService, ServiceAccount.LocalSystem })
+            {
+                if (disabled.Contains(candidate.ToString()))
+                    continue;
+                if (candidate.ToString() == account && index < comboBoxPredefAccounts.Items.Count)
+                {
+                    comboBoxPredefAccounts.SelectedIndex = index;
+                    return;
+                }
+                index++;
+            }
+            if (comboBoxPredefAccounts.Items.Count > 0)
+                comboBoxPredefAccounts.SelectedIndex = 0;
         }
 
         protected virtual void LoadResources()
@@ -227,7 +248,8 @@ namespace VideoOS.Installer.UI.Framework
         {
             radioButtonAccounts.Enabled = isStandard;
             radioButtonPredefinedAccounts.Enabled = isStandard;
-            radioButtonAccounts.Checked = !isStandard;
+            if (!isStandard)
+                radioButtonAccounts.Checked = true;
         }
 
         private void buttonBrowse_Click(object sender, EventArgs e)
@@ -422,12 +444,12 @@ namespace VideoOS.Installer.UI.Framework
 
                     string account = parameters["SERVICEACCOUNT"];
                     if (account == ServiceAccount.NetworkService.ToString())
-                        comboBoxPredefAccounts.SelectedIndex = 0;
+                        SelectPredefAccount(account);
                     else if (account == ServiceAccount.LocalService.ToString())
-                        comboBoxPredefAccounts.SelectedIndex = 1;
+                        SelectPredefAccount(account);
                     else if (account == ServiceAccount.LocalSystem.ToString())
-                        comboBoxPredefAccounts.SelectedIndex = 2;
-                    else comboBoxPredefAccounts.SelectedIndex = 0;
+                        SelectPredefAccount(account);
+                    else SelectPredefAccount(null);
                 }
             }
         }
