@@ -80,8 +80,8 @@ public class DatabaseHotfixApplier
         // them.
         foreach (string sqlScript in scripts)
         {
-            // AppendLine keeps a newline between files, so a GO ending one file stays a separate
-            // word from the next file's first token and still splits.
+            // AppendLine keeps a newline between files, so a GO ending one file stays alone on
+            // its line, apart from the next file's first token, and still splits.
             updateScript.AppendLine(SqlResourceLoader.LoadEmbeddedSqlFile(sqlScript));
         }
 
@@ -104,11 +104,11 @@ public class DatabaseHotfixApplier
             try
             {
                 // Split the SQL statements by "GO" if you are using that to separate commands
-                var commandTexts = Regex.Split(statements, @"\bGO\b", RegexOptions.IgnoreCase)
+                var commandTexts = Regex.Split(statements, @"^[ \t]*GO[ \t]*\r?$", RegexOptions.IgnoreCase | RegexOptions.Multiline)
                                         .Where(batch => !string.IsNullOrWhiteSpace(batch));
 
                 // GO is a client-side batch separator the server does not accept, so it is cut out
-                // before execution. The match is case-insensitive and whole-word, and blank
+                // before execution. The match is case-insensitive and needs GO alone on its line, and blank
                 // pieces, such as the one after a trailing GO, are dropped.
                 foreach (var commandText in commandTexts)
                 {
