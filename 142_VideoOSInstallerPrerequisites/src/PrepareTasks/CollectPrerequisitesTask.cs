@@ -130,7 +130,7 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
 
                     if (chkInstallPackage)
                     {
-                        if (installerPackage.ProductManifest.PackageData.Prerequisites != null)
+                        if (installerPackage.ProductManifest?.PackageData?.Prerequisites != null)
                         {
                             foreach (var prerequisite in installerPackage.ProductManifest.PackageData.Prerequisites)
                             {
@@ -205,7 +205,7 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
         private void LoadPrerequisiteXml(InstallerPackageType package)
         {
             string manifestFullPath = null;
-            if (package.ProductManifest.PackageData.Prerequisites != null)
+            if (package.ProductManifest?.PackageData?.Prerequisites != null)
             {
                 foreach (var prerequisite in package.ProductManifest.PackageData.Prerequisites)
                 {
