@@ -107,9 +107,11 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
             }
             catch (Exception ex)
             {
-                // Any other failure, such as a missing extracted file, is logged at information
-                // level and the task still reports success.
-                LogManager.Write(string.Format("CabHandler warning: {0}", ex.TypeAndMessage()), TraceEventType.Information);
+                // Any other failure, such as a missing extracted file, is logged as an error and
+                // reported as an extraction failure.
+                LogManager.Write(string.Format("CabHandler warning: {0}", ex.TypeAndMessage()), TraceEventType.Error);
+                MaximumProgress = 1;
+                throw new FileExtractException("Error extracting product installer files. See inner exception.", () => Resources.ErrorExtractingInstallerFiles, ex);
             }
 
             MaximumProgress = 1;
