@@ -40,8 +40,8 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
         /// </summary>
         protected override void DoRun()
         {
-            // Unlike the base class, this name is passed unqualified, so it is resolved against
-            // the process's current directory rather than the assembly folder.
+            // This name is combined with the assembly folder before extraction, so it does not
+            // depend on the process's current directory.
             var cabFileName = "media.cab";
 
             Message = string.Format(Resources.Message_Unpacking);
@@ -57,7 +57,7 @@ namespace VideoOS.Installer.Prerequisites.PrepareTasks
             {
                 string dir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 LogManager.Write(string.Format("{0} {1}", LogStrings.Message_Unpacking, cabFileName + " into " + dir));
-                _cabHandler.ExtractAll(cabFileName, _targetDir);
+                _cabHandler.ExtractAll(Path.Combine(dir, cabFileName), _targetDir);
             }
             catch (CabException ex)
             {
