@@ -173,9 +173,12 @@ namespace VideoOS.Installer.Prerequisites
                                 msiToUnpack.Add(fileToExtract, helper);
                             }
 
-                            foreach (var file in data.PrimaryFile)
+                            if (data.PrimaryFile != null)
                             {
-                                helper.FilesToExtract.Add(file);
+                                foreach (var file in data.PrimaryFile)
+                                {
+                                    helper.FilesToExtract.Add(file);
+                                }
                             }
 
                             // All prerequisities in the package must be extracted
