@@ -26,6 +26,7 @@ namespace VideoOS.Mobile.TrayController
         public static X509Certificate2 GenerateLoadCertificate(string certPath, string password)
         {
             X509Certificate2 cert;
+            bool certLoaded = false;
             string mydocPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             string copiedCertPath = mydocPath + "\\Example Video Server.pfx";
             try
@@ -41,8 +42,7 @@ namespace VideoOS.Mobile.TrayController
                     cert = new X509Certificate2(certPath, password);
                 }
 
-                // if the keystore is used the original cert must be copied to some place
-                File.Copy(certPath, copiedCertPath, true);
+                certLoaded = true;
             }
             catch (System.Exception)
             {
@@ -65,6 +65,12 @@ namespace VideoOS.Mobile.TrayController
 
                 // if the keystore is used the original cert must be copied to some place
                 File.WriteAllBytes(copiedCertPath, rawData);
+            }
+
+            if (certLoaded && !string.Equals(Path.GetFullPath(certPath), Path.GetFullPath(copiedCertPath), StringComparison.OrdinalIgnoreCase))
+            {
+                // if the keystore is used the original cert must be copied to some place
+                File.Copy(certPath, copiedCertPath, true);
             }
 
             // Encrypt password and save into Registry
