@@ -213,16 +213,15 @@ namespace VideoOS.Mobile.TrayController
                     {
                         var providerSid = new SecurityIdentifier(provPath[0]);
 
-                        // The first process whose owner is readable decides the result. If it
-                        // belongs to another user, the answer is false even when a later process
-                        // in the list belongs to this user.
+                        // Processes that belong to another user are passed over, and the search
+                        // goes on through the rest of the list.
                         if (WindowsIdentity.GetCurrent().User == providerSid)
                         {
                             return true;
                         }
                         else
                         {
-                            return false;
+                            continue;
                         }
                     }
                 }
