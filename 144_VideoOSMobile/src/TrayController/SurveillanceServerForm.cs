@@ -92,6 +92,21 @@ namespace VideoOS.Mobile.TrayController
         private CycleThreadMember ValidationThread;
 
         /// <summary>
+        /// Server URL read on the UI thread for use by the validation thread.
+        /// </summary>
+        private string ValidationServerURL;
+
+        /// <summary>
+        /// Username read on the UI thread for use by the validation thread.
+        /// </summary>
+        private string ValidationUsername;
+
+        /// <summary>
+        /// Password read on the UI thread for use by the validation thread.
+        /// </summary>
+        private string ValidationPassword;
+
+        /// <summary>
         /// Proxy to use to communicate with the MSTrayService.
         /// </summary>
         private TrayIconServiceClient _wcf;
@@ -273,6 +288,8 @@ namespace VideoOS.Mobile.TrayController
 
             // BeginValidation and EndValidation check InvokeRequired, so they may be called from
             // the worker thread.
+            ValidationServerURL = this.tbServerURI.Text.Trim();
+            SelectUsernameAndPassword(out ValidationUsername, out ValidationPassword);
             ValidationThread = new CycleThreadMember(ValidateLogin, BeginValidation, EndValidation);
             ValidationThread.StartThread();
         }
@@ -365,13 +382,12 @@ namespace VideoOS.Mobile.TrayController
         /// </summary>
         private void ValidateLogin()
         {
-            string serverURL = this.tbServerURI.Text.Trim();
+            string serverURL = ValidationServerURL;
             if (!serverURL.StartsWith("http://"))
                 serverURL = "http://" + serverURL;
 
-            string username;
-            string password;
-            SelectUsernameAndPassword(out username, out password);
+            string username = ValidationUsername;
+            string password = ValidationPassword;
             // The service decides the outcome. Only ValidationResult.Valid lets the form accept.
             ValidationResult result = _wcf.CheckLogin(serverURL, username, password);
 			lock(this)
