@@ -98,7 +98,7 @@ namespace VideoOS.Mobile.TrayController.Utilities
                 string certPassword = RegistryHelper.LoadPassFromRegistry();
                 string exeDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 string pathtoPfxFile = exeDir + @"\Contoso Mobile.pfx";
-                _certificate = new X509Certificate2(pathtoPfxFile, certPassword);
+                _certificate = new X509Certificate2(pathtoPfxFile, certPassword, X509KeyStorageFlags.MachineKeySet | X509KeyStorageFlags.PersistKeySet);
                 _certificate.FriendlyName = "Contoso Mobile";
                 try
                 {
