@@ -76,6 +76,15 @@ namespace VideoOS.EventServer.Maps.Domain.Authorization
         /// </summary>
         protected void UpdateVisualElementTimestamp(IVisualElementStorage visualElementStorage)
         {
+            UpdateVisualElementTimestamp(visualElementStorage, new HashSet<IVisualElementStorage>());
+        }
+
+        private void UpdateVisualElementTimestamp(IVisualElementStorage visualElementStorage, HashSet<IVisualElementStorage> visited)
+        {
+            if (!visited.Add(visualElementStorage))
+            {
+                return;
+            }
             _visualElementStorageDatabase.EnterWriteLock();
             try
             {
@@ -94,7 +103,7 @@ namespace VideoOS.EventServer.Maps.Domain.Authorization
                     {
                         if (!value4.IsDeleted)
                         {
-                            UpdateVisualElementTimestamp(value4);
+                            UpdateVisualElementTimestamp(value4, visited);
                         }
                     }
                 }
