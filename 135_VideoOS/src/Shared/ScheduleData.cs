@@ -516,10 +516,10 @@ namespace VideoOS.Shared
 					if (reader.Name.Equals("frequency", StringComparison.CurrentCultureIgnoreCase))
 					{
 						int time = XmlConvert.ToInt32(Helper.StringFromXmlAttribute(reader));
-						// Intervals of one hour or more are kept in hours and shorter ones in
-						// minutes, with remainders dropped. Example: 5400 becomes Hour 1, and 90
+						// Intervals of whole hours are kept in hours and others in minutes,
+						// with remainders dropped. Example: 5400 becomes Minute 90, and 90
 						// becomes Minute 1.
-						if (time >= 3600)
+						if (time >= 3600 && time % 3600 == 0)
 						{
 							schedule.FrequencySubDayType = FrequencySubDayType.Hour;
 							schedule.FrequencySubDayInterval = time / 60 / 60;
