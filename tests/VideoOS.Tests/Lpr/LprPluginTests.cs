@@ -4,6 +4,7 @@ using System.Linq;
 using System;
 using System.Text;
 using CsvHelper;
+using VideoOS.LPR.Common.Config;
 using VideoOS.LPR.Common.WCF.DataContracts;
 using VideoOS.LPR.Plugin.Admin.PlateList;
 using VideoOS.SearchAgents.LPR.SearchAgent;
@@ -87,6 +88,15 @@ namespace VideoOS.Tests.Lpr
 
             Assert.Equal(2, error.ReadingContext.Row);
             Assert.StartsWith("CD \"45\"6", error.ReadingContext.RawRecord);
+        }
+
+        [Fact]
+        public void AVideoSourceSavedWithoutMatchListsReadsBackWithoutAny()
+        {
+            var properties = new Dictionary<string, string>();
+            new VideoSourceItemConfig(null, "Entrance", properties).LicensePlateLists = new Guid[0];
+
+            Assert.Empty(new VideoSourceItemConfig(null, "Entrance", properties).LicensePlateLists);
         }
 
         [Fact]

@@ -52,12 +52,13 @@ namespace VideoOS.Tests.Rules
             metadata.SetMetadataAsString(EventMetadataNames.EventTargetDevices,
                 "<Devices><deviceId>" + device + "</deviceId><deviceId></deviceId></Devices>");
 
-            var triggerEvent = new TriggerEvent(Guid.NewGuid(), Guid.NewGuid(), metadata) { IsRemoteEvent = true };
+            var triggerEvent = new TriggerEvent(Guid.NewGuid(), Guid.NewGuid(), metadata) { IsRemoteEvent = true, HasBeenProcessedByEventServer = true };
 
             Assert.Equal(new DateTime(2023, 5, 1, 8, 0, 0, DateTimeKind.Utc), triggerEvent.Time);
             Assert.Equal(new[] { device }, triggerEvent.TargetDeviceIds);
             TriggerEvent clone = triggerEvent.Clone();
             Assert.True(clone.IsRemoteEvent);
+            Assert.True(clone.HasBeenProcessedByEventServer);
             Assert.Equal(triggerEvent.Time, clone.Time);
             Assert.Equal(new[] { device }, clone.TargetDeviceIds);
 

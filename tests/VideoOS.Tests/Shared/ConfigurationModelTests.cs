@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using VideoOS.Shared;
 using VideoOS.Shared.Configuration;
 using VideoOS.Shared.Configuration.DataSet;
 using Xunit;
@@ -64,6 +65,19 @@ namespace VideoOS.Tests.Shared
             Assert.Equal(new[] { "Entrance", "Yard" }, cameras);
             Assert.Equal(new[] { "Entrance", "Yard" }, manager.Devices.Filter("Camera").Values.Cast<Device>().Select(d => d.Name).OrderBy(n => n));
             Assert.Equal(3, manager.Devices.Values.Count);
+        }
+
+        [Fact]
+        public void AnArchiveEveryNinetyMinutesReadsBackAsNinetyMinutes()
+        {
+            var archive = new ArchiveData();
+            archive.Schedule.FrequencySubDayType = FrequencySubDayType.Minute;
+            archive.Schedule.FrequencySubDayInterval = 90;
+
+            ArchiveData read = ArchiveData.FromDefinition(archive.ToXml());
+
+            Assert.Equal(FrequencySubDayType.Minute, read.Schedule.FrequencySubDayType);
+            Assert.Equal(90, read.Schedule.FrequencySubDayInterval);
         }
     }
 }

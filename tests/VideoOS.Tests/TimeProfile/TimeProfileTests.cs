@@ -49,5 +49,13 @@ namespace VideoOS.Tests.TimeProfile
 			Assert.False(Evaluate(workingHours, 3, 6, 18));  // the same Wednesday, 18:00
 			Assert.False(Evaluate(workingHours, 3, 9, 10));  // a Saturday, 10:00
 		}
+
+		[Fact]
+		public void APositionWithTextThatNoValueCoversIsRefused()
+		{
+			Assert.True(GPSCoordinate.Validate("55.5, 12.25"));
+			Assert.False(GPSCoordinate.Validate("55..5, 12.25"));
+			Assert.False(GpsCoordinate.Validate("55..5, 12.25"));
+		}
 	}
 }
