@@ -69,9 +69,8 @@ namespace VideoOS.Management.Common
                     nEndpoint.AppendChild(serviceLocation);
 
                     XmlNode scheme = xmlDocument.CreateElement("scheme");
-                    // If Scheme is null, this ToString call throws a NullReferenceException. A
-                    // null Name, Description or ServicePath just gives an empty element instead.
-                    scheme.InnerText = keyValuePair.Scheme.ToString();
+                    // A null Scheme, Name, Description or ServicePath gives an empty element.
+                    scheme.InnerText = Convert.ToString(keyValuePair.Scheme);
                     nEndpoint.AppendChild(scheme);
 
                     xmlDocument.DocumentElement.AppendChild(nEndpoint);

@@ -126,12 +126,12 @@ namespace VideoOS.RemoteClient.ServiceChannel
         {
             get
             {
-                // Each read creates a new Watch from the client's current state, so two reads give
-                // two separate objects that both forward changes.
                 if (!_genClient.MessageWatchers.ContainsKey(messageName))
                 {
                     return null;
                 }
+                // Each read creates a new Watch from the client's current state, so two reads give
+                // two separate objects that both forward changes.
                 Watch w = CreateWatch(_genClient.MessageWatchers[messageName]);
                 w.Data.ExpressionUpdated = HandleExpressionUpdated;
                 return w;

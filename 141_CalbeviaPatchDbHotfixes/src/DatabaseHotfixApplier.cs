@@ -108,8 +108,8 @@ public class DatabaseHotfixApplier
                                         .Where(batch => !string.IsNullOrWhiteSpace(batch));
 
                 // GO is a client-side batch separator the server does not accept, so it is cut out
-                // before execution. The match is case-insensitive and needs GO alone on its line, and blank
-                // pieces, such as the one after a trailing GO, are dropped.
+                // before execution. The match is case-insensitive and needs GO alone on its line,
+                // and blank pieces, such as the one after a trailing GO, are dropped.
                 foreach (var commandText in commandTexts)
                 {
                     using (var command = connection.CreateCommand())

@@ -22,7 +22,7 @@ namespace VideoOS.Platform.AccessControl.Internal.Data
                 Key = AccessControlPropertyHelper.Bytes,
                 Padding = PaddingMode.PKCS7
             }.CreateEncryptor();
-            byte[] bytes = Encoding.UTF8.GetBytes(str);
+            byte[] bytes = Encoding.ASCII.GetBytes(str);
             return Convert.ToBase64String(encryptor.TransformFinalBlock(bytes, 0, bytes.Length));
         }
 

@@ -286,10 +286,10 @@ namespace VideoOS.Mobile.TrayController
             if (!ValidateInput())
                 return;
 
-            // BeginValidation and EndValidation check InvokeRequired, so they may be called from
-            // the worker thread.
             ValidationServerURL = this.tbServerURI.Text.Trim();
             SelectUsernameAndPassword(out ValidationUsername, out ValidationPassword);
+            // BeginValidation and EndValidation check InvokeRequired, so they may be called from
+            // the worker thread.
             ValidationThread = new CycleThreadMember(ValidateLogin, BeginValidation, EndValidation);
             ValidationThread.StartThread();
         }

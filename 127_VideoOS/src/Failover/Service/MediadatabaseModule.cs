@@ -408,8 +408,8 @@ namespace VideoOS.Failover.Service
 				{
 					_mediaDatabaseServer = null;
 					// The join happens while _databaseSync is still held. The thread only tries for
-					// that lock and gives up once _isClosing is set, so this can't deadlock. It may, however, still be running one
-					// pass with a connection that was just closed.
+					// that lock and gives up once _isClosing is set, so this can't deadlock. It may,
+					// however, still be running one pass with a connection that was just closed.
 					WaitforDatabaseThreadToFinish();
 				}
 			}

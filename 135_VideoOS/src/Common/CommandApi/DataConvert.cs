@@ -64,7 +64,7 @@ namespace VideoOS.Common.CommandApi
         {
             try
             {
-                using (HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse())
+                HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 if (httpWebResponse.StatusCode == HttpStatusCode.OK)
                 {
                     byte[] buffer;
@@ -110,7 +110,6 @@ namespace VideoOS.Common.CommandApi
             catch (Exception e)
             {
                 Trace.WriteLine(e.GetType() + ": " + e.Message + "\n" + e.StackTrace);
-                if (e is WebException && ((WebException)e).Response != null) ((WebException)e).Response.Close();
                 throw e;
             }
             return null;

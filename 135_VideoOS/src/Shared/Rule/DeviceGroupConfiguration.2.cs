@@ -263,13 +263,13 @@ namespace VideoOS.Shared.Rule
                     {
                         foreach(ConfigurationDataSet.DeviceGroupsRow row in newRows.Rows)
                         {
-                            // ImportRow keeps the row state and versions of the incoming row;
-                            // AcceptChanges below commits them.
                             ConfigurationDataSet.DeviceGroupsRow existingRow = deviceGroups.FindByIDDeviceGroup(row.IDDeviceGroup);
                             if(existingRow != null)
                             {
                                 deviceGroups.Rows.Remove(existingRow);
                             }
+                            // ImportRow keeps the row state and versions of the incoming row;
+                            // AcceptChanges below commits them.
                             deviceGroups.ImportRow(row);
                         }
 

@@ -100,11 +100,8 @@ namespace VideoOS.Shared.Security
                 // Security attributes
                 row.ActiveDirectoryPath = activeDirectoryPath;
                 row.DomainUserName = domainUsername;
-                User existing = (User)Dictionary[sid];
-                if (existing != null)
-                {
-                    return existing;
-                }
+                // Adding a row whose SID is already in the dictionary throws, since Dictionary.Add
+                // rejects duplicates.
                 return Add(row);
             }
             User u = new User(_manager, _table.AddSecurityPrincipalsRow(DateTime.UtcNow, sid, displayName, domainUsername, activeDirectoryPath, false, true));

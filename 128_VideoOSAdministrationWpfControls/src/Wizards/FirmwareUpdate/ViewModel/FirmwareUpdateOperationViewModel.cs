@@ -187,7 +187,8 @@ namespace VideoOS.Administration.WpfControls.Wizards.FirmwareUpdate.ViewModel
             {
                 if (Result != null || Status == FirmwareUpdateTaskStatus.DoneFailed)
                 {
-                    // A result already exists or the operation was terminated, so the progress report is outdated.
+                    // A result already exists or the operation was terminated, so the progress
+                    // report is outdated.
                     return false;
                 }
                 // Status is UpdatingFirmware only when the FirmwareUpgrade bit is set in

@@ -487,9 +487,8 @@ namespace VideoOS.Shared.ServerAPI.WCF
 
         private void LoginCompletedEventHandler(object sender, LoginCompletedEventArgs e)
         {
-            // LoginAsync reaches LoginCompleted through this helper, so it is the one path that
-            // tolerates no subscribers. The sender is always this decorator, not the original
-            // sender.
+            // LoginAsync reaches LoginCompleted through this helper, which tolerates no
+            // subscribers. The sender is always this decorator, not the original sender.
             var handler = LoginCompleted;
             if (handler != null)
             {
@@ -1248,8 +1247,7 @@ namespace VideoOS.Shared.ServerAPI.WCF
         /// <param name="userState">.</param>
         public async void LoginAsync(Guid instanceId, string currentToken, object userState)
         {
-            // This overload goes through the private helper, which checks for subscribers. It is
-            // the one completion path here that tolerates a LoginCompleted event with no handlers.
+            // This overload goes through the private helper, which checks for subscribers.
             await CallWithRetryAsync(
                 client => client.Login(instanceId, currentToken),
                 (result, exception, isCanceled) => LoginCompletedEventHandler(
