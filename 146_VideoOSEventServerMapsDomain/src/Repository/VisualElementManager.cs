@@ -1668,6 +1668,7 @@ namespace VideoOS.EventServer.Maps.Domain.Repository
                 {
                     foreach (var visualElement in visualOwnerVisualElements.Values)
                     {
+                        if (visualElement.IsDeleted) continue;
                         if (visualElement.ID.Type.Equals(type) &&
                             this._visualElementAccessManager.CheckElementAccessControl(userIds, visualElement))
                         {
@@ -2559,6 +2560,10 @@ namespace VideoOS.EventServer.Maps.Domain.Repository
                     {
                         this._cleanUpTimer.Start();
                     }
+                }
+                else
+                {
+                    System.Threading.Interlocked.Exchange(ref _cleanupTimerSyncPoint, 0);
                 }
             }
         }
