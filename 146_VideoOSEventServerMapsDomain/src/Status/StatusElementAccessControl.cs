@@ -101,7 +101,7 @@ namespace VideoOS.EventServer.Maps.Domain.Status
             {
                 // The collection is computed before the suppress check, so alarms from access
                 // points are still summed when the door's status is suppressed.
-                IEnumerable<PlugInItem> plugInformationCollection = GetChildren(statusItem);
+                IEnumerable<PlugInItem> plugInformationCollection = GetChildren(statusItem).Where(x=> _permissionManager.CheckReadPermission(_userIds, x.PlugInType, x.Id) == AuthorizationType.Allowed && !x.HasSuppressStatusItem()).ToList();
 
                 // Suppression forces Ok and skips both the door's own state and the access point
                 // states.
@@ -138,8 +138,6 @@ namespace VideoOS.EventServer.Maps.Domain.Status
                         // that state rather than others due to Unknown, Disabled or just missed some child
                         // state will not be overridden by Ok.
 
-                        plugInformationCollection = plugInformationCollection.Where(x=> _permissionManager.CheckReadPermission(_userIds, x.PlugInType, x.Id) == AuthorizationType.None && !x.HasSuppressStatusItem()); 
-                       
                         // Priority is Error > Warning > Disabled > the door's own state. Error
                         // stops the scan, and Warning is never downgraded by a later Disabled
                         // child.
