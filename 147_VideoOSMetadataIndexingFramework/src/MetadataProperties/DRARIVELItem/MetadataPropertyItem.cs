@@ -54,7 +54,7 @@ namespace VideoOS.MetadataIndexingFramework.Common.MetadataProperties.DRARIVELIt
 
 		/// <summary>
 		/// Throws InvalidCastException unless item is a MetadataPropertyItem. The cached __property
-		/// is not cleared, so a definition read earlier stays in use.
+		/// is cleared, so the applied definition is read on next access.
 		/// </summary>
 		public void ApplyConfiguration(Item item)
 		{
@@ -70,6 +70,7 @@ namespace VideoOS.MetadataIndexingFramework.Common.MetadataProperties.DRARIVELIt
 			{
 				Properties.Add(pair.Key, pair.Value);
 			}
+			__property = null;
 		}
 
 		public string Description
