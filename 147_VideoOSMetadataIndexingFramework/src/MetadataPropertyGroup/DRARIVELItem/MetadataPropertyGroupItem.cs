@@ -77,8 +77,9 @@ namespace VideoOS.MetadataIndexingFramework.Common.MetadataPropertyGroup.DRARIVE
 			FrameThreshold = ((MetadataPropertyGroupItem)item).FrameThreshold;
 			TimeThreshold = ((MetadataPropertyGroupItem)item).TimeThreshold;
 
-			// The cached __groupProperties is not reset here, so a list read earlier still
-			// reflects the old configuration.
+			// The cached __groupProperties is reset here, so the next read parses the applied
+			// configuration.
+			__groupProperties = null;
 			Properties.Clear();
 			foreach (var pair in item.Properties)
 			{
