@@ -202,9 +202,20 @@ namespace VideoOS.Analytics.Events.Admin
                     // Check for response from Event Server
                     try
                     {
-                        // Only this one read, of at most 1024 bytes, is parsed, so the status
-                        // line, the headers and the body must all arrive in it.
-                        returnSize = eventServerConnection.Receive(bytes);
+                        // Reads until the headers and the Content-Length body have arrived, or
+                        // the server closes the connection; the buffer grows as needed.
+                        returnSize = 0;
+                        while (true)
+                        {
+                            if (returnSize == bytes.Length)
+                                Array.Resize(ref bytes, bytes.Length * 2);
+                            int received = eventServerConnection.Receive(bytes, returnSize, bytes.Length - returnSize, SocketFlags.None);
+                            if (received == 0)
+                                break;
+                            returnSize += received;
+                            if (IsResponseComplete(bytes, returnSize))
+                                break;
+                        }
                     }
                     catch(SocketException se)
                     {
@@ -285,6 +296,20 @@ namespace VideoOS.Analytics.Events.Admin
                 ErrorMessage = String.Format(Resources.StringResources.AnalyticsEventTest_SendEventUnexpectedError, e.Message);
                 this.Status = TestStaus.Fail;
             }
+        }
+
+        // True once the headers and the full Content-Length body are in the buffer
+        private static bool IsResponseComplete(byte[] buffer, int size)
+        {
+            string received = Encoding.UTF8.GetString(buffer, 0, size);
+            int separatorIndex = received.IndexOf("\r\n\r\n");
+            if (separatorIndex == -1)
+                return false;
+            Match lengthMatch = Regex.Match(received.Substring(0, separatorIndex + 2), @"^Content-Length: (?<length>\d+)\r\n", RegexOptions.Multiline);
+            if (!lengthMatch.Success)
+                return true;
+            int headerBytes = Encoding.UTF8.GetByteCount(received.Substring(0, separatorIndex + 4));
+            return size - headerBytes >= Int64.Parse(lengthMatch.Groups["length"].Value);
         }
 
         // Get the event server IP address from a HostAllowedTask
