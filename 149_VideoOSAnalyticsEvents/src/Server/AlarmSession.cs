@@ -171,7 +171,7 @@ namespace VideoOS.Analytics.Events.Server
                     case AlarmManager.Result.XmlFormatError:
                         {
                             string content = string.Format("Error: {0}", errorContent);
-                            string header = String.Format("HTTP/1.1 400 Bad Request\r\nContent-Type: text/plain\r\nConnection: Close\r\nContent-Length: {0}\r\n\r\n" + content, Encoding.UTF8.GetByteCount(content));
+                            string header = String.Format("HTTP/1.1 400 Bad Request\r\nContent-Type: text/plain\r\nConnection: Close\r\nContent-Length: {0}\r\n\r\n", Encoding.UTF8.GetByteCount(content)) + content;
                             replyMessage = Encoding.UTF8.GetBytes(header);
                         }
                         break;
