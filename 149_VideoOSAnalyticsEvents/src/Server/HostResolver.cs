@@ -74,17 +74,17 @@ namespace VideoOS.Analytics.Events.Server
                     {
                         foreach (string ip in hosts)
                         {
-                            retValue = GetHostFQID(ip, channel);
+                            retValue = _deviceManager.Lookup(AddressUtility.FormatAddress(ip, out type), AddressUtility.FormatPort(host), channel);
                             if (retValue != null)
                             {
                                 break;
                             }
                         }
 
-                        // The name is stored with port 80 even when nothing is found, so a later
+                        // The name is stored with its port even when nothing is found, so a later
                         // GetHostFQID for the name returns null from the cache and does not
                         // resolve again.
-                        _deviceManager.Add(formatted, channel, retValue);
+                        _deviceManager.Add(formatted, AddressUtility.FormatPort(host), channel, retValue);
                     }
                 }
 

@@ -62,13 +62,13 @@ namespace VideoOS.EventServer.Common.Infrastructure.Configuration
                 {
                     foreach (string ip in hosts)
                     {
-                        retValue = GetHostFQID(ip, channel);
+                        retValue = _deviceManager.Lookup(AddressUtility.FormatAddress(ip, out _), AddressUtility.FormatPort(host), channel);
                         if (retValue != null)
                         {
                             break;
                         }
                     }
-                    _deviceManager.Add(formatted, channel, retValue);
+                    _deviceManager.Add(formatted, AddressUtility.FormatPort(host), channel, retValue);
                 }
             }
             return retValue;
