@@ -13,7 +13,7 @@ namespace VideoOS.GisMapSharedData.DataContracts.Item
         /// <summary>
         /// Fixed marker id that callers can compare DeviceId with.
         /// </summary>
-        public static readonly Guid EmptyDeviceId = new Guid("12345678-0000-0000-0000-000000000000");
+        public static readonly Guid EmptyDeviceId = Guid.Empty;
 
         [DataProperty]
         [JsonProperty("deviceId")]
