@@ -356,9 +356,9 @@ namespace VideoOS.GisMapSharedData.DataContracts
 
 
 
-            // The cast is taken unchecked; it is only used when there are unknown entries.
+            // The cast is checked; unknown entries are kept only when parent can carry them.
             var unknownPropertyCarrier = parent as IUnknownDataProperties;
-            if (unknownDataProperties.Count() > 0)
+            if (unknownPropertyCarrier != null && unknownDataProperties.Count() > 0)
             {
                 unknownPropertyCarrier.UnknownData = unknownDataProperties.ToArray();
             }
