@@ -485,6 +485,11 @@ namespace VideoOS.IM.Common.GlobalDefinitions.Configuration
                 AddDropDown(DropDownProp3, 3);
                 AddDropDown(DropDownProp4, 4);
                 AddDropDown(DropDownProp5, 5);
+                DropDownProp1 = Group1Options.FirstOrDefault(o => o.PropType == TypeOfProperty.DynamicalDropDown && o.IncidentIdentificationTypeOrderNumber == 1) ?? DropDownProp1;
+                DropDownProp2 = Group1Options.FirstOrDefault(o => o.PropType == TypeOfProperty.DynamicalDropDown && o.IncidentIdentificationTypeOrderNumber == 2) ?? DropDownProp2;
+                DropDownProp3 = Group1Options.FirstOrDefault(o => o.PropType == TypeOfProperty.DynamicalDropDown && o.IncidentIdentificationTypeOrderNumber == 3) ?? DropDownProp3;
+                DropDownProp4 = Group1Options.FirstOrDefault(o => o.PropType == TypeOfProperty.DynamicalDropDown && o.IncidentIdentificationTypeOrderNumber == 4) ?? DropDownProp4;
+                DropDownProp5 = Group1Options.FirstOrDefault(o => o.PropType == TypeOfProperty.DynamicalDropDown && o.IncidentIdentificationTypeOrderNumber == 5) ?? DropDownProp5;
 
                 // This runs after the adds, so it drops only loaded entries with no valid slot
                 // number. The defaults added above all have a number from 1 to 5.
