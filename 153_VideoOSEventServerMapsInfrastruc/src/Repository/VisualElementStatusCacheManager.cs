@@ -751,6 +751,33 @@ namespace VideoOS.EventServer.Maps.Infrastructure.Repository
                 thread.Join();
             }
 
+            // Elements left in the queues lower their count again, so the dispatcher queues them
+            // afresh and starts workers once polling resumes.
+            lock (_checkQueueLock)
+            {
+                _statusCacheLock.AcquireWriterLock(-1);
+                try
+                {
+                    foreach (Queue<RelationVisualElement> elements in _checkQueue.Values)
+                    {
+                        foreach (RelationVisualElement element in elements)
+                        {
+                            if (_statusCache.TryGetValue(element.Id, out Dictionary<string, StatusCacheData> visualOwnerStatus)
+                                && visualOwnerStatus.TryGetValue(element.VisualOwnerId, out StatusCacheData statusCacheData))
+                            {
+                                statusCacheData.QueueCount -= 1;
+                            }
+                        }
+
+                        elements.Clear();
+                    }
+                }
+                finally
+                {
+                    _statusCacheLock.ReleaseWriterLock();
+                }
+            }
+
         }
 
         #endregion Private methods
