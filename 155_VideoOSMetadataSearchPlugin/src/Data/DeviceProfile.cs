@@ -116,9 +116,9 @@ namespace VideoOS.MetadataSearch.Plugin.Data
 
             string id = objectXML.GetAttribute("ObjectId", "");
             IMetadataBoundingShape boundingShape = null;
-            // Geometry is read only when the node has no ObjectId attribute; objects that have an
+            // Geometry is read only when the node has an ObjectId attribute; objects without an
             // id get a null BoundingShape.
-            if (string.IsNullOrWhiteSpace(id))
+            if (!string.IsNullOrWhiteSpace(id))
             {
                 boundingShape = new MetadataBoundingShape(GetBoundingBox(objectXML), GetBoundingPolygon(objectXML));
             }
