@@ -83,9 +83,17 @@ namespace VideoOS.MetadataSearch.Plugin.Search.Predicates
 
         public override int GetHashCode()
         {
-            // The hash uses the default reference comparer for the sequences, so two objects that
-            // are equal here can still return different hash codes.
-            return (unchecked(157917740 * -1521134295) + EqualityComparer<IEnumerable<string>>.Default.GetHashCode(_classCandidates)) * -1521134295 + EqualityComparer<IEnumerable<string>>.Default.GetHashCode(_relatedProperties);
+            // The hash combines the sequence elements in order, matching the order-dependent Equals.
+            unchecked
+            {
+                int hash = 157917740;
+                foreach (var classCandidate in _classCandidates)
+                    hash = hash * -1521134295 + (classCandidate?.GetHashCode() ?? 0);
+                hash = hash * -1521134295;
+                foreach (var relatedProperty in _relatedProperties)
+                    hash = hash * -1521134295 + (relatedProperty?.GetHashCode() ?? 0);
+                return hash;
+            }
         }
     }
 }
