@@ -213,6 +213,11 @@ namespace VideoOS.AccessControl.Plugin.UI.AddAccessControlSystemWizard
             _cancelButton.Visibility = Visibility.Collapsed;
             _closeButton.Visibility = Visibility.Collapsed;
 
+            if (_currentWizardStep == null)
+            {
+                return;
+            }
+
             if (_currentWizardStep.Equals(_wizardStepConnectionSettings))
             {
                 _nextButton.Visibility = Visibility.Visible;
@@ -285,6 +290,10 @@ namespace VideoOS.AccessControl.Plugin.UI.AddAccessControlSystemWizard
             // navigation.
             _nextButton.IsEnabled = false;
             await _currentWizardStep.Shown(forwardNavigation);
+            if (_currentWizardStep == null)
+            {
+                return;
+            }
             _nextButton.IsEnabled = (_currentWizardStep.SettingsValidity != SettingsValidity.Invalid);
             _finishButton.IsEnabled = (_currentWizardStep.SettingsValidity != SettingsValidity.Invalid);
             _closeButton.IsEnabled = (_currentWizardStep.SettingsValidity != SettingsValidity.Invalid);
