@@ -37,7 +37,7 @@ namespace VideoOS.AccessControl.Plugin.UI.AddAccessControlSystemWizard
         public void Init(Model model)
         {
             _model = model;
-            SettingsValidity = SettingsValidity.Valid;
+            SettingsValidity = SettingsValidity.Invalid;
         }
 
         public async Task Shown(bool forwardNavigation)
