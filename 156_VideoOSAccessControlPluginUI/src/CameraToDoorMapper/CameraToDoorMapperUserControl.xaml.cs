@@ -63,6 +63,7 @@ namespace VideoOS.AccessControl.Plugin.UI.CameraToDoorMapper
                     _accessControlSystemManager = value;
                     _doorInfos.Clear();
                     _cameraTreeViewItems.Clear();
+                    _filteredDoorInfos.Clear();
 
                     if (_accessControlSystemManager != null)
                     {
