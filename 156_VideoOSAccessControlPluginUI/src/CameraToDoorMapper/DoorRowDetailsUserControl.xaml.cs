@@ -103,10 +103,10 @@ namespace VideoOS.AccessControl.Plugin.UI.CameraToDoorMapper
             {
                 // The item is taken without checking its kind again, so a drop relies on the
                 // earlier drag checks having refused anything else.
-                Item itemData = (Item)e.Data.GetData("CameraItem", true);
+                Item itemData = e.Data.GetData("CameraItem", true) as Item;
                 // The duplicate check is repeated here, so a duplicate that reaches the drop is
                 // ignored and raises no event.
-                if (!accessPointInfo.CameraMappingInfos.Any(ci => ci.CameraItem.FQID.ObjectId == itemData.FQID.ObjectId))
+                if (itemData != null && !accessPointInfo.CameraMappingInfos.Any(ci => ci.CameraItem.FQID.ObjectId == itemData.FQID.ObjectId))
                 {
                     accessPointInfo.CameraMappingInfos.Add(new CameraToDoorMapperUserControl.CameraMappingInfo(accessPointInfo, itemData));
                     accessPointInfo.DropCameraName = string.Empty;
