@@ -37,11 +37,14 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.ActionsTab.ActionCo
         }
 
         /// <summary>
-        /// Assumes Loaded has already created the picker; calling this before the control is loaded
-        /// throws on a null picker.
+        /// Before the control is loaded there is no picker, and the stored ids are kept as they are.
         /// </summary>
         public void Close()
         {
+            if (_itemPickerUserControl == null)
+            {
+                return;
+            }
             _systemActionRuleAction.SystemActionIds =
                 _itemPickerUserControl.ItemsSelected.Select(item => item.FQID).ToList();
         }
