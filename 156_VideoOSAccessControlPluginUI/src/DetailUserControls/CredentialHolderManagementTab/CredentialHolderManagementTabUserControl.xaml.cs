@@ -245,6 +245,7 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.CredentialHolderMan
         /// search is running.
         /// </summary>
         private string _currentSearchText = null;
+        private AccessControlSystemManager _currentSearchSystemManager = null;
         private void DoCredentialHolderSearch()
         {
             // Edits made during a search do not start a parallel one. The completion handler
@@ -269,6 +270,7 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.CredentialHolderMan
             // The handler re-posts itself to the UI thread, so it can only read this value after
             // this method has returned.
             _currentSearchText = _searchTextBox.SearchText;
+            _currentSearchSystemManager = _accessControlSystemManager;
 #pragma warning disable CA2008
 
             // The continuation runs on the default scheduler. The handler below moves itself onto
@@ -292,11 +294,14 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.CredentialHolderMan
             {
                 // The results are stale and are discarded. The flag is cleared first because
                 // DoCredentialHolderSearch returns at once while it is set.
-                if (_currentSearchText != _searchTextBox.SearchText)
+                if (_currentSearchText != _searchTextBox.SearchText || _currentSearchSystemManager != _accessControlSystemManager)
                 {
-                    // The search text has changed. Do a new search, the _currentSearchText is locking subsequent searches until this one is completed.
+                    // The search text or system has changed. Do a new search, the _currentSearchText is locking subsequent searches until this one is completed.
                     _currentSearchText = null;
-                    DoCredentialHolderSearch();
+                    if (_accessControlSystemManager != null)
+                    {
+                        DoCredentialHolderSearch();
+                    }
                     return;
                 }
 
