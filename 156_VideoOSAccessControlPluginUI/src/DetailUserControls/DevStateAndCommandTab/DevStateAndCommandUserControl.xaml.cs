@@ -215,10 +215,10 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.DevStateAndCommandT
                     // Update state
                     _statesListView.ItemsSource = null;
                     _propertiesDataGrid.ItemsSource = null;
-                    // Giving the icon a new DataContext does not clear its Source. The Source is
-                    // replaced only when a state exists, so otherwise the previous icon stays on
-                    // screen.
+                    // Giving the icon a new DataContext does not clear its Source, so the Source is
+                    // cleared here and set again only when a state exists.
                     _stateIcon.DataContext = new object();
+                    _stateIcon.Source = null;
 
                     if (accessControlOperationableType != null)
                     {
@@ -336,8 +336,8 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.DevStateAndCommandT
         }
 
         /// <summary>
-        /// Sets each state item to bold or normal from the IDs in the state. A null state or null
-        /// ID list is not checked here and would throw.
+        /// Sets each state item to bold or normal from the IDs in the state. A null state leaves
+        /// every item normal; a null ID list is not checked here and would throw.
         /// </summary>
         private void UpdateListBoxItem(AccessControlState state)
         {
@@ -347,7 +347,7 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.DevStateAndCommandT
                 {
                     AccessControlStateType stateType = lbi.Tag as AccessControlStateType;
                     bool bolded = false;
-                    if (stateType != null && state.AccessControlStateTypeIds.Contains(stateType.Id))
+                    if (stateType != null && state != null && state.AccessControlStateTypeIds.Contains(stateType.Id))
                     {
                         bolded = true;
                     }
