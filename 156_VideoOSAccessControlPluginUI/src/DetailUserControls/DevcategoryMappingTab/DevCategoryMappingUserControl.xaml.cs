@@ -120,7 +120,7 @@ namespace VideoOS.AccessControl.Plugin.UI.DetailUserControls.DevcategoryMappingT
 
                     // The pending list is non-null here whenever it exists, so the else branch
                     // below reaches CustomCategories only when it is non-null.
-                    if (accessControlType.CustomCategories != null || (_categoryChanges.ContainsKey(accessControlType) && _categoryChanges[accessControlType] != null))
+                    if (_categoryChanges.ContainsKey(accessControlType) ? _categoryChanges[accessControlType] != null : accessControlType.CustomCategories != null)
                     {
                         _overrideDefaultCheckBox.IsChecked = true;
                         _customCategoryValueListBox.IsEnabled = true;
