@@ -138,9 +138,9 @@ namespace VideoOS.AccessControl.Plugin
                 {
                     // Must have read right on one of the access control nodes to see the dialog
                     bool hasReadAccess = false;
-                    if (_itemNodes != null)
+                    if (ItemNodes != null)
                     {
-                        foreach (ItemNode node in _itemNodes)
+                        foreach (ItemNode node in ItemNodes)
                         {
                             if (SecurityAccess.DifferentiatedAdministrationRights.IsReadAllowed(node))
                             {
