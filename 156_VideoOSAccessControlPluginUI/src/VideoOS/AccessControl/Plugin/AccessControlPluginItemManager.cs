@@ -556,9 +556,11 @@ namespace VideoOS.AccessControl.Plugin
             var acPlugin = AccessControlSystemConfigurationManager.Instance.GetAccessControlPlugin(accessControlSystemManagerFromServer.PluginId);
             var passwordFields = acPlugin?.PropertyDefinitions.Where(propDef => propDef.ValueType == "PasswordStringType").Select(propDef => propDef.Key);
 
-            // The local copy is the system currently shown in the detail view. When there is none,
-            // every password field becomes an empty string.
+            // The local copy is the system currently shown in the detail view, if it is the same
+            // system. When there is none, every password field becomes an empty string.
             var localAccessControlSystem = _currentAccessControlPluginItemManager._detailUserControlManager.AccessControlSystemManager;
+            if (localAccessControlSystem?.Id != accessControlSystemManagerFromServer.Id)
+                localAccessControlSystem = null;
 
             // Fill them with the local ones
             foreach (var passwordField in passwordFields)
@@ -715,9 +717,8 @@ namespace VideoOS.AccessControl.Plugin
 
                         foreach (AccessControlEventType accessControlEventType in accessControlSystemManager.GetAccessControlElements(typeof(AccessControlEventType)))
                         {
-                            // Event rows are added with Add directly, without the unique-key
-                            // numbering.
-                            output.Add(accessControlEventType.Name, FormatReportEvents(accessControlEventType, eventSourceTypes));
+                            // Event rows are added with the unique-key numbering.
+                            ReportAddUniqueKeyValue(output, accessControlEventType.Name, FormatReportEvents(accessControlEventType, eventSourceTypes));
                         }
 
                         // Rule mapping
@@ -930,21 +931,21 @@ namespace VideoOS.AccessControl.Plugin
 
             var camera = StringResources.AccessRequest_RelatedCamera;
             // The default text stays when the feature is disabled or has no ids. Only the first id
-            // is named.
+            // is named; an id with no matching item is reported as an empty name.
             if (accessRequestRuleAction.CamerasEnabled && accessRequestRuleAction.CameraIds != null && accessRequestRuleAction.CameraIds.Any())
-                camera = Configuration.Instance.GetItem(accessRequestRuleAction.CameraIds.First()).Name;
+                camera = Configuration.Instance.GetItem(accessRequestRuleAction.CameraIds.First())?.Name ?? string.Empty;
             stringBuilder.AppendFormat(System.Globalization.CultureInfo.CurrentUICulture, "{0} {1}", StringResources.AccessRequestActionUserControl_Camera,camera);
             stringBuilder.AppendLine();
 
             var speaker = StringResources.AccessRequest_CameraSpeaker;
             if (accessRequestRuleAction.SpeakersEnabled && accessRequestRuleAction.SpeakerIds != null && accessRequestRuleAction.SpeakerIds.Any())
-                speaker = Configuration.Instance.GetItem(accessRequestRuleAction.SpeakerIds.First()).Name;
+                speaker = Configuration.Instance.GetItem(accessRequestRuleAction.SpeakerIds.First())?.Name ?? string.Empty;
             stringBuilder.AppendFormat(System.Globalization.CultureInfo.CurrentUICulture, "{0} {1}", StringResources.AccessRequestActionUserControl_Speaker, speaker);
             stringBuilder.AppendLine();
 
             var microphone = StringResources.AccessRequest_CameraMicrophone;
             if (accessRequestRuleAction.MicrophonesEnabled && accessRequestRuleAction.MicrophoneIds != null && accessRequestRuleAction.MicrophoneIds.Any())
-                microphone = Configuration.Instance.GetItem(accessRequestRuleAction.MicrophoneIds.First()).Name;
+                microphone = Configuration.Instance.GetItem(accessRequestRuleAction.MicrophoneIds.First())?.Name ?? string.Empty;
             stringBuilder.AppendFormat(System.Globalization.CultureInfo.CurrentUICulture, "{0} {1}", StringResources.AccessRequestActionUserControl_Microphone, microphone);
             stringBuilder.AppendLine();
 
