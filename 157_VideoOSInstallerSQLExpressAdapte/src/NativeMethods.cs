@@ -109,10 +109,10 @@ namespace VideoOS.Installer.SQLExpressAdapter
             ref IntPtr sid);
 
         /// <summary>
-        /// Declared Cdecl although kernel32 exports use stdcall; with two arguments the call still
-        /// returns on x86.
+        /// Declared StdCall to match the calling convention of kernel32 exports, so the callee
+        /// pops the arguments on x86.
         /// </summary>
-        [DllImport("kernel32.dll", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("kernel32.dll", CallingConvention = CallingConvention.StdCall)]
         internal static extern bool IsWow64Process
             (IntPtr hProcess, out bool Wow64Process);
     }
