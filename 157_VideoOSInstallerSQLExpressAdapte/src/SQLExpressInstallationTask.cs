@@ -262,9 +262,8 @@ namespace VideoOS.Installer.SQLExpressAdapter
             _InstanceName = map["SQL-INSTANCE-NAME"];
             _keepExisting = map.ContainsKey("SQL-KEEP-DATA") ? map["SQL-KEEP-DATA"] : null;
             _databaseName = map.ContainsKey("SQL-DATABASE-NAME") ? map["SQL-DATABASE-NAME"] : null;
-            // Set when the key exists at all, whatever its value, so "no" still unpacks and
-            // installs in DoRun.
-            _installLocal = map.ContainsKey("SQL-SERVER-LOCAL");
+            // Set only when the key exists and is "yes", so DoRun unpacks and installs only then.
+            _installLocal = _LocalSQLOnly;
         }
 
         /// <summary>
