@@ -128,7 +128,7 @@ namespace VideoOS.Installer.SQLExpressAdapter
             try
             {
                 StringBuilder stdOut = null;
-                string par = String.Format(@"/X:{0} /INDICATEPROGRESS=""yes"" /Q", destinationFolder);
+                string par = String.Format(@"/X:""{0}"" /INDICATEPROGRESS=""yes"" /Q", destinationFolder);
                 return RunProcess(fileName, par, out stdOut);
             }
             catch (Exception x)
@@ -154,7 +154,7 @@ namespace VideoOS.Installer.SQLExpressAdapter
                 {
                     string setupPath = Path.Combine(destinationFolder, "setup.exe");
 
-                    string par = String.Format(@"/CONFIGURATIONFILE={0}", installIni);
+                    string par = String.Format(@"/CONFIGURATIONFILE=""{0}""", installIni);
                     StringBuilder stdOut = null;
                     return RunProcess(setupPath, par, out stdOut);
                 }
