@@ -282,6 +282,7 @@ namespace MsiHandlerCs
                                     if (hi == 0)
                                     {
                                         //We are finally ready to setup the select query to read the Upgrade Code, so execute the query
+                                        MsiInvoke.MsiViewClose(qHandle);
                                         int c = MsiInvoke.MsiViewExecute(qHandle, rHandle);
                                         er = (MsiInvoke.WINDOWS_MESSAGE_CODES)c;
 

@@ -214,6 +214,12 @@ namespace MsiHandlerCs
         public static extern int MsiViewExecute(System.IntPtr hView, System.IntPtr hRecord);
 
         /// <summary>
+        /// Releases the result set of an executed view so the view can be executed again.
+        /// </summary>
+        [DllImport("msi.dll", ExactSpelling = true, EntryPoint = "MsiViewClose")]
+        public static extern uint MsiViewClose(System.IntPtr hView);
+
+        /// <summary>
         /// bufferSize is in and out like MsiFormatRecord; a too-small buffer gives ERROR_MORE_DATA
         /// (234).
         /// </summary>
