@@ -241,6 +241,7 @@ namespace VideoOS.Installer.MSI
 
                                     if(setStringReturn == 0)
                                     {
+                                        MsiInvoke.MsiViewClose(viewHandle);
                                         viewReturn = MsiInvoke.MsiViewExecute(viewHandle, pRecord);
                                         uiStatus = (MsiInvoke.WINDOWS_MESSAGE_CODES) viewReturn;
 
