@@ -123,9 +123,9 @@ namespace VideoOS.Installer.MSI
                 string valueName = null; 
                 foreach (var name in names)
 			    {
-                    // The cast throws InvalidCastException when a value is not a string, for
-                    // example a DWORD.
-                    var                 valueString = (string) key.GetValue(name);
+                    // A value that is not a string, for example a DWORD, reads as null and is
+                    // skipped.
+                    var                 valueString = key.GetValue(name) as string;
                     if (valueString != null && value.Equals(valueString, StringComparison.OrdinalIgnoreCase))
                     {
                         valueName = name;
