@@ -413,7 +413,7 @@ namespace VideoOS.Installer.MSI
 
         /// <summary>
         /// Installs the package and sorts the exit code three ways: 0 without a pending restart is
-        /// success, restart codes or a pending restart throw MSIRunException, and any other code
+        /// success, restart codes or 0 with a pending restart throw MSIRunException, any other code
         /// records LastError and Error. The registry entries are written only on clean success.
         /// </summary>
         protected override void DoRun()
@@ -456,7 +456,7 @@ namespace VideoOS.Installer.MSI
                 NotifyObservers();
                 _result = TaskResult.Success;
             }
-            else if (ret == 3010 || ret == 1641 || PendingFilenameExists() || RebootAfterInstall)
+            else if (ret == 3010 || ret == 1641 || (ret == 0 && (PendingFilenameExists() || RebootAfterInstall)))
             {
                 NeedsReboot = true;
                 LogManager.Write(string.Format(LogStrings.RestartRequired, DisplayName, ret), TraceEventType.Critical);
