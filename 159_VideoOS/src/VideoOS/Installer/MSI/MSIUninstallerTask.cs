@@ -143,7 +143,7 @@ namespace VideoOS.Installer.MSI
                 ChangeRegistryEntry(true);
                 _result = TaskResult.Success;
             }
-            else if (ret == 3010 || ret == 1641 || PendingFilenameExists())
+            else if (ret == 3010 || ret == 1641 || (ret == 0 && PendingFilenameExists()))
             {
                 NeedsReboot = true;
                 LogManager.Write(string.Format(LogStrings.RestartRequired, DisplayName, ret), TraceEventType.Critical);
