@@ -175,12 +175,18 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 
             using var dummy = new WaitCursor();
 
-            bool result = System.Threading.Tasks.Task.Run(async () =>
+            // The save paths are started on this thread so each reads the view here before its
+            // first await. With no synchronization context set, their continuations run on the
+            // thread pool, so blocking on the result below does not wait on this thread.
+            List<System.Threading.Tasks.Task<bool>> tasks;
+            var uiContext = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            try
             {
                 // The five save paths start together and are awaited as a group, so one area
                 // failing does not stop the others from being sent. The overall result is true
                 // only when every area reports success.
-                var tasks = new List<System.Threading.Tasks.Task<bool>>
+                tasks = new List<System.Threading.Tasks.Task<bool>>
                 {
                     ValidateAndSaveAlarmStatesAsync(),
                     ValidateAndSaveAlarmCategoriesAsync(),
@@ -188,7 +194,14 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                     ValidateAndSaveReasonsForClosingAsync(),
                     ValidateAndSaveAlarmManagerColumnsAsync(),
                 };
+            }
+            finally
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(uiContext);
+            }
 
+            bool result = System.Threading.Tasks.Task.Run(async () =>
+            {
                 var results = await System.Threading.Tasks.Task.WhenAll(tasks);
 
                 return results.All(ok => ok);
@@ -231,18 +244,19 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 
         private async System.Threading.Tasks.Task<bool> ValidateAndSaveAlarmStatesAsync()
         {
+            // The view is read before the first await, on the calling thread.
+            var dictStates = _userControl.GetAlarmStatesFromView().ToDictionary(x => x.Id);
             // The current server state is read again at save time, not taken from the last fill.
             // The diff is made against what the server holds now.
             var tmp = await ConfigurationManager.Instance.GetAlarmStatesAsync();
             // If there is no server list, the save fails for this area without sending anything.
-            // ToDictionary throws on duplicate ids, both here and for the view list below.
+            // ToDictionary throws on duplicate ids, both here and for the view list above.
             var oldStates = tmp?.ToDictionary(x => x.Id);
             if (oldStates == null)
             {
                 return false;
             }
 
-            var dictStates = _userControl.GetAlarmStatesFromView().ToDictionary(x => x.Id);
             // The sets are split by id: ids only on the server are removed, ids only in the view
             // are posted as new, and ids in both are compared for changes.
             var (addedIds, removedIds, otherIds) =
@@ -294,6 +308,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 
         private async System.Threading.Tasks.Task<bool> ValidateAndSaveAlarmPrioritiesAsync()
         {
+            var dictPriorities = _userControl.GetAlarmPrioritiesFromView().ToDictionary(x => ((AlarmPriority) x).Id);
             var tmp = await ConfigurationManager.Instance.GetAlarmPrioritiesAsync();
             // Priorities are cast to AlarmPriority to read Id, Name and Level, while the
             // notification and sound fields are read without the cast.
@@ -303,7 +318,6 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                 return false;
             }
 
-            var dictPriorities = _userControl.GetAlarmPrioritiesFromView().ToDictionary(x => ((AlarmPriority) x).Id);
             var (addedIds, removedIds, otherIds) =
                 AddedRemovedOtherHelper<Guid>.Get(new HashSet<Guid>(oldPriorities.Keys), new HashSet<Guid>(dictPriorities.Keys));
 
@@ -364,6 +378,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
 
         private async System.Threading.Tasks.Task<bool> ValidateAndSaveAlarmCategoriesAsync()
         {
+            var dictCategories = _userControl.GetAlarmCategoriesFromView().ToDictionary(x => x.Id);
             var tmp = await ConfigurationManager.Instance.GetAlarmCategoriesAsync();
             var oldCategories = tmp?.ToDictionary(x => x.Id);
             if (oldCategories == null)
@@ -371,7 +386,6 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                 return false;
             }
 
-            var dictCategories = _userControl.GetAlarmCategoriesFromView().ToDictionary(x => x.Id);
             var (addedIds, removedIds, otherIds) =
                 AddedRemovedOtherHelper<Guid>.Get(new HashSet<Guid>(oldCategories.Keys), new HashSet<Guid>(dictCategories.Keys));
 
