@@ -668,6 +668,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                 var settings = new XmlWriterSettings();
                 settings.Encoding = Encoding.UTF8;
                 settings.OmitXmlDeclaration = true;
+                settings.ConformanceLevel = ConformanceLevel.Fragment;
                 settings.CloseOutput = false;  // Opposite of what you think, we want to keep the memory stream open.
                 using (var writer = XmlWriter.Create(ms, settings))
                 {
