@@ -304,6 +304,10 @@ internal class AlarmsAndEventsViewModel : ViewModelBase, IDisposable
                 }
             }
         }
+        catch (Exception)
+        {
+            LoadError = true;
+        }
         finally
         {
             IsLoading = false;
@@ -326,9 +330,9 @@ internal class AlarmsAndEventsViewModel : ViewModelBase, IDisposable
 
         lock (_settingsLock)
         {
-            // ToDictionary throws on duplicate ids or a null retention array from the server.
-            Dictionary<Guid, int> eventTypeRetentions = defaultRetention.EventTypeRetentions.ToDictionary(r => r.Id, r => r.RetentionDays);
-            Dictionary<Guid, int> eventGroupRetentions = defaultRetention.EventGroupRetentions.ToDictionary(r => r.Id, r => r.RetentionDays);
+            // ToDictionary throws on duplicate ids; a null retention array gives an empty dictionary.
+            Dictionary<Guid, int> eventTypeRetentions = defaultRetention.EventTypeRetentions?.ToDictionary(r => r.Id, r => r.RetentionDays) ?? new Dictionary<Guid, int>();
+            Dictionary<Guid, int> eventGroupRetentions = defaultRetention.EventGroupRetentions?.ToDictionary(r => r.Id, r => r.RetentionDays) ?? new Dictionary<Guid, int>();
             foreach (EventGroupViewModel g in EventGroups)
             {
                 if (!eventGroupRetentions.TryGetValue(g.Id, out int retent))
