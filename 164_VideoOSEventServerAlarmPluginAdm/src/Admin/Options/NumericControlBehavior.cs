@@ -77,6 +77,14 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin.Options
         {
             var textBox = GetTextBox(sender);
             _previousValue = textBox.Text;
+            AssociatedObject.PreviewTextInput -= AssociatedObject_PreviewTextInput;
+            AssociatedObject.PreviewTextInput += AssociatedObject_PreviewTextInput;
+            AssociatedObject.PreviewKeyDown -= AssociatedObject_PreviewKeyDown;
+            AssociatedObject.PreviewKeyDown += AssociatedObject_PreviewKeyDown;
+            DataObject.RemovePastingHandler(AssociatedObject, OnPaste);
+            DataObject.AddPastingHandler(AssociatedObject, OnPaste);
+            AssociatedObject.LostFocus -= AssociatedObject_LostFocus;
+            AssociatedObject.LostFocus += AssociatedObject_LostFocus;
         }
 
         private void AssociatedObject_LostFocus(object sender, RoutedEventArgs e)
@@ -91,7 +99,10 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin.Options
 
         private void AssociatedObject_Unloaded(object sender, RoutedEventArgs e)
         {
-            Detach();
+            AssociatedObject.PreviewTextInput -= AssociatedObject_PreviewTextInput;
+            AssociatedObject.PreviewKeyDown -= AssociatedObject_PreviewKeyDown;
+            DataObject.RemovePastingHandler(AssociatedObject, OnPaste);
+            AssociatedObject.LostFocus -= AssociatedObject_LostFocus;
         }
 
         /// <summary>
