@@ -13,7 +13,8 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin.OwnerUpdate
 
         public int GetHashCode(Identity obj)
         {
-            return obj.GetHashCode();
+            object sid = obj.Sid;
+            return sid == null ? 0 : sid.GetHashCode();
         }
     }
 }
