@@ -49,7 +49,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                 // Removes the trailing time-zone offset from every element typed xsd:dateTime,
                 // keeping tag and local date/time. Example: "2021-01-01T08:00:00+02:00" becomes
                 // "2021-01-01T08:00:00".
-                var converter = new Regex(@"(?<startTag><(?<tag>\w+)\s+xsi:type=""xsd:dateTime""\s*>)(?<dateTime>.+)(?<timeZone>[\+|-].+)(?<endTag></\k<tag>\s*>)");
+                var converter = new Regex(@"(?<startTag><(?<tag>\w+)\s+xsi:type=""xsd:dateTime""\s*>)(?<dateTime>.+)(?<timeZone>[\+-]\d{2}:\d{2})(?<endTag></\k<tag>\s*>)");
                 string timeXml = converter.Replace(timeProfileItem.Definition, @"${startTag}${dateTime}${endTag}");
                 VideoOS.EventServer.Util.TimeProfile timeProfile = new VideoOS.EventServer.Util.TimeProfile(timeProfileItem.FQID.ObjectId, timeProfileItem.Name, timeProfileItem.Description, timeXml);
                 userControlTimeProfileInfo1.SetTimeProfile(timeProfile);
