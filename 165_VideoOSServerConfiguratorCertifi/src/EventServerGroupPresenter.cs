@@ -89,9 +89,11 @@ namespace VideoOS.ServerConfigurator.CertificateConfigurator.Presenters
         /// <returns>The value of a resource localized for the specified culture, or for the culture of the System.Globalization.CultureInfo.CurrentUICulture.</returns>
         public string LocalizedFormattableString(string key, CultureInfo uiCulture, params object[] args)
         {
-            // This uses the same lookup as LocalizedString. The returned text is the stored
-            // resource string as it is, so any placeholders in it reach the caller unformatted.
+            // This uses the same lookup as LocalizedString. When arguments are given, the
+            // placeholders in the stored resource string are filled in with them.
             var result = EventServerGroupResource.ResourceManager.GetString(key, uiCulture);
+            if (result != null && args != null && args.Length > 0)
+                result = string.Format(uiCulture, result, args);
             // The fallback is the same bracketed key as LocalizedString, so both methods give
             // identical output for a missing key.
             return result ?? $"[{key}]";
