@@ -81,7 +81,7 @@ namespace VideoOS.ServerConfigurator.CertificateConfigurator.Presenters
             // does not depend on the thread culture. For key "Port" the result is "[Port]". The
             // text matches the other groups' plain interpolation, which gives the same result
             // because the only argument is a string.
-            return result ?? FormattableString.Invariant($"[{key}]");
+            return result != null ? string.Format(uiCulture, result, args) : FormattableString.Invariant($"[{key}]");
         }
 
 
