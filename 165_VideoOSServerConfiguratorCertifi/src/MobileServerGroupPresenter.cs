@@ -72,9 +72,9 @@ namespace VideoOS.ServerConfigurator.CertificateConfigurator.Presenters
             // resources. A null uiCulture means CultureInfo.CurrentUICulture, and a null key
             // throws ArgumentNullException.
             var result = MobileServerGroupResource.ResourceManager.GetString(key, uiCulture);
-            // The resource text is returned as stored. When the key is missing everywhere, the
+            // The resource text is formatted with args. When the key is missing everywhere, the
             // result is the key in brackets, such as "[Title]", never null.
-            return result ?? $"[{key}]";
+            return result != null ? string.Format(uiCulture, result, args) : $"[{key}]";
         }
 
 
