@@ -22,9 +22,11 @@ namespace VideoOS.ServerConfigurator.CertificateConfigurator.Presenters
             // Unlike the other groups, this class looks up resources itself, with no separate
             // implementer. A null key throws ArgumentNullException from GetString.
             var result = ServerToServerGroupResource.ResourceManager.GetString(key, uiCulture);
-            // Text found in the culture chain is returned as stored. When no culture holds the
+            // Text found in the culture chain is formatted with any given args. When no culture holds the
             // key, the key is shown in brackets, such as "[Title]", so the result is never null
             // for a valid key.
+            if (result != null && args != null && args.Length > 0)
+                return string.Format(uiCulture, result, args);
             return result ?? $"[{key}]";
         }
 
