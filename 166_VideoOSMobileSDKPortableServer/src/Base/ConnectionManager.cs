@@ -181,7 +181,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
                 {
                     // Only the first OK response is kept; later successes fall through and their
                     // connections are disposed.
-                    if (eventArgs.Response.ErrorCode == ErrorCodes.OK && _connection == null)
+                    if (eventArgs.Response.ErrorCode == ErrorCodes.OK && _connection == null && _responseHandlers.Contains(responseHandler))
                     {
                         _connection = responseHandler.Connection;
                         disposeConnection = false;
