@@ -129,13 +129,14 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
         /// </summary>
         public bool CheckSizes()
         {
-            bool check = this._extensionOffset == this._header.HeaderSizeBytes;
+            int relativeOffset = this._extensionOffset - this.Buffer.begin;
+            bool check = relativeOffset == this._header.HeaderSizeBytes;
 
             // A frame claiming more bytes than remain is truncated to what was written, and the
             // check then fails.
-            if (this._header.FrameSizeBytes > this.Buffer.lenWritten - this._extensionOffset)
+            if (this._header.FrameSizeBytes > this.Buffer.lenWritten - relativeOffset)
             {
-                this._header.FrameSizeBytes = (uint)(this.Buffer.lenWritten - this._extensionOffset);
+                this._header.FrameSizeBytes = (uint)(this.Buffer.lenWritten - relativeOffset);
                 check = false;
             }
             return check;

@@ -200,12 +200,13 @@ namespace VideoOS.Mobile.SDK.Server
         public bool CheckSizes()
         {
             // The parsed extensions must end exactly at the declared header size.
-            bool found = _extensionOffset == _header.HeaderSizeBytes;
-            if (_header.FrameSizeBytes > Buffer.lenWritten - _extensionOffset)
+            int relativeOffset = _extensionOffset - Buffer.begin;
+            bool found = relativeOffset == _header.HeaderSizeBytes;
+            if (_header.FrameSizeBytes > Buffer.lenWritten - relativeOffset)
             {
                 // Clamps the frame size to the bytes actually written, but only in this copy of
                 // the header; the caller's header is unchanged.
-                _header.FrameSizeBytes = (uint)(Buffer.lenWritten - _extensionOffset);
+                _header.FrameSizeBytes = (uint)(Buffer.lenWritten - relativeOffset);
                 found = false;
             }
             return found;
