@@ -83,12 +83,12 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base
         }
 
         /// <summary>
-        /// Finalizer uses the full Dispose path, so it may still send CloseStream and notify the
-        /// video observer.
+        /// Finalizer skips the managed Dispose path, so it neither sends CloseStream nor notifies
+        /// the video observer.
         /// </summary>
         ~Stream()
         {
-            Dispose();
+            Dispose(false, true);
         }
 
         public void Dispose()
