@@ -122,7 +122,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Video
         /// </summary>
         ~PlaybackController()
         {
-            Dispose();
+            Dispose(false);
         }
 
         /// <summary>
@@ -143,12 +143,10 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Video
         {
             if (_disposed == false)
             {
-                // Stop runs whether or not disposing is true; only the transport disposal depends
-                // on it.
-                Stop();
-
+                // Stop and the transport disposal both run only when disposing is true.
                 if (disposing)
                 {
+                    Stop();
                     Disposing.DisposeMember(ref _iVideo);
                 }
 
