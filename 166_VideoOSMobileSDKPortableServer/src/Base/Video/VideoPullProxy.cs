@@ -12,7 +12,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.Base.Video
         private CycleTaskMember _pullCycleTaskMember;
         private readonly object _pullCycleLocker = new object();
         private DateTime _frameRequestTime = DateTime.UtcNow;
-        private DateTime _frameReceivedTime = DateTime.UtcNow;
+        private DateTime _frameReceivedTime = DateTime.UtcNow.AddMilliseconds(1.0);
         private readonly int _timeoutMs;
 
         /// <summary>
