@@ -68,9 +68,9 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             BinaryFrameGenerator.AddExtension(ref _binaryHeaderExt
                 , hasLocationInfo, 32, 48);
 
-            // This sum reads the basic header, which is only refreshed from the extended one
-            // inside the branch below, so the callback sees values from the previous frame.
-            long totalLength = _binaryHeader.FrameSizeBytes + _binaryHeader.HeaderSizeBytes;
+            // This sum reads the extended header, which already holds this frame's sizes; the
+            // basic header is only refreshed from it inside the branch below.
+            long totalLength = (long)_binaryHeaderExt.FrameSizeBytes + _binaryHeaderExt.HeaderSizeBytes;
             onCalculatedLength?.Invoke(totalLength);
 
             byte[] headerData = null;
