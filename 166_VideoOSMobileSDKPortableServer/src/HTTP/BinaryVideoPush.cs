@@ -68,7 +68,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             }
 
             // Inform caller about packet size
-            long totalPacketLength = _binaryHeader.FrameSizeBytes + _binaryHeader.HeaderSizeBytes;
+            long totalPacketLength = (long)_binaryHeaderExt.FrameSizeBytes + _binaryHeaderExt.HeaderSizeBytes;
             if (onCalculatedLength != null)
                 onCalculatedLength(totalPacketLength);
 
