@@ -173,6 +173,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             catch (Exception e)
             {
                 Logger.Instance.Log(LogContent.Error, "HttpVideoPushBase.OnGetResponse", e.Message);
+                (e as WebException)?.Response?.Dispose();
                 OnError(e, allDone);
             }
         }

@@ -147,6 +147,7 @@ namespace VideoOS.Mobile.SDK.Portable.Server.HTTP
             catch (Exception exception)
             {
                 Logger.Instance.Log(LogContent.Error, "HttpVideoPushBase.OnGetResponse", exception.Message);
+                (exception as WebException)?.Response?.Dispose();
                 OnError(exception, waitHandle);
             }
         }
