@@ -12,7 +12,7 @@ namespace VideoOS.LPR.Plugin.Admin.Controls
 		protected override void OnThumbDragStarted(DragStartedEventArgs e)
 		{
 			base.OnThumbDragStarted(e);
-			if (!string.IsNullOrEmpty(AutoTooltip))
+			if (!string.IsNullOrEmpty(AutoTooltip) && AutoToolTipControl != null)
 			{
 				// Runs after the base call so the supplied text replaces the number the base
 				// writes in.
@@ -23,7 +23,7 @@ namespace VideoOS.LPR.Plugin.Admin.Controls
 		protected override void OnThumbDragDelta(DragDeltaEventArgs e)
 		{
 			base.OnThumbDragDelta(e);
-			if (!string.IsNullOrEmpty(AutoTooltip))
+			if (!string.IsNullOrEmpty(AutoTooltip) && AutoToolTipControl != null)
 			{
 				AutoToolTipControl.Content = AutoTooltip;
 			}
