@@ -123,6 +123,7 @@ namespace VideoOS.LPR.Plugin.Admin.Controls
                     if (!(_cancellationTokenSource is null) && !_cancellationTokenSource.IsCancellationRequested)
                     {
                         var countryModuleOrLayoutChanged = ChangeInvalidConfigurationValues();
+                        _initialMask = new Mask(RecognitionSettings.Mask, RecognitionSettings.MaskSize);
                         await LoadSnapshotsAsync(_cancellationTokenSource.Token);
 
                         // The repair has already changed RecognitionSettings and StoppingCriterion

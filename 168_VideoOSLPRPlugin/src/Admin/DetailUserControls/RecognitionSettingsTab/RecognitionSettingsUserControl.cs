@@ -123,6 +123,7 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.RecognitionSettingsTab
                     // update shows the corrected values. The change event and the warning come
                     // only after loading, so the dialog appears over a populated view.
                     bool changedImageSettings = ChangeInvalidConfigurationValues();
+                    _initialMask = new Mask(RecognitionSettings.Mask, RecognitionSettings.MaskSize);
 
                     await LoadSnapshotsAsync(_cancellationTokenSource.Token);
 
@@ -139,7 +140,7 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.RecognitionSettingsTab
             }
 
             // This is the baseline for Undo. It is taken from the settings as they are now, and it
-            // is reset again only after the optimize wizard.
+            // is reset again after the deferred repair and after the optimize wizard.
             _initialMask = new Mask(RecognitionSettings.Mask, RecognitionSettings.MaskSize);
             _undoDetectionAreaButton.IsEnabled = false;
         }
