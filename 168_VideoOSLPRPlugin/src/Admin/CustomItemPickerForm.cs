@@ -137,13 +137,13 @@ namespace VideoOS.LPR.Plugin.Admin
             // counts if ObjectId, ObjectIdString, ParentId, Kind and server id all match.
             foreach (Item selected in _itemPicker.ItemsSelected)
             {
-                if (item == null && selected != null)
+                if ((item == null) != (selected == null))
                     continue;
-                if (item != null && selected == null && item.FQID == null && selected.FQID != null)
+                if (item != null && (item.FQID == null) != (selected.FQID == null))
                     continue;
-                if (item.FQID != null && selected.FQID == null && item.FQID.ServerId == null && selected.FQID.ServerId != null)
+                if (item != null && item.FQID != null && item.FQID.ServerId == null && selected.FQID.ServerId != null)
                     continue;
-                if (item.FQID.ServerId != null && selected.FQID.ServerId == null)
+                if (item != null && item.FQID != null && item.FQID.ServerId != null && selected.FQID.ServerId == null)
                     continue;
 
                 if (ReferenceEquals(item, selected) ||
