@@ -237,12 +237,12 @@ namespace VideoOS.LPR.Plugin.Admin.DetailUserControls.RecognitionSettingsTab
         }
 
         /// <summary>
-        /// Unlike the others this is not snapped, so a value outside the allowed set throws
-        /// KeyNotFoundException.
+        /// Snaps to the nearest allowed value held by the slider entries.
         /// </summary>
         public static SettingsSliderValue GetBestPossiblePartialRecognitionAvoidanceValue(float value)
         {
-            return PartialRecognitionAvoidance[value];
+            var bestAllowedValue = PartialRecognitionAvoidance.Keys.OrderBy(key => Math.Abs(key - value)).First();
+            return PartialRecognitionAvoidance[bestAllowedValue];
         }
 
         private static System.Collections.Generic.Dictionary<float, SettingsSliderValue> InitializeCharacterHeights()
