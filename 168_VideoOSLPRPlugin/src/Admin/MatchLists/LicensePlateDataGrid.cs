@@ -104,10 +104,10 @@ namespace VideoOS.LPR.Plugin.Admin.MatchLists
         private void LicensePlateDataGrid_AddingNewItem(object sender, AddingNewItemEventArgs e)
         {
             var properties = new List<LicensePlateProperty>();
-            foreach (var propertyDef in CustomFieldDefinitions)
+            foreach (var propertyDef in CustomFieldDefinitions.OrderBy(prop => prop.DisplayOrder))
             {
-                // Only ColumnIndex is set; the value starts empty. Entries follow the order of
-                // CustomFieldDefinitions, not DisplayOrder.
+                // Only ColumnIndex is set; the value starts empty. Entries follow DisplayOrder, to
+                // match the column bindings.
                 properties.Add(new LicensePlateProperty
                                {
                                    ColumnIndex = propertyDef.ColumnIndex
