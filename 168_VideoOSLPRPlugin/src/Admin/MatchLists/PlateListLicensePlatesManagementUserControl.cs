@@ -81,13 +81,13 @@ namespace VideoOS.LPR.Plugin.Admin.MatchLists
             // fills the grid.
             MatchListItemsGrid.CustomFieldDefinitions = licensePlatePropertyDefinitions;
             MatchListItemsGrid.CreateColumnsInGrid();
+            // Index 2 must stay the "50" entry in the XAML combo box so that it matches
+            // DefaultPlatesPerPage.
+            SetPageSizeToDefault();
             UpdateMatchListItemsGridAsync();
             UpdatePageButtons();
             UpdateEditButtons();
             UpdatePageInfoText();
-            // Index 2 must stay the "50" entry in the XAML combo box so that it matches
-            // DefaultPlatesPerPage.
-            SetPageSizeToDefault();
         }
 
         private void MatchListItemsPerPageComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -161,7 +161,7 @@ namespace VideoOS.LPR.Plugin.Admin.MatchLists
         {
             // Only the aliases that appear as rows on the current page are passed on, matched by
             // their id formatted with the invariant culture.
-            var currentAliasViewModel = MatchListItemsGrid.ItemsSource.OfType<MatchListItemViewModel>()
+            var currentAliasViewModel = (MatchListItemsGrid.ItemsSource ?? Array.Empty<MatchListItemViewModel>()).OfType<MatchListItemViewModel>()
                 .Where(vm => vm.MatchListItemType == MatchListItemType.Alias)
                 .Select(vm => vm.Value).ToList();
             var aliasList = _licensePlateStyleAliasProvider.Get()
@@ -303,16 +303,19 @@ namespace VideoOS.LPR.Plugin.Admin.MatchLists
         }
 
         /// <summary>
-        /// The handlers are called directly here, so these keys do not check the buttons' enabled
-        /// state. The handlers themselves only require a selected row.
+        /// The handlers are called directly here, only when the matching button is enabled.
+        /// The handlers themselves only require a selected row.
         /// </summary>
         private void MatchListItemsGrid_OnPreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Delete)
             {
-                DeleteButton_OnClick(null, null);
+                if (DeleteButton.IsEnabled)
+                {
+                    DeleteButton_OnClick(null, null);
+                }
             }
-            else if (e.Key == Key.F2)
+            else if (e.Key == Key.F2 && EditButton.IsEnabled)
             {
                 EditButton_OnClick(null, null);
             }

@@ -79,14 +79,14 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
 			// grid is loaded.
 			LicensePlateGrid.CustomFieldDefinitions = licensePlatePropertyDefinitions;
             LicensePlateGrid.CreateColumnsInGrid();
+            // Selecting index 2 fires PlatesPerPageComboBox_SelectionChanged. It reloads only if
+            // the chosen size differs from the current _pageSize.
+            SetPageSizeToDefault();
             UpdateLicensePlateGrid();
             UpdatePageButtons();
 			UpdateEditButtons();
 
 			UpdatePageInfoText();
-            // Selecting index 2 fires PlatesPerPageComboBox_SelectionChanged. It reloads only if
-            // the chosen size differs from the current _pageSize.
-            SetPageSizeToDefault();
         }
 
         private void PlatesPerPageComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -267,13 +267,15 @@ namespace VideoOS.LPR.Plugin.Admin.PlateList
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification="This is being called from XAML. Stupid code analysis...")]
         private void LicensePlateGrid_OnPreviewKeyDown(object sender, KeyEventArgs e)
         {
-            // Key and double-click shortcuts call the handlers directly and skip the buttons'
-            // IsEnabled checks.
+            // Key shortcuts call the handlers only when the matching button is enabled.
             if (e.Key == Key.Delete)
             {
-                DeleteButton_OnClick(null, null);
+                if (DeleteButton.IsEnabled)
+                {
+                    DeleteButton_OnClick(null, null);
+                }
             }
-            else if (e.Key == Key.F2)
+            else if (e.Key == Key.F2 && EditButton.IsEnabled)
             {
                 EditButton_OnClick(null, null);
             }
