@@ -76,7 +76,6 @@ namespace VideoOS.LPR.Plugin.Admin.PlateStyles.LicensePlateStylesAliasTab.ViewMo
                 // item again raises no change.
                 if (_selectedValue != value)
                 {
-                    _selectedValue = value;
                     SetProperty(ref _selectedValue, value);
                     CanModifyAlias = SelectedValue != null;
                 }
