@@ -17,6 +17,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
             {
                 // Re-encoded as PNG so any GDI+ image reaches WPF in one lossless format.
                 image.Save(imageStream, ImageFormat.Png);
+                imageStream.Position = 0;
                 // The stream is disposed right after this returns. That is only possible because
                 // ImageSourceFromStream hands back a pixel copy.
                 imageSource = ImageSourceFromStream(imageStream);
