@@ -101,7 +101,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource.LPRImage
 
 		private void UIElement_OnMouseWheel(object sender, MouseWheelEventArgs e)
 		{
-			if (IsZoomEnabled == false)
+			if (IsZoomEnabled == false || _image.ActualWidth <= 0 || _image.ActualHeight <= 0)
 			{
 				return;
 			}
