@@ -99,7 +99,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
             // or on the third streaming error, and after a one-second pause the next pass connects
             // again.
             FQID fqid = (FQID)state;
-            while (!_stopThread)
+            while (!_stopThread && _thread == Thread.CurrentThread)
             {
                 using (ToolkitFactory toolkitFactory = new ToolkitFactory())
                 {
@@ -123,7 +123,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
                     // Counts every error since this session started. A successful read does not
                     // reset it.
                     int numConsecutiveExceptions = 0;
-                    while (!_stopThread)
+                    while (!_stopThread && _thread == Thread.CurrentThread)
                     {
                         // Receiving video and image stream
                         try
@@ -244,7 +244,7 @@ namespace VideoOS.LPR.Plugin.Admin.VideoSource
                     }
 
                     // Skipped when stopping so that Disconnect is not held up by the pause.
-                    if (!_stopThread)
+                    if (!_stopThread && _thread == Thread.CurrentThread)
                     {
                         // sleeping 1 second before trying to re-establish connection
                         Thread.Sleep(TimeSpan.FromSeconds(1));
