@@ -99,7 +99,7 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 		{
 		    // Focusing the empty box opens the dialog once; after a file is set, focus leaves the
 		    // text editable by hand.
-		    if (ExportFile == null)
+		    if (ExportFile == null && string.IsNullOrWhiteSpace(FileLocationTextBox.Text))
 		    {
 		        SelectFile_OnClick(null, null);
 		    }
