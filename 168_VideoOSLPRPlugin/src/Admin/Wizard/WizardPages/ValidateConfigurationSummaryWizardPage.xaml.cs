@@ -49,11 +49,13 @@ namespace VideoOS.LPR.Plugin.Admin.Wizard.WizardPages
 			var recognizedSnapshots = allAnalyzedSnapshots.Where(s => s.RecognitionResult.Plates.Any());
 
 			// Snapshots and AnalyzedSnapshots are paired by position, and Zip stops at the shorter
-			// one. The loop reads RecognitionResult without a null check, so every paired analyzed
-			// snapshot must have a result here.
+			// one. The loop skips any paired analyzed snapshot that has no recognition result.
 			foreach (var sp in Snapshots
 				.Zip(AnalyzedSnapshots, (a, b) => new { Snapshot = a, AnalyzedSnapshot = b }))
 			{
+				if (sp.AnalyzedSnapshot.RecognitionResult == null)
+					continue;
+
 				// Keep track if there is better matching plate that the most confidence
 				// one but still a valid plate
 				var validatedPlate = sp.Snapshot.Plate;
