@@ -67,17 +67,17 @@ namespace VideoOS.LPR.Plugin.Background
                     GetStatusParams parameters = new GetStatusParams { ManagementServerId = EnvironmentManager.Instance.MasterSite.ServerId.Id };
                     GetStatusResp statusResp = serverCommandClientWrapper.CallWithRetry((wcfClient, _) => wcfClient.GetStatus(string.Empty, parameters));
 
-                    // A running event is posted on the first successful poll, after a failed call,
-                    // or when the service errors clear; repeated polls in the same state post
-                    // nothing.
-                    if (oldGetStatusResp == null || !wasRunning || (!IsServiceInError(statusResp.Errors) && IsServiceInError(oldGetStatusResp.Errors)))
+                    // A running or error event, matching the service state, is posted on the first
+                    // successful poll, after a failed call, or when the service error state changes;
+                    // repeated polls in the same state post nothing.
+                    if (!IsServiceInError(statusResp.Errors) && (oldGetStatusResp == null || !wasRunning || IsServiceInError(oldGetStatusResp.Errors)))
                     {
                         // Event messages are always looked up in en-US so their text stays the
                         // same whatever the user's culture.
                         BaseEvent ev = CreateServerEvent(ClientStrings.ResourceManager.GetString("EventType_ServerRunning", new CultureInfo("en-US")));
                         EnvironmentManager.Instance.PostMessage(new Message("Server.NewEventCommand", ev));
                     }
-                    else if (IsServiceInError(statusResp.Errors) && !IsServiceInError(oldGetStatusResp.Errors))
+                    else if (IsServiceInError(statusResp.Errors) && (oldGetStatusResp == null || !wasRunning || !IsServiceInError(oldGetStatusResp.Errors)))
                     {
                         BaseEvent ev = CreateServerEvent(ClientStrings.ResourceManager.GetString("EventType_ServerError", new CultureInfo("en-US")));
                         EnvironmentManager.Instance.PostMessage(new Message("Server.NewEventCommand", ev));
