@@ -229,6 +229,8 @@ namespace VideoOS.LPR.Plugin.Client.Dialogs
         private void StartSearch()
         {
             var tmpSelectedList = SelectedList;
+            if (tmpSelectedList == null)
+                return;
             var tmpSearchText = SearchText;
             _searchId = Guid.NewGuid();
 
