@@ -75,7 +75,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace
 
             ApplyTheme();
             // The same lock is taken in the ListsUpdated handler, so the initial load and a cache
-            // completion cannot run LoadSavedSearch at the same time.
+            // completion cannot load a search at the same time.
             lock (_cacheLock)
             {
                 LoadSavedSearch();
@@ -295,6 +295,13 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace
             {
                 e.Column.SortDirection = e.Column.SortDirection != ListSortDirection.Ascending ? ListSortDirection.Ascending : ListSortDirection.Descending;
             }
+            foreach (var dataGridColumn in _searchResultsDataGrid.Columns)
+            {
+                if (dataGridColumn != e.Column)
+                {
+                    dataGridColumn.SortDirection = null;
+                }
+            }
             UpdateHeaderTemplates();
             // Sorting goes back to page 0 and keeps the previous search end time.
             DoSearch(0, false);
@@ -449,6 +456,11 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace
 
         void _lprWorkspaceViewModel_ListsUpdated(object sender, EventArgs e)
         {
+            if (!Dispatcher.CheckAccess())
+            {
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() => _lprWorkspaceViewModel_ListsUpdated(sender, e)));
+                return;
+            }
             lock (_cacheLock)
             {
                 var configurationSettingsCache = ConfigurationSettingsCache.Instance;
@@ -458,10 +470,9 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace
                 {
                     _isConfigurationSettingsLoaded = true;
                     _lprWorkspaceViewModel.ListsUpdated -= _lprWorkspaceViewModel_ListsUpdated;
-                    // Reads the settings from the view item again rather than using
-                    // _savedSearchSettings, so a filter parked by SetSearchFilter before the
-                    // caches were complete is not the one applied here.
-                    LoadSavedSearch();
+                    // Applies _savedSearchSettings, so a filter parked by SetSearchFilter before
+                    // the caches were complete is the one applied here.
+                    LoadSearchFromFilter(_savedSearchSettings);
                 }
             }
         }
@@ -532,8 +543,8 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace
             // returns.
             if (!Dispatcher.CheckAccess())
             {
-                // Calls from other threads, such as the ListsUpdated handler, are marshalled
-                // synchronously to the UI thread because the controls below belong to it.
+                // Calls from other threads are marshalled synchronously to the UI thread because
+                // the controls below belong to it.
                 Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() => LoadSearchFromFilter(searchSettings)));
                 return;
             }
@@ -612,8 +623,8 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace
             else
             {
                 // The caches are not complete yet, so the filter is parked;
-                // _lprWorkspaceViewModel_ListsUpdated calls LoadSavedSearch once all three caches
-                // are complete.
+                // _lprWorkspaceViewModel_ListsUpdated applies it once all three caches are
+                // complete.
                 _savedSearchSettings = searchSettings;
             }
         }
