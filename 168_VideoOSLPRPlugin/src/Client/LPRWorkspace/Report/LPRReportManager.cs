@@ -174,9 +174,9 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.Report
                 {
                     while (getLicensePlateEventsTasks.Any())
                     {
-                        // WhenAny with the token throws OperationCanceledException on cancel; the
-                        // catch below swallows it and the loop condition then sees the
-                        // cancellation and exits.
+                        // WhenAny with the token is cancelled on cancel, and Result throws that
+                        // wrapped in an AggregateException; the catch below swallows it and the
+                        // loop condition then sees the cancellation and exits.
                         var getLicensePlateEventsTask = TaskEx.WhenAny(getLicensePlateEventsTasks, cancellationToken).Result;
                         if (!getLicensePlateEventsTask.Result.ErrorOccurred)
                         {
@@ -212,6 +212,10 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.Report
                     page++;
                 }
                 catch (OperationCanceledException) {}
+                catch (AggregateException exception)
+                {
+                    if (!(exception.InnerException is OperationCanceledException)) throw;
+                }
             }
             if (cancellationToken.IsCancellationRequested)
             {
