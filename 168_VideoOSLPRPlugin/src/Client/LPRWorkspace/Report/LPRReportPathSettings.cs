@@ -112,6 +112,8 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.Report
                             path = GetSettingsPathAttribute(xmlReader);
                             // Reading stops at the first non-blank path found.
                             shouldKeepReading = string.IsNullOrWhiteSpace(path);
+                            if (shouldKeepReading)
+                                xmlReader.Read();
                         }
                     }
                 }
