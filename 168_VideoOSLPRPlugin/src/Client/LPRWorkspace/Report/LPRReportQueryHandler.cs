@@ -147,6 +147,14 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.Report
                 {
                     // this is fine, we are cancelling anyway so just let it pass
                 }
+                catch (AggregateException ex)
+                {
+                    // a cancellation surfaced through Result is handled the same way
+                    if (!ex.Flatten().InnerExceptions.All(e => e is OperationCanceledException))
+                    {
+                        throw;
+                    }
+                }
             }
         }
 
