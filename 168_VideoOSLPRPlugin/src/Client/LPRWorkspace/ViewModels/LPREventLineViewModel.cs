@@ -199,7 +199,7 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.ViewModels
                 if (_analyticsEvent != null && _analyticsEvent.ObjectList != null && _analyticsEvent.ObjectList.Any())
                 {
                     var analyticsObject = _analyticsEvent.ObjectList[0];
-                    if (analyticsObject != null && analyticsObject.Polygon != null)
+                    if (analyticsObject != null && analyticsObject.Polygon != null && analyticsObject.Polygon.PointList.Any())
                     {
                         // Starting extremes let the first point set both bounds.
                         double x1 = double.MaxValue, x2 = double.MinValue, y1 = double.MaxValue, y2 = double.MinValue;
