@@ -309,8 +309,8 @@ namespace VideoOS.LPR.Plugin.DB
                 {
                     // Cuts one extra character before the match, dropping the line-break character
                     // that comes before "\nGO" or "\rGO".
-                    thisSQL = SQL2.Substring(0, index - 1);
-                    if (thisSQL.Substring(0, 2) == "\r\n")
+                    thisSQL = SQL2.Substring(0, Math.Max(index - 1, 0));
+                    if (thisSQL.Length >= 2 && thisSQL.Substring(0, 2) == "\r\n")
                         thisSQL = thisSQL.Substring(2);
                     // Skips the three characters of the GO marker and then one leading CRLF.
                     SQL2 = SQL2.Substring(index + 3);
