@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml;
+using System.Xml.Schema;
 using VideoOS.LPR.Common.WCF.DataContracts;
 using VideoOS.LPR.Plugin.DB;
 using VideoOS.LPR.Plugin.LicensePlateStyles.Specification;
@@ -298,9 +299,9 @@ namespace VideoOS.LPR.Plugin.LicensePlateStyles.DB
                         {
                             wText.WriteStartElement("PlateStyleAliasId");
                             // Marks the element as nil so the procedure can tell a null alias from
-                            // a value. The xsi prefix is not bound to a namespace URI here, so the
-                            // writer must resolve it.
-                            wText.WriteAttributeString("xsi", "nil", null, "true");
+                            // a value. The xsi prefix is bound to the XML Schema instance
+                            // namespace here.
+                            wText.WriteAttributeString("xsi", "nil", XmlSchema.InstanceNamespace, "true");
                             wText.WriteEndElement();
                         }
 
