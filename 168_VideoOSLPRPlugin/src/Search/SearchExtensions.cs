@@ -50,6 +50,7 @@ namespace VideoOS.LPR.Plugin.Search
                             // Can't really have a group with no search elements within it.
                             throw new SearchFilterException("Invalid search filter. Empty search group");
                         }
+                        allEmpty = false;
 
                         if (i != searchGroup.SearchGroups.Length - 1)
                         {
