@@ -122,9 +122,15 @@ namespace VideoOS.LPR.Plugin.WebService
         {
             if (disposing)
             {
-                // Unlike Close(), this does not check the state and does not catch, so disposing a
-                // host that never opened or is faulted can throw.
-                _pluginCommandService.Close();
+                // A faulted host cannot be closed, so it is aborted instead; any other state is closed.
+                if (_pluginCommandService.State == CommunicationState.Faulted)
+                {
+                    _pluginCommandService.Abort();
+                }
+                else
+                {
+                    _pluginCommandService.Close();
+                }
             }
         }
     }
