@@ -27,8 +27,12 @@ namespace VideoOS.Central.Util
 
         public void StartTask()
         {
-            // Each start makes a new member without disposing the previous one, so a restart does
-            // not wait for the old loop.
+            // Each start stops and disposes the previous member before making a new one.
+            if (_taskMember != null)
+            {
+                _taskMember.SignalTaskToStop();
+                _taskMember.Dispose();
+            }
             _taskMember = new CycleTaskMember(TaskRunFunc, TaskStartFunc, TaskStopFunc,
                 TimeSpan.FromMilliseconds(10));
             _taskMember.StartTask();
