@@ -45,7 +45,7 @@ namespace VideoOS.Mobile.Portable.Utilities
         public string Name { get; set; }
 
         /// <summary>
-        /// True from StartTask until SignalTaskToStop.
+        /// True from StartTask until SignalTaskToStop, or until the task ends on an exception.
         /// </summary>
         public bool IsCycling { get; private set; }
 
@@ -94,15 +94,23 @@ namespace VideoOS.Mobile.Portable.Utilities
             try
             {
                 _onTaskStart?.Invoke();
-                while (IsCycling && !_cancelTokenSource.IsCancellationRequested)
+                try
                 {
-                    var cycleTime = _onTaskFunc() == TaskFuncResult.HasMoreWorkToDo ? CycleTimeWhenHasMoreWork : _cycleTime;
-                    _stopEvent.WaitOne(cycleTime);
+                    while (IsCycling && !_cancelTokenSource.IsCancellationRequested && Task.CurrentId == _task.Id)
+                    {
+                        var cycleTime = _onTaskFunc() == TaskFuncResult.HasMoreWorkToDo ? CycleTimeWhenHasMoreWork : _cycleTime;
+                        _stopEvent.WaitOne(cycleTime);
+                    }
                 }
-                _onTaskStop?.Invoke();
+                finally
+                {
+                    _onTaskStop?.Invoke();
+                }
             }
             catch (Exception exception)
             {
+                if (Task.CurrentId == _task.Id)
+                    IsCycling = false;
                 Log.Logger.Instance.Log(Log.LogContent.Error, "CycleTaskMember." + Name, exception.Message);
             }
         }

@@ -130,20 +130,26 @@ namespace VideoOS.Central.Util
                 Thread.CurrentThread.Name = Name;
                 _onTaskStart?.Invoke();
 
-                while (IsCycling)
+                try
                 {
-                    // The event is never set, so WaitOne works only as a sleep of the chosen
-                    // length.
-                    var cycleTime = _onTaskFunc() == TaskFuncResult.HasMoreWorkToDo ? _cycleTimeWhenHasMoreWork : _cycleTime;
-                    _tmpEvent.WaitOne(cycleTime);
+                    while (IsCycling && Task.CurrentId == _task.Id)
+                    {
+                        // The event is never set, so WaitOne works only as a sleep of the chosen
+                        // length.
+                        var cycleTime = _onTaskFunc() == TaskFuncResult.HasMoreWorkToDo ? _cycleTimeWhenHasMoreWork : _cycleTime;
+                        _tmpEvent.WaitOne(cycleTime);
+                    }
                 }
-
-                // Stop callback runs only on a normal exit; an exception in the func ends the loop
-                // silently and skips it.
-                _onTaskStop?.Invoke();
+                finally
+                {
+                    // Stop callback runs on a normal exit and also when the func throws.
+                    _onTaskStop?.Invoke();
+                }
             }
             catch
             {
+                if (Task.CurrentId == _task.Id)
+                    IsCycling = false;
             }
         }
 
