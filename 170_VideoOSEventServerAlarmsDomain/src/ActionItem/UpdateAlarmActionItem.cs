@@ -129,6 +129,10 @@ namespace VideoOS.EventServer.Alarms.Domain.ActionItem
 
                             var category =
                                 _alarmSettingsRepository.LookupCategory(categoryId);
+                            if (category == null)
+                            {
+                                continue;
+                            }
                             // Category number 3 named "Door" is logged as "3, Door", formatted
                             // with the invariant culture.
                             _alarmAuditLogger.LogEditAlarmCategory(_userIds, _id, updatedLine.LocalId,
