@@ -437,11 +437,11 @@ namespace VideoOS.EventServer.Alarms.Domain.Configuration
                 // be filled in. A config that has a Version node is taken as current and clears
                 // ShouldSave at the end, even if items were skipped while loading.
                 bool requireSaveAfterLoad = false;
-                _priorities.Clear();
-                _states.Clear();
-                _categories.Clear();
-                _listColumns.Clear();
-                _reasons.Clear();
+                var priorities = new Dictionary<Guid, AlarmPriority>();
+                var states = new Dictionary<Guid, AlarmState>();
+                var categories = new Dictionary<Guid, AlarmCategory>();
+                var listColumns = new List<AlarmListColumn>();
+                var reasons = new List<AlarmReason>();
                 // A missing Version node starts from the defaults, and the saved items below are
                 // then merged into them. A saved priority, state or category whose Id matches a
                 // default is skipped by the ContainsKey checks, so the default entry wins for that
@@ -450,6 +450,9 @@ namespace VideoOS.EventServer.Alarms.Domain.Configuration
                 {
                     // Version 1 or not created yet
                     CreateDefaultValues();
+                    priorities = new Dictionary<Guid, AlarmPriority>(_priorities);
+                    states = new Dictionary<Guid, AlarmState>(_states);
+                    listColumns = new List<AlarmListColumn>(_listColumns);
                     requireSaveAfterLoad = true; //update data to latest version
                 }
                 if (xmlList != null)
@@ -464,7 +467,7 @@ namespace VideoOS.EventServer.Alarms.Domain.Configuration
                             // An item is skipped silently when its Id is not a Guid, its Number is
                             // not an int, or its Id was already loaded. On a duplicate Id the
                             // first occurrence is kept.
-                            if (Guid.TryParse(idNode.InnerText, out var id) && int.TryParse(numberNode.InnerText, out var number) && !_priorities.ContainsKey(id))
+                            if (Guid.TryParse(idNode.InnerText, out var id) && int.TryParse(numberNode.InnerText, out var number) && !priorities.ContainsKey(id))
                             {
                                 var newAlarmDataItem = new AlarmPriority() { Number = number, Name = nameNode.InnerText, Id = id };
                                 XmlNode isRepeatedNode = xmlItem.SelectSingleNode("IsRepeatedSound");
@@ -480,7 +483,7 @@ namespace VideoOS.EventServer.Alarms.Domain.Configuration
                                     newAlarmDataItem.AllowDesktopNotifications = desktopNotifications;
                                 }
 
-                                _priorities.Add(id, newAlarmDataItem);
+                                priorities.Add(id, newAlarmDataItem);
                             }
                         }
                     }
@@ -496,9 +499,9 @@ namespace VideoOS.EventServer.Alarms.Domain.Configuration
                         XmlNode numberNode = xmlItem.SelectSingleNode("Number");
                         if (idNode != null && nameNode != null && numberNode != null)
                         {
-                            if (Guid.TryParse(idNode.InnerText, out var id) && int.TryParse(numberNode.InnerText, out var number) && !_states.ContainsKey(id))
+                            if (Guid.TryParse(idNode.InnerText, out var id) && int.TryParse(numberNode.InnerText, out var number) && !states.ContainsKey(id))
                             {
-                                _states.Add(id, new AlarmState(number, nameNode.InnerText, id));
+                                states.Add(id, new AlarmState(number, nameNode.InnerText, id));
                             }
                         }
                     }
@@ -513,9 +516,9 @@ namespace VideoOS.EventServer.Alarms.Domain.Configuration
                         XmlNode numberNode = xmlItem.SelectSingleNode("Number");
                         if (idNode != null && nameNode != null && numberNode != null)
                         {
-                            if (Guid.TryParse(idNode.InnerText, out var id) && int.TryParse(numberNode.InnerText, out var number) && !_categories.ContainsKey(id))
+                            if (Guid.TryParse(idNode.InnerText, out var id) && int.TryParse(numberNode.InnerText, out var number) && !categories.ContainsKey(id))
                             {
-                                _categories.Add(id, new AlarmCategory(number, nameNode.InnerText, id));
+                                categories.Add(id, new AlarmCategory(number, nameNode.InnerText, id));
                             }
                         }
                     }
@@ -529,7 +532,7 @@ namespace VideoOS.EventServer.Alarms.Domain.Configuration
                     {
                         if (Enum.TryParse(((XmlNode)item).InnerText, out AlarmListColumn col))
                         {
-                            _listColumns.Add(col);
+                            listColumns.Add(col);
                         }
                     }
                 }
@@ -543,15 +546,20 @@ namespace VideoOS.EventServer.Alarms.Domain.Configuration
                         string reasonCode = reasonCodeNode.InnerText;
                         string data = reasonCodeNode.Attributes?["Data"]?.InnerText ?? string.Empty;
                         string comment = reasonCodeNode.Attributes?["Comment"]?.InnerText ?? string.Empty;
-                        _reasons.Add(new AlarmReason(reasonCode, data, comment));
+                        reasons.Add(new AlarmReason(reasonCode, data, comment));
                     }
                 }
                 // When the element is absent or unparsable, _reasonCodeEnabled keeps its current
-                // value, because the Clear calls above do not reset it.
+                // value, because the collections rebuilt above do not include it.
                 if (reasonCodeEnabledItem != null && Boolean.TryParse(reasonCodeEnabledItem.InnerText, out var reasonCodeEnabled))
                 {
                     _reasonCodeEnabled = reasonCodeEnabled;
                 }
+                _priorities = priorities;
+                _states = states;
+                _categories = categories;
+                _listColumns = listColumns;
+                _reasons = reasons;
                 ShouldSave = requireSaveAfterLoad;
             }
         }
@@ -648,25 +656,28 @@ namespace VideoOS.EventServer.Alarms.Domain.Configuration
         {
             lock (_writeLock)
             {
-                _priorities.Clear();
-                _priorities.Add(Constants.PriorityHigh, new AlarmPriority() { Number = 1, Name = "High", Id = Constants.PriorityHigh, IsRepeatedSound = false, AllowDesktopNotifications = false });
-                _priorities.Add(Constants.PriorityMedium, new AlarmPriority() { Number = 2, Name = "Medium", Id = Constants.PriorityMedium, IsRepeatedSound = false, AllowDesktopNotifications = false });
-                _priorities.Add(Constants.PriorityLow, new AlarmPriority() { Number = 3, Name = "Low", Id = Constants.PriorityLow, IsRepeatedSound = false, AllowDesktopNotifications = false });
-                _states.Clear();
-                _states.Add(Constants.StateNew, WellKnownAlarmStates.New);
-                _states.Add(Constants.StateInProgress, WellKnownAlarmStates.InProgress);
-                _states.Add(Constants.StateOnHold, WellKnownAlarmStates.OnHold);
-                _states.Add(Constants.StateClosed, WellKnownAlarmStates.Closed);
-                _listColumns.Clear();
-                _listColumns.Add(AlarmListColumn.Image);
-                _listColumns.Add(AlarmListColumn.Time);
-                _listColumns.Add(AlarmListColumn.Priority);
-                _listColumns.Add(AlarmListColumn.State);
-                _listColumns.Add(AlarmListColumn.StateName);
-                _listColumns.Add(AlarmListColumn.Message);
-                _listColumns.Add(AlarmListColumn.Source);
-                _listColumns.Add(AlarmListColumn.AssignedTo);
-                _listColumns.Add(AlarmListColumn.Id);
+                var priorities = new Dictionary<Guid, AlarmPriority>();
+                priorities.Add(Constants.PriorityHigh, new AlarmPriority() { Number = 1, Name = "High", Id = Constants.PriorityHigh, IsRepeatedSound = false, AllowDesktopNotifications = false });
+                priorities.Add(Constants.PriorityMedium, new AlarmPriority() { Number = 2, Name = "Medium", Id = Constants.PriorityMedium, IsRepeatedSound = false, AllowDesktopNotifications = false });
+                priorities.Add(Constants.PriorityLow, new AlarmPriority() { Number = 3, Name = "Low", Id = Constants.PriorityLow, IsRepeatedSound = false, AllowDesktopNotifications = false });
+                var states = new Dictionary<Guid, AlarmState>();
+                states.Add(Constants.StateNew, WellKnownAlarmStates.New);
+                states.Add(Constants.StateInProgress, WellKnownAlarmStates.InProgress);
+                states.Add(Constants.StateOnHold, WellKnownAlarmStates.OnHold);
+                states.Add(Constants.StateClosed, WellKnownAlarmStates.Closed);
+                var listColumns = new List<AlarmListColumn>();
+                listColumns.Add(AlarmListColumn.Image);
+                listColumns.Add(AlarmListColumn.Time);
+                listColumns.Add(AlarmListColumn.Priority);
+                listColumns.Add(AlarmListColumn.State);
+                listColumns.Add(AlarmListColumn.StateName);
+                listColumns.Add(AlarmListColumn.Message);
+                listColumns.Add(AlarmListColumn.Source);
+                listColumns.Add(AlarmListColumn.AssignedTo);
+                listColumns.Add(AlarmListColumn.Id);
+                _priorities = priorities;
+                _states = states;
+                _listColumns = listColumns;
             }
         }
     }

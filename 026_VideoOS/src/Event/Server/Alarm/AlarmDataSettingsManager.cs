@@ -250,14 +250,15 @@ namespace VideoOS.Event.Server.Alarm
             {
                 var createDefaultValues = false;
 
-                // Everything is cleared first, so elements missing from the XML leave empty
-                // collections rather than old values. _reasonCodeEnabled is not reset and keeps
-                // its earlier value unless the element parses.
-                _priorities.Clear();
-                _states.Clear();
-                _categories.Clear();
-                _listColumns.Clear();
-                _reasonCodes.Clear();
+                // Everything is read into new collections, which replace the live ones at the
+                // end, so elements missing from the XML leave empty collections rather than old
+                // values. _reasonCodeEnabled is not reset and keeps its earlier value unless the
+                // element parses.
+                var priorities = new Dictionary<Guid, AlarmPriority>();
+                var states = new Dictionary<Guid, AlarmState>();
+                var categories = new Dictionary<Guid, AlarmCategory>();
+                var listColumns = new List<AlarmListColumn>();
+                var reasonCodes = new List<string>();
 
                 XmlNode version = configurationNode.SelectSingleNode("Version");
                 // A missing Version marks pre-versioned XML. The defaults are seeded first, and
@@ -266,6 +267,9 @@ namespace VideoOS.Event.Server.Alarm
                 {
                     // Re-entrant on _lock; Monitor allows the same thread to enter again.
                     CreateDefaultValues();
+                    priorities = new Dictionary<Guid, AlarmPriority>(_priorities);
+                    states = new Dictionary<Guid, AlarmState>(_states);
+                    listColumns = new List<AlarmListColumn>(_listColumns);
                     createDefaultValues = true;
                 }
 
@@ -285,7 +289,7 @@ namespace VideoOS.Event.Server.Alarm
 
                             // Also skips XML items whose Id matches a default seeded above, so a
                             // default entry is kept over the XML item with the same Id.
-                            if (idOk && numberOk && !_priorities.ContainsKey(parsedId))
+                            if (idOk && numberOk && !priorities.ContainsKey(parsedId))
                             {
                                 var priority = new AlarmPriority { Number = parsedNumber, Name = name.InnerText, Id = parsedId };
 
@@ -302,7 +306,7 @@ namespace VideoOS.Event.Server.Alarm
                                     priority.AllowDesktopNotifications = parsedAllowDesktopNotifications;
                                 }
 
-                                _priorities.Add(parsedId, priority);
+                                priorities.Add(parsedId, priority);
                             }
                         }
                     }
@@ -321,9 +325,9 @@ namespace VideoOS.Event.Server.Alarm
                             bool idOk = Guid.TryParse(id.InnerText, out Guid parsedId);
                             bool numberOk = int.TryParse(number.InnerText, out int parsedNumber);
                             // A duplicate Id, or a clash with a seeded default, is skipped.
-                            if (idOk && numberOk && !_states.ContainsKey(parsedId))
+                            if (idOk && numberOk && !states.ContainsKey(parsedId))
                             {
-                                _states.Add(parsedId, new AlarmState(parsedNumber, name.InnerText, parsedId));
+                                states.Add(parsedId, new AlarmState(parsedNumber, name.InnerText, parsedId));
                             }
                         }
                     }
@@ -341,9 +345,9 @@ namespace VideoOS.Event.Server.Alarm
                         {
                             bool idOk = Guid.TryParse(id.InnerText, out Guid parsedId);
                             bool numberOk = int.TryParse(number.InnerText, out int parsedNumber);
-                            if (idOk && numberOk && !_categories.ContainsKey(parsedId))
+                            if (idOk && numberOk && !categories.ContainsKey(parsedId))
                             {
-                                _categories.Add(parsedId, new AlarmCategory(parsedNumber, name.InnerText, parsedId));
+                                categories.Add(parsedId, new AlarmCategory(parsedNumber, name.InnerText, parsedId));
                             }
                         }
                     }
@@ -358,7 +362,7 @@ namespace VideoOS.Event.Server.Alarm
                         // Unknown names are dropped.
                         if (Enum.TryParse(item.InnerText, out AlarmListColumn listColumn))
                         {
-                            _listColumns.Add(listColumn);
+                            listColumns.Add(listColumn);
                         }
                     }
                 }
@@ -369,7 +373,7 @@ namespace VideoOS.Event.Server.Alarm
                     foreach (XmlNode item in nodeItems)
                     {
                         // Stored verbatim, with no trimming or de-duplication.
-                        _reasonCodes.Add(item.InnerText);
+                        reasonCodes.Add(item.InnerText);
                     }
                 }
 
@@ -381,6 +385,11 @@ namespace VideoOS.Event.Server.Alarm
                     }
                 }
 
+                _priorities = priorities;
+                _states = states;
+                _categories = categories;
+                _listColumns = listColumns;
+                _reasonCodes = reasonCodes;
                 // False after a normal load; true only when defaults were merged in because
                 // Version was absent.
                 ShouldSave = createDefaultValues;
@@ -511,35 +520,38 @@ namespace VideoOS.Event.Server.Alarm
             // Lock is re-entrant when called from LoadConfiguration, which already holds it.
             lock (_lock)
             {
-                _priorities.Clear();
-                _priorities.Add(Constants.PriorityHigh, new AlarmPriority { Number = 1, Name = "High", Id = Constants.PriorityHigh,
+                var priorities = new Dictionary<Guid, AlarmPriority>();
+                priorities.Add(Constants.PriorityHigh, new AlarmPriority { Number = 1, Name = "High", Id = Constants.PriorityHigh,
                     IsRepeatedSound = false,
                     AllowDesktopNotifications = false });
-                _priorities.Add(Constants.PriorityMedium, new AlarmPriority { Number = 2, Name = "Medium", Id = Constants.PriorityMedium,
+                priorities.Add(Constants.PriorityMedium, new AlarmPriority { Number = 2, Name = "Medium", Id = Constants.PriorityMedium,
                     IsRepeatedSound = false,
                     AllowDesktopNotifications = false });
-                _priorities.Add(Constants.PriorityLow, new AlarmPriority { Number = 3, Name = "Low", Id = Constants.PriorityLow,
+                priorities.Add(Constants.PriorityLow, new AlarmPriority { Number = 3, Name = "Low", Id = Constants.PriorityLow,
                     IsRepeatedSound = false,
                     AllowDesktopNotifications = false });
 
-                _states.Clear();
-                _states.Add(Constants.StateNew, new AlarmState(1, "New", Constants.StateNew));
+                var states = new Dictionary<Guid, AlarmState>();
+                states.Add(Constants.StateNew, new AlarmState(1, "New", Constants.StateNew));
                 // State numbers follow AlarmInfo.stateEnum (4 = INPROGRESS, 9 = ONHOLD, 11 =
                 // CLOSED), not 1..4.
-                _states.Add(Constants.StateInProgress, new AlarmState(4, "In progress", Constants.StateInProgress));
-                _states.Add(Constants.StateOnHold, new AlarmState(9, "On hold", Constants.StateOnHold));
-                _states.Add(Constants.StateClosed, new AlarmState(11, "Closed", Constants.StateClosed));
+                states.Add(Constants.StateInProgress, new AlarmState(4, "In progress", Constants.StateInProgress));
+                states.Add(Constants.StateOnHold, new AlarmState(9, "On hold", Constants.StateOnHold));
+                states.Add(Constants.StateClosed, new AlarmState(11, "Closed", Constants.StateClosed));
 
-                _listColumns.Clear();
-                _listColumns.Add(AlarmListColumn.Image);
-                _listColumns.Add(AlarmListColumn.Time);
-                _listColumns.Add(AlarmListColumn.Priority);
-                _listColumns.Add(AlarmListColumn.State);
-                _listColumns.Add(AlarmListColumn.StateName);
-                _listColumns.Add(AlarmListColumn.Message);
-                _listColumns.Add(AlarmListColumn.Source);
-                _listColumns.Add(AlarmListColumn.AssignedTo);
-                _listColumns.Add(AlarmListColumn.Id);
+                var listColumns = new List<AlarmListColumn>();
+                listColumns.Add(AlarmListColumn.Image);
+                listColumns.Add(AlarmListColumn.Time);
+                listColumns.Add(AlarmListColumn.Priority);
+                listColumns.Add(AlarmListColumn.State);
+                listColumns.Add(AlarmListColumn.StateName);
+                listColumns.Add(AlarmListColumn.Message);
+                listColumns.Add(AlarmListColumn.Source);
+                listColumns.Add(AlarmListColumn.AssignedTo);
+                listColumns.Add(AlarmListColumn.Id);
+                _priorities = priorities;
+                _states = states;
+                _listColumns = listColumns;
             }
         }
     }
