@@ -374,9 +374,9 @@ namespace VideoOS.Platform.Data
             /// </summary>
             void AudioController_OutgoingAudioTransmitEnableStateChangedEvent(object sender, EventArgs e)
             {
-                // Follows the caller's last TransmitStart or TransmitStop request whenever the
-                // enable state changes.
-                if (_sendAudioToServer)
+                // Transmits only while the caller's last request was TransmitStart and
+                // transmission is enabled; a withdrawn enable state stops it.
+                if (_sendAudioToServer && _outgoingAudioTransmitEnableState)
                     OutgoingAudioTransmissionStart();
                 else
                     OutgoingAudioTransmissionStop();

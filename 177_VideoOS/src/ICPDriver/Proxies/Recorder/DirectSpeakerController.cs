@@ -210,7 +210,7 @@ namespace VideoOS.ICPDriver.Proxies.Recorder
 			// The handler follows the operator's talk request. When permission arrives while talk
 			// is still requested, speaking begins. When permission is withdrawn, or talk is not
 			// requested, speaking ends.
-			if (_sendAudioToServer)
+			if (_sendAudioToServer && _outgoingAudioTransmitEnableState)
 			{
 				OutgoingAudioTransmissionStart();
 			}
