@@ -623,15 +623,21 @@ namespace VideoOS.ICPDriver.Proxies.Recorder
                 }
                 if (!found)
                 {
-                    Receive(connection);
+                    if (Receive(connection) == 0)
+                    {
+                        Thread.Sleep(1);
+                    }
                     i--;
                 }
             }
+            if (!found)
+            {
+                throw new InvalidDataException("Incomplete response line received.");
+            }
             string s = new string(_encoding.GetChars(_inputBuffer, 0, eol));
             // Drops the line and its two-byte CRLF terminator by shifting the rest of the buffer
-            // to the front. If no CRLF arrived within 1000 receive attempts, eol stops at
-            // _inputPos - 1 and this count can go negative, so the caller must not rely on a
-            // partial line.
+            // to the front. If no CRLF arrived within 1000 receive attempts, an exception has
+            // already been thrown above, so no partial line is returned.
             Buffer.BlockCopy(_inputBuffer, eol + 2, _inputBuffer, 0, _inputPos - eol - 2);
             _inputPos -= eol + 2;
             return s;
