@@ -74,6 +74,7 @@ namespace VideoOS.ICPDriver.Proxies.Recorder {
                     if (timelines != null)
                     {
                         MergeInfo(timelines, targetTime, true);
+                        _cacheBegin = targetTime;
                         reran = false;
                     }
                 }
@@ -240,8 +241,7 @@ namespace VideoOS.ICPDriver.Proxies.Recorder {
             int checkCount = 0;
             foreach (Sequence sequence in _cacheSequences.Values)
             {
-                if ((sequence.BeginTime >= fromTime && sequence.BeginTime <= time) ||
-                    (sequence.EndTime >= fromTime && sequence.EndTime <= time))
+                if (sequence.BeginTime <= time && sequence.EndTime >= fromTime)
                 {
                     checkCount++;
                 }
@@ -263,8 +263,7 @@ namespace VideoOS.ICPDriver.Proxies.Recorder {
             int checkCount = 0;
             foreach (Sequence sequence in _cacheSequences.Values)
             {
-                if ((sequence.BeginTime >= time && sequence.BeginTime <= toTime) ||
-                    (sequence.EndTime >= time && sequence.EndTime <= toTime))
+                if (sequence.BeginTime <= toTime && sequence.EndTime >= time)
                 {
                     checkCount++;
                 }
@@ -284,8 +283,7 @@ namespace VideoOS.ICPDriver.Proxies.Recorder {
             SortedList<DateTime, Sequence> requestedList = new SortedList<DateTime, Sequence>();
             foreach (Sequence sequence in _cacheSequences.Values)
             {
-                if ((sequence.BeginTime >= fromTime && sequence.BeginTime <= toTime) ||
-                    (sequence.EndTime >= fromTime && sequence.EndTime <= toTime))
+                if (sequence.BeginTime <= toTime && sequence.EndTime >= fromTime)
                 {
                     // Sequences that share a BeginTime would make Add throw. AddSequence keeps
                     // cache keys unique, so this does not happen.

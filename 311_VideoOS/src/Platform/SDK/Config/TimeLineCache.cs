@@ -207,9 +207,7 @@ namespace VideoOS.Platform.SDK.Config
             int countFound = 0;
             foreach (Sequence seq in _cacheSequences.Values)
             {
-                if ((seq.BeginTime >= beforeTime && seq.BeginTime <= time) ||
-                    (seq.EndTime >= beforeTime && seq.EndTime <= time)
-                   )
+                if (seq.BeginTime <= time && seq.EndTime >= beforeTime)
                     countFound++;
 
                 if (countFound >= count)
@@ -228,9 +226,7 @@ namespace VideoOS.Platform.SDK.Config
             int countFound = 0;
             foreach (Sequence seq in _cacheSequences.Values)
             {
-                if ((seq.BeginTime >= time && seq.BeginTime <= afterTime) ||
-                    (seq.EndTime >= time && seq.EndTime <= afterTime)
-                   )
+                if (seq.BeginTime <= afterTime && seq.EndTime >= time)
                     countFound++;
 
                 if (countFound >= count)
@@ -251,9 +247,7 @@ namespace VideoOS.Platform.SDK.Config
             SortedList<DateTime, Sequence> list = new SortedList<DateTime, Sequence>();
             foreach (Sequence seq in _cacheSequences.Values)
             {
-                if ((seq.BeginTime >= minTime && seq.BeginTime <= maxTime) ||
-                    (seq.EndTime >= minTime && seq.EndTime <= maxTime)
-                   )
+                if (seq.BeginTime <= maxTime && seq.EndTime >= minTime)
                     list.Add(seq.BeginTime, seq);
             }
 
