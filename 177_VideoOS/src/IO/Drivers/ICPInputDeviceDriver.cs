@@ -86,8 +86,8 @@ namespace VideoOS.IO.Drivers
 			var metadata = ICPUtility.CreateTriggerTimeMetadata(time);
 			OnDeviceDriverEvent(this, new DriverEventArgs(Id, DriverEventDefinitions.InputActivatedEventID, false, null, metadata));
 
-			// _state is never assigned in this class, so InputChanged carries whatever default the
-			// field holds.
+			// _state is set to activated before InputChanged is raised, so the event and State agree.
+			_state = IOState.Activated;
 			OnDeviceDriverEvent(this, new DriverEventArgs(Id, DriverEventDefinitions.InputChangedEventID, false, _state, metadata));
 
 		}
