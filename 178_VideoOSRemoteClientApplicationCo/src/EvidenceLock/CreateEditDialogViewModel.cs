@@ -254,8 +254,8 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
             if (!_isInEditMode)
             {
                 // Cameras the user may not create locks for, or that record to edge storage, are
-                // dropped from a new lock before validation is turned on. Validation being off is
-                // what lets these single removals through.
+                // dropped from a new lock before validation is turned on. Validation being off
+                // keeps these single removals free of removal checks.
                 var camerasWithMissingUserRights = _evidenceLockEntry.CameraCollection.Where(c => !c.CreateRights || c.EdgeStorage).ToArray();
                 if (camerasWithMissingUserRights.Any())
                 {
@@ -390,7 +390,7 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
         /// (4) Add of devices without create user right are blocked with warning.
         /// 
         /// Removal:
-        /// (1) Removal of single devices is discarded.
+        /// (1) Removal of single devices the user is not allowed to remove is blocked with warning.
         /// (2) Clearing or replacing devices the user is not allowed to remove is blocked with warning.
         /// </summary>
         private void DeviceCollection_ValidationRequested(object sender, ValidateCollectionChangedEventArgs<DeviceViewModel> e)
@@ -413,10 +413,14 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
                     }
                     break;
                 case ValidateCollectionChangedAction.Remove:
-                    // Single removals are always cancelled here. RemoveCamera therefore only takes
-                    // effect while validation is off.
-                    e.Cancel = true;
-                    return;
+                    // Single removals are blocked only for cameras the user is not allowed to remove.
+                    if (!CanRemoveCamera(e.OldItem))
+                    {
+                        _dialogController.ShowMessageAsWarning(Strings.EvidenceLockWarningTitle, Strings.EvidenceLockRemoveUserRightWarning, _windowContext);
+                        e.Cancel = true;
+                        return;
+                    }
+                    break;
                 case ValidateCollectionChangedAction.Add:
                     // A duplicate add is cancelled without a warning.
                     if (_evidenceLockEntry.DeviceCollection.Contains(e.NewItem))
@@ -639,7 +643,7 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
                 }
 
                 // Validation is switched off while related devices are injected or removed, so the
-                // rules for user-added cameras (no single removals, create rights, duplicates) do
+                // rules for user-added cameras (removal rights, create rights, duplicates) do
                 // not block these automatic changes, and so the CollectionChanged handler does not
                 // schedule another pass. The finally block turns validation back on even if a
                 // change throws.
