@@ -139,7 +139,7 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
                   expiry = RetentionExpiry;
                   // An unset expiry (MinValue) or the MaxValue sentinel is not a usable fixed
                   // date, so it defaults to one day from now in UTC.
-                  if (expiry == DateTime.MinValue || expiry == DateTime.MaxValue) {
+                  if (expiry == DateTime.MinValue || expiry == DateTime.MaxValue || expiry == Never) {
                     expiry = DateTime.UtcNow.AddDays(1.0);
                   }
                   break;
