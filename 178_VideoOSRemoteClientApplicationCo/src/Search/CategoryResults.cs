@@ -96,9 +96,9 @@ namespace VideoOS.RemoteClient.Application.Components.Search
 
             //update items
             UpdateObservableCollection.Update<ISearchItem>(items, itemsToShow, _searchItemComparer, offset, ref _itemCount);
-            // Keywords are paired by position, which assumes the update left the shown items in
-            // _currentMatches order.
-            items.Skip(offset).Take(_itemCount).Select((item, idx) => new {Item = item as ISearchItem<T>, Keywords = _currentMatches[idx].Keywords }).Where(m => m.Item != null).ForEach(m => m.Item.MatchingKeywordText = string.Join(Strings.KeywordListSeparator, m.Keywords));
+            // Keywords are paired with each shown item by finding its match in _currentMatches
+            // with the same comparer that placed the rows.
+            items.Skip(offset).Take(_itemCount).OfType<ISearchItem<T>>().Select(item => new {Item = item, Match = _currentMatches.FirstOrDefault(c => _searchItemComparer.Compare(c.SearchItem, item) == 0) }).Where(m => m.Match != null).ForEach(m => m.Item.MatchingKeywordText = string.Join(Strings.KeywordListSeparator, m.Match.Keywords));
             offset += _itemCount;
         }
 
@@ -118,7 +118,7 @@ namespace VideoOS.RemoteClient.Application.Components.Search
             if (!_headerItem.IsExpanded) itemsToShow = itemsToShow.Take(_options.CollapsedCount);
 
             UpdateObservableCollection.Update<ISearchItem>(items, itemsToShow, _searchItemComparer, offset, ref _itemCount);
-            items.Skip(offset).Take(_itemCount).OfType<ISearchItem<T>>().ForEach((item, idx) => item.MatchingKeywordText = string.Join(Strings.KeywordListSeparator, _currentMatches[idx].Keywords));
+            items.Skip(offset).Take(_itemCount).OfType<ISearchItem<T>>().Select(item => new {Item = item, Match = _currentMatches.FirstOrDefault(c => _searchItemComparer.Compare(c.SearchItem, item) == 0) }).Where(m => m.Match != null).ForEach(m => m.Item.MatchingKeywordText = string.Join(Strings.KeywordListSeparator, m.Match.Keywords));
             offset += _itemCount;
         }
 
