@@ -79,7 +79,8 @@ namespace VideoOS.Mobile.AdvancedThreading
 			}
 			catch(Exception e)
 			{
-                _ = e.Message;
+                _bCycling = false;
+                System.Diagnostics.Debug.WriteLine(e);
 			}
 		}
 
