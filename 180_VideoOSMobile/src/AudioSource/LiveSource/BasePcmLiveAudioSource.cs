@@ -28,12 +28,12 @@ namespace VideoOS.Mobile.AudioSource.LiveSource
                                          IStreamSourceSettings streamSourceSettings) : base(microphone)
         {
             PcmSourceSettings = pcmSourceSettings;
-            // _pcmLiveSource is still null here, so this does nothing. Settings are copied in
-            // CreateRsChannel.
+            // The base constructor has already called CreateRsChannel, so this copies the settings
+            // into the live source it made.
             SetPcmSourceSettings();
             _streamSourceSettings = streamSourceSettings;
-            // _pcmLiveSource is null during construction, so the corrector gets null settings. The
-            // truncate and cross-fade corrections then return without changing anything.
+            // CreateRsChannel ran before _streamSourceSettings was set, so the corrector is built
+            // again here; a reopened channel gets a new one from CreateRsChannel.
             _contentCorrector = StreamSourceSettingsHelper.CreatePcmContentCorrector(_streamSourceSettings, _pcmLiveSource?.PcmSourceSettings);
             _contentCorrector.OnCorrectedPcmContent += OnCorrectedPcmContent;
         }
@@ -76,13 +76,16 @@ namespace VideoOS.Mobile.AudioSource.LiveSource
             _pcmLiveSource = new PcmLiveSource(Item);
             _pcmLiveSource.ConnectTimeout = LiveSourceConfiguration.Instance.ToolkitConnectTimeout;
             SetPcmSourceSettings();
+            CloseContentCorrector();
+            _contentCorrector = StreamSourceSettingsHelper.CreatePcmContentCorrector(_streamSourceSettings, _pcmLiveSource.PcmSourceSettings);
+            _contentCorrector.OnCorrectedPcmContent += OnCorrectedPcmContent;
             LiveSource = _pcmLiveSource;
             return LiveSource != null;
         }
 
         /// <summary>
-        /// The corrector is detached and cleared, and it is not rebuilt in CreateRsChannel. Content
-        /// arriving after a reopen would hit a null corrector.
+        /// The corrector is detached and cleared; CreateRsChannel builds a new one when the channel
+        /// is opened again.
         /// </summary>
         public override bool CloseRsChannel()
         {
