@@ -86,7 +86,8 @@ namespace VideoOS.Mobile.Http
                 // file.
                 if (splitPath.Count == 0 || splitPath.Last() != file.Name)
                 {
-                    return HttpServerHelper.RedirectToAddress(httpContext, GetUrlFilePath(request, file.Name));
+                    var folderPath = splitPath.Count > 0 ? String.Join("/", splitPath) + "/" : String.Empty;
+                    return HttpServerHelper.RedirectToAddress(httpContext, GetUrlFilePath(request, folderPath + file.Name));
                 }
 
                 var extension = Path.GetExtension(file.Name);
