@@ -22,6 +22,7 @@ namespace VideoOS.Mobile.Http
             // Split always returns at least one element, so parts[0] exists even for an empty
             // input.
             element = parts.Any() ? parts[0] : string.Empty;
+            element = element.Replace("\\", "\\\\").Replace("\r", "\\r").Replace("\n", "\\n");
             builder.Append(element);
             builder.Append(JsonConstants.JsonValueEnd);
             return builder;
