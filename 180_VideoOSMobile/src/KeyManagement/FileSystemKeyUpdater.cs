@@ -28,21 +28,26 @@ namespace VideoOS.Mobile.KeyManagement
             if (_inProgress)
                 return;
             _inProgress = true;
-
-            foreach (var keyFile in
-                Directory.EnumerateFiles(_folder, _keyName, SearchOption.AllDirectories))
+            try
             {
-                try
+                foreach (var keyFile in
+                    Directory.EnumerateFiles(_folder, _keyName, SearchOption.AllDirectories))
                 {
-                    KeyProvider.UpdateKey(newPassword, oldPassword, keyFile);
-                }
-                catch (System.Exception ex)
-                {
-                    Log.Debug(MethodBase.GetCurrentMethod().Name, $"Failed to change key: {keyFile}");
-                    Log.Exception(ex);
+                    try
+                    {
+                        KeyProvider.UpdateKey(newPassword, oldPassword, keyFile);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        Log.Debug(MethodBase.GetCurrentMethod().Name, $"Failed to change key: {keyFile}");
+                        Log.Exception(ex);
+                    }
                 }
             }
-            _inProgress = false;
+            finally
+            {
+                _inProgress = false;
+            }
         }
     }
 }
