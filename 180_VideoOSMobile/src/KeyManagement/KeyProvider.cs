@@ -89,8 +89,17 @@ namespace VideoOS.Mobile.KeyManagement
                 key = new byte[KeySize];
                 SecureFile.Read(filePath, Encoding.UTF8.GetBytes(password), reader =>
                 {
-                    // A single Read call is trusted to fill all 32 bytes.
-                    reader.Read(key, 0, key.Length);
+                    // Read calls are repeated until all 32 bytes are filled.
+                    var offset = 0;
+                    while (offset < key.Length)
+                    {
+                        var read = reader.Read(key, offset, key.Length - offset);
+                        if (read <= 0)
+                        {
+                            throw new EndOfStreamException();
+                        }
+                        offset += read;
+                    }
                 });
             }
             catch (Exception ex)
@@ -138,7 +147,16 @@ namespace VideoOS.Mobile.KeyManagement
                 key = new byte[KeySize];
                 SecureFile.Read(filePath, Encoding.UTF8.GetBytes(oldPassword), reader =>
                 {
-                    reader.Read(key, 0, key.Length);
+                    var offset = 0;
+                    while (offset < key.Length)
+                    {
+                        var read = reader.Read(key, offset, key.Length - offset);
+                        if (read <= 0)
+                        {
+                            throw new EndOfStreamException();
+                        }
+                        offset += read;
+                    }
                 });
                 // Create overwrites in place, so a failure during the write can leave the file
                 // unreadable with either password.
