@@ -209,13 +209,14 @@ namespace VideoOS.Mobile.KeyManagement
                     {
                         try
                         {
-                            // A subscriber that throws is only logged; it does not stop the others
-                            // or prevent the old password from being deleted.
+                            // A subscriber that throws is logged; it does not stop the others, but
+                            // it keeps the old password so a later Start can retry.
                             s.PasswordChanged(_passwordProvider.ReadPassword(), _oldPasswordProvider.ReadPassword());
                         }
                         catch (Exception e)
                         {
                             Log.Exception(e);
+                            throw;
                         }
                     }))
                 );
