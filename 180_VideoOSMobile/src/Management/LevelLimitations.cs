@@ -138,10 +138,8 @@ namespace VideoOS.Mobile.Management
                 }
                 else
                 {
-                    // A null set against a non-null bandwidth always gives -1, whichever side is
-                    // null. Two such levels each compare as less than the other, so sorting by
-                    // this comparison can be inconsistent.
-                    compareValue = -1;
+                    // A null bandwidth sorts before a non-null one.
+                    compareValue = _bandwidthThreshold == null ? -1 : 1;
                 }
             }
             if (compareValue == 0)
