@@ -70,9 +70,9 @@ namespace VideoOS.Mobile.Management
 
         private void SetAtIndex(int index, UserType type)
         {
-            // The new bits are OR-ed into the slot without clearing it first, so writing to a slot
-            // that is already set merges the old and new bits. Call Clear before reassigning.
-            UserTypeLogOrder |= ((uint)type << (index * BitsPerByte));
+            // The slot is cleared before the new bits are OR-ed in, so writing to a slot
+            // that is already set replaces the old value.
+            UserTypeLogOrder = (UserTypeLogOrder & ~(ByteMask << (index * BitsPerByte))) | ((uint)type << (index * BitsPerByte));
         }
 
         /// <summary>
