@@ -129,7 +129,10 @@ namespace VideoOS.Mobile.MetaChannel
             // CopyParams does nothing if Playback was never set.
             CheckParams(outParams, item.Authorization, authorStrings);
             CopyParams(outParams, "Playback", "Sequences");
-            CheckParams(outParams, item.Authorization, "Sequences", "GetSequences");
+            if (item.Authorization != null)
+            {
+                CheckParams(outParams, item.Authorization, "Sequences", "GetSequences");
+            }
         }
 
         /// <summary>
