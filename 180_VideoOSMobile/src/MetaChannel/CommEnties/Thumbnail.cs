@@ -23,9 +23,9 @@ namespace VideoOS.Mobile.MetaChannel.CommEnties
         {
             // Throws when Binary is null or not valid Base64.
             byte[] data = Convert.FromBase64String(Binary);
+            // The stream is left open, as GDI+ reads from it for the bitmap's lifetime.
             MemoryStream ms = new MemoryStream(data);
             Bitmap retVal = new Bitmap(ms);
-            ms.Dispose();
             return retVal;
         }
 	}
