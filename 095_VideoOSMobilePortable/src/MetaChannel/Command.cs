@@ -656,13 +656,14 @@ namespace VideoOS.Mobile.Portable.MetaChannel
             switch (tType)
             {
                 case ParamsType.Input:
-                    // Only the input list is cleared first. Output entries are appended to any
-                    // that already exist, which can duplicate names.
+                    // Both lists are cleared first, so converting replaces the parameters already
+                    // there.
                     InputParams.Clear();
                     paramList = InputParams;
                     dict = InputDictionary;
                     break;
                 case ParamsType.Output:
+                    OutputParams.Clear();
                     paramList = OutputParams;
                     dict = OutputDictionary;
                     break;
@@ -671,8 +672,7 @@ namespace VideoOS.Mobile.Portable.MetaChannel
                     dict = new Dictionary<string, string>();
                     break;                
             }
-            // If the dictionary was never built, the list is returned unchanged (input is left
-            // empty after the clear).
+            // If the dictionary was never built, the list is left empty after the clear.
             if (dict != null)
             {
                 if (paramList != null)

@@ -338,13 +338,14 @@ namespace VideoOS.Mobile.MetaChannel
             switch (tType)
             {
                 case ParamsType.Input:
-                    // Input is cleared first but Output is not, so converting Output appends to
-                    // the parameters already there.
+                    // Both Input and Output are cleared first, so converting replaces the
+                    // parameters already there.
                     InputParams.Clear();
                     list = InputParams;
                     dict = InputDictionary;
                     break;
                 case ParamsType.Output:
+                    OutputParams.Clear();
                     list = OutputParams;
                     dict = OutputDictionary;
                     break;
@@ -353,8 +354,8 @@ namespace VideoOS.Mobile.MetaChannel
                     dict = new Dictionary<string, string>();
                     break;
             }
-            // A dictionary that was never built leaves the list as is, which for Input means
-            // empty.
+            // A dictionary that was never built leaves the list as is, which for either type
+            // means empty.
             if (dict != null && list != null)
             {
                 // Parameter order follows the dictionary's enumeration, not the order the
