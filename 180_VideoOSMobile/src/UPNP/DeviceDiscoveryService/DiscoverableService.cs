@@ -183,13 +183,13 @@ namespace VideoOS.Mobile.UPNP.DeviceDiscoveryService
 
                 string senderString = null;
                 var data = client.EndReceive(result, ref senderString);
-                // Expects "address:port". An IPv6 sender with colons in the address fails to
-                // parse, leaving endPoint null. A missing port throws, which also skips the rearm
-                // below.
-                var senderParts = senderString.Split(":".ToCharArray());
+                // Expects "address:port". The port follows the last colon, so IPv6 addresses with
+                // colons (optionally in brackets) parse too. An unparsable sender leaves endPoint null.
+                var separator = senderString.LastIndexOf(':');
                 IPEndPoint endPoint = null;
-                if (System.Net.IPAddress.TryParse(senderParts[0], out var ip) &&
-                    int.TryParse(senderParts[1], out var port))
+                if (separator > 0 &&
+                    System.Net.IPAddress.TryParse(senderString.Substring(0, separator).Trim('[', ']'), out var ip) &&
+                    int.TryParse(senderString.Substring(separator + 1), out var port))
                 {
                     endPoint = new IPEndPoint(ip, port);
                 }
@@ -201,6 +201,27 @@ namespace VideoOS.Mobile.UPNP.DeviceDiscoveryService
                 {
                     ProcessData(data, client, endPoint);
                 }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(MethodBase.GetCurrentMethod().Name, ex.Message);
+                RestartReceive(result.AsyncState as IMulticastClient);
+            }
+        }
+
+        private void RestartReceive(IMulticastClient client)
+        {
+            lock (_lockObject)
+            {
+                if (client == null || !_dictionary.ContainsValue(client))
+                {
+                    return;
+                }
+            }
+
+            try
+            {
+                client.BeginReceive(RequestCallback, client);
             }
             catch (Exception ex)
             {
