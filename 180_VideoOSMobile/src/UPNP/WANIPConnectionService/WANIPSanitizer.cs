@@ -11,8 +11,8 @@ namespace VideoOS.Mobile.Upnp.WANIPConnectionService
     public class WANIPSanitizer
     {
         /// <summary>
-        /// The wildcard remote host is allowed for additions. The delete check below does not list
-        /// it, so there it must pass as a host name.
+        /// The wildcard remote host is allowed for additions. The delete check below accepts
+        /// it as well.
         /// </summary>
         public const string ValidRemoteHost = "*";
         
@@ -51,7 +51,7 @@ namespace VideoOS.Mobile.Upnp.WANIPConnectionService
             return (string.IsNullOrEmpty(mapping.NewProtocol) ||
                     mapping.NewProtocol.Equals(ProtocolType.Tcp.ToString(), StringComparison.CurrentCultureIgnoreCase) ||
                     mapping.NewProtocol.Equals(ProtocolType.Udp.ToString(), StringComparison.CurrentCultureIgnoreCase)) &&
-                   (string.IsNullOrEmpty(mapping.NewRemoteHost) || Uri.CheckHostName(mapping.NewRemoteHost) != UriHostNameType.Unknown);
+                   (string.IsNullOrEmpty(mapping.NewRemoteHost) || mapping.NewRemoteHost.Equals(ValidRemoteHost) || Uri.CheckHostName(mapping.NewRemoteHost) != UriHostNameType.Unknown);
         }
     }
 }
