@@ -57,8 +57,9 @@ namespace VideoOS.Mobile.Utilities
         {
             _startTime = time.ToUniversalTime();
             _clockDirection = direction;
-            // Stop only clears the flag, and Start cannot rerun an already started Task, so the
-            // restart does not create a new tick loop. The ticksPerSecond argument is ignored.
+            _ticksPerSecond = ticksPerSecond;
+            // Stop only clears the flag; Start creates a new tick loop when the previous task
+            // has already been started.
             Stop();
             Start();
         }
@@ -76,6 +77,11 @@ namespace VideoOS.Mobile.Utilities
             if (!_isRunning)
             {
                 _isRunning = true;
+                if (_tickTask != null && _tickTask.Status != TaskStatus.Created)
+                {
+                    tokenSource = new CancellationTokenSource();
+                    _tickTask = new Task(Run, tokenSource.Token, TaskCreationOptions.LongRunning);
+                }
                 _tickTask?.Start();
             }
         }
@@ -91,7 +97,7 @@ namespace VideoOS.Mobile.Utilities
             DateTime checkTimer = DateTime.UtcNow;
 
             TimeSpan totalTicksInterval = new TimeSpan();
-            while (_isRunning)
+            while (_isRunning && Task.CurrentId == _tickTask.Id)
             {
                 // Integer milliseconds per tick; a zero rate throws, and rates above 1000 give a
                 // zero step.
@@ -113,7 +119,7 @@ namespace VideoOS.Mobile.Utilities
 
                 _currentTime = _clockDirection == ClockDirection.Forward ? _currentTime.Add(TimeSpan.FromMilliseconds(timeout)) : _currentTime.Add(-TimeSpan.FromMilliseconds(timeout));
                 // Rechecked so no tick is raised after Stop was called during the wait.
-                if (_isRunning)
+                if (_isRunning && Task.CurrentId == _tickTask.Id)
                 {
                     Tick?.Invoke(_currentTime);
                 }
