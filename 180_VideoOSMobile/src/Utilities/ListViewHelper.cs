@@ -7,10 +7,10 @@ namespace VideoOS.Mobile.Utilities
 		public static string GetSelectionText(ListView listView)
 		{
 			string resultText = "";
-			// CopyTo throws if more than one item is selected, and with none the zero default
-			// selects index 0 when the list has items.
-			int[] selectedIndices = new int[1];
-			listView.SelectedIndices.CopyTo(selectedIndices, 0);
+			// Takes the first selected index; -1 stands for no selection.
+			int[] selectedIndices = new int[] { -1 };
+			if (listView.SelectedIndices.Count > 0)
+				selectedIndices[0] = listView.SelectedIndices[0];
 			if (selectedIndices[0] >= 0 && selectedIndices[0] < listView.Items.Count)
 				resultText = listView.Items[selectedIndices[0]].Text;
 			return resultText;
