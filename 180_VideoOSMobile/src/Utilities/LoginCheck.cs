@@ -107,6 +107,10 @@ namespace VideoOS.Mobile.Utilities
 			{
 				return LoginCheckResult.LoginFailedServerNotFound;
 			}
+			catch (ArgumentException)
+			{
+				return LoginCheckResult.InvalidServerUriFormat;
+			}
 
 			return LoginCheckResult.LoginSuccess;
 		}
