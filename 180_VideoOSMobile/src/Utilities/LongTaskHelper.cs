@@ -68,14 +68,16 @@ namespace VideoOS.Mobile.Utilities
 
 		public void Execute()
 		{
-			IsNextExecutionNeeded = true;
-
-			if(!IsRunning)
+			lock(_lockObject)
 			{
-				IsNextExecutionNeeded = false;
-				Task.Factory.StartNew(DoAction, _token);
+				IsNextExecutionNeeded = true;
 
-				IsRunning = false;
+				if(!IsRunning)
+				{
+					IsNextExecutionNeeded = false;
+					IsRunning = true;
+					Task.Factory.StartNew(DoAction, _token);
+				}
 			}
 		}
 
@@ -97,7 +99,21 @@ namespace VideoOS.Mobile.Utilities
 				    Log.Debug(MethodBase.GetCurrentMethod().Name, e.Message);
 			    }
             }
-			while(IsNextExecutionNeeded);
+			while(ContinueOrStop());
+		}
+
+		private bool ContinueOrStop()
+		{
+			lock(_lockObject)
+			{
+				if(_isNextExecutionNeeded)
+				{
+					return true;
+				}
+
+				_isRunning = false;
+				return false;
+			}
 		}
 	}
 }
