@@ -56,11 +56,13 @@ namespace VideoOS.Mobile.Utilities
             // A fresh random IV per write, so the same data and key give different files.
             var iv = GetAesIv();
             var key = GetAesKey(encryptionKey);
+            var opened = false;
 
             try
             {
                 using (var fileStream = new FileStream(fileName, mode))
                 {
+                    opened = true;
                     fileStream.Write(iv, 0, iv.Length);
                     using (var aes = GetCryptoProvider(iv, key))
                     using (var encryptor = aes.CreateEncryptor())
@@ -74,11 +76,11 @@ namespace VideoOS.Mobile.Utilities
             }
             catch (Exception)
             {
-                // On any failure the file is deleted, whatever the mode, and the original
+                // On any failure after the file was opened it is deleted, whatever the mode, and the original
                 // exception is rethrown; a failed delete is only logged.
                 try
                 {
-                    if (File.Exists(fileName))
+                    if (opened && File.Exists(fileName))
                     {
                         File.Delete(fileName);
                     }
