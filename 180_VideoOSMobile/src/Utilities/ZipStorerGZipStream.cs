@@ -27,9 +27,8 @@ namespace VideoOS.Mobile.Utilities
         public static ZipStorerGZipStream Open(string fileName)
         {
             ZipStorerGZipStream zip = new ZipStorerGZipStream();
-            // File.OpenWrite keeps the existing bytes and starts writing at position 0. Output
-            // shorter than the old file leaves the old tail in place.
-            zip._zipFile = File.OpenWrite(fileName);
+            // FileMode.Create truncates an existing file, so no old bytes remain after the new data.
+            zip._zipFile = File.Open(fileName, FileMode.Create, FileAccess.Write);
             return zip;
         }
 
@@ -39,9 +38,9 @@ namespace VideoOS.Mobile.Utilities
         {
             using (FileStream fs = File.OpenRead(pathName))
             {
-                // This GZipStream is not opened with leaveOpen, so disposing it also closes
-                // _zipFile. After one call the file stream is closed.
-                using (GZipStream gStream = new GZipStream(this._zipFile, CompressionMode.Compress))
+                // This GZipStream is opened with leaveOpen, so disposing it keeps
+                // _zipFile open for later calls.
+                using (GZipStream gStream = new GZipStream(this._zipFile, CompressionMode.Compress, true))
                 {
                     fs.CopyTo(gStream);
                 }
