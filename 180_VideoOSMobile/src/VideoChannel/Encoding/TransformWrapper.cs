@@ -198,9 +198,9 @@ namespace VideoOS.Mobile.VideoChannel.Encoding
 
         ~TransformWrapper()
         {
-            // Runs with disposing true even from the finalizer, so StopAndWait and member disposal
-            // can run on the finalizer thread.
-            Dispose(true);
+            // Runs with disposing false from the finalizer, so StopAndWait and member disposal
+            // do not run on the finalizer thread.
+            Dispose(false);
         }
                 
         public void Dispose()
