@@ -191,9 +191,8 @@ namespace VideoOS.Mobile.VideoChannel
         {
             try
             {
-                // Despite its name, this reads the value as seconds, while ConvertToCommand writes
-                // TotalMilliseconds. A TimeSpan of 2 s is written as "2000" and read back as 2000
-                // s.
+                // Despite its name, this reads the value as seconds, as ConvertToCommand writes it and
+                // the protocol carries it. A TimeSpan of 2 s is written as "2" and read back as 2 s.
                 ParamsHelper.Convertion<TimeSpan> timeMiliToTimeSpan = (string x) => TimeSpan.FromSeconds(Convert.ToDouble(x));
 
                 // Resetting the mask means values from a previous initialisation do not count as
@@ -236,8 +235,8 @@ namespace VideoOS.Mobile.VideoChannel
             try
             {
                 ParamsHelper.ConvToString<SequenceParamsHelper.SequenceType> strSeqTypeConv = x => x.GetDescription();
-                // Intervals go out as milliseconds, for example 1.5 s becomes "1500".
-                ParamsHelper.ConvToString<TimeSpan> timeSpanToTimeMiliConv = x => x.TotalMilliseconds.ToString();
+                // Intervals go out as seconds, for example 1.5 s becomes "1.5".
+                ParamsHelper.ConvToString<TimeSpan> timeSpanToTimeMiliConv = x => x.TotalSeconds.ToString();
 
                 tCommand.ConvertToDictionary(Command.ParamsType.Input);
 
