@@ -499,9 +499,10 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 (uint)StreamParamsHelper.StreamParamMask.StreamType, ref _paramMask);
             tAnother.SetField(ref _byteOrder, ref tAnother._byteOrder,
                 (uint)StreamParamsHelper.StreamParamMask.ByteOrder, ref _paramMask);
-            // This runs whatever tAnother's mask holds, so the StreamId bit always ends up set,
-            // even when tAnother never had a stream id.
-            VideoId = tAnother.VideoId;
+            // Setting VideoId through the property copies it and sets its bit only when tAnother
+            // set it.
+            if (tAnother.CheckForMask(StreamParamsHelper.StreamParamMask.StreamID))
+                VideoId = tAnother.VideoId;
         }
         /// <summary>
         /// Inits from another.
