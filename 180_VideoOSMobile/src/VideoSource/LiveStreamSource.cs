@@ -50,6 +50,10 @@ namespace VideoOS.Mobile.VideoSource
         public virtual bool CloseRsChannel()
         {
             bool retVal = LiveSource != null;
+            lock (_mutex)
+            {
+                StopStreaming();
+            }
             LiveSource?.Close();
             LiveSource = null;
             return retVal;
@@ -229,9 +233,9 @@ namespace VideoOS.Mobile.VideoSource
 
         ~LiveStreamSource()
         {
-            // The finalizer passes true, so Stop and CloseRsChannel also run on the finalizer
+            // The finalizer passes false, so Stop and CloseRsChannel do not run on the finalizer
             // thread.
-            Dispose(true);
+            Dispose(false);
         }
 
         private bool _disposed;

@@ -99,6 +99,10 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
         public virtual bool CloseRsChannel()
         {
             var retVal = LiveSource != null;
+            lock (_mutex)
+            {
+                StopStreaming();
+            }
             
             if (LiveSource != null)
                 LiveSource.Close();
@@ -282,9 +286,9 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
         /// </summary>
         ~LiveVideoSource()
         {
-            // The finalizer passes true, so Stop and CloseRsChannel also run on the finalizer
+            // The finalizer passes false, so Stop and CloseRsChannel do not run on the finalizer
             // thread when Dispose was never called.
-            Dispose(true);
+            Dispose(false);
         }
 
         /// <summary>

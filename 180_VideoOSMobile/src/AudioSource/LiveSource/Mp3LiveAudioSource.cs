@@ -47,7 +47,8 @@ namespace VideoOS.Mobile.AudioSource.LiveSource
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
-            Disposing.DisposeMember(ref _audioEncoder);
+            if (disposing)
+                Disposing.DisposeMember(ref _audioEncoder);
         }
     }
 }
