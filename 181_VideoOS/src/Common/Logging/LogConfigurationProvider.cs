@@ -58,10 +58,10 @@ namespace VideoOS.Common.Logging
         public IEnumerable<ITargetConfiguration> TargetConfigurations => _targetConfigurations ??= GetTargetConfigurations();
 
         /// <inheritdoc/>
-        public bool LogAsync => _persistedLogConfiguration.LogAsync;
+        public bool LogAsync { get { EnsureConfiguration(); return _persistedLogConfiguration.LogAsync; } }
 
         /// <inheritdoc/>
-        public IEnumerable<string> MessageSuppressingKeyWords => _persistedLogConfiguration.MessageSuppressingKeyWords;
+        public IEnumerable<string> MessageSuppressingKeyWords { get { EnsureConfiguration(); return _persistedLogConfiguration.MessageSuppressingKeyWords; } }
 
         private void EnsureConfiguration()
         {
