@@ -76,10 +76,12 @@ namespace VideoOS.Common.Logging
                         throw new ArgumentException($"Unknown inheriter of ILogConfiguration: {logConfiguration.GetType()}");
                 }
                 target.Name = targetConfiguration.Name;
-                // The async wrapper goes into the returned list, but the rule and the
-                // configuration below use the unwrapped target.
-                targets.Add(logConfiguration.LogAsync ? CreateAsyncTarget(target) : target);
-                var loggingRule = new LoggingRule(loggerName, GetLogLevel(targetConfiguration), target);
+                // The async wrapper, when enabled, goes into the returned list, the rule and the
+                // configuration below.
+                var effectiveTarget = logConfiguration.LogAsync ? CreateAsyncTarget(target) : target;
+                effectiveTarget.Name = targetConfiguration.Name;
+                targets.Add(effectiveTarget);
+                var loggingRule = new LoggingRule(loggerName, GetLogLevel(targetConfiguration), effectiveTarget);
                 // Rules for a named logger stop further rule matching, so those messages do not
                 // also reach the "*" targets.
                 if (loggerName != "*")
@@ -94,7 +96,7 @@ namespace VideoOS.Common.Logging
                 }
                 // Allow logging if not explictly turned off...
                 loggingRule.FilterDefaultAction = FilterResult.Log;
-                nlogConfiguration.AddTarget(target);
+                nlogConfiguration.AddTarget(effectiveTarget);
                 nlogConfiguration.LoggingRules.Add(loggingRule);
             }
             return targets;
