@@ -108,11 +108,16 @@ namespace VideoOS.Diagnostics.Logging
                     throw new ArgumentException($"Unknown inheriter of {nameof(ILogConfiguration)}: {logConfiguration.GetType()}");
                 }
 
-                // Sets the name on the inner target; the async wrapper added next gets no name of
-                // its own.
+                // Sets the name on the inner target; the async wrapper added next gets the same name.
                 target.Name = targetConfiguration.Name;
 
-                createdTargets.Add(logConfiguration.LogAsync ? CreateAsyncTarget(target) : target);
+                if (logConfiguration.LogAsync)
+                {
+                    target = CreateAsyncTarget(target);
+                    target.Name = targetConfiguration.Name;
+                }
+
+                createdTargets.Add(target);
 
                 // Level is a minimum: Warn logs Warn and Error.
                 LoggingRule rule = new LoggingRule(loggerName, GetLogLevel(targetConfiguration), target); //meta: not the same as TargetConfiguration.LogLevel
