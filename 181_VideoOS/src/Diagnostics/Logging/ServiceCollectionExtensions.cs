@@ -56,10 +56,11 @@ namespace VideoOS.Diagnostics.Logging
             // next.
             services.AddSingleton(typeof(Microsoft.Extensions.Logging.ILogger<>), typeof(Microsoft.Extensions.Logging.Logger<>));
 
-            // Two separate singleton registrations, so the two interfaces each get their own
-            // LoggerFactory with its own NLog factory and targets.
-            services.AddSingleton<Microsoft.Extensions.Logging.ILoggerFactory, LoggerFactory>();
-            services.AddSingleton<ILoggerFactory, LoggerFactory>();
+            // One LoggerFactory singleton shared by both interfaces, so there is a single
+            // NLog factory and one set of targets.
+            services.AddSingleton<LoggerFactory>();
+            services.AddSingleton<Microsoft.Extensions.Logging.ILoggerFactory>(sp => sp.GetRequiredService<LoggerFactory>());
+            services.AddSingleton<ILoggerFactory>(sp => sp.GetRequiredService<LoggerFactory>());
 
             //meta: by creating explicitly the Microsoft ILogger instance, materialising it. The logger will be wired up to our ILoggerFactory, 
             //also as it has an parameter of creating a named logger it also needs to be registered explicitly.
