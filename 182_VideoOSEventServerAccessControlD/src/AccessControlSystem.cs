@@ -1546,6 +1546,11 @@ namespace VideoOS.EventServer.AccessControl.Domain
                         }
 
                         var serializedValue = acProperty.Value;
+                        if (string.IsNullOrEmpty(serializedValue))
+                        {
+                            break;
+                        }
+
                         // The marker prefix is stripped only when present. The encrypted value and
                         // the plugin value both come from the unprefixed text, while the
                         // dictionary key keeps the original text, prefix included.
