@@ -161,7 +161,7 @@ namespace VideoOS.EventServer.AccessControl.Domain.EventRuleActions.Provider
                 }
             }
 
-            // The shared root folder is added only when a system exists, and after the system
+            // The shared root folder is added only when a system exists, and ahead of the system
             // folders that point to it.
             if (_accessControlManager.GetAccessControlSystems().Any())
             {
@@ -172,7 +172,7 @@ namespace VideoOS.EventServer.AccessControl.Domain.EventRuleActions.Provider
                                                           true,
                                                           AccessControlKind.AccessControlEventSourceKind,
                                                           true);
-                eventSources.Add(eventSource);
+                eventSources.Insert(0, eventSource);
             }
             
             var accessRequestNotificationReqEventSources = new List<EventSource>();
