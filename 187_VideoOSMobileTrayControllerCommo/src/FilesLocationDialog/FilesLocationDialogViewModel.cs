@@ -233,6 +233,12 @@ namespace VideoOS.Mobile.TrayController.Common.FilesLocationDialog
                     folderState = 
                         exportProcStatus == "Yes" ? ChangeFolderStates.Processing : ChangeFolderStates.Waiting;
                 }
+                else
+                {
+                    folderState = ChangeFolderStates.Unreachable;
+                    UpdateMoveProgress(moveProcStatus, folderState);
+                    break;
+                }
                 UpdateMoveProgress(moveProcStatus, folderState);
             }
         }
