@@ -143,7 +143,8 @@ namespace VideoOS.Mobile.TrayController.Common
                 var verticalYPos = BmpHeight - 1;
                 for (var i = HorizontalGridLineCount; i >= 0; i--)
                 {
-                    _graphBitmap.SetPixel(BmpWidth - 1, verticalYPos, _gridlinePen.Color);
+                    if (verticalYPos >= 0)
+                        _graphBitmap.SetPixel(BmpWidth - 1, verticalYPos, _gridlinePen.Color);
                     verticalYPos -= _gridStep;
                 }
                 _gridOffset += 1;
