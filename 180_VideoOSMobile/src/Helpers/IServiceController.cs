@@ -15,6 +15,10 @@ namespace VideoOS.Mobile.Helpers
         void Stop();
 
         void WaitForStatus(ServiceControllerStatus desiredStatus);
+
+        ServiceControllerStatus Status { get; }
+
+        void Refresh();
     }
 
     /// <summary>The service control manager's service of the given name.</summary>
@@ -34,5 +38,9 @@ namespace VideoOS.Mobile.Helpers
         public void Stop() => _serviceController.Stop();
 
         public void WaitForStatus(ServiceControllerStatus desiredStatus) => _serviceController.WaitForStatus(desiredStatus);
+
+        public ServiceControllerStatus Status => _serviceController.Status;
+
+        public void Refresh() => _serviceController.Refresh();
     }
 }

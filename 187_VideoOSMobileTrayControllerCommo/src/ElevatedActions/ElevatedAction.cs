@@ -123,7 +123,15 @@ namespace VideoOS.Mobile.TrayController.Common.ElevatedActions
             try
             {
                 sc.Start();
-                sc.WaitForStatus(ServiceControllerStatus.Running);
+                // Wait until start finish, or until the service falls back to stopped
+                sc.Refresh();
+                while (sc.Status != ServiceControllerStatus.Running && sc.Status != ServiceControllerStatus.Stopped)
+                {
+                    Thread.Sleep(250);
+                    sc.Refresh();
+                }
+                if (sc.Status == ServiceControllerStatus.Stopped)
+                    ReportErrorCannotFindDevice(serviceName);
             }
             catch (Exception ex)
             {

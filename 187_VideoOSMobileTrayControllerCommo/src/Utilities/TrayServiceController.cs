@@ -81,8 +81,15 @@ namespace VideoOS.Mobile.TrayController.Common.Utilities
             {
                 // Start service
                 _mSvc.Start();
-                // Wait until start finish
-                _mSvc.WaitForStatus(ServiceControllerStatus.Running);
+                // Wait until start finish, or until the service falls back to stopped
+                _mSvc.Refresh();
+                while (_mSvc.Status != ServiceControllerStatus.Running && _mSvc.Status != ServiceControllerStatus.Stopped)
+                {
+                    Thread.Sleep(250);
+                    _mSvc.Refresh();
+                }
+                if (_mSvc.Status == ServiceControllerStatus.Stopped)
+                    TrayUtil.ReportError(string.Format(Messages.MsgErrorFindingService, _shortServiceName));
             }
             catch (Exception e)
             {
