@@ -106,7 +106,7 @@ namespace VideoOS.IO.Drivers
             // it.
             lock (_processLock)
             {
-                if (_proxyState != ProxyState.Working)
+                if (_proxyState != ProxyState.Working && _proxyState != ProxyState.NotStarted)
                 {
                     var message = $@"Proxy not operational - ProxyState: {_proxyState}, MaxHardwarePerProcess: {MaxHardwarePerProcess}, retry: {retry}";
                     Logger.LogError(message);
