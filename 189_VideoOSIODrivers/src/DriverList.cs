@@ -424,6 +424,7 @@ namespace VideoOS.IO.Drivers
             if (!cacheWasUsed)
             {
                 var installedDrivers = BuildDDCCDriverList();
+                if (installedDrivers != null)
                 using (var nativeDriverInfo = new NativeDriverInfo())
                 {
                     cache.WriteDrivers(
@@ -475,8 +476,13 @@ namespace VideoOS.IO.Drivers
                 throw;
             }
 
-            // If QueryDrivers returns false, driverList may still be null here and this loop would
-            // throw to the caller of the native scan.
+            // If QueryDrivers returns false, driverList may still be null here; null is returned
+            // so the native scan adds no drivers from this pass.
+            if (driverList == null)
+            {
+                return null;
+            }
+
             foreach (var driver in driverList.Items)
             {
                 // A null group becomes empty so the name update below can read its length.
