@@ -579,6 +579,7 @@ namespace VideoOS.IO.Drivers
                 if (!supressSettingsChangedErrorEvents)
                 {
                     supressSettingsChangedErrorEvents = true;
+                    OnHardwareDriverEvent(this, new DriverEventArgs(Id, DriverEventDefinitions.HardwareSettingsChangedErrorEventID, false, e));
                 }
             }
         }
