@@ -66,13 +66,13 @@ namespace VideoOS.IO.Drivers.Utility
             Process process = null;
             var processStartAttemptsCount = 0;
 
-            // Ends on the deadline set after the last start, or once the allowed number of starts
-            // has been used.
-            while (DateTime.UtcNow < processStartEnd && processStartAttemptsCount < _processStartAttempts)
+            // Ends on the deadline set after the last start; no start is made once the allowed
+            // number of starts has been used.
+            while (DateTime.UtcNow < processStartEnd)
             {
                 // A new process is started only when there is none or the previous one has exited;
                 // every start resets the deadline and counts as one attempt.
-                if (TryRestart(ref process))
+                if (processStartAttemptsCount < _processStartAttempts && TryRestart(ref process))
                 {
                     processStartEnd = DateTime.UtcNow + _timeout;
                     ++processStartAttemptsCount;
@@ -88,7 +88,7 @@ namespace VideoOS.IO.Drivers.Utility
                 }
             }
 
-            // This will be executed only if there is an timeout (the communication does not succeeded during the restart time limit) or if number of restarts reaches it's maximum.
+            // This will be executed only if there is an timeout (the communication does not succeeded during the restart time limit after the last allowed start).
             TryDispose(process);
             // Null means the process never answered in time; its handle has already been disposed,
             // though the process itself may still be running.
