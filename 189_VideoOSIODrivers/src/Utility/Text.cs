@@ -75,9 +75,8 @@ namespace VideoOS.IO.Drivers.Utility
                 // newline is not matched. Matching ignores case.
                 Regex pattern = new Regex(string.Format(CultureInfo.InvariantCulture, @"^{0}\s*=(.*?)[\n|\r]", name), RegexOptions.Multiline | RegexOptions.IgnoreCase);
                 Match match = pattern.Match(text);
-                // Groups.Count is always above zero even when nothing matched. A missing name
-                // gives an empty string, not null.
-                if (match.Groups.Count > 0)
+                // A missing name gives null.
+                if (match.Success)
                 {
                     values[index] = match.Groups[1].Value.Trim();
                 }
@@ -88,7 +87,7 @@ namespace VideoOS.IO.Drivers.Utility
 
                 // Matching double quotes around a value are removed. For "\"abc\"" the result is
                 // "abc". A lone quote character also passes this test.
-                if (values[index].EndsWith("\"", StringComparison.Ordinal) && values[index].StartsWith("\"", StringComparison.Ordinal))
+                if (values[index] != null && values[index].EndsWith("\"", StringComparison.Ordinal) && values[index].StartsWith("\"", StringComparison.Ordinal))
                 {
                     values[index] = values[index].Substring(1, values[index].Length - 2);
                 }
