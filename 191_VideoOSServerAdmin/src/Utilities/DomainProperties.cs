@@ -109,9 +109,14 @@ namespace VideoOS.Server.Admin.Utilities
         internal static DomainProperties GetDomainProperties(string domain)
         {
             DomainProperties dp;
-            // A fast path without the lock; the lookup is repeated under the lock before anything
+            bool found;
+            // A first lookup under the lock; it is repeated under the lock before anything
             // is created.
-            if (_domainNames.TryGetValue(domain, out dp))
+            lock (_domainPropertiesLock)
+            {
+                found = _domainNames.TryGetValue(domain, out dp);
+            }
+            if (found)
             {
                 return dp;
             }
@@ -141,7 +146,12 @@ namespace VideoOS.Server.Admin.Utilities
         {
             DomainProperties dp;
             string sid = new SecurityIdentifier(binarySid, 0).Value;
-            if (_domainSids.TryGetValue(sid, out dp))
+            bool found;
+            lock (_domainPropertiesLock)
+            {
+                found = _domainSids.TryGetValue(sid, out dp);
+            }
+            if (found)
             {
                 return dp;
             }
