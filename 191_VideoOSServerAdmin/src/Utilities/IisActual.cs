@@ -116,12 +116,24 @@ namespace VideoOS.Server.Admin.Utilities
         /// <returns>True if the website has a secure binding on this port and false on any other bindings</returns>
         private bool HasSecureBindings(string websiteId, int httpsPort)
         {
-            HttpsBindingInformation info = CheckSecureBindingsAndGetHttpsPort(websiteId);
+            try
+            {
+                using (ServerManager serverManager = new ServerManager())
+                {
+                    Site site = FindSiteByID(serverManager, websiteId);
 
-            //Do we have a http binding and is it the port we want to connect to?
-            if (info.HasBinding && info.Port == httpsPort)
-                return true;
-            return false;
+                    //Do we have a http binding and is it the port we want to connect to?
+                    return site != null && site.Bindings
+                        .Where(b => string.Equals(b.Protocol, Uri.UriSchemeHttps, StringComparison.OrdinalIgnoreCase))
+                        .Select(b => ParseBindingToPort(b.BindingInformation))
+                        .Any(p => p.HasBinding && p.Port == httpsPort);
+                }
+            }
+            catch (COMException ex)
+            {
+                // throw a better exception if a COM exception is generated here.
+                throw new ServerAdminException(IISHelper_Resources.Error_Get_secure_bindings, ex);
+            }
         }
 
         /// <summary>
