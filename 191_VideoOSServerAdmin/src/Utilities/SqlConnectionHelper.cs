@@ -78,6 +78,10 @@ namespace VideoOS.Server.Admin.Utilities
             dbServer = dbServer.Split(new char[] { '\\', ',' }, StringSplitOptions.RemoveEmptyEntries)
                 .First();
 
+            // "." and "(local)" are shorthand for the local server and are not DNS names.
+            if (dbServer == "." || string.Equals(dbServer, "(local)", StringComparison.OrdinalIgnoreCase))
+                return true;
+
             return IsSameSystem("localhost", dbServer);
         }
 
