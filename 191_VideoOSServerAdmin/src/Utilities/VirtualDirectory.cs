@@ -238,8 +238,11 @@ namespace VideoOS.Server.Admin.Utilities
             // Only the first default document is kept; SetDefaultDoc later replaces the whole list
             // with that one entry.
             DefaultDoc = EnableDefaultDoc
-                ? webSection.DefaultDocument.GetCollection()?.FirstOrDefault()?.ToString()
+                ? webSection.DefaultDocument.GetCollection(CollectionName.Files)?.FirstOrDefault()?.GetAttributeValue(AttributeName.Value)?.ToString()
                 : null;
+
+            EnableDirectoryBrowsing =
+                (bool) webSection.DirectoryBrowse.GetAttributeValue(AttributeName.Enabled);
 
             var accessPolicy =
                 (AccessPolicy) webSection.Handlers.GetAttributeValue(
