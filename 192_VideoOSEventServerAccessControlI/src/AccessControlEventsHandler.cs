@@ -246,11 +246,11 @@ namespace VideoOS.EventServer.AccessControl.Infrastructure.Repository
 
         /// <summary>
         /// Returns the first child group that is a non-empty OR of SourceId equality tests, or null
-        /// when there is none; only direct children are examined.
+        /// when there is none or the top-level group is itself an OR; only direct children are examined.
         /// </summary>
         private static SearchGroup ExtractObjectIdGroup(SearchGroup group)
         {
-            if (group?.SearchGroups == null)
+            if (group?.SearchGroups == null || group.GroupOperator == LogicalOperator.Or)
             {
                 return null;
             }
