@@ -1,7 +1,9 @@
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace VideoOS.UI.Common.WPF.Behaviors.ListBox;
 
@@ -49,9 +51,32 @@ public class SelectOnMouseUpBehavior : BehaviorBase<System.Windows.Controls.List
 
     private void Element_OnPreviewMouseDown(object sender, MouseButtonEventArgs e)
     {
-        // Swallowing every preview down stops the ListBox's default select on press, so selection
+        // Swallowing a preview down on an item stops the ListBox's default select on press, so selection
         // happens only in the MouseUp handler.
+        if (e.OriginalSource is not DependencyObject source || AssociatedObject.ContainerFromElement(source) is not DependencyObject item)
+        {
+            return;
+        }
+
+        if (IsInsideInnerControl(source, item))
+        {
+            return;
+        }
+
         e.Handled = true;
+    }
+
+    private static bool IsInsideInnerControl(DependencyObject source, DependencyObject item)
+    {
+        for (var current = source; current != null && current != item;
+             current = current is Visual || current is System.Windows.Media.Media3D.Visual3D ? VisualTreeHelper.GetParent(current) : LogicalTreeHelper.GetParent(current))
+        {
+            if (current is ButtonBase or TextBoxBase or PasswordBox or Thumb)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     private void Element_OnMouseUp(object sender, MouseButtonEventArgs e)
