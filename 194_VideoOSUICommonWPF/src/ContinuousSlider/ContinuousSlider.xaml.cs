@@ -276,6 +276,7 @@ public partial class ContinuousSlider : Slider
 				// every later one. The value is then jumped straight to the midpoint.
 				_storyboardTrigger.Actions.Clear();
 				Value = (Maximum + Minimum) / 2.0;
+				Deviation = 0.0;
 			}
 			else
 			{
