@@ -61,7 +61,7 @@ namespace VideoOS.UI.Common.WPF.CustomControls
             base.OnGotFocus(e);
 
             // Take focus on the first item
-            if (HasItems && Items.Count > 0)
+            if (ReferenceEquals(e.OriginalSource, this) && HasItems && Items.Count > 0)
             {
                 // Get the first item from item container generator and set focus.
                 if (ItemContainerGenerator.ContainerFromIndex(0) is UIElement firstItem)
