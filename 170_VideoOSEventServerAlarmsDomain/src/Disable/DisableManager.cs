@@ -655,7 +655,7 @@ namespace VideoOS.EventServer.Alarms.Domain.Disable
 
         public void AddSuppressStatusItems(List<SuppressStatusItem> suppressStatusItems, IUser[] userIds, bool isAdmin = false)
         {
-            AddSuppressStatusItemsPrivate(suppressStatusItems, userIds, false);
+            AddSuppressStatusItemsPrivate(suppressStatusItems, userIds, isAdmin);
             ShouldSave = true;
         }
 
@@ -751,7 +751,7 @@ namespace VideoOS.EventServer.Alarms.Domain.Disable
             // Only sources in _sourcesWithActiveItem are searched. SingleOrDefault throws if more
             // than one source holds the same suppress item id.
             var baseItem = _sourcesWithActiveItem.Select(x => _itemRepository.GetItem(x.ToString()))
-                .SingleOrDefault(b => b.SuppressStatusItems.Select(x => x.SuppressStatusItemId).Contains(suppressStatusItemId));
+                .SingleOrDefault(b => b != null && b.SuppressStatusItems.Select(x => x.SuppressStatusItemId).Contains(suppressStatusItemId));
 
             if (baseItem == null)
             {
