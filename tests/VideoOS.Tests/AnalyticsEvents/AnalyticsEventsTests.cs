@@ -93,6 +93,8 @@ namespace VideoOS.Tests.AnalyticsEvents
                 string reply = Exchange(port, Post("<AnalyticsEvent xmlns=\"urn:calbevia-systems\"><EventHeader>"));
                 Assert.StartsWith("HTTP/1.1 400 Bad Request", reply);
                 Assert.Contains("Error: Invalid data content. Error: ", reply);
+                // An error text that holds a brace (here the name that the parser refuses) is answered too.
+                Assert.StartsWith("HTTP/1.1 400 Bad Request", Exchange(port, Post("<{x}/>")));
                 Assert.Single(host.Messages, m => m.MessageId == "Server.NewEventCommand");
             }
             finally

@@ -13,15 +13,18 @@ namespace VideoOS.Tests.Mobile
     /// </summary>
     public class BinaryFrameWireTests
     {
-        [Fact]
-        public void FrameWithStandardHeader_IsExtractedAtItsHeaderSize()
+        /// <summary>A frame read after another in the same read lies further on in the buffer.</summary>
+        [Theory]
+        [InlineData(0)]
+        [InlineData(50)]
+        public void FrameWithStandardHeader_IsExtractedAtItsHeaderSize(int offset)
         {
             var payload = new byte[] { 0xFF, 0xD8, 1, 2, 3, 0xFF, 0xD9 };
             var header = new MainHeader { VideoID = Guid.NewGuid(), FrameSizeBytes = (uint)payload.Length, HeaderSizeBytes = MainHeader.StandardHeaderSize };
-            var bytes = BinaryFrameHeaderHelper.Instance.WriteStruct(header, MainHeader.StandardHeaderSize, BinaryFrameInvertor.Invert).Concat(payload).ToArray();
+            var bytes = new byte[offset].Concat(BinaryFrameHeaderHelper.Instance.WriteStruct(header, MainHeader.StandardHeaderSize, BinaryFrameInvertor.Invert)).Concat(payload).ToArray();
             byte[] data = null;
 
-            Assert.True(FrameExtractor.ExtractFrame(new ByteBuffer(bytes, 0, bytes.Length), f => data = f.Data));
+            Assert.True(FrameExtractor.ExtractFrame(new ByteBuffer(bytes, offset, bytes.Length - offset), f => data = f.Data));
 
             Assert.Equal(payload, data);
         }
