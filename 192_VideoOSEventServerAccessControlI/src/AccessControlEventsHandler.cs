@@ -37,7 +37,7 @@ namespace VideoOS.EventServer.AccessControl.Infrastructure.Repository
             // IsServiceUser set whenever IsVmsAdmin is.
             isServiceUser |= isVmsAdmin;
 
-            // When the top-level group contains an OR group made only of SourceId equality tests,
+            // When a top-level AND group holds an OR group made only of SourceId equality tests,
             // those ids are sent as an XML list rather than as text inside the filter.
             var objectIdGroup = ExtractObjectIdGroup(filter.SearchGroup);
 

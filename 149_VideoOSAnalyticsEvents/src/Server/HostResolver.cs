@@ -72,19 +72,20 @@ namespace VideoOS.Analytics.Events.Server
                     var hosts = AddressUtility.ResolveDNS(formatted);
                     if (hosts != null)
                     {
+                        int port = AddressUtility.FormatPort(host);
                         foreach (string ip in hosts)
                         {
-                            retValue = _deviceManager.Lookup(AddressUtility.FormatAddress(ip, out type), AddressUtility.FormatPort(host), channel);
+                            retValue = _deviceManager.Lookup(AddressUtility.FormatAddress(ip, out type), port, channel);
                             if (retValue != null)
                             {
                                 break;
                             }
                         }
 
-                        // The name is stored with its port even when nothing is found, so a later
-                        // GetHostFQID for the name returns null from the cache and does not
-                        // resolve again.
-                        _deviceManager.Add(formatted, AddressUtility.FormatPort(host), channel, retValue);
+                        // The name is stored with its port even when nothing is found. A later
+                        // GetHostFQID for the name returns the cached FQID; a cached null sends
+                        // GetHostItem here to resolve the name again.
+                        _deviceManager.Add(formatted, port, channel, retValue);
                     }
                 }
 

@@ -480,16 +480,11 @@ namespace VideoOS.IM.Common.GlobalDefinitions.Configuration
                 // Any slot from 1 to 5 missing from the loaded list is appended using the current
                 // default, which gets its slot number set. Slots already present keep the loaded
                 // object.
-                AddDropDown(DropDownProp1, 1);
-                AddDropDown(DropDownProp2, 2);
-                AddDropDown(DropDownProp3, 3);
-                AddDropDown(DropDownProp4, 4);
-                AddDropDown(DropDownProp5, 5);
-                DropDownProp1 = Group1Options.FirstOrDefault(o => o.PropType == TypeOfProperty.DynamicalDropDown && o.IncidentIdentificationTypeOrderNumber == 1) ?? DropDownProp1;
-                DropDownProp2 = Group1Options.FirstOrDefault(o => o.PropType == TypeOfProperty.DynamicalDropDown && o.IncidentIdentificationTypeOrderNumber == 2) ?? DropDownProp2;
-                DropDownProp3 = Group1Options.FirstOrDefault(o => o.PropType == TypeOfProperty.DynamicalDropDown && o.IncidentIdentificationTypeOrderNumber == 3) ?? DropDownProp3;
-                DropDownProp4 = Group1Options.FirstOrDefault(o => o.PropType == TypeOfProperty.DynamicalDropDown && o.IncidentIdentificationTypeOrderNumber == 4) ?? DropDownProp4;
-                DropDownProp5 = Group1Options.FirstOrDefault(o => o.PropType == TypeOfProperty.DynamicalDropDown && o.IncidentIdentificationTypeOrderNumber == 5) ?? DropDownProp5;
+                DropDownProp1 = AddDropDown(DropDownProp1, 1);
+                DropDownProp2 = AddDropDown(DropDownProp2, 2);
+                DropDownProp3 = AddDropDown(DropDownProp3, 3);
+                DropDownProp4 = AddDropDown(DropDownProp4, 4);
+                DropDownProp5 = AddDropDown(DropDownProp5, 5);
 
                 // This runs after the adds, so it drops only loaded entries with no valid slot
                 // number. The defaults added above all have a number from 1 to 5.
@@ -524,14 +519,13 @@ namespace VideoOS.IM.Common.GlobalDefinitions.Configuration
         /// Only drop-down items count as a match. A Group1 item of any other type with the same
         /// slot number does not stop the default from being added.
         /// </summary>
-        private void AddDropDown(IncidentProperty dropDownProp, int incidentIdentificationTypeOrderNumber)
+        private IncidentProperty AddDropDown(IncidentProperty dropDownProp, int incidentIdentificationTypeOrderNumber)
         {
             IncidentProperty existing = Group1Options.FirstOrDefault(o => o.PropType == TypeOfProperty.DynamicalDropDown && o.IncidentIdentificationTypeOrderNumber == incidentIdentificationTypeOrderNumber);
 
             if(existing != null)
             {
-                dropDownProp = existing;
-                return;
+                return existing;
             }
             if (dropDownProp != null)
             {
@@ -541,6 +535,7 @@ namespace VideoOS.IM.Common.GlobalDefinitions.Configuration
             // The default is appended at the end, so a slot that was missing can end up after
             // higher-numbered slots in the list.
             Group1Options.Add(dropDownProp);
+            return dropDownProp;
         }
 
         /// <summary>

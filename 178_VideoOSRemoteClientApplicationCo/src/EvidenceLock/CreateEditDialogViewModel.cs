@@ -412,15 +412,6 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
                         return;
                     }
                     break;
-                case ValidateCollectionChangedAction.Remove:
-                    // Single removals are blocked only for cameras the user is not allowed to remove.
-                    if (!CanRemoveCamera(e.OldItem))
-                    {
-                        _dialogController.ShowMessageAsWarning(Strings.EvidenceLockWarningTitle, Strings.EvidenceLockRemoveUserRightWarning, _windowContext);
-                        e.Cancel = true;
-                        return;
-                    }
-                    break;
                 case ValidateCollectionChangedAction.Add:
                     // A duplicate add is cancelled without a warning.
                     if (_evidenceLockEntry.DeviceCollection.Contains(e.NewItem))
@@ -479,6 +470,7 @@ namespace VideoOS.RemoteClient.Application.Components.EvidenceLock
                         return;
                     }
                     break;
+                case ValidateCollectionChangedAction.Remove:
                 case ValidateCollectionChangedAction.Replace:
                     if (!CanRemoveCamera(e.OldItem))
                     {

@@ -98,7 +98,10 @@ namespace VideoOS.RemoteClient.Application.Components.Search
             UpdateObservableCollection.Update<ISearchItem>(items, itemsToShow, _searchItemComparer, offset, ref _itemCount);
             // Keywords are paired with each shown item by finding its match in _currentMatches
             // with the same comparer that placed the rows.
-            items.Skip(offset).Take(_itemCount).OfType<ISearchItem<T>>().Select(item => new {Item = item, Match = _currentMatches.FirstOrDefault(c => _searchItemComparer.Compare(c.SearchItem, item) == 0) }).Where(m => m.Match != null).ForEach(m => m.Item.MatchingKeywordText = string.Join(Strings.KeywordListSeparator, m.Match.Keywords));
+            items.Skip(offset).Take(_itemCount).OfType<ISearchItem<T>>()
+                 .Select(item => new {Item = item, Match = _currentMatches.FirstOrDefault(c => _searchItemComparer.Compare(c.SearchItem, item) == 0) })
+                 .Where(m => m.Match != null)
+                 .ForEach(m => m.Item.MatchingKeywordText = string.Join(Strings.KeywordListSeparator, m.Match.Keywords));
             offset += _itemCount;
         }
 
@@ -118,7 +121,10 @@ namespace VideoOS.RemoteClient.Application.Components.Search
             if (!_headerItem.IsExpanded) itemsToShow = itemsToShow.Take(_options.CollapsedCount);
 
             UpdateObservableCollection.Update<ISearchItem>(items, itemsToShow, _searchItemComparer, offset, ref _itemCount);
-            items.Skip(offset).Take(_itemCount).OfType<ISearchItem<T>>().Select(item => new {Item = item, Match = _currentMatches.FirstOrDefault(c => _searchItemComparer.Compare(c.SearchItem, item) == 0) }).Where(m => m.Match != null).ForEach(m => m.Item.MatchingKeywordText = string.Join(Strings.KeywordListSeparator, m.Match.Keywords));
+            items.Skip(offset).Take(_itemCount).OfType<ISearchItem<T>>()
+                 .Select(item => new {Item = item, Match = _currentMatches.FirstOrDefault(c => _searchItemComparer.Compare(c.SearchItem, item) == 0) })
+                 .Where(m => m.Match != null)
+                 .ForEach(m => m.Item.MatchingKeywordText = string.Join(Strings.KeywordListSeparator, m.Match.Keywords));
             offset += _itemCount;
         }
 

@@ -79,8 +79,8 @@ namespace VideoOS.Mobile.AdvancedThreading
 			}
 			catch(Exception e)
 			{
-                _bCycling = false;
-                System.Diagnostics.Debug.WriteLine(e);
+				_bCycling = false;
+				System.Diagnostics.Debug.WriteLine(e);
 			}
 		}
 

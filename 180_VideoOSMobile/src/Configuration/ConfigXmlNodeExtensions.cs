@@ -18,7 +18,7 @@ namespace VideoOS.Mobile.Configuration
         /// <summary>
         /// Sets the value of the entry with this key, adding the entry where the section has none.
         /// </summary>
-        public static void InsertKeyValue(this XmlNode node, string key, string value)
+        public static void InsertКеyValue(this XmlNode node, string key, string value)
         {
             var entry = (XmlElement)FindEntry(node, key);
             if (entry == null)

@@ -26,8 +26,8 @@ namespace VideoOS.Mobile.Utilities
             _clockDirection = direction;
             _ticksPerSecond = ticksPerSecond;
             tokenSource = new CancellationTokenSource();
-            // The task is created only by this constructor; with the parameterless one Start just
-            // sets the flag and nothing ticks.
+            // The first task is created only by this constructor; with the parameterless one Start
+            // just sets the flag and nothing ticks.
             _tickTask = new Task(Run, tokenSource.Token, TaskCreationOptions.LongRunning);
         }
 

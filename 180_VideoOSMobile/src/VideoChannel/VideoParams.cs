@@ -541,10 +541,6 @@ namespace VideoOS.Mobile.VideoChannel
       // copy in Clone.
       tAnother.SetField(ref _srcRect, ref tAnother._srcRect, VideoParamsHelper.ParamMask.SrcRect, ref _paramMask, utils.ParamsHelper.CopyRects);
       tAnother.SetField(ref _resamplingTag, ref tAnother._resamplingTag, VideoParamsHelper.ParamMask.ResamplingTag, ref _paramMask);
-      // Setting VideoId through the property copies it and sets its bit only when tAnother
-      // set it.
-      if (tAnother.CheckForMask(VideoParamsHelper.ParamMask.VideoID))
-        VideoId = tAnother.VideoId;
 
       return this;
     }

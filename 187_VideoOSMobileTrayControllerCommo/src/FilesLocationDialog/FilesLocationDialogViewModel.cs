@@ -210,8 +210,8 @@ namespace VideoOS.Mobile.TrayController.Common.FilesLocationDialog
             int moveProcStatus=-1;
             var folderState = ChangeFolderStates.Unreachable;
 
-            // Loops until the server reports no pending work; Done does not end the loop by
-            // itself.
+            // Loops until the server reports no pending work or cannot be reached; Done does not
+            // end the loop by itself.
             while (folderState != ChangeFolderStates.Waiting)
             {
                 if(_getInvestigationStatus(out moveProcStatus) == CommonReturnCode.Ok)

@@ -165,7 +165,7 @@ namespace VideoOS.Mobile.TrayController.Common.Utilities
                 doc =>
                 {
                     var node = doc.SelectSingleNode("configuration/ExportSettings/Location");
-                    node.InsertKeyValue("ExportsLocation", newPath);
+                    node.InsertКеyValue("ExportsLocation", newPath);
                 }, true);
         }
 

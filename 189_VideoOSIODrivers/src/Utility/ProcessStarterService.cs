@@ -46,7 +46,7 @@ namespace VideoOS.IO.Drivers.Utility
             _processPath = processPath;
             _arguments = arguments;
             _timeout = timeout;
-            // Zero or negative means unlimited, which is stored as int.MaxValue so the loop test
+            // Zero or negative means unlimited, which is stored as int.MaxValue so the start test
             // stays a simple comparison.
             _processStartAttempts = (processStartAttempts > 0) ? processStartAttempts : int.MaxValue;
             _communicateAction = communicateAction;

@@ -99,10 +99,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
         public virtual bool CloseRsChannel()
         {
             var retVal = LiveSource != null;
-            lock (_mutex)
-            {
-                StopStreaming();
-            }
+            Stop();
             
             if (LiveSource != null)
                 LiveSource.Close();

@@ -499,10 +499,6 @@ namespace VideoOS.Mobile.Portable.VideoChannel.Params
                 (uint)StreamParamsHelper.StreamParamMask.StreamType, ref _paramMask);
             tAnother.SetField(ref _byteOrder, ref tAnother._byteOrder,
                 (uint)StreamParamsHelper.StreamParamMask.ByteOrder, ref _paramMask);
-            // Setting VideoId through the property copies it and sets its bit only when tAnother
-            // set it.
-            if (tAnother.CheckForMask(StreamParamsHelper.StreamParamMask.StreamID))
-                VideoId = tAnother.VideoId;
         }
         /// <summary>
         /// Inits from another.

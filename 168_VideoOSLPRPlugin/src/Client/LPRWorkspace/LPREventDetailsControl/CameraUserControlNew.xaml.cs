@@ -100,15 +100,15 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.LPREventDetailsControl
 
                 if (eventData != null)
                 {
-                    // If the user selects another event while this lookup is running, this result
-                    // can still overwrite the bitmap, because it is not checked against the
-                    // current selection.
                     int width = 0, height = 0;
                     this.Dispatcher.Invoke(new Action(() =>
                     {
                         width = (int)_videoPlayerGrid.ActualWidth;
                         height = (int)_videoPlayerGrid.ActualHeight;
                     }));
+                    // If the user selects another event while this lookup is running, this result
+                    // can still overwrite the bitmap, because it is not checked against the
+                    // current selection.
                     lock (_overlayLock)
                     {
                         _overlayBitmap = AnalyticsOverlayBuilder.BuildOverlay(width,

@@ -214,7 +214,10 @@ namespace VideoOS.LPR.Plugin.Client.LPRWorkspace.Report
                 catch (OperationCanceledException) {}
                 catch (AggregateException exception)
                 {
-                    if (!(exception.InnerException is OperationCanceledException)) throw;
+                    if (!(exception.InnerException is OperationCanceledException))
+                    {
+                        throw;
+                    }
                 }
             }
             if (cancellationToken.IsCancellationRequested)
