@@ -87,20 +87,7 @@ namespace VideoOS.Mobile.KeyManagement
             try
             {
                 key = new byte[KeySize];
-                SecureFile.Read(filePath, Encoding.UTF8.GetBytes(password), reader =>
-                {
-                    // Read calls are repeated until all 32 bytes are filled.
-                    var offset = 0;
-                    while (offset < key.Length)
-                    {
-                        var read = reader.Read(key, offset, key.Length - offset);
-                        if (read <= 0)
-                        {
-                            throw new EndOfStreamException();
-                        }
-                        offset += read;
-                    }
-                });
+                SecureFile.Read(filePath, Encoding.UTF8.GetBytes(password), reader => ReadFully(reader, key));
             }
             catch (Exception ex)
             {
@@ -110,6 +97,23 @@ namespace VideoOS.Mobile.KeyManagement
             }
 
             return key;
+        }
+
+        /// <summary>
+        /// Read calls are repeated until all 32 bytes are filled.
+        /// </summary>
+        private static void ReadFully(Stream reader, byte[] key)
+        {
+            var offset = 0;
+            while (offset < key.Length)
+            {
+                var read = reader.Read(key, offset, key.Length - offset);
+                if (read <= 0)
+                {
+                    throw new EndOfStreamException();
+                }
+                offset += read;
+            }
         }
 
         /// <summary>
@@ -145,19 +149,7 @@ namespace VideoOS.Mobile.KeyManagement
             try
             {
                 key = new byte[KeySize];
-                SecureFile.Read(filePath, Encoding.UTF8.GetBytes(oldPassword), reader =>
-                {
-                    var offset = 0;
-                    while (offset < key.Length)
-                    {
-                        var read = reader.Read(key, offset, key.Length - offset);
-                        if (read <= 0)
-                        {
-                            throw new EndOfStreamException();
-                        }
-                        offset += read;
-                    }
-                });
+                SecureFile.Read(filePath, Encoding.UTF8.GetBytes(oldPassword), reader => ReadFully(reader, key));
                 // Create overwrites in place, so a failure during the write can leave the file
                 // unreadable with either password.
                 SecureFile.WriteBytes(filePath, FileMode.Create, Encoding.UTF8.GetBytes(password), key);
