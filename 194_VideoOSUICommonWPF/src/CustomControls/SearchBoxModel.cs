@@ -222,6 +222,7 @@ namespace VideoOS.UI.Common.WPF.CustomControls
         private void SelectDownItem()
         {
             // Wraps from the last row back to the first; starting from -1 it highlights row 0.
+            if (SearchResult.Count == 0) return;
             _index++;
             if (_index > SearchResult.Count - 1)
                 _index = 0;
@@ -233,7 +234,7 @@ namespace VideoOS.UI.Common.WPF.CustomControls
         {
             // Up does nothing until Down or a new result has set a highlight; from row 0 it wraps
             // to the last row.
-            if (_index == -1) return;
+            if (_index == -1 || SearchResult.Count == 0) return;
             _index--;
             if (_index < 0)
                 _index = SearchResult.Count - 1;
