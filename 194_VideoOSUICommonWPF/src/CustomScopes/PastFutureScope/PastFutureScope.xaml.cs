@@ -59,7 +59,7 @@ namespace VideoOS.UI.Common.WPF.CustomScopes.PastFutureScope
             {
                 ScopeValue scopeValue = dependencyPropertyChangedEventArgs.NewValue as ScopeValue;
                 PastFutureScope scopeControl = dependencyObject as PastFutureScope;
-                if (scopeValue != null && scopeControl != null)
+                if (scopeValue != null && scopeControl != null && scopeControl.PastScopeValues != null)
                 {
                     // The slider position is the item's index in PastScopeValues. An item not in
                     // the list gives -1, which the slider's range clamps to 0.
@@ -102,7 +102,7 @@ namespace VideoOS.UI.Common.WPF.CustomScopes.PastFutureScope
             {
                 ScopeValue scopeValue = dependencyPropertyChangedEventArgs.NewValue as ScopeValue;
                 PastFutureScope scopeControl = dependencyObject as PastFutureScope;
-                if (scopeValue != null && scopeControl != null)
+                if (scopeValue != null && scopeControl != null && scopeControl.FutureScopeValues != null)
                 {
                     // The position is the index in FutureScopeValues, so the item should be an
                     // entry of that list.
@@ -192,8 +192,7 @@ namespace VideoOS.UI.Common.WPF.CustomScopes.PastFutureScope
         /// <param name="e"></param>
         private void PastFutureScope_OnUnloaded(object sender, RoutedEventArgs e)
         {
-            // The popup is released here. Any later use of _calendarPopup in this instance would
-            // find it null.
+            // The popup is released here. The next click on the centre time builds it again.
             if (_calendarPopup != null)
             {
                 _calendarPopup.Child = null;
@@ -290,6 +289,12 @@ namespace VideoOS.UI.Common.WPF.CustomScopes.PastFutureScope
                 // mouse-up that follows would open it again at once. This 200 ms window swallows
                 // that reopening.
                 return;
+            }
+
+            if (_calendarPopup == null)
+            {
+                _calendarPopup = new Popup();
+                InitCalendarControl();
             }
 
             if (!_calendarPopup.IsOpen && _picker != null)
