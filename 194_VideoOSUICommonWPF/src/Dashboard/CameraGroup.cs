@@ -36,9 +36,8 @@ namespace VideoOS.UI.Common.WPF.Dashboard
 
         public override int GetHashCode()
         {
-            // The hash is by reference, so two equal groups can hash differently and may not be
-            // found as equal in dictionaries or sets.
-            return base.GetHashCode();
+            // The hash follows the Id, so equal groups hash alike in dictionaries and sets.
+            return Id == null ? 0 : Id.GetHashCode();
         }
     }
 }
