@@ -229,7 +229,8 @@ namespace VideoOS.UI.Common.WPF.Dashboard.Customize
 		/// </summary>
 		private void SetSelectionMade()
 		{	
-			ValidSelectionMade = TickBoxItems.Any(ti => ti.IsChecked) && _selectedConfiguration != null;
+			ValidSelectionMade = TickBoxItems.Any(ti => ti.IsChecked) && _selectedConfiguration != null &&
+			                     !ReferenceEquals(_selectedConfiguration, _placeholderConfiguration);
 		}
 
 		private void OnTickBoxItemChecked()
