@@ -632,7 +632,7 @@ namespace VideoOS.UI.Common.WPF.Dashboard.List
                 .Where(s => s.EventArgs.Action == NotifyCollectionChangedAction.Add ||
                             s.EventArgs.Action == NotifyCollectionChangedAction.Replace ||
                             s.EventArgs.Action == NotifyCollectionChangedAction.Reset)
-                .SelectMany(s => s.EventArgs.NewItems.Cast<IState>().ToObservable(), (s, st) => new { s, st })
+                .SelectMany(s => (s.EventArgs.NewItems ?? new List<IState>()).Cast<IState>().ToObservable(), (s, st) => new { s, st })
                 .Where(a =>
                     serverIds != null && serverIds.Contains(a.st.Id) && eventIds != null &&
                     eventIds.Contains(a.st.StateType))
