@@ -36,8 +36,8 @@ namespace VideoOS.UI.Common.WPF.Dashboard
         }
 
         /// <summary>
-        /// Orders by instance id only; a null instance id always sorts first, even against another
-        /// null, so two null ids each report less than the other.
+        /// Orders by instance id only; a null instance id sorts first, and two null ids compare
+        /// equal.
         /// </summary>
         public int CompareTo(object obj)
         {
@@ -46,7 +46,7 @@ namespace VideoOS.UI.Common.WPF.Dashboard
             ServerType otherServerType = obj as ServerType;
             if (otherServerType == null)
                 throw new ArgumentException("Invalid comparison : input object was not of type ServerType");
-            if (ServerInstanceId == null) return -1;
+            if (ServerInstanceId == null) return otherServerType.ServerInstanceId == null ? 0 : -1;
             if (otherServerType.ServerInstanceId != null)
                 return ServerInstanceId.Value.CompareTo(otherServerType.ServerInstanceId.Value);
             return 1;
