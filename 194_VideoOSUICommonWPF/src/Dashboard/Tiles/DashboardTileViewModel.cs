@@ -369,7 +369,7 @@ namespace VideoOS.UI.Common.WPF.Dashboard.Tiles
                             s.EventArgs.Action == NotifyCollectionChangedAction.Replace ||
                             s.EventArgs.Action == NotifyCollectionChangedAction.Reset)
                 .SelectMany(
-                    s => s.EventArgs.NewItems.Cast<IState>().ToObservable(),
+                    s => (s.EventArgs.NewItems?.Cast<IState>() ?? Enumerable.Empty<IState>()).ToObservable(),
                     (s, st) => new { Arg = s, state = st })
                 .Where(a => (_allItems) ||
                             (ObservedStateSources != null && ObservedStateSources.Contains(a.state.Id)) &&
