@@ -202,7 +202,7 @@ namespace VideoOS.UI.Common.WPF.Dashboard.Types
                     .Select(s =>
                             {
                                 // A grouping without ServerTypeId yields a null entry, and that
-                                // null is still added to the list.
+                                // null is dropped before the list is extended.
                                 if (!s.ServerTypeId.HasValue) return null;
                                 return new ConfigurableEntity(true)
                                 {
@@ -210,7 +210,7 @@ namespace VideoOS.UI.Common.WPF.Dashboard.Types
                                     TypeId = s.ServerTypeId.Value,
                                     DisplayName = s.Name
                                 };
-                            }));
+                            }).Where(e => e != null));
         }
 
         /// <summary>
