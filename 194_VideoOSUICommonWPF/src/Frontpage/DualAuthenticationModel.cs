@@ -286,6 +286,7 @@ namespace VideoOS.UI.Common.WPF.Frontpage
                 {
                     UpdateProgress(0, ex.Message, StatusMessageType.Error);
                 }
+                UpdateControls(true);
                 return;
             }
 
