@@ -182,19 +182,21 @@ namespace VideoOS.UI.Common.WPF.Frontpage
             _subViewModel.StatusChanged -= _subViewModel_StatusChanged;
           }
           _subViewModel = value;
-          // The new value is subscribed without a null check, so assigning null here throws after
-          // the old view model has already been unsubscribed.
-          _subViewModel.CloseRequested += _subViewModel_Closed;
-          _subViewModel.StatusChanged += _subViewModel_StatusChanged;
+          // The new value is subscribed only when it is not null.
+          if (_subViewModel != null)
+          {
+            _subViewModel.CloseRequested += _subViewModel_Closed;
+            _subViewModel.StatusChanged += _subViewModel_StatusChanged;
 
-          // Visibility is copied once when the view model is assigned; later changes on the view
-          // model are not tracked.
-          ProgressbarVisibility = SubViewModel.ProgressbarVisible
-            ? Visibility.Visible
-            : Visibility.Hidden;
-          PoweredByCalbeviaVisibility =  SubViewModel.PoweredByCalbeviaVisible
-            ? Visibility.Visible
-            : Visibility.Collapsed;
+            // Visibility is copied once when the view model is assigned; later changes on the view
+            // model are not tracked.
+            ProgressbarVisibility = SubViewModel.ProgressbarVisible
+              ? Visibility.Visible
+              : Visibility.Hidden;
+            PoweredByCalbeviaVisibility =  SubViewModel.PoweredByCalbeviaVisible
+              ? Visibility.Visible
+              : Visibility.Collapsed;
+          }
 
           FirePropertyChanged("SubViewModel");
         }
@@ -332,8 +334,8 @@ namespace VideoOS.UI.Common.WPF.Frontpage
       // not attached, so a window shown later can still be closed from its frame.
       if (_frontPageWindow != null)
       {
-        // Calling this twice attaches the handler twice; EnableUserClosing removes only one copy
-        // per call.
+        // Any existing copy is removed first, so the handler is attached only once.
+        _frontPageWindow.Closing -= _frontPageWindow_Closing;
         _frontPageWindow.Closing += _frontPageWindow_Closing;
       }
       CloseXButtonVisibility = Visibility.Hidden;
