@@ -802,13 +802,15 @@ namespace VideoOS.UI.Common.WPF.Frontpage
                     }
                     else
                     {
-                        // Same pattern as the password check: a lookup superseded by a newer
-                        // address adds no providers.
-                        lock (_updateExternalProviderInfoLock)
+                        // A lookup superseded by a newer address adds no providers. The check runs
+                        // on the UI thread, where address changes cancel the previous lookup.
+                        _syncContext.Send(x =>
                         {
-                            cancellationTokenSource.Token.ThrowIfCancellationRequested();
-                            OnGetExternalProviderInfoSuccess(externalProviderInfos);
-                        }
+                            if (!cancellationTokenSource.IsCancellationRequested)
+                            {
+                                OnGetExternalProviderInfoSuccess(externalProviderInfos);
+                            }
+                        }, null);
                     }
                 }
                 catch (OperationCanceledException)
