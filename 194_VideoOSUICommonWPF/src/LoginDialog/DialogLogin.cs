@@ -334,7 +334,8 @@ namespace VideoOS.UI.Common.WPF.LoginDialog
         {
             // Owner is the application's main window so CenterOwner placement and modality apply
             // to it.
-            _loginWindow = new DialogLoginWindow(this) { Owner = Application.Current.MainWindow};
+            var owner = Application.Current.MainWindow;
+            _loginWindow = new DialogLoginWindow(this) { Owner = owner };
 
             if (_preConfigureDialogHandler != null)
             {
@@ -375,6 +376,7 @@ namespace VideoOS.UI.Common.WPF.LoginDialog
             {
                 uiConnectionInfo.AutoLogin = false;
             }
+            _isFirstLogin = false;
         }
 
         private void FirePropertyChanged(string propertyName)
