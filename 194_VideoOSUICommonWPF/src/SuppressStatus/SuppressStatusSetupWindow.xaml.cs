@@ -143,8 +143,8 @@ namespace VideoOS.UI.Common.WPF.SuppressStatus
             // Subscribed after SelectedDate is set, so the initial assignment does not raise this
             // handler.
             suppressStatusUntilDatePicker.SelectedDateChanged += new EventHandler<SelectionChangedEventArgs>(suppressStatusUntilDatePicker_SelectedDateChanged);
-            // The time picker receives the end time as a span measured from DateTime.MinValue.
-            suppressStatusUntilTimePickerTime.Time = currentTime + timeSpan - DateTime.MinValue;
+            // The time picker receives the time of day of the end time.
+            suppressStatusUntilTimePickerTime.Time = (currentTime + timeSpan).TimeOfDay;
 
             suppressStatusCommentTextBox.Text = _suppressStatusListItem.Comment;
 
