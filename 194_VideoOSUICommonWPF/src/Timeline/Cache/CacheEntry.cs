@@ -58,7 +58,8 @@ namespace VideoOS.UI.Common.WPF.Timeline.Cache
             : base(query)
         {
             // A query-only entry has no fetch yet, so MaxValue marks it as never fetched;
-            // OutOfUseTime keeps its default here.
+            // the entry is still in use, so OutOfUseTime is MaxValue as well.
+            OutOfUseTime = DateTime.MaxValue;
             FetchTime = DateTime.MaxValue;
         }
 
