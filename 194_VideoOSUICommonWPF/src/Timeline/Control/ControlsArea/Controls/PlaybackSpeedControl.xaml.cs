@@ -75,9 +75,10 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.ControlsArea.Controls
             PlaybackSpeed = playbackSpeed;
             UpdateCustomPlaybackSpeedTextBlock();
 
-            // If the speed is not in the list, IndexOf gives -1, and later index reads through the
-            // slider value would fail.
-            _customPlaybackSpeedSlider.Value = _customPlaybackSpeeds.IndexOf(_playbackSpeed);
+            // The slider moves only when the speed is in the list, so a speed from outside the
+            // list is kept and the slider stays at a valid index.
+            if (_customPlaybackSpeeds.Contains(_playbackSpeed))
+                _customPlaybackSpeedSlider.Value = _customPlaybackSpeeds.IndexOf(_playbackSpeed);
 
             if (_playbackSpeed == _normalPlaybackSpeed)
             {
