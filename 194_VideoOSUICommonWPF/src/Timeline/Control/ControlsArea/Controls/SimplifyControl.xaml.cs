@@ -21,10 +21,12 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.ControlsArea.Controls
         {
             InitializeComponent();
 
-            // Bindings inside the control resolve against its own properties. This also replaces
-            // any inherited DataContext, so bindings a consumer sets on this element resolve here
-            // too.
-            DataContext = this;
+            // Bindings inside the control resolve against its own properties. The DataContext is set
+            // on the root content only, so bindings a consumer sets on this element keep the
+            // inherited DataContext.
+            var root = Content as FrameworkElement;
+            if (root != null)
+                root.DataContext = this;
         }
 
         #endregion Public constructor
