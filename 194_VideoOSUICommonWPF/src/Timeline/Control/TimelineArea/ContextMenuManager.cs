@@ -267,7 +267,8 @@ namespace VideoOS.UI.Common.WPF.Timeline.Control.TimelineArea
 				}
 				else
 				{
-					if (_contextMenu.Items.Contains(contextMenuItem.Value))
+					if (_contextMenu.Items.Contains(contextMenuItem.Value) &&
+						!_customMenuItems.Exists(p => p.Value == contextMenuItem.Value && (p.Key == contextMenuMode || p.Key == ContextMenuMode.TimelineAll)))
 					{
 						_contextMenu.Items.Remove(contextMenuItem.Value);
 					}
