@@ -165,7 +165,7 @@ namespace VideoOS.UI.Common.WPF.Timeline.InterfaceData
                 if (IntersectsWith(interval))
                 {
                     if (interval.BeginTime < currentBegin)
-                        currentBegin = EndTime < interval.EndTime ? EndTime : interval.EndTime;
+                        currentBegin = interval.EndTime < currentBegin ? currentBegin : (EndTime < interval.EndTime ? EndTime : interval.EndTime);
                     else 
                     {
                         if (interval.BeginTime >= EndTime)
