@@ -599,9 +599,8 @@ namespace VideoOS.UI.Common.WPF.Timeline
         /// <param name="toTime">Time for ending invalidation, . Sequences not fetched within intervall are deleted.</param>
         public void InvalidateSequences(IEnumerable<Guid> sourceIds, System.DateTime fromTime, System.DateTime toTime)
         {
-            // Unlike the overload taking sources, these times are passed without conversion to
-            // UTC.
-            _timelineCache.InvalidateSequences(sourceIds, fromTime, toTime);
+            // As in the overload taking sources, these times are converted to UTC.
+            _timelineCache.InvalidateSequences(sourceIds, fromTime.ToUniversalTime(), toTime.ToUniversalTime());
         }
 
 
