@@ -338,7 +338,7 @@ namespace VideoOS.UI.Common.WPF.TimelineLegacy.Control.TimelineArea
       foreach (KeyValuePair<ContextMenuMode, MenuItem> pair in _customMenuItems)
       {
         // TimelineAll matches every mode. The Contains checks keep an item from being added twice,
-        // and they remove it again when a later mode doesn't match it.
+        // and an item is removed only when none of its registrations match the mode.
         if (pair.Key == contextMenuMode || pair.Key == ContextMenuMode.TimelineAll)
         {
           if (!_contextMenu.Items.Contains(pair.Value))
@@ -348,7 +348,8 @@ namespace VideoOS.UI.Common.WPF.TimelineLegacy.Control.TimelineArea
         }
         else
         {
-          if (_contextMenu.Items.Contains(pair.Value))
+          if (_contextMenu.Items.Contains(pair.Value) && !_customMenuItems.Exists(p => p.Value == pair.Value &&
+            (p.Key == contextMenuMode || p.Key == ContextMenuMode.TimelineAll)))
           {
             _contextMenu.Items.Remove(pair.Value);
           }
