@@ -237,11 +237,15 @@ namespace VideoOS.UI.Common.WPF.Toast.UI
             IMessageViewModel messageViewModel = Toasts.Find(x => x.Id == toastData.Id);
             if (messageViewModel != null)
             {
-                // Stop listening to events
-                RemoveToastEvents(messageViewModel);
-
                 // Create a new toast view model based on toast data
                 IMessageViewModel newMessageViewModel = _messageViewModelFactory.Create(toastData);
+                if (newMessageViewModel == null)
+                {
+                    return;
+                }
+
+                // Stop listening to events
+                RemoveToastEvents(messageViewModel);
 
                 // Get the index of the old message on the toast list
                 int index = Toasts.IndexOf(messageViewModel);
