@@ -118,12 +118,12 @@ namespace VideoOS.UI.Common.WPF.Tween
             if (_tweenThread == null)
             {
                 // A zero duration never starts the thread; start, one update and complete fire
-                // synchronously on the calling thread, and the update passes StartValues as new
-                // and EndValues as old.
+                // synchronously on the calling thread, and the update passes EndValues as new
+                // and StartValues as old.
                 if (Duration == TimeSpan.Zero)
                 {
                     FireTweenStartEvent();
-                    FireTweenUpdateEvent(StartValues, EndValues);
+                    FireTweenUpdateEvent(EndValues, StartValues);
                     FireTweenCompleteEvent();
                     return;
                 }
