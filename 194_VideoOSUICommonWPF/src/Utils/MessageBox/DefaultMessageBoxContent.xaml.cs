@@ -79,6 +79,7 @@ namespace VideoOS.UI.Common.WPF.Utils.MessageBox
             if (configuration != null)
                 UpdateUI(configuration);
 
+            _detailsHyperLink.Inlines.Add(Strings.MessageBoxShowDetails);
             DataContext = data;
         }
 
