@@ -72,10 +72,17 @@ namespace VideoOS.UI.Common.WPF.Utils.MvvmHelpers
                 if (control.IsLoaded)
                     VisualStateManager.GoToState(control, e.NewValue.ToString(), true);
                 else
-                    control.Loaded += (s, args) =>
+                {
+                    RoutedEventHandler handler = null;
+                    handler = (s, args) =>
                     {
-                        VisualStateManager.GoToState(control, e.NewValue.ToString(), true);
+                        control.Loaded -= handler;
+                        var state = control.GetValue(ControlStateProperty);
+                        if (state != null)
+                            VisualStateManager.GoToState(control, state.ToString(), true);
                     };
+                    control.Loaded += handler;
+                }
             }
         }
     }
