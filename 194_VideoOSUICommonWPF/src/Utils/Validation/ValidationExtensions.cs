@@ -18,9 +18,9 @@ namespace VideoOS.UI.Common.WPF.Utils.Validation
         /// <returns></returns>
         public static bool CallThroughVMOFailed<T>(this Tuple<bool, T> resultFromCall)
         {
-            // Item1 is returned as is, so this reports failure exactly when Item1 is true, the
-            // opposite sense of the check in SafeGetResultFromVMOCall.
-            return resultFromCall.Item1;
+            // Item1 is negated, so this reports failure exactly when Item1 is false, the
+            // same sense as the check in SafeGetResultFromVMOCall.
+            return !resultFromCall.Item1;
         }
 
         /// <summary>
