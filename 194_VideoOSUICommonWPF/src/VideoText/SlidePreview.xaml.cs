@@ -46,6 +46,8 @@ namespace VideoOS.UI.Common.WPF.VideoText
         /// may have disabled.
         /// </summary>
         private void FontUp_Click( object sender, RoutedEventArgs e ) {
+            if(Slide == null)
+                return;
             Slide.FontSize += 3;
             if(Slide.FontSize >= 1)
                 _fontDown.IsEnabled = true;
