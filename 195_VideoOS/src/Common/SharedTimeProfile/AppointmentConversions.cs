@@ -143,7 +143,7 @@ namespace VideoOS.Common.SharedTimeProfile
             // remove for example -09:00 timezone info, because the infragistics only parses Z (UTC) char without syntax error
             // Example, the following datetime gives syntax error: (-09:00)
             // <StartDate xmlns="VideoOS_Release_2016_R2">2017-11-01T04:16:17.0000000-09:00</StartDate>
-            string tempXml = Regex.Replace(definitionXml, @"0000000(\u002B|-)(\d{2})\u003A00", "0000000");
+            string tempXml = Regex.Replace(definitionXml, @"0000000(\u002B|-)(\d{2})\u003A(\d{2})", "0000000");
 
             using (var memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(tempXml)))
             {

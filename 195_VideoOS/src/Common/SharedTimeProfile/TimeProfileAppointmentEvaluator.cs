@@ -98,7 +98,7 @@ namespace VideoOS.Common.SharedTimeProfile
         {
             public static string StripTimeZone(string definitionXml)
             {
-                return Regex.Replace(definitionXml, @"0000000(\u002B|-)(\d{2})\u003A00", "0000000");
+                return Regex.Replace(definitionXml, @"0000000(\u002B|-)(\d{2})\u003A(\d{2})", "0000000");
             }
         }
     }

@@ -110,10 +110,10 @@ namespace VideoOS.Common.SharedTimeProfile
             /// </summary>
             public static string StripTimeZone(string definitionXml)
             {
-                // Removes a "+hh:00" or "-hh:00" suffix only when it directly follows seven zero
+                // Removes a "+hh:mm" or "-hh:mm" suffix only when it directly follows seven zero
                 // digits (the fractional-seconds field), e.g. "10:30:00.0000000-07:00" becomes
                 // "10:30:00.0000000"; offsets written any other way are left as they are.
-                return System.Text.RegularExpressions.Regex.Replace(definitionXml, @"0000000(\u002B|-)(\d{2})\u003A00", "0000000");
+                return System.Text.RegularExpressions.Regex.Replace(definitionXml, @"0000000(\u002B|-)(\d{2})\u003A(\d{2})", "0000000");
             }
         }
     }
