@@ -9,8 +9,8 @@ namespace VideoOS.Common.SharedTimeProfile
     public class TimeProfileManager : ITimeProfileEvaluation
     {
         /// <summary>
-        /// Keyed by time profile id. Reads take no lock, while add, remove, clear and cache
-        /// clearing lock on this instance.
+        /// Keyed by time profile id. Lookups, add, remove, clear and cache clearing lock on this
+        /// instance.
         /// </summary>
         private Dictionary<Guid, TimeProfileEvaluator> timeProfileEvaluators;
 
@@ -42,8 +42,13 @@ namespace VideoOS.Common.SharedTimeProfile
         public bool EvaluateTimeProfile(Guid id, DateTime utcTime)
         {
             TimeProfileEvaluator evaluator;
-            // This lookup runs outside the lock, so it can overlap a concurrent add or remove.
-            if (timeProfileEvaluators.TryGetValue(id, out evaluator))
+            // This lookup runs under the lock, so it cannot overlap a concurrent add or remove.
+            bool found;
+            lock (this)
+            {
+                found = timeProfileEvaluators.TryGetValue(id, out evaluator);
+            }
+            if (found)
             {
                 return evaluator.EvaluateTime(utcTime);
             }
@@ -62,7 +67,12 @@ namespace VideoOS.Common.SharedTimeProfile
         public TimeSpan GetAppointmentDuration(Guid id, DateTime utcTime, TimeSpan searchInterval)
         {
             TimeProfileEvaluator evaluator;
-            if (timeProfileEvaluators.TryGetValue(id, out evaluator))
+            bool found;
+            lock (this)
+            {
+                found = timeProfileEvaluators.TryGetValue(id, out evaluator);
+            }
+            if (found)
             {
                 return evaluator.GetAppointmentDuration(utcTime, searchInterval);
             }
