@@ -110,6 +110,10 @@ namespace VideoOS.Server.Service
                                         serviceProcessInstaller1.Password = Encoding.Unicode.GetString(passwordAsBytes);
                                         Context.Parameters["password"] = Encoding.Unicode.GetString(passwordAsBytes);
                                     }
+                                    else
+                                    {
+                                        serviceProcessInstaller1.Password = Context.Parameters["password"];
+                                    }
                                 }
                                 else
                                 {
