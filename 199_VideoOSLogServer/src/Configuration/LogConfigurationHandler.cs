@@ -311,8 +311,8 @@ namespace VideoOS.LogServer.Configuration
         }
 
         /// <summary>
-        /// async void timer callback: an exception thrown here is not observed by any caller and
-        /// goes to the thread pool.
+        /// async void timer callback: an exception thrown here is logged, and the next period
+        /// tries again.
         /// </summary>
         internal async void RemoveExpiredAsync(object state)
         {
@@ -333,6 +333,10 @@ namespace VideoOS.LogServer.Configuration
                 }
 
                 await RemoveExpiredAsync(forceDeleteThreshold, "Swap done remove expired.");
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex.ToString());
             }
             finally
             {
@@ -378,6 +382,13 @@ namespace VideoOS.LogServer.Configuration
                     // Null-conditional because the timer may already have been disposed.
                     _guaranteedDeletionTimer?.Change(TimeSpan.FromHours(1), retryPeriod);
                 }
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex.ToString());
+                _logger.LogWarning("Guaranteed delete failed. Retrying in 1 hour");
+                var retryPeriod = _guaranteedDeletionTimeSpan.Days >= 50 ? new TimeSpan(24,0,0) : _guaranteedDeletionTimeSpan;
+                _guaranteedDeletionTimer?.Change(TimeSpan.FromHours(1), retryPeriod);
             }
             finally
             {
