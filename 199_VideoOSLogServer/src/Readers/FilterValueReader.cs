@@ -98,9 +98,11 @@ namespace VideoOS.LogServer.Readers
                 }
                 catch (SqlException exception) when (exception.Number == 2812)
                 {
-                    // The type whose ranged procedure was missing gets no entry in the result;
-                    // only later types fall back to the untimed procedure.
+                    // The type whose ranged procedure was missing, and every later type, is read
+                    // with the untimed procedure.
                     isTimestampQuery = false;
+                    filterValues[filterType] = (await GetFilterValuesAsync(language, logType, new[] { filterType })
+                        .ConfigureAwait(false))[filterType];
                 }
             }
 
