@@ -186,7 +186,7 @@ namespace VideoOS.LogServer.WebService.LegacyLogServer
                     var languageData = LegacyMessageXmlParser.ExtractMessagesFromXml(cultureData);
                     _logWriter.RegisterCategoryAsync(languageData.ExtractLogMessageCategories()).Wait();
                     _logWriter.RegisterSourceTypeAsync(languageData.ExtractLogMessageSourceTypes()).Wait();
-                    _logWriter.RegisterLegacyLogMessagesAsync(languageData.ToLogMessages());
+                    _logWriter.RegisterLegacyLogMessagesAsync(languageData.ToLogMessages()).Wait();
                 }
             }
 
