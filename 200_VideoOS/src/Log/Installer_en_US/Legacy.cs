@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace VideoOS.Log.Installer_en_US
 {
@@ -289,7 +290,7 @@ namespace VideoOS.Log.Installer_en_US
             // No legacy ids are defined, so every message is forwarded as "unknown", carrying its
             // id and values in a single variable. vars must not be null.
             string unknown = "Unknown message - legacy id = '" + Id +
-                             "' values are : " + vars.ToString();
+                             "' values are : " + string.Join(", ", vars.Cast<DictionaryEntry>().Select(e => e.Key + "=" + e.Value).ToArray());
             msgVars.Add("legacy", unknown);
             // This uses the same call shape as the warning above. The only difference is the text
             // carried in the "legacy" variable.
