@@ -195,32 +195,33 @@ namespace VideoOS.IM.Plugin.Client.Forms
                 {
                     winMaximized = inOwnerChange.WindowObj.WindowState;
                 }
-                // When maximized, the owner rectangle is replaced by the working area, clamped to
-                // 0..WinWidth and 0..WinHeight. Example: work area 1920x1040 at 0,0 with owner at
-                // -8,-8 sized 1936x1056 gives left 0, top 0, width 1920, height 1040.
+                // When maximized, the owner is recorded at 0,0, so the working area origin is added
+                // and the position is clamped to the working area; the size is the working area size
+                // clamped to WinWidth and WinHeight. Example: work area 1920x1040 at 0,0 gives left 0,
+                // top 0, width 1920, height 1040.
                 if (winMaximized == System.Windows.WindowState.Maximized)
                 {
                     //if maximized already and we know the corrent working area Informations, we can use it for positioning
                     winLeft = winLeft + workAreaLeft;
-                    if (winLeft < 0)
+                    if (winLeft < workAreaLeft)
                     {
-                        winLeft = 0;
+                        winLeft = workAreaLeft;
                     }
 
-                    if (winLeft > inOwnerChange.WinWidth)
+                    if (winLeft > workAreaLeft + workAreaWidth)
                     {
-                        winLeft = inOwnerChange.WinWidth;
+                        winLeft = workAreaLeft + workAreaWidth;
                     }
 
                     winTop = winTop + workAreaTop;
-                    if (winTop < 0)
+                    if (winTop < workAreaTop)
                     {
-                        winTop = 0;
+                        winTop = workAreaTop;
                     }
 
-                    if (winTop > inOwnerChange.WinHeight)
+                    if (winTop > workAreaTop + workAreaHeight)
                     {
-                        winTop = inOwnerChange.WinHeight;
+                        winTop = workAreaTop + workAreaHeight;
                     }
 
                     winWidth = workAreaWidth;
