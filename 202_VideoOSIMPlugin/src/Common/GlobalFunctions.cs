@@ -363,8 +363,9 @@ namespace VideoOS.IM.Plugin.Common
         }
 
         /// <summary>
-        /// Depth-first search over the item tree that returns the first match. For each item, its
-        /// direct children are checked by name before its subtree is searched, and only then does
+        /// Depth-first search over the item tree that returns the first match. For each item whose
+        /// name equals the parent name, its direct children are checked by name before its subtree
+        /// is searched; every item's subtree is searched, and only then does
         /// the search move to the next sibling. The items in the top-level list are never matched
         /// themselves. A null or empty list returns null.
         /// </summary>
@@ -378,7 +379,7 @@ namespace VideoOS.IM.Plugin.Common
                     {
                         List<VideoOS.Platform.Item> children = item.GetChildren();
 
-                        VideoOS.Platform.Item directChild = FindParentDirectChildItem(children, inChildName);
+                        VideoOS.Platform.Item directChild = item.Name == inParentName ? FindParentDirectChildItem(children, inChildName) : null;
                         if (directChild != null)
                             return directChild;
 
