@@ -858,6 +858,11 @@ namespace VideoOS.IM.Plugin
                         () => GlobalIncidentManagerPluginDtoDALInstanceSelector.GetDtoDALImplementation?.Invoke();
                 }
 
+                if (incidentTracker == null)
+                {
+                    incidentTracker = new IncidentStartStopTracking_TmpClass();
+                }
+
                 Common.GlobalFunctions.Action_StartLiveIncident = () =>
                 {
                     //start/stop
@@ -1114,8 +1119,8 @@ namespace VideoOS.IM.Plugin
             LiveIncidentActive = false;
             ActiveIncidentOnPlugin = null;
             ActiveDraftSequenceOnPlugin = null;
-            // Nothing shown here creates the tracker again, so tracking calls stay no-ops after
-            // Close.
+            // The next Smart Client Init creates the tracker again, so tracking calls are no-ops
+            // only until then.
             incidentTracker = null;
             // Lets the next Smart Client Init install the DAL factory again.
             _hasSmartClientInitCalled = false;
