@@ -225,31 +225,39 @@ namespace VideoOS.EventServer.Communication
                 {
                     // Unlike the synchronous Retry, this rebuilds on any CommunicationException
                     // without checking State.
-                    CloseClient();
-                    RecreateClient();
-
-                    // The second attempt fetches a fresh client from getClient, since
-                    // RecreateClient replaced the one captured earlier.
-                    var newClient = getClient.Invoke();
-                    AsyncCallback acb2 = delegate (IAsyncResult ar2)
+                    try
                     {
-                        try
+                        CloseClient();
+                        RecreateClient();
+
+                        // The second attempt fetches a fresh client from getClient, since
+                        // RecreateClient replaced the one captured earlier.
+                        var newClient = getClient.Invoke();
+                        AsyncCallback acb2 = delegate (IAsyncResult ar2)
                         {
-                            // We call end here to get rid of the response
-                            var res = end.Invoke(newClient, ar2);
-                            tcs.SetResult(res);
-                            if (callback != null)
-                                callback.Invoke(tcs.Task);
-                        }
-                        catch (Exception ex)
-                        {
-                            // Intentionally not a retryable exception
-                            tcs.SetException(ex);
-                            if (callback != null)
-                                callback.Invoke(tcs.Task);
-                        }
-                    };
-                    begin.Invoke(newClient, acb2);
+                            try
+                            {
+                                // We call end here to get rid of the response
+                                var res = end.Invoke(newClient, ar2);
+                                tcs.SetResult(res);
+                                if (callback != null)
+                                    callback.Invoke(tcs.Task);
+                            }
+                            catch (Exception ex)
+                            {
+                                // Intentionally not a retryable exception
+                                tcs.SetException(ex);
+                                if (callback != null)
+                                    callback.Invoke(tcs.Task);
+                            }
+                        };
+                        begin.Invoke(newClient, acb2);
+                    }
+                    catch (Exception ex)
+                    {
+                        if (tcs.TrySetException(ex) && callback != null)
+                            callback.Invoke(tcs.Task);
+                    }
                 }
                 catch (Exception ex)
                 {
