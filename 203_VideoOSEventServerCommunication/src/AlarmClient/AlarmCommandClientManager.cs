@@ -326,6 +326,7 @@ namespace VideoOS.EventServer.Communication.AlarmClient
 
                     alarmClient.StartAlarmLineSessionEvent += new AlarmClient.StartAlarmLineSessionHandler(FireStartAlarmLineSession);
                     alarmClient.StopAlarmLineSessionEvent += new AlarmClient.StopAlarmLineSessionHandler(FireStopAlarmLineSession);
+                    alarmClient.GetSessionAlarmLinesEvent += new AlarmClient.GetSessionAlarmLinesHandler(FireGetSessionAlarmLines);
                     alarmClient.GetAlarmLinesEvent += new AlarmClient.GetAlarmLinesHandler(FireGetAlarmLines);
 
                     alarmClient.StartEventLineSessionEvent += new AlarmClient.StartEventLineSessionHandler(FireStartEventLineSession);
@@ -389,6 +390,7 @@ namespace VideoOS.EventServer.Communication.AlarmClient
 
                 alarmClient.StartAlarmLineSessionEvent -= new AlarmClient.StartAlarmLineSessionHandler(FireStartAlarmLineSession);
                 alarmClient.StopAlarmLineSessionEvent -= new AlarmClient.StopAlarmLineSessionHandler(FireStopAlarmLineSession);
+                alarmClient.GetSessionAlarmLinesEvent -= new AlarmClient.GetSessionAlarmLinesHandler(FireGetSessionAlarmLines);
                 alarmClient.GetAlarmLinesEvent -= new AlarmClient.GetAlarmLinesHandler(FireGetAlarmLines);
 
                 alarmClient.StartEventLineSessionEvent -= new AlarmClient.StartEventLineSessionHandler(FireStartEventLineSession);
