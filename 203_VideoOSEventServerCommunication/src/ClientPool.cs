@@ -368,24 +368,33 @@ namespace VideoOS.EventServer.Communication
 
                         // Only one retry on this path, with no ShouldRetry check or retry count;
                         // any failure on the second client goes straight to the task.
-                        begin(newClient, ar2 =>
+                        try
                         {
-                            try
+                            begin(newClient, ar2 =>
                             {
-                                var res = end(newClient, ar2);
-                                tcs.SetResult(res);
-                                callback?.Invoke(tcs.Task);
-                            }
-                            catch (Exception cb)
-                            {
-                                tcs.SetException(cb);
-                                callback?.Invoke(tcs.Task);
-                            }
-                            finally
-                            {
-                                PutClient(newClient);
-                            }
-                        });
+                                try
+                                {
+                                    var res = end(newClient, ar2);
+                                    tcs.SetResult(res);
+                                    callback?.Invoke(tcs.Task);
+                                }
+                                catch (Exception cb)
+                                {
+                                    tcs.SetException(cb);
+                                    callback?.Invoke(tcs.Task);
+                                }
+                                finally
+                                {
+                                    PutClient(newClient);
+                                }
+                            });
+                        }
+                        catch (Exception beginEx)
+                        {
+                            tcs.SetException(beginEx);
+                            callback?.Invoke(tcs.Task);
+                            PutClient(newClient);
+                        }
                     }
                 }
                 catch (Exception ex)
