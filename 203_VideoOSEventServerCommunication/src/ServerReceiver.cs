@@ -19,6 +19,7 @@ namespace VideoOS.EventServer.Communication
     {
         private Dictionary<Guid, Item> _servers;
         private Dictionary<Guid, Item> _serversWithEventServer;
+        private int _serversWithEventServerVersion;
         private object _serverLock = new object();
         /// <summary>
         /// Receive list of servers
@@ -48,16 +49,17 @@ namespace VideoOS.EventServer.Communication
         {
             lock (_serverLock)
             {
-                if (_serversWithEventServer == null)
+                if (_serversWithEventServer == null || _serversWithEventServerVersion != requiredMinimumVersion)
                 {
                     if (_servers == null)
                     {
                         _servers = GetServers();
                     }
                     _serversWithEventServer = GetserversWithEventServers(_servers, requiredMinimumVersion);
+                    _serversWithEventServerVersion = requiredMinimumVersion;
                 }
+                return _serversWithEventServer.Values.ToList();
             }
-            return _serversWithEventServer.Values.ToList();
         }
 
         /// <summary>
