@@ -32,6 +32,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
 		/// and clears it after touching a control.
 		/// </summary>
 		private bool _controlValueChangedFromCode;
+		private bool _liveVideoBufferingVisible;
 		private System.Windows.Forms.GroupBox _showGroupBox;
 		private System.Windows.Forms.CheckBox _showLiveIndicatorCheckBox;
 		private System.Windows.Forms.CheckBox _showTitlebarCheckBox;
@@ -51,6 +52,7 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
 		public CarouselPropertiesControlForm() : base(new ResourceManager(string.Format("{0}.resources.Strings", System.Reflection.Assembly.GetExecutingAssembly().GetName().Name), System.Reflection.Assembly.GetExecutingAssembly()))
         {
             InitializeComponent();
+            _liveVideoBufferingVisible = _liveVideoBufferingGroupBox.Visible;
         }
 
 		public CarouselPropertiesControlForm(CarrouselViewItem viewItem, Application.Controllers.ControllerManager controllerManager) : this()
@@ -406,11 +408,12 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
 		/// </summary>
 		public void SetLiveVideoBufferingVisibleState(bool visible)
 		{
-			if (_liveVideoBufferingGroupBox.Visible != visible)
+			if (_liveVideoBufferingVisible != visible)
 			{
+				_liveVideoBufferingVisible = visible;
 				_liveVideoBufferingGroupBox.Visible = visible;
 
-				if (_liveVideoBufferingGroupBox.Visible)
+				if (visible)
 					this.Height += _liveVideoBufferingGroupBox.Height;
 				else
 					this.Height -= _liveVideoBufferingGroupBox.Height;
