@@ -173,12 +173,14 @@ public class CarouselPropertiesViewModel : ViewModelBase
     internal void UpdateCarouselControls(CarrouselViewItem viewItem)
     {
         _viewItem = viewItem;
+        _suppressSettingsChangedEvent = true;
         UpdateCarouselControls();
+        _suppressSettingsChangedEvent = false;
     }
 
     /// <summary>
     /// Copies the view item's stored settings into the bound properties. The public overload does
-    /// this with events not suppressed, so a reload can raise SettingsChangedEvent.
+    /// this with events suppressed, so a reload does not raise SettingsChangedEvent.
     /// </summary>
     private void UpdateCarouselControls()
     {
@@ -228,7 +230,7 @@ public class CarouselPropertiesViewModel : ViewModelBase
     {
         // The warning is shown only when switching away from the default buffer, and it is shown
         // before the settings-changed event is raised.
-        if(!_useDefaultVideoBuffer)
+        if(!_useDefaultVideoBuffer && !_suppressSettingsChangedEvent)
             VideoQualityManager.ShowEnableLiveVideoBufferingWarningDialog();
 
         FireSettingsChanged(false);
