@@ -31,8 +31,8 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
         {
             ((CarrouselPropertiesControlForm)_uiComponentForm).SettingsChangedEvent += new EventHandler(CarrouselPropertiesControl_SettingsChangedEvent);
 
-            // This handler is attached to the application controller and never detached here, so
-            // the controller keeps this control alive for its own lifetime.
+            // This handler is attached to the application controller and detached in Close, so
+            // the controller does not keep this control alive.
             _controllerManager.ApplicationController.SystemInformationChangedEvent += new EventHandler(ApplicationController_SystemInformationChangedEvent);
 
             // The tags 100 to 104 are the values stored in ImageQuality; the labels come from
@@ -67,6 +67,12 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
             {
                 UpdateTree();
             }
+        }
+
+        public override void Close()
+        {
+            _controllerManager.ApplicationController.SystemInformationChangedEvent -= new EventHandler(ApplicationController_SystemInformationChangedEvent);
+            base.Close();
         }
 
         /// <summary>
