@@ -37,9 +37,9 @@ namespace VideoOS.RemoteClient.Plugin.Carrousel
                 if (this.Image != value)
                 {
                     this.imageValue = value;
-                    // A null value reaches this line when the image was set before, and value.Size
-                    // then throws.
-                    this.imageSize = value.Size;
+                    // A null value reaches this line when the image was set before, so the size
+                    // becomes empty.
+                    this.imageSize = value != null ? value.Size : Size.Empty;
                     // Adjust the width of the cell for the new image.
                     if (this.InheritedStyle != null)
                     {
