@@ -38,8 +38,8 @@ namespace VideoOS.ServerConfigurator.CertificateRegistration
             }
             switch (logLevel)
             {
-                // Trace is dropped here, and Critical and None fall through to the default case
-                // and are dropped too.
+                // Trace is dropped here, Critical is written at the error level, and None falls
+                // through to the default case and is dropped too.
                 case LogLevel.Trace:
                     break;
                 case LogLevel.Debug:
@@ -65,6 +65,7 @@ namespace VideoOS.ServerConfigurator.CertificateRegistration
                         _logger.LogWarning(exception.ToString());
                     }
                     break;
+                case LogLevel.Critical:
                 case LogLevel.Error:
                     _logger.LogError(logString);
                     if (exception != null)
