@@ -330,15 +330,21 @@ namespace VideoOS.IM.Plugin.Service.DALImplementation.Common
                 // Conversion and user stamping mutate the caller's object in place, before the
                 // request is sent.
                 ConvertAllTimesFromLocalToUtc(inObject);
-                UpdateMsUserInfo(inObject);
-                var response = await _webApiClient.ExecutePutRequestAsync<TDto, TDtoResponse>(_webApiUriProvider.Uri,
-                    $"{_subAddressPath}?id={inObject?.Id}",
-                    inObject, cancellationToken).ConfigureAwait(false);
-                // The same instance was shifted to UTC before sending, so it is shifted back here
-                // to leave the caller's object in local time; the response's own value is not
-                // converted.
-                ConvertAllTimesFromUtcToLocal(inObject);
-                return response;
+                try
+                {
+                    UpdateMsUserInfo(inObject);
+                    var response = await _webApiClient.ExecutePutRequestAsync<TDto, TDtoResponse>(_webApiUriProvider.Uri,
+                        $"{_subAddressPath}?id={inObject?.Id}",
+                        inObject, cancellationToken).ConfigureAwait(false);
+                    return response;
+                }
+                finally
+                {
+                    // The same instance was shifted to UTC before sending, so it is shifted back here
+                    // to leave the caller's object in local time; the response's own value is not
+                    // converted.
+                    ConvertAllTimesFromUtcToLocal(inObject);
+                }
             }
             catch (Exception e)
             {
