@@ -353,9 +353,15 @@ namespace VideoOS.ServerConfigurator.CertificateConfigurator
                 }
                 else
                 {
-                    // Non-legacy instances are stored without checking the creation result, so a
-                    // failed activation leaves a null entry.
-                    interfaces[endpoint.Id] = instance;
+                    // Non-legacy instances are stored only when creation succeeds.
+                    if (result.IsSuccess())
+                    {
+                        interfaces[endpoint.Id] = instance;
+                    }
+                    else if (!contiueOnError)
+                    {
+                        break;
+                    }
                 }
             }
 
