@@ -594,10 +594,10 @@ namespace VideoOS.ServerConfigurator.CertificateConfigurator
         /// <see cref="ICertificateCmdModel.SetManagementServer(Uri, bool)"/>
         public void SetManagementServer(Uri managementServer, bool secureState)
         {
-            // The old address for a scheme is replaced only when the new value differs from it.
+            // The old address for a scheme is replaced only when the new value differs from the current address.
             // Setting the same address twice therefore does not overwrite the remembered previous
             // address with the current one.
-            if (_oldManagementServer[secureState] != managementServer)
+            if (_managementServer[secureState] != managementServer)
             {
                 _oldManagementServer[secureState] = _managementServer[secureState];
             }
