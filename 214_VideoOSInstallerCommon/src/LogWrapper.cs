@@ -18,10 +18,12 @@ namespace VideoOS.Installer.Common
                 return;
 
             string resultMessage = formatter(state, exception);
-            // Trace, Critical and None have no case of their own, so they fall to Verbose;
-            // Critical is not logged as Error.
+            // Trace and None have no case of their own, so they fall to Verbose.
             switch (logLevel)
             {
+                case LogLevel.Critical:
+                    WriteLog(TraceEventType.Critical, resultMessage);
+                    break;
                 case LogLevel.Debug:
                     WriteLog(TraceEventType.Verbose, resultMessage);
                     break;
