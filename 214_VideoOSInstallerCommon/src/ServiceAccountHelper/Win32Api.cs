@@ -152,9 +152,9 @@ namespace VideoOS.Installer.Common.ServiceAccountHelper
             public void SetTo(string str)
             {
                 Buffer = Marshal.StringToHGlobalUni(str);
-                // Counts the terminator as well; for example "SeServiceLogonRight" has 19
-                // characters, giving (19 + 1) * 2 = 40 bytes.
-                Length = (UInt16)((str.Length + 1) * 2);
+                // Leaves out the terminator; for example "SeServiceLogonRight" has 19
+                // characters, giving 19 * 2 = 38 bytes.
+                Length = (UInt16)(str.Length * 2);
                 MaximumLength = Length;
             }
 
