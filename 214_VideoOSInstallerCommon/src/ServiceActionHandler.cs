@@ -195,9 +195,9 @@ namespace VideoOS.Installer.Common
                 ServiceController[] services = ServiceController.GetServices();
                 foreach (var serviceController in services)
                 {
-                    // Every service whose name contains the text gets the action, so one call can
+                    // Every service whose display name contains the text gets the action, so one call can
                     // affect several services.
-                    if (serviceController.ServiceName.Contains(serviceName))
+                    if (serviceController.DisplayName.Contains(serviceName))
                     {
                         searchServiceList.Add(serviceController.ServiceName);
                     }
