@@ -29,7 +29,7 @@ namespace VideoOS.Installer.Common.Utilities
         {
             if (string.IsNullOrEmpty(path) ||
                !Regex.IsMatch(path,
-                              @"^(([a-zA-Z0-9])|(\\))([^\\]([^/:*?<>""|]*)+)$"))
+                              @"^(([a-zA-Z0-9])|(\\))([^\\]([^/:*?<>""|]*))$"))
             {
                 return false;
             }
