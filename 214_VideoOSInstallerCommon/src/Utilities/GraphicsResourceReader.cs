@@ -56,7 +56,8 @@ namespace VideoOS.Installer.Common.Utilities
 
             // en-US is read first so the localized file can overwrite entries with the same SKU,
             // language and id; anything it lacks keeps the en-US value.
-            ReadResources(enUsGraphics);
+            if (File.Exists(enUsGraphics))
+                ReadResources(enUsGraphics);
 
             if (!useFallBack)
                 ReadResources(resourcesFileName);
