@@ -109,6 +109,8 @@ namespace VideoOS.Installer.Common.Utilities
                 path64 = Regex.Replace(lowerpath, @"^software(.*)", @"software\wow6432node$1");
             try
             {
+                if (path64.Length == 0)
+                    return null;
                 LogManager.Write($"Second attempt: Trying to retrieve registry key {path64}");
                 var rk = Registry.LocalMachine.OpenSubKey(path64);
                 if (rk != null)
