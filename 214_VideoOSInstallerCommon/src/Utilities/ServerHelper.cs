@@ -52,6 +52,8 @@ namespace VideoOS.Installer.Common.Utilities
                 return CredentialCache.DefaultCredentials;
 
             string[] splitString = userName.Split('\\');
+            if (splitString.Length < 2)
+                return new NetworkCredential(userName, password);
             return new NetworkCredential(splitString[1], password, splitString[0]);
         }
 
@@ -77,9 +79,9 @@ namespace VideoOS.Installer.Common.Utilities
 
             try
             {
-                // .Result blocks this thread, and failures inside the task may arrive wrapped in
-                // an AggregateException rather than as the HttpRequestException caught below.
-                tokenResponse = IdentityServerClient.GetTokenAsync(identityServerAddress, credentials).Result;
+                // GetResult blocks this thread and rethrows failures inside the task unwrapped, so
+                // an HttpRequestException reaches the handler below.
+                tokenResponse = IdentityServerClient.GetTokenAsync(identityServerAddress, credentials).GetAwaiter().GetResult();
             }
             catch (HttpRequestException httpRequestException)
             {
