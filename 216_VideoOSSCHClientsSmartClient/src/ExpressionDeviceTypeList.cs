@@ -26,7 +26,7 @@ namespace VideoOS.SCH.Clients.SmartClient
         /// Adds a ExpressionDeviceType to the list
         /// </summary>
         /// <param name="expr">ExpressionDeviceType to be added</param>
-        public void Add(ExpressionConfigChange expr)
+        public void Add(ExpressionDeviceType expr)
         {
             base.Add(expr);
         }
