@@ -82,7 +82,7 @@ namespace VideoOS.SCH.Clients.SmartClient
             // overridden, unlike the text match used by Add.
             var retVal = ExprList.Remove(expr);
 
-            if (ExpressionUpdated != null)
+            if (retVal && ExpressionUpdated != null)
             {
                 ExpressionUpdated(expr, ExpressionUpdateType.Removed);
             }
