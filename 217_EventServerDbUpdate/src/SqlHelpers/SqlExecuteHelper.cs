@@ -83,16 +83,16 @@ namespace EventServerDbUpdate.SqlHelpers
 
         public string GetDatabaseEngine(string connectionString)
         {
-            // Parses "server\engine" or "server/engine". With no separator, the engine group still
-            // takes characters, so "host" yields server "hos" and engine "t".
-            Regex regex = new Regex(@"Data source\s*=\s*[""']?(?<server>[^;\\/""']+)[""']?[\\/]?[""']?(?<engine>[^;""']+)", RegexOptions.IgnoreCase);
+            // Parses "server\engine" or "server/engine". With no separator, the engine is empty,
+            // so "host" yields server "host" and engine "".
+            Regex regex = new Regex(@"Data source\s*=\s*[""']?(?<server>[^;\\/""']+)[""']?(?:[\\/][""']?(?<engine>[^;""']+))?", RegexOptions.IgnoreCase);
 
             return regex.Match(connectionString).Groups["engine"].Value.Trim();
         }
 
         public string GetDatabaseServer(string connectionString)
         {
-            Regex regex = new Regex(@"Data source\s*=\s*[""']?(?<server>[^;\\/""']+)[""']?[\\/]?[""']?(?<engine>[^;""']+)", RegexOptions.IgnoreCase);
+            Regex regex = new Regex(@"Data source\s*=\s*[""']?(?<server>[^;\\/""']+)[""']?(?:[\\/][""']?(?<engine>[^;""']+))?", RegexOptions.IgnoreCase);
 
             return regex.Match(connectionString).Groups["server"].Value.Trim();
         }
@@ -126,11 +126,10 @@ namespace EventServerDbUpdate.SqlHelpers
                 if (pos != -1)
                 {
                     // pos - 1 drops the character just before the match, which is the \r of
-                    // "\r\nGO". Throws if GO is at position 0.
-                    cPart = tSql.Substring(0, pos - 1);
-                    // Throws ArgumentOutOfRangeException when the part is shorter than 2
-                    // characters.
-                    if (cPart.Substring(0, 2) == "\r\n")
+                    // "\r\nGO". When GO is at position 0 the part is empty.
+                    cPart = tSql.Substring(0, Math.Max(pos - 1, 0));
+                    // A part shorter than 2 characters is kept as it is.
+                    if (cPart.StartsWith("\r\n", StringComparison.Ordinal))
                     {
                         cPart = cPart.Substring(2);
                     }
@@ -152,13 +151,17 @@ namespace EventServerDbUpdate.SqlHelpers
                 if (pos != -1)
                 {
                     cPart = cPart.Substring(0, pos) + cPart.Substring(cPart.IndexOf("*/", StringComparison.OrdinalIgnoreCase) + 2);
-                    if (cPart.Substring(0, 2) == "\r\n")
+                    if (cPart.StartsWith("\r\n", StringComparison.Ordinal))
                     {
                         cPart = cPart.Substring(2);
                     }
                 }
 
-                sqllist.Add(cPart);
+                // An empty batch, as between two GO lines, has no statement to execute.
+                if (cPart.Length > 0)
+                {
+                    sqllist.Add(cPart);
+                }
             }
 
             return sqllist;
