@@ -33,7 +33,7 @@ namespace VideoOS.Common.SharedComponent
                     viewItemsInfo.Add(viewItemInfo);
                 }
 
-                for (int i = 0; i < view.ViewLayout.ViewItems.Count; i++)
+                for (int i = 0; i < view.ViewLayout.ViewItems.Count && i < viewItemsInfo.Count; i++)
                 {
                     viewItemsInfo[i].SetSizeAndLocation(
                         new SizeAndLocation(view.ViewLayout.ViewItems[i].Size, view.ViewLayout.ViewItems[i].Position, i));
