@@ -89,7 +89,8 @@ namespace VideoOS.Common.SharedComponent
             set
             {
                 XmlReader reader = XmlReader.Create(new StringReader(value));
-                _viewGroup.ReadXml(reader);
+                _groups.Clear();
+                ReadXml(reader);
             }
         }
 
@@ -177,8 +178,8 @@ namespace VideoOS.Common.SharedComponent
         }
 
         /// <summary>
-        /// This appends to _groups rather than replacing it. It is only called on a newly
-        /// constructed instance, so the list starts empty.
+        /// This appends to _groups rather than replacing it, so the PartialXML setter clears the
+        /// list first.
         /// </summary>
         private void ReadXml(XmlReader reader)
         {
