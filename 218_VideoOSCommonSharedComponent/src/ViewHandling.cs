@@ -151,7 +151,7 @@ namespace VideoOS.Common.SharedComponent
                             return true;
                         case ViewItemType.Unknown:
                             // Any other known type, one not listed in this switch, returns false.
-                            return true;
+                            return false;
                     }
                 }
             }
@@ -440,24 +440,22 @@ namespace VideoOS.Common.SharedComponent
 
         private static void ReadGroups(IViewGroups viewGroups, GroupData viewGroupData, List<Guid> idOnObjectsToUpdate)
         {
-            // Sibling groups are read in parallel, and each adds to the same parent GroupData.
-            // Their order in the result is therefore not fixed, and AddGroupData is called
-            // concurrently. In ReadViewGroups the top level runs sequentially.
-            Parallel.ForEach(viewGroups, viewGroup =>
+            // Sibling groups are read sequentially in server order, and each adds to the same
+            // parent GroupData, as the top level does in ReadViewGroups.
+            foreach (IViewGroup viewGroup in viewGroups)
             {
                 string xmlDefinition = GetCustomProperty(viewGroup.CustomProperties);
 
                 //For backward compatibility: ViewGroups must have proper ViewGroupData. Trying to create something proper out of nothing...
                 if (string.IsNullOrWhiteSpace(xmlDefinition))
-                    xmlDefinition = string.Format(CultureInfo.InvariantCulture, "<group id=\"{0}\" displayname=\"{1}\" shortcut=\"\"><properties /></group>",
-                        viewGroup.Id, viewGroup.Name);
+                    xmlDefinition = CreateGroupXml(viewGroup.Id, viewGroup.Name);
 
                 GroupData groupData = viewGroupData.AddGroupData(xmlDefinition);
                 groupData.Id = viewGroup.Id;
 
                 ReadGroups(viewGroup.ViewGroups, groupData, idOnObjectsToUpdate);
                 ReadViews(viewGroup.Views, groupData, idOnObjectsToUpdate);
-            });
+            }
         }
 
         private static void ReadViews(IViews views, GroupData group, List<Guid> idOnObjectsToUpdate)
