@@ -79,6 +79,12 @@ namespace VideoOS.Installer.Bootstrapper
 
                 var commandLineArgumentOk = parser.ParseArguments(args, options);
 
+                // SILENT mode means quiet mode for the console and language page choices below.
+                if (options.Mode == "SILENT")
+                {
+                    options.IsQuiet = true;
+                }
+
                 // With no language given and outside quiet mode, the wizard shows the language
                 // page, starting from the current UI culture name such as "en-US".
                 if (string.IsNullOrEmpty(options.LanguageId) && !options.IsQuiet)
@@ -175,8 +181,8 @@ namespace VideoOS.Installer.Bootstrapper
                     LogManager.Write("Parent Process Name: " + callerProcess);
                 }
 
-                // SILENT mode sets IsQuiet only here, after the console and language page choices
-                // above have already read it.
+                // SILENT mode also sets IsQuiet here, which was already applied before the console
+                // and language page choices above.
                 SetModeSettings(options);
 
                 // Stop when any step so far has set a non-zero exit code.
@@ -695,6 +701,10 @@ namespace VideoOS.Installer.Bootstrapper
                     catch (SecurityException)
                     {
                         // bad
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                        // skip
                     }
                     catch (IOException)
                     {
