@@ -455,7 +455,7 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
 			while (!done && limit > 0)
 			{
 				index = 0;
-				for (; index < _inputPos; index++)
+				for (; index + 1 < _inputPos; index++)
 				{
 					if (_inputBuffer[index] == 13 && _inputBuffer[index+1] == 10) // CRLF found
 					{
@@ -469,6 +469,9 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
 					limit--;
 				}
 			}
+
+			if (!done)
+				return String.Empty;
 
 			char[] charArray = _encoding.GetChars(_inputBuffer, 0, index);
 			string outputString = new string(charArray);
