@@ -405,7 +405,10 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
 
             // Initialize UI based on current selection
             if (mainWindowManager.WorkroomController.Workrooms.Any())
-                SetupWorkroom(mainWindowManager.WorkroomController.SelectedWorkroom);
+            {
+                _selectedWorkroom = mainWindowManager.WorkroomController.SelectedWorkroom;
+                SetupWorkroom(_selectedWorkroom);
+            }
         }
 
         /// <summary>
