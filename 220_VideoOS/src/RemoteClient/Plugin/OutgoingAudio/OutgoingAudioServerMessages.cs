@@ -60,13 +60,7 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
 			Buffer.BlockCopy(headerBytes, 0, commandBytes, 0, headerBytes.Length);
 			Buffer.BlockCopy(trailerBytes, 0, commandBytes, headerLength, trailerBytes.Length);
 
-			// For some reason, there's a 0 byte at the end. Removed that byte and made
-			// a new array to hold it.
-			byte[] trimmedBytes = new Byte[commandBytes.Length - 1];
-
-			System.Array.Copy(commandBytes,0, trimmedBytes, 0, commandBytes.Length - 1);
-
-			return trimmedBytes;
+			return commandBytes;
 		}
 
 		/// <summary>
@@ -156,7 +150,7 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
 
 			// 36-39 : data chunk
 			writer.Write(new char[] { 'd','a','t','a' });
-			writer.Write((uint)(audioData.Length - wavHeaderLength));
+			writer.Write((uint)audioData.Length);
 			writer.Write(audioData);
 			byte[] wavData = memStream.ToArray();
 
@@ -257,13 +251,7 @@ namespace VideoOS.RemoteClient.Plugin.OutgoingAudio
 			Buffer.BlockCopy(asciiBytes, 0, bytes, 0, asciiBytes.Length);
 			Buffer.BlockCopy(byteBuffer, 0, bytes, headerLength, byteBuffer.Length);
 
-			// For some reason, there's a 0 byte at the end. Removed that byte and made
-			// a new array to hold it.
-			byte[] trimmedBytes = new byte[bytes.Length - 1];
-
-			Array.Copy(bytes, 0, trimmedBytes, 0, bytes.Length - 1);
-
-			return trimmedBytes;
+			return bytes;
 		}
 		
 		/// <summary>
