@@ -95,6 +95,7 @@ namespace VideoOS.Recorder
             // Integer division. For example, 176,400 bytes per second divided by 20 gives 8820
             // bytes per packet.
             int bytesPerPackage = waveSource.WaveFormat.BytesPerSecond / PackagesPrSecond;
+            bytesPerPackage -= bytesPerPackage % waveSource.WaveFormat.BlockAlign;
             int bytesRead = 0;
             do
             {

@@ -12,7 +12,7 @@ namespace CSCore.Codecs.WAV
         {
             reader = new NAudio.Wave.WaveFileReader(stream);
             NAudio.Wave.WaveFormat format = reader.WaveFormat;
-            WaveFormat = new WaveFormat(format.SampleRate, format.BitsPerSample, format.Channels, format.AverageBytesPerSecond, (AudioEncoding)(int)format.Encoding);
+            WaveFormat = new WaveFormat(format.SampleRate, format.BitsPerSample, format.Channels, format.AverageBytesPerSecond, format.BlockAlign, (AudioEncoding)(int)format.Encoding);
         }
 
         public WaveFormat WaveFormat { get; private set; }

@@ -15,13 +15,14 @@ namespace CSCore
     /// <summary>The format of wave audio.</summary>
     public class WaveFormat
     {
-        public WaveFormat(int sampleRate, int bitsPerSample, int channels, int bytesPerSecond, AudioEncoding waveFormatTag = AudioEncoding.Pcm)
+        public WaveFormat(int sampleRate, int bitsPerSample, int channels, int bytesPerSecond, int blockAlign, AudioEncoding waveFormatTag = AudioEncoding.Pcm)
         {
             WaveFormatTag = waveFormatTag;
             SampleRate = sampleRate;
             BitsPerSample = bitsPerSample;
             Channels = channels;
             BytesPerSecond = bytesPerSecond;
+            BlockAlign = blockAlign;
         }
 
         public int SampleRate { get; private set; }
@@ -31,6 +32,9 @@ namespace CSCore
         public int Channels { get; private set; }
 
         public int BytesPerSecond { get; private set; }
+
+        /// <summary>The size of one sample frame in bytes, of which the audio is read in whole.</summary>
+        public int BlockAlign { get; private set; }
 
         /// <summary>The encoding (the WAVE format tag).</summary>
         public AudioEncoding WaveFormatTag { get; private set; }
