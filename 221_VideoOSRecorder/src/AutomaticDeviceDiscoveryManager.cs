@@ -107,6 +107,11 @@ namespace VideoOS.Recorder
             // repeated Start replaces the source that a running DoStart may hold.
             _cancelStart = new CancellationTokenSource();
             
+            if (_client == null)
+            {
+                _client = new AutomaticDiscoveryClient(_logger);
+            }
+
             if (_checkTimer != null)
             {
                 return;
@@ -137,8 +142,7 @@ namespace VideoOS.Recorder
             {
                 return;
             }
-            // First attempt runs immediately; on failure DoStart calls DoStop, so no retry happens
-            // after that.
+            // First attempt runs immediately; on failure the timer retries after the retry interval.
             _startTimer = new Timer(DoStart, null, 0, StartRetryInterval);
         }
 
@@ -253,9 +257,8 @@ namespace VideoOS.Recorder
                     _logger.LogError("DoStart(): " + ex.Message);
                 }
                 // Reached only after one of the caught failures; other exception types escape to
-                // the timer thread. DoStop also disposes the check timer and the client, so
-                // discovery stays off until Start is called again.
-                DoStop();
+                // the timer thread. The start timer is kept, so the start is retried later.
+                _client.UnsubscribeDataReceived(client_DataReceived);
             }
         }
 
@@ -284,8 +287,8 @@ namespace VideoOS.Recorder
                     _checkTimer = null;
                 }
 
-                // The client is disposed but the field keeps the instance, so a later start reuses
-                // the disposed client.
+                // The client is disposed and the field cleared, so a later start creates a new
+                // client.
                 if (_client != null)
                 {
                     _client.UnsubscribeDataReceived(client_DataReceived);
@@ -303,12 +306,14 @@ namespace VideoOS.Recorder
                     // Runs even when closing or stopping failed with a communication error.
                     _logger.LogDebug("Disposing client");
                     _client.Dispose();
+                    _client = null;
                     
                 }
 
                 if (_cancelStart != null)
                 {
                     _cancelStart.Dispose();
+                    _cancelStart = null;
                 }
             }
         }
