@@ -14,12 +14,13 @@ namespace VideoOS.Recorder
 	internal sealed class CollectMediaStatusCommand : CommandBase {}
 
 	/// <summary>
-	/// Reports the earliest usable media time per device and per track to the server. Running is a
-	/// plain unsynchronised flag and is cleared in finally on every early return.
+	/// Reports the earliest usable media time per device and per track to the server. Running is
+	/// claimed under a lock and is cleared in finally only by the call that claimed it.
 	/// </summary>
 	internal sealed class CollectMediaStatusCommandHandler : ICommandHandler
 	{
 		private bool running;
+		private readonly object runningLock = new object();
 		private IRecorderEnvironment recorderEnv;
 		private IRecorderInfo RecorderInfo => recorderEnv.RecorderInfo;
 		private ICommManager CommManager => recorderEnv.CommManager;
@@ -41,17 +42,18 @@ namespace VideoOS.Recorder
 
 		public void Execute(CommandBase command, object state, IResponseSink responseSink)
 		{
+			// Claimed under the lock before the try, so the finally only clears a flag this call
+			// set.
+			lock (runningLock)
+			{
+				if (running)
+					return;
+				running = true;
+			}
 			try
 			{
 				if (CommManager.Disconnected)
 					return;
-
-				if (running)
-					return;
-
-				// Set only after the disconnected check, but the finally clears it even on that
-				// early return.
-				running = true;
 
 				if (RecorderInfo.IsClosing)
 					return;
