@@ -395,6 +395,7 @@ namespace VideoOS.Recorder
             };
 
             // Add service connection status event handling
+            _serviceConnectionStatus.CommunicationBroken -= CommunicationBroken;
             _serviceConnectionStatus.CommunicationBroken += CommunicationBroken;
             var endpoint = _routeHelper.ConstructRecorderRegistrationRoute("registerrecorder");
             var registrationResponse = _communicator.Send<RegisterRecorderModel, RegisterRecorderResponseModel>(endpoint, registrationProperties);
