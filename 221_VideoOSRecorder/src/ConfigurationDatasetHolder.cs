@@ -559,7 +559,7 @@ namespace VideoOS.Recorder
             // set the recording storage id to null for all devices beeing deleted
             if (deletedDevices.Count > 0)
             {
-                using (_rwLock.ReaderLock)
+                using (_rwLock.WriterLock)
                 {
                     if (_configurationDataSet != null)
                     {
@@ -576,7 +576,7 @@ namespace VideoOS.Recorder
                         }
 
                         // This deletes restricted media rows straight in the live dataset and
-                        // calls AcceptChanges, while only the reader lock is held.
+                        // calls AcceptChanges, so the writer lock is held.
                         RemoveOrphanRestrictedMedia(deletedDevices);
                     }
                 }
