@@ -105,7 +105,7 @@ namespace VideoOS.Recorder
                                     if (!tableValue[i].Equals(expectedValue[i]))
                                     {
                                         // They are not equal so far try a more thourough analysis (we are dealing with a byte[])
-                                        if (tableValue[i] is byte[])
+                                        if (tableValue[i] is byte[] && expectedValue[i] is byte[])
                                         {
                                             byte[] bTableValue = (byte[])tableValue[i];
                                             byte[] bExpectedValue = (byte[])expectedValue[i];
