@@ -94,7 +94,7 @@ namespace VideoOS.Recorder
                     }
 
                     string folder = node.GetAttribute("folder", string.Empty);
-                    if (string.IsNullOrEmpty(path))
+                    if (string.IsNullOrEmpty(folder))
                     {
                         throw new InvalidTaskXmlException("The folder attribute of the archiveStorage node is missing or is empty. Xml: " + this.TaskXml);
                     }
