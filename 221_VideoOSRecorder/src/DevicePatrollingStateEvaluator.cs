@@ -270,18 +270,16 @@ namespace VideoOS.Recorder
             {
                 if (_requestedState != null)
                 {
-                    // No patrol was active when the pause was taken, so patrolling is started
-                    // rather than resumed.
-                    if (_activeState == null)
+                    // No patrol was active when the pause was taken, or the winning request
+                    // changed during the pause, so patrolling is started rather than resumed.
+                    if (_activeState != _requestedState)
                     {
                         if (Logger.IsEnabled(LogLevel.Debug))
                         {
                             Logger.LogDebug("DevicePatrollingStateEvaluator: Start patrolling after resume on device. DeviceId: {DeviceId}, SchemaId: {SchemaId}", _deviceId, _requestedState.SchemaId);
                         }
 
-                        // If the winning request changed during the pause, _activeState still
-                        // holds the old one, and resume continues that old patrol instead of
-                        // switching to the new one.
+                        // The winning request is started, replacing any patrol that was paused.
                         _recorder.PtzProvider.StartPatrolling(_deviceId, _requestedState.SchemaId, _requestedState.Priority);
                         _activeState = _requestedState;
                     }
