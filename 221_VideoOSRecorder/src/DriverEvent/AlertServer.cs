@@ -172,12 +172,29 @@ namespace VideoOS.Recorder.DriverEvent
                     {
                         Logger.LogDebug("Calling AcceptSocket()");
                         /* Get new connection and create alert session */
-                        Socket clientSocket = tcpListener.AcceptSocket();
-                        Logger.LogDebug("New connection accepted - starting new session");
-                        AlertSession session = new AlertSession(clientSocket, this);
-                        session.SessionFinished += new EventHandler<EventArgs>(Session_SessionFinished);
-                        RegisterSession(session);
-                        session.Start();
+                        Socket clientSocket = null;
+                        AlertSession session = null;
+                        try
+                        {
+                            clientSocket = tcpListener.AcceptSocket();
+                            Logger.LogDebug("New connection accepted - starting new session");
+                            session = new AlertSession(clientSocket, this);
+                            session.SessionFinished += new EventHandler<EventArgs>(Session_SessionFinished);
+                            RegisterSession(session);
+                            session.Start();
+                        }
+                        catch (Exception ex) when (!stopping && !(ex is OutOfMemoryException))
+                        {
+                            Logger.LogDebug("Server exception. Exception {Exception}; Message: {Message}", ex.GetType().Name, ex.Message);
+                            if (session != null)
+                            {
+                                UnregisterSession(session);
+                            }
+                            if (clientSocket != null)
+                            {
+                                clientSocket.Close();
+                            }
+                        }
                     }
                 }
             }
@@ -241,7 +258,7 @@ namespace VideoOS.Recorder.DriverEvent
             if (tcpListener != null)
             {
                 Thread.CurrentThread.Join(1000);
-                if (tcpListener.Pending())
+                if (!stopping && tcpListener.Pending())
                 {
                     tcpListener.Stop();
                 }
