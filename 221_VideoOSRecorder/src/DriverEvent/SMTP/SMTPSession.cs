@@ -567,6 +567,7 @@ namespace VideoOS.Recorder.DriverEvent.SMTP
 			string inputLine;
 			long messageBytes = 0;
 			bool messageTooLarge = false;
+			bool endOfData = false;
 			do
 			{
 				try
@@ -603,6 +604,9 @@ namespace VideoOS.Recorder.DriverEvent.SMTP
 					throw new NoDataException("No data received from client in DATA mode (end of stream).");
 				}
 
+				// The terminator is recognised on the line as received, before any dot is removed
+				endOfData = String.Equals(inputLine, ".", StringComparison.Ordinal);
+
 				// handle transparency by removing the first 'dot'
 				if (inputLine.Length > 1 && inputLine[0] == '.')
 				{
@@ -627,7 +631,7 @@ namespace VideoOS.Recorder.DriverEvent.SMTP
 					RegisterDriverEventLine(inputLine);
 				}
 
-			} while (!String.Equals(inputLine, ".", StringComparison.OrdinalIgnoreCase));
+			} while (!endOfData);
 
 			if (messageTooLarge)
 			{
