@@ -1129,9 +1129,7 @@ namespace VideoOS.Recorder
 
         public IHardware[] GetAllHardware()
         {
-            // Unlike SafeHardwareCollectionToArray, this copy is taken without the reader lock.
-            var hardwareCopy = hardwareCollection.ToArray();
-            return hardwareCopy;
+            return SafeHardwareCollectionToArray();
         }
     }
 }
