@@ -2280,7 +2280,8 @@ namespace VideoOS.Recorder.EdgeStorage
         {
             FileSecurity fileSecurity = File.GetAccessControl(filePath, AccessControlSections.Access);
             SecurityIdentifier sid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
-            FileSystemAccessRule fileRule = new FileSystemAccessRule(sid, FileSystemRights.FullControl, AccessControlType.Allow);
+            FileSystemAccessRule fileRule = new FileSystemAccessRule(sid, FileSystemRights.Read, AccessControlType.Allow);
+            fileSecurity.PurgeAccessRules(sid);
             fileSecurity.AddAccessRule(fileRule);
             File.SetAccessControl(filePath, fileSecurity);
         }
