@@ -335,11 +335,11 @@ namespace VideoOS.Recorder
         /// </summary>
         private void ResponseServerThreadFunction()
         {
+            TcpListener tcpListener = null;
             try
             {
                 Logger.LogInformation("Starting {IPText} thread", IPText);
 
-                TcpListener tcpListener;
                 if (_ipv6)
                 {
                     tcpListener = new TcpListener(IPAddress.IPv6Any, RecorderConfig.Instance.FailoverServer.Port);
@@ -433,6 +433,12 @@ namespace VideoOS.Recorder
             catch (Exception e)
             {
                 Logger.LogError("Unexpected error in the failover thread. Error : {Exception}", e);
+                tcpListener?.Stop();
+                lock (_status)
+                {
+                    _status.Running = false;
+                    _status.Stopping = false;
+                }
             }
         }
 
@@ -473,6 +479,7 @@ namespace VideoOS.Recorder
                     (str) => FindServerCertificate(str), 
                     (str) => ValidateToken(str)))
                 {
+                    bool replaced = false;
                     while (true)
                     {
                         try
@@ -498,7 +505,10 @@ namespace VideoOS.Recorder
                             // one ends this connection.
                             int signal = WaitHandle.WaitAny(waitHandles, 50, false);
                             if (signal != WaitHandle.WaitTimeout)
+                            {
+                                replaced = signal == 1;
                                 break; // stop requested or other thread has received connection
+                            }
                         }
                         catch (IOException e)
                         {
@@ -506,9 +516,9 @@ namespace VideoOS.Recorder
                             break;
                         }
                     }
-                    // The close is logged only if the socket is still connected, so a connection
-                    // that was replaced or dropped stays quiet.
-                    if (stream.Connected)
+                    // The close is logged only if the socket is still connected and was not
+                    // replaced, so a connection that was replaced or dropped stays quiet.
+                    if (stream.Connected && !replaced)
                     {
                         WaitForStopOfMoveMediaThread();
                         // Do not log if other thread is receiving connection, that will be another IP.
