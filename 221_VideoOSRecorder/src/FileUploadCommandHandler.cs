@@ -70,7 +70,7 @@ namespace VideoOS.Recorder
             }
             catch (Exception ex)
             {
-                RecorderLog.LogError("(FileUploadCommand) Firmware upload encountered an unknown exception: {0}. HardwareId: {1}", ex.ToString());
+                RecorderLog.LogError("(FileUploadCommand) File upload encountered an unknown exception: {0}", ex.ToString());
                 responseSink.AddResponse(new ErrorResponse(0, "Exception generated: " + ex.ToString()));
             }
         }
