@@ -79,6 +79,11 @@ namespace VideoOS.Recorder
                 {
                     // Removed entries that callers still hold are no longer updated by later
                     // calls.
+                    LiveTableStatus liveTable;
+                    if (_liveTableRegistration.TryGetValue(tableId, out liveTable))
+                    {
+                        liveTable.TableExist = false;
+                    }
                     _liveTableRegistration.Remove(tableId);
                 }
             }
