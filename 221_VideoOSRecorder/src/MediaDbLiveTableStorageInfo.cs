@@ -146,7 +146,18 @@ namespace VideoOS.Recorder
                 // registrations. _saveLock still serialises the writers.
                 if (liveTablesInAllStorages != null)
                 {
-                    WriteListToFile(liveTablesInAllStorages);
+                    try
+                    {
+                        WriteListToFile(liveTablesInAllStorages);
+                    }
+                    catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                    {
+                        // Keep the changes pending and try again after the save interval.
+                        lock (_liveTableInStorage)
+                        {
+                            StartOrAdjustSaveTimer();
+                        }
+                    }
                 }
             }
         }
