@@ -790,6 +790,10 @@ namespace VideoOS.Recorder
                         if (vals.AvailabilityChangeEventArgs != null)
                             StorageAvailabilityChanged?.Invoke(vals.Sender, vals.AvailabilityChangeEventArgs);
                     }
+                    catch (Exception ex)
+                    {
+                        _mediaDbLogger?.LogError("Storage availability event handler failed. Exception: {0}", ex);
+                    }
                     finally
                     {
                         // Clearing the active flag happens under the same lock as Enqueue, so an
