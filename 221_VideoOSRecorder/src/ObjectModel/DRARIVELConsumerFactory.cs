@@ -55,6 +55,8 @@ namespace VideoOS.Recorder.ObjectModel
 
             // Region use is switched on only if at least one excluded cell remains after the
             // merge, so an empty grid leaves motion detection over the whole image.
+            if (mergedExclusionRegion == null)
+                return settings.Config2Xml();
             settings.UseRegions = mergedExclusionRegion.HasFilledCell;
             settings.MotionExcludedRegions = mergedExclusionRegion;
 
