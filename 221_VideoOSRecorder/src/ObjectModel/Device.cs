@@ -648,8 +648,15 @@ namespace VideoOS.Recorder.ObjectModel
         /// </summary>
         private void mediaStreamHandler_CombinedStreamStateEvent(object sender, EventArgs e)
         {
-            lock (delayedStreamErrorHandler)
+            DelayedActionHandler handler = delayedStreamErrorHandler;
+            if (handler == null)
+                return;
+
+            lock (handler)
             {
+                if (delayedStreamErrorHandler == null)
+                    return;
+
                 StreamState currentCombinedStreamState = MediaStreamHandler.CurrentCombinedStreamState;
                 if (currentCombinedStreamState == StreamState.Error)
                 {
@@ -685,9 +692,13 @@ namespace VideoOS.Recorder.ObjectModel
         /// </summary>
         private void ProcessDelayedStreamError(object state)
         {
-            lock (delayedStreamErrorHandler)
+            DelayedActionHandler handler = delayedStreamErrorHandler;
+            if (handler == null)
+                return;
+
+            lock (handler)
             {
-                if (!delayedStreamErrorHandler.HasDelayedEvent)
+                if (delayedStreamErrorHandler == null || !delayedStreamErrorHandler.HasDelayedEvent)
                     return;
 
                 delayedStreamErrorHandler.CancelDelayedEvent();
