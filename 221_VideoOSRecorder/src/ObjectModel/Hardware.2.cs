@@ -90,11 +90,11 @@ namespace VideoOS.Recorder.ObjectModel
 		public void Configure(IEnumerable<PrivacyMaskConfiguration> privacyMasks)
 		{
 			var configs = new List<PrivacyMaskConfiguration>(privacyMasks);
-			configs.Add(new PrivacyMaskConfiguration(DateTime.MinValue, false, string.Empty));
+			configs.Insert(0, new PrivacyMaskConfiguration(DateTime.MinValue, false, string.Empty));
 			configs.Add(new PrivacyMaskConfiguration(DateTime.MaxValue, false, string.Empty));
 			// Sentinels at MinValue and MaxValue bracket every configured time, so searches never
-			// run off either end. OrderBy is stable, so a configured mask at MinValue stays ahead
-			// of the added sentinel.
+			// run off either end. OrderBy is stable, so a configured mask at MinValue stays after
+			// the added sentinel.
 			masks = configs.OrderBy(m => m.Time).ToList();
 			// The active mask is the latest entry before the MaxValue sentinel.
 			ActivePrivacyMask = masks.Where(config => config.Time != DateTime.MaxValue).Last();
