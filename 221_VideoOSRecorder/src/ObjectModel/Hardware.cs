@@ -1118,7 +1118,7 @@ namespace VideoOS.Recorder.ObjectModel
                     }
 
                     // On exception the timestamp is not updated, so the next call retries. The
-                    // caller then gets the previous cached value, which may be stale or empty.
+                    // cached value is cleared, so the caller gets an empty result.
                     string retrievedHardwareInfo = HardwareInformation;
                     hardwareInfo = retrievedHardwareInfo;
                     hardwareInfoTimestamp = DateTime.UtcNow;
@@ -1130,7 +1130,8 @@ namespace VideoOS.Recorder.ObjectModel
             }
             catch
             {
-                // No action.
+                // Drop the cached value so the failure is visible to the caller.
+                hardwareInfo = string.Empty;
             }
             return hardwareInfo;
         }
