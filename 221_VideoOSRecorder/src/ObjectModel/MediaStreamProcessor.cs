@@ -79,6 +79,10 @@ namespace VideoOS.Recorder.ObjectModel
         public event EventHandler<EventArgs> CombinedStreamStateEvent;
 
         private bool lastCombinedOverflowState = false;
+        private readonly object overflowStateSyncObj = new object();
+        // Copy of pipelines.Values for the overflow check, which runs on pipeline threads and so
+        // cannot take syncObj (Configure holds it while it joins those threads).
+        private volatile Pipeline[] pipelinesSnapshot = new Pipeline[0];
 
         private long lastFrameTimeStampTicks = 0;
 
@@ -474,6 +478,7 @@ namespace VideoOS.Recorder.ObjectModel
             }
 
             pipelines.Add(streamInfo.StreamReferenceId, pipeline);
+            pipelinesSnapshot = pipelines.Values.ToArray();
 
             // If media processing has been started we should start pipeline always when set to "run always".
             // Otherwise only if there are any registrations on one of the feed.
@@ -507,6 +512,7 @@ namespace VideoOS.Recorder.ObjectModel
 
             recordingStreamReferenceIds.Remove(streamRefId);
             pipelines.Remove(streamRefId);
+            pipelinesSnapshot = pipelines.Values.ToArray();
 
             if (liveFeedHandlers.ContainsKey(streamRefId))
             {
@@ -986,14 +992,19 @@ namespace VideoOS.Recorder.ObjectModel
         private void CheckAndSendCombinedOverflowState()
         {
             bool combinedOverflow = false;
-            foreach (Pipeline pipeline in pipelines.Values)
+            bool changed;
+            lock (overflowStateSyncObj)
             {
-                combinedOverflow |= pipeline.Overflow;
+                foreach (Pipeline pipeline in pipelinesSnapshot)
+                {
+                    combinedOverflow |= pipeline.Overflow;
+                }
+                changed = combinedOverflow != lastCombinedOverflowState;
+                lastCombinedOverflowState = combinedOverflow;
             }
-            if (combinedOverflow != lastCombinedOverflowState)
+            if (changed)
             {
                 OnCombinedOverflowStateEvent(combinedOverflow);
-                lastCombinedOverflowState = combinedOverflow;
             }
         }
 
