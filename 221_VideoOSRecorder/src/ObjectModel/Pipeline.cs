@@ -776,9 +776,17 @@ namespace VideoOS.Recorder.ObjectModel
                             currentFrameGroup = new FrameGroup(frame);
                         }
                     }
-                    else
+                    else if (currentFrameGroup != null)
                     {
                         currentFrameGroup.Add(frame);
+                    }
+                    else
+                    {
+                        // No group is open, as after a stream break, so the frame cannot be
+                        // decoded; it is dropped and its queue reference released.
+                        frame.DecrementReferenceCount();
+                        PipelineEventSource.Instance.Pipeline2_Processing_Stop();
+                        continue;
                     }
 
                     //
