@@ -49,11 +49,12 @@ namespace VideoOS.Recorder.ObjectModel
 
         /// <summary>
         /// Events are queued and fired on a task, so the plugin's own thread is never blocked by
-        /// handlers. This enqueue happens outside syncObj, while the drain below takes syncObj.
+        /// handlers. This enqueue and the drain below both lock eventQueue.
         /// </summary>
         private void OnPluginEvent(object sender, PluginEventArgs e)
         {
-            eventQueue.Enqueue(new PipelinePluginEventArgs(deviceId, PluginId, e));
+            lock (eventQueue)
+                eventQueue.Enqueue(new PipelinePluginEventArgs(deviceId, PluginId, e));
             Task.Factory.StartNew(() =>
             {
                 // fireEventObj lets only one task deliver at a time, so events reach handlers in
@@ -62,7 +63,7 @@ namespace VideoOS.Recorder.ObjectModel
                 {
                     // Create a copy of the queue inside the one thread lock outside sync-object
                     List<PipelinePluginEventArgs> list = new List<PipelinePluginEventArgs>();
-                    lock (syncObj)
+                    lock (eventQueue)
                     {
                         while (eventQueue.Count > 0)
                             list.Add(eventQueue.Dequeue());
