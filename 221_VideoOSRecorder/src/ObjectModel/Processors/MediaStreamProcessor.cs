@@ -60,6 +60,8 @@ namespace VideoOS.Recorder.ObjectModel.Processors
 		public StreamHwid RecordingStreamHwid { get; private set; }
 
 		private bool lastCombinedOverflowState;
+		private readonly object overflowStateSyncObj = new object();
+		private volatile Pipeline[] pipelinesSnapshot = new Pipeline[0];
 		private long lastFrameTimeStampTicks;
 
 		public MediaStreamProcessor(Device device, MediaDbGopConsumer mediaDbGopConsumer)
@@ -518,6 +520,7 @@ namespace VideoOS.Recorder.ObjectModel.Processors
 			}
 
 			pipelines.Add(streamInfo.StreamReferenceId, pipeline);
+			pipelinesSnapshot = pipelines.Values.ToArray();
 
 			// Pipelines added while the feed is running start right away. Otherwise they start
 			// from StartFeed.
@@ -548,6 +551,7 @@ namespace VideoOS.Recorder.ObjectModel.Processors
 			p.MediaReceivedEvent -= pipeline_MediaReceivedEvent;
 			p.OverflowEvent -= pipeline_OverflowEvent;
 			pipelines.Remove(streamRefId);
+			pipelinesSnapshot = pipelines.Values.ToArray();
 			if (!liveFeedHandlers.ContainsKey(streamRefId))
 				return;
 			MediaFeedHandler registeredConsumerLivefeed = liveFeedHandlers[streamRefId];
@@ -945,17 +949,23 @@ namespace VideoOS.Recorder.ObjectModel.Processors
 		private void CheckAndSendCombinedOverflowState()
 		{
 			bool overflow = false;
-			foreach (Pipeline pipeline in pipelines.Values)
+			bool changed = false;
+			lock (overflowStateSyncObj)
 			{
-				overflow |= pipeline.Overflow;
+				foreach (Pipeline pipeline in pipelinesSnapshot)
+				{
+					overflow |= pipeline.Overflow;
+				}
+				// Listeners hear only transitions of the OR of all pipelines' overflow flags, not
+				// every overflow event.
+				if (overflow != lastCombinedOverflowState)
+				{
+					lastCombinedOverflowState = overflow;
+					changed = true;
+				}
 			}
-			// Listeners hear only transitions of the OR of all pipelines' overflow flags, not
-			// every overflow event.
-			if (overflow != lastCombinedOverflowState)
-			{
+			if (changed)
 				OnCombinedOverflowStateEvent(overflow);
-				lastCombinedOverflowState = overflow;
-			}
 		}
 
 		private void pipeline_OverflowEvent(object sender, OverflowEventArgs e)
