@@ -152,7 +152,8 @@ namespace VideoOS.Recorder.ObjectModel.Processors
         /// </summary>
         private void OnPluginEvent(object sender, PluginEventArgs e)
         {
-            eventQueue.Enqueue(new PipelinePluginEventArgs(deviceId, PluginId, e));
+            lock (syncObj)
+                eventQueue.Enqueue(new PipelinePluginEventArgs(deviceId, PluginId, e));
             Task.Factory.StartNew(() =>
                 {
                     // Only one task delivers at a time, so events in a drained batch reach
