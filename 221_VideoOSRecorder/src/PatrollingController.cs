@@ -199,6 +199,7 @@ namespace VideoOS.Recorder
 
             if (!hasEndPosition)
             {
+                StopPatrolling();
                 _session.OnEndPositionReached();
                 return;
             }
@@ -209,6 +210,7 @@ namespace VideoOS.Recorder
                 MoveState prevMoveState = _state.MoveState;
                 _state.MoveState = MoveState.MovingToEndPosition;
                 _state.CurrentEdgeIndex = 0;
+                _state.IsInitialTransition = true;
                 CancelPendingTask();
 
                 if (prevMoveState == MoveState.InTransition)
@@ -612,14 +614,17 @@ namespace VideoOS.Recorder
         }
 
         /// <summary>
-        /// Replaces the schema without resetting the edge index; a shorter schema can leave the
-        /// index out of range.
+        /// Replaces the schema; the edge index is reset to 0 if the new schema has too few edges.
         /// </summary>
         public void SetSchema(PatrollingSchema schema)
         {
             lock (this)
             {
                 _state.Schema = schema;
+                if (schema != null && _state.CurrentEdgeIndex >= schema.Edges.Count)
+                {
+                    _state.CurrentEdgeIndex = 0;
+                }
             }
         }
 
