@@ -107,7 +107,12 @@ namespace VideoOS.Recorder
                     return PtzCallbackResult.TokenInvalid;
                 }
 
-                // no extra check for permission here, cannot check if the user is allowed to release session even if locked by anonymous -> alternatively force event - lock/unlock with security
+                if (!_securityProvider.IsAllowedOnDevice(securityToken, "DEVICEPTZCONTROL", deviceId))
+                {
+                    return PtzCallbackResult.NotPermitted;
+                }
+
+                // only PTZ control permission is checked here, cannot check if the user is allowed to release session even if locked by anonymous -> alternatively force event - lock/unlock with security
                 bool result = _ptzProvider.ForceReleaseLockedSessionFromExtension(deviceId);
                 return result ? PtzCallbackResult.Ok : PtzCallbackResult.Undefined;
             }
