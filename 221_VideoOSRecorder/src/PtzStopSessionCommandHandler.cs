@@ -56,12 +56,6 @@ namespace VideoOS.Recorder
 			// the lock.
 			lock (device)
 			{
-				if (!device.IsPresetDevice)
-				{
-					responseSink.AddResponse(new ErrorResponse(11, "Device does not implement the IPreset interface"));
-					return;
-				}
-
 				TokenStatus tokenStatus;
 				var securityToken = _environment.SecurityProvider.GetSecurityToken(_command.UserToken, out tokenStatus);
 				if (tokenStatus != TokenStatus.Ok)
