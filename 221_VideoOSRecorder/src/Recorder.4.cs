@@ -271,23 +271,23 @@ namespace VideoOS.Recorder
 		/// <summary>
 		/// The peak private memory is tracked here because Process has no peak value for it.
 		/// Refresh is needed, otherwise Process returns cached values. Byte counts are divided by
-		/// 1024 twice, so 524288000 bytes is logged as 500 MB. The format indices are out of order,
-		/// so the arguments must stay in their current positions.
+		/// 1024 twice, so 524288000 bytes is logged as 500 MB. The arguments follow the order in
+		/// which their placeholders appear in the format.
 		/// </summary>
 		private void MemoryLoggerTimerCallback(object state)
 		{
 			_CurrentProcess.Refresh();
 			if (_CurrentProcess.PrivateMemorySize64 > _PeakPrivateMemorySize)
 				_PeakPrivateMemorySize = _CurrentProcess.PrivateMemorySize64;
-			string LogFormat = "Private memory: {2,7:N0} MB;  Peak: {3,7:N0} MB - " +
-				"Virtual memory: {4,7:N0} MB;  Peak: {5,7:N0} MB   -   Working set: {0,7:N0} MB;  Peak: {1,7:N0} MB - Paged memory: {6,7:N0} MB;  Peak: {7,7:N0} MB";
+			string LogFormat = "Private memory: {0,7:N0} MB;  Peak: {1,7:N0} MB - " +
+				"Virtual memory: {2,7:N0} MB;  Peak: {3,7:N0} MB   -   Working set: {4,7:N0} MB;  Peak: {5,7:N0} MB - Paged memory: {6,7:N0} MB;  Peak: {7,7:N0} MB";
 			Microsoft.Extensions.Logging.LoggerExtensions.LogInformation(PerformanceLogger, LogFormat,
-					_CurrentProcess.WorkingSet64 / (double)1024 / (double)1024,
-					_CurrentProcess.PeakWorkingSet64 / (double)1024 / (double)1024,
 					_CurrentProcess.PrivateMemorySize64 / (double)1024 / (double)1024,
 					_PeakPrivateMemorySize / (double)1024 / (double)1024,
 					_CurrentProcess.VirtualMemorySize64 / (double)1024 / (double)1024,
 					_CurrentProcess.PeakVirtualMemorySize64 / (double)1024 / (double)1024,
+					_CurrentProcess.WorkingSet64 / (double)1024 / (double)1024,
+					_CurrentProcess.PeakWorkingSet64 / (double)1024 / (double)1024,
 					_CurrentProcess.PagedMemorySize64 / (double)1024 / (double)1024,
 					_CurrentProcess.PeakPagedMemorySize64 / (double)1024 / (double)1024
 					);
