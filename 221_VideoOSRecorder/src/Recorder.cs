@@ -91,7 +91,7 @@ namespace VideoOS.Recorder
 
             // Server version
             System.Version sourceVersion = System.Version.Parse(BuildInfo.ProductVersion);
-            Version = new System.Version(sourceVersion.Major, (int)sourceVersion.MinorRevision, 0, sourceVersion.Revision);
+            Version = new System.Version(sourceVersion.Major, sourceVersion.Minor, 0, sourceVersion.Revision);
             RecorderCallContextInfo = CreateRecorderCallContextInfo();
 
             MediaDbRepairStatus = new MediaDbRepairStatus();
