@@ -148,9 +148,14 @@ namespace VideoOS.Recorder.RuleActions
                 {
                     foreach (Guid deviceId in actionTarget.TargetItems)
                     {
+                        if (patrollingState == false && deviceId == SpecialActionTargets.AllDevicesStartedByRule)
+                        {
+                            ClearActionTargetState(triggerEvent);
+                            continue;
+                        }
                         Device device = recorder.Engine.DriverManager.GetDeviceInstance(deviceId);
-                        // The PTZ check runs before the AllDevicesStartedByRule check. The special
-                        // target is cleared only if it resolves to a PTZ device instance.
+                        // The AllDevicesStartedByRule target is handled before the device lookup,
+                        // since it resolves to no device instance.
                         if (device != null && device.IsPtzDevice)
                         {
                             RuleEngine.Logger.LogInformation("DevicePauseResumePatrollingRuleAction, DeviceId={DeviceId}, State={State}", deviceId, patrollingState);
