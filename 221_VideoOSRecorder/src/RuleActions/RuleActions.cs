@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Security;
 using System.Xml;
 
 using Microsoft.Extensions.Logging;
@@ -72,7 +73,7 @@ namespace VideoOS.Recorder.RuleActions
             // Two variable bindings are built under the configured OID prefix: the recorder
             // instance id as an integer, and the message as an octet string.
             varBinds = string.Format(CultureInfo.InvariantCulture, IntegerTypeVarBinding, RecorderConfig.ConcreteInstance.SNMP.OidPrefix + ".1.2.4.1.1", "ASN_INTEGER", RecorderProcessParameters.Instance.InstanceId) +
-                       string.Format(CultureInfo.InvariantCulture, StringTypeVarBinding, RecorderConfig.ConcreteInstance.SNMP.OidPrefix + ".1.2.2", "ASN_OCTETSTRING", message);
+                       string.Format(CultureInfo.InvariantCulture, StringTypeVarBinding, RecorderConfig.ConcreteInstance.SNMP.OidPrefix + ".1.2.2", "ASN_OCTETSTRING", SecurityElement.Escape(message));
             trapXml = string.Format(CultureInfo.InvariantCulture, TrapXml, specificId, varBinds);
             // With no SNMP manager present, the trap is built and then dropped.
             if (_recorder.SNMPManager != null)
@@ -140,7 +141,7 @@ namespace VideoOS.Recorder.RuleActions
         }
 
         /// <summary>
-        /// Templates for the trap document. The message is inserted into them as raw text.
+        /// Templates for the trap document. The message is inserted into them as XML-escaped text.
         /// </summary>
         public const string StringTypeVarBinding = "<variableBinding><name>{0}</name><value type=\"{1}\"><string>{2}</string></value></variableBinding>";
         public const string IntegerTypeVarBinding = "<variableBinding><name>{0}</name><value type=\"{1}\"><integer>{2}</integer></value></variableBinding>";
