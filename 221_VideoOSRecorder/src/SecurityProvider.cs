@@ -341,9 +341,9 @@ namespace VideoOS.Recorder
                     // error.
                     if (_securityManager != null && _securityManager.DataSet != null)
                     {
-                        // This is the live dataset, not a copy; it is merged in place and then
-                        // handed to a new manager.
-                        var securityDatasetCopy = _securityManager.DataSet;
+                        // This is a copy of the live dataset; it is merged and then handed to a
+                        // new manager.
+                        var securityDatasetCopy = (SecurityDataSet)_securityManager.DataSet.Copy();
                         securityDatasetCopy.Merge(securityDiffgram);
                         // AcceptChanges clears the row states from the merge, so deleted rows are
                         // removed for good and later GetChanges calls start empty.
