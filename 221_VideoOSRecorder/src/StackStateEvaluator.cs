@@ -151,11 +151,10 @@ namespace VideoOS.Recorder
                 }
                 else
                 {
-                    newStateInfo.TransactionId = transactionId;
-                    newStateInfo.DeviceState = newState;
                     // Moving a re-requested source to the end makes it the most recent, which in
                     // the ordered mode makes it active.
                     this.sourceList.Remove(newStateInfo);
+                    newStateInfo = new StateInfo(newStateInfo.SourceSpecifier, transactionId, newState);
                     this.sourceList.Add(newStateInfo);
                 }
 
@@ -165,8 +164,8 @@ namespace VideoOS.Recorder
                     sourceList.Sort();
                 }
                 StateInfo resultState = this.sourceList.ActiveStateInfo;
-                // Compares entries by reference; the same entry with a new state is not reported
-                // here.
+                // Compares entries by reference; a re-requested source gets a new entry, so its
+                // new state is compared with the old one too.
                 if (resultState != originalStateInfo)
                 {
                     if (originalStateInfo == null)
