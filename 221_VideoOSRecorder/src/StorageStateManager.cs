@@ -28,16 +28,18 @@ namespace VideoOS.Recorder
             _statesPerformanceCounters = new ConcurrentDictionary<Guid, PerformanceCounterHelper>();
             _mediaDatabase = mediaDb;
             _configurations = configurations;
-            // Both subscriptions share the source but run on the task pool, so an on and an off
-            // event for one storage may be handled in either order.
-            _subscriptionTriggerOnEvent = triggeredEvent
+            // Both subscriptions share one task pool queue, so on and off events for one storage
+            // are handled in the order they arrive.
+            IObservable<System.Reactive.EventPattern<TriggerEventEventArgs>> observedEvents = triggeredEvent
                 .ObserveOn(TaskPoolScheduler.Default)
+                .Publish()
+                .RefCount();
+            _subscriptionTriggerOnEvent = observedEvents
                 .Where(e =>
                 e.EventArgs.TriggerEvent.EventTypeId == BuiltInEventTypes.EventIDs.ArchiveDiskAvailable
                 || e.EventArgs.TriggerEvent.EventTypeId == BuiltInEventTypes.EventIDs.DatabaseDiskAvailable)
                 .Subscribe(e => TriggeredOnEvent(e.EventArgs));
-            _subscriptionTriggerOffEvent = triggeredEvent
-                .ObserveOn(TaskPoolScheduler.Default)
+            _subscriptionTriggerOffEvent = observedEvents
                 .Where(e =>
                 e.EventArgs.TriggerEvent.EventTypeId == BuiltInEventTypes.EventIDs.ArchiveDiskUnavailable
                 || e.EventArgs.TriggerEvent.EventTypeId == BuiltInEventTypes.EventIDs.DatabaseDiskUnavailable)
