@@ -102,9 +102,9 @@ namespace VideoOS.Recorder
             // for now we don't make any exceptions, but we use the highest precedence for the merged action
             this.UpdateAction = mergedAction;
             // The flags are OR-ed, so once one merged command asks for a state update the result
-            // keeps asking for it. EdgePlaybackChanged is not merged and keeps this command's
-            // value.
+            // keeps asking for it. EdgePlaybackChanged is OR-ed in the same way.
             this.UpdateDeviceState |= cmd.UpdateDeviceState;
+            this.EdgePlaybackChanged |= cmd.EdgePlaybackChanged;
             // Plugin ids are added without duplicates in first-seen order. For example, merging
             // [B, C] into [A, B] gives [A, B, C].
             foreach (var pluginId in cmd.PluginUpdates)
