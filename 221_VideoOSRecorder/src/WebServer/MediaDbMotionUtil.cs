@@ -211,9 +211,9 @@ namespace VideoOS.Recorder.WebServer
                         // Move the cursor one more time in the proper direction to find the record we already have.
                         if (!lastReadIsOk)
                         {
-                            // Only ExactOrNearestMatch walks forward. Every other criterion walks
-                            // backwards.
-                            if (searchCriteria == SearchCriteria.ExactOrNearestMatch)
+                            // Only ExactOrNearestMatch and NearestLater walk forward. Every other
+                            // criterion walks backwards.
+                            if (searchCriteria == SearchCriteria.ExactOrNearestMatch || searchCriteria == SearchCriteria.NearestLater)
                             {
                                 readOk = rtc.MoveNext(VideoOS.Common.Integration.Drivers.GlobalIDs.MotionLevelGuid);
                             }
