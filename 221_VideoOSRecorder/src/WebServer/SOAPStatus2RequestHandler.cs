@@ -723,8 +723,8 @@ namespace VideoOS.Recorder.WebServer
                         responseWriter.WriteElementString("UsedSpaceInBytes", device.UsedSpaceInBytes.ToString(CultureInfo.InvariantCulture));
 
                         // The elements for a device are written directly to the response, so an
-                        // exception after this point leaves that device's partially written
-                        // elements in the output.
+                        // exception after this point cannot skip that device cleanly and fails
+                        // the whole call.
                         MediaStreamInfo[] mediaStreamInfos = device.MediaStreamHandler.GetMediaStreamInfo();
                         responseWriter.WriteStartElement("VideoStreamStatisticsArray");
                         foreach(var mediaStreamInfo in mediaStreamInfos)
@@ -745,7 +745,7 @@ namespace VideoOS.Recorder.WebServer
                 }
                 catch(Exception)
                 {
-
+                    throw;
                 }
             }
 
@@ -806,7 +806,7 @@ namespace VideoOS.Recorder.WebServer
                 }
                 catch (Exception)
                 {
-
+                    throw;
                 }
             }
 
@@ -866,7 +866,7 @@ namespace VideoOS.Recorder.WebServer
                 }
                 catch (Exception)
                 {
-
+                    throw;
                 }
             }
 
@@ -877,7 +877,7 @@ namespace VideoOS.Recorder.WebServer
         {
             responseWriter.WriteElementString("StreamId", mediaStreamInfo.Id.ToString());
             // Name is converted with ToString, so a null stream name throws and, in the callers,
-            // drops that device.
+            // fails the whole call.
             responseWriter.WriteElementString("Name", mediaStreamInfo.Name.ToString());
             responseWriter.WriteElementString("RecordingStream", ConvertToSoapBoolStr(mediaStreamInfo.RecordingStream));
             responseWriter.WriteElementString("LiveStream", ConvertToSoapBoolStr(mediaStreamInfo.LiveStream));
