@@ -552,7 +552,7 @@ namespace VideoOS.Recorder.WebServer
                 _decoder.Reset();
                 // The whole unconsumed byte range is decoded afresh each time, with chars appended
                 // after those not yet consumed; _bytePos advances only when ReadLine consumes
-                // chars, re-encoding them with GetByteCount to find their byte length.
+                // chars, by the number of buffered bytes that decode to those chars.
                 int n = _decoder.GetCharCount(_byteBuffer, _bytePos, _byteLen - _bytePos, false);
                 _decoder.GetChars(_byteBuffer, _bytePos, _byteLen - _bytePos, _charBuffer, _charPos, true);
 
@@ -563,6 +563,17 @@ namespace VideoOS.Recorder.WebServer
             bool IsCharBufferEmpty()
             {
                 return _charLen == 0 || _charPos == _charLen;
+            }
+
+            /// <summary>
+            /// Number of unconsumed bytes that decode to the given number of chars.
+            /// </summary>
+            int ByteCountOfChars(int charCount)
+            {
+                int b = 0;
+                while (b < _byteLen - _bytePos && _currentEncoding.GetCharCount(_byteBuffer, _bytePos, b + 1) <= charCount)
+                    b++;
+                return b;
             }
 
             public string ReadLine()
@@ -599,10 +610,9 @@ namespace VideoOS.Recorder.WebServer
                                 str = new string(_charBuffer, _charPos, i - _charPos);
                             }
                             
-                            // Byte position is advanced by re-encoding the consumed chars,
-                            // including the terminator, which is exact only when decode and encode
-                            // round-trip, as they do for ISO-8859-1.
-                            _bytePos += _currentEncoding.GetByteCount(_charBuffer, _charPos, i + 1 - _charPos);
+                            // Byte position is advanced by the number of bytes that decode to the
+                            // consumed chars, including the terminator.
+                            _bytePos += ByteCountOfChars(i + 1 - _charPos);
                             _charPos = i + 1;
                             // After a '\r', a '\n' that immediately follows is consumed too,
                             // refilling the buffer if needed, so "\r\n" yields one line rather
@@ -611,7 +621,7 @@ namespace VideoOS.Recorder.WebServer
                             {
                                 if (_charBuffer[_charPos] == '\n')
                                 {
-                                    _bytePos += _currentEncoding.GetByteCount(_charBuffer, _charPos, 1);
+                                    _bytePos += ByteCountOfChars(1);
                                     _charPos++;
                                 }
                             }
@@ -628,7 +638,7 @@ namespace VideoOS.Recorder.WebServer
                         sb = new StringBuilder(n + 80);
 
                     sb.Append(_charBuffer, _charPos, n);
-                    _bytePos += _currentEncoding.GetByteCount(_charBuffer, _charPos, n);
+                    _bytePos += ByteCountOfChars(n);
                     _charPos += n;
                 } while (FillCharBuffer() > 0);
 
