@@ -300,11 +300,21 @@ namespace VideoOS.Recorder.WebServer
         {
             Logger.LogInformation("WebServer started: IPv4:{IPv4} IPv6:{IPv6}", Socket.OSSupportsIPv4, Socket.OSSupportsIPv6);
 
-            if (Socket.OSSupportsIPv4)
-                CreateSocket(IPAddress.Any);
+            try
+            {
+                if (Socket.OSSupportsIPv4)
+                    CreateSocket(IPAddress.Any);
 
-            if (Socket.OSSupportsIPv6)
-                CreateSocket(IPAddress.IPv6Any);
+                if (Socket.OSSupportsIPv6)
+                    CreateSocket(IPAddress.IPv6Any);
+            }
+            catch (SocketException ex)
+            {
+                // A socket that did bind keeps serving; Stop closes it.
+                Logger.LogError(ex, "WebServer unable to listen on port {Port}", _port);
+                if (_socketList.Count == 0)
+                    return;
+            }
 
             while (_acceptConnections)
             {
@@ -331,6 +341,10 @@ namespace VideoOS.Recorder.WebServer
                     }
                     catch(ObjectDisposedException)
                     { }
+                    catch(SocketException ex)
+                    {
+                        Logger.LogWarning(ex, "WebServer failed to accept a connection");
+                    }
                 }
             }
         }
