@@ -216,6 +216,10 @@ namespace VideoOS.Recorder.WebServer
 
             // Replaces the list on each start; any earlier contents are no longer tracked.
             _connectionList = new ArrayList();
+            _socketList.Clear();
+            _isClosing = false;
+            _acceptConnections = true;
+            _acceptRequests = true;
 
             // The listener thread is started only if at least one address family is available,
             // since it opens one socket per supported family.
@@ -335,14 +339,36 @@ namespace VideoOS.Recorder.WebServer
                 List<Socket> socketList = new List<System.Net.Sockets.Socket>(_socketList);
                 // Waits 5,000,000 microseconds (5 seconds) so _acceptConnections is rechecked
                 // regularly even with no clients.
-                Socket.Select(socketList, null, null, 5000000);
+                try
+                {
+                    Socket.Select(socketList, null, null, 5000000);
+                }
+                catch (Exception)
+                {
+                    if (!_acceptConnections)
+                        break;
+                    throw;
+                }
                 // Rechecked after Select so sockets closed by Stop during the wait are not used
                 // for Accept.
                 if (_acceptConnections)
                 {
                     foreach (Socket socket in socketList)
                     {
-                        Socket acceptedSocket = socket.Accept();
+                        Socket acceptedSocket;
+                        try
+                        {
+                            acceptedSocket = socket.Accept();
+                        }
+                        catch (ObjectDisposedException)
+                        {
+                            break;
+                        }
+                        catch (SocketException ex)
+                        {
+                            Logger.LogInfo("WebServer accept failed: {0}", ex.Message);
+                            continue;
+                        }
                         // NoDelay sends small multipart parts without Nagle buffering; TCP
                         // keep-alive detects dead peers on long streams.
                         acceptedSocket.NoDelay = true;
