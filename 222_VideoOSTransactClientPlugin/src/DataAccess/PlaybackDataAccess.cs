@@ -57,8 +57,8 @@ namespace VideoOS.Transact.ClientPlugin.DataAccess
                 // Picks the last line at or before the timestamp. If no line is later, FindIndex
                 // gives -1, so timeIndex becomes the last line.
                 var nextTimeIndex = _lineCache.FindIndex(l => l.LineTimestamp > timestamp);
-                var timeIndex = nextTimeIndex - 1;
-                if (timeIndex < 0)
+                var timeIndex = Math.Max(0, nextTimeIndex - 1);
+                if (nextTimeIndex < 0)
                     timeIndex = _lineCache.Count - 1;
 
                 // The window is shifted back when it runs past the end. Example: 10 cached lines,
