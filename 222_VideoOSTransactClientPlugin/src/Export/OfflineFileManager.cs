@@ -89,10 +89,10 @@ namespace VideoOS.Transact.ClientPlugin.Export
 
             int intervalIndex = 0;
 
-            // A time earlier than the first interval gives index -1. A time after every interval,
-            // or in a gap between intervals, leaves the index equal to intervals.Count, because
-            // the loop runs to the end without breaking. Both values mean no file is read and
-            // lines stays empty.
+            // A time earlier than the first interval gives index -1. A time after every interval
+            // leaves the index equal to intervals.Count, because the loop runs to the end without
+            // breaking. Both values mean no file is read and lines stays empty. A time in a gap
+            // between intervals gives the index of the interval after the gap.
             if (utcTime < intervals.First().BeginTime)
             {
                 intervalIndex = -1;
@@ -101,7 +101,7 @@ namespace VideoOS.Transact.ClientPlugin.Export
             {
                 foreach (ExportIntervalInfo interval in intervals)
                 {
-                    if (interval.BeginTime <= utcTime && utcTime <= interval.EndTime)
+                    if (utcTime <= interval.EndTime)
                     {
                         break;
                     }
