@@ -250,10 +250,10 @@ namespace VideoOS.Transact.ClientPlugin.Export
 
                 var filteredLinesCount = filteredLines.Count();
 
-                // A page with fewer than 1000 kept lines means the source or the interval is used
-                // up. A full page of 1000 starts another request. For example, 1000 lines returned
-                // with the anchor removed leaves 999, so paging stops.
-                if (filteredLinesCount < 1000)
+                // A page with fewer than 1000 returned lines, or one with lines past the interval
+                // end, means the source or the interval is used up. A full page of 1000 starts
+                // another request.
+                if (allLines.Count() < 1000 || filteredLinesCount < allLines.Count(l => l.LineId != previousLastId))
                 {
                     break;
                 }
