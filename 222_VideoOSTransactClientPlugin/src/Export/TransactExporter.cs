@@ -110,10 +110,9 @@ namespace VideoOS.Transact.ClientPlugin.Export
                 return;
             }
 
-            // The file name uses the first line's time with a 12-hour "hh" and no AM/PM marker, so
-            // two batches for one source that start 12 hours apart, or in the same minute, get the
-            // same name and the later File.Create overwrites the earlier file.
-            string fileName = string.Format(CultureInfo.InvariantCulture, "{0}_{1}.xpt", sourceId, transactionLines.First().LineTimestamp.ToString("yy-MM-dd_hh-mm", CultureInfo.InvariantCulture));
+            // The file name uses the first line's time on a 24-hour clock and its line id, so
+            // batches for one source that start in the same minute still get distinct names.
+            string fileName = string.Format(CultureInfo.InvariantCulture, "{0}_{1}_{2}.xpt", sourceId, transactionLines.First().LineTimestamp.ToString("yy-MM-dd_HH-mm", CultureInfo.InvariantCulture), transactionLines.First().LineId);
             Stream stream = null;
 
             try
