@@ -107,7 +107,7 @@ namespace VideoOS.Transact.ClientPlugin.ReceiptControl
                         _listBox.ItemContainerGenerator.ContainerFromIndex((indexOfItem - numberOfItemsToSkip) - 1) as
                             ListBoxItem;
 
-                    topLimit -= skippedContainer.ActualHeight;
+                    topLimit -= skippedContainer != null ? skippedContainer.ActualHeight : MinItemHeight;
 
                     if (topLimit < 0)
                         break;
