@@ -402,6 +402,7 @@ namespace VideoOS.Transact.ClientPlugin.ViewItem
                         imageViewerControl.Disconnect();
                         imageViewerControl.Close();
                     }
+                    _mainGrid.Children.RemoveAt(i--);
                     host.Dispose();
                 }
             }
