@@ -84,7 +84,6 @@ namespace VideoOS.Transact.ClientPlugin.WorkspaceViewItem.ViewModels
             set
             {
                 // Raise change event to make the inner controls update their sizes and for the IconButton control to refresh the font image
-                _fontImage = value;
                 SetProperty(ref _fontImage, value, nameof(FontImage));
             }
         }
@@ -258,9 +257,6 @@ namespace VideoOS.Transact.ClientPlugin.WorkspaceViewItem.ViewModels
                 };
 
                 var result = await _queryClient.GetExtendedTransactionLinesAsync(queryParameters);
-                // The old lines are cleared only after the query succeeds, so a failed search
-                // leaves the previous page on screen.
-                TransactLines.Clear();
                 // Setting ServerError also refreshes the paging commands' CanExecute state.
                 ServerError = false;
 
@@ -277,10 +273,15 @@ namespace VideoOS.Transact.ClientPlugin.WorkspaceViewItem.ViewModels
                     lines = result.TransactionLines.OrderByDescending(l => l.LineTimestamp);
                 }
 
+                // The old lines are cleared only after the query succeeds, so a failed search
+                // leaves the previous page on screen.
+                TransactLines.Clear();
                 foreach (var line in lines)
                 {
                     TransactLines.Add(new TransactLineViewModel(_itemManager, line));
                 }
+                _previousPageCommand.FireCanExecuteChanged();
+                _nextPageCommand.FireCanExecuteChanged();
             }
             catch (TransactServiceException ex)
             {
@@ -302,9 +303,13 @@ namespace VideoOS.Transact.ClientPlugin.WorkspaceViewItem.ViewModels
                     ErrorText = Strings.TransactDataFetchError;
                 }
             }
+            catch (Exception)
+            {
+                ServerError = true;
+                ErrorText = Strings.TransactDataFetchError;
+            }
 
-            // Runs after both success and a caught TransactServiceException; other exception types
-            // skip it and leave SearchInProgress true.
+            // Runs after success and after any caught exception.
             UpdatePageText();
 
             SearchInProgress = false;
