@@ -18,8 +18,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects
 
         public int GetHashCode(GetPlugInItems obj)
         {
-            // Throws NullReferenceException when obj is null.
-            int result = obj.RequestID.GetHashCode();
+            // All instances share one hash code, since Equals treats them as equal.
+            int result = 0;
 
             return result;
         }
