@@ -64,11 +64,15 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.CommObjects
 
         public int GetHashCode(GetPlugInItemsExtended obj)
         {
-            // Mixes in RequestID and the Kinds array reference. Two instances that Equals treats
-            // as equal can still hash differently.
-            int result = obj.RequestID.GetHashCode();
-            result = (result * 397) ^ (obj.Language != null ? obj.Language.GetHashCode() : 0);
-            result = (result * 397) ^ (obj.Kinds != null ? obj.Kinds.GetHashCode() : 0);
+            // Mixes in Language and each Kinds element in order, matching what Equals compares.
+            int result = obj.Language != null ? obj.Language.GetHashCode() : 0;
+            if (obj.Kinds != null)
+            {
+                foreach (System.Guid kind in obj.Kinds)
+                {
+                    result = (result * 397) ^ kind.GetHashCode();
+                }
+            }
 
             return result;
         }
