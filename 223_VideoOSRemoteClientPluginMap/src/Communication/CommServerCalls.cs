@@ -124,7 +124,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication
                                 // TryParse writes 0 on failure; the value is still stored.
                                 int.TryParse(evsMajorVersion, out var evsMajorBits);
                                 int evsMinorBits = -1;
-                                evsMinorVersion = evsMinorVersion.Substring(0, evsMinorVersion.Length - 1);
+                                if (char.IsLetter(evsMinorVersion[evsMinorVersion.Length - 1]))
+                                    evsMinorVersion = evsMinorVersion.Substring(0, evsMinorVersion.Length - 1);
                                 int.TryParse(evsMinorVersion, out evsMinorBits);
                                 _evsMajorVersion = evsMajorBits;
                                 _evsMinorVersion = evsMinorBits;
