@@ -69,6 +69,14 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
             _ep = new EndpointAddress(uri, new SpnEndpointIdentity(SpnFactory.GetSpn(uri)), Array.Empty<AddressHeader>());
             _wsHttpBinding = _httpBindingFactory.CreateHttpBindingCredentials(connectionUrl, Constants.CommSendTimeout);
 
+            CreateClient(credential);
+        }
+
+        /// <summary>
+        /// Creates the client on the stored binding and endpoint, with the given Windows credential.
+        /// </summary>
+        private void CreateClient(NetworkCredential credential)
+        {
             _mapCommandCrendentialsClient = new MapCommandCredentialsClient(_wsHttpBinding, _ep);
             // The Windows credential is set on the client before any channel is opened. WCF
             // rejects credential changes once the client is opened.
@@ -149,15 +157,16 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                         break;
                     }
                 // A faulted WCF channel cannot be reused, so it is aborted and replaced by a new
-                // client built from the same binding and endpoint. The new client does not get the
-                // Windows credential, certificate validation, serializer limit or session header
+                // client built from the same binding and endpoint. The new client is given the same
+                // Windows credential, certificate validation, serializer limit and session header
                 // that Init set up. Open here is not wrapped in a try, so a timeout or failure
                 // propagates to the caller.
                 case CommunicationState.Faulted:
                     // no good - abort...
                     _logger.LogError("MAP: Communication was in Faulted state and had to be aborted.");
+                    NetworkCredential credential = _mapCommandCrendentialsClient.ClientCredentials.Windows.ClientCredential;
                     _mapCommandCrendentialsClient.Abort();
-                    _mapCommandCrendentialsClient = new MapCommandCredentialsClient(_wsHttpBinding, _ep);
+                    CreateClient(credential);
                     _mapCommandCrendentialsClient.Open();
                     break;
                 // This covers Created and Closed. Open on a closed client throws
