@@ -151,6 +151,9 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                                     _logger.LogError("MAP: A connection failed while trying to open to the Event Server service.");
                                     commTriesStillValid = false;
                                     break;
+                                default:
+                                    commTriesStillValid = false;
+                                    break;
                             }
                         }
                         

@@ -75,8 +75,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                 // the wait is roughly 5 seconds before the error is logged.
                 int timeout = 100;
                 int tries = 0;
-                // A state other than Opened, Opening or Faulted (for example Closed) matches no
-                // branch, leaves exitLoop true and keeps the loop polling with no limit.
+                // A state other than Opened, Opening or Faulted (for example Closed) also ends
+                // the loop.
                 while (exitLoop)
                 {
                     // Sleeps on the calling thread, so a caller on the UI thread is blocked for
@@ -99,6 +99,10 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                     else if (innerState == CommunicationState.Faulted)
                     {
                         LogManager.GetLogger(Constants.LogClientLogName).LogError("MAP: A connection failed while trying to open to the Event Server service.");
+                        exitLoop = false;
+                    }
+                    else
+                    {
                         exitLoop = false;
                     }
                 }
@@ -143,7 +147,10 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                 // the factory is then released.
                 if (state != CommunicationState.Closed && state != CommunicationState.Closing)
                 {
-                    _mapCommandClient.Close();
+                    if (state == CommunicationState.Faulted)
+                        _mapCommandClient.Abort();
+                    else
+                        _mapCommandClient.Close();
                     // After Close and Dispose the field is set to null, so later calls on this
                     // instance throw a NullReferenceException until Init runs again.
                     _mapCommandClient.Dispose();

@@ -146,6 +146,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                                     _logger.LogError("MAP: A connection failed while trying to open to the Event Server service.");
                                     break;
                                 default:
+                                    waitAgain = false;
                                     break;
                             }
                         }
