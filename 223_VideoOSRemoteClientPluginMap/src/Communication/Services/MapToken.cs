@@ -141,9 +141,10 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                                         break;
                                     }
                                 case CommunicationState.Faulted:
-                                    // A channel that faults while opening is logged here, but the
-                                    // wait does not end on this branch.
+                                    // A channel that faults while opening is logged here, and the
+                                    // wait ends on this branch.
                                     _logger.LogError("MAP: A connection failed while trying to open to the Event Server service.");
+                                    waitAgain = false;
                                     break;
                                 default:
                                     waitAgain = false;
@@ -189,9 +190,12 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                 // again is not needed.
                 if (state != CommunicationState.Closed && state != CommunicationState.Closing)
                 {
-                    // Close is used here rather than Abort. A faulted channel that has not been
-                    // replaced through CommunicationReady can therefore throw at this point.
-                    _mapCommandTokenClient.Close();
+                    // A faulted channel is aborted rather than closed, because Close on a faulted
+                    // channel throws.
+                    if (state == CommunicationState.Faulted)
+                        _mapCommandTokenClient.Abort();
+                    else
+                        _mapCommandTokenClient.Close();
                     _mapCommandTokenClient.Dispose();
                     _mapCommandTokenClient = null;
                 }
