@@ -64,6 +64,14 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
             _wsHttpBinding = _httpBindingFactory.CreateHttpBindingCredentials(address, Constants.CommSendTimeout);
 
             // Communication with the Map Status Command
+            CreateClient(credential);
+        }
+
+        /// <summary>
+        /// Creates the client on the stored binding and endpoint, with the given Windows credential.
+        /// </summary>
+        private void CreateClient(NetworkCredential credential)
+        {
             _statusCommandCredentialsClient = new StatusCommandCredentialsClient(_wsHttpBinding, _ep);
             // The Windows credential is attached to this client instance only. Any client created
             // later has to be given it again, or it runs without this credential.
@@ -146,6 +154,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                                     }
                                 case CommunicationState.Faulted:
                                     _logger.LogError("MAP: A connected failed while trying to open to the Map Status service.");
+                                    waitAgain = false;
                                     break;
                                 default:
                                     break;
@@ -155,12 +164,13 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                         break;
                     }
                 // A faulted client is replaced with a new one built from the stored binding and
-                // endpoint. Only the binding and endpoint carry over, so nothing else that Init
-                // set on the old client is copied to it. Open here is not guarded.
+                // endpoint. The Windows credential, certificate validation, object graph limit and
+                // session header that Init set are applied to it again. Open here is not guarded.
                 case CommunicationState.Faulted:
                     _logger.LogError("MAP: Status communication was in Faulted state and had to be aborted.");
+                    var faultedCredential = _statusCommandCredentialsClient.ClientCredentials.Windows.ClientCredential;
                     _statusCommandCredentialsClient.Abort();
-                    _statusCommandCredentialsClient = new StatusCommandCredentialsClient(_wsHttpBinding, _ep);
+                    CreateClient(faultedCredential);
                     _statusCommandCredentialsClient.Open();
                     break;
                 // Covers Created and any other state. Timeouts and invalid operations are only
