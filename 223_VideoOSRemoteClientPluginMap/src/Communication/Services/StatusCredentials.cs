@@ -157,6 +157,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                                     waitAgain = false;
                                     break;
                                 default:
+                                    waitAgain = false;
                                     break;
                             }
                         }

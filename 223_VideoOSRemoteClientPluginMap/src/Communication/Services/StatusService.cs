@@ -81,9 +81,11 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                 CommunicationState state = _statusCommandClient.State;
                 if (state != CommunicationState.Closed && state != CommunicationState.Closing)
                 {
-                    // Close on a faulted channel throws in WCF, so a channel left in Faulted state
-                    // makes this method throw before the factory is closed.
-                    _statusCommandClient.Close();
+                    // Close on a faulted channel throws in WCF, so a faulted channel is aborted instead.
+                    if (state == CommunicationState.Faulted)
+                        _statusCommandClient.Abort();
+                    else
+                        _statusCommandClient.Close();
                     _statusCommandClient.Dispose();
                     _statusCommandClient = null;
                 }
@@ -134,10 +136,13 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                             }
                             else if (nextState == CommunicationState.Faulted)
                             {
-                                // Any state other than Opened, Opening or Faulted seen while
-                                // polling keeps the loop running with no count, so only these
-                                // three states end or advance it.
+                                // Any state other than Opened or Opening seen while polling
+                                // ends the loop.
                                 LogManager.GetLogger(Constants.LogClientLogName).LogError("MAP: A connected failed while trying to open to the Map Status service.");
+                                waiting = false;
+                            }
+                            else
+                            {
                                 waiting = false;
                             }
                         }
