@@ -70,7 +70,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                 // field keeps its reference, and only the factory is released below.
                 if (state != CommunicationState.Closed && state != CommunicationState.Closing)
                 {
-                    _statusCommandTokenClient.Close();
+                    if (state == CommunicationState.Faulted) { _statusCommandTokenClient.Abort(); }
+                    else { _statusCommandTokenClient.Close(); }
                     _statusCommandTokenClient.Dispose();
 
                     _statusCommandTokenClient = null;
@@ -104,8 +105,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                 {
                     // Polling in 50 ms steps, so the single log entry at count 100 comes after
                     // about five seconds in Opening. The loop has no upper bound and keeps waiting
-                    // after that log. It also never exits if the state changes to Created, Closing
-                    // or Closed.
+                    // after that log. It ends without opening if the state changes to Created,
+                    // Closing or Closed.
                     System.Threading.Thread.Sleep(50); // wait 50 ms
                     // check the state again.
                     CommunicationState newState = _statusCommandTokenClient.State;
@@ -121,6 +122,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Communication.Services
                         _logger.LogError("MAP: A connected failed while trying to open to the Map Status service.");
                         tryAgain = false;
                     }
+                    else { tryAgain = false; }
                 }
             }
             else if (state == CommunicationState.Faulted)
