@@ -90,6 +90,7 @@ internal abstract class FloatingWindowController
                 // A persisted request during Opening shortens the pending wait to 1 ms.
                 if (_persistMode == PersistMode.Persited && _previewState == PreviewStates.Opening)
                 {
+                    _timerOpenPreview.Tick -= _timerOpenPreview_Tick;
                     _timerOpenPreview.Tick += _timerOpenPreview_Tick;
                     _timerOpenPreview.Interval = new TimeSpan(0, 0, 0, 0, _startupDelayPersisted);
                 }
@@ -211,6 +212,11 @@ internal abstract class FloatingWindowController
     protected void _previewWindow_Closed(object sender, EventArgs e)
     {
         _previewState = PreviewStates.Closed;
+        if (_controllerManager != null && _controllerManager.ApplicationController != null)
+            _controllerManager.ApplicationController.ApplicationModeChangedEvent -= ApplicationController_ApplicationModeChangedEvent;
+        _timerClosePreview.Stop();
+        _timerOpenPreview.Tick -= _timerOpenPreview_Tick;
+        _timerClosePreview.Tick -= _timerClosePreview_Tick;
     }
 
     private void _timerOpenPreview_Tick(object sender, EventArgs e)

@@ -180,12 +180,13 @@ namespace VideoOS.RemoteClient.Application.Common
         protected void OpenPreview()
         {
             // A second open while opening changes the delay only for a persisted request; Tick is
-            // added again here, so one tick may call DoOpen twice.
+            // removed before it is added again, so one tick calls DoOpen once.
             if (_previewState == PreviewState.Opening || _previewState == PreviewState.Opened)
             {
                 if (CurrentPersistMode == PersistMode.Persisted && _previewState == PreviewState.Opening)
                 {
                     // if state already opened, then just set it into the persisted state => no closing.
+                    _timerOpenPreview.Tick -= TimerOpenPreview_Tick;
                     _timerOpenPreview.Tick += TimerOpenPreview_Tick;
                     _timerOpenPreview.Interval = new TimeSpan(0, 0, 0, 0, _startupDelayPersisted);
                 }
