@@ -320,7 +320,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
             }
 
             // Releases every camera recorded in RegisteredCameras with the PTZ session controller.
-            if (_controllerManager != null && _controllerManager.PtzSessionController != null && RegisteredCameras.Count > 0)
+            if (_controllerManager != null && _controllerManager.PtzSessionController != null && RegisteredCameras != null && RegisteredCameras.Count > 0)
             {
                 foreach (Guid id in RegisteredCameras)
                 {
