@@ -65,6 +65,11 @@ namespace VideoOS.RemoteClient.Plugin.Map
                 // Assumes rows are tightly packed with whole bytes per pixel. For example, a 32
                 // bpp image 40 pixels wide gives a stride of 40 * 4 = 160 bytes, so the buffer for
                 // a 30 pixel high image holds 30 * 160 = 4800 bytes.
+                if (bitmap.Format != System.Windows.Media.PixelFormats.Bgra32 && bitmap.Format != System.Windows.Media.PixelFormats.Pbgra32)
+                {
+                    bitmap = new FormatConvertedBitmap(bitmap, System.Windows.Media.PixelFormats.Bgra32, null, 0);
+                }
+
                 int stride = bitmap.PixelWidth * (bitmap.Format.BitsPerPixel / 8);
                 byte[] pixels = new byte[bitmap.PixelHeight * stride];
                 bitmap.CopyPixels(pixels, stride, 0);
@@ -87,9 +92,9 @@ namespace VideoOS.RemoteClient.Plugin.Map
                             {
                                 if (pixelArray[x, y] > 0)
                                 {
-                                    // This compares y against GetLength(0), the x dimension, not
-                                    // GetLength(1). On a square image the two are the same.
-                                    if (y == pixelArray.GetLength(0) - 1)
+                                    // This compares y against GetLength(1), the y dimension, so
+                                    // a seed on the last row works on any image shape.
+                                    if (y == pixelArray.GetLength(1) - 1)
                                     {
                                         if (x != 0)
                                         {
@@ -142,10 +147,21 @@ namespace VideoOS.RemoteClient.Plugin.Map
                             // from" position.
                             MoorePoint commingFrom = comingCloserFrom;
                             MoorePoint currentPoint = FindNextClockwisePoint(mooreNeighborhood, ref commingFrom);
+                            bool hasColouredNeighbour = false;
+                            for (int nx = 0; nx < 3; nx++)
+                            {
+                                for (int ny = 0; ny < 3; ny++)
+                                {
+                                    if ((nx != 1 || ny != 1) && mooreNeighborhood[nx, ny].IsColoredPoint)
+                                    {
+                                        hasColouredNeighbour = true;
+                                    }
+                                }
+                            }
 
-                            // The walk ends when it returns to the seed location. If the tracer
-                            // never gets back there, this loop has no other exit.
-                            while (!firstPoint.Location.Equals(currentPoint.Location))
+                            // The walk ends when it returns to the seed location, and is skipped
+                            // when the seed has no coloured neighbour.
+                            while (hasColouredNeighbour && !firstPoint.Location.Equals(currentPoint.Location))
                             {
                                 // Only coloured points with real coordinates (not -1) are added to
                                 // the outline. Uncoloured results just become the new "coming
@@ -741,13 +757,11 @@ namespace VideoOS.RemoteClient.Plugin.Map
                     if (remainder == 0 && array.Length >= imageWidth * 2)
                     {
                         int imageHeight = array.Length / stride;
-                        // The array is allocated as [height, width] but written as [column, row].
-                        // The indices stay in range only when width equals height. Otherwise an
-                        // IndexOutOfRangeException is logged and null is returned.
-                        byte[,] pixelArray = new byte[imageHeight, imageWidth];
-                        for (int row = 0; row < pixelArray.GetLength(0); row++)
+                        // The array is allocated as [width, height] and written as [column, row].
+                        byte[,] pixelArray = new byte[imageWidth, imageHeight];
+                        for (int row = 0; row < pixelArray.GetLength(1); row++)
                         {
-                            for (int column = 0; column < pixelArray.GetLength(1); column++)
+                            for (int column = 0; column < pixelArray.GetLength(0); column++)
                             {
                                 if (useMoore)
                                 {
