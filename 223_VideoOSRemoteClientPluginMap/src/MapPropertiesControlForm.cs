@@ -282,9 +282,9 @@ namespace VideoOS.RemoteClient.Plugin.Map
 			NumericUpDown b = sender as NumericUpDown;
 			if (b != null)
 			{
-				// The control's DecimalPlaces is left at its default of zero, so the decimal
-				// prints as a whole number, for example 30, and parses as an int.
-				_mapViewItem.TimeoutSeconds = Int32.Parse(b.Value.ToString());
+				// The control's DecimalPlaces is left at its default of zero, but a typed value
+				// can still hold a fraction, which is dropped when converting to whole seconds.
+				_mapViewItem.TimeoutSeconds = Decimal.ToInt32(b.Value);
 			}
 		}
 
