@@ -123,12 +123,20 @@ namespace VideoOS.RemoteClient.Plugin.Map
                                                     PathFigure pathOfhotZone = null;
                                                     if (geom != null && geom.Figures.Count > 0)
                                                     {
+                                                        if (geom.IsFrozen)
+                                                        {
+                                                            geom = geom.Clone();
+                                                            hotzonePath.Data = geom;
+                                                        }
                                                         pathOfhotZone = geom.Figures[0];
                                                         // A frozen PathFigure cannot be modified in place,
-                                                        // so a clone is taken before its points are
-                                                        // rewritten.
+                                                        // so a clone is taken and put back into the
+                                                        // geometry before its points are rewritten.
                                                         if (pathOfhotZone != null && pathOfhotZone.IsFrozen)
+                                                        {
                                                             pathOfhotZone = pathOfhotZone.Clone();
+                                                            geom.Figures[0] = pathOfhotZone;
+                                                        }
                                                     }
 
                                                     if (pathOfhotZone != null)
@@ -155,9 +163,9 @@ namespace VideoOS.RemoteClient.Plugin.Map
 
                                                     List<KeyValuePair<string, string>> listOfMapHotzone = new List<KeyValuePair<string, string>>();
                                                     // The path geometry is read from hotzonePath, not
-                                                    // from pathOfhotZone. When the figure was cloned
-                                                    // because it was frozen, the scaled points live only
-                                                    // in the clone.
+                                                    // from pathOfhotZone. A cloned figure has been put
+                                                    // back into hotzonePath, so its scaled points are
+                                                    // included.
                                                     string saveHotzonePointsPath = XamlHandling.ExtractGeometryDescripingPath(hotzonePath);
                                                     listOfMapHotzone.Add(new KeyValuePair<string, string>(Constants.HotzonePathXMLElementName, saveHotzonePointsPath));
                                                     veWPF.DisplayXML = XMLHandling.GenerateDisplayXML(veWPF.DisplayXML, listOfMapHotzone);
