@@ -256,8 +256,11 @@
 				// their replies are no longer awaited.
 				if (_waitingElements != null)
 				{
-					_waitingElements.Remove(reqObj.RequestID);
-					_hotzonesToUpdate.Remove(reqObj.RequestID);
+					if (reqObj != null)
+					{
+						_waitingElements.Remove(reqObj.RequestID);
+						_hotzonesToUpdate.Remove(reqObj.RequestID);
+					}
 
 					this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new System.Threading.ThreadStart(() =>
 					{
@@ -590,7 +593,7 @@
 										if (elementChange.VisualElement != null && _guidMap != null && elementChange.VisualElement.VisualOwnerID != null
 										    && elementChange.VisualElement.VisualOwnerID.ID == _guidMap && elementChange.VisualElement.ID != null && elementChange.VisualElement.ID.ID != null)
 									{
-										createNewElements.Add(elementChange.VisualElement.ID.ID, elementChange.VisualElement);
+										createNewElements[elementChange.VisualElement.ID.ID] = elementChange.VisualElement;
 									}
 								}
 								else if (elementChange != null)
