@@ -829,8 +829,8 @@ namespace VideoOS.RemoteClient.Plugin.Map
             {
                 _isNavigatingHome = true;
 
-                // _guidMap is dereferenced here without a null check.
-                if (!_guidMap.Equals(_navigationHome.ToString()) && _navigationsBack != null && _isAMapLoaded)
+                // _guidMap is checked for null before it is dereferenced.
+                if (_guidMap != null && !_guidMap.Equals(_navigationHome.ToString()) && _navigationsBack != null && _isAMapLoaded)
                 {
                     // Back is enabled on the change from empty to one entry.
                     if (_navigationsBack.Count == 0)
