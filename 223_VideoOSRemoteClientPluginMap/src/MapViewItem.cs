@@ -378,7 +378,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
                     {
                         bool.TryParse(itemInfoNode.Attributes[_xmlShowViewZonesOnHover].InnerText, out _showViewZonesAndPresetsOnHover);
                     }
-                } catch (ArgumentNullException e)
+                } catch (Exception e) when (e is ArgumentNullException || e is NullReferenceException)
                 {
                     // Logs and keeps partly loaded values rather than failing the whole view.
                     _logger.LogError(e, "MAP: Information about the view was not stored correctly on the server.");
