@@ -38,6 +38,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
         private void Image_DragLeave(object sender, DragEventArgs e)
         {
             HandleDraggingInsideImage(e, false);
+            _dragContentType = false;
         }
 
         private static ObjectOnMap getDraggedObjectOnMap(IDataObject dataObj)
@@ -123,7 +124,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
 
         /// <summary>
         /// The order of checks matters here. The _dragContentType flag set during the drag wins
-        /// over any payload, and it is reset only here.
+        /// over any payload, and it is reset here or when the drag leaves the image.
         /// </summary>
         private void Image_Drop(object sender, DragEventArgs dragDropEventArguments)
         {
