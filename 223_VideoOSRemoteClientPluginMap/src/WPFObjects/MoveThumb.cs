@@ -225,11 +225,10 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                 }
                 else if (e.Key == Key.F2 && Keyboard.Modifiers == ModifierKeys.None)
                 {
-                    // Checks _control.IsUpdating, not the DataContext control. _control is set
-                    // only by drag start or mouse enter, so F2 pressed before either has run reads
-                    // a null field.
+                    // Reads DataContext directly, like Delete, so F2 also works before any drag
+                    // or mouse enter has run.
                     MapContentControl mapContentControl = DataContext as MapContentControl;
-                    if (mapContentControl != null && !_control.IsUpdating)
+                    if (mapContentControl != null && !mapContentControl.IsUpdating)
                     {
                         VideoOS.EventServer.Communication.Map.Client.VisualElement ve = mapContentControl.Tag as VideoOS.EventServer.Communication.Map.Client.VisualElement;
                         if (ve != null && ve.ID != null)
@@ -1052,6 +1051,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                                 // states the click can only show the center cursor.
                                 if (mapContentControl.Workroom.WorkSpaceController.WorkSpaceState != WorkSpaceState.Setup && mapContentControl.Workroom.WorkSpaceController.IsLive == true)
                                 {
+                                    _lastMicrophoneMuteState = mapContentControl.ControllerManager.AudioController.IncomingMicrophonesMute;
                                     if (mapContentControl.State.Equals(Constants.StatusStateDisabled) || mapContentControl.State.Equals(Constants.StatusStateError))
                                     {
                                         mapContentControl.Cursor = Constants.LoadCursor("Speaker disconnected.cur");
@@ -1068,7 +1068,6 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
                                             // audio until the button is released. The earlier mute
                                             // state is saved and put back by OnMouseLeftButtonUp.
                                             mapContentControl.ControllerManager.AudioController.ActiveIncomingMicrophones = new List<Microphone>() { microphone };
-                                            _lastMicrophoneMuteState = mapContentControl.ControllerManager.AudioController.IncomingMicrophonesMute;
                                             mapContentControl.ControllerManager.AudioController.IncomingMicrophonesMute = false;
                                         }
                                         else
@@ -1193,9 +1192,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
 
                     // Ensure no other controls can drag a thumb when user is editing a text...
                     this.IsHitTestVisible = false;
-                    // Hit testing is turned off on the item here, but textbox_LostKeyboardFocus
-                    // turns it back on only for this thumb. The item stays off until something
-                    // else turns it back on.
+                    // Hit testing is turned off on the item here; textbox_LostKeyboardFocus
+                    // turns it back on for this thumb and the item.
                     control.IsHitTestVisible = false;
 
                     textBox.Focus();
@@ -1224,6 +1222,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.WPFObjects
             MapContentControl mcc = DataContext as MapContentControl;
             if (mcc != null)
             {
+                mcc.IsHitTestVisible = true;
                 MapUserControl mapUserControl = Constants.GetMapUserControl(mcc);
                 if (mapUserControl != null)
                 {
