@@ -163,8 +163,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
             {
                 get
                 {
-                    // LoadBrush catches only cast and null errors, so a bad color string can still
-                    // throw NotSupportedException here.
+                    // LoadBrush catches only cast, null and format errors, so a bad color string can
+                    // still throw NotSupportedException here.
                     if (_visualElement != null)
                     {
                         try
@@ -852,8 +852,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                             string[] data = tStop.Split(',');
                             if (data.Length == 2)
                             {
-                                // An unknown color name throws FormatException, which is not
-                                // caught here.
+                                // An unknown color name throws FormatException, which is caught
+                                // and logged below.
                                 Color color = (Color)ColorConverter.ConvertFromString(data[0]);
                                 double.TryParse(data[1], style, culture, out offset);
                                 GradientStop stop = new GradientStop(color, offset);
@@ -872,7 +872,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                     }
                 }
             }
-            catch (InvalidCastException exception)
+            catch (Exception exception) when (exception is InvalidCastException || exception is FormatException)
             {
                 VideoOS.Common.Telemetry.Telemetry.ProcessLoggerFactoryInstance.CreateLogger(Constants.LogClientLogName).LogError(exception, "MAP: A brush could not be loaded because a color was in a bad format. This was the error message: {ExceptionMessage}", exception.Message);
             }
