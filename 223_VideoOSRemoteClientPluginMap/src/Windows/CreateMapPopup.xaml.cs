@@ -736,9 +736,9 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                 case FaultType.InvalidAuthentication:
                 case FaultType.ServerBusyNotification:
                     {
-                        // isServerUnavailable is false here, so AddSubNodes goes on to enumerate
-                        // the null array.
-                        AddSubNodes(null, reqObj.RequestID, _commThread.ServerID, false);
+                        // isServerUnavailable is true here, so AddSubNodes shows a server-down
+                        // node instead of enumerating the null array.
+                        AddSubNodes(null, reqObj.RequestID, _commThread.ServerID, true);
                         break;
                     }
             }
@@ -763,8 +763,8 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                             var newNodes = new List<TreeViewItemData>();
 
                             // typesFound is enumerated without a null check, so callers must pass
-                            // an array whenever isServerUnavailable is false; the shared-thread
-                            // failure path passes null with false.
+                            // an array whenever isServerUnavailable is false; every failure path
+                            // passes null with true.
                             foreach (TypeForTree type in typesFound)
                             {
                                 if (!_isRunning)
