@@ -16,8 +16,10 @@ namespace VideoOS.Tests.RemoteClientPluginMap
             return viewItem.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(viewItem);
         }
 
-        [Fact]
-        public void AMapViewItemOfAStoredViewShowsTheMapAndSettingsThatTheViewHolds()
+        [Theory]
+        [InlineData(" showStatusDetails=\"False\"")]
+        [InlineData("")] // a view stored before the setting existed
+        public void AMapViewItemOfAStoredViewShowsTheMapAndSettingsThatTheViewHolds(string showStatusDetails)
         {
             // The plug-in loader creates the content type through its parameterless constructor (under Mono the loader
             // itself cannot list the types of an assembly whose public classes derive from WPF's, nor can the view item
@@ -29,7 +31,7 @@ namespace VideoOS.Tests.RemoteClientPluginMap
             definition.LoadXml(
                 "<viewitem id=\"" + Guid.NewGuid() + "\" type=\"" + contentType.ViewItemType.AssemblyQualifiedName + "\" displayname=\"Site plan\">" +
                 "<iteminfo mapguid=\"" + map + "\" isInitialized=\"True\" iconSize=\"2\" isShowName=\"False\" isZoomAllowed=\"True\" " +
-                "isAutoMaximize=\"True\" timeoutSeconds=\"45\" showPreview=\"True\" showStatus=\"True\" showStatusDetails=\"False\" />" +
+                "isAutoMaximize=\"True\" timeoutSeconds=\"45\" showPreview=\"True\" showStatus=\"True\"" + showStatusDetails + " />" +
                 "<properties /></viewitem>");
 
             // As the client's configuration makes a view item of its stored type (ViewItemBase.GenerateViewItem).

@@ -94,6 +94,10 @@ namespace VideoOS.Tests.EventServer
                 "CREATE TABLE A (x int)\r\nGO\r\n/* the second table */CREATE TABLE B (y int)\r\nGO\r\nSELECT 1");
 
             Assert.Equal(new[] { "CREATE TABLE A (x int)", "CREATE TABLE B (y int)", "SELECT 1" }, batches);
+
+            // A blank batch between two GO lines has nothing to run.
+            Assert.Equal(new[] { "CREATE TABLE A (x int)", "SELECT 1" },
+                new SqlExecuteHelper().ParseSqlScript("CREATE TABLE A (x int)\r\nGO\r\n\r\nGO\r\nSELECT 1"));
         }
     }
 }

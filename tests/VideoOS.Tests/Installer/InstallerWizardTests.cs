@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using RestartWarningCustomUIWizardPage;
 using VideoOS.Installer.Common;
+using VideoOS.Installer.Common.Utilities;
 using VideoOS.Installer.Interfaces;
 using VideoOS.Installer.Manager;
 using VideoOS.Installer.SamplePlugin;
@@ -86,6 +87,16 @@ namespace VideoOS.Tests.Installer
                 form.Close();
             }
             File.Delete(notALicence);
+        }
+
+        [Fact]
+        public void ADatabaseServerNameIsCheckedAtOnceAsItIsTyped()
+        {
+            // The database pages check the name at each key press; a name with a port after a colon is refused.
+            var check = System.Threading.Tasks.Task.Run(() => CommonHelper.IsValidSqlServerPath("sqlserver-production-01.corp.example.com:1433"));
+            Assert.True(check.Wait(TimeSpan.FromSeconds(10)));
+            Assert.False(check.Result);
+            Assert.True(CommonHelper.IsValidSqlServerPath(@"localhost\SQLEXPRESS"));
         }
     }
 }

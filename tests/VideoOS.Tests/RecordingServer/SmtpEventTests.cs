@@ -89,8 +89,10 @@ namespace VideoOS.Tests.RecordingServer
             public void ProcessEventData(string sourceType, string sourceId, string eventXmlFragment) { Event = eventXmlFragment; Raised.Set(); }
         }
 
-        [Fact]
-        public void CameraMailRaisesTheEventItsDriverMapsItTo()
+        [Theory]
+        [InlineData(null)]
+        [InlineData("..")] // a body line of one dot, sent dot-stuffed
+        public void CameraMailRaisesTheEventItsDriverMapsItTo(string bodyLine)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -114,10 +116,15 @@ namespace VideoOS.Tests.RecordingServer
                     }
                     writer.WriteLine("Subject: motion");
                     writer.WriteLine();
+                    if (bodyLine != null)
+                    {
+                        writer.WriteLine(bodyLine);
+                    }
                     writer.WriteLine("EVENT motion-started");
                     writer.WriteLine(".");
                     Assert.StartsWith("250", reader.ReadLine());
                     writer.WriteLine("QUIT");
+                    Assert.StartsWith("221", reader.ReadLine());
                 }
 
                 Assert.True(events.Raised.Wait(TimeSpan.FromSeconds(10)));

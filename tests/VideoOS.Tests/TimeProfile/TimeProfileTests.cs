@@ -34,9 +34,14 @@ namespace VideoOS.Tests.TimeProfile
 
 		private static bool Evaluate(AppointmentDefinitions profile, int month, int day, int hour)
 		{
+			return Evaluate(AppointmentConversions.Serialize(profile), month, day, hour);
+		}
+
+		private static bool Evaluate(string definitionXml, int month, int day, int hour)
+		{
 			var manager = new TimeProfileManager();
 			var id = Guid.NewGuid();
-			manager.AddTimeProfile(id, AppointmentConversions.Serialize(profile), TimeProfileType.CalendarProfile);
+			manager.AddTimeProfile(id, definitionXml, TimeProfileType.CalendarProfile);
 			return manager.EvaluateTimeProfile(id, new DateTime(2024, month, day, hour, 0, 0, DateTimeKind.Local).ToUniversalTime());
 		}
 
@@ -48,6 +53,12 @@ namespace VideoOS.Tests.TimeProfile
 			Assert.True(Evaluate(workingHours, 3, 6, 10));   // a Wednesday, 10:00
 			Assert.False(Evaluate(workingHours, 3, 6, 18));  // the same Wednesday, 18:00
 			Assert.False(Evaluate(workingHours, 3, 9, 10));  // a Saturday, 10:00
+
+			// Saved in a time zone half an hour off the hour, the profile keeps its wall-clock times.
+			string savedAt0530 = System.Text.RegularExpressions.Regex.Replace(
+				AppointmentConversions.Serialize(workingHours), @"0000000[+-]\d\d:\d\d", "0000000+05:30");
+			Assert.True(Evaluate(savedAt0530, 3, 6, 16));
+			Assert.False(Evaluate(savedAt0530, 3, 6, 7));
 		}
 
 		[Fact]
