@@ -1134,7 +1134,10 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                                 AddItemToSearch(treeItemData);
 
                                 pluginTreeItemData.SubItems.Add(treeItemData);
-                                currentItems.Add(itemList[i].ID, treeItemData);
+                                if (!currentItems.ContainsKey(itemList[i].ID))
+                                {
+                                    currentItems.Add(itemList[i].ID, treeItemData);
+                                }
 
                                 // Removing at index i shifts the next item down into slot i, so i
                                 // is decremented to revisit that slot. Without the decrement every
@@ -1166,7 +1169,10 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                                     treeItemData.Tag = new ObjectOnMap(itemList[i].ID, itemList[i].Name, itemList[i].ItemType);
                                     AddItemToSearch(treeItemData);
                                     parentTreeItemdata.SubItems.Add(treeItemData);
-                                    currentItems.Add(itemList[i].ID, treeItemData);
+                                    if (!currentItems.ContainsKey(itemList[i].ID))
+                                    {
+                                        currentItems.Add(itemList[i].ID, treeItemData);
+                                    }
 
                                     itemList.Remove(itemList[i]);
                                     i--;
@@ -1460,7 +1466,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                     // With no named groups, the catch-all items go directly under the given
                     // parent. In practice that parent is the same item passed in, because it was
                     // stored when the catch-all group was found at this level.
-                    if (parentTreeItemData.SubItems.Count == 0)
+                    if (parentTreeItemData.SubItems.Count == 0 && !ReferenceEquals(parentTreeItemData, _allCameraGroupParentItem))
                     {
                         parentTreeItemData.SubItems.Add(_allCameraGroupParentItem);
                     }
@@ -1533,7 +1539,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
             {
                 if (_allEventTypes.GroupId == _allEventsGroupID)
                 {
-                    if (parentTreeItemData.SubItems.Count == 0)
+                    if (parentTreeItemData.SubItems.Count == 0 && !ReferenceEquals(parentTreeItemData, _allEventTypesParentItem))
                     {
                         parentTreeItemData.SubItems.Add(_allEventTypesParentItem);
                     }
@@ -1653,7 +1659,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
             {
                 if (_allOutputsGroup.GroupId == _allOutputsGroupID)
                 {
-                    if (parentTreeItemData.SubItems.Count == 0)
+                    if (parentTreeItemData.SubItems.Count == 0 && !ReferenceEquals(parentTreeItemData, _allOutputsParentItem))
                     {
                         parentTreeItemData.SubItems.Add(_allOutputsParentItem);
                     }
