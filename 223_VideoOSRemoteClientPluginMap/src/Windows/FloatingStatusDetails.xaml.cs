@@ -408,6 +408,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                     {
                         // Starting the timer when communication is OK.
                         _currentStatusDetailsCommInterval = _defaultStatusDetailsCommInterval;
+                        _statusDetailsFetchTimer.Interval = _currentStatusDetailsCommInterval;
                         _statusDetailsFetchTimer.Start();
                     }
                 }));
