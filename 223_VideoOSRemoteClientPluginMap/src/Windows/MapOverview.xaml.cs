@@ -122,6 +122,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
         private bool _isShownDuringShutdown;
         private bool _isShowingAllowed;
         private bool _isUpdating;
+        private int _updateRequestId = -1;
         private bool _hasModeChangeHandler;
         private bool _shutdownInProgress;
         private string _savedSelectedItemPath;
@@ -1179,6 +1180,7 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                         if (_commThread != null)
                         {
                             int requestid = _commThread.RequestNumber;
+                            _updateRequestId = requestid;
                             _commThread.BeginGetAllObjectsOfType(requestid, _typeMap, _relationTypeHotzone, null, 0, true);
                         }
                     }
@@ -1647,6 +1649,11 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                 _waitingElements.Remove(reqObj.RequestID);
             }
 
+            if (sender != null && sender == _commThread && reqObj != null && reqObj.RequestID == _updateRequestId && _isUpdating)
+            {
+                EndTreeUpdate();
+            }
+
             _clientLogger.LogError("MAP: MapOverview communication failure - {FaultType} - for call {TypeOfOperation}", faultType, typeOfOperation);
 
             // This fault means the map still has another parent. The user is told, and no retry is
@@ -1773,11 +1780,26 @@ namespace VideoOS.RemoteClient.Plugin.Map.Windows
                     // Type-change monitoring is re-armed after every full result.
                     GetTypeChanged(_defaultServiceCommInterval);
                 }
+                else if (_isUpdating)
+                {
+                    EndTreeUpdate();
+                }
             }
             else
             {
                 _resetEventUpdate.Set();
             }
+        }
+
+        private void EndTreeUpdate()
+        {
+            if (_commThread != null)
+            {
+                _commThread.GetAllObjectsOfTypeEvent -= CommThread_GetAllObjectsOfTypeEvent;
+            }
+            _expandState.Clear();
+            _isUpdating = false;
+            _resetEventUpdate.Set();
         }
 
         private void CommThread_DeleteObjectAndAllSubObjectsEvent(int requestID)
