@@ -427,6 +427,7 @@ namespace VideoOS.Event.PlatformPlugin.Admin
                 settings.Encoding = Encoding.UTF8;
                 settings.OmitXmlDeclaration = true;
                 settings.CloseOutput = false;
+                settings.ConformanceLevel = ConformanceLevel.Fragment;
 
                 using (XmlWriter xmlWriter = XmlWriter.Create(memoryStream, settings))
                 {
