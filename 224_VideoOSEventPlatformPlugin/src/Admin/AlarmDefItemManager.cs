@@ -674,8 +674,8 @@ namespace VideoOS.Event.PlatformPlugin.Admin
         }
 
         /// <summary>
-        /// Callers must pass a non-null list. The Sources, RelatedCameras and TriggerEvents calls
-        /// are guarded, but the enabling and disabling event lists are not.
+        /// Callers must pass a non-null list. The Sources, RelatedCameras, TriggerEvents and the
+        /// enabling and disabling event list calls are guarded.
         /// </summary>
         private string FormatReportItems(List<Item> items)
         {
@@ -734,8 +734,8 @@ namespace VideoOS.Event.PlatformPlugin.Admin
         {
             if (alarmDefItem.EnableRule == EnableRule.EventTriggered)
             {
-                string enablingEvents = FormatReportItems(alarmDefItem.EnablingEvents);
-                string disablingEvents = FormatReportItems(alarmDefItem.DisablingEvents);
+                string enablingEvents = alarmDefItem.EnablingEvents != null ? FormatReportItems(alarmDefItem.EnablingEvents) : string.Empty;
+                string disablingEvents = alarmDefItem.DisablingEvents != null ? FormatReportItems(alarmDefItem.DisablingEvents) : string.Empty;
                 return string.Format(StringResources.ActivationPeriodEventsWithLineBreak, enablingEvents, disablingEvents);
             }
             else if (alarmDefItem.EnableRule == EnableRule.TimeProfile)
