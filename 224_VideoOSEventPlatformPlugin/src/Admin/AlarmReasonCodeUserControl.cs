@@ -75,7 +75,7 @@ namespace VideoOS.Event.PlatformPlugin.Admin
                 if (cell != null)
                 {
                     string value = cell.Value as string;
-                    if (value != null && value != "")
+                    if (value != null && value != "" && !cell.IsInEditMode)
                         reasonCodes.Add(value);
                 }
             }
