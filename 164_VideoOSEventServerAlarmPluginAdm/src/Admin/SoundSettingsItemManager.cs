@@ -61,6 +61,7 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
                     return;
                 }
 
+                _userControl.Enabled = true;
                 var soundItemNode = PluginManager.GetItemNode(AlarmPluginDefinition.SoundSettingsKind);
                 // Edit rights need both the sound item node and global edit-settings access.
                 _userControl.FillContent(sounds, HasEditRights(soundItemNode));

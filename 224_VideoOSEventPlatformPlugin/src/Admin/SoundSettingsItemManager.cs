@@ -78,6 +78,7 @@ namespace VideoOS.Event.PlatformPlugin.Admin
                         return;
                     }
 
+                    _userControl.Enabled = true;
                     _userControl.FillContent(soundConfigurationItems);
                 }
             }
