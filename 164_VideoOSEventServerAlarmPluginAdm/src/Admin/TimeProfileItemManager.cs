@@ -222,8 +222,11 @@ namespace VideoOS.EventServer.AlarmPlugin.Admin.Admin
         public override Item GetItem(FQID fqid)
         {
             TimeProfileItem item;
-            // Not locked; returns null if the id is not cached.
-            TimeProfileItems.TryGetValue(fqid.ObjectId, out item);
+            // Read under the lock; returns null if the id is not cached.
+            lock (_timeProfileItemsLock)
+            {
+                TimeProfileItems.TryGetValue(fqid.ObjectId, out item);
+            }
             return item;
         }
 

@@ -223,8 +223,9 @@ namespace VideoOS.Event.PlatformPlugin.Admin
 		{
             TimeProfileItem item;
 
-            // Read without the lock; a missing id returns null.
-            TimeProfileItems.TryGetValue(fqid.ObjectId, out item);
+            // Read under the lock; a missing id returns null.
+            lock (_timeProfileItemsLock)
+                TimeProfileItems.TryGetValue(fqid.ObjectId, out item);
             
             return item;
 		}
