@@ -115,7 +115,7 @@ namespace VideoOS.Event.PlatformPlugin.Admin
             {
                 // Removes the trailing offset after "+" or "-" from xsd:dateTime element values,
                 // so "2010-01-01T08:00:00+02:00" becomes "2010-01-01T08:00:00".
-                var dateTimeRegEx = new Regex("(?<startTag><(?<tag>\\w+)\\s+xsi:type=\"xsd:dateTime\"\\s*>)(?<dateTime>.+)(?<timeZone>[\\+|-].+)(?<endTag></\\k<tag>\\s*>)");
+                var dateTimeRegEx = new Regex("(?<startTag><(?<tag>\\w+)\\s+xsi:type=\"xsd:dateTime\"\\s*>)(?<dateTime>.+)(?<timeZone>[\\+-]\\d{2}:\\d{2})(?<endTag></\\k<tag>\\s*>)");
                 var def = dateTimeRegEx.Replace(timeProfileItem.Definition, "${startTag}${dateTime}${endTag}");
 
                 TimeProfile profile = new TimeProfile(timeProfileItem.FQID.ObjectId, timeProfileItem.Name, timeProfileItem.Description, def);
