@@ -91,7 +91,7 @@ namespace VideoOS.Event.PlatformPlugin.Client
                 {
                     _inProgress.Add(destination.ObjectId);
                     // Acknowledge expects exactly this two-element array.
-                    ThreadPool.QueueUserWorkItem(Acknowledge, new [] { message, destination });
+                    ThreadPool.QueueUserWorkItem(Acknowledge, new object[] { message, destination });
                 }
             }
             return null;
