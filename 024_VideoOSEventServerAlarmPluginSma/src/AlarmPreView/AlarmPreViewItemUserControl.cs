@@ -557,7 +557,13 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmPreView
 
         private void CreateLayout(int cameraCount)
         {
+            // Image viewers are reused across updates; snapshots, plug-in panels and placeholders are rebuilt.
+            var removedControls = _tableLayoutPanel.Controls.Cast<Control>().Where(c => !(c is ImageViewerControl)).ToList();
             _tableLayoutPanel.Controls.Clear();
+            foreach (var control in removedControls)
+            {
+                control.Dispose();
+            }
 
             // Each camera count maps to a grid: 1 gives 1x1, 2 gives 2x1, 3-4 give 2x2, 5-6 give
             // 3x2, 7-9 give 3x3, 10-12 give 4x3, and 13 or more give 4x4. Zero still gets one cell

@@ -552,7 +552,20 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmPreView
         /// </summary>
         private void CreateLayout(int cameraCount)
         {
+            // Image viewers are reused across updates; plug-in panels and placeholders are rebuilt.
+            var removedControls = new List<Control>();
+            foreach (Control control in _tableLayoutPanel.Controls)
+            {
+                if (!(control is ImageViewerControl))
+                {
+                    removedControls.Add(control);
+                }
+            }
             _tableLayoutPanel.Controls.Clear();
+            foreach (var control in removedControls)
+            {
+                control.Dispose();
+            }
             if (cameraCount <= 0)
             {
                 _tableLayoutPanel.ColumnCount = 1;
