@@ -130,6 +130,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
                 // Enables the recorded-image event used to time the overlay. Handlers are attached
                 // only when connected, so the detach above stays balanced.
                 _imageViewerControl.EnableRecordedImageDisplayedEvent = true;
+                _imageViewerControl.ShowImageViewer = true;
                 _imageViewerControl.Initialize();
                 _imageViewerControl.Connect();
  
