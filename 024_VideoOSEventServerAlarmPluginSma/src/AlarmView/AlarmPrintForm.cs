@@ -12,8 +12,8 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         #region private fields
 
         /// <summary>
-        /// Null until a row is loaded; most getters then return placeholders, but Time and
-        /// FirstCameraId dereference it and throw.
+        /// Null until a row is loaded; most getters then return placeholders, but
+        /// FirstCameraId dereferences it and throws.
         /// </summary>
         private VideoOS.Platform.Proxy.Alarm.EventLine _eventLine;
         private byte[] _thumbImageData;
@@ -258,10 +258,9 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         /// </summary>
         public override System.DateTime Time
         {
-            // No null guard: this throws while the row is still a placeholder without an event
-            // line.
-            get { return _eventLine.Timestamp; }
-            set { _eventLine.Timestamp = value; }
+            // A placeholder row without an event line reports the minimum time and ignores sets.
+            get { return _eventLine != null ? _eventLine.Timestamp : System.DateTime.MinValue; }
+            set { if (_eventLine != null) _eventLine.Timestamp = value; }
         }
 
         /// <summary>

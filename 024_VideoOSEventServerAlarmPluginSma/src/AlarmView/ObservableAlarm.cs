@@ -647,13 +647,15 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         {
             get
             {
-                // Unlike most properties this one does not check for a missing alarm line and
-                // throws when none is held.
-                return _alarmLine.Timestamp;
+                // A placeholder without an alarm line reports the minimum time and ignores sets.
+                if (_alarmLine != null)
+                    return _alarmLine.Timestamp;
+                return DateTime.MinValue;
             }
             set
             {
-                _alarmLine.Timestamp = value;
+                if (_alarmLine != null)
+                    _alarmLine.Timestamp = value;
             }
         }
 
