@@ -1239,7 +1239,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
         }
 
         /// <summary>
-        /// Always returns true, also when deletion fails.
+        /// Returns true only when the deletion does not throw.
         /// </summary>
         private bool DisableWindowDeleteCallBackFunction(Guid disableItemId, Guid sourceId, object serverIdObject)
         {
@@ -1251,6 +1251,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             }
             catch
             {
+                return false;
             }
             return true;
         }

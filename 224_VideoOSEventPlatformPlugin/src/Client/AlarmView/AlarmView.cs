@@ -1173,8 +1173,9 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
             }
             catch
             {
+                return false;
             }
-            // This callback always returns true, even when the delete throws.
+            // This callback returns true only when the delete does not throw.
             return true;
         }
 
