@@ -444,7 +444,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 // Updates tagged with an earlier session are dropped, so lines from a previous
                 // filter never reach the cache after StartNewFetchSession has replaced
                 // _currentSession.
-                if (!_currentSession.Equals(args.Session))
+                if (args == null || !_currentSession.Equals(args.Session))
                     return;
 
                 if (args != null && args.UpdateData != null)

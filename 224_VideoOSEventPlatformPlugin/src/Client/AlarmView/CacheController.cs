@@ -378,7 +378,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
             {
                 // Updates from an older session are dropped, and so are updates that carry no
                 // deleted, inserted or updated items.
-                if (_currentSession.Equals(args.Session) && args != null && args.UpdateData != null &&
+                if (args != null && _currentSession.Equals(args.Session) && args.UpdateData != null &&
                     ((args.UpdateData.Deleted != null && args.UpdateData.Deleted.Length > 0) ||
                     (args.UpdateData.Inserted != null && args.UpdateData.Inserted.Count > 0) ||
                     (args.UpdateData.Updated != null && args.UpdateData.Updated.Count > 0)))
