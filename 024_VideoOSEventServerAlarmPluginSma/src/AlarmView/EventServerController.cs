@@ -362,8 +362,10 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                                 {
                                     Status = ServerStatusData.ServerStatus.UNAUTHORIZED;
                                 }
-
-                                Status = ServerStatusData.ServerStatus.ERROR;
+                                else
+                                {
+                                    Status = ServerStatusData.ServerStatus.ERROR;
+                                }
                             }
                             catch (System.ServiceModel.ActionNotSupportedException)
                             {
