@@ -102,8 +102,6 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
 
                     OnServerDetected(server);
 
-                    // The folder is built but not added to _filterItems, so only the per-server
-                    // filter in _filters records it.
                     FilterFolderItemData filterFolderItem = new FilterFolderItemData();
                     filterFolderItem.Header = server.Name;
 
@@ -111,6 +109,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                                                                     StringResources.AllEvents, ModeController.ViewMode.Event);
                     filterFolderItem.SubItems.Add(itemData);
                     _filters.Add(itemData.Id, itemData);
+                    _filterItems.Add(filterFolderItem);
                 }
             }
             else if (items.Count == 1)

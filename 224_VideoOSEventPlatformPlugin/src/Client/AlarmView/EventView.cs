@@ -109,6 +109,7 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
                     // Each sub-filter gets a fresh Guid, so Add on _filters does not collide with
                     // the global filter's key.
                     _filters.Add(allEventsItem.Id, allEventsItem);
+                    _filterItems.Add(folderItem);
                 }
             }
             else if (items.Count == 1)
