@@ -102,9 +102,9 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     {
                         if (stat.Type == VideoOS.Platform.Proxy.Alarm.StatisticType.Total)
                         {
-                            // This branch stores the value but does not refresh the header, so the
-                            // displayed sum stays as it was until a later SetHeader call.
+                            // This branch stores the value and rebuilds the header with the new sum.
                             _statistics[serverId] = stat.Value;
+                            SetHeader();
                         }
                     }
                 }  
