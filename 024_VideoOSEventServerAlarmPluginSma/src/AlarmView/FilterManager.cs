@@ -253,13 +253,14 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             get { return _page; }
             set
             {
-                // The event is raised before _page is assigned, so "up" compares the old and new
-                // values. For example, going from 2 to 3 gives up = true.
+                // "up" compares the old and new values before _page is assigned and the event is
+                // raised. For example, going from 2 to 3 gives up = true.
                 if (_page != value)
                 {
-                    NotifyPropertyChanged("Page");
-                    OnPageChanged(value, _page < value);
+                    bool up = _page < value;
                     _page = value;
+                    NotifyPropertyChanged("Page");
+                    OnPageChanged(value, up);
                 }
             }
         }
@@ -1116,7 +1117,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                     // A new source text drops the device's object id, so the query falls back to a
                     // Like match on source.
                     if (!String.IsNullOrEmpty(_objectId))
-                        _objectId = null;
+                        _objectId = String.Empty;
                     NotifyPropertyChanged("Source");
                     UpdateFilter();
                 }
