@@ -563,15 +563,15 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
             }
             set
             {
-                // The assignee is only updated when the alarm line already has a non-null
-                // AssignedTo; a null value passed in here would throw on Trim.
-                if ((_alarmLine != null) && (_alarmLine.AssignedTo != null))
+                // The assignee is updated whenever an alarm line is held; a null value clears it.
+                if (_alarmLine != null)
                 {
+                    string trimmed = (value != null) ? value.Trim() : null;
                     // The stored value is compared with the trimmed input, so setting the same
                     // name with extra spaces does not raise a change.
-                    if (_alarmLine.AssignedTo != value.Trim())
+                    if (_alarmLine.AssignedTo != trimmed)
                     {
-                        _alarmLine.AssignedTo = value.Trim();
+                        _alarmLine.AssignedTo = trimmed;
                         NotifyPropertyChanged("AssignedTo");
                     }
                 }
