@@ -298,6 +298,10 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.AlarmView
                 TItem found;
                 if (_allItems.TryGetValue(id, out found))
                 {
+                    // The displayed instance, when present, is the one the view is bound to.
+                    TItem shown;
+                    if (_displayItemsDict.TryGetValue(id, out shown))
+                        found = shown;
                     found.ThumbImageData = thumbImageData;
                     found.ImageFetched = true;
                 }

@@ -241,6 +241,10 @@ namespace VideoOS.Event.PlatformPlugin.Client.AlarmView
                 // Thumbnails for items no longer in the cache are ignored.
                 if (_allItems.TryGetValue(id, out item))
                 {
+                    // The displayed instance, when present, is the one the view is bound to.
+                    TItem shown;
+                    if (_displayItemsDict.TryGetValue(id, out shown))
+                        item = shown;
                     item.ThumbImageData  = thumbImageData;
                     item.ImageFetched = true;
                 }
