@@ -284,10 +284,13 @@ namespace VideoOS.Event.PlatformPlugin.Client
                             // cached in memory and played before the disk write, so the write does
                             // not delay the sound.
                             var soundBytes = DownloadSound(alarm.ServerId, soundId);
-                            _soundCache[soundId] = soundBytes;
-                            PlaySound(soundBytes);
+                            if (soundBytes.Length > 0)
+                            {
+                                _soundCache[soundId] = soundBytes;
+                                PlaySound(soundBytes);
 
-                            SaveCachedSound(soundBytes, soundId);
+                                SaveCachedSound(soundBytes, soundId);
+                            }
                         }
                     }
                 }
@@ -316,6 +319,7 @@ namespace VideoOS.Event.PlatformPlugin.Client
                 if (_playNotificationOption)
                 {
                     _alarmNotifyManager.RegisterNotifyer(this);
+                    _alarmNotifyManager.AlarmsReceivedEvent -= _alarmNotifyManager_AlarmsReceivedEvent;
                     _alarmNotifyManager.AlarmsReceivedEvent += _alarmNotifyManager_AlarmsReceivedEvent;
                 }
                 else
