@@ -37,7 +37,7 @@ namespace VideoOS.Event.PlatformPlugin.Loggers
         /// differs from this, so repeated refreshes with an unchanged filter produce a single audit
         /// entry.
         /// </summary>
-        private string _lastFilter = "";
+        private string _lastFilter = null;
         #endregion
 
         /// <summary>
@@ -155,9 +155,8 @@ namespace VideoOS.Event.PlatformPlugin.Loggers
                         sb.AppendFormat("Order by: {0} {1};", o.Target, o.Order.ToString().ToLower());
                     }
 
-                    // Only a changed filter is logged. An empty filter matches the initial empty
-                    // _lastFilter, so opening the list with no conditions and no ordering logs
-                    // nothing until the filter changes.
+                    // Only a changed filter is logged. _lastFilter starts as null, so the first
+                    // start is logged even with no conditions and no ordering.
                     if (sb.ToString() != _lastFilter)
                     {
                         log.ViewAlarmListStartClient(GetToken(), _listObjId, _listObjName, _locationId, _locationName, DateTime.Now, sb.ToString());
@@ -236,7 +235,7 @@ namespace VideoOS.Event.PlatformPlugin.Loggers
             LastError = "";
             // Clearing the stored filter here means the next list start is always logged, even if
             // it uses the same filter as before.
-            _lastFilter = "";
+            _lastFilter = null;
             try
             {
                 VideoOS.Log.Log_en_US.EventServer.Alarms log = GetAlarmServerLogger();
