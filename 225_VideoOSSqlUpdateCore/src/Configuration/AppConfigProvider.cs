@@ -177,12 +177,17 @@ namespace VideoOS.SqlUpdate.Core.Configuration
         }
 
         /// <summary>
-        /// Master key values are replaced so they never reach the log file.
+        /// Master key and connection string values are replaced so they never reach the log file.
         /// </summary>
         private static string MaskSecretValue(string argName, string value)
         {
             if (argName.Equals(CmdArgs.MasterKey, StringComparison.OrdinalIgnoreCase) ||
-                argName.Equals(CmdArgs.MasterKeyEncrypted, StringComparison.OrdinalIgnoreCase))
+                argName.Equals(CmdArgs.MasterKeyEncrypted, StringComparison.OrdinalIgnoreCase) ||
+                argName.Equals(CmdArgs.VmsConnectionString, StringComparison.OrdinalIgnoreCase) ||
+                argName.Equals(CmdArgs.IdpConnectionString, StringComparison.OrdinalIgnoreCase) ||
+                argName.Equals(CmdArgs.IncidentManagerConnectionString, StringComparison.OrdinalIgnoreCase) ||
+                argName.Equals(CmdArgs.EventServerConnectionString, StringComparison.OrdinalIgnoreCase) ||
+                argName.Equals(CmdArgs.LogServerConnectionString, StringComparison.OrdinalIgnoreCase))
                 return "******";
 
             return value;
