@@ -47,10 +47,11 @@ namespace VideoOS.SqlUpdate.Core.Scripts
 
                 var modifiedScriptStatements = GetModifiedScriptStatements(scriptContentReplacements, logger);
 
+                int statementIndex = 0;
                 foreach (var statement in modifiedScriptStatements)
                 {
                     // Used for logging
-                    test = statement;
+                    test = Statements.ElementAt(statementIndex++);
 
                     using var command = dbConnection.CreateCommand(statement);
                     // The timeout is 1800 seconds, which is 30 minutes, to allow long data
