@@ -7,20 +7,22 @@ namespace VideoOS.Common.EnvironmentServices
     [ExcludeFromCodeCoverage]
     public class SynchronizationService : ISynchronizationService
     {
+        private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
+
         /// <summary>
-        /// Uses the dispatcher of the calling thread. A thread that has none gets a new one.
+        /// Uses the dispatcher of the thread that created this service (the UI thread).
         /// </summary>
         public bool IsSynchronizationRequired()
         {
-            return Dispatcher.CurrentDispatcher.CheckAccess();
+            return !_dispatcher.CheckAccess();
         }
 
         /// <summary>
-        /// Runs the action synchronously on the calling thread's dispatcher.
+        /// Runs the action synchronously on the creating thread's dispatcher.
         /// </summary>
         public void Invoke(Action action)
         {
-            Dispatcher.CurrentDispatcher.Invoke(action);
+            _dispatcher.Invoke(action);
         }
     }
 }
