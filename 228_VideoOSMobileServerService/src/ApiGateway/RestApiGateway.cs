@@ -19,6 +19,7 @@ namespace VideoOS.Mobile.Server.Service.ApiGateway
 		private static RestApiGateway? _instance;
 		private VideoOS.Mobile.ReverseProxy.ReverseProxy? _reverseProxy;
 		private Whitelist? _whitelist;
+		private ITokenProvider? _tokenProvider;
 
 		private RestApiGateway()
 		{
@@ -108,12 +109,17 @@ namespace VideoOS.Mobile.Server.Service.ApiGateway
 
             _reverseProxy = new VideoOS.Mobile.ReverseProxy.ReverseProxy(apiGatewayDiscovery, new PathMapper(pathBase, pathBase),
                 pathBase, InternalConfig.Instance.ManagementServer.ConnectionTimeout.Value);
+            if (_tokenProvider != null)
+            {
+                _reverseProxy.Authorization.Add(new OAuthAuthorization(_tokenProvider));
+            }
         }
 
 		internal void Initialize(ITokenProvider communicationManager)
 		{
 			// This must be called after construction has created the proxy. Each call adds another
 			// authorization entry.
+			_tokenProvider = communicationManager;
 			_reverseProxy.Authorization.Add(new OAuthAuthorization(communicationManager));
 		}
 	}
