@@ -292,13 +292,19 @@ namespace VideoOS.Mobile.Server.Service.Configuration
         /// <returns>true if a successful conversion; false otherwise.</returns>
         public bool ConvToCollection(NameValueCollection serverSection)
         {
-            // Values are written back as held in memory; decrypted text is not encrypted again.
+            // Values held in memory are plain text; encrypted ones are encrypted again for storage.
             var result = true;
-
-            // No encryption supported here (yet?)
+            string userName = UserName;
+            string password = Password;
 
             try
             {
+                if (Encrypted)
+                {
+                    PBE pbe = new PBE(new UTF8Encoding().GetBytes(InternalConfig.C2GB374C506ED3));
+                    userName = pbe.GetEncryptedValue(UserName);
+                    password = pbe.GetEncryptedValue(Password);
+                }
                 serverSection[NameEncrypted] = Encrypted ? "True" : "False";
             }
             catch
@@ -308,7 +314,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration
 
             try
             {
-                serverSection[NameUserName] = UserName;
+                serverSection[NameUserName] = userName;
             }
             catch
             {
@@ -316,7 +322,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration
             }
             try
             {
-                serverSection[NamePassWord] = Password;
+                serverSection[NamePassWord] = password;
             }
             catch
             {
