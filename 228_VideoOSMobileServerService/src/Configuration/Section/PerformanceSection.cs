@@ -46,16 +46,16 @@ namespace VideoOS.Mobile.Server.Service.Configuration.Section
         public bool InitFromCollection(NameValueCollection section)
         {
             uint monitorStateWindow;
-            // TryParse sets the out value to 0 on failure, and that 0 replaces the default. So a
-            // missing key yields 0, not 30.
+            // TryParse sets the out value to 0 on failure, so the value is only taken when parsing
+            // succeeds. A missing key keeps the default of 30.
             var resultMonitor = uint.TryParse(CharactersSanitizer.SanitizeFolder(section[NameMonitorStateWindow]), out monitorStateWindow);
-            this.MonitorStateWindow = monitorStateWindow;
+            if (resultMonitor) this.MonitorStateWindow = monitorStateWindow;
 
             int adaptiveStreamingReductionPercentage;
-            // The same applies here: a missing or bad value sets the percentage to 0, not 50, and
+            // The same applies here: a missing or bad value keeps the default of 50, and
             // no range clamp is applied.
             var resultAdaptive = int.TryParse(CharactersSanitizer.SanitizeFolder(section[NameAdaptiveStreamingReductionPercentage]), out adaptiveStreamingReductionPercentage);
-            this.AdaptiveStreamingReductionPercentage = adaptiveStreamingReductionPercentage;
+            if (resultAdaptive) this.AdaptiveStreamingReductionPercentage = adaptiveStreamingReductionPercentage;
 
             // Returns true if either value parsed, so one failure alone is not reported.
             return resultMonitor || resultAdaptive;
