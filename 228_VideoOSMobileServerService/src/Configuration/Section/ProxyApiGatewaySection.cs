@@ -106,7 +106,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration.Section
 
         /// <summary>
         /// Matches on a case-insensitive substring of the path, and the first matching endpoint in
-        /// configuration order wins. Endpoints are compared raw, without {alias} replaced. Returns
+        /// configuration order wins. Endpoints are compared with {alias} replaced by Alias. Returns
         /// false when nothing matches.
         /// </summary>
         internal bool RequiresAuthorization(Uri url)
@@ -114,7 +114,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration.Section
             bool requiresAuthorization = false;
             foreach (ProxyApiGatewayEndpointElement endpointElement in Endpoints)
             {
-                if (url.AbsolutePath.ToLower().Contains(endpointElement.Endpoint.ToLower()))
+                if (url.AbsolutePath.ToLower().Contains(endpointElement.Endpoint.Replace("{alias}", this.Alias).ToLower()))
                 {
                     requiresAuthorization = endpointElement.RequiresAuthentication;
                     break;
