@@ -23,7 +23,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration
     {
         public InternalConfig()
         {
-            ServerSettingsExt = new ServerSettingsExtConfigGroup(ServerSettings.Identification);
+            ServerSettingsExt = new ServerSettingsExtConfigGroup(ServerSettings.Identification, ServerSettings.MediaProcessing);
             Instance = this;
         }
 

@@ -28,8 +28,8 @@ namespace VideoOS.Mobile.Server.Service.Configuration
             Identification = new IdentificationConfig(Guid.Empty);
             TrayControllerInterface = new TrayControllerInterfaceConfig(8000u);
             MediaProcessing = new MediaProcessingConfig("Auto");
-            // MediaProcessing is created but never added to Items, so iteration over Items covers
-            // only Identification and TrayControllerInterface.
+            // MediaProcessing is a section of the shared library, so it is read through
+            // ServerSettingsExtConfigGroup, whose Items hold that library's sections.
             Items = new List<IConfigSection>();
             Items.Add(Identification);
             Items.Add(TrayControllerInterface);
