@@ -197,6 +197,7 @@ namespace VideoOS.Mobile.Server.Service.Export
                 return;
             }
 
+            var managersStopped = false;
             try
             {
                 // InitializeInternal may start a folder change before _initialized is set, and
@@ -210,6 +211,7 @@ namespace VideoOS.Mobile.Server.Service.Export
                 action.PreActionStep();
 
                 // Block all managers from executing, until the main action is executed
+                managersStopped = true;
                 _itemsManagers.Foreach(itemsManager => itemsManager.StopAndWait(-1));
 
                 // Allow some leeway. Make sure all entry writers on the other managers
@@ -237,13 +239,25 @@ namespace VideoOS.Mobile.Server.Service.Export
                 IsActionInProgress = false;
 
                 // Restart the entry managers
+                managersStopped = false;
                 _itemsManagers.Foreach(itemsManager => itemsManager.Start());
             }
             catch (Exception e)
             {
-                // An exception skips every remaining step, including restarting the managers. The
+                // An exception skips every remaining step; stopped managers are restarted. The
                 // flags below are still reset.
                 Log.Instance.LogError(e, "ExportWorkFolder.ProcessNewExportLocation");
+                if (managersStopped)
+                {
+                    try
+                    {
+                        _itemsManagers.Foreach(itemsManager => itemsManager.Start());
+                    }
+                    catch (Exception restartException)
+                    {
+                        Log.Instance.LogError(restartException, "ExportWorkFolder.ProcessNewExportLocation");
+                    }
+                }
             }
 
             // This is reached on both success and failure, so the flags never stay set after an
