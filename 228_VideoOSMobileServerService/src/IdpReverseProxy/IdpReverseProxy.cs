@@ -121,7 +121,19 @@ namespace VideoOS.Mobile.Server.Service.IdpReverseProxy
         {
             Uri authorityUri = null;
             var configTask = _discoveryClientFactory.Create(addresses).GetAsync();
-            configTask.Wait(responseTimeout);
+            try
+            {
+                if (!configTask.Wait(responseTimeout))
+                {
+                    Log.Instance.LogError("FindOAuthServerOnline, Timed out retrieving OAuth address");
+                    return null;
+                }
+            }
+            catch (AggregateException e)
+            {
+                Log.Instance.LogError("FindOAuthServerOnline, Failed to retrieve OAuth address {Error}", e.InnerException?.Message ?? e.Message);
+                return null;
+            }
 
             // Verify the result is ok, server is reporting to be an IDP and it is a proper version
             if (!configTask.Result.IsError && configTask.Result.ServerMajorVersion >= 21)
