@@ -225,7 +225,9 @@ namespace VideoOS.Mobile.Server.Service.Investigations
 
         public void StopAndWait(int timeoutMs)
         {
-            while (!AllItems(InvestigationEntryExtensions.HasCompleted))
+            var deadline = DateTime.UtcNow.AddMilliseconds(System.Math.Max(timeoutMs, 0));
+            while (!AllItems(InvestigationEntryExtensions.HasCompleted) &&
+                   (timeoutMs == Timeout.Infinite || DateTime.UtcNow < deadline))
             {
                 Thread.Sleep(1000);
             }
@@ -333,7 +335,10 @@ namespace VideoOS.Mobile.Server.Service.Investigations
 
                 SetExpirationTime(entry);
                 res = entry.ApplyParams(investigationParams, cameraRetriever, credentials, userContext);
-                _itemManager.Add(investigationParams.InvestigationId, entry);
+                if (res == ErrorCodes.NoError)
+                {
+                    _itemManager.Add(investigationParams.InvestigationId, entry);
+                }
             }
 
             return res;
