@@ -99,6 +99,7 @@ namespace VideoOS.Mobile.Server.Service.MainThread
         public void UnnitializePribeZoMultiUser()
         {
             MultiUserEnvironment.RemoveAllServers();
+            _servers.Clear();
         }
 
         /// <summary>
