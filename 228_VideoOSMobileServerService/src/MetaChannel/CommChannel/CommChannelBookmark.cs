@@ -508,7 +508,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
         #endregion
         /// <summary>
         /// With no check flags set, this returns true. If any rights lookup throws, the error is
-        /// logged and the result built so far is returned, which may still be true.
+        /// logged and false is returned.
         /// </summary>
         public static bool AuthorizedBookmarks(Item item,
             bool checkAdd = false,
@@ -531,6 +531,7 @@ namespace VideoOS.Mobile.Server.Service.MetaChannel.CommChannel
             catch (Exception ex)
             {
                 Log.Instance.LogError(ex, "CommChannelBookmark.AuthorizedBookmarks(item, checkAdd, checkDelete, checkEdit, checkRead)");
+                result = false;
             }
 
             return result;
