@@ -63,8 +63,8 @@ namespace VideoOS.Mobile.Server.Service.TwoStepsVerification
             {
                 if (settings != null)
                 {
-                    // Only the retry count is read here; the result of the lookup is ignored.
-                    DictionaryHelper.GetProperty(settings, "TwoStepsVerificationSessionNumTries", out _maxTokenRetries);
+                    // Only the retry count is read here; the default applies when the lookup fails.
+                    _maxTokenRetries = DictionaryHelper.GetProperty(settings, "TwoStepsVerificationSessionNumTries", out int numTries) ? numTries : MaxTokenRetries;
                     if (DictionaryHelper.GetProperty(settings, "TwoStepsVerificationTokenTimeoutSec", out int tokenTimeoutSec))
                     {
                         // The configured value is in seconds, unlike the default, which is given
