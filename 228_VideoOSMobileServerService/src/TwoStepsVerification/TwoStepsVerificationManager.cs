@@ -57,7 +57,8 @@ namespace VideoOS.Mobile.Server.Service.TwoStepsVerification
                 // ToDictionary throws on two providers with the same Name; the catch below then
                 // logs it and the selected set stays empty.
                 if (_loadedTsvProviders != null)
-                    _selectedTsvProviders = _loadedTsvProviders.ToDictionary(x => x.Name, x => CreateWrapper(x));
+                    _selectedTsvProviders = _loadedTsvProviders.Where(x => x is ITwoStepVerificationCommunication)
+                        .ToDictionary(x => x.Name, x => CreateWrapper(x));
             }
             catch (Exception e)
             {
@@ -138,7 +139,7 @@ namespace VideoOS.Mobile.Server.Service.TwoStepsVerification
         {
             ITwoStepsVerificationWrapper ret = null;
             var enhancedProvider = provider as ITwoStepVerificationCommunication;
-            if (provider != null)
+            if (enhancedProvider != null)
                 ret = new TwoStepsVerificationProviderWrapper(enhancedProvider, _issuedCodeManager, _tokenGenerator);
 
             return ret;
