@@ -191,7 +191,7 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.HTTP
             _httpListenerAsync.Start();
 
             // Update the server port to channelParams
-            _channelParams.HostAddress.Port = InternalConfig.Config.HttpMetaChannel.Address.Port;
+            _channelParams.HostAddress.Port = UriPort;
         }
     
         public void OnStopStreaming()
