@@ -27,9 +27,8 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.QoSTracker
             revisedParam = param;
 
             Size size = GetCurrent();
-            // Both height and width must differ from the current size; a change in only one
-            // dimension is accepted unchanged.
-            if (size.Height != param.Height && size.Width != param.Width)
+            // A change in either height or width updates the stored original size.
+            if (size.Height != param.Height || size.Width != param.Width)
             {
                 _originalSize = param;
                 
