@@ -437,6 +437,9 @@ namespace VideoOS.Mobile.Server.Service.VideoChannel.QoSTracker
             // stream params.
             _newParamsToApply = _qosMethod.Update(reset);
 
+            // a sent frame ends any run of dropped frames
+            DroppedCounter = 0;
+
             // nothing to do,the tracker is disabled or to debug QoS performance without QoS altering of stream params
             if (!Enabled || (QoSTracker.QualityModeEnum.qmStable == QualityMode))
             {
