@@ -87,12 +87,15 @@ namespace VideoOS.Mobile.Server.Service.VideoSegmentation
             var cameraId = camera.FQID.ObjectId;
             // One LiveVirtualCamera per physical camera id is shared by every live request;
             // videoId is not used here.
-            if (!_cameras.ContainsKey(cameraId))
+            lock (_cameras)
             {
-                var liveVirtualCamera = new LiveVirtualCamera(camera);
-                _cameras.Add(cameraId, liveVirtualCamera);
+                if (!_cameras.ContainsKey(cameraId))
+                {
+                    var liveVirtualCamera = new LiveVirtualCamera(camera);
+                    _cameras.Add(cameraId, liveVirtualCamera);
 
-                liveVirtualCamera.Start();
+                    liveVirtualCamera.Start();
+                }
             }
         }
 
