@@ -91,7 +91,8 @@ namespace VideoOS.Mobile.Server.Service.VideoSource.Deprecated
                                 if (CommChannelHelper.CheckUserRightsLive(cameraItem))
                                 {
                                     lock (_liveSources)
-                                        _liveSources.Add((iTree as ViewGroupTree).CameraId, new ThumbnailClient(cameraItem, (iTree as ViewGroupTree).ItemName));
+                                        if (!_liveSources.ContainsKey((iTree as ViewGroupTree).CameraId))
+                                            _liveSources.Add((iTree as ViewGroupTree).CameraId, new ThumbnailClient(cameraItem, (iTree as ViewGroupTree).ItemName));
                                 }
                             }
                         }
@@ -159,12 +160,11 @@ namespace VideoOS.Mobile.Server.Service.VideoSource.Deprecated
         /// <returns>The thumbnail if found. Otherwise null</returns>
         public IThumbnail GetThumbnail(Item item, TimeSpan timeout)
         {
-            // On the first request for a camera this stays null, even after waiting. The image is
-            // only returned on later calls, once the source is cached.
+            // Stays null if the user lacks live rights for a camera that is not yet cached.
             IThumbnail foundThumbnail = null;
             var itemId = item.FQID.ObjectId;
             // The contains check and the later Add are separate locks. Two first requests for the
-            // same camera can both create a source, and the second Add then throws.
+            // same camera can both create a source, and only the first one is cached.
             if (!CameraIds.Contains(itemId))
             {
                 // create source and get image => not yet in dictionary, also not refreshed
@@ -175,8 +175,10 @@ namespace VideoOS.Mobile.Server.Service.VideoSource.Deprecated
                     // This blocks the caller for up to timeout before the source becomes visible
                     // to the refresh cycle.
                     src.WaitForThumnail(timeout);
+                    foundThumbnail = src as IThumbnail;
                     lock (_liveSources)
-                        _liveSources.Add(itemId, src);
+                        if (!_liveSources.ContainsKey(itemId))
+                            _liveSources.Add(itemId, src);
                 }
             }
             else
