@@ -108,6 +108,7 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
                 ProcessCommand(_initialCommand);
                 InitialCommandExecuted = true;
 
+                _stop = false;
                 _fetchThread = new Thread(VideoFetchThread) { Name = "PlaybackVideoSourceExt.VideoFetchThread" };
                 _fetchThread.Start();
             }
