@@ -90,8 +90,8 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
 
         private void InternalClose()
         {
-            // The playback camera is assumed to exist here and in PlaybackSpeed.
-            _playbackCamera.Stop();
+            // The playback camera may be missing when none was available for the item.
+            _playbackCamera?.Stop();
             _dbStartEndChecker.Close();
         }
 
@@ -105,7 +105,8 @@ namespace VideoOS.Mobile.Server.Service.VideoSource
                 // The sign of the speed picks the mode: 2 gives Forward, -0.5 gives Reverse, 0
                 // gives Stop. Stop keeps the reset bits and only replaces the mode.
                 _speed = value;
-                _playbackCamera.Speed = value;
+                if (_playbackCamera != null)
+                    _playbackCamera.Speed = value;
                 if (value > 0)
                 {
                     _mode = "Forward";
