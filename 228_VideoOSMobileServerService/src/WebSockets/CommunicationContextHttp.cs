@@ -47,9 +47,9 @@ namespace VideoOS.Mobile.Server.Service.WebSockets
         /// <param name="methodType">Method type specified for request</param>
         public CommunicationContextHttp(HttpListenerContext httpContext, StreamParamsHelper.MethodType methodType) : this(httpContext)
         {
-            if (methodType == StreamParamsHelper.MethodType.Get)
+            if (methodType == StreamParamsHelper.MethodType.Get && httpContext.Request.ProtocolVersion > HttpVersion.Version10)
             {
-                _httpResponse.ContentLength64 = -1;
+                _httpResponse.SendChunked = true;
             }
         }
 
