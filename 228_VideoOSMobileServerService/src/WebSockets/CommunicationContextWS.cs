@@ -77,9 +77,8 @@ namespace VideoOS.Mobile.Server.Service.WebSockets
         public int Read(byte[] buffer, int nOffset, int nCount)
         {
             int nRead = nCount;
-            // nOffset moves the message position rather than indexing the buffer, and copied bytes
-            // always land at buffer[0].
-            int nFirst = nOffset + _nPos;
+            // nOffset indexes the buffer; copied bytes land at buffer[nOffset].
+            int nFirst = _nPos;
 
             // Update Count Read
             if ((_message.Length - nFirst) < nCount)
@@ -89,11 +88,11 @@ namespace VideoOS.Mobile.Server.Service.WebSockets
             // Once the message is used up, nRead is 0, so callers loop until Read returns 0.
             nRead = nRead < 0 ? 0 : nRead;
 
-            System.Array.Copy(_message, nFirst, buffer, 0, nRead);
+            System.Array.Copy(_message, nFirst, buffer, nOffset, nRead);
             // Example: reading a 10-byte message with (buf, 0, 4) copies bytes 0-3 and leaves
             // _nPos at 4. Reading (buf, 0, 8) then returns 6 and leaves 10, and the next call
             // returns 0.
-            _nPos += (nRead + nOffset);
+            _nPos += nRead;
             return nRead;
         }
 
