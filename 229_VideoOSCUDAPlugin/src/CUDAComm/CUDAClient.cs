@@ -94,6 +94,10 @@ namespace VideoOS.CUDAPlugin.CUDAComm
                 {
                     nextCommunication = FindNextCommunicationTime(response);
                 }
+                else
+                {
+                    success = false;
+                }
             }
             catch (Exception e)
             {
