@@ -74,7 +74,7 @@ namespace VideoOS.CUDAPlugin.MessageHandlers
         {
             lock (_senderLock)
             {
-                if (!_userStopped)
+                if (!_userStopped && _timer != null)
                 {
                     _timer.Reset();
                     _logger.Log(false, "CUDASender: resetting timer internal");
@@ -110,8 +110,8 @@ namespace VideoOS.CUDAPlugin.MessageHandlers
         }
 
         /// <summary>
-        /// Timer callback. It is async void, so the rethrown exception is not seen by any caller,
-        /// and the finally block re-arms the timer even after a failure.
+        /// Timer callback. It is async void, so a failure is logged here rather than passed to any
+        /// caller, and the finally block re-arms the timer even after a failure.
         /// </summary>
         public async void SendCudaAlarms(object state)
         {
@@ -144,14 +144,14 @@ namespace VideoOS.CUDAPlugin.MessageHandlers
                         }
                         // The timer is replaced only when the returned interval differs from the
                         // current one, so an unchanged reply logs nothing.
-                        if (_timer.ResetIfDifferent(response.Item2))
+                        ICUDATimer timer = _timer;
+                        if (timer != null && timer.ResetIfDifferent(response.Item2))
                             _logger.Log(false, string.Format(System.Globalization.CultureInfo.InvariantCulture, "CUDASender: timer changed to time span = {0}", response.Item2.ToString()));
                     }
                 }
                 catch (Exception e)
                 {
                     _logger.Log(true, string.Format(System.Globalization.CultureInfo.InvariantCulture, "CUDASender: failed send CUDA alarms. Unknown exception: {0}", e.Message));
-                    throw;
                 }
             }
             finally
