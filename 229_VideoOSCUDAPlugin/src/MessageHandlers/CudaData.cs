@@ -145,19 +145,22 @@ namespace VideoOS.CUDAPlugin.MessageHandlers
                         .SelectMany(g =>
                         {
                             // Id 1599 is never collapsed. A group of 9 or more with another id
-                            // becomes one summary built from its first member; a group of 8 is
-                            // sent as is.
+                            // becomes one summary built from its first member when the factory
+                            // lists that id; otherwise, and for a group of 8, it is sent as is.
                             if (!g.Key.CudaMessageId.Equals(1599) && g.Count() > _maxGroupCount)
                             {
+                                var receiver = _sourceMessageFactory.GetGroupReceiver(g.Key.CudaMessageId, g.First().SourceId);
+                                if (receiver == null)
+                                    return g.ToList();
                                 var info = g.First().CudaInfo.Clone() as CUDAInfo;
-                                info.Message = _sourceMessageFactory.GetGroupReceiver(g.Key.CudaMessageId, g.First().SourceId).GetMessage();
+                                info.Message = receiver.GetMessage();
                                 return new List<IMessageWrapper>() { new GroupMessageWrapper(info) };
                             }
                             else
                             {
                                 return g.ToList();
                             }
-                        });
+                        }).ToList();
 
 
                     // Clearing after the query means events arriving meanwhile wait on the lock
@@ -175,8 +178,8 @@ namespace VideoOS.CUDAPlugin.MessageHandlers
             {
                 _messageLock.Release();
             }
-            // Distinct and ToList run after the lock is released, so the grouping is evaluated
-            // outside it.
+            // Distinct and ToList run after the lock is released; the grouping is evaluated
+            // inside it.
             return result.Distinct().ToList();
         }
         public void Dispose()
