@@ -48,7 +48,7 @@ namespace VideoOS.CUDAPlugin.MessageHandlers
                 // StateObservable stays null until the first Start call, so subscribe only after
                 // Start. Each change event is flattened into its NewItems, cast to IState.
                 StateObservable =
-                    eventObservable.Where<EventPattern<NotifyCollectionChangedEventArgs>>(sc => (sc.EventArgs.Action & NotifyCollectionChangedAction.Move) != 0).SelectMany<EventPattern<NotifyCollectionChangedEventArgs>, IState>((Func<EventPattern<NotifyCollectionChangedEventArgs>, IEnumerable<IState>>)
+                    eventObservable.Where<EventPattern<NotifyCollectionChangedEventArgs>>(sc => sc.EventArgs.Action == NotifyCollectionChangedAction.Add || sc.EventArgs.Action == NotifyCollectionChangedAction.Replace).SelectMany<EventPattern<NotifyCollectionChangedEventArgs>, IState>((Func<EventPattern<NotifyCollectionChangedEventArgs>, IEnumerable<IState>>)
                         (sc => Enumerable.Cast<IState>(sc.EventArgs.NewItems)));
             }
 
