@@ -463,11 +463,12 @@ namespace VideoOS.Installer.Manager.CertificateCommon
 
         private static void ValidateSystemConfiguration(IEnumerable<ServerConfiguratorContent.SystemConfigurationElement> systemConfigurations)
         {
-            // Every element whose purpose is AutoConfigure is rejected, so only Manual elements
-            // pass. An empty sequence passes.
+            // Every element whose purpose is AutoConfigure and that has no implementation type is
+            // rejected. An empty sequence passes.
             var automatedWithoutAutomatedImplementation =
                 systemConfigurations.Where(sc =>
-                    sc.ConfigurationPurpose == ServerConfiguratorContent.ConfigurationPurpose.AutoConfigure);
+                    sc.ConfigurationPurpose == ServerConfiguratorContent.ConfigurationPurpose.AutoConfigure
+                    && string.IsNullOrEmpty(sc.ConfigurationImplementationType));
             if (automatedWithoutAutomatedImplementation.Count() > 0)
             {
                 var badSystemConfigurations =
