@@ -25,6 +25,11 @@ namespace VideoOS.Installer.Manager
             get
             {
                 List<string> packageIdsToBeInstalled = new List<string>();
+                if (_installerConfig == null)
+                {
+                    return packageIdsToBeInstalled;
+                }
+
                 foreach (PackageRefType package in _installerConfig.InstallExecuteSequence)
                 {
                     // Only packages marked Fail are left out. Every other condition value counts
