@@ -187,6 +187,10 @@ namespace VideoOS.Central.Client
 				{
 					return false;
 				}
+				catch (System.ComponentModel.Win32Exception)
+				{
+					return false;
+				}
 			}
 
 			return false;
