@@ -117,10 +117,12 @@ namespace VideoOS.Central.ClientControl.Audio
 
 		public void StartRecording()
 		{
-			// The first block read after every start is skipped and raises no event.
-			_firstBlock = true;
-			CreateCaptureBuffer();
-			captureBuffer.Start(true);
+			lock (bufferLock) {
+				// The first block read after every start is skipped and raises no event.
+				_firstBlock = true;
+				CreateCaptureBuffer();
+				captureBuffer.Start(true);
+			}
 		}
 
 		public void StopRecording()
@@ -265,55 +267,62 @@ namespace VideoOS.Central.ClientControl.Audio
 		}
 
         bool _firstBlock = true;
+		private readonly object bufferLock = new object();
 
 		protected void HandleCapturedData()
 		{
-			int readPos = 0;
-			int capturePos = 0;
-			try {
-				captureBuffer.GetCurrentPosition(out capturePos, out readPos);
+			byte[] readyData = null;
+			lock (bufferLock) {
+				int readPos = 0;
+				int capturePos = 0;
+				try {
+					captureBuffer.GetCurrentPosition(out capturePos, out readPos);
+				}
+				catch (Exception ex) {
+					LogManager.GetLogger("ClientLogger").LogDebug("Error in AudioRecorder - captureBuffer.GetCurretPosition(out capturePos, out readPos): " + ex.Message);
+					return;
+				}
+
+				// readPos can wrap below nextCaptureOffset. Adding the buffer size gives the forward
+				// distance around the ring.
+				int lockSize = readPos - nextCaptureOffset;
+				if (lockSize < 0) lockSize += captureBufferSize;
+				// Block align lock size so that we are always write on a boundary
+				lockSize -= (lockSize % notifySize);
+
+				if (lockSize == 0) return;
+
+				byte[] captureData = null;
+				try {
+					captureData = (byte[])captureBuffer.Read(nextCaptureOffset, typeof(byte), 0, new int[] { lockSize });
+				}
+				catch (Exception ex) {
+					LogManager.GetLogger("ClientLogger").LogDebug("Error in AudioRecorder - captureBuffer.Read(...): " + ex.Message);
+					return;
+				}
+
+				// Data is still consumed and the offset still advances when no event is raised, which
+				// keeps reads aligned.
+				if ((captureBuffer.Capturing) && (captureData.Length > 0) && (!_firstBlock))
+                {
+                    System.Diagnostics.Trace.WriteLine("CaptureData.Length-1: " + captureData.Length );
+					readyData = captureData;
+                }
+                else
+                {
+                    System.Diagnostics.Trace.WriteLine("CaptureData.Length-2: " + captureData.Length);
+                }
+
+                _firstBlock = false;
+
+				nextCaptureOffset += captureData.Length;
+				// The wrap back to zero works because captureBufferSize is a whole multiple of
+				// notifySize.
+				nextCaptureOffset %= captureBufferSize; // Circular buffer
 			}
-			catch (Exception ex) {
-				LogManager.GetLogger("ClientLogger").LogDebug("Error in AudioRecorder - captureBuffer.GetCurretPosition(out capturePos, out readPos): " + ex.Message);
-				return;
+			if (null != readyData) {
+				FireAudioDataReadyEvent(readyData);
 			}
-
-			// readPos can wrap below nextCaptureOffset. Adding the buffer size gives the forward
-			// distance around the ring.
-			int lockSize = readPos - nextCaptureOffset;
-			if (lockSize < 0) lockSize += captureBufferSize;
-			// Block align lock size so that we are always write on a boundary
-			lockSize -= (lockSize % notifySize);
-
-			if (lockSize == 0) return;
-
-			byte[] captureData = null;
-			try {
-				captureData = (byte[])captureBuffer.Read(nextCaptureOffset, typeof(byte), 0, new int[] { lockSize });
-			}
-			catch (Exception ex) {
-				LogManager.GetLogger("ClientLogger").LogDebug("Error in AudioRecorder - captureBuffer.Read(...): " + ex.Message);
-				return;
-			}
-
-			// Data is still consumed and the offset still advances when no event is raised, which
-			// keeps reads aligned.
-			if ((captureBuffer.Capturing) && (captureData.Length > 0) && (!_firstBlock))
-            {
-                System.Diagnostics.Trace.WriteLine("CaptureData.Length-1: " + captureData.Length );
-				FireAudioDataReadyEvent(captureData);
-            }
-            else
-            {
-                System.Diagnostics.Trace.WriteLine("CaptureData.Length-2: " + captureData.Length);
-            }
-
-            _firstBlock = false;
-
-			nextCaptureOffset += captureData.Length;
-			// The wrap back to zero works because captureBufferSize is a whole multiple of
-			// notifySize.
-			nextCaptureOffset %= captureBufferSize; // Circular buffer
 		}
 
 		private void CaptureThread()
