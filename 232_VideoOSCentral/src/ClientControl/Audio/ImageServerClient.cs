@@ -687,12 +687,16 @@ namespace VideoOS.Central.ClientControl.Audio
 			if (contentLength <= 0 || contentLength > _inputBuffer.Length)
 				return null;
 
-			// Polls up to 10000 times for the body to arrive; each Receive polls for only 1
-			// microsecond, so this waits on data rather than time.
+			// Polls up to 10000 times for the body to arrive, pausing briefly whenever nothing was
+			// received, and stops early if the connection has been closed.
 			int retries = 10000;
 			do
 			{
-				Receive();
+				int received = Receive();
+				if (received == -1)
+					break;
+				if (received == 0 && _inputPos < contentLength)
+					Thread.Sleep(1);
 				retries--;
 			} while (_inputPos < contentLength && retries > 0);
 
@@ -727,13 +731,16 @@ namespace VideoOS.Central.ClientControl.Audio
 				// failed, it becomes an error.
 				if (result == 409)		//ConflictObject indicates one or more device failure
 				{
-					foreach (Guid guid in guids)
+					if (guids != null)
 					{
-						if (_failedDeviceIds.Contains(guid) == false)
+						foreach (Guid guid in guids)
 						{
-							_failedDeviceIds.Add(guid);
-							errorReported = true;
-							LogManager.GetLogger("ClientLogger").LogDebug("OutgoingAudioSocket - failed device: " + guid.ToString());
+							if (_failedDeviceIds.Contains(guid) == false)
+							{
+								_failedDeviceIds.Add(guid);
+								errorReported = true;
+								LogManager.GetLogger("ClientLogger").LogDebug("OutgoingAudioSocket - failed device: " + guid.ToString());
+							}
 						}
 					}
 					// The comparison relies on _failedDeviceIds holding only ids from _deviceIds,
