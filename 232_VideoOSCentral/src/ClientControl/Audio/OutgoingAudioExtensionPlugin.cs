@@ -60,11 +60,14 @@ namespace VideoOS.Central.ClientControl.Audio
         /// </summary>
         private void AudioController_OutgoingAudioTransmitEnableStateChangedEvent(object sender, EventArgs e)
         {
-            // Copied here but not read again in this class; the start path does not check it.
+            // Copied here so a start is only attempted while transmit is enabled.
             _canSendAudioToServer = _controllerManager.AudioController.OutgoingAudioTransmitEnableState;
             if (_sendAudioToServer)
             {
-                AudioController_OutgoingAudioTransmissionStartEvent(this, null);
+                if (_canSendAudioToServer)
+                {
+                    AudioController_OutgoingAudioTransmissionStartEvent(this, null);
+                }
             }
             else
             {
@@ -395,6 +398,7 @@ namespace VideoOS.Central.ClientControl.Audio
         /// </summary>
         public void Close()
         {
+            DisconnectClients();
             if (_audioRecorder != null)
             {
                 _audioRecorder.Free();
@@ -462,8 +466,14 @@ namespace VideoOS.Central.ClientControl.Audio
             // Devices
             isClient.DeviceIds = new List<Guid>();
             isClient.DeviceIds.Add(_deviceGuid);
-            // An older client stored under the same key is dropped here without Disconnect being
-            // called or its state event being unhooked.
+            // An older client stored under the same key is disconnected and unhooked before it is
+            // replaced.
+            ImageServerClient oldClient;
+            if (_isClients.TryGetValue(_engineHostname, out oldClient) && (oldClient != null))
+            {
+                oldClient.Disconnect();
+                oldClient.ClientStateEvent -= new ImageServerClient.ClientStateEventHandler(ISClient_ClientStateEvent);
+            }
             _isClients[_engineHostname] = isClient;
 
             // Connect all clients
