@@ -51,7 +51,7 @@ namespace VideoOS.Central.ClientControl.Connection
 		/// Maps correlationId (long) to the handler and request waiting for that reply. Callers add
 		/// entries and the worker thread removes them.
 		/// </summary>
-		private Hashtable correlationRequests = new Hashtable();
+		private Hashtable correlationRequests = Hashtable.Synchronized(new Hashtable());
 
 		public delegate bool alarmListResponseDelegate(ArrayList a);
 		public event alarmListResponseDelegate alarmListResponseEvent;
