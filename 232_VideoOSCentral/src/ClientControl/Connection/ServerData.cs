@@ -1514,11 +1514,12 @@ namespace VideoOS.Central.ClientControl.Connection
 			// The table is replaced before filling. Children are added recursively, and a repeated
 			// Guid anywhere in the tree makes Add throw.
 			plugInItems = new Hashtable();
-			foreach (PlugInItem plugInItem in plugInItemList)
-			{
-				plugInItems.Add(plugInItem.Guid, plugInItem);
-				addChildren(plugInItem.Children);
-			}
+			if (plugInItemList != null)
+				foreach (PlugInItem plugInItem in plugInItemList)
+				{
+					plugInItems.Add(plugInItem.Guid, plugInItem);
+					addChildren(plugInItem.Children);
+				}
 			PluginItemsUpdated();
 		}
 
