@@ -245,6 +245,7 @@ namespace VideoOS.Central.ClientControl.Controls.Alarm
 		{
 			serverData = env.serverData;
 			sharedGUIdata = env.sharedGUIdata;
+			FillStateList();
 		}
 
         /// <summary>
@@ -387,6 +388,9 @@ namespace VideoOS.Central.ClientControl.Controls.Alarm
 
 		private void FillStateList()
 		{
+			if (sharedGUIdata == null)
+				return;
+			listBoxState.Items.Clear();
             for (int i = 1; i <= VideoOS.Central.Shared.Alarm.AlarmInfo.STATEMAX; i++)
 			{
 				if (sharedGUIdata.StateAvailable(
