@@ -541,6 +541,7 @@ namespace VideoOS.Central.ClientControl.Controls.Alarm
                 key = ((IDisplayGridItem)sel.Tag).GetKey();
             }
             var lst = new List<ListViewItem>();
+            _AllListViewItems.Clear();
             bool isInCountFilter;
             foreach (IDisplayGridItem item in _AllItems.Values)
             {
@@ -606,15 +607,17 @@ namespace VideoOS.Central.ClientControl.Controls.Alarm
 						}
 						else
 						{
-							// Positive keys match the exact string of the field, so a date
-							// formatted with DateFormat will not match the raw DateTime string.
-							bool included = item.Field(column).ToString() == value;
+							// Positive keys match the exact string of the field, or for a date
+							// the text formatted with DateFormat as shown in the grid.
+							object fieldValue = item.Field(column);
+							bool included = fieldValue.ToString() == value ||
+								(fieldValue is DateTime && _DateFormat != null && ((DateTime)fieldValue).ToString(_DateFormat) == value);
 							retVal &= included;
 						}
 					}
-                    // The loop stops at the first failing criterion. InCountFilter keeps whatever
-                    // state it had reached up to that point.
-                    if (!retVal) break;
+                    // The loop stops once both the display result and InCountFilter have failed,
+                    // so later tree criteria still decide the count.
+                    if (!retVal && !InCountFilter) break;
                 }
             }
             return retVal;
