@@ -386,7 +386,7 @@ namespace VideoOS.Central.ClientControl.Controls.General
 							Point parentloc = parent.Location;
 							location = new Point(parentloc.X + location.X,parent.Location.Y + location.Y);
 							parent = parent.Parent;
-							if (parent.Parent == this.TopLevelControl)
+							if (parent == this.TopLevelControl)
 								parent = null;
 						}
 						Point newlocation = location;
