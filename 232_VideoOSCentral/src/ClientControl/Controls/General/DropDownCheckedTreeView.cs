@@ -361,6 +361,7 @@ namespace VideoOS.Central.ClientControl.Controls.General
 			parentMouse = e;
 			// The names are swapped: bottomPosition holds the tree's right edge and rightPosition
 			// its bottom edge, so the checks below compare X with the right and Y with the bottom.
+			Point pt = treeView.Parent.PointToClient(((Control)sender).PointToScreen(new Point(e.X, e.Y)));
 			int bottomPosition = treeView.Left + treeView.Width;
 			int rightPosition = treeView.Top + treeView.Height;
 			SetHotSpot();
@@ -375,8 +376,8 @@ namespace VideoOS.Central.ClientControl.Controls.General
 			{
 				Margin = 4;
 			}
-			if (is_in_range(e.Y, rightPosition - Margin, rightPosition + Margin) && 
-				is_in_range(e.X, bottomPosition - Margin, bottomPosition + Margin))
+			if (is_in_range(pt.Y, rightPosition - Margin, rightPosition + Margin) && 
+				is_in_range(pt.X, bottomPosition - Margin, bottomPosition + Margin))
 			{
 				SetCursor(Cursors.SizeNWSE);
 
@@ -384,8 +385,8 @@ namespace VideoOS.Central.ClientControl.Controls.General
 				{
 					// Size follows the pointer in parent coordinates, so dragging above or left of
 					// the tree's origin yields zero or negative sizes.
-					treeView.Height = e.Y - treeView.Top;
-					treeView.Width = e.X - treeView.Left;
+					treeView.Height = pt.Y - treeView.Top;
+					treeView.Width = pt.X - treeView.Left;
 				}
 			}
 			else
@@ -437,9 +438,9 @@ namespace VideoOS.Central.ClientControl.Controls.General
 							Point p2 = c1.Location;
 							p1 = new Point(p2.X + p1.X, c1.Location.Y + p1.Y);
 							c1 = c1.Parent;
-							// Stops before adding the child of the top-level control, whose own
-							// location is already relative to that control.
-							if (c1.Parent == this.TopLevelControl)
+							// Stops on reaching the top-level control, whose own location is not
+							// part of the offset.
+							if (c1 == this.TopLevelControl)
 							{
 								c1 = null;
 							}
