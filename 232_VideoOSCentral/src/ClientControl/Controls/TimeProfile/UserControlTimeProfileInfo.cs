@@ -569,8 +569,9 @@ namespace VideoOS.Central.ClientControl.Controls.TimeProfile
 
                 NameOfProfile = timeProfile.Name;
                 Description = timeProfile.Description;
-                // The XML setter ignores an empty definition. In that case, appointments left over
-                // from the previously shown profile remain in the calendar.
+                // The XML setter ignores an empty definition, so appointments from the previously
+                // shown profile are reset first.
+                calendarInfo.ResetAppointments();
                 TimeXML = timeProfile.Definition;
             }
             surpressUpdateEvent = false;
