@@ -37,6 +37,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Management
 		private System.Windows.Forms.ListBox listBoxStatistic;
 		private System.ComponentModel.IContainer components = null;
         private TextBox textBoxNote;
+		private ArrayList selectableStates = new ArrayList();
 
 		protected override void Dispose(bool disposing)
 		{
@@ -214,6 +215,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Management
                 if (AlarmInfo.canUserSelect(se) && sharedGUIdata.StateAvailable(se))
 				{
 					comboBoxState.Items.Add(stateString);
+					selectableStates.Add(se);
 				}
 			}
 		}
@@ -246,7 +248,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Management
 			if (radioButtonChangeState.Checked)
 			{
 				// Index 0 is the prompt entry, not a state.
-				if (comboBoxState.SelectedIndex==0)
+				if (comboBoxState.SelectedIndex<=0)
 				{
 					Utils.ShowMessageAsError(
 						Strings.ERROR,
@@ -260,7 +262,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Management
 					this) == DialogResult.Yes)
 				{
 					AlarmCleanupRequest cr = new AlarmCleanupRequest(
-						true, false, (VideoOS.Central.Shared.Alarm.AlarmInfo.stateEnum)(comboBoxState.SelectedIndex+1), alarmDefinitionId);
+						true, false, (VideoOS.Central.Shared.Alarm.AlarmInfo.stateEnum)selectableStates[comboBoxState.SelectedIndex-1], alarmDefinitionId);
 					CleanupRequest(cr);
 					// The dialog closes right after queuing the request, so no result for it is
 					// shown here.
