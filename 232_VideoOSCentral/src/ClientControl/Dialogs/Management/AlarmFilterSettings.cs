@@ -74,6 +74,8 @@ namespace VideoOS.Central.ClientControl.Dialogs.Management
 					// throw.
 					text += "," + state.ToUpper() + ",";
 				}
+				if (text == "")
+					text = ",XYZ,";
 				return text;
 			}
 		}
