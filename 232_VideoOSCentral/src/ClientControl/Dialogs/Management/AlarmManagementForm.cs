@@ -792,20 +792,21 @@ namespace VideoOS.Central.ClientControl.Dialogs.Management
 
                 ArrayList bookmarkList = new ArrayList();
                 
-                foreach (VideoOS.Central.Shared.Alarm.Bookmark bookmark in alarmManagementInfo.Bookmarks)
-                {
-                    // The loop runs to Count inclusive. i = 0 is the displayed camera and i > 0
-                    // are the link sources, giving one entry per bookmark per camera. For example,
-                    // 2 bookmarks and 3 link sources give 8 entries.
-                    for (int i = 0; i <= linkSourceCameraIds.Count; i++)
+                if (alarmManagementInfo != null)
+                    foreach (VideoOS.Central.Shared.Alarm.Bookmark bookmark in alarmManagementInfo.Bookmarks)
                     {
-                        string cameraGuid = displayCameraId;
-                        if (i > 0)
-                            cameraGuid = (string)linkSourceCameraIds[i-1];
+                        // The loop runs to Count inclusive. i = 0 is the displayed camera and i > 0
+                        // are the link sources, giving one entry per bookmark per camera. For
+                        // example, 2 bookmarks and 3 link sources give 8 entries.
+                        for (int i = 0; i <= linkSourceCameraIds.Count; i++)
+                        {
+                            string cameraGuid = displayCameraId;
+                            if (i > 0)
+                                cameraGuid = (string)linkSourceCameraIds[i-1];
 
-                        bookmarkList.Add(new BookmarkId(alarmInfo.key, bookmark.Time.Ticks, cameraGuid));
+                            bookmarkList.Add(new BookmarkId(alarmInfo.key, bookmark.Time.Ticks, cameraGuid));
+                        }
                     }
-                }
 
                 printForm.BookmarkList = bookmarkList;
                 printForm.ShowDialog();                
@@ -1069,7 +1070,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Management
                     }
                     else originalImage = null;
                     DrawPictureBox();
-                    DateTime displayedTime = new DateTime(alarmticks);
+                    displayedTime = new DateTime(alarmticks);
                     this.textBoxCamera.Text = serverData.getItemNameFromId(cameraId);
                     this.textBoxTime.Text = displayedTime.ToLocalTime().ToLongTimeString() + ":" + displayedTime.Millisecond;
                 }
