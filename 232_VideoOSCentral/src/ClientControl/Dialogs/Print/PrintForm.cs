@@ -1212,7 +1212,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Print
             }
             else
             {
-                if (!simulate)
+                if (!simulate && bookmarkIX < bookmarkÍmageIds.Count)
                 {
                     int top = printBounds.Top + deltaY;
                     // This centres the 620-unit-wide image box: 155 * 2 = 310, which is half of
@@ -1273,7 +1273,7 @@ namespace VideoOS.Central.ClientControl.Dialogs.Print
                 bookmarkIX++;
 
                 // are there more pages?
-                if (bookmarkIX < bookmarkIX_max)
+                if (bookmarkIX < bookmarkIX_max && checkBoxBookmarks.Checked)
                 {
                     e.HasMorePages = true;
                 }
@@ -1386,9 +1386,11 @@ namespace VideoOS.Central.ClientControl.Dialogs.Print
 
                             if (imageResponse.image != null)
                             {
-                                // The stream is closed right after the Bitmap is made from it.
+                                // The Bitmap is copied, so the stream can be closed right after.
                                 System.IO.MemoryStream mStrmImage = new System.IO.MemoryStream(imageResponse.image);
-                                Bitmap image = new Bitmap(mStrmImage);
+                                Bitmap streamImage = new Bitmap(mStrmImage);
+                                Bitmap image = new Bitmap(streamImage);
+                                streamImage.Dispose();
                                 mStrmImage.Close();
                     
                                 bookmarkImages.Add(image);
