@@ -201,6 +201,7 @@ namespace VideoOS.Central.ClientControl.Manager
                 // loop picks up the new settings.
                 if (!threadRunning)
                 {
+                    threadRunning = true;
                     shutdown = false;
                     loginThread = new Thread(new ThreadStart(this.CentralServerSessionThreadRun));
                     loginThread.Start();
@@ -572,19 +573,35 @@ namespace VideoOS.Central.ClientControl.Manager
 
             env.ServerDataReady(); // Make sure Database etc. is ready
 
+            List<ICentralPanel> current;
             lock (panels)
             {
-                foreach (ICentralPanel p in panels)
+                current = new List<ICentralPanel>(panels);
+            }
+            foreach (ICentralPanel p in current)
+            {
+                // Servchange runs as a background thread, so a panel might not have been given a change to
+                // create its handle yet; such a panel is activated once its handle is created
+                Control c = (Control)p;
+                if (Thread.CurrentThread.IsBackground && !c.IsHandleCreated)
                 {
-                    // Servchange runs as a background thread, so a panel might not have been given a change to
-                    // create its handle yet
-                    if (Thread.CurrentThread.IsBackground)
-                        while (!((Control)p).IsHandleCreated)
+                    ICentralPanel pending = p;
+                    EventHandler onCreated = null;
+                    onCreated = delegate(object s, EventArgs a)
+                    {
+                        c.HandleCreated -= onCreated;
+                        lock (panels)
                         {
-                            Thread.Sleep(50);
+                            if (panels.Contains(pending))
+                                pending.Active = serverSessionActive;
                         }
-                    p.Active = true;
+                    };
+                    c.HandleCreated += onCreated;
+                    if (!c.IsHandleCreated)
+                        continue;
+                    c.HandleCreated -= onCreated;
                 }
+                p.Active = true;
             }
         }
 
