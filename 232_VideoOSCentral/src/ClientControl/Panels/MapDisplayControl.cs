@@ -681,6 +681,7 @@ namespace VideoOS.Central.ClientControl.Panels
                         gx.Dispose();
                         this.inDraw = false;
                     }
+                    tempImage.Dispose();
                 }
             }
             catch (Exception ex)
@@ -1571,7 +1572,7 @@ namespace VideoOS.Central.ClientControl.Panels
 						MapObjectPosition cp;
 						lock (this.cameraMap)
 						{
-							cp = (MapObjectPosition)this.cameraMap[this.sharedGUIdata.preDragId];
+							cp = (MapObjectPosition)this.cameraMap[this.sharedGUIdata.preDragId.ID];
 							if (cp != null)
 							{
 								cp.x = this.sharedGUIdata.preDragX;
