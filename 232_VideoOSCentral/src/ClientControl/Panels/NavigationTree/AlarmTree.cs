@@ -181,11 +181,11 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 				menuItemCMAlarmSep.Visible = true;
 				menuItem1.Visible = true;
 
-				menuItemCMCreateFolder.Visible = true;
+				menuItemCMCreateFolder.Visible = menuItemCMAlarmNew.Visible;
                 // The top node has an empty id, so it can hold new folders but cannot be renamed
                 // or deleted.
-                menuItemCMRenameFolder.Visible = itemID.ID != "";
-                menuItemCMDeleteFolder.Visible = itemID.ID != "";
+                menuItemCMRenameFolder.Visible = menuItemCMAlarmNew.Visible && itemID.ID != "";
+                menuItemCMDeleteFolder.Visible = menuItemCMAlarmNew.Visible && itemID.ID != "";
 			    menuItemCMCleanUp.Enabled = false;
                 menuItemDisableAlarm.Visible = false;
 			}
@@ -242,11 +242,14 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
 					// Alarm nodes carry ConfigAlarmDetail with the alarm id, while folders carry
 					// ConfigAlarm; every handler below relies on this split.
 					camera.Tag = new TagInfo (new VideoOS.Central.Shared.Info.ItemID(ItemType.alarm, cAlarm.id), contextMenuAlarmConfig);
-					// All alarms start with the enabled icon; disabled ones are marked later by
-					// UpdateAllAlarmIcons.
+					// All alarms start with the enabled icon; disabled ones are marked below from
+					// the shared disabled set.
 					camera.ImageIndex = camera.SelectedImageIndex = sharedGUIdata.alarmIconIx;
 				}
 			}
+
+			if (sharedGUIdata.ConfigAlarmDisabled != null)
+				UpdateAllAlarmIconsNodes(alarmTopNode, sharedGUIdata.ConfigAlarmDisabled);
 
 			// Restore open state
 			TreeNodeUtil.OpenItems(alarmTopNode, openNodes);
