@@ -90,6 +90,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                     menuItemGroupAdd.Enabled = false;
                     menuItemGroupRemove.MenuItems.Clear();
                     menuItemGroupRemove.Enabled = false;
+                    if (userTopNodeRoles == null) break;
                     foreach (TreeNode tn in userTopNodeRoles.Nodes)
                     {
                         if (FindUserInRole(tn, itemID.ID))
@@ -126,6 +127,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
                     menuItemUserAdd.Enabled = false;
                     menuItemUserRemove.MenuItems.Clear();
                     menuItemUserRemove.Enabled = false;
+                    if (userTopNodeRoles == null) break;
                     foreach (TreeNode tn in userTopNodeRoles.Nodes)
                     {
                         if (FindUserInRole(tn, itemID.ID))
@@ -302,8 +304,7 @@ namespace VideoOS.Central.ClientControl.Panels.NavigationTree
             {
                 return;
             }
-            // Without config rights the Roles node is never created, and later code that walks
-            // userTopNodeRoles assumes it exists.
+            // Without config rights the Roles node is never created.
             if (!serverData.isAllowed("config", ""))
             {
                 return; //cannot see roles
