@@ -460,7 +460,10 @@ namespace VideoOS.Central.ClientControl.Panels
 					}
 				}
 			}
-			catch{}
+			catch (Exception ex)
+			{
+				Utils.ShowMessageAsError(Strings.ERROR, ex, this);
+			}
 
 		}
 
