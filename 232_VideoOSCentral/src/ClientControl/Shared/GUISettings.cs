@@ -40,13 +40,16 @@ namespace VideoOS.Central.ClientControl.Shared
         public void Save()
         {
             string filename = Path.Combine(folder, "GUISettings.xml");
-            // FileMode.Create truncates the old file before Save(Stream) runs, so if Save returns
-            // early the file is left empty.
-            FileStream stream = new FileStream(filename, FileMode.Create, FileAccess.ReadWrite);
+            // The settings are written to memory first; if Save returns early nothing is written
+            // and the old file is kept.
+            MemoryStream stream = new MemoryStream();
 
             Save(stream);
 
             stream.Close();
+            byte[] data = stream.ToArray();
+            if (data.Length > 0)
+                File.WriteAllBytes(filename, data);
         }
         public void Save(Stream stream)
         {
@@ -293,6 +296,8 @@ namespace VideoOS.Central.ClientControl.Shared
             }
             catch (System.Xml.XmlException)
             {
+                DefineDefaultViewStates();
+                DefineDefaultLoadFilter();
             }
             catch (Exception e)
             {
