@@ -81,17 +81,22 @@ namespace VideoOS.Central.ClientControl.Util
 			int i = 0;
             AlarmDisplayGridItem ad = null;    // Display controls.Alarm.DisplayAlarm item
             AlarmInfo a = null;                                 // DataStructure held in serverData
+            List<long> removeList = new List<long>();
             do
             {
                 ad = (AlarmDisplayGridItem)displayGridControl.Items(i++);
                 if (ad != null)
                 {
                     a = ad.AlarmInfo;
-                    // Removes during the scan, so the item after a removed one can move into index
-                    // i-1 and never be checked.
-                    if (!ServerData.getInstance().loadFilter.Selected(a.ticks, a.state)) displayGridControl.Remove(a.key);
+                    // Keys are collected first so that removals cannot shift indices while the
+                    // grid is still being scanned.
+                    if (!ServerData.getInstance().loadFilter.Selected(a.ticks, a.state)) removeList.Add(a.key);
                 }
             } while (ad != null);
+            foreach (long key in removeList)
+            {
+                displayGridControl.Remove(key);
+            }
 		}
 
 		/// <summary>
