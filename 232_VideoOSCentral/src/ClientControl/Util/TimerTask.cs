@@ -10,7 +10,7 @@ namespace VideoOS.Central.ClientControl.Util
 	/// </summary>
 	public class TimerTask
 	{
-        private Thread timerThread = null;
+        private volatile Thread timerThread = null;
 
         private volatile int interval = 1000;
 
@@ -39,7 +39,7 @@ namespace VideoOS.Central.ClientControl.Util
         public void timerTaskSleep()
         {
 
-            while (!exit && !EnvContainer.Instance.ExitApplication && !EnvContainer.Instance.LogoutApplication)
+            while (!exit && timerThread == Thread.CurrentThread && !EnvContainer.Instance.ExitApplication && !EnvContainer.Instance.LogoutApplication)
             {
                 try
                 {
@@ -55,7 +55,7 @@ namespace VideoOS.Central.ClientControl.Util
                         busy = false;
                     }
 
-                    if (busy == false && !exit)
+                    if (busy == false && !exit && timerThread == Thread.CurrentThread)
                     {
                         try
                         {
@@ -80,7 +80,7 @@ namespace VideoOS.Central.ClientControl.Util
                     // No action
                 }
             }
-            timerThread = null;
+            Interlocked.CompareExchange(ref timerThread, null, Thread.CurrentThread);
         }
 
         /// <summary>
