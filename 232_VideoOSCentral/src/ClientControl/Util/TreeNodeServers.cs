@@ -371,9 +371,9 @@ namespace VideoOS.Central.ClientControl.Util
 		}
 		public void Cleanup()
 		{
-			// configFoldersChangedEvent stays subscribed after Cleanup.
 			serverData.serverTreeChangedEvent -= serverTreeChangedHandler;
 			serverData.serverTreeStateChangedEvent -= serverTreeStateChangedHandler;
+			serverData.configFoldersChangedEvent -= serverData_configFoldersChangedEvent;
 		}
     }
 }
