@@ -769,8 +769,9 @@ namespace VideoOS.CentralControl.Controls.Alarm.Playback
 			rect.Location = new Point((int)newLeft, rect.Top); 
 			dragButton.Tag = rect;
 			dragButton.Location = new Point((int)(newLeft * _scalex), (int)(rect.Top*_scaley)); 
-			// When the knob reaches the end of the track, playback stops.
-			if(drag >= _dragWidth)
+			// When the knob reaches the end of the track, playback stops if stop-at-end was armed
+			// in Play.
+			if(drag >= _dragWidth && _stopAtClipEnd)
 			{
 				StopPlayback();
 			}
