@@ -60,18 +60,29 @@ namespace VideoOS.Generic.Events.Background.Communication
       }
 
       var data = AddBufferData(key, buffer);
-      var separatorIndex = (data?.ToArray() ?? buffer).IndexOfSeparator(clientDetails.DataSource.Separator, true);
+      var separatorLength = clientDetails.DataSource.Separator?.Length ?? 0;
+      var pending = _processingQueue.Where(e => e.key == key).Sum(e => e.index + separatorLength);
+      var remaining = (data?.ToArray() ?? buffer).Skip(pending).ToArray();
+      var found = false;
+      int separatorIndex;
 
-      if (separatorIndex != -1) 
+      while ((separatorIndex = remaining.IndexOfSeparator(clientDetails.DataSource.Separator, true)) != -1) 
       {
         Trace.WriteLine(FormattableString.Invariant($"Found separator bytes in buffer."));
         
         _processingQueue.Enqueue((key, separatorIndex));
+        found = true;
 
-        return true;
+        var consumed = separatorIndex + separatorLength;
+        if (consumed <= 0)
+        {
+          break;
+        }
+
+        remaining = remaining.Skip(consumed).ToArray();
       }
 
-      return false;
+      return found;
     }
 
     /// <summary>
