@@ -58,10 +58,10 @@ namespace VideoOS.Generic.Events.Background
         private Socket _socket;
         private UdpClient _udpClient;
         private IPEndPoint _remoteEndPoint;
+        private byte[] _pendingBytes = null;
         /// <summary>
         /// Shared by every session and never cleared or refreshed, so a renamed or deleted trigger
-        /// event keeps resolving to the cached item. Lookups read it without the lock, and only
-        /// adds take the lock.
+        /// event keeps resolving to the cached item. Lookups and adds both take the lock.
         /// </summary>
         private static Dictionary<string, Item> _shadowEventCache = new Dictionary<string, Item>();
 
@@ -330,10 +330,21 @@ namespace VideoOS.Generic.Events.Background
             {
                 int bytesReceived = 0;
                 const int packetSize = 1024;
-                // A record may hold at most 16 KiB. Each receive asks for exactly one 1024-byte
+                // A record may hold at most 16 KiB. Each receive asks for at most one 1024-byte
                 // packet.
                 const int maximumMessageSize = 16 * packetSize;
                 byte[] messageBytes = new byte[maximumMessageSize];
+
+                // Start with bytes left after the previous record's separator
+                int pendingLength = 0;
+                if (_pendingBytes != null)
+                {
+                    pendingLength = _pendingBytes.Length;
+                    Array.Copy(_pendingBytes, messageBytes, pendingLength);
+                    bytesReceived = pendingLength;
+                    _pendingBytes = null;
+                }
+                bool scanPending = pendingLength > 0;
 
                 bool endOfMessage = false;
 
@@ -360,9 +371,18 @@ namespace VideoOS.Generic.Events.Background
                 {
                     try
                     {
-                        // Receive block of data from socket
-                        receivedBytes = _socket.Receive(messageBytes, bytesReceived, packetSize, SocketFlags.None);
-                        bytesReceived += receivedBytes;
+                        if (scanPending)
+                        {
+                            // Scan the carried-over bytes before reading more
+                            scanPending = false;
+                            receivedBytes = bytesReceived;
+                        }
+                        else
+                        {
+                            // Receive block of data from socket
+                            receivedBytes = _socket.Receive(messageBytes, bytesReceived, Math.Min(packetSize, maximumMessageSize - bytesReceived), SocketFlags.None);
+                            bytesReceived += receivedBytes;
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -408,6 +428,12 @@ namespace VideoOS.Generic.Events.Background
                         {
                             // Adjust bytes so separator will not be included in the returned message
                             receiveCount = i;
+                            int remaining = bytesReceived - i - separatorSize;
+                            if (remaining > 0)
+                            {
+                                _pendingBytes = new byte[remaining];
+                                Array.Copy(messageBytes, i + separatorSize, _pendingBytes, 0, remaining);
+                            }
                             break;
                         }
                     }
@@ -423,7 +449,7 @@ namespace VideoOS.Generic.Events.Background
                     }
 
                     // Check for end of stream
-                    if (receivedBytes != packetSize)
+                    if (!_socket.Connected)
                     {
                         endSession = true;
                         break;
@@ -435,9 +461,9 @@ namespace VideoOS.Generic.Events.Background
                 {
                     try
                     {
-                        // Echoes everything received for this record, including the separator and
-                        // any trailing bytes.
-                        _socket.Send(messageBytes, bytesReceived, SocketFlags.None);
+                        // Echoes everything newly received for this record, including the separator
+                        // and any trailing bytes.
+                        _socket.Send(messageBytes, pendingLength, bytesReceived - pendingLength, SocketFlags.None);
                     }
                     catch (Exception ex)
                     {
@@ -612,7 +638,10 @@ namespace VideoOS.Generic.Events.Background
         public static Item FindShadowEvent(string name)
         {
             // Return from cache
-            if (_shadowEventCache.ContainsKey(name)) return _shadowEventCache[name];
+            lock (_shadowEventCache)
+            {
+                if (_shadowEventCache.ContainsKey(name)) return _shadowEventCache[name];
+            }
 
             Item shadoweventItem = null;
             List<Item> topConfigItems = Configuration.Instance.GetItems();
@@ -624,7 +653,7 @@ namespace VideoOS.Generic.Events.Background
                     lock (_shadowEventCache)
                     {
                         // Checks again inside the lock, because another thread may have added the
-                        // same name since the unlocked check.
+                        // same name since the first check.
                         if (!_shadowEventCache.ContainsKey(name)) _shadowEventCache.Add(name, shadoweventItem);
                     }
                     return shadoweventItem;
