@@ -96,10 +96,14 @@ namespace VideoOS.Generic.Events.Background
                     }
                 }
 
-                context.Server = new Server();
-                // Any exception in loading or startup is swallowed, so the thread just ends
-                // without a server.
-                context.Server.Start(settings);
+                lock (context)
+                {
+                    if (context.Terminated) return;
+                    context.Server = new Server();
+                    // Any exception in loading or startup is swallowed, so the thread just ends
+                    // without a server.
+                    context.Server.Start(settings);
+                }
             }
             catch (Exception)
             {
@@ -134,14 +138,18 @@ namespace VideoOS.Generic.Events.Background
         /// </summary>
         public override void Close()
         {
-            if (_lastThreadContext != null)
+            ThreadContext context = _lastThreadContext;
+            if (context != null)
             {
-                _lastThreadContext.Terminated = true;
-                Server server = _lastThreadContext.Server;
-                if (server != null)
+                lock (context)
                 {
-                    _lastThreadContext.Server = null;
-                    server.Stop();
+                    context.Terminated = true;
+                    Server server = context.Server;
+                    if (server != null)
+                    {
+                        context.Server = null;
+                        server.Stop();
+                    }
                 }
             }
         }
