@@ -127,7 +127,16 @@ namespace VideoOS.Generic.Events.Background
                 DataSource dataSource = state.DataSource;
 
                 IPEndPoint remoteIPEndPoint = new IPEndPoint(IPAddress.Any, 0);
-                Byte[] data = udpClient.EndReceive(ar, ref remoteIPEndPoint);
+                Byte[] data;
+                try
+                {
+                    data = udpClient.EndReceive(ar, ref remoteIPEndPoint);
+                }
+                catch (SocketException)
+                {
+                    udpClient.BeginReceive(new AsyncCallback(ReceiveCallback), state);    // Keep receiving
+                    throw;
+                }
                 Trace.WriteLine("MiGV: UDP packet from " + remoteIPEndPoint.Address.ToString() + " with " + data.Length + " bytes.");
 
                 Byte[] cr = new Byte[data.Length];
@@ -136,7 +145,7 @@ namespace VideoOS.Generic.Events.Background
 
                 bool allowed = false;
                 IPEndPoint local = (IPEndPoint)udpClient.Client.LocalEndPoint;
-                if (remoteIPEndPoint.Address.Equals(local.Address))     // Client is Recording Server -> always allowed
+                if (remoteIPEndPoint.Address.Equals(local.Address) || IPAddress.IsLoopback(remoteIPEndPoint.Address) || Dns.GetHostAddresses(Dns.GetHostName()).Contains(remoteIPEndPoint.Address))     // Client is Recording Server -> always allowed
                     allowed = true;
                 else if (IsInAllowedList(remoteIPEndPoint.Address, remoteIPEndPoint.AddressFamily, dataSource))   // Fixed Access
                 {
@@ -197,7 +206,15 @@ namespace VideoOS.Generic.Events.Background
                 TcpState state = (TcpState)ar.AsyncState;
                 Socket listener = state.Socket;
 
-                socket = listener.EndAccept(ar);
+                try
+                {
+                    socket = listener.EndAccept(ar);
+                }
+                catch (SocketException)
+                {
+                    listener.BeginAccept(new AsyncCallback(AcceptCallback), state);     // Keep accepting
+                    throw;
+                }
                 listener.BeginAccept(new AsyncCallback(AcceptCallback), state);     // Trigger next accepting
                 GuardedSocketList.Add(socket);
 
@@ -330,9 +347,9 @@ namespace VideoOS.Generic.Events.Background
             if (rangeOrAddress0S.Length < 1 || rangeOrAddress0S.Length > 2)                 // not really legal range or address
                 return false;
 
-            String[] rangeOrAddressS = rangeOrAddress0S[0].Split(':');
+            String[] rangeOrAddressS = (rangeOrAddress0S.Length > 1 && rangeOrAddress0S[0].Length == 0) ? new string[0] : rangeOrAddress0S[0].Split(':');
             String[] rangeOrAddressSR = null;
-            if (rangeOrAddress0S.Length > 1)
+            if (rangeOrAddress0S.Length > 1 && rangeOrAddress0S[1].Length > 0)
                 rangeOrAddressSR = rangeOrAddress0S[1].Split(':');
             else
                 rangeOrAddressSR = new string[0];
