@@ -41,7 +41,15 @@ namespace VideoOS.Generic.Events.Test
             }
             catch
             {
-                IPHostEntry remoteHost = Dns.GetHostEntry(_hostname);
+                IPHostEntry remoteHost;
+                try
+                {
+                    remoteHost = Dns.GetHostEntry(_hostname);
+                }
+                catch (SocketException)
+                {
+                    return VideoOS.Generic.Events.Properties.Resources.CantResolveHostname + " " + _hostname;
+                }
 
                 foreach (IPAddress ipAddress in remoteHost.AddressList)
                 {
