@@ -178,9 +178,14 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Indexer.Buildings
 
             foreach (var mapItem in toRemove.Values)
             {
-                // This drops the item's whole reverse entry, not only this building, so an item
-                // also inside another building loses that link too.
-                _itemBuildings.Remove(mapItem.Id);
+                // This drops only this building from the item's reverse entry; the entry itself
+                // goes once no building is left.
+                if (_itemBuildings.TryGetValue(mapItem.Id, out var itemIndex))
+                {
+                    itemIndex.Remove(buildingId);
+                    if (itemIndex.Count == 0)
+                        _itemBuildings.Remove(mapItem.Id);
+                }
 
                 index.RemoveItem(mapItem);
             }
