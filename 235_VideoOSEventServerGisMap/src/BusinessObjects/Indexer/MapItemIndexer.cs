@@ -280,8 +280,9 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Indexer
         {
             AllItems.Clear();
             _cellIds.Clear();
+            _excludedItems.Clear();
             // After Clear, InitializeIndex must run again before any other public method. Excluded
-            // items are not cleared here.
+            // items are cleared here as well.
             _mapItemIndexGrids = null;
             _hasIndex = false;
         }
