@@ -112,9 +112,8 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Items
                         // link followed by a creation of the new one.
                         if (TargetMapId != oldLegacyLinkItem.TargetMapId || TargetServerId != oldLegacyLinkItem.TargetServerId)
                         {
-                            // This lookup uses the current TargetServerId and TargetMapId, so the
-                            // name and host logged for the removed link are those of the new
-                            // target.
+                            // The removed link is logged with the old item's TargetServerId and
+                            // TargetMapId, so the name and host are those of the old target.
                             await AuditLogLegacyLinkRemoved(serviceContainer, userIds, parameters).ConfigureAwait(false);
                         }
                     }
@@ -170,7 +169,8 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Items
             string linkMapName = null;
             string linkHostName = null;
             var linkMapLocalServer = true;
-            var manualMap = LegacyMapManager.Instance.GetMapByMapId(userIds, TargetServerId, TargetMapId);
+            var removedLink = parameters.OldItem as LegacyLinkItem ?? this;
+            var manualMap = LegacyMapManager.Instance.GetMapByMapId(userIds, removedLink.TargetServerId, removedLink.TargetMapId);
             if (manualMap != null)
             {
                 linkMapName = manualMap.Name;
@@ -184,7 +184,7 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Items
             }
             else
             {
-                await serviceContainer.AuditLogger.LogLegacyLinkToChildServerRemovedAsync(userIds, Id, linkHostName, TargetMapId, parameters.Map.Name).ConfigureAwait(false);
+                await serviceContainer.AuditLogger.LogLegacyLinkToChildServerRemovedAsync(userIds, Id, linkHostName, removedLink.TargetMapId, parameters.Map.Name).ConfigureAwait(false);
             }
         }
 
