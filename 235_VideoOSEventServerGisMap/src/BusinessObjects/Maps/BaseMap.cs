@@ -47,8 +47,8 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Maps
         #region WcfClient
 
         /// <summary>
-        /// Map overrides this and casts the argument to GisMapData, so the Map override requires a
-        /// full map contract.
+        /// Map overrides this and casts the argument to GisMapData; given a browse-only contract,
+        /// the Map override copies only the browse members.
         /// </summary>
         protected virtual void WcfObjectCopyData(GisMapBrowseData map)
         {
@@ -199,6 +199,10 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Maps
         {
             base.WcfObjectCopyData(map);
             var m = map as GisMapData;
+            if (m is null)
+            {
+                return;
+            }
             CopyPropertyHelper.CopyMatchingProperties<Map, GisMapData>(this, m);
             // Null members on the object are sent as empty arrays or default objects, so clients
             // never receive nulls. A layer whose contract is not MapLayerData becomes a null
@@ -259,7 +263,7 @@ namespace VideoOS.EventServer.GisMap.BusinessObjects.Maps
         {
             // Hides the base property with the wider contract type. Code holding a BrowseMap
             // reference still goes through BrowseMap.WcfObject, which builds GisMapBrowseData, and
-            // Map's copy override then fails on the cast.
+            // Map's copy override then fills only the browse members.
             get
             {
                 var data = new GisMapData();
