@@ -541,13 +541,13 @@ namespace VideoOS.EventServer.GisMap.DB.DataAccessFramework
                 return BindNullValue(parameterName, SqlDbType.Bit);
             }
 
-            return BindDateTime(parameterName, parameterValue.Value);
+            return BindInt(parameterName, parameterValue.Value);
         }
 
         protected SqlParameter BindDateTime(string parameterName, DateTime? parameterValue)
         {
             var sqlParam = Command.Parameters.Add(parameterName, SqlDbType.DateTime);
-            sqlParam.Value = parameterValue;
+            sqlParam.Value = (object)parameterValue ?? DBNull.Value;
             return sqlParam;
         }
 
@@ -710,7 +710,7 @@ namespace VideoOS.EventServer.GisMap.DB.DataAccessFramework
         {
             if (parameterValue == null)
             {
-                return BindNullValue(parameterName, SqlDbType.Bit);
+                return BindNullValue(parameterName, SqlDbType.UniqueIdentifier);
             }
 
             return BindUniqueIdentifier(parameterName, parameterValue.Value);
