@@ -158,7 +158,7 @@ namespace VideoOS.EventServer.GisMap.DB.DataComponent
                         // Items passed as known by the caller are left out of the result, but rows
                         // for them are still read; they contribute no dependency ids, so their own
                         // dependencies are not followed here.
-                        if (!hashedKnownItemIds.Contains(item.Id))
+                        if (item != null && !hashedKnownItemIds.Contains(item.Id))
                         {
                             dependsOnItemIds.UnionWith(FindDependsOnItemIds(item));
                             result.Add(item);
@@ -367,7 +367,7 @@ namespace VideoOS.EventServer.GisMap.DB.DataComponent
             }
 
             var updatedIds = await UpdateItems(userIds, new List<IItem> { item });
-            return updatedIds[0];
+            return updatedIds.Count > 0 ? updatedIds[0] : Guid.Empty;
         }
 
         #endregion
@@ -581,10 +581,13 @@ namespace VideoOS.EventServer.GisMap.DB.DataComponent
                     while (await reader.ReadAsync())
                     {
                         // Bind returns null for a row whose type is not in itemTypes;
-                        // FindDependsOnItemIds would then fail on it.
+                        // such rows are skipped.
                         var item = ItemColumns.Bind(reader, itemTypes);
-                        dependsOnItemIds.UnionWith(FindDependsOnItemIds(item));
-                        candidateItems.Add(item);
+                        if (item != null)
+                        {
+                            dependsOnItemIds.UnionWith(FindDependsOnItemIds(item));
+                            candidateItems.Add(item);
+                        }
                     }
 
                     // Fetch all depends on items
