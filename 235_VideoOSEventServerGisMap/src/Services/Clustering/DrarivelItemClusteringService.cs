@@ -38,7 +38,7 @@ namespace VideoOS.EventServer.GisMap.Services.Clustering
 
         private readonly IServiceContainer _serviceContainer;
         private readonly object _cancellationLocker = new object();
-        private readonly CancellationTokenSource _initClusterServiceTaskCancellation = new CancellationTokenSource();
+        private CancellationTokenSource _initClusterServiceTaskCancellation = new CancellationTokenSource();
 
         /// <summary>
         /// Static, so every instance of this service shares one lock, and the same lock is passed
@@ -73,22 +73,28 @@ namespace VideoOS.EventServer.GisMap.Services.Clustering
         /// </summary>
         public void Open()
         {
-            _buildingIndexersCompleted = false;
+            lock (_cancellationLocker)
+            {
+                _buildingIndexersCompleted = false;
+                _initClusterServiceTaskCancellation = new CancellationTokenSource();
+            }
+            var cancellation = _initClusterServiceTaskCancellation;
 
             InitClusterServiceTask = Task.Run(async () =>
             {
                 var mapData = await ObtainMapData();
                 InitIndexers(mapData.Items, mapData.Buildings);
                 _serviceContainer.MapDataUpdater.Init(mapData.MapKinds, ClusteringServicesLocker, ChangeIndexersTimeout);
-            }, _initClusterServiceTaskCancellation.Token).ContinueWith(t =>
+            }, cancellation.Token).ContinueWith(t =>
             {
                 // Taken together with the check in CancelInitClusterServiceTask, so Cancel is
                 // never called on a disposed token source.
                 lock (_cancellationLocker)
                 {
                     _buildingIndexersCompleted = true;
-                    _initClusterServiceTaskCancellation.Dispose();
+                    cancellation.Dispose();
                 }
+                t.GetAwaiter().GetResult();
             });
         }
 
