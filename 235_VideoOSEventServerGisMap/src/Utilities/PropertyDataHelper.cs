@@ -75,16 +75,16 @@ namespace VideoOS.EventServer.GisMap.Utilities
 
 				// The array converts only if every element parses; a single non-GUID keeps the
 				// whole array as strings. An empty array passes TrueForAll and becomes an empty
-				// List<Guid>.
+				// Guid array.
 				if (tempValue.TrueForAll(x =>
 				{
 					Guid guid;
 					return Guid.TryParseExact(x, "D", out guid);
 				}))
 				{
-					// The results are List<T> rather than arrays, so a later type check against an
-					// array property logs a type mismatch.
-					return tempValue.ConvertAll(x => Guid.ParseExact(x, "D"));
+					// The results are arrays, so a later type check against an array property
+					// matches.
+					return tempValue.ConvertAll(x => Guid.ParseExact(x, "D")).ToArray();
 				}
 
 				return value;
@@ -99,7 +99,7 @@ namespace VideoOS.EventServer.GisMap.Utilities
 			}
 			if (value.GetType() == typeof(decimal[]))
 			{
-				return  ((decimal[])value).ToList().ConvertAll(x => Convert.ToDouble(x));
+				return  ((decimal[])value).ToList().ConvertAll(x => Convert.ToDouble(x)).ToArray();
 			}
 			if (value.GetType() == typeof(bool[]))
 			{
@@ -258,7 +258,7 @@ namespace VideoOS.EventServer.GisMap.Utilities
 				foreach (KeyValuePair<PropertyInfo, List<PropertyData>> pair in subPropertyData)
 				{
 					IProperties properties = pair.Key.GetValue(target) as IProperties;
-					if (properties.UpdateProperties(pair.Value))
+					if (properties != null && properties.UpdateProperties(pair.Value))
 					{
 						propertyChanged = true;
 					}
