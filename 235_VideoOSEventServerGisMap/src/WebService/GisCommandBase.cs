@@ -105,9 +105,9 @@ namespace VideoOS.EventServer.GisMap.WebService
 
             GisMapFileLogger.Instance.Error(this, string.Format(CultureInfo.InvariantCulture, "Unhandled exception in smart map web service [{0}] with message: {1}", methodName, error.Message), error);
 
-            // ToString includes the exception type and the stack trace, and all of it is sent back
-            // to the client.
-            var description = string.Format(CultureInfo.InvariantCulture, "Unhandled exception: {0}", error.ToString());
+            // Only the message is sent back to the client; the exception type, the inner exceptions
+            // and the stack trace are in the log.
+            var description = string.Format(CultureInfo.InvariantCulture, "Unhandled exception: {0}", error.Message);
             var gisServiceFault = new GisMapServiceFault()
             {
                 ErrorDescription = description,
@@ -244,7 +244,7 @@ namespace VideoOS.EventServer.GisMap.WebService
             {
                 // Any exception other than a MapCommandException lands here, including failures
                 // from the user validator and from the method factory. The client gets the
-                // ErrorReason Unknown and the full exception text.
+                // ErrorReason Unknown and the exception's message.
                 throw HandleUnknownException(callerMethodName, ex);
             }
         }

@@ -25,7 +25,9 @@ namespace VideoOS.Tests.EventServer
                 .On("get_ServerCapabilities", a => capabilities);
 
         // The event server's GIS map environment starts the feature's log first. A repository asked
-        // for by a validated user is read from the database, which is not on this machine: the call runs to the SQL connection and comes back as the map service's fault.
+        // for by a validated user is read from the database, which is not on this machine: the call runs to the database's
+        // connection manager, which first reads the OEM resources, and comes back as the map service's fault. The client gets
+        // only the message; the stack trace stays in the log.
         // A request without parameters and a user that does not validate are refused before that.
         [Fact]
         public async Task RepositoryRequestRunsToTheDatabaseAndEachFailureIsAMapServiceFault()
@@ -36,7 +38,8 @@ namespace VideoOS.Tests.EventServer
 
             var unreachable = await Assert.ThrowsAsync<FaultException<GisMapServiceFault>>(() => validated.GetRepository(new GetRepositoryParams { Key = Guid.NewGuid() }));
             Assert.Equal(MapCommandErrorReason.Unknown, unreachable.Detail.ErrorReason);
-            Assert.Contains("DBConnectionManager", unreachable.Detail.ErrorDescription);
+            Assert.Contains("The OEM resource file", unreachable.Detail.ErrorDescription);
+            Assert.DoesNotContain("DBConnectionManager", unreachable.Detail.ErrorDescription);
 
             var empty = await Assert.ThrowsAsync<FaultException<GisMapServiceFault>>(() => validated.GetRepository(null));
             Assert.Equal(MapCommandErrorReason.ArgumentIsNull, empty.Detail.ErrorReason);
