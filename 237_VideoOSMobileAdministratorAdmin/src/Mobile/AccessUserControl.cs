@@ -492,9 +492,9 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             if (ActiveControl != null)
             {
                 Type type = ActiveControl.GetType();
-                // Only NumericUpDown has its own validator. Any other active control falls back to
-                // validating all children.
-                valid = _validatorsPerEditor.ContainsKey(type) ? _validatorsPerEditor[type](ActiveControl) : base.ValidateChildren();
+                // Only NumericUpDown has its own validator, which runs before all children are
+                // validated.
+                valid = _validatorsPerEditor.ContainsKey(type) ? _validatorsPerEditor[type](ActiveControl) & base.ValidateChildren() : base.ValidateChildren();
             }
             else
             {
