@@ -309,6 +309,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             this.buttonEditAutoRule.ImeMode = System.Windows.Forms.ImeMode.NoControl;
             this.buttonEditAutoRule.Location = new System.Drawing.Point(262, 45);
             this.buttonEditAutoRule.Name = "buttonEditAutoRule";
+            this.buttonEditAutoRule.Click += new System.EventHandler(this.ButtonEditAutoRuleClick);
             this.buttonEditAutoRule.Size = new System.Drawing.Size(130, 23);
             this.buttonEditAutoRule.TabIndex = 24;
             this.buttonEditAutoRule.Text = "Change...";
@@ -331,6 +332,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             this.listViewAutoRules.GridLines = true;
             this.listViewAutoRules.Location = new System.Drawing.Point(20, 74);
             this.listViewAutoRules.Name = "listViewAutoRules";
+            this.listViewAutoRules.SelectedIndexChanged += new System.EventHandler(this.ListViewAutoRulesSelectedIndexChanged);
             this.listViewAutoRules.Size = new System.Drawing.Size(513, 109);
             this.listViewAutoRules.TabIndex = 26;
             this.listViewAutoRules.UseCompatibleStateImageBehavior = false;
@@ -386,6 +388,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             this.buttonRemoveAutoRule.ImeMode = System.Windows.Forms.ImeMode.NoControl;
             this.buttonRemoveAutoRule.Location = new System.Drawing.Point(398, 45);
             this.buttonRemoveAutoRule.Name = "buttonRemoveAutoRule";
+            this.buttonRemoveAutoRule.Click += new System.EventHandler(this.ButtonRemoveAutoRuleClick);
             this.buttonRemoveAutoRule.Size = new System.Drawing.Size(130, 23);
             this.buttonRemoveAutoRule.TabIndex = 25;
             this.buttonRemoveAutoRule.Text = "Remove";
@@ -397,6 +400,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             this.buttonAddAutoRule.ImeMode = System.Windows.Forms.ImeMode.NoControl;
             this.buttonAddAutoRule.Location = new System.Drawing.Point(126, 45);
             this.buttonAddAutoRule.Name = "buttonAddAutoRule";
+            this.buttonAddAutoRule.Click += new System.EventHandler(this.ButtonAddAutoRuleClick);
             this.buttonAddAutoRule.Size = new System.Drawing.Size(130, 23);
             this.buttonAddAutoRule.TabIndex = 23;
             this.buttonAddAutoRule.Text = "Add...";
@@ -416,6 +420,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             this.checkBoxAutoExportEnabled.ImeMode = System.Windows.Forms.ImeMode.NoControl;
             this.checkBoxAutoExportEnabled.Location = new System.Drawing.Point(20, 21);
             this.checkBoxAutoExportEnabled.Name = "checkBoxAutoExportEnabled";
+            this.checkBoxAutoExportEnabled.CheckedChanged += new System.EventHandler(this.CheckBoxAutoExportEnabledCheckedChanged);
             this.checkBoxAutoExportEnabled.Size = new System.Drawing.Size(65, 17);
             this.checkBoxAutoExportEnabled.TabIndex = 21;
             this.checkBoxAutoExportEnabled.Text = "Enabled";
