@@ -243,9 +243,9 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             Add(resources, "checkBoxDirectStreaming.Text", "RawStreaming");
             // These three entries are keyed by enum member names, not by setting keys.
             // ProcessRawStreaming reads them back to describe the streaming mode.
-            Add(resources, "rdBtnDoNotEnforceDirectStreaming.Text", DirectStreamingStates.Enforced.ToString());
+            Add(resources, "rdBtnDoNotEnforceDirectStreaming.Text", DirectStreamingStates.DoNotEnforced.ToString());
             Add(resources, "rdBtnEnforceDirectStreamingIfPossible.Text", DirectStreamingStates.Suggested.ToString());
-            Add(resources, "rdBtnEnforceDirectStreaming.Text", DirectStreamingStates.DoNotEnforced.ToString());
+            Add(resources, "rdBtnEnforceDirectStreaming.Text", DirectStreamingStates.Enforced.ToString());
 
             Add(resources, "labelLoggingFilePath.Text", "LoggingFilePath");
             Add(resources, "labelLoggingDaysToKeep.Text", "LoggingDaysToKeep");
