@@ -71,14 +71,18 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.Exports
         }
 
         /// <summary>
-        /// The button's DialogResult already closes the dialog with OK; this only confirms that
-        /// result when the path is valid.
+        /// The button's DialogResult already closes the dialog with OK; this confirms that
+        /// result when the path is valid and keeps the dialog open otherwise.
         /// </summary>
         private void btnOK_Click(object sender, EventArgs e)
         {
             if (_pathValidator.PathFieldValidating(tbFolderPath))
             {
                 this.DialogResult = DialogResult.OK;
+            }
+            else
+            {
+                this.DialogResult = DialogResult.None;
             }
         }
 
