@@ -35,7 +35,8 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
         {
             { PackageStatuses.NotPrepared, Resources.InvestigationsUserControl_NotPrepared },
             { PackageStatuses.Error, Resources.ExportsUserControl_GetState_Error },
-            { PackageStatuses.Queued, Resources.ExportsUserControl_GetState_Queued }
+            { PackageStatuses.Queued, Resources.ExportsUserControl_GetState_Queued },
+            { PackageStatuses.Unknown, Resources.ExportUserControl_ExportType_Unknown }
         };
 
         #endregion
@@ -132,8 +133,6 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
                 }
                 else
                 {
-                    // PackageStatuses.Unknown has no entry in _packageStatusDictionary, so this
-                    // lookup throws KeyNotFoundException.
                     PackageStatus = _packageStatusDictionary[PackageStatuses.Unknown];
                 }
             }
