@@ -582,25 +582,26 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
 
 		private Task DeleteExportAsync(ExportType exportType)
 		{
+			var investigation = _selectedItem;
 			return Task.Factory.StartNew(() =>
 				ServerConnector.Connect(ServerParams,
 				(connection, serverData) =>
 				{
-					DeleteExport(connection, exportType);
+					DeleteExport(connection, exportType, investigation);
 					// After an export is deleted, the investigation list is reloaded on the next
 					// tick so the entry's export ids stay current.
 					_needsAutoRefreshInvestigation = true;
 				}));
 		}
 
-		private void DeleteExport(Connection connection, ExportType exportType)
+		private void DeleteExport(Connection connection, ExportType exportType, IInvestigationEntry investigation)
 		{
 			var DeleteTimeout = new TimeSpan(0, 0, 3);
-			// The export is addressed by investigation and type, not by export id. The currently
-			// selected item at the moment the task runs is used.
+			// The export is addressed by investigation and type, not by export id. The item
+			// selected when the delete was confirmed is used.
 			var exportParams = new ExportParams
 			{
-				InvestigationId = _selectedItem.Id,
+				InvestigationId = investigation.Id,
 				Type = exportType,
 			};
 			connection.InvestigationExports.DeleteInvestigationExport(exportParams, DeleteTimeout);

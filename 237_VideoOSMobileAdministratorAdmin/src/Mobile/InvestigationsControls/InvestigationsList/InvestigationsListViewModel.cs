@@ -554,7 +554,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.InvestigationsControls.Inves
 				foreach (var exportItem in exportItems)
 				{
 					AuditLogManager.GetDefaultLog().ExportDeleted(((VideoOS.Platform.Admin.ItemManager)MobileDefinition.ItemManager).CurrentItem.Name,
-						new InvestigationAuditLogData(SelectedInvestigation),
+						new InvestigationAuditLogData(investigation),
 						new ExportAuditLogData { Type = exportType },
 						exportItem);
 				}
