@@ -238,9 +238,9 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
 			if (entry.StatusProgress >= 0)
 				progressBarInvestigationStatus.Value = entry.StatusProgress;
 
-			// The text box is shown for every status except Done, and the progress bar only for
-			// Done. While the bar is visible, each update asks for another automatic refresh.
-			textBoxStatus.Visible = entry.Status != InvestigationSatus.Done;
+			// The progress bar is shown only while Saving, and the text box for every other status.
+			// While the bar is visible, each update asks for another automatic refresh.
+			textBoxStatus.Visible = entry.Status != InvestigationSatus.Saving;
 			progressBarInvestigationStatus.Visible = !textBoxStatus.Visible;
 			if (progressBarInvestigationStatus.Visible)
 				_needsAutoRefreshInvestigation = true;
@@ -517,7 +517,8 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
 				var ids = selectedEntries.Select(selEntry => selEntry.Id).ToList();
 				DeleteAndRefreshInvestigationsTask(ids);
 			}
-			DeleteAndRefreshInvestigationsTask(null);
+			else
+				DeleteAndRefreshInvestigationsTask(null);
 		}
 
 		private void ButtonDeleteAllClick(object sender, EventArgs e)
