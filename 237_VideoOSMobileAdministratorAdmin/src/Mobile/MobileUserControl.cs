@@ -209,7 +209,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
         {
             item.Name = DisplayName;
             UserControlHelper.SetItemValue(item, "Description", CharactersSanitizer.Sanitized(textBoxDescription.Text), Resources.MobileUserControl_InitDefaultValues_PutMobileServerDescriptionHere);
-            UpdateServerId(item);
+            UpdateServerIdName(item);
             item.Properties["MobileName"] = DisplayName;
             item.Properties["AllCamerasView"] = Definitions.GetEnabledValue(checkBoxAllCamerasView.Checked);
             item.Properties["OutputsAndEvents"] = Definitions.GetEnabledValue(checkBoxOutputsAndEvents.Checked);
