@@ -531,16 +531,25 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
         /// <returns>Whether all requests was successful or not</returns>
         private bool MarkForDeletion(IEnumerable<RegisteredDevice> devices)
         {
+            var previousStates = devices.Select(d => new { Device = d, State = d.DeviceState }).ToList();
             foreach(var registeredDevice in devices)
             {
-                // The state is set on the shared objects before the server call, and it is not
+                // The state is set on the shared objects before the server call, and it is
                 // reverted if the call fails.
                 registeredDevice.DeviceState = DeviceState.MarkedForDeletion;
             }
 
             // This succeeds only if the whole batch is processed. A single server call carries all
             // the devices.
-            return ApplyUserChanges(devices) == ServerConnector.UpdateState.Processed;
+            var processed = ApplyUserChanges(devices) == ServerConnector.UpdateState.Processed;
+            if (!processed)
+            {
+                foreach (var previous in previousStates)
+                {
+                    previous.Device.DeviceState = previous.State;
+                }
+            }
+            return processed;
         }
     }
 
