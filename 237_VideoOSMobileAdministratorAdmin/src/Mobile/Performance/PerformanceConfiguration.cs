@@ -253,8 +253,8 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.Performance
             if (minValues != null)
             {
                 CpuSlider.SelectionStart = minValues.CPUThreshold;
-                // A bound without bandwidth counts as 0; for maxValues that clamps any typed
-                // bandwidth to 0.
+                // A lower bound without bandwidth counts as 0; an upper bound without it keeps
+                // the full range.
                 _minValueBandwidth = minValues.Bandwidth.HasValue ? minValues.Bandwidth.Value : 0;
                 FpsSlider.SelectionStart = minValues.FPS;
 
@@ -268,7 +268,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.Performance
             if (maxValues != null)
             {
                 CpuSlider.SelectionEnd = maxValues.CPUThreshold;
-                _maxValueBandwidth = maxValues.Bandwidth.HasValue ? maxValues.Bandwidth.Value : 0;
+                _maxValueBandwidth = maxValues.Bandwidth.HasValue ? maxValues.Bandwidth.Value : _maxValueBandwidth;
                 FpsSlider.SelectionEnd = maxValues.FPS;
 
                 VideoTypeDefinition def = _videoTypeNames.Find(p => p.Type == maxValues.VideoTypeLimit);
