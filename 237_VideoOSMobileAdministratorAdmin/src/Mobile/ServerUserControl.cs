@@ -237,11 +237,14 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
                 // Called with null arguments so the tab shown after loading gets OnActivated. On
                 // the first load _currentSelectedIndex is -1, so nothing is deactivated.
                 TabControlServerSelectedIndexChanged(this, null);
-                _bInitializing = false;
             }
             catch (Exception ex)
             {
                 MobileDefinition.Log.Exception(ex);
+            }
+            finally
+            {
+                _bInitializing = false;
             }
         }
 
@@ -453,7 +456,9 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             var tab = tabControlServer.SelectedIndex;
             if (tab >= 0 && tab < _controls.Count)
             {
-                UserControl uc = _controls[tabControlServer.SelectedIndex] as UserControl;
+                Control page = tabControlServer.TabPages[tab];
+                UserControl uc = page.Controls.Count > 0 && page.Controls[0].Controls.Count > 0
+                    ? page.Controls[0].Controls[0] as UserControl : null;
                 if (uc != null)
                     e.Cancel = !uc.ValidateChildren();
             }
