@@ -68,7 +68,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.TwoStepsVerification
             }
         }
 
-        private List<ITwoStepsVerificationProvider> _twoStepsVerificationProviders;
+        private List<ITwoStepsVerificationProvider> _twoStepsVerificationProviders = new List<ITwoStepsVerificationProvider>();
 
 
         /// <summary>
