@@ -52,8 +52,9 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
             if (serviceInfo.Instance == Guid.Empty)
             {
                 State = States.ErrorXpmoNotRunning;
+                throw new InvalidOperationException("Mobile service instance is not available.");
             }
-            // ServiceData is parsed even after the state is set to ErrorXpmoNotRunning.
+            // ServiceData is parsed only when the mobile service instance is known.
             ServerData serverData = ServerData.FromXml(serviceInfo.ServiceData);
             _hostEntry = Dns.GetHostEntry(serverData.ComputerName);
 

@@ -54,10 +54,12 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.VideoPush
         private void PrepareForMatching()
         {
             var uri = ServiceScanner.GetServiceInfo(_serverParams.ServerId, Constants.MobileServiceType);
-            // The error state is set but execution goes on; reading the service data may then
-            // throw, and the catch keeps this state because it is no longer Initial.
+            // Matching stops at the error state; the catch keeps it because it is no longer Initial.
             if (uri.Instance == Guid.Empty)
+            {
                 State = States.ErrorXpmoNotRunning;
+                throw new InvalidOperationException("Mobile service instance is not available.");
+            }
 
             var serverData = ServerData.FromXml(uri.ServiceData);
             _hostEntry = Dns.GetHostEntry(serverData.ComputerName);
