@@ -76,25 +76,26 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.UserInfo
         {
             // Connecting and sending run off the UI thread; the modal ProcessingForm below polls
             // IsCompleted and blocks the form until the task ends.
+            var selected = listViewConnections.SelectedItems.Cast<ListViewItem>()
+                .Select(i => new { UserId = (Guid)i.Tag, VideoId = i.Text }).ToList();
             var task = new Task(() =>
                 {
                     ServerConnector.Connect(ServerParams, delegate(SDK.Portable.Server.Base.Connection.Connection connection, SDK.Portable.Server.Registration.ServerData serverData)
                         {
                             var waittime = new TimeSpan(0, 0, 5);
-                            // SelectedItems is read from the worker thread here, so the selection
-                            // taken is whatever it holds when the connection is made.
-                            foreach (ListViewItem item in listViewConnections.SelectedItems)
+                            // The selection was copied on the UI thread when the button was clicked.
+                            foreach (var item in selected)
                             {
                                 // Each row's Tag holds the owning user's id, set when the list is
                                 // filled, and the command is sent on that user's behalf.
-                                var userId = (Guid)item.Tag;
+                                var userId = item.UserId;
                                 var command = new VideoOS.Mobile.Portable.MetaChannel.Command();
                                 command.SetCommandKind(VideoOS.Mobile.Portable.MetaChannel.Command.CommandKinds.CloseStream);
                                 command.SetCommandType(VideoOS.Mobile.Portable.MetaChannel.Command.CommandTypes.Command);
                                 command.InputParams.Add(new Parameter
                                     {
                                         ParamName = "VideoId",
-                                        ParamValue = item.Text
+                                        ParamValue = item.VideoId
                                     });
 
                                 var ce = new VideoOS.Mobile.Portable.MetaChannel.CommunicationEntry();
