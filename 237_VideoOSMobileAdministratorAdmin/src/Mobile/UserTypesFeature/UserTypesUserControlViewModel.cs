@@ -29,7 +29,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile.UserTypesFeature
         {
             // Every listed user starts as a standard user until FillContent applies the saved
             // settings.
-            GetAddedToTheSystemUsers().ToDictionary(u => u, u => false).ToList().ForEach(u => _users.Add(u));
+            GetAddedToTheSystemUsers().Distinct().ToDictionary(u => u, u => false).ToList().ForEach(u => _users.Add(u));
         }
 
         private ICommand _changedToSuperUserCommand;
