@@ -48,7 +48,7 @@ namespace VideoOS.Common.SharedComponent.Data
         public override void ReadXml(XmlReader reader)
         {
             // The loop runs until the closing viewitem tag, so the reader is left positioned on
-            // that end tag for the caller.
+            // that end tag for the caller, or on the viewitem element itself when it is empty.
             while (reader.Read())
             {
                 switch (reader.Name)
@@ -56,6 +56,7 @@ namespace VideoOS.Common.SharedComponent.Data
                     case "viewitem":
                         if (reader.NodeType == XmlNodeType.EndElement)
                             return;
+                        bool isEmptyElement = reader.IsEmptyElement;
 
                         // Base attributes are read first, while the reader is still on the
                         // viewitem element, before MoveToAttribute moves it onto an attribute.
@@ -85,6 +86,12 @@ namespace VideoOS.Common.SharedComponent.Data
                             {
                                 _smartClientId = Guid.Empty;
                             }
+                        }
+
+                        if (isEmptyElement)
+                        {
+                            reader.MoveToElement();
+                            return;
                         }
 
                         continue;
