@@ -258,10 +258,17 @@ public class WebRTCSession
         {
             return;
         }
-        var stringJson = System.Text.Encoding.UTF8.GetString(data);
-        var obj = System.Text.Json.JsonSerializer.Deserialize<System.Text.Json.Nodes.JsonObject>(stringJson);
-        var result = _protocolHandler.HandleProtocolCommand(_videoSource, obj);
-        dc.send(Newtonsoft.Json.JsonConvert.SerializeObject(result));
+        try
+        {
+            var stringJson = System.Text.Encoding.UTF8.GetString(data);
+            var obj = System.Text.Json.JsonSerializer.Deserialize<System.Text.Json.Nodes.JsonObject>(stringJson);
+            var result = _protocolHandler.HandleProtocolCommand(_videoSource, obj);
+            dc.send(Newtonsoft.Json.JsonConvert.SerializeObject(result));
+        }
+        catch (Exception e)
+        {
+            _logger.LogError(e, $"Failed to handle command message sessionId: {SessionId}");
+        }
     }
 
     private async Task<string> CreateOfferSDP()
