@@ -112,7 +112,16 @@ namespace VideoOS.WebRTC
                 iceCandidateServers = GetDefaultIceServers();
             }
 
-            WebRTCSession webrtcSession = SetupSession(userContext, iceCandidateServers, deviceId, streamId, playbackTime, skipGaps, speed, includeAudio);
+            WebRTCSession webrtcSession;
+            try
+            {
+                webrtcSession = SetupSession(userContext, iceCandidateServers, deviceId, streamId, playbackTime, skipGaps, speed, includeAudio);
+            }
+            catch
+            {
+                _multiUserEnvironmentWrapper.Logout(userContext);
+                throw;
+            }
 
             _logger.LogDebug($"Session initiated for deviceId: {deviceId} sessionId: {webrtcSession.SessionId} streamId: {streamId}");
             
