@@ -65,7 +65,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                                 // skipped.
                                 Camera camera = ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.GetCamera(cameraViewItem.CameraId);
                                 // The shortcut comparison is ordinal and case-sensitive.
-                                if (camera != null && camera.Shortcut.Equals(shortCut))
+                                if (camera != null && camera.Shortcut != null && camera.Shortcut.Equals(shortCut))
                                 {
                                     return cameraViewItem;
                                 }

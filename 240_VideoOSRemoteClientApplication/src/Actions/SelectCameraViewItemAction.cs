@@ -93,7 +93,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                                 // Comparison is ordinal and case sensitive, and the first matching
                                 // tile in view order wins, so duplicate shortcuts only ever select
                                 // the earlier tile.
-                                if (camera != null && camera.Shortcut.Equals(shortCut))
+                                if (camera != null && camera.Shortcut != null && camera.Shortcut.Equals(shortCut))
                                 {
                                     // The result of the selection request is returned as is, so a
                                     // refused change reports false even though a tile matched.

@@ -121,7 +121,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                 {
                     // Shortcut comparison is ordinal and case sensitive, and with duplicate
                     // shortcuts the first camera in AllCameras order wins.
-                    if (cameraTmp.Shortcut.Equals(camera))
+                    if (cameraTmp.Shortcut != null && cameraTmp.Shortcut.Equals(camera))
                     {
                         cameraItem = cameraTmp;
                         break;

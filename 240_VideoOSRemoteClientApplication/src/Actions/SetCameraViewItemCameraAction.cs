@@ -123,7 +123,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                 foreach (Camera cameraTmp in ControllerManager.ApplicationController.SystemInformation.ServerConfiguration.AllCameras)
                 {
                     // The first camera in AllCameras whose shortcut matches exactly is used.
-                    if (cameraTmp.Shortcut.Equals(camera))
+                    if (cameraTmp.Shortcut != null && cameraTmp.Shortcut.Equals(camera))
                     {
                         cameraItem = cameraTmp;
                         break;
