@@ -107,8 +107,8 @@ namespace VideoOS.RemoteClient.Application.Actions
                     // This yields at most one entry, for the current window and its selected view,
                     // because the repeat count is 1 only when a view is selected.
                     var windowsViews0 = Enumerable.Repeat(multiWindowController, SelectedWorkroom.ViewSelector.SelectedView != null ? 1 : 0).Select(mwc => workroom.WindowManager.WindowId).Select(id => new {WindowId = id, View = SelectedWorkroom.ViewSelector.SelectedView});
-                    // Linked windows are added too, but their selected view may be null, which the
-                    // later ViewItems access does not guard against.
+                    // Linked windows are added too, but their selected view may be null, so such
+                    // entries are skipped before their ViewItems are read.
                     var windowsViews2 = multiWindowController.GetAllWindowIds().Select(id => new {WindowId = id, Window = multiWindowController.GetWindow(id)}).Where(windowData => windowData.Window.WindowManager.IsLinkedWindow).Select(windowData =>
                         new
                         {
@@ -121,7 +121,7 @@ namespace VideoOS.RemoteClient.Application.Actions
                     // name a device are kept, and devices that are not cameras are dropped. The
                     // query is lazy, so it runs when the dialog enumerates it.
                     var dialogSelectedCamsResult = windowsViews0
-                        .Concat(windowsViews2)
+                        .Concat(windowsViews2.Where(viewData => viewData.View != null))
                         .SelectMany(viewData => viewData.View.ViewItems.OfType<ViewItemBase>().Select((vi, idx) => new {ViewItem = vi, Index = idx}).Select(viewItemData => new { viewItemData.ViewItem, viewItemData.Index, viewData.WindowId }))
                         .Select(viewItemData => new {ContentHolder = viewItemData.ViewItem.GetContentHolder(workroom), viewItemData.ViewItem, viewItemData.Index})
                         .Where(viewItemData => viewItemData.ContentHolder is
