@@ -1803,8 +1803,8 @@ namespace VideoOS.RemoteClient.Application
 		}
 
 		/// <summary>
-		/// Applies a reloaded configuration on the UI thread. An error only adds a client message,
-		/// and the existing configuration stays. The finally block always closes the progress
+		/// Applies a reloaded configuration on the UI thread. An error adds a client message and
+		/// rebuilds the main UI, and the existing configuration stays. The finally block always closes the progress
 		/// window, which lets the modal ShowDialog in ReloadConfiguration return.
 		/// </summary>
 		private void ReloadConfigurationEnded(Application.ReloadConfigurationThreadState reloadThreadState)
@@ -1822,6 +1822,9 @@ namespace VideoOS.RemoteClient.Application
 				if (reloadThreadState.Exception != null)
 				{
 					_controllerManager.ClientMessageController.AddMessage(resources.Strings.ReloadConfigurationFailed, ClientMessagePriority.Normal, ReloadConfigurationErrorClientMessageId, MessageType.Error);
+					CreateMainUIWindowManager();
+					_mainUIComponent.CreateWorkSpaces(false);
+					_controllerManager.MonitorViewState.Subscribe();
 					return;
 				}
 
@@ -1914,7 +1917,7 @@ namespace VideoOS.RemoteClient.Application
 			{
 				_performanceProbesManager.Counters["FetchConfigurationViewTime"].Finish();
 
-				_mainUIComponent.UpdateTitleBarTextReloadConfig(false);
+				_mainUIComponent?.UpdateTitleBarTextReloadConfig(false);
 
 				if (_reloadConfigurationProgressWindowWPF != null)
 				{
@@ -1999,7 +2002,7 @@ namespace VideoOS.RemoteClient.Application
 			}
 			finally
 			{
-				_mainUIComponent.UpdateTitleBarTextReloadConfig(false);
+				_mainUIComponent?.UpdateTitleBarTextReloadConfig(false);
 
 				if (_reloadConfigurationProgressWindowWPF != null)
 				{
@@ -2573,8 +2576,10 @@ namespace VideoOS.RemoteClient.Application
 							// The dialog timeout can be overridden in the registry
 							string appDataKey = Common.ApplicationDataPath.BuildApplicationDataRegistryPath();
 							string timeoutStr = Microsoft.Win32.Registry.GetValue(appDataKey, RESTORE_VIEWS_TIMEOUT, "") as string;
-							if (timeoutStr != null && Int32.TryParse(timeoutStr, out autoCloseTimeout))
+							int parsedTimeout;
+							if (timeoutStr != null && Int32.TryParse(timeoutStr, out parsedTimeout))
 							{
+								autoCloseTimeout = parsedTimeout;
 								if (autoCloseTimeout < 0)
 								{
 									showDialog = false;
