@@ -49,8 +49,8 @@ namespace VideoOS.RemoteClient.Application.Common
                 {
                     // Wrapped in try catch to be able to continue with other tasks
                 }
-                // Done when at least one of the attempts succeeded.
-                if (tasks.Keys.Any(x => x.Status == TaskStatus.RanToCompletion))
+                // Done when an attempt has adapted the shared command service.
+                if (_serverUrlResolved == 2)
                 {
                     break;
                 }
@@ -59,9 +59,9 @@ namespace VideoOS.RemoteClient.Application.Common
             // Cancellation is reported before any failure is examined, so a cancelled resolve
             // throws cancellation and not an unreachable-server error.
             cancellationToken.ThrowIfCancellationRequested();
-            // Checked after the loop because a task can run to completion only after its attempt
-            // set the flag.
-            if (_serverUrlResolved == 1)
+            // The flag is 2 only once AdaptAsync has returned, so an adapt that failed is not
+            // hidden by another address that answered.
+            if (_serverUrlResolved == 2)
             {
                 return;
             }
@@ -179,11 +179,12 @@ namespace VideoOS.RemoteClient.Application.Common
                 logger?.LogDebug("Opening connection to ManagementServer on {Address}", address);
                 await newCommandService.GetProtocolVersionAsync(cancellationToken).ConfigureAwait(false);
                 // Only the first successful attempt flips the flag from 0 to 1 and adapts the
-                // shared service; later successes only log.
+                // shared service, then sets 2; later successes only log.
                 if (Interlocked.CompareExchange(ref _serverUrlResolved, 1, 0) == 0)
                 {
                     logger?.LogDebug("Opening connection to ManagementServer on {Address} succeeded", address);
                     await commandService.AdaptAsync(newCommandService, cancellationToken).ConfigureAwait(false);
+                    Interlocked.Exchange(ref _serverUrlResolved, 2);
                 }
                 else
                 {
