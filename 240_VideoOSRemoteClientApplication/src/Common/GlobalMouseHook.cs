@@ -222,7 +222,7 @@ namespace VideoOS.RemoteClient.Application.Common
                     // The wheel delta sits in the high word of wParam. For example, one notch
                     // forward gives wParam 0x00780000, and shifting right by 16 gives 120.
                     Int64 wParam = (Int64)m.WParam;
-                    int delta = (int)(wParam >> 16);
+                    int delta = unchecked((short)(wParam >> 16));
                     this.FireMouseWheel(System.Windows.Forms.Control.MouseButtons,
                         0,
                         System.Windows.Forms.Control.MousePosition.X,
