@@ -625,7 +625,8 @@ namespace VideoOS.RemoteClient.Application.Common
             }
 
             if ((camera != null && camera.Recorder == null)
-                || (microphone != null && microphone.Recorder == null))
+                || (microphone != null && microphone.Recorder == null)
+                || (speaker != null && speaker.Recorder == null))
             {
                 return null;
             }
