@@ -28,6 +28,7 @@ namespace VideoOS.RemoteClient.Application.Common.Utils
                         bi.BeginInit();
                         image.Save(m, ImageFormat.Png);
                         m.Seek(0, SeekOrigin.Begin);
+                        bi.CacheOption = BitmapCacheOption.OnLoad;
                         bi.StreamSource = m;
                         bi.EndInit();
                         bi.Freeze();
