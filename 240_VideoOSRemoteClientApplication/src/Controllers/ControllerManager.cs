@@ -40,6 +40,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         protected ClientMessageController _clientMessageController;
         protected PtzSessionController _ptzSessionController;
         protected bool _isDetachedControllerManager;
+        private readonly bool _ownsPtzSessionController;
 
         [SuppressMessage("Microsoft.Design", "CA1051:DoNotDeclareVisibleInstanceFields", Justification = "Keep current coding style")]
         protected bool _isEmbeddedViewControllerManager;
@@ -202,6 +203,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 _multiWindowController = new MultiWindowController(this);
                 _clientMessageController = new ClientMessageController(this);
                 _ptzSessionController = new PtzSessionController(_applicationController, _serverCommandController);
+                _ownsPtzSessionController = true;
             }
             _workSpaceController = new WorkSpaceController(this);
             _liveController = new LiveController(this);
@@ -328,7 +330,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
 
         /// <summary>
         /// Only the PTZ session controller is disposed here. Detached managers hold the same
-        /// instance, so disposing any one of them disposes it for all.
+        /// instance, so only the manager that created it disposes it.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -336,7 +338,8 @@ namespace VideoOS.RemoteClient.Application.Controllers
             {
                 if (_ptzSessionController != null)
                 {
-                    _ptzSessionController.Dispose();
+                    if (_ownsPtzSessionController)
+                        _ptzSessionController.Dispose();
                     _ptzSessionController = null;
                 }
             }
