@@ -134,21 +134,29 @@ namespace VideoOS.RemoteClient.Application.Controllers.Helpers
                             // The cached configuration is returned at once. The server refresh is
                             // deferred until after login, and it rewrites the cache only when the
                             // serialized text differs.
-                            await ExecuteWhenApplicationIsReadyAsync(async ct =>
+                            try
                             {
-                                var configInfo = await configurationFetcherFunc(ct).ConfigureAwait(false);
-                                // Recorders are sorted by RecorderId before serializing. Without
-                                // this, the same recorders in a different order would count as a
-                                // change.
-                                Array.Sort(configInfo.Recorders, (x, y) => x.RecorderId.CompareTo(y.RecorderId));
-                                var configInfoSerialized = await SerializeToString(configInfo).ConfigureAwait(false);
-
-                                if (!configurationInfoCacheStr.Equals(configInfoSerialized))
+                                await ExecuteWhenApplicationIsReadyAsync(async ct =>
                                 {
-                                    _newConfigurationLoadedFromServer = true;
-                                    await SaveToCacheAsync(logOnSettings.UserName, configInfoSerialized, filename, ct).ConfigureAwait(false);
-                                }
-                            }, cancellationToken).ConfigureAwait(false);
+                                    var configInfo = await configurationFetcherFunc(ct).ConfigureAwait(false);
+                                    // Recorders are sorted by RecorderId before serializing. Without
+                                    // this, the same recorders in a different order would count as a
+                                    // change.
+                                    Array.Sort(configInfo.Recorders, (x, y) => x.RecorderId.CompareTo(y.RecorderId));
+                                    var configInfoSerialized = await SerializeToString(configInfo).ConfigureAwait(false);
+
+                                    if (!configurationInfoCacheStr.Equals(configInfoSerialized))
+                                    {
+                                        _newConfigurationLoadedFromServer = true;
+                                        await SaveToCacheAsync(logOnSettings.UserName, configInfoSerialized, filename, ct).ConfigureAwait(false);
+                                    }
+                                }, cancellationToken).ConfigureAwait(false);
+                            }
+                            catch (Exception e) when (!(e is OperationCanceledException))
+                            {
+                                // A failed server refresh keeps the cached configuration.
+                                _logger.LogError("DeviceConfigurationFetcher - Unable to refresh ConfigurationInfo from server. Message: {Exception}", e);
+                            }
                         }
 
                         return configurationInfoCache;
