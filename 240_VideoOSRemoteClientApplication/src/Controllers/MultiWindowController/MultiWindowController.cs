@@ -2354,7 +2354,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.MultiWindowController
                                 if (workroomNode.Attributes["BrowseTime"] != null)
                                 {
                                     browseTime = DateTime.Parse(workroomNode.Attributes["BrowseTime"].InnerText, CultureInfo.InvariantCulture);
-                                    browseTime.ToUniversalTime();
+                                    browseTime = browseTime.ToUniversalTime();
                                 }
                                 if (workroomNode.Attributes["PlaybackSpeed"] != null)
                                 {
@@ -2479,7 +2479,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.MultiWindowController
                 if (workroomNode.Attributes["BrowseTime"] != null)
                 {
                     browseTime = DateTime.Parse(workroomNode.Attributes["BrowseTime"].InnerText, CultureInfo.InvariantCulture);
-                    browseTime.ToUniversalTime();
+                    browseTime = browseTime.ToUniversalTime();
                 }
                 if (workroomNode.Attributes["PlaybackSpeed"] != null)
                 {
