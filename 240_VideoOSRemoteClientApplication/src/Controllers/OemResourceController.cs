@@ -184,6 +184,11 @@ namespace VideoOS.RemoteClient.Application.Controllers
         {
             get
             {
+                if (_oemResourcePackage == null)
+                {
+                    return false;
+                }
+
                 if (_isOem == null)
                 {
                     lock (_lock)
@@ -1163,7 +1168,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         /// </summary>
         internal bool ContainsOemResource(string name)
         {
-            return _oemResourcePackage.GetResourceItem(name) != null;
+            return _oemResourcePackage != null && _oemResourcePackage.GetResourceItem(name) != null;
         }
 
         /// <summary>
