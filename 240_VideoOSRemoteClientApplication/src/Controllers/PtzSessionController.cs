@@ -430,13 +430,14 @@ namespace VideoOS.RemoteClient.Application.Controllers
                         {
                             f.Dispose();
                         }
-
-                        // Runs after both success and a handled failure, so the camera is polled
-                        // again on a later tick. An exception other than AggregateException from
-                        // the lines above would skip this and keep the camera blocked.
-                        lock (_lock_cameraRequestsInProgress)
+                        finally
                         {
-                            _cameraRequestsInProgress.Remove(cameraId);
+                            // Runs after success and after any failure, so the camera is polled
+                            // again on a later tick.
+                            lock (_lock_cameraRequestsInProgress)
+                            {
+                                _cameraRequestsInProgress.Remove(cameraId);
+                            }
                         }
                     },
                     _scheduler ?? TaskScheduler.Current);
