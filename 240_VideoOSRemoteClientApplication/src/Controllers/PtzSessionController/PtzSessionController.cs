@@ -371,13 +371,14 @@ namespace VideoOS.RemoteClient.Application.Controllers.PtzSessionController
                     {
                         f.Dispose();
                     }
-
-                    // This removal runs after the try block, so it also runs when an
-                    // AggregateException was caught. Any other exception from the handling skips
-                    // it and leaves the camera blocked for later ticks.
-                    lock (_lock_cameraRequestsInProgress)
+                    finally
                     {
-                        _cameraRequestsInProgress.Remove(cameraId);
+                        // This removal runs in a finally block, so it runs however the handling
+                        // ends and the camera is polled again on later ticks.
+                        lock (_lock_cameraRequestsInProgress)
+                        {
+                            _cameraRequestsInProgress.Remove(cameraId);
+                        }
                     }
                 }, _scheduler ?? TaskScheduler.Current);
             }
