@@ -473,6 +473,12 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 // without contacting the identity server.
                 ValidateCredentials(clientCredentials);
 
+                // if commandservice is null it is offline or client server access not allowed so no proxing can be performed
+                if (_masterCommandService is null)
+                {
+                    throw new CommandAPIVMOConnectionFailureException();
+                }
+
                 // Uses the master server's address and the login manager's unsecure-connection
                 // setting so this check follows the same connection rules as the main login.
                 var (tokenCache, isUnsecure, idpInfo) = await AttemptLoginToIdentityServerAsync(clientCredentials, _masterCommandService.ServerAddress, LoginManager.IsUnsecureConnectionAllowed(), string.Empty, false, cancellationToken);
@@ -513,7 +519,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 {
                     throw;
                 }
-                HandleCommandExceptionIfNessesary(ex, handleExceptions, _masterCommandService.ServerId, new UpdateDeviceErrorInformation());
+                HandleCommandExceptionIfNessesary(ex, handleExceptions, _masterCommandService?.ServerId ?? Guid.Empty, new UpdateDeviceErrorInformation());
             }
             return default;
         }
