@@ -221,7 +221,7 @@ public partial class ServerCommandController : IServerCommandControllerInterface
             // method returns null and the id map stays empty.
             _masterServerInfo = null;
             _serverInfosById = new Dictionary<Guid, IServerInfo>();
-            if (serverStructure.HasConfiguration)
+            if (serverStructure != null && serverStructure.HasConfiguration)
             {
                 if (string.IsNullOrEmpty(serverStructure.ConfigurationInfo.ServerName))
                 {
