@@ -39,7 +39,7 @@ namespace VideoOS.RemoteClient.Application.Controllers
         private static void Reinitialize(ConfigurationThreadInfo configurationThreadInfo)
         {
             // Make sure a configuration helper is available.
-            if (configurationThreadInfo.ServerInfo.ConfigurationHelper == null)
+            if (configurationThreadInfo.ServerInfo.ConfigurationHelper == null && configurationThreadInfo.CommandService == null)
             {
                 configurationThreadInfo.ServerInfo.ConfigurationHelper = new ConfigurationHelperSvc();
             }
