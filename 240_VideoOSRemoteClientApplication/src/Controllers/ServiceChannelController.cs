@@ -503,9 +503,21 @@ namespace VideoOS.RemoteClient.Application.Controllers
                         serviceChannelCommandService.ServiceChannelEventRecieved += _serviceChannelCommandService_ServiceChannelEventRecieved;
                         serviceChannelCommandService.ErrorRecievedEvent += _serviceChannelCommandService_ErrorRecievedEvent;
 
-                        // Watches already active through counters above zero are not added to this
-                        // new service.
+                        // Per-server watches already active through counters above zero are added
+                        // to this new service.
                         _serviceChannelCommandServices.Add(serverInfo.Id, serviceChannelCommandService);
+                        if (_retrievalTaskChangedEventRegistrations > 0)
+                            serviceChannelCommandService.AddWatch(ServiceChannelCommandService.Watches.RetrievalTaskChanged);
+                        if (_recordingsChangedEventRegistrations > 0)
+                            serviceChannelCommandService.AddWatch(ServiceChannelCommandService.Watches.RecordingsChanged);
+                        if (_recordingServerActivatedEventRegistrations > 0)
+                            serviceChannelCommandService.AddWatch(ServiceChannelCommandService.Watches.RecordingServerActivated);
+                        if (_edgeJobUpdatedEventRegistrations > 0)
+                            serviceChannelCommandService.AddWatch(ServiceChannelCommandService.Watches.EdgeJobUpdated);
+                        if (_manualRecordingStateChangedEventRegistrations > 0)
+                            serviceChannelCommandService.AddWatch(ServiceChannelCommandService.Watches.ManualRecordingStateChanged);
+                        if (_hardwareMovedEventRegistrations > 0)
+                            serviceChannelCommandService.AddWatch(ServiceChannelCommandService.Watches.HardwareMoved);
                     }
                 }
                 catch (Exception e)
@@ -963,9 +975,9 @@ namespace VideoOS.RemoteClient.Application.Controllers
                 {
                     try
                     {
-                        // Only servers connected at this moment get the watch; a child server
-                        // connected later through ConnectServer does not receive it, even while
-                        // subscribers exist.
+                        // Servers connected at this moment get the watch here; a child server
+                        // connected later receives it through ConnectServer while subscribers
+                        // exist.
                         foreach (ServiceChannelCommandService commandService in _serviceChannelCommandServices.Values)
                         {
                             commandService.AddWatch(ServiceChannelCommandService.Watches.RetrievalTaskChanged);
