@@ -135,7 +135,8 @@ namespace VideoOS.RemoteClient.Application.Controllers.ViewSelection
 			var viewAction = SetSelectedViewInternal(view, null, force ? SelectionChangeFlags.ViewSelectionChanged : SelectionChangeFlags.None, selectionSetterLevel, true);
 
 			// an action(which is triggered by SelectionSetChanged triggered by viewAction) needs to be executed after the view change
-			EnqueueOrInvokeAction(viewAction, true, viewItemStates, revertToDefaultViewItems);
+			if (viewAction != null)
+				EnqueueOrInvokeAction(viewAction, true, viewItemStates, revertToDefaultViewItems);
 
 			// and finally (after the first action) set the selected group.
 			if (_selectedView != null)
@@ -229,7 +230,8 @@ namespace VideoOS.RemoteClient.Application.Controllers.ViewSelection
 			var viewAction = SetSelectedViewInternal(_selectedView, viewItem, force ? SelectionChangeFlags.ViewItemSelectionChanged : SelectionChangeFlags.None, selectionSetterLevel, updateHotspot);
 
 			// an action(which is triggered by SelectionSetChanged triggered by viewAction) needs to be executed after the view change
-			EnqueueOrInvokeAction(viewAction, false, null, false);
+			if (viewAction != null)
+				EnqueueOrInvokeAction(viewAction, false, null, false);
 		}
 
 		internal void InternalOnlyClearViewSelection(SelectionClearLevel selectionClearLevel)
@@ -237,7 +239,8 @@ namespace VideoOS.RemoteClient.Application.Controllers.ViewSelection
 			var viewAction = ClearViewSelectionInternal(selectionClearLevel);
 
 			// an action(which is triggered by SelectionSetChanged triggered by viewAction) needs to be executed after the view change
-			EnqueueOrInvokeAction(viewAction, false, null, false);
+			if (viewAction != null)
+				EnqueueOrInvokeAction(viewAction, false, null, false);
 		}
 
 		private void FireIncludeViewItemToggledEvent()
