@@ -330,7 +330,7 @@ namespace VideoOS.RemoteClient.Application.Controllers.ViewSelection
 
 		public void InternalOnlyClearViewSelection(IWorkroom workroom, SelectionClearLevel selectionClearLevel)
 		{
-			((ViewSelectionSetter)SelectionSetter).ClearViewSelectionInternal(workroom, selectionClearLevel);
+			((ViewSelectionSetter)SelectionSetter).ClearViewSelectionInternal(workroom, selectionClearLevel)?.Invoke(null, false);
 		}
 
 		#region WorkroomChanged
@@ -342,11 +342,11 @@ namespace VideoOS.RemoteClient.Application.Controllers.ViewSelection
 		private void WorkroomController_SelectedWorkroomChanged(object sender, SelectedWorkroomChangedEventArgs e)
 		{
 			// The selection is re-applied at Application level with WorkroomSelectionChanged so
-			// the new workroom's view and item are announced. The returned action is not invoked
+			// the new workroom's view and item are announced. The returned action is invoked
 			// here.
 			if (e.NewWorkroom != null)
 				((ViewSelectionSetter)SelectionSetter).SetSelectedInternal(e.NewWorkroom, e.NewWorkroom.ViewSelector.SelectedView, e.NewWorkroom.ViewSelector.SelectedViewItem,
-				SelectionChangeFlags.WorkroomSelectionChanged, SelectionSetterLevel.Application, true);
+				SelectionChangeFlags.WorkroomSelectionChanged, SelectionSetterLevel.Application, true)?.Invoke(null, false);
 		}
 
 		#endregion
