@@ -48,9 +48,9 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
                 HashSet<IWorkSpaceItem> list;
                 if (view != null && _viewsToWorkSpaces.TryGetValue(view, out list))
                 {
-                    // Hands out the live set, not a copy, so callers must not enumerate it while
-                    // the map can change.
-                    return list.AsEnumerable();
+                    // Hands out a copy taken under the lock, so callers may enumerate it while
+                    // the map changes.
+                    return list.ToList();
                 }
                 return Enumerable.Empty<IWorkSpaceItem>();
             }
@@ -64,12 +64,11 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
                 e.MainWindowManager.WorkroomController.WorkroomRemoved += WorkroomController_WorkroomRemoved;
                 _windowManagers.Add(e.MainWindowManager);
 
-                // Main-window workrooms that exist at creation are mapped by attached view only
-                // and get no selection or attached-view subscriptions here; only workrooms added
-                // later are subscribed.
+                // Main-window workrooms that exist at creation are mapped and subscribed like
+                // workrooms added later.
                 foreach (var target in e.MainWindowManager.WorkroomController.Workrooms)
                 {
-                    AddWorkSpaceItemView(target.WorkSpaceItem, target.WorkSpaceItem.AttachedView);
+                    AddWorkroom(target);
                 }
             }
         }
@@ -161,12 +160,25 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
         {
             lock (_lock)
             {
-                // A new workroom is mapped by its attached view only; when that is null nothing is
-                // added until a selection or attach event arrives.
-                AddWorkSpaceItemView(e.AddedWorkroom.WorkSpaceItem, e.AddedWorkroom.WorkSpaceItem.AttachedView);
-                e.AddedWorkroom.ViewSelector.SelectedViewChanged += ViewSelector_SelectedViewChanged;
-                e.AddedWorkroom.WorkSpaceItem.AttachedViewChangedEvent += WorkSpaceItem_AttachedViewChangedEvent;
+                AddWorkroom(e.AddedWorkroom);
             }
+        }
+
+        /// <summary>
+        /// A workroom is mapped by its attached view; when that is null the selected view is used.
+        /// </summary>
+        private void AddWorkroom(Workroom.IWorkroom workroom)
+        {
+            if (workroom.WorkSpaceItem.AttachedView != null)
+            {
+                AddWorkSpaceItemView(workroom.WorkSpaceItem, workroom.WorkSpaceItem.AttachedView);
+            }
+            else
+            {
+                AddWorkSpaceItemView(workroom.WorkSpaceItem, workroom.ViewSelector.SelectedView);
+            }
+            workroom.ViewSelector.SelectedViewChanged += ViewSelector_SelectedViewChanged;
+            workroom.WorkSpaceItem.AttachedViewChangedEvent += WorkSpaceItem_AttachedViewChangedEvent;
         }
 
         private void WorkroomController_WorkroomRemoved(object sender, WorkroomRemovedEventArgs e)
@@ -175,21 +187,30 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkSpace
             {
                 e.RemovedWorkroom.ViewSelector.SelectedViewChanged -= ViewSelector_SelectedViewChanged;
                 e.RemovedWorkroom.WorkSpaceItem.AttachedViewChangedEvent -= WorkSpaceItem_AttachedViewChangedEvent;
-                // Removes by attached view only; an entry added through the selected view stays in
-                // the map.
-                RemoveWorkSpaceItemView(e.RemovedWorkroom.WorkSpaceItem, e.RemovedWorkroom.WorkSpaceItem.AttachedView);
+                // Removes by attached view, falling back to the selected view as when added.
+                if (e.RemovedWorkroom.WorkSpaceItem.AttachedView != null)
+                {
+                    RemoveWorkSpaceItemView(e.RemovedWorkroom.WorkSpaceItem, e.RemovedWorkroom.WorkSpaceItem.AttachedView);
+                }
+                else
+                {
+                    RemoveWorkSpaceItemView(e.RemovedWorkroom.WorkSpaceItem, e.RemovedWorkroom.ViewSelector.SelectedView);
+                }
             }
         }
 
         /// <summary>
-        /// This does not take the lock, unlike the other handlers. The cast assumes the sender is
+        /// This takes the lock, like the other handlers. The cast assumes the sender is
         /// always a WorkroomViewSelector and throws otherwise.
         /// </summary>
         private void ViewSelector_SelectedViewChanged(object sender, SelectedViewChangedEventArgs e)
         {
-            var viewSelector = (ViewSelection.WorkroomViewSelector)sender;
-            IWorkSpaceItem workSpaceItem = viewSelector.Host.WorkSpaceItem;
-            ReplaceWorkSpaceItemView(workSpaceItem, e.OldView, viewSelector.SelectedView);
+            lock (_lock)
+            {
+                var viewSelector = (ViewSelection.WorkroomViewSelector)sender;
+                IWorkSpaceItem workSpaceItem = viewSelector.Host.WorkSpaceItem;
+                ReplaceWorkSpaceItemView(workSpaceItem, e.OldView, viewSelector.SelectedView);
+            }
         }
 
         private void WorkSpaceItem_AttachedViewChangedEvent(object sender, AttachedViewChangedEventArgs e)
