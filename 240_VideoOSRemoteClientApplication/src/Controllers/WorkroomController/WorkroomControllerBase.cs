@@ -546,10 +546,11 @@ namespace VideoOS.RemoteClient.Application.Controllers.WorkroomController
                 {
                     // The unselected workrooms go through RemoveWorkroom, so each one raises
                     // WorkroomRemoved and is closed and disposed. Removal stops once one enabled
-                    // workroom is left, and the remaining ones are dropped by Clear below.
-                    if (!ReferenceEquals(item, _selectedWorkroom))
+                    // workroom is left, and the remaining unselected ones are closed and disposed here.
+                    if (!ReferenceEquals(item, _selectedWorkroom) && !RemoveWorkroom(item))
                     {
-                        RemoveWorkroom(item);
+                        item.Close();
+                        item.Dispose();
                     }
                 }
 
