@@ -2109,9 +2109,10 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
                         {
                             // Assuming that this is local event group - needs to be updated to find the right external server - needs recursive tree lookup.
                             Item item = LookupItem(new FQID(ServerIdFactory.Create("XP",  "localhost", 80, eventInfo.ServerId), FolderType.No, Kind.Server));
-                            // The item from LookupItem is dereferenced without a null test. For
-                            // this step to complete, the Kind.Server branch of LookupItem must
-                            // produce an item for eventInfo.ServerId.
+                            // When the Kind.Server branch of LookupItem produces no item for
+                            // eventInfo.ServerId, no event item is built and null is returned.
+                            if (item == null)
+                                return null;
                             return new DeviceItem(item.FQID.ServerId, eventInfo.EventTypeId, eventInfo.Name, Kind.TriggerEvent, null, null, (Device)null);
                         }
                     }
