@@ -2364,7 +2364,7 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 					new DriverResponseData()
 					{
 						Response = null,
-						SyncObject = data?.SyncObject,
+						SyncObject = (message.Data as DriverCommandData)?.SyncObject,
 						Success = false,
 						ErrorText = "Incorrect arguments"
 					}));
@@ -2532,13 +2532,13 @@ namespace VideoOS.RemoteClient.Application.DRARIVEL.Manager
 			if (viewItem is CameraViewItem && _controllerManager.ApplicationController.SystemInformation != null)
 			{
 				// Determine Camera selected for current viewitem
-				cameraId = ((CameraViewItem)ViewSelection.SelectedViewItem).CameraId;
+				cameraId = ((CameraViewItem)viewItem).CameraId;
 
 				// The item's own camera wins. The default camera is used only when no camera is
 				// set.
 				if (cameraId == Guid.Empty)
 				{
-					cameraId = ((CameraViewItem)ViewSelection.SelectedViewItem).DefaultCameraId;
+					cameraId = ((CameraViewItem)viewItem).DefaultCameraId;
 				}
 			}
 
