@@ -12,7 +12,7 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
     {
         private int _logoImageListCounter = 0;
         private ArrayList _logoImages = new ArrayList();
-        private int _gridSize = 1;
+        private int _gridSize = 3;
         private bool _isRefreshing = true;
         private bool _maximizeOnDoubleClick = true;
         /// <summary>
@@ -890,8 +890,8 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
 
             /// <summary>
             /// The item is tied to this view and gets its click and double-click wired for
-            /// selection and maximizing. Credentials are copied only when the item has none of its
-            /// own.
+            /// selection and maximizing. Credentials and the port are copied only when the item has
+            /// none of its own.
             /// </summary>
             public IMatrixViewItem Add(IMatrixViewItem viewItem)
             {
@@ -910,6 +910,8 @@ namespace VideoOS.Central.ClientControl.Controls.Playback
                         internalView.UserName = _matrixView.ImageViews.UserName;
                     if (internalView.Password == null)
                         internalView.Password = _matrixView.ImageViews.Password;
+                    if (internalView.EnginePort == 80)
+                        internalView.EnginePort = _matrixView.ImageViews.EnginePort;
                     internalView.ImageReceived += _matrixView.ImageViews.imageView_ImageReceived;
                     internalView.ConnectResponseReceived += _matrixView.ImageViews.imageView_ConnectResponseReceived;
                     internalView.OnClickPressed += _matrixView.ImageViews.imageView_OnClickPressed;
