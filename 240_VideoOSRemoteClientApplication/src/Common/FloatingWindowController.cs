@@ -203,6 +203,7 @@ namespace VideoOS.RemoteClient.Application.Common
             }
             _previewState = PreviewState.Opening;
             _timerOpenPreview.Interval = new TimeSpan(0, 0, 0, 0, CurrentPersistMode == PersistMode.Persisted ? StartupDelayPersisted : StartupDelayNotPersisted);
+            _timerOpenPreview.Tick -= TimerOpenPreview_Tick;
             _timerOpenPreview.Tick += TimerOpenPreview_Tick;
             _timerOpenPreview.Start();
         }
@@ -277,6 +278,7 @@ namespace VideoOS.RemoteClient.Application.Common
                 if (_timerClosePreview != null)
                 {
                     // preview window would go away otherwise
+                    _timerClosePreview.Tick -= _timerClosePreview_Tick;
                     _timerClosePreview.Tick += _timerClosePreview_Tick;
                 }
                 try
