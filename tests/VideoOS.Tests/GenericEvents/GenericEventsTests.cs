@@ -129,6 +129,11 @@ namespace VideoOS.Tests.GenericEvents
                     Send(client, "door closed\r\n");
                     Assert.EndsWith(",11,0", reader.ReadLine());
                     Assert.DoesNotContain(host.Messages, m => m.MessageId == MessageId.Control.TriggerCommand);
+
+                    // Two records in one write are two records.
+                    Send(client, "door forced\r\ndoor closed\r\n");
+                    Assert.EndsWith(",11,1,Door forced", reader.ReadLine());
+                    Assert.EndsWith(",11,0", reader.ReadLine());
                 }
             }
             finally
