@@ -277,7 +277,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration
             if (Encrypted)
             {
                 var encoding = new UTF8Encoding();
-                PBE pbe = new PBE(encoding.GetBytes(InternalConfig.C2GB374C506ED3));
+                PBE pbe = new PBE(encoding.GetBytes(InternalConfig.CredentialsEncryptionKey));
                 UserName = pbe.GetDecryptedValue(UserName);
                 Password = pbe.GetDecryptedValue(Password);
             }
@@ -301,7 +301,7 @@ namespace VideoOS.Mobile.Server.Service.Configuration
             {
                 if (Encrypted)
                 {
-                    PBE pbe = new PBE(new UTF8Encoding().GetBytes(InternalConfig.C2GB374C506ED3));
+                    PBE pbe = new PBE(new UTF8Encoding().GetBytes(InternalConfig.CredentialsEncryptionKey));
                     userName = pbe.GetEncryptedValue(UserName);
                     password = pbe.GetEncryptedValue(Password);
                 }

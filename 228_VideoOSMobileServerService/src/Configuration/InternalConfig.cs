@@ -32,10 +32,10 @@ namespace VideoOS.Mobile.Server.Service.Configuration
         public static InternalConfig Config => Instance;
 
         /// <summary>
-        /// The key the configuration file's encrypted credentials are written with. The first commit holds no value
+        /// The key the configuration file's encrypted credentials are written with. The source holds no value
         /// for it (its other keys are placeholders too): a placeholder in their style.
         /// </summary>
-        internal const string C2GB374C506ED3 = "<CREDENTIALS_KEY_PLACEHOLDER>";
+        internal const string CredentialsEncryptionKey = "<CREDENTIALS_KEY_PLACEHOLDER>";
 
         /// <summary>
         /// The mobile server's own login to the VMS, once it has logged in.

@@ -25,7 +25,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
     /// </summary>
     internal class ServerConnector
     {
-        public const string F22B2E2D793075 = "PLACEHOLDER_ENCRYPTION_KEY";
+        public const string ServiceDataEncryptionKey = "PLACEHOLDER_ENCRYPTION_KEY";
 
         private static StateChanger<ServerConnectionStatus> _serverConnectionStatus = new StateChanger<ServerConnectionStatus>(
             ServerConnectionStatus.NotAvailable);
@@ -121,7 +121,7 @@ namespace VideoOS.Mobile.Administrator.Admin.Mobile
                 state = UpdateState.ServiceDataParsed;
 
 
-                PBE pbe = new PBE(Encoding.UTF8.GetBytes(F22B2E2D793075));
+                PBE pbe = new PBE(Encoding.UTF8.GetBytes(ServiceDataEncryptionKey));
                 serverData.S = pbe.GetDecryptedValue(serverData.S);
                 serverData.T = pbe.GetDecryptedValue(serverData.T);
 
