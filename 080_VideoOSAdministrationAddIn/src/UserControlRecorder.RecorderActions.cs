@@ -283,7 +283,7 @@ namespace VideoOS.Administration.AddIn
 
                     List<Guid> ids = new List<Guid>();
 
-                    foreach (IPHardware hardware in ((Recorder)c).Hardware)
+                    foreach (IPHardware hardware in c.Hardware)
                     {
                         ids.Add(hardware.ID);
                     }
@@ -301,7 +301,7 @@ namespace VideoOS.Administration.AddIn
                         // AcceptChanges, then switched back on. HandleActionRemoveRecorder uses
                         // the same off, change, accept, on order.
                         StaticApp.App.ServerConfigurationManager.ConfigurationManager.UseDynamicLoad = false;
-                        ((Recorder)c).Hardware.Clear();
+                        c.Hardware.Clear();
                         StaticApp.App.ServerConfigurationManager.ConfigurationManager.AcceptChanges();
                         StaticApp.App.ServerConfigurationManager.ConfigurationManager.UseDynamicLoad = true;
 
