@@ -380,8 +380,7 @@ namespace VideoOS.Administration.AddIn
             // A direct match is returned before any group lookup, because the group lookup reads
             // from the server.
             if (directUser != null) return directUser;
-            var group = GetGroupWithAccountAsMember(containedUserName, groupIdentities, users);
-            return group;
+            return GetGroupWithAccountAsMember(containedUserName, groupIdentities, users);
         }
 
         private bool ShowMessageIfRemovingServiceUser(Identity[] groupIdentities, IEnumerable<UltraListViewItem> notSelectedItems)
