@@ -266,12 +266,12 @@ namespace VideoOS.Administration.AddIn
 
             // Precondition: the first selected node carries a RecorderInfoTree tag. The direct
             // cast throws for any other tag.
-            Recorder c = ((RecorderInfoTree)recorderTreeAndFilter.Tree.SelectedNodes[0].Tag).Recorder;
+            Recorder recorder = ((RecorderInfoTree)recorderTreeAndFilter.Tree.SelectedNodes[0].Tag).Recorder;
 
 
 
             string confirmationMsg = string.Format(CultureInfo.CurrentCulture,
-                AddInResources.MsgBoxRemoveAllHardware, c.Name);
+                AddInResources.MsgBoxRemoveAllHardware, recorder.Name);
 
             // Button2 is the default, so pressing Enter answers No.
             if (DialogResult.Yes == VideoOS.Common.Controls.Utils.ShowMessageYesNoButtons(OemResources.Instance.Manager.ApplicationName, confirmationMsg, MessageBoxDefaultButton.Button2, this))
@@ -279,11 +279,11 @@ namespace VideoOS.Administration.AddIn
                 {
                     Cursor = Cursors.WaitCursor;
 
-                    recorderTreeAndFilter.Tree.SelectNode(c.ID);  // just make sure parent node is selected whereever focus has been
+                    recorderTreeAndFilter.Tree.SelectNode(recorder.ID);  // just make sure parent node is selected whereever focus has been
 
                     List<Guid> ids = new List<Guid>();
 
-                    foreach (IPHardware hardware in c.Hardware)
+                    foreach (IPHardware hardware in recorder.Hardware)
                     {
                         ids.Add(hardware.ID);
                     }
@@ -295,19 +295,19 @@ namespace VideoOS.Administration.AddIn
                     // untouched, and the recorder node is still reselected.
                     if (StaticApp.App.ServerConfigurationManager.ExecuteDeleteConfigurationItem(ids.ToArray(),
                         Common.Integration.Configuration.ConfigurationManager.HardwareDataTable.ToString(),
-                        new Guid[] { c.ID }))
+                        new Guid[] { recorder.ID }))
                     {
                         // Dynamic loading is switched off around the local clear and
                         // AcceptChanges, then switched back on. HandleActionRemoveRecorder uses
                         // the same off, change, accept, on order.
                         StaticApp.App.ServerConfigurationManager.ConfigurationManager.UseDynamicLoad = false;
-                        c.Hardware.Clear();
+                        recorder.Hardware.Clear();
                         StaticApp.App.ServerConfigurationManager.ConfigurationManager.AcceptChanges();
                         StaticApp.App.ServerConfigurationManager.ConfigurationManager.UseDynamicLoad = true;
 
                         // BeginUpdate and EndUpdate batch the node removal into one repaint.
                         recorderTreeAndFilter.Tree.BeginUpdate();
-                        recorderTreeAndFilter.Tree.RemoveChildNodesByKey(c.ID);
+                        recorderTreeAndFilter.Tree.RemoveChildNodesByKey(recorder.ID);
                         recorderTreeAndFilter.Tree.EndUpdate();
 
                         // The recorder has no hardware left, so nothing stored can be reselected.
@@ -316,7 +316,7 @@ namespace VideoOS.Administration.AddIn
                         _selectedRecorderID = Guid.Empty;
                     }
 
-                    recorderTreeAndFilter.Tree.SelectNode(c.ID);  // just make sure parent node is selected whereever focus has been
+                    recorderTreeAndFilter.Tree.SelectNode(recorder.ID);  // just make sure parent node is selected whereever focus has been
                 }
                 finally
                 {

@@ -30,10 +30,10 @@ namespace VideoOS.Administration.AddIn
 				string key = (string)item.Key;
 				UltraTreeNode node = (UltraTreeNode)item.Value;
 				dataView.RowFilter = string.Format(CultureInfo.InvariantCulture, "IDRole='{0}' AND SecurityAttributeID='{1}'", roleId, key);
-				int num = 0;
+				int matchCount = 0;
 				// Every matching row adds one, so two rows for the same view count twice and can
 				// push the count past the number of views.
-				foreach (DataRowView item2 in dataView)
+				foreach (DataRowView permissionRow in dataView)
 				{
 					if (matrixViews != null)
 					{
@@ -41,18 +41,18 @@ namespace VideoOS.Administration.AddIn
 						{
 							// IDMatrix must hold a Guid string, otherwise new Guid throws
 							// FormatException.
-							if (matrixView.IDMatrix == new Guid(item2["IDMatrix"].ToString()))
+							if (matrixView.IDMatrix == new Guid(permissionRow["IDMatrix"].ToString()))
 							{
-								num++;
+								matchCount++;
 							}
 						}
 					}
 				}
-				if (matrixViews != null && matrixViews.Count == num)
+				if (matrixViews != null && matrixViews.Count == matchCount)
 				{
 					node.CheckedState = CheckState.Checked;
 				}
-				else if (num == 0)
+				else if (matchCount == 0)
 				{
 					node.CheckedState = CheckState.Unchecked;
 				}
