@@ -1802,7 +1802,7 @@ namespace VideoOS.Administration.AddIn
             _UnpinnedTabAreaLeft_Pane.ChildPaneStyle = Infragistics.Win.UltraWinDock.ChildPaneStyle.HorizontalSplit;
             _UnpinnedTabAreaLeft_Pane.DockedBefore = new System.Guid("8890cd8c-e444-4d05-a9a9-7f902c2c6df9");
             _DockableControlPaneUserIit.Control = this.GridRoles;
-            _DockableControlPaneUserIit.OriginalControlBounds = new System.Drawing.Rectangle(IconIdWindowsUser, 24, 240, 288);
+            _DockableControlPaneUserIit.OriginalControlBounds = new System.Drawing.Rectangle(16, 24, 240, 288);
             _DockableControlPaneUserIit.Settings.AllowClose = Infragistics.Win.DefaultableBoolean.False;
             _DockableControlPaneUserIit.Size = new System.Drawing.Size(100, 100);
             resources.ApplyResources(_DockableControlPaneUserIit, "dockableControlPane1");
