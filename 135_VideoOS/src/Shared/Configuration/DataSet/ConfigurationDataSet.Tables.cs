@@ -3,7 +3,7 @@ namespace VideoOS.Shared.Configuration.DataSet {
 
     // The typed tables, rows, row change events and their handlers of ConfigurationDataSet that the
     // other ConfigurationDataSet files name, in the form of RecordersDataTable
-    // (ConfigurationDataSet.3.cs): the columns are those that the rows, ConfigurationDataSetNames
+    // (ConfigurationDataSet.Schema.cs): the columns are those that the rows, ConfigurationDataSetNames
     // and the configuration code read.
     public partial class ConfigurationDataSet {
 
