@@ -804,8 +804,7 @@ namespace VideoOS.Common.CommandApi
                 }
                 // Only the Instance of the service info is sent to the server. Other fields of
                 // serviceInfo do not affect the lookup.
-                var data = _serviceRegistrationService.GetServiceData(serviceInfo.Instance);
-                return data;
+                return _serviceRegistrationService.GetServiceData(serviceInfo.Instance);
             }
             catch (Exception exception)
             {

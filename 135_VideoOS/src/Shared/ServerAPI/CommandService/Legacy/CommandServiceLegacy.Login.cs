@@ -688,8 +688,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
         public virtual List<ViewLayoutData> GetViewLayouts()
         {
             // Only the predefined layouts are returned here.
-            List<ViewLayoutData> ret = ViewLayoutHelper.CreatePredefinedViewLayoutData();
-            return ret;
+            return ViewLayoutHelper.CreatePredefinedViewLayoutData();
         }
 
         /// <summary>

@@ -865,8 +865,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
             if (serviceInfo == null)
                 throw new ArgumentNullException(nameof(serviceInfo), "serviceInfo cannot be null");
 
-            var value = await _serviceRegistrationService.GetServiceDataAsync(serviceInfo.Instance, cancellationToken);
-            return value;
+            return await _serviceRegistrationService.GetServiceDataAsync(serviceInfo.Instance, cancellationToken);
         }
 
         /// <summary>
