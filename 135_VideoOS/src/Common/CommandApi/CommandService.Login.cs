@@ -737,7 +737,7 @@ namespace VideoOS.Common.CommandApi
                             if (IsSlaveServer)
                             {
                                 if (_tokenExpireTimer != null)
-                                    _tokenExpireTimer.Change(_reloginIntervalSlaves, -1);
+                                    _tokenExpireTimer.Change(_reloginIntervalSlaves, Timeout.Infinite);
                             }
                             else
                                 FireRestartEvent(0);
@@ -793,11 +793,11 @@ namespace VideoOS.Common.CommandApi
                             // renewal is tried after that delay.
                             if (IsSlaveServer)
                             {
-                                // The period of -1 makes the timer fire once. Each renewal decides
+                                // The period of Timeout.Infinite makes the timer fire once. Each renewal decides
                                 // afresh when the next attempt happens, and attempts never overlap
                                 // through a periodic tick.
                                 if (_tokenExpireTimer != null)
-                                    _tokenExpireTimer.Change(_reloginIntervalSlaves, -1);
+                                    _tokenExpireTimer.Change(_reloginIntervalSlaves, Timeout.Infinite);
                             }
                             else
                                 FireRestartEvent(0);
@@ -812,7 +812,7 @@ namespace VideoOS.Common.CommandApi
                     // retried once after the no-server interval. The retry goes through the same
                     // callback, so failures keep rescheduling until one succeeds.
                     if (_tokenExpireTimer != null)
-                        _tokenExpireTimer.Change(_reloginIntervalNoServer, -1);
+                        _tokenExpireTimer.Change(_reloginIntervalNoServer, Timeout.Infinite);
                 }
                 else
                 {

@@ -64,10 +64,10 @@ namespace VideoOS.Common.CommandApi
                     // If this is the official login and token disappear, we need to figure out what went wrong
                     if (_tokenExpireTimer != null)
                     {
-                        // A due time of -1 for the period means the timer fires once, after
+                        // A period of Timeout.Infinite means the timer fires once, after
                         // _reloginIntervalSlaves, and does not repeat. The next successful login
                         // arms it again.
-                        _tokenExpireTimer.Change(_reloginIntervalSlaves, -1);
+                        _tokenExpireTimer.Change(_reloginIntervalSlaves, System.Threading.Timeout.Infinite);
                     }
                 }
                 else
@@ -94,9 +94,9 @@ namespace VideoOS.Common.CommandApi
                 // 480,000, so renewal happens after 540,000 ms. A short lifetime drives the
                 // fixed-margin candidate down, so the percentage then wins.
                 var waittime3 = waittime > waittime2 ? waittime : waittime2;
-                // A period of -1L makes this a one-shot timer. Each completed login reschedules it
+                // A period of Timeout.Infinite makes this a one-shot timer. Each completed login reschedules it
                 // exactly once.
-                if (_tokenExpireTimer != null) { _tokenExpireTimer.Change(waittime3, -1L); }
+                if (_tokenExpireTimer != null) { _tokenExpireTimer.Change(waittime3, System.Threading.Timeout.Infinite); }
             }
 
             // The login info is swapped under _loginInfoLock so that other threads reading it
@@ -170,9 +170,9 @@ namespace VideoOS.Common.CommandApi
         /// </summary>
         public virtual void Logout()
         {
-            // Due time and period of -1 disable the timer, so no renewal can fire while or after
+            // Due time and period of Timeout.Infinite disable the timer, so no renewal can fire while or after
             // the session is torn down.
-            if (_tokenExpireTimer != null) _tokenExpireTimer.Change(-1, -1);
+            if (_tokenExpireTimer != null) _tokenExpireTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
             try
             {
                 // The server is told about the logout only if a login completed. Local state below
@@ -202,7 +202,7 @@ namespace VideoOS.Common.CommandApi
         {
             // This only stops the renewal timer. The session and token stay valid until they
             // expire or Logout is called.
-            if (_tokenExpireTimer != null) _tokenExpireTimer.Change(-1, -1);
+            if (_tokenExpireTimer != null) _tokenExpireTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
         }
 
         #endregion Login/Logout

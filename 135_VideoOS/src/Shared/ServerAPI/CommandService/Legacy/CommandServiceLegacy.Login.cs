@@ -437,7 +437,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
                 Logger.LogError(exc, "Re-login failed");
                 if (_tokenExpireTimer != null)
                 {
-                    _tokenExpireTimer.Change(_reloginIntervalNoServer, -1);
+                    _tokenExpireTimer.Change(_reloginIntervalNoServer, Timeout.Infinite);
                 }
             }
         }
@@ -503,13 +503,13 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
             catch (Exception exc)
             {
                 // A failed relogin is not reported to listeners. The timer is re-armed once, as a
-                // one-shot with period -1, to retry after _reloginIntervalNoServer ms.
+                // one-shot with period Timeout.Infinite, to retry after _reloginIntervalNoServer ms.
                 if (e.UserState is string && (string)e.UserState == ASYNC_RELOGIN_USERSTATE)
                 {
                     Trace.WriteLine(string.Format(CultureInfo.InvariantCulture, "Relogin failed. Waiting {0} seconds before retrying..", _reloginIntervalNoServer / 1000));
                     if (_tokenExpireTimer != null)
                     {
-                        _tokenExpireTimer.Change(_reloginIntervalNoServer, -1);
+                        _tokenExpireTimer.Change(_reloginIntervalNoServer, Timeout.Infinite);
                     }
                 }
                 else
@@ -540,7 +540,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
                 {
                     if (_tokenExpireTimer != null)
                     {
-                        _tokenExpireTimer.Change(_reloginIntervalSlaves, -1);
+                        _tokenExpireTimer.Change(_reloginIntervalSlaves, Timeout.Infinite);
                     }
                 }
                 else
@@ -569,9 +569,9 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
                 if (_tokenExpireTimer != null)
                 {
                     // Timer.Change with long values throws ArgumentOutOfRangeException above
-                    // 4294967294 ms, so very long lifetimes are capped. A period of -1 makes the
+                    // 4294967294 ms, so very long lifetimes are capped. A period of Timeout.Infinite makes the
                     // timer one-shot, and each login re-arms it.
-                    _tokenExpireTimer.Change(Math.Min(4294967294, timeout), -1);    // 49.7 Days is the limit for the timer
+                    _tokenExpireTimer.Change(Math.Min(4294967294, timeout), Timeout.Infinite);    // 49.7 Days is the limit for the timer
                 }
             }
 
@@ -625,7 +625,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
             {
                 // The refresh timer is stopped first so a relogin cannot run during or after
                 // logout.
-                _tokenExpireTimer.Change(-1, -1);
+                _tokenExpireTimer.Change(Timeout.Infinite, Timeout.Infinite);
             }
             try
             {
@@ -654,7 +654,7 @@ namespace VideoOS.Shared.ServerAPI.CommandService.Legacy
         {
             if (_tokenExpireTimer != null)
             {
-                _tokenExpireTimer.Change(-1, -1);
+                _tokenExpireTimer.Change(Timeout.Infinite, Timeout.Infinite);
             }
         }
 
