@@ -19,34 +19,26 @@ namespace VideoOS.EventServer.Communication.AccessControl
         /// </summary>
         public async Task<AggregationResult<ServerId, CancelFetchAccessControlSystemConfigurationResp>> AggregateCancelFetchAccessControlSystemConfigurationAsync(IEnumerable<ServerId> serverIds, CancelFetchAccessControlSystemConfigurationParams parameters)
         {
-            var serverResponses = await AggregationHelper.AggregateAsync(serverIds, (serverId) => GetClient(serverId).CancelFetchAccessControlSystemConfigurationAsync(parameters)).ConfigureAwait(false);
-
-            return serverResponses;
+            return await AggregationHelper.AggregateAsync(serverIds, (serverId) => GetClient(serverId).CancelFetchAccessControlSystemConfigurationAsync(parameters)).ConfigureAwait(false);
         }
 
         public async Task<AggregationResult<ServerId, GetAccessControlSystemConfigurationResp>> AggregateGetAccessControlSystemConfigurationAsync(IEnumerable<ServerId> serverIds, GetAccessControlSystemConfigurationParams parameters)
         {
-            var serverResponses = await AggregationHelper.AggregateAsync(serverIds, (serverId) => GetClient(serverId).GetAccessControlSystemConfigurationAsync(parameters)).ConfigureAwait(false);
-
-            return serverResponses;
+            return await AggregationHelper.AggregateAsync(serverIds, (serverId) => GetClient(serverId).GetAccessControlSystemConfigurationAsync(parameters)).ConfigureAwait(false);
         }
 
         public async Task<AggregationResult<ServerId, SetAccessControlSystemConfigurationResp>> AggregateSetAccessControlSystemConfigurationAsync(IEnumerable<ServerId> serverIds, SetAccessControlSystemConfigurationParams parameters)
         {
             // The same configuration is sent to every server in serverIds, so a partial failure
             // leaves servers with different configurations; the result shows which ones took it.
-            var serverResponses = await AggregationHelper.AggregateAsync(serverIds, (serverId) => GetClient(serverId).SetAccessControlSystemConfigurationAsync(parameters)).ConfigureAwait(false);
-
-            return serverResponses;
+            return await AggregationHelper.AggregateAsync(serverIds, (serverId) => GetClient(serverId).SetAccessControlSystemConfigurationAsync(parameters)).ConfigureAwait(false);
         }
 
         public async Task<AggregationResult<ServerId, DeleteAccessControlSystemResp>> AggregateDeleteAccessControlSystemAsync(IEnumerable<ServerId> serverIds, DeleteAccessControlSystemParams parameters)
         {
             // Deletion is likewise attempted on every listed server independently; one server
             // failing does not keep the others from deleting.
-            var serverResponses = await AggregationHelper.AggregateAsync(serverIds, (serverId) => GetClient(serverId).DeleteAccessControlSystemAsync(parameters)).ConfigureAwait(false);
-
-            return serverResponses;
+            return await AggregationHelper.AggregateAsync(serverIds, (serverId) => GetClient(serverId).DeleteAccessControlSystemAsync(parameters)).ConfigureAwait(false);
         }
 
     }

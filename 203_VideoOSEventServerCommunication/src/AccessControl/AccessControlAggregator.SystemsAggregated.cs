@@ -29,10 +29,8 @@ namespace VideoOS.EventServer.Communication.AccessControl
 
             // ConfigureAwait(false) lets the continuation run on any thread instead of the
             // captured context, which avoids deadlocks when a caller blocks on the returned task.
-            var result = await AggregationHelper.AggregateAsync(serverIds, serverId =>
+            return await AggregationHelper.AggregateAsync(serverIds, serverId =>
                 this.GetClient(serverId).GetAccessControlSystemConfigurationAsync(parameters)).ConfigureAwait(false);
-
-            return result;
         }
 
         /// <summary>
@@ -44,10 +42,8 @@ namespace VideoOS.EventServer.Communication.AccessControl
         {
             AccessControlAggregator.CheckAtMostOneServer(serverIds);
 
-            var result = await AggregationHelper.AggregateAsync(serverIds, serverId =>
+            return await AggregationHelper.AggregateAsync(serverIds, serverId =>
                 this.GetClient(serverId).SetAccessControlSystemConfigurationAsync(parameters)).ConfigureAwait(false);
-
-            return result;
         }
 
         /// <summary>
@@ -59,10 +55,8 @@ namespace VideoOS.EventServer.Communication.AccessControl
         {
             AccessControlAggregator.CheckAtMostOneServer(serverIds);
 
-            var result = await AggregationHelper.AggregateAsync(serverIds, serverId =>
+            return await AggregationHelper.AggregateAsync(serverIds, serverId =>
                 this.GetClient(serverId).DeleteAccessControlSystemAsync(parameters)).ConfigureAwait(false);
-
-            return result;
         }
 
         public async Task<AggregationResult<ServerId, CreateAccessControlSystemResp>> CreateAccessControlSystemAggregatedAsync(CreateAccessControlSystemParams
@@ -70,10 +64,8 @@ namespace VideoOS.EventServer.Communication.AccessControl
         {
             AccessControlAggregator.CheckAtMostOneServer(serverIds);
 
-            var result = await AggregationHelper.AggregateAsync(serverIds, serverId =>
+            return await AggregationHelper.AggregateAsync(serverIds, serverId =>
                 this.GetClient(serverId).CreateAccessControlSystemAsync(parameters)).ConfigureAwait(false);
-
-            return result;
         }
 
         /// <summary>
@@ -85,10 +77,8 @@ namespace VideoOS.EventServer.Communication.AccessControl
         {
             AccessControlAggregator.CheckAtMostOneServer(serverIds);
 
-            var result = await AggregationHelper.AggregateAsync(serverIds, serverId =>
+            return await AggregationHelper.AggregateAsync(serverIds, serverId =>
                 this.GetClient(serverId).StartFetchAccessControlSystemConfigurationAsync(parameters)).ConfigureAwait(false);
-
-            return result;
         }
 
         public async Task<AggregationResult<ServerId, CancelFetchAccessControlSystemConfigurationResp>> CancelFetchAccessControlSystemConfigurationAggregatedAsync(CancelFetchAccessControlSystemConfigurationParams
@@ -96,10 +86,8 @@ namespace VideoOS.EventServer.Communication.AccessControl
         {
             AccessControlAggregator.CheckAtMostOneServer(serverIds);
 
-            var result = await AggregationHelper.AggregateAsync(serverIds, serverId =>
+            return await AggregationHelper.AggregateAsync(serverIds, serverId =>
                 this.GetClient(serverId).CancelFetchAccessControlSystemConfigurationAsync(parameters)).ConfigureAwait(false);
-
-            return result;
         }
 
         #endregion
