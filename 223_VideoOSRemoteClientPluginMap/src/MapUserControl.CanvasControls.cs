@@ -469,8 +469,7 @@ namespace VideoOS.RemoteClient.Plugin.Map
         }
         internal Cursor SelectionCursor()
         {
-            Cursor c = Constants.LoadCursor(@"Hand.cur");
-            return c;
+            return Constants.LoadCursor(@"Hand.cur");
         }
         /// <summary>
         /// Maps an element type to its control style. Camera-like and device types get move, resize
