@@ -1,4 +1,4 @@
-// Namespaces that FormMain.4.cs imports but from which it uses no type; they stand nowhere in this
+// Namespaces that FormMain.SiteHierarchy.cs imports but from which it uses no type; they stand nowhere in this
 // source (other versions of the client kept its subjects, site details panels and management
 // objects there). Declared here so that the using directives resolve.
 namespace VideoOS.Administration.Class { }
