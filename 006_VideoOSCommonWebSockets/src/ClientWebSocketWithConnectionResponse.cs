@@ -265,7 +265,7 @@ namespace VideoOS.Common.WebSockets
             {
                 if (disposing)
                 {
-                    ((IDisposable)ConnectionResponse)?.Dispose();
+                    ConnectionResponse?.Dispose();
                 }
                 base.Dispose(disposing);
             }
