@@ -42,9 +42,9 @@ namespace VideoOS.RemoteClient.GisMapData.Handlers.LayerFeatures
         protected override void UpdateLayerFeatures(ILayerFeatures layerFeatures)
         {
             // The cast holds because CanHandle has already required InputLayerFeatures.
-            var iLayerFeatures = (InputLayerFeatures)layerFeatures;
-            DeviceMapItemLayer.IsInputTitleVisible = iLayerFeatures.IsInputTitleVisible;
-            DeviceMapItemLayer.IsInputBackgroundDiskVisible = iLayerFeatures.IsInputBackgroundDiskVisible;
+            var inputLayerFeatures = (InputLayerFeatures)layerFeatures;
+            DeviceMapItemLayer.IsInputTitleVisible = inputLayerFeatures.IsInputTitleVisible;
+            DeviceMapItemLayer.IsInputBackgroundDiskVisible = inputLayerFeatures.IsInputBackgroundDiskVisible;
         }
     }
 }

@@ -42,9 +42,9 @@ namespace VideoOS.RemoteClient.GisMapData.Handlers.LayerFeatures
         protected override void UpdateLayerFeatures(ILayerFeatures layerFeatures)
         {
             // The cast holds because CanHandle has already required MicrophoneLayerFeatures.
-            var iLayerFeatures = (MicrophoneLayerFeatures)layerFeatures;
-            DeviceMapItemLayer.IsMicrophoneTitleVisible = iLayerFeatures.IsMicrophoneTitleVisible;
-            DeviceMapItemLayer.IsMicrophoneBackgroundDiskVisible = iLayerFeatures.IsMicrophoneBackgroundDiskVisible;
+            var microphoneLayerFeatures = (MicrophoneLayerFeatures)layerFeatures;
+            DeviceMapItemLayer.IsMicrophoneTitleVisible = microphoneLayerFeatures.IsMicrophoneTitleVisible;
+            DeviceMapItemLayer.IsMicrophoneBackgroundDiskVisible = microphoneLayerFeatures.IsMicrophoneBackgroundDiskVisible;
         }
     }
 }
