@@ -583,7 +583,7 @@ namespace VideoOS.Management.Server
             if (GenericObjectHelper2.Contains(properties, "StickerSizes"))
             {
                 var stickerSizes = GenericObjectHelper2.GetNestedProperties(properties, "StickerSizes");
-                // This is the reverse of the format written at line 482: the name must parse as a
+                // This is the reverse of the format written in ConvertToMarkedDataGenericObject2: the name must parse as a
                 // Guid and the value as an invariant-culture long, or it throws. The Select is
                 // lazy, so those errors appear only when StickerSizes is enumerated.
                 markedData.StickerSizes = stickerSizes.Select(op => new StickerSize2(new Guid(op.Name), long.Parse((string)op.Value, System.Globalization.CultureInfo.InvariantCulture)));
