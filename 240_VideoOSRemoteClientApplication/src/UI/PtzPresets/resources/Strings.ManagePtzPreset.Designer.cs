@@ -4,7 +4,7 @@ namespace VideoOS.RemoteClient.Application.UI.PtzPresets.resources {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
-    // The rest of this class (its resource manager and culture, and the other strings) is in Strings.2.Designer.cs.
+    // The rest of this class (its resource manager and culture, and the other strings) is in Strings.Designer.cs.
     public partial class Strings {
         
         /// <summary>
