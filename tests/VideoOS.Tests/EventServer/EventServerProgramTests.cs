@@ -39,6 +39,24 @@ namespace VideoOS.Tests.EventServer
             Assert.Empty(elements.Calls);
         }
 
+        // An unexpected failure behind the map service reaches the caller as the map fault with
+        // the failure's message alone; its type and stack trace stay in the server's log.
+        [Fact]
+        public void AnUnexpectedMapFailureReachesTheCallerWithItsMessageAlone()
+        {
+            var validation = new VmoCredentialValidation(new InterfaceFake<IUserAuthentication>().On("ValidateWithCredentials", a => new VideoOS.Event.Server.UserValidation.Data.UserId()).Object,
+                new InterfaceFake<IUserAuthenticationAsync>().Object, new InterfaceFake<IUserIdProvider>().Object);
+            var elements = new InterfaceFake<IVisualElementManager>().On("GetElement", a => throw new InvalidOperationException("The map store is unavailable."));
+            var map = new MapCommandCredentials(elements.Object, new InterfaceFake<VideoOS.Event.Server.DRARIVEL.PlugIn.IMapPlugInManager>().Object, validation,
+                new InterfaceFake<VideoOS.EventServer.Common.Infrastructure.Session.ISessionCacheManager>().On("GetTransformedUserIds", a => new IUser[0]).Object,
+                new InterfaceFake<IPerformanceCounter>().Object, NullLogger.Instance);
+
+            var fault = Assert.Throws<FaultException<MapServiceFault>>(() => map.GetObject("element-1", "owner-1"));
+
+            Assert.Equal(MapFaultType.Unknown, fault.Detail.ErrorReason);
+            Assert.Equal("Unhandled exception: The map store is unavailable.", fault.Detail.ErrorDescription);
+        }
+
         // An event query is ordered by the orders whose target events have a column for: another
         // target adds no separator, and with none of them the newest come first.
         [Fact]

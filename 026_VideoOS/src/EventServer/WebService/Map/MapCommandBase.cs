@@ -185,10 +185,10 @@ namespace VideoOS.EventServer.WebService.Map
                         "Unhandled exception in map web service with message: {0}", error.Message), error);
             }
 
-            // The description uses error.ToString(), so the full exception text, including its
-            // stack trace, is sent to the caller.
+            // Only the message is sent back to the caller; the exception type, the inner
+            // exceptions and the stack trace are in the log.
             var fault = new MapServiceFault(
-                string.Format(CultureInfo.InvariantCulture, "Unhandled exception: {0}", error.ToString()),
+                string.Format(CultureInfo.InvariantCulture, "Unhandled exception: {0}", error.Message),
                 MapFaultType.Unknown);
             var faultReason = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
 
@@ -220,10 +220,9 @@ namespace VideoOS.EventServer.WebService.Map
                         "Unhandled exception in map web service with message: {0}", error.Message), error);
             }
 
-            // As in the older handler, the full exception text goes into the fault sent to the
-            // caller.
+            // As in the older handler, only the message goes into the fault sent to the caller.
             var fault = new MapServiceFault2(
-                string.Format(CultureInfo.InvariantCulture, "Unhandled exception: {0}", error.ToString()),
+                string.Format(CultureInfo.InvariantCulture, "Unhandled exception: {0}", error.Message),
                 CommonCommandFaultExceptionErrorReason.Unknown);
             var faultReason = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
             return new FaultException<MapServiceFault2>(
