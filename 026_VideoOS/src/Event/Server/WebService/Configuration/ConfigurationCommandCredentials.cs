@@ -258,11 +258,10 @@ namespace VideoOS.Event.Server.WebService.Configuration
             catch (Exception e)
             {
                 Log.Error(this, $@"Unhandled exception in web service with message: {e.Message}", e);
-                // The fault text includes the whole exception (e.ToString()), with its type and
-                // stack trace, so the client sees more than the logged message alone. Every
-                // unexpected failure is reported as CommunicationProtocolError, whatever its real
-                // cause.
-                var fault = new ConfigurationServiceFault("Unhandled exception: " + e, ConfigurationFaultType.Unknown);
+                // Only the message is sent back to the client; the exception type, the inner
+                // exceptions and the stack trace are in the log. Every unexpected failure is
+                // reported as CommunicationProtocolError, whatever its real cause.
+                var fault = new ConfigurationServiceFault("Unhandled exception: " + e.Message, ConfigurationFaultType.Unknown);
                 var faultReasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
                 throw new FaultException<ConfigurationServiceFault>(fault, new FaultReason(faultReasonText), new FaultCode("Sender"));
             }

@@ -530,9 +530,9 @@ namespace VideoOS.Event.Server.WebService.Configuration
 				// Anything else is logged here, including a FaultException raised inside func, and
 				// then rewrapped below.
 				Log.Error(this, String.Format(CultureInfo.InvariantCulture, "Unhandled exception in web service with message: {0}", ex.Message), ex);
-				// The description carries the full ex.ToString() text. The reason is always
+				// The description carries only ex.Message; the rest is in the log. The reason is always
 				// NoErrorInformation, so clients cannot tell these failures apart by reason.
-				ConfigurationServiceFault fault = new ConfigurationServiceFault("Unhandled exception: " + ex.ToString(), ConfigurationFaultType.Unknown);
+				ConfigurationServiceFault fault = new ConfigurationServiceFault("Unhandled exception: " + ex.Message, ConfigurationFaultType.Unknown);
 				FaultReasonText faultReasonText = new FaultReasonText(fault.ErrorDescription, CultureInfo.InvariantCulture);
 				throw new System.ServiceModel.FaultException<ConfigurationServiceFault>(fault, new FaultReason(faultReasonText), new FaultCode("Sender"));
 			}
