@@ -1,5 +1,7 @@
 using System.IO;
+using System.Xml;
 using VideoOS.Common.SharedComponent.Options;
+using VideoOS.RemoteClient.Application.Data.ContentTypes;
 using VideoOS.RemoteClient.Application.Data.ContentTypes.CameraContentType;
 using VideoOS.RemoteClient.Application.Data.Offline;
 using VideoOS.RemoteClient.Application.Data.Options;
@@ -56,6 +58,32 @@ namespace VideoOS.Tests.ClientApplication
 
             Assert.True(setting.FollowServer);
             Assert.Equal(OptionBase.FollowServerType.Enabled, option.FollowServer);
+        }
+
+        // A stored view item whose type is not among the loaded view item plug-ins becomes an
+        // unknown view item, and its type is never built.
+        [Fact]
+        public void AStoredViewItemOfATypeOutsideThePluginsIsNotBuilt()
+        {
+            var definition = new XmlDocument();
+            definition.LoadXml("<viewitem id=\"" + System.Guid.NewGuid() + "\" type=\"" + typeof(ViewItemOutsideThePlugins).AssemblyQualifiedName + "\" displayname=\"Other\"><iteminfo /><properties /></viewitem>");
+
+            // (ViewItemBase.GenerateViewItem: 026 also compiles a ViewItemBase, so the test does not name the type.)
+            object viewItem = typeof(ContentTypeBase).Assembly.GetType("VideoOS.RemoteClient.Application.Data.Configuration.ViewItemBase")
+                .GetMethod("GenerateViewItem", new[] { typeof(XmlNode) }).Invoke(null, new object[] { definition.DocumentElement });
+
+            Assert.Equal("UnknownViewItem", viewItem.GetType().Name);
+            Assert.Equal(0, ViewItemOutsideThePlugins.Built);
+        }
+
+        private sealed class ViewItemOutsideThePlugins
+        {
+            internal static int Built;
+
+            public ViewItemOutsideThePlugins(XmlNode viewItemNode)
+            {
+                Built++;
+            }
         }
     }
 }

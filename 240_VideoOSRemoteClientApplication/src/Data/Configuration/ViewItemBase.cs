@@ -172,6 +172,16 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                     return new UnknownViewItem(viewItemNode);
                 }
 
+                if (_pluginTypes != null)
+                {
+                    if (!_pluginTypes.Contains(typeToDeserialize))
+                    {
+                        return new UnknownViewItem(viewItemNode);
+                    }
+                }
+                else
+                    return new UnknownViewItem(viewItemNode);
+
                 viewItem = Activator.CreateInstance(typeToDeserialize, new object[] { viewItemNode });
 
                 // Since View Items are responsible to create themselves (when deserializing) this
@@ -185,16 +195,6 @@ namespace VideoOS.RemoteClient.Application.Data.Configuration
                         offlineViewItem.InitializeOffline(Application.ControllerManager.ApplicationController.OfflineManager.DataDirectory);
                     }
                 }
-
-                if (_pluginTypes != null)
-                {
-                    if (!_pluginTypes.Contains(typeToDeserialize))
-                    {
-                        return new UnknownViewItem(viewItemNode);
-                    }
-                }
-                else
-                    return new UnknownViewItem(viewItemNode);
             }
             catch // If any exception is thrown we generate an unknown view item instead
             {
