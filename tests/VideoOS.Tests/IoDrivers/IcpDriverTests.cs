@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Web.Services.Protocols;
+using VideoOS.ICPSyvenexDriver.Proxies.RecorderStatus;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.IO.Drivers;
 using Xunit;
@@ -77,6 +80,29 @@ namespace VideoOS.Tests.IoDrivers
 			// Its setup logs on through its own SOAP client of the server command service.
 			var refused = Assert.Throws<ICPLogOnException>(() => reference.CreateSetupNewDriverInstance(ClosedPort(), "user", "pass", null, null, null, null));
 			Assert.Equal("Unable to log on to the remote system.", refused.Message);
+		}
+
+		private sealed class HttpsRemoteSystem : IInfoProvider
+		{
+			public Uri Uri => new Uri("https://127.0.0.1:8443/");
+			public string UserName => "user";
+			public string Password => "pass";
+			public string QueryToken() => "token";
+			public string QueryTokenGuidOnly() => "token";
+		}
+
+		[Fact]
+		public void IcpSyvenexProxiesOfAnHttpsRemoteSystemSendOverHttps()
+		{
+			// The recorder command and status services are reached under the remote system's scheme.
+			var remote = new HttpsRemoteSystem();
+			var wrapper = Activator.CreateInstance(typeof(ICPSyvenexHardwareDriver).Assembly.GetType(
+				"VideoOS.ICPSyvenexDriver.Proxies.Recorder.RecorderCommandServiceWrapper"), remote);
+			var proxy = (SoapHttpClientProtocol)wrapper.GetType().GetField("_recorderCommandService",
+				BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wrapper);
+			Assert.Equal("https://127.0.0.1:8443/recordercommandservice/recordercommandservice.asmx", proxy.Url);
+			Assert.Equal("https://127.0.0.1:8443/RecorderStatusService/RecorderStatusService2.asmx",
+				new RecorderStatusService2(remote.Uri).Url);
 		}
 
 		[Fact]

@@ -29,8 +29,8 @@ namespace VideoOS.ICPSyvenexDriver.Proxies.Recorder
         private readonly IInfoProvider _infoProvider;
         private readonly object _proxyLock = new object();
         /// <summary>
-        /// Relative path appended to the info provider's host and port. The scheme is always plain
-        /// HTTP whatever scheme the provider's Uri carries.
+        /// Relative path appended to the info provider's host and port, under the scheme that the
+        /// provider's Uri carries.
         /// </summary>
         private static string _path = "recordercommandservice/recordercommandservice.asmx";
 
@@ -339,7 +339,7 @@ namespace VideoOS.ICPSyvenexDriver.Proxies.Recorder
             // from CallWithRetry, and from the constructor before any lock exists.
             _recorderCommandService?.Dispose();
             _recorderCommandService = new RecorderCommandService();
-            _recorderCommandService.Url = new UriBuilder(Uri.UriSchemeHttp, _infoProvider.Uri.Host, _infoProvider.Uri.Port, _path).Uri.AbsoluteUri; 
+            _recorderCommandService.Url = new UriBuilder(_infoProvider.Uri.Scheme, _infoProvider.Uri.Host, _infoProvider.Uri.Port, _path).Uri.AbsoluteUri; 
         }
 
         /// <summary>

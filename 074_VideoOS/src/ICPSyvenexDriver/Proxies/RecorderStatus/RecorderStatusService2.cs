@@ -18,11 +18,11 @@ namespace VideoOS.ICPSyvenexDriver.Proxies.RecorderStatus
         private const string Ns = "http://videoos.net/2/MeltaLioCSRecorderStatus2";
 
         /// <summary>
-        /// The service on the remote system's host and port, over plain HTTP.
+        /// The service on the remote system's host and port, under the scheme of its address.
         /// </summary>
         public RecorderStatusService2(Uri uri)
         {
-            Url = new UriBuilder(Uri.UriSchemeHttp, uri.Host, uri.Port, "RecorderStatusService/RecorderStatusService2.asmx").Uri.AbsoluteUri;
+            Url = new UriBuilder(uri.Scheme, uri.Host, uri.Port, "RecorderStatusService/RecorderStatusService2.asmx").Uri.AbsoluteUri;
         }
 
         [SoapDocumentMethod(Ns + "/StartStatusSession", RequestNamespace = Ns, ResponseNamespace = Ns)]
