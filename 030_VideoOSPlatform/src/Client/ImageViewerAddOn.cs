@@ -38,11 +38,9 @@ namespace VideoOS.Platform.Client
         /// <param name="id">the id of the overlay to remove</param>
         public virtual void ClearOverlay(int id)
         {
-            // The id is cast to short before being passed on, so ids outside the short range wrap
-            // (for example 40000 becomes -25536) and may clear a different overlay than the one
-            // added. A null bitmap is what makes SetOverlay remove the overlay; the remaining
-            // arguments are placeholders with no effect on removal.
-            SetOverlay(null, (short)id, true, true, true, 0, System.Windows.Forms.DockStyle.None, System.Windows.Forms.DockStyle.None, 0, 0);
+            // A null bitmap is what makes SetOverlay remove the overlay; the remaining arguments
+            // are placeholders with no effect on removal.
+            SetOverlay(null, id, true, true, true, 0, System.Windows.Forms.DockStyle.None, System.Windows.Forms.DockStyle.None, 0, 0);
         }
         #endregion
 
