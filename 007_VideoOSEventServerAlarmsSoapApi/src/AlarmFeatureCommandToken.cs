@@ -818,15 +818,17 @@ namespace VideoOS.EventServer.Alarms.SoapApi
                         ValidateKey("StateInt", "Invalid state value.");
                         continue;
                     case "ReasonCode":
-                        // The reason code is checked under the "Comment" key. An invalid value
-                        // throws before it is stored in reason.
+                        // The reason code is only stored here. Whether it is allowed or required
+                        // is decided after the loop, once the state is known.
+                        reason = pair.Value;
+                        continue;
+                    case "Comment":
+                        // The comment is checked on its own first. An invalid value throws before
+                        // it is stored in comment.
                         if (!_alarmUpdateValidator.ValidateReasonComment(pair.Value, "Comment", out validationError))
                         {
                             ValidateKey("Comment", validationError.Value);
                         }
-                        reason = pair.Value;
-                        continue;
-                    case "Comment":
                         comment = pair.Value;
                         continue;
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ServiceModel;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -56,6 +57,31 @@ namespace VideoOS.Tests.EventServer
 
             var fault = Assert.Throws<FaultException<AlarmServiceFault>>(() => command.Get("bad", id));
             Assert.Equal(AlarmFaultType.InvalidUser, fault.Detail.ErrorReason);
+        }
+
+        // A comment holding a control character refuses the update with a fault naming the comment,
+        // and nothing is written.
+        [Fact]
+        public void UpdateAlarmValuesWithAControlCharacterInTheCommentIsAFaultNamingTheComment()
+        {
+            var authentication = new InterfaceFake<IUserAuthentication>().On("ValidateWithToken", a => new InterfaceFake<IUser>().Object);
+            var alarms = new InterfaceFake<IAlarmRepository>();
+            var settings = new InterfaceFake<IAlarmSettingsRepository>().Object;
+            var command = new AlarmFeatureCommandToken(new InterfaceFake<IAlarmProcessor>().Object, new InterfaceFake<IAlarmMessageRepository>().Object,
+                new InterfaceFake<IAlarmHistoryRepository>().Object,
+                new VmoTokenValidation(NullLogger.Instance, authentication.Object, new InterfaceFake<IUserAuthenticationAsync>().Object),
+                new InterfaceFake<ISessionCacheManager>().On("GetTransformedUserIds", a => new IUser[0]).Object,
+                new InterfaceFake<IAlarmStatisticsRepository>().Object, alarms.Object,
+                new InterfaceFake<IAlarmAuthorization>().Object, new InterfaceFake<IAlarmSnapshotsRepository>().Object,
+                new InterfaceFake<IAlarmAuditLogger>().Object, new InterfaceFake<ILineFetchManager<AlarmFilter>>().Object, NullLogger.Instance,
+                new HttpContextAccessor { HttpContext = new DefaultHttpContext() }, new InterfaceFake<IAccessControlRepository>().Object,
+                new InterfaceFake<IAlarmsPerformanceCounters>().Object, settings,
+                new AlarmUpdateValidator(settings, new InterfaceFake<IAlarmDefinitionsRepository>().Object));
+
+            var fault = Assert.Throws<FaultException<AlarmServiceFault>>(() => command.UpdateAlarmValues("good", Guid.NewGuid(),
+                new[] { new KeyValuePair<string, string>("Comment", "bad\u0001comment") }));
+            Assert.Equal("Invalid argument: Comment. Error: Comment cannot contain control characters.", fault.Detail.ErrorDescription);
+            Assert.DoesNotContain(alarms.Calls, c => c.Key == "UpdateAlarm");
         }
     }
 }
