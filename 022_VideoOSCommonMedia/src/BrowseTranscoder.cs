@@ -148,16 +148,16 @@ namespace VideoOS.Common.Media
             switch (matchCriterion)
             {
                 case IVideoDataAccess.matchCriterion.beforeTime:
-                    return timestamp < _currentGop.BeginTimestamp;
-
-                case IVideoDataAccess.matchCriterion.afterTime:
                     return timestamp > _currentGop.BeginTimestamp;
 
+                case IVideoDataAccess.matchCriterion.afterTime:
+                    return timestamp < _currentGop.BeginTimestamp;
+
                 case IVideoDataAccess.matchCriterion.beforeOrEqual:
-                    return timestamp <= _currentGop.BeginTimestamp;
+                    return timestamp >= _currentGop.BeginTimestamp;
 
                 case IVideoDataAccess.matchCriterion.afterOrEqual:
-                    return timestamp >= _currentGop.BeginTimestamp;
+                    return timestamp <= _currentGop.BeginTimestamp;
 
                 case IVideoDataAccess.matchCriterion.bestMatch:
                     return true;   // always happens (assuming times are bracketed by SP)

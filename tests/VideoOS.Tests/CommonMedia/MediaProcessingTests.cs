@@ -4,6 +4,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using VideoOS.Common.Integration.Media;
 using VideoOS.Common.Media;
+using VideoOS.Platform.MediaProcessing;
 using VideoOS.Platform.Primitives;
 using Xunit;
 using Codec = VideoOS.Common.Integration.Media.Codec;
@@ -53,6 +54,20 @@ namespace VideoOS.Tests.CommonMedia
                 ILiveTranscoder transcoder = MediaProcessingFactory.Instance.CreateLiveTranscoder(true);
 
                 Assert.Null(transcoder.ConvertToJpeg(gop, 0, 75, 1.0, null, new VideoFrameJpegInfo(Codec.Jpeg, false), true));
+            }
+        }
+
+        // Converting a frame makes its GOP the browse transcoder's current GOP; the decoder's
+        // request for a key frame at or before a later time then finds the GOP's first frame.
+        [Fact]
+        public void BrowseTranscoderFindsTheKeyFrameAtOrBeforeALaterTime()
+        {
+            using (var gop = new GenericGop(new[] { Frame(H264Codec, new byte[] { 0 }) }))
+            {
+                IBrowseTranscoder transcoder = MediaProcessingFactory.Instance.CreateBrowseTranscoder(false);
+                transcoder.ConvertToJpeg(gop, 0, 16, 16, true, false, null);
+
+                Assert.True(((IVideoDataAccess)transcoder).HasVideoData(FrameTime.AddMilliseconds(40), IVideoDataAccess.matchCriterion.beforeOrEqual, true));
             }
         }
 
