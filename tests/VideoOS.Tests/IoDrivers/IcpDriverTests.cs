@@ -84,7 +84,7 @@ namespace VideoOS.Tests.IoDrivers
 
 		private sealed class HttpsRemoteSystem : IInfoProvider
 		{
-			public Uri Uri => new Uri("https://127.0.0.1:8443/");
+			public Uri Uri => new Uri("https://localhost:8443/");
 			public string UserName => "user";
 			public string Password => "pass";
 			public string QueryToken() => "token";
@@ -100,8 +100,8 @@ namespace VideoOS.Tests.IoDrivers
 				"VideoOS.ICPSyvenexDriver.Proxies.Recorder.RecorderCommandServiceWrapper"), remote);
 			var proxy = (SoapHttpClientProtocol)wrapper.GetType().GetField("_recorderCommandService",
 				BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wrapper);
-			Assert.Equal("https://127.0.0.1:8443/recordercommandservice/recordercommandservice.asmx", proxy.Url);
-			Assert.Equal("https://127.0.0.1:8443/RecorderStatusService/RecorderStatusService2.asmx",
+			Assert.Equal("https://localhost:8443/recordercommandservice/recordercommandservice.asmx", proxy.Url);
+			Assert.Equal("https://localhost:8443/RecorderStatusService/RecorderStatusService2.asmx",
 				new RecorderStatusService2(remote.Uri).Url);
 		}
 
