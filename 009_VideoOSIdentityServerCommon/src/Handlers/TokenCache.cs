@@ -216,14 +216,12 @@ namespace VideoOS.IdentityServer.Common.Handlers
                 return cachedAccessToken;
             }
 
-            // Only reached once the cached token is missing or expired. Clearing the field means
-            // the failure is thrown to one caller; the next caller waits on the refresh lock
-            // instead of failing at once.
+            // Only reached once the cached token is missing or expired. The field is cleared only
+            // by a successful fetch, so every caller until then gets the recorded failure.
             var exception = _lastException;
             if (exception != null)
             {
                 // Repeat the same exception until the server can return a successful response
-                _lastException = null;
                 throw exception;
             }
 

@@ -42,6 +42,21 @@ namespace VideoOS.Tests.IdentityServer
         }
 
         [Fact]
+        public async Task WhileTheServerCannotBeReachedEveryRefreshRepeatsTheFailure()
+        {
+            var address = new Uri("http://localhost:" + IdpStub.FreePort() + "/");
+            using (var cache = new TokenCache(new IdentityServerTokenHandler(
+                       new IdentityServerClientSettings(address, "test-client"), "managementserver", "secret")))
+            {
+                var first = await Record.ExceptionAsync(() => cache.RefreshToken());
+                var second = await Record.ExceptionAsync(() => cache.RefreshToken());
+
+                Assert.NotNull(first);
+                Assert.Same(first, second);
+            }
+        }
+
+        [Fact]
         public async Task ARefreshAnsweredWithoutARefreshTokenFailsAndTheNextRefreshStillSendsTheHeldToken()
         {
             // The stub's answers carry no refresh token.
