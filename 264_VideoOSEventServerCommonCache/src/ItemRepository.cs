@@ -360,13 +360,13 @@ namespace VideoOS.EventServer.Common.Cache
                 // UpdateItem.
                 if (_itemsById.ContainsKey(baseItem.Id) == false)
                 {
+                    // Adding throws when another item already has this Guid under a different id,
+                    // before the item is stored or subscribed.
+                    _itemsByGuid.Add(baseItem.Guid, baseItem);
                     // Subscribed once per stored instance and removed again on delete, so state
                     // changes are forwarded only while the item is in the repository.
                     baseItem.StateChangedEvent += BaseItem_StateChangedEvent;
                     _itemsById.Add(baseItem.Id, baseItem);
-                    // Adding throws when another item already has this Guid under a different id,
-                    // leaving the id index half-updated.
-                    _itemsByGuid.Add(baseItem.Guid, baseItem);
 
                     HashSet<BaseItem> items;
                     if (_itemsByParent.TryGetValue(baseItem.ParentGuid, out items) == false)

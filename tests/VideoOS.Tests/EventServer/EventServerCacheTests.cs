@@ -46,6 +46,21 @@ namespace VideoOS.Tests.EventServer
             Assert.Empty(repository.GetCameraIdsByGroupId(Guid.NewGuid()));
         }
 
+        // An item whose Guid another item holds under another id is refused whole: the first item
+        // is still the one found by that Guid.
+        [Fact]
+        public void AnItemWhoseGuidIsHeldUnderAnotherIdIsRefusedWithoutBeingStored()
+        {
+            var guid = Guid.NewGuid();
+            var auditLogger = new InterfaceFake<VideoOS.EventServer.Common.Domain.AuditLog.IAuditLogger>().Object;
+            var repository = new ItemRepository(new InterfaceFake<VideoOS.EventServer.Events.RestApi.Client.IClient>().Object, new InterfaceFake<VideoOS.EventServer.Alarms.Domain.Repository.IStatusRepository>().Object,
+                System.Reactive.Linq.Observable.Empty<System.Reactive.EventPattern<object>>(), auditLogger, new InterfaceFake<IConfigurationChangedHandler>().Object, null, false, NullLogger.Instance);
+            repository.AddItem(new VideoOS.EventServer.Common.Domain.Items.BaseItem(Guid.Empty, VideoOS.EventServer.Common.Domain.Items.ItemType.Camera, "camera-1", "Door", guid, auditLogger, null));
+
+            Assert.Throws<ArgumentException>(() => repository.UpdateItem(Guid.Empty, guid, VideoOS.EventServer.Common.Domain.Items.ItemType.Camera, 0, "Door"));
+            Assert.Equal("camera-1", repository.Item(guid.ToString()).Id);
+        }
+
         [Fact]
         public void ASessionToAManagementServerThatDoesNotAnswerEndsUnregisteredAndNotConnected()
         {

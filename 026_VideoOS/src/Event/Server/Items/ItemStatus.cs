@@ -196,15 +196,15 @@ namespace VideoOS.Event.Server.Items
                 }
                 else
                 {
+                    // Dictionary.Add throws if another item with a different Id but the same Guid
+                    // already exists. Because the item is not yet stored or subscribed when that
+                    // happens, the indexes stay consistent.
+                    _itemsByGuid.Add(baseItem.Guid, baseItem);
                     // Subscribed once per stored item and unsubscribed on delete, so state changes
                     // are forwarded to ItemStateChangedEvent exactly once.
                     baseItem.StateChangedEvent += BaseItem_StateChangedEvent;
 
                     _itemsById.Add(baseItem.Id, baseItem);
-                    // Dictionary.Add throws if another item with a different Id but the same Guid
-                    // already exists. Because the items by id and by parent were not yet updated
-                    // when that happens, the indexes stay consistent.
-                    _itemsByGuid.Add(baseItem.Guid, baseItem);
                     HashSet<BaseItem> byParent;
                     if (!_itemsByParent.TryGetValue(baseItem.ParentGuid, out byParent))
                     {
@@ -404,10 +404,11 @@ namespace VideoOS.Event.Server.Items
                 // refresh values.
                 if (!_itemsById.ContainsKey(baseItem.Id))
                 {
+                    // A Guid that another item holds throws here, before the item is stored.
+                    _itemsByGuid.Add(baseItem.Guid, baseItem);
                     baseItem.StateChangedEvent += BaseItem_StateChangedEvent;
 
                     _itemsById.Add(baseItem.Id, baseItem);
-                    _itemsByGuid.Add(baseItem.Guid, baseItem);
                     HashSet<BaseItem> byParent;
                     if (!_itemsByParent.TryGetValue(baseItem.ParentGuid, out byParent))
                     {
