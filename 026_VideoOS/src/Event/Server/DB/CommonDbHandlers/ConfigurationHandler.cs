@@ -388,7 +388,8 @@ namespace VideoOS.Event.Server.DB.CommonDbHandlers
             int timeout = DEFAULT_DATABASE_TIMEOUT;
 
             // A retry after a timeout re-enters this loop. The reader has already been advanced by
-            // then, so the items it already handed out are not read again.
+            // then, so the items it already handed out are kept here and saved again first.
+            List<ConfigurationData> readConfigurationData = new List<ConfigurationData>();
             while (!configurationDataReader.Close)
             {
                 using (SqlConnection connection = DBConnectionManager.OpenConnection())
@@ -450,9 +451,12 @@ namespace VideoOS.Event.Server.DB.CommonDbHandlers
                                 }
 
                                 // Make sure we have something to save
-                                ConfigurationData configurationData = configurationDataReader.NextConfigurationData;
+                                int index = 0;
+                                ConfigurationData configurationData = index < readConfigurationData.Count ? readConfigurationData[index] : configurationDataReader.NextConfigurationData;
                                 while (configurationData != null)
                                 {
+                                    if (index++ == readConfigurationData.Count)
+                                        readConfigurationData.Add(configurationData);
                                     cmd = new SqlCommand("[Central].[SaveConfigurationData]", connection);
                                     cmd.Transaction = transaction;
                                     cmd.CommandType = CommandType.StoredProcedure;
@@ -476,7 +480,7 @@ namespace VideoOS.Event.Server.DB.CommonDbHandlers
                                         return false;
                                     }
 
-                                    configurationData = configurationDataReader.NextConfigurationData;
+                                    configurationData = index < readConfigurationData.Count ? readConfigurationData[index] : configurationDataReader.NextConfigurationData;
                                     // This is checked after fetching the next item, so an
                                     // interruption is noticed even when that fetch returned the
                                     // last one. The current transaction is discarded in that case.
