@@ -140,9 +140,11 @@ namespace VideoOS.Event.Server.DRARIVEL.Configuration
         {
             // Timestamp taken before sending so the next delay counts from this announcement.
             _lastConfigurationChangedSent = DateTime.UtcNow;
+            // The timer is stopped before the flag is cleared, so a delay that another thread
+            // schedules once the flag is clear is not cancelled here.
+            _delayConfigChangedTimer.Change(Timeout.Infinite, Timeout.Infinite);
             _configChangedTimerRunning = false;
             _evsConfigBeginReloaded = true;
-            _delayConfigChangedTimer.Change(Timeout.Infinite, Timeout.Infinite);
             EnvironmentManager.Instance.SendMessage(new Message(MgtServerChanged));
 
             // Gives receivers 15 s to reload before the collected FQIDs are flushed, unless
