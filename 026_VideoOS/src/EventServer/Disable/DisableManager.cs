@@ -427,7 +427,8 @@ namespace VideoOS.EventServer.Disable
                             {
                                 if (disableAlarmItem1 != null)
                                 {
-                                    DisableAlarmItem disableAlarmItem = disableAlarmItem1;
+                                    // A copy per caller, so the stored item never holds one user's event types.
+                                    DisableAlarmItem disableAlarmItem = new DisableAlarmItem(disableAlarmItem1.DisableAlarmItemId, disableAlarmItem1.SourceId, disableAlarmItem1.SourceName, disableAlarmItem1.Time, disableAlarmItem1.EventTypes) { Comment = disableAlarmItem1.Comment };
                                     disableAlarmItem.AvailableEventTypes = new List<EventType>(GetEventTypesForUser(userIds, sourceId, languageId));
                                     result.Add(disableAlarmItem);
                                 }
@@ -458,7 +459,8 @@ namespace VideoOS.EventServer.Disable
                     {
                         if (disableAlarmItem1 != null)
                         {
-                            DisableAlarmItem disableAlarmItem = disableAlarmItem1;
+                            // A copy per caller, so the stored item never holds one user's event types.
+                            DisableAlarmItem disableAlarmItem = new DisableAlarmItem(disableAlarmItem1.DisableAlarmItemId, disableAlarmItem1.SourceId, disableAlarmItem1.SourceName, disableAlarmItem1.Time, disableAlarmItem1.EventTypes) { Comment = disableAlarmItem1.Comment };
                             disableAlarmItem.AvailableEventTypes = new List<EventType>(GetEventTypesForUser(userIds, sourceId, languageId));
                             result.Add(disableAlarmItem);
                         }
