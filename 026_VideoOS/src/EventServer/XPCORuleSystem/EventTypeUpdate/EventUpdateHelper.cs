@@ -80,16 +80,16 @@ namespace VideoOS.EventServer.XPCORuleSystem.EventTypeUpdate
                     vmoEventsToRemove.Add(vmoEvent);
             }
 
-            foreach (var item in pDrarivelEvents.Values)
-            {
-                // Creation runs before deletion, so a recreated type is created while its old
-                // entry still exists and the server may reject or rename it.
-                AddVMOEvent(vmoClient.ManagementServer, item, eventGroups, provider);
-            }
-
+            // Deletion runs before creation, so a recreated type's old entry is gone before the
+            // type is created again with the same ID.
             foreach (var vmoEvent in vmoEventsToRemove)
             {
                 vmoEvent.Delete();
+            }
+
+            foreach (var item in pDrarivelEvents.Values)
+            {
+                AddVMOEvent(vmoClient.ManagementServer, item, eventGroups, provider);
             }
         }
 
