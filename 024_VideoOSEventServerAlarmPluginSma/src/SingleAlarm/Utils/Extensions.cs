@@ -52,8 +52,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.SingleAlarm.Utils
             return isFeatureSupported;
         }
         /// <summary>
-        /// Returns true when the two alarm lines differ; despite the name, false means at least one
-        /// property changed.
+        /// Returns true when the two alarm lines differ in at least one property.
         /// </summary>
         public static bool ContainsUpdatesComparedTo(this AlarmLine self, AlarmLine to)
         {
@@ -62,7 +61,7 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.SingleAlarm.Utils
                 var alarmLineType = typeof(AlarmLine);
                 // Compares every public property by reflection; reference-equal or Equals-equal
                 // values count as unchanged, so a null on only one side counts as a change.
-                return !alarmLineType.GetProperties()
+                return alarmLineType.GetProperties()
                     .Select(pi => new
                     {
                         pi,
@@ -76,9 +75,9 @@ namespace VideoOS.EventServer.AlarmPlugin.SmartClient.Client.SingleAlarm.Utils
                     .Select(a => a.a.selfValue).Any();
             }
 
-            // With one or both null, only two nulls count as the same, so this returns true
+            // With one or both null, only two nulls count as the same, so this returns false
             // exactly when neither side has updates.
-            return self == to;
+            return self != to;
         }
     }
 }
