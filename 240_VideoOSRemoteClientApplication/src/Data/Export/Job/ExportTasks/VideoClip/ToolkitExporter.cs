@@ -75,9 +75,8 @@ namespace VideoOS.RemoteClient.Application.Data.Export.Job.ExportTasks.VideoClip
                         result = CanExportVideo;
                         break;
                     case VideoClipFormatData.Format.VideoAudio:
-                        // In the combined mode, exporting goes ahead if either the video or the
-                        // audio is permitted.
-                        result = CanExportVideo || CanExportAudio;
+                        // The combined mode always exports the camera, so it needs the video right.
+                        result = CanExportVideo;
                         break;
                 }
 
