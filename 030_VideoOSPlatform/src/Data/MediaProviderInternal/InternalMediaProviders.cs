@@ -60,8 +60,8 @@ namespace VideoOS.Platform.Data.MediaProviderInternal
     {
         static PcmMediaProviderChannel()
         {
-            // silence, delivered as 1/10 second
-            NoSoundData = new byte[160];
+            // silence, delivered as 1/10 second of 8 kHz, 16-bit mono
+            NoSoundData = new byte[1600];
         }
 
         private static readonly byte[] NoSoundData;
