@@ -47,7 +47,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
                         _resources.Add(type, typeSpecificResourceDictionaryCache);
                     }
 
-                    typeSpecificResourceDictionaryCache.AddResourceDictionary(relativePath);
+                    typeSpecificResourceDictionaryCache.AddResourceDictionary(type, relativePath);
                 }
             }
 
@@ -64,7 +64,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
 
             private class TypeSpecificResourceDictionaryCache
             {
-                public void AddResourceDictionary(string relativePath)
+                public void AddResourceDictionary(Type type, string relativePath)
                 {
                     // Each path is merged only once per type, so calling it from every constructor
                     // is harmless.
@@ -77,7 +77,7 @@ namespace VideoOS.RemoteClient.GisMapData.MapLayers
                     {
                         var resource = new ResourceDictionary
                         {
-                            Source = new Uri($"/{this.GetType().Assembly.FullName};component/{relativePath}", UriKind.RelativeOrAbsolute)
+                            Source = new Uri($"/{type.Assembly.GetName().Name};component/{relativePath}", UriKind.RelativeOrAbsolute)
                         };
 
                         Resources.MergedDictionaries.Add(resource);
