@@ -53,7 +53,7 @@ namespace VideoOS.RemoteClient.GisMapData.Utilities
                             {
                                 using (Stream iconStream = resourceStream.Stream)
                                 {
-                                    myDecoder = new IconBitmapDecoder(iconStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
+                                    myDecoder = new IconBitmapDecoder(iconStream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
                                     bNeedUpdate = true;
                                 }
                                 resourceStream.Stream.Close();
