@@ -43,7 +43,7 @@ namespace VideoOS.Management.VmoClient
         /// <summary>
         /// Gets the definition xml.
         /// </summary>
-        public int DefinitionXml => GetNestedPropertyValue<int>("InputParameters", "definitionXml");
+        public string DefinitionXml => GetNestedPropertyValue<string>("InputParameters", "definitionXml");
 
         /// <summary>
         /// Gets the name of the task.

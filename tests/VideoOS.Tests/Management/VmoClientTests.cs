@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using VideoOS.IdentityServer.Common;
 using VideoOS.IdentityServer.Common.Handlers;
 using VideoOS.Management.VmoClient;
@@ -68,6 +69,28 @@ namespace VideoOS.Tests.Management
                 Assert.False(list.Remove(home));
                 Assert.True(list.Remove(new Uri("http://site1/")));
             }
+        }
+
+        private static T NewVmo<T>(params object[] args)
+        {
+            // The objects as the server's replies make them, with no server behind them.
+            return (T)Activator.CreateInstance(typeof(T), BindingFlags.Instance | BindingFlags.NonPublic, null, args, null);
+        }
+
+        private static object NewInternal(string name)
+        {
+            return Activator.CreateInstance(typeof(VmoClient).Assembly.GetType("VideoOS.Management.VmoClient." + name), true);
+        }
+
+        [Fact]
+        public void AnAddHardwareTaskGivesItsDefinitionXmlAsText()
+        {
+            var task = NewVmo<AddHardwareTask>("1", NewInternal("VmoPropertyCollection"), null);
+            typeof(NonCachedVmoObject).GetMethod("SetNestedPropertyValue", BindingFlags.Instance | BindingFlags.NonPublic)
+                .MakeGenericMethod(typeof(string)).Invoke(task, new object[] { "InputParameters", "definitionXml", "<definition/>" });
+
+            object definitionXml = task.DefinitionXml;
+            Assert.Equal("<definition/>", definitionXml);
         }
 
         [Fact]
