@@ -168,13 +168,14 @@ namespace VideoOS.Management.VmoClient
         /// </summary>
         public BasicUserStatus Status
         {
-            // Each read of Status refreshes the whole object from the server first. It throws if
-            // the object has not been created, and it discards unsent local edits.
+            // A read of Status refreshes the whole object from the server first, unless the object
+            // is not created yet or has unsent local edits, which the refresh would discard.
             get
             {
-                // Because the getter refreshes the whole object, setting other properties and then
-                // reading Status before Update loses those edits.
-                Refresh();
+                if (IsCreated && !IsDirty)
+                {
+                    Refresh();
+                }
                 return GetPropertyValue<BasicUserStatus>("Status");
             }
             set => SetPropertyValue("Status", value);

@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using VideoOS.IdentityServer.Common;
 using VideoOS.IdentityServer.Common.Handlers;
+using VideoOS.Management.Common;
 using VideoOS.Management.VmoClient;
 using Xunit;
 
@@ -91,6 +92,18 @@ namespace VideoOS.Tests.Management
 
             object definitionXml = task.DefinitionXml;
             Assert.Equal("<definition/>", definitionXml);
+        }
+
+        [Fact]
+        public void ABasicUserNotYetCreatedOrWithAnUnsentEditReadsItsOwnStatus()
+        {
+            foreach (string id in new[] { string.Empty, Guid.NewGuid().ToString() })
+            {
+                var user = NewVmo<BasicUser>(id, NewInternal("VmoPropertyCollection"), NewInternal("VmoRelationCollection"), null, true);
+                user.Status = BasicUserStatus.LockedOutByAdmin;
+
+                Assert.Equal(BasicUserStatus.LockedOutByAdmin, user.Status);
+            }
         }
 
         [Fact]
