@@ -98,10 +98,11 @@ namespace VideoOS.Transact.Server.Session
                     _tcs.SetResult(new TransactionLine[0]);
                     _tcs = null;
                 }
-
-                // Raised while the lock is still held; handlers run under the session's lock.
-                SessionClosed?.Invoke(this, EventArgs.Empty);
             }
+
+            // Raised after the lock is released, so a handler that takes the manager's lock cannot
+            // deadlock with the manager's Close, which takes the locks in the other order.
+            SessionClosed?.Invoke(this, EventArgs.Empty);
         }
 
         private async void SetEmptyResultOnTimeout(TimeSpan timeout)
@@ -166,11 +167,11 @@ namespace VideoOS.Transact.Server.Session
                     _transactionLineBuffer?.Add(e.Line);
                     return;
                 }
-
-                // No poll has arrived within Timelimit, so the viewer is taken as gone and the
-                // session closes itself.
-                Close();
             }
+
+            // No poll has arrived within Timelimit, so the viewer is taken as gone and the
+            // session closes itself, outside the lock.
+            Close();
         }
     }
 }

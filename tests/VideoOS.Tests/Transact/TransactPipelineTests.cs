@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -144,6 +145,29 @@ namespace VideoOS.Tests.Transact
             Assert.False(manager.TryGetLiveSession(session.SessionId, out _));
             // A poll on a closed session fails at once, before any task is made.
             Assert.IsType<ObjectDisposedException>(Record.Exception(() => (object)session.GetLinesAsync(TimeSpan.FromSeconds(1))));
+        }
+
+        [Fact]
+        public void ASessionExpiringOnALineWhileTheManagerClosesDoesNotDeadlock()
+        {
+            var store = new InMemoryTransactionStore();
+            var manager = new LiveSessionManager(store, new RecordingLog());
+            Guid till = Guid.NewGuid();
+            LiveSession session = manager.StartLiveSession(till);
+            typeof(LiveSession).GetField("_timeout", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(session, DateTime.UtcNow.AddMinutes(-2));
+            object sessionsLock = typeof(LiveSessionManager).GetField("_sessionsLock", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+
+            // The manager's lock is taken first, as Close takes it, while the late line expires the session.
+            Task shutdown = Task.Run(() =>
+            {
+                lock (sessionsLock)
+                {
+                    Task.Factory.StartNew(() => store.AddTransactionLine(till, "late", null, true, false), TaskCreationOptions.LongRunning);
+                    Thread.Sleep(300);
+                    manager.Close();
+                }
+            });
+            Assert.True(shutdown.Wait(TimeSpan.FromSeconds(5)));
         }
     }
 }
