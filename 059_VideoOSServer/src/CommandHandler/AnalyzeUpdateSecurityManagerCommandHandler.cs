@@ -96,8 +96,8 @@ namespace VideoOS.Server.CommandHandler
                 }
 
                 // Role changes are audit-logged here only when the AuditLogRoleChanges setting is
-                // false.
-                if (!settingValue)
+                // true.
+                if (settingValue)
                 {
                     AuditLogChanges(_server.AuditAndSystemLogger, allChanges, callContextInfo);
                 }
