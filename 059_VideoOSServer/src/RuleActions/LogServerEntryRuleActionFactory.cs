@@ -62,6 +62,9 @@ namespace VideoOS.Server.RuleActions
             _server = server;
 
             var aliases = new System.Collections.ArrayList();
+            // Literal braces are doubled so that String.Format in Execute writes them as they are.
+            string plainText = text;
+            text = text.Replace(@"{", @"{{").Replace(@"}", @"}}");
 
             int index = 0;
             // The search ignores case but String.Replace is ordinal and case-sensitive, so
@@ -104,7 +107,7 @@ namespace VideoOS.Server.RuleActions
             {
                 _replaceAliases = (AliasType[])aliases.ToArray(typeof(AliasType));
             }
-            _text = text;
+            _text = aliases.Count > 0 ? text : plainText;
             _auditAndSystemLogger = auditAndSystemLogger;
         }
 
@@ -228,9 +231,8 @@ namespace VideoOS.Server.RuleActions
                                 break;
                         }
                     }
-                    // Any literal brace in the configured text is read as a format item once a
-                    // placeholder was found, so String.Format throws FormatException for text such
-                    // as "{x}".
+                    // Literal braces of the configured text were doubled in the constructor, so
+                    // only the placeholders are format items.
                     processedText = String.Format(System.Globalization.CultureInfo.InvariantCulture, processedText, formatArgs.ToArray());
                 }
 

@@ -44,6 +44,9 @@ namespace VideoOS.Recorder.RuleActions
             // N in the alias list always match.
             ArrayList al = new ArrayList();
             int i = 0;
+            // Literal braces are doubled so that string.Format in Execute writes them as they are.
+            string plainText = text;
+            text = text.Replace("{", "{{").Replace("}", "}}");
 
             // Example: "$DeviceName$ by $RuleName$" becomes "{1} by {0}" with aliases [RuleName,
             // DeviceName], because RuleName is checked first. A token that is used twice gets the
@@ -85,7 +88,7 @@ namespace VideoOS.Recorder.RuleActions
             if (al.Count > 0)
                 _replaceAliases = (LogEntryAlias.AliasType[])al.ToArray(typeof (LogEntryAlias.AliasType));
 
-            _text = text;
+            _text = al.Count > 0 ? text : plainText;
             _auditAndSystemLogger = auditAndSystemLogger;
         }
 
@@ -161,7 +164,7 @@ namespace VideoOS.Recorder.RuleActions
                     }
 
                     // The stored text is used as the format string. Braces that were in the
-                    // configured text itself will be read as format items here.
+                    // configured text itself were doubled in the constructor, so they stay literal.
                     processedText = string.Format(CultureInfo.InvariantCulture, processedText, parameters.ToArray());
                 }
 

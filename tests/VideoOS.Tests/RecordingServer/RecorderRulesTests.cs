@@ -1,11 +1,14 @@
 extern alias RecordingServer;
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using VideoOS.Common.Integration;
 using VideoOS.Common.Integration.Definition;
 using VideoOS.Common.Integration.Media;
 using VideoOS.Platform.Primitives;
 using RecordingServer::VideoOS.Recorder;
+using RecordingServer::VideoOS.Recorder.RuleActions;
 using RecordingServer::VideoOS.Recorder.WebServer;
 using Xunit;
 
@@ -119,6 +122,15 @@ namespace VideoOS.Tests.RecordingServer
 
             Assert.Equal(string.Empty, PrivacyMaskTransportConverter.Transform(1, PrivacyMaskConfiguration.EmptyMask));
             Assert.Equal("none", PrivacyMaskTransportConverter.Transform(1, PrivacyMaskConfiguration.EmptyMask, true));
+        }
+
+        [Fact]
+        public void ARuleLogTextKeepsItsLiteralBracesBesideAPlaceholder()
+        {
+            var action = new LogServerEntryRuleAction(null, null, Guid.Empty, "{x} by $RuleName$", null);
+            string text = (string)typeof(LogServerEntryRuleAction).GetField("_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(action);
+            // Execute formats the stored text with the placeholders' values.
+            Assert.Equal("{x} by Rule", string.Format(CultureInfo.InvariantCulture, text, "Rule"));
         }
     }
 }

@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
 using VideoOS.Common.Integration;
 using VideoOS.Server;
+using VideoOS.Server.RuleActions;
 using Xunit;
 
 namespace VideoOS.Tests.ServerEngine
@@ -20,6 +24,15 @@ namespace VideoOS.Tests.ServerEngine
             Assert.True(receiver.IsLogged(new LogEntrySystem(LogEntryId.ServerFailed)));
             Assert.False(receiver.IsLogged(new LogEntryAudit(LogEntryId.ServerFailed)));
             Assert.False(receiver.IsLogged(new LogEntryRule(LogEntryId.ServerFailed)));
+        }
+
+        [Fact]
+        public void ARuleLogTextKeepsItsLiteralBracesBesideAPlaceholder()
+        {
+            var action = new LogServerEntryRuleAction(null, null, Guid.Empty, "{x} by $RuleName$", null);
+            string text = (string)typeof(LogServerEntryRuleAction).GetField("_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(action);
+            // Execute formats the stored text with the placeholders' values.
+            Assert.Equal("{x} by Rule", string.Format(CultureInfo.InvariantCulture, text, "Rule"));
         }
     }
 }
