@@ -1532,6 +1532,23 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation
 
             _requestedCameraId = newCameraId;
 
+            // A request or camera load still pending for the previous map is released, so its
+            // late reply neither shuts down the thread below nor shows the previous map.
+            if (_commThread != null)
+            {
+                _commThread.GetAllObjectsOfTypeEvent -= CommThread_GetAllObjectsOfTypeEvent;
+                _commThread.GetAllObjectsOfTypeEvent -= CommThread_GetAllObjectsOfTypeMainMap;
+                _commThread.CommunicationFailureEvent -= CommThread_HotzoneCommunicationFailureEvent;
+                _commThread.CommunicationFailureEvent -= CommThread_CommunicationFailureEvent;
+                _commThread.ShutDown();
+            }
+
+            if (_cameraLoader != null)
+            {
+                _cameraLoader.CamerasLoadedEvent -= CameraSelection_CamerasLoadedEvent;
+                _cameraLoader.Close();
+            }
+
             CommunicationController _commController = new global::VideoOS.RemoteClient.Plugin.CameraNavigation.MapCommunication.CommunicationController(_controllerManager);
 
             _commThread = _commController.CreateCommThread("CameraNavigationHolderCommThread", serverId);
