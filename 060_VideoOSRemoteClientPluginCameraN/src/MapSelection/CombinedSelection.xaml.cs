@@ -405,12 +405,19 @@ namespace VideoOS.RemoteClient.Plugin.CameraNavigation.MapSelection
                 }
             }
 
+            // The previous selection's loader is released, so its late reply cannot list its
+            // cameras under this selection.
+            if (_cameraLoader != null)
+            {
+                _cameraLoader.CamerasLoadedEvent -= new CameraLoader.CamerasLoadedHandler(CameraLoader_CamerasLoadedEvent);
+                _cameraLoader.Close();
+            }
+
             // Camera loading needs both a map and a known server.
             if (_selectedExistingMap != null && _selectedMapServerId != Guid.Empty)
             {
                 _cameras.ItemsSource = new List<CameraOnList> { new CameraOnList(Strings.CameraSelection_LoadingCameras, Guid.Empty.ToString()) }; //A loading text - that will show while we wait for the server
-                // A new loader is created per selection; earlier loaders keep their subscription
-                // and may still report.
+                // A new loader is created per selection.
                 _cameraLoader = new CameraLoader();
                 _cameraLoader.CamerasLoadedEvent += new CameraLoader.CamerasLoadedHandler(CameraLoader_CamerasLoadedEvent);
                 // The trailing empty Guid is passed as is to the loader.
