@@ -42,8 +42,6 @@ namespace VideoOS.Common.Integration.AviConfig
             //set xml data source here
             using (XmlReader reader = XmlReader.Create(new StringReader(configuration), settings))
             {
-                // Read before the first Read call, while the reader is still in its initial state.
-                bool empty = reader.IsEmptyElement;
                 // Moves to the first node, then steps past any XML declaration so that the root is
                 // the current node.
                 reader.Read();
@@ -51,6 +49,8 @@ namespace VideoOS.Common.Integration.AviConfig
                 {
                     reader.Read();
                 }
+                // Read on the root, so an empty root gives the defaults.
+                bool empty = reader.IsEmptyElement;
 
                 // Each child parser consumes its own element, so the loop ends at the closing root
                 // tag.
