@@ -156,8 +156,7 @@ namespace VideoOS.Common.Integration.Definition
 		}
 
 		/// <summary>
-		/// Writes the "ptzpresets" root that LoadXml reads; formatexpression, which LoadXml
-		/// treats as optional, is left out.
+		/// Writes the "ptzpresets" root and the nodes that LoadXml reads.
 		/// </summary>
 		public string SaveAsXml()
 		{
@@ -185,6 +184,7 @@ namespace VideoOS.Common.Integration.Definition
 					textWriter.WriteElementString("isnumbered", @internal.IsNumbered ? "true" : "false");
 					textWriter.WriteElementString("minnumber", Convert.ToString(@internal.MinimumNumber, CultureInfo.InvariantCulture));
 					textWriter.WriteElementString("maxnumber", Convert.ToString(@internal.MaximumNumber, CultureInfo.InvariantCulture));
+					textWriter.WriteElementString("formatexpression", @internal.FormatExpression);
 					textWriter.WriteElementString("canloadfromdevice", @internal.CanLoadFromDevice ? "true" : "false");
 					textWriter.WriteElementString("cansetpreset", @internal.CanSetPreset ? "true" : "false");
 					textWriter.WriteElementString("speedsupport", @internal.SpeedSupport ? "true" : "false");
