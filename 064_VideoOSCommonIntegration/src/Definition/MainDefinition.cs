@@ -653,8 +653,8 @@ namespace VideoOS.Common.Integration.Definition
             Uri baseUri = new Uri(basePath);
             Uri fullUri = new Uri(fullPath);
             // Both arguments must be absolute, or the Uri constructor throws. MakeRelativeUri
-            // gives forward slashes and escaped characters; only the slashes are turned back.
-            return baseUri.MakeRelativeUri(fullUri).ToString().Replace(@"/", @"\");
+            // gives forward slashes and escaped characters; both are turned back.
+            return Uri.UnescapeDataString(baseUri.MakeRelativeUri(fullUri).ToString()).Replace(@"/", @"\");
         }
 
         /// <summary>

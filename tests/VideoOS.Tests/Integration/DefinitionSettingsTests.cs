@@ -27,5 +27,17 @@ namespace VideoOS.Tests.Integration
             Assert.Equal(64, read.Internal.MaximumNumber);
             Assert.Equal("^P\\d+$", read.Internal.FormatExpression);
         }
+
+        [Fact]
+        public void ARelativeTagPathNamesTheFolderWithSpaces()
+        {
+            MainDefinition definition = MainDefinition.LoadXml("<definition><driver id=\"5B1A6E0C-7D4F-4C2B-9E3A-1F8D6C5B4A31\"><version>1.0</version><name>d</name></driver><hardware>" +
+                "<implementation><assemblyfilename>D.dll</assemblyfilename><assemblyclassname>D.Hardware</assemblyclassname><tag>C:\\Drivers\\My Driver\\d.xml</tag></implementation>" +
+                "<devices /></hardware></definition>");
+
+            definition.UpdateImplementationDetailPathNamesToRelative(null, "C:\\Drivers");
+
+            Assert.Equal("My Driver\\d.xml", definition.HardwareDefinition.Base.implementation.tag);
+        }
     }
 }
