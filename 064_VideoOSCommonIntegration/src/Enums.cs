@@ -429,8 +429,9 @@ namespace VideoOS.Common.Integration
         Failover = 8,
         [System.Runtime.Serialization.EnumMemberAttribute()]
         IdentityProvider = 9,
+        // Numbered after the values appended below, as IdentityProvider already has 9.
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Role = 9,
+        Role = 19,
         // Values the management server (059) uses; appended so that the numbers above stay.
         [System.Runtime.Serialization.EnumMemberAttribute()]
         TimeProfile = 10,
