@@ -60,6 +60,18 @@ namespace VideoOS.Tests.Integration
         }
 
         [Fact]
+        public void DayOfWeekBetweenTheSameDayMatchesOnlyThatDay()
+        {
+            string day = "<Token type=\"Value\" datatype=\"String\">Monday</Token>";
+            RuleCondition condition = Parse("<Token type=\"Function\" name=\"VideoOS.DayOfWeekBetween\"/><Token type=\"Parenthesis\">(</Token>" +
+                day + day + "<Token type=\"Parenthesis\">)</Token>");
+            DateTime monday = new DateTime(2024, 1, 1, 12, 0, 0, DateTimeKind.Local).ToUniversalTime();
+
+            Assert.True(condition.IsTrue(new TriggerEvent(Guid.NewGuid(), Guid.NewGuid(), monday)));
+            Assert.False(condition.IsTrue(new TriggerEvent(Guid.NewGuid(), Guid.NewGuid(), monday.AddDays(1))));
+        }
+
+        [Fact]
         public void ConditionThatDoesNotGiveABooleanFailsAsARuleError()
         {
             RuleCondition condition = Parse("<Token type=\"Value\" datatype=\"Integer\">5</Token>");

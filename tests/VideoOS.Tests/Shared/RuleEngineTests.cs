@@ -146,6 +146,20 @@ namespace VideoOS.Tests.Shared
         }
 
         [Fact]
+        public void DayOfWeekBetweenTheSameDayMatchesOnlyThatDay()
+        {
+            var document = new XmlDocument();
+            string monday = "<Token type=\"Value\" datatype=\"Integer\">1</Token>";
+            document.LoadXml("<Conditions><Condition><Token type=\"Function\" name=\"VideoOS.DayOfWeekBetween\"/>" + Parenthesis("(") + monday + monday + Parenthesis(")") + "</Condition></Conditions>");
+            var condition = new RuleCondition();
+            condition.Initialize(document.DocumentElement, null);
+            var mondayNoon = new DateTime(2024, 1, 1, 12, 0, 0, DateTimeKind.Local).ToUniversalTime();
+
+            Assert.True(condition.IsTrue(new TriggerEvent(CameraId, MotionEventId, mondayNoon)));
+            Assert.False(condition.IsTrue(new TriggerEvent(CameraId, MotionEventId, mondayNoon.AddDays(1))));
+        }
+
+        [Fact]
         public void AConditionWithAMissingOperandIsReportedAsARuleException()
         {
             Assert.Throws<RuleException>(() => ConditionIsTrue(Value(true) + Operator("And")));

@@ -51,9 +51,9 @@ namespace VideoOS.Common.Integration.Rule.ConditionToken
             // The weekday is taken from the server's local time, not from UTC.
             DateTime time = triggerEvent.Time.ToLocalTime();
 
-            // Sunday is 0, so Friday to Monday (5 to 1) takes the wrapping branch; equal days also
-            // take that branch and therefore match every day.
-            if (param0 < param1) //e.g. monday - friday
+            // Sunday is 0, so Friday to Monday (5 to 1) takes the wrapping branch; equal days match
+            // only that day.
+            if (param0 <= param1) //e.g. monday - friday
             {
                 result.Value = time.DayOfWeek >= param0 && time.DayOfWeek <= param1; 
             }

@@ -52,17 +52,17 @@ namespace VideoOS.Shared.Rule.ConditionToken
             // The weekday is judged on this machine's local clock, so an event near midnight UTC
             // can land on the neighbouring day.
             DateTime dateTime = triggerEvent.Time.ToLocalTime();
-            // When dayOfWeekEnd is lower, the match is the inclusive span from it up to
+            // When dayOfWeekEnd is lower or equal, the match is the inclusive span from it up to
             // dayOfWeekStart. For example, end Monday(1) and start Friday(5) match Monday to
-            // Friday.
-            if (dayOfWeekEnd < dayOfWeekStart)
+            // Friday, and equal days match only that day.
+            if (dayOfWeekEnd <= dayOfWeekStart)
             {
                 result.Value = dateTime.DayOfWeek >= dayOfWeekEnd && ((dateTime.DayOfWeek > dayOfWeekStart)) == false;
             }
             else
             {
                 // Otherwise the span wraps past Saturday. For example, end Friday(5) and start
-                // Monday(1) match Friday to Monday, and equal days match every day.
+                // Monday(1) match Friday to Monday.
                 result.Value = dateTime.DayOfWeek >= dayOfWeekEnd || ((dateTime.DayOfWeek > dayOfWeekStart)) == false;
             }
             resultStack.Push(result);
