@@ -227,6 +227,9 @@ namespace VideoOS.Common.Integration.Security
             // returns null.
             SecurityDataSet.SecurityRolesRow row = this[IDRole].DataRow;
             Dictionary.Remove(IDRole);
+            // A collection built for an identity holds the master's role objects, so the master
+            // drops the role too and keeps none whose row is deleted.
+            _securityManager.SecurityRoles.Dictionary.Remove(IDRole);
             // Delete only marks the row; the database is changed when the dataset is saved.
             row.Delete();
         }
