@@ -242,8 +242,8 @@ namespace VideoOS.Management.Server
 
         /// <summary>
         /// Saves an item and mutates item.Properties: it removes Enabled, Disabled, GisPoint,
-        /// LastModified and __Encrypt and may add the special-format marker. Since the lambda can
-        /// retry, those reads happen again on an already stripped dictionary.
+        /// LastModified and __Encrypt and may add the special-format marker. Those values are read
+        /// before the retryable part, so a retry does not read the already stripped dictionary.
         /// </summary>
         public void SaveItem(Item item, string modifiedUser)
         {
@@ -257,42 +257,46 @@ namespace VideoOS.Management.Server
                 throw new ArgumentNullException("modifiedUser");
             }
 
+            DateTime? lastModified = null;
+            DateTime propertyForLastModified;
+            // The LastModified value read earlier becomes LastModifiedBefore, so the procedure
+            // can compare it with the stored row; unparsable text sends null.
+            if (item.Properties.ContainsKey("LastModified")
+                && DateTime.TryParse(item.Properties["LastModified"], out propertyForLastModified))
+            {
+                lastModified = propertyForLastModified.ToUniversalTime();
+            }
+
+            bool isBooleanValue;
+            // The marker is added only when Enabled parses as a boolean and no marker exists
+            // yet.
+            if (item.Properties.ContainsKey("Enabled")
+                && !item.Properties.ContainsKey(EnabledPropertySpecialFormat)
+                && bool.TryParse(item.Properties["Enabled"], out isBooleanValue))
+            {
+                item.Properties[EnabledPropertySpecialFormat] = BooleanProperty;
+            }
+
+            bool encryptProperties = false;
+            if (item.Properties.ContainsKey("__Encrypt"))
+            {
+                bool encryptFlag;
+                // An unparsable __Encrypt value means no encryption; the key is removed either
+                // way so it is never stored in the XML.
+                if (bool.TryParse(item.Properties["__Encrypt"], out encryptFlag))
+                {
+                    encryptProperties = encryptFlag;
+                }
+
+                item.Properties.Remove("__Encrypt");
+            }
+
+            // Every value read from item.Properties is taken here, once: the retryable part strips
+            // those keys, so a retry reading them again would find them gone.
+            bool enabled = item.Enabled;
             this.Connection.ExecuteRetryable(() =>
             {
                 PrepareStoredProcedure("[Drarivel].[SaveItem]");
-                DateTime? lastModified = null;
-                DateTime propertyForLastModified;
-                // The LastModified value read earlier becomes LastModifiedBefore, so the procedure
-                // can compare it with the stored row; unparsable text sends null.
-                if (item.Properties.ContainsKey("LastModified")
-                    && DateTime.TryParse(item.Properties["LastModified"], out propertyForLastModified))
-                {
-                    lastModified = propertyForLastModified.ToUniversalTime();
-                }
-
-                bool isBooleanValue;
-                // The marker is added only when Enabled parses as a boolean and no marker exists
-                // yet.
-                if (item.Properties.ContainsKey("Enabled")
-                    && !item.Properties.ContainsKey(EnabledPropertySpecialFormat)
-                    && bool.TryParse(item.Properties["Enabled"], out isBooleanValue))
-                {
-                    item.Properties[EnabledPropertySpecialFormat] = BooleanProperty;
-                }
-
-                bool encryptProperties = false;
-                if (item.Properties.ContainsKey("__Encrypt"))
-                {
-                    bool encryptFlag;
-                    // An unparsable __Encrypt value means no encryption; the key is removed either
-                    // way so it is never stored in the XML.
-                    if (bool.TryParse(item.Properties["__Encrypt"], out encryptFlag))
-                    {
-                        encryptProperties = encryptFlag;
-                    }
-
-                    item.Properties.Remove("__Encrypt");
-                }
 
                 BindUniqueIdentifier("@ItemId", item.FQID.ObjectId);
                 BindText("@Name", item.Name, true);
@@ -305,7 +309,7 @@ namespace VideoOS.Management.Server
                 BindInt("@ServerPort", item.FQID.ServerId.Serverport);
                 BindText("@ServerType", item.FQID.ServerId.ServerType, true);
                 // ---
-                BindBoolean("@Enabled", item.Enabled);
+                BindBoolean("@Enabled", enabled);
 
                 // Enabled is stored in its own column, so it is removed from the serialized
                 // properties.
