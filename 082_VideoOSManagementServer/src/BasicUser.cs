@@ -207,11 +207,13 @@ namespace VideoOS.Management.Server
                     break;
                 case BasicUserStatus.LockedOutBySystem:
                     // Locked may only be kept, not requested; asking for it on an unlocked user
-                    // fails, and lockoutEnd keeps its default.
+                    // fails, and the lockout and active flag are left out of the update.
                     if (user.Status != BasicUserStatus.LockedOutBySystem)
                     {
                         throw VmoExceptionFactory.VMO60347_VmoServerServiceException();
                     }
+                    lockoutEnd = null;
+                    active = null;
                     break;
             }
 
