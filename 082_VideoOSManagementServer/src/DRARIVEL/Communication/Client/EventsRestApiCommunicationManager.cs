@@ -93,6 +93,8 @@ public class EventsRestApiCommunicationManager
             }
 
             restApiServicesHttpsEndpoint.URL = $"{restApiServicesHttpsEndpoint.URL}";
+            // The client is built from the first address, so that must be the REST endpoint.
+            registeredServer.Addresses = new[] { restApiServicesHttpsEndpoint };
         }
 
         return new RestApiCommunicationManager<
