@@ -59,10 +59,10 @@ namespace VideoOS.Management.Server.ConfigurationApi.Rules
 
             foreach (var definition in actionDefinitions)
             {
-                // Each call resets lastPropertyKey, so after the loop it holds only the last
-                // parameter key found for the final definition; a later action without filled
-                // parameters resets it to "".
-                AddParameterProperties(item, properties, definition, out lastPropertyKey);
+                // A later action without filled parameters keeps the last key found before it, so
+                // after the loop lastPropertyKey holds the last filled parameter key of any action.
+                AddParameterProperties(item, properties, definition, out var definitionLastKey);
+                lastPropertyKey = string.IsNullOrEmpty(definitionLastKey) ? lastPropertyKey : definitionLastKey;
             }
 
             // Falls back to the actions key so the caller can tell that actions were chosen but no
