@@ -85,25 +85,25 @@ namespace VideoOS.Management.Server
         /// </returns>
         public GenericObject2 UpdateObject2(IGeminiRequestContext requestContext, GenericObject2 genericObject, CustomProperty[] customProperties, int clientVersion)
         {
-            // Properties missing from the request are left at their type defaults, not null, so
-            // every field is sent as a value and the update overwrites all settings with false, 0
-            // or the default enum.
+            // Properties missing from the request are sent as null, so the update keeps their
+            // stored values and changes only the settings that the request holds.
             var motionDetection = ConvertToDeviceMotionDetection(genericObject.Properties);
+            bool Has(string key) => GenericObjectHelper2.Contains(genericObject.Properties, key);
 
             return ConvertToGenericObject2(DeviceMotionDetection.UpdateMotionDetection(
                 requestContext,
                 motionDetection.Id,
-                motionDetection.MotionDetectionEnabled,
-                motionDetection.ManualSensitivityEnabled,
-                motionDetection.MotionPixThreshold,
-                motionDetection.MotionPixCountThreshold,
-                motionDetection.KeyFramesOnly,
-                motionDetection.ProcessTime,
-                motionDetection.DetectionMethod,
-                motionDetection.HardwareAccelerationMode,
-                motionDetection.GenerateMotionMetadata,
-                motionDetection.UseExcludeRegions,
-                motionDetection.GridSize,
+                Has("Enabled") ? motionDetection.MotionDetectionEnabled : null,
+                Has("ManualSensitivityEnabled") ? motionDetection.ManualSensitivityEnabled : null,
+                Has("MotionPixThreshold") ? motionDetection.MotionPixThreshold : null,
+                Has("MotionPixCountThreshold") ? motionDetection.MotionPixCountThreshold : null,
+                Has("KeyframesOnly") ? motionDetection.KeyFramesOnly : null,
+                Has("ProcessTime") ? motionDetection.ProcessTime : null,
+                Has("DetectionMethod") ? motionDetection.DetectionMethod : null,
+                Has("HardwareAccelerationMode") ? motionDetection.HardwareAccelerationMode : null,
+                Has("GenerateMotionMetadata") ? motionDetection.GenerateMotionMetadata : null,
+                Has("UseExcludeRegions") ? motionDetection.UseExcludeRegions : null,
+                Has("GridSize") ? motionDetection.GridSize : null,
                 motionDetection.MotionDetectionExcludeRegions
             ));
         }
