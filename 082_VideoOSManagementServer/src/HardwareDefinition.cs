@@ -8,9 +8,10 @@ namespace VideoOS.Management.Server
         /// </summary>
         internal static string QueryDefinitonXmlByHardwareId(IGeminiRequestContext requestContext, string hardwareId)
         {
+            using (IDriverSettingsComponent driverSettingsComponent = requestContext.CreateDriverSettingsComponent())
             using (IHardwareDefinitionComponent hardwareDefinitionComponent = requestContext.CreateHardwareDefinitionComponent())
             {
-                return hardwareDefinitionComponent.QueryDefinition(hardwareId);
+                return hardwareDefinitionComponent.QueryDefinition(driverSettingsComponent.QueryHardwareDriverSettingsInfo(hardwareId).DefinitionDigest);
             }
         }
     }

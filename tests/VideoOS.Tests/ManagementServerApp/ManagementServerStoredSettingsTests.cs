@@ -6,7 +6,8 @@ using Xunit;
 namespace VideoOS.Tests.ManagementServerApp
 {
     /// <summary>
-    /// What the management server writes for a camera's motion detection.
+    /// What the management server writes for a camera's motion detection, and the definition it
+    /// reads for a hardware.
     /// </summary>
     public class ManagementServerStoredSettingsTests
     {
@@ -34,6 +35,20 @@ namespace VideoOS.Tests.ManagementServerApp
             Assert.True(settings.ManualSensitivity);
             Assert.Equal(150, settings.MotionPixThreshold);
             Assert.Equal(500, settings.MotionPixCountThreshold);
+        }
+
+        [Fact]
+        public void AHardwaresDefinitionIsFoundByItsDigest()
+        {
+            var settings = new InterfaceFake<IDriverSettingsComponent>()
+                .On("QueryHardwareDriverSettingsInfo", a => new HardwareDriverSettingsInfo { HardwareId = (string)a[0], DefinitionDigest = "q1Bz0mV3h8Kc5Yw2Rt7Ln4Xs6Pd9Fg0Jk1Ma2Nb3Oc4=" });
+            var definitions = new InterfaceFake<IHardwareDefinitionComponent>()
+                .On("QueryDefinition", a => (string)a[0] == "q1Bz0mV3h8Kc5Yw2Rt7Ln4Xs6Pd9Fg0Jk1Ma2Nb3Oc4=" ? "<definition/>" : null);
+            var context = new InterfaceFake<IGeminiRequestContext>()
+                .On("CreateDriverSettingsComponent", a => settings.Object)
+                .On("CreateHardwareDefinitionComponent", a => definitions.Object);
+
+            Assert.Equal("<definition/>", HardwareDefinition.QueryDefinitonXmlByHardwareId(context.Object, CameraId));
         }
     }
 }
