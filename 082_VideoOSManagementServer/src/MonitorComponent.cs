@@ -306,6 +306,9 @@ namespace VideoOS.Management.Server
         /// <param name="xmlState">The monitor state.</param>
         public void UpdateMonitorState(string monitorId, string xmlState)
         {
+            // A longer state is refused rather than cut into broken XML by the binder.
+            if (xmlState != null && xmlState.Length > MonitorStateMaxLength) throw new ArgumentOutOfRangeException("xmlState");
+
             Connection.ExecuteRetryable(() =>
                 {
                     PrepareStoredProcedure("update_video_wall_monitor_state");
