@@ -137,10 +137,8 @@ namespace VideoOS.Administration.AddIn
                         break;
 
                     case BasicUserOperation.Edit:
-                        BasicUser.Update(txtDescription.Text, cbForceChangePassword.Checked, LockedOutByAdmin, _statusChanged);
-                        
                         // An empty password leaves the current one unchanged; only a typed
-                        // password is validated and set.
+                        // password is validated and set, and it is validated before anything is saved.
                         if (!string.IsNullOrEmpty(password))
                         {                            
                             EnumNewBasicUserErrorMessage editErrorEnum;
@@ -152,7 +150,11 @@ namespace VideoOS.Administration.AddIn
                                 DialogResult = DialogResult.None;
                                 return;
                             }
+                        }
 
+                        BasicUser.Update(txtDescription.Text, cbForceChangePassword.Checked, LockedOutByAdmin, _statusChanged);
+                        if (!string.IsNullOrEmpty(password))
+                        {
                             BasicUser.ChangePassword(password);
                         }
                         break;
