@@ -322,18 +322,17 @@ namespace VideoOS.Administration.AddIn
             {
                 throw new InvalidOperationException("A start scan command has already been send from this session.");
             }
-            // State is recorded before sending so a response that arrives during SendCommand is
-            // recognised by its token.
+            // State is recorded, and the countdown started, before sending so a response that
+            // arrives during SendCommand is recognised by its token and can stop the countdown.
             IsScanning = true;
             RecorderId = command.RecorderId;
             SessionId = command.SessionId;
             startCommandTokenId = command.Token;
-            serverManager.SendCommand(command);
-
             if (ClientTimeoutTimeSpan > TimeSpan.Zero)
             {
                 ClientTimeoutStart();
             }
+            serverManager.SendCommand(command);
         }
 
         private void SendCancelCommand(HardwareScanCommand command)
