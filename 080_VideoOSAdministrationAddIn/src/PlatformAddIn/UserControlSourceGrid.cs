@@ -57,7 +57,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
         /// </summary>
         public event EventHandler<RowColEventArgs> DoubleClickEvent;
         /// <summary>
-        /// Col is the column index plus one. Row is the zero-based grid row index.
+        /// Row is the grid row index plus one. Col is the zero-based column index.
         /// </summary>
         public event EventHandler<RowColEventArgs> ButtonClickEvent;
         #endregion
@@ -318,7 +318,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
                 if (dataGridView.Rows[e.RowIndex].Cells[e.ColumnIndex] is DataGridViewButtonCell)
                 {
                     if (ButtonClickEvent != null)
-                        ButtonClickEvent(this, new RowColEventArgs { Col = e.ColumnIndex + 1, Row = e.RowIndex });
+                        ButtonClickEvent(this, new RowColEventArgs { Row = e.RowIndex + 1, Col = e.ColumnIndex });
                 }
             }
         }
@@ -416,7 +416,7 @@ namespace VideoOS.Administration.AddIn.PlatformAddIn
     public class RowColEventArgs : System.EventArgs
     {
         /// <summary>
-        /// Whether Row and Col are zero- or one-based depends on which event raises these args.
+        /// Row is one-based (as GetTag and GetRow take it) and Col is zero-based.
         /// </summary>
         public int Row { get; set; }
         public int Col { get; set; }
