@@ -102,7 +102,7 @@ namespace VideoOS.Administration.AddIn
                 this.DescriptionLink = new[]
                 {
                     DRARIVELActionUtil.ConstructLinkParameter(parameters.Name, parameters.DRARIVELFilters, parameters.DefaultText, true),
-                    new LinkParameter(PickerType.RelativeTime, PickerParameterRelativeTime.Negative, Properties.RuleActions.PickerDefaultOnTime,"0")
+                    new LinkParameter(PickerType.RelativeTime, PickerParameterRelativeTime.Positive, Properties.RuleActions.PickerDefaultOnTime,"0")
                 };
             }
             else
@@ -113,7 +113,7 @@ namespace VideoOS.Administration.AddIn
                 // parameters defining the link behavior
                 this.DescriptionLink = new[]
                 {
-                    new LinkParameter(PickerType.RelativeTime, PickerParameterRelativeTime.Negative, Properties.RuleActions.PickerDefaultOnTime, "0")
+                    new LinkParameter(PickerType.RelativeTime, PickerParameterRelativeTime.Positive, Properties.RuleActions.PickerDefaultOnTime, "0")
                 };
             }
         }

@@ -41,7 +41,7 @@ namespace VideoOS.Administration.AddIn
                 // Link1: filter destination
                 DRARIVELActionUtil.ConstructLinkParameter(parameters.Name, parameters.DRARIVELFilters2, parameters.DefaultText2, false),
                 // Link2: time
-                new LinkParameter(PickerType.RelativeTime, PickerParameterRelativeTime.Negative, RuleActions.PickerDefaultOnTime, "0") };
+                new LinkParameter(PickerType.RelativeTime, PickerParameterRelativeTime.Positive, RuleActions.PickerDefaultOnTime, "0") };
         }
 
         public override string GetXml()
