@@ -257,7 +257,7 @@ namespace VideoOS.Administration.AddIn
                         }
                     }
 
-                    monitorPresetTable.AddSection(monitorPreset.VideoWallPreset.Name);
+                    monitorPresetTable.AddSection(monitorPreset.Monitor.Name);
                     monitorPresetTable.AddRow(ConfigReportResources.SmartWallLayout, layoutName);
                     // Each camera goes on its own line within one table cell.
                     string cameraDestription = cameraNames.Count > 0 ? string.Join("\n", cameraNames) : ConfigReportResources.NotDefined;
