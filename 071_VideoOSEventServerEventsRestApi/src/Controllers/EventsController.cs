@@ -180,9 +180,9 @@ namespace VideoOS.EventServer.Events.RestApi.Controllers
                 return null;
             }
             FiltersBy<string> newFilters = new FiltersBy<string>();
-            List<Guid> eventTypes = new List<Guid>();
             foreach (var filter in typeGroup)
             {
+                List<Guid> eventTypes = new List<Guid>();
                 if (filter.Value is string)
                 {
                     if (Guid.TryParse((string)filter.Value, out Guid eventTypeGroup))
@@ -218,10 +218,8 @@ namespace VideoOS.EventServer.Events.RestApi.Controllers
                 {
                     throw new FormatException($"Value {filter.Value} is not a valid event type group.");
                 }
-                // Each filter entry adds one condition holding all event types gathered so far,
-                // and the list is not cleared between entries. A later entry therefore also
-                // carries the types from earlier IEnumerable entries, while a single string value
-                // replaces the list. Equals maps to IsIn; every other operator maps to IsNotIn.
+                // Each filter entry adds one condition holding the event types of its own groups.
+                // Equals maps to IsIn; every other operator maps to IsNotIn.
                 newFilters.Add(filter.Key == Operator.Equals ? Operator.IsIn : Operator.IsNotIn, eventTypes);
             }
 

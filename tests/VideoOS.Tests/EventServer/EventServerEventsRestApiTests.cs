@@ -1,12 +1,28 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json;
+using VideoOS.Common.UserAuthentication;
 using VideoOS.EventServer.Common.Domain;
+using VideoOS.EventServer.Common.Domain.Authorization;
+using VideoOS.EventServer.Common.Domain.Communication;
+using VideoOS.EventServer.Common.Domain.Corporate;
+using VideoOS.EventServer.Common.Domain.RestResources;
+using VideoOS.EventServer.Common.Domain.UserValidation;
+using VideoOS.EventServer.Common.RestApi.Services;
+using VideoOS.EventServer.Events.Domain.Authorization;
+using VideoOS.EventServer.Events.Domain.Configuration.EventTypes;
+using EventEntity = VideoOS.EventServer.Events.Domain.Entity.Event;
+using VideoOS.EventServer.Events.Domain.Processor;
+using VideoOS.EventServer.Events.Domain.Repository;
+using VideoOS.EventServer.Events.RestApi.Controllers;
 using VideoOS.EventServer.Common.RestApi.Helpers;
 using VideoOS.EventServer.Events.RestApi.Dto;
+using VideoOS.EventServer.Events.RestApi.Helpers;
 using VideoOS.EventServer.Events.RestApi.Dto.WellKnown;
 using VideoOS.EventServer.Events.RestApi.Middleware;
 using Xunit;
@@ -50,6 +66,26 @@ namespace VideoOS.Tests.EventServer
             string json = JsonConvert.SerializeObject(new AccessControlEventDto { Message = "Door opened" }, typeof(EventDto), null);
 
             Assert.IsType<AccessControlEventDto>(JsonConvert.DeserializeObject<EventDto>(json));
+        }
+
+        [Fact]
+        public async Task EachTypeGroupFilterEntryHoldsOnlyTheTypesOfItsOwnGroups()
+        {
+            Guid wanted = Guid.NewGuid(), unwanted = Guid.NewGuid(), wantedType = Guid.NewGuid(), unwantedType = Guid.NewGuid();
+            var types = new InterfaceFake<IEventTypeProvider>().On(nameof(IEventTypeProvider.GetEventTypesByEventTypeGroupAsync),
+                args => Task.FromResult<IEnumerable<Guid>>(new[] { (Guid)args[0] == wanted ? wantedType : unwantedType }));
+            var repository = new InterfaceFake<IEventRepository>().On(nameof(IEventRepository.GetAsync), args => Task.FromResult<IEnumerable<EventEntity>>(new EventEntity[0]));
+            var authorization = new InterfaceFake<IRestApiAuthorization>().On(nameof(IRestApiAuthorization.ResolveUsers),
+                args => Task.FromResult((false, true, (IUser)null, new IUser[0])));
+            var controller = new EventsController(repository.Object, new InterfaceFake<IUserAuthorization>().Object, new InterfaceFake<IEventProcessor>().Object,
+                types.Object, new InterfaceFake<ICommandServiceClient>().Object, new InterfaceFake<IEventSerializer>().Object, new InterfaceFake<IRestResourceConverter>().Object,
+                new InterfaceFake<IEventAuthorization>().Object, new InterfaceFake<IUserIdTransformer>().Object, NullLogger.Instance,
+                new InterfaceFake<ISecurityPermissionsManager>().Object, authorization.Object);
+
+            await controller.GetAsync(new GetEventsQuery { TypeGroup = new FiltersByString { { Operator.Equals, new[] { wanted.ToString() } }, { Operator.NotEquals, new[] { unwanted.ToString() } } } });
+
+            var conditions = (Condition[])repository.Calls.Find(call => call.Key == nameof(IEventRepository.GetAsync)).Value[2];
+            Assert.Equal(new[] { unwantedType }, (IEnumerable<Guid>)Array.Find(conditions, c => c.Operator == Operator.IsNotIn).Value);
         }
     }
 }
