@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Web.Services.Protocols;
 using VideoOS.ICPSyvenexDriver.Proxies.RecorderStatus;
 using VideoOS.Common.Integration.Definition;
@@ -103,6 +104,44 @@ namespace VideoOS.Tests.IoDrivers
 			Assert.Equal("https://localhost:8443/recordercommandservice/recordercommandservice.asmx", proxy.Url);
 			Assert.Equal("https://localhost:8443/RecorderStatusService/RecorderStatusService2.asmx",
 				new RecorderStatusService2(remote.Uri).Url);
+		}
+
+		private sealed class RemoteSystem : IInfoProvider
+		{
+			public Uri Uri { get; set; }
+			public string UserName => "user";
+			public string Password => "pass";
+			public string QueryToken() => "token";
+			public string QueryTokenGuidOnly() => "token";
+		}
+
+		[Fact]
+		public void IcpSyvenexRelativeIrisMoveIsSentToTheRecorder()
+		{
+			var remote = new RemoteSystem { Uri = ClosedPort() };
+			var listener = new HttpListener();
+			listener.Prefixes.Add(remote.Uri.ToString());
+			listener.Start();
+			var request = Task.Run(() =>
+			{
+				var context = listener.GetContext();
+				string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+				// A SOAP fault; the wrapper's retry then finds the port closed.
+				context.Response.StatusCode = 500;
+				context.Response.ContentType = "text/xml";
+				using (var writer = new StreamWriter(context.Response.OutputStream))
+					writer.Write("<Envelope xmlns='http://schemas.xmlsoap.org/soap/envelope/'><Body><Fault><faultcode>Server</faultcode></Fault></Body></Envelope>");
+				listener.Close();
+				return body;
+			});
+			var iris = new VideoOS.Common.Integration.Drivers.PtzArgs();
+			iris.SetMovement("iris", 1);
+			var wrapper = Activator.CreateInstance(typeof(ICPSyvenexHardwareDriver).Assembly.GetType(
+				"VideoOS.ICPSyvenexDriver.Proxies.Recorder.RecorderCommandServiceWrapper"), remote);
+
+			wrapper.GetType().GetMethod("PtzMoveRelative").Invoke(wrapper, new object[] { Guid.NewGuid(), iris, false });
+
+			Assert.Contains("<name>iris</name>", request.Result);
 		}
 
 		[Fact]

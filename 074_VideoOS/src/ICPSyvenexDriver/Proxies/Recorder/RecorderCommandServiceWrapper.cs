@@ -422,15 +422,16 @@ namespace VideoOS.ICPSyvenexDriver.Proxies.Recorder
 
         /// <summary>
         /// Sets unit direction and unit speed for the named move. Negative tilt means up and
-        /// negative zoom means zoom out, matching FindCommandData. Parsing ignores case but throws
-        /// for a name outside PtzMoveRelativeType. Lens names such as IrisUp are not in the enum,
-        /// so they reach this parse.
+        /// negative zoom means zoom out, matching FindCommandData. Parsing ignores case. Lens names
+        /// such as IrisUp are not in the enum, so they keep their own movement unchanged.
         /// </summary>
         private static void UpdateMoveArgumentsByType(PtzArgs ptzArguments, string ptzMoveType)
         {
+           if (!Enum.TryParse(ptzMoveType, true, out PtzMoveRelativeType moveType))
+               return;
            // Home has no case here, so it leaves the arguments unchanged through the default
            // branch.
-           switch ((PtzMoveRelativeType)Enum.Parse(typeof(PtzMoveRelativeType), ptzMoveType, true))
+           switch (moveType)
             {
                 case PtzMoveRelativeType.Up:
                     ptzArguments.Tilt = -1;
