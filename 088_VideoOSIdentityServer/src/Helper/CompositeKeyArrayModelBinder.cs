@@ -55,11 +55,20 @@ namespace VideoOS.IdentityServer.Helper
                     TypeConverter typeConverter = TypeDescriptor.GetConverter(propertyType);
 
                     // Property names match case-insensitively, so "id=5" sets Id. A property with
-                    // no pair gets ConvertFromString(null).
+                    // no pair gets ConvertFromString(null). A value that the converter refuses
+                    // stops binding like an invalid item, with the converter's message.
                     string searchString = $"{property.Name}=";
                     var asf = keysAndValues.FirstOrDefault(s =>
                         s.StartsWith(searchString, StringComparison.OrdinalIgnoreCase));
-                    property.SetValue(item, typeConverter.ConvertFromString(asf?.Substring(searchString.Length)));
+                    try
+                    {
+                        property.SetValue(item, typeConverter.ConvertFromString(asf?.Substring(searchString.Length)));
+                    }
+                    catch (Exception ex) when (ex is ArgumentException || ex is FormatException || ex is NotSupportedException)
+                    {
+                        bindingContext.ModelState.TryAddModelError(property.Name, ex.Message);
+                        return Task.CompletedTask;
+                    }
                 }
 
                 var validationResults = new HashSet<ValidationResult>();
