@@ -15,6 +15,14 @@ namespace VideoOS.IdentityServer.Data
         private readonly IDatabaseConfiguration _databaseConfiguration;
 
         /// <summary>
+        /// The design-time tools create the factory without arguments; it then reads the
+        /// connection string as the program does.
+        /// </summary>
+        public SeededConfigurationDbContextFactory() : this(new DatabaseConfiguration())
+        {
+        }
+
+        /// <summary>
         /// The connection string comes from the injected configuration, not from args, which are
         /// ignored.
         /// </summary>
