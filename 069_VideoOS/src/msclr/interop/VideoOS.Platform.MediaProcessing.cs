@@ -1109,7 +1109,7 @@ namespace VideoOS.Platform.MediaProcessing
         NmMediaProcessing.CmSimpleImageRegion.CmPosition* tmpPtr1 = lhs.GetNative();
         bool temp;
         NmMediaProcessing.CmSimpleImageRegion.CmPosition* tmpPtr2 = rhs.GetNative();
-        temp = Module1.ArePositionsEqual((NmMediaProcessing.CmSimpleImageRegion.CmPosition*) tmpPtr1, (NmMediaProcessing.CmSimpleImageRegion.CmPosition*) tmpPtr2);
+        temp = Module1.GetPositionScale((NmMediaProcessing.CmSimpleImageRegion.CmPosition*) tmpPtr1) < Module1.GetPositionScale((NmMediaProcessing.CmSimpleImageRegion.CmPosition*) tmpPtr2);
         System.GC.KeepAlive((object) lhs);
         System.GC.KeepAlive((object) rhs);
         return temp;
