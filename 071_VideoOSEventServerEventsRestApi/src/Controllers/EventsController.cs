@@ -219,8 +219,8 @@ namespace VideoOS.EventServer.Events.RestApi.Controllers
                     throw new FormatException($"Value {filter.Value} is not a valid event type group.");
                 }
                 // Each filter entry adds one condition holding the event types of its own groups.
-                // Equals maps to IsIn; every other operator maps to IsNotIn.
-                newFilters.Add(filter.Key == Operator.Equals ? Operator.IsIn : Operator.IsNotIn, eventTypes);
+                // Equals and IsIn map to IsIn; every other operator maps to IsNotIn.
+                newFilters.Add(filter.Key == Operator.Equals || filter.Key == Operator.IsIn ? Operator.IsIn : Operator.IsNotIn, eventTypes);
             }
 
             return newFilters;

@@ -68,12 +68,12 @@ namespace VideoOS.Tests.EventServer
             Assert.IsType<AccessControlEventDto>(JsonConvert.DeserializeObject<EventDto>(json));
         }
 
-        [Fact]
-        public async Task EachTypeGroupFilterEntryHoldsOnlyTheTypesOfItsOwnGroups()
+        // The conditions that an events query with this type-group filter passes to the repository;
+        // each group holds one event type, of the group's own id.
+        private static async Task<Condition[]> TypeGroupConditionsAsync(FiltersByString typeGroup)
         {
-            Guid wanted = Guid.NewGuid(), unwanted = Guid.NewGuid(), wantedType = Guid.NewGuid(), unwantedType = Guid.NewGuid();
             var types = new InterfaceFake<IEventTypeProvider>().On(nameof(IEventTypeProvider.GetEventTypesByEventTypeGroupAsync),
-                args => Task.FromResult<IEnumerable<Guid>>(new[] { (Guid)args[0] == wanted ? wantedType : unwantedType }));
+                args => Task.FromResult<IEnumerable<Guid>>(new[] { (Guid)args[0] }));
             var repository = new InterfaceFake<IEventRepository>().On(nameof(IEventRepository.GetAsync), args => Task.FromResult<IEnumerable<EventEntity>>(new EventEntity[0]));
             var authorization = new InterfaceFake<IRestApiAuthorization>().On(nameof(IRestApiAuthorization.ResolveUsers),
                 args => Task.FromResult((false, true, (IUser)null, new IUser[0])));
@@ -82,10 +82,30 @@ namespace VideoOS.Tests.EventServer
                 new InterfaceFake<IEventAuthorization>().Object, new InterfaceFake<IUserIdTransformer>().Object, NullLogger.Instance,
                 new InterfaceFake<ISecurityPermissionsManager>().Object, authorization.Object);
 
-            await controller.GetAsync(new GetEventsQuery { TypeGroup = new FiltersByString { { Operator.Equals, new[] { wanted.ToString() } }, { Operator.NotEquals, new[] { unwanted.ToString() } } } });
+            await controller.GetAsync(new GetEventsQuery { TypeGroup = typeGroup });
 
-            var conditions = (Condition[])repository.Calls.Find(call => call.Key == nameof(IEventRepository.GetAsync)).Value[2];
-            Assert.Equal(new[] { unwantedType }, (IEnumerable<Guid>)Array.Find(conditions, c => c.Operator == Operator.IsNotIn).Value);
+            return (Condition[])repository.Calls.Find(call => call.Key == nameof(IEventRepository.GetAsync)).Value[2];
+        }
+
+        [Fact]
+        public async Task EachTypeGroupFilterEntryHoldsOnlyTheTypesOfItsOwnGroups()
+        {
+            Guid wanted = Guid.NewGuid(), unwanted = Guid.NewGuid();
+
+            var conditions = await TypeGroupConditionsAsync(new FiltersByString { { Operator.Equals, new[] { wanted.ToString() } }, { Operator.NotEquals, new[] { unwanted.ToString() } } });
+
+            Assert.Equal(new[] { unwanted }, (IEnumerable<Guid>)Array.Find(conditions, c => c.Operator == Operator.IsNotIn).Value);
+        }
+
+        [Fact]
+        public async Task TypeGroupFilterWithOneOfKeepsTheTypesOfItsGroups()
+        {
+            Guid group = Guid.NewGuid();
+
+            var condition = Assert.Single(await TypeGroupConditionsAsync(new FiltersByString { { Operator.OneOf, new[] { group.ToString() } } }));
+
+            Assert.Equal(Operator.IsIn, condition.Operator);
+            Assert.Equal(new[] { group }, (IEnumerable<Guid>)condition.Value);
         }
     }
 }
